@@ -1,0 +1,76 @@
+using System.Threading;
+
+/// <summary>
+/// 环形缓冲区，队列满时入队会等待，直到有空位。
+/// </summary>
+/// <typeparam name="T"></typeparam>
+public class LockFreeQueue<T>
+{
+    /// <summary>
+    /// head and tail only grow; Count is their difference and slots are index modulo capacity.
+    /// </summary>
+    public int head;
+    public int tail;
+    public T[] items;
+
+    private int capacity;
+
+    public LockFreeQueue() : this(64)
+    {
+    }
+
+    public LockFreeQueue(int count)
+    {
+        items = new T[count];
+        tail = head = 0;
+        capacity = count;
+    }
+
+    public int Count
+    {
+        get { return tail - head; }
+    }
+
+    public bool IsEmpty()
+    {
+        return head == tail;
+    }
+
+    public void Clear()
+    {
+        head = tail = 0;
+    }
+
+
+    private bool IsFull()
+    {
+        return tail - head >= capacity;
+    }
+
+    public void Enqueue(T item)
+    {
+        while (IsFull())
+        {
+            Thread.Sleep(1);
+        }
+
+        // e.g. capacity 64 and tail 70 writes slot 6.
+        int head = tail % capacity;
+        items[head] = item;
+        tail++;
+    }
+
+    public T Dequeue()
+    {
+        // An empty queue returns default(T), indistinguishable from a stored default.
+        if (IsEmpty())
+        {
+            return default(T);
+        }
+
+        int tail = head % capacity;
+        T t = items[tail];
+        head++;
+        return t;
+    }
+}

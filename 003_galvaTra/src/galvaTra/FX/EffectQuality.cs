@@ -1,0 +1,23 @@
+using UnityEngine;
+
+namespace galvaTra.FX
+{
+    /// <summary>
+    /// 特效品质
+    /// </summary>
+    public enum EffectQuality : int
+    {
+        /// <summary>
+        /// 简陋
+        /// </summary>
+        SIMPLE = 1,
+        /// <summary>
+        /// 好
+        /// </summary>
+        GOOD,
+        /// <summary>
+        /// 漂亮
+        /// </summary>
+        BEAUTIFUL,
+    }
+}

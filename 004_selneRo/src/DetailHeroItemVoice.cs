@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Empty behaviour kept for scene references.
+/// </summary>
+public class DetailHeroItemVoice : MonoBehaviour
+{
+}

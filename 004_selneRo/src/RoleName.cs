@@ -1,0 +1,27 @@
+using UnityEngine;
+using xGame.Service;
+using xGame.SvrCmd;
+using selneRo;
+using xGame.Procotol;
+using cybeZo;
+using selneRo.Project.PackageScript;
+using galvaTra.GameObjectController.AnimationController;
+using selneRo.Project.Assets.Scripts.CharacterScript;
+
+/// <summary>
+/// Start and Update have empty bodies.
+/// </summary>
+public class RoleName : MonoBehaviour
+{
+	
+	void Start()
+	{
+
+	}
+
+	// Update is called once per frame
+	void Update()
+	{
+
+	}
+}

@@ -1,0 +1,200 @@
+namespace selneRo.Project.UIScript
+{
+    using UnityEngine;
+    using xGame.DataManager;
+    using xGame.DataManager.HeroSkins;
+    using selneRo.Project.Assets.Scripts.DataManager.Actor;
+    using cybeZo;
+    using galvaTra.Audio;
+
+    /// <summary>
+    /// Skin and weapon choice for one hero; the item scaled largest in each carousel becomes the
+    /// selection.
+    /// </summary>
+    public class SelectHeroAvatarPanel : NGUIBasePanel
+    {
+        public HeroAvatarView heroSkinView;
+        public HeroAvatarView heroWeaponView;
+        public GameObject  objDefaultWeaponItem;
+
+        public ScaleItemDepthMgr skinDepthMgr;
+        public ScaleItemDepthMgr weaponDepthMgr;
+
+        private bool mIsFirst = true;
+
+        protected override void Awake()
+        {
+            XDataSelectHeroAvatarPanel XInfo = GetComponent<XDataSelectHeroAvatarPanel>();
+            if (null != XInfo)
+            {
+                this.enabled = XInfo.enabled;
+                heroSkinView = XInfo.heroSkinView.gameObject.GetComponent<HeroAvatarView>();
+                heroWeaponView = XInfo.heroWeaponView.gameObject.GetComponent<HeroAvatarView>();
+                objDefaultWeaponItem = XInfo.objDefaultWeaponItem;
+                skinDepthMgr = XInfo.skinDepthMgr.gameObject.GetComponent<ScaleItemDepthMgr>();
+                weaponDepthMgr = XInfo.weaponDepthMgr.gameObject.GetComponent<ScaleItemDepthMgr>();
+            }
+
+            base.Awake();
+            // Listeners are added once in Awake and removed in OnDestroy, so they stay bound while
+            // the panel is hidden.
+            InitEvent();
+        }
+
+        private void InitEvent()
+        {
+            InitMaxItemEvent();
+        }
+
+        private void RemoveEvent()
+        {
+            RemoveMaxItemEvent();
+        }
+
+        protected override void OnDestroy()
+        {
+            RemoveEvent();
+            base.OnDestroy();
+        }
+
+        public void Show(int heroRoleId)
+        {
+            TSingleton<ActorLevelDataManager>.GetInstance().LoadHerolLevel(heroRoleId, false);
+
+            LoginProcessController.SetBackground(false);
+
+            NGUIBasePanel loginNoticePanel = PlayerUIManager.UIManager.Instance.GetPanelWithType<LoginNoticePanel>();
+            if (loginNoticePanel != null)
+            {
+                loginNoticePanel.Hide();
+            }
+
+            base.Show();
+
+            //显示英雄皮肤初始页
+            if (heroSkinView)
+            {
+                heroSkinView.Show(heroRoleId);
+            }
+
+            //显示英雄武器初始页
+            int[] weapons = WeaponData.WeaponHelper.GetWeaponsByHeroID(heroRoleId);
+            // With no weapon list or just one weapon, the fixed default item is shown in place of
+            // the weapon picker.
+            if (weapons == null || weapons.Length <= 1)
+            {
+                if (objDefaultWeaponItem)
+                {
+                    objDefaultWeaponItem.SetActive(true);   //默认武器页
+                }
+
+                if (heroWeaponView)
+                {
+                    heroWeaponView.Hide();                  //武器选择页
+                }
+            }
+            else
+            {
+                if (objDefaultWeaponItem)
+                {
+                    objDefaultWeaponItem.SetActive(false);   //默认武器页
+                }
+
+                if (heroWeaponView)
+                {
+                    heroWeaponView.Show(heroRoleId);         //武器选择页
+                }
+            }
+
+            // Set after the views are shown, so selections made during Show still count as a first
+            // pick and skip the default skin's voice.
+            mIsFirst = true;
+        }
+
+        private void InitMaxItemEvent()
+        {
+            if (skinDepthMgr)
+            {
+                skinDepthMgr.AddMaxItemListener(OnSkinMaxItemChanged);
+            }
+
+            if (weaponDepthMgr)
+            {
+                weaponDepthMgr.AddMaxItemListener(OnWeaponMaxItemChanged);
+            }
+        }
+
+        private void RemoveMaxItemEvent()
+        {
+            if (skinDepthMgr)
+            {
+                skinDepthMgr.RemoveMaxItemListener(OnSkinMaxItemChanged);
+            }
+
+            if (weaponDepthMgr)
+            {
+                weaponDepthMgr.RemoveMaxItemListener(OnWeaponMaxItemChanged);
+            }
+        }
+
+        void OnSkinMaxItemChanged(ItemScale item)
+        {
+            if (null == item)
+            {
+                return;
+            }
+            HeroSkinItem skinItem = item.GetComponent<HeroSkinItem>();
+            if (null != skinItem)
+            {
+                // The skin is selected before its voice plays, each time the front item changes.
+                HeroSkinSelection.SelectItem(skinItem.CurHeroSkinId);
+                
+                PlaySkinAudio(skinItem.CurHeroSkinId);
+            }
+        }
+
+        void OnWeaponMaxItemChanged(ItemScale item)
+        {
+            if (null == item)
+            {
+                return;
+            }
+            HeroWeaponItem weaponItem = item.GetComponent<HeroWeaponItem>();
+            if (null != weaponItem)
+            {
+                HeroWeaponSelection.SelectItem(weaponItem.CurHeroWeaponId);
+            }
+            
+        }
+
+        private void PlaySkinAudio(int skinId)
+        {
+            HeroSkinsData skinData = TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(skinId);
+            if (null != skinData)
+            {
+                // After the first pick every change stops current audio and plays the new skin's
+                // select voice.
+                if (!mIsFirst)
+                {
+                    TSingleton<AudioController>.GetInstance().StopAudioSound();
+                    TSingleton<AudioController>.GetInstance().PlayAudio(skinData.SelectVoice);
+                }
+                else
+                {
+                    HeroSkinsData defaultSkinData = TSingleton<HeroSkinsDataManager>.GetInstance().GetDefaultDataByHeroID(skinData.HeroID);
+                    // On the first pick the voice plays only for a non-default skin, so opening on
+                    // the default stays quiet; a missing default also stays quiet.
+                    if (null != defaultSkinData && defaultSkinData.ID != skinId)
+                    {
+                        TSingleton<AudioController>.GetInstance().StopAudioSound();
+                        TSingleton<AudioController>.GetInstance().PlayAudio(skinData.SelectVoice);
+                    }
+
+                    // Cleared only when skin data was found, so a first pick with unknown data
+                    // keeps the first-pick rule.
+                    mIsFirst = false;
+                }
+            }
+        }
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class XDataBuyPromptPanel : XDataNGUIBasePanel
+{
+	/// <summary>
+	/// Adds no fields of its own. It exists so the panel binds under this class name.
+	/// </summary>
+	void Awake()
+	{
+        SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(this.GetType().Name, this.gameObject);
+	}
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// Only registers its GameObject with CodeUpdateManager on Awake.
+/// </summary>
+public class XDataDeviceLight : MonoBehaviour
+{
+    void Awake ()
+    {
+        SingletonMonoBehavior<CodeUpdateManager>.Instance.bind (this.GetType ().Name, this.gameObject);
+    }
+    void Start()
+    {
+    }
+}

@@ -1,0 +1,19 @@
+using UnityEngine;
+
+
+/// <summary>
+/// Has no fields. It only registers with the update manager.
+/// </summary>
+public class XDataGuildCreator : MonoBehaviour
+{
+	private void Awake()
+	{
+		// Binds under the runtime type name.
+		SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(GetType().Name, this.gameObject);
+	}
+
+    private void Start()
+    {
+       
+    }
+}

@@ -1,0 +1,15 @@
+using UnityEngine;
+
+/// <summary>
+/// A component with no fields, used only for binding.
+/// </summary>
+public class XDataHonorLevel : MonoBehaviour
+{
+	void Awake() {
+		SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(GetType().Name,gameObject);
+	}
+	
+	void Start ()
+	{
+    }
+}

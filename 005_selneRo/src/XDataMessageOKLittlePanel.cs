@@ -1,0 +1,15 @@
+using UnityEngine;
+
+public class XDataMessageOKLittlePanel : XDataNGUIBasePanel 
+{
+
+    void Awake()
+    {
+        // Binds under the class name when the object wakes.
+        SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(this.GetType().Name, this.gameObject);
+    }
+	void Start()
+	{
+
+	}
+}

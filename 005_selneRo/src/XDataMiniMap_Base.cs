@@ -1,0 +1,16 @@
+using UnityEngine;
+
+/// <summary>
+/// No fields. Bound by name only.
+/// </summary>
+public class XDataMiniMap_Base : MonoBehaviour {
+
+    /// <summary>
+    /// 监听广播
+    /// </summary>
+    private void Awake()
+    {
+        // Binds under the runtime type name.
+        CodeUpdateManager.Instance.bind(this.GetType().Name, this.gameObject);
+    }
+}

@@ -1,0 +1,12 @@
+using UnityEngine;
+
+/// <summary>
+/// Only registers its GameObject with CodeUpdateManager on Awake.
+/// </summary>
+public class XDataObjectPosition : MonoBehaviour
+{
+    void Awake ()
+    {
+        SingletonMonoBehavior<CodeUpdateManager>.Instance.bind (this.GetType ().Name, this.gameObject);
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class XDataServerInfoPanel : XDataNGUIBasePanel
+{
+    void Awake()
+    {
+        // Binds under the class name when the object wakes.
+        SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(this.GetType().Name, this.gameObject);
+    }
+    void Start()
+    {
+
+    }
+}

@@ -1,0 +1,17 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no fields. It only registers with the update manager.
+/// </summary>
+public class XDataWarningPanel : XDataNGUIBasePanel
+{
+	private void Awake()
+	{
+		// Binds under the runtime type name.
+		SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(GetType().Name, this.gameObject);
+	}
+
+	private void Start()
+	{
+	}
+}

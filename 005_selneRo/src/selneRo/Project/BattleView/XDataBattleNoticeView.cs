@@ -1,0 +1,28 @@
+using UnityEngine;
+using selneRo;
+using selneRo.UI;
+using selneRo.Data;
+using selneRo.Resource;
+using selneRo.Msg;
+using selneRo.Multimedia;
+using selneRo.Utils;
+using selneRo.Extend;
+
+namespace selneRo.Project.BattleView
+{
+	/// <summary>
+	/// It only registers with the hot-update manager on wake.
+	/// </summary>
+	public class XDataBattleNoticeView : MonoBehaviour
+	{	
+        // Use this for initialization
+        void Awake()
+        {	
+        	CodeUpdateManager.Instance.bind(this.GetType().Name, gameObject);
+        }
+		
+        void Start()
+        {
+        }
+	}
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+namespace selneRo.Project.UIScript
+{
+    /// <summary>
+    /// Registers its GameObject under its class name and has no other fields.
+    /// </summary>
+    public class XDataBattleHeroMoneyContrastItem : MonoBehaviour
+    {
+        void Awake()
+        {
+            SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(this.GetType().Name, gameObject);   
+        }
+    
+    }
+}

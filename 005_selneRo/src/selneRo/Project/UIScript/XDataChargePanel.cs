@@ -1,0 +1,18 @@
+using UnityEngine;
+using selneRo;
+
+namespace selneRo.Project.UIScript
+{
+    /// <summary>
+    /// Holds no fields of its own; it only binds the charge panel.
+    /// </summary>
+    public class XDataChargePanel : XDataNGUIBasePanel
+    {
+
+        private void Awake()
+        {
+            // The key is the runtime type name.
+            SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(GetType().Name, gameObject);
+        }
+    }
+}

@@ -1,0 +1,22 @@
+using UnityEngine;
+using selneRo;
+
+namespace selneRo.Project.UIScript
+{
+    /// <summary>
+    /// Holds no fields of its own; it only binds the search object.
+    /// </summary>
+    public class XDataRoom_Search : MonoBehaviour
+    {
+
+        private void Awake()
+        {
+            // The binding key is the runtime type name.
+            SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(GetType().Name, gameObject);
+        }
+        void Start()
+        {
+
+        }
+    }
+}

@@ -1,0 +1,47 @@
+using UnityEngine;
+using selneRo.Project.Assets.Scripts;
+using selneRo.Project.Assets.Scripts.ClientExtentionAddOn;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Hoop_portal;
+using selneRo.Project.Assets.Scripts.DataManager.Item;
+using selneRo.Project.Assets.Scripts.DataManager.Item.ItemLogic;
+using selneRo.Project.Assets.Scripts.DataManager.Item.ItemSkill;
+using selneRo.Project.Assets.Scripts.GameEngine.Audio;
+using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.CodeExecutor.ConcreteHeroSkill;
+using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.GeneralStrategy;
+using selneRo.Project.Assets.Scripts.GameEngine.Logic;
+using selneRo.Project.Assets.Scripts.Graphic.GameEffect;
+using selneRo.Project.Assets.Scripts.GameView.Script;
+using selneRo.Project.Assets.Scripts.HUD;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+//英雄基础类型的行为控制
+namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
+{
+    /// <summary>
+    /// Base class for hero react behaviours. Each subclass declares its own Awake, so only the
+    /// subclass's name is bound, never this class's name.
+    /// </summary>
+    public class XDataReactHeroBaseBehaviour : MonoBehaviour
+    {
+
+        /// <summary>
+        /// On subclasses this private Awake is not called, because Unity invokes the subclass's own
+        /// Awake instead.
+        /// </summary>
+        void Awake()
+        {
+            string CodeClassName = this.GetType().Name;
+
+            SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(CodeClassName, this.gameObject);
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+
+
+        }
+
+
+    }
+}

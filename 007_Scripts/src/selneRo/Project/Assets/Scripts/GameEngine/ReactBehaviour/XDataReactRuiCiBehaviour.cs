@@ -1,0 +1,30 @@
+using UnityEngine;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+
+
+namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour
+{
+    //英雄基础类型的行为控制
+    public class XDataReactRuiCiBehaviour : XDataReactHeroBaseBehaviour
+    {
+        /// <summary>
+        /// Binds under "XDataReactRuiCiBehaviour", the runtime type name.
+        /// </summary>
+        void Awake()
+        {
+            string CodeClassName = this.GetType().Name;
+
+            SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(CodeClassName, this.gameObject);
+        }
+
+        // Use this for initialization
+        void Start()
+        {
+            
+
+        }
+
+       
+    }
+}

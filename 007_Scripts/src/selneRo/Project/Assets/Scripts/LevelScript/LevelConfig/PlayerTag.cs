@@ -1,0 +1,19 @@
+namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
+{
+    /// <summary>
+    /// Player1 is 0 and Player10 is 9, ten slots in all. Reordering changes the stored numbers.
+    /// </summary>
+    public enum PlayerTag
+    {
+        Player1,
+        Player2,
+        Player3,
+        Player4,
+        Player5,
+        Player6,
+        Player7,
+        Player8,
+        Player9,
+        Player10,
+    }
+}

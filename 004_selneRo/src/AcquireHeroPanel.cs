@@ -1,14 +1,14 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.HeroSkins;
-using xGame.GameLogic.Store;
+using selneRo.DataManager.HeroSkins;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo;
 using cybeZo;

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.Project.Helper;
 using selneRo;
-using xGame.GameLogic.UILogic;
-using xGame.RemoteScript.Struct.UserDataRev;
+using selneRo.GameLogic.UILogic;
+using selneRo.RemoteScript.Struct.UserDataRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 

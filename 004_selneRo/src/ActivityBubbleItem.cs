@@ -2,15 +2,15 @@ using UnityEngine;
 using PlayerUIManager;
 using System;
 using System.Collections;
-using xGame.DataManager.UI;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.Helper;
+using selneRo.DataManager.UI;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
-using StoreItemType = xGame.DataManager.UI.UIMenuData.StoreItemType;
+using StoreItemType = selneRo.DataManager.UI.UIMenuData.StoreItemType;
 
 /// <summary>
 /// Bubble for one running offer: shows its name and time left, and jumps to the matching store, gem

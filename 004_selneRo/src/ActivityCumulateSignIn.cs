@@ -9,10 +9,10 @@ using AssetBundles;
 using cybeZo;
 using FastBuf;
 using selneRo.Project.Assets.Scripts.LocalPrefsDataManager;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.DataManager.Others;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.DataManager.Others;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
 

@@ -1,18 +1,18 @@
 using UnityEngine;
-using xGame.UnityEventListener;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UI;
-using xGame.DataManager;
+using selneRo.UnityEventListener;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UI;
+using selneRo.DataManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.Others.GameManager;
-using xGame.DataManager.Others.Package;
-using xGame.DataManager.HeroSkins;
-using xGame.DataManager.WeaponData;
+using selneRo.GameLogic;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.GameManager;
+using selneRo.DataManager.Others.Package;
+using selneRo.DataManager.HeroSkins;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameStates;
-using StoreItemType = xGame.DataManager.UI.UIMenuData.StoreItemType;
+using StoreItemType = selneRo.DataManager.UI.UIMenuData.StoreItemType;
 
 /// <summary>
 /// Entry for one hero skin reward: shows the award icon and a claim button whose state follows the

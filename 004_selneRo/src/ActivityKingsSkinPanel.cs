@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.UILogic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Store;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
 

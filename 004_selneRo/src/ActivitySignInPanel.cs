@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.PackageSystem;
 
 /// <summary>
 /// This host panel switches between the cumulative and monthly check-in views as the sign manager's

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 /// <summary>

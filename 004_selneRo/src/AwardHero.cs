@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 /// <summary>

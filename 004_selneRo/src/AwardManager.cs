@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.Protocol;
+using selneRo.Protocol;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 /// 物料枚举

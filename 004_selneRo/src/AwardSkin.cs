@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.Protocol;
+using selneRo.Protocol;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 public class AwardSkin : BaseAward 

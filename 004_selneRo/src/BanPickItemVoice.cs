@@ -1,12 +1,12 @@
 using UnityEngine;
 using System.Collections;
-using xGame.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra;
 using galvaTra.Audio;
 using cybeZo;
 using selneRo;
-using xGame.Events;
+using selneRo.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using CoClass;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.ConfigData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -2,8 +2,8 @@ using System;
 using UnityEngine;
 
 using galvaTra.Audio;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others.BattleNoticeSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.ConcreteController.CameraController;
+using selneRo.GameLogic.ConcreteController.CameraController;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.BattleDamageForGM;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;

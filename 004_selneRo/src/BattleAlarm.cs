@@ -2,7 +2,7 @@ using UnityEngine;
 using PrilaLorLogin.Proto;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.VoiceWords;
 using selneRo.Project.UIScript;

@@ -11,7 +11,7 @@ using evvaRa.Charactor;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.CreateMap.Help;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -12,7 +12,7 @@ using evvaRa.Charactor;
 using EACTORROLETYPE = evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE;
 using EACTORACTIONTYPE = evvaRa.Charactor.CharactorDataDefine.EACTORACTIONTYPE;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;

@@ -4,8 +4,8 @@ using UnityEngine;
 
 using cybeZo;
 using xGameDll;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts;

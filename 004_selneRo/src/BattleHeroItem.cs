@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using GC;
-using xGame.DataManager.DamageDps;
+using selneRo.DataManager.DamageDps;
 using selneRo.Project.Assets.Scripts.Camera._3rd.Controller;
 using selneRo.Project.Assets.Scripts.Circle;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
@@ -21,8 +21,8 @@ using galvaTra.Charactor;
 using galvaTra.Charactor.Charactor;
 using galvaTra.Charactor.CharactorModel;
 using cybeZo;
-using xGame.DataManager.WeaponData;
-using xGame.GameLogic.ConcreteController.CameraController;
+using selneRo.DataManager.WeaponData;
+using selneRo.GameLogic.ConcreteController.CameraController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 public class BattleHeroItem : NGUIBasePanel {

@@ -2,8 +2,8 @@
 
 using System;
 using UnityEngine;
-using xGame.GameLogic.Helper;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Helper;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections;
 
-using xGame.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.Utility;
-using xGame.Events;
+using selneRo.Utility;
+using selneRo.Events;
 using galvaTra;
 using galvaTra.Audio;
 using cybeZo;

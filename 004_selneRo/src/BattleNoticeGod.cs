@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 using galvaTra.Audio;
-using xGame.GameLogic.Others.BattleNoticeSystem;
+using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;

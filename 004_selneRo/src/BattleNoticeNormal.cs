@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Others.BattleNoticeSystem;
+using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.UIDataManager;

@@ -1,12 +1,12 @@
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using Project = selneRo.Project;
-using GameLogic = xGame.GameLogic;
+using GameLogic = selneRo.GameLogic;
 
 public class BattleTeachAdvanceOp : BattleTeachSys
 {

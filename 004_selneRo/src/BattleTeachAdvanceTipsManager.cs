@@ -3,15 +3,15 @@ using System.Collections;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Common;
 using System.Collections.Generic;
-using xGame.Math;
-using xGame.GameLogic.UIModule;
-using xGame.Unity;
+using selneRo.Math;
+using selneRo.GameLogic.UIModule;
+using selneRo.Unity;
 using Object = UnityEngine.Object;
 using Object1 = System.Object;
 using cybeZo;
 using selneRo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using UIManager = PlayerUIManager.UIManager;
 
 public class BattleTeachAdvanceTipsManager : BattleTeachManager

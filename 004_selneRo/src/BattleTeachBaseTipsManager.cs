@@ -3,7 +3,7 @@ using System.Collections;
 using cybeZo;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
-using GameLogic = xGame.GameLogic;
+using GameLogic = selneRo.GameLogic;
 using Project = selneRo.Project;
 using DataManager = selneRo.Project.Assets.Scripts.DataManager;
 using LevelScript = selneRo.Project.Assets.Scripts.LevelScript;

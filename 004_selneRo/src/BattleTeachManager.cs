@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using galvaTra.Audio;
-using xGame.GameLogic.BattleTeachSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 using PlayerUIManager;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;

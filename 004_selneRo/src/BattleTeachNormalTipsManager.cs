@@ -17,8 +17,8 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using evvaRa.Charactor;
 using galvaTra.Charactor;
 
-using xGame.ClientInstruction;
-using xGame.GameLogic.UILogic;
+using selneRo.ClientInstruction;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 
 public class BattleTeachNormalTipsManager : BattleTeachManager

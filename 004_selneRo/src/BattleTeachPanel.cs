@@ -5,7 +5,7 @@ using selneRo.Project.Data;
 using selneRo.Project.Helper;
 using selneRo.Project.UCEngine.UIWidget;
 using selneRo.Project.UIScript;
-using xGame.GameLogic;
+using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;

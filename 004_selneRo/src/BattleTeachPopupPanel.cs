@@ -4,8 +4,8 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.GameLogic.UILogic.GameHallLogic;
-using xGame.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using PlayerUIManager;
 

@@ -1,10 +1,10 @@
 using System.Collections;
 using UnityEngine;
-using xGame.EventSys;
-using xGame.GameLogic.BattleTeachSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.GameHallLogic;
-using xGame.GameLogic.UILogic.BattleShow;
+using selneRo.EventSys;
+using selneRo.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic.BattleShow;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameSystem.NotifyPlayer;

@@ -3,7 +3,7 @@ using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 /// <summary>

@@ -3,7 +3,7 @@ using UnityEngine;
 using cybeZo;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.BattleTeachSystem;
 
 /// <summary>
 /// Timed tip text shown either at the top or at the bottom.

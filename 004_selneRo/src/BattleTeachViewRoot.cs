@@ -11,10 +11,10 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.UIScript;
 using selneRo.Project.Helper;
 using evvaRa.Charactor;
-using xGame.GameLogic.BattleView.Game.UI;
-using xGame.GameLogic.Store.BattleShop;
+using selneRo.GameLogic.BattleView.Game.UI;
+using selneRo.GameLogic.Store.BattleShop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using galvaTra.Audio;
 using cybeZo;
 

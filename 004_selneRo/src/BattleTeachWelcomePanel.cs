@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using cybeZo;
-using xGame.GameLogic.BattleTeachSystem;
+using selneRo.GameLogic.BattleTeachSystem;
 
 public class BattleTeachWelcomePanel : NGUIBasePanel {
 

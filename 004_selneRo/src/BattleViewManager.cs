@@ -12,14 +12,14 @@ using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using Voice;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using galvaTra.FX;
 using Object = UnityEngine.Object;
 

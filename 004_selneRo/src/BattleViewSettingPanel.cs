@@ -7,11 +7,11 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.UI;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UI;
-using xGame.Extend;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UI;
+using selneRo.Extend;
 using galvaTra.FX;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// Settings panel shown during battle: reads stored preferences into its toggles on show and writes

@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// Generic on/off setting stored under key. When enabled it can make a linked setting usable, and

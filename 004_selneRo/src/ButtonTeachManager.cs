@@ -248,7 +248,7 @@ public class ButtonTeachManager : TSingleton<ButtonTeachManager>, IDisposable
     {
         int returnValue = 0;
         // lua载入改为从package读取
-        xGameLuaMgr luamanager = UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
+        selneRoLuaMgr luamanager = UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
         if (luamanager == null)
         {
             Debug.LogError("not found luafile:UILua/UILua");
@@ -278,7 +278,7 @@ public class ButtonTeachManager : TSingleton<ButtonTeachManager>, IDisposable
     {
         int returnValue = 0;
         // lua载入改为从package读取
-        xGameLuaMgr luamanager = UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
+        selneRoLuaMgr luamanager = UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
         if (luamanager == null)
         {
             Debug.LogError("not found luafile:UILua/UILua");

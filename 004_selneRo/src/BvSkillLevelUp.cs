@@ -16,8 +16,8 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.UI.SkillSvr;
 using evvaRa.Skill;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
-using xGame.GameLogic;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic;
+using selneRo.GameLogic.Others;
 using cybeZo;
 
 public class BvSkillLevelUp : MonoBehaviour

@@ -19,7 +19,7 @@ public class CHallSceneBase : MonoBehaviour
 
     protected void sdkLanguageProcess()
     {
-        xGameLuaMgr luaMgr = cybeZo.UniluaManager.UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
+        selneRoLuaMgr luaMgr = cybeZo.UniluaManager.UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
         if (luaMgr == null)
         {
             UnityEngine.Debug.LogError("not found luafile:" + m_PathluaFile);

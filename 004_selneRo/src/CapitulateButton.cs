@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogicBase.UILogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogicBase.UILogic;
 
 /// <summary>
 /// Surrender button. It stays faded until CapitulateSystem reports it active, and after a request

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 
 /// <summary>
 /// 聊天信息Item

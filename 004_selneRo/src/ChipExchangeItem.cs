@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using PlayerUIManager;
 using BattleProp = selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp.BattleProp;
 using BattlePropManager = selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp.BattlePropManager;
-using xGame.GameLogic.GameHallLogic.Chip;
-using HeroSkinsDataManager = xGame.DataManager.HeroSkins.HeroSkinsDataManager;
+using selneRo.GameLogic.GameHallLogic.Chip;
+using HeroSkinsDataManager = selneRo.DataManager.HeroSkins.HeroSkinsDataManager;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.UIScript;
-using xGame.DataManager.UI.UIMenuData;
+using selneRo.DataManager.UI.UIMenuData;
 using selneRo.Project.Assets.Scripts.GameStates;
 
 /// <summary>

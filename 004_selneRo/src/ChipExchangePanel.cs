@@ -3,9 +3,9 @@ using UnityEngine;
 using UIDefine = selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine;
 using System.Collections.Generic;
 using System.Collections;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.GameHallLogic.Chip;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
 

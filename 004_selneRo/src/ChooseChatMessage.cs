@@ -16,11 +16,11 @@ using selneRo.Project.Assets.Scripts.UILogic.UIUnitData.UnitControl;
 using cybeZo;
 using XmlData;
 using selneRo.Project.Assets.Scripts.Logic;
-using xGame.GameLogic.UISoundLogic;
-using xGame.GameLogic.UILogic;
-using UILogicEventDefine = xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.Network.GameSocket;
-using xGame.Network.Client;
+using selneRo.GameLogic.UISoundLogic;
+using selneRo.GameLogic.UILogic;
+using UILogicEventDefine = selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.Network.GameSocket;
+using selneRo.Network.Client;
 
 /// <summary>
 /// Quick-chat picker: lists the preset phrases for the current map mode, sends the chosen one and

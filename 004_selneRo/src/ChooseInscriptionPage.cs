@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGame.GameLogic.Others.SettingSystem;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others.SettingSystem;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
 using cybeZo;
 
 /// <summary>

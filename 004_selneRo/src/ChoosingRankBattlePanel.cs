@@ -1,7 +1,7 @@
 using UnityEngine;
-using xGame.UI;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
+using selneRo.UI;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using Data;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Helper;
-using xGame.DataManager.Corps; 
+using selneRo.DataManager.Corps; 
 
 /// <summary>
 /// Team detail screen backed by a dynamic scroll view of members.

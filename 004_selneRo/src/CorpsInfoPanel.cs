@@ -2,16 +2,16 @@ using UnityEngine;
 using System;
 using System.Collections.Generic;
 using System.Collections;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using Data;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
-using xGame.DataManager.Corps;
+using selneRo.DataManager.Corps;
 
 /// <summary>
 /// Team detail screen: shows base info and member list for one team ID and handles join requests

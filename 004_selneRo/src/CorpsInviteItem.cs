@@ -3,13 +3,13 @@ using cybeZo;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.Mail;
-using xGame.RemoteScript;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.RemoteScript;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.UtilityTool;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using TClient;
 
 /// <summary>

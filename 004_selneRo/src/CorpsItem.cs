@@ -1,12 +1,12 @@
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Helper;
-using xGame.DataManager.Corps;
-using xGame.GameLogic.UILogic;
-using xGame.RemoteScript;
+using selneRo.DataManager.Corps;
+using selneRo.GameLogic.UILogic;
+using selneRo.RemoteScript;
 using TClient.Lbs;
-using xGame.DataManager.Country;
+using selneRo.DataManager.Country;
 
 /// <summary>
 /// One row of the guild list. Clicking it passes corpsID to the parent CorpsListPanel.

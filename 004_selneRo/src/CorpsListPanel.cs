@@ -3,16 +3,16 @@ using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.UIControl;
-using xGame.RemoteScript;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.RemoteScript;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Normal;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.DataManager.Corps;
+using selneRo.DataManager.Corps;
 
 /// <summary>
 /// Guild list screen. Fills a recycled scroll list from CorpsSystem; on the first Show after

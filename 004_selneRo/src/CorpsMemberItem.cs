@@ -1,14 +1,14 @@
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.DataManager.HonorData;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.DataManager.HonorData;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
-using xGame.RemoteScript;
-using xGame.GameLogic.UILogic;
+using selneRo.RemoteScript;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// Decides which actions a member row offers.

@@ -4,8 +4,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.DataManager.HonorData;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.DataManager.HonorData;
 using cybeZo;
 
 

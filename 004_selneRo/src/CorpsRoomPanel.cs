@@ -5,11 +5,11 @@ using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 public class CorpsRoomPanel : NGUIBasePanel {
     private const float disableAlpha = 0.4f;

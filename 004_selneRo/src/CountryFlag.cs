@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo;
-using xGame.DataManager.Nationality;
-using xGame.GameLogic.Others;
+using selneRo.DataManager.Nationality;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>

@@ -3,8 +3,8 @@ using System.Collections;
 using System;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
 
 /// <summary>

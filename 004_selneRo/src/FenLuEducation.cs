@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// Switch for the tutorial option. The public flag mirrors the switch state, and the initial state

@@ -4,10 +4,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
-using xGame.GameLogic.Others.Rank;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.Rank;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.MessageCenter;
+using selneRo.MessageCenter;
 
 /// <summary>
 /// 战力排行Panel

@@ -4,7 +4,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using System;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
-using xGame.GameLogic.Others.SceneMgr;
+using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.UIScript;
 
 

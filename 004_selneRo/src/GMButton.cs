@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using xGame.GameLogic.GM;
+using selneRo.GameLogic.GM;
 
 /// <summary>
 /// Hidden entry to the GM panel: tap the second button at least three times, then hold the first

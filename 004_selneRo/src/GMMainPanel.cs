@@ -1,6 +1,6 @@
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.GM;
+using selneRo.GameLogic.GM;
 
 /// <summary>
 /// GM panel with a command page and a log page; only one page is active at a time.

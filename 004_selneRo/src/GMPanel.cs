@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

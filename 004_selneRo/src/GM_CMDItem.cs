@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.GM;
+using selneRo.GameLogic.GM;
 
 /// <summary>
 /// One row of the command history, showing the command text and its result.

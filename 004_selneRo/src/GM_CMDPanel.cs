@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xGame.GameLogic.GM;
+using selneRo.GameLogic.GM;
 using cybeZo;
 
 /// <summary>

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.GM;
+using selneRo.GameLogic.GM;
 using cybeZo;
 using System.Collections.Generic;
 

@@ -6,8 +6,8 @@ using System.Threading;
 
 using UnityEngine;
 using selneRo;
-using xGame.GameLogic.Others.SceneMgr;
-using xGame.GameLogic.ConcreteController.CameraController;
+using selneRo.GameLogic.Others.SceneMgr;
+using selneRo.GameLogic.ConcreteController.CameraController;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Engine.Utility;
-using xGame.GameLogic.ConcreteCharactor;
+using selneRo.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController;
 using selneRo.Project.Assets.Scripts.AIObject;

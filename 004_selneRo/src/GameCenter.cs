@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using UnityEngine.SocialPlatforms;
 using cybeZo;
-using xGame.GameLogic.Others.CharactorInfoSystem;
+using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 

@@ -1,11 +1,11 @@
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.Others.InscriptionSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.StaticData;
+using selneRo.StaticData;
 using galvaTra.Audio;
 using cybeZo;
 

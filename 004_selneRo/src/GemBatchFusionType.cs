@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Helper;
-using xGame.GameLogic.UILogic;
-using xGame.Bag_InventorySys.Menu;
+using selneRo.GameLogic.UILogic;
+using selneRo.Bag_InventorySys.Menu;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Define;

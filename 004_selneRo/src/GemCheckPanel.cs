@@ -4,13 +4,13 @@ using System.Collections.Generic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using xGame.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.GameLogic.UILogic.GameHallLogic;
-using xGame.Proto;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.Proto;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Helper;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
 
 /// <summary>

@@ -2,8 +2,8 @@ using UnityEngine;
 using System.Collections;
 using cybeZo;
 using System.Collections.Generic;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.UILogic;
 /// <summary>
 /// Confirmation dialog for breaking gems into stones; shows either one gem's details or a total for
 /// a batch, and sends the decompose request for the stored instance IDs.

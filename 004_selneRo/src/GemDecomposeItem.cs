@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
-using xGame.GameLogic.Network.PlayerBasic;
-using xGame.XData;
+using selneRo.GameLogic.Network.PlayerBasic;
+using selneRo.XData;
 
 /// <summary>
 /// 宝石分解列表子项

@@ -2,23 +2,23 @@ using UnityEngine;
 using cybeZo;
 using selneRo;
 using selneRo.Project;
-using xGame.DataManager;
-using xGame.DataManager.Gem;
-using xGame.DataManager.UI;
+using selneRo.DataManager;
+using selneRo.DataManager.Gem;
+using selneRo.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.PvP;
 using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.Item;
 using selneRo.Project.UIScript;
-using xGame.Utility;
+using selneRo.Utility;
 using xGameUI;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.GameLogic;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 
 public class GemDecomposePanel : NGUIBasePanel
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.GameLogic.Others.InscriptionSystem;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.Others.GemSystem;
 
 /// <summary>
 /// 进入界面的宝石装备信息

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
 
 public class GemInfoOfSlotPanel : NGUIBasePanel

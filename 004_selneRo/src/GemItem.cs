@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
 
 /// <summary>

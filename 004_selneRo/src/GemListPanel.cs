@@ -4,11 +4,11 @@ using System.Collections.Generic;
 using UnityEngine;
 using PlayerUIManager;
 using ProtoTable;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using UnityEngine.Events;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 
 public class GemListPanel : NGUIBasePanel
 {

@@ -3,11 +3,11 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using GameLogic;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.Others.TalentSystem;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.Project.UIScript;
 using cybeZo;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 
 /// <summary>
 /// Hosts the gem menu and swaps child panels by GemPage, asking whether to save unsaved equip

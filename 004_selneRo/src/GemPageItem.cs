@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
 

@@ -3,15 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Text;
 
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Config;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
-using xGame.Team;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.Team;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using cybeZo;
 using PlayerUIManager;
 

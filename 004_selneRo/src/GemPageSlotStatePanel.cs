@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;

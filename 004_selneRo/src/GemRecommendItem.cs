@@ -1,10 +1,10 @@
 using UnityEngine;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
-using xGame.DataManager.Gem;
+using selneRo.DataManager.Gem;
 using selneRo.Project.UIScript;
 
 /// <summary>

@@ -1,11 +1,11 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 

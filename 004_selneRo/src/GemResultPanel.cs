@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
-using xGame.GameLogic.Others.InscriptionSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;
 

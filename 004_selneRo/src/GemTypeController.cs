@@ -5,7 +5,7 @@ using UnityEngine.Events;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 
 /// <summary>
 /// Collapsible list of one gem type; the switch and the list show only when the type has at least

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using selneRo.Project;
-using xGame.DataManager.Gem;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager.Gem;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using selneRo.Project.Helper;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
 using galvaTra.Audio;
 
 /// <summary>

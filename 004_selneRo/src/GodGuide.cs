@@ -3,7 +3,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using galvaTra.MemCache.GameObjectCachePool;
 using galvaTra.Timer;
 using cybeZo;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 

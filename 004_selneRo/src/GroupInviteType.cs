@@ -1,11 +1,11 @@
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using UnityEngine;
 using System.Collections.Generic;
 using System;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others.CorpsSystem;
 using cybeZo;
 using selneRo.Project.UIScript;
 

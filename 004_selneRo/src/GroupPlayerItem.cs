@@ -1,13 +1,13 @@
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using PlayerUIManager;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using AssetBundles;
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 
 /// <summary>
 /// One team member slot: avatar, name, country flag, head frame, corps icon, ready or waiting mark,

@@ -1,16 +1,16 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using xGame.GameLogic.Others.CharactorSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.Others.CharactorSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
 using cybeZo;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.CorpsSystem;
 using System.Collections.Generic;
 
 /// <summary>

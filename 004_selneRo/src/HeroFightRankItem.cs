@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Others.Rank;
+using selneRo.GameLogic.Others.Rank;
 
 /// <summary>
 /// 英雄战斗数据实体

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others.Rank;
+using selneRo.GameLogic.Others.Rank;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
 

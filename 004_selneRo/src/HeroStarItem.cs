@@ -2,8 +2,8 @@ using System.Collections;
 
 using UnityEngine;
 
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.GameLogic.Others.WeekFree;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.Others.WeekFree;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameDefine;
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -1,4 +1,4 @@
-using xGame.DataManager.HonorData;
+using selneRo.DataManager.HonorData;
 
 public class HonorHelper
 {

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.DataManager.HonorData;
+using selneRo.DataManager.HonorData;
 
 public class HonorIcon : MonoBehaviour
 {

@@ -1,6 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.HonorData;
+using selneRo.DataManager.HonorData;
 using cybeZo;
 using UnityEngine;
 

@@ -1,6 +1,6 @@
 using selneRo;
-using xGame.DataManager.HonorData;
-using xGame.GameLogic.Others.HonorSystem;
+using selneRo.DataManager.HonorData;
+using selneRo.GameLogic.Others.HonorSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.UIDataManager;

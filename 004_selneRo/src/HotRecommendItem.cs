@@ -1,9 +1,9 @@
 using UnityEngine;
 
 using selneRo;
-using xGame.DataManager.HeroSkins;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.Store;
+using selneRo.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
@@ -11,7 +11,7 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 
 using PlayerUIManager;
 

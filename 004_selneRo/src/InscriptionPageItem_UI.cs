@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
-using xGame.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.Equipment;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.Data_Common.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// Row for one gem page: it shows the name, marks itself as chosen, and opens a rename input.

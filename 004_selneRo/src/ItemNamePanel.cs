@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xGame.GameLogic.ItemUnit;
+using selneRo.GameLogic.ItemUnit;
 using cybeZo;
 using selneRo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using NapkinPlayerLibrary.Struct;
-using xGame.Others;
+using selneRo.Others;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 

@@ -1,10 +1,10 @@
 using UnityEngine;
 using System.Collections;
-using xGame.Others;
+using selneRo.Others;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 
 public class LanCreateRoomPanel : NGUIBasePanel

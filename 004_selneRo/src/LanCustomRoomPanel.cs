@@ -1,12 +1,12 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.Others;
+using selneRo.Others;
 using NapkinPlayerLibrary.Struct;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using ProtoTable;
 using selneRo.Project.Assets.Scripts.GameStates;

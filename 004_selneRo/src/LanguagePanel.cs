@@ -1,15 +1,15 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using PlayerUIManager;
-using xGame.GameLogic.Packets.C2Gate;
+using selneRo.GameLogic.Packets.C2Gate;
 
 /// <summary>
 /// Language picker with five slots. Choosing a new language asks for confirmation, saves it,

@@ -7,12 +7,12 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
-using xGame.GameLogic;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 
 public class LeagueMatchItem : MonoBehaviour

@@ -1,11 +1,11 @@
 using System;
 using System.Collections;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.Others.Config;
-using xGame.GameLogic.Others.Config.Struct;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.LeagueSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Others.Config;
+using selneRo.GameLogic.Others.Config.Struct;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.UILogic;
 using UnityEngine;
 
 using cybeZo;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.LeagueSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using cybeZo;

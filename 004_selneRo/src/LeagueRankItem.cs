@@ -1,6 +1,6 @@
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.LeagueSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.UILogic;
 using UnityEngine;
 
 using cybeZo;

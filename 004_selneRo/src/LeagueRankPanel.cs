@@ -2,11 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
 
 /// <summary>
 /// Ranking list for one match, either the preselection rankings with the player's own team pinned

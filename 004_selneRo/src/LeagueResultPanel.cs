@@ -1,10 +1,10 @@
 using UnityEngine;
-using xGame.DataManager.Corps;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.DataManager.Corps;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts;
-using xGame.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.LevelScript;

@@ -5,17 +5,17 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager;
 using selneRo.Project.UIScript;
 using cybeZo;
 using GameData = selneRo.Project.Assets.Scripts.DataManager.UserData;
-using LogicUIStringHelper = xGame.GameLogic.UILogic.UIStringHelper;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.Others.CorpsSystem;
+using LogicUIStringHelper = selneRo.GameLogic.UILogic.UIStringHelper;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Others.CorpsSystem;
 public class LeagueSelectPlayersPanel : NGUIBasePanel
 {
 	/// <summary>

@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 /// <summary>
 /// 联赛报名界面子项脚本;
 /// </summary>

@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using System.Collections;
-using xGame.GameLogic.Others.LeagueSystem;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Helper;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 /// <summary>
 /// 报名界面脚本;

@@ -1,9 +1,9 @@
 using UnityEngine;
-using xGame.Client;
-using xGame.GameLogic.UILogic;
+using selneRo.Client;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.OB;
-using xGame.GameLogic.HttpCommunicationLogic;
-using xGame.Contents.SceneObj;
+using selneRo.GameLogic.HttpCommunicationLogic;
+using selneRo.Contents.SceneObj;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 

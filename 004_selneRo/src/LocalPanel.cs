@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections.Generic;
 using cybeZo;
-using xGame.RemoteScript;
-using xGame.Others;
+using selneRo.RemoteScript;
+using selneRo.Others;
 using selneRo.Project;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.RemoteScript;

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using cybeZo;
-using xGame.Others;
+using selneRo.Others;
 using selneRo.Project.UIScript;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 
 /// <summary>
 /// One player slot in a room: name, avatar and ready/wait state, refreshed from a Summoner.

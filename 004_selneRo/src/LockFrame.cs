@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// Frame-lock switch. isLock mirrors the switch state for readers elsewhere. The initial state

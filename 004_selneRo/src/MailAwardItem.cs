@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using selneRo;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AssignProp;

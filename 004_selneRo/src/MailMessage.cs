@@ -2,10 +2,10 @@ using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic;
-using xGame.DataManager.Mail;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic;
+using selneRo.DataManager.Mail;
 using UnityEngine.Events;
 
 /// <summary>

@@ -3,10 +3,10 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.UIScript;
 
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others.CorpsSystem;
 using UnityEngine.Events;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 
 ///////mail friend corps CorpsInvite

@@ -3,7 +3,7 @@ using System.Collections;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// Popup that asks the player to accept a presale or cloud-storage agreement before an action

@@ -1,11 +1,11 @@
 using System;
 using UIWidgets;
 using UnityEngine;
-using xGame.EventSystem;
-using xGame.GameLogic.GameEvent;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.DownloadSignTime;
+using selneRo.EventSystem;
+using selneRo.GameLogic.GameEvent;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.DownloadSignTime;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameDefine;

@@ -3,7 +3,7 @@ using UnityEngine.Events;
 
 using System.Collections;
 using cybeZo;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// message confirm panel

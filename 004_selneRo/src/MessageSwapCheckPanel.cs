@@ -1,7 +1,7 @@
 using PlayerUIManager;
 using UnityEngine;
-using xGame.DataManager.UIString;
-using xGame.GameLogic.Others;
+using selneRo.DataManager.UIString;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.GameDefine;
 using selneRo.Project.Helper;
 using cybeZo;

@@ -2,7 +2,7 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
 using galvaTra.Audio;

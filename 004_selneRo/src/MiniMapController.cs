@@ -140,7 +140,7 @@ public class MiniMapController : MonoBehaviour
                     {
                         return;
                     }
-                    go = cybeZo.Helper.selneRoObjectUtility.selneRoAddChild(pMiniMapContainer, obj);
+                    go = cybeZo.Helper.xGameObjectUtility.xGameAddChild(pMiniMapContainer, obj);
 
                     UISprite pSprite = go.GetComponent<UISprite>();
                     // Icon size in pixels depends on role. Towers keep the size set in their
@@ -296,7 +296,7 @@ public class MiniMapController : MonoBehaviour
             {
                 m_DirRoleList[curObj.InstanceID].SetActive(false);
 
-                GameObject go = cybeZo.Helper.selneRoObjectUtility.selneRoAddChild(pMiniMapContainer, TowerDead);
+                GameObject go = cybeZo.Helper.xGameObjectUtility.xGameAddChild(pMiniMapContainer, TowerDead);
                 if (null != go)
                 {
                     UISprite pSprite = go.GetComponent<UISprite>();

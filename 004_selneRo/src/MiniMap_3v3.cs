@@ -17,7 +17,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
 using selneRo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;

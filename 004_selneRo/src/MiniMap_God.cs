@@ -5,7 +5,7 @@ using cybeZo.Helper;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 
 /// <summary>

@@ -2,7 +2,7 @@ using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Helper;

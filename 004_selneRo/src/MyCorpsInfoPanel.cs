@@ -2,15 +2,15 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
-using xGame.DataManager.Corps;
+using selneRo.DataManager.Corps;
 using PlayerUIManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using selneRo.Project.Helper;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 public class MyCorpsInfoPanel : NGUIBasePanel {
     public const float disableAlpha = 0.3f;

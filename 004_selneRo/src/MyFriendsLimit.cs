@@ -3,7 +3,7 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
 
 /// <summary>

@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.DataManager.Nationality;
+using selneRo.DataManager.Nationality;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 /// <summary>
 /// One selectable row in the nationality list; clicking it reports its ID to the parent panel.

@@ -1,8 +1,8 @@
 using UnityEngine;
 
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>

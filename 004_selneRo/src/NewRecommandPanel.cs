@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo;
-using xGame.GameLogic.Store;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

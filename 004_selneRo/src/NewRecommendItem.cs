@@ -1,7 +1,7 @@
 using UnityEngine;
-using xGame.DataManager.HeroSkins;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.UserData;

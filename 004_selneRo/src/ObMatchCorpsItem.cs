@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.OB;
 using cybeZo;

@@ -1,8 +1,8 @@
 using System.Collections;
 using System.Text;
 using AbMgr;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript;

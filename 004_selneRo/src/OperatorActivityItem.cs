@@ -3,18 +3,18 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using xGame.GameLogic;
-using xGame.GameLogic.Others;
-using xGame.DataManager;
-using xGame.DataManager.Others;
+using selneRo.GameLogic;
+using selneRo.GameLogic.Others;
+using selneRo.DataManager;
+using selneRo.DataManager.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Helper;
-using xGame.GameLogic.GameStrategy;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Helper;
+using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Helper;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
 

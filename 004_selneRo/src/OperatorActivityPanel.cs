@@ -3,20 +3,20 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using cybeZo;
-using xGame.DataManager.Others;
-using xGame.DataManager.UI;
+using selneRo.DataManager.Others;
+using selneRo.DataManager.UI;
 using PlayerUIManager;
-using xGame.DataManager.Client;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.Helper;
+using selneRo.DataManager.Client;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 public class OperatorActivityPanel : NGUIBasePanel 
 {
     public readonly string itemPath = "UIPrefab/MainInterface/Package/OperatorActivityItem";

@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.Utility;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Share;
 using DG.Tweening;
 using System.Collections.Generic;
 using selneRo.Project.UIScript;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.UIManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using xGame.GameLogic.ConcreteController.CameraController;
+using selneRo.GameLogic.ConcreteController.CameraController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra.Audio;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

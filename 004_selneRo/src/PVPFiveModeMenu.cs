@@ -1,11 +1,11 @@
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 /// <summary>
 /// Lobby entry for the five-player mode. Unlock state is read once in Awake, so a change in battle

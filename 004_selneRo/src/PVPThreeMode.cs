@@ -3,10 +3,10 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 
 /// <summary>
 /// Lobby entry for the three-player mode, with tutorial hooks that move this button under a

@@ -1,12 +1,12 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.ConfigFile;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.ConfigFile;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.PackageSystem;
-using xGame.GameLogic.Event.Dispatch;
-using xGame.GameLogic.Event.Message;
+using selneRo.GameLogic.PackageSystem;
+using selneRo.GameLogic.Event.Dispatch;
+using selneRo.GameLogic.Event.Message;
 using selneRo.Project.Assets.Scripts.DataManager.StaticConfig;
 using cybeZo;
 

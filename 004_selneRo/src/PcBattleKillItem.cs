@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xGame.GameLogic.Others.BattleNoticeSystem;
+using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.UIScript;
 
 public class PcBattleKillItem : MonoBehaviour

@@ -1,4 +1,4 @@
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using cybeZo;
 using UnityEngine.Events;
 using UnityEngine;

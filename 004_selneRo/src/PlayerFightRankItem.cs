@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others.Rank;
+using selneRo.GameLogic.Others.Rank;
 
 /// <summary>
 /// One leaderboard row for combat power, also used for the viewer's own entry.

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 /// <summary>

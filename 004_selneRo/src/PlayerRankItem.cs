@@ -4,7 +4,7 @@ using cybeZo;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.DataManager.HonorData;
+using selneRo.DataManager.HonorData;
 
 /// <summary>
 /// 玩家生涯头像处理脚本

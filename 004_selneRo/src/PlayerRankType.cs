@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.DataManager.HonorData;
-using xGame.DataManager.PlayerRankData;
+using selneRo.DataManager.HonorData;
+using selneRo.DataManager.PlayerRankData;
 
 /// <summary>
 /// Rank badge that shows a medal, stars, rank name and score for one honor entry, and can be dimmed

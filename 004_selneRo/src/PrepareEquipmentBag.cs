@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 

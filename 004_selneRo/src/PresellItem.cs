@@ -4,19 +4,19 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
-using xGame.DataManager;
-using xGame.DataManager.UI;
+using selneRo.DataManager;
+using selneRo.DataManager.UI;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
-using xGame.DataManager.HeroSkins;
+using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using xGame.GameLogic.Store;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LocalPrefsDataManager;
-using xGame.Scene.HeroAvatar;
+using selneRo.Scene.HeroAvatar;
 using selneRo.Project.UIScript;
 
 /// <summary>

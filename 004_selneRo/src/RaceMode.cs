@@ -5,7 +5,7 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// League entry: region-dependent visuals and a button that only shows a notice instead of starting

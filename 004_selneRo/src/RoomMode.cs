@@ -2,13 +2,13 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using UI.Hero_Info;
-using xGame.Reporting;
+using selneRo.Reporting;
 using cybeZo;
-using xGame.GameLogic.Graphics;
+using selneRo.GameLogic.Graphics;
 
 /// <summary>
 /// Lobby button for the friend-room mode. It stays grayed and locked until the player has fought

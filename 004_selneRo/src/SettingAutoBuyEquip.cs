@@ -1,8 +1,8 @@
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using PlayerUIManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>

@@ -1,7 +1,7 @@
 using evvaRa.XData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
-using xGame.ClientServer;
+using selneRo.ClientServer;
 using selneRo.Project.Assets.Scripts.Network.Send;
 
 using UnityEngine;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 public class SettingSpeaker : BaseSystemSetting
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic;
 
 public class SettingVibrancy : BaseSystemSetting
 {

@@ -5,7 +5,7 @@ using System.Text;
 using cybeZo;
 using galvaTra;
 using selneRo;
-using xGame.Others;
+using selneRo.Others;
 using PlayerUIManager;
 using UnityEngine.Events;
 using Voice;

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.LocalImpl.Util;
+using selneRo.LocalImpl.Util;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using galvaTra.Charactor;
 using galvaTra.MemCache.GameObjectCachePool;
@@ -56,7 +56,7 @@ public class SkillButtonPressEffect : IDisposable
 
     private DynamicCharactor curHero = null;
     private selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor.HeroSkillModel curSkillModel = null;
-    private cybeZo.Unilua.xGameLuaMgr state;
+    private cybeZo.Unilua.selneRoLuaMgr state;
 
     public static SkillButtonPressEffect Instance
     {

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic;
 
 public class SliderSetting : BaseSystemSetting
 {

@@ -1,12 +1,12 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UI.UIScript;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.DataManager;
+using selneRo.DataManager;
 using selneRo.Project.Helper;
-using xGame.GameLogic.Others.ChargeSystem;
-using xGame.RemoteScript.DataMgr;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.RemoteScript.DataMgr;
 using selneRo.Project.UIScript;
 
 /// <summary>

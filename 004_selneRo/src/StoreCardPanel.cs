@@ -1,14 +1,14 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.UI.Common;
 using selneRo.Project.Assets.Scripts.UI.UIScript;
 using selneRo.Project.Assets.Scripts.UIEvent;
 using selneRo.Project.Helper;
-using xGame.DataManager;
-using xGame.GameLogic.Others.ChargeSystem;
+using selneRo.DataManager;
+using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 

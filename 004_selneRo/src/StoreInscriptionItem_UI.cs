@@ -8,7 +8,7 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using galvaTra.DataComponet;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic;
 
 //装备道具商店物品项
 public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI

@@ -6,14 +6,14 @@ using selneRo.Project.Assets.Scripts.Auxiliary;
 using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.GameStrategy;
-using xGame.DataManager.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.DataManager.Others;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.GameLogic;
+using selneRo.GameLogic;
 using cybeZo;
-using xGame.GameLogic.Store;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Helper;
 
 

@@ -5,16 +5,16 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using xGame.DataManager.Others;
+using selneRo.DataManager.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;
 using galvaTra.Audio;
-using xGame.GameLogic.Others.Config;
-using xGame.GameLogic.Others.Config.Struct;
+using selneRo.GameLogic.Others.Config;
+using selneRo.GameLogic.Others.Config.Struct;
 using cybeZo;
 
 public class StoreLuckyPackagePanel : NGUIBasePanel

@@ -4,7 +4,7 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using System.Text;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using UnityEngine.Events;

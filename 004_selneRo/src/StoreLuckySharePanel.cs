@@ -5,10 +5,10 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.RemoteScript.DataMgr;
+using selneRo.RemoteScript.DataMgr;
 using PlayerUIManager;
 using System;
 

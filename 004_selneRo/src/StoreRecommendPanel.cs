@@ -2,10 +2,10 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.PackageSystem;
 using PlayerUIManager;
 using selneRo.Project;
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
-using xGame.GameLogic.PlayerModule;
-using xGame.DataManager.WeaponData;
-using xGame.DataManager.Base;
+using selneRo.GameLogic.PlayerModule;
+using selneRo.DataManager.WeaponData;
+using selneRo.DataManager.Base;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.ItemDataBase;
 using selneRo.Project.UIScript;

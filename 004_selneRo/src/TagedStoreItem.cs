@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.GameLogic;
-using xGame.GameLogic.Store;
+using selneRo.GameLogic;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop;
 using cybeZo;

@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.DataManager.Talent;
-using xGame.GameLogic.Others.TalentSystem;
-using xGame.UIDataManager;
+using selneRo.DataManager.Talent;
+using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.UIDataManager;
 
 /// <summary>
 /// Slot grid plus the name and description labels for a hero's talents; alphas can be overridden

@@ -1,10 +1,10 @@
 using UnityEngine;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.DataManager.Others;
+using selneRo.DataManager.Others;
 using Scrolltemplate;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 /// <summary>

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 using cybeZo;
 using galvaTra.Audio;
 using galvaTra.MemCache.GameObjectCachePool;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.AIObject;

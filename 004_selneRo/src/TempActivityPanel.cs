@@ -2,16 +2,16 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.DataManager.Others;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.DataManager.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets;
-using xGame.GameLogic;
-using xGame.GameLogic.GameStrategy;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// Panel for one operator activity: title, time or countdown, intro text, reward icons and a jump,

@@ -3,15 +3,15 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets;
-using xGame.GameLogic;
-using xGame.GameLogic.GameStrategy;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// Variant of the activity panel with an intro text, an optional jump button and a web image in

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// One banner slot in the wrap content; index is the real banner index set by the panel, used to

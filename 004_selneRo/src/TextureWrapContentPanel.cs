@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// Banner carousel over a UIWrapContent that can page itself: wait autoTurnPageWaitTime seconds,

@@ -1,11 +1,11 @@
 using UnityEngine;
 
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 
 /// <summary>
 /// One page of the textures activity panel: shows the downloaded picture for the current entry and

@@ -2,25 +2,25 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.Message;
-using xGame.Net;
-using xGame.Net.State;
+using selneRo.Message;
+using selneRo.Net;
+using selneRo.Net.State;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.UILogic.UI;
-using xGame.GameLogic.UILogic;
-using xGame.UIControlHelper;
+using selneRo.GameLogic.UILogic;
+using selneRo.UIControlHelper;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using xGame.GameLogic.UILogic.GameHallLogic;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.UIScript;
-using ChargeType = xGame.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent;
-using xGame.GameLogic.Others.CharactorInfoSystem;
-using xGame.GameLogic.UILogic.VoiceSystem;
-using xGame.Packet;
+using ChargeType = selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent;
+using selneRo.GameLogic.Others.CharactorInfoSystem;
+using selneRo.GameLogic.UILogic.VoiceSystem;
+using selneRo.Packet;
 
 public class ThirdPtfMgr : MonoBehaviour
 {

@@ -1,10 +1,10 @@
-using xGame.GameLogic.Graphics;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Graphics;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.UIScript;
-using xGame.Reporting;
+using selneRo.Reporting;
 using cybeZo;
 using Debug = UnityEngine.Debug;
 using UnityEngine;

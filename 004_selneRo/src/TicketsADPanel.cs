@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others.ChargeSystem;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.UI;

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.Tips;
+using selneRo.DataManager.Tips;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 public class TipsDisplay : MonoBehaviour 
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Others.TreasureSystem;
+using selneRo.GameLogic.Others.TreasureSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 /// <summary>

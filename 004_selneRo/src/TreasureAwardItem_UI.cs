@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.GameLogic.Others.TreasureSystem;
+using selneRo.GameLogic.Others.TreasureSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 /// <summary>

@@ -3,11 +3,11 @@ using galvaTra.Audio;
 using cybeZo;
 using galvaTra.GameObjectController.AnimationController;
 using evvaRa.Animation;
-using xGame.GameLogic.GameScene;
-using xGame.GameLogic;
+using selneRo.GameLogic.GameScene;
+using selneRo.GameLogic;
 using selneRo;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UITools;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UITools;
 
 /// <summary>
 /// 添加到 UI 物件的 声音播放关键帧定制组件

@@ -1,8 +1,8 @@
 using System;
-using xGame.DataManager.HeroSkins;
-using xGame.DataManager.UI;
-using xGame.DataManager.WeaponData;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager.HeroSkins;
+using selneRo.DataManager.UI;
+using selneRo.DataManager.WeaponData;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.UI.Battle;

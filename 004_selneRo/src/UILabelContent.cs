@@ -2,9 +2,9 @@ using galvaTra.Audio;
 using cybeZo;
 using galvaTra.GameObjectController.AnimationController;
 using evvaRa.Animation;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo;
-using xGame.GameLogic;
+using selneRo.GameLogic;
 using UnityEngine;
 public class UILabelContent : MonoBehaviour
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Data;
-using xGame.DataManager;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.DataManager;
+using selneRo.GameLogic.GameHallLogic.Chip;
 
 /// <summary>
 /// Shows the player's hero, skin, weapon and talent-stone fragment counts, refreshed whenever the

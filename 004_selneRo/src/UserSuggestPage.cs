@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.UserSuggestSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.UserSuggestSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.Unity;
+using selneRo.Unity;
 
 public class UserSuggestPage : NGUIBasePanel
 {

@@ -11,7 +11,7 @@ using selneRo.Project.UIScript;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using galvaTra.GameDevice;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 /// <summary>
 /// List entry for one recorded match. Button visibility is driven by m_currentButtonType, whose

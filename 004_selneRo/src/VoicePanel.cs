@@ -1,10 +1,10 @@
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others;
-using xGame.Utility;
+using selneRo.GameLogic.Others;
+using selneRo.Utility;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.Events;
+using selneRo.Events;
 
 /// <summary>
 /// Settings panel for voice chat: mute mode, teammate-voice scope and the mobile-data switch, read

@@ -3,10 +3,10 @@ using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Store;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using cybeZo;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 
 /// <summary>
 /// Row of the weekly free-hero list; fills name, half-body picture and remaining time from a

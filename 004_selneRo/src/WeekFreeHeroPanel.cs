@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 using selneRo.Project.UIScript;
-using xGame.GameLogic.Others.WeekFree;
+using selneRo.GameLogic.Others.WeekFree;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.Unity;
+using selneRo.Unity;
 using selneRo.Project.Assets.Scripts.Logic;
 using Assets.Scripts.EffectModule;
 using Assets.Scripts.Data.GameDefine;

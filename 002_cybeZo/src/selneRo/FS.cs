@@ -5,7 +5,7 @@ using System.Xml;
 using UnityEngine;
 
 using cybeZo;
-namespace selneRo
+namespace cybeZo
 {
     public class FS
     {

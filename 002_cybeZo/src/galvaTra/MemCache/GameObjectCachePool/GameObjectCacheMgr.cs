@@ -230,7 +230,7 @@ namespace galvaTra.MemCache.GameObjectCachePool
             tempPool = new GameObjectCachPool();
             tempPool.Push(tmpObj);
 
-            tempPool.m_fCollidRadius = selneRoObjectUtility.GetBoundRaidusAndHeight(tmpObj as UnityEngine.GameObject, out tempPool.m_fcolliderHigh);
+            tempPool.m_fCollidRadius = xGameObjectUtility.GetBoundRaidusAndHeight(tmpObj as UnityEngine.GameObject, out tempPool.m_fcolliderHigh);
 
             lock (m_dicPool)
             {
@@ -313,7 +313,7 @@ namespace galvaTra.MemCache.GameObjectCachePool
                 GameObjectCachPool tempPool = new GameObjectCachPool();
                 obj = UnityEngine.Object.Instantiate(obj, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
 
-                tempPool.m_fCollidRadius = selneRoObjectUtility.GetBoundRaidusAndHeight(obj as UnityEngine.GameObject, out tempPool.m_fcolliderHigh);
+                tempPool.m_fCollidRadius = xGameObjectUtility.GetBoundRaidusAndHeight(obj as UnityEngine.GameObject, out tempPool.m_fcolliderHigh);
 
                 UnityEngine.GameObject pgameObject = obj as UnityEngine.GameObject;
                 handlePoolObj(pgameObject);
@@ -437,7 +437,7 @@ namespace galvaTra.MemCache.GameObjectCachePool
             // tracked used object. With bKeepOri the pop clones it, and the loaded instance stays
             // in the pool as the idle template.
             pool.Push(tmpObj);
-            pool.m_fCollidRadius = selneRoObjectUtility.GetBoundRaidusAndHeight(tmpObj as UnityEngine.GameObject, out pool.m_fcolliderHigh);
+            pool.m_fCollidRadius = xGameObjectUtility.GetBoundRaidusAndHeight(tmpObj as UnityEngine.GameObject, out pool.m_fcolliderHigh);
 
             lock (m_dicPool)
             {

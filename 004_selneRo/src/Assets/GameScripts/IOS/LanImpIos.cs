@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.Others;
+using selneRo.Others;
 using selneRo.Project.Assets.Scripts.AudioScript;
 
 namespace Assets.GameScripts.IOS

@@ -1,11 +1,11 @@
 using UnityEngine;
 using System;
-using xGame.SDK;
+using selneRo.SDK;
 using System.Collections;
 using System.Collections.Generic;
 using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using ICSharpCode.SharpZipLib.Zip;
 using cybeZo;
 using System.IO;

@@ -1,12 +1,12 @@
 using selneRo.Project.Assets.Scripts.ConfigData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
-using xGame.DataManager.Others;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.DataManager.Others;
 using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.GameHallLogic.Chip;
 
 namespace selneRo.Project.Helper
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.DataManager.Amulet;
-using xGame.GameLogic.Others.AmuletSystem;
+using selneRo.DataManager.Amulet;
+using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;

@@ -1,8 +1,8 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.Amulet;
-using xGame.GameLogic.Others.AmuletSystem;
+using selneRo.DataManager.Amulet;
+using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.DataManager.Amulet;
-using xGame.GameLogic.Others.AmuletSystem;
+using selneRo.DataManager.Amulet;
+using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;

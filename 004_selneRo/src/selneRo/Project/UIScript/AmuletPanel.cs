@@ -1,8 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using System.Collections;
-using xGame.GameLogic.Others.AmuletSystem;
-using xGame.DataManager.Amulet;
+using selneRo.GameLogic.Others.AmuletSystem;
+using selneRo.DataManager.Amulet;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.DataManager.Amulet;
-using xGame.GameLogic.Others.AmuletSystem;
+using selneRo.DataManager.Amulet;
+using selneRo.GameLogic.Others.AmuletSystem;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.UIEffect;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Events;
-using xGame.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Events;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.Utility;

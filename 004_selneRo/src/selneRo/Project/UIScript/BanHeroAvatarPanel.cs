@@ -2,7 +2,7 @@ namespace selneRo.Project.UIScript
 {
 	using UnityEngine;
 	using UnityEngine.Events;
-    using xGame.GameLogic.GameHallLogic.SelectHero;
+    using selneRo.GameLogic.GameHallLogic.SelectHero;
 
 	/// <summary>
 	/// 选将界面-我方/敌方-禁用英雄-单个

@@ -3,7 +3,7 @@ namespace selneRo.Project.UIScript
     using selneRo.Project.Assets.Scripts.UIDataManager;
     using UnityEngine;
 	using UnityEngine.Events;
-    using xGame.GameLogic.GameHallLogic.SelectHero;
+    using selneRo.GameLogic.GameHallLogic.SelectHero;
     using cybeZo;
 
 	/// <summary>

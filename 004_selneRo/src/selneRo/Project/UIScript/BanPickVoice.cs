@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.Utility;
-using xGame.Events;
+using selneRo.Utility;
+using selneRo.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 
 namespace selneRo.Project.UIScript
 {

@@ -9,9 +9,9 @@ using selneRo.Project.Assets.Scripts.LevelScript.BaseObj;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGame.GameLogic.GameHallLogic.SelectHero;
-using xGame.GameLogic.GameHallLogic.SelectHero.Ban;
-using xGame.GameLogic.GameHallLogic.SelectHero.SelHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.GameHallLogic.SelectHero.Ban;
+using selneRo.GameLogic.GameHallLogic.SelectHero.SelHero;
 using selneRo.Project.Assets.Scripts.OB;
 
 

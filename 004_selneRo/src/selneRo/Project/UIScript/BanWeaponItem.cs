@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Store.BattleShop;
+using selneRo.GameLogic.Store.BattleShop;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 

@@ -1,14 +1,14 @@
 using UnityEngine;
 using UnityEngine.UI;
 using selneRo;
-using xGame.DataTable;
+using selneRo.DataTable;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.Event.Logic;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using xGame.Protocol;
-using xGame.Proto;
+using selneRo.Protocol;
+using selneRo.Proto;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameLevelScript.LevelAction;
@@ -18,8 +18,8 @@ using galvaTra.ActionSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcretePlayer;
 using selneRo.Project.Assets.Scripts.GameLogic.GameLevel;
-using xGame.DataManager.Item;
-using xGame.GameLogic.Others;
+using selneRo.DataManager.Item;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.UIScript {

@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
-using xGame.GameLogic.Store.BattleShop;
+using selneRo.GameLogic.Store.BattleShop;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

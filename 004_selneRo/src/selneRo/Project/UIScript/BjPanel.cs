@@ -2,9 +2,9 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 

@@ -1,10 +1,10 @@
 using UnityEngine;
-using xGame.DataManager;
-using xGame.GameLogic.Others.ChargeSystem;
-using xGame.GameLogic.UILogic;
-using xGame.DataManager.Helper;
+using selneRo.DataManager;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.DataManager.Helper;
 using thirdsystem;
-using xGame.SDK.ThirdPlatform;
+using selneRo.SDK.ThirdPlatform;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;

@@ -2,7 +2,7 @@ using System;
 using System.Text;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.DataManager.UIString;
+using selneRo.DataManager.UIString;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.Project.UIScript

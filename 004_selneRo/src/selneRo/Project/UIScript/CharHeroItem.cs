@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.DataManager;
+using selneRo.DataManager;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

@@ -9,7 +9,7 @@ namespace selneRo.Project.UIScript
     using selneRo.Project.Assets.Scripts.DataManager.Stroe;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.UIDataManager;
-    using xGame.DataManager.HonorData;
+    using selneRo.DataManager.HonorData;
     using selneRo.Project.Helper;
     using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
     using System.Collections.Generic;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using cybeZo;
-using xGame.DataManager.HonorData;
+using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager;
 

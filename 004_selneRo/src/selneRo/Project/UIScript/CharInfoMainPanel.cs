@@ -2,11 +2,11 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.CorpsSystem;
 
 using selneRo.Project.Assets.Scripts.Datas;
 using selneRo.Project.Assets.Scripts.DataManager;

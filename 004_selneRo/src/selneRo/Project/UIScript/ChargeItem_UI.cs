@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.RemoteDataClass;
-using xGame.DataManager;
+using selneRo.RemoteDataClass;
+using selneRo.DataManager;
 
 namespace selneRo.Project.UIScript
 {

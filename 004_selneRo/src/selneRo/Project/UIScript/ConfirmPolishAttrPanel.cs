@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.GameLogic.Others.InscriptionSystem;
-using xGame.GameLogic.UILogic.UIStateManager;
+using selneRo.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.UILogic.UIStateManager;
 using selneRo.Project.Assets.Scripts.Define;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;

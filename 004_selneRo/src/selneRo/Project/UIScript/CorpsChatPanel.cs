@@ -2,8 +2,8 @@ namespace selneRo.Project.UIScript
 {
     using Data;
     using UnityEngine;
-    using xGame.GameLogic.GameHallLogic.Chat;
-    using xGame.GameLogic.GameHallLogic.ChatSystem;
+    using selneRo.GameLogic.GameHallLogic.Chat;
+    using selneRo.GameLogic.GameHallLogic.ChatSystem;
 
     /// <summary>
     /// Team chat screen: one-line input, send button, and Escape as back where the platform

@@ -3,12 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo;
 using cybeZo;
-using xGame.DataManager.HonorData;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager.HonorData;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using selneRo.Project;
 using selneRo.Project.Helper;
 

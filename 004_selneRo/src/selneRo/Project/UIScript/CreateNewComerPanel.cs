@@ -1,11 +1,11 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
-using xGame.DataManager.Nationality;
+using selneRo.GameLogic.UILogic;
+using selneRo.DataManager.Nationality;
 using selneRo.Project.Assets.Scripts.GameTools;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.CreatMasterScript;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using System.Text;
 
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.GameLogic.GameHallLogic.RoomSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.UIScript
 {

@@ -2,9 +2,9 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using xGame.GameLogic.GameHallLogic.RoomSystem;
-using xGame.GameLogic.UILogic;
-using CenterConnectPacket = xGame.PacketScript.CenterConnectPacket;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.UILogic;
+using CenterConnectPacket = selneRo.PacketScript.CenterConnectPacket;
 using cybeZo;
 #if GamePhone
 using Assembly_CSharp;
@@ -12,7 +12,7 @@ using Assembly_CSharp;
 
 
 using UnityEngine.Events;
-using xGame.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using Voice;
 using LitJson;
 

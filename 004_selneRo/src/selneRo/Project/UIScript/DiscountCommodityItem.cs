@@ -6,12 +6,12 @@ using DataBooth;
 using Data;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.UI;
-using xGame.DataManager.UI;
-using xGame.DataManager.HeroSkins;
+using selneRo.DataManager.UI;
+using selneRo.DataManager.HeroSkins;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using xGame.GameLogic.Store;
-using xGame.GameLogic.GameHallLogic;
+using selneRo.GameLogic.Store;
+using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -20,7 +20,7 @@ using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

@@ -1,7 +1,7 @@
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.UI;

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.Others;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager.Others;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

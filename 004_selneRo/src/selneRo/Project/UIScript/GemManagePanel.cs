@@ -1,6 +1,6 @@
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.Others.InscriptionSystem;
+using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;

@@ -1,11 +1,11 @@
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.ActivityData;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.NGUIBehaviour;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

@@ -1,6 +1,6 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.DataManager.HeroSkins;
 
 namespace selneRo.Project.UIScript
 {

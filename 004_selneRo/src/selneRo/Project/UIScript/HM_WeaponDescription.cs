@@ -1,9 +1,9 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using System.Collections.Generic;
 
 namespace selneRo.Project.UIScript

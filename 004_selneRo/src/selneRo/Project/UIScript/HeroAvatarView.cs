@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using cybeZo;
-using xGame.DataManager.HeroSkins;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.HeroSkins;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

@@ -1,18 +1,18 @@
 using UnityEngine;
 using System.Collections.Generic;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.GameLogic.GameHallLogic.SelectHero;
-using xGame.GameLogic.UILogic;
-using xGame.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.UILogic;
+using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
 using evvaRa.Common;
 using evvaRa.Skill;
-using xGame.DataManager.UIString;
-using xGame.DataManager.Others;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.DataManager.UIString;
+using selneRo.DataManager.Others;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 
 namespace selneRo.Project.UIScript
 {

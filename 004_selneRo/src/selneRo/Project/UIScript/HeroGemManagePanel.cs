@@ -1,11 +1,11 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using xGame.GameLogic.DataManager;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.DataManager;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 
 namespace selneRo.Project.UIScript
 {

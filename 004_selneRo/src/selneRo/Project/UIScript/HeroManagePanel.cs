@@ -3,12 +3,12 @@ using UnityEngine;
 using System.Timers;
 using ProtoTable;
 using cybeZo;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.DataManager.HeroSkins;
+using selneRo.DataManager.HeroSkins;
 
 namespace selneRo.Project.UIScript
 {

@@ -10,13 +10,13 @@ using GameLogic.Store;
 using UnityEngine;
 
 using selneRo;
-using xGame.DataManager;
-using xGame.GameLogic;
-using xGame.GameLogic.Bag;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.HeroManagePage;
-using xGame.GameLogic.Store;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager;
+using selneRo.GameLogic;
+using selneRo.GameLogic.Bag;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.HeroManagePage;
+using selneRo.GameLogic.Store;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 using PlayerUIManager;
 
@@ -24,7 +24,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.DataManager.HeroSkins;
+using selneRo.DataManager.HeroSkins;
 
 namespace selneRo.Project.UIScript
 {

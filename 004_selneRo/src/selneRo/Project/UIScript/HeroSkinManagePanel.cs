@@ -4,11 +4,11 @@ using GameLogic;
 using GameLogic.GameHallLogic.HeroManagePage;
 using UIDataManager;
 
-using xGame.DataManager;
-using xGame.DataManager.HeroSkins;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.GameLogic.HeroManagePage;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager;
+using selneRo.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.HeroManagePage;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -11,15 +11,15 @@ using PlayerUIManager;
 
 
 using cybeZo;
-using xGame.DataManager;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.GameLogic.HeroManagePage;
-using xGame.GameLogic.PlayerSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.HeroManagePage;
+using selneRo.GameLogic.PlayerSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.DataManager.Talent;
-using xGame.GameLogic.Others.TalentSystem;
+using selneRo.DataManager.Talent;
+using selneRo.GameLogic.Others.TalentSystem;
 
 namespace selneRo.Project.UIScript
 {

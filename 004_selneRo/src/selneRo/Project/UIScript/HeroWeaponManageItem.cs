@@ -11,14 +11,14 @@ using GameLogic.Weapon;
 using UnityEngine;
 
 using selneRo;
-using xGame.DataManager;
-using xGame.DataManager.WeaponData;
-using xGame.GameLogic;
-using xGame.GameLogic.Bag;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.HeroManagePage;
-using xGame.GameLogic.Store;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager;
+using selneRo.DataManager.WeaponData;
+using selneRo.GameLogic;
+using selneRo.GameLogic.Bag;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.HeroManagePage;
+using selneRo.GameLogic.Store;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 using PlayerUIManager;
@@ -28,7 +28,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.HeroManagePage;
-using xGame.DataManager.HeroSkins;
-using xGame.DataManager.WeaponData;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.DataManager.HeroSkins;
+using selneRo.DataManager.WeaponData;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,10 +1,10 @@
 using System;
-using xGame.Client;
+using selneRo.Client;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript.Observer;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 using UnityEngine;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.Others.HonorSystem;
+using selneRo.GameLogic.Others.HonorSystem;
 
 
 namespace selneRo.Project.UIScript

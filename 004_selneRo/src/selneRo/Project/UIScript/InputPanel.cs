@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Text;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.UIScript
 {

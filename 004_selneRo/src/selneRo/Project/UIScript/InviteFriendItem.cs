@@ -1,7 +1,7 @@
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.GameLogic.GameHallLogic.RoomSystem;
-using xGame.RemoteScript;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.RemoteScript;
 using selneRo.Project.UIScript;
 using cybeZo;
 

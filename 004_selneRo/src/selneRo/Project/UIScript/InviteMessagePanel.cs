@@ -1,10 +1,10 @@
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using xGame.GameLogic.UILogic.UITypes.MulActModeUI.FriendModeTeam;
+using selneRo.GameLogic.UILogic.UITypes.MulActModeUI.FriendModeTeam;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;
 

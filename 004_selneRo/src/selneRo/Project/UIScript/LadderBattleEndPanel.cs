@@ -9,8 +9,8 @@ using Module.Log;
 using evvaRa;
 using Scene;
 using Http;
-using xGame.GameLogic.Others.PowerSystem;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others.PowerSystem;
+using selneRo.GameLogic.Others;
 using galvaTra.Audio;
 
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -18,21 +18,21 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Corps;
 using selneRo.Project.Assets.Scripts.GameLogic.Component;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
-using xGame.GameLogic.Others.CharactorInfoSystem;
+using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.Helper;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Helper;
-using xGame.Others;
-using xGame.RemoteScript;
-using xGame.DataManager.Corps;
-using xGame.DataManager.HonorData;
+using selneRo.Others;
+using selneRo.RemoteScript;
+using selneRo.DataManager.Corps;
+using selneRo.DataManager.HonorData;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
 using PlayerUIManager;
-using xGame.Client;
-using xGame.GameLogic.Helper;
-using xGame.GameLogic.UILogic;
+using selneRo.Client;
+using selneRo.GameLogic.Helper;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
@@ -17,9 +17,9 @@ using galvaTra.Audio;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.GameLogic.Others.PowerSystem;
+using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
-using xGame.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo;
 
 namespace selneRo.Project.UIScript

@@ -1,11 +1,11 @@
 namespace selneRo.Project.UIScript
 {
 	using selneRo;
-	using xGame.DataManager;
-	using xGame.DataManager.HonorData;
-	using xGame.DataManager.UIString;
+	using selneRo.DataManager;
+	using selneRo.DataManager.HonorData;
+	using selneRo.DataManager.UIString;
 	using selneRo.Project.Assets.Scripts.DataManager;
-	using xGame.RemoteScript;
+	using selneRo.RemoteScript;
 	using UnityEngine;
 	using cybeZo;
 

@@ -2,7 +2,7 @@ using System.Collections;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 using UnityEngine;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

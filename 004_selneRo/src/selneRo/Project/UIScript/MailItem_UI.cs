@@ -18,9 +18,9 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Assets.UIScript.Helper;
 
 namespace selneRo.Project.UIScript

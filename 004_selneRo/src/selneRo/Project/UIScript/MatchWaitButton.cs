@@ -3,13 +3,13 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.Ui;
+using selneRo.Ui;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.Common;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelEvent;
 using UnityEngine.Events;
@@ -17,9 +17,9 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo;
 using selneRo.Project.Assets.Scripts.OB;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using xGame.GameLogic.GameHallLogic.PreBattle;
+using selneRo.GameLogic.GameHallLogic.PreBattle;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.Mail;
+using selneRo.DataManager.Mail;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Helper;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 
 namespace selneRo.Project.UIScript

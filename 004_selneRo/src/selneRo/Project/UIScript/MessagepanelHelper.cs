@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using cybeZo;
 
 namespace selneRo.Project.UIScript{

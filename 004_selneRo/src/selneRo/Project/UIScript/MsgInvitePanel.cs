@@ -4,9 +4,9 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.TeamLeague;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.DataManager;
-using xGame.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.DataManager;
+using selneRo.GameLogic.Others.LeagueSystem;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

@@ -3,8 +3,8 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.UIScript;
 
 namespace selneRo.Project.UIScript

@@ -1,10 +1,10 @@
 using System.Collections.Generic;
 using PlayerUIManager;
 using UnityEngine;
-using xGame.GameLogic.Others.CharactorInfoSystem;
-using xGame.GameLogic.Others.CorpsSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.Others.CharactorInfoSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.Datas;
 using selneRo.Project.Assets.Scripts.Datas.BlackMarket;
 using selneRo.Project.Assets.Scripts.DataManager;

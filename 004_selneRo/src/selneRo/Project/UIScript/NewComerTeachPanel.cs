@@ -2,12 +2,12 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic.GameHallLogic;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.GameHallLogic.Chat;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic.Chat;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.Effect;
-using xGame.GameLogic.UILogic.GameHallLogic.RandName;
+using selneRo.GameLogic.UILogic.GameHallLogic.RandName;
 using System.Collections;
 using cybeZo;
 using galvaTra.Audio;

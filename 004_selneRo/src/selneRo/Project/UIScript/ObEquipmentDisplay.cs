@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using xGame.GameLogic.ConcreteCharactor.BattleEffect;
+using selneRo.GameLogic.ConcreteCharactor.BattleEffect;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;

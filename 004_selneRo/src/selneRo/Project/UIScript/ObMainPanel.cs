@@ -1,13 +1,13 @@
 using UnityEngine;
 using System.Collections;
-using xGame.StaticData;
+using selneRo.StaticData;
 using selneRo.Project.Assets.Scripts.Battle;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript.Observer;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.OB;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

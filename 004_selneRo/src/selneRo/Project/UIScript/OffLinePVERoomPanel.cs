@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.Others;
+using selneRo.Others;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -9,7 +9,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.PlayerUIManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,19 +1,19 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.PackageData;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.PackageSystem;
 using cybeZo;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using UI.Operator_Activity;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.UIBehavior.Extension;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using galvaTra.Audio;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.GameRecordSystem;
-using xGame.GameLogic.ConfigFile;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.GameRecordSystem;
+using selneRo.GameLogic.ConfigFile;
+using selneRo.GameLogic.Others.GemSystem;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Events;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using xGame.DataManager.UI;
+using selneRo.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;

@@ -3,9 +3,9 @@ using UnityEngine;
 namespace selneRo.Project.UIScript
 {
     using cybeZo;
-    using xGame.GameLogic.UILogic;
+    using selneRo.GameLogic.UILogic;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
-    using xGame.GameLogic.GameHallLogic.SelectHero;
+    using selneRo.GameLogic.GameHallLogic.SelectHero;
     using selneRo.Project.Assets.Scripts.UIDataManager;
     using selneRo.Project.Assets.Scripts.DataManager;
 

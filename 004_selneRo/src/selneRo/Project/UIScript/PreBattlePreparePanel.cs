@@ -4,8 +4,8 @@ using System.Collections;
 namespace selneRo.Project.UIScript
 {
     using cybeZo;
-    using xGame.GameLogic.UILogic;
-    using xGame.GameLogic.GameHallLogic.PreBattle;
+    using selneRo.GameLogic.UILogic;
+    using selneRo.GameLogic.GameHallLogic.PreBattle;
     using selneRo.Project.Assets.Scripts.RemoteScript;
     using selneRo.Project.Assets.Scripts.GameStates;
     using selneRo.Project.Assets.Scripts.DataManager;

@@ -10,7 +10,7 @@ namespace selneRo.Project.UIScript
 	using UnityEngine;
 	using Object = UnityEngine.Object;
 
-	using Item = xGame.DataManager.Item;
+	using Item = selneRo.DataManager.Item;
 	using ShopItemClass = selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData.ShopItemClass;
 
 	/// <summary>

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using cybeZo;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using PlayerUIManager;
 

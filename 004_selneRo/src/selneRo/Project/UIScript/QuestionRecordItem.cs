@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.Others.UserSuggestSystem;
+using selneRo.GameLogic.Others.UserSuggestSystem;
 using PlayerUIManager;
 
 namespace selneRo.Project.UIScript

@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
-using xGame.GameLogic.Others.UserSuggestSystem;
+using selneRo.GameLogic.Others.UserSuggestSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using PlayerUIManager;
 using cybeZo;

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 

@@ -1,14 +1,14 @@
 using UnityEngine;
 using cybeZo;
-using xGame.UI;
-using xGame.Unity;
-using xGame.Unity.PateoObject;
-using xGame.Network.Data;
-using xGame.Lang;
+using selneRo.UI;
+using selneRo.Unity;
+using selneRo.Unity.PateoObject;
+using selneRo.Network.Data;
+using selneRo.Lang;
 using System.Timers;
-using xGame.GameLogic.UILogic;
-using xGame.Net.Event;
-using xGame.Net.ProtocolDataDef;
+using selneRo.GameLogic.UILogic;
+using selneRo.Net.Event;
+using selneRo.Net.ProtocolDataDef;
 
 using Assets.GameScripts.Define;
 using Assets.GameScripts.ResourceSystem;

@@ -1,11 +1,11 @@
-using xGame.GameLogic.GameHallLogic.RoomSystem;
-using xGame.Module.Hall;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.Module.Hall;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.DataManger;
+using selneRo.DataManger;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;

@@ -1,10 +1,10 @@
-using xGame.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using Voice;
 using cybeZo;
 

@@ -1,6 +1,6 @@
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 
 namespace selneRo.Project.UIScript
 {

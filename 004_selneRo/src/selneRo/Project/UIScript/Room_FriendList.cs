@@ -1,4 +1,4 @@
-using xGame.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;

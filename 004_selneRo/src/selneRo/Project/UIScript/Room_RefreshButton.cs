@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.GameHallLogic.RoomSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

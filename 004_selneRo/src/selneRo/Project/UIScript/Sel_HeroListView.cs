@@ -3,8 +3,8 @@ namespace selneRo.Project.UIScript
     using UnityEngine;
     using System.Collections.Generic;
     using Project.Assets.Scripts.DataManager.Combat;
-    using xGame.GameLogic.GameHallLogic.SelectHero;
-    using xGame.GameLogic.UILogic;
+    using selneRo.GameLogic.GameHallLogic.SelectHero;
+    using selneRo.GameLogic.UILogic;
     using evvaRa;
     using cybeZo;
 

@@ -3,7 +3,7 @@ namespace selneRo.Project.UIScript
 	using UnityEngine;
 	using selneRo.Project.Assets.Scripts.RemoteScript;
 	using GameLogic.UILogic;
-    using xGame.GameLogic.GameHallLogic.SelectHero;
+    using selneRo.GameLogic.GameHallLogic.SelectHero;
 	using UnityEngine.Events;
 	using Project.Assets.Scripts.DataManager.Combat;
 	using Project.Assets.Scripts.OB;

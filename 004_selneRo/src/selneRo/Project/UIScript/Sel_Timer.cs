@@ -4,7 +4,7 @@ namespace selneRo.Project.UIScript
 	using selneRo.Project.Assets.Scripts.Utility;
 	using GameLogic.UILogic;
 	using Object = UnityEngine.Object;
-    using xGame.GameLogic.GameHallLogic.SelectHero;
+    using selneRo.GameLogic.GameHallLogic.SelectHero;
 	using UnityEngine.Events;
 	using cybeZo;
 

@@ -1,8 +1,8 @@
 namespace selneRo.Project.UIScript
 {
     using UnityEngine;
-    using xGame.DataManager;
-    using xGame.DataManager.HeroSkins;
+    using selneRo.DataManager;
+    using selneRo.DataManager.HeroSkins;
     using selneRo.Project.Assets.Scripts.DataManager.Actor;
     using cybeZo;
     using galvaTra.Audio;

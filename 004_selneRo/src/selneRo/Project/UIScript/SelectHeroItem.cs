@@ -2,8 +2,8 @@ using System;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using cybeZo;
-using xGame.GameLogic.GameHallLogic.SelectHero;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.Project.UIScript

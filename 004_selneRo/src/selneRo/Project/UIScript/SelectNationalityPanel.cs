@@ -1,10 +1,10 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.DataManager.Nationality;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.GameHallLogic;
+using selneRo.DataManager.Nationality;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using cybeZo;
@@ -561,7 +561,7 @@ namespace selneRo.Project.UIScript
         private int _GetChangeCountryCost(int type, int num)
         {
             int cost = 300;
-            xGameLuaMgr lua = UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
+            selneRoLuaMgr lua = UniluaManager.GetInstance().GetStateFromPackage(m_PathluaFile);
             if (lua == null)
             {
                 Debug.LogError("not found luafile:" + m_PathluaFile);

@@ -5,7 +5,7 @@ namespace selneRo.Project.UIScript
 	using System.Collections.Generic;
 	using UnityEngine;
 	using UnityEngine.Events;
-    using xGame.GameLogic.UILogic;
+    using selneRo.GameLogic.UILogic;
 	using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.RemoteScript;
 	

@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.DataManager.Item;
+using selneRo.DataManager.Item;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
 

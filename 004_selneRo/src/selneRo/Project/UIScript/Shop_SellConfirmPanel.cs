@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using xGame.GameLogic.Store.BattleShop;
+using selneRo.GameLogic.Store.BattleShop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using cybeZo;
 

@@ -1,8 +1,8 @@
 using UnityEngine;
 using cybeZo;
-using xGame.DataManager.HeroSkins;
-using xGame.DataManager.WeaponData;
-using xGame.DataManager.UIString;
+using selneRo.DataManager.HeroSkins;
+using selneRo.DataManager.WeaponData;
+using selneRo.DataManager.UIString;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -18,12 +18,12 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 using selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj;
 
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.Others;
 using cybeZo;
 using cybeZo.Helper;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using xGame.GameLogic.SelectTarget;
+using selneRo.GameLogic.SelectTarget;
 using galvaTra.Charactor;
 
 namespace selneRo.Project.UIScript

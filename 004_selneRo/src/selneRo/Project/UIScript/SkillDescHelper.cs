@@ -1,5 +1,5 @@
-using xGame.DataManager.Others;
-using xGame.DataManager.UIString;
+using selneRo.DataManager.Others;
+using selneRo.DataManager.UIString;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

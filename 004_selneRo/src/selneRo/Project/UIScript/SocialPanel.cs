@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;

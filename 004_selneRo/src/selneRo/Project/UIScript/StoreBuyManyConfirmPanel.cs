@@ -12,13 +12,13 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using xGame.DataManager.UIString;
-using xGame.GameLogic;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.Others.AttrAndAdvanceTransformSys;
-using xGame.GameLogic.Others.CloudSystem;
-using xGame.GameLogic.Others.ChargeSystem;
-using xGame.GameLogic.UILogic;
+using selneRo.DataManager.UIString;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.Others.AttrAndAdvanceTransformSys;
+using selneRo.GameLogic.Others.CloudSystem;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.UILogic;
 
 using UnityEngine;
 using UnityEngine.Events;
@@ -405,7 +405,7 @@ namespace selneRo.Project.UIScript
                 bool bFirstPriceRet = true;
                 if (_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_CREDIT)
                 {
-                    if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= galvaTra.TSingleton<UserData>.GetInstance().charCredit)
+                    if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= cybeZo.TSingleton<UserData>.GetInstance().charCredit)
                     {
                         bFirstPriceRet = true;
                     }
@@ -416,7 +416,7 @@ namespace selneRo.Project.UIScript
                 }
                 else if (_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_MONEY)
                 {
-                    if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= galvaTra.TSingleton<UserData>.GetInstance().charGold)
+                    if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= cybeZo.TSingleton<UserData>.GetInstance().charGold)
                     {
                         bFirstPriceRet = true;
                     }
@@ -427,7 +427,7 @@ namespace selneRo.Project.UIScript
                 }
                 else if(_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_PRESENTCREDIT)
                 {
-                    if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= (galvaTra.TSingleton<UserData>.GetInstance().charCredit + galvaTra.TSingleton<UserData>.GetInstance().charMoneyAS))
+                    if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= (cybeZo.TSingleton<UserData>.GetInstance().charCredit + cybeZo.TSingleton<UserData>.GetInstance().charMoneyAS))
                     {
                         bFirstPriceRet = true;
                     }
@@ -440,7 +440,7 @@ namespace selneRo.Project.UIScript
                 bool bSecondPriceRet = true;
                 if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_CREDIT)
                 {
-                    if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= galvaTra.TSingleton<UserData>.GetInstance().charCredit)
+                    if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= cybeZo.TSingleton<UserData>.GetInstance().charCredit)
                     {
                         bSecondPriceRet = true;
                     }
@@ -451,7 +451,7 @@ namespace selneRo.Project.UIScript
                 }
                 else if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_MONEY)
                 {
-                    if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= galvaTra.TSingleton<UserData>.GetInstance().charGold)
+                    if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= cybeZo.TSingleton<UserData>.GetInstance().charGold)
                     {
                         bSecondPriceRet = true;
                     }
@@ -462,7 +462,7 @@ namespace selneRo.Project.UIScript
                 }
                 else if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_PRESENTCREDIT)
                 {
-                    if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= (galvaTra.TSingleton<UserData>.GetInstance().charCredit + galvaTra.TSingleton<UserData>.GetInstance().charMoneyAS))
+                    if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= (cybeZo.TSingleton<UserData>.GetInstance().charCredit + cybeZo.TSingleton<UserData>.GetInstance().charMoneyAS))
                     {
                         bSecondPriceRet = true;
                     }
@@ -484,7 +484,7 @@ namespace selneRo.Project.UIScript
                 {
                     if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_CREDIT)
                     {
-                        if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= galvaTra.TSingleton<UserData>.GetInstance().charCredit)
+                        if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= cybeZo.TSingleton<UserData>.GetInstance().charCredit)
                         {
                             bRet = true;
                         }
@@ -495,7 +495,7 @@ namespace selneRo.Project.UIScript
                     }
                     else if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_MONEY)
                     {
-                        if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= galvaTra.TSingleton<UserData>.GetInstance().charGold)
+                        if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= cybeZo.TSingleton<UserData>.GetInstance().charGold)
                         {
                             bRet = true;
                         }
@@ -506,7 +506,7 @@ namespace selneRo.Project.UIScript
                     }
                     else if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_PRESENTCREDIT)
                     {
-                        if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= (galvaTra.TSingleton<UserData>.GetInstance().charCredit + galvaTra.TSingleton<UserData>.GetInstance().charMoneyAS))
+                        if (iBuyNum * _curStoreItem.GetDiscountPrice_2() <= (cybeZo.TSingleton<UserData>.GetInstance().charCredit + cybeZo.TSingleton<UserData>.GetInstance().charMoneyAS))
                         {
                             bRet = true;
                         }
@@ -520,7 +520,7 @@ namespace selneRo.Project.UIScript
                 {
                     if (_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_CREDIT)
                     {
-                        if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= galvaTra.TSingleton<UserData>.GetInstance().charCredit)
+                        if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= cybeZo.TSingleton<UserData>.GetInstance().charCredit)
                         {
                             bRet = true;
                         }
@@ -531,7 +531,7 @@ namespace selneRo.Project.UIScript
                     }
                     else if (_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_MONEY)
                     {
-                        if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= galvaTra.TSingleton<UserData>.GetInstance().charGold)
+                        if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= cybeZo.TSingleton<UserData>.GetInstance().charGold)
                         {
                             bRet = true;
                         }
@@ -542,7 +542,7 @@ namespace selneRo.Project.UIScript
                     }
                     else if (_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_PRESENTCREDIT)
                     {
-                        if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= (galvaTra.TSingleton<UserData>.GetInstance().charCredit + galvaTra.TSingleton<UserData>.GetInstance().charMoneyAS))
+                        if (iBuyNum * _curStoreItem.GetDiscountPrice_1() <= (cybeZo.TSingleton<UserData>.GetInstance().charCredit + cybeZo.TSingleton<UserData>.GetInstance().charMoneyAS))
                         {
                             bRet = true;
                         }

@@ -1,17 +1,17 @@
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
-using xGame.DataManager.HeroSkins;
-using xGame.DataManager.WeaponData;
-using xGame.GameLogic.Others.CloudSystem;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.UILogic.UILogicEventDefine;
-using xGame.GameLogic.Others;
+using selneRo.DataManager.HeroSkins;
+using selneRo.DataManager.WeaponData;
+using selneRo.GameLogic.Others.CloudSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using selneRo.GameLogic.Others;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,7 +3,7 @@ using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using cybeZo;
-using xGame.GameLogic.Others.CloudSystem;
+using selneRo.GameLogic.Others.CloudSystem;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.DataManager.HeroSkins;
-using xGame.GameLogic.GameHallLogic;
-using xGame.GameLogic.Others.TalentSystem;
-using xGame.GameLogic.Store;
+using selneRo.DataManager.HeroSkins;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

@@ -3,8 +3,8 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
-using xGame.DataManager.Stroe.HeroLevelAttributeData;
-using xGame.GameLogic.Store.StoreHeroLevelMgr;
+using selneRo.DataManager.Stroe.HeroLevelAttributeData;
+using selneRo.GameLogic.Store.StoreHeroLevelMgr;
 using evvaRa.Charactor;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 

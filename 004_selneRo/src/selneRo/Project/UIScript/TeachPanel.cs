@@ -7,7 +7,7 @@ namespace selneRo.Project.UIScript
     using Assets.Scripts.GameStates;
     using Assets.Scripts.LevelScript.LevelUtility;
     using UnityEngine;
-    using xGame.GameLogic.UILogic;
+    using selneRo.GameLogic.UILogic;
     using Assets.Scripts.RemoteScript;
 
     public class TeachPanel : MonoBehaviour

@@ -2,15 +2,15 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using xGame.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.Others.PackageSystem;
 using System.Text;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets;
-using xGame.GameLogic;
-using xGame.GameLogic.GameStrategy;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.UIScript {
 	/// <summary>

@@ -1,13 +1,13 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Metadata;
-using xGame.GameLogic.Others.PackageSystem;
-using xGame.GameLogic.AuchenSys;
-using xGame.GameLogic.Others.GemSystem;
-using xGame.GameLogic.Others;
-using xGame.GameLogic.Activity;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.AuchenSys;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Activity;
 using cybeZo;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.City;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.City;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

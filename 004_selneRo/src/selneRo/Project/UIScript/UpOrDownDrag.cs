@@ -1,15 +1,15 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using xGame.GameLogic.Skill.ExtendParam;
+using selneRo.GameLogic.Skill.ExtendParam;
 using selneRo.Project.Assets.Scripts.LevelScript.Map;
-using xGame.GameLogic.Character.View;
+using selneRo.GameLogic.Character.View;
 using selneRo.Project.Assets.Scripts.Character.View;
-using xGame.GameLogic.Character.Data;
+using selneRo.GameLogic.Character.Data;
 using cybeZo;
-using xGame.GameLogic.Character;
+using selneRo.GameLogic.Character;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using xGame.GameLogic.Skill;
+using selneRo.GameLogic.Skill;
 
 namespace selneRo.Project.UIScript
 {

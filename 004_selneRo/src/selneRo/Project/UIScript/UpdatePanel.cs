@@ -7,15 +7,15 @@ namespace selneRo.Project.UIScript
     using System.Collections.Generic;
     using Game;
     using Util;
-    using xGame.Unity;
-    using xGame.DataManager.Tips;
+    using selneRo.Unity;
+    using selneRo.DataManager.Tips;
     using Assets.GameScripts.Others;
     using Assets.Scripts.UIDataManager;
-    using xGame.UI;
+    using selneRo.UI;
     using Assets.Scripts.DataManager.LoadManager;
-    using xGame.DataManager.UIString;
-    using xGame.DataManager;
-    using xGame.GameLogic.Others;
+    using selneRo.DataManager.UIString;
+    using selneRo.DataManager;
+    using selneRo.GameLogic.Others;
 
 	public class UpdatePanel : NGUIBasePanel
 	{

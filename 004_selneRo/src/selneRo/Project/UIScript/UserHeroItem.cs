@@ -3,9 +3,9 @@ namespace selneRo.Project.UIScript
     using DordeRioGame;
     using DordeRioGame.DataManger;
     using UnityEngine;
-    using xGame.Unity;
+    using selneRo.Unity;
     using selneRo.Project.Sprite;
-    using xGame.Unity.NGUIExtension;
+    using selneRo.Unity.NGUIExtension;
     using Assets.Scripts.UIDataManager;
     using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
     using DordeRioCommon;

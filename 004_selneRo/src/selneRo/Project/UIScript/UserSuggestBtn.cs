@@ -1,12 +1,12 @@
 using UnityEngine;
-using xGame.GameLogic.Others.UserSuggestSystem;
+using selneRo.GameLogic.Others.UserSuggestSystem;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using xGame.GameLogic.UILogic;
-using xGame.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager.PackageData;
-using xGame.GameLogic.UserSetting;
+using selneRo.GameLogic.UserSetting;
 
 namespace selneRo.Project.UIScript
 {

@@ -2,9 +2,9 @@ using UnityEngine;
 using selneRo.Project.UIScript.Observer;
 using selneRo.Project.Assets.Scripts.DataManager;
 using System.Collections.Generic;
-using xGame.GameLogic.OB;
+using selneRo.GameLogic.OB;
 using selneRo.Project.Assets.Scripts.OB;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

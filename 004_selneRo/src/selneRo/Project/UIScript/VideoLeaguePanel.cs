@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.Project.UIScript.Observer;
-using xGame.GameLogic.OB;
+using selneRo.GameLogic.OB;
 using selneRo.Project.Assets.Scripts.DataManager;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts;

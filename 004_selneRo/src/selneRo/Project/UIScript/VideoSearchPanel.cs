@@ -6,8 +6,8 @@ using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts;
-using xGame.GameLogic.UILogic;
-using xGame.GameCommon;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameCommon;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using cybeZo;
 

@@ -1,4 +1,4 @@
-using xGame.RemoteScript;
+using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 namespace selneRo.Project.UIScript
 {

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections;
 using PlayerUIManager;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.ConfigData;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -1,11 +1,11 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.Helper;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using xGame.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.GameHallLogic.Chip;
 
 namespace selneRo.Project.UIScript
 {

@@ -2,7 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using xGame.DataManager.WeaponData;
+using selneRo.DataManager.WeaponData;
 using selneRo.Project.Helper;
 
 namespace selneRo.Project.UIScript

@@ -1,6 +1,6 @@
 using UnityEngine;
 using XNetwork;
-using xGame.Unity.xGame.Patterns.CList;
+using selneRo.Unity.xGame.Patterns.CList;
 
 namespace selneRo.Project.UIScript
 {

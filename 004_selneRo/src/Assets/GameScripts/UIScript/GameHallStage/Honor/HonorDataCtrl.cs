@@ -1,7 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.GameLogic.Others.HonorSystem;
+using selneRo.GameLogic.Others.HonorSystem;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using evvaRa.Charactor;

@@ -1,5 +1,5 @@
 using UnityEngine;
-using xGame.DataManager.Item;
+using selneRo.DataManager.Item;
 using selneRo.Project.Assets.GameScripts;
 using galvaTra.IL;
 using selneRo.Project.Assets.GameScripts.GmCommand;

@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.Service;
-using xGame.SvrCmd;
+using selneRo.Service;
+using selneRo.SvrCmd;
 using selneRo;
-using xGame.Procotol;
+using selneRo.Procotol;
 using cybeZo;
 
 namespace selneRo.Project.Assets.Scripts.AlertScript

@@ -1,10 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using xGame.Service;
-using xGame.SvrCmd;
+using selneRo.Service;
+using selneRo.SvrCmd;
 using selneRo;
-using xGame.Procotol;
+using selneRo.Procotol;
 using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
 

@@ -1,8 +1,8 @@
 using UnityEngine;
-using xGame.GameLogic.GameScene;
-using xGame.GameLogic.GameScene.GeneralSceneContext.BattleSenceContext;
-using xGame.GameLogic.SkillSystem;
-using xGame.Paths;
+using selneRo.GameLogic.GameScene;
+using selneRo.GameLogic.GameScene.GeneralSceneContext.BattleSenceContext;
+using selneRo.GameLogic.SkillSystem;
+using selneRo.Paths;
 using galvaTra.FX;
 using galvaTra.Audio;
 using galvaTra.GameObjectController.AnimationController;

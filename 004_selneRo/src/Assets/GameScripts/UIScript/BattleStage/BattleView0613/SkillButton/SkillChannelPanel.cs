@@ -1,8 +1,8 @@
 using System;
 using UnityEngine;
-using xGame.UnityEventRouter;
+using selneRo.UnityEventRouter;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 using evvaRa.Skill.SkillModelDefine;

@@ -5,7 +5,7 @@ using cybeZo.TFSM;
 using selneRo.Project.Assets.Scripts.DataManager.Misc;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.EntityComponent.Controller;
-using xGame.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj.SkillButtonState
 {

@@ -1,0 +1,2 @@
+// Stand-in for the Unity engine (UnityEngine.dll): filled in by stubs/UnityEngine/*.cs.
+namespace UnityEngine { }

@@ -1,0 +1,34 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Does Unity's part of scene 0 and no more: CodeUpdateManager wakes first (every XData* placeholder's Awake
+/// uses it), then the persistent placeholders and the launcher; then the player loop runs the given number
+/// of frames. Usage: start [frames]
+/// </summary>
+public static class Program
+{
+    static readonly string[] Scene0 =
+    {
+        "XDataThirdPtfMgr", "Voice.XDataVoiceMgr", "XDataNearDataRev", "XDataDontDestoryedOnLoad", "XDataTexturePanel",
+    };
+
+    public static int Main(string[] args)
+    {
+        int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+        new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
+        foreach (var name in Scene0)
+        {
+            var type = typeof(CodeUpdateManager).Assembly.GetType(name);
+            if (type == null)
+            {
+                Debug.LogError("scene 0: " + name + " is not in the build");
+                continue;
+            }
+            new GameObject(name.Substring(name.LastIndexOf('.') + 1)).AddComponent(type);
+        }
+        Engine.Run(frames);
+        Console.WriteLine("ran " + frames + " frames");
+        return 0;
+    }
+}

@@ -1,0 +1,161 @@
+// Stand-in for the Unity engine (UnityEngine.dll): Resources, loading from the folder dataPath/Resources. The file whose
+// name without extension matches the path gives a TextAsset for data files, a Texture2D for images, an AudioClip for
+// sounds; no file gives null (as does a type that does not fit).
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+namespace UnityEngine
+{
+    public sealed partial class Resources
+    {
+        static readonly string[] s_ImageExt = { ".png", ".jpg", ".jpeg", ".tga", ".bmp", ".psd", ".gif" };
+        static readonly string[] s_AudioExt = { ".wav", ".mp3", ".ogg", ".aif", ".aiff" };
+        static readonly Dictionary<string, Object> s_Cache = new Dictionary<string, Object>();
+
+        static Resources() { Engine.ResetHooks += () => s_Cache.Clear(); }
+
+        internal static string Root { get { return Path.Combine(Application.dataPath, "Resources"); } }
+
+        public static Object Load(string path) { return Load(path, typeof(Object)); }
+
+        public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
+
+        public static Object Load(string path, Type systemTypeInstance)
+        {
+            if (string.IsNullOrEmpty(path)) return null;
+            path = path.Replace('\\', '/').Trim('/');
+            string file = FindFile(path);
+            if (file == null) return null;
+            Object o;
+            if (!s_Cache.TryGetValue(file, out o) || o == null)
+            {
+                o = LoadFile(file);
+                if (o == null) return null;
+                s_Cache[file] = o;
+            }
+            return systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(o) ? o : null;
+        }
+
+        static string FindFile(string path)
+        {
+            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
+            string name = Path.GetFileName(path);
+            if (!Directory.Exists(dir)) return null;
+            foreach (var f in Directory.GetFiles(dir))
+                if (Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) return f;
+            return null;
+        }
+
+        /// <summary>The asset a file stands for, by its extension.</summary>
+        internal static Object LoadFile(string file)
+        {
+            string ext = Path.GetExtension(file).ToLowerInvariant();
+            string name = Path.GetFileNameWithoutExtension(file);
+            byte[] bytes = File.ReadAllBytes(file);
+            Object o;
+            if (Array.IndexOf(s_ImageExt, ext) >= 0)
+            {
+                var tex = new Texture2D(2, 2);
+                if (!tex.LoadImage(bytes)) tex.SetPlaceholderSize(bytes);
+                o = tex;
+            }
+            else if (Array.IndexOf(s_AudioExt, ext) >= 0) o = AudioClip.FromFile(bytes, ext);
+            else o = new TextAsset(bytes);
+            o.name = name;
+            return o;
+        }
+
+        public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }
+
+        public static T[] LoadAll<T>(string path) where T : Object
+        {
+            var list = new List<T>();
+            foreach (var o in LoadAll(path, typeof(T))) list.Add((T)o);
+            return list.ToArray();
+        }
+
+        public static Object[] LoadAll(string path, Type systemTypeInstance)
+        {
+            var list = new List<Object>();
+            string dir = Path.Combine(Root, (path ?? "").Replace('\\', '/').Trim('/'));
+            if (Directory.Exists(dir))
+            {
+                foreach (var f in Directory.GetFiles(dir, "*", SearchOption.AllDirectories))
+                {
+                    if (f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
+                    string rel = Path.GetRelativePath(Root, f).Replace('\\', '/');
+                    rel = rel.Substring(0, rel.Length - Path.GetExtension(rel).Length);
+                    Object o = Load(rel, systemTypeInstance);
+                    if (o != null) list.Add(o);
+                }
+            }
+            else
+            {
+                Object o = Load(path, systemTypeInstance);
+                if (o != null) list.Add(o);
+            }
+            return list.ToArray();
+        }
+
+        public static void UnloadAsset(Object assetToUnload)
+        {
+            if (assetToUnload == null) return;
+            foreach (var kv in new List<KeyValuePair<string, Object>>(s_Cache))
+                if (ReferenceEquals(kv.Value, assetToUnload)) s_Cache.Remove(kv.Key);
+        }
+
+        public static AsyncOperation UnloadUnusedAssets()
+        {
+            var op = new AsyncOperation();
+            op.Complete();
+            return op;
+        }
+
+        public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
+        public static ResourceRequest LoadAsync<T>(string path) where T : Object { return LoadAsync(path, typeof(T)); }
+
+        public static ResourceRequest LoadAsync(string path, Type type)
+        {
+            var r = new ResourceRequest();
+            r.m_Asset = Load(path, type);
+            r.Complete();
+            return r;
+        }
+
+        public static Object[] FindObjectsOfTypeAll(Type type) { return Object.FindObjectsOfTypeAll(type); }
+        public static T[] FindObjectsOfTypeAll<T>() where T : Object
+        {
+            var list = new List<T>();
+            foreach (var o in Object.FindObjectsOfTypeAll(typeof(T))) list.Add((T)o);
+            return list.ToArray();
+        }
+    }
+
+    public partial class TextAsset : Object
+    {
+        byte[] m_Bytes;
+        string m_Text;
+
+        public TextAsset() { m_Bytes = new byte[0]; }
+        public TextAsset(string text) { m_Text = text ?? ""; m_Bytes = System.Text.Encoding.UTF8.GetBytes(m_Text); }
+        internal TextAsset(byte[] bytes) { m_Bytes = bytes ?? new byte[0]; }
+
+        public byte[] bytes { get { return m_Bytes; } }
+
+        public string text
+        {
+            get
+            {
+                if (m_Text == null)
+                {
+                    int skip = m_Bytes.Length >= 3 && m_Bytes[0] == 0xEF && m_Bytes[1] == 0xBB && m_Bytes[2] == 0xBF ? 3 : 0;
+                    m_Text = System.Text.Encoding.UTF8.GetString(m_Bytes, skip, m_Bytes.Length - skip);
+                }
+                return m_Text;
+            }
+        }
+
+        public override string ToString() { return text; }
+    }
+}

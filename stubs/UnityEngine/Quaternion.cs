@@ -70,6 +70,10 @@ namespace UnityEngine
 
         public static Quaternion Euler(Vector3 euler) { return Euler(euler.x, euler.y, euler.z); }
 
+        /// <summary>Old (Unity 3) form taking radians.</summary>
+        public static Quaternion EulerRotation(float x, float y, float z) { return Euler(x * Mathf.Rad2Deg, y * Mathf.Rad2Deg, z * Mathf.Rad2Deg); }
+        public static Quaternion EulerRotation(Vector3 euler) { return EulerRotation(euler.x, euler.y, euler.z); }
+
         public Vector3 eulerAngles
         {
             get

@@ -32,7 +32,7 @@ namespace UnityEngine
         static readonly Dictionary<string, int> s_LevelIndex = new Dictionary<string, int>();
         static readonly List<string> s_LevelNames = new List<string>();
         static LogCallback s_LegacyCallback;
-        static bool s_Logging;
+        [ThreadStatic] static bool s_Logging;
 
         public static event LogCallback logMessageReceived;
         public static event LogCallback logMessageReceivedThreaded;
@@ -220,6 +220,8 @@ namespace UnityEngine
 
         internal static void ResetState()
         {
+            s_DataPath = null;
+            s_PersistentPath = null;
             s_LoadedLevelName = "";
             s_LoadedLevel = 0;
             isLoadingLevel = false;

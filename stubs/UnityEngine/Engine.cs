@@ -200,6 +200,8 @@ namespace UnityEngine
             if (method == null) return null;
             try { return method.Invoke(target, args); }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); }
+            catch (ArgumentException e) { Report(e); }
+            catch (TargetParameterCountException e) { Report(e); }
             return null;
         }
 

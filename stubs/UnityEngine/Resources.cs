@@ -37,14 +37,31 @@ namespace UnityEngine
             return systemTypeInstance == null || systemTypeInstance.IsInstanceOfType(o) ? o : null;
         }
 
+        /// <summary>The file under Resources whose path without extension matches (letter case ignored, as Unity).</summary>
         static string FindFile(string path)
         {
-            string dir = Path.Combine(Root, Path.GetDirectoryName(path) ?? "");
-            string name = Path.GetFileName(path);
-            if (!Directory.Exists(dir)) return null;
-            foreach (var f in Directory.GetFiles(dir))
-                if (Path.GetFileNameWithoutExtension(f) == name && !f.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) return f;
-            return null;
+            string dir = Root;
+            string[] parts = path.Split('/');
+            for (int i = 0; i < parts.Length - 1; i++)
+            {
+                dir = Entry(Directory.Exists(dir) ? Directory.GetDirectories(dir) : null, parts[i], false);
+                if (dir == null) return null;
+            }
+            return Directory.Exists(dir) ? Entry(Directory.GetFiles(dir), parts[parts.Length - 1], true) : null;
+        }
+
+        static string Entry(string[] entries, string name, bool file)
+        {
+            if (entries == null) return null;
+            string loose = null;
+            foreach (var e in entries)
+            {
+                if (file && e.EndsWith(".meta", StringComparison.OrdinalIgnoreCase)) continue;
+                string n = file ? Path.GetFileNameWithoutExtension(e) : Path.GetFileName(e);
+                if (n == name) return e;
+                if (loose == null && string.Equals(n, name, StringComparison.OrdinalIgnoreCase)) loose = e;
+            }
+            return loose;
         }
 
         /// <summary>The asset a file stands for, by its extension.</summary>

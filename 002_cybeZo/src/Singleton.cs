@@ -1,0 +1,24 @@
+/// <summary>
+/// A plain class singleton: made on first use of instance or GetInstance, then shared.
+/// </summary>
+public class Singleton<T> where T : class, new()
+{
+    private static T s_instance = null;
+
+    public static T instance
+    {
+        get
+        {
+            if (s_instance == null)
+            {
+                s_instance = new T();
+            }
+            return s_instance;
+        }
+    }
+
+    public static T GetInstance()
+    {
+        return instance;
+    }
+}

@@ -8,6 +8,15 @@ namespace LuaInterface
 	{
 		internal Script m_script;
 
+		/// <summary>
+		/// Objects handed to Lua are reached by reflection, as uLua does, without registering
+		/// each type first.
+		/// </summary>
+		static LuaState()
+		{
+			UserData.RegistrationPolicy = MoonSharp.Interpreter.Interop.InteropRegistrationPolicy.Automatic;
+		}
+
 		public LuaState()
 		{
 			m_script = new Script(CoreModules.Preset_Complete);

@@ -99,8 +99,8 @@ namespace ComponentAce.Compression.Libs.zlib
 
 		/// <summary>
 		/// Takes all of avail_in. With Z_FINISH the zlib data is decoded into next_out:
-		/// Z_STREAM_END when whole, Z_DATA_ERROR for bad data, Z_BUF_ERROR when next_out is too
-		/// small or the data is cut short.
+		/// Z_STREAM_END when done, Z_DATA_ERROR for bad data, Z_BUF_ERROR when next_out is too
+		/// small.
 		/// </summary>
 		public int inflate(int flush)
 		{

@@ -26,8 +26,8 @@ namespace SevenZip.Compression.LZMA
 
 		/// <summary>
 		/// Reads the LZMA data from inStream's position and writes outSize decoded bytes to
-		/// outStream (up to the end marker when outSize is -1). inSize is the input limit, -1 for
-		/// none.
+		/// outStream (up to the end marker when outSize is -1). The data's own end bounds the input,
+		/// so inSize only names how much the caller holds.
 		/// </summary>
 		public void Code(Stream inStream, Stream outStream, long inSize, long outSize, ICodeProgress progress)
 		{
@@ -35,7 +35,7 @@ namespace SevenZip.Compression.LZMA
 			{
 				throw new InvalidOperationException("SetDecoderProperties was not called");
 			}
-			LzmaStream lzma = new LzmaStream(m_properties, inStream, inSize, outSize);
+			LzmaStream lzma = new LzmaStream(m_properties, inStream, -1, outSize);
 			byte[] buffer = new byte[1 << 16];
 			long written = 0;
 			int n;

@@ -13,44 +13,63 @@ public class Device
         /// Value order must match the integers the native _GetDeviceType returns, since
         /// GetDeviceType casts that integer straight to this enum.
         /// </summary>
-        eDeviceType_Unkonw_Type,
-        eDeviceType_iPhone_1G,
-        eDeviceType_iPhone_3G,
-        eDeviceType_iPhone_3GS,
-        eDeviceType_iPhone_4,
+        Device_Generic,
+        Device_iPhone1G,
+        Device_iPhone3G,
+        Device_iPhone3Gs,
+        Apple_IPhone4,
         eDeviceType_iPhone_4S,
-        eDeviceType_iPhone_5,
+        Apple_IPhone5,
         eDeviceType_iPhone_5C,
-        eDeviceType_iPhone_5S,
-        eDeviceType_iPhone_6_Plus,
-        eDeviceType_iPhone_6,
+        Apple_IPhone5s,
+        Apple_IPhone6p,
+        Apple_IPhone6,
         eDeviceType_Verizon_iPhone_4,
-        eDeviceType_iPod_Touch_1G,
-        eDeviceType_iPod_Touch_2G,
+        Device_iPod1G,
+        Device_iPod2G,
         eDeviceType_iPod_Touch_3G,
         eDeviceType_iPod_Touch_4G,
         eDeviceType_iPod_Touch_5G,
-        eDeviceType_iPad,
-        eDeviceType_iPad_2_WIFE,
+        Device_iPad1G,
+        Apple_IPad2,
         eDeviceType_iPad_2_GSM,
         eDeviceType_iPad_2_CDMA,
-        eDeviceType_iPad_mini,
+        Apple_IPadMini,
         eDeviceType_iPad_mini_2G,
-        eDeviceType_iPad_3,
-        eDeviceType_iPad_4,
-        eDeviceType_iPad_Air,
+        Apple_IPad3,
+        Apple_IPad4,
+        Apple_IPadAir,
         eDeviceType_Simulator,
-        eDeviceType_iPhone_6S,
-        eDeviceType_iPhone_6S_Plus,
+        Apple_IPhone6s,
+        Apple_IPhone6sp,
         eDeviceType_iPod_Touch_6G,
-        eDeviceType_iPad_Air2,
-        eDeviceType_iPad_mini_3G,
-        eDeviceType_iPad_mini_4G,
-        eDeviceType_iPad_Pro,
+        Apple_IPadAir2,
+        Apple_IPadMini3,
+        Apple_IPadMini4,
+        Apple_IPadPro,
         eDeviceType_Apple_TV_2G,
         eDeviceType_Apple_TV_3G,
         eDeviceType_Apple_TV_3GRA,
-        eDeviceType_Apple_TV_4G
+        eDeviceType_Apple_TV_4G,
+        Apple_IPad7,
+        Apple_IPad8,
+        Apple_IPhone7,
+        Apple_IPhone7Plus,
+        Apple_IPhone8,
+        Apple_IPhone8Plus,
+        Apple_IPhoneX,
+        Apple_IPadMini5,
+        Device_htc,
+        Device_kindle,
+        Device_motorola,
+        Device_Nexus,
+        Device_samsung,
+        Device_xiaomi,
+        Device_Coolpad,
+        Device_Huawei,
+        Device_Mid,
+        Device_Sony,
+        Device_LG
     }
 
     #region UNITY_IPHONE
@@ -228,7 +247,7 @@ public class Device
         {
             return klass.CallStatic<string>("getDeviceType");
         }
-        return eDeviceType.eDeviceType_Unkonw_Type.ToString();
+        return eDeviceType.Device_Generic.ToString();
     }
 
     /// <summary>
@@ -244,7 +263,7 @@ public class Device
             _deviceId = _GetDeviceType();
             return _deviceId;
         }
-        // 0 matches eDeviceType_Unkonw_Type, the first enum value.
+        // 0 matches Device_Generic, the first enum value.
         return 0;
 
     }

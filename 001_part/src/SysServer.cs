@@ -3,7 +3,7 @@ using UnityEngine;
 public class SysServer {
 	public enum RepeatType {
 		RepeatType_None,
-		RepeatType_Day,
+		RT_EveryDay,
 		RepeatType_Week,
 		RepeatType_Month,
 		RepeatType_Hour,

@@ -17,21 +17,22 @@ namespace evvaRa.FX
         public enum FXBadd
         {
             LOW_FX = 1,
-            MIDDLE_FX = 2,
-            HIGH_FX = 3
+            Middle = 2,
+            High = 3,
+            FXBadd_FreeAll = 0
         }
 
         public enum DisplayMaslk
         {
             Mask_ALL = 1,
-            Mask_Team = 2,
-            Mask_Enemy = 3
+            Player = 2,
+            NPC = 3
         }
 
         public enum EffectType
         {
             GameObjectEffect = 0,
-            HUDTextEffect = 1
+            DISPLAY_TEXT = 1
         }
 
         public enum DeadDelEffectType

@@ -58,7 +58,7 @@ namespace evvaRa.TriggerEvent
             /// <summary>
             /// Values are read from XML by ordinal, so the order must stay the same.
             /// </summary>
-            TriggerDestroy_DestroyAfterTick,
+            ETDT_ONCE,
 		}
 
 		public enum TriggerActionType

@@ -82,7 +82,7 @@ namespace galvaTra.FX
         /// The param is always recycled after this call, even when the effect is refused, so
         /// callers must not use it afterwards.
         /// </summary>
-        public FXActor PlayEffect(int iEffectID, FXParam param, out float playTime)
+        public FXActor PlayEffect(int iEffectID, FXParam param, ref float playTime)
         {
             FXActor fxActor = null;
             playTime = 0;

@@ -1,6 +1,6 @@
 using System;
 
-using evvaRa.TriggerEvent.TriggerDefine;
+using static evvaRa.TriggerEvent.TriggerDefine;
 using evvaRa.TriggerEvent;
 
 namespace galvaTra.TriggerEvent
@@ -182,7 +182,7 @@ namespace galvaTra.TriggerEvent
             bool bResult = _ProcessConditionResult(conditionProcesser, m_data.ConditionGroup.Conditions[0], sender, arg);
             for (int index = 1; index < m_data.ConditionGroup.Conditions.Count; ++index)
             {
-                if (m_data.ConditionGroup.OperationType == TriggerConditionOprationType.ETCOT_AND)
+                if (m_data.ConditionGroup.OperationType == TriggerConditionOprationType.TriggerCondOpType_And)
                 {
                     bResult &= _ProcessConditionResult(conditionProcesser, m_data.ConditionGroup.Conditions[index], sender, arg);
                 }
@@ -222,7 +222,7 @@ namespace galvaTra.TriggerEvent
 
             for (int index = 1; index < condition.Datas.Count; ++index)
             {
-                if (condition.OperationType == TriggerConditionOprationType.ETCOT_AND)
+                if (condition.OperationType == TriggerConditionOprationType.TriggerCondOpType_And)
                 {
                     bResult &= conditionProcesser.Process(Context, condition.Datas[index], sender, arg);
                 }

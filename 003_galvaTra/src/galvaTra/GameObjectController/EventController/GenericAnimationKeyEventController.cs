@@ -201,7 +201,7 @@ namespace galvaTra.GameObjectController.EventController
             // When lifeTime comes back as -1, the effect is a loop. It is removed right away so
             // that a key-triggered effect does not persist.
             float lifeTime = 1.0f;
-            FX.FXActor actor = TSingleton<FXController>.GetInstance().PlayEffect(keyInfo.KeyAction, param, out lifeTime);
+            FX.FXActor actor = TSingleton<FXController>.GetInstance().PlayEffect(keyInfo.KeyAction, param, ref lifeTime);
             if(actor != null && lifeTime == -1)
             {
                 TSingleton<FXController>.GetInstance().RemoveLoopEffect(actor);

@@ -368,7 +368,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             fXParam.onAttachToParent = actor.GetAttachSfxHandler();
 
             float outTotalTime = 0f;
-            FXActor fx = TSingleton<FXController>.GetInstance().PlayEffect(effectid, fXParam, out outTotalTime);
+            FXActor fx = TSingleton<FXController>.GetInstance().PlayEffect(effectid, fXParam, ref outTotalTime);
         }
         /// <summary>
         /// True only when roleid appears in the enemy team's combat hero list.

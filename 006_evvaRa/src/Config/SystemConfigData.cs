@@ -1,10 +1,7 @@
 using System;
 using UnityEngine;
-using evvaRa.PreferenceData;
 using cybeZo;
-using cybeZo.Script;
 
-using cybeZo.Common;
 using UnityEngine.Events;
 
 namespace evvaRa.Config

@@ -1,8 +1,6 @@
 using System;
 using UnityEngine;
-using xGameCommon;
 using cybeZo;
-using cybeZo.Common;
 using cybeZo.Helper;
 
 namespace evvaRa.FX

@@ -4,7 +4,6 @@ using System.IO;
 using System.Xml;
 using UnityEngine;
 using cybeZo;
-using cybeZo.Common;
 
 namespace evvaRa.FX
 {

@@ -1,5 +1,4 @@
 using System.Xml;
-using xGameCommon;
 using cybeZo.Helper;
 
 namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor

@@ -122,8 +122,8 @@ namespace galvaTra.GameObjectController.EventController
 
         protected virtual void _InitHandler()
         {
-            RegistKeytypeHandler(_OnAudioEvent, AnimationKeyDefine.KeyType.Audio);
-            RegistKeytypeHandler(_OnFXEvent, AnimationKeyDefine.KeyType.EffectWorld);
+            RegistKeytypeHandler(_OnAudioEvent, AnimationKeyDefine.KeyType.AnimKeyAudio);
+            RegistKeytypeHandler(_OnFXEvent, AnimationKeyDefine.KeyType.AnimKeySkillEffect);
         }
 
         /// <summary>

@@ -56,7 +56,7 @@ public enum AssetType_e
 {
     BattleScene,
     Numeric,
-    Sound,
+    Audio,
     UIForm,
     UIPrefab,
     UI3DImage,

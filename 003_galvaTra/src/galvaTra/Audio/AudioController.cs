@@ -763,7 +763,7 @@ namespace galvaTra.Audio
         {
             AudioClip clip = null;
 
-            CAsset asset = CAssetManager.instance.GetResource(strResPath, typeof(AudioClip), AssetType_e.Audio, false, false);
+            CAsset asset = Singleton<CAssetManager>.instance.GetResource(strResPath, typeof(AudioClip), AssetType_e.Audio, false, false);
             if (null != asset)
                 clip = asset.m_content as AudioClip;
 

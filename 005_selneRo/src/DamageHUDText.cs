@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.DataManager.GlobalDefine;
+using static selneRo.Project.Assets.Scripts.DataManager.GlobalDefine;
 
 /// <summary>
 /// Damage numbers -- a simple, generic way of showing damage HUD text.

@@ -1,5 +1,4 @@
 using UnityEngine;
-using Utility;
 using System;
 using System.Security;
 using System.Text;

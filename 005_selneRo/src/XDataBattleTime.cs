@@ -1,5 +1,4 @@
 using UnityEngine;
-using XGameClient.Resource;
 
 public class XDataBattleTime : MonoBehaviour {
     /// <summary>

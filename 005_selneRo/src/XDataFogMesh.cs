@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 public class XDataFogMesh : MonoBehaviour
 {
 	public Mesh nearMesh, farMesh;

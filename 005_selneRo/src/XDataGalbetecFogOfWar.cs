@@ -1,5 +1,4 @@
 using UnityEngine;
-using Vectrosity;
 
 public class XDataGalbetecFogOfWar : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XGameClient.Resource;
 
 /// <summary>
 /// 头顶血条

@@ -1,7 +1,4 @@
 using UnityEngine;
-using selneRo.Unity;
-using selneRo.Project.Assets.Scripts.Logic;
-using Assets.Scripts.EffectModule;
 
 /// <summary>
 /// Ladder battle-end panel references. It registers with the code-update manager by class name.

@@ -1,8 +1,4 @@
 using UnityEngine;
-using selneRo.Unity;
-using selneRo.Project.Assets.Scripts.Logic;
-using Assets.Scripts.EffectModule;
-using Assets.Scripts.Data.GameDefine;
 
 /// <summary>
 /// League battle-end panel references. It registers with the code-update manager under its class

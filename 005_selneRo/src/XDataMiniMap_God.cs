@@ -1,5 +1,4 @@
 using UnityEngine;
-using XGameClient.Resource.Map;
 // 这里是地图上的BOSS
 public class XDataMiniMap_God : XDataBaseBattleMap{
     /// <summary>

@@ -1,4 +1,3 @@
-using XGameClient.Resource.Map;
 using UnityEngine;
 
 /// <summary>

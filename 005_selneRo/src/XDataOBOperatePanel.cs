@@ -1,7 +1,5 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Logic;
 using selneRo.Project.Assets.Scripts.Utility;
-using Assets.Scripts.EffectModule;
 
 /// <summary>
 /// Spectator control panel with camera, shadow, quit and schedule references. It registers with the

@@ -1,7 +1,4 @@
 using UnityEngine;
-using selneRo.Unity;
-using selneRo.Project.Assets.Scripts.Logic;
-using Assets.Scripts.EffectModule;
 
 /// <summary>
 /// Spectator battle-end panel with only time, scores and player bars. It registers under its class

@@ -1,5 +1,4 @@
 using UnityEngine;
-using XGameClient.Resource.Map;
 /// <summary>
 /// Small map transforms, in pairs for the two sides plus a neutral chest and a selection marker.
 /// </summary>

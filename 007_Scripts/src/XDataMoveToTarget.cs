@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.HUD;
 
 
 

@@ -1,12 +1,5 @@
 using UnityEngine;
 using selneRo;
-using selneRo.UI;
-using selneRo.Data;
-using selneRo.Resource;
-using selneRo.Msg;
-using selneRo.Multimedia;
-using selneRo.Utils;
-using selneRo.Extend;
 
 namespace selneRo.Project.BattleView
 {

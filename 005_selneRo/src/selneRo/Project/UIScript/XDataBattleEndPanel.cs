@@ -1,6 +1,4 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Logic;
-using Assets.Scripts.EffectModule;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,6 +1,4 @@
 using UnityEngine;
-using XNetwork;
-using selneRo.Unity.xGame.Patterns.CList;
 
 namespace selneRo.Project.UIScript
 {

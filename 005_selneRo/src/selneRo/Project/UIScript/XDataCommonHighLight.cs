@@ -1,5 +1,4 @@
 using UnityEngine;
-using XGameClient.Util;
 
 namespace selneRo.Project.UIScript
 {

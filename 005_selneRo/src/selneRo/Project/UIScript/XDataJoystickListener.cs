@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.Project.UIScript.JoystickController;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

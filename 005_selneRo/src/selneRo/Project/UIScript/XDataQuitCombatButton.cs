@@ -1,5 +1,4 @@
 using UnityEngine;
-using XGameClient.Resource;
 
 namespace selneRo.Project.UIScript
 {

@@ -22,19 +22,4 @@ namespace selneRo.Project.UIScript
             SingletonMonoBehavior<CodeUpdateManager>.Instance.bind(this.GetType().Name, this.gameObject);
         }
     }
-
-    /// <summary>
-    /// The values are numbered from 0 in the order listed. Inserting an entry shifts every later
-    /// value, including values already serialized.
-    /// </summary>
-    public enum UIHighLightType
-    {
-        Equipment = 0, // 装备栏
-        BagShop,
-        BagSell,
-        SkillOther,
-        SkillMp,
-        SkillMain,
-        SkillNormal,
-    }
 }

@@ -56,6 +56,8 @@ public enum UIHighLightType
     Sel_SkillIcon,
     GameHallMenu,
     HeroManageMenu,
+    MenuPanel,
+    ShineTaget,
 }
 
 public enum UsePageDes

@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Message;
 
 namespace selneRo.Project.Assets.Scripts.Utility{
     /// <summary>

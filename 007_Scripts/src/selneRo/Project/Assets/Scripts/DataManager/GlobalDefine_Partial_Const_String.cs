@@ -1,8 +1,6 @@
-using FlatBuffers;
 using UnityEngine;
 using System;
 using cybeZo;
-using selneRo.Project.Assets.Scripts.GameEngine.Logic;
 /// <summary>
 /// Global define.
 /// </summary>

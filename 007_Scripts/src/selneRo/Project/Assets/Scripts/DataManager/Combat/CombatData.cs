@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameEngine.Logic;
 
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat

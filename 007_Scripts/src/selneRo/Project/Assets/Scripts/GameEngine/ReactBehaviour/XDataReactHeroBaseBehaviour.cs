@@ -1,18 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts;
-using selneRo.Project.Assets.Scripts.ClientExtentionAddOn;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.Hoop_portal;
-using selneRo.Project.Assets.Scripts.DataManager.Item;
-using selneRo.Project.Assets.Scripts.DataManager.Item.ItemLogic;
-using selneRo.Project.Assets.Scripts.DataManager.Item.ItemSkill;
-using selneRo.Project.Assets.Scripts.GameEngine.Audio;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.CodeExecutor.ConcreteHeroSkill;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.GeneralStrategy;
-using selneRo.Project.Assets.Scripts.GameEngine.Logic;
-using selneRo.Project.Assets.Scripts.Graphic.GameEffect;
-using selneRo.Project.Assets.Scripts.GameView.Script;
-using selneRo.Project.Assets.Scripts.HUD;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 //英雄基础类型的行为控制
 namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour

@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.GameView.Script;
 
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.ReactBehaviour

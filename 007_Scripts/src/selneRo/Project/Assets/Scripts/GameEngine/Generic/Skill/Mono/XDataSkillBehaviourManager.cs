@@ -1,11 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.GameEngine.Logic;
-using selneRo.Project.Assets.Scripts.ClientExtentionAddOn;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.CodeExecutor.ConcreteHeroSkill;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.GeneralStrategy;
 
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono

@@ -1,6 +1,4 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.CodeExecutor.ConcreteHeroSkill;
-using selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.GeneralStrategy;
 
 namespace selneRo.Project.Assets.Scripts.GameEngine.Generic.Skill.Mono.ConcreteHeroController
 {

@@ -18,12 +18,12 @@ public class XDataGodMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.SingleMap_3v3;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH3;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.ThreeVsThree;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.THREE_VS_THREE;
 
     /// <summary>
     /// base.Awake() already binds with this runtime type name, so the next line binds the same name

@@ -18,19 +18,19 @@ public class XDataModeType : MonoBehaviour
     /// 地图模式
     /// </summary>
     [HideInInspector, SerializeField]
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.SingleMap;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH1;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
     [HideInInspector, SerializeField]
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNumMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.OneVsOne;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNumMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.ONE_VS_ONE;
 
     #endregion
 
     /// <summary>
     /// The hidden map and player count fields stay serialized, so values saved in the scene
-    /// override the SingleMap and OneVsOne defaults without showing in the Inspector.
+    /// override the PVPMATCH1 and ONE_VS_ONE defaults without showing in the Inspector.
     /// </summary>
     void Awake()
     {

@@ -17,15 +17,15 @@ public class XDataPVEMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PveMap;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVEMATCH;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.OneVsOne;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.ONE_VS_ONE;
 
     /// <summary>
-    /// Defaults to PveMap and OneVsOne; a public field's value saved in the scene takes the place
+    /// Defaults to PVEMATCH and ONE_VS_ONE; a public field's value saved in the scene takes the place
     /// of these initializers.
     /// </summary>
     protected override void Awake()

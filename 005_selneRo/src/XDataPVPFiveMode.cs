@@ -8,15 +8,15 @@ public class XDataPVPFiveMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.RandomMap_5v5;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH4;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FiveVsFive;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FIVE_VS_FIVE;
 
     /// <summary>
-    /// The defaults, RandomMap_5v5 and FiveVsFive, are replaced by any value saved in the scene.
+    /// The defaults, RandomMap_5v5 and FIVE_VS_FIVE, are replaced by any value saved in the scene.
     /// </summary>
     protected override void Awake()
     {

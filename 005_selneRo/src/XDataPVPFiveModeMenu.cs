@@ -15,12 +15,12 @@ public class XDataPVPFiveModeMenu : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.RandomMap_5v5;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH4;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FiveVsFive;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FIVE_VS_FIVE;
 
     /// <summary>
     /// Uses the same map and player count defaults as XDataPVPFiveMode, but is registered under its

@@ -8,15 +8,15 @@ public class XDataPVPOneMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.SingleMap;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH1;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.OneVsOne;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.ONE_VS_ONE;
 
     /// <summary>
-    /// Defaults to SingleMap and OneVsOne; values saved in the scene override them.
+    /// Defaults to PVPMATCH1 and ONE_VS_ONE; values saved in the scene override them.
     /// </summary>
     protected override void Awake()
     {

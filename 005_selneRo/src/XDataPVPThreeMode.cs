@@ -8,15 +8,15 @@ public class XDataPVPThreeMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.RandomMap_3v3;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH3;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.ThreeVsThree;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.THREE_VS_THREE;
 
     /// <summary>
-    /// Defaults to RandomMap_3v3 and ThreeVsThree; values saved in the scene override them.
+    /// Defaults to RandomMap_3v3 and THREE_VS_THREE; values saved in the scene override them.
     /// </summary>
     protected override void Awake()
     {
@@ -34,15 +34,15 @@ public class XDataPVPTwoMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.SingleMap_2v2;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH2;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.TwoVsTwo;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.TWO_VS_TWO;
 
     /// <summary>
-    /// This class sits in the three-player file; it defaults to SingleMap_2v2 and TwoVsTwo and
+    /// This class sits in the three-player file; it defaults to PVPMATCH2 and TWO_VS_TWO and
     /// registers under XDataPVPTwoMode.
     /// </summary>
     protected override void Awake()

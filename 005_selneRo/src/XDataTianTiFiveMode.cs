@@ -20,15 +20,15 @@ public class XDataTianTiFiveMode : XDataBaseBattleMode
     /// <summary>
     /// 地图模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.SingleMap_5v5_Race;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode mapMode = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.PVPMATCH4;
 
     /// <summary>
     /// 玩家人数模式
     /// </summary>
-    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FiveVsFive;
+    public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FIVE_VS_FIVE;
 
     /// <summary>
-    /// Defaults to SingleMap_5v5_Race and FiveVsFive. The fields match XDataTianTiMode; only the
+    /// Defaults to PVPMATCH4 and FIVE_VS_FIVE. The fields match XDataTianTiMode; only the
     /// defaults and the registered name differ.
     /// </summary>
     protected override void Awake()

@@ -16,7 +16,7 @@ public class XDataPVPFiveMode : XDataBaseBattleMode
     public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.FIVE_VS_FIVE;
 
     /// <summary>
-    /// The defaults, RandomMap_5v5 and FIVE_VS_FIVE, are replaced by any value saved in the scene.
+    /// The defaults, PVPMATCH4 and FIVE_VS_FIVE, are replaced by any value saved in the scene.
     /// </summary>
     protected override void Awake()
     {

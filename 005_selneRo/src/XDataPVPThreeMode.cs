@@ -16,7 +16,7 @@ public class XDataPVPThreeMode : XDataBaseBattleMode
     public selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode playerNum = selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.THREE_VS_THREE;
 
     /// <summary>
-    /// Defaults to RandomMap_3v3 and THREE_VS_THREE; values saved in the scene override them.
+    /// Defaults to PVPMATCH3 and THREE_VS_THREE; values saved in the scene override them.
     /// </summary>
     protected override void Awake()
     {

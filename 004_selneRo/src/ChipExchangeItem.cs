@@ -1,5 +1,5 @@
 using UnityEngine;
-using UIDefine = selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine;
+using UIPrefabManager = selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager;
 using System.Collections.Generic;
 using PlayerUIManager;
 using BattleProp = selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp.BattleProp;
@@ -315,7 +315,7 @@ public class ChipExchangeItem : MonoBehaviour
         // when the confirm callback runs, so a store refresh in between uses the newer key.
         if (mItemInfo != null && mPanel != null && mItemInfo.state == ChipItemInfo.ItemState.CanExchange && mPanel.storeInfo != null)
         {
-            PlayerUIManager.UIManager.Instance.GetPanel<ChipExchangeConfirmPanel>(UIDefine["ChipExchangeConfirmPanel"], true).
+            PlayerUIManager.UIManager.Instance.GetPanel<ChipExchangeConfirmPanel>(UIPrefabManager.UIDefine["ChipExchangeConfirmPanel"], true).
                 Show(mItemInfo,
                     () =>
                     {

@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using UIDefine = selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine;
+using UIPrefabManager = selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager;
 using System.Collections.Generic;
 using System.Collections;
 using selneRo.GameLogic.GameHallLogic.Chip;
@@ -15,7 +15,7 @@ using selneRo.Project.UIScript;
 /// </summary>
 public class ChipExchangePanel : NGUIBasePanel
 {
-    public readonly string itemPath = UIDefine["ChipExchangeItem"];
+    public readonly string itemPath = UIPrefabManager.UIDefine["ChipExchangeItem"];
 
     private UIScrollView mSv;
     private GameObject mPopupObj;
@@ -440,7 +440,7 @@ public class ChipExchangePanel : NGUIBasePanel
     /// </summary>
     private void OnExchangeSuccess(int itemId)
     {
-        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIDefine["MessageOKPanel"], true).
+        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).
             ShowMessage(UIStringHelper.GetUIStringInfo(3271), ()=>
             {
                 ShowFliterList();

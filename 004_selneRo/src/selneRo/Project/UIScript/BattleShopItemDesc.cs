@@ -34,15 +34,15 @@ namespace selneRo.Project.UIScript
 			// Hidden at start, so a description appears only after an item is selected.
 			HideItemDesc();
 
-			UIEventManager.Instance.AddEventListener( selneRo.UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
-			UIEventManager.Instance.AddEventListener( selneRo.UIEventDefine.NormalEvent.PrepareBattleBag_OnSelectItem, OnItemSelected );
-			UIEventManager.Instance.AddEventListener( selneRo.UIEventDefine.NormalEvent.BattleShop_OnClearAllSelection, OnClearAllSelection );
+			UIEventManager.Instance.AddEventListener( UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
+			UIEventManager.Instance.AddEventListener( UIEventDefine.NormalEvent.PrepareBattleBag_OnSelectItem, OnItemSelected );
+			UIEventManager.Instance.AddEventListener( UIEventDefine.NormalEvent.BattleShop_OnClearAllSelection, OnClearAllSelection );
 		}
 
 		void OnDestroy() {
-			UIEventManager.Instance.RemoveEventListener( selneRo.UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
-			UIEventManager.Instance.RemoveEventListener( selneRo.UIEventDefine.NormalEvent.PrepareBattleBag_OnSelectItem, OnItemSelected );
-			UIEventManager.Instance.RemoveEventListener( selneRo.UIEventDefine.NormalEvent.BattleShop_OnClearAllSelection, OnClearAllSelection );
+			UIEventManager.Instance.RemoveEventListener( UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
+			UIEventManager.Instance.RemoveEventListener( UIEventDefine.NormalEvent.PrepareBattleBag_OnSelectItem, OnItemSelected );
+			UIEventManager.Instance.RemoveEventListener( UIEventDefine.NormalEvent.BattleShop_OnClearAllSelection, OnClearAllSelection );
 		}
 
 		//选中条目

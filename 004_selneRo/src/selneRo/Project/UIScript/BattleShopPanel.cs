@@ -60,7 +60,7 @@ namespace selneRo.Project.UIScript {
 			EasyJoystickNGUI.Instance("0").On_TouchUp(ges);
 			EasyJoystickNGUI.Instance("0").enabled = false;
 			BattleViewManager.SetActiveUIParticleCamera(false);
-			UIEventManager.Instance.RaiseEvent(selneRo.UIEventDefine.NormalEvent.BattleShop_ShowPanel, null );
+			UIEventManager.Instance.RaiseEvent(UIEventDefine.NormalEvent.BattleShop_ShowPanel, null );
 			BattleViewManager.BattleShopOpen = true;
 		}
 
@@ -71,7 +71,7 @@ namespace selneRo.Project.UIScript {
 				EasyJoystickNGUI.Instance("0").enabled = true;
 			}
 			BattleViewManager.SetActiveUIParticleCamera(true);
-			UIEventManager.Instance.RaiseEvent(selneRo.UIEventDefine.NormalEvent.BattleShop_HidePanel, null );
+			UIEventManager.Instance.RaiseEvent(UIEventDefine.NormalEvent.BattleShop_HidePanel, null );
 			BattleViewManager.BattleShopOpen = false;
 			return base.Hide();
 		}
@@ -142,7 +142,7 @@ namespace selneRo.Project.UIScript {
 			LevelInfoManager.GetInstance().WinTeam.AddListener(updateWinTeam);
 
 			
-			UIEventManager.Instance.AddEventListener( selneRo.UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
+			UIEventManager.Instance.AddEventListener( UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
 		}
 
 		void RemoveListeners() {
@@ -158,7 +158,7 @@ namespace selneRo.Project.UIScript {
 			cybeZo.TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RemoveEventListener( UILogicEventDefine.EUILogicEvent.BATTLE_SKILL_CAST_SUCCESS,initShop );
 			LevelInfoManager.GetInstance().WinTeam.RemoveListener(updateWinTeam);
 
-			UIEventManager.Instance.RemoveEventListener( selneRo.UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
+			UIEventManager.Instance.RemoveEventListener( UIEventDefine.NormalEvent.BattleShop_OnSelectItem, OnItemSelected );
 		}
 
 
@@ -243,7 +243,7 @@ namespace selneRo.Project.UIScript {
 			}		
 			ShopItemDrawLineCtrl.ClearLine();
 			//通知目前选择的物品栏类型
-			UIEventManager.Instance.RaiseEvent(selneRo.UIEventDefine.NormalEvent.BattleShop_NotifyChangeItemType, itemType );
+			UIEventManager.Instance.RaiseEvent(UIEventDefine.NormalEvent.BattleShop_NotifyChangeItemType, itemType );
 			//选择开来了
 			if(menuGo!=null){
 				ShopTabSelectState stss = menuGo.GetComponent<ShopTabSelectState>();
@@ -261,7 +261,7 @@ namespace selneRo.Project.UIScript {
 		    isFirstResetPos = false;
 
 			if( mSelectParam != null && mSelectParam.belongType == BattleShopDefines.ItemBelongType.BagItem ) {
-				UIEventManager.Instance.RaiseEvent( selneRo.UIEventDefine.NormalEvent.BattleShop_OnSelectItem, mSelectParam );
+				UIEventManager.Instance.RaiseEvent( UIEventDefine.NormalEvent.BattleShop_OnSelectItem, mSelectParam );
 			}
 		}
 		void OnItemSelected( object param ) {

@@ -1,7 +1,7 @@
 using StageTimeLimitTable;
 using UnityEngine;
 using System;
-using UIEventDefine;
+using static selneRo.Project.UIScript.UIEventDefine;
 using UserItemOwnStateMgr = selneRo.GameLogic.Store.UserItemOwnStateMgr;
 using UserData = selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.DataManager.HeroSkins;

@@ -3,7 +3,7 @@ using UnityEngine;
 using System;
 using selneRo.GameLogic.Store;
 
-using UIEventDefine;
+using static selneRo.Project.UIScript.UIEventDefine;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

@@ -4,7 +4,6 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.MonthCardSystem;
 using selneRo.GameLogic.Others.ChargeSystem;
-using UIEventDefine;
 using selneRo.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -1,5 +1,4 @@
 using GameLogic.Others.ChargeSystem;
-using UIEventDefine;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.DataManager;

@@ -8,7 +8,6 @@ using selneRo.Project.Assets.Scripts.SimpleData;
 using selneRo.Project.Assets.Scripts.UISystemV1;
 using selneRo.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using UIEventDefine;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Player;
 using selneRo.GameLogic.Battle.DebugSystem;

@@ -86,7 +86,7 @@ public class ServerItem : MonoBehaviour
             {
                 case 0://server.state
                     this.ServerState.color = this.clrMaintenance;
-                    TSingleton<UIStringDataManager>.GetInstance().GetData(36, out uiStrData);  // 关服
+                    TSingleton<UIStringDataManager>.GetInstance().GetData(36, ref uiStrData);  // 关服
                     if (null != uiStrData)
                     {
                         this.ServerState.text = uiStrData.Content; 
@@ -94,7 +94,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 1:
                     this.ServerState.color = this.clrGood;
-                    TSingleton<UIStringDataManager>.GetInstance().GetData(326, out uiStrData);  // 新服
+                    TSingleton<UIStringDataManager>.GetInstance().GetData(326, ref uiStrData);  // 新服
                     if (null != uiStrData)
                     {
                         this.ServerState.text = uiStrData.Content;
@@ -102,7 +102,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 2:
                     this.ServerState.color = this.clrGood;
-                    TSingleton<UIStringDataManager>.GetInstance().GetData(34, out uiStrData);  // 良好
+                    TSingleton<UIStringDataManager>.GetInstance().GetData(34, ref uiStrData);  // 良好
                     if (null != uiStrData)
                     {
                         this.ServerState.text = uiStrData.Content;
@@ -110,7 +110,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 3:
                     this.ServerState.color = this.clrExplosive;
-                    TSingleton<UIStringDataManager>.GetInstance().GetData(33, out uiStrData);  // 爆满
+                    TSingleton<UIStringDataManager>.GetInstance().GetData(33, ref uiStrData);  // 爆满
                     if (null != uiStrData)
                     {
                         this.ServerState.text = uiStrData.Content;
@@ -118,7 +118,7 @@ public class ServerItem : MonoBehaviour
                     break;
                 case 4:
                     this.ServerState.color = this.clrRecommend;
-                    TSingleton<UIStringDataManager>.GetInstance().GetData(35, out uiStrData);  // 推荐
+                    TSingleton<UIStringDataManager>.GetInstance().GetData(35, ref uiStrData);  // 推荐
                     if (null != uiStrData)
                     {
                         this.ServerState.text = uiStrData.Content; 

@@ -55,7 +55,7 @@ namespace selneRo.Project.UIScript
 			{
 				int uiStrId = attrList[i].AttrStringID;
 				UIStringData uiStrData = null;
-				TSingleton<UIStringDataManager>.GetInstance().GetData(uiStrId, out uiStrData);
+				TSingleton<UIStringDataManager>.GetInstance().GetData(uiStrId, ref uiStrData);
 				// If an attribute has no name string, no name line is added, but its value lines
 				// still are. The name column then has fewer rows than the value columns.
 				if (uiStrData != null)
@@ -86,14 +86,14 @@ namespace selneRo.Project.UIScript
 			}
 
 			UIStringData add1_name = null;
-			TSingleton<UIStringDataManager>.GetInstance().GetData(skillDescData.Add1StringID, out add1_name);
+			TSingleton<UIStringDataManager>.GetInstance().GetData(skillDescData.Add1StringID, ref add1_name);
 			if (add1_name != null)
 			{
 				descParam.add1_Name = add1_name.Content;
 			}
 
 			UIStringData add2_name = null;
-			TSingleton<UIStringDataManager>.GetInstance().GetData(skillDescData.Add2StringID, out add2_name);
+			TSingleton<UIStringDataManager>.GetInstance().GetData(skillDescData.Add2StringID, ref add2_name);
 			if (add2_name != null)
 			{
 				descParam.add2_Name = add2_name.Content;

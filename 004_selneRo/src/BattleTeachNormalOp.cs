@@ -10,7 +10,7 @@ using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Network.Client;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;

@@ -13,7 +13,7 @@ using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using Voice;
 using selneRo.Project.Assets.Scripts.DataManager;

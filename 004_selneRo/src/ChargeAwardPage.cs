@@ -5,7 +5,7 @@ using selneRo.GameLogic.Others.PackageSystem;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using cybeZo;
 
 /// <summary>

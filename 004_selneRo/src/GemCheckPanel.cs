@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Proto;
 using selneRo.GameLogic.Others;

@@ -10,7 +10,7 @@ using selneRo.Project.UIScript;
 using selneRo.GameLogic;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.UIDataManager;

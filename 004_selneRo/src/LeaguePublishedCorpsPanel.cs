@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using cybeZo;

@@ -12,7 +12,7 @@ using selneRo.GameLogic.Others.Config;
 using selneRo.GameLogic.Others.Config.Struct;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -5,7 +5,7 @@ using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.RemoteScript;

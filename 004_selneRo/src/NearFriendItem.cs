@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;

@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.RemoteScript;
 using Assets.Scripts.DataManager;
 

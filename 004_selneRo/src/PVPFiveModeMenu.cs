@@ -5,7 +5,6 @@ using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 /// <summary>
 /// Lobby entry for the five-player mode. Unlock state is read once in Awake, so a change in battle

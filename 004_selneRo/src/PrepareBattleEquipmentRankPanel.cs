@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Lang;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.Others.Rank;
 using selneRo.Project.Assets.Scripts.UIDataManager;

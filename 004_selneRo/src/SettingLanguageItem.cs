@@ -6,7 +6,7 @@ using UnityEngine.Events;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 

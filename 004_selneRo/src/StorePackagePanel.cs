@@ -10,7 +10,7 @@ using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.Store;

@@ -14,7 +14,7 @@ using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.HeroSelectLogic;
-using selneRo.GameLogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.MessageManger;
 using selneRo.MessageManger.ServerMessage;
 using selneRo.Net;

@@ -7,7 +7,6 @@ using selneRo.GameLogic.GameScene;
 using selneRo.GameLogic;
 using selneRo;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UITools;
 
 /// <summary>
 /// 添加到 UI 物件的 声音播放关键帧定制组件

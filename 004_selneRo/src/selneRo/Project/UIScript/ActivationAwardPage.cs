@@ -3,7 +3,7 @@ using cybeZo;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Project.UIScript
 {

@@ -15,7 +15,7 @@ using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.BattleLogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.DataManager.Corps;

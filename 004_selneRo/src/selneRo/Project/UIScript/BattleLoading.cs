@@ -17,7 +17,7 @@ using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

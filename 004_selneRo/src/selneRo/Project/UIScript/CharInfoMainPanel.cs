@@ -4,7 +4,6 @@ using UnityEngine;
 
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CorpsSystem;
 

@@ -21,7 +21,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

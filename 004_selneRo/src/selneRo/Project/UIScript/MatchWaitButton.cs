@@ -17,7 +17,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.GameLogic.GameHallLogic.PreBattle;
 

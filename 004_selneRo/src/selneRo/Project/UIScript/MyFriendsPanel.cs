@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.GameHallLogic.Chat;
 
 namespace selneRo.Project.UIScript

@@ -4,7 +4,7 @@ using UnityEngine;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.Datas;
 using selneRo.Project.Assets.Scripts.Datas.BlackMarket;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.GameLogic.UILogic;
 using selneRo.Lang;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
+using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
 using selneRo.Project.Assets.Scripts.Manager;
 using selneRo.Project.UIScript;

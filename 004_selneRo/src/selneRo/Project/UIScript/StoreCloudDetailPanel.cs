@@ -10,7 +10,6 @@ using selneRo.DataManager.HeroSkins;
 using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic.Others.CloudSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.Others;
 
 namespace selneRo.Project.UIScript

@@ -6,7 +6,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.UI;
 using selneRo.UI.WidgetColor;
 using UnityEngine.Events;
 using UnityEngine;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 
 namespace selneRo.Project.UIScript
 {

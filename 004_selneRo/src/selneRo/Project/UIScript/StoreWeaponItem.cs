@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using cybeZo;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.DataManager.WeaponData;
 
 namespace selneRo.Project.UIScript

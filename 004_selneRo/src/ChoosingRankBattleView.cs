@@ -8,8 +8,8 @@ public class ChoosingRankBattleView : GameBaseState
 {
     public override GameState StateType
     {
-        // Reports PlayerAmulet, the same state type as AmuletView, and enter and exit do nothing.
-        get { return GameState.PlayerAmulet; }
+        // Enter and exit do nothing.
+        get { return GameState.choosingRankBattle; }
     }
 
     public override void OnEnter(GameState lastState)

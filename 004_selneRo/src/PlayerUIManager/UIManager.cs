@@ -1072,7 +1072,7 @@ namespace PlayerUIManager
             {
                 GameHallScene.ReLogin = true;
                 LoadingLevelConfig.to_view = GameState.InitServer;
-                TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.DestroyFight);
+                TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.DestroyFight);
             }
             else
             {

@@ -227,7 +227,7 @@ namespace selneRo.Project.UIScript
         private void CancelUpdate()
         {
             // A forced update never quits from Cancel. Only optional updates exit here.
-            if (TSingleton<ServerInfoManager>.GetInstance().UpdateType != UPDATE_TYPE.UT_FORCE)
+            if (TSingleton<ServerInfoManager>.GetInstance().UpdateType != UPDATE_TYPE.UPDATE_TYPE_FORCE)
             {
                 Debug.Log("GameQuit");
                 Application.Quit();
@@ -282,7 +282,7 @@ namespace selneRo.Project.UIScript
                 // optional one.
                 if (TSingleton<ServerInfoManager>.GetInstance().NewUpdateUrl != string.Empty)//优先判断在线更新地址
                     msg = TSingleton<ServerInfoManager>.GetInstance().NewUpdateUrl;
-                else if (TSingleton<ServerInfoManager>.GetInstance().UpdateType == UPDATE_TYPE.UT_FORCE)
+                else if (TSingleton<ServerInfoManager>.GetInstance().UpdateType == UPDATE_TYPE.UPDATE_TYPE_FORCE)
                     msg = UIHelper.getString(330);
                 else
                     msg = UIHelper.getString(331);
@@ -404,7 +404,7 @@ namespace selneRo.Project.UIScript
 
             if (FS.IS_TEACHLOAD)
             {
-                TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.GS_PRELOAD);//切换状态显示预加载界面
+                TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.GS_PRELOAD);//切换状态显示预加载界面
             }
             // Set after the preload state change, whether or not the star panel was shown.
             HeroStarPanel.Loaded = true;

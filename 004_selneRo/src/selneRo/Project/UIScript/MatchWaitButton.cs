@@ -112,7 +112,7 @@ namespace selneRo.Project.UIScript
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.eRequestCombatResult, null);
                 TSingleton<UserData>.GetInstance().IsMatchingGame = true;
 
-                TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.Hall);
+                TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.Hall);
                 TSingleton<MatchWaitMgr>.GetInstance().WaitJoin = false;
             }
 

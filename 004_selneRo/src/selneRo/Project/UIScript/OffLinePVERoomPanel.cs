@@ -213,7 +213,7 @@ namespace selneRo.Project.UIScript
             TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.CPN_1V1;
 
             //Launch OfflineMenuPage
-            TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.OfflinePVEMenu);  
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.OfflinePVEMenu);  
             allTeamInfo = null;
             
         }

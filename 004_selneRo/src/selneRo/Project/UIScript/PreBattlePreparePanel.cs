@@ -114,7 +114,7 @@ namespace selneRo.Project.UIScript
 
         public override bool Hide()
         {
-            if (TSingleton<GameStateMgr>.GetInstance().CurrentState != GameState.Fighting)
+            if (TSingleton<GameStateManager>.GetInstance().CurrentState != GameState.Fighting)
             {
                 TSingleton<galvaTra.Audio.AudioController>.GetInstance().PlayBackSound(1001);
             }

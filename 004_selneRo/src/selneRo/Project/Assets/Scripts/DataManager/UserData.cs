@@ -1,0 +1,254 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine.Events;
+using cybeZo;
+
+namespace selneRo.Project.Assets.Scripts.DataManager
+{
+    /// <summary>
+    /// The logged-in player: account, character, currencies, switches the server sends, and how
+    /// far each login step has got. Currencies live in one table keyed by USERDATETYPE, so the
+    /// char* properties and the property listeners read and tell the same values.
+    /// </summary>
+    public partial class UserData : TSingleton<UserData>, IDisposable
+    {
+        /// <summary>
+        /// Currencies and owned properties. The screens spell one currency several ways; each
+        /// spelling names the same value.
+        /// </summary>
+        public enum USERDATETYPE
+        {
+            USER_CREDIT = 1,
+            USER_GOLD = 2,
+            DT_PRESENTCREDIT = 3,
+            CHAR_LUCKYSTONE = 4,
+            CRYSTAL = 5,
+            NEW_CRYSTAL = 6,
+            DT_GOD_DIAMOND_ID = 7,
+            TYPE_TOKEN = 8,
+            GEM_STONE = 9,
+            GOD_POWER = 10,
+            MONEY_AS = 11,
+
+            DT_CREDIT = USER_CREDIT,
+            DIAMOND = USER_CREDIT,
+            DIAMAOND = USER_CREDIT,
+            DT_DIAMOND = USER_CREDIT,
+            DT_USER_DIAMOND = USER_CREDIT,
+            GOLD_COINS = USER_CREDIT,
+            TICKET = USER_CREDIT,
+            CHARGE = USER_CREDIT,
+            GOLD = USER_GOLD,
+            COIN = USER_GOLD,
+            GOLD_CASH = USER_GOLD,
+            DT_USER_GOLD = USER_GOLD,
+            DT_MONEY = USER_GOLD,
+            DT_SILVER = USER_GOLD,
+            DT_GIVE_COIN_ID = USER_GOLD,
+            BINDCASH = DT_PRESENTCREDIT,
+            DT_CRYSTAL_ID = CRYSTAL,
+            DT_GEM_DIAMOND_ID = NEW_CRYSTAL,
+            TYPE_JEWEL = NEW_CRYSTAL,
+        }
+
+        /// <summary>
+        /// Bits of FunctionFlag that switch a feature on.
+        /// </summary>
+        public enum FunctionFlagDefine
+        {
+            Activity = 1,
+        }
+
+        /// <summary>
+        /// The result of each login step; LoginProcessController waits while a step is in process.
+        /// </summary>
+        public class LoginStepData
+        {
+            public LoginProcessResult ServerListRet = LoginProcessResult.LPR_INPROCESS;
+            public LoginProcessResult SelectServerRet = LoginProcessResult.LPR_INPROCESS;
+            public LoginProcessResult GameUpdateRet = LoginProcessResult.LPR_INPROCESS;
+            public LoginProcessResult GameActiveRet = LoginProcessResult.LPR_INPROCESS;
+            public LoginProcessResult CreateMasterRet = LoginProcessResult.LPR_INPROCESS;
+            public LoginProcessResult NewPlayerCourseRet = LoginProcessResult.LPR_INPROCESS;
+            public LoginProcessResult LoginNoticeRet = LoginProcessResult.LPR_INPROCESS;
+            public bool HasFinishedNewPlayerCourse = false;
+        }
+
+        /// <summary>
+        /// The head frame the player shows.
+        /// </summary>
+        public class ShapeFrameInfo
+        {
+            public TSimpleNotifier<int> UsingHeadFrame = new TSimpleNotifier<int>(0);
+        }
+
+        public static UserData Instance
+        {
+            get { return TSingleton<UserData>.GetInstance(); }
+        }
+
+        private TEventDispatcher<object> m_eventDispatcher = new TEventDispatcher<object>();
+        private Dictionary<USERDATETYPE, int> m_properties = new Dictionary<USERDATETYPE, int>();
+        private Dictionary<USERDATETYPE, UnityAction<int, int>> m_propertyListeners = new Dictionary<USERDATETYPE, UnityAction<int, int>>();
+
+        public LoginStepData LoginData = new LoginStepData();
+        public ShapeFrameInfo ShapeFrameData = new ShapeFrameInfo();
+
+        public bool UserLoginState = false;
+        public string strLoginNotice = string.Empty;
+
+        public int accountId;
+        public int serverId;
+        public int charId;
+        public string charName = string.Empty;
+        public int charHead;
+        public int charCountry;
+        public int charCreateTime;
+        public int char_status;
+        public string sign = string.Empty;
+        public bool COUNTRY;
+        public int countryChangeTimes;
+        public DateTime currentLoginDateTime = DateTime.Now;
+        public DateTime lastLoginDateTime = DateTime.Now;
+
+        public int charHonorValue;
+        public int charLadderValue;
+        public int charLadder5v5Value;
+        public int ladderTotalNum;
+        public int ladder5v5TotalCount;
+        public int charBattleTimes;
+        public int charTaskScore;
+        public int charWeekTaskScore;
+        public int charWinDoubleCardCount;
+        public int charGodMoney;
+        public int charGodPowerMax;
+        public int cloudBuyTimes;
+        public int commission;
+        public int employerTime;
+        public int BuyPowerTime;
+
+        public int TeachStep;
+        public int FinishTeachStep;
+        public int FunctionFlag;
+        public int PrepareBattleIsOpen;
+        public bool IsMatchingGame;
+        public bool IsSignCouldStore;
+        public bool OB;
+        public bool HDEnable;
+        public bool YuYinEnable;
+        public bool YuYinOpen;
+        public bool RoomYuYinOpen;
+        public bool VideoColse;
+        public bool GoldVideoColse;
+        public bool HightVideoClose;
+        public bool LocalVideoClose;
+        public bool SearchVideoClose;
+        public bool WebVideoColse;
+
+        public List<int> selectedheroList = new List<int>();
+        public List<int> selectedheroListskin = new List<int>();
+
+        public int charCredit
+        {
+            get { return GetUserProperty(USERDATETYPE.USER_CREDIT); }
+            set { SetUserProperty(USERDATETYPE.USER_CREDIT, value); }
+        }
+
+        public int charGold
+        {
+            get { return GetUserProperty(USERDATETYPE.USER_GOLD); }
+            set { SetUserProperty(USERDATETYPE.USER_GOLD, value); }
+        }
+
+        public int charLuckyStone
+        {
+            get { return GetUserProperty(USERDATETYPE.CHAR_LUCKYSTONE); }
+            set { SetUserProperty(USERDATETYPE.CHAR_LUCKYSTONE, value); }
+        }
+
+        public int charGemStoneCount
+        {
+            get { return GetUserProperty(USERDATETYPE.GEM_STONE); }
+            set { SetUserProperty(USERDATETYPE.GEM_STONE, value); }
+        }
+
+        public int charGodPower
+        {
+            get { return GetUserProperty(USERDATETYPE.GOD_POWER); }
+            set { SetUserProperty(USERDATETYPE.GOD_POWER, value); }
+        }
+
+        public int charMoneyAS
+        {
+            get { return GetUserProperty(USERDATETYPE.MONEY_AS); }
+            set { SetUserProperty(USERDATETYPE.MONEY_AS, value); }
+        }
+
+        public void setCharHead(int iconId)
+        {
+            charHead = iconId;
+            RaiseEvent("USER_DATA_UPDATECHARINFO", this, EventArgs.Empty);
+        }
+
+        public int GetUserProperty(USERDATETYPE type)
+        {
+            int value;
+            return m_properties.TryGetValue(type, out value) ? value : 0;
+        }
+
+        /// <summary>
+        /// Stores the value and tells the type's listeners the new and the previous value.
+        /// </summary>
+        public void SetUserProperty(USERDATETYPE type, int value)
+        {
+            int last = GetUserProperty(type);
+            m_properties[type] = value;
+            UnityAction<int, int> listeners;
+            if (last != value && m_propertyListeners.TryGetValue(type, out listeners) && listeners != null)
+            {
+                listeners(value, last);
+            }
+        }
+
+        public void AddUserPropertyListener(USERDATETYPE type, UnityAction<int, int> listener)
+        {
+            UnityAction<int, int> listeners;
+            m_propertyListeners.TryGetValue(type, out listeners);
+            m_propertyListeners[type] = listeners + listener;
+        }
+
+        public void RemoveUserPropertyListener(USERDATETYPE type, UnityAction<int, int> listener)
+        {
+            UnityAction<int, int> listeners;
+            if (m_propertyListeners.TryGetValue(type, out listeners))
+            {
+                m_propertyListeners[type] = listeners - listener;
+            }
+        }
+
+        public void AddEventListener(string eventId, EventHandler<EventArgs> handler)
+        {
+            m_eventDispatcher.AddListener(eventId, handler);
+        }
+
+        public void RemoveEventListener(string eventId, EventHandler<EventArgs> handler)
+        {
+            m_eventDispatcher.RemoveListener(eventId, handler);
+        }
+
+        public void RaiseEvent(string eventId, object raiser, EventArgs args)
+        {
+            m_eventDispatcher.RaiseEvent(eventId, raiser, args);
+        }
+
+        /// <summary>
+        /// Forgets the player, e.g. on logout; the next GetInstance starts a fresh login.
+        /// </summary>
+        public void Dispose()
+        {
+            m_eventDispatcher.Dispose();
+            m_properties.Clear();
+            m_propertyListeners.Clear();
+        }
+    }
+}

@@ -6,7 +6,6 @@ using selneRo.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.GameLogic.Others.GameManager;
 using selneRo.DataManager.Others.Package;
 using selneRo.DataManager.HeroSkins;
 using selneRo.DataManager.WeaponData;

@@ -15,7 +15,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.Project.Descriptor;
 using selneRo.GameLogic.GameStrategy;
-using selneRo.GameLogic.GameManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelManager;

@@ -1,0 +1,119 @@
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using LitJson;
+using cybeZo;
+using selneRo.DataManager.Others;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using selneRo.RemoteScript.DataMgr;
+
+namespace selneRo.Project.Assets.Scripts.DataManager
+{
+    /// <summary>
+    /// Starts and stops a game session: builds the managers, loads the local data (at once or a
+    /// table a frame), asks the game server for the player's data, drives the connections each
+    /// frame and logs the player out.
+    /// </summary>
+    public class GameManager : TSingleton<GameManager>, IDisposable
+    {
+        private bool m_logined = false;
+        private bool m_isLogOut = false;
+
+        public bool Logined { get { return m_logined; } }
+        public bool IsLogOut { get { return m_isLogOut; } }
+
+        /// <summary>
+        /// The local tables, loaded in this order.
+        /// </summary>
+        private List<Action> m_dataLoaders = new List<Action>()
+        {
+            () => TSingleton<SystemSettingManager>.GetInstance().ReadSetting(),
+            () => TSingleton<XmlDataManager>.GetInstance(),
+        };
+
+        public void InitGame()
+        {
+            m_logined = false;
+            m_isLogOut = false;
+            TSingleton<ServerInfoManager>.GetInstance();
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_USER_DATA, _OnUserData);
+            TSingleton<RemoteDataMgr>.GetInstance();
+            TSingleton<UserData>.GetInstance();
+        }
+
+        public void InitData()
+        {
+            for (int i = 0; i < m_dataLoaders.Count; ++i)
+            {
+                m_dataLoaders[i]();
+            }
+        }
+
+        /// <summary>
+        /// Loads the local tables one a frame, so the loading screen keeps moving.
+        /// </summary>
+        public IEnumerator SynInitData()
+        {
+            for (int i = 0; i < m_dataLoaders.Count; ++i)
+            {
+                m_dataLoaders[i]();
+                yield return null;
+            }
+        }
+
+        /// <summary>
+        /// Asks the game server for the player's data; the answer logs the player in.
+        /// </summary>
+        public void ReqUserData()
+        {
+            UserData user = TSingleton<UserData>.GetInstance();
+            JsonData req = new JsonData();
+            req["accountId"] = user.accountId;
+            req["serverId"] = user.serverId;
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_GAME, (int)RemoteManager.MessageId.REQ_USER_DATA, req);
+        }
+
+        private void _OnUserData(JsonData data)
+        {
+            UserData user = TSingleton<UserData>.GetInstance();
+            user.charId = (int)data["charId"];
+            user.charName = (string)data["charName"];
+            user.charHead = (int)data["charHead"];
+            user.charCountry = (int)data["charCountry"];
+            user.charHonorValue = (int)data["charHonorValue"];
+            user.charCredit = (int)data["charCredit"];
+            user.charGold = (int)data["charGold"];
+            user.UserLoginState = true;
+            m_logined = true;
+            m_isLogOut = false;
+            user.RaiseEvent("USER_DATA_UPDATECHARINFO", user, EventArgs.Empty);
+        }
+
+        public void FixedUpdate()
+        {
+            TSingleton<RemoteManager>.GetInstance().Update();
+        }
+
+        /// <summary>
+        /// Drops the connections and the player's data and goes back to the login screen.
+        /// </summary>
+        public void UserLogOut()
+        {
+            m_isLogOut = true;
+            m_logined = false;
+            TSingleton<RemoteManager>.GetInstance().Dispose();
+            TSingleton<UserData>.Destory();
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.login);
+        }
+
+        public void Dispose()
+        {
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_USER_DATA, _OnUserData);
+            TSingleton<RemoteManager>.GetInstance().Dispose();
+            m_logined = false;
+        }
+    }
+}

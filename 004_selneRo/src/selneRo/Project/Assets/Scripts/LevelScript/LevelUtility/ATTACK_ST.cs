@@ -1,0 +1,12 @@
+namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
+{
+    /// <summary>
+    /// Values of DefaultSettingDefine.AttackStateType, which callers also compare with plain
+    /// numbers.
+    /// </summary>
+    public static class ATTACK_ST
+    {
+        public const int ATTACK_ST_GENERAL = 0;
+        public const int ATTACK_ST_EASTWOOD = 1;
+    }
+}

@@ -5,7 +5,7 @@ using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

@@ -4,7 +4,7 @@ using selneRo.GameLogic.GameHallLogic;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

@@ -13,7 +13,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.UI;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.DataManager.Vipvalues;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.GameStates;

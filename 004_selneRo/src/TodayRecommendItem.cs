@@ -8,7 +8,7 @@ using selneRo.Helper;
 using selneRo.Network;
 using selneRo.Network.Protocal;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.Data.Excel.Stroe;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

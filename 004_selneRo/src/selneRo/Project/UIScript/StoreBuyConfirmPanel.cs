@@ -13,7 +13,7 @@ namespace selneRo.Project.UIScript
     using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
     using selneRo.Project.Assets.Scripts.DataManager.Error;
     using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-    using selneRo.Project.Assets.Scripts.DataManager.UserData;
+    using static selneRo.Project.Assets.Scripts.DataManager.UserData;
     using selneRo.Project.Assets.Scripts.GameLogic.Store;
     using selneRo.Project.Assets.Scripts.GameStates;
     using selneRo.Project.Assets.Scripts.Prop.GameProp;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.Prop;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.UserData;
+using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.DataManager.WeaponData;

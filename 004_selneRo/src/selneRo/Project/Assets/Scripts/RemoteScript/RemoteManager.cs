@@ -30,6 +30,10 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_USER_DATA = 1005,
             RSP_USER_DATA = 1006,
             REQ_AGREE_RELIEF = 1007,
+            REQ_BUY_STORE_ITEM = 1101,
+            RSP_BUY_STORE_ITEM = 1102,
+            REQ_OPEN_BOX = 1103,
+            REQ_BUY_CLOUD_ITEM = 1105,
             REQ_COMBAT_TIME = 2001,
             RSP_COMBAT_TIME = 2002,
             REQ_COMBAT_HEART = 2003,
@@ -248,6 +252,14 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         }
 
         /// <summary>
+        /// Sends a request to the game server.
+        /// </summary>
+        public bool SendMessage(int msgId, object request)
+        {
+            return SendMessage(SocketManagerType.SOCKET_GAME, msgId, request);
+        }
+
+        /// <summary>
         /// Sends the last game-server message again, e.g. after a reconnect.
         /// </summary>
         public void ReSendMessage()
@@ -415,7 +427,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         {
             BWaitHeart = false;
             ServerDelay.Value = (int)(DateTime.Now - m_heartSendTime).TotalMilliseconds;
-            ServerTime.SetServerTime((long)data["serverTime"], (int)data["timeZone"]);
+            ServerTime.SetServerTime(long.Parse(data["serverTime"].ToString()), int.Parse(data["timeZone"].ToString()));
         }
 
         private void _OnCombatServerTime(JsonData data)

@@ -89,6 +89,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.UserLoginState = true;
             m_logined = true;
             m_isLogOut = false;
+            user.SaveUserLocalData();
             user.RaiseEvent("USER_DATA_UPDATECHARINFO", user, EventArgs.Empty);
         }
 

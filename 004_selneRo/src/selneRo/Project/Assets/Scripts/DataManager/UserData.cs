@@ -1,7 +1,12 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using LitJson;
+using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
@@ -144,9 +149,24 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public bool LocalVideoClose;
         public bool SearchVideoClose;
         public bool WebVideoColse;
+        public bool NewGuildVideo;
+        public bool PolishColse;
+        public bool RANDOMNAME;
+        public bool SwapHeroEnable;
+        public bool IsPlay5v5Match;
+        public bool IsPrepareBuy;
+        public int RelierSign;
+        public int charCreditValue;
+        public int charGodValue;
 
         public List<int> selectedheroList = new List<int>();
         public List<int> selectedheroListskin = new List<int>();
+        public List<int> selectedEnemyListSkin = new List<int>();
+
+        public UserData()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+        }
 
         public int charCredit
         {
@@ -188,6 +208,85 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         {
             charHead = iconId;
             RaiseEvent("USER_DATA_UPDATECHARINFO", this, EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Sends the disclaimers the player has agreed to (bits); the server's answer stores them.
+        /// </summary>
+        public void SendAgreeRelief(int sign)
+        {
+            JsonData req = new JsonData();
+            req["sign"] = sign;
+            TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_AGREE_RELIEF, req);
+        }
+
+        private void _OnAgreeRelief(JsonData data)
+        {
+            RelierSign = (int)data["sign"];
+        }
+
+        private static string _LocalDataPath()
+        {
+            return Application.persistentDataPath + "/ServerConfigFiles/UserData";
+        }
+
+        /// <summary>
+        /// Keeps the character for offline play: the fields as JSON, written as a string of bits
+        /// with its CRC in the prefs, which StartModePanel checks before offering offline play.
+        /// </summary>
+        public void SaveUserLocalData()
+        {
+            JsonData data = new JsonData();
+            data["accountId"] = accountId;
+            data["serverId"] = serverId;
+            data["charId"] = charId;
+            data["charName"] = charName;
+            data["charHead"] = charHead;
+            data["charCountry"] = charCountry;
+            data["charHonorValue"] = charHonorValue;
+            data["charCredit"] = charCredit;
+            data["charGold"] = charGold;
+            byte[] bytes = Encoding.UTF8.GetBytes(data.ToJson());
+
+            StringBuilder bits = new StringBuilder(bytes.Length * 8);
+            for (int i = 0; i < bytes.Length; ++i)
+            {
+                bits.Append(Convert.ToString(bytes[i], 2).PadLeft(8, '0'));
+            }
+            string path = _LocalDataPath();
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, bits.ToString());
+            PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, SevenZip.CRC.CalculateDigest(bytes, 0, (uint)bytes.Length).ToString("X"));
+            PlayerPrefs.Save();
+        }
+
+        /// <summary>
+        /// Loads the character kept by SaveUserLocalData, for offline play; nothing changes when
+        /// there is none.
+        /// </summary>
+        public void ReadUserLocalData()
+        {
+            string path = _LocalDataPath();
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            string bits = File.ReadAllText(path);
+            byte[] bytes = new byte[bits.Length / 8];
+            for (int i = 0; i < bytes.Length; ++i)
+            {
+                bytes[i] = Convert.ToByte(bits.Substring(i * 8, 8), 2);
+            }
+            JsonData data = JsonMapper.ToObject(Encoding.UTF8.GetString(bytes));
+            accountId = (int)data["accountId"];
+            serverId = (int)data["serverId"];
+            charId = (int)data["charId"];
+            charName = (string)data["charName"];
+            charHead = (int)data["charHead"];
+            charCountry = (int)data["charCountry"];
+            charHonorValue = (int)data["charHonorValue"];
+            charCredit = (int)data["charCredit"];
+            charGold = (int)data["charGold"];
         }
 
         public int GetUserProperty(USERDATETYPE type)
@@ -246,6 +345,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         /// </summary>
         public void Dispose()
         {
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
             m_eventDispatcher.Dispose();
             m_properties.Clear();
             m_propertyListeners.Clear();

@@ -30,6 +30,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_USER_DATA = 1005,
             RSP_USER_DATA = 1006,
             REQ_AGREE_RELIEF = 1007,
+            RSP_AGREE_RELIEF = 1008,
             REQ_BUY_STORE_ITEM = 1101,
             RSP_BUY_STORE_ITEM = 1102,
             REQ_OPEN_BOX = 1103,

@@ -2,6 +2,7 @@ using LitJson;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.GameLogic.Others.CloudSystem;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Store
 {

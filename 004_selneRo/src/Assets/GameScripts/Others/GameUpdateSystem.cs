@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using selneRo.SDK;
 using System.Collections;
 using System.Collections.Generic;
 using selneRo;

@@ -35,6 +35,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_BUY_STORE_ITEM = 1102,
             REQ_OPEN_BOX = 1103,
             REQ_BUY_CLOUD_ITEM = 1105,
+            REQ_USER_SETTING = 1009,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,

@@ -154,6 +154,7 @@ public class DataTests
         Assert.True(Pump(() => timedOut));
         TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_LoginServerConnectTimeOut, onTimeOut);
         Assert.False(RemoteManager.GetInstance().publishSocket.Isconnected());
+        Assert.Equal(LoginProcessResult.LPR_FAILED, TSingleton<UserData>.GetInstance().LoginData.ServerListRet);
     }
 
     [Fact]

@@ -389,6 +389,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
                     else if (state == SocketManager.State.ConnectFailed)
                     {
                         TSingleton<ServerInfoManager>.GetInstance().NextPublishGate();
+                        TSingleton<UserData>.GetInstance().LoginData.ServerListRet = LoginProcessResult.LPR_FAILED;
                         logic.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_LoginServerConnectTimeOut, null);
                     }
                     else if (state == SocketManager.State.Disconnected)

@@ -84,26 +84,44 @@ public class DataTests
             int gamePort = ((IPEndPoint)game.LocalEndpoint).Port;
             TSingleton<ServerInfoManager>.GetInstance().AddGate("127.0.0.1", ((IPEndPoint)publish.LocalEndpoint).Port);
 
-            int requestId = 0;
+            int loginId = 0, listId = 0;
+            string account = null;
             TcpClient publishClient = null;
             Thread server = new Thread(() =>
             {
                 publishClient = publish.AcceptTcpClient();
                 NetworkStream s = publishClient.GetStream();
                 JsonData req;
-                requestId = ReadFrame(s, out req);
+                loginId = ReadFrame(s, out req);
+                account = (string)req["strName"];
+                WriteFrame(s, (int)RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
+                listId = ReadFrame(s, out req);
                 WriteFrame(s, (int)RemoteManager.MessageId.RSP_SERVER_LIST,
                     "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}," +
                     "{\"serverID\":9,\"serverName\":\"S9\",\"state\":1,\"icon\":1,\"type\":1,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
             });
             server.Start();
 
+            // UIManager logs the account in once the publish server is reached (GameLogin).
+            UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
+            Action<object> gameLogin = p =>
+            {
+                stLoginParam login = new stLoginParam();
+                login.strName = "player";
+                login.strPsw = "code";
+                logic.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogic_Login, login);
+            };
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.ConnectSuccess, gameLogin);
             RemoteManager.GetInstance().ConnectPublishServer();
             UserData user = TSingleton<UserData>.GetInstance();
             Assert.True(Pump(() => user.LoginData.ServerListRet != LoginProcessResult.LPR_INPROCESS));
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.ConnectSuccess, gameLogin);
             server.Join();
 
-            Assert.Equal((int)RemoteManager.MessageId.REQ_SERVER_LIST, requestId);
+            Assert.Equal((int)RemoteManager.MessageId.REQ_LOGIN, loginId);
+            Assert.Equal("player", account);
+            Assert.Equal((int)RemoteManager.MessageId.REQ_SERVER_LIST, listId);
+            Assert.Equal(42, user.accountId);
             Assert.Equal(LoginProcessResult.LPR_SUCCESS, user.LoginData.ServerListRet);
             RemoteDataMgr data = TSingleton<RemoteDataMgr>.GetInstance();
             Assert.Equal(2, data.serverDic.Count);

@@ -5,14 +5,16 @@ using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using CombatSend.LoginCombatServerSend;
+using UserDataSend.LoginGameServerSend;
 
 namespace selneRo.RemoteScript.DataMgr
 {
     /// <summary>
-    /// What the servers told about themselves: the server list from the publish server (grouped
-    /// by type), the chosen server and the combat server's address. The server list answer ends
-    /// the server-list login step; choosing a server ends the server-select step and connects to
-    /// that game server.
+    /// The login on the three servers and what they told about themselves: the account logs in on
+    /// the publish server, which then gives the server list (grouped by type); the list ends the
+    /// server-list login step, choosing a server ends the server-select step and connects to that
+    /// game server, and the game and combat logins the panels build are sent on their connection.
     /// </summary>
     public class RemoteDataMgr : TSingleton<RemoteDataMgr>, IDisposable
     {
@@ -57,8 +59,70 @@ namespace selneRo.RemoteScript.DataMgr
 
         public RemoteDataMgr()
         {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN, OnLogin);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SERVER_LIST, OnServerList);
-            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
+            UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_GSLogin, _OnGameLogin);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
+        }
+
+        private void _OnPublishLogin(object param)
+        {
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_PUBLISH, (int)RemoteManager.MessageId.REQ_LOGIN, (stLoginParam)param);
+        }
+
+        /// <summary>
+        /// The publish server's answer to the account login: {result, accountId, sign}; result 0
+        /// logs the account in and asks for the server list, any other is shown as an error.
+        /// </summary>
+        public void OnLogin(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UserData>.GetInstance().LoginData.ServerListRet = LoginProcessResult.LPR_FAILED;
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+
+            UserData user = TSingleton<UserData>.GetInstance();
+            user.accountId = (int)data["accountId"];
+            user.sign = (string)data["sign"];
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_PublicLogin, null);
+
+            JsonData req = new JsonData();
+            req["accountId"] = user.accountId;
+            req["version"] = TSingleton<ServerInfoManager>.GetInstance().ClientVersion;
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_PUBLISH, (int)RemoteManager.MessageId.REQ_SERVER_LIST, req);
+        }
+
+        private void _OnGameLogin(object param)
+        {
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_GAME, (int)RemoteManager.MessageId.REQ_LOGIN_GAME, (LoginGameServerData)param);
+        }
+
+        /// <summary>
+        /// The game server's answer to the login: {result, combatLoginSign}; result 0 is told as
+        /// Logic_ConnectGame_Success, any other is shown as an error.
+        /// </summary>
+        public void OnLoginGame(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            CombatLoginSign = (int)data["combatLoginSign"];
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Logic_ConnectGame_Success, null);
+        }
+
+        private void _OnCombatLogin(object param)
+        {
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_COMBAT, (int)RemoteManager.MessageId.REQ_LOGIN_COMBAT, (LoginCombatServerData)param);
         }
 
         /// <summary>
@@ -154,8 +218,14 @@ namespace selneRo.RemoteScript.DataMgr
 
         public void Dispose()
         {
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN, OnLogin);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SERVER_LIST, OnServerList);
-            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
+            UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_GSLogin, _OnGameLogin);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             m_serverList.Clear();
             serverDic = null;
         }

@@ -36,6 +36,10 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_OPEN_BOX = 1103,
             REQ_BUY_CLOUD_ITEM = 1105,
             REQ_USER_SETTING = 1009,
+            REQ_LOGIN = 1011,
+            RSP_LOGIN = 1012,
+            REQ_LOGIN_GAME = 1013,
+            RSP_LOGIN_GAME = 1014,
             RSP_ITEM_OWN_LIST = 1110,
             RSP_ADD_ITEM = 1111,
             RSP_NEW_TALENT = 1112,
@@ -46,6 +50,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_COMBAT_TIME = 2002,
             REQ_COMBAT_HEART = 2003,
             RSP_COMBAT_HEART = 2004,
+            REQ_LOGIN_COMBAT = 2011,
         }
 
         private const int CONNECT_TIMEOUT_MS = 5000;
@@ -105,7 +110,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
 
         #region Connect
         /// <summary>
-        /// Connects to the publish gate and asks it for the server list.
+        /// Connects to the publish gate; once connected (ConnectSuccess) the account logs in there
+        /// and the server list is asked for.
         /// </summary>
         public void ConnectPublishServer()
         {
@@ -385,9 +391,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
                 case SocketManagerType.SOCKET_PUBLISH:
                     if (state == SocketManager.State.Connected)
                     {
-                        JsonData req = new JsonData();
-                        req["version"] = TSingleton<ServerInfoManager>.GetInstance().ClientVersion;
-                        SendMessage(SocketManagerType.SOCKET_PUBLISH, (int)MessageId.REQ_SERVER_LIST, req);
+                        logic.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.ConnectSuccess, null);
                     }
                     else if (state == SocketManager.State.ConnectFailed)
                     {

@@ -1,0 +1,173 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace selneRo.GameLogic.UILogic.GameHallLogic
+{
+    /// <summary>
+    /// Newcomer tutorial state: the current step (a hundred per big step, 950 when done), the
+    /// flags the tutorial panel polls, and the UI events that hand the taught buttons between
+    /// the panels and the tutorial overlay.
+    /// </summary>
+    public class NewComerSystem : cybeZo.TSingleton<NewComerSystem>, IDisposable
+    {
+        public enum NewComerStep
+        {
+            BEGIN_STEP_4 = 400,
+            BEGIN_STEP_5 = 500,
+            BEGIN_STEP_6 = 600,
+            C_COMPLETE_STEP_6 = 650,
+            BEGIN_STEP_7 = 700,
+            BEGIN_STEP_8 = 800,
+            C_BEGIN_STEP_8 = 850,
+        }
+
+        public enum NewComerTeachStep
+        {
+            ClickStart = 800,
+        }
+
+        /// <summary>The step the tutorial ends on.</summary>
+        public const short END_STEP = 950;
+
+        public enum NewComerTeachEventType
+        {
+            WAITING_UI = 0,
+            BEGIN_STEP_4,
+            BEGIN_STEP_7,
+            BEGIN_STEP_8,
+            COMPLETE_BATTLE,
+            COMPLETE_STEP_3,
+            COMPLETE_STEP_6,
+            COMPLETE_STEP_8,
+            C_BEGIN_STEP_8,
+            C_CLICK_POINT_GEM,
+            C_CLICK_RETURN,
+            C_GEMMENU_NURTRUE,
+            C_GEMMENU_SELECT_FIRST,
+            C_GEMMENU_SELECT_MAT,
+            C_GEMMENU_SUPPORT,
+            C_HALL_GO_TO_RANK_BAR,
+            C_RANDFNAME_HOLDER,
+            C_USERDATA_COUNTRY_1,
+            C_USERDATA_SELECT_COUNTRY,
+            ClickMofaZhengButton,
+            ClickNextButton,
+            ClickSelectState,
+            ClickSelectStateButton,
+            ClickStartButton,
+            CreateMaster_Save,
+            CreateMaster_SelUploadPic,
+            CreateMaster_Select_CustomIcon,
+            CreateMaster_Upload,
+            EquipGem_ClickGemButton,
+            EquipGem_ClickOpenShenRongShi,
+            EquipGem_GetGemButton,
+            GetMofaZhengButton,
+            GetNextButton,
+            InsertGemTeachClick,
+            InsertGemTeachGetButton,
+            JUMP,
+            KeyUp,
+            MenuClickPlayerInfoButton,
+            MenuClickTalentButton,
+            MenuGetTalentButton,
+            MenuInitFinsh,
+            MenuMovePlayerInfoButton,
+            OpenShenRongShi,
+            PintuPanelBackButton_Click,
+            RANDOM_NAME1,
+            RANDOM_NAME2,
+            REQUEST_CLICK_BUTTON,
+            REQUEST_GET_BUTTON,
+            RefreshStepType,
+            TabHallMenuPintu_Back,
+            TeachClickInsetGemButton,
+            TeachInsetGemButton,
+            TutorialG_ClickMofaZheng,
+            TutorialG_FindMofaZheng,
+            WAITING_CHOOSE_GAME,
+            WAITING_CHOOSE_GAMELV,
+            WAITING_CHOOSE_GAMEMODEL,
+            WAITING_CHOOSE_TEAM,
+            WAITING_CREATE_BAR,
+            WAITING_GET_REWARD,
+            WAITING_HALL,
+            WAITING_ROOM_CLICK_ENTER_GAME_BTN,
+            WAITING_ROOM_START_GAME,
+            WAITING_START_GAME,
+            WAITING_TIMER_CLICK_START_GAME_BTN,
+            eCreateFail,
+            eCreateSuccess,
+            eRandomName,
+            onlyClickModificationIconButton,
+            onlyClickModificationIconCloneButton,
+            onlyClickNationalButton,
+            onlyClickNationalCloneButton,
+            teachPVPFiveModeButton,
+            teachPVPFiveModeClick,
+            teachPVPThreeModeButton,
+            teachPVPThreeModeClick,
+        }
+
+        private Dictionary<NewComerTeachEventType, Action<object>> m_eventListeners = new Dictionary<NewComerTeachEventType, Action<object>>();
+
+        public short CurStep = 0;
+        public bool CurStepIsFinsh = false;
+        public bool CurBigStepIsFinsh = false;
+        public bool CurStepPasue = false;
+        public int SelectLv = 0;
+        public bool isShowTPTeach = false;
+        public NewComerTeachEventType CurWaittingEventType = NewComerTeachEventType.WAITING_UI;
+
+        public bool TeachIsEnd
+        {
+            get { return CurStep >= END_STEP; }
+        }
+
+        /// <summary>The big step that follows the current one (steps go by hundreds).</summary>
+        public short GetNextStep()
+        {
+            return (short)((CurStep / 100 + 1) * 100);
+        }
+
+        public void AddEventListener(NewComerTeachEventType type, Action<object> listener)
+        {
+            Action<object> old;
+            m_eventListeners.TryGetValue(type, out old);
+            m_eventListeners[type] = old + listener;
+        }
+
+        public void RemoveEventListener(NewComerTeachEventType type, Action<object> listener)
+        {
+            Action<object> old;
+            if (m_eventListeners.TryGetValue(type, out old))
+            {
+                old -= listener;
+                if (old == null)
+                    m_eventListeners.Remove(type);
+                else
+                    m_eventListeners[type] = old;
+            }
+        }
+
+        public void RaiseUIEvent(NewComerTeachEventType type, object param)
+        {
+            Action<object> listeners;
+            if (m_eventListeners.TryGetValue(type, out listeners) && listeners != null)
+            {
+                listeners(param);
+            }
+        }
+
+        public void Dispose()
+        {
+            m_eventListeners.Clear();
+            CurStep = 0;
+            CurStepIsFinsh = false;
+            CurBigStepIsFinsh = false;
+            CurStepPasue = false;
+            CurWaittingEventType = NewComerTeachEventType.WAITING_UI;
+        }
+    }
+}

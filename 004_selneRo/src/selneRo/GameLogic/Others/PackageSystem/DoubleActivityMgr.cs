@@ -1,0 +1,58 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+using selneRo.GameLogic.Helper;
+using selneRo.GameLogic.Others.Config;
+using selneRo.Project.Assets.Scripts.DataManager;
+
+namespace selneRo.GameLogic.Others.PackageSystem
+{
+    /// <summary>Double-award activities: the configured ones and the one valid now.</summary>
+    public class DoubleActivityMgr
+    {
+        public const int MSG_DOUBLE_CONFIG = 5701;
+
+        public event Action onReceiveConfig;
+
+        private List<DoubleActivityParam> m_activities = new List<DoubleActivityParam>();
+
+        public DoubleActivityMgr()
+        {
+            HallRequest.Listen(MSG_DOUBLE_CONFIG, OnConfig);
+        }
+
+        public void Clear()
+        {
+            HallRequest.Unlisten(MSG_DOUBLE_CONFIG, OnConfig);
+            m_activities.Clear();
+        }
+
+        public void RequestConfig()
+        {
+            HallRequest.Send(MSG_DOUBLE_CONFIG, HallRequest.NewBody());
+        }
+
+        /// <summary>The activity running now by server time, or null.</summary>
+        public DoubleActivityParam GetValidActivity()
+        {
+            DateTime now = ServerTime.CurServerTime;
+            return m_activities.Find(a => a.beginTime <= now && now <= a.endTime);
+        }
+
+        public void OnConfig(JsonData data)
+        {
+            m_activities.Clear();
+            foreach (JsonData one in HallRequest.GetList(data, "list"))
+            {
+                DoubleActivityParam param = new DoubleActivityParam();
+                param.type = (ConfigDefine.ConfigType)HallRequest.GetInt(one, "type");
+                param.descID = HallRequest.GetInt(one, "descID");
+                param.beginTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "beginTime"));
+                param.endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "endTime"));
+                m_activities.Add(param);
+            }
+            if (onReceiveConfig != null)
+                onReceiveConfig();
+        }
+    }
+}

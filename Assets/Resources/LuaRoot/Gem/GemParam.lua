@@ -1,6 +1,7 @@
 -- Gem numbers read by GemLuaMgr.
 local params = {
     CrystalToGemStone = 10,
+    FusionCount = 5,
 }
 
 function GetParam(key)

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using selneRo.GameLogic.Helper;
-using selneRo.GameLogic.Others.Config;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
@@ -45,7 +44,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
             foreach (JsonData one in HallRequest.GetList(data, "list"))
             {
                 DoubleActivityParam param = new DoubleActivityParam();
-                param.type = (ConfigDefine.ConfigType)HallRequest.GetInt(one, "type");
+                param.type = (selneRo.GameLogic.Others.Config.ConfigDefine.ConfigType)HallRequest.GetInt(one, "type");
                 param.descID = HallRequest.GetInt(one, "descID");
                 param.beginTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "beginTime"));
                 param.endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "endTime"));

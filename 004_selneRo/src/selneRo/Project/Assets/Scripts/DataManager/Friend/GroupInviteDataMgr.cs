@@ -1,0 +1,109 @@
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
+
+namespace selneRo.Project.Assets.Scripts.DataManager.Friend
+{
+    /// <summary>
+    /// The team being formed for a group match: its mode, whether I lead it, the invite state of
+    /// each friend and the non-friend players the server reports in the team.
+    /// </summary>
+    public class GroupInviteDataMgr : TSingleton<GroupInviteDataMgr>, IDisposable
+    {
+        public const int MSG_INTEAM_PLAYER_INFO = 6001;
+
+        public enum eInviteState
+        {
+            eInviteState_NULL = 0,
+            Inviting = 1,
+            Waiting = 2, eInviteState_Waiting = 2,
+            Accept = 3, eInviteState_Accept = 3,
+            eInviteState_Refuse = 4,
+        }
+
+        /// <summary>Where an invite to one friend stands.</summary>
+        public class InviteFriendStateInfo
+        {
+            public int friendId;
+            public eInviteState state;
+        }
+
+        /// <summary>A team member who is not my friend.</summary>
+        public class InTeamPlayerInfo
+        {
+            public int charId;
+            public int serverId;
+            public string name = string.Empty;
+            public int headId;
+            public int headFrame;
+            public int countryID;
+            public bool isReady;
+        }
+
+        public bool isOwner;
+        public bool IsStartGroup2v2;
+        public CombatMapMode CurSelGroupMode;
+        public int CurClickReadyCharId;
+        public Dictionary<int, InTeamPlayerInfo> DictInTeamPlayerInfo = new Dictionary<int, InTeamPlayerInfo>();
+
+        private Dictionary<int, InviteFriendStateInfo> m_stateDict = new Dictionary<int, InviteFriendStateInfo>();
+
+        public GroupInviteDataMgr()
+        {
+            HallRequest.Listen(MSG_INTEAM_PLAYER_INFO, OnInTeamPlayerInfo);
+        }
+
+        public void Dispose()
+        {
+            HallRequest.Unlisten(MSG_INTEAM_PLAYER_INFO, OnInTeamPlayerInfo);
+            ClearData();
+        }
+
+        public void SetInviteFriendState(InviteFriendStateInfo info)
+        {
+            if (info == null)
+                return;
+            m_stateDict[info.friendId] = info;
+        }
+
+        /// <summary>A friend not invited yet has the NULL state.</summary>
+        public InviteFriendStateInfo GetStateInfoFromCharId(int charId)
+        {
+            InviteFriendStateInfo info;
+            if (!m_stateDict.TryGetValue(charId, out info))
+            {
+                info = new InviteFriendStateInfo();
+                info.friendId = charId;
+                info.state = eInviteState.eInviteState_NULL;
+                m_stateDict[charId] = info;
+            }
+            return info;
+        }
+
+        public void ClearData()
+        {
+            m_stateDict.Clear();
+            DictInTeamPlayerInfo.Clear();
+            CurClickReadyCharId = 0;
+        }
+
+        /// <summary>A player joined my team: kept and announced to the team panels by char id.</summary>
+        public void OnInTeamPlayerInfo(JsonData data)
+        {
+            InTeamPlayerInfo info = new InTeamPlayerInfo();
+            info.charId = HallRequest.GetInt(data, "charId");
+            info.serverId = HallRequest.GetInt(data, "serverId");
+            info.name = HallRequest.GetString(data, "name");
+            info.headId = HallRequest.GetInt(data, "headId");
+            info.headFrame = HallRequest.GetInt(data, "headFrame");
+            info.countryID = HallRequest.GetInt(data, "country");
+            info.isReady = HallRequest.GetBool(data, "isReady");
+            DictInTeamPlayerInfo[info.charId] = info;
+            GetStateInfoFromCharId(info.charId).state = eInviteState.Accept;
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_INTEAM_PLAYER_INFO, info.charId);
+        }
+    }
+}

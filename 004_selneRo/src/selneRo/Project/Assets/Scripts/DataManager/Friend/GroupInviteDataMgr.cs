@@ -4,6 +4,7 @@ using cybeZo;
 using LitJson;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Friend
 {

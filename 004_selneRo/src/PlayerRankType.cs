@@ -71,7 +71,7 @@ public class PlayerRankType : MonoBehaviour
                 // If no image data exists for the ID, textures and rank name keep their old values
                 // but the score is still updated and mIconID still moves on, so a later call with
                 // that ID is skipped.
-                if (HonorDataImageManager.Instance.GetImageDateByID(mIconID, out imageData))
+                if (HonorDataImageManager.Instance.GetImageDateByID(mIconID, ref imageData))
                 {
                     medalImageName = imageData.MedalImageName;
                     starImageName = imageData.StarImageName;
@@ -123,7 +123,7 @@ public class PlayerRankType : MonoBehaviour
                 string medalImageName = string.Empty; //奖章图片名字
                 string starImageName = string.Empty;  //星星图片的名字
                 HonorImageData imageData = null;
-                if (HonorDataImageManager.Instance.GetImageDateByID(mIconID, out imageData))
+                if (HonorDataImageManager.Instance.GetImageDateByID(mIconID, ref imageData))
                 {
                     medalImageName = imageData.MedalImageName;
                     starImageName = imageData.StarImageName;

@@ -133,7 +133,7 @@ namespace selneRo.Project.UIScript
             if (int.TryParse(iconName, out _id))
             {
                 HonorImageData _data = null;
-                if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(_id, out _data))
+                if (TSingleton<HonorDataImageManager>.GetInstance().GetImageDateByID(_id, ref _data))
                 {
                     m_icon.mainTexture = HonorImageManager.Instance.GetMedelTexture(_data.MedalImageName, type);
                 }

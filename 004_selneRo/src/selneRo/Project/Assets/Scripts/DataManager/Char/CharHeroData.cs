@@ -1,0 +1,13 @@
+namespace selneRo.Project.Assets.Scripts.DataManager.Char
+{
+    /// <summary>A hero a player owns or uses: skin, weapon and use counts.</summary>
+    public class CharHeroData
+    {
+        public int hero_id;
+        public int hero_charID;
+        public int heroSkin_id;
+        public int useWeaponID;
+        public int lastUseTimes;
+        public int FiveStarsPVPTime;
+    }
+}

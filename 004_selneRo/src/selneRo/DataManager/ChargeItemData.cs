@@ -1,0 +1,18 @@
+namespace selneRo.DataManager
+{
+    /// <summary>A charge (top-up, card) item from the charge table.</summary>
+    public class ChargeItemData
+    {
+        public int ID;
+        public ChargeType chargeType;
+        public ChargePriceType PriceType;
+        /// <summary>Real money price, in cents.</summary>
+        public int RmbPrice;
+        public int DiamondPrice;
+        public int GoldPrice;
+        /// <summary>Diamonds the item gives.</summary>
+        public int Credit;
+        public string Icon = string.Empty;
+        public string ShortDesc = string.Empty;
+    }
+}

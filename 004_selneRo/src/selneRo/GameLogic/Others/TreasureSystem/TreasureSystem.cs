@@ -1,0 +1,83 @@
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.UILogic;
+
+namespace selneRo.GameLogic.Others.TreasureSystem
+{
+    /// <summary>
+    /// Treasure digging (a raffle paid with coin or diamonds, free now and then): the requests,
+    /// and the free-time and result answers handed to the treasure panels. What a dig gives comes
+    /// only from the server.
+    /// </summary>
+    public class TreasureSystem : TSingleton<TreasureSystem>, IDisposable
+    {
+        public const int MSG_RAFFLE = 7901;
+        public const int MSG_FREE_TIME = 7902;
+
+        /// <summary>One thing a dig gave.</summary>
+        public class TreasureResultItemData
+        {
+            public int ItemID;
+            public int ItemCount;
+            public int Quality;
+            /// <summary>Time limit in seconds, 0 for good.</summary>
+            public int Duration;
+            /// <summary>A hero I had, turned into something else.</summary>
+            public bool IsHeroExchange;
+        }
+
+        public TreasureSystem()
+        {
+            HallRequest.Listen(MSG_RAFFLE, OnRaffle);
+            HallRequest.Listen(MSG_FREE_TIME, OnFreeTime);
+        }
+
+        public void Dispose()
+        {
+            HallRequest.Unlisten(MSG_RAFFLE, OnRaffle);
+            HallRequest.Unlisten(MSG_FREE_TIME, OnFreeTime);
+        }
+
+        public void RequestTreasureRaffle(CostType costType, RaffleType raffleType)
+        {
+            JsonData body = HallRequest.NewBody();
+            body["costType"] = (int)costType;
+            body["raffleType"] = (int)raffleType;
+            HallRequest.Send(MSG_RAFFLE, body);
+        }
+
+        public void RequestTreasurteFreeTime()
+        {
+            HallRequest.Send(MSG_FREE_TIME, HallRequest.NewBody());
+        }
+
+        public void OnRaffle(JsonData data)
+        {
+            if (HallRequest.GetInt(data, "result") != 0)
+                return;
+            List<TreasureResultItemData> items = new List<TreasureResultItemData>();
+            foreach (JsonData one in HallRequest.GetList(data, "items"))
+            {
+                TreasureResultItemData item = new TreasureResultItemData();
+                item.ItemID = HallRequest.GetInt(one, "itemID");
+                item.ItemCount = HallRequest.GetInt(one, "count");
+                item.Quality = HallRequest.GetInt(one, "quality");
+                item.Duration = HallRequest.GetInt(one, "duration");
+                item.IsHeroExchange = HallRequest.GetBool(one, "heroExchange");
+                items.Add(item);
+            }
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.TreasureRaffleResult, items);
+        }
+
+        /// <summary>Seconds until each free dig (0 or less: free now).</summary>
+        public void OnFreeTime(JsonData data)
+        {
+            FreeTime time = new FreeTime();
+            time.CoinTime = HallRequest.GetInt(data, "coinTime");
+            time.DiamondTime = HallRequest.GetInt(data, "diamondTime");
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.TreasureFreeTime, time);
+        }
+    }
+}

@@ -16,18 +16,6 @@ namespace selneRo.GameLogic.Others.TreasureSystem
         public const int MSG_RAFFLE = 7901;
         public const int MSG_FREE_TIME = 7902;
 
-        /// <summary>One thing a dig gave.</summary>
-        public class TreasureResultItemData
-        {
-            public int ItemID;
-            public int ItemCount;
-            public int Quality;
-            /// <summary>Time limit in seconds, 0 for good.</summary>
-            public int Duration;
-            /// <summary>A hero I had, turned into something else.</summary>
-            public bool IsHeroExchange;
-        }
-
         public TreasureSystem()
         {
             HallRequest.Listen(MSG_RAFFLE, OnRaffle);

@@ -1,0 +1,187 @@
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
+
+namespace selneRo.GameLogic.GameHallLogic.SelectHero
+{
+    /// <summary>
+    /// Ban-pick with the server: choosing and locking a ban or a pick, and taking the server's
+    /// ban-pick messages into BanSelHeroModel. A hero is locked only when the server says so.
+    /// </summary>
+    public class BanSelHeroSystem : TSingleton<BanSelHeroSystem>, IDisposable
+    {
+        public const int MSG_BANPICK_INFO = 8201;
+        public const int MSG_SELECT = 8202;
+        public const int MSG_CONFIRM = 8203;
+        public const int MSG_BAN_OPERATOR = 8204;
+        public const int MSG_SEL_OPERATORS = 8205;
+        public const int MSG_ALL_BAN_LIST = 8206;
+        public const int MSG_SEAT_STATE = 8207;
+        public const int MSG_REFRESH = 8208;
+
+        /// <summary>Choosing and locking one kind of hero choice (a ban, or a pick).</summary>
+        public class Selection
+        {
+            private bool m_isBan;
+            private int m_heroID;
+
+            public Selection(bool isBan)
+            {
+                m_isBan = isBan;
+            }
+
+            /// <summary>Shows the hero on my seat (or my team's ban slot) and tells the server.</summary>
+            public void SelectHero(int heroID)
+            {
+                m_heroID = heroID;
+                BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
+                BanPlayerInfo self = model.GetSelectInfo().GetSelfInfo();
+                if (m_isBan)
+                {
+                    BanPlayerInfo slot = self == null ? null : model.GetBanOpMgr().GetBannedInfo().GetFreeSlot(self.teamType);
+                    if (slot != null)
+                        slot.SetSelectHero(heroID);
+                }
+                else if (self != null && !self.IsConfirmed)
+                {
+                    self.SetSelectHero(heroID);
+                }
+                JsonData body = HallRequest.NewBody();
+                body["ban"] = m_isBan;
+                body["heroID"] = heroID;
+                HallRequest.Send(MSG_SELECT, body);
+            }
+
+            public void RequestConfirmSelection()
+            {
+                JsonData body = HallRequest.NewBody();
+                body["ban"] = m_isBan;
+                body["heroID"] = m_heroID;
+                HallRequest.Send(MSG_CONFIRM, body);
+            }
+        }
+
+        public Selection BanSelection = new Selection(true);
+        public Selection HeroSelection = new Selection(false);
+
+        /// <summary>A ban-pick is going on.</summary>
+        public bool IsActive
+        {
+            get
+            {
+                BanGlobalState state = TSingleton<BanSelHeroModel>.GetInstance().GetStateMgr().CurrentGlobalState;
+                return state != BanGlobalState.None && state != BanGlobalState.Finish;
+            }
+        }
+
+        public BanSelHeroSystem()
+        {
+            HallRequest.Listen(MSG_BANPICK_INFO, OnBanPickInfo);
+            HallRequest.Listen(MSG_BAN_OPERATOR, OnBanOperator);
+            HallRequest.Listen(MSG_SEL_OPERATORS, OnSelOperators);
+            HallRequest.Listen(MSG_ALL_BAN_LIST, OnAllBanList);
+            HallRequest.Listen(MSG_SEAT_STATE, OnSeatState);
+        }
+
+        public void Dispose()
+        {
+            HallRequest.Unlisten(MSG_BANPICK_INFO, OnBanPickInfo);
+            HallRequest.Unlisten(MSG_BAN_OPERATOR, OnBanOperator);
+            HallRequest.Unlisten(MSG_SEL_OPERATORS, OnSelOperators);
+            HallRequest.Unlisten(MSG_ALL_BAN_LIST, OnAllBanList);
+            HallRequest.Unlisten(MSG_SEAT_STATE, OnSeatState);
+        }
+
+        /// <summary>The seats of my team (OURS) or the other (ENEMY), by seat.</summary>
+        public Dictionary<int, BanPlayerInfo> GetBanTeamInfo(TeamType team)
+        {
+            SortedDictionary<int, BanPlayerInfo> sorted = new SortedDictionary<int, BanPlayerInfo>();
+            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
+            BanPlayerInfo self = model.GetSelectInfo().GetSelfInfo();
+            if (self != null)
+            {
+                bool ours = team == TeamType.OURS;
+                for (int i = 0; i < BanSelHeroModel.BAN_SLOT_NUM; i++)
+                {
+                    foreach (TeamType t in new TeamType[] { TeamType.TeamType_Friended, TeamType.TeamType_Enemiy })
+                    {
+                        BanPlayerInfo slot = model.GetBanOpMgr().GetBannedInfo().GetBanSlot(t, i);
+                        if (slot != null && slot.IsConfirmed && ((t == self.teamType) == ours))
+                            sorted[i] = slot;
+                    }
+                }
+            }
+            return new Dictionary<int, BanPlayerInfo>(sorted);
+        }
+
+        /// <summary>Asks the server to send the whole ban-pick state again.</summary>
+        public void RequestRefresh()
+        {
+            HallRequest.Send(MSG_REFRESH, HallRequest.NewBody());
+        }
+
+        /// <summary>Ban-pick begins: both teams' players by seat.</summary>
+        public void OnBanPickInfo(JsonData data)
+        {
+            List<BanPlayerInfo> players = new List<BanPlayerInfo>();
+            int myTeam = HallRequest.GetInt(data, "myTeam");
+            foreach (JsonData p in HallRequest.GetList(data, "players"))
+            {
+                BanPlayerInfo info = new BanPlayerInfo();
+                info.PlayerCharID = HallRequest.GetInt(p, "charID");
+                info.SeatPosition = HallRequest.GetInt(p, "seat");
+                info.teamType = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
+                info.SetSelectHero(HallRequest.GetInt(p, "heroID"));
+                info.SetConfirm(HallRequest.GetBool(p, "confirm"));
+                players.Add(info);
+            }
+            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
+            model.GetSelectInfo().SetPlayers(players);
+            model.FinalCountdownTime = HallRequest.GetInt(data, "finalCountdown", (int)model.FinalCountdownTime);
+            model.GetStateMgr().SetSelfState(BanSelfState.PREPARE);
+        }
+
+        public void OnBanOperator(JsonData data)
+        {
+            TSingleton<BanTest>.GetInstance().NotifyBanOperationPlayer(HallRequest.GetInt(data, "charID"), HallRequest.GetInt(data, "limit"));
+        }
+
+        public void OnSelOperators(JsonData data)
+        {
+            TSingleton<BanTest>.GetInstance().NotifySelOperationPlayerList(HallRequest.GetList(data, "players").ConvertAll(j => (int)j), HallRequest.GetInt(data, "limit"));
+        }
+
+        public void OnAllBanList(JsonData data)
+        {
+            TSingleton<BanTest>.GetInstance().NotifyAllBanList(HallRequest.GetList(data, "heroes").ConvertAll(j => (int)j));
+        }
+
+        /// <summary>A seat (or ban slot) chose or locked a hero.</summary>
+        public void OnSeatState(JsonData data)
+        {
+            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
+            int heroID = HallRequest.GetInt(data, "heroID");
+            bool confirm = HallRequest.GetBool(data, "confirm");
+            if (HallRequest.GetBool(data, "ban"))
+            {
+                BanPlayerInfo banner = model.GetSelectInfo().GetPlayerInfo(HallRequest.GetInt(data, "charID"));
+                if (banner == null)
+                    return;
+                BanPlayerInfo slot = model.GetBanOpMgr().GetBannedInfo().GetFreeSlot(banner.teamType);
+                if (slot == null)
+                    return;
+                slot.SetSelectHero(heroID);
+                slot.SetConfirm(confirm);
+                return;
+            }
+            BanPlayerInfo info = model.GetSelectInfo().GetPlayerInfo(HallRequest.GetInt(data, "charID"));
+            if (info == null)
+                return;
+            info.SetSelectHero(heroID);
+            info.SetConfirm(confirm);
+        }
+    }
+}

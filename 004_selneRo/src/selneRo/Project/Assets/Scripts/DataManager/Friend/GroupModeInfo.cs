@@ -1,0 +1,13 @@
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+
+namespace selneRo.Project.Assets.Scripts.DataManager.Friend
+{
+    /// <summary>The group match a leader invites to: who, and which map and team mode.</summary>
+    public class GroupModeInfo
+    {
+        public int CharID;
+        public int ServerID;
+        public CombatMapMode MapMode;
+        public CombatTeamMode TeamMode;
+    }
+}

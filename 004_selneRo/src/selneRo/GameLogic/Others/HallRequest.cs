@@ -6,16 +6,39 @@ namespace selneRo.GameLogic.Others
 {
     /// <summary>
     /// The hall systems' way to the game server: Send hands a request (message id and LitJson
-    /// body) to RemoteManager; Dispatch hands a server message to the systems that listen for
-    /// its id. What a request asks for changes nothing here: only the answer does.
+    /// body) to the game connection (RemoteManager, joined in HallRequestRemote.cs); Dispatch
+    /// hands a server message to the systems that listen for its id. What a request asks for
+    /// changes nothing here: only the answer does.
     /// </summary>
-    public static class HallRequest
+    public static partial class HallRequest
     {
         private static Dictionary<int, Action<JsonData>> m_handlers = new Dictionary<int, Action<JsonData>>();
+        private static Action<int, JsonData> s_sender;
 
+        /// <summary>Where requests go (the game connection; a test may put its own).</summary>
+        public static Action<int, JsonData> Sender
+        {
+            get
+            {
+                if (s_sender == null)
+                    _ConnectRemote(ref s_sender);
+                return s_sender;
+            }
+            set { s_sender = value; }
+        }
+
+        static partial void _ConnectRemote(ref Action<int, JsonData> sender);
+
+        /// <summary>A request with no connection to go to is dropped with a warning.</summary>
         public static void Send(int msgId, JsonData body)
         {
-            RemoteManager.GetInstance().SendMessage(msgId, body);
+            Action<int, JsonData> sender = Sender;
+            if (sender == null)
+            {
+                UnityEngine.Debug.LogWarning("HallRequest: no connection for message " + msgId);
+                return;
+            }
+            sender(msgId, body);
         }
 
         public static JsonData NewBody()

@@ -14,6 +14,7 @@ namespace selneRo.GameLogic.Others
     {
         private static Dictionary<int, Action<JsonData>> m_handlers = new Dictionary<int, Action<JsonData>>();
         private static Action<int, JsonData> s_sender;
+        private static HashSet<int> m_remoteListened = new HashSet<int>();
 
         /// <summary>Where requests go (the game connection; a test may put its own).</summary>
         public static Action<int, JsonData> Sender
@@ -28,6 +29,9 @@ namespace selneRo.GameLogic.Others
         }
 
         static partial void _ConnectRemote(ref Action<int, JsonData> sender);
+
+        /// <summary>Has the game connection hand messages of the id to Dispatch.</summary>
+        static partial void _ListenRemote(int msgId);
 
         /// <summary>A request with no connection to go to is dropped with a warning.</summary>
         public static void Send(int msgId, JsonData body)
@@ -51,7 +55,11 @@ namespace selneRo.GameLogic.Others
         public static void Listen(int msgId, Action<JsonData> handler)
         {
             Action<JsonData> old;
-            m_handlers.TryGetValue(msgId, out old);
+            if (!m_handlers.TryGetValue(msgId, out old) && !m_remoteListened.Contains(msgId))
+            {
+                m_remoteListened.Add(msgId);
+                _ListenRemote(msgId);
+            }
             m_handlers[msgId] = old + handler;
         }
 

@@ -1,4 +1,5 @@
 using System;
+using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 

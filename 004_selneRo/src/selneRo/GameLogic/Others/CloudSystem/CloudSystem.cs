@@ -1,4 +1,5 @@
 using System;
+using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
@@ -97,7 +98,7 @@ namespace selneRo.GameLogic.Others.CloudSystem
             if (item == null)
                 return true;
             int winner = winnerId >= 0 ? winnerId : item.winnerId;
-            return winner > 0 || (item.endTime.Ticks != 0 && selneRo.Project.Assets.Scripts.DataManager.ServerTime.CurServerTime > item.endTime);
+            return winner > 0 || (item.endTime.Ticks != 0 && ServerTime.CurServerTime > item.endTime);
         }
 
         /// <summary>The item was bought from since its detail was last read.</summary>

@@ -1,4 +1,5 @@
 using System;
+using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 

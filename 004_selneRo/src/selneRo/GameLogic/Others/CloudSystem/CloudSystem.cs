@@ -168,7 +168,10 @@ namespace selneRo.GameLogic.Others.CloudSystem
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Evt_MyCloudBuyListInfo_Result, null);
         }
 
-        /// <summary>The detail goes to the panels, which merge it with UpdateDetailInfo.</summary>
+        /// <summary>
+        /// The detail goes to the panels, which merge it with UpdateDetailInfo (the list panel
+        /// and the detail panel listen to different events).
+        /// </summary>
         public void OnDetailInfo(JsonData data)
         {
             CloudDetailInfo detail = new CloudDetailInfo();
@@ -176,6 +179,7 @@ namespace selneRo.GameLogic.Others.CloudSystem
             detail.hasBuyTimes = HallRequest.GetInt(data, "hasBuyTimes");
             detail.winnerId = HallRequest.GetInt(data, "winnerId");
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Evt_CloudDetailInfo_Result, detail);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CloudDetailInfo, detail);
         }
 
         public void OnAwardList(JsonData data)
@@ -199,6 +203,7 @@ namespace selneRo.GameLogic.Others.CloudSystem
             if (error == 0)
                 m_dirtyKeys.Add(HallRequest.GetInt(data, "keyId"));
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Evt_BuyCloudItem_Result, error);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CloudBuyItemResult, error);
         }
     }
 }

@@ -1,0 +1,295 @@
+using System.Collections.Generic;
+using UnityEngine;
+using cybeZo;
+using cybeZo.Unilua;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
+using selneRo.Project.Assets.Scripts.DataManager.Item;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+
+namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
+{
+    /// <summary>
+    /// State of the level being played: the local player's team and camp, the battle flags the HUD
+    /// watches, each team's statistics, loading progress and the global parameters.
+    /// </summary>
+    public class LevelInfoManager : TSingleton<LevelInfoManager>, System.IDisposable
+    {
+        private const string GLOBAL_PARAM_LUA = "GlobalParam";
+        private const string COMBAT_PARAM_LUA = "CombatParam";
+
+        public static LevelInfoManager Instance
+        {
+            get { return GetInstance(); }
+        }
+
+        public TSimpleNotifier<bool> m_BattleStarted = new TSimpleNotifier<bool>(false);
+        public TSimpleNotifier<bool> m_BattleTeachStart = new TSimpleNotifier<bool>(false);
+        public TSimpleNotifier<bool> m_AllLoaded = new TSimpleNotifier<bool>(false);
+        public TSimpleNotifier<int> m_BattleInitRate = new TSimpleNotifier<int>(0);
+        public TSimpleNotifier<bool> InCombatSever = new TSimpleNotifier<bool>(false);
+        public TSimpleNotifier<int> WinTeam = new TSimpleNotifier<int>(0);
+        public SimpleNotifier m_BattleTime = new SimpleNotifier(0);
+        public Dictionary<int, TSimpleNotifier<int>> m_AllPlayersLoadingProgress = new Dictionary<int, TSimpleNotifier<int>>();
+
+        public bool m_bObserverMode = false;
+        public VideoRecordState videoRecordState = VideoRecordState.NONE;
+        public OBGameState obGameState = OBGameState.OB_Play;
+
+        public bool BServerStart = false;
+        public bool BattleOpened = false;
+        public bool CanMoveCamera = true;
+        public bool CurrentIsRecommendingDiamondItem = false;
+        public bool DirSkillAuto = false;
+        public bool ISOpenNewSkillOP = false;
+        public bool PauseTeachGame = false;
+        public bool isHaveFriendsList = false;
+        public bool isEnterVoiceRoom = false;
+        public bool FogOfWar = true;
+
+        public int CurrentMapID = 0;
+        public int ExposeRate = 100;
+        public float FlashCD = 180f;
+        public float Flash5V5CD = 150f;
+        public int NextGameTime = 0;
+        public float NextGameBeginTime = 0f;
+
+        public List<FriendData> friendList = null;
+        public List<ShopItemData> CurrentShopList = new List<ShopItemData>();
+        public CombatReporterData CurrentCombatReporterData = null;
+        public CombatEndArgs PVECombatReport = null;
+
+        private int m_PlayerTeamID = 1;
+        private int m_CurrentLevel = 0;
+        private GameObject m_LevelController = null;
+        private Dictionary<int, int> m_TeamActiveHero = new Dictionary<int, int>();
+        private Dictionary<int, TeamStatics> m_TeamStatics = new Dictionary<int, TeamStatics>();
+        private Dictionary<int, PlayerStatics> m_PlayerStatics = new Dictionary<int, PlayerStatics>();
+        private Dictionary<int, int> m_PlayerHeros = new Dictionary<int, int>();
+
+        /// <summary>
+        /// Units of one team are friends; every other team is an enemy.
+        /// </summary>
+        public static bool IsFriend(int teamA, int teamB)
+        {
+            return teamA == teamB;
+        }
+
+        public int PlayerTeamID
+        {
+            get { return m_PlayerTeamID; }
+            set { m_PlayerTeamID = value; }
+        }
+
+        public int CurrentTeamID
+        {
+            get { return m_PlayerTeamID; }
+        }
+
+        /// <summary>
+        /// The team facing the player's: 2 for team 1 and 1 for team 2.
+        /// </summary>
+        public int EnmyTeamID
+        {
+            get { return m_PlayerTeamID == 1 ? 2 : 1; }
+        }
+
+        public CampType PlayerTeamCamp
+        {
+            get { return GetTeamCamp(m_PlayerTeamID); }
+        }
+
+        public CampType GetTeamCamp(int teamID)
+        {
+            TeamStatics statics;
+            if (m_TeamStatics.TryGetValue(teamID, out statics))
+                return statics.TeamCamp;
+            return (teamID % 2 == 1) ? CampType.Sentinel : CampType.Scourge;
+        }
+
+        /// <summary>
+        /// Switches to level 1 (a battle) or back to 0 (the hall). Entering a battle clears what the
+        /// last one left behind; returns false for an unknown level.
+        /// </summary>
+        public bool ChangeCurrentLevel(int level, GameObject controller = null)
+        {
+            if (level < 0 || level > 1)
+                return false;
+            m_CurrentLevel = level;
+            m_LevelController = controller;
+            ResetBattle();
+            if (level == 1)
+                InCombatSever.Value = true;
+            return true;
+        }
+
+        private void ResetBattle()
+        {
+            m_BattleStarted.Value = false;
+            m_BattleTeachStart.Value = false;
+            m_AllLoaded.Value = false;
+            m_BattleInitRate.Value = 0;
+            WinTeam.Value = 0;
+            m_BattleTime.ValueInt = 0;
+            BattleOpened = false;
+            BServerStart = false;
+            m_TeamActiveHero.Clear();
+            m_TeamStatics.Clear();
+            m_PlayerStatics.Clear();
+            m_PlayerHeros.Clear();
+        }
+
+        public bool GetSpawnObject(int spawnPointID, ref GameObject spawnObject)
+        {
+            GameObject found = null;
+            if (m_LevelController != null)
+            {
+                Transform t = m_LevelController.transform.Find("SpawnPoint" + spawnPointID);
+                if (t != null)
+                    found = t.gameObject;
+            }
+            if (found == null)
+                found = GameObject.Find("SpawnPoint" + spawnPointID);
+            if (found == null)
+                return false;
+            spawnObject = found;
+            return true;
+        }
+
+        public void SetTeamActiveHeroID(int teamID, int instanceID)
+        {
+            m_TeamActiveHero[teamID] = instanceID;
+        }
+
+        public int GetTeamActiveHeroID(int teamID)
+        {
+            int id;
+            return m_TeamActiveHero.TryGetValue(teamID, out id) ? id : 0;
+        }
+
+        public int GetMainHeroID()
+        {
+            return GetTeamActiveHeroID(m_PlayerTeamID);
+        }
+
+        /// <summary>
+        /// The hero the local player owns, even while a summoned unit is the active one.
+        /// </summary>
+        public int GetMainHeroMasterID()
+        {
+            int id;
+            if (m_PlayerHeros.TryGetValue(TSingleton<UserData>.GetInstance().charId, out id))
+                return id;
+            return GetMainHeroID();
+        }
+
+        /// <summary>
+        /// Records the hero a player controls; the tags and statistics look players up by it.
+        /// </summary>
+        public void BindPlayerHero(int charId, int instanceID)
+        {
+            m_PlayerHeros[charId] = instanceID;
+            if (!m_PlayerStatics.ContainsKey(charId))
+                m_PlayerStatics[charId] = new PlayerStatics();
+        }
+
+        public int GetPlayerHeroID(int charId)
+        {
+            int id;
+            return m_PlayerHeros.TryGetValue(charId, out id) ? id : 0;
+        }
+
+        /// <summary>
+        /// Player1.. are the first team's players in seat order, then the second team's.
+        /// </summary>
+        public int GetPlayerInstanceIDByTag(PlayerTag tag)
+        {
+            int index = (int)tag;
+            int perTeam = (int)TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode;
+            if (perTeam <= 0)
+                return 0;
+            CombatTeamInfo teamInfo;
+            int teamID = index / perTeam + 1;
+            int seat = index % perTeam;
+            if (!TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(teamID, out teamInfo) || seat >= teamInfo.teamCharList.Count)
+                return 0;
+            return GetPlayerHeroID(teamInfo.teamCharList[seat].charId);
+        }
+
+        public PlayerStatics GetPlayerStatics(int charIdOrHeroID)
+        {
+            PlayerStatics statics;
+            if (m_PlayerStatics.TryGetValue(charIdOrHeroID, out statics))
+                return statics;
+            foreach (KeyValuePair<int, int> kv in m_PlayerHeros)
+            {
+                if (kv.Value == charIdOrHeroID)
+                    return m_PlayerStatics[kv.Key];
+            }
+            return null;
+        }
+
+        public bool GetTeamStatics(int teamID, out TeamStatics statics)
+        {
+            if (!m_TeamStatics.TryGetValue(teamID, out statics))
+            {
+                if (teamID <= 0)
+                    return false;
+                statics = new TeamStatics();
+                statics.TeamCamp = (teamID % 2 == 1) ? CampType.Sentinel : CampType.Scourge;
+                m_TeamStatics[teamID] = statics;
+            }
+            return true;
+        }
+
+        public void UpdatePlayerLoadingProgress(int charId, int progress)
+        {
+            TSimpleNotifier<int> notifier;
+            if (!m_AllPlayersLoadingProgress.TryGetValue(charId, out notifier))
+            {
+                notifier = new TSimpleNotifier<int>(progress);
+                m_AllPlayersLoadingProgress[charId] = notifier;
+            }
+            notifier.Value = progress;
+        }
+
+        public bool GetGloableParam(string key, ref int value)
+        {
+            return _GetLuaParam(GLOBAL_PARAM_LUA, key, ref value);
+        }
+
+        public bool GetCombatGloableParam(string key, ref int value)
+        {
+            return _GetLuaParam(COMBAT_PARAM_LUA, key, ref value);
+        }
+
+        private bool _GetLuaParam(string file, string key, ref int value)
+        {
+            selneRoLuaMgr lua = cybeZo.UniluaManager.UniluaManager.GetInstance().GetStateFromPackage(file);
+            if (lua == null || lua[key] == null)
+                return false;
+            value = System.Convert.ToInt32(lua[key]);
+            return true;
+        }
+
+        /// <summary>
+        /// Tells the combat server the player's hero attributes once the level has loaded.
+        /// </summary>
+        public void SendAttribute()
+        {
+            CombatCharInfo charInfo = TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId);
+            if (charInfo == null)
+                return;
+            LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.SendHeroAttribute, GetMainHeroMasterID());
+        }
+
+        public void Dispose()
+        {
+            ResetBattle();
+            m_bObserverMode = false;
+            videoRecordState = VideoRecordState.NONE;
+            m_AllPlayersLoadingProgress.Clear();
+        }
+    }
+}

@@ -1,0 +1,421 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+using UnityEngine.Events;
+using cybeZo;
+using galvaTra.FX;
+using galvaTra.MemCache.GameObjectCachePool;
+using evvaRa.Charactor;
+using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
+{
+    /// <summary>
+    /// A unit of the battle (hero, soldier, tower, monster, eye). It holds what the combat server
+    /// tells about it: life, team, target, states, skills and attributes, and raises the level
+    /// events for its spawn, death and revival.
+    /// </summary>
+    public class DynamicCharactor : galvaTra.Charactor.Charactor
+    {
+        /// <summary>
+        /// The static data of a unit with the attribute ids its dynamic data is keyed by.
+        /// </summary>
+        public class DynamicCharactorData : evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData
+        {
+            public enum DataMemberType
+            {
+                eHealth = CharactorDataDefine.EACTORDATA.HERO_CURR_HP,
+                eMaxHealth = CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT,
+                ePhysicalAttack = CharactorDataDefine.EACTORDATA.HERO_CURR_AD,
+                eSpellAttack = CharactorDataDefine.EACTORDATA.HERO_CURR_AP,
+                ePhysicalDefence = CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR,
+                eSpellDefence = CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK,
+                eMoney = CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY,
+            }
+
+            public DynamicCharactorData(int iRoleID) : base(iRoleID) { }
+        }
+
+        /// <summary>
+        /// A special effect the server granted the unit, such as a boss skill panel.
+        /// </summary>
+        public class BattleEffect
+        {
+            public int CreateID;
+            public bool Used;
+        }
+
+        /// <summary>
+        /// The special effects of a unit by type; a type it was not granted reads null.
+        /// </summary>
+        public class BattleEffectData
+        {
+            private Dictionary<BattleSpecialEffectType, BattleEffect> m_Effects = new Dictionary<BattleSpecialEffectType, BattleEffect>();
+
+            public BattleEffect this[BattleSpecialEffectType type]
+            {
+                get
+                {
+                    BattleEffect effect;
+                    return m_Effects.TryGetValue(type, out effect) ? effect : null;
+                }
+            }
+
+            public void SetEffect(BattleSpecialEffectType type, int createID)
+            {
+                BattleEffect effect = new BattleEffect();
+                effect.CreateID = createID;
+                m_Effects[type] = effect;
+            }
+
+            /// <summary>
+            /// Spends the effect: it stays listed but reads as used.
+            /// </summary>
+            public void UseBattleBossEffect(BattleSpecialEffectType type, DynamicCharactor user)
+            {
+                BattleEffect effect = this[type];
+                if (effect == null || user == null)
+                    return;
+                effect.Used = true;
+            }
+        }
+
+        public const int DYNAMIC_CHARACTOR_STATE_GAN_RAO_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_BEGIN + 30;
+        public const int DYNAMIC_CHARACTOR_STATE_CONFUSE_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_BEGIN + 31;
+
+        public int TeamID;
+        public int OwnerID;
+        public int ClusterID;
+        public bool CVisible = true;
+        public bool DeadExpose = false;
+        public bool IsReliving = false;
+        public float colliderRaidus = 0.5f;
+        public GameObject MiniMapGo = null;
+        public Transform Skilltransform = null;
+        public DynamicCharactor CurrentTransmits = null;
+        public DynamicCharactorCombatData CombateData = null;
+        public DecorateDataGroup DynamicData = new DecorateDataGroup();
+        public BattleEffectData BEffectData = new BattleEffectData();
+        public Dictionary<int, int> actorAttributeInfo = new Dictionary<int, int>();
+        public List<ActorAttributeInfo> attributeInfoList = new List<ActorAttributeInfo>();
+
+        public TSimpleNotifier<bool> Alive = new TSimpleNotifier<bool>(true);
+        public TSimpleNotifier<bool> DissappearFlag = new TSimpleNotifier<bool>(false);
+        public TSimpleNotifier<bool> mEnableRenderer = new TSimpleNotifier<bool>(true);
+        public TSimpleNotifier<int> mVisibleMask = new TSimpleNotifier<int>(0);
+        public TSimpleNotifier<int> ExposeTime = new TSimpleNotifier<int>(-1);
+        public TSimpleNotifier<int> ReliveCD = new TSimpleNotifier<int>(0);
+        public TSimpleNotifier<int> SkillPoint = new TSimpleNotifier<int>(0);
+        public TSimpleNotifier<int> ShielD = new TSimpleNotifier<int>(0);
+        public SimpleNotifier LockedCount = new SimpleNotifier(0);
+        public TSimpleNotifier<DynamicCharactor> m_CurrentEnemy = new TSimpleNotifier<DynamicCharactor>(null);
+
+        private List<HeroSkillModel> m_SkillModels = new List<HeroSkillModel>();
+        private Dictionary<int, TSimpleNotifier<bool>> m_States = new Dictionary<int, TSimpleNotifier<bool>>();
+        private Dictionary<int, UnityAction<int>> m_SkillBarListeners = new Dictionary<int, UnityAction<int>>();
+        private List<object> m_Controllers = new List<object>();
+        private Vector3 m_LogicPosition = Vector3.zero;
+        private float m_ReliveTimer = 0f;
+
+        public DynamicCharactor(DynamicCharactorData data, GameObject go, int instanceID, int teamID, int ownerID)
+            : base(data, go)
+        {
+            InstanceID = instanceID;
+            TeamID = teamID;
+            OwnerID = ownerID;
+            Skilltransform = go != null ? go.transform : null;
+        }
+
+        public new DynamicCharactorData staticData
+        {
+            get { return m_staticData as DynamicCharactorData; }
+        }
+
+        public DynamicCharactor CurrentEnemy
+        {
+            get { return m_CurrentEnemy.Value; }
+        }
+
+        public int VisibleMask
+        {
+            get { return mVisibleMask.Value; }
+        }
+
+        public Animation animation
+        {
+            get { return gameObject != null ? gameObject.GetComponentInChildren<Animation>() : null; }
+        }
+
+        public float Life
+        {
+            get { int v; DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, out v); return v; }
+        }
+
+        public float MaxLife
+        {
+            get { int v; DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, out v); return v; }
+        }
+
+        public void SetSkillModels(List<HeroSkillModel> models)
+        {
+            m_SkillModels = models;
+        }
+
+        public HeroSkillModel GetSkillModelByIndex(int index)
+        {
+            if (index < 0 || index >= m_SkillModels.Count)
+                return null;
+            return m_SkillModels[index];
+        }
+
+        public HeroSkillModel GetSkillModelBySkillID(int skillID)
+        {
+            for (int i = 0; i < m_SkillModels.Count; ++i)
+            {
+                if (m_SkillModels[i] != null && m_SkillModels[i].ID == skillID)
+                    return m_SkillModels[i];
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The listener hears the new skill id when the skill in that slot changes.
+        /// </summary>
+        public void AddSkillBarListener(int index, UnityAction<int> fun)
+        {
+            UnityAction<int> cur;
+            m_SkillBarListeners.TryGetValue(index, out cur);
+            m_SkillBarListeners[index] = cur + fun;
+        }
+
+        public void SetSkillAtIndex(int index, HeroSkillModel model)
+        {
+            while (m_SkillModels.Count <= index)
+                m_SkillModels.Add(null);
+            m_SkillModels[index] = model;
+            UnityAction<int> fun;
+            if (m_SkillBarListeners.TryGetValue(index, out fun) && fun != null)
+                fun(model != null ? model.ID : 0);
+        }
+
+        private TSimpleNotifier<bool> _State(int state)
+        {
+            TSimpleNotifier<bool> n;
+            if (!m_States.TryGetValue(state, out n))
+            {
+                n = new TSimpleNotifier<bool>(false);
+                m_States.Add(state, n);
+            }
+            return n;
+        }
+
+        public void SetState(int state, bool value)
+        {
+            _State(state).Value = value;
+        }
+
+        /// <summary>
+        /// Returns whether the state is known, and its value in bValue.
+        /// </summary>
+        public bool GetState(int state, ref bool bValue)
+        {
+            TSimpleNotifier<bool> n;
+            if (!m_States.TryGetValue(state, out n))
+                return false;
+            bValue = n.Value;
+            return true;
+        }
+
+        public bool GetState(object state, out bool bValue)
+        {
+            bValue = false;
+            return GetState(Convert.ToInt32(state), ref bValue);
+        }
+
+        public void AddStateChangeListener(int state, UnityAction<bool, bool> fun)
+        {
+            _State(state).AddListener(fun);
+        }
+
+        public void RemoveStateChangeListener(int state, UnityAction<bool, bool> fun)
+        {
+            _State(state).RemoveListener(fun);
+        }
+
+        public void AddTargetChangeListener(UnityAction<DynamicCharactor, DynamicCharactor> fun)
+        {
+            m_CurrentEnemy.AddListener(fun);
+        }
+
+        public void RemovetargetChangeListener(UnityAction<DynamicCharactor, DynamicCharactor> fun)
+        {
+            m_CurrentEnemy.RemoveListener(fun);
+        }
+
+        /// <summary>
+        /// Sets the unit's target. With bNotify the level hears of the new target; with bLock the
+        /// choice is the player's own and counts on the target's lock count.
+        /// </summary>
+        public void ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify, bool bLock)
+        {
+            DynamicCharactor last = m_CurrentEnemy.Value;
+            if (last == enemy)
+                return;
+            if (bLock && last != null)
+                last.LockedCount.ValueInt = Mathf.Max(0, last.LockedCount.ValueInt - 1);
+            m_CurrentEnemy.Value = enemy;
+            if (bLock && enemy != null)
+                enemy.LockedCount.ValueInt = enemy.LockedCount.ValueInt + 1;
+            if (bNotify)
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_ACTOR_NEWCURRENTTARGET, this, null);
+        }
+
+        public void SetActorVisible(int mask)
+        {
+            mVisibleMask.Value = mask;
+            mEnableRenderer.Value = mask == 0 || TeamID == TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager>.GetInstance().PlayerTeamID;
+        }
+
+        /// <summary>
+        /// Shield points are kept apart from life; with bAll the shields of every kind count.
+        /// </summary>
+        public int GetSheildValue(bool bAll)
+        {
+            int v = ShielD.Value;
+            return (bAll || v > 0) ? v : 0;
+        }
+
+        public void SetLogicPosition(Vector3 pos)
+        {
+            m_LogicPosition = pos;
+        }
+
+        public void GetLogicPosition(out Vector3 pos)
+        {
+            pos = m_LogicPosition;
+        }
+
+        public Transform findUserTransform(string name)
+        {
+            if (transform == null || string.IsNullOrEmpty(name))
+                return null;
+            return _FindDeep(transform, name);
+        }
+
+        private static Transform _FindDeep(Transform parent, string name)
+        {
+            if (parent.name == name)
+                return parent;
+            for (int i = 0; i < parent.childCount; ++i)
+            {
+                Transform t = _FindDeep(parent.GetChild(i), name);
+                if (t != null)
+                    return t;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// Effects bound to the unit are placed under its transform.
+        /// </summary>
+        public FXParam.OnAttachToParent GetAttachSfxHandler()
+        {
+            return delegate(GameObject sfx)
+            {
+                if (sfx != null && transform != null)
+                    sfx.transform.parent = transform;
+            };
+        }
+
+        public void AddController(object controller)
+        {
+            m_Controllers.Add(controller);
+        }
+
+        public T GetController<T>() where T : class
+        {
+            for (int i = 0; i < m_Controllers.Count; ++i)
+            {
+                T c = m_Controllers[i] as T;
+                if (c != null)
+                    return c;
+            }
+            return null;
+        }
+
+        /// <summary>
+        /// The server reported the unit dead: it stays dead for reliveSeconds, then revives.
+        /// </summary>
+        public void OnDead(DeadEventArgs args, int reliveSeconds)
+        {
+            Alive.Value = false;
+            IsReliving = reliveSeconds > 0;
+            m_ReliveTimer = reliveSeconds;
+            ReliveCD.Value = reliveSeconds;
+            ChangeCurrentEnemy(null, false, false);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTOR_DEAD, this, args);
+        }
+
+        public void OnRelive()
+        {
+            IsReliving = false;
+            m_ReliveTimer = 0f;
+            ReliveCD.Value = 0;
+            Alive.Value = true;
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTOR_RESPAWN, this, null);
+        }
+
+        public override void Update(float fTime, float fElapseTime)
+        {
+            base.Update(fTime, fElapseTime);
+            if (IsReliving && m_ReliveTimer > 0f)
+            {
+                m_ReliveTimer -= fElapseTime;
+                ReliveCD.Value = Mathf.Max(0, Mathf.CeilToInt(m_ReliveTimer));
+            }
+            if (ExposeTime.Value > 0)
+                ExposeTime.Value = Mathf.Max(0, ExposeTime.Value - Mathf.CeilToInt(fElapseTime * 1000));
+        }
+
+        public override void FixUpdate(float fTime, float fElapseTime)
+        {
+            UpdateMove(fElapseTime);
+        }
+
+        public override bool OnAddToSecne(object[] paramters)
+        {
+            Enable = true;
+            Alive.Value = true;
+            if (gameObject != null)
+                gameObject.SetActive(true);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.SPAWN_ACTOR, this, null);
+            return true;
+        }
+
+        public override void OnRemoveFromScene(object[] paramters)
+        {
+            Enable = false;
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.LEVEL_DESTORY_ACTOR, this, null);
+        }
+
+        public override int CompareTo(object obj)
+        {
+            DynamicCharactor other = obj as DynamicCharactor;
+            return other == null ? 1 : InstanceID.CompareTo(other.InstanceID);
+        }
+
+        public override void Reset()
+        {
+            m_CurrentEnemy.Value = null;
+            m_States.Clear();
+            m_SkillBarListeners.Clear();
+            actorAttributeInfo.Clear();
+            attributeInfoList.Clear();
+            ReliveCD.Value = 0;
+            IsReliving = false;
+            DynamicData.Clear();
+        }
+    }
+}

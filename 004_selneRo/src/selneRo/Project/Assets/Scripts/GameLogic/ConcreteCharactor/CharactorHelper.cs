@@ -1,0 +1,80 @@
+using UnityEngine;
+using cybeZo;
+using galvaTra.MemCache.GameObjectCachePool;
+using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
+{
+    /// <summary>
+    /// Creates units in the level and answers simple questions about them.
+    /// </summary>
+    public static class CharactorHelper
+    {
+        private const int FIRST_LOCAL_INSTANCE_ID = 1;
+        private static int s_NextInstanceID = FIRST_LOCAL_INSTANCE_ID;
+
+        /// <summary>
+        /// A unit is valid while it is in the battle with its model.
+        /// </summary>
+        public static bool IsValid(DynamicCharactor actor)
+        {
+            return actor != null && actor.gameObject != null && DynamicCharactorMgr.GetInstance().FindCharactor(actor.InstanceID) == actor;
+        }
+
+        /// <summary>
+        /// A living unit with a living target may attack it.
+        /// </summary>
+        public static bool ActorCanAttack(DynamicCharactor actor)
+        {
+            return IsValid(actor) && actor.Alive.Value && IsValid(actor.CurrentEnemy) && actor.CurrentEnemy.Alive.Value
+                && actor.CurrentEnemy.TeamID != actor.TeamID;
+        }
+
+        /// <summary>
+        /// Local units are numbered again from the start (a new test or teaching level).
+        /// </summary>
+        public static void RestActorCreator()
+        {
+            s_NextInstanceID = FIRST_LOCAL_INSTANCE_ID;
+        }
+
+        public static DynamicCharactor AddRole(int roleID, int respawnPoint, int spawnPoint, int teamID, int ownerID = 0)
+        {
+            return _Create(roleID, respawnPoint, spawnPoint, teamID, ownerID, s_NextInstanceID++);
+        }
+
+        public static DynamicCharactor AddRole(int roleID, int respawnPoint, int spawnPoint, int bornPoint, int teamID, string ai)
+        {
+            DynamicCharactor actor = _Create(roleID, respawnPoint, bornPoint, teamID, 0, s_NextInstanceID++);
+            if (actor != null && !string.IsNullOrEmpty(ai))
+                actor.AddController(ai);
+            return actor;
+        }
+
+        /// <summary>
+        /// Builds the unit from its data: its model from the cache placed at the spawn point, added
+        /// to the battle's units and to the scene.
+        /// </summary>
+        private static DynamicCharactor _Create(int roleID, int respawnPoint, int spawnPoint, int teamID, int ownerID, int instanceID)
+        {
+            DynamicCharactor.DynamicCharactorData data = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(roleID);
+            if (data == null)
+                return null;
+            GameObject point = null;
+            Vector3 pos = Vector3.zero;
+            if (TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnPoint, ref point)
+                || TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(respawnPoint, ref point))
+                pos = point.transform.position;
+            GameObject go = string.IsNullOrEmpty(data.Model) ? null : TSingleton<GameObjectCacheMgr>.GetInstance().GetObject(data.Model, pos, true) as GameObject;
+            if (go == null)
+                go = new GameObject(data.Name);
+            go.transform.position = pos;
+            DynamicCharactor actor = new DynamicCharactor(data, go, instanceID, teamID, ownerID);
+            if (!DynamicCharactorMgr.GetInstance().AddCharactor(actor))
+                return null;
+            actor.OnAddToSecne(null);
+            return actor;
+        }
+    }
+}

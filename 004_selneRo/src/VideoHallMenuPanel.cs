@@ -7,6 +7,7 @@ using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.OB;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using eRecordError = selneRo.Project.Assets.Scripts.OB.OBRecordSystem.eRecordError;
 
 /// <summary>
 /// Root menu of the replay hall. Each button's position in the list is cast straight to

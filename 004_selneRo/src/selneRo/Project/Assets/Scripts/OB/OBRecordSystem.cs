@@ -38,18 +38,18 @@ namespace selneRo.Project.Assets.Scripts.OB
             PlayOK = 0,
             Sucessed = PlayOK,
             success = PlayOK,
-            finish = PlayOK,
             NeedBuy = 1,
             NotFinished = 2,
             NoExist = 3,
             requestId_empty = NoExist,
             VersionError = 4,
-            MasterVersionError = VersionError,
             unsupported_version = VersionError,
             BinaryFileError = 5,
             PlayFailed = 6,
             Failed = PlayFailed,
             invalid_ip = PlayFailed,
+            finish = 7,
+            MasterVersionError = 8,
         }
 
         public enum eRecordError

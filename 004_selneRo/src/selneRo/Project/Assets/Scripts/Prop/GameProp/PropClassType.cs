@@ -23,7 +23,6 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp
         HEROSKIN = HeroSkin,
         Prop_HeroSkin = HeroSkin,
         EPCT_HEROSKIN = HeroSkin,
-        SkinOld = HeroSkin,
         RandomSkin = HeroSkin,
         Weapon = 3,
         PCT_Weapon = Weapon,
@@ -161,6 +160,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp
         Consume = 52,
         CONSUME = Consume,
         EPCT_PROP = Consume,
+        SkinOld = 100,
         Other = 53,
     }
 }

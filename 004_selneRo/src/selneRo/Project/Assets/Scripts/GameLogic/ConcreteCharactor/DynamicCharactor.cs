@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
+using cybeZo.Generic.DataComponet;
 using galvaTra.FX;
 using galvaTra.MemCache.GameObjectCachePool;
 using evvaRa.Charactor;

@@ -7,7 +7,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
 {
     /// <summary>
     /// A row of the prop table with what the battle and the store read: level, the hero it belongs
-    /// to, its model, sell price and the attribute modifiers it grants ("id|id|…").
+    /// to, its model, prices, the skill using it casts and the attribute modifiers it grants ("id|id|…").
     /// </summary>
     public class BattleProp : AbstractProp
     {
@@ -16,6 +16,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
         public string strMdl = string.Empty;
         public int SellMoney;
         public int BuyMoney;
+        public int UseSkillID;
 
         private List<int> m_Modifiers = new List<int>();
 
@@ -33,6 +34,7 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp
             strMdl = (string)XMLDataHelper.Parse(node, "Model", string.Empty);
             SellMoney = (int)XMLDataHelper.Parse(node, "SellMoney", 0);
             BuyMoney = (int)XMLDataHelper.Parse(node, "BuyMoney", 0);
+            UseSkillID = (int)XMLDataHelper.Parse(node, "UseSkill", 0);
             m_Modifiers.Clear();
             string modifiers = (string)XMLDataHelper.Parse(node, "Modifiers", string.Empty);
             foreach (string part in modifiers.Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries))

@@ -645,7 +645,7 @@ namespace selneRo.Project.Assets.Scripts.OB
 
         private static bool _Send(RecordMsg msg, JsonData body)
         {
-            return selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager.GetInstance().SendGameMessage((int)msg, body.ToJson());
+            return TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().SendMessage((int)msg, body);
         }
         #endregion
 

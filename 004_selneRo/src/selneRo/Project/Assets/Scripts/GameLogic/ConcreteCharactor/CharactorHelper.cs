@@ -53,6 +53,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
+        /// A unit the combat server created, with the instance id it gave.
+        /// </summary>
+        public static DynamicCharactor AddRoleWithID(int roleID, int spawnPoint, int teamID, int ownerID, int instanceID)
+        {
+            return _Create(roleID, spawnPoint, spawnPoint, teamID, ownerID, instanceID);
+        }
+
+        /// <summary>
         /// Builds the unit from its data: its model from the cache placed at the spawn point, added
         /// to the battle's units and to the scene.
         /// </summary>

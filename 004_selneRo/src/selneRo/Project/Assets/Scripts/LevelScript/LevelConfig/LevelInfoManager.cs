@@ -110,7 +110,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 
         /// <summary>
         /// Switches to level 1 (a battle) or back to 0 (the hall). Entering a battle clears what the
-        /// last one left behind; returns false for an unknown level.
+        /// last one left behind and starts hearing the combat server; returns false for an unknown
+        /// level.
         /// </summary>
         public bool ChangeCurrentLevel(int level, GameObject controller = null)
         {
@@ -119,6 +120,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_CurrentLevel = level;
             m_LevelController = controller;
             ResetBattle();
+            TSingleton<selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy>.GetInstance().Listen(level == 1);
             if (level == 1)
                 InCombatSever.Value = true;
             return true;
@@ -274,14 +276,15 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         }
 
         /// <summary>
-        /// Tells the combat server the player's hero attributes once the level has loaded.
+        /// Asks the combat server for the attributes of the player's hero; they arrive as
+        /// ActorAttribute notices.
         /// </summary>
         public void SendAttribute()
         {
-            CombatCharInfo charInfo = TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId);
-            if (charInfo == null)
-                return;
-            LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.SendHeroAttribute, GetMainHeroMasterID());
+            selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy.Send(
+                selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy.CombatMsg.GetAttribute,
+                selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy.Body(
+                    selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(GetMainHeroMasterID())));
         }
 
         public void Dispose()

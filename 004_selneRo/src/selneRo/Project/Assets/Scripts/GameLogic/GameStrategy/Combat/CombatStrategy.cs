@@ -1,17 +1,30 @@
+using System;
 using System.Collections.Generic;
+using UnityEngine;
 using LitJson;
 using cybeZo;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using cybeZo.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 {
     /// <summary>
     /// The battle's side of the client: its event processor turns the player's actions (use an
-    /// item, buy or sell in the battle shop, use a skill) into requests to the combat server. The
-    /// server's answer changes the units; nothing here changes them by itself.
+    /// item, buy or sell in the battle shop, use a skill) into requests to the combat server, and
+    /// the combat server's notices, registered while a level runs, update the units, teams, bags
+    /// and votes and raise the level events. A recording keeps these notices; a replay feeds them
+    /// back in the same order.
     /// </summary>
     public class CombatStrategy : TSingleton<CombatStrategy>, System.IDisposable
     {
@@ -32,6 +45,27 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             CapitulateVote = 3010,
             GetFreeEquip = 3011,
             ChangeFreeEquip = 3012,
+        }
+
+        /// <summary>
+        /// Notices the combat server sends during a battle.
+        /// </summary>
+        public enum CombatNotify
+        {
+            BattleInit = 3101,
+            BattleStart = 3102,
+            BattleTime = 3103,
+            ActorSpawn = 3104,
+            ActorDead = 3105,
+            ActorRelive = 3106,
+            ActorData = 3107,
+            ActorTarget = 3108,
+            BagSlot = 3109,
+            SkillCD = 3110,
+            CapitulatePropose = 3111,
+            CapitulateVote = 3112,
+            BattleEnd = 3113,
+            ActorAttribute = 3114,
         }
 
         /// <summary>
@@ -105,14 +139,197 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         /// </summary>
         public static bool Send(CombatMsg msg, JsonData body)
         {
+            return TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_COMBAT, (int)msg, body);
+        }
+
+        private bool m_bListening = false;
+
+        /// <summary>
+        /// Starts (entering a level) or stops hearing the combat server's notices.
+        /// </summary>
+        public void Listen(bool bListen)
+        {
+            if (bListen == m_bListening)
+                return;
+            m_bListening = bListen;
             RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
-            if (RemoteManager.OffLine)
-                return false;
-            return remote.SendCombatMessage((int)msg, body.ToJson());
+            foreach (CombatNotify id in Enum.GetValues(typeof(CombatNotify)))
+            {
+                Action<JsonData> handler = _HandlerOf(id);
+                if (bListen)
+                    remote.RegisterHandler((int)id, handler);
+                else
+                    remote.UnregisterHandler((int)id, handler);
+            }
+            TSingleton<OBRecordSystem>.GetInstance().m_onPlayFrame = bListen ? new OBRecordSystem.OnPlayFrame(Dispatch) : null;
+        }
+
+        private Dictionary<CombatNotify, Action<JsonData>> m_Handlers = null;
+
+        private Action<JsonData> _HandlerOf(CombatNotify id)
+        {
+            if (m_Handlers == null)
+            {
+                m_Handlers = new Dictionary<CombatNotify, Action<JsonData>>();
+                foreach (CombatNotify n in Enum.GetValues(typeof(CombatNotify)))
+                {
+                    CombatNotify notify = n;
+                    m_Handlers[n] = data => Handle(notify, data);
+                }
+            }
+            return m_Handlers[id];
+        }
+
+        /// <summary>
+        /// A notice read back from a record.
+        /// </summary>
+        public void Dispatch(int msgId, string body)
+        {
+            Handle((CombatNotify)msgId, JsonMapper.ToObject(body));
+        }
+
+        private static int _Int(JsonData data, string key)
+        {
+            return data.Keys.Contains(key) ? (int)data[key] : 0;
+        }
+
+        /// <summary>
+        /// Applies one notice of the combat server to the battle.
+        /// </summary>
+        public void Handle(CombatNotify id, JsonData data)
+        {
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            OBRecordSystem record = TSingleton<OBRecordSystem>.GetInstance();
+            if (record.CheckMode(OBRecordSystem.eRecordMode.Record))
+                record.RecordMessage(level.m_BattleTime.ValueInt, (int)id, data.ToJson());
+            DynamicCharactor actor = DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "actor"));
+            switch (id)
+            {
+                case CombatNotify.BattleInit:
+                    {
+                        level.PlayerTeamID = _Int(data, "team");
+                        level.CurrentMapID = _Int(data, "map");
+                        List<CombatTeamInfo> teams = new List<CombatTeamInfo>();
+                        JsonData list = data["teams"];
+                        for (int i = 0; i < list.Count; ++i)
+                        {
+                            CombatTeamInfo team = new CombatTeamInfo();
+                            team.teamid = _Int(list[i], "team");
+                            JsonData chars = list[i]["chars"];
+                            for (int j = 0; j < chars.Count; ++j)
+                            {
+                                CombatCharInfo info = new CombatCharInfo();
+                                info.setCharInfo(_Int(chars[j], "char"), (string)chars[j]["name"]);
+                                team.setCharInfo(info);
+                            }
+                            teams.Add(team);
+                        }
+                        TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(teams);
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.NOTIFY_BATTLE_ENTER, this, null);
+                        break;
+                    }
+                case CombatNotify.BattleStart:
+                    level.BattleOpened = true;
+                    level.m_BattleStarted.Value = true;
+                    TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_START, this, null);
+                    break;
+                case CombatNotify.BattleTime:
+                    level.m_BattleTime.ValueInt = _Int(data, "time");
+                    break;
+                case CombatNotify.ActorSpawn:
+                    {
+                        DynamicCharactor spawned = CharactorHelper.AddRoleWithID(_Int(data, "role"), _Int(data, "point"), _Int(data, "team"), _Int(data, "owner"), _Int(data, "actor"));
+                        int charId = _Int(data, "char");
+                        if (spawned != null && charId != 0)
+                        {
+                            level.BindPlayerHero(charId, spawned.InstanceID);
+                            if (charId == TSingleton<UserData>.GetInstance().charId)
+                                level.SetTeamActiveHeroID(spawned.TeamID, spawned.InstanceID);
+                        }
+                        break;
+                    }
+                case CombatNotify.ActorDead:
+                    if (actor != null)
+                    {
+                        DeadEventArgs args = new DeadEventArgs();
+                        args.iDeadActorID = actor.InstanceID;
+                        args.iAttackActorID = _Int(data, "attacker");
+                        args.iAttackerTeam = _Int(data, "team");
+                        if (data.Keys.Contains("assist"))
+                        {
+                            for (int i = 0; i < data["assist"].Count; ++i)
+                                args.mAssistList.Add((int)data["assist"][i]);
+                        }
+                        TeamStatics statics;
+                        if (actor.staticData != null && level.GetTeamStatics(args.iAttackerTeam, out statics))
+                            statics.AddKill(actor.staticData.RoleType);
+                        actor.OnDead(args, _Int(data, "relive"));
+                    }
+                    break;
+                case CombatNotify.ActorRelive:
+                    if (actor != null)
+                        actor.OnRelive();
+                    break;
+                case CombatNotify.ActorData:
+                    if (actor != null)
+                    {
+                        int key = _Int(data, "key");
+                        int value = _Int(data, "value");
+                        if (!actor.DynamicData.ModifyCurrentValue(key, value))
+                            actor.DynamicData.AddData(key, RangedDecoratedData.AutoCreate(value, int.MinValue, int.MaxValue, null));
+                    }
+                    break;
+                case CombatNotify.ActorAttribute:
+                    if (actor != null)
+                    {
+                        int key = _Int(data, "key");
+                        int value = _Int(data, "value");
+                        actor.actorAttributeInfo[key] = value;
+                        actor.attributeInfoList.Add(new ActorAttributeInfo(key, value));
+                    }
+                    break;
+                case CombatNotify.ActorTarget:
+                    if (actor != null)
+                        actor.ChangeCurrentEnemy(DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "target")), true, false);
+                    break;
+                case CombatNotify.BagSlot:
+                    TSingleton<BattlePlayerBagManager>.GetInstance().OnBagSlotChanged(_Int(data, "actor"), (BattleBagType)_Int(data, "bag"), _Int(data, "slot"), _Int(data, "prop"), _Int(data, "count"));
+                    break;
+                case CombatNotify.SkillCD:
+                    if (actor != null)
+                    {
+                        HeroSkillModel model = actor.GetSkillModelBySkillID(_Int(data, "skill"));
+                        if (model != null)
+                            model.StartCD(_Int(data, "cd") / 1000f);
+                    }
+                    break;
+                case CombatNotify.CapitulatePropose:
+                    TSingleton<CapitulateSystem>.GetInstance().OnProposeNotify(_Int(data, "actor"), (byte)_Int(data, "cd"));
+                    break;
+                case CombatNotify.CapitulateVote:
+                    TSingleton<CapitulateSystem>.GetInstance().OnVoteNotify(_Int(data, "actor"), (bool)data["agree"]);
+                    break;
+                case CombatNotify.BattleEnd:
+                    {
+                        CombatReporterData report = new CombatReporterData();
+                        if (data.Keys.Contains("values"))
+                        {
+                            foreach (string key in data["values"].Keys)
+                                report.SetValue(int.Parse(key), (int)data["values"][key]);
+                        }
+                        report.MVPCharID = _Int(data, "mvp");
+                        level.CurrentCombatReporterData = report;
+                        level.WinTeam.Value = _Int(data, "win");
+                        level.m_BattleStarted.Value = false;
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_END, this, null);
+                        break;
+                    }
+            }
         }
 
         public void Dispose()
         {
+            Listen(false);
             EventProcesser = new CombatEventProcesser();
         }
     }

@@ -318,15 +318,27 @@ public class Part002Tests
     [Fact]
     public void CodeUpdateManagerBindsLogicTwinsByName()
     {
-        if (CodeUpdateManager.Instance == null)
+        bool created = CodeUpdateManager.Instance == null;
+        if (created)
         {
             new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
         }
-        GameObject target = new GameObject("Target");
-        CodeUpdateManager.Instance.bind("XDataAbResMgr", target);
+        try
+        {
+            GameObject target = new GameObject("Target");
+            CodeUpdateManager.Instance.bind("XDataAbResMgr", target);
 
-        Assert.True(Engine.RunUntil(() => target.GetComponents<Component>().Any(c => c.GetType().Name == "AbResMgr"), 30));
-        CodeUpdateManager.Instance.bind("XDataAbResMgr", target);
-        Assert.Equal(1, target.GetComponents<Component>().Count(c => c.GetType().Name == "AbResMgr"));
+            Assert.True(Engine.RunUntil(() => target.GetComponents<Component>().Any(c => c.GetType().Name == "AbResMgr"), 30));
+            CodeUpdateManager.Instance.bind("XDataAbResMgr", target);
+            Assert.Equal(1, target.GetComponents<Component>().Count(c => c.GetType().Name == "AbResMgr"));
+        }
+        finally
+        {
+            // Later tests start their own scene 0 with a first CodeUpdateManager.
+            if (created)
+            {
+                typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+            }
+        }
     }
 }

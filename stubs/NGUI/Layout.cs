@@ -30,6 +30,9 @@ public partial class UIPanel : UIRect
 		get { return mClipOffset; }
 		set { if (mClipOffset != value) { mClipOffset = value; if (onClipMove != null) onClipMove(this); } }
 	}
+	/// <summary>Size of the visible region: the clip size, or the screen without clipping.</summary>
+	public float width { get { return finalClipRegion.z; } }
+	public float height { get { return finalClipRegion.w; } }
 	public bool hasClipping { get { return clipping != UIDrawCall.Clipping.None; } }
 
 	/// <summary>The clip region in the panel's space, offset included; without clipping, the screen.</summary>

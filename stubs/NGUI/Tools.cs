@@ -234,6 +234,7 @@ public static partial class NGUIText
 	public static int rectWidth = 1000000;
 	public static int rectHeight = 1000000;
 	public static float pivotOffsetX = 0f;
+	public static int maxLines = 0;
 	public static Alignment alignment = Alignment.Left;
 	public static float finalLineHeight = 16f;
 
@@ -273,7 +274,8 @@ public static partial class NGUIText
 	{
 		Update(false);
 		if (string.IsNullOrEmpty(text)) { finalText = ""; return true; }
-		int maxLines = Mathf.Max(1, Mathf.FloorToInt((rectHeight + spacingY) / Mathf.Max(1f, finalLineHeight)));
+		int fit = Mathf.Max(1, Mathf.FloorToInt((rectHeight + spacingY) / Mathf.Max(1f, finalLineHeight)));
+		int lineLimit = maxLines > 0 ? Mathf.Min(maxLines, fit) : fit;
 		StringBuilder sb = new StringBuilder();
 		int lines = 1;
 		float x = 0f;
@@ -284,13 +286,13 @@ public static partial class NGUIText
 			if (sym > 0) { sb.Append(text, i, sym); i += sym - 1; continue; }
 			if (ch == '\n')
 			{
-				if (lines == maxLines) { finalText = sb.ToString(); return false; }
+				if (lines == lineLimit) { finalText = sb.ToString(); return false; }
 				sb.Append('\n'); ++lines; x = 0f; continue;
 			}
 			float w = GetGlyphWidth(ch);
 			if (x > 0f && x + w - spacingX > rectWidth)
 			{
-				if (lines == maxLines) { finalText = sb.ToString(); return false; }
+				if (lines == lineLimit) { finalText = sb.ToString(); return false; }
 				sb.Append('\n'); ++lines; x = 0f;
 				if (ch == ' ') continue;
 			}

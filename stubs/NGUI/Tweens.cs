@@ -41,9 +41,12 @@ public abstract partial class UITweener : MonoBehaviour
 
 	public float tweenFactor { get { return mFactor; } set { mFactor = Mathf.Clamp01(value); } }
 
-	void Reset()
+	/// <summary>Rewinds to the start value without playing.</summary>
+	public void Reset()
 	{
-		if (!mStarted) { SetStartToCurrentValue(); SetEndToCurrentValue(); }
+		mStarted = false;
+		mFactor = 0f;
+		Sample(0f, false);
 	}
 
 	protected virtual void Start() { Update(); }

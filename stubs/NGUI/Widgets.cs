@@ -13,6 +13,8 @@ public abstract partial class UIRect : MonoBehaviour
 	public GameObject cachedGameObject { get { if (mGo == null) mGo = gameObject; return mGo; } }
 	public Transform cachedTransform { get { if (mTrans == null) mTrans = transform; return mTrans; } }
 	public abstract float alpha { get; set; }
+	/// <summary>The nearest rect above this one.</summary>
+	public UIRect parent { get { Transform t = cachedTransform.parent; return t != null ? NGUITools.FindInParents<UIRect>(t) : null; } }
 
 	/// <summary>Anchors are not kept by the stand-in: the rect is only marked for a new layout.</summary>
 	public virtual void UpdateAnchors() { mChanged = true; }
@@ -44,6 +46,16 @@ public partial class UIWidget : UIRect
 	public Vector2 localSize { get { return new Vector2(mWidth, mHeight); } }
 	public virtual Texture mainTexture { get { return mMainTexture; } set { mMainTexture = value; mChanged = true; } }
 	public virtual Material material { get { return mMaterial; } set { mMaterial = value; mChanged = true; } }
+	/// <summary>Whether the widget is drawn: enabled, active, not transparent, inside its panel's clip region.</summary>
+	public bool isVisible
+	{
+		get
+		{
+			if (!enabled || !gameObject.activeInHierarchy || mColor.a < 0.001f) return false;
+			UIPanel p = NGUITools.FindInParents<UIPanel>(gameObject);
+			return p == null || (p.alpha >= 0.001f && p.IsVisible(this));
+		}
+	}
 	public bool Gray { get { return mGray; } set { if (mGray != value) { mGray = value; mChanged = true; } } }
 
 	public virtual void MarkAsChanged() { mChanged = true; }
@@ -104,6 +116,11 @@ public partial class UILabel : UIWidget
 		set { value = value ?? ""; if (mText != value) { mText = value; MarkAsChanged(); ProcessText(); } }
 	}
 	public int fontSize { get { return mFontSize; } set { value = Mathf.Clamp(value, 0, 256); if (mFontSize != value) { mFontSize = value; MarkAsChanged(); ProcessText(); } } }
+	int mMaxLineCount = 0;
+	/// <summary>Most lines shown; 0 means no limit.</summary>
+	public int maxLineCount { get { return mMaxLineCount; } set { if (mMaxLineCount != value) { mMaxLineCount = Mathf.Max(0, value); ProcessText(); } } }
+	/// <summary>Older name of bitmapFont.</summary>
+	public UIFont font { get { return bitmapFont; } set { bitmapFont = value; } }
 	public UIFont bitmapFont { get { return mFont; } set { if (mFont != value) { mFont = value; if (value != null && mFontSize == 16 && value.defaultSize > 0) mFontSize = value.defaultSize; MarkAsChanged(); } } }
 	public Effect effectStyle { get { return mEffectStyle; } set { mEffectStyle = value; MarkAsChanged(); } }
 	public Color effectColor { get { return mEffectColor; } set { mEffectColor = value; MarkAsChanged(); } }
@@ -130,6 +147,7 @@ public partial class UILabel : UIWidget
 		NGUIText.rectWidth = mOverflow == Overflow.ResizeFreely ? 1000000 : width;
 		NGUIText.rectHeight = (mOverflow == Overflow.ResizeFreely || mOverflow == Overflow.ResizeHeight) ? 1000000 : height;
 		NGUIText.pivotOffsetX = pivotOffset.x;
+		NGUIText.maxLines = mMaxLineCount;
 	}
 
 	/// <summary>Lays the text out and resizes the widget as the overflow method asks.</summary>

@@ -7,7 +7,6 @@ using galvaTra.Audio;
 using galvaTra.FX;
 using galvaTra.GameObjectController.AnimationController;
 using cybeZo;
-using cybeZo.Extension;
 using cybeZo.Helper;
 
 namespace selneRo.Tester.Assets.Designer.Script

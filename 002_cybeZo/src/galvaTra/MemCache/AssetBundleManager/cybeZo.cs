@@ -203,7 +203,7 @@ namespace cybeZo.Helper
         /// <summary>
         /// 查找子转接点
         /// </summary>
-        public static Transform FindTransform(Transform parent, string name)
+        public static Transform FindTransform(this Transform parent, string name)
         {
             // Depth-first search in which the node itself is checked first, so the first match in
             // child order wins over deeper siblings.

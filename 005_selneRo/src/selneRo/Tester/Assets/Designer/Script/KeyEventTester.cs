@@ -187,11 +187,11 @@ namespace selneRo.Tester.Assets.Designer.Script
 
         void _OnEvent (AnimationKeyInfo keyInfo)
         {
-            if (keyInfo.KeyType == AnimationKeyDefine.KeyType.KeyType_Audio)
+            if (keyInfo.KeyType == AnimationKeyDefine.KeyType.AnimKeyAudio)
             {
                 TSingleton<AudioController>.GetInstance().PlayAudio(keyInfo.KeyAction);
             }
-            else if (keyInfo.KeyType == AnimationKeyDefine.KeyType.KeyType_Effect)
+            else if (keyInfo.KeyType == AnimationKeyDefine.KeyType.AnimKeySkillEffect)
             {
                 // Duration goes in as 1 and comes back by ref. A returned -1 marks a looping
                 // effect, which is kept so it can be stopped later.
@@ -205,11 +205,11 @@ namespace selneRo.Tester.Assets.Designer.Script
                     m_listLoopEffect.Add(actor);
                 }
             }
-            else if (keyInfo.KeyType == AnimationKeyDefine.KeyType.KeyType_Action)
+            else if (keyInfo.KeyType == AnimationKeyDefine.KeyType.AnimKeyAction)
             {
                 Debug.Log(string.Format("触发行为{0}", keyInfo.KeyAction));
             }
-            else if (keyInfo.KeyType == AnimationKeyDefine.KeyType.KeyType_VlaueSetting)
+            else if (keyInfo.KeyType == AnimationKeyDefine.KeyType.AnimKeyFX)
             {
                 Debug.Log(string.Format("触发效果{0}", keyInfo.KeyAction));
             }

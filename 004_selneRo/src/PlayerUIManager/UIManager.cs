@@ -28,7 +28,6 @@ using selneRo.Project.Assets.Scripts.ui_hall;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.Equip;
-using MessageBoxType = selneRo.Project.Assets.Scripts.Common.MessageBoxType;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;

@@ -14,7 +14,6 @@ using selneRo.Project.Helper;
 using GameStateManager = selneRo.Project.Assets.Scripts.GameStates.GameStateManager;
 using UILogicEventDefine = selneRo.GameLogic.UILogic.UILogicEventDefine;
 using UIManager = PlayerUIManager.UIManager;
-using UIResManager = selneRo.Project.Helper.UIResManager;
 using UserData = selneRo.Project.Assets.Scripts.DataManager.UserData;
 
 /// <summary> 组队邀请面板

@@ -1071,7 +1071,7 @@ namespace PlayerUIManager
             {
                 GameHallScene.ReLogin = true;
                 LoadingLevelConfig.to_view = GameState.InitServer;
-                TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.DestroyFight);
+                TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.DestroyFight);
             }
             else
             {

@@ -1,0 +1,233 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+using cybeZo;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using CombatSend.LoginCombatServerSend;
+using UserDataSend.LoginGameServerSend;
+
+namespace selneRo.RemoteScript.DataMgr
+{
+    /// <summary>
+    /// The login on the three servers and what they told about themselves: the account logs in on
+    /// the publish server, which then gives the server list (grouped by type); the list ends the
+    /// server-list login step, choosing a server ends the server-select step and connects to that
+    /// game server, and the game and combat logins the panels build are sent on their connection.
+    /// </summary>
+    public class RemoteDataMgr : TSingleton<RemoteDataMgr>, IDisposable
+    {
+        public enum ServerType
+        {
+            Recommend = 0,
+            New = 1,
+        }
+
+        /// <summary>
+        /// One game server of the list.
+        /// </summary>
+        public class ServerListInfo
+        {
+            public int serverID;
+            public string serverName = string.Empty;
+            public int state;
+            public int icon;
+            public ServerType type;
+            public string ip = string.Empty;
+            public int port;
+        }
+
+        private List<ServerListInfo> m_serverList = new List<ServerListInfo>();
+        public Dictionary<ServerType, List<ServerListInfo>> serverDic = null;
+
+        /// <summary>
+        /// Index into the whole server list; -1 until a server is chosen.
+        /// </summary>
+        public TSimpleNotifier<int> CurrentSelectServerIndex = new TSimpleNotifier<int>(-1);
+
+        public string CombatTcp = string.Empty;
+        public string PreCombatTcp = string.Empty;
+        public int CombatLoginSign;
+        public int TryChangeCount;
+        public int ActiveHeroInstanceId;
+
+        public static RemoteDataMgr Instance
+        {
+            get { return TSingleton<RemoteDataMgr>.GetInstance(); }
+        }
+
+        public RemoteDataMgr()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN, OnLogin);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SERVER_LIST, OnServerList);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
+            UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_GSLogin, _OnGameLogin);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
+        }
+
+        private void _OnPublishLogin(object param)
+        {
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_PUBLISH, (int)RemoteManager.MessageId.REQ_LOGIN, (stLoginParam)param);
+        }
+
+        /// <summary>
+        /// The publish server's answer to the account login: {result, accountId, sign}; result 0
+        /// logs the account in and asks for the server list, any other is shown as an error.
+        /// </summary>
+        public void OnLogin(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UserData>.GetInstance().LoginData.ServerListRet = LoginProcessResult.LPR_FAILED;
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+
+            UserData user = TSingleton<UserData>.GetInstance();
+            user.accountId = (int)data["accountId"];
+            user.sign = (string)data["sign"];
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_PublicLogin, null);
+
+            JsonData req = new JsonData();
+            req["accountId"] = user.accountId;
+            req["version"] = TSingleton<ServerInfoManager>.GetInstance().ClientVersion;
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_PUBLISH, (int)RemoteManager.MessageId.REQ_SERVER_LIST, req);
+        }
+
+        private void _OnGameLogin(object param)
+        {
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_GAME, (int)RemoteManager.MessageId.REQ_LOGIN_GAME, (LoginGameServerData)param);
+        }
+
+        /// <summary>
+        /// The game server's answer to the login: {result, combatLoginSign}; result 0 is told as
+        /// Logic_ConnectGame_Success, any other is shown as an error.
+        /// </summary>
+        public void OnLoginGame(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            CombatLoginSign = (int)data["combatLoginSign"];
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Logic_ConnectGame_Success, null);
+        }
+
+        private void _OnCombatLogin(object param)
+        {
+            TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_COMBAT, (int)RemoteManager.MessageId.REQ_LOGIN_COMBAT, (LoginCombatServerData)param);
+        }
+
+        /// <summary>
+        /// The publish server's answer: {"servers":[{serverID, serverName, state, icon, type, ip,
+        /// port}, ...]}.
+        /// </summary>
+        public void OnServerList(JsonData data)
+        {
+            m_serverList.Clear();
+            serverDic = new Dictionary<ServerType, List<ServerListInfo>>();
+            JsonData servers = data["servers"];
+            for (int i = 0; i < servers.Count; ++i)
+            {
+                JsonData s = servers[i];
+                ServerListInfo info = new ServerListInfo();
+                info.serverID = (int)s["serverID"];
+                info.serverName = (string)s["serverName"];
+                info.state = (int)s["state"];
+                info.icon = (int)s["icon"];
+                info.type = (ServerType)(int)s["type"];
+                info.ip = (string)s["ip"];
+                info.port = (int)s["port"];
+                m_serverList.Add(info);
+
+                List<ServerListInfo> list;
+                if (!serverDic.TryGetValue(info.type, out list))
+                {
+                    list = new List<ServerListInfo>();
+                    serverDic.Add(info.type, list);
+                }
+                list.Add(info);
+            }
+
+            TSingleton<UserData>.GetInstance().LoginData.ServerListRet =
+                m_serverList.Count > 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
+        }
+
+        private void _OnSelectServer(object param)
+        {
+            stSelectServerParam select = (stSelectServerParam)param;
+            int index = m_serverList.FindIndex(s => s.serverID == select.serverId);
+            if (index < 0)
+            {
+                return;
+            }
+
+            CurrentSelectServerIndex.Value = index;
+            TSingleton<UserData>.GetInstance().serverId = select.serverId;
+            TSingleton<UserData>.GetInstance().LoginData.SelectServerRet = LoginProcessResult.LPR_SUCCESS;
+            TSingleton<RemoteManager>.GetInstance().ReConnectGameServer();
+        }
+
+        public List<ServerListInfo> GetServerListByType(ServerType type)
+        {
+            List<ServerListInfo> list;
+            if (serverDic != null && serverDic.TryGetValue(type, out list))
+            {
+                return list;
+            }
+            return new List<ServerListInfo>();
+        }
+
+        public ServerListInfo GetServerInfoByID(int serverId)
+        {
+            return m_serverList.Find(s => s.serverID == serverId);
+        }
+
+        /// <summary>
+        /// The id of the server at that index of the list, -1 when there is none.
+        /// </summary>
+        public int GetServerIDByIndex(int index)
+        {
+            if (index < 0 || index >= m_serverList.Count)
+            {
+                return -1;
+            }
+            return m_serverList[index].serverID;
+        }
+
+        public string GetServerNameByIndex(int index)
+        {
+            if (index < 0 || index >= m_serverList.Count)
+            {
+                return string.Empty;
+            }
+            return m_serverList[index].serverName;
+        }
+
+        public int GetSelectServerID
+        {
+            get { return GetServerIDByIndex(CurrentSelectServerIndex.Value); }
+        }
+
+        public void Dispose()
+        {
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN, OnLogin);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SERVER_LIST, OnServerList);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
+            UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_GSLogin, _OnGameLogin);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
+            m_serverList.Clear();
+            serverDic = null;
+        }
+    }
+}

@@ -5,7 +5,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.GameDesign;
-using selneRo.Project.Assets.Scripts.HttpManager;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.UIScript;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;

@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
-using LitJson;
-using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
-using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
@@ -163,8 +160,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 
         public UserData()
         {
-            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+            _OnCreate();
         }
+
+        partial void _OnCreate();
+        partial void _OnDispose();
 
         public int charCredit
         {
@@ -206,21 +206,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         {
             charHead = iconId;
             RaiseEvent("USER_DATA_UPDATECHARINFO", this, EventArgs.Empty);
-        }
-
-        /// <summary>
-        /// Sends the disclaimers the player has agreed to (bits); the server's answer stores them.
-        /// </summary>
-        public void SendAgreeRelief(int sign)
-        {
-            JsonData req = new JsonData();
-            req["sign"] = sign;
-            TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_AGREE_RELIEF, req);
-        }
-
-        private void _OnAgreeRelief(JsonData data)
-        {
-            RelierSign = (int)data["sign"];
         }
 
         public int GetUserProperty(USERDATETYPE type)
@@ -279,7 +264,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         /// </summary>
         public void Dispose()
         {
-            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+            _OnDispose();
             m_eventDispatcher.Dispose();
             m_properties.Clear();
             m_propertyListeners.Clear();

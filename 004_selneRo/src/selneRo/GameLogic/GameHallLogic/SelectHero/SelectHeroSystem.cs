@@ -1,0 +1,284 @@
+using System;
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine;
+using UnityEngine.Events;
+using cybeZo;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+
+namespace selneRo.GameLogic.GameHallLogic.SelectHero
+{
+    /// <summary>
+    /// The hero selection before a battle. The game server opens it with the seats, the heroes
+    /// to pick from and the time allowed, then reports every seat's pick, confirmation and load
+    /// percent; the player's own clicks and picks are sent to it. The countdown runs here, frame
+    /// by frame.
+    /// </summary>
+    public class SelectHeroSystem : TSingleton<SelectHeroSystem>, IDisposable
+    {
+        /// <summary>
+        /// The selection's countdown: CurTime is what is left, CurTotalTime the whole time;
+        /// OnFinalCountDown is told once when FinalCountTime seconds remain.
+        /// </summary>
+        public class TimeManager
+        {
+            public TSimpleNotifier<float> CurTime = new TSimpleNotifier<float>(0f);
+            public TSimpleNotifier<float> CurTotalTime = new TSimpleNotifier<float>(0f);
+            public float FinalCountTime = 0f;
+            public UnityAction OnFinalCountDown = null;
+
+            private bool m_running = false;
+            private bool m_finalTold = false;
+
+            public void Start(float totalTime, float finalCountTime)
+            {
+                FinalCountTime = finalCountTime;
+                CurTotalTime.Value = totalTime;
+                CurTime.Value = totalTime;
+                m_finalTold = false;
+                m_running = true;
+            }
+
+            public void Stop()
+            {
+                m_running = false;
+            }
+
+            public void Update(float deltaTime)
+            {
+                if (!m_running)
+                {
+                    return;
+                }
+                CurTime.Value = Mathf.Max(0f, CurTime.Value - deltaTime);
+                if (!m_finalTold && CurTime.Value <= FinalCountTime)
+                {
+                    m_finalTold = true;
+                    if (OnFinalCountDown != null)
+                    {
+                        OnFinalCountDown();
+                    }
+                }
+                if (CurTime.Value <= 0f)
+                {
+                    m_running = false;
+                }
+            }
+        }
+
+        /// <summary>
+        /// The seats and what each player picked; the player's own seat is the one with their
+        /// character id.
+        /// </summary>
+        public class PlayerSelectManager
+        {
+            private Dictionary<long, SeatInfo> m_seats = new Dictionary<long, SeatInfo>();
+            private UnityAction<int, int> m_userSelectListeners = null;
+
+            private static long _Key(TeamType team, int seat)
+            {
+                return ((long)team << 32) | (uint)seat;
+            }
+
+            public SeatInfo GetSeatInfo(TeamType team, int seat)
+            {
+                SeatInfo info;
+                m_seats.TryGetValue(_Key(team, seat), out info);
+                return info;
+            }
+
+            public SeatInfo GetOrAddSeat(TeamType team, int seat)
+            {
+                SeatInfo info = GetSeatInfo(team, seat);
+                if (info == null)
+                {
+                    info = new SeatInfo();
+                    info.TeamID = team;
+                    info.SeatPosition = seat;
+                    info.SelectHeroID.AddListener(
+                        (cur, last) => { if (info == GetUserSeat() && m_userSelectListeners != null) m_userSelectListeners(cur, last); });
+                    m_seats.Add(_Key(team, seat), info);
+                }
+                return info;
+            }
+
+            public SeatInfo GetUserSeat()
+            {
+                int charId = TSingleton<UserData>.GetInstance().charId;
+                foreach (SeatInfo seat in m_seats.Values)
+                {
+                    if (seat.PlayerID == charId)
+                    {
+                        return seat;
+                    }
+                }
+                return null;
+            }
+
+            public int GetUserSelectHeroId()
+            {
+                SeatInfo seat = GetUserSeat();
+                return seat == null ? 0 : seat.SelectHeroID.Value;
+            }
+
+            /// <summary>
+            /// True when a team mate (not the player) has picked that hero.
+            /// </summary>
+            public bool IsPartnerSelectHero(int heroId)
+            {
+                SeatInfo mine = GetUserSeat();
+                foreach (SeatInfo seat in m_seats.Values)
+                {
+                    if (seat != mine && mine != null && seat.TeamID == mine.TeamID && seat.SelectHeroID.Value == heroId)
+                    {
+                        return true;
+                    }
+                }
+                return false;
+            }
+
+            public void AddUserSelectHeroListener(UnityAction<int, int> listener)
+            {
+                m_userSelectListeners += listener;
+            }
+
+            public void RemoveUserSelectHeroListener(UnityAction<int, int> listener)
+            {
+                m_userSelectListeners -= listener;
+            }
+
+            public void Clear()
+            {
+                m_seats.Clear();
+            }
+        }
+
+        /// <summary>
+        /// The player's own clicks and picks, sent to the game server.
+        /// </summary>
+        public class HeroSelectionManager
+        {
+            public TSimpleNotifier<int> CurClickHeroID = new TSimpleNotifier<int>(0);
+
+            public void SelectHero(int heroId)
+            {
+                CurClickHeroID.Value = heroId;
+                JsonData req = new JsonData();
+                req["heroId"] = heroId;
+                TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_SELECT_HERO, req);
+            }
+
+            public void RequestConfirmSelection()
+            {
+                JsonData req = new JsonData();
+                req["heroId"] = CurClickHeroID.Value;
+                TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_CONFIRM_HERO, req);
+            }
+
+            public void RequestGiveUpSelection()
+            {
+                TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_GIVEUP_HERO, null);
+            }
+        }
+
+        /// <summary>
+        /// The heroes the player may pick from.
+        /// </summary>
+        public class HeroListViewManager
+        {
+            public List<int> SelectHeroList = new List<int>();
+        }
+
+        public TimeManager TimeMgr = new TimeManager();
+        public PlayerSelectManager PlayerSelectMgr = new PlayerSelectManager();
+        public HeroSelectionManager HeroSelection = new HeroSelectionManager();
+        public HeroListViewManager HeroListView = new HeroListViewManager();
+
+        public static SelectHeroSystem Instance
+        {
+            get { return TSingleton<SelectHeroSystem>.GetInstance(); }
+        }
+
+        public SelectHeroSystem()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SELECT_HERO_BEGIN, _OnBegin);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SEAT_UPDATE, _OnSeatUpdate);
+        }
+
+        /// <summary>
+        /// {totalTime, finalCountTime, heroes:[id...], seats:[{team, seat, charId, charName,
+        /// charHead}...]}.
+        /// </summary>
+        private void _OnBegin(JsonData data)
+        {
+            PlayerSelectMgr.Clear();
+            HeroSelection.CurClickHeroID.Value = 0;
+            HeroListView.SelectHeroList.Clear();
+            JsonData heroes = data["heroes"];
+            for (int i = 0; i < heroes.Count; ++i)
+            {
+                HeroListView.SelectHeroList.Add((int)heroes[i]);
+            }
+            JsonData seats = data["seats"];
+            for (int i = 0; i < seats.Count; ++i)
+            {
+                JsonData s = seats[i];
+                SeatInfo seat = PlayerSelectMgr.GetOrAddSeat((TeamType)(int)s["team"], (int)s["seat"]);
+                RoomPlayer player = new RoomPlayer();
+                player.CharID = (int)s["charId"];
+                player.CharName = (string)s["charName"];
+                player.CharHead = (int)s["charHead"];
+                seat.SetPlayer(player.CharID, player);
+            }
+            TimeMgr.Start(float.Parse(data["totalTime"].ToString()), float.Parse(data["finalCountTime"].ToString()));
+        }
+
+        /// <summary>
+        /// {team, seat, heroId, confirm, percent}.
+        /// </summary>
+        private void _OnSeatUpdate(JsonData data)
+        {
+            SeatInfo seat = PlayerSelectMgr.GetSeatInfo((TeamType)(int)data["team"], (int)data["seat"]);
+            if (seat == null)
+            {
+                return;
+            }
+            seat.SelectHeroID.Value = (int)data["heroId"];
+            seat.ConfirmState.Value = (bool)data["confirm"];
+            seat.Percent.Value = float.Parse(data["percent"].ToString());
+        }
+
+        public void Update()
+        {
+            TimeMgr.Update(Time.deltaTime);
+        }
+
+        /// <summary>
+        /// The battle starts: the countdown stops.
+        /// </summary>
+        public void OnServerNotifyStartBattle()
+        {
+            TimeMgr.Stop();
+        }
+
+        /// <summary>
+        /// Leaving the selection forgets the seats and picks.
+        /// </summary>
+        public void QuitSelectHero()
+        {
+            TimeMgr.Stop();
+            PlayerSelectMgr.Clear();
+            HeroListView.SelectHeroList.Clear();
+            HeroSelection.CurClickHeroID.Value = 0;
+        }
+
+        public void Dispose()
+        {
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SELECT_HERO_BEGIN, _OnBegin);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SEAT_UPDATE, _OnSeatUpdate);
+            QuitSelectHero();
+        }
+    }
+}

@@ -54,6 +54,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_SET_PREPARE_EQUIP = 1404,
             REQ_PREPARE_RANK_LIST = 1405,
             RSP_PREPARE_RANK_LIST = 1406,
+            REQ_CONFIG = 1501,
+            RSP_CONFIG = 1502,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,

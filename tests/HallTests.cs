@@ -6,7 +6,9 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using selneRo.GameLogic.Others;
+using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using UnityEngine;
 using Xunit;
@@ -26,6 +28,8 @@ public class HallTests : IDisposable
         TSingleton<CorpsSystem>.Destory();
         TSingleton<MailSystem>.Destory();
         TSingleton<NewComerSystem>.Destory();
+        TSingleton<selneRo.DataManager.Talent.TalentDataManager>.Destory();
+        TSingleton<PlayerHonorDataManager>.Destory();
         HallRequest.Sender = null;
     }
 
@@ -117,5 +121,46 @@ public class HallTests : IDisposable
         Assert.Equal(700, teach.GetNextStep());
         teach.CurStep = 950;
         Assert.True(teach.TeachIsEnd);
+    }
+
+    // B11: talent rows open one after another; one talent a row is on, and turning another on
+    // turns the first off (the shipped talent table, hero 101).
+    [Fact]
+    public void TalentRowsOpenInOrderAndHoldOneActiveTalent()
+    {
+        HeroTalentInfo info = new HeroTalentInfo();
+        info.heroID = 101;
+        info.TalentStoneTotalCount = 1;
+
+        Assert.Equal(HeroTalentState.Next, info.GetTalentState(10101));
+        Assert.Equal(HeroTalentState.Lock, info.GetTalentState(10201));
+        Assert.True(info.couldActive);
+
+        info.AddActivedTalentID(10101);
+        Assert.Equal(HeroTalentState.Active, info.GetTalentState(10101));
+        Assert.Equal(HeroTalentState.Inactive, info.GetTalentState(10102));
+        Assert.Equal(HeroTalentState.Next, info.GetTalentState(10201));
+        Assert.False(info.couldActive);
+
+        info.SyncActivedList(true);
+        info.AddActivedTalentID(10102);
+        Assert.Equal(new List<int> { 10102 }, info.ActivedTalentList);
+        info.SyncActivedList(false);
+        Assert.Equal(new List<int> { 10101 }, info.ActivedTalentList);
+    }
+
+    // B18: an honor value shows the level whose range holds it; values past either end show
+    // the first or the last level.
+    [Fact]
+    public void HonorLevelIsTheLevelWhoseRangeHoldsTheValue()
+    {
+        PlayerHonorDataManager honor = TSingleton<PlayerHonorDataManager>.GetInstance();
+        Assert.Equal(3, honor.MaxLevel);
+        Assert.Equal(1, honor.GetLevelByHonorValue(99));
+        Assert.Equal(2, honor.GetLevelByHonorValue(100));
+        Assert.Equal("Silver", honor.GetLevelDataByHonorValue(250).Title);
+        Assert.Equal(1, honor.GetLevelByHonorValue(-5));
+        Assert.Equal(3, honor.GetLevelByHonorValue(5000000));
+        Assert.Equal(2, honor.GetLadderLevelByValue(1000));
     }
 }

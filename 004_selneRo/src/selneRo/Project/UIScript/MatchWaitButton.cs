@@ -17,7 +17,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.GameLogic.GameHallLogic.PreBattle;
 
@@ -112,7 +111,7 @@ namespace selneRo.Project.UIScript
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.eRequestCombatResult, null);
                 TSingleton<UserData>.GetInstance().IsMatchingGame = true;
 
-                TSingleton<GameStateMgr>.GetInstance().ChangeState(GameState.Hall);
+                TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.Hall);
                 TSingleton<MatchWaitMgr>.GetInstance().WaitJoin = false;
             }
 

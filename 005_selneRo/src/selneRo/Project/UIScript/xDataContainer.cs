@@ -86,6 +86,7 @@ public enum GemType
     Defend = 2,
     Renew = 3,
     Strong = 4,
+    OpenBoth = 5,
 }
 
 /// <summary>

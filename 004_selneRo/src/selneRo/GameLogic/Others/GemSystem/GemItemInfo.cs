@@ -3,12 +3,14 @@ namespace selneRo.GameLogic.Others.GemSystem
     /// <summary>A gem kind from the gem table: type, level, the next level and its attribute.</summary>
     public class GemItemInfo
     {
+        /// <summary>The same values as the gem list tabs (global GemType): 0 is every type.</summary>
         public enum GemType
         {
             ALL = 0,
-            RED = 1,
-            BLUE = 2,
-            GREEN = 3,
+            Attack = 1,
+            Defend = 2,
+            Renew = 3,
+            Strong = 4,
         }
 
         public enum ItemTag

@@ -6,6 +6,7 @@ using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
+using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 
 namespace selneRo.DataManager.WeaponData
 {

@@ -1,3 +1,5 @@
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
+
 namespace selneRo.GameLogic.Others.InscriptionSystem
 {
     /// <summary>An owned gem (inscription) as the older gem panels see it.</summary>

@@ -1,3 +1,6 @@
+using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
+
 namespace selneRo.Project.Assets.Scripts.DataManager.Item
 {
     /// <summary>

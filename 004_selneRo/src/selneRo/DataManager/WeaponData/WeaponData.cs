@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using selneRo.GameLogic.Store;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 
@@ -29,10 +30,10 @@ namespace selneRo.DataManager.WeaponData
         /// <summary>The hero's own (default) weapon.</summary>
         public bool IsDefault;
 
-        /// <summary>Mine for good.</summary>
+        /// <summary>The server lists it among mine.</summary>
         public bool IsOwn
         {
-            get { return cybeZo.TSingleton<TimeLimitItemMgr>.GetInstance().IsPermanentItem(StoreItem.BelongingType.Weapon, ID); }
+            get { return cybeZo.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(StoreItem.BelongingType.Weapon, ID); }
         }
     }
 }

@@ -1,4 +1,5 @@
 using System;
+using selneRo.GameLogic.Store;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
@@ -14,10 +15,10 @@ namespace selneRo.GameLogic.GameHallLogic
             return ServerTime.CurServerTime > time;
         }
 
-        /// <summary>An item shows as owned only when it is mine for good (not time-limited).</summary>
+        /// <summary>An item shows as owned when the server lists it among mine.</summary>
         public static bool CheckShowOwned(StoreItem.BelongingType type, int itemID)
         {
-            return cybeZo.TSingleton<TimeLimitItemMgr>.GetInstance().IsPermanentItem(type, itemID);
+            return cybeZo.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(type, itemID);
         }
 
         /// <summary>Time left until end: "2d\n05:04:03" past a day, "05:04:03" within it, "" when over.</summary>

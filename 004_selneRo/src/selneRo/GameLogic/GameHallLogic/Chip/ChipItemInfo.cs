@@ -1,4 +1,5 @@
 using cybeZo;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 
 namespace selneRo.GameLogic.GameHallLogic.Chip
@@ -44,7 +45,7 @@ namespace selneRo.GameLogic.GameHallLogic.Chip
                 case ChipType.Weapon: type = StoreItem.BelongingType.Weapon; break;
                 default: return false;
             }
-            return TSingleton<TimeLimitItemMgr>.GetInstance().IsPermanentItem(type, itemID);
+            return TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(type, itemID);
         }
     }
 }

@@ -133,8 +133,8 @@ namespace selneRo.GameLogic.Others.CloudSystem
         public void OnCloudStoreInfo(JsonData data)
         {
             cloudItemList.Clear();
-            m_periodBegin = selneRo.GameLogic.Helper.TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(data, "beginTime"));
-            m_periodEnd = selneRo.GameLogic.Helper.TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(data, "endTime"));
+            m_periodBegin = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(data, "beginTime"));
+            m_periodEnd = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(data, "endTime"));
             foreach (JsonData one in HallRequest.GetList(data, "list"))
             {
                 CloudItemInfo item = new CloudItemInfo();

@@ -1,3 +1,5 @@
+using selneRo.Project.Assets.Scripts.DataManager;
+
 using System;
 using System.Collections.Generic;
 using LitJson;

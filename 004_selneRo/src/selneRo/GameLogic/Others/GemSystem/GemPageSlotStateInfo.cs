@@ -1,3 +1,5 @@
+using selneRo.Project.Assets.Scripts.DataManager;
+
 namespace selneRo.GameLogic.Others.GemSystem
 {
     /// <summary>Whether a gem page slot is open and, if locked, how it opens (honor or money).</summary>

@@ -2,7 +2,6 @@ using System;
 using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using LitJson;
-using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.InscriptionSystem
@@ -78,8 +77,8 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
             {
                 GemPolishModeInfo info = new GemPolishModeInfo();
                 info.mode = (PolishMode)HallRequest.GetInt(m, "mode");
-                info.discountBeginTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(m, "discountBegin"));
-                info.discountEndTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(m, "discountEnd"));
+                info.discountBeginTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(m, "discountBegin"));
+                info.discountEndTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(m, "discountEnd"));
                 foreach (JsonData p in HallRequest.GetList(m, "prices"))
                 {
                     GemPolishPriceParam param = new GemPolishPriceParam();

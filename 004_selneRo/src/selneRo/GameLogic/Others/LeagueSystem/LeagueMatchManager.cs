@@ -1,9 +1,9 @@
 using System;
+using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.League;
-using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.Others.CorpsSystem;
 
 namespace selneRo.GameLogic.Others.LeagueSystem
@@ -185,7 +185,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             info.leaderID = HallRequest.GetInt(d, "leaderID", info.leaderID);
             long start = HallRequest.GetLong(d, "startTime");
             if (start > 0)
-                info.matchStartTime = TimeHelper.GetTimeFromSeconds(start);
+                info.matchStartTime = ServerTime.GetServerTimeFromSeconds(start);
             List<JsonData> players = HallRequest.GetList(d, "players");
             if (players.Count > 0)
                 info.matchPlayers = players.ConvertAll(j => (int)j).ToArray();
@@ -197,15 +197,15 @@ namespace selneRo.GameLogic.Others.LeagueSystem
                 {
                     LeagueMatchScheduleInfo schedule = new LeagueMatchScheduleInfo();
                     schedule.title = HallRequest.GetString(s, "title");
-                    schedule.startTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(s, "startTime"));
-                    schedule.endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(s, "endTime"));
+                    schedule.startTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(s, "startTime"));
+                    schedule.endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(s, "endTime"));
                     foreach (JsonData p in HallRequest.GetList(s, "process"))
                     {
                         LeagueMatchProcessInfo process = new LeagueMatchProcessInfo();
                         process.orderID = HallRequest.GetInt(p, "orderID");
                         process.type = (MatchProcessType)HallRequest.GetInt(p, "type");
-                        process.startTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(p, "startTime"));
-                        process.endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(p, "endTime"));
+                        process.startTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "startTime"));
+                        process.endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "endTime"));
                         schedule.processList.Add(process);
                     }
                     info.scheduleList.Add(schedule);

@@ -43,7 +43,7 @@ namespace selneRo.GameLogic.Others.MonthCardSystem
             foreach (JsonData one in HallRequest.GetList(data, "list"))
             {
                 MonthCardServiceType type = (MonthCardServiceType)HallRequest.GetInt(one, "type");
-                m_endTimes[type] = selneRo.GameLogic.Helper.TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "endTime"));
+                m_endTimes[type] = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(one, "endTime"));
             }
         }
     }

@@ -2,7 +2,6 @@ using System;
 using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using LitJson;
-using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
@@ -47,8 +46,8 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 DoubleActivityParam param = new DoubleActivityParam();
                 param.type = (selneRo.GameLogic.Others.Config.ConfigDefine.ConfigType)HallRequest.GetInt(one, "type");
                 param.descID = HallRequest.GetInt(one, "descID");
-                param.beginTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "beginTime"));
-                param.endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(one, "endTime"));
+                param.beginTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(one, "beginTime"));
+                param.endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(one, "endTime"));
                 m_activities.Add(param);
             }
             if (onReceiveConfig != null)

@@ -1,7 +1,7 @@
 using System;
+using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using LitJson;
-using selneRo.GameLogic.Helper;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {
@@ -53,8 +53,8 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 page.page = HallRequest.GetInt(p, "page");
                 page.menu = HallRequest.GetString(p, "menu");
                 page.desc = HallRequest.GetString(p, "desc");
-                page.beginTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(p, "beginTime"));
-                page.endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(p, "endTime"));
+                page.beginTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "beginTime"));
+                page.endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "endTime"));
                 foreach (JsonData a in HallRequest.GetList(p, "list"))
                 {
                     KingsActivityInfo info = new KingsActivityInfo();

@@ -5,7 +5,6 @@ using cybeZo;
 using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.Others;
-using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
@@ -172,9 +171,9 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 info.tag = HallRequest.GetInt(p, "tag");
                 info.mainTitle = HallRequest.GetString(p, "mainTitle");
                 info.intro = HallRequest.GetString(p, "intro");
-                info.beginTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(p, "beginTime"));
+                info.beginTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "beginTime"));
                 long end = HallRequest.GetLong(p, "endTime");
-                info.endTime = end > 0 ? TimeHelper.GetTimeFromSeconds(end) : default(DateTime);
+                info.endTime = end > 0 ? ServerTime.GetServerTimeFromSeconds(end) : default(DateTime);
                 foreach (JsonData t in HallRequest.GetList(p, "types"))
                     info.types.Add((int)t);
                 foreach (JsonData e in HallRequest.GetList(p, "items"))

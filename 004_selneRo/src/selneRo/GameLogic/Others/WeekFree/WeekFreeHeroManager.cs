@@ -3,7 +3,6 @@ using selneRo.GameLogic.GameStrategy;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
-using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.WeekFree
@@ -52,7 +51,7 @@ namespace selneRo.GameLogic.Others.WeekFree
         public void OnWeekFreeHero(JsonData data)
         {
             m_heroes = HallRequest.GetList(data, "heroes").ConvertAll(j => (int)j);
-            m_endTime = TimeHelper.GetTimeFromSeconds(HallRequest.GetLong(data, "endTime"));
+            m_endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(data, "endTime"));
             m_received = true;
         }
     }

@@ -11,7 +11,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
     /// </summary>
     public class BattlePlayerBagManager : TSingleton<BattlePlayerBagManager>, System.IDisposable
     {
-        private Dictionary<long, PlayerBag> m_Bags = new Dictionary<long, PlayerBag>();
+        private Dictionary<long, selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag> m_Bags = new Dictionary<long, selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag>();
         private Dictionary<int, UnityAction<int>> m_Listeners = new Dictionary<int, UnityAction<int>>();
 
         public static BattlePlayerBagManager Instance
@@ -24,12 +24,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
             return ((long)instanceID << 8) | (long)(int)type;
         }
 
-        public PlayerBag GetPlayerBag(int instanceID, BattleBagType type)
+        public selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag GetPlayerBag(int instanceID, BattleBagType type)
         {
-            PlayerBag bag;
+            selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag bag;
             if (!m_Bags.TryGetValue(_Key(instanceID, type), out bag))
             {
-                bag = new PlayerBag(BattlePlayerBag.SlotCount(type));
+                bag = new selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag(BattlePlayerBag.SlotCount(type));
                 m_Bags.Add(_Key(instanceID, type), bag);
             }
             return bag;
@@ -40,7 +40,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag
         /// </summary>
         public void OnBagSlotChanged(int instanceID, BattleBagType type, int slot, int propID, int count)
         {
-            PlayerBag bag = GetPlayerBag(instanceID, type);
+            selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag bag = GetPlayerBag(instanceID, type);
             if (slot < 0 || slot >= bag.Count())
                 return;
             BattleProp prop = propID > 0 ? TSingleton<BattlePropManager>.GetInstance().GetData(propID) : null;

@@ -1,0 +1,8 @@
+/// <summary>
+/// Kinds of battle tips.
+/// </summary>
+public enum BattleTipsType
+{
+    BattleResult = 0,
+    BossBuff = 1,
+}

@@ -1,0 +1,12 @@
+namespace selneRo.Project.Assets.Scripts.DataManager
+{
+    /// <summary>
+    /// The stage a league match is in.
+    /// </summary>
+    public enum MatchProcessType
+    {
+        RoundRobin = 0,
+        KnockoutStage = 1,
+        End = 2,
+    }
+}

@@ -83,8 +83,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
         }
 
-        public const int DYNAMIC_CHARACTOR_STATE_GAN_RAO_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_BEGIN + 30;
-        public const int DYNAMIC_CHARACTOR_STATE_CONFUSE_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_BEGIN + 31;
+        public const int DYNAMIC_CHARACTOR_STATE_GAN_RAO_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 3;
+        public const int DYNAMIC_CHARACTOR_STATE_CONFUSE_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 4;
 
         public int TeamID;
         public int OwnerID;

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.UIScript;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
 {

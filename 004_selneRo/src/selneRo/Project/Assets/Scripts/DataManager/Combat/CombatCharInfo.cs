@@ -1,4 +1,4 @@
-using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Combat
 {

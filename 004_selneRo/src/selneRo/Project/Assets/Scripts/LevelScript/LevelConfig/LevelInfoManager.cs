@@ -6,6 +6,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
+using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig

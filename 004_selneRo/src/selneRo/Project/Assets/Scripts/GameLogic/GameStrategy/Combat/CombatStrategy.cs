@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.OB;
+using selneRo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using cybeZo.Generic.DataComponet;
@@ -277,6 +278,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         int value = _Int(data, "value");
                         if (!actor.DynamicData.ModifyCurrentValue(key, value))
                             actor.DynamicData.AddData(key, RangedDecoratedData.AutoCreate(value, int.MinValue, int.MaxValue, null));
+                        PlayerStatics statics = level.GetPlayerStatics(actor.InstanceID);
+                        if (statics != null && key == (int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY)
+                            statics.SetBattleMoney(value);
                     }
                     break;
                 case CombatNotify.ActorAttribute:

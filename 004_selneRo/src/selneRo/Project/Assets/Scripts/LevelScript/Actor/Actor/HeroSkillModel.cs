@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
 using evvaRa.Skill;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
 {

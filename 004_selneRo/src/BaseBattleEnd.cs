@@ -21,6 +21,7 @@ using Voice;
 using selneRo.GameLogic.Others;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.UIDataManager;
+using static evvaRa.Charactor.CharactorDataDefine;
 public class BaseBattleEnd
 {
     public BaseBattleEnd()

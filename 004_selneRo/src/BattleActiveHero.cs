@@ -46,6 +46,7 @@ using galvaTra.Charactor;
 using xGameImpl;
 using cybeZo;
 using selneRo.Project.UIScript;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 
 

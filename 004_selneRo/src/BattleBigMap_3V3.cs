@@ -18,6 +18,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.Logic;
 using selneRo.Project.Assets.Scripts.Assets.Scripts.GameLogic.ConcreteController.ItemController;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 /// <summary>
 /// Map view for the team match: keeps one marker per tracked actor in mDicRole, keyed by

@@ -16,6 +16,7 @@ using selneRo.Project.UIScript;
 using evvaRa.Charactor;
 using galvaTra.Charactor;
 using cybeZo;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 #endregion
 /// <summary>

@@ -4,6 +4,7 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using evvaRa.Charactor;
 using cybeZo;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 #endregion
 /// <summary>

@@ -32,6 +32,7 @@ using selneRo.Project.Assets.Scripts.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 /// <summary>
 /// <para> 功能:1.单机战斗 </para>

@@ -6,6 +6,7 @@ using evvaRa.Charactor;
 using evvaRa.DataDefine;
 using galvaTra.Charactor;
 using galvaTra.Timer;  
+using static evvaRa.Charactor.CharactorDataDefine;
 
 /// <summary>
 /// 血条显示组件

@@ -13,6 +13,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using EACTORDATA = evvaRa.Charactor.CharactorDataDefine.EACTORDATA;
 using EACTORCONSUMTYPE = evvaRa.Charactor.CharactorDataDefine.EACTORCONSUMTYPE;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 public class HeroInfoPanel : MonoBehaviour
 {

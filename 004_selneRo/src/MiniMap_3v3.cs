@@ -31,6 +31,7 @@ using selneRo.Project.Assets.Scripts.Network;
 using SPLinger.Serialization;
 using ACTBattleField.CPPACTBattleField;
 using selneRo.Project.Assets.Scripts.UIDataManager;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 
 public class MiniMap_3v3 : BaseBattleMap

@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using evvaRa.Charactor;
 using EACTORROLETYPE = evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 /// <summary>
 /// Minimap along one axis: each frame places one shared marker per kind and team from living

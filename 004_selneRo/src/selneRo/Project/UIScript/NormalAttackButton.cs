@@ -27,6 +27,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.GameEvent;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates.State;
 using System.Linq;
+using static evvaRa.Charactor.CharactorDataDefine;
 
 namespace selneRo.Project.UIScript
 {   

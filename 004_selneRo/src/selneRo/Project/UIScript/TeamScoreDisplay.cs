@@ -13,6 +13,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using evvaRa.Charactor;
 using galvaTra.Audio;
 using PlayerUIManager;
+using static evvaRa.Charactor.CharactorDataDefine;
 namespace selneRo.Project.UIScript
 {
 	public class TeamScoreDisplay : MonoBehaviour

@@ -1,0 +1,7 @@
+/// <summary>
+/// Unit states the battle buttons follow.
+/// </summary>
+public enum CharactorStateType
+{
+    SkillCanUse = evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_SKILL,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Slots of a hero's skill bar.
+/// </summary>
+public enum HeroSkillType
+{
+    FLASH = 4,
+}

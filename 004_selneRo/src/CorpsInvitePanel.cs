@@ -404,7 +404,7 @@ public class CorpsInvitePanel : NGUIBasePanel
             {
                 memberItem.SetMemberInfo(mMyCorpsID, info.charID, info.serverID,
                     info.name, info.icon, info.headFrameID, info.honor, info.country, info.state, info.status,
-                    CorpsMemberType.MyCorpsMember);
+                    CorpsMemberType.CorpsMember);
             }
         }
     }

@@ -510,7 +510,7 @@ public class MyCorpsInfoPanel : NGUIBasePanel {
         CorpsMemberItem memberItem = item.GetComponent<CorpsMemberItem>();
         if (memberItem != null && data != null)
         {
-            memberItem.SetMemberInfo(corpsID, data.charID, data.serverID, data.name, data.icon, data.headFrameID, data.honor, data.country, data.state,data.status,CorpsMemberType.MyCorpsMember);
+            memberItem.SetMemberInfo(corpsID, data.charID, data.serverID, data.name, data.icon, data.headFrameID, data.honor, data.country, data.state,data.status,CorpsMemberType.CorpsMember);
         }
     }
 

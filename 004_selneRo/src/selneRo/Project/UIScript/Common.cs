@@ -318,11 +318,6 @@ namespace selneRo.Project.UIScript
         SerachVideoListPanel,
     }
 }
-public enum CorpsMemberType
-{
-    MyCorpsMember,
-    OtherCorpsMember,
-}
 public enum GroupPlayerState
 {
     None,
@@ -377,16 +372,6 @@ namespace selneRo.Project.UIScript
         FriendRoomPage,
     }
 
-    public enum CorpsPanelState
-    {
-        None,
-        ListPanel,
-        CreatePanel,
-        MyCorps,
-        CorpsInfo,
-        Invite,
-        CorpsRoom,
-    }
 	public enum RoomSlotUIStateType
 	{
 		None,

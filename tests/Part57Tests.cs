@@ -16,6 +16,8 @@ public class Part57Tests : IDisposable
         m_persistent = Path.Combine(Path.GetTempPath(), "p57-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", m_persistent);
         Engine.Reset();
+        // Each test that needs one builds its own scene 0, with a first CodeUpdateManager.
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
         Application.platform = RuntimePlatform.Android;
     }
 

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using selneRo.Project.Helper;
 using selneRo;
 using selneRo.GameLogic.UILogic;
-using selneRo.RemoteScript.Struct.UserDataRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 

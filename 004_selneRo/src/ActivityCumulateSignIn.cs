@@ -1,14 +1,8 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.Project.COMMON.Data;
-using selneRo.Project.Assets.Scripts.GameLogic.Events;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.AssetManager;
-using AssetBundles;
 using cybeZo;
-using FastBuf;
-using selneRo.Project.Assets.Scripts.LocalPrefsDataManager;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.GameHallLogic;

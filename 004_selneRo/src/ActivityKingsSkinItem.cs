@@ -1,12 +1,9 @@
 using UnityEngine;
-using selneRo.UnityEventListener;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UI;
 using selneRo.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.DataManager.Others.Package;
 using selneRo.DataManager.HeroSkins;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

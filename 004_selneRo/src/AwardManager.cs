@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Protocol;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 /// 物料枚举

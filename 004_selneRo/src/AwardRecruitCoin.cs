@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Protocol;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 public class AwardRecruitCoin : BaseAward

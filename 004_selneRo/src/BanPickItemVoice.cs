@@ -6,10 +6,8 @@ using galvaTra;
 using galvaTra.Audio;
 using cybeZo;
 using selneRo;
-using selneRo.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using CoClass;
 
 /// <summary>
 /// Speaker icon for one player slot during hero pick. The slot is identified by its parent's name

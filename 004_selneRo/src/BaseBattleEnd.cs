@@ -9,7 +9,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.DataManager.Remote;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

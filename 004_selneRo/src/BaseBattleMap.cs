@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.AIObject;
 
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.ConvertSkill.Impl;
 
 /// <summary>
 /// Minimap base: holds the marker prefabs, converts between world and minimap positions, and caches

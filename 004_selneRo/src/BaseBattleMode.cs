@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.ConfigData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -1,17 +1,12 @@
 using UnityEngine;
-using PrilaLorLogin.Proto;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.VoiceWords;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.UI.UIAgent;
 using PrilaLorGame.Data.CharacterWords;
 using galvaTra.Audio;
-using selneRo.Project.Assets.Scripts.PProject.Core;
 using PrilaLorGame.Data.Rank;
-using selneRo.Project.Assets.Scripts.PProject.Input;
 /// <summary>
 /// Drag-to-place alarm button: a click toggles between the attack and defend signal, and a drag
 /// hands the touch to joystick "2" to position a map marker. Sends are rate limited by counters

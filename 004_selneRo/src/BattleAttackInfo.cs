@@ -1,22 +1,13 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using PrilaLorLogin.Proto.Data.MsgData12;
-using PrilaLorGame.Message.AttributePoint;
-using PrilaLorGame.Message.NewbieGudieSvr;
-using PrilaLorLogin.Proto;
-using PrilaLorGame.Data.GameMode;
-using selneRo.Project.Assets.Scripts.PProject.Data;
 using evvaRa.Charactor;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.LevelScript.CreateMap.Help;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using SPELL;
-using selneRo.Project.Assets.Scripts.PProject.Data.GameMode;
 
 
 

@@ -6,7 +6,6 @@ using cybeZo;
 using cybeZo.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SkillController;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using evvaRa.Charactor;
 using EACTORROLETYPE = evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE;
@@ -16,8 +15,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.LevelScript.Logic;
-using selneRo.Project.Assets.Scripts.Assets.Scripts.GameLogic.ConcreteController.ItemController;
 using static evvaRa.Charactor.CharactorDataDefine;
 
 /// <summary>

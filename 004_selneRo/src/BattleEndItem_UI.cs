@@ -14,7 +14,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
-using selneRo.Project.Assets.Scripts.Helper;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.RemoteScript;

@@ -3,7 +3,6 @@
 using UnityEngine;
 
 using cybeZo;
-using xGameDll;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Helper;

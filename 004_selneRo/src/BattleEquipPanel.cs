@@ -7,7 +7,6 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRo.GameLogic.ConcreteCharactor.BattleEffect;
 using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

@@ -7,7 +7,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.DynamicCharactorModel.Data;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

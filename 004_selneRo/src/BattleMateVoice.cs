@@ -3,15 +3,12 @@ using System.Collections;
 
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Utility;
-using selneRo.Events;
 using galvaTra;
 using galvaTra.Audio;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using CoClass;
 
 
 /// <summary>

@@ -1,6 +1,5 @@
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.UI.UITag;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using cybeZo;
 

@@ -1,4 +1,3 @@
-using selneRo.GameLogic.UITouchCore;
 using cybeZo;
 
 /// <summary>

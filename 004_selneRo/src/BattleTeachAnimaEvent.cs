@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Data;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.Utility;
@@ -9,7 +8,6 @@ using evvaRa.Charactor;
 using galvaTra.Audio;
 using galvaTra.Charactor;
 using galvaTra.MemCache.GameObjectCachePool;
-using selneRoImpl.Input;
 using cybeZo;
 
 

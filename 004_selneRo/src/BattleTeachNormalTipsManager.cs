@@ -5,19 +5,15 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.UI;
 
-using selneRo.Project.Assets.Scripts.GameLogic.Camera.Configuration;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Operation;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelHandle;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 using evvaRa.Charactor;
 using galvaTra.Charactor;
 
-using selneRo.ClientInstruction;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 

@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Data;
 using selneRo.Project.Helper;
-using selneRo.Project.UCEngine.UIWidget;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

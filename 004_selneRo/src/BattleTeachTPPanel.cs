@@ -1,13 +1,10 @@
 using System.Collections;
 using UnityEngine;
-using selneRo.EventSys;
 using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
-using selneRo.GameLogic.UILogic.BattleShow;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameSystem.NotifyPlayer;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using galvaTra.Audio;

@@ -1,10 +1,5 @@
 using UnityEngine;
-using Module.Log;
-using ASpeedGame.Data.GameMode;
 using cybeZo;
-using Module.GuideGlibal;
-using ASpeedGame.Data.GuideCenter;
-using ASpeedGame.Data.Scripts;
 
 /// <summary>
 /// 战场-传送的新手教学

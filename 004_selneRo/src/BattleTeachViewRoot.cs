@@ -11,7 +11,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.UIScript;
 using selneRo.Project.Helper;
 using evvaRa.Charactor;
-using selneRo.GameLogic.BattleView.Game.UI;
 using selneRo.GameLogic.Store.BattleShop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.UILogic;

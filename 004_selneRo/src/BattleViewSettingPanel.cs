@@ -1,15 +1,12 @@
 using UnityEngine;
 using System.Collections;
 using engine.helper;
-using selneRo.Project.Assets.Scripts.Data;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.UI;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UI;
-using selneRo.Extend;
 using galvaTra.FX;
 using selneRo.GameLogic.Others;
 

@@ -1,8 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Snow.Action;
-using ActionSystem;
 
 /// <summary>
 /// A countdown label that follows the actor's head bone through HPFollowTarget.

@@ -5,7 +5,6 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogicBase.UILogic;
 
 /// <summary>
 /// Surrender button. It stays faded until CapitulateSystem reports it active, and after a request

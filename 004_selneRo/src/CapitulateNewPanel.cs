@@ -6,7 +6,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
-using selneRoServerProto;
 using selneRo.Project.Helper;
 
 /// <summary>

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.DataManager;
-using selneRo.Project.Assets.Scripts.Action.EffectGroup;
 using selneRo.Project.UIScript;
 using cybeZo;
 

@@ -3,24 +3,10 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.Occu;
-using selneRo.Project.Assets.Scripts.DataManager.Sound;
-using selneRo.Project.Assets.Scripts.DataManager.XmlData;
-using selneRo.Project.Assets.Scripts.NetWork;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.UIInterface;
-using selneRo.Project.Assets.Scripts.UILogic;
-using selneRo.Project.Assets.Scripts.UILogic.UIInterface;
-using selneRo.Project.Assets.Scripts.UILogic.UIUnitData;
-using selneRo.Project.Assets.Scripts.UILogic.UIUnitData.UnitControl;
 using cybeZo;
-using XmlData;
-using selneRo.Project.Assets.Scripts.Logic;
-using selneRo.GameLogic.UISoundLogic;
 using selneRo.GameLogic.UILogic;
 using UILogicEventDefine = selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Network.GameSocket;
-using selneRo.Network.Client;
 
 /// <summary>
 /// Quick-chat picker: lists the preset phrases for the current map mode, sends the chosen one and

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.GameLogic.Others.SettingSystem;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;

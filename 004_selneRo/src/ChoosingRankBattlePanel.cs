@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.UI;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using PlayerUIManager;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.CorpsSystem;
-using Data;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using PlayerUIManager;

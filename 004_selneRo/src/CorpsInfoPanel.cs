@@ -3,7 +3,6 @@ using System;
 using System.Collections.Generic;
 using System.Collections;
 using selneRo.GameLogic.Others.CorpsSystem;
-using Data;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using PlayerUIManager;

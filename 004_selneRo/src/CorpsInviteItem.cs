@@ -2,15 +2,12 @@ using UnityEngine;
 using cybeZo;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.Mail;
 using selneRo.RemoteScript;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.UtilityTool;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
-using TClient;
 
 /// <summary>
 /// One row of the invite list for a single friend. OnClick sends the invite only after the honor

@@ -1,18 +1,14 @@
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.UIScript;
-using selneRo.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.FriendSystem.Mail;
 using selneRo.GameLogic.Others.CorpsSystem;
-using selneRo.DataManager.Country;
 using selneRo.Project.Helper;
 using selneRo.DataManager.Corps;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
-using selneRo.Project.Assets.Scripts.DataManager.Corps;
 using System.Collections;
 using System.Collections.Generic;
 

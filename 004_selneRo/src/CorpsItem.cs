@@ -5,8 +5,6 @@ using selneRo.Project.Helper;
 using selneRo.DataManager.Corps;
 using selneRo.GameLogic.UILogic;
 using selneRo.RemoteScript;
-using TClient.Lbs;
-using selneRo.DataManager.Country;
 
 /// <summary>
 /// One row of the guild list. Clicking it passes corpsID to the parent CorpsListPanel.

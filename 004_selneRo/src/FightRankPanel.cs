@@ -7,7 +7,6 @@ using cybeZo;
 using selneRo.GameLogic.Others.Rank;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.MessageCenter;
 
 /// <summary>
 /// 战力排行Panel

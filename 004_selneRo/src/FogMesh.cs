@@ -1,10 +1,8 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.StaticObjectScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using System;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
-using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.UIScript;
 
 

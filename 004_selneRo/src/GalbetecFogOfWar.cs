@@ -6,7 +6,6 @@ using System.Threading;
 
 using UnityEngine;
 using selneRo;
-using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.GameLogic.ConcreteController.CameraController;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Engine.Utility;
-using selneRo.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.EffectController;
 using selneRo.Project.Assets.Scripts.AIObject;
 
 /// <summary>

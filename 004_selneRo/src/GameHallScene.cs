@@ -10,38 +10,19 @@ using AbMgr;
 using selneRo.Others;
 using Assets.GameScripts.IOS;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.GameLogic.Clock;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using selneRo.Project.Descriptor;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.ToSDK;
-using selneRo.Project.GameData;
-using selneRo.Project.Assets.UIScript.MessageList;
 using selneRo.Project.Assets.Scripts.GameHallScript;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.GameHallScript.GuildGame;
-using selneRo.GameLogic.UILogic.TaskSystem;
-using selneRo.GameLogic.UILogic.UITaskSystem;
-using selneRo.Project.Assets.Scripts.LevelScript.RouleteManager;
-using selneRo.GamePublish.CoolDown;
 using Assets.GameScripts.Others;
 using selneRo.GameLogic.Others;
-using selneRo.GameLogic.NewCombat;
-using selneRo.GameLogic.UILogic.MLSSystem;
-using selneRo.Project.UIScript.Utility;
-using selneRo.Climer.UIDataManager;
-using selneRo.Project.GameData.Declare;
-using selneRo.Project.UIScript.HomeDesign;
-using selneRo.GameLogic.UILogic.ShopSystem.PromoteSystem;
-using selneRo.GameLogic.UILogic.YingXiong;
 
 public class GameHallScene : CHallSceneBase
 {

@@ -5,7 +5,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.StaticData;
 using galvaTra.Audio;
 using cybeZo;
 

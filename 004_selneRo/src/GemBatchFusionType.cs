@@ -2,10 +2,8 @@ using UnityEngine;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Helper;
 using selneRo.GameLogic.UILogic;
-using selneRo.Bag_InventorySys.Menu;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.Define;
 using selneRo.Project.UIScript;
 using galvaTra.Audio;
 

@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic.GameHallLogic;
-using selneRo.Proto;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Helper;
 

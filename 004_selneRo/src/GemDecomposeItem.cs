@@ -2,8 +2,6 @@ using UnityEngine;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.GemSystem;
 using cybeZo;
-using selneRo.GameLogic.Network.PlayerBasic;
-using selneRo.XData;
 
 /// <summary>
 /// 宝石分解列表子项

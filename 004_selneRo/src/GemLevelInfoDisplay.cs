@@ -3,14 +3,9 @@ using System.Collections.Generic;
 using PlayerUIManager;
 using cybeZo;
 using selneRo.DataManager;
-using selneRo.DataManager.ItemsData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using selneRo.DataManager.InscriptionCharm;
-using selneRo.DataManager.PropertyDesc;
-using selneRo.DataManager.PropertyRelated;
-using selneRo.Project.Assets.Scripts.GameLogic.PropertyRelated;
 using selneRo.Project.UIScript;
 
 /// <summary>

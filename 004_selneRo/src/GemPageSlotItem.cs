@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
-using selneRo.Project.Scripts.NewbieGuide;
 using selneRo.Project.UIScript;
 using cybeZo;
 

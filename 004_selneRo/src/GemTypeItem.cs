@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using PlayerUIManager;
 using ProtoTable;
 using UnityEngine;
-using selneRo.DataTable;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;

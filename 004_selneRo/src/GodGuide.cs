@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using galvaTra.MemCache.GameObjectCachePool;
-using galvaTra.Timer;
 using cybeZo;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -8,7 +8,6 @@ using selneRo.RemoteScript;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.UI;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using cybeZo;

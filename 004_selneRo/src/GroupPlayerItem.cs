@@ -1,7 +1,6 @@
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using PlayerUIManager;
 using selneRo.RemoteScript;
-using AssetBundles;
 using UnityEngine;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;

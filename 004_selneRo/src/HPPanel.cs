@@ -13,9 +13,6 @@ using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
-using IxviLio.TOOL;
-using galvaTra.Performance;
-using galvaTra.Effect;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 
 public class HPPanel : NGUIBasePanel 

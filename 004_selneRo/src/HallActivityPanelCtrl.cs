@@ -1,7 +1,6 @@
 using UnityEngine;
 using UnityEngine.Events;
 using UnityEngine.SceneManagement;
-using selneRo.GameLogic.Others.CharactorSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;

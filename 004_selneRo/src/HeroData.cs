@@ -5,7 +5,6 @@ using selneRo.Project.Assets.Scripts.UIDataManager;
 using evvaRa.Charactor;
 using evvaRa.DataDefine;
 using galvaTra.Charactor;
-using galvaTra.Timer;  
 using static evvaRa.Charactor.CharactorDataDefine;
 
 /// <summary>

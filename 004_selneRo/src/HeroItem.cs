@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.RewordData;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using UnityEngine.Events;

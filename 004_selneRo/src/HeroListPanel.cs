@@ -5,7 +5,6 @@ using UnityEngine;
 
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.Common;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;

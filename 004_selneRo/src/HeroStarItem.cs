@@ -5,7 +5,6 @@ using UnityEngine;
 using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using selneRo.GameLogic.Others.WeekFree;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.GameDefine;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;

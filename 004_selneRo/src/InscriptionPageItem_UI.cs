@@ -5,7 +5,6 @@ using cybeZo;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.Equipment;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.Data_Common.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 

@@ -5,7 +5,6 @@ using cybeZo;
 using selneRo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Level.FSM;
 
 public class ItemNamePanel : NGUIBasePanel {
 

@@ -1,5 +1,4 @@
 using UnityEngine;
-using NapkinPlayerLibrary.Struct;
 using selneRo.Others;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;

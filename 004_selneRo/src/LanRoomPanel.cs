@@ -9,15 +9,9 @@ using PlayerUIManager;
 using selneRo.Others;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.GameLogic;
-using galvaTra.Game;
-using selneRo.Project.Assets.Scripts.ResourciesManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.DataManager.Hero;
-using selneRo.GameLogic.GameHallLogic.RoomSystem.GameCenterDataDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRoNetwork.Network;
-using selneRoService.Platform;
 using cybeZo;
 
 /// <summary>

@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.CorpsSystem;
 using PlayerUIManager;
-using selneRo.GameLogic.Packets.C2Gate;
 
 /// <summary>
 /// Language picker with five slots. Choosing a new language asks for confirmation, saves it,

@@ -4,12 +4,8 @@ using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.UILogic;
 using evvaRa.UI;
 using cybeZo;
-using cybeZo.xgUtil;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.ResourciesManager;
 using selneRo.GameLogic;
-using selneRo.GameLogic.Include;
-using selneRo.GameLogic.Hero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.DataManager.Others;
 

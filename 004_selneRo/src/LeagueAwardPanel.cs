@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using evvaRa.UI;
-using galvaTra.Game;
 using cybeZo;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.DataManager.Others;

@@ -5,7 +5,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Helper;
-using galvaTra.Math;
 using cybeZo;
 
 /// <summary>

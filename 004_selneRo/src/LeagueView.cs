@@ -1,12 +1,8 @@
-using GCGame.Table;
-using GCGame.UI;
 using PlayerUIManager;
-using TableConfig;
 using UnityEngine;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.TableConfig;
 using cybeZo;
 
 /// <summary>

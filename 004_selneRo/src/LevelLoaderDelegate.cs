@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.NetWork;
 using galvaTra.Charactor;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

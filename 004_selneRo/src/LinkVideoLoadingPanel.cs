@@ -2,8 +2,6 @@ using UnityEngine;
 using selneRo.Client;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.OB;
-using selneRo.GameLogic.HttpCommunicationLogic;
-using selneRo.Contents.SceneObj;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.GameLogic.Others;
 using selneRo;
 using cybeZo;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.AssignProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 

@@ -5,7 +5,6 @@ using selneRo.Project.UIScript;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic;
-using selneRo.DataManager.Mail;
 using UnityEngine.Events;
 
 /// <summary>

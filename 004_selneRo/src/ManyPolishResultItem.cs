@@ -5,7 +5,6 @@ using galvaTra.Audio;
 using cybeZo;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UILogic.RechargePanel;
 using selneRo.GameLogic.UILogic.UIStateManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -1,18 +1,13 @@
 using System;
 using UIWidgets;
 using UnityEngine;
-using selneRo.EventSystem;
-using selneRo.GameLogic.GameEvent;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
-using selneRo.GameLogic.Others.DownloadSignTime;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameDefine;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
-using galvaTra.Data;
 using cybeZo;
 
 /// <summary>

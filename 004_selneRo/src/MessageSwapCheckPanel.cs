@@ -2,7 +2,6 @@ using PlayerUIManager;
 using UnityEngine;
 using selneRo.DataManager.UIString;
 using selneRo.GameLogic.Others;
-using selneRo.Project.Assets.Scripts.GameDefine;
 using selneRo.Project.Helper;
 using cybeZo;
 

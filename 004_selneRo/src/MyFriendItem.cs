@@ -12,7 +12,6 @@ using selneRo.RemoteScript;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.DataManager.HonorData;
-using selneRo.Project.Assets.Scripts.DataManager.PlayerUIManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.OB;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System;
 using PlayerUIManager;
 using cybeZo;
-using selneRo.DataManager.ItemsData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.DataManager;

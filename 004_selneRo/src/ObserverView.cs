@@ -2,7 +2,6 @@ using PlayerUIManager;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.HallView;
 using selneRo.Project.UIScript;
 
 /// <summary>

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.UIScript;
-using evvaRa.FX.FXData;
 using galvaTra.Audio;
 using galvaTra.FX;
 using cybeZo;

@@ -6,7 +6,6 @@ using cybeZo;
 using selneRo.DataManager.Others;
 using selneRo.DataManager.UI;
 using PlayerUIManager;
-using selneRo.DataManager.Client;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.GameStrategy;

@@ -4,22 +4,18 @@ using System.Collections;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using galvaTra.Logic;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using selneRo.Project.Assets.Scripts.LevelScript.Share;
 using DG.Tweening;
 using System.Collections.Generic;
 using selneRo.Project.UIScript;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.UIManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Utility;
-using selneRo.Project.Assets.Scripts.GameLogic.UILogic.NetLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 
 /// <summary>

@@ -2,12 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.GameLogic.ConfigFile;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameLogic.PackageSystem;
-using selneRo.GameLogic.Event.Dispatch;
-using selneRo.GameLogic.Event.Message;
-using selneRo.Project.Assets.Scripts.DataManager.StaticConfig;
 using cybeZo;
 
 /// <summary>

@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
-using galvaTra.Fsm;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using galvaTra.Charactor;

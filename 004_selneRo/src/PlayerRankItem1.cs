@@ -4,7 +4,6 @@ using selneRo.DataManager.HonorData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.RemoteScript;
-using Protocol;
 
 /// <summary>
 /// One rank-list row: medal, stars and rank title for an honor level, its minimum threshold, and

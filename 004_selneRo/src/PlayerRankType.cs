@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.DataManager.HonorData;
-using selneRo.DataManager.PlayerRankData;
 
 /// <summary>
 /// Rank badge that shows a medal, stars, rank name and score for one honor entry, and can be dimmed

@@ -1,9 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.GameLogic.UILogic;
-using selneRo.Lang;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.Others.Rank;
 using selneRo.Project.Assets.Scripts.UIDataManager;

@@ -15,8 +15,6 @@ using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.LocalPrefsDataManager;
-using selneRo.Scene.HeroAvatar;
 using selneRo.Project.UIScript;
 
 /// <summary>

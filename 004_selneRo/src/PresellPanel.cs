@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.MapRuler.Data;
 
 /// <summary>
 /// Panel listing every store item whose sell type is PRESELL, RECOMMEND_DISCOUNT or LIMITED, built

@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.Module.Video;
 using PlayerUIManager;
 using selneRo.GameLogic.Others;
 using cybeZo;

@@ -4,12 +4,10 @@ using System.Collections;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameLogic.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using System;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.LevelScript.Support.KingWarRankList;
 using cybeZo;
 
 /// <summary>

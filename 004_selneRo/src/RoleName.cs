@@ -1,12 +1,7 @@
 using UnityEngine;
-using selneRo.Service;
-using selneRo.SvrCmd;
 using selneRo;
-using selneRo.Procotol;
 using cybeZo;
-using selneRo.Project.PackageScript;
 using galvaTra.GameObjectController.AnimationController;
-using selneRo.Project.Assets.Scripts.CharacterScript;
 
 /// <summary>
 /// Start and Update have empty bodies.

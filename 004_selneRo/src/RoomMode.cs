@@ -5,10 +5,7 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.Others;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.UILogic;
-using UI.Hero_Info;
-using selneRo.Reporting;
 using cybeZo;
-using selneRo.GameLogic.Graphics;
 
 /// <summary>
 /// Lobby button for the friend-room mode. It stays grayed and locked until the player has fought

@@ -4,7 +4,6 @@ using selneRo.DataManager.UIString;
 using selneRo.RemoteScript.DataMgr;
 using selneRo.DataManager;
 using selneRo.Project.UIScript;
-using GameUI;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using galvaTra.Audio;

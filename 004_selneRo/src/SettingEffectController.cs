@@ -1,13 +1,9 @@
-using evvaRa.XData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.SettingScript.Voice;
-using galvaTra.Framework;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 using UnityEngine;
 
 using cybeZo;
-using selneRo.Project.Assets.Scripts.HomelandSystem.Data;
 
 /// <summary>
 /// Settings row for choosing effect quality among LOW, MIDDLE, HIGH and OTHER; each option shows a

@@ -1,6 +1,3 @@
-using evvaRa.XData;
-using selneRo.Project.Assets.Scripts.HomelandSystem.Data;
-using selneRo.Project.Assets.Scripts.ChatScript.UI.Channel;
 
 using UnityEngine;
 

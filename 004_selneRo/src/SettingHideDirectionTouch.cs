@@ -1,12 +1,8 @@
-using evvaRa.XData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
-using selneRo.ClientServer;
-using selneRo.Project.Assets.Scripts.Network.Send;
 
 using UnityEngine;
 
-using selneRo.Project.Assets.Scripts.HomelandSystem.Data;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 /// <summary>

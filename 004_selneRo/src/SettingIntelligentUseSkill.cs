@@ -1,5 +1,3 @@
-using evvaRa.XData;
-using selneRo.Project.Assets.Scripts.HomelandSystem.Data;
 
 using UnityEngine;
 

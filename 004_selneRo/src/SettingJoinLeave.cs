@@ -1,4 +1,3 @@
-using evvaRa.XData;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 using UnityEngine;

@@ -1,12 +1,10 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.LocalImpl.Util;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using galvaTra.Charactor;
 using galvaTra.MemCache.GameObjectCachePool;
 using cybeZo;
-using cybeZo.CSharpToLua;
 using cybeZo.Unilua;
 
 /// <summary>

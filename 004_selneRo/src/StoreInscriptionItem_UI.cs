@@ -2,7 +2,6 @@ using UnityEngine;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using galvaTra.DataComponet;

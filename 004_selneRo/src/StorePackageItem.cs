@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.DataManager.Strategy;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 /// <summary>

@@ -5,7 +5,6 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRo.UI.WidgetColor;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra.Audio;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.GameLogic.Stroe.StorePurchaseMode;
 
 /// <summary>
 /// Shows a diamond price, a coin price, or both separated by an "or" tag, and reports which one was

@@ -1,10 +1,7 @@
 using UnityEngine;
 using System.Collections;
-using selneRo.GameLogic.PlayerModule;
 using selneRo.DataManager.WeaponData;
-using selneRo.DataManager.Base;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.ItemDataBase;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
 using selneRo;

@@ -11,9 +11,7 @@ using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.DataManager.WeaponData;
 using selneRo;
-using selneRo.Project.UIScript.Script;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
-using selneRo.Project.Assets.Scripts.DataManager.ItemDataBase;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>

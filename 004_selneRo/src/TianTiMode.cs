@@ -1,10 +1,8 @@
-using selneRo.GameLogic.Graphics;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.UIScript;
-using selneRo.Reporting;
 using cybeZo;
 using Debug = UnityEngine.Debug;
 using UnityEngine;

@@ -7,8 +7,6 @@ using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
-using selneRo.Project.Assets.Scripts.DataManager.Vipvalues;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;

@@ -1,11 +1,8 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Appearance;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using evvaRa.Audio;
 using galvaTra.Audio;
-using galvaTra.Common.Misc;
 using cybeZo;
 
 /// <summary>

@@ -1,21 +1,14 @@
 using UnityEngine;
-using selneRo.ClientCore;
 using selneRo.DataManager;
 using selneRo.DataManager.HeroSkins;
 using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic.GameHallLogic;
-using selneRo.Helper;
-using selneRo.Network;
-using selneRo.Network.Protocal;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using static selneRo.Project.Assets.Scripts.DataManager.UserData;
-using selneRo.Project.Assets.Scripts.Data.Excel.Stroe;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.UI.Notice;
 using cybeZo;
 using selneRo.Project.Helper;
-using selneRo.Project.Assets.Scripts.GameLogic.Activity;
 
 public class TodayRecommendItem : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.HallView;
 using selneRo.Project.UIScript;
 using cybeZo;
 

@@ -3,7 +3,6 @@ using galvaTra.Audio;
 using cybeZo;
 using galvaTra.GameObjectController.AnimationController;
 using evvaRa.Animation;
-using selneRo.GameLogic.GameScene;
 using selneRo.GameLogic;
 using selneRo;
 using selneRo.GameLogic.UILogic;

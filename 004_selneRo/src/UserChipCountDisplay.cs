@@ -1,5 +1,4 @@
 using UnityEngine;
-using Data;
 using selneRo.DataManager;
 using selneRo.GameLogic.GameHallLogic.Chip;
 

@@ -1,22 +1,16 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Lang;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
-using selneRo.Custom.CustShopItemCtrl;
-using selneRo.GameLogic.UILogic.UIEventTriggerHelper;
 using selneRo.GameLogic.Others.MonthCardSystem;
 using selneRo.GameLogic.Others.Rank;
-using selneRo.GameLogic.Global;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.GameLogic.Others.Combat;
 
 /// <summary>
 /// Shows the player's stamina as "current/max" and opens the buy panel or a help tip when its

@@ -4,7 +4,6 @@ using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.UserSuggestSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Unity;
 
 public class UserSuggestPage : NGUIBasePanel
 {

@@ -4,11 +4,9 @@ using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.DataManager.GameDesign;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.UIScript;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
-using galvaTra.GameDevice;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
 

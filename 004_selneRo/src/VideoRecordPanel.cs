@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Unity;
 using selneRo.GameLogic.Others;
 using cybeZo;
 

@@ -1,10 +1,8 @@
 using UnityEngine;
 using cybeZo;
 using selneRo.GameLogic.Others;
-using selneRo.Utility;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Events;
 
 /// <summary>
 /// Settings panel for voice chat: mute mode, teammate-voice scope and the mobile-data switch, read

@@ -5,7 +5,6 @@ using System.IO;
 using selneRo;
 using selneRo.Generic.Assets.Scripts.Utility;
 using selneRo.DataManager.Others;
-using selneRo.DataManager.Others.Serialize;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 
 /// <summary>

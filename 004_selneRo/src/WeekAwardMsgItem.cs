@@ -5,7 +5,6 @@ using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.DataProp;
 using cybeZo;
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.RoomScript;
 using galvaTra.GameObjectController.AnimationController;
 
 public class testanim : MonoBehaviour

@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Others;
-using selneRo.Project.Assets.Scripts.AudioScript;
 
 namespace Assets.GameScripts.IOS
 {

@@ -1,4 +1,3 @@
-using selneRo.Project.Assets.Scripts.ConfigData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.GameLogic.Others.CorpsSystem;

@@ -1,8 +1,6 @@
 using UnityEngine;
 using selneRo.DataManager.Others;
-using selneRo.DataManager.GameObjectData;
 
-using selneRo.UIFramework.Attribute;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,7 +3,6 @@ using selneRo.DataManager.Amulet;
 using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 namespace selneRo.Project.UIScript

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using selneRo.DataManager.Amulet;
 using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using cybeZo;

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.DataManager.Amulet;
 using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 
 namespace selneRo.Project.UIScript

@@ -4,7 +4,6 @@ using System.Collections;
 using selneRo.GameLogic.Others.AmuletSystem;
 using selneRo.DataManager.Amulet;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 

@@ -1,12 +1,9 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.UIEffect;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.Events;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.Utility;
-using galvaTra.Real;
 using System;
 using galvaTra.Audio;
 using cybeZo;

@@ -1,15 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.UIEffect;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.Events;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.OB;
-using galvaTra.Real;
-using selneRo.GameLogic.Boot;
 using selneRo.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

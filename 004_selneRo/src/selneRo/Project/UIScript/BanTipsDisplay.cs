@@ -4,14 +4,10 @@ using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Utility;
 using cybeZo;
-using selneRo.Project.Assets.Scripts.Core.BaseObj;
-using selneRo.Project.Assets.Scripts.LevelScript.BaseObj;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
-using selneRo.GameLogic.GameHallLogic.SelectHero.Ban;
-using selneRo.GameLogic.GameHallLogic.SelectHero.SelHero;
 using selneRo.Project.Assets.Scripts.OB;
 
 

@@ -1,10 +1,3 @@
-using GameLogicLayer;
-using Global;
-using GUIX;
-using Logic;
-using Logic.PauseGame;
-using Mfunc;
-using NetworkLogicLayer;
 using PlayerUIManager;
 using System;
 using System.Collections;
@@ -32,7 +25,6 @@ using selneRo.RemoteScript.DataMgr;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using galvaTra.Audio;
 using cybeZo;
-using cybeZo.Func;
 
 namespace selneRo.Project.UIScript
 {

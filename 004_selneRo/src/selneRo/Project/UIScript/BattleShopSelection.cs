@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using selneRo.Project.Assets.Scripts.Attribute;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using selneRo.Project.Assets.Scripts.GameLogic.Manager;
 using System.Collections.Generic;
 
 namespace selneRo.Project.UIScript

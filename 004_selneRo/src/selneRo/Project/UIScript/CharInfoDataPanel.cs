@@ -12,14 +12,11 @@ using selneRo.Project.Helper;
 using selneRo.RemoteScript;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.RemoteScript.VideoRecordScript;
 using selneRo.DataManager.HonorData;
-using selneRo.DataManager.MultiInstance;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.Others.ChargeSystem;
-using selneRo.GameLogic.Others.ShopSystem;
 
 namespace selneRo.Project.UIScript
 {

@@ -7,18 +7,13 @@ using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CorpsSystem;
 
-using selneRo.Project.Assets.Scripts.Datas;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 using PlayerUIManager;
-using UserRankUISpace;
 using cybeZo;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.GameStates;
 
-using evvaRa.xData;
-using selneRo.Project.Assets.Scripts.SDK;
-using selneRo.Project.Assets.Scripts.GameInterface.Utility;
 using selneRo.Project.Assets.Scripts;
 namespace selneRo.Project.UIScript{
     /// <summary>

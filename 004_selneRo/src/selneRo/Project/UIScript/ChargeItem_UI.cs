@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.RemoteDataClass;
 using selneRo.DataManager;
 
 namespace selneRo.Project.UIScript

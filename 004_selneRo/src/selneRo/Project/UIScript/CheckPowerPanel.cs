@@ -1,13 +1,9 @@
 using UnityEngine;
 
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.Protocol;
 using cybeZo;
 
-using selneRo.GameLogic.NetManager;
 using selneRo.GameLogic.Others.PowerSystem;
-using selneRo.Project.UIScript.Message;
-using selneRo.Project.Assets.Scripts.Debugger;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 

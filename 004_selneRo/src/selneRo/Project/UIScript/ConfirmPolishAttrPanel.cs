@@ -2,10 +2,8 @@ using UnityEngine;
 using UnityEngine.Events;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic.UIStateManager;
-using selneRo.Project.Assets.Scripts.Define;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;
-using selneRo.Project.Scripts.NewbieGuide;
 using cybeZo;
 
 

@@ -8,7 +8,6 @@ using selneRo.Project;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.RemoteScript;
-using selneRo.Utility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts;

@@ -10,21 +10,10 @@ using selneRo.RemoteScript;
 using selneRo.GameLogic.Others;
 using PlayerUIManager;
 using selneRo.GameLogic.UILogic;
-using selneRo.DataManager.Config;
 using selneRo.GameLogic.UILogic.GameHallLogic;
-using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.NearFriend.Send;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.DataManager.SummonerHeadDefine;
-using selneRo.Project.Assets.Scripts.PathProcess;
 using AbMgr;
-using selneRo.Project.Assets.Scripts.Story;
-using selneRo.Project.Entity;
-using selneRo.GameLogic.Others.Precache;
-using selneRo.GameLogic.UILogic.GameHallLogic.GameBenefits;
 using selneRo.DataManager.Nationality;
-using ProtoR7;
-using selneRo.Protocol;
-using selneRo.Project.Assets.Scripts.Scene;
 
 //NGUI
 namespace selneRo.Project.UIScript

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.Nationality;
-using selneRo.Project.Assets.Scripts.GameTools;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.CreatMasterScript;
 using selneRo.GameLogic.Others;

@@ -7,7 +7,6 @@ using selneRo.GameLogic.UILogic;
 using CenterConnectPacket = selneRo.PacketScript.CenterConnectPacket;
 using cybeZo;
 #if GamePhone
-using Assembly_CSharp;
 #endif
 
 

@@ -3,7 +3,6 @@ using selneRo.GameLogic.Others;
 using selneRo.DataManager.UIString;
 using selneRo.DataManager.Others;
 using selneRo.DataManager.RewardData;
-using selneRo.Project.Assets.Scripts.Action.EffectGroup;
 using selneRo.Project.UIScript;
 using cybeZo;
 

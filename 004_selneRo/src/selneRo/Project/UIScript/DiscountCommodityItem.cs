@@ -1,11 +1,7 @@
 using UnityEngine;
 using System;
 using System.Collections.Generic;
-using ExitGames.Client.Photon;
-using DataBooth;
-using Data;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.DataManager.UI;
 using selneRo.DataManager.HeroSkins;
 using UnityEngine.Events;

@@ -4,7 +4,6 @@ using UnityEngine;
 using selneRo.DataManager.UI;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 
 namespace selneRo.Project.UIScript
 {

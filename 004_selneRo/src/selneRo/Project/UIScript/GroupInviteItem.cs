@@ -1,9 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.DataManager.ActivityData;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Assets.Scripts.NGUIBehaviour;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.RemoteScript;
 using cybeZo;

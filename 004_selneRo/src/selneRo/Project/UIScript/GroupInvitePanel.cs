@@ -2,7 +2,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.ClientCore;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -5,8 +5,6 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
-using GCGame;
-using TableConfig;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.UILogic.GameHallLogic;

@@ -8,7 +8,6 @@ using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
-using evvaRa.Common;
 using evvaRa.Skill;
 using selneRo.DataManager.UIString;
 using selneRo.DataManager.Others;

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
-using selneRo.GameLogic.DataManager;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;

@@ -1,22 +1,14 @@
 using UnityEngine;
 using galvaTra;
-using galvaTra.Scenes;
 using ProtoTable;
-using galvaTra.Input;
-using GameFramework;
 using PlayerUIManager;
 using cybeZo;
-using selneRo.GameLogic.GameHallLogic.StorePage;
 using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using selneRo.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
-using selneRo.Project.Assets.Scripts.DataManager.Gm;
-using selneRo.Project.Assets.Scripts.Tips;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameLogic.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.Core.Database;
 using UnityEngine.Events;
 using galvaTra.Audio;
 

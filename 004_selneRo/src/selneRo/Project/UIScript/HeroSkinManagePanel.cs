@@ -1,13 +1,10 @@
 using UnityEngine;
 using DataManager.Stroe;
 using GameLogic;
-using GameLogic.GameHallLogic.HeroManagePage;
-using UIDataManager;
 
 using selneRo.DataManager;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.GameHallLogic.HeroManagePage;
-using selneRo.GameLogic.HeroManagePage;
 using selneRo.GameLogic.UILogic;
 using cybeZo;
 

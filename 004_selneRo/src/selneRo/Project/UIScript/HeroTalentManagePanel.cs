@@ -2,19 +2,12 @@ using UnityEngine;
 using System.Collections.Generic;
 using DataManager;
 using GameLogic;
-using GameLogic.BaseLogic;
-using GameLogic.GameHallLogic.HeroManagePage;
-using GameLogic.GemLogic;
-using GameLogic.Others.TalentSystem;
-using Joystick;
 using PlayerUIManager;
 
 
 using cybeZo;
 using selneRo.DataManager;
 using selneRo.GameLogic.GameHallLogic.HeroManagePage;
-using selneRo.GameLogic.HeroManagePage;
-using selneRo.GameLogic.PlayerSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -1,22 +1,16 @@
 #define _DEBUG_LOGIC 
 
-using UIDataManager;
 using System;
 using Account.Server.Interface.Message_Tag;
 using DataManager.Stroe;
 using GameLogic;
-using GameLogic.GameHallLogic.HeroManagePage;
-using GameLogic.Store;
-using GameLogic.Weapon;
 using UnityEngine;
 
 using selneRo;
 using selneRo.DataManager;
 using selneRo.DataManager.WeaponData;
 using selneRo.GameLogic;
-using selneRo.GameLogic.Bag;
 using selneRo.GameLogic.GameHallLogic;
-using selneRo.GameLogic.HeroManagePage;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using cybeZo;

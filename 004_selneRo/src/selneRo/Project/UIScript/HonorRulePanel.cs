@@ -1,5 +1,4 @@
 using GameLogic;
-using Module.Invite;
 using PlayerUIManager;
 using UnityEngine;
 using UnityEngine.Events;
@@ -7,9 +6,6 @@ using cybeZo;
 using selneRo.GameLogic.Others.HonorSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.RemoteScript;
-using selneRo.Scripts.Guide;
-using selneRo.UI.Data;
-using selneRo.UI.XDataScripts;
 
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;

@@ -6,7 +6,6 @@ using cybeZo;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using galvaTra.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.Equipment;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.GameLogic.UILogic.UITypes.MulActModeUI.FriendModeTeam;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.GameLogic.Others.CorpsSystem;

@@ -12,7 +12,6 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using galvaTra.Charactor;
 using selneRo;
-using selneRo.GameLogic.SelectTarget;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.UIScript

@@ -4,19 +4,13 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using AbMgr;
-using DataConfig;
-using Module.Log;
 using evvaRa;
-using Scene;
-using Http;
 using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.GameLogic.Others;
 using galvaTra.Audio;
 
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.Corps;
-using selneRo.Project.Assets.Scripts.GameLogic.Component;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;

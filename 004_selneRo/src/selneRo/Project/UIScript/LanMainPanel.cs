@@ -2,14 +2,7 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
-using selneRo.Project.Assets.Scripts.ResourciesManager;
-using galvaTra.Game;
 using evvaRa.UI;
-using galvaTra.System;
-using selneRoService.Account;
-using selneRoNetwork.Network;
-using selneRoImpl.UI;
-using selneRoImpl.Resource;
 
 namespace selneRo.Project.UIScript
 {

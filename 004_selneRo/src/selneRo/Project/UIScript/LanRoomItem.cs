@@ -5,9 +5,7 @@ using cybeZo;
 using evvaRa.UI;
 using selneRo.Others;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
-using galvaTra.Game;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRoService.Platform;
 
 namespace selneRo.Project.UIScript
 {

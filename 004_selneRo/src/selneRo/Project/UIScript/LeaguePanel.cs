@@ -7,7 +7,6 @@ using selneRo.DataManager.League;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.AutoGen;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

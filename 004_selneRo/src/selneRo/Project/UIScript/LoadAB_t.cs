@@ -3,7 +3,6 @@ using cybeZo;
 using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using galvaTra.SoundM;
 using UnityEngine.SceneManagement;
 
 namespace selneRo.Project.UIScript

@@ -21,8 +21,6 @@ using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.UI;
 using Assets.GameScripts.Others;
-using selneRo.Project.Assets.Scripts.Sound;
-using selneRo.Project.Assets.Scripts.Hotfix;
 using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;

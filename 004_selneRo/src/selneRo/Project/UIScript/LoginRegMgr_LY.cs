@@ -3,27 +3,12 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
-using selneRo.UI;
-using selneRo.Unity;
-using selneRo.Unity.PateoObject;
-using selneRo.Network.Data;
-using selneRo.Lang;
 using System.Timers;
 using selneRo.GameLogic.UILogic;
-using selneRo.Net.Event;
-using selneRo.Net.ProtocolDataDef;
-using selneRo.Network.Event;
-using selneRo.Net.Tcp;
 using UnityEngine.SocialPlatforms;
 
-using Assets.GameScripts.Define;
 using Assets.Scripts.UI;
 using Assets.Scripts.DataManager;
-using Assets.Scripts.CommonClass;
-using Assets.Scripts.BaseClasses;
-using LoginWWW;
-using Assets.Scripts.Common;
-using Assets.Scripts.UIClasses.UIPlayerSystemEx;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

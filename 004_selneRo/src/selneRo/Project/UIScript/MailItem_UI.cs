@@ -6,14 +6,11 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using cybeZo;
-using selneRo.Project.Assets.A3DScripts.Actor.NingYin;
 using evvaRa.Charactor.ConcreteCharactor;
-using selneRo.Project.Assets.Config.ArgumentConfig;
 using selneRo.Project.Assets.GameScripts.UIScript.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.Mgr;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
@@ -21,7 +18,6 @@ using selneRo.Project.Helper;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.GameHallLogic.Chip;
-using selneRo.Project.Assets.UIScript.Helper;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,8 +1,6 @@
 using System.Collections;
 using selneRo;
-using selneRo.UI;
 using cybeZo;
-using NetPacket;
 using PlayerUIManager;
 using selneRo.GameLogic.Others.PackageSystem;
 using UnityEngine;

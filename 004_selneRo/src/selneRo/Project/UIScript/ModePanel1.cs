@@ -1,20 +1,14 @@
 using UnityEngine;
 using selneRo.DataManager.HonorData;
 using MessageBoxV2;
-using selneRo.UI;
 using selneRo.GameLogic.UILogic;
 using cybeZo;
-using selneRo.GameLogic.SchemeData;
 using AbMgr;
-using Protocol;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.StageScript;
-using selneRo.GameLogic.SchemeData.Definitions;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
-using selneRo.Project.Ecosystem.Investigate;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

@@ -1,10 +1,8 @@
-using GameLogic.Others.ChargeSystem;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.GameLogic.UILogic;
-using selneRo.Interface;
 
 namespace selneRo.Project.UIScript
 {

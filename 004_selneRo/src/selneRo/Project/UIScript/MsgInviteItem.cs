@@ -13,7 +13,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.RemoteScript.Struct.RoomCommand.Send;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,9 +3,7 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.TeamLeague;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.DataManager;
 using selneRo.GameLogic.Others.LeagueSystem;
 using cybeZo;
 

@@ -1,7 +1,6 @@
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
-using GCGame;
 
 namespace selneRo.Project.UIScript
 {

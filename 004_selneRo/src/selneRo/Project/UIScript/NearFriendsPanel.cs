@@ -11,7 +11,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRo.Project.Assets.Scripts.DataManager.UIText;
 
 namespace selneRo.Project.UIScript
 {

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRo.Project.Assets.Scripts.DataManager.NearData;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using cybeZo;

@@ -4,7 +4,6 @@ using Assets.Scripts.Utils.DataProvider;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Impl;
 using System.Collections.Generic;
 using Object = System.Object;
 

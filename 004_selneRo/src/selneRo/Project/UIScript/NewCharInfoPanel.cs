@@ -5,8 +5,6 @@ using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Project.Assets.Scripts.Datas;
-using selneRo.Project.Assets.Scripts.Datas.BlackMarket;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra.Audio;
 using cybeZo;

@@ -3,7 +3,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.Utility;
-using selneRo.Project.UIScript.Common;
 using cybeZo;
 using Object = UnityEngine.Object;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using selneRo.GameLogic.ConcreteCharactor.BattleEffect;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;

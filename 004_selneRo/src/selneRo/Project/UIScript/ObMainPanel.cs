@@ -1,7 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using selneRo.StaticData;
-using selneRo.Project.Assets.Scripts.Battle;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript.Observer;

@@ -6,7 +6,6 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.PlayerUIManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.UILogic;

@@ -3,14 +3,7 @@ using System.Collections;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.Framework;
-using selneRo.Project.Assets.Scripts.CombatComponents;
-using selneRo.Project.Assets.Scripts.DataManager.LaunchOption;
-using selneRo.Project.Assets.Scripts.CodeStrip;
-using selneRo.Project.Assets.Scripts.UnityScript;
 using UnityEngine.Events;
-using selneRo.Project.Assets.Scripts.DataManager.SummonerSpellAsset;
-using selneRo.Project.Assets.Scripts.DataManager.OnlineTrainingAsset;
 using selneRo.Project.Helper;
 namespace selneRo.Project.UIScript
 {

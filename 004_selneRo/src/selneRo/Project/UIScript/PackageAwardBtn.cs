@@ -1,18 +1,13 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.PackageData;
 using selneRo.GameLogic.Others.PackageSystem;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
-using UI.Operator_Activity;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.UIBehavior.Extension;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using galvaTra.Audio;
 using selneRo.GameLogic.Others;
-using selneRo.GameLogic.GameRecordSystem;
-using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.Others.GemSystem;
 
 namespace selneRo.Project.UIScript

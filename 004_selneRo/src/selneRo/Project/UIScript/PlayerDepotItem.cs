@@ -7,8 +7,6 @@ using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.Item;
-using selneRo.Project.Assets.Scripts.GameLogic.Bag;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;

@@ -2,18 +2,14 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Protocol;
 using cybeZo;
-using selneRo.GameLogic.NetManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.GameLogic.PlayerDepot;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.GameLogic.ThirdPlatform;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.GameLogic.UILogic;
 

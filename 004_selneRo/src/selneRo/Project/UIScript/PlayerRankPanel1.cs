@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using FrameWork.EventSystem;
 using System;
 using selneRo;
 using selneRo.DataManager.HonorData;

@@ -1,10 +1,8 @@
 using UnityEngine;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Manager;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

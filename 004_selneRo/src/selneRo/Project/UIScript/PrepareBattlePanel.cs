@@ -2,15 +2,12 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using selneRo.GameLogic.UILogic;
-using selneRo.Lang;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
-using selneRo.Project.Assets.Scripts.Manager;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

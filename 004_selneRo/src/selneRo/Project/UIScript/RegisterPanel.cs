@@ -1,21 +1,10 @@
 using UnityEngine;
 using cybeZo;
-using selneRo.UI;
-using selneRo.Unity;
-using selneRo.Unity.PateoObject;
-using selneRo.Network.Data;
-using selneRo.Lang;
 using System.Timers;
 using selneRo.GameLogic.UILogic;
-using selneRo.Net.Event;
-using selneRo.Net.ProtocolDataDef;
 
-using Assets.GameScripts.Define;
-using Assets.GameScripts.ResourceSystem;
 using Assets.Scripts.UI;
 using Assets.Scripts.DataManager;
-using Assets.Scripts.CommonClass;
-using Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

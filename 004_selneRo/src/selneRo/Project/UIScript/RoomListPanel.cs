@@ -1,11 +1,9 @@
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
-using selneRo.Module.Hall;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using selneRo.DataManger;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using cybeZo;

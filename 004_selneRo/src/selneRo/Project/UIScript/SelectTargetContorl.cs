@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.GameLogic.SelectTarget;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.Project.UIScript

@@ -2,13 +2,11 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Main.UIMgr;
 using UnityEngine;
 using selneRo.GameLogic.Others.UserSuggestSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.Logic;
 using selneRo.Project.UIScript;
 
 namespace selneRo.Project.UIScript

@@ -1,4 +1,3 @@
-using NGUI20Inspector;
 using UnityEngine;
 using selneRo.GameLogic.Others.UserSuggestSystem;
 using selneRo.Project.Assets.Scripts.DataManager;

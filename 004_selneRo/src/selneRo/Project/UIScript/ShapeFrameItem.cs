@@ -1,12 +1,9 @@
 using UnityEngine;
 using System;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.Project.Assets.Scripts.PlayerData;
-using selneRo.Project.Assets.Scripts.Util;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRo.Project.Assets.Scripts.Vip;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 
 namespace selneRo.Project.UIScript

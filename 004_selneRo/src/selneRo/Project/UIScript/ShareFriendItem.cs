@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.RemoteScript;
-using selneRo.Project.Network;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,13 +1,7 @@
 using UnityEngine;
 
-using selneRo.Project.Assets.Scripts.Blackboard.BVEventCore;
-using selneRo.Project.Assets.Scripts.BVEvent.BVHelper;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.Logic;
-using selneRo.Project.Assets.Scripts.LevelScript.Logic.Common;
-using selneRo.Project.Assets.Scripts.GameData.SkillDataCore;
-using selneRo.Project.Assets.Scripts.GameLogic.HeroSKillLevel;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 

@@ -1,13 +1,9 @@
 using UnityEngine;
-using selneRo.Framework;
-using galvaTra.Scene;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.GameData;
-using selneRo.Project.Assets.Scripts.GameLogic.SkillSystem;
 using selneRo.Project.Assets.Scripts.Utility;
 using evvaRa.Skill;
 using evvaRa.Charactor;

@@ -23,7 +23,6 @@ using cybeZo;
 using cybeZo.Helper;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.UIDataManager;
-using selneRo.GameLogic.SelectTarget;
 using galvaTra.Charactor;
 using static evvaRa.Charactor.CharactorDataDefine;
 

@@ -1,9 +1,7 @@
 using UnityEngine;
-using GameUI;
 using selneRo.DataManager.UIString;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
-using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.Others;
 
 namespace selneRo.Project.UIScript

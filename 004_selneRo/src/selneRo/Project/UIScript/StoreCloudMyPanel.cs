@@ -10,7 +10,6 @@ using galvaTra;
 using selneRo.Project.UIScript;
 using cybeZo;
 using selneRo.GameLogic.GameHallLogic;
-using selneRo.GameLogic.GameDBdata;
 
 namespace selneRo.Project.UIScript
 {

@@ -9,7 +9,6 @@ using selneRo.Project.UIScript;
 using cybeZo;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.GameLogic.Store.StoreHeroLevelMgr;
-using selneRo.GameLogic.GameDBdata;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,10 +1,8 @@
 using PlayerUIManager;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.ItemData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.Core.UI;
 namespace selneRo.Project.UIScript
 {
     /// <summary>

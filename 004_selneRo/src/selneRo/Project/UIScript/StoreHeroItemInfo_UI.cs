@@ -1,11 +1,6 @@
-using Holoville.HOTween;
 using System.Collections.Generic;
 using UnityEngine;
 using PlayerUIManager;
-using selneRo.Bundles;
-using selneRo.UI;
-using selneRo.GameLogic.Activity;
-using selneRo.GameLogic.StoryModule;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.GameStrategy;
@@ -13,17 +8,14 @@ using selneRo.DataManager;
 using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-using selneRo.Project.Assets.Scripts.DataManager.ItemData;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using evvaRa;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using evvaRa.Charactor;
 using selneRo.GameLogic.Others.TalentSystem;
-using Utility;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
-using selneRo.Project.Assets.Scripts.Core.UI;
 
 namespace selneRo.Project.UIScript
 {

@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeModifier;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.Project.UIScript

@@ -11,8 +11,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.Prop;
-using selneRo.Project.Assets.Scripts.UI.UILogic;
-using selneRo.Unity;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

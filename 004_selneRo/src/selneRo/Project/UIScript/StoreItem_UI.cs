@@ -5,18 +5,12 @@ using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.DataManager.WeaponData;
-using selneRo.DataManager.Skill;
 using UnityEngine.Events;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.UIString;
-using selneRo.DataManager.SurpriseShowData;
-using galvaTra.Utility;
 using cybeZo;
-using XmlData;
-using Scut.UI;
-using selneRo.Project.Assets.Scripts.UI.UILogic;
 
 namespace selneRo.Project.UIScript {
     /// <summary>

@@ -13,7 +13,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CloudSystem;
-using selneRo.Project.Assets.Scripts.DataManager.UI;
 
 namespace selneRo.Project.UIScript
 {

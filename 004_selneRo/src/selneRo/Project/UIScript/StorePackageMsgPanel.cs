@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.GameLogic.DrawCard;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project;

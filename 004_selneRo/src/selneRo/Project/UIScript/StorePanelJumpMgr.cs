@@ -1,6 +1,5 @@
 using System;
 using cybeZo;
-using cybeZo.UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 

@@ -2,8 +2,6 @@ using selneRo.GameLogic.UILogic;
 using System;
 using selneRo.DataManager.UI;
 
-using selneRo.Project.Assets.Scripts.GameLogic.UI;
-using selneRo.UI.WidgetColor;
 using UnityEngine.Events;
 using UnityEngine;
 

@@ -1,12 +1,10 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using selneRo.Extension;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
-using selneRo.Project.Assets.Scripts.DataManager.Player;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;

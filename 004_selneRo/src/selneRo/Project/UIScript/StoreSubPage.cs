@@ -7,7 +7,6 @@ using cybeZo;
 using UnityEngine;
 using selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp.ManagerFactory;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.DataManager;
 

@@ -9,16 +9,8 @@ using ASpeed;
 using UnityEngine;
 using UnityEngine.Events;
 
-using selneRo.UI;
-using selneRo.Boot;
-using selneRo.Char;
 using selneRo.Client;
-using selneRo.Course;
-using selneRo.Guide;
-using selneRo.Config;
-using selneRo.Utility;
 using cybeZo;
-using evvaRa.Char;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,14 +1,5 @@
 using System;
 using selneRo.Project.Assets.Scripts.GameStates;
-using XDesignerFramework._2D;
-using XDesignerFramework.Charactor._2D;
-using selneRo.Project.UI;
-using selneRo.Project.GameData.ControllerDataPackage;
-using selneRo.UiBase;
-using selneRo.UnityEx;
-using selneRo.Project.Environment.BackgroundEvent;
-using selneRo.Project.Environment.Controller;
-using selneRo.Data;
 namespace selneRo.Project.UIScript
 {
     public class TalentPanelJumpMgr : cybeZo.TSingleton<TalentPanelJumpMgr>, IDisposable

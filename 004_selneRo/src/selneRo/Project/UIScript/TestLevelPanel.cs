@@ -1,12 +1,10 @@
 using UnityEngine;
-using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;
-using galvaTra.Input;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -15,10 +13,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using cybeZo;
 
-using selneRo.GameLogic.Others.Precache;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
-using selneRo.Project.Assets.Scripts.DataManager.VipPrivellege;
 using selneRo.GameLogic.Store.StoreHeroLevelMgr;
 
 namespace selneRo.Project.UIScript

@@ -8,17 +8,10 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using cybeZo;
 using evvaRa;
 using evvaRa.Charactor;
-using evvaRa.DynamicAttribute;
-using selneRo.Project.Assets.Scripts.GameLogic.Item;
-using selneRo.Project.Assets.Scripts.LevelScript.Actor.Input;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using galvaTra.AI;
 using galvaTra.FX;
-using selneRo.Project.Assets.Scripts.LevelScript.AIObject;
 
 using galvaTra.Charactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Manager;
-using xGames.Input;
 
 namespace selneRo.Project.UIScript
 {

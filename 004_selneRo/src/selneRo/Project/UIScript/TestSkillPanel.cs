@@ -1,13 +1,11 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRo.GameLogic.Others.SceneMgr;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;
-using galvaTra.Input;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -15,7 +13,6 @@ using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using cybeZo;
 
-using selneRo.GameLogic.Others.Precache;
 
 using AbMgr;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
@@ -25,8 +22,6 @@ using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using galvaTra.FX;
 using galvaTra.MemCache.GameObjectCachePool;
 using selneRo.DataManager.WeaponData;
-using selneRo.Project.Assets.Scripts.DataManager.VipPrivellege;
-using selneRo.Project.Assets.Scripts.UISystem.VipSystem;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.UIScript

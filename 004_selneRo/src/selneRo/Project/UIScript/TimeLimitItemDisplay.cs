@@ -1,10 +1,8 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
-using UI.Common;
 using System;
 using selneRo.GameLogic.Store;
-using selneRo.Project.PublicEnum;
 
 namespace selneRo.Project.UIScript
 {

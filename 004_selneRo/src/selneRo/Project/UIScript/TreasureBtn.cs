@@ -1,13 +1,9 @@
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Metadata;
 using selneRo.GameLogic.Others.PackageSystem;
-using selneRo.GameLogic.AuchenSys;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others;
-using selneRo.GameLogic.Activity;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.City;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using PlayerUIManager;
 using selneRo.DataManager.Treasure;
-using selneRo.GameLogic.Others.Bag;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.TreasureSystem;
 using cybeZo;

@@ -1,12 +1,7 @@
 using UnityEngine;
-using selneRo.Project.PublicEnum;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameLogic.Store.Treasure;
-using cybeZo.Encrypt;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using UI.Common;
 using cybeZo;
-using selneRo.Project.Assets.Scripts.DataManager.UIData.TreasureData;
 
 namespace selneRo.Project.UIScript
 {

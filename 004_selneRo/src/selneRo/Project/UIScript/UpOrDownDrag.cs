@@ -1,15 +1,8 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.GameLogic.Skill.ExtendParam;
-using selneRo.Project.Assets.Scripts.LevelScript.Map;
-using selneRo.GameLogic.Character.View;
-using selneRo.Project.Assets.Scripts.Character.View;
-using selneRo.GameLogic.Character.Data;
 using cybeZo;
-using selneRo.GameLogic.Character;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.GameLogic.Skill;
 
 namespace selneRo.Project.UIScript
 {

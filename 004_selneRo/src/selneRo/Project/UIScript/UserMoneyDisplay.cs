@@ -1,5 +1,4 @@
 using System;
-using UI.Common;
 using UnityEngine;
 using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Assets.Scripts.DataManager;

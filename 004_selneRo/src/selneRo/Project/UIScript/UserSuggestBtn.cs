@@ -5,7 +5,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
-using selneRo.Project.Assets.Scripts.DataManager.PackageData;
 using selneRo.GameLogic.UserSetting;
 
 namespace selneRo.Project.UIScript

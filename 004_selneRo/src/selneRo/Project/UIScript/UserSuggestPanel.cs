@@ -5,11 +5,8 @@ using UnityEngine;
 using UIWidgets;
 using DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Unity;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.OtherGames;
-using selneRo.Project.Assets.Scripts.Record;
 using selneRo.GameLogic.UILogic;
 
 /// <summary>

@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameCommon;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using cybeZo;
 

@@ -3,7 +3,6 @@ using System.Collections;
 using PlayerUIManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.ConfigData;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

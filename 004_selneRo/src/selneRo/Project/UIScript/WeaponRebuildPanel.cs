@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 
-using selneRo.Project.Assets.Scripts.Weapon;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;
 using galvaTra.Audio;

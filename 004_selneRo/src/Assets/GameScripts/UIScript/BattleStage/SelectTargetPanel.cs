@@ -9,9 +9,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.GameLogic.SelectTarget;
 using galvaTra.FX;
-using selneRo.Project.Assets.Scripts.DataManager.Lang;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 

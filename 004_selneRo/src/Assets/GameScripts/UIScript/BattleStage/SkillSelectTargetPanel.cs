@@ -1,26 +1,17 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Assets.GameScripts.UIScript.BvParam;
 using UnityEngine;
 using selneRo.GameLogic;
-using selneRo.GameLogic.BehaviorTree;
-using galvaTra.BvActorControl;
-using selneRo.GameLogic.SelectTarget;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.BehaviorTree;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelEvent;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.LevelScript.LevelEvent;
 using evvaRa.Charactor;
-using evvaRa.SkillInfo;
 using selneRo.Project.Assets.Scripts.Utility;
 using galvaTra.Charactor;
 using galvaTra.FX;
-using galvaTra.ResourceManager;
 using cybeZo;
 namespace Assets.GameScripts.UIScript.BattleStage
 {

@@ -10,7 +10,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using  selneRo.Project.UIScript.Recruitment;
 using selneRo.GameLogic.Employer;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.GameLogic.CommandFilterSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
  
 public class RecruitMenuPanel : NGUIBasePanel

@@ -2,12 +2,9 @@ using UnityEngine;
 using selneRo.DataManager.Item;
 using selneRo.Project.Assets.GameScripts;
 using galvaTra.IL;
-using selneRo.Project.Assets.GameScripts.GmCommand;
 using selneRo.Project.UIScript;
-using selneRo.Project.Assets.Scripts.DataManager.Campaign;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.DataManager.Skill;
 using cybeZo;
 
 namespace selneRo.Generic.Assets.Scripts.GameLogic

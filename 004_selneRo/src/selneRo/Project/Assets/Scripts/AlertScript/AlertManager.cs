@@ -1,9 +1,6 @@
 using System;
 using UnityEngine;
-using selneRo.Service;
-using selneRo.SvrCmd;
 using selneRo;
-using selneRo.Procotol;
 using cybeZo;
 
 namespace selneRo.Project.Assets.Scripts.AlertScript

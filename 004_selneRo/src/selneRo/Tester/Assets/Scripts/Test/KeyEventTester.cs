@@ -1,8 +1,4 @@
 using UnityEngine;
-using selneRo.GameLogic.GameScene;
-using selneRo.GameLogic.GameScene.GeneralSceneContext.BattleSenceContext;
-using selneRo.GameLogic.SkillSystem;
-using selneRo.Paths;
 using galvaTra.FX;
 using galvaTra.Audio;
 using galvaTra.GameObjectController.AnimationController;

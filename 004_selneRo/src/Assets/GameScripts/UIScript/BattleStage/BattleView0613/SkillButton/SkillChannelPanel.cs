@@ -1,11 +1,9 @@
 using System;
 using UnityEngine;
-using selneRo.UnityEventRouter;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
-using evvaRa.Skill.SkillModelDefine;
 
 namespace Assets.GameScripts.UIScript.BattleStage.BattleView0613.SkillButton
 {

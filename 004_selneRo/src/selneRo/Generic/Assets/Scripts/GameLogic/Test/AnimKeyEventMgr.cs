@@ -5,8 +5,6 @@ using galvaTra.Charactor;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using evvaRa.Animation;
-using selneRo.Project.Assets.Scripts.DataManager.Misc;
-using galvaTra.GameResource;
 using galvaTra.Audio;
 using galvaTra.FX;
 

@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj.SkillButtonState;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.DataManager.Misc;
 using selneRo.Project.UIScript;
 
 

@@ -2,9 +2,7 @@ using System;
 using selneRo;
 using selneRo.Project.UIScript;
 using cybeZo.TFSM;
-using selneRo.Project.Assets.Scripts.DataManager.Misc;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.EntityComponent.Controller;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj.SkillButtonState

@@ -112,4 +112,70 @@ public class UiTests
             UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.Http_GetPublishGateSuc, listener);
         }
     }
+
+    static GameObject Child(GameObject parent, string path)
+    {
+        GameObject go = parent;
+        foreach (string name in path.Split('/'))
+        {
+            Transform t = go.transform.Find(name);
+            if (t == null)
+            {
+                var child = new GameObject(name);
+                child.transform.parent = go.transform;
+                t = child.transform;
+            }
+            go = t.gameObject;
+        }
+        return go;
+    }
+
+    [Fact]
+    public void MessageBoxShowsTheTextAndCallsBackOnOk()
+    {
+        var root = new GameObject("MessageOKLittlePanel");
+        UILabel label = Child(root, "Animation/Content/Label").AddComponent<UILabel>();
+        Child(root, "Animation/Content/Label2").AddComponent<UILabel>();
+        GameObject button = Child(root, "Animation/Content/Button");
+        MessageOKLittlePanel panel = root.AddComponent<MessageOKLittlePanel>();
+        Assert.False(panel.IsShow);
+
+        int calls = 0;
+        panel.ShowMessage("Connection lost", () => calls++);
+        Assert.True(panel.IsShow);
+        Assert.True(root.activeSelf);
+        Assert.Equal("Connection lost", label.text);
+
+        button.SendMessage("OnClick");
+        Assert.Equal(1, calls);
+        Assert.False(panel.IsShow);
+        Assert.False(root.activeSelf);
+    }
+
+    [Fact]
+    public void DynamicScrollListFillsRowsFromItsDataInOrder()
+    {
+        var svObj = new GameObject("ScrollView");
+        svObj.AddComponent<UIPanel>();
+        UIScrollView sv = svObj.AddComponent<UIScrollView>();
+        sv.movement = UIScrollView.Movement.Vertical;
+        var itemRoot = new GameObject("Grid");
+        itemRoot.transform.parent = svObj.transform;
+
+        var prefab = new GameObject("Row");
+        prefab.AddComponent<UIWidget>();
+        DynamicScrollItem row = prefab.AddComponent<DynamicScrollItem>();
+        row.width = 100;
+        row.height = 40;
+
+        var view = new DynamicScrollView<string>();
+        view.Init(prefab, sv);
+        var shown = new List<string>();
+        view.InitData(new List<string> { "a", "b", "c", "d", "e", "f", "g" }, (item, data) => shown.Add(item.dataIndex + data));
+
+        Assert.Equal(new[] { "0a", "1b", "2c" }, shown);
+        Assert.Equal(3, view.itemList.Count);
+        Assert.Equal(new[] { 0, 1, 2 }, view.itemList.ConvertAll(i => i.dataIndex));
+        Assert.True(view.itemList[1].transform.localPosition.y < view.itemList[0].transform.localPosition.y);
+    }
 }

@@ -549,6 +549,7 @@ namespace Voice
     public delegate UISprite MicStatusCallback(string userid);
     //这个代理UI去设置
 }
+#if !LITJSON_PACKAGE
 namespace LitJson
 {
     /// <summary>
@@ -567,6 +568,7 @@ namespace LitJson
         Boolean
     }
 }
+#endif
 namespace YouMe
 {
     public enum YouMeEvent
@@ -608,6 +610,7 @@ public struct chatMessageParam
     public int strID;
     public string msg;
 }
+#if !LITJSON_PACKAGE
 	namespace LitJson
 	{
 		/// <summary>
@@ -618,6 +621,7 @@ public struct chatMessageParam
 		public delegate TValue ImporterFunc<TJson, TValue> (TJson input);
 		public delegate IJsonWrapper WrapperFactory ();
 	}
+#endif
 public enum SystemMessageType
 {
 	Default,
@@ -645,6 +649,7 @@ namespace LitJson
 		public Type       Type;
 	}
 }
+#if !LITJSON_PACKAGE
 namespace LitJson
 {
     
@@ -683,6 +688,8 @@ namespace LitJson
     }
 	
 }
+#endif
+#if !LITJSON_PACKAGE
 namespace LitJson
 {
     
@@ -703,6 +710,7 @@ namespace LitJson
         Null
     }
 }
+#endif
 namespace LitJson
 {
 

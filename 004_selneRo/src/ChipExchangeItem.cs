@@ -10,7 +10,7 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.DataManager.WeaponData;
 using selneRo.Project.UIScript;
-using selneRo.DataManager.UI.UIMenuData;
+using static selneRo.DataManager.UI.UIMenuData;
 using selneRo.Project.Assets.Scripts.GameStates;
 
 /// <summary>

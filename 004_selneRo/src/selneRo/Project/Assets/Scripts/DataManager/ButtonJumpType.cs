@@ -1,0 +1,52 @@
+namespace selneRo.Project.Assets.Scripts.DataManager
+{
+    /// <summary>
+    /// Where a task or activity button leads; the server sends the value, Default (0) leads nowhere.
+    /// </summary>
+    public enum ButtonJumpType
+    {
+            Default = 0,
+            AccumulateAward = 1,
+            Activation = 2,
+            Activity_Fusion = 3,
+            Activity_Mode = 4,
+            Advance = 5,
+            ButtonJumpTypeActivity = 6,
+            ButtonJumpTypeForge = 7,
+            ButtonJumpTypeGemStone = 8,
+            ButtonJumpTypeNewHero = 9,
+            ButtonJumpTypePay = 10,
+            ButtonJumpTypeShop = 11,
+            ButtonJumpTypeTreasure = 12,
+            ButtonJumpTypeVip = 13,
+            Buy = 14,
+            Charge = 15,
+            Club = 16,
+            Disolve = 17,
+            Dungeon = 18,
+            Fusion = 19,
+            GemDeompose = 20,
+            GemUpgrade = 21,
+            Gem_Decompose = 22,
+            Gem_Upgrade = 23,
+            Hags = 24,
+            JumpToBuyItem = 25,
+            MarketHeroBuyPanel = 26,
+            MarketSpiritBuyPanel = 27,
+            Mode = 28,
+            ModeTask = 29,
+            PayNow = 30,
+            Pve = 31,
+            Shop = 32,
+            Store = 33,
+            StoreJadeStore = 34,
+            Store_Gem = 35,
+            Store_GeneralType = 36,
+            Store_Hero = 37,
+            Store_VIPType = 38,
+            Store_WeaponType = 39,
+            UseCoupons = 40,
+            WeaponMake = 41,
+            WeaponUpgrade = 42,
+    }
+}

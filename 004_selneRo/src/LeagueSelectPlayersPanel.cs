@@ -8,7 +8,6 @@ using UnityEngine.Events;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager;
 using selneRo.Project.UIScript;
 using cybeZo;
 using GameData = selneRo.Project.Assets.Scripts.DataManager.UserData;

@@ -1,6 +1,5 @@
 using System;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager;
 using selneRo.Project.Assets.Scripts.GameLogic.Controller;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;

@@ -2,15 +2,10 @@ using System;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using selneRo.Message;
-using selneRo.Net;
-using selneRo.Net.State;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.Assets.Scripts.UILogic.UI;
 using selneRo.GameLogic.UILogic;
-using selneRo.UIControlHelper;
 using selneRo.Project.Assets.Scripts.GameLogic;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
@@ -19,8 +14,6 @@ using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.UIScript;
 using ChargeType = selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
-using selneRo.GameLogic.UILogic.VoiceSystem;
-using selneRo.Packet;
 
 public class ThirdPtfMgr : MonoBehaviour
 {

@@ -10,6 +10,13 @@ using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.Store;
+using selneRo.Project.Assets.Scripts.DataManager.Stroe;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using Gems = selneRo.GameLogic.Others.GemSystem;
 using UnityEngine;
 using Xunit;
 
@@ -30,7 +37,19 @@ public class HallTests : IDisposable
         TSingleton<NewComerSystem>.Destory();
         TSingleton<selneRo.DataManager.Talent.TalentDataManager>.Destory();
         TSingleton<PlayerHonorDataManager>.Destory();
+        TSingleton<Gems.GemSystem>.Destory();
+        TSingleton<RoomSystem>.Destory();
+        TSingleton<UserItemOwnStateMgr>.Destory();
+        TSingleton<RemoteManager>.Destory();
         HallRequest.Sender = null;
+    }
+
+    // An answer of the server to RemoteManager's own messages, as its socket pump hands it on.
+    static void RemoteAnswer(RemoteManager.MessageId id, string json)
+    {
+        var field = typeof(RemoteManager).GetField("m_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var handlers = (Dictionary<int, Action<JsonData>>)field.GetValue(TSingleton<RemoteManager>.GetInstance());
+        handlers[(int)id](JsonMapper.ToObject(json));
     }
 
     static JsonData Json(string text)
@@ -162,5 +181,92 @@ public class HallTests : IDisposable
         Assert.Equal(1, honor.GetLevelByHonorValue(-5));
         Assert.Equal(3, honor.GetLevelByHonorValue(5000000));
         Assert.Equal(2, honor.GetLadderLevelByValue(1000));
+    }
+
+    // B5: a discount holds only inside the item's sell window; an item shows as owned only when
+    // the server says it was added, not when it is bought.
+    [Fact]
+    public void StoreDiscountHoldsInsideTheSellWindowAndOwnershipComesFromTheServer()
+    {
+        StoreItem item = new StoreItem();
+        item.Beloning = StoreItem.BelongingType.HERO;
+        item.ItemID = 101;
+        item.Price_1 = 1000;
+        item.Price_2 = 80;
+        Assert.Equal(1000, item.GetDiscountPrice_1());
+
+        item.Discount = 0.75f;
+        Assert.Equal(750, item.GetDiscountPrice_1());
+        Assert.Equal(60, item.GetDiscountPrice_2());
+        item.BeginTime = ServerTime.CurServerTime.AddDays(1);
+        Assert.Equal(1000, item.GetDiscountPrice_1());
+        item.BeginTime = ServerTime.CurServerTime.AddDays(-2);
+        item.EndTime = ServerTime.CurServerTime.AddDays(-1);
+        Assert.Equal(1000, item.GetDiscountPrice_1());
+
+        TSingleton<UserItemOwnStateMgr>.GetInstance();
+        Assert.False(StoreHelper.CheckShowOwned(StoreItem.BelongingType.Hero, 101));
+        RemoteAnswer(RemoteManager.MessageId.RSP_ADD_ITEM, "{\"type\":1,\"id\":101}");
+        Assert.True(StoreHelper.CheckShowOwned(StoreItem.BelongingType.Hero, 101));
+        Assert.False(StoreHelper.CheckShowOwned(StoreItem.BelongingType.HeroSkin, 101));
+    }
+
+    // B10: a gem goes into the first open, empty slot of its type (or of any type); locked slots
+    // and a gem already in the page are skipped; the page changes only when the server accepts.
+    [Fact]
+    public void GemGoesIntoTheFirstOpenSlotOfItsTypeAndThePageChangesOnTheServersAnswer()
+    {
+        Gems.GemSystem gems = TSingleton<Gems.GemSystem>.GetInstance();
+        HallRequest.Dispatch(Gems.GemSystem.MSG_GEM_LIST, Json(
+            "{\"list\":[{\"instanceID\":1,\"itemID\":60101},{\"instanceID\":2,\"itemID\":60201},{\"instanceID\":3,\"itemID\":60102}]}"));
+        HallRequest.Dispatch(Gems.GemSystem.MSG_PAGE_LIST, Json(
+            "{\"curPageID\":1,\"pages\":[{\"pageID\":1,\"name\":\"P\",\"slots\":[" +
+            "{\"type\":1,\"state\":2},{\"type\":2,\"state\":0},{\"type\":2,\"state\":2},{\"type\":0,\"state\":2}]}]}"));
+
+        Assert.Equal(0, gems.equipMgr.EquipGem(1, 1));
+        Assert.Equal(-1, gems.equipMgr.EquipGem(1, 1));
+        Assert.Equal(2, gems.equipMgr.EquipGem(1, 2));
+        Assert.Equal(3, gems.equipMgr.EquipGem(1, 3));
+        Assert.Equal(0, gems.pageMgr.GetPage(1).slotArray[0].equipInstanceID);
+
+        gems.equipMgr.RequestUpdateGemPageSetting(1);
+        Assert.Equal(Gems.GemSystem.MSG_UPDATE_PAGE_SETTING, sent[sent.Count - 1].Key);
+        Assert.Equal("[1,0,2,3]", sent[sent.Count - 1].Value["slots"].ToJson());
+
+        int saved = 0;
+        gems.equipMgr.onModifyOK += id => saved = id;
+        HallRequest.Dispatch(Gems.GemSystem.MSG_UPDATE_PAGE_SETTING, Json("{\"result\":0,\"pageID\":1,\"slots\":[1,0,2,3]}"));
+        Assert.Equal(1, saved);
+        Assert.Equal(3, gems.pageMgr.GetPage(1).slotArray[3].equipInstanceID);
+        Assert.Null(gems.equipMgr.tempEquipArray);
+        Assert.Contains(1, gems.itemMgr.GetInstanceItemInfo(2).equipPageList);
+    }
+
+    // B21: a seat notify moves a player from the old seat to the new one, an occupied seat is
+    // not taken, and a player leaving empties the seat.
+    [Fact]
+    public void RoomSeatNotifyMovesThePlayerBetweenSeats()
+    {
+        RoomSystem rooms = TSingleton<RoomSystem>.GetInstance();
+        HallRequest.Dispatch(RoomSystem.MSG_JOIN_ROOM, Json(
+            "{\"result\":0,\"roomID\":5,\"name\":\"R\",\"players\":[" +
+            "{\"charID\":1,\"teamID\":0,\"seat\":0,\"name\":\"A\"},{\"charID\":2,\"teamID\":1,\"seat\":0,\"name\":\"B\"}]}"));
+        RoomSystem.CustomRoom room = rooms.CurrentRoom;
+        Assert.Equal(5, room.RoomInfo.RoomID);
+
+        room.RequestChangePostion(1, 2);
+        Assert.Equal(RoomSystem.MSG_CHANGE_POSITION, sent[sent.Count - 1].Key);
+        Assert.Equal(1, room.GetSeat(0, 0).RoomPlayer.CharID);
+
+        HallRequest.Dispatch(RoomSystem.MSG_SEAT_NOTIFY, Json("{\"charID\":1,\"teamID\":1,\"seat\":2}"));
+        Assert.Null(room.GetSeat(0, 0).RoomPlayer);
+        Assert.Equal("A", room.GetSeat(1, 2).RoomPlayer.CharName);
+
+        HallRequest.Dispatch(RoomSystem.MSG_SEAT_NOTIFY, Json("{\"charID\":1,\"teamID\":1,\"seat\":0}"));
+        Assert.Equal(2, room.GetSeat(1, 0).RoomPlayer.CharID);
+        Assert.Equal(1, room.GetSeat(1, 2).RoomPlayer.CharID);
+
+        HallRequest.Dispatch(RoomSystem.MSG_SEAT_NOTIFY, Json("{\"charID\":2,\"teamID\":-1}"));
+        Assert.Null(room.GetSeat(1, 0).RoomPlayer);
     }
 }

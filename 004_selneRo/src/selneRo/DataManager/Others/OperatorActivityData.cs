@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace selneRo.DataManager.Others
 {
     /// <summary>The fixed part of an operator activity entry: condition, awards, jump and time.</summary>
-    public class OperatorActivityData
+    public partial class OperatorActivityData
     {
         public int ID;
         public int activityType;
@@ -14,7 +14,8 @@ namespace selneRo.DataManager.Others
         public string description = string.Empty;
         public int conditionItemID;
         public int conditionCount;
-        public ButtonJumpType buttonJumpType;
+        /// <summary>Where the entry's button goes, as the server numbers it (buttonJumpType).</summary>
+        public int buttonJumpTypeValue;
         public DateTime beginTime;
         public DateTime endTime;
         public List<OperatorActivityAward> awardList = new List<OperatorActivityAward>();

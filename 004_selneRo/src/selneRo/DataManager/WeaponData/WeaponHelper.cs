@@ -6,12 +6,11 @@ using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
-using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 
 namespace selneRo.DataManager.WeaponData
 {
     /// <summary>Weapon rules: which heroes use a weapon, a hero's weapons, and attribute values.</summary>
-    public class WeaponHelper
+    public partial class WeaponHelper
     {
         public const int MSG_SET_HERO_WEAPON = 7002;
 
@@ -33,17 +32,6 @@ namespace selneRo.DataManager.WeaponData
             return data == null || data.HeroIDs.Count == 0 ? 0 : data.HeroIDs[0];
         }
 
-        public static List<DynamicCharactorData> GetWeaponCanUseHeroDataList(int weaponID)
-        {
-            List<DynamicCharactorData> list = new List<DynamicCharactorData>();
-            foreach (int heroID in GetWeaponCanUseHeroList(weaponID))
-            {
-                DynamicCharactorData hero = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroID);
-                if (hero != null)
-                    list.Add(hero);
-            }
-            return list;
-        }
 
         /// <summary>Every weapon the hero can use, its own weapon first.</summary>
         public static int[] GetWeaponsByHeroID(int heroID)

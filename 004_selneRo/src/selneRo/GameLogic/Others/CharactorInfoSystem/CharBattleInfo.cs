@@ -5,13 +5,11 @@ using selneRo.Project.Assets.Scripts.DataManager;
 namespace selneRo.GameLogic.Others.CharactorInfoSystem
 {
     /// <summary>My battle statistics and most used heroes; setting a value tells its listeners.</summary>
-    public class CharBattleInfo
+    public partial class CharBattleInfo
     {
         private Dictionary<CharBattleInfoType, int> m_values = new Dictionary<CharBattleInfoType, int>();
         private UnityAction<CharBattleInfoType, int> m_infoChanged;
-        private UnityAction<IList<UsedHeroData>> m_useHeroListChanged;
 
-        public List<UsedHeroData> UseHeroList = new List<UsedHeroData>();
         public int ladderTotalNum;
         public int ladderWinNum;
 
@@ -22,14 +20,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
         public int GameTime { get { return _Get(CharBattleInfoType.GameTime); } set { _Set(CharBattleInfoType.GameTime, value); } }
 
         public void AddInfoChangedCallback(UnityAction<CharBattleInfoType, int> callback) { m_infoChanged += callback; }
-        public void AddUseHeroListChangedCallback(UnityAction<IList<UsedHeroData>> callback) { m_useHeroListChanged += callback; }
 
-        public void SetUseHeroList(List<UsedHeroData> list)
-        {
-            UseHeroList = list;
-            if (m_useHeroListChanged != null)
-                m_useHeroListChanged(UseHeroList);
-        }
 
         private int _Get(CharBattleInfoType type)
         {

@@ -10,7 +10,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
     /// My profile side: battle statistics, battle history and the per-mode statistics, plus the
     /// profile requests (base info, credit, bindings).
     /// </summary>
-    public class CharInfoSystem : TSingleton<CharInfoSystem>, IDisposable
+    public partial class CharInfoSystem : TSingleton<CharInfoSystem>, IDisposable
     {
         public const int MSG_CHAR_BASE_INFO = 6301;
         public const int MSG_CHAR_BATTLE_INFO = 6302;
@@ -97,21 +97,11 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             info.KillHeroNum = HallRequest.GetInt(data, "killHero", info.KillHeroNum);
             info.KillSoldierNum = HallRequest.GetInt(data, "killSoldier", info.KillSoldierNum);
             info.GameTime = HallRequest.GetInt(data, "gameTime", info.GameTime);
-            List<JsonData> heroes = HallRequest.GetList(data, "usedHeroes");
-            if (heroes.Count > 0)
-            {
-                List<UsedHeroData> list = new List<UsedHeroData>();
-                foreach (JsonData h in heroes)
-                {
-                    UsedHeroData used = new UsedHeroData();
-                    used.HeroID = HallRequest.GetInt(h, "heroID");
-                    used.HeroUseTime = HallRequest.GetInt(h, "useTimes");
-                    used.HeroWinTimes = HallRequest.GetInt(h, "winTimes");
-                    list.Add(used);
-                }
-                info.SetUseHeroList(list);
-            }
+            _ReadUsedHeroes(info, HallRequest.GetList(data, "usedHeroes"));
         }
+
+        /// <summary>The most used heroes of the battle info (CharInfoSystem.UsedHeroes.cs).</summary>
+        partial void _ReadUsedHeroes(CharBattleInfo info, List<JsonData> heroes);
 
         /// <summary>My battle history, newest first.</summary>
         public void OnCharBattleData(JsonData data)

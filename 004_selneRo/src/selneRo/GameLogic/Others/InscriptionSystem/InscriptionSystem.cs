@@ -11,7 +11,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
     /// The older gem (inscription) interface: pages and owned gems seen through GemSystem, league
     /// pages, fusion, polishing and the gems put in for fusion or polish.
     /// </summary>
-    public class InscriptionSystem : TSingleton<InscriptionSystem>, IDisposable
+    public partial class InscriptionSystem : TSingleton<InscriptionSystem>, IDisposable
     {
         public const int MSG_NEW_LEAGUE_PAGE = 5901;
         public const int MSG_FUSION = 5902;
@@ -28,8 +28,6 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
 
         /// <summary>Gems put in for the fusion or polish being prepared.</summary>
         public List<InscriptionItem> ConsumeTempList = new List<InscriptionItem>();
-        /// <summary>The gem the last fusion or polish made.</summary>
-        public FixedGemParam FixedGemInfo = new FixedGemParam();
 
         private List<InscriptionPage> m_leaguePages = new List<InscriptionPage>();
         private UnityAction<IList<InscriptionPage>> m_pageListChanged;
@@ -212,11 +210,12 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         {
             if (HallRequest.GetInt(data, "result") != 0)
                 return;
-            FixedGemInfo = new FixedGemParam();
-            FixedGemInfo.ItemID = HallRequest.GetInt(data, "itemID");
-            FixedGemInfo.ItemCount = HallRequest.GetInt(data, "count", 1);
+            _SetFixedGem(HallRequest.GetInt(data, "itemID"), HallRequest.GetInt(data, "count", 1));
             ConsumeTempList.Clear();
         }
+
+        /// <summary>Keeps the gem made (InscriptionSystem.FixedGem.cs).</summary>
+        partial void _SetFixedGem(int itemID, int count);
 
         private void _OnGemPageListChanged()
         {

@@ -7,12 +7,13 @@ namespace selneRo.GameLogic.Others.LeagueSystem
     /// A league match: its state and schedules, my corps' sign-up check (curCorpsCheck 0 none,
     /// 1 signed, 2 checked) and my corps' chosen players (0 for an empty place).
     /// </summary>
-    public class LeagueMatchInfo
+    public partial class LeagueMatchInfo
     {
         public int matchID;
         public string description = string.Empty;
         public string logoUrl = string.Empty;
-        public MatchState matchState;
+        /// <summary>matchState as the server numbers it.</summary>
+        public int matchStateValue;
         public DateTime matchStartTime;
         public int curCorpsCheck;
         public int leaderID;

@@ -180,7 +180,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         {
             info.description = HallRequest.GetString(d, "description", info.description);
             info.logoUrl = HallRequest.GetString(d, "logoUrl", info.logoUrl);
-            info.matchState = (MatchState)HallRequest.GetInt(d, "state", (int)info.matchState);
+            info.matchStateValue = HallRequest.GetInt(d, "state", info.matchStateValue);
             info.curCorpsCheck = HallRequest.GetInt(d, "corpsCheck", info.curCorpsCheck);
             info.leaderID = HallRequest.GetInt(d, "leaderID", info.leaderID);
             long start = HallRequest.GetLong(d, "startTime");
@@ -203,7 +203,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
                     {
                         LeagueMatchProcessInfo process = new LeagueMatchProcessInfo();
                         process.orderID = HallRequest.GetInt(p, "orderID");
-                        process.type = (MatchProcessType)HallRequest.GetInt(p, "type");
+                        process.typeValue = HallRequest.GetInt(p, "type");
                         process.startTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "startTime"));
                         process.endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(p, "endTime"));
                         schedule.processList.Add(process);

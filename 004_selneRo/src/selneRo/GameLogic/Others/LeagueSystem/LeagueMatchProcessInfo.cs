@@ -3,10 +3,11 @@ using System;
 namespace selneRo.GameLogic.Others.LeagueSystem
 {
     /// <summary>One stage of a league schedule (round robin, knockout, end).</summary>
-    public class LeagueMatchProcessInfo
+    public partial class LeagueMatchProcessInfo
     {
         public int orderID;
-        public MatchProcessType type;
+        /// <summary>type as the server numbers it.</summary>
+        public int typeValue;
         public DateTime startTime;
         public DateTime endTime;
     }

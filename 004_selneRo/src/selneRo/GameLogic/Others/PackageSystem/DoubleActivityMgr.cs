@@ -1,19 +1,15 @@
 using System;
-using selneRo.GameLogic.GameStrategy;
-using System.Collections.Generic;
 using LitJson;
-using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {
-    /// <summary>Double-award activities: the configured ones and the one valid now.</summary>
-    public class DoubleActivityMgr
+    /// <summary>Double-award activities: the configured ones and the one valid now (the list
+    /// itself is kept in DoubleActivityMgr.Params.cs).</summary>
+    public partial class DoubleActivityMgr
     {
         public const int MSG_DOUBLE_CONFIG = 5701;
 
         public event Action onReceiveConfig;
-
-        private List<DoubleActivityParam> m_activities = new List<DoubleActivityParam>();
 
         public DoubleActivityMgr()
         {
@@ -23,7 +19,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
         public void Clear()
         {
             HallRequest.Unlisten(MSG_DOUBLE_CONFIG, OnConfig);
-            m_activities.Clear();
+            _ClearActivities();
         }
 
         public void RequestConfig()
@@ -31,27 +27,14 @@ namespace selneRo.GameLogic.Others.PackageSystem
             HallRequest.Send(MSG_DOUBLE_CONFIG, HallRequest.NewBody());
         }
 
-        /// <summary>The activity running now by server time, or null.</summary>
-        public DoubleActivityParam GetValidActivity()
-        {
-            DateTime now = ServerTime.CurServerTime;
-            return m_activities.Find(a => a.beginTime <= now && now <= a.endTime);
-        }
-
         public void OnConfig(JsonData data)
         {
-            m_activities.Clear();
-            foreach (JsonData one in HallRequest.GetList(data, "list"))
-            {
-                DoubleActivityParam param = new DoubleActivityParam();
-                param.type = (selneRo.GameLogic.Others.Config.ConfigDefine.ConfigType)HallRequest.GetInt(one, "type");
-                param.descID = HallRequest.GetInt(one, "descID");
-                param.beginTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(one, "beginTime"));
-                param.endTime = ServerTime.GetServerTimeFromSeconds(HallRequest.GetLong(one, "endTime"));
-                m_activities.Add(param);
-            }
+            _ReadActivities(data);
             if (onReceiveConfig != null)
                 onReceiveConfig();
         }
+
+        partial void _ClearActivities();
+        partial void _ReadActivities(JsonData data);
     }
 }

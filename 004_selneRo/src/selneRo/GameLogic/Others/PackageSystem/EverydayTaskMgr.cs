@@ -123,7 +123,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 info.data.activityType = HallRequest.GetInt(t, "activityType");
                 info.data.description = HallRequest.GetString(t, "description");
                 info.data.conditionCount = HallRequest.GetInt(t, "conditionCount");
-                info.data.buttonJumpType = (ButtonJumpType)HallRequest.GetInt(t, "buttonJumpType");
+                info.data.buttonJumpTypeValue = HallRequest.GetInt(t, "buttonJumpType");
                 _ReadAwards(info.data.awardList, HallRequest.GetList(t, "awards"));
                 _ReadAwards(info.data.awardScore, HallRequest.GetList(t, "awardScore"));
                 dayTaskInfo.everydayTaskItemList.Add(info);

@@ -17,7 +17,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
 
         public bool hasButton
         {
-            get { return data != null && data.buttonJumpType != default(ButtonJumpType); }
+            get { return data != null && data.buttonJumpTypeValue != 0; }
         }
 
         /// <summary>Done but not yet claimed.</summary>

@@ -61,7 +61,7 @@ namespace selneRo.GameLogic.Others.RecruitTaskSystem
                     info.data.description = HallRequest.GetString(t, "description");
                     info.data.conditionItemID = HallRequest.GetInt(t, "conditionItemID");
                     info.data.conditionCount = HallRequest.GetInt(t, "conditionCount");
-                    info.data.buttonJumpType = (ButtonJumpType)HallRequest.GetInt(t, "buttonJumpType");
+                    info.data.buttonJumpTypeValue = HallRequest.GetInt(t, "buttonJumpType");
                     foreach (JsonData a in HallRequest.GetList(t, "awards"))
                     {
                         OperatorActivityAward award = new OperatorActivityAward();

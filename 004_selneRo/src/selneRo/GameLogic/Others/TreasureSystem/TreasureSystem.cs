@@ -11,7 +11,7 @@ namespace selneRo.GameLogic.Others.TreasureSystem
     /// and the free-time and result answers handed to the treasure panels. What a dig gives comes
     /// only from the server.
     /// </summary>
-    public class TreasureSystem : TSingleton<TreasureSystem>, IDisposable
+    public partial class TreasureSystem : TSingleton<TreasureSystem>, IDisposable
     {
         public const int MSG_RAFFLE = 7901;
         public const int MSG_FREE_TIME = 7902;
@@ -28,13 +28,6 @@ namespace selneRo.GameLogic.Others.TreasureSystem
             HallRequest.Unlisten(MSG_FREE_TIME, OnFreeTime);
         }
 
-        public void RequestTreasureRaffle(CostType costType, RaffleType raffleType)
-        {
-            JsonData body = HallRequest.NewBody();
-            body["costType"] = (int)costType;
-            body["raffleType"] = (int)raffleType;
-            HallRequest.Send(MSG_RAFFLE, body);
-        }
 
         public void RequestTreasurteFreeTime()
         {

@@ -13,7 +13,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
     /// Friends: the friend list the server keeps (changed only by its lists and notifies), the
     /// search results and applications, and the friend requests the social panels raise.
     /// </summary>
-    public class FriendSystem : TSingleton<FriendSystem>, IDisposable
+    public partial class FriendSystem : TSingleton<FriendSystem>, IDisposable
     {
         public const int MSG_FRIEND_LIST = 6101;
         public const int MSG_FRIEND_NOTIFY = 6102;
@@ -60,7 +60,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
         public bool Requested;
         /// <summary>States may be out of date (set after leaving the friend panel).</summary>
         public bool NeedUpdate;
-        public Func<List<FaceBookFriendData>> RequestFBFriendListCallBack;
 
         private UnityAction<bool> m_listUpdated;
         private UnityAction<FriendData> m_infoChanged;

@@ -1,0 +1,12 @@
+namespace selneRo.DataManager.Others
+{
+    public partial class EverydayTaskData
+    {
+        /// <summary>Where the entry's button goes.</summary>
+        public ButtonJumpType buttonJumpType
+        {
+            get { return (ButtonJumpType)buttonJumpTypeValue; }
+            set { buttonJumpTypeValue = (int)value; }
+        }
+    }
+}

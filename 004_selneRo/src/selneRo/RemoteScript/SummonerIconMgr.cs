@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using UnityEngine;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 
 namespace selneRo.RemoteScript

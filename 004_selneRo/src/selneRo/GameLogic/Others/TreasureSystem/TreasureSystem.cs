@@ -55,10 +55,10 @@ namespace selneRo.GameLogic.Others.TreasureSystem
         /// <summary>Seconds until each free dig (0 or less: free now).</summary>
         public void OnFreeTime(JsonData data)
         {
-            FreeTime time = new FreeTime();
-            time.CoinTime = HallRequest.GetInt(data, "coinTime");
-            time.DiamondTime = HallRequest.GetInt(data, "diamondTime");
-            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.TreasureFreeTime, time);
+            _RaiseFreeTime(HallRequest.GetInt(data, "coinTime"), HallRequest.GetInt(data, "diamondTime"));
         }
+
+        /// <summary>Tells the treasure panel (TreasureSystem.Raffle.cs).</summary>
+        partial void _RaiseFreeTime(int coinTime, int diamondTime);
     }
 }

@@ -109,7 +109,7 @@ namespace selneRo.GameLogic.Others.UserSuggestSystem
             foreach (JsonData one in HallRequest.GetList(data, "list"))
             {
                 QuestionRecordParam record = new QuestionRecordParam();
-                record.recordType = HallRequest.GetInt(one, "type");
+                record.recordType = (RecordType)HallRequest.GetInt(one, "type");
                 record.recordContent = HallRequest.GetString(one, "content");
                 m_records.Add(record);
             }

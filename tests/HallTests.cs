@@ -17,6 +17,9 @@ using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using Gems = selneRo.GameLogic.Others.GemSystem;
+using Charge = selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.Project.Assets.Scripts.DataManager.Friend;
+using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using UnityEngine;
 using Xunit;
 
@@ -39,6 +42,8 @@ public class HallTests : IDisposable
         TSingleton<PlayerHonorDataManager>.Destory();
         TSingleton<Gems.GemSystem>.Destory();
         TSingleton<RoomSystem>.Destory();
+        TSingleton<Charge.ChargeSystem>.Destory();
+        TSingleton<Friends.FriendSystem>.Destory();
         TSingleton<UserItemOwnStateMgr>.Destory();
         TSingleton<RemoteManager>.Destory();
         HallRequest.Sender = null;
@@ -268,5 +273,64 @@ public class HallTests : IDisposable
 
         HallRequest.Dispatch(RoomSystem.MSG_SEAT_NOTIFY, Json("{\"charID\":2,\"teamID\":-1}"));
         Assert.Null(room.GetSeat(1, 0).RoomPlayer);
+    }
+
+    // B12: the friend list changes only by the server's list and notifies: an added friend
+    // joins the list and leaves the applications, a change updates it in place, a removal drops it.
+    [Fact]
+    public void FriendNotifyAddsChangesAndRemovesFriends()
+    {
+        Friends.FriendSystem friends = TSingleton<Friends.FriendSystem>.GetInstance();
+        HallRequest.Dispatch(Friends.FriendSystem.MSG_FRIEND_LIST, Json(
+            "{\"limit\":50,\"list\":[{\"charID\":1,\"name\":\"A\",\"status\":1}]}"));
+        HallRequest.Dispatch(Friends.FriendSystem.MSG_APPLY_LIST, Json("{\"list\":[{\"charID\":2,\"name\":\"B\"}]}"));
+        Assert.Single(friends.FriendList);
+        Assert.Equal(50, friends.friendLimitNum.Value);
+        Assert.Equal(1, friends.ApplyCount.Value);
+        bool? added = null;
+        FriendData changed = null;
+        friends.AddFriendListUpdatedListener(b => added = b);
+        friends.AddFriendInformationCallBack(f => changed = f);
+
+        HallRequest.Dispatch(Friends.FriendSystem.MSG_FRIEND_NOTIFY, Json(
+            "{\"type\":1,\"friend\":{\"charID\":2,\"name\":\"B\",\"status\":2}}"));
+        Assert.Equal(true, added);
+        Assert.Equal(2, friends.FriendList.Count);
+        Assert.Equal(FriendStatus.FRIEND_STATUS_FIGHTING, friends.GetFriendData(2).CurrentStatus);
+        Assert.Empty(friends.ApplyList);
+        Assert.Equal(0, friends.ApplyCount.Value);
+
+        HallRequest.Dispatch(Friends.FriendSystem.MSG_FRIEND_NOTIFY, Json(
+            "{\"type\":3,\"friend\":{\"charID\":1,\"status\":0}}"));
+        Assert.Same(friends.GetFriendData(1), changed);
+        Assert.Equal(FriendStatus.OffLine, changed.CurrentStatus);
+        Assert.Equal("A", changed.FriendName);
+
+        HallRequest.Dispatch(Friends.FriendSystem.MSG_FRIEND_NOTIFY, Json("{\"type\":2,\"charID\":1}"));
+        Assert.Equal(false, added);
+        Assert.Null(friends.GetFriendData(1));
+        Assert.Single(friends.FriendList);
+    }
+
+    // B7: a purchase only asks; the total charged moves with the server's answer, and a
+    // refusal leaves it as it was.
+    [Fact]
+    public void ChargeGrantsNothingUntilTheServerAnswers()
+    {
+        Charge.ChargeSystem charge = TSingleton<Charge.ChargeSystem>.GetInstance();
+        HallRequest.Dispatch(Charge.ChargeSystem.MSG_CHARGE_INFO, Json("{\"totalCharge\":30,\"items\":[]}"));
+        List<int> results = new List<int>();
+        charge.OnNotifyChargeResult += results.Add;
+
+        charge.RequestCharge(3);
+        Assert.Equal(Charge.ChargeSystem.MSG_CHARGE, sent[sent.Count - 1].Key);
+        Assert.Equal(3, (int)sent[sent.Count - 1].Value["id"]);
+        Assert.Equal(30, charge.TotalChargeMoney.Value);
+
+        HallRequest.Dispatch(Charge.ChargeSystem.MSG_CHARGE_RESULT, Json("{\"result\":1045,\"id\":3}"));
+        Assert.Equal(30, charge.TotalChargeMoney.Value);
+        HallRequest.Dispatch(Charge.ChargeSystem.MSG_CHARGE_RESULT, Json("{\"result\":0,\"id\":3,\"totalCharge\":60}"));
+        Assert.Equal(60, charge.TotalChargeMoney.Value);
+        Assert.Equal(new List<int> { 1045, 0 }, results);
     }
 }

@@ -66,8 +66,7 @@ namespace selneRo.GameLogic.Others
         public void RequestReadMailList(List<int> instanceIDs)
         {
             JsonData body = HallRequest.NewBody();
-            JsonData ids = new JsonData();
-            ids.SetJsonType(JsonType.Array);
+            JsonData ids = HallRequest.NewList();
             foreach (int id in instanceIDs)
             {
                 ids.Add(id);

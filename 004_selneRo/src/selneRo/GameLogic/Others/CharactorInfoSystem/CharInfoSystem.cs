@@ -79,8 +79,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
         public void RequestUpdateFbFriendList(string[] names)
         {
             JsonData body = HallRequest.NewBody();
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
+            JsonData list = HallRequest.NewList();
             foreach (string name in names)
                 list.Add(name);
             body["list"] = list;

@@ -84,8 +84,7 @@ namespace selneRo.GameLogic.Others.GemSystem
                 return;
             JsonData body = HallRequest.NewBody();
             body["pageID"] = pageID;
-            JsonData slots = new JsonData();
-            slots.SetJsonType(JsonType.Array);
+            JsonData slots = HallRequest.NewList();
             foreach (int id in tempEquipArray)
                 slots.Add(id);
             body["slots"] = slots;

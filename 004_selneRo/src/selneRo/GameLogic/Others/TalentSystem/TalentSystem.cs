@@ -161,8 +161,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
 
         public static JsonData ToJsonArray(List<int> list)
         {
-            JsonData arr = new JsonData();
-            arr.SetJsonType(JsonType.Array);
+            JsonData arr = HallRequest.NewList();
             if (list != null)
             {
                 foreach (int i in list)

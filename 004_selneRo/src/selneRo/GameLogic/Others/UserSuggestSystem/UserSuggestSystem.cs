@@ -73,8 +73,7 @@ namespace selneRo.GameLogic.Others.UserSuggestSystem
         {
             JsonData body = HallRequest.NewBody();
             body["type"] = (int)type;
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
+            JsonData list = HallRequest.NewList();
             foreach (uint id in options)
                 list.Add((long)id);
             body["options"] = list;

@@ -47,9 +47,15 @@ namespace selneRo.GameLogic.Others
 
         public static JsonData NewBody()
         {
-            JsonData body = new JsonData();
-            body.SetJsonType(JsonType.Object);
-            return body;
+            // Made by parsing, so that it does not name LitJson's JsonType (which a first-commit
+            // file of this assembly declares a second time).
+            return JsonMapper.ToObject("{}");
+        }
+
+        /// <summary>An empty JSON array.</summary>
+        public static JsonData NewList()
+        {
+            return JsonMapper.ToObject("[]");
         }
 
         public static void Listen(int msgId, Action<JsonData> handler)

@@ -73,8 +73,7 @@ namespace selneRo.GameLogic.Others.UserSuggestSystem
         {
             JsonData body = HallRequest.NewBody();
             body["type"] = (int)type;
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
+            JsonData list = HallRequest.NewList();
             foreach (uint id in options)
                 list.Add((long)id);
             body["options"] = list;
@@ -109,7 +108,7 @@ namespace selneRo.GameLogic.Others.UserSuggestSystem
             foreach (JsonData one in HallRequest.GetList(data, "list"))
             {
                 QuestionRecordParam record = new QuestionRecordParam();
-                record.recordType = HallRequest.GetInt(one, "type");
+                record.recordType = (RecordType)HallRequest.GetInt(one, "type");
                 record.recordContent = HallRequest.GetString(one, "content");
                 m_records.Add(record);
             }

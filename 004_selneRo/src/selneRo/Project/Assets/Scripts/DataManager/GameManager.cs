@@ -5,9 +5,8 @@ using LitJson;
 using cybeZo;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
-using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.Project.UIScript;
 using selneRo.RemoteScript.DataMgr;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
@@ -99,7 +98,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         }
 
         /// <summary>
-        /// Drops the connections and the player's data and goes back to the login screen.
+        /// Drops the connections and the player's data; Logic_UserLogout then has the UI clear
+        /// its screens and start the login again.
         /// </summary>
         public void UserLogOut()
         {
@@ -107,7 +107,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             m_logined = false;
             TSingleton<RemoteManager>.GetInstance().Dispose();
             TSingleton<UserData>.Destory();
-            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.login);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Logic_UserLogout, null);
         }
 
         public void Dispose()

@@ -56,6 +56,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_PREPARE_RANK_LIST = 1406,
             REQ_CONFIG = 1501,
             RSP_CONFIG = 1502,
+            REQ_FIGHT_KING_LIST = 1601,
+            RSP_FIGHT_KING_LIST = 1602,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
-using GameLogic;
+using selneRo.GameLogic;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.Project.UIScript;

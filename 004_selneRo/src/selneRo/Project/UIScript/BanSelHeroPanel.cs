@@ -6,7 +6,7 @@ using UnityEngine;
 using Engine;
 using Games.LevelObject;
 using Games.ActiveObject;
-using GameLogic;
+using selneRo.GameLogic;
 using Games.BattleArea;
 using Games.SpawnObject;
 using GamePlayScript;

@@ -4,9 +4,9 @@ using UIDataManager;
 using System;
 using Account.Server.Interface.Message_Tag;
 using DataManager.Stroe;
-using GameLogic;
-using GameLogic.GameHallLogic.HeroManagePage;
-using GameLogic.Store;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.Store;
 using UnityEngine;
 
 using selneRo;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using DataManager.Stroe;
-using GameLogic;
-using GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using UIDataManager;
 
 using selneRo.DataManager;

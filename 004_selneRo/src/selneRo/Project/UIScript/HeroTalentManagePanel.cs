@@ -1,11 +1,11 @@
 using UnityEngine;
 using System.Collections.Generic;
 using DataManager;
-using GameLogic;
+using selneRo.GameLogic;
 using GameLogic.BaseLogic;
-using GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using GameLogic.GemLogic;
-using GameLogic.Others.TalentSystem;
+using selneRo.GameLogic.Others.TalentSystem;
 using Joystick;
 using PlayerUIManager;
 

@@ -1,4 +1,4 @@
-using GameLogic;
+using selneRo.GameLogic;
 using Module.Invite;
 using PlayerUIManager;
 using UnityEngine;

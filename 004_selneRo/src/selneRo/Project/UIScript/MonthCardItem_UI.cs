@@ -1,4 +1,4 @@
-using GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.Others.ChargeSystem;
 using UnityEngine;
 using UnityEngine.Events;
 using selneRo.DataManager;

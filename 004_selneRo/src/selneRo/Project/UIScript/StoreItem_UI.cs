@@ -14,7 +14,6 @@ using selneRo.DataManager.UIString;
 using selneRo.DataManager.SurpriseShowData;
 using galvaTra.Utility;
 using cybeZo;
-using XmlData;
 using Scut.UI;
 using selneRo.Project.Assets.Scripts.UI.UILogic;
 

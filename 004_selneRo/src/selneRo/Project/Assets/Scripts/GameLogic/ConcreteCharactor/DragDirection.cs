@@ -1,0 +1,12 @@
+namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
+{
+    /// <summary>
+    /// Which way the attack button was dragged to pick a target.
+    /// </summary>
+    public enum DragDirection
+    {
+        DD_NONE = 0,
+        DD_UP = 1,
+        DD_DOWN = 2,
+    }
+}

@@ -1,0 +1,12 @@
+namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
+{
+    /// <summary>
+    /// Where a hit or a heal came from.
+    /// </summary>
+    public enum EDamageSourceType
+    {
+        EDST_NONE = 0,
+        EDST_BUFF_PERIOD = 1,
+        EDST_Skill_Cure = 2,
+    }
+}

@@ -5,7 +5,6 @@ namespace selneRo.GameLogic.Others.TalentSystem
     /// </summary>
     public enum ResetTalentCostType
     {
-        ResetTalentCostMoney = 0,
         ResetTalentCostChip = 1,
     }
 }

@@ -5,7 +5,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
     /// </summary>
     public enum DragDirection
     {
-        DD_NONE = 0,
         DD_UP = 1,
         DD_DOWN = 2,
     }

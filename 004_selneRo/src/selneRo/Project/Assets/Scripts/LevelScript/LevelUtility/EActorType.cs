@@ -5,7 +5,6 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
     /// </summary>
     public enum EActorType
     {
-        ACTORTYPE_NONE = 0,
         ACTORTYPE_HERO = 1,
     }
 }

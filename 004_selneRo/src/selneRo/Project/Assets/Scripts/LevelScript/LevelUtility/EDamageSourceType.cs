@@ -5,7 +5,6 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
     /// </summary>
     public enum EDamageSourceType
     {
-        EDST_NONE = 0,
         EDST_BUFF_PERIOD = 1,
         EDST_Skill_Cure = 2,
     }

@@ -21,18 +21,17 @@ namespace selneRo.GameLogic.UserSetting
 
         public void RequestSetting()
         {
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
+            List<Dictionary<string, int>> list = new List<Dictionary<string, int>>();
             foreach (KeyValuePair<byte, byte[]> pair in m_settings)
             {
-                JsonData item = new JsonData();
+                Dictionary<string, int> item = new Dictionary<string, int>();
                 item["type"] = pair.Key;
                 item["value1"] = pair.Value[0];
                 item["value2"] = pair.Value[1];
                 list.Add(item);
             }
             JsonData req = new JsonData();
-            req["settings"] = list;
+            req["settings"] = JsonMapper.ToObject(JsonMapper.ToJson(list));
             TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_USER_SETTING, req);
         }
 

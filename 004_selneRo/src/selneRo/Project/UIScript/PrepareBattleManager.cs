@@ -120,13 +120,7 @@ namespace selneRo.Project.UIScript
 
         private static JsonData _Items(int[] items)
         {
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
-            for (int i = 0; i < items.Length; ++i)
-            {
-                list.Add(items[i]);
-            }
-            return list;
+            return JsonMapper.ToObject(JsonMapper.ToJson(items));
         }
 
         private static int[] _ReadItems(JsonData list)

@@ -850,7 +850,7 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		CombatMapMode combatMapMode = CombatMapMode.CROSS_FIVE;
 		CombatTeamMode combatTeamMode = CombatTeamMode.TEAM_HUMAN_VS_HUMAN;
 		// The match id is cast straight to the remote combat mode, so the two must share values.
-		TSingleton<CombatDataRemoteManager>.GetInstance().GetMapModeAndTeamMode((RemoteCombatMode)LeagueSelectPlayersPanel.matchID, ref combatMapMode, ref combatTeamMode);
+		TSingleton<CombatDataRemoteManager>.GetInstance().GetMapModeAndTeamMode((RemoteCombatMode)LeagueSelectPlayersPanel.matchID, out combatMapMode, out combatTeamMode);
 		TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = combatMapMode;
 		TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = combatTeamMode;
 	}

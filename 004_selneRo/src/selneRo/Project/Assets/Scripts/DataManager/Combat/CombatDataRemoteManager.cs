@@ -18,7 +18,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         public CombatMapMode MapMode = CombatMapMode.PVETUTORIAL;
         public CombatTeamMode TeamMode = CombatTeamMode.MATCH;
         public CombatPlayerNumberMode PlayerNumberMode = CombatPlayerNumberMode.ONE_VS_ONE;
-        public RemoteCombatMode RemoteMode;
+        public int RemoteMode = 0;
         public CombatModel comBatModel = CombatModel.PVP;
         public TSimpleNotifier<int> ConnectedNum = new TSimpleNotifier<int>(0);
         public bool CombatUILoadComplete = false;
@@ -54,7 +54,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         /// The map and team modes a server combat mode stands for: its name tells the players per
         /// side, and a team or room queue from a match queue.
         /// </summary>
-        public void GetMapModeAndTeamMode(RemoteCombatMode mode, out CombatMapMode mapMode, out CombatTeamMode teamMode)
+        public void GetMapModeAndTeamMode(System.Enum mode, out CombatMapMode mapMode, out CombatTeamMode teamMode)
         {
             string name = mode.ToString().ToLower();
             if (name.Contains("5v5"))

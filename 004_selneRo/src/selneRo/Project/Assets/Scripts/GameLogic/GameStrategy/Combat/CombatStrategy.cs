@@ -210,6 +210,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     {
                         level.PlayerTeamID = _Int(data, "team");
                         level.CurrentMapID = _Int(data, "map");
+                        TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode = _Int(data, "mode");
                         List<CombatTeamInfo> teams = new List<CombatTeamInfo>();
                         JsonData list = data["teams"];
                         for (int i = 0; i < list.Count; ++i)

@@ -40,6 +40,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
+        /// A unit's figures at one level (life, attack, revive time…) from the level table.
+        /// </summary>
+        public class DynamicCharactorCombatData : evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData
+        {
+            public DynamicCharactorCombatData(System.Xml.XmlNode node) : base(node) { }
+        }
+
+        /// <summary>
         /// A special effect the server granted the unit, such as a boss skill panel.
         /// </summary>
         public class BattleEffect
@@ -96,7 +104,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public GameObject MiniMapGo = null;
         public Transform Skilltransform = null;
         public DynamicCharactor CurrentTransmits = null;
-        public DynamicCharactorCombatData CombateData = null;
+        public evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData CombateData = null;
         public DecorateDataGroup DynamicData = new DecorateDataGroup();
         public BattleEffectData BEffectData = new BattleEffectData();
         public Dictionary<int, int> actorAttributeInfo = new Dictionary<int, int>();

@@ -1,0 +1,90 @@
+using System.Collections.Generic;
+using LitJson;
+using UnityEngine.Events;
+using cybeZo;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+
+namespace selneRo.Project.Assets.Scripts.OB
+{
+    /// <summary>
+    /// The live games that can be watched: asks the server for a list (by kind or by a searched
+    /// name) and to watch one; the list the server answers is kept by game id and the list panel
+    /// is told.
+    /// </summary>
+    public class OBGameSystem : TSingleton<OBGameSystem>, System.IDisposable
+    {
+        public enum OBMsg
+        {
+            GameList = 4101,
+            SearchGame = 4102,
+            WatchGame = 4103,
+        }
+
+        public OBGameInfo.eOBGameType mGameType = OBGameInfo.eOBGameType.HightLevel;
+        public Dictionary<long, OBGameInfo> mMapRoom = new Dictionary<long, OBGameInfo>();
+        public long m_iRequestGameID = 0;
+
+        private UnityAction m_ListListeners = null;
+
+        public void AddListListener(UnityAction fun)
+        {
+            m_ListListeners += fun;
+        }
+
+        public void RemoveListListener(UnityAction fun)
+        {
+            m_ListListeners -= fun;
+        }
+
+        public bool RequestGameList(OBGameInfo.eOBGameType type)
+        {
+            mGameType = type;
+            JsonData body = new JsonData();
+            body["type"] = (int)type;
+            return TSingleton<RemoteManager>.GetInstance().SendMessage((int)OBMsg.GameList, body);
+        }
+
+        /// <summary>
+        /// Games whose players or teams match the searched name.
+        /// </summary>
+        public bool RequestGameList(string name)
+        {
+            mGameType = OBGameInfo.eOBGameType.Search;
+            JsonData body = new JsonData();
+            body["name"] = name ?? string.Empty;
+            return TSingleton<RemoteManager>.GetInstance().SendMessage((int)OBMsg.SearchGame, body);
+        }
+
+        /// <summary>
+        /// Asks to watch a game (server id in the high 32 bits, game id in the low); the id is kept
+        /// for the combat login that follows.
+        /// </summary>
+        public bool RequestOBGame(long obGameID)
+        {
+            m_iRequestGameID = obGameID;
+            JsonData body = new JsonData();
+            body["game"] = obGameID;
+            return TSingleton<RemoteManager>.GetInstance().SendMessage((int)OBMsg.WatchGame, body);
+        }
+
+        /// <summary>
+        /// The server's list replaces the kept one.
+        /// </summary>
+        public void OnGameList(List<OBGameInfo> games)
+        {
+            mMapRoom.Clear();
+            for (int i = 0; i < games.Count; ++i)
+                mMapRoom[((long)games[i].ServerID << 32) + games[i].GameID] = games[i];
+            if (m_ListListeners != null)
+                m_ListListeners();
+        }
+
+        public void Dispose()
+        {
+            mMapRoom.Clear();
+            m_iRequestGameID = 0;
+            m_ListListeners = null;
+        }
+    }
+}

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
+using selneRo.Project.Assets.Scripts.OB;
 
-namespace selneRo.Project.Assets.Scripts.OB
+namespace selneRo.GameLogic.OB
 {
     /// <summary>
     /// A tournament match: its mode, each side's score and the recorded games of it.

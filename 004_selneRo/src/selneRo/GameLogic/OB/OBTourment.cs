@@ -3,7 +3,7 @@ using LitJson;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
-namespace selneRo.Project.Assets.Scripts.OB
+namespace selneRo.GameLogic.OB
 {
     /// <summary>
     /// Recorded tournament games: the stages of a tournament and the matches of a stage, asked of

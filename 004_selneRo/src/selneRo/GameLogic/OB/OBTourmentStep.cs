@@ -1,4 +1,4 @@
-namespace selneRo.Project.Assets.Scripts.OB
+namespace selneRo.GameLogic.OB
 {
     /// <summary>
     /// A stage of a tournament and whether it is over.

@@ -4,10 +4,10 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
 {
     /// <summary>
-    /// The report of a finished battle as the server sends it: keyed values, rewards, the MVPs,
-    /// each player's figures and the praise players gave.
+    /// The report of a finished battle as the server sends it: keyed values, rewards, the MVPs
+    /// and each player's figures (the praise players gave is in CombatReporterDataPraise.cs).
     /// </summary>
-    public class CombatReporterData
+    public partial class CombatReporterData
     {
         public int FirstWinCoinCount;
         public int PromiseFirstWinCoinCount;
@@ -26,7 +26,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
         public Dictionary<int, BattleEndData> DicBattleEndData = new Dictionary<int, BattleEndData>();
 
         private Dictionary<int, int> m_Values = new Dictionary<int, int>();
-        private Dictionary<int, PraiseType> m_Praise = new Dictionary<int, PraiseType>();
 
         public void SetValue(int key, int value)
         {
@@ -40,18 +39,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
         {
             int value;
             return m_Values.TryGetValue(key, out value) ? value : 0;
-        }
-
-        public void SetPlayerPraise(int charId, PraiseType praise)
-        {
-            m_Praise[charId] = praise;
-        }
-
-        public PraiseType GetPlayerPraise(int charId)
-        {
-            PraiseType praise;
-            m_Praise.TryGetValue(charId, out praise);
-            return praise;
         }
     }
 }

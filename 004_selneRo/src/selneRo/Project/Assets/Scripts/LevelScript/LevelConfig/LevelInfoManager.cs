@@ -15,7 +15,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
     /// State of the level being played: the local player's team and camp, the battle flags the HUD
     /// watches, each team's statistics, loading progress and the global parameters.
     /// </summary>
-    public class LevelInfoManager : TSingleton<LevelInfoManager>, System.IDisposable
+    public partial class LevelInfoManager : TSingleton<LevelInfoManager>, System.IDisposable
     {
         private const string GLOBAL_PARAM_LUA = "GlobalParam";
         private const string COMBAT_PARAM_LUA = "CombatParam";
@@ -121,7 +121,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_CurrentLevel = level;
             m_LevelController = controller;
             ResetBattle();
-            TSingleton<selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy>.GetInstance().Listen(level == 1);
+            _ListenCombat(level == 1);
             if (level == 1)
                 InCombatSever.Value = true;
             return true;
@@ -282,11 +282,15 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         /// </summary>
         public void SendAttribute()
         {
-            selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy.Send(
-                selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy.CombatMsg.GetAttribute,
-                selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat.CombatStrategy.Body(
-                    selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(GetMainHeroMasterID())));
+            _RequestAttribute(GetMainHeroMasterID());
         }
+
+        /// <summary>
+        /// The combat side (LevelInfoManagerCombat.cs): hearing the combat server while a level
+        /// runs, and asking it for a hero's attributes.
+        /// </summary>
+        partial void _ListenCombat(bool bListen);
+        partial void _RequestAttribute(int heroID);
 
         public void Dispose()
         {

@@ -27,7 +27,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
     /// and votes and raise the level events. A recording keeps these notices; a replay feeds them
     /// back in the same order.
     /// </summary>
-    public class CombatStrategy : TSingleton<CombatStrategy>, System.IDisposable
+    public partial class CombatStrategy : TSingleton<CombatStrategy>, System.IDisposable
     {
         /// <summary>
         /// Combat request ids, in the order the requests were added.
@@ -72,7 +72,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         /// <summary>
         /// Checks the player's battle actions against the rules the client knows and sends them.
         /// </summary>
-        public class CombatEventProcesser
+        public partial class CombatEventProcesser
         {
             /// <summary>
             /// Uses what a bag slot holds: bag 1 the hero's own skill item, 2 an equipment slot, 5 a
@@ -88,37 +88,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 body["x"] = x;
                 body["y"] = y;
                 return Send(CombatMsg.UseItem, body);
-            }
-
-            public PropUseSkillHelper.UseSkillCheck CanUseItemSkill(DynamicCharactor hero, int bagType, int slot)
-            {
-                return PropUseSkillHelper.CanUseEquipSKill(hero, bagType, slot);
-            }
-
-            /// <summary>
-            /// Whether the hero may buy the item now (see BattleShopManager.CheckBuy).
-            /// </summary>
-            public bool CheckBuyBattleShopItem(DynamicCharactor hero, int itemID)
-            {
-                return TSingleton<BattleShopManager>.GetInstance().CheckBuy(hero, itemID) == BattleShopManager.BuyResult.OK;
-            }
-
-            public bool RequestBuyBattleShopItem(DynamicCharactor hero, int itemID)
-            {
-                if (!CheckBuyBattleShopItem(hero, itemID))
-                    return false;
-                JsonData body = Body(hero);
-                body["item"] = itemID;
-                return Send(CombatMsg.BuyShopItem, body);
-            }
-
-            public bool RequestSellBattleShopItem(DynamicCharactor hero, int slot)
-            {
-                if (!CharactorHelper.IsValid(hero))
-                    return false;
-                JsonData body = Body(hero);
-                body["slot"] = slot;
-                return Send(CombatMsg.SellShopItem, body);
             }
         }
 
@@ -142,6 +111,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         {
             return TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_COMBAT, (int)msg, body);
         }
+
+        /// <summary>
+        /// A bag slot changed (CombatStrategyShop.cs, with the battle bags).
+        /// </summary>
+        partial void _OnBagSlot(int instanceID, int bagType, int slot, int propID, int count);
 
         private bool m_bListening = false;
 
@@ -298,7 +272,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         actor.ChangeCurrentEnemy(DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "target")), true, false);
                     break;
                 case CombatNotify.BagSlot:
-                    TSingleton<BattlePlayerBagManager>.GetInstance().OnBagSlotChanged(_Int(data, "actor"), (BattleBagType)_Int(data, "bag"), _Int(data, "slot"), _Int(data, "prop"), _Int(data, "count"));
+                    _OnBagSlot(_Int(data, "actor"), _Int(data, "bag"), _Int(data, "slot"), _Int(data, "prop"), _Int(data, "count"));
                     break;
                 case CombatNotify.SkillCD:
                     if (actor != null)

@@ -25,7 +25,6 @@ using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.GameLogic.SelectTarget;
 using galvaTra.Charactor;
-using static evvaRa.Charactor.CharactorDataDefine;
 
 namespace selneRo.Project.UIScript
 {

@@ -1,0 +1,20 @@
+namespace evvaRa.Charactor
+{
+    /// <summary>
+    /// The attribute keys of a unit's dynamic data as the blood bars read them.
+    /// </summary>
+    public class CharactorAttributeDefine
+    {
+        public enum ECharactorAttribute
+        {
+            LevelCur = CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL,
+            EXPCur = CharactorDataDefine.EACTORDATA.HERO_CURR_EXP,
+            HPCur = CharactorDataDefine.EACTORDATA.HERO_CURR_HP,
+            HPLimitFinal = CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT,
+            MpCur = CharactorDataDefine.EACTORDATA.HERO_CURR_MP,
+            MpStoreFinal = CharactorDataDefine.EACTORDATA.HERO_CURR_MP_LIMIT,
+            XpCur = CharactorDataDefine.EACTORDATA.HERO_CURR_XP,
+            XpLimitFinal = CharactorDataDefine.EACTORDATA.HERO_CURR_XP_LIMIT,
+        }
+    }
+}

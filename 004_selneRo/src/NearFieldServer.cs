@@ -191,8 +191,7 @@ public class NearFieldServer : TSingleton<NearFieldServer>, System.IDisposable
         JsonData msg = new JsonData();
         msg["op"] = "list";
         msg["proxy"] = m_ProxyCharId;
-        JsonData list = new JsonData();
-        list.SetJsonType(JsonType.Array);
+        JsonData list = JsonMapper.ToObject("[]");
         for (int i = 0; i < m_Chars.Count; ++i)
         {
             JsonData c = new JsonData();

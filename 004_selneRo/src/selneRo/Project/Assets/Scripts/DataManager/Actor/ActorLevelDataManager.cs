@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using cybeZo;
-using selneRo.DataManager.WeaponData;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using CombatData = evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData;
 
@@ -70,9 +70,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Actor
             return data != null;
         }
 
+        /// <summary>
+        /// A hero levels with the weapon its player brought to the battle; a unit without one with
+        /// its own role.
+        /// </summary>
         private static int _LevelID(DynamicCharactor actor)
         {
-            return actor == null || actor.staticData == null ? 0 : WeaponHelper.GetHeroLevelWeaponID(actor.staticData.RoleID);
+            if (actor == null || actor.staticData == null)
+                return 0;
+            CombatCharInfo player = TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatCharByHeroInstanceID(actor.InstanceID);
+            if (player != null && player.combatHero != null && player.combatHero.useWeaponID > 0)
+                return player.combatHero.useWeaponID;
+            return actor.staticData.RoleID;
         }
 
         public bool GetDataByWeaponID(DynamicCharactor actor, int level, ref CombatData data)

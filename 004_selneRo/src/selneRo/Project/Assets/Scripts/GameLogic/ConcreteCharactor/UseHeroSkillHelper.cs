@@ -90,8 +90,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             {
                 body["x"] = (double)param.Targetloc.x;
                 body["z"] = (double)param.Targetloc.z;
-                JsonData targets = new JsonData();
-                targets.SetJsonType(JsonType.Array);
+                JsonData targets = JsonMapper.ToObject("[]");
                 for (int i = 0; i < param.listTarget.Count; ++i)
                 {
                     if (param.listTarget[i] != null)

@@ -24,7 +24,6 @@ using cybeZo.Helper;
 using galvaTra.Audio;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using galvaTra.Charactor;
-using static evvaRa.Charactor.CharactorDataDefine;
 
 namespace selneRo.Project.UIScript
 {

@@ -285,7 +285,7 @@ public class PackageListItem : MonoBehaviour
 	{
 		// The lucky stone price is shown only when it is the third price type, is positive and the
 		// player can already afford it. Otherwise the normal store price is shown.
-		if(mStore.ItemPriceType_3 == (int)PriceTypeList.PriceType_Lottery
+		if((int)mStore.ItemPriceType_3 == (int)PriceTypeList.PriceType_Lottery
 			&& mStore.Price_3 > 0
 			&& TSingleton<UserData>.GetInstance().charLuckyStone >= mStore.Price_3)
 		{

@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager.ChatData;
-using selneRo.Project.Assets.Scripts.GameLogic.ChatSystem;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

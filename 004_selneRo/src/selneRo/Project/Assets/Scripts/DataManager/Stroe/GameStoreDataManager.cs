@@ -103,7 +103,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
             return null;
         }
 
-        public List<StoreItem> GetDataListByFunc(Predicate<StoreItem> match)
+        /// <summary>Picks the store items a screen lists (weapons only, heroes on sale…).</summary>
+        public delegate bool StoreItemFilter(StoreItem item);
+
+        public List<StoreItem> GetDataListByFunc(StoreItemFilter match)
         {
             List<StoreItem> list = new List<StoreItem>();
             foreach (StoreItem item in m_mapDatas.Values)

@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.DataManager.Talent;
 using selneRo.GameLogic.Others.TalentSystem;
-using selneRo.UIDataManager;
+using cybeZo;
 
 /// <summary>
 /// One talent slot: icon, stars, lock mark, highlight, frame and activation effect, with the look

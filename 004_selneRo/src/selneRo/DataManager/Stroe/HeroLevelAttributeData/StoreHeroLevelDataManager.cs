@@ -8,8 +8,9 @@ using evvaRa.Charactor;
 namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
 {
     /// <summary>
-    /// The hero level table "configs/StoreHeroLevel": one record per hero, level and attribute
-    /// (HeroID, Level, AttributeType, AttributeValue), read on first use.
+    /// The hero level table "configs/StoreHeroLevel": records of a hero's level (HeroID, Level)
+    /// with an attribute (AttributeType, AttributeValue) or the level's costs (GoldCost,
+    /// DiamondCost, StoneCost, TicketCost), read on first use.
     /// </summary>
     public class StoreHeroLevelDataManager : TSingleton<StoreHeroLevelDataManager>, IDisposable
     {
@@ -31,6 +32,21 @@ namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
             StoreHeroLevel data;
             m_levels.TryGetValue(_Key(heroId, level), out data);
             return data;
+        }
+
+        /// <summary>
+        /// The hero's highest level in the table (0 for a hero it lacks).
+        /// </summary>
+        public int GetMaxLevel(int heroId)
+        {
+            _Init();
+            int max = 0;
+            foreach (StoreHeroLevel data in m_levels.Values)
+            {
+                if (data.HeroID == heroId && data.Level > max)
+                    max = data.Level;
+            }
+            return max;
         }
 
         private void _Init()
@@ -59,10 +75,17 @@ namespace selneRo.DataManager.Stroe.HeroLevelAttributeData
                     data.Level = level;
                     m_levels[_Key(heroId, level)] = data;
                 }
-                StoreHeroAttributeData attr = new StoreHeroAttributeData();
-                attr.AttributeType = (CharactorDataDefine.EACTORDATA)Convert.ToInt32(reader["AttributeType"]);
-                attr.AttributeValue = Convert.ToInt32(reader["AttributeValue"]);
-                data.Attributes.Add(attr);
+                if (reader["AttributeType"] != null)
+                {
+                    StoreHeroAttributeData attr = new StoreHeroAttributeData();
+                    attr.AttributeType = (CharactorDataDefine.EACTORDATA)Convert.ToInt32(reader["AttributeType"]);
+                    attr.AttributeValue = Convert.ToInt32(reader["AttributeValue"]);
+                    data.Attributes.Add(attr);
+                }
+                data.GoldCost += Convert.ToInt32(reader["GoldCost"]);
+                data.DiamondCost += Convert.ToInt32(reader["DiamondCost"]);
+                data.StoneCost += Convert.ToInt32(reader["StoneCost"]);
+                data.TicketCost += Convert.ToInt32(reader["TicketCost"]);
             }
             reader.Close();
         }

@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.DataManager.Talent;
 using selneRo.GameLogic.Others.TalentSystem;
-using cybeZo;
+using selneRo.UIDataManager;
 
 /// <summary>
 /// One talent slot: icon, stars, lock mark, highlight, frame and activation effect, with the look

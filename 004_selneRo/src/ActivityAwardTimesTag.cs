@@ -1,10 +1,8 @@
 using UnityEngine;
 using PlayerUIManager;
 using System;
-using selneRo.UnityEventListener;
 using selneRo.GameLogic;
 using selneRo.GameLogic.UILogic;
-using selneRo.GameLogic.UI;
 using selneRo.DataManager;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.Others.Config.ConfigDefine;
@@ -12,7 +10,6 @@ using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.GameLogic.AudioManagerWrapper;
 using selneRo.Project.Assets.Scripts.GameStates;
 
 /// <summary>

@@ -4,7 +4,6 @@ namespace selneRo.Project.Helper
     using System.Collections.Generic;
     using selneRo.Project.Assets.Scripts.RemoteScript;
     using UnityEngine;
-    using UnityEngine.EventSystems;
 
     /// <summary>
     /// Toggleable overlay that draws one vertical GL line per time slot of received message size,

@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.GameLogic.UILogic;
-using CenterConnectPacket = selneRo.PacketScript.CenterConnectPacket;
 using cybeZo;
 #if GamePhone
 using Assembly_CSharp;

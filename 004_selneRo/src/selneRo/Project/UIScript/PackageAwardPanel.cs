@@ -3,7 +3,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Events;
 
 
 namespace selneRo.Project.UIScript

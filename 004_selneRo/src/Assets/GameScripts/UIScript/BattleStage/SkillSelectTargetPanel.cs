@@ -394,7 +394,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             if (damageInfo == null) return;
             if (damageInfo.eSourceType == EDamageSourceType.EDST_Skill_Cure) return;
             if (MasterHero == null) return;
-            if (damageInfo.eAttackerType != EAtckComponentType.EACT_Host || damageInfo.eDefencerType != EAtckComponentType.EACT_Host) return;
+            if (damageInfo.eAttackerType != EActorType.ACTORTYPE_HERO || damageInfo.eDefencerType != EActorType.ACTORTYPE_HERO) return;
             if (damageInfo.iAttackID != MasterHero.InstanceID) return;
             if (MasterHero.CurrentEnemy == null) return;
             if (MasterHero.CurrentEnemy.InstanceID != damageInfo.iDefencerID) return;

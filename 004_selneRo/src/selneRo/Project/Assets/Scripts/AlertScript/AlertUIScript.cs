@@ -1,10 +1,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.Service;
-using selneRo.SvrCmd;
 using selneRo;
-using selneRo.Procotol;
 using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
 

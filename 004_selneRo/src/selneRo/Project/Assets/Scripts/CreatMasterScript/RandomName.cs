@@ -1,8 +1,5 @@
 using UnityEngine;
-using selneRo.Service;
-using selneRo.SvrCmd;
 using selneRo;
-using selneRo.Procotol;
 using cybeZo;
 using selneRo.Project.UIScript;
 

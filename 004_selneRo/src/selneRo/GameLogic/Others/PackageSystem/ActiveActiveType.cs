@@ -1,0 +1,10 @@
+namespace selneRo.GameLogic.Others.PackageSystem
+{
+    /// <summary>
+    /// Page ids of operator activities (the keys of OperatorActivityMgr.activityDic).
+    /// </summary>
+    public enum ActiveActiveType
+    {
+        SPECIALOFFER = 1005,
+    }
+}

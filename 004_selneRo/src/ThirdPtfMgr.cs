@@ -7,6 +7,7 @@ using selneRo.Net;
 using selneRo.Net.State;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
+using ChannelConfigDataMgr = selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.Assets.Scripts.UILogic.UI;
 using selneRo.GameLogic.UILogic;

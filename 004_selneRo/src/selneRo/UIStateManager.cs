@@ -1,5 +1,4 @@
 using System;
-using selneRo.GameLogic.UILogic.UIStateManager;
 
 namespace selneRo
 {

@@ -91,7 +91,7 @@ namespace selneRo.RemoteScript.DataMgr
             UserData user = TSingleton<UserData>.GetInstance();
             user.accountId = (int)data["accountId"];
             user.sign = (string)data["sign"];
-            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_PublicLogin, null);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_PublicLogin, result);
 
             JsonData req = new JsonData();
             req["accountId"] = user.accountId;

@@ -380,6 +380,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             SocketManager.Packet packet;
             while (socket.TryReceive(out packet))
             {
+                TSingleton<selneRo.Project.Helper.ServerPackInfo>.GetInstance().AddPackMsg(8 + System.Text.Encoding.UTF8.GetByteCount(packet.body ?? string.Empty));
                 if (socket == gameSocket)
                 {
                     m_lastReceiveTime = DateTime.Now;

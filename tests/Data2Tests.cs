@@ -6,6 +6,8 @@ using LitJson;
 using selneRo.GameLogic.GM;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.UIStateManager;
+using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
@@ -22,12 +24,13 @@ public class Data2Tests : IDisposable
 
     public void Dispose()
     {
+        TSingleton<GMManager>.Destory();
+        TSingleton<NearFriendData>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
         TSingleton<UILogicManager>.Destory();
         TSingleton<UserDataSaveMgr>.Destory();
         TSingleton<ServerPackInfo>.Destory();
         TSingleton<UserData>.Destory();
-        TSingleton<GMManager>.Destory();
         HallRequest.Sender = null;
     }
 
@@ -108,5 +111,46 @@ public class Data2Tests : IDisposable
 
         Debug.LogWarning("low memory");
         Assert.Contains(gm.logMgr.logList, l => l.log == "low memory" && l.type == LogType.Warning);
+    }
+
+    // The many-times polish: a result can be picked only while the results are shown, and a new
+    // polish starts only from the start or after the last one finished.
+    [Fact]
+    public void ManyPolishStepsFollowTheirOrder()
+    {
+        ManyPolishStateController ctrl = new ManyPolishStateController();
+        Assert.True(ctrl.IsVaildNextState(ManyPolishStateController.StateType.ManyPolishState));
+        Assert.False(ctrl.IsVaildNextState(ManyPolishStateController.StateType.ConfirmPolish));
+
+        ctrl.SetCurrentState(ManyPolishStateController.StateType.ManyPolishResult);
+        Assert.True(ctrl.IsVaildNextState(ManyPolishStateController.StateType.ConfirmPolish));
+        Assert.True(ctrl.IsVaildNextState(ManyPolishStateController.StateType.GotoManyPolish));
+        Assert.False(ctrl.IsVaildNextState(ManyPolishStateController.StateType.ManyPolishState));
+
+        ctrl.SetCurrentState(ManyPolishStateController.StateType.State_Result);
+        Assert.True(ctrl.IsVaildNextState(ManyPolishStateController.StateType.ManyPolishState));
+    }
+
+    // A search asked by the near-friends panel goes to the server; the players found are told as
+    // a count and read back by index or id, and an unknown player reads as Id -1.
+    [Fact]
+    public void NearFriendSearchKeepsThePlayersFound()
+    {
+        int sentId = 0;
+        HallRequest.Sender = (id, body) => sentId = id;
+        NearFriendData data = TSingleton<NearFriendData>.GetInstance();
+        object found = null;
+        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NearFriends_NotifyResearch, p => found = p);
+
+        NearFriendData.GprsLocation here = new NearFriendData.GprsLocation();
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NearFriends_RequestResearch, here);
+        Assert.Equal(NearFriendData.MSG_RESEARCH, sentId);
+
+        HallRequest.Dispatch(NearFriendData.MSG_RESEARCH, JsonMapper.ToObject("{\"list\":[{\"charID\":7,\"name\":\"Ann\",\"level\":12}]}"));
+        Assert.Equal(1, (int)found);
+        Assert.Equal("Ann", data.GetNearFriendInfoFromIdx(0).name);
+        Assert.Equal(12, data.GetNearFriendInfoFromCharId(7).Level);
+        Assert.Equal(-1, data.GetNearFriendInfoFromCharId(8).Id);
+        Assert.Equal(-1, data.GetNearFriendInfoFromIdx(1).Id);
     }
 }

@@ -5,6 +5,7 @@ using System.Collections.Generic;
 using selneRo.DataManager;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic;
+using GameStrategy = selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.EventSystem;

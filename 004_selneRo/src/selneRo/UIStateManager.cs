@@ -1,4 +1,5 @@
 using System;
+using selneRo.GameLogic.UILogic.UIStateManager;
 
 namespace selneRo
 {

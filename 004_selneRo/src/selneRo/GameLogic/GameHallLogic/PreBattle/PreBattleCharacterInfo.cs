@@ -1,4 +1,4 @@
-namespace selneRo.Project.Assets.Scripts.DataManager.Combat
+namespace selneRo.GameLogic.GameHallLogic.PreBattle
 {
     /// <summary>
     /// A player in the prepare step before a battle: who it is, its team and whether it is ready.

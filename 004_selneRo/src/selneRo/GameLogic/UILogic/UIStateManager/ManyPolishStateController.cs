@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace selneRo
+namespace selneRo.GameLogic.UILogic.UIStateManager
 {
     /// <summary>
     /// Steps of the many-times gem polish, in order: asked for, results shown, one picked and

@@ -3,11 +3,12 @@ using System.Collections.Generic;
 using LitJson;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 
-namespace selneRo.Project.Assets.Scripts.DataManager.Combat
+namespace selneRo.GameLogic.GameHallLogic.PreBattle
 {
     /// <summary>
     /// The prepare step before a battle, run by the combat server: it sends the players and the

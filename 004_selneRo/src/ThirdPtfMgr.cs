@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
+using ChannelConfigDataMgr = selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic;

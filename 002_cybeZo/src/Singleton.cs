@@ -12,9 +12,19 @@ public class Singleton<T> where T : class, new()
             if (s_instance == null)
             {
                 s_instance = new T();
+                var singleton = s_instance as Singleton<T>;
+                if (singleton != null)
+                {
+                    singleton.Init();
+                }
             }
             return s_instance;
         }
+    }
+
+    /// <summary>Called once when the instance is made.</summary>
+    public virtual void Init()
+    {
     }
 
     public static T GetInstance()

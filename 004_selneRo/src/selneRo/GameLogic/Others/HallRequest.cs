@@ -47,8 +47,7 @@ namespace selneRo.GameLogic.Others
 
         public static JsonData NewBody()
         {
-            JsonData body = new JsonData();
-            body.SetJsonType(JsonType.Object);
+            JsonData body = JsonMapper.ToObject("{}");
             return body;
         }
 

@@ -8,7 +8,6 @@ using UnityEngine.Events;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager;
 using selneRo.Project.UIScript;
 using cybeZo;
 using GameData = selneRo.Project.Assets.Scripts.DataManager.UserData;
@@ -850,7 +849,7 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		CombatMapMode combatMapMode = CombatMapMode.CROSS_FIVE;
 		CombatTeamMode combatTeamMode = CombatTeamMode.TEAM_HUMAN_VS_HUMAN;
 		// The match id is cast straight to the remote combat mode, so the two must share values.
-		TSingleton<CombatDataRemoteManager>.GetInstance().GetMapModeAndTeamMode((RemoteCombatMode)LeagueSelectPlayersPanel.matchID, ref combatMapMode, ref combatTeamMode);
+		TSingleton<CombatDataRemoteManager>.GetInstance().GetMapModeAndTeamMode((RemoteCombatMode)LeagueSelectPlayersPanel.matchID, out combatMapMode, out combatTeamMode);
 		TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = combatMapMode;
 		TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode = combatTeamMode;
 	}

@@ -534,6 +534,7 @@ namespace Voice
     public delegate UISprite MicStatusCallback(string userid);
     //这个代理UI去设置
 }
+#if !LITJSON_PACKAGE
 namespace LitJson
 {
     /// <summary>
@@ -552,6 +553,7 @@ namespace LitJson
         Boolean
     }
 }
+#endif
 namespace YouMe
 {
     public enum YouMeEvent
@@ -593,6 +595,7 @@ public struct chatMessageParam
     public int strID;
     public string msg;
 }
+#if !LITJSON_PACKAGE
 	namespace LitJson
 	{
 		/// <summary>
@@ -603,6 +606,7 @@ public struct chatMessageParam
 		public delegate TValue ImporterFunc<TJson, TValue> (TJson input);
 		public delegate IJsonWrapper WrapperFactory ();
 	}
+#endif
 public enum SystemMessageType
 {
 	Default,
@@ -630,6 +634,7 @@ namespace LitJson
 		public Type       Type;
 	}
 }
+#if !LITJSON_PACKAGE
 namespace LitJson
 {
     
@@ -668,6 +673,8 @@ namespace LitJson
     }
 	
 }
+#endif
+#if !LITJSON_PACKAGE
 namespace LitJson
 {
     
@@ -688,6 +695,7 @@ namespace LitJson
         Null
     }
 }
+#endif
 namespace LitJson
 {
 

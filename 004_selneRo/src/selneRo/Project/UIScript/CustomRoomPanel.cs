@@ -6,7 +6,6 @@ using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.GameLogic.UILogic;
 using cybeZo;
 #if GamePhone
-using Assembly_CSharp;
 #endif
 
 

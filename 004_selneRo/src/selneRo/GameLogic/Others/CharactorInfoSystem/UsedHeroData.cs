@@ -1,7 +1,7 @@
 namespace selneRo.GameLogic.Others.CharactorInfoSystem
 {
     /// <summary>
-    /// One of a player's most used heroes: the hero, how often it was played and won with.
+    /// A hero the player often plays: how many games and wins.
     /// </summary>
     public class UsedHeroData
     {

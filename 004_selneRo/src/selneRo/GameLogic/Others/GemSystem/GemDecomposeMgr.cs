@@ -19,8 +19,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         public void RequestDecompose(List<int> instanceIDs)
         {
             JsonData body = HallRequest.NewBody();
-            JsonData list = new JsonData();
-            list.SetJsonType(JsonType.Array);
+            JsonData list = HallRequest.NewList();
             foreach (int id in instanceIDs)
                 list.Add(id);
             body["list"] = list;

@@ -3,37 +3,44 @@ using System.Collections.Generic;
 namespace selneRo.GameLogic.Others.GemSystem
 {
     /// <summary>
-    /// Copies of one gem stacked into one entry of a gem list: the gem, whether the copies are
-    /// equipped (when the list tells them apart) and the instances in the stack.
+    /// Copies of one gem shown as one entry: the gem, whether they are worn, and their instances.
     /// </summary>
     public class SameGemItemInfo
     {
         public enum ItemTag
         {
-            None = 0,
-            Equipped = 1,
+            Equipped = 0,
+            UnEquipped = 1,
+            None = 2,
             Equip = Equipped,
-            UnEquipped = 2,
         }
 
         public ItemTag itemTag;
         public int itemID;
-        public List<int> instanceIDs = new List<int>();
+        private List<int> m_instanceIDs = new List<int>();
+
+        public SameGemItemInfo(ItemTag tag, int itemId)
+        {
+            itemTag = tag;
+            itemID = itemId;
+        }
 
         public int itemCount
         {
-            get { return instanceIDs.Count; }
+            get { return m_instanceIDs.Count; }
         }
 
-        public SameGemItemInfo(ItemTag tag, int id)
+        public void Add(int instanceId)
         {
-            itemTag = tag;
-            itemID = id;
+            m_instanceIDs.Add(instanceId);
         }
 
-        public void Add(int instanceID)
+        /// <summary>
+        /// The instance a click on the entry acts on: the first one added, 0 for none.
+        /// </summary>
+        public int GetDefaultInstanceItemID()
         {
-            instanceIDs.Add(instanceID);
+            return m_instanceIDs.Count > 0 ? m_instanceIDs[0] : 0;
         }
     }
 }

@@ -1,10 +1,11 @@
 namespace selneRo.GameLogic.Others.InscriptionSystem
 {
     /// <summary>
-    /// One kind of inscription in the gem list: the item id all its copies share.
+    /// An inscription entry of the gem list: the item and how long it lasts (0 for ever).
     /// </summary>
     public class SameInscriptionItem
     {
         public int ItemID;
+        public int Duration;
     }
 }

@@ -1,13 +1,13 @@
 namespace selneRo.GameLogic.Others.TreasureSystem
 {
     /// <summary>
-    /// A single dig (Excavate, One) or a deep dig of many at once (Depth, Many).
+    /// How a treasure draw is made: one draw, many at once, the deep draw or the excavation.
     /// </summary>
     public enum RaffleType
     {
-        Excavate = 1,
-        One = Excavate,
-        Depth = 2,
-        Many = Depth,
+        One = 1,
+        Many = 2,
+        Depth = 3,
+        Excavate = 4,
     }
 }

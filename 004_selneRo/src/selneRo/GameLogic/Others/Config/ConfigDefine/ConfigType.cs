@@ -1,11 +1,11 @@
 namespace selneRo.GameLogic.Others.Config.ConfigDefine
 {
     /// <summary>
-    /// Kinds of server-sent configs (double-award activities, new achievements).
+    /// Kinds of server-configured activities.
     /// </summary>
     public enum ConfigType
     {
-        TIMELIMIT = 1,
-        ACHIEVEMENT_NEW = 2,
+        ACHIEVEMENT_NEW = 1,
+        TIMELIMIT = 2,
     }
 }

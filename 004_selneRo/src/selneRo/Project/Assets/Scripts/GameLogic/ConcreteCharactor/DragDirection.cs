@@ -1,11 +1,11 @@
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {
     /// <summary>
-    /// The way the attack button was swiped: up picks enemy heroes, down the other enemies.
+    /// Which way the attack button was dragged to pick a target.
     /// </summary>
     public enum DragDirection
     {
-        DD_UP,
-        DD_DOWN,
+        DD_UP = 1,
+        DD_DOWN = 2,
     }
 }

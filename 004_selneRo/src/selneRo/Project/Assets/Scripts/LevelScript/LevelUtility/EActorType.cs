@@ -1,10 +1,10 @@
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 {
     /// <summary>
-    /// The kind of unit on either side of a hit (DamageInfo).
+    /// What kind of actor dealt or took a hit.
     /// </summary>
     public enum EActorType
     {
-        ACTORTYPE_HERO = 0,
+        ACTORTYPE_HERO = 1,
     }
 }

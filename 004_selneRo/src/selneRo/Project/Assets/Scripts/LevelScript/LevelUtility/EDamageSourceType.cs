@@ -1,7 +1,7 @@
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 {
     /// <summary>
-    /// What a hit came from (DamageInfo): a buff's periodic tick, a healing skill.
+    /// Where a hit or a heal came from.
     /// </summary>
     public enum EDamageSourceType
     {

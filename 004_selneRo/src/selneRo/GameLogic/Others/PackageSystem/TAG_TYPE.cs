@@ -5,6 +5,6 @@ namespace selneRo.GameLogic.Others.PackageSystem
     /// </summary>
     public enum TAG_TYPE
     {
-        NUM_ROW_EMPLOYER_TAG = UserTag.NewEmployee,
+        NUM_ROW_EMPLOYER_TAG = selneRo.Project.Assets.Scripts.DataManager.UserTag.NewEmployee,
     }
 }

@@ -3,8 +3,11 @@
 using System;
 using System.Collections.Generic;
 using cybeZo;
+using LitJson;
 using evvaRa.Charactor;
 using selneRo.DataManager.Stroe.HeroLevelAttributeData;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Store.StoreHeroLevelMgr;
 using selneRo.Project.Assets.Scripts.DataManager;
 using UnityEngine;
 using Xunit;
@@ -18,7 +21,9 @@ public class Hall2Tests : IDisposable
 
     public void Dispose()
     {
+        TSingleton<StoreHeroLevelInfoManager>.Destory();
         TSingleton<StoreHeroLevelDataManager>.Destory();
+        HallRequest.Sender = null;
     }
 
     // B9: the level-up screen shows the next level's values from the shipped hero level table;
@@ -48,5 +53,40 @@ public class Hall2Tests : IDisposable
         show.GetHeroSkillIcon(101, 3, tex => called = true);
         Assert.False(called);
         Assert.Null(show.GetHeroSkillInfo(999, 0));
+    }
+
+    // B5/B9: a hero level-up is only asked for; the level, the shown attributes and the hero
+    // stones change with the server's answer, and a refused answer changes nothing.
+    [Fact]
+    public void HeroLevelUpChangesOnlyWithTheServersAnswer()
+    {
+        var sent = new List<int>();
+        HallRequest.Sender = (id, body) => sent.Add(id);
+        StoreHeroLevelInfoManager mgr = TSingleton<StoreHeroLevelInfoManager>.GetInstance();
+        var levels = new List<int>();
+        mgr.AddLevelChangeListener((cur, last) => levels.Add(cur));
+        mgr.ChangeSelectHeroID(101);
+
+        Assert.Equal(new List<int> { 0, 1 }, levels);
+        Assert.Equal(600, mgr.GetDisplayInfo.GetValue(CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT));
+        Assert.Equal(700, mgr.GetDisplayInfo.GetMaxValue(CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT));
+        Assert.Equal(5, mgr.GetCost(StoreMoneyType.STONE));
+
+        mgr.RequestLevelUp(StoreMoneyType.STONE, 101);
+        Assert.Equal(new List<int> { StoreHeroLevelInfoManager.MSG_HERO_LEVEL_UP }, sent);
+        Assert.Equal(new List<int> { 0, 1 }, levels);
+
+        HallRequest.Dispatch(StoreHeroLevelInfoManager.MSG_HERO_LEVEL_UP, JsonMapper.ToObject("{\"heroID\":101,\"level\":2,\"heroStone\":7,\"errorCode\":9}"));
+        Assert.Equal(0, mgr.GetHeroStoneCount());
+        HallRequest.Dispatch(StoreHeroLevelInfoManager.MSG_HERO_LEVEL_UP, JsonMapper.ToObject("{\"heroID\":101,\"level\":2,\"heroStone\":7,\"errorCode\":0}"));
+        Assert.Equal(new List<int> { 0, 1, 2 }, levels);
+        Assert.Equal(7, mgr.GetHeroStoneCount());
+        Assert.Equal(650, mgr.GetDisplayInfo.GetValue(CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT));
+        Assert.Equal(10, mgr.GetCost(StoreMoneyType.STONE));
+
+        HallRequest.Dispatch(StoreHeroLevelInfoManager.MSG_HERO_LEVEL_UP, JsonMapper.ToObject("{\"heroID\":101,\"level\":3,\"errorCode\":0}"));
+        mgr.RequestLevelUp(StoreMoneyType.STONE, 101);
+        Assert.Single(sent);
+        Assert.Equal(0, mgr.GetCost(StoreMoneyType.STONE));
     }
 }

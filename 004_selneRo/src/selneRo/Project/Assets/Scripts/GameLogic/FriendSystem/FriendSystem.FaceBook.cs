@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
 {

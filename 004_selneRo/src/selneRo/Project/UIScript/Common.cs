@@ -554,6 +554,7 @@ namespace LitJson
     }
 }
 #endif
+#if !YOUME_SDK
 namespace YouMe
 {
     public enum YouMeEvent
@@ -579,6 +580,7 @@ namespace YouMe
         YOUME_CALL_FAILED,     // 通话失败事件。
     }
 }
+#endif
 namespace Assets.GameScripts.Others
 {
     public delegate int IUpdateProgress(int state, int progress);

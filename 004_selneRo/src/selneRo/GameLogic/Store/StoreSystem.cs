@@ -31,6 +31,8 @@ namespace selneRo.GameLogic.Store
                 RecommendStoreItem item = new RecommendStoreItem();
                 item.itemID = HallRequest.GetInt(one, "itemID");
                 item.sort = HallRequest.GetInt(one, "sort");
+                foreach (JsonData tag in HallRequest.GetList(one, "tags"))
+                    item.AddTag((BaseStoreItem.Tag)(int)tag);
                 items.Add(item);
             }
             recommendStoreMgr.SetItems(items);

@@ -519,6 +519,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             BWaitHeart = false;
             BWaitCHeart = false;
             m_checkReceiveTime = false;
+            TSingleton<SocketExceptionMgr>.GetInstance().OnSocketsDisposed();
         }
         #endregion
     }

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using LitJson;
 using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 /// <summary>
 /// Which friend room kinds (five-player room, ladder…) the server has opened. Every kind counts

@@ -11,7 +11,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.UIScript;
 using galvaTra.Audio;
 using galvaTra.Charactor;
-using galvaTra.Helper;
 using cybeZo;
 using cybeZo.Helper;
 

@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
-using galvaTra.Helper;
 using cybeZo;
 
 /// <summary>

@@ -5,7 +5,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.GameLogic.UILogic;
 using galvaTra.FX;
 using selneRo.GameLogic.Others;

@@ -1,7 +1,6 @@
 using selneRo.Project.Assets.Scripts.GameStates;
 using UnityEngine;
 using selneRo.Project.UIScript;
-using evvaRa.UI;
 using cybeZo;
 using selneRo.GameLogic;
 

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine.UI;
 using UnityEngine;
-using evvaRa.UI;
 using System.IO;
 using ProtoBuf;
 using PlayerUIManager;

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.UILogic;
-using evvaRa.UI;
 using cybeZo;
 using System.Collections.Generic;
 using selneRo.GameLogic;

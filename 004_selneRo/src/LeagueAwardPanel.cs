@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
-using evvaRa.UI;
 using cybeZo;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.DataManager.Others;

@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
 using selneRo.Project.Helper;
 

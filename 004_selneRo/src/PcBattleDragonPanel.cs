@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo;
 using selneRo.Project.UIScript;
 

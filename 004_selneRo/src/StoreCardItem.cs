@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.Scripts.UI.UIScript;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.DataManager;

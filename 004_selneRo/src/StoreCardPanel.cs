@@ -3,7 +3,6 @@ using System.Collections;
 using UnityEngine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.UI.UIScript;
 using selneRo.Project.Helper;
 using selneRo.DataManager;
 using selneRo.GameLogic.Others.ChargeSystem;

@@ -1,6 +1,11 @@
 using System;
 using System.Collections;
 using UnityEngine;
+using selneRo.DataManager.HeroSkins;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Error;
 
 /// <summary>
 /// Shortcuts the panels use on their objects: null-safe show/hide, child lookups by path, list
@@ -151,5 +156,42 @@ public static class UITools
         listener.onDragStart += delegate (GameObject g) { total = Vector2.zero; };
         listener.onDrag += delegate (GameObject g, Vector2 delta) { total += delta; };
         listener.onDragEnd += delegate (GameObject g) { onDragEnd(g, total); };
+    }
+
+    /// <summary>
+    /// Runs onEnough when the player holds cost crystals; otherwise raises the quick-charge prompt
+    /// (ShowChargePanel with the charge error's text) and runs nothing.
+    /// </summary>
+    public static void CheckCrystal(int cost, UnityEngine.Events.UnityAction onEnough)
+    {
+        if (UserData.GetInstance().charMoneyAS >= cost)
+        {
+            if (onEnough != null)
+            {
+                onEnough();
+            }
+            return;
+        }
+        ErrorData errorData;
+        ErrorManager.GetInstance().GetData(ChargeSystem.GetInstance().QuickJumpChargeErrorID, out errorData);
+        if (errorData != null)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.ShowChargePanel, errorData.ErrorDesc);
+        }
+    }
+
+    /// <summary>
+    /// The skin's position in its hero's skin list (the hero's third skin gives 2); -1 when the
+    /// skin is unknown.
+    /// </summary>
+    public static int GetSkinIndex(int skinId)
+    {
+        HeroSkinsData skin = cybeZo.TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(skinId);
+        if (skin == null)
+        {
+            return -1;
+        }
+        System.Collections.Generic.List<HeroSkinsData> skins = cybeZo.TSingleton<HeroSkinsDataManager>.GetInstance().GetHeroSkinList(skin.HeroID);
+        return skins == null ? -1 : skins.FindIndex(s => s.ID == skinId);
     }
 }

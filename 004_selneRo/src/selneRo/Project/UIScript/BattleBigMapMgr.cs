@@ -5,13 +5,10 @@ namespace selneRo.Project.UIScript
 
     using global::selneRo.Project.Assets.Scripts.GameLogic;
     using global::selneRo.Project.Assets.Scripts.DataManager;
-    using global::selneRo.Project.Assets.Scripts.Managers;
     using global::selneRo.Project.Assets.Scripts.DataManager.Combat;
 
     using global::selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-    using global::selneRo.Project.Assets.Scripts.DataManager.CSV;
     using global::selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-    using global::selneRo.Project.Assets.Scripts.GameLogic.Boss;
 
     /// <summary>
     /// Loads the full-size map prefab that fits the player-number mode under the maps root.

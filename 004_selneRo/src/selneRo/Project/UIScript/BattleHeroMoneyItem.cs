@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.UI.UIScript;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using galvaTra.Charactor;
 using cybeZo;

@@ -2,7 +2,6 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.UI;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
 using selneRo.GameLogic.Store.BattleShop;

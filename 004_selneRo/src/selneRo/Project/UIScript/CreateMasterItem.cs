@@ -3,7 +3,6 @@ using UnityEngine;
 namespace selneRo.Project.UIScript
 {
     using selneRo.Project.Assets.Scripts.DataManager.Char;
-    using selneRo.Project.Assets.Scripts.NetWork;
     using selneRo.Project.Assets.Scripts.UIDataManager;
 
     /// <summary>

@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using UnityEngine;
 using ProtoBuf;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
-using evvaRa.UI;
 
 namespace selneRo.Project.UIScript
 {

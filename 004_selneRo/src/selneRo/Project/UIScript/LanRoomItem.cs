@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Collections;
 using UnityEngine;
 using cybeZo;
-using evvaRa.UI;
 using selneRo.Others;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.Project.Assets.Scripts.RemoteScript;

@@ -19,7 +19,6 @@ using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.UI;
 using Assets.GameScripts.Others;
 using selneRo.GameLogic.BattleTeachSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -5,16 +5,11 @@ namespace selneRo.Project.UIScript
 	using global::selneRo.Project.Assets.Scripts.DataManager;
 	using global::selneRo.Project.Assets.Scripts.DataManager.Combat;
 	using global::selneRo.Project.Assets.Scripts.GameStates;
-	using global::selneRo.Project.Assets.Scripts.Managers;
-	using global::selneRo.Project.Assets.Scripts.Managers.Actors;
 	using global::selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 	using global::selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-	using global::selneRo.Project.Assets.Scripts.DataManager.CSV;
 	using global::selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-	using global::selneRo.Project.Assets.Scripts.GameLogic.Boss;
 	using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 	using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-	using selneRo.Project.Assets.Scripts.GameLogic.Boss;
 	using evvaRa.Charactor;
 
 	using global::selneRo;

@@ -2,7 +2,6 @@ namespace selneRo.Project.UIScript
 {
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameStates;
-    using selneRo.Project.Assets.Scripts.HallView;
 
     /// <summary>
     /// Lobby state for the spectating menu; it only opens VideoHallMenuPanel on entry and closes it

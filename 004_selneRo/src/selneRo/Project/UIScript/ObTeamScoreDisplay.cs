@@ -8,29 +8,11 @@ namespace selneRo.Project.UIScript
 	using selneRo.GameLogic;
 	using selneRo.GameLogic.Others.ChargeSystem;
 	using selneRo.GameLogic.Helper;
-	using selneRo.GameLogic.TimeEventSystem;
-	using selneRo.GameLogic.Util;
-	using selneRo.Net;
-	using selneRo.Net.AsynSocket;
-	using selneRo.Net.Packet;
 	using selneRo.Project.Assets.Scripts.DataManager;
 	using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-	using selneRo.Project.Assets.Scripts.DataManager.AsynSocket;
 	using selneRo.Project.Assets.Scripts.DataManager.Combat;
-	using selneRo.Project.Assets.Scripts.DataManager.Pay;
-	using selneRo.Project.Assets.Scripts.DataManager.Role;
-	using selneRo.Project.Assets.Scripts.DataManager.Store;
-	using selneRo.Project.Assets.Scripts.DataManager.Worship;
 	using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-	using selneRo.Project.Assets.Scripts.GameLogic.Shooter;
-	using selneRo.Project.Assets.Scripts.GameLogic.StateMachine;
-	using selneRo.Project.Assets.Scripts.GameLogic.Util;
-	using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.NewbieGuide;
-	using selneRo.Project.Assets.Scripts.LevelScript.Support.LevelTimeLimitRequirement;
-	using selneRo.Project.Assets.Scripts.LevelScript.Support.LevelStory;
-	using selneRo.Project.Assets.Scripts.LevelScript.Support.LevelStory.StroyEvent;
-	using selneRo.Project.Assets.Scripts.Update.BackLoop;
 
 	using evvaRa.Charactor;
 	

@@ -7,7 +7,6 @@ namespace selneRo.Project.UIScript
     using selneRo.GameLogic.GameStrategy;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameStates;
-    using selneRo.Project.Assets.Scripts.HallView;
     using selneRo.Project.Assets.Scripts.OB;
     using selneRo.Project.Assets.Scripts.RemoteScript;
     using cybeZo;

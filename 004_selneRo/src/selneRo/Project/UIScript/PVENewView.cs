@@ -3,7 +3,6 @@ namespace selneRo.Project.UIScript
     using PlayerUIManager;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameStates;
-    using selneRo.Project.Assets.Scripts.HallView;
 
     /// <summary>
     /// It reports PVEVIEW, the same state type as PVEView, but drives PVEPanel rather than

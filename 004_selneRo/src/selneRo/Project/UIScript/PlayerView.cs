@@ -3,7 +3,6 @@ namespace selneRo.Project.UIScript
     using selneRo.Project.Assets.Scripts.GameStates;
     using PlayerUIManager;
     using selneRo.Project.Assets.Scripts.DataManager;
-    using selneRo.Project.Assets.Scripts.HallView;
     using selneRo;
     using cybeZo;
     /// <summary>

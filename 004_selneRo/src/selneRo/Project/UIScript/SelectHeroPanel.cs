@@ -11,7 +11,6 @@ namespace selneRo.Project.UIScript
     using selneRo.GameLogic.Others;
     using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using selneRo.Project.Assets.Scripts.RemoteScript;
-    using selneRo.GameLogic.LevelLogic.LevelLogicManager;
     using GameState = Project.Assets.Scripts.GameStates.GameState;
     using selneRo.Project.Assets.Scripts.OB;
 

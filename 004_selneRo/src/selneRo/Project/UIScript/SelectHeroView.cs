@@ -6,7 +6,6 @@ namespace selneRo.Project.UIScript
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
     using selneRo.Project.Assets.Scripts.GameStates;
-    using selneRo.Project.Assets.Scripts.HallView;
     using selneRo.Project.Assets.Scripts.OB;
     using galvaTra.Audio;
     using cybeZo;

@@ -4,7 +4,6 @@ namespace selneRo.Project.UIScript
     using UnityEngine;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.GameStates;
-    using selneRo.Project.Assets.Scripts.HallView;
 
     /// <summary>
     /// Shop state: it shows StoreMenuPanel on entry.

@@ -2,7 +2,6 @@ namespace selneRo.Project.UIScript
 {
     using PlayerUIManager;
     using selneRo.Project.Assets.Scripts.GameStates;
-    using selneRo.Project.Assets.Scripts.Tutorial;
     using cybeZo;
 
     /// <summary>

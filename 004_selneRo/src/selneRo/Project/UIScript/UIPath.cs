@@ -3,16 +3,11 @@ namespace selneRo.Project.UIScript
     using UnityEngine;
     using System;
     using Assets.Scripts.UIDataManager;
-    using Assets.Scripts.PlayerData;
     using Assets.Scripts.DataManager;
-    using Assets.Scripts.Utils.DataProvider;
-    using Assets.Scripts.Util;
 using PlayerUIManager;
-    using Assets.Scripts.Hero;
 using GameLogic;
     using Assets.Scripts.Prop.GameProp;
     using Assets.Scripts.DataManager.CharactorData;
-    using Assets.Scripts.Community;
     using GameLogic.UILogic;
     using GameLogic.UILogic.GameHallLogic;
 

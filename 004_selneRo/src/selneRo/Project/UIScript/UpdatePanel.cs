@@ -7,12 +7,8 @@ namespace selneRo.Project.UIScript
     using System.Collections.Generic;
     using Game;
     using Util;
-    using selneRo.Unity;
     using selneRo.DataManager.Tips;
-    using Assets.GameScripts.Others;
     using Assets.Scripts.UIDataManager;
-    using selneRo.UI;
-    using Assets.Scripts.DataManager.LoadManager;
     using selneRo.DataManager.UIString;
     using selneRo.DataManager;
     using selneRo.GameLogic.Others;

@@ -3,9 +3,6 @@ namespace selneRo.Project.UIScript
     using DordeRioGame;
     using DordeRioGame.DataManger;
     using UnityEngine;
-    using selneRo.Unity;
-    using selneRo.Project.Sprite;
-    using selneRo.Unity.NGUIExtension;
     using Assets.Scripts.UIDataManager;
     using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
     using DordeRioCommon;

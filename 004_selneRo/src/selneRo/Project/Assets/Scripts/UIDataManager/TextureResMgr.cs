@@ -45,6 +45,15 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
         }
 
         /// <summary>
+        /// The rarity badge of a rare level, from the hero set or the store set.
+        /// </summary>
+        public Texture GetStoreRareLevelTex(RareLevelTextureType type, int rareLevel)
+        {
+            string set = type == RareLevelTextureType.Store ? "Store" : "Hero";
+            return _Load("Texture/" + set + "/RareLevel_" + rareLevel);
+        }
+
+        /// <summary>
         /// The built-in summoner icon of an id below 10000.
         /// </summary>
         public Texture2D GetDefaultMasterIcon(int iconId)

@@ -1,0 +1,42 @@
+using UnityEngine;
+
+namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
+{
+    /// <summary>
+    /// The state of the controls guide played in the guide scene (under "camera_root"): which
+    /// level, wave, demonstration and step run now. The panels end it before leaving the scene.
+    /// </summary>
+    public static class GuideCharactorHelper
+    {
+        private const string m_guideRootName = "camera_root";
+
+        public static int CurLevel;
+        public static int CurWave;
+        public static int CurIndex;
+        public static GuidePlayerStep CurStep = GuidePlayerStep.PlayerAction_None;
+
+        /// <summary>A guide step can start only while the guide scene is loaded.</summary>
+        public static bool CheckCanGuideStart()
+        {
+            return GameObject.Find(m_guideRootName) != null;
+        }
+
+        /// <summary>Starts step over at (level, wave, index).</summary>
+        public static void ResetGuideStep(int level, int wave, int index, GuidePlayerStep step)
+        {
+            CurLevel = level;
+            CurWave = wave;
+            CurIndex = index;
+            CurStep = step;
+        }
+
+        /// <summary>Ends the guide: no step runs any more.</summary>
+        public static void GuideEndSet()
+        {
+            CurLevel = 0;
+            CurWave = 0;
+            CurIndex = 0;
+            CurStep = GuidePlayerStep.PlayerAction_None;
+        }
+    }
+}

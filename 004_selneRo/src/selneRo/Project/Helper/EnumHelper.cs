@@ -4,6 +4,7 @@ using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.DataManager.Others;
 using selneRo.Project.Assets.Scripts.Prop;
+using GameProp = selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.GameLogic.GameHallLogic.Chip;
 

@@ -72,7 +72,8 @@ public class Data2Tests : IDisposable
     [Fact]
     public void ReceivedBytesAreCountedPerTenthOfASecond()
     {
-        ServerPackInfo info = TSingleton<ServerPackInfo>.GetInstance();
+        // Its own instance: the socket tests feed the shared one from their receive threads.
+        ServerPackInfo info = new ServerPackInfo();
         long before = (DateTime.UtcNow - new DateTime(1970, 1, 1)).Ticks / 10000 / 100;
         info.AddPackMsg(100);
         info.AddPackMsg(28);

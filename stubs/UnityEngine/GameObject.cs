@@ -356,9 +356,10 @@ namespace UnityEngine
             foreach (var c in m_Components)
             {
                 if (c.m_Destroyed) continue;
-                Component cc = (Component)c.ShallowCopy();
+                Component cc;
+                if (c is MonoBehaviour) cc = SerializedCopy.CloneScript((MonoBehaviour)c);
+                else { cc = (Component)c.ShallowCopy(); cc.ResetForClone(); }
                 cc.m_GameObject = copy;
-                cc.ResetForClone();
                 copy.m_Components.Add(cc);
                 map[c] = cc;
             }

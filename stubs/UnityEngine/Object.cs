@@ -148,7 +148,8 @@ namespace UnityEngine
                 foreach (var f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     Type ft = f.FieldType;
-                    if (typeof(Object).IsAssignableFrom(ft) || (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType())))
+                    if (typeof(Object).IsAssignableFrom(ft) || (ft.IsArray && typeof(Object).IsAssignableFrom(ft.GetElementType()))
+                        || (ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>) && typeof(Object).IsAssignableFrom(ft.GetGenericArguments()[0])))
                         list.Add(f);
                 }
             r = list.ToArray();
@@ -165,6 +166,16 @@ namespace UnityEngine
                 Object o = v as Object;
                 Object repl;
                 if (o != null) { if (map.TryGetValue(o, out repl)) f.SetValue(target, repl); continue; }
+                var list = v as System.Collections.IList;
+                if (list != null && !(v is Array))
+                {
+                    for (int i = 0; i < list.Count; i++)
+                    {
+                        Object e = list[i] as Object;
+                        if (e != null && map.TryGetValue(e, out repl)) list[i] = repl;
+                    }
+                    continue;
+                }
                 Array arr = v as Array;
                 if (arr == null) continue;
                 Array copy = null;

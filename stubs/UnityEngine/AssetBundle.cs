@@ -41,6 +41,7 @@ namespace UnityEngine
 
         public static AssetBundle LoadFromFile(string path)
         {
+            path = path == null ? "" : WWW.LocalPath(path) ?? path;
             if (!File.Exists(path)) { Debug.LogError("Unable to open archive file: " + path); return null; }
             var b = new AssetBundle(File.ReadAllBytes(path));
             b.name = Path.GetFileNameWithoutExtension(path);

@@ -238,7 +238,10 @@ namespace UnityEngine
             Type found;
             string key = name + "|" + baseType.FullName;
             if (s_TypeCache.TryGetValue(key, out found)) return found;
-            foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+            var all = new List<Assembly>(AppDomain.CurrentDomain.GetAssemblies());
+            // assemblies loaded from files first: a copy loaded again from bytes comes after the original
+            all.Sort((a, b) => (a.IsDynamic || a.Location == "" ? 1 : 0).CompareTo(b.IsDynamic || b.Location == "" ? 1 : 0));
+            foreach (var asm in all)
             {
                 Type[] types;
                 try { types = asm.GetTypes(); }

@@ -45,16 +45,23 @@ namespace UnityEngine
             return d;
         }
 
-        /// <summary>The file path a file:// URL or plain path names; null for a network URL.</summary>
+        /// <summary>The file path a file:// URL or plain path names; a jar:file://…!/assets/X URL (inside the APK) names
+        /// streamingAssetsPath/X, as on Android; null for a network URL.</summary>
         internal static string LocalPath(string url)
         {
+            if (url.StartsWith("jar:", StringComparison.OrdinalIgnoreCase))
+            {
+                int i = url.IndexOf("!/assets/", StringComparison.Ordinal);
+                if (i < 0) return null;
+                return Application.streamingAssetsPath + "/" + Uri.UnescapeDataString(url.Substring(i + 9)).TrimStart('/');
+            }
             if (url.StartsWith("file://", StringComparison.OrdinalIgnoreCase))
             {
                 string p = Uri.UnescapeDataString(url.Substring(7));
                 if (p.Length > 2 && p[0] == '/' && p[2] == ':') p = p.Substring(1);
+                while (p.StartsWith("//")) p = p.Substring(1);
                 return p;
             }
-            if (url.StartsWith("jar:", StringComparison.OrdinalIgnoreCase)) return null;
             if (url.Contains("://")) return null;
             return url;
         }

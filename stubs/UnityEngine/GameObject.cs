@@ -33,7 +33,6 @@ namespace UnityEngine
                 foreach (var t in components) AddComponent(t);
         }
 
-        internal GameObject(bool bare) { }
 
         public Transform transform { get { return m_Transform; } }
         public GameObject gameObject { get { return this; } }
@@ -74,6 +73,7 @@ namespace UnityEngine
         /// <summary>Brings every behaviour of this object and below in line with its active/enabled state.</summary>
         internal void RefreshHierarchyState()
         {
+            if (!m_Registered) return; // a copy being built by Instantiate wakes once it is complete
             foreach (var c in m_Components.ToArray())
             {
                 MonoBehaviour mb = c as MonoBehaviour;

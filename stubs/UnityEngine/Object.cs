@@ -86,14 +86,17 @@ namespace UnityEngine
         public static Object Instantiate(Object original) { return CloneObject(original, null, null, null); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) { return CloneObject(original, position, rotation, null); }
         public static Object Instantiate(Object original, Transform parent) { return CloneObject(original, null, null, parent); }
-        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return CloneObject(original, null, null, parent); }
+        public static Object Instantiate(Object original, Transform parent, bool instantiateInWorldSpace) { return CloneObject(original, null, null, parent, instantiateInWorldSpace); }
         public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) { return CloneObject(original, position, rotation, parent); }
         public static T Instantiate<T>(T original) where T : Object { return (T)CloneObject(original, null, null, null); }
         public static T Instantiate<T>(T original, Transform parent) where T : Object { return (T)CloneObject(original, null, null, parent); }
+        public static T Instantiate<T>(T original, Transform parent, bool worldPositionStays) where T : Object { return (T)CloneObject(original, null, null, parent, worldPositionStays); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object { return (T)CloneObject(original, position, rotation, null); }
         public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)CloneObject(original, position, rotation, parent); }
 
-        static Object CloneObject(Object original, Vector3? pos, Quaternion? rot, Transform parent)
+        /// <summary>Copies the original. A copied hierarchy without parent stands at the original's world place; with a
+        /// parent it keeps the original's local values under it (its world place when inWorldSpace).</summary>
+        static Object CloneObject(Object original, Vector3? pos, Quaternion? rot, Transform parent, bool inWorldSpace = false)
         {
             if (IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject srcGo = original as GameObject;
@@ -108,8 +111,14 @@ namespace UnityEngine
             var map = new Dictionary<Object, Object>();
             GameObject copy = srcGo.CloneHierarchy(map, null);
             copy.name = srcGo.name + "(Clone)";
-            Transform t = copy.transform;
-            if (parent != null) t.SetParent(parent, pos.HasValue);
+            Transform t = copy.transform, src = srcGo.transform;
+            if (parent == null || inWorldSpace)
+            {
+                t.localPosition = src.position;
+                t.localRotation = src.rotation;
+                t.localScale = src.lossyScale;
+            }
+            if (parent != null) t.SetParent(parent, inWorldSpace || pos.HasValue);
             if (pos.HasValue) t.position = pos.Value;
             if (rot.HasValue) t.rotation = rot.Value;
             // point fields that referred inside the original hierarchy at the copies, as Unity does

@@ -68,10 +68,16 @@ namespace UnityEngine
         /// <summary>Calls the method of that name taking no argument or one (SendMessage/Invoke); true when found.</summary>
         internal bool CallByName(string methodName, object value, bool withValue)
         {
-            MethodInfo m = Methods.Find(methodName, withValue && value != null);
-            if (m == null && withValue) m = Methods.Find(methodName, false);
+            bool one = withValue && value != null;
+            MethodInfo m = Methods.Find(methodName, one) ?? (withValue ? Methods.Find(methodName, !one) : null);
             if (m == null) return false;
-            object[] args = m.GetParameters().Length == 1 ? new[] { value } : null;
+            object[] args = null;
+            ParameterInfo[] ps = m.GetParameters();
+            if (ps.Length == 1)
+            {
+                Type pt = ps[0].ParameterType;
+                args = new[] { value == null && pt.IsValueType ? Activator.CreateInstance(pt) : value };
+            }
             object r = Engine.Call(this, m, args);
             IEnumerator e = r as IEnumerator;
             if (e != null && m_GameObject.activeInHierarchy) Engine.StartCoroutine(this, e, methodName);

@@ -53,7 +53,8 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
             if (t.IsArray) return t.GetArrayRank() == 1 && Serializable(t.GetElementType());
             if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return Serializable(t.GetGenericArguments()[0]);
-            if (t.IsValueType && t.Namespace == "UnityEngine") return true;
+            if (t.IsValueType && t.Namespace == "UnityEngine" || t == typeof(AnimationCurve)) return true;
+            if (t.Namespace != null && t.Namespace.StartsWith("System")) return false;
             if (typeof(Delegate).IsAssignableFrom(t) || t.IsAbstract || t.IsInterface || t.IsGenericType) return false;
             return t.IsSerializable || t.IsDefined(typeof(SerializableAttribute), false);
         }
@@ -65,6 +66,8 @@ namespace UnityEngine
             if (t.IsPrimitive || t.IsEnum || v is string || v is Object) return v;
             if (t.IsValueType && t.Namespace == "UnityEngine") return v;
             if (depth >= MaxDepth) return null;
+            AnimationCurve curve = v as AnimationCurve;
+            if (curve != null) return new AnimationCurve(curve.keys) { preWrapMode = curve.preWrapMode, postWrapMode = curve.postWrapMode };
             Array arr = v as Array;
             if (arr != null)
             {

@@ -224,6 +224,8 @@ namespace UnityEngine
             s_PersistentPath = null;
             s_LoadedLevelName = "";
             s_LoadedLevel = 0;
+            s_LevelIndex.Clear();
+            s_LevelNames.Clear();
             isLoadingLevel = false;
             s_LegacyCallback = null;
             logMessageReceived = null;

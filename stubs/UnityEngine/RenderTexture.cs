@@ -94,6 +94,15 @@ namespace UnityEngine
 
     public sealed partial class RenderSettings : Object
     {
+        static RenderSettings()
+        {
+            Engine.ResetHooks += () =>
+            {
+                fog = false; fogMode = FogMode.ExponentialSquared; fogColor = Color.gray; fogDensity = 0.01f;
+                fogStartDistance = 0f; fogEndDistance = 300f; ambientLight = new Color(0.2f, 0.2f, 0.2f, 1f); skybox = null;
+            };
+        }
+
         public static bool fog { get; set; }
         public static FogMode fogMode { get; set; } = FogMode.ExponentialSquared;
         public static Color fogColor { get; set; } = Color.gray;
@@ -115,6 +124,8 @@ namespace UnityEngine
     public sealed partial class QualitySettings : Object
     {
         static int s_Level = 2;
+
+        static QualitySettings() { Engine.ResetHooks += () => { s_Level = 2; antiAliasing = 0; }; }
 
         public static string[] names { get { return new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" }; } }
         public static int GetQualityLevel() { return s_Level; }

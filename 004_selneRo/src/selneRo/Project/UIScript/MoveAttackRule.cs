@@ -7,7 +7,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.GameLogic.FSMFramework;
 using selneRo.Project.Assets.Scripts.GameLogic.SkillFramework;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.InputControler;
-using MapObjBase = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.MapObjBase;
 using DynamicCharactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor;
 namespace selneRo.Project.UIScript
 {

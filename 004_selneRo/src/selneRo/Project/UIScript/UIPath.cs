@@ -109,7 +109,7 @@ using GameLogic;
 
            // During the tutorial, closing this panel completes the step that waits on the head
            // menu.
-           if(!NewComerSystem.GetInstance().TeachIsEnd && (NewComerSystem.GetInstance().CurWaittingEventType == TeachWaitEventType.MENU_BAR_HEAD))
+           if(!NewComerSystem.GetInstance().TeachIsEnd && (NewComerSystem.GetInstance().CurWaittingEventType == NewComerSystem.NewComerTeachEventType.MENU_BAR_HEAD))
            {
                NewComerSystem.GetInstance().CurStepIsFinsh = true;
            }

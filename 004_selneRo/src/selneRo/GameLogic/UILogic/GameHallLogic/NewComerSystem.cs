@@ -108,6 +108,7 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             teachPVPFiveModeClick,
             teachPVPThreeModeButton,
             teachPVPThreeModeClick,
+            MENU_BAR_HEAD,
         }
 
         private Dictionary<NewComerTeachEventType, Action<object>> m_eventListeners = new Dictionary<NewComerTeachEventType, Action<object>>();

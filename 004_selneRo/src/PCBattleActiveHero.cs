@@ -208,7 +208,7 @@ public class PCBattleActiveHero : NGUIBasePanel
         }
         // The transport cooldown comes from the skill model stored at the FLASH index of the hero,
         // not from a separate source.
-        mtransSkillModel = m_actor.GetSkillModelByIndex((int)SkillType.eSkill_EscapeSkill);
+        mtransSkillModel = m_actor.GetSkillModelByIndex((int)HeroSkillType.FLASH);
         if(CDSlider1 != null)
         {
             // "{0}" with no trailing float shows the remaining cooldown as a whole number.

@@ -1055,7 +1055,7 @@ namespace selneRo.Project.UIScript
             }
 
             ChangeActionArgs tChangeActionArgs = TEventArgs<ChangeActionArgs>.AutoCreate();
-            tChangeActionArgs.actionStatus = (int)ActorActionStatus.IDLE;
+            tChangeActionArgs.actionStatus = (int)ACTION_STATUS.IDLE;
             TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ON_ACTOR_ACTIONCHANGE, actor, tChangeActionArgs);
         }
 

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Xml;
 using cybeZo;
+using UnityEngine;
 using Xunit;
 using selneRo.DataManager.Item;
 using selneRo.DataManager.Others;
@@ -77,5 +78,66 @@ public class Battle2Tests
         Assert.Equal("4s", data.AttrDataList[1].GetLevelValue(4));
         Assert.Equal(string.Empty, data.AttrDataList[1].GetLevelValue(2));
         Assert.Equal(string.Empty, data.AttrDataList[0].GetLevelValue(5));
+    }
+
+    // C14: the tutorial book opens on its first page and shows one page at a time; the page
+    // buttons and next/last move it, last is hidden on the first page and next on the last.
+    [Fact]
+    public void TeachBook_ShowsOnePageAtATime()
+    {
+        Engine.Reset();
+        GameObject root = new GameObject("TeachBookPanel");
+        root.SetActive(false);
+        XDataTeachBookPanel data = root.AddComponent<XDataTeachBookPanel>();
+        data.objBookPages = new GameObject[] { new GameObject("p0"), new GameObject("p1"), new GameObject("p2") };
+        data.objBookPageButttons = new GameObject[] { new GameObject("b0"), new GameObject("b1"), new GameObject("b2") };
+        data.objNextButton = new GameObject("next");
+        data.objLastButton = new GameObject("last");
+        data.objBackButton = new GameObject("back");
+        TeachBookPanel book = root.AddComponent<TeachBookPanel>();
+        root.SetActive(true);
+
+        book.Show();
+        Assert.True(data.objBookPages[0].activeSelf);
+        Assert.False(data.objBookPages[1].activeSelf);
+        Assert.False(data.objLastButton.activeSelf);
+
+        UIEventListener.Get(data.objNextButton).onClick(data.objNextButton);
+        Assert.True(data.objBookPages[1].activeSelf);
+        Assert.False(data.objBookPages[0].activeSelf);
+        Assert.True(data.objLastButton.activeSelf);
+
+        UIEventListener.Get(data.objBookPageButttons[2]).onClick(data.objBookPageButttons[2]);
+        Assert.True(data.objBookPages[2].activeSelf);
+        Assert.False(data.objNextButton.activeSelf);
+
+        UIEventListener.Get(data.objBackButton).onClick(data.objBackButton);
+        Assert.False(book.IsShow);
+    }
+
+    // C3: the lock line runs from its own place to the target: the head sits on the target and
+    // the tail is stretched over the distance, and both follow the target each frame.
+    [Fact]
+    public void TargetLine_HeadOnTargetTailOverTheDistance()
+    {
+        Engine.Reset();
+        GameObject line = new GameObject("TargetLine");
+        line.SetActive(false);
+        XDataTargetLine data = line.AddComponent<XDataTargetLine>();
+        data.LineArrowHead = new GameObject("head");
+        data.LineArrowTail = new GameObject("tail");
+        Assets.GameScripts.UIScript.BattleStage.TargetLine targetLine = line.AddComponent<Assets.GameScripts.UIScript.BattleStage.TargetLine>();
+        line.SetActive(true);
+        GameObject target = new GameObject("target");
+        target.transform.position = new Vector3(3f, 4f, 0f);
+
+        targetLine.SetTargetTranform(target.transform);
+        Assert.Equal(new Vector3(3f, 4f, 0f), data.LineArrowHead.transform.position);
+        Assert.Equal(5f, data.LineArrowTail.transform.localScale.x, 3);
+
+        target.transform.position = new Vector3(0f, -2f, 0f);
+        Engine.Frame();
+        Assert.Equal(new Vector3(0f, -2f, 0f), data.LineArrowHead.transform.position);
+        Assert.Equal(2f, data.LineArrowTail.transform.localScale.x, 3);
     }
 }

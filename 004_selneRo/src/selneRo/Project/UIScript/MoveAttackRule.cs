@@ -4,7 +4,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
-using MapObjBase = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.MapObjBase;
 using DynamicCharactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor;
 namespace selneRo.Project.UIScript
 {

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.GameLogic.Others
 {
@@ -10,7 +11,7 @@ namespace selneRo.GameLogic.Others
     /// hands a server message to the systems that listen for its id. What a request asks for
     /// changes nothing here: only the answer does.
     /// </summary>
-    public static partial class HallRequest
+    public static class HallRequest
     {
         private static Dictionary<int, Action<JsonData>> m_handlers = new Dictionary<int, Action<JsonData>>();
         private static Action<int, JsonData> s_sender;
@@ -28,10 +29,16 @@ namespace selneRo.GameLogic.Others
             set { s_sender = value; }
         }
 
-        static partial void _ConnectRemote(ref Action<int, JsonData> sender);
+        static void _ConnectRemote(ref Action<int, JsonData> sender)
+        {
+            sender = (msgId, body) => RemoteManager.GetInstance().SendMessage(msgId, body);
+        }
 
         /// <summary>Has the game connection hand messages of the id to Dispatch.</summary>
-        static partial void _ListenRemote(int msgId);
+        static void _ListenRemote(int msgId)
+        {
+            RemoteManager.GetInstance().RegisterHandler(msgId, body => Dispatch(msgId, body));
+        }
 
         /// <summary>A request with no connection to go to is dropped with a warning.</summary>
         public static void Send(int msgId, JsonData body)

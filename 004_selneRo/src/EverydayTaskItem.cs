@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.SceneManagement;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;

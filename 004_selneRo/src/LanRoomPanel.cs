@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 
-using UnityEngine.UI;
 using UnityEngine;
 using System.IO;
 using ProtoBuf;

@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.UI;
 using NewResourceSolution;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;

@@ -2,10 +2,8 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.UI;
 using cybeZo;
 using AbMgr;
-using GameClient;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
@@ -221,7 +219,7 @@ namespace selneRo.Project.UIScript
             UnityEngine.Object[] heroIcons = null;
             if (FS.IS_AB)
             {
-                UnityEngine.AssetBundle ab = AbMgr.AbResMgr.Instance().LoadCacheAb(path, null);
+                UnityEngine.AssetBundle ab = AbMgr.AbResMgr.Instance().LoadCacheAb(path, (cybeZo.NotifyHandlerString)null);
                 if (ab != null)
                 {
                     heroIcons = ab.LoadAll(typeof(Texture2D));

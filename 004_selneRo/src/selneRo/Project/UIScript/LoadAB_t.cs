@@ -3,7 +3,6 @@ using cybeZo;
 using selneRo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using UnityEngine.SceneManagement;
 
 namespace selneRo.Project.UIScript
 {
@@ -12,6 +11,15 @@ namespace selneRo.Project.UIScript
     /// </summary>
     class LoadAB_t
     {
+        /// <summary>
+        /// The values of state: a new entry waits until its bundle has loaded.
+        /// </summary>
+        public static class State
+        {
+            public const int Wait = 0;
+            public const int OK = 1;
+        }
+
         public string name;
         public int state;
         public AssetBundle pp;

@@ -1,6 +1,13 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
+using System.IO;
 using UnityEngine;
+using selneRo.DataManager.WeaponData;
+using selneRo.GameLogic.GameHallLogic.Chip;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.UIDataManager;
+using selneRo.RemoteScript;
 using selneRo.DataManager.HeroSkins;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.UILogic;
@@ -193,5 +200,223 @@ public static class UITools
         }
         System.Collections.Generic.List<HeroSkinsData> skins = cybeZo.TSingleton<HeroSkinsDataManager>.GetInstance().GetHeroSkinList(skin.HeroID);
         return skins == null ? -1 : skins.FindIndex(s => s.ID == skinId);
+    }
+
+    /// <summary>
+    /// Runs onEnough when the player holds cost of the currency costType; otherwise raises the
+    /// quick-charge prompt as CheckCrystal does and runs nothing.
+    /// </summary>
+    public static void CheckMoney(UserData.USERDATETYPE costType, int cost, UnityEngine.Events.UnityAction onEnough)
+    {
+        if (UserData.GetInstance().GetUserProperty(costType) >= cost)
+        {
+            if (onEnough != null)
+            {
+                onEnough();
+            }
+            return;
+        }
+        ErrorData errorData;
+        ErrorManager.GetInstance().GetData(ChargeSystem.GetInstance().QuickJumpChargeErrorID, out errorData);
+        if (errorData != null)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.ShowChargePanel, errorData.ErrorDesc);
+        }
+    }
+
+    /// <summary>
+    /// The weapon's position in its hero's weapon list; -1 when the hero has no such weapon.
+    /// </summary>
+    public static int GetWeaponIndex(int heroId, int weaponId)
+    {
+        int[] weapons = WeaponHelper.GetWeaponsByHeroID(heroId);
+        return weapons == null ? -1 : Array.IndexOf(weapons, weaponId);
+    }
+
+    /// <summary>
+    /// The battle is a match against robots.
+    /// </summary>
+    public static bool IsMatchVsRobot()
+    {
+        return CombatDataRemoteManager.GetInstance().TeamMode == CombatTeamMode.MATCH_VS_ROBOT;
+    }
+
+    /// <summary>
+    /// The player's team is filled with robots (the robot team modes).
+    /// </summary>
+    public static bool HasRobotPartner()
+    {
+        CombatTeamMode mode = CombatDataRemoteManager.GetInstance().TeamMode;
+        return mode == CombatTeamMode.ROBOTMATCH || mode == CombatTeamMode.ROBOTTEAM;
+    }
+
+    /// <summary>
+    /// The parts of origin wrapped in code on both sides, code included ("a #12# b" gives "#12#");
+    /// null when there is none.
+    /// </summary>
+    public static string[] GetSymbolContent(string origin, char code)
+    {
+        List<string> parts = new List<string>();
+        int start = origin.IndexOf(code);
+        while (start >= 0)
+        {
+            int end = origin.IndexOf(code, start + 1);
+            if (end < 0)
+            {
+                break;
+            }
+            parts.Add(origin.Substring(start, end - start + 1));
+            start = origin.IndexOf(code, end + 1);
+        }
+        return parts.Count > 0 ? parts.ToArray() : null;
+    }
+
+    /// <summary>
+    /// How many items of itemSize fit in the scroll view's panel along the way it scrolls.
+    /// </summary>
+    public static float CheckScrollViewCapacity(UIScrollView sv, float itemSize)
+    {
+        if (sv == null || sv.panel == null || itemSize <= 0f)
+        {
+            return 0f;
+        }
+        float length = sv.canMoveHorizontally ? sv.panel.width : sv.panel.height;
+        return Mathf.Floor(length / itemSize);
+    }
+
+    /// <summary>
+    /// Lays the grid out, then sends the items to their places one after another: each starts at
+    /// the grid's first cell and springs (with strength) to its own, interval seconds after the one
+    /// before; onStart gets each item as its spring begins.
+    /// </summary>
+    public static IEnumerator UIGridSmoothTween(UIGrid grid, List<Transform> items, Action<GameObject> onStart, float strength, float interval)
+    {
+        grid.Reposition();
+        Vector3[] targets = new Vector3[items.Count];
+        for (int i = 0; i < items.Count; i++)
+        {
+            targets[i] = items[i].localPosition;
+            items[i].localPosition = Vector3.zero;
+        }
+        for (int i = 0; i < items.Count; i++)
+        {
+            if (items[i] == null)
+            {
+                continue;
+            }
+            SpringPosition.Begin(items[i].gameObject, targets[i], strength);
+            if (onStart != null)
+            {
+                onStart(items[i].gameObject);
+            }
+            yield return new WaitForSeconds(interval);
+        }
+    }
+
+    /// <summary>
+    /// What cam shows, read from rect of its picture.
+    /// </summary>
+    public static Texture2D CaptureFromCamera(Rect rect, Camera cam)
+    {
+        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 24);
+        cam.targetTexture = rt;
+        cam.Render();
+        RenderTexture.active = rt;
+        Texture2D tex = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+        tex.ReadPixels(rect, 0, 0);
+        tex.Apply();
+        cam.targetTexture = null;
+        RenderTexture.active = null;
+        UnityEngine.Object.Destroy(rt);
+        return tex;
+    }
+
+    /// <summary>
+    /// The part of what cam shows between two markers (their screen points are the corners).
+    /// </summary>
+    public static Texture2D CaptureFromView(Transform topLeft, Transform bottomRight, Camera cam)
+    {
+        Vector3 tl = cam.WorldToScreenPoint(topLeft.position);
+        Vector3 br = cam.WorldToScreenPoint(bottomRight.position);
+        Rect rect = new Rect(tl.x, br.y, br.x - tl.x, tl.y - br.y);
+        RenderTexture rt = new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24);
+        cam.targetTexture = rt;
+        cam.Render();
+        RenderTexture.active = rt;
+        Texture2D tex = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
+        tex.ReadPixels(rect, 0, 0);
+        tex.Apply();
+        cam.targetTexture = null;
+        RenderTexture.active = null;
+        UnityEngine.Object.Destroy(rt);
+        return tex;
+    }
+
+    /// <summary>
+    /// Writes tex to path, as JPG when the name ends in .jpg, else as PNG.
+    /// </summary>
+    public static void SaveTexture2D(string path, Texture2D tex)
+    {
+        if (tex == null || string.IsNullOrEmpty(path))
+        {
+            return;
+        }
+        byte[] bytes = path.EndsWith(".jpg", StringComparison.OrdinalIgnoreCase) ? tex.EncodeToJPG() : tex.EncodeToPNG();
+        File.WriteAllBytes(path, bytes);
+    }
+
+    /// <summary>
+    /// Shows the hero's head; the texture may arrive after this returns.
+    /// </summary>
+    public static void SetHeroIcon(UITexture icon, int heroId)
+    {
+        HeroPictureManager.Instance.GetHeroHeadTexture2(heroId, (tex) =>
+        {
+            if (icon != null)
+            {
+                icon.mainTexture = tex;
+            }
+        });
+    }
+
+    /// <summary>
+    /// Shows a player's head (iconId on serverId): a built-in head at once, an uploaded photo once
+    /// it has downloaded.
+    /// </summary>
+    public static void SetCharIcon(UITexture icon, int iconId, int serverId)
+    {
+        Texture tex = cybeZo.TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(serverId, iconId, (obj) =>
+        {
+            if (icon != null && obj is Texture)
+            {
+                icon.mainTexture = (Texture)obj;
+            }
+        });
+        if (tex != null && icon != null)
+        {
+            icon.mainTexture = tex;
+        }
+    }
+
+    /// <summary>
+    /// Shows the player's head frame.
+    /// </summary>
+    public static void SetCharFrameTexture(UITexture frame, int frameId)
+    {
+        if (frame != null)
+        {
+            frame.mainTexture = TextureResMgr.Instance.GetShapeFrameTex(frameId);
+        }
+    }
+
+    /// <summary>
+    /// Shows the sprite of a chip type ("chip_" and the type's number).
+    /// </summary>
+    public static void SetChipIcon(UISprite sprite, ChipType chipType)
+    {
+        if (sprite != null)
+        {
+            sprite.spriteName = "chip_" + (int)chipType;
+        }
     }
 }

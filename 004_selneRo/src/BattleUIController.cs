@@ -55,7 +55,7 @@ public class BattleUIController
     /// <summary>
     /// 解析战斗中的tips信息
     /// </summary>
-    public static string DecodeBattleTipsContent(string origin, char code)
+    public static string DecodeBattleTipsContent(string origin, char code = '#')
     {
         if (string.IsNullOrEmpty(origin))
         {

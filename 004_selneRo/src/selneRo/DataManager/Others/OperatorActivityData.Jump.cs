@@ -1,3 +1,5 @@
+using selneRo.Project.Assets.Scripts.DataManager;
+
 namespace selneRo.DataManager.Others
 {
     public partial class OperatorActivityData

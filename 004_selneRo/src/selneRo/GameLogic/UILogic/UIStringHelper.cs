@@ -19,6 +19,14 @@ namespace selneRo.GameLogic.UILogic
         }
 
         /// <summary>
+        /// The interface text of a named id of the UI string table.
+        /// </summary>
+        public static string GetUIStringInfo(ProtoTable.UIStringInfoTable.EIndex id)
+        {
+            return GetUIStringInfo((int)id);
+        }
+
+        /// <summary>
         /// A text from the server: a number is the id of an interface text, anything else is shown as it is.
         /// </summary>
         public static string GetLanguageString(string text)

@@ -1,3 +1,5 @@
+using selneRo.Project.Assets.Scripts.DataManager;
+
 namespace selneRo.GameLogic.Others.RecruitTaskSystem
 {
     public partial class RecruitTaskData

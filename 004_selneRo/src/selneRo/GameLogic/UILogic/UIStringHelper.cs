@@ -26,6 +26,11 @@ namespace selneRo.GameLogic.UILogic
             return GetUIStringInfo((int)id);
         }
 
+        public static string GetUIStringInfo(uint id)
+        {
+            return GetUIStringInfo((int)id);
+        }
+
         /// <summary>
         /// A text from the server: a number is the id of an interface text, anything else is shown as it is.
         /// </summary>

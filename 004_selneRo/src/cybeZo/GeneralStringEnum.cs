@@ -1,0 +1,10 @@
+namespace cybeZo
+{
+    /// <summary>
+    /// UI string ids (configs/L_*/UIString) of general texts.
+    /// </summary>
+    public enum GeneralStringEnum
+    {
+        EquipDesc = 5161,
+    }
+}

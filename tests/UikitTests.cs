@@ -1,0 +1,115 @@
+// Tests of the UI kit pieces of issue 6: runtime atlases (DynamicAtlas), the scroll list's data
+// refresh, the animation helper's short forms and the UI string ids.
+using System.Collections.Generic;
+using cybeZo;
+using selneRo.Project.Helper;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+[Collection("UiTests")]
+public class UikitTests
+{
+    public UikitTests()
+    {
+        Engine.Reset();
+    }
+
+    static Texture2D Tex(string name, int w, int h, Color c)
+    {
+        var tex = new Texture2D(w, h);
+        tex.name = name;
+        var pixels = new Color[w * h];
+        for (int i = 0; i < pixels.Length; i++) pixels[i] = c;
+        tex.SetPixels(pixels);
+        return tex;
+    }
+
+    static Color SpritePixel(UIAtlas atlas, string sprite)
+    {
+        UISpriteData sd = atlas.GetSprite(sprite);
+        var tex = (Texture2D)atlas.spriteMaterial.mainTexture;
+        return tex.GetPixel(sd.x + sd.width - 1, tex.height - sd.y - sd.height);
+    }
+
+    [Fact]
+    public void DynamicAtlasAddsSpritesToTheSameAtlasKeepingTheOldOnes()
+    {
+        DynamicAtlas atlases = TSingleton<DynamicAtlas>.GetInstance();
+        Assert.True(atlases.CreateOrUpdateAtlas("UikitAtlas", new[] { Tex("hero_1", 4, 2, Color.red) }));
+        UIAtlas atlas = atlases.GetAtlas("UikitAtlas");
+        Assert.Equal(4, atlas.GetSprite("hero_1").width);
+        Assert.Equal(2, atlas.GetSprite("hero_1").height);
+
+        Assert.True(atlases.CreateOrUpdateAtlas("UikitAtlas", new[] { Tex("hero_2", 3, 3, Color.blue), Tex("hero_1", 2, 2, Color.green) }));
+        Assert.Same(atlas, atlases.GetAtlas("UikitAtlas"));
+        Assert.Equal(2, atlas.spriteList.Count);
+        Assert.Equal(Color.blue, SpritePixel(atlas, "hero_2"));
+        Assert.Equal(Color.green, SpritePixel(atlas, "hero_1"));
+        Assert.Equal(2, atlas.GetSprite("hero_1").width);
+
+        Assert.False(atlases.CreateOrUpdateAtlas("UikitAtlas", null));
+        atlases.ClearAtlas("UikitAtlas");
+        Assert.Null(atlases.GetAtlas("UikitAtlas"));
+    }
+
+    [Fact]
+    public void DynamicAtlasClonesOnlyTheListedSprites()
+    {
+        DynamicAtlas atlases = TSingleton<DynamicAtlas>.GetInstance();
+        atlases.CreateOrUpdateAtlas("UikitSource", new[] { Tex("a", 2, 2, Color.red), Tex("b", 5, 1, Color.blue) });
+        UIAtlas source = atlases.GetAtlas("UikitSource");
+
+        Assert.False(atlases.CloneAtlas("UikitClone", source, new List<string>()));
+        Assert.Null(atlases.GetAtlas("UikitClone"));
+        Assert.True(atlases.CloneAtlas("UikitClone", source, new List<string> { "b", "missing" }));
+        UIAtlas clone = atlases.GetAtlas("UikitClone");
+        Assert.Single(clone.spriteList);
+        Assert.Equal(Color.blue, SpritePixel(clone, "b"));
+        atlases.ClearAllAtlas();
+        Assert.Null(atlases.GetAtlas("UikitSource"));
+    }
+
+    [Fact]
+    public void ScrollListRebindsItsRowsWhenGivenNewData()
+    {
+        var svObj = new GameObject("ScrollView");
+        svObj.AddComponent<UIPanel>();
+        UIScrollView sv = svObj.AddComponent<UIScrollView>();
+        sv.movement = UIScrollView.Movement.Vertical;
+        var prefab = new GameObject("Row");
+        prefab.AddComponent<UIWidget>();
+        DynamicScrollItem row = prefab.AddComponent<DynamicScrollItem>();
+        row.width = 100;
+        row.height = 40;
+        var view = new DynamicScrollView<string>();
+        view.Init(prefab, sv);
+        var shown = new List<string>();
+        view.InitData(new List<string> { "a", "b", "c", "d" }, (item, data) => shown.Add(data));
+        shown.Clear();
+
+        view.UpdateDataList(new List<string> { "x", "y" });
+        Assert.Equal(new[] { "x", "y" }, shown);
+        view.UpdateDataList(new List<string> { "p", "q", "r" }, false);
+        Assert.Equal(new[] { "x", "y" }, shown);
+    }
+
+    [Fact]
+    public void AnimationHelperPlaysForwardAtNormalSpeedUnlessToldOtherwise()
+    {
+        var go = new GameObject("Panel");
+        Animation anim = go.AddComponent<Animation>();
+        var clip = new AnimationClip();
+        clip.length = 2f;
+        anim.AddClip(clip, "Enter");
+
+        UIAnimationHelper.Instance.PlayAnimation(anim, "Enter");
+        Assert.Equal(1f, anim["Enter"].speed);
+        Assert.Equal(0f, anim["Enter"].time);
+        Assert.True(anim.IsPlaying("Enter"));
+
+        UIAnimationHelper.Instance.PlayAnimation(anim, "Enter", false, 2f);
+        Assert.Equal(-2f, anim["Enter"].speed);
+        Assert.Equal(2f, anim["Enter"].time);
+    }
+}

@@ -77,6 +77,7 @@ public class UikitTests
         svObj.AddComponent<UIPanel>();
         UIScrollView sv = svObj.AddComponent<UIScrollView>();
         sv.movement = UIScrollView.Movement.Vertical;
+        new GameObject("Grid").transform.parent = svObj.transform;
         var prefab = new GameObject("Row");
         prefab.AddComponent<UIWidget>();
         DynamicScrollItem row = prefab.AddComponent<DynamicScrollItem>();
@@ -86,6 +87,7 @@ public class UikitTests
         view.Init(prefab, sv);
         var shown = new List<string>();
         view.InitData(new List<string> { "a", "b", "c", "d" }, (item, data) => shown.Add(data));
+        Assert.Equal(new[] { "a", "b", "c" }, shown);
         shown.Clear();
 
         view.UpdateDataList(new List<string> { "x", "y" });

@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.UIDataManager;
+using selneRo.GameLogic.UILogic;
 using System;
 
 /// <summary>

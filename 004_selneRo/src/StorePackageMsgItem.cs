@@ -5,7 +5,6 @@ using selneRo.Project;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using static selneRo.Project.Assets.Scripts.DataManager.UserData;
-using selneRo.Project.Assets.Scripts.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;

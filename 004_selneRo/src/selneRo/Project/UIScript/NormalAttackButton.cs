@@ -14,7 +14,7 @@ using galvaTra.MemCache.GameObjectCachePool;
 using cybeZo;
 using cybeZo.Helper;
 using Assets.Scripts.UIInterface;
-using selneRo.Project.Assets.Scripts.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic;
 using System.Linq;
 using static evvaRa.Charactor.CharactorDataDefine;
 

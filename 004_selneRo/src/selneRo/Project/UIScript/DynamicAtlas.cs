@@ -30,6 +30,11 @@ namespace selneRo.Project.UIScript
         /// </summary>
         public UnityAction<bool> DynamicAtlasCallback;
 
+        public static DynamicAtlas Instance
+        {
+            get { return GetInstance(); }
+        }
+
         /// <summary>
         /// Bundles still awaited by the collect pass; the atlas is built only when none of them is
         /// in the Wait state.

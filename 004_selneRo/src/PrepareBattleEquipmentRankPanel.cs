@@ -5,6 +5,7 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.Others.Rank;
 using selneRo.Project.Assets.Scripts.UIDataManager;
+using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 

@@ -5,6 +5,7 @@ using UnityEngine;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others.RecruitTaskSystem;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Helper;

@@ -37,6 +37,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             public int ID;
             public string name = string.Empty;
             public string Dir = string.Empty;
+            /// <summary>UI string ids of the language's caption and of its own name.</summary>
+            public int nLanIdUp;
+            public int nLanIdDown;
         }
 
         private const string CUR_LANGUAGE_KEY = "CurLanguageType";
@@ -78,6 +81,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                     data.ID = Convert.ToInt32(reader["ID"]);
                     data.name = reader["name"] ?? string.Empty;
                     data.Dir = reader["Dir"] ?? string.Empty;
+                    data.nLanIdUp = Convert.ToInt32(reader["nLanIdUp"]);
+                    data.nLanIdDown = Convert.ToInt32(reader["nLanIdDown"]);
                     if (m_dicLanguageTypeData.Count == 0)
                     {
                         m_defaultLanguageId = data.ID;

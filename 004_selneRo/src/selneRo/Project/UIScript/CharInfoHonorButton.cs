@@ -39,7 +39,7 @@ namespace selneRo.Project.UIScript
                 case PlayerRankTypeDefine.Honor:
                     setHonor();
                     break;
-                case PlayerRankTypeDefine.Ladder:
+                case PlayerRankTypeDefine.Ladder3v3:
                     set3v3Ladder();
                     break;
                 case PlayerRankTypeDefine.Ladder5v5:
@@ -95,7 +95,7 @@ namespace selneRo.Project.UIScript
             }
             
             //显示图标
-            setIcon(m_honorData.Icon,PlayerRankTypeDefine.Ladder);
+            setIcon(m_honorData.Icon,PlayerRankTypeDefine.Ladder3v3);
             setStar(starCount);
             setExpProgress(value);
         }

@@ -1,4 +1,3 @@
-using GameLogic;
 using PlayerUIManager;
 using UnityEngine;
 using UnityEngine.Events;

@@ -12,6 +12,8 @@ namespace selneRo.Project.UIScript
 		{
 			Head,
 			HalfBody,
+			SD = Head,
+			HALF = HalfBody,
 		}
 
 		/// <summary>

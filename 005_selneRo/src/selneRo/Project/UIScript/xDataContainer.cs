@@ -127,6 +127,8 @@ public enum TreasureResultType
     None = 0,
     OneAward = 1,
     ManyAward = 2,
+    SINGLE_PANEL = OneAward,
+    THREE_PANEL = ManyAward,
 }
 
 public enum TreasureAwardType
@@ -139,14 +141,30 @@ public enum TreasureAwardType
     Talent,
     HeadFrame,
     Other,
+    TreasureAwardType_Max,
+    // the spellings of the 004 callers
+    EN_TREASURE_HERO = Hero,
+    EN_TREASURE_GEM = Gem,
+    EN_TREASURE_PRECIOUSBOX = PreciousBox,
+    EN_TREASURE_SKIN = Skin,
+    EN_TREASURE_WEAPON = Weapon,
+    EN_TREASURE_TALENT = Talent,
+    EN_TREASURE_HEAD_FRAME = HeadFrame,
 }
 
 public enum AwardItemSize
 {
     Little = 1,
     Middle = 2,
-    Big = 3,
+    Big_2 = 3,
     ThreeD = 4,
+    // the spellings of the 004 callers (AwardManager: Normal/Big/Big_2/Big_3 pick the Little/Mid/Big/3D templates)
+    Normal = Little, SMALL = Little, Scale_Small = Little, E_SMALL = Little, E_GEM_SMALL = Little,
+    SMALL_AVATAR = Little, Size_36 = Little, SIZE60 = Little, Size_80 = Little, SIZE_80 = Little,
+    Big = Middle, MID = Middle, SIZE_96 = Middle, Size100 = Middle, SIZE110 = Middle, _120_120_ = Middle,
+    NORMAL_SIZE = Middle,
+    BIG = Big_2, BIG_SIZE = Big_2, LARGER = Big_2, XL = Big_2, _150_150_ = Big_2, Size50 = Big_2,
+    Big_3 = ThreeD, E_BIG = ThreeD, Size150 = ThreeD,
 }
 
 /// <summary>
@@ -208,6 +226,14 @@ public enum PlayerRankTypeDefine
     God = 1,
     Ladder = 2,
     Ladder3v3 = 3,
+    // the spellings of the 004 callers (Ladder is the 5v5 ladder, Ladder3v3 the 3v3 one)
+    PRTD_Honor = Honor, HONOR = Honor, kHonor = Honor, PT_Honor = Honor, PRT_HONOR = Honor, TYPE_KING = Honor,
+    PLAYER_RANK_NORMAL = Honor, PlayerRankType_Personal = Honor, Local = Honor, JJC = Honor, RankType_Daily = Honor,
+    GOD = God, kGod = God, PT_God = God, PLAYER_RANK_GOD = God,
+    PRTD_Ladder = Ladder, kLadder = Ladder, PT_Ladder = Ladder, TYPE_5V5_LADDER = Ladder, PRT_LADDER_5V5 = Ladder,
+    PlayerRankType_5v5 = Ladder, Ladder5v5 = Ladder, ARENA = Ladder,
+    PRTD_33ladder = Ladder3v3, LadderPlayerDefine = Ladder3v3, TYPE_LADDER = Ladder3v3, PRT_LADDER_3V3 = Ladder3v3,
+    PlayerRankType_3v3 = Ladder3v3, PT_Honor_Gift = Ladder3v3,
 }
 
 public enum PlayerRankPositionDefine
@@ -217,6 +243,7 @@ public enum PlayerRankPositionDefine
     Third = 2,
     Fourth = 3,
     Fifth = 4,
+    kLeft = First, kTop = Second, kRight = Third, kBottomLeft = Fourth, kBottomRight = Fifth,
 }
 
 public enum BattleEndAwardType

@@ -29,14 +29,14 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
         /// <summary>
         /// The head frame of a frame item id.
         /// </summary>
-        public Texture GetShapeFrameTex(int frameId)
+        public Texture2D GetShapeFrameTex(int frameId)
         {
-            return _Load("Texture/HeadFrame/" + frameId);
+            return _Load("Texture/HeadFrame/" + frameId) as Texture2D;
         }
 
-        public Texture GetWeaponTex(int weaponId)
+        public Texture2D GetWeaponTex(int weaponId)
         {
-            return _Load("Texture/Weapon/" + weaponId);
+            return _Load("Texture/Weapon/" + weaponId) as Texture2D;
         }
 
         public Texture GetStoreHeroStarTex(int starLevel)

@@ -55,9 +55,9 @@ public class AwardChip : BaseAward
         }
     }
 
-    private void SetIcon(ChipType chipType)
+    private void SetIcon(selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType classType)
     {
-        UITools.SetChipIcon(mIconSpt, chipType);
+        UITools.SetChipIcon(mIconSpt, selneRo.Project.Helper.EnumHelper.ChipTypeOf(classType));
     }
 
     private void SetName(string name)

@@ -44,7 +44,7 @@ namespace selneRo.RemoteScript
                     callback(icon);
                 return icon;
             }
-            requestGetSummonerIcon(serverId, name, callback);
+            requestGetSummonerIcon(serverId, name, callback == null ? null : new UnityEngine.Events.UnityAction<object>(callback));
             return null;
         }
 
@@ -54,13 +54,13 @@ namespace selneRo.RemoteScript
         }
 
         /// <summary>Downloads the photo and tells the callback when it is there.</summary>
-        public void requestGetSummonerIcon(int serverId, string name, Action<object> callback)
+        public void requestGetSummonerIcon(int serverId, string name, UnityEngine.Events.UnityAction<object> callback)
         {
             string key = serverId + "_" + name;
             bool pending = m_listeners.ContainsKey(key);
             Action<object> old;
             m_listeners.TryGetValue(key, out old);
-            m_listeners[key] = old + callback;
+            m_listeners[key] = callback == null ? old : old + new Action<object>(callback);
             if (pending)
                 return;
             TSingleton<HttpTextureManager>.GetInstance().GetHttpTexture(HttpTextureManager.HttpDownLoadType.EHDT_HeadIcon, serverId, name,

@@ -23,8 +23,8 @@ namespace selneRo.DataManager.WeaponData
         public Vector3 UIPosition1;
         public Vector3 UIRotation;
         public Vector3 UIRotation1;
-        public Vector3 UIScale = Vector3.one;
-        public Vector3 UIScale1 = Vector3.one;
+        public float UIScale = 1f;
+        public float UIScale1 = 1f;
         /// <summary>Heroes that can use it; the first is its default hero.</summary>
         public List<int> HeroIDs = new List<int>();
         /// <summary>The hero's own (default) weapon.</summary>

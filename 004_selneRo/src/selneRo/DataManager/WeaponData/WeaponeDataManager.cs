@@ -185,8 +185,8 @@ namespace selneRo.DataManager.WeaponData
                 data.UIPosition1 = _Vector(reader["UIPosition1"], Vector3.zero);
                 data.UIRotation = _Vector(reader["UIRotation"], Vector3.zero);
                 data.UIRotation1 = _Vector(reader["UIRotation1"], Vector3.zero);
-                data.UIScale = _Vector(reader["UIScale"], Vector3.one);
-                data.UIScale1 = _Vector(reader["UIScale1"], Vector3.one);
+                data.UIScale = string.IsNullOrEmpty(reader["UIScale"]) ? 1f : float.Parse(reader["UIScale"], CultureInfo.InvariantCulture);
+                data.UIScale1 = string.IsNullOrEmpty(reader["UIScale1"]) ? 1f : float.Parse(reader["UIScale1"], CultureInfo.InvariantCulture);
                 data.IsDefault = Convert.ToInt32(reader["IsDefault"]) == 1;
                 string heroes = reader["HeroIDs"];
                 if (!string.IsNullOrEmpty(heroes))

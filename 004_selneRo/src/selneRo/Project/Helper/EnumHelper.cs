@@ -245,6 +245,35 @@ namespace selneRo.Project.Helper
         }
 
         /// <summary>
+        /// The icon of a chip prop, by its class (the four chip classes the award templates know).
+        /// </summary>
+        public static string ChipIconName(GameProp.PropClassType type)
+        {
+            return ChipIconName(ChipTypeOf(type));
+        }
+
+        /// <summary>
+        /// The chip kind a chip prop class stands for; All for a class that is no chip.
+        /// </summary>
+        public static ChipType ChipTypeOf(GameProp.PropClassType type)
+        {
+            switch (type)
+            {
+                case GameProp.PropClassType.HeroChip:
+                    return ChipType.Hero;
+                case GameProp.PropClassType.EquipmentChip:
+                case GameProp.PropClassType.FashionChip:
+                    return ChipType.Skin;
+                case GameProp.PropClassType.GodWeaponChip:
+                    return ChipType.Weapon;
+                case GameProp.PropClassType.TalentStoneCoreChip:
+                    return ChipType.HeroTalentChip;
+                default:
+                    return ChipType.All;
+            }
+        }
+
+        /// <summary>
         /// Two overloads give the same icon names for the same currencies, one per enum kind.
         /// </summary>
         public static string MoneyIcon(UserData.USERDATETYPE type)

@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using selneRo.Project.Assets.Scripts.App;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
@@ -12,7 +13,6 @@ using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Helper;
-using UITools = global::UITools;
 using selneRo.DataManager;
 using TweenScale = global::TweenScale;
 

@@ -10,5 +10,19 @@ namespace selneRo.GameLogic.Others.TreasureSystem
         public int Duration;
         /// <summary>A hero I had, turned into something else.</summary>
         public bool IsHeroExchange;
+
+        public TreasureResultItemData()
+        {
+        }
+
+        /// <summary>heroExchange: 1 when a hero I had was turned into something else.</summary>
+        public TreasureResultItemData(int itemId, int itemCount, int duration, byte heroExchange, int quality)
+        {
+            ItemID = itemId;
+            ItemCount = itemCount;
+            Duration = duration;
+            IsHeroExchange = heroExchange != 0;
+            Quality = quality;
+        }
     }
 }

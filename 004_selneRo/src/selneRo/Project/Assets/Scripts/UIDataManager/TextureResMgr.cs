@@ -21,9 +21,9 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
             get { return m_instance; }
         }
 
-        public Texture GetTexture(TextureResType type, string name)
+        public Texture2D GetTexture(TextureResType type, string name)
         {
-            return _Load("Texture/" + type + "/" + name);
+            return _Load("Texture/" + type + "/" + name) as Texture2D;
         }
 
         /// <summary>

@@ -1,0 +1,137 @@
+// Tests of the award widgets and the honor/rank displays of xGame (part 004): the reward templates
+// AwardManager picks, and the honor title, medal stars and rank badges the profile and lists show,
+// driven through the first commit's own classes the way the panels drive them.
+using cybeZo;
+using selneRo.DataManager.HonorData;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class AwardsTests : System.IDisposable
+{
+    public AwardsTests()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<PlayerHonorDataManager>.Destory();
+        TSingleton<UserData>.Destory();
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    // Awards: a reward is drawn with the template of its size and class, whatever name the caller
+    // gives the size: a little gold coin, no hero at the little size, the big hero, the 3D weapon
+    // of the store cloud (E_BIG), every other chip size on the middle chip.
+    [Fact]
+    public void AwardManager_TemplateBySizeAndClass()
+    {
+        AwardManager mgr = AwardManager.Instance;
+        Assert.Equal(AwardDefine.AwardType.Gold_Little, mgr.GetAwardType(AwardItemSize.SMALL, PropClassType.PCT_GOLD));
+        Assert.Equal(AwardDefine.AwardType.None, mgr.GetAwardType(AwardItemSize.Normal, PropClassType.PCT_HERO));
+        Assert.Equal(AwardDefine.AwardType.Hero_Mid, mgr.GetAwardType(AwardItemSize.MID, PropClassType.PCT_HERO));
+        Assert.Equal(AwardDefine.AwardType.Hero_Big, mgr.GetAwardType(AwardItemSize.BIG, PropClassType.PCT_HERO));
+        Assert.Equal(AwardDefine.AwardType.Weapon_3D, mgr.GetAwardType(AwardItemSize.E_BIG, PropClassType.PCT_ARM));
+        Assert.Equal(AwardDefine.AwardType.Weapon_Mid, mgr.GetAwardType(AwardItemSize.Normal, PropClassType.PCT_ARM));
+        Assert.Equal(AwardDefine.AwardType.Chip_Mid, mgr.GetAwardType(AwardItemSize.XL, PropClassType.PCT_HERO_CHIP));
+        Assert.Equal(AwardDefine.AwardType.UserFrame_Little, mgr.GetAwardType(AwardItemSize.Size_36, PropClassType.PCT_USERFACE));
+
+        Assert.Equal("UIPrefab/LittleAwardGold", mgr.GetAwardPath(AwardDefine.AwardType.Gold_Little));
+        Assert.Equal("UIPrefab/BigAwardHero", mgr.GetAwardPath(AwardDefine.AwardType.Hero_Big));
+        Assert.Equal(string.Empty, mgr.GetAwardPath(AwardDefine.AwardType.None));
+        Assert.Null(mgr.GetAwardPrefabByItemID(AwardItemSize.Big, 0));
+    }
+
+    // B18: a player's honor shows the title of the level his honor value falls in and one to three
+    // stars cycling with the level; the widgets change only when the level does.
+    [Fact]
+    public void HonorInfo_TitleAndStarsFollowTheHonorLevel()
+    {
+        GameObject root = new GameObject("HonorInfo");
+        root.SetActive(false);
+        XDataHonorInfoManager data = root.AddComponent<XDataHonorInfoManager>();
+        data.HonorTitle = Child(root, "Title").AddComponent<UILabel>();
+        data.HonorMedal = Child(root, "Medal").AddComponent<UITexture>();
+        GameObject stars = Child(root, "Stars");
+        data.StarsRoot = stars.transform;
+        for (int i = 0; i < 3; i++)
+            Child(stars, "Star" + i).AddComponent<UITexture>();
+        HonorInfoManager info = root.AddComponent<HonorInfoManager>();
+        root.SetActive(true);
+
+        PlayerHonorDataManager honor = TSingleton<PlayerHonorDataManager>.GetInstance();
+        info.UpdateHonorInfo(honor.GetLevelDataByHonorValue(150));
+        Assert.Equal("Silver", data.HonorTitle.text);
+        Assert.True(stars.transform.GetChild(2).gameObject.activeSelf);
+
+        info.UpdateHonorInfo(honor.GetLevelDataByHonorValue(20));
+        Assert.Equal("Bronze", data.HonorTitle.text);
+        Assert.True(stars.transform.GetChild(1).gameObject.activeSelf);
+        Assert.False(stars.transform.GetChild(2).gameObject.activeSelf);
+    }
+
+    // B18: the profile's three badges: the 3v3 badge reads the 3v3 ladder value against the 3v3
+    // table, the 5v5 badge the 5v5 value against the ladder table; the top level has no stars.
+    [Fact]
+    public void CharInfoBadges_3v3And5v5LaddersReadTheirOwnValueAndTable()
+    {
+        UserData user = TSingleton<UserData>.GetInstance();
+        user.charLadderValue = 500;
+        user.charLadder5v5Value = 1500;
+
+        GameObject[] stars3 = new GameObject[3];
+        UISprite bar3;
+        CharInfoHonorButton badge3 = Badge(stars3, out bar3);
+        badge3.InitUI(PlayerRankTypeDefine.PlayerRankType_3v3);
+        Assert.True(stars3[1].activeSelf);
+        Assert.False(stars3[2].activeSelf);
+        Assert.Equal(500f / 999f, bar3.fillAmount, 4);
+
+        GameObject[] stars5 = new GameObject[3];
+        UISprite bar5;
+        CharInfoHonorButton badge5 = Badge(stars5, out bar5);
+        badge5.InitUI(PlayerRankTypeDefine.PlayerRankType_5v5);
+        Assert.False(stars5[0].activeSelf);
+        Assert.Equal(1500f / 999999f, bar5.fillAmount, 6);
+    }
+
+    static CharInfoHonorButton Badge(GameObject[] stars, out UISprite bar)
+    {
+        GameObject root = new GameObject("Badge");
+        root.SetActive(false);
+        XDataCharInfoHonorButton data = root.AddComponent<XDataCharInfoHonorButton>();
+        data.m_Icon = Child(root, "Icon").AddComponent<UITexture>();
+        GameObject grid = Child(root, "Grid");
+        data.m_Grid = grid.AddComponent<UIGrid>();
+        for (int i = 0; i < stars.Length; i++)
+            stars[i] = Child(grid, "Star" + i);
+        data.m_Star = stars;
+        bar = Child(root, "Bar").AddComponent<UISprite>();
+        data.m_LvProgress = bar;
+        CharInfoHonorButton badge = root.AddComponent<CharInfoHonorButton>();
+        root.SetActive(true);
+        return badge;
+    }
+
+    // The legend medal goes only to a 3v3 ladder player at the top 3v3 level within the rank
+    // limit; honor and the 5v5 ladder never get it.
+    [Fact]
+    public void HonorHelper_LegendMedalOnlyForTop3v3Ladder()
+    {
+        int top = TSingleton<PlayerHonorDataManager>.GetInstance().max33LadderLevel;
+        Assert.True(HonorHelper.IsTopRank(top, 100, 100, PlayerRankTypeDefine.PRTD_33ladder));
+        Assert.False(HonorHelper.IsTopRank(top, 101, 100, PlayerRankTypeDefine.PRTD_33ladder));
+        Assert.False(HonorHelper.IsTopRank(top - 1, 1, 100, PlayerRankTypeDefine.TYPE_LADDER));
+        Assert.False(HonorHelper.IsTopRank(top, 1, 100, PlayerRankTypeDefine.PRTD_Ladder));
+        Assert.False(HonorHelper.IsTopRank(top, 1, 100, PlayerRankTypeDefine.PRTD_Honor));
+    }
+}

@@ -3,6 +3,7 @@
 // driven through the first commit's own classes the way the panels drive them.
 using cybeZo;
 using selneRo.DataManager.HonorData;
+using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.UIScript;
@@ -49,6 +50,43 @@ public class AwardsTests : System.IDisposable
         Assert.Equal("UIPrefab/BigAwardHero", mgr.GetAwardPath(AwardDefine.AwardType.Hero_Big));
         Assert.Equal(string.Empty, mgr.GetAwardPath(AwardDefine.AwardType.None));
         Assert.Null(mgr.GetAwardPrefabByItemID(AwardItemSize.Big, 0));
+    }
+
+    // B16: a mail's attachment is drawn with the small template of its prop class and shows its
+    // count; a voucher shows only its name and no award under the root.
+    [Fact]
+    public void MailAttachment_ShowsTheAwardTemplateWithItsCount()
+    {
+        GameObject template = new GameObject("LittleAwardGold");
+        template.SetActive(false);
+        XDataAwardGold gold = template.AddComponent<XDataAwardGold>();
+        gold.size = AwardItemSize.Little;
+        gold.num = Child(template, "Num").AddComponent<UILabel>();
+        template.AddComponent<AwardGold>();
+        // The template the engine would load from UIPrefab/LittleAwardGold.
+        var templates = (System.Collections.Generic.Dictionary<System.Enum, GameObject>)typeof(AwardManager)
+            .GetField("mAwardPrefabDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
+            .GetValue(AwardManager.Instance);
+        templates[AwardDefine.AwardType.Gold_Little] = template;
+
+        GameObject item = new GameObject("MailAwardItem");
+        item.SetActive(false);
+        XDataMailAwardItem data = item.AddComponent<XDataMailAwardItem>();
+        data.root = Child(item, "Root");
+        data.common = Child(item, "Common").AddComponent<UILabel>();
+        MailAwardItem mail = item.AddComponent<MailAwardItem>();
+        item.SetActive(true);
+
+        mail.ShowAwardInfo(new MailItem { type = MailItemType.MIT_Gold, id = 1, count = 500 });
+        Assert.Equal(1, data.root.transform.childCount);
+        Assert.Equal("500", data.root.transform.GetChild(0).Find("Num").GetComponent<UILabel>().text);
+        Assert.False(data.common.gameObject.activeSelf);
+
+        mail.ShowAwardInfo(new MailItem { type = MailItemType.MAIL_ITEM_VOUCHER, id = 1, count = 3 });
+        Assert.Equal(0, data.root.transform.childCount);
+        Assert.True(data.common.gameObject.activeSelf);
+        Assert.Equal("Gold", data.common.text);
+        templates.Remove(AwardDefine.AwardType.Gold_Little);
     }
 
     // B18: a player's honor shows the title of the level his honor value falls in and one to three

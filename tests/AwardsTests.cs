@@ -89,6 +89,30 @@ public class AwardsTests : System.IDisposable
         templates.Remove(AwardDefine.AwardType.Gold_Little);
     }
 
+    // B17: a sign-in or daily reward shows the root of its kind only: gold gets the coin icon and
+    // a signed count, and the month summary names it; an unknown id leaves the display as it was.
+    [Fact]
+    public void AwardContent_GoldShowsItsRootIconAndCount()
+    {
+        GameObject root = new GameObject("AwardContent");
+        ShowAwardContent content = root.AddComponent<ShowAwardContent>();
+        content.objItemRoot = Child(root, "Item");
+        content.sprItemIcon = Child(content.objItemRoot, "Icon").AddComponent<UISprite>();
+        content.lbItemCount = Child(content.objItemRoot, "Count").AddComponent<UILabel>();
+        content.month_labName = Child(root, "MonthName").AddComponent<UILabel>();
+        content.objHeroRoot = Child(root, "Hero");
+
+        content.Show(new AwardContentParam { ItemID = 1, ItemCount = 500 }, false, true, true);
+        Assert.True(content.objItemRoot.activeSelf);
+        Assert.False(content.objHeroRoot.activeSelf);
+        Assert.Equal("Icon_coin_2", content.sprItemIcon.spriteName);
+        Assert.Equal("+500", content.lbItemCount.text);
+        Assert.Equal("Gold x500", content.month_labName.text);
+
+        content.Show(new AwardContentParam { ItemID = 4242, ItemCount = 1 }, false, false, false);
+        Assert.Equal("+500", content.lbItemCount.text);
+    }
+
     // B18: a player's honor shows the title of the level his honor value falls in and one to three
     // stars cycling with the level; the widgets change only when the level does.
     [Fact]

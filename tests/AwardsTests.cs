@@ -113,6 +113,31 @@ public class AwardsTests : System.IDisposable
         Assert.Equal("+500", content.lbItemCount.text);
     }
 
+    // A talent stone names itself with its count at the little size, shows the count alone at the
+    // middle size and nothing at the big one; the size comes from the template's data.
+    [Fact]
+    public void AwardTalentStone_TextBySize()
+    {
+        Assert.Equal("Talent Stone x5", TalentStoneText(AwardItemSize.Little));
+        Assert.Equal("x5", TalentStoneText(AwardItemSize.Middle));
+        Assert.Equal(string.Empty, TalentStoneText(AwardItemSize.Big_2));
+    }
+
+    static string TalentStoneText(AwardItemSize size)
+    {
+        GameObject go = new GameObject("AwardTalentStone");
+        go.SetActive(false);
+        XDataAwardTalentStone data = go.AddComponent<XDataAwardTalentStone>();
+        data.size = size;
+        data.icon = Child(go, "Icon").AddComponent<UITexture>();
+        data.desc = Child(go, "Desc").AddComponent<UILabel>();
+        data.desc.text = "old";
+        AwardTalentStone award = go.AddComponent<AwardTalentStone>();
+        go.SetActive(true);
+        award.ShowItemInfo(2, 5);
+        return data.desc.text;
+    }
+
     // B18: a player's honor shows the title of the level his honor value falls in and one to three
     // stars cycling with the level; the widgets change only when the level does.
     [Fact]

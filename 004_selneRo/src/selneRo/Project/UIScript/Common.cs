@@ -389,6 +389,8 @@ namespace selneRo.Project.UIScript
     {
         Hide,
         HideAndRequest,
+        // TreasurePanel's spelling: closed with no new draw pending, so its loading mask goes too
+        HideAll = Hide,
     }
     
     /// <summary>

@@ -190,6 +190,7 @@ public enum AwardItemType
     GemStone = 14,  //宝石升级材料
     LuckyPackage = 15,//幸运卡包
     Package = 16,//成长卡包
+    Head = UserFrame, // ActivityKingsSkinItem's spelling: the head frame
 }
 
 /// <summary>

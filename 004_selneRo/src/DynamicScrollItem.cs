@@ -27,22 +27,6 @@ public class DynamicScrollItem : MonoBehaviour
 
     public bool isUsing;
 
-    /// <summary>
-    /// Sets the row's extra height (negative: room left below it, as an opened detail needs).
-    /// </summary>
-    public void SetExtraParam(float extra)
-    {
-        extraHeight = extra;
-    }
-
-    /// <summary>
-    /// Back to the row's own height.
-    /// </summary>
-    public void Reset()
-    {
-        extraHeight = 0f;
-    }
-
     void Awake()
     {
         XDataDynamicScrollItem data = GetComponent<XDataDynamicScrollItem>();

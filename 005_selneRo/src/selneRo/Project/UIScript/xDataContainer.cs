@@ -259,9 +259,6 @@ public enum LoadingShowType
 {
     Default = 0,
     Collider = 1,
-    // the spellings of the 004 callers: the label-only mask shows no background and no spinner
-    WaitAnim = Default,
-    LoadingShowType_Label = Collider,
 }
 
 public enum WarnPlaceType

@@ -21,6 +21,7 @@ public class AwardsTests : System.IDisposable
     {
         TSingleton<PlayerHonorDataManager>.Destory();
         TSingleton<UserData>.Destory();
+        AwardManager.Instance.Dispose();
     }
 
     static GameObject Child(GameObject parent, string name)
@@ -86,7 +87,6 @@ public class AwardsTests : System.IDisposable
         Assert.Equal(0, data.root.transform.childCount);
         Assert.True(data.common.gameObject.activeSelf);
         Assert.Equal("Gold", data.common.text);
-        templates.Remove(AwardDefine.AwardType.Gold_Little);
     }
 
     // B17: a sign-in or daily reward shows the root of its kind only: gold gets the coin icon and

@@ -8,7 +8,6 @@ using selneRo.GameLogic;
 using GameStrategy = selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.UILogic;
-using selneRo.Project.Assets.EventSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 

@@ -4,9 +4,7 @@ using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
-using PrilaLorGame.Data.CharacterWords;
 using galvaTra.Audio;
-using PrilaLorGame.Data.Rank;
 /// <summary>
 /// Drag-to-place alarm button: a click toggles between the attack and defend signal, and a drag
 /// hands the touch to joystick "2" to position a map marker. Sends are rate limited by counters

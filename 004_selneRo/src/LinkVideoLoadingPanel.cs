@@ -1,5 +1,4 @@
 using UnityEngine;
-using selneRo.Client;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -1,5 +1,4 @@
 using System;
-using UIWidgets;
 using UnityEngine;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;

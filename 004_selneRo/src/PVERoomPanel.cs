@@ -7,8 +7,6 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.RemoteScript;
-using Assets.Scripts.DataManager;
-
 /// <summary>
 /// One-versus-computer room. The computer fills the enemy slot, and the match starts on the start
 /// button or at once when the ally slot already shows ready.

@@ -1,6 +1,4 @@
 using UnityEngine;
-using NewResourceSolution;
-
 namespace selneRo.Project.UIScript
 {
     /// <summary>

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.Client;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic;

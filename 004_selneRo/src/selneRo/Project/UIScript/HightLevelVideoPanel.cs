@@ -1,5 +1,4 @@
 using System;
-using selneRo.Client;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.DataManager;

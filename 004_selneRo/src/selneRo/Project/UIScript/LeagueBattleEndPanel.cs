@@ -1,6 +1,5 @@
 using UnityEngine;
 using PlayerUIManager;
-using selneRo.Client;
 using selneRo.GameLogic.Helper;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;

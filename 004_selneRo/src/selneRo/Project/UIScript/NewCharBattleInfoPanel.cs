@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using Assets.Scripts.Utils.DataProvider;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.GameLogic;
 using selneRo.Project.Assets.Scripts.DataManager;

@@ -13,8 +13,6 @@ using selneRo.Project.Helper;
 using cybeZo;
 using galvaTra.Audio;
 using LuaInterface;
-using NGUI.IVRuntime;
-
 namespace selneRo.Project.UIScript
 {
 	public class TreasurePanel : MonoBehaviour 

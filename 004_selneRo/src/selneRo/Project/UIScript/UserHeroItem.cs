@@ -1,11 +1,8 @@
 namespace selneRo.Project.UIScript
 {
-    using DordeRioGame;
-    using DordeRioGame.DataManger;
     using UnityEngine;
     using Assets.Scripts.UIDataManager;
     using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
-    using DordeRioCommon;
     using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 
 

@@ -2,8 +2,6 @@ using System;
 using System.Collections.Generic;
 using selneRo.GameLogic.Others.UserSuggestSystem;
 using UnityEngine;
-using UIWidgets;
-using DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;

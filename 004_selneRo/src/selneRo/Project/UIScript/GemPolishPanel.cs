@@ -10,6 +10,7 @@ using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using ConcreteProp = selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 namespace selneRo.Project.UIScript
 {

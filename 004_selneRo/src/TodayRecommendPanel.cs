@@ -633,7 +633,7 @@ public class TodayRecommendPanel : NGUIBasePanel
                         return a.GetDiscountPrice_1().CompareTo(b.GetDiscountPrice_1()) * -1;
                     }
 
-                    if (a.ItemPriceType_1 == E_ACCOUNT_TYPE.E_ACCOUNT_RMBYuan)
+                    if (a.ItemPriceType_1 == selneRo.Project.Assets.Scripts.DataManager.UserData.USERDATETYPE.E_ACCOUNT_RMBYuan)
                     {
                         return -1;
                     }
@@ -697,7 +697,7 @@ public class TodayRecommendPanel : NGUIBasePanel
                     return a.GetDiscountPrice_1().CompareTo(b.GetDiscountPrice_1()) * -1;
                 }
 
-                if (a.ItemPriceType_1 == E_ACCOUNT_TYPE.E_ACCOUNT_RMBYuan)
+                if (a.ItemPriceType_1 == selneRo.Project.Assets.Scripts.DataManager.UserData.USERDATETYPE.E_ACCOUNT_RMBYuan)
                 {
                     return -1;
                 }
@@ -737,7 +737,7 @@ public class TodayRecommendPanel : NGUIBasePanel
     StoreItem RecommendByBattleCountLess10()
     {
         var list = cybeZo.TSingleton<GameStoreDataManager>.GetInstance().GetDataListByFunc(item => item.Beloning == StoreItem.BelongingType.Hero && 
-            item.ItemPriceType_1 == E_ACCOUNT_TYPE.E_ACCOUNT_RMBYuan && item.OnSell == StoreItem.OnSellType.OnSell);
+            item.ItemPriceType_1 == selneRo.Project.Assets.Scripts.DataManager.UserData.USERDATETYPE.E_ACCOUNT_RMBYuan && item.OnSell == StoreItem.OnSellType.OnSell);
         if (list != null)
         {
             list.Sort((a, b) =>

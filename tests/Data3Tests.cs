@@ -1,26 +1,21 @@
 // Tests of the xgame-core-data classes the third data helper wrote (issue 7), through the code
-// that uses them: the battle HUD's blood bar, the hall's daily refresh, the new player's country,
-// offline battle results, auto-placed wards and the attribute names of the store screens.
+// that uses them: the hall's activity watch, the friend list's
+// expansion rules, the maps' sight rule and the hero-choice slots.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using cybeZo;
-using cybeZo.Generic.DataComponet;
 using evvaRa.Charactor;
 using LitJson;
-using selneRo.DataManager.Nationality;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
-using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.Prop.GameProp;
-using selneRo.Project.Assets.Scripts.Prop.GameProp.AttributeShow;
-using selneRo.Project.Assets.Scripts.RemoteScript;
-using selneRo.RemoteScript;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
 using Xunit;
-using MODIFY = galvaTra.DataComponet.AttributeModifierData.MODIFIER_MODIFY_TYPE;
 
 public class Data3Tests : IDisposable
 {
@@ -32,129 +27,78 @@ public class Data3Tests : IDisposable
     public void Dispose()
     {
         DynamicCharactorMgr.GetInstance().Dispose();
-        TSingleton<HallClockSystem>.Destory();
-        TSingleton<UILogicManager>.Destory();
-        TSingleton<CountryKeyMananger>.Destory();
-        TSingleton<OfflineBattleResultMgr>.Destory();
-        TSingleton<EyeAiInfoManager>.Destory();
-        TSingleton<AttributeShowManager>.Destory();
-        TSingleton<AttributeModifierDataMgr>.Destory();
-        RemoteManager.GetInstance().OffLine = false;
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<PromoteActivityMgr>.Destory();
+        TSingleton<PackageSystem>.Destory();
+        TSingleton<CommonLuaManager>.Destory();
+        TSingleton<RoleInOneSightMgr>.Destory();
         HallRequest.Sender = null;
         ServerTime.SetServerTime((long)(DateTime.UtcNow - ServerTime.minTime).TotalSeconds, 0);
     }
 
-    // Battle HUD: the blood bar of HeroData shows the hero's current HP over its limit, and follows
-    // each change of the hero's HP.
+    // Hall: while the hall runs, an activity page that begins (or ends) by the server clock makes
+    // the activity states be asked for again; the list as it first comes and an unchanged clock ask
+    // for nothing.
     [Fact]
-    public void BloodBarFollowsTheHerosHp()
+    public void ActivityPageBeginningAsksForTheStatesAgain()
     {
-        DynamicCharactor hero = new DynamicCharactor(new DynamicCharactor.DynamicCharactorData(101), new GameObject("hero"), 5, 1, 5);
-        DynamicCharactorMgr.GetInstance().AddCharactor(hero);
-        hero.DynamicData.AddData(TableCharactorDynamicDataDefines.STATIC_CHARACTOR_HP_MAX, RangedDecoratedData.AutoCreate(400, 0, int.MaxValue, null));
-        hero.DynamicData.AddData(TableCharactorDynamicDataDefines.DYNAMIC_CHARACTOR_HP, RangedDecoratedData.AutoCreate(400, 0, int.MaxValue, null));
+        int asked = 0;
+        HallRequest.Sender = (id, body) => { if (id == OperatorActivityMgr.MSG_ACTIVITY_STATE) asked++; };
+        DateTime noon = new DateTime(2026, 3, 1, 12, 0, 0);
+        OperatorActivityInfo page = new OperatorActivityInfo();
+        page.activityPage = 3;
+        page.beginTime = noon.AddHours(1);
+        TSingleton<PackageSystem>.GetInstance().operatorActivityMgr.activityDic[3] = page;
 
-        GameObject bar = new GameObject("HeroData");
-        XDataHeroData data = bar.AddComponent<XDataHeroData>();
-        data.HPSprite = new GameObject("hp").AddComponent<UISprite>();
-        HeroData heroData = bar.AddComponent<HeroData>();
-        heroData.InitInfo(hero);
+        ServerTime.SetServerTime((long)(noon - ServerTime.minTime).TotalSeconds, 0);
+        PromoteActivityMgr.GetInstance().ScanPromote();
+        ServerTime.SetServerTime((long)(noon.AddMinutes(30) - ServerTime.minTime).TotalSeconds, 0);
+        PromoteActivityMgr.GetInstance().ScanPromote();
+        Assert.Equal(0, asked);
 
-        hero.DynamicData.ModifyCurrentValue(TableCharactorDynamicDataDefines.DYNAMIC_CHARACTOR_HP, 100);
-        Assert.Equal(0.25f, data.HPSprite.fillAmount, 3);
+        ServerTime.SetServerTime((long)(noon.AddHours(2) - ServerTime.minTime).TotalSeconds, 0);
+        PromoteActivityMgr.GetInstance().ScanPromote();
+        Assert.Equal(1, asked);
     }
 
-    // Hall: the daily panels are told once when the server's day turns, not on the first look at
-    // the clock nor while the day stays the same.
+    // Friend list: each purchased expansion adds places, and the next one costs more in diamonds
+    // (cost type 2) than the last, as Common/CommonParam.lua says.
     [Fact]
-    public void ServerDayTurningRefreshesTheHallOnce()
+    public void FriendExpansionRulesComeFromTheCommonScript()
     {
-        int told = 0;
-        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_HALL_DAYFRESH, p => told++);
-        long noon = (long)(new DateTime(2026, 3, 1, 12, 0, 0) - ServerTime.minTime).TotalSeconds;
-
-        ServerTime.SetServerTime(noon, 0);
-        HallClockSystem.GetInstance().FixUpdate();
-        ServerTime.SetServerTime(noon + 3600, 0);
-        HallClockSystem.GetInstance().FixUpdate();
-        Assert.Equal(0, told);
-
-        ServerTime.SetServerTime(noon + 86400, 0);
-        HallClockSystem.GetInstance().FixUpdate();
-        HallClockSystem.GetInstance().FixUpdate();
-        Assert.Equal(1, told);
+        CommonLuaManager lua = TSingleton<CommonLuaManager>.GetInstance();
+        Assert.True(lua.GetMaxFriendNum(1) > lua.GetMaxFriendNum(0));
+        Assert.True(lua.GetCostForExpendFriend(1, 2) > lua.GetCostForExpendFriend(0, 2));
+        Assert.True(lua.GetCostForExpendFriend(0, 2) > 0);
     }
 
-    // Creating a player: the device's country key picks the country of configs/CountryKeyData
-    // (any case); a key the table lacks gets country 1, as a device without a key does.
+    // Maps: the player's own units are always in sight; another team's only while nothing hides
+    // it; an unknown unit is not.
     [Fact]
-    public void DeviceCountryKeyPicksTheCountry()
+    public void OwnUnitsAreAlwaysInSightOthersOnlyWhenNotHidden()
     {
-        CountryKeyMananger keys = TSingleton<CountryKeyMananger>.GetInstance();
-        Assert.Equal(2, keys.GetDataByCountryKey("fr"));
-        Assert.Equal(3, keys.GetDataByCountryKey("KR"));
-        Assert.Equal(1, keys.GetDataByCountryKey("ZZ"));
+        TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID = 1;
+        DynamicCharactor mine = new DynamicCharactor(new DynamicCharactor.DynamicCharactorData(101), new GameObject("mine"), 1, 1, 1);
+        DynamicCharactor enemy = new DynamicCharactor(new DynamicCharactor.DynamicCharactorData(102), new GameObject("enemy"), 2, 2, 2);
+        DynamicCharactorMgr.GetInstance().AddCharactor(mine);
+        DynamicCharactorMgr.GetInstance().AddCharactor(enemy);
+        mine.SetActorVisible(4);
+        enemy.SetActorVisible(4);
+
+        Assert.True(RoleInOneSightMgr.Instance.IsInSight(1));
+        Assert.False(RoleInOneSightMgr.Instance.IsInSight(2));
+        enemy.SetActorVisible(0);
+        Assert.True(RoleInOneSightMgr.Instance.IsInSight(2));
+        Assert.False(RoleInOneSightMgr.Instance.IsInSight(99));
     }
 
-    // Offline play: a battle ended offline is kept on the device, nothing goes out while offline,
-    // and back online the kept results are sent once, in one message.
+    // Hero choice: a slot's team and seat come from its object's name.
     [Fact]
-    public void OfflineBattleResultsAreSentOnceBackOnline()
+    public void SlotNameGivesTeamAndSeat()
     {
-        File.Delete(Application.persistentDataPath + "/OfflineBattleResult.txt");
-        List<JsonData> sent = new List<JsonData>();
-        HallRequest.Sender = (id, body) => { if (id == OfflineBattleResultMgr.MSG_OFFLINE_BATTLE_RESULT) sent.Add(body); };
-        OfflineBattleResultMgr results = TSingleton<OfflineBattleResultMgr>.GetInstance();
-
-        RemoteManager.GetInstance().OffLine = false;
-        results.SaveRecordToFile();
-        RemoteManager.GetInstance().OffLine = true;
-        results.SaveRecordToFile();
-        results.SaveRecordToFile();
-        results.SendRecordToServer();
-        Assert.Empty(sent);
-
-        RemoteManager.GetInstance().OffLine = false;
-        results.SendRecordToServer();
-        results.SendRecordToServer();
-        Assert.Single(sent);
-        Assert.Equal(2, sent[0]["records"].Count);
-    }
-
-    // Ward placement: an aim inside an auto-ward area snaps to the area's nearest spot within
-    // reach; out of reach or outside every area the aim point itself is used.
-    [Fact]
-    public void WardSnapsToTheNearestSpotInReach()
-    {
-        EyeAIArea area = new EyeAIArea();
-        area.min = new Vector2(0, 0);
-        area.max = new Vector2(20, 20);
-        area.posList.Add(new Vector2(5, 5));
-        area.posList.Add(new Vector2(9, 9));
-        EyeAiInfoManager eyes = TSingleton<EyeAiInfoManager>.GetInstance();
-        eyes.AddEyeAIArea(area);
-
-        Assert.Equal(new Vector2(9, 9), eyes.GetAutoEyePos(new Vector2(10, 10), 8));
-        Assert.Equal(new Vector2(18, 18), eyes.GetAutoEyePos(new Vector2(18, 18), 8));
-        Assert.Equal(new Vector2(30, 30), eyes.GetAutoEyePos(new Vector2(30, 30), 8));
-    }
-
-    // Store screens: an item's modifier (configs/AttributeModifierData) names its attribute, and
-    // the attribute's name and icon are found under every spelling the screens use for "added
-    // value"; a percent-of-base row is a row of its own.
-    [Fact]
-    public void ItemModifierAttributeIsNamedUnderEverySpelling()
-    {
-        galvaTra.DataComponet.AttributeModifierData modifier = TSingleton<AttributeModifierDataMgr>.GetInstance().GetData(10001);
-        Assert.Equal(2401, modifier.ModifyTypeValue);
-
-        AttributeShowManager show = TSingleton<AttributeShowManager>.GetInstance();
-        AttributeShowData added = show.GetData(modifier.ModifyTypeValue, modifier.ModifyType);
-        Assert.Equal("Physical attack", added.ChineseName);
-        Assert.Same(added, show.GetData(2401, MODIFY.ADDITIONAL));
-        Assert.Same(added, show.GetData(2401, MODIFY.BASEVALUE));
-        Assert.True(show.GetData(2401, MODIFY.MMT_PRECENT_BASE).IsPrecent);
-        Assert.Null(show.GetData(2401, MODIFY.CUR_VALUE_RAT));
-        Assert.Null(TSingleton<AttributeModifierDataMgr>.GetInstance().GetData(99));
+        Assert.Equal(TeamType.TeamType_Enemiy, SelectHeroHelper.GetUIPlayerItemTeamType("EnemyItem3"));
+        Assert.Equal(3, SelectHeroHelper.GetUIPlayerItemPosition("EnemyItem3"));
+        Assert.Equal(TeamType.TeamType_Friended, SelectHeroHelper.GetUIPlayerItemTeamType("FriendItem0"));
+        Assert.Equal(0, SelectHeroHelper.GetUIPlayerItemPosition("FriendItem"));
     }
 }

@@ -1,6 +1,8 @@
+using engine.helper;
 using UnityEngine;
 using System.Collections;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 //关于手势的用法参考此类

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using UIWidgets;
 using UnityEngine;
 using selneRo;
 using selneRo.GameLogic.Others.CorpsSystem;

@@ -1,3 +1,5 @@
+using ProtoBuf;
+using ScrollView;
 using System;
 using System.Collections;
 using System.Collections.Generic;

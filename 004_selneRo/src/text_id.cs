@@ -5,5 +5,5 @@ public enum text_id
 {
     OK = 5,
     NET_ERROR_TIPS = 419,
-    WELCOME = 5131,
+    WELCOME = 5901,
 }

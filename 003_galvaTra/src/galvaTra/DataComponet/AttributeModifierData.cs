@@ -29,11 +29,6 @@ namespace galvaTra.DataComponet
             ADD_VALUE = 1,//绝对值
             BASIC_VALUE_RAT = 2,//基础值百分比
             CUR_VALUE_RAT = 3,//当前值百分比
-            // The screens name the same kinds their own way.
-            ADDITIONAL = ADD_VALUE,
-            BASEVALUE = ADD_VALUE,
-            MODIFIER_MODIFY_TYPE_KEYWORD = ADD_VALUE,
-            MMT_PRECENT_BASE = BASIC_VALUE_RAT,
         }
         #region Key
         public int ID { get; protected set; }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using cn.sharesdk.unity3d;
 using PlayerUIManager;
 using System;
 using UnityEngine;

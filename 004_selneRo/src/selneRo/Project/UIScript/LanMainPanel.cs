@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using ProtoBuf;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 
 namespace selneRo.Project.UIScript

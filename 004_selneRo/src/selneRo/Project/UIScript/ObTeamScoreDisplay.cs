@@ -18,6 +18,10 @@ namespace selneRo.Project.UIScript
 	
 	using galvaTra;
 	using galvaTra.Charactor;
+
+	using selneRoImpl.Charactor;
+	using selneRoImpl.Shooter;
+
 	using cybeZo;
 
 	using EACTORROLETYPE = evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE;

@@ -4,6 +4,7 @@ using UnityEngine;
 using PlayerUIManager;
 using galvaTra;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -29,7 +29,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             GEM_STONE = 9,
             GOD_POWER = 10,
             MONEY_AS = 11,
-            E_ACCOUNT_RMBYuan = 12,
 
             DT_CREDIT = USER_CREDIT,
             DIAMOND = USER_CREDIT,

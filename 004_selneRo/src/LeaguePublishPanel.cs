@@ -40,7 +40,7 @@ public class LeaguePublishPanel : NGUIBasePanel
 
         // Requested once per panel; the reply arrives through OnReceiveConfig, which may come
         // before or after Show.
-        TSingleton<ServerConfigManager>.GetInstance().RequestConfig((int)Assets.Scripts.GameSystem.Enum.GlobalConfigIdDataType.EngineConfid_PublishLeagueCorpsCost_Type);
+        TSingleton<ServerConfigManager>.GetInstance().RequestConfig((int)global::PacketDefine.ConfigProperName.EngineConfid_PublishLeagueCorpsCost_Type);
     }
 
     protected override void OnDestroy()
@@ -104,7 +104,7 @@ public class LeaguePublishPanel : NGUIBasePanel
     /// </summary>
     void OnReceiveConfig(int type)
     {
-        if (type == (int)Assets.Scripts.GameSystem.Enum.GlobalConfigIdDataType.EngineConfid_PublishLeagueCorpsCost_Type)
+        if (type == (int)global::PacketDefine.ConfigProperName.EngineConfid_PublishLeagueCorpsCost_Type)
         {
             ServerConfigManager svrCfgMgr = TSingleton<ServerConfigManager>.GetInstance();
             svrCfgMgr.onReceiveCallback -= OnReceiveConfig;

@@ -9,5 +9,6 @@ public static class PacketDefine
     public enum ConfigProperName
     {
         REWARDS_POOL = 11,
+        EngineConfid_PublishLeagueCorpsCost_Type = 12,
     }
 }

@@ -21,7 +21,8 @@ namespace selneRo.GameLogic.Others.CorpsSystem
         public int cocaptainNum;
         public int maxCocaptainNum;
         public int ticketCount;
-        public DateTime publisheLeagueEndTime;
+        /// <summary>Server seconds (since ServerTime.minTime) until the corps may publish a league again.</summary>
+        public long publisheLeagueEndTime;
         public CorpsDefine.CorpsType type;
 
         public List<CorpsMemberInfo> memberIList = new List<CorpsMemberInfo>();

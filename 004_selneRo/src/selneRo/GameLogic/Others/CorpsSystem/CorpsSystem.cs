@@ -546,9 +546,7 @@ namespace selneRo.GameLogic.Others.CorpsSystem
             info.maxCocaptainNum = HallRequest.GetInt(d, "maxCocaptainNum", info.maxCocaptainNum);
             info.ticketCount = HallRequest.GetInt(d, "ticketCount", info.ticketCount);
             info.type = (CorpsDefine.CorpsType)HallRequest.GetInt(d, "type", (int)info.type);
-            long endTime = HallRequest.GetLong(d, "publishLeagueEndTime", 0);
-            if (endTime > 0)
-                info.publisheLeagueEndTime = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc).AddSeconds(endTime).ToLocalTime();
+            info.publisheLeagueEndTime = HallRequest.GetLong(d, "publishLeagueEndTime", info.publisheLeagueEndTime);
         }
 
         private static CorpsMemberInfo _ReadMember(CorpsMemberInfo m, JsonData d)

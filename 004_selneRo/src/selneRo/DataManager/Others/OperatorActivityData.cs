@@ -1,10 +1,11 @@
 using System;
 using System.Collections.Generic;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.DataManager.Others
 {
     /// <summary>The fixed part of an operator activity entry: condition, awards, jump and time.</summary>
-    public partial class OperatorActivityData
+    public class OperatorActivityData
     {
         public int ID;
         public int activityType;
@@ -14,8 +15,7 @@ namespace selneRo.DataManager.Others
         public string description = string.Empty;
         public int conditionItemID;
         public int conditionCount;
-        /// <summary>Where the entry's button goes, as the server numbers it (buttonJumpType).</summary>
-        public int buttonJumpTypeValue;
+        public ButtonJumpType buttonJumpType;
         public DateTime beginTime;
         public DateTime endTime;
         public List<OperatorActivityAward> awardList = new List<OperatorActivityAward>();

@@ -4,6 +4,7 @@ using cybeZo;
 using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {
@@ -123,7 +124,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 info.data.activityType = HallRequest.GetInt(t, "activityType");
                 info.data.description = HallRequest.GetString(t, "description");
                 info.data.conditionCount = HallRequest.GetInt(t, "conditionCount");
-                info.data.buttonJumpTypeValue = HallRequest.GetInt(t, "buttonJumpType");
+                info.data.buttonJumpType = (ButtonJumpType)HallRequest.GetInt(t, "buttonJumpType");
                 _ReadAwards(info.data.awardList, HallRequest.GetList(t, "awards"));
                 _ReadAwards(info.data.awardScore, HallRequest.GetList(t, "awardScore"));
                 dayTaskInfo.everydayTaskItemList.Add(info);

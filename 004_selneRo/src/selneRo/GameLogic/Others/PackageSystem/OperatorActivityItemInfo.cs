@@ -1,4 +1,5 @@
 using selneRo.DataManager.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {
@@ -17,7 +18,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
 
         public bool hasButton
         {
-            get { return data != null && data.buttonJumpTypeValue != 0; }
+            get { return data != null && data.buttonJumpType != ButtonJumpType.Default; }
         }
 
         /// <summary>Done but not yet claimed.</summary>

@@ -191,7 +191,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
                     item.data.description = HallRequest.GetString(e, "description");
                     item.data.conditionItemID = HallRequest.GetInt(e, "conditionItemID");
                     item.data.conditionCount = HallRequest.GetInt(e, "conditionCount");
-                    item.data.buttonJumpTypeValue = HallRequest.GetInt(e, "buttonJumpType");
+                    item.data.buttonJumpType = (ButtonJumpType)HallRequest.GetInt(e, "buttonJumpType");
                     item.data.beginTime = info.beginTime;
                     item.data.endTime = info.endTime;
                     foreach (JsonData a in HallRequest.GetList(e, "awards"))

@@ -4,6 +4,7 @@ using cybeZo;
 using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.RecruitTaskSystem
 {
@@ -61,7 +62,7 @@ namespace selneRo.GameLogic.Others.RecruitTaskSystem
                     info.data.description = HallRequest.GetString(t, "description");
                     info.data.conditionItemID = HallRequest.GetInt(t, "conditionItemID");
                     info.data.conditionCount = HallRequest.GetInt(t, "conditionCount");
-                    info.data.buttonJumpTypeValue = HallRequest.GetInt(t, "buttonJumpType");
+                    info.data.buttonJumpType = (ButtonJumpType)HallRequest.GetInt(t, "buttonJumpType");
                     foreach (JsonData a in HallRequest.GetList(t, "awards"))
                     {
                         OperatorActivityAward award = new OperatorActivityAward();

@@ -4,6 +4,7 @@ using UnityEngine;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Menu entry badge; the entry's name must start with a four-digit activity type such as "0005".

@@ -21,6 +21,8 @@ namespace galvaTra.DataComponet
             NONE = 0,
             ATTR = 1,//做用在属性 s_base_data
             SKILL = 2,//作用在技能
+            MBET_ADD = ATTR,
+            MBET_SKILL = SKILL,
         }
 
         public enum MODIFIER_MODIFY_TYPE
@@ -29,6 +31,11 @@ namespace galvaTra.DataComponet
             ADD_VALUE = 1,//绝对值
             BASIC_VALUE_RAT = 2,//基础值百分比
             CUR_VALUE_RAT = 3,//当前值百分比
+            // The panels' spellings: an added (base) value, and a percentage of the base value.
+            ADDITIONAL = ADD_VALUE,
+            BASEVALUE = ADD_VALUE,
+            MODIFIER_MODIFY_TYPE_KEYWORD = ADD_VALUE,
+            MMT_PRECENT_BASE = BASIC_VALUE_RAT,
         }
         #region Key
         public int ID { get; protected set; }

@@ -34,6 +34,9 @@ namespace selneRo.DataManager
                     data.Credit = Convert.ToInt32(reader["Credit"]);
                     data.Icon = reader["Icon"] ?? string.Empty;
                     data.ShortDesc = reader["ShortDesc"] ?? string.Empty;
+                    data.Name = reader["Name"] ?? string.Empty;
+                    data.Description = reader["Description"] ?? string.Empty;
+                    data.ProductID = reader["ProductID"] ?? string.Empty;
                     m_listDatas.Add(data);
                 }
             }

@@ -14,5 +14,9 @@ namespace selneRo.DataManager
         public int Credit;
         public string Icon = string.Empty;
         public string ShortDesc = string.Empty;
+        public string Name = string.Empty;
+        public string Description = string.Empty;
+        /// <summary>The channel's product id for a real-money purchase.</summary>
+        public string ProductID = string.Empty;
     }
 }

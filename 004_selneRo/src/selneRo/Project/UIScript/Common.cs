@@ -275,6 +275,11 @@ namespace selneRo.Project.UIScript
         StoreRecommend=1005,// 1005：商城推荐礼包
         FreedomLeague  = 1006,//1006:自选联赛礼包
     	ActivityCode = 9999,//9999:活动码
+        // Other spellings of the pages above: the kings skin page, the sign-in (accumulate) page
+        // and the online gift (charge activity) page.
+        Skin = KingsSkin,
+        Sign = AccumulateAward,
+        OnlineGift = ChargeActivity,
     };
 }
 public enum ChargeAwardItemState

@@ -22,7 +22,11 @@ namespace selneRo.Project.UIScript
             Rune,
             Decoration,
             MonthCard,
-            Other
+            Other,
+            // The 004 spellings of the pages; the store opens on its first (hero) page.
+            RESERVED = None, HERO = Hero, RESERVED_2 = Package, INSCRIPTION = Rune,
+            DECORATION = Decoration, MONTH_CARD = MonthCard, RESERVED_3 = Other,
+            StoreFoodPage = Hero,
         }
     }
 }

@@ -112,6 +112,14 @@ public enum BasePriceType
     Coin = 7,
     Crystal = 22,
     LuckyStone = 30,
+    // The spellings of the 004 panels: a store item's first price is in diamonds, its second in
+    // coins, its third in lucky stones; shenbi is the god money; Invaild marks an unbound slot.
+    BPT_DRAMOND = Diamond, DIAMOND = Diamond, recharge = Diamond, BPT_ONE = Diamond, Store_Item = Diamond, PolishMany = Diamond,
+    BPT_COIN = Coin, add = Coin, CoinAdd = Coin, BPT_TWO = Coin, Store_Buy = Coin,
+    BPT_DRAGONCRYSTAL = Crystal,
+    RECHARGE_LUCKY = LuckyStone, Store_Lucky = LuckyStone,
+    shenbi = 31, GoldAdd = shenbi,
+    Invaild = -1,
 }
 
 public enum BasePriceItemType
@@ -120,6 +128,8 @@ public enum BasePriceItemType
     One = 1,
     Two = 2,
     Three = 3,
+    // The 004 spellings: the plain price, the price with one old price, with two old prices.
+    BPIT_PRICE = One, BPIT_ONE_OLDPRICE = Two, BPIT_TWO_OLDPRICE = Three,
 }
 
 public enum TreasureResultType

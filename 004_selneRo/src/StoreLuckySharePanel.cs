@@ -9,6 +9,7 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript.DataMgr;
+using selneRo.RemoteScript;
 using PlayerUIManager;
 using System;
 

@@ -21,6 +21,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public const int MSG_DEPOT_LIST = 9201;
         public const int MSG_DEPOT_ITEM = 9202;
         public const int MSG_SELL_DEPOT_ITEM = 9203;
+        /// <summary>The answer to GameStoreStrategy.RequestOpenBox (REQ_OPEN_BOX + 1).</summary>
+        public const int MSG_OPEN_BOX_RESULT = 1104;
 
         public const string EVENT_UPDATE_ITEM = "UPDATE_ITEM";
 
@@ -31,6 +33,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             HallRequest.Listen(MSG_DEPOT_LIST, _OnDepotList);
             HallRequest.Listen(MSG_DEPOT_ITEM, _OnDepotItem);
             HallRequest.Listen(MSG_SELL_DEPOT_ITEM, _OnSellResult);
+            HallRequest.Listen(MSG_OPEN_BOX_RESULT, _OnOpenBoxResult);
         }
 
         public AbstractProp GetPropItemByInstanceID(int instanceID)
@@ -110,6 +113,27 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_DEPOT_SELL_RESULT, sold);
         }
 
+        /// <summary>
+        /// {"result":0,"items":[{itemID,count}…]}: what the opened box gave, for the depot panel
+        /// to show (the items themselves come with the depot updates).
+        /// </summary>
+        private void _OnOpenBoxResult(JsonData data)
+        {
+            if (HallRequest.GetInt(data, "result") != 0)
+            {
+                return;
+            }
+            List<BoxItemParam> items = new List<BoxItemParam>();
+            foreach (JsonData e in HallRequest.GetList(data, "items"))
+            {
+                BoxItemParam item = new BoxItemParam();
+                item.ItemTemplateID = HallRequest.GetInt(e, "itemID");
+                item.ItemCount = HallRequest.GetInt(e, "count");
+                items.Add(item);
+            }
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_SHOW_BOX_CONTENTS, items);
+        }
+
         /// <summary>A depot item of the prop table row the item id names; null for an unknown id.</summary>
         private static AbstractProp _NewProp(JsonData e)
         {
@@ -147,6 +171,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             HallRequest.Unlisten(MSG_DEPOT_LIST, _OnDepotList);
             HallRequest.Unlisten(MSG_DEPOT_ITEM, _OnDepotItem);
             HallRequest.Unlisten(MSG_SELL_DEPOT_ITEM, _OnSellResult);
+            HallRequest.Unlisten(MSG_OPEN_BOX_RESULT, _OnOpenBoxResult);
             m_items.Clear();
         }
     }

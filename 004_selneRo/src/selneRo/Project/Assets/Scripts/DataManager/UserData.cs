@@ -75,11 +75,25 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         }
 
         /// <summary>
-        /// The head frame the player shows.
+        /// The head frame the player shows, and the frames of each sub class he owns.
         /// </summary>
         public class ShapeFrameInfo
         {
             public TSimpleNotifier<int> UsingHeadFrame = new TSimpleNotifier<int>(0);
+
+            private Dictionary<int, int[]> m_frameLists = new Dictionary<int, int[]>();
+
+            /// <summary>The frames of the sub class the player owns (empty when none).</summary>
+            public int[] GetFrameListByType(selneRo.Project.Assets.Scripts.Prop.GameProp.PropSubClass_Decoration type)
+            {
+                int[] list;
+                return m_frameLists.TryGetValue((int)type, out list) ? list : new int[0];
+            }
+
+            public void SetFrameList(selneRo.Project.Assets.Scripts.Prop.GameProp.PropSubClass_Decoration type, int[] frames)
+            {
+                m_frameLists[(int)type] = frames ?? new int[0];
+            }
         }
 
         public static UserData Instance

@@ -29,9 +29,9 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
         /// <summary>
         /// The head frame of a frame item id.
         /// </summary>
-        public Texture GetShapeFrameTex(int frameId)
+        public Texture2D GetShapeFrameTex(int frameId)
         {
-            return _Load("Texture/HeadFrame/" + frameId);
+            return _Load("Texture/HeadFrame/" + frameId) as Texture2D;
         }
 
         public Texture GetWeaponTex(int weaponId)

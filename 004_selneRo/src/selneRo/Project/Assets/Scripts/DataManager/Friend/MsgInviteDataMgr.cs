@@ -4,6 +4,7 @@ using cybeZo;
 using LitJson;
 using UnityEngine;
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 namespace selneRo.Project.Assets.Scripts.DataManager.Friend
@@ -15,6 +16,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
     public class MsgInviteDataMgr : TSingleton<MsgInviteDataMgr>, IDisposable
     {
         public const int MSG_INVITE_NOTIFY = 6002;
+        public const int MSG_RESPONSE_INVITE = 6003;
         /// <summary>Seconds an invitation stays.</summary>
         public const float INVITE_KEEP_TIME = 60f;
 
@@ -45,11 +47,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         public MsgInviteDataMgr()
         {
             HallRequest.Listen(MSG_INVITE_NOTIFY, OnInviteNotify);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_RequestResponseInvite, _OnUIResponseInvite);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_INVITE_NOTIFY, OnInviteNotify);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_RequestResponseInvite, _OnUIResponseInvite);
             m_listMsgInvite.Clear();
         }
 
@@ -86,6 +90,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         }
 
         /// <summary>An invitation came; a newer one from the same player replaces the older.</summary>
+        /// <summary>Sends my answer to a team's invite; joining happens when the server says so.</summary>
+        private void _OnUIResponseInvite(object param)
+        {
+            if (!(param is RequestResponseInviteSend.ResponseInviteData))
+                return;
+            RequestResponseInviteSend.ResponseInviteData answer = (RequestResponseInviteSend.ResponseInviteData)param;
+            JsonData body = HallRequest.NewBody();
+            body["teamID"] = answer.teamId;
+            body["agree"] = answer.isAgree;
+            HallRequest.Send(MSG_RESPONSE_INVITE, body);
+        }
+
         public void OnInviteNotify(JsonData data)
         {
             MsgInviteData msg = new MsgInviteData();

@@ -81,6 +81,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.onUIReq_addFriend, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.Friend_RequestAddFriend, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.NEARFRIEND_ADDFRIEND, _OnUIAddFriend);
+            ui.AddEventListener(UILogicEventDefine.EUILogicEvent.UI_SweepAdd, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnAcceptFriend, _OnUIAccept);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.AGREE_ADD_FRIEND, _OnUIAccept);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnRefuseFriend, _OnUIRefuse);
@@ -105,6 +106,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.onUIReq_addFriend, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Friend_RequestAddFriend, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.NEARFRIEND_ADDFRIEND, _OnUIAddFriend);
+            ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_SweepAdd, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnAcceptFriend, _OnUIAccept);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.AGREE_ADD_FRIEND, _OnUIAccept);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnRefuseFriend, _OnUIRefuse);
@@ -345,6 +347,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             PlayerID id = param as PlayerID;
             if (id != null)
                 return id;
+            SweepAddFriendSend.AddFriendData scanned = param as SweepAddFriendSend.AddFriendData;
+            if (scanned != null)
+                return new PlayerID(scanned.sumId, scanned.serverId);
             if (param is int)
             {
                 int charId = (int)param;

@@ -16,7 +16,6 @@ using selneRo.Project.UIScript;
 using cybeZo;
 using galvaTra.Audio;
 using UnityEngine;
-using LogUtilDefine;
 using InscriptionSystem = selneRo.GameLogic.Others.InscriptionSystem;
 
 namespace selneRo.Project.UIScript
@@ -449,7 +448,7 @@ namespace selneRo.Project.UIScript
         /// Merges price entries into one span like the store bundles; an empty list gives default
         /// times and an open-ended row.
         /// </summary>
-        private ItemParam CreateItemParamByPolishPrice(int type, string name, int sort, IList<GemPolishPriceParam> list)
+        private ItemParam CreateItemParamByPolishPrice(int type, string name, int sort, IList<InscriptionSystem.GemPolishPriceParam> list)
 		{
 			ItemParam item = new ItemParam();
 			item.type = type;
@@ -458,7 +457,7 @@ namespace selneRo.Project.UIScript
 			DateTime endTime = new DateTime();
 			for (int i = 0, num = list.Count; i < num; i++)
 			{
-				GemPolishPriceParam polishPriceParam = list[i];
+				InscriptionSystem.GemPolishPriceParam polishPriceParam = list[i];
 				if (beginTime == new DateTime())
 				{
 					beginTime = polishPriceParam.discountBeginTime;

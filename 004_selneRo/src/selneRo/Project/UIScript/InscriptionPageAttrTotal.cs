@@ -147,7 +147,7 @@ namespace selneRo.Project.UIScript
                 if (mAttrModifyData != null)
                 {
                     int iModifyTypeValue = mAttrModifyData.ModifyTypeValue;
-                    AttributeInfo.AddType enAddType = mAttrModifyData.ModifyType;
+                    AttributeInfo.AddType enAddType = (AttributeInfo.AddType)mAttrModifyData.ModifyType;
                     float TypeValue = mAttrModifyData.EffectTypeValue;
 
                     #region Data AttrValue  

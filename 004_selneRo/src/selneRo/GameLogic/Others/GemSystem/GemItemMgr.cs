@@ -54,6 +54,12 @@ namespace selneRo.GameLogic.Others.GemSystem
             return showGemDict.TryGetValue(type, out list) ? list : new List<GemInstanceItemInfo>();
         }
 
+        /// <summary>As above for a gem list tab (the tabs' GemType has the same values).</summary>
+        public List<GemInstanceItemInfo> GetShowGemList(GemType type)
+        {
+            return GetShowGemList((GemItemInfo.GemType)(int)type);
+        }
+
         /// <summary>Rebuilds showGemDict for a gem level (0 or below shows every level).</summary>
         public void UpdateShowGemDict(int level)
         {

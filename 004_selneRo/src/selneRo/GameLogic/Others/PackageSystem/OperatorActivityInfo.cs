@@ -16,5 +16,15 @@ namespace selneRo.GameLogic.Others.PackageSystem
         /// <summary>Activity types the page covers.</summary>
         public List<int> types = new List<int>();
         public List<OperatorActivityItemInfo> activityItemList = new List<OperatorActivityItemInfo>();
+
+        /// <summary>True while the server time is inside the activity's time (an unset end is open).</summary>
+        public bool isValid
+        {
+            get
+            {
+                DateTime now = selneRo.GameLogic.GameStrategy.ServerTime.CurServerTime;
+                return now >= beginTime && (endTime == default(DateTime) || now <= endTime);
+            }
+        }
     }
 }

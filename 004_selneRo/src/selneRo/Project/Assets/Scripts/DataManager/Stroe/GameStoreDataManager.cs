@@ -134,6 +134,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
         }
 
         /// <summary>
+        /// Every item on sale now.
+        /// </summary>
+        public StoreItem[] GetCanBuyStoreItem()
+        {
+            return GetDataListByFunc(item => item.OnSell == StoreItem.OnSellType.OnSell && IsValidTime(item)).ToArray();
+        }
+
+        /// <summary>
         /// The store item selling that thing (type and template id), or null.
         /// </summary>
         public StoreItem GetStoreItemByTmplID(StoreItem.BelongingType type, int itemId)

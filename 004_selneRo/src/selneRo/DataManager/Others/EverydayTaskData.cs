@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.DataManager.Others
 {

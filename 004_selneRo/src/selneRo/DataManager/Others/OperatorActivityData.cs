@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.DataManager.Others
 {

@@ -4,7 +4,6 @@ using cybeZo;
 using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.Others;
-using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {

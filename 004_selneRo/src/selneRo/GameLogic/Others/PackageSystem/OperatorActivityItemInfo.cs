@@ -1,5 +1,4 @@
 using selneRo.DataManager.Others;
-using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
 {

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using selneRo.DataManager.Others;
-using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.RecruitTaskSystem
 {

@@ -1,4 +1,4 @@
-namespace selneRo.Project.Assets.Scripts.DataManager
+namespace selneRo.DataManager.Others
 {
     /// <summary>
     /// Where a task or activity button leads; the server sends the value, Default (0) leads nowhere.

@@ -144,7 +144,9 @@ public enum GemPage
 public enum GemPanelType
 {
     Default,
-    League
+    League,
+    // The player's own gem pages (not a league's).
+    Single = Default,
 }
 /// <summary>
 /// None is 4, so the default value is RecruitPanel.

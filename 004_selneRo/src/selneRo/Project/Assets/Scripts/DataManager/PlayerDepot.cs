@@ -41,6 +41,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             return m_items.Find(p => p.InstanceID == instanceID);
         }
 
+        /// <summary>The depot items that match, in depot order.</summary>
+        public List<AbstractProp> GetPropList(Predicate<AbstractProp> match)
+        {
+            return m_items.FindAll(match);
+        }
+
         /// <summary>The charms (amulets) in the depot.</summary>
         public IList<AbstractProp> GetAmuletPropList()
         {

@@ -4,6 +4,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Char
     public class CharHeroData
     {
         public int hero_id;
+        /// <summary>The hero's instance id (depot items bound to it carry it as BagId).</summary>
+        public int hero_instance_id;
         public int hero_charID;
         public int heroSkin_id;
         public int useWeaponID;

@@ -4,7 +4,6 @@ using UnityEngine;
 using PlayerUIManager;
 using galvaTra;
 using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -331,7 +330,7 @@ namespace selneRo.Project.UIScript {
             // Resets the jump target first, so the next time this menu opens it starts on the
             // accumulate award page.
             ResetJumpState();
-            TSingleton<GameStateManager>.GetInstance().ChangeState(GlobalDefine.GLOBAL_STATE_MAINMENU);
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.GS_MAINMENU);
         }
 
         void ResetJumpState()

@@ -2,6 +2,7 @@ using UnityEngine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo;
 using selneRo.DataManager;
 using selneRo.Project.Helper;
 using selneRo.GameLogic.Others.ChargeSystem;

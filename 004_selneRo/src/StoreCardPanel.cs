@@ -4,6 +4,7 @@ using UnityEngine;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Helper;
+using selneRo;
 using selneRo.DataManager;
 using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.Project.Assets.Scripts.DataManager;

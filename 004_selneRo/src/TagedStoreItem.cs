@@ -1,6 +1,7 @@
 using UnityEngine;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Store;
+using GameHallLogic = selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.Prop;
 using cybeZo;

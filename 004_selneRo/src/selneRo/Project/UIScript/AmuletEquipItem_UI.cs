@@ -1,7 +1,7 @@
 using UnityEngine;
 using selneRo.DataManager.Amulet;
 using selneRo.GameLogic.Others.AmuletSystem;
-using selneRo.Generic.Assets.Scripts.RemoteScript.Struct;
+using UserDataRev = selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 

@@ -1,7 +1,8 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.Client;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
+using ConcreteProp = selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic;

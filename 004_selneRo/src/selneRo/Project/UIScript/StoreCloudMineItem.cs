@@ -1,6 +1,7 @@
 using UnityEngine;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using cybeZo;
 using selneRo.GameLogic.Others.CloudSystem;

@@ -4,6 +4,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using static selneRo.Project.Assets.Scripts.DataManager.UserData;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Store;
+using GameHallLogic = selneRo.GameLogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.Prop;
 using selneRo.DataManager.UIString;
 using selneRo.DataManager.HeroSkins;

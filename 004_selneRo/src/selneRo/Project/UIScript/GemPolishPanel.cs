@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic;

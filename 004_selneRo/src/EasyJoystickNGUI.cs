@@ -72,6 +72,15 @@ public class EasyJoystickNGUI : MonoBehaviour
         get { return m_Value; }
     }
 
+    /// <summary>
+    /// The finger is still within the stick's reach (dragged beyond it, an aimed skill is being
+    /// called off).
+    /// </summary>
+    public bool TouchIn
+    {
+        get { return m_Value.magnitude <= radius; }
+    }
+
     void Awake()
     {
         s_Joysticks[joystickName] = this;

@@ -44,6 +44,9 @@ namespace evvaRa.Skill
             /// 引导可取消类型
             /// </summary>
             ESRT_CANCANCEL = 7,
+            // The spellings the battle buttons use.
+            ESRT_NotMove = ESRT_INST, ESRT_NotFinish = ESRT_INVOKE, Invatiable = ESRT_PASITIVE,
+            ESRT_NEEDTOUCHMOVING = ESRT_TUNNEL, ClickMove = ESRT_AROUNDTARGET, Toggle = ESRT_CANCANCEL,
         }
 
         /// <summary>
@@ -75,6 +78,10 @@ namespace evvaRa.Skill
             /// 方向型穿透型
             /// </summary>
             ESOP_TUNNELDIR = 5,
+            // The spellings the battle buttons and the skill joystick use.
+            ESOT_Normal = ESOP_NONE, COMMON_SKILL_TYPE = ESOP_NONE, singletarget = ESOP_TARGET, ON_PRESS = ESOP_TARGET,
+            self = ESOP_INST, ON_CLICK = ESOP_INST, pass_direction = ESOP_DIR, ESOT_DIRECT_DIR = ESOP_DIR, ON_DRAG = ESOP_DIR,
+            group = ESOP_AREA, ESOT_DIRECT_MOUSE = ESOP_AREA, tunnel_dir = ESOP_TUNNELDIR, ESOT_DIRECT_HIDE = ESOP_TUNNELDIR,
         }
 
         /// <summary>
@@ -114,6 +121,7 @@ namespace evvaRa.Skill
             /// 圆形
             /// </summary>
             ESST_CIRCLE,
+            NONE = ESST_NONE, SECTOR = ESST_SECTOR, RECT = ESST_RECT, CIRCLE = ESST_CIRCLE,
         }
 
         /// <summary>

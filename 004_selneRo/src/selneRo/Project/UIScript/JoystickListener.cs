@@ -1228,6 +1228,16 @@ namespace selneRo.Project.UIScript
             // A gesture cached in an earlier scene is dropped so it is never replayed in this one.
             _lastGesture = null;
         }
+        /// <summary>
+        /// The sticks by their EasyJoystickNGUI names: "0" moves, "1" aims skills, "2" is the
+        /// special stick.
+        /// </summary>
+        public enum JoyStickIndex
+        {
+            Normal = 0,
+            Skill = 1,
+            Auto = 2,
+        }
         public enum JoyStickType
         {
             /// <summary>

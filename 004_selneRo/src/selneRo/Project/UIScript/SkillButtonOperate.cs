@@ -17,6 +17,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 using selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj;
+using SkillButtonState = selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj.SkillButtonState;
 
 using selneRo.GameLogic.Others;
 using cybeZo;

@@ -16,6 +16,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         private Dictionary<long, SkillLevel> m_Levels = new Dictionary<long, SkillLevel>();
         private bool m_bLoaded = false;
 
+        public static SkillDataManager Instance
+        {
+            get { return GetInstance(); }
+        }
+
         public void ReInit()
         {
             Dispose();

@@ -14,7 +14,11 @@ namespace selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj
     /// </summary>
     class TBSkillButtonController : TCharactorFSMController<SkillButtonOperate>
     {
-        
+        public enum SkillButtonStateID
+        {
+            SKILL_BUTTON_NORMAL = SkillButtonStateMcDefine.SKILL_BUTTON_STATE.NORMAL,
+            SKILL_BUTTON_JOYSTICK = SkillButtonStateMcDefine.SKILL_BUTTON_STATE.PRESSED,
+        }
 
         public TBSkillButtonController()
             : base()

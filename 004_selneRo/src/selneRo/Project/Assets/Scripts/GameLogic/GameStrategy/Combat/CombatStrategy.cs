@@ -280,6 +280,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         HeroSkillModel model = actor.GetSkillModelBySkillID(_Int(data, "skill"));
                         if (model != null)
                             model.StartCD(_Int(data, "cd") / 1000f);
+                        UseSkillSuccessArgs used = TEventArgs<UseSkillSuccessArgs>.AutoCreate();
+                        used.SkillID = _Int(data, "skill");
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.USING_SKILL_SUCCESS, actor, used);
                     }
                     break;
                 case CombatNotify.CapitulatePropose:

@@ -1,4 +1,6 @@
-namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+
+namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 {
     /// <summary>
     /// Level events named by id; callers cast them to LevelEventDefine, so each has the value of

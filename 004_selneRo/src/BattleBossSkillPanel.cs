@@ -431,7 +431,7 @@ public class BattleBossSkillPanel : MonoBehaviour
             {
                 //修复技能释放过程中时的交互BUG
                 ChangeActionArgs presseArgs = TEventArgs<ChangeActionArgs>.AutoCreate();
-                presseArgs.actionStatus = (int)ActionStatus.IDLE;
+                presseArgs.actionStatus = (int)ACTION_STATUS.IDLE;
                 presseArgs.operationt_changesource = ActionFSM.OperationTypeSource.OperationTypeSourceHeroSkill;
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ChangeActionStatus, actor, presseArgs);
 

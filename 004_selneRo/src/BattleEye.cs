@@ -10,7 +10,6 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 using cybeZo;
-using EquipClassDef = selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType;
 
 /// <summary>
 /// Battle-item button: shows how many matching items the battle bag holds and opens the skill
@@ -112,7 +111,7 @@ public class BattleEye : MonoBehaviour
             PlayerBagSlot pSlot = mPack.getSlot(i);
             if (null == pSlot)
                 continue;
-            if (pSlot.PropItem != null && pSlot.ItemCount > 0 && pSlot.PropItem.ClassType == (EquipClassDef)classType && pSlot.PropItem.SubClass == subClassType)
+            if (pSlot.PropItem != null && pSlot.ItemCount > 0 && pSlot.PropItem.ClassType == (selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType)classType && pSlot.PropItem.SubClass == subClassType)
             {
                 iTempCount += pSlot.ItemCount;
                 // Keeps overwriting, so lastIndex ends on the highest matching slot.

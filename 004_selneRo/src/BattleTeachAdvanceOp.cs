@@ -417,7 +417,7 @@ public class BattleTeachAdvanceOp : BattleTeachSys
         Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor hero = _CreateHero(HERO_ID, 1, 1, 1, "223_Guilder");
         LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.NOTIFY_BATTLE_ENTER, null);
         LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.NOTIFY_BATTLE_PREPARE, null);
-        TSingleton<GameLogic.Others.SceneMgr.SceneMgr>.GetInstance().BeginStart();
+        TSingleton<SceneMgr>.GetInstance().BeginStart();
         if (hero != null)
         {
             int iDefaultWeaponID = selneRo.DataManager.WeaponData.WeaponHelper.GetHeroDefaultWeaponID(214);

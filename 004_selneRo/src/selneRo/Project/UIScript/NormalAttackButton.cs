@@ -13,7 +13,7 @@ using galvaTra.Charactor;
 using galvaTra.MemCache.GameObjectCachePool;
 using cybeZo;
 using cybeZo.Helper;
-using Assets.Scripts.UIInterface;
+using selneRo.Project.Assets.Scripts.UIInterface;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic;
 using System.Linq;
 using static evvaRa.Charactor.CharactorDataDefine;

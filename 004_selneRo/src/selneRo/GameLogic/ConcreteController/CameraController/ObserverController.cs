@@ -4,6 +4,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
+using selneRo.Project.Assets.Scripts.Utility;
 
 namespace selneRo.GameLogic.ConcreteController.CameraController
 {

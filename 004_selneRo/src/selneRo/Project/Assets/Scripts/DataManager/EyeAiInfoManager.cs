@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 using cybeZo;
@@ -5,52 +6,54 @@ using cybeZo;
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
     /// <summary>
-    /// The map's ward areas: an eye placed without aiming goes to the nearest ward spot of the
-    /// area the aim point is in.
+    /// The map's auto-ward areas (read from the scene's eye_point markers by the battle view): a ward
+    /// aimed inside an area snaps to that area's nearest ward spot within reach.
     /// </summary>
-    public class EyeAiInfoManager : TSingleton<EyeAiInfoManager>, System.IDisposable
+    public class EyeAiInfoManager : TSingleton<EyeAiInfoManager>, IDisposable
     {
-        private List<EyeAIArea> m_listArea = new List<EyeAIArea>();
+        private List<EyeAIArea> m_areas = new List<EyeAIArea>();
 
         public void AddEyeAIArea(EyeAIArea area)
         {
             if (area != null)
             {
-                m_listArea.Add(area);
+                m_areas.Add(area);
             }
         }
 
         /// <summary>
-        /// The nearest spot within fRadius of pos, in the areas holding pos; pos itself when there
-        /// is none.
+        /// The ward spot for an aim point (ground x, z): the nearest spot of an area holding the point,
+        /// no farther than radius; the aim point itself when there is none.
         /// </summary>
-        public Vector2 GetAutoEyePos(Vector2 pos, float fRadius)
+        public Vector2 GetAutoEyePos(Vector2 pos, float radius)
         {
             Vector2 best = pos;
-            float fBest = fRadius;
-            for (int i = 0; i < m_listArea.Count; ++i)
+            float bestDist = radius * radius;
+            bool found = false;
+            for (int i = 0; i < m_areas.Count; ++i)
             {
-                if (!m_listArea[i].Contains(pos))
+                EyeAIArea area = m_areas[i];
+                if (pos.x < area.min.x || pos.x > area.max.x || pos.y < area.min.y || pos.y > area.max.y)
                 {
                     continue;
                 }
-                List<Vector2> spots = m_listArea[i].posList;
-                for (int j = 0; j < spots.Count; ++j)
+                for (int j = 0; j < area.posList.Count; ++j)
                 {
-                    float fDist = Vector2.Distance(pos, spots[j]);
-                    if (fDist <= fBest)
+                    float dist = (area.posList[j] - pos).sqrMagnitude;
+                    if (dist <= bestDist && (!found || dist < bestDist))
                     {
-                        fBest = fDist;
-                        best = spots[j];
+                        best = area.posList[j];
+                        bestDist = dist;
+                        found = true;
                     }
                 }
             }
             return best;
         }
-    
+
         public void Dispose()
         {
-            m_listArea.Clear();
+            m_areas.Clear();
         }
     }
 }

@@ -17,6 +17,7 @@ using cybeZo.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 {
@@ -67,6 +68,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             CapitulateVote = 3112,
             BattleEnd = 3113,
             ActorAttribute = 3114,
+            ActorBuff = 3115,
         }
 
         /// <summary>
@@ -266,6 +268,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         actor.actorAttributeInfo[key] = value;
                         actor.attributeInfoList.Add(new ActorAttributeInfo(key, value));
                     }
+                    break;
+                case CombatNotify.ActorBuff:
+                    if ((bool)data["add"])
+                        TSingleton<CharactorBuffActionMgr>.GetInstance().AddBuff(_Int(data, "actor"), _Int(data, "buff"));
+                    else
+                        TSingleton<CharactorBuffActionMgr>.GetInstance().RemoveBuff(_Int(data, "actor"), _Int(data, "buff"));
                     break;
                 case CombatNotify.ActorTarget:
                     if (actor != null)

@@ -1,8 +1,8 @@
 namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM
 {
     /// <summary>
-    /// What input started an action change: the attack button, an automatic attack of a
-    /// scenario, a tap on the free screen or a hero skill.
+    /// What made a unit change its action: the player's input, a scripted auto attack, a free
+    /// screen click or a hero skill button.
     /// </summary>
     public enum OperationTypeSource
     {

@@ -1,8 +1,6 @@
-using engine.helper;
 using UnityEngine;
 using System.Collections;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 //关于手势的用法参考此类
@@ -205,7 +203,7 @@ public class BlinkCD : MonoBehaviour {
 						attackActiveHero.transform.forward = worldInputDelta.normalized;
 						
 						//触发召唤师技能
-						selneRo.Project.Assets.Scripts.DataManager.SkillParam param = selneRo.Project.Assets.Scripts.DataManager.SkillParam.AutoCreate();
+						SkillParam param = SkillParam.AutoCreate();
 						param.raiser = attackActiveHero;
 						param.listTarget.Add(attackActiveHero);
 						// The active hero is both the caster and the only target.

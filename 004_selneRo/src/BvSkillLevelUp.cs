@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;

@@ -3,7 +3,6 @@ using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using evvaRa.Charactor;
-using evvaRa.DataDefine;
 using galvaTra.Charactor;
 using static evvaRa.Charactor.CharactorDataDefine;
 

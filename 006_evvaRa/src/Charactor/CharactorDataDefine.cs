@@ -337,6 +337,8 @@ namespace evvaRa.Charactor
 			Key_Assassin,
 			Key_Tank,
 			Key_Helper,	
+			// The spellings the target cells use.
+			STRIKE = Key_Warrior, CONTROLLER = Key_Master, SHOOTER = Key_Shooter, ASSASSIN = Key_Assassin, SUPPORTER = Key_Helper,
 		}
 
 		/// <summary>

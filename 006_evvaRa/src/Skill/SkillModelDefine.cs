@@ -162,6 +162,9 @@ namespace evvaRa.Skill
             /// 超线技能
             /// </summary>
             ESKILLTYPE_OVERLINE = 2,
+
+            // The spellings the channel bar uses.
+            CT_None = ESKILLTYPE_NONE, CT_PlusOne = ESKILLTYPE_TURNLINE, CT_SubtractOne = ESKILLTYPE_OVERLINE,
         }
 
         public enum StateCheckerType

@@ -11,7 +11,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using evvaRa.Skill;
 using evvaRa.Skill.DataProvider;

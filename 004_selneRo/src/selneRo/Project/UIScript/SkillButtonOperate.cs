@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using evvaRa.Charactor;

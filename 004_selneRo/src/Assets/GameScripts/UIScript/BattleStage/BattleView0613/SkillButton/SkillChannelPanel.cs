@@ -4,6 +4,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
+using ESkillChannelType = evvaRa.Skill.SkillModelDefine.ESkillChannelType;
 
 namespace Assets.GameScripts.UIScript.BattleStage.BattleView0613.SkillButton
 {

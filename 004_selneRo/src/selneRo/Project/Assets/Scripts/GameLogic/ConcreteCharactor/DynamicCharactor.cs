@@ -54,6 +54,21 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         {
             public int CreateID;
             public bool Used;
+            private UnityAction<int> m_OnChange;
+
+            public void AddChangeListener(UnityAction<int> fun) { m_OnChange += fun; }
+            public void RemoveChangeListener(UnityAction<int> fun) { m_OnChange -= fun; }
+
+            /// <summary>
+            /// A new grant of the effect: it reads unused again and listeners hear the new id.
+            /// </summary>
+            public void Change(int createID)
+            {
+                CreateID = createID;
+                Used = false;
+                if (m_OnChange != null)
+                    m_OnChange(createID);
+            }
         }
 
         /// <summary>
@@ -74,9 +89,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
             public void SetEffect(BattleSpecialEffectType type, int createID)
             {
-                BattleEffect effect = new BattleEffect();
-                effect.CreateID = createID;
-                m_Effects[type] = effect;
+                BattleEffect effect = this[type];
+                if (effect == null)
+                {
+                    effect = new BattleEffect();
+                    m_Effects[type] = effect;
+                }
+                effect.Change(createID);
             }
 
             /// <summary>
@@ -93,6 +112,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         public const int DYNAMIC_CHARACTOR_STATE_GAN_RAO_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 3;
         public const int DYNAMIC_CHARACTOR_STATE_CONFUSE_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 4;
+        public const int DYNAMIC_CHARACTOR_STATE_STUN_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 5;
 
         public int TeamID;
         public int OwnerID;

@@ -56,6 +56,14 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
             SetSkill(skillID);
         }
 
+        /// <summary>
+        /// Seconds the skill's current level channels for.
+        /// </summary>
+        public float ChannelTime
+        {
+            get { return LevelModel != null ? LevelModel.ChantTime : 0f; }
+        }
+
         public int ID
         {
             get { return m_ID.Value; }

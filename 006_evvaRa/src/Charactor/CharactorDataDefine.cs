@@ -64,6 +64,8 @@ namespace evvaRa.Charactor
 			ACTORTYPE_TOWER = EROLE_TOWER,
 			ACTORTYPE_TOWER_BASE = EROLE_TOWER,
 			ACTORTYPE_TOWER_NEXUS = EROLE_HOME,
+			ActorRoleType_Base = EROLE_BASE,
+			ActorRoleType_Tower = EROLE_TOWER,
 			AT_MONSTER_CRYSTAL = EROLE_GOD,
 			AT_MONSTER_TOWER = EROLE_TOWER,
 			BASE = EROLE_BASE,
@@ -113,9 +115,11 @@ namespace evvaRa.Charactor
 			PET = 106,
 			PHANTOM = 107,
 			PLAYER = EROLE_HERO,
+			Player = EROLE_HERO,
 			PORTAL = EROLE_EYE,
 			RELIVE_MAIN = EROLE_HOME,
 			SOLDIER = EROLE_SOLIDER,
+			Soldier = EROLE_SOLIDER,
 			Slave = 108,
 			TANK = EROLE_HERO,
 			TOTEM = EROLE_EYE,
@@ -339,6 +343,21 @@ namespace evvaRa.Charactor
 			Key_Helper,	
 			// The spellings the target cells use.
 			STRIKE = Key_Warrior, CONTROLLER = Key_Master, SHOOTER = Key_Shooter, ASSASSIN = Key_Assassin, SUPPORTER = Key_Helper,
+		}
+
+		/// <summary>
+		/// The dynamic data keys the HP bars read, as EACTORDATA numbers.
+		/// </summary>
+		public enum EDYNAMICDATA
+		{
+			EDATA_HEROLEVEL = EACTORDATA.HERO_CURR_LEVEL,
+			EDATA_HEROEXP = EACTORDATA.HERO_CURR_EXP,
+			EDATA_BLOOD = EACTORDATA.HERO_CURR_HP,
+			EDATA_BLOODTOTAL = EACTORDATA.HERO_CURR_HP_LIMIT,
+			EDATA_MAGIC = EACTORDATA.HERO_CURR_MP,
+			EDATA_MAGICTOTAL = EACTORDATA.HERO_CURR_MP_LIMIT,
+			EDATA_XP = EACTORDATA.HERO_CURR_XP,
+			EDATA_XPTOTAL = EACTORDATA.HERO_CURR_XP_LIMIT,
 		}
 
 		/// <summary>

@@ -29,6 +29,20 @@ namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor
     [Serializable]
     public class DynamicCharactorData : CharactorData
     {
+        /// <summary>
+        /// The dynamic data keys the battle panels read (CharactorDataDefine.EACTORDATA numbers).
+        /// </summary>
+        public enum DataMemberType
+        {
+            eHealth = CharactorDataDefine.EACTORDATA.HERO_CURR_HP,
+            eMaxHealth = CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT,
+            ePhysicalAttack = CharactorDataDefine.EACTORDATA.HERO_CURR_AD,
+            eSpellAttack = CharactorDataDefine.EACTORDATA.HERO_CURR_AP,
+            ePhysicalDefence = CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR,
+            eSpellDefence = CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK,
+            eMoney = CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY,
+        }
+
         //角色基础属性
         [SerializeField]
         private CharactorDataDefine.EACTORROLETYPE m_eRoleType = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO;

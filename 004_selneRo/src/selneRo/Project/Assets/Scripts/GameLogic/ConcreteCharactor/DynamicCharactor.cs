@@ -25,17 +25,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// </summary>
         public class DynamicCharactorData : evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData
         {
-            public enum DataMemberType
-            {
-                eHealth = CharactorDataDefine.EACTORDATA.HERO_CURR_HP,
-                eMaxHealth = CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT,
-                ePhysicalAttack = CharactorDataDefine.EACTORDATA.HERO_CURR_AD,
-                eSpellAttack = CharactorDataDefine.EACTORDATA.HERO_CURR_AP,
-                ePhysicalDefence = CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR,
-                eSpellDefence = CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK,
-                eMoney = CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY,
-            }
-
             public DynamicCharactorData(int iRoleID) : base(iRoleID) { }
         }
 
@@ -71,45 +60,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
         }
 
-        /// <summary>
-        /// The special effects of a unit by type; a type it was not granted reads null.
-        /// </summary>
-        public class BattleEffectData
-        {
-            private Dictionary<BattleSpecialEffectType, BattleEffect> m_Effects = new Dictionary<BattleSpecialEffectType, BattleEffect>();
-
-            public BattleEffect this[BattleSpecialEffectType type]
-            {
-                get
-                {
-                    BattleEffect effect;
-                    return m_Effects.TryGetValue(type, out effect) ? effect : null;
-                }
-            }
-
-            public void SetEffect(BattleSpecialEffectType type, int createID)
-            {
-                BattleEffect effect = this[type];
-                if (effect == null)
-                {
-                    effect = new BattleEffect();
-                    m_Effects[type] = effect;
-                }
-                effect.Change(createID);
-            }
-
-            /// <summary>
-            /// Spends the effect: it stays listed but reads as used.
-            /// </summary>
-            public void UseBattleBossEffect(BattleSpecialEffectType type, DynamicCharactor user)
-            {
-                BattleEffect effect = this[type];
-                if (effect == null || user == null)
-                    return;
-                effect.Used = true;
-            }
-        }
-
         public const int DYNAMIC_CHARACTOR_STATE_GAN_RAO_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 3;
         public const int DYNAMIC_CHARACTOR_STATE_CONFUSE_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 4;
         public const int DYNAMIC_CHARACTOR_STATE_STUN_MASK = (int)CharactorDataDefine.EACTORDATA.STATE_END + 5;
@@ -126,7 +76,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public DynamicCharactor CurrentTransmits = null;
         public evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData CombateData = null;
         public DecorateDataGroup DynamicData = new DecorateDataGroup();
-        public BattleEffectData BEffectData = new BattleEffectData();
+        public DynamicCharactorEffectData BEffectData;
         public Dictionary<int, int> actorAttributeInfo = new Dictionary<int, int>();
         public List<ActorAttributeInfo> attributeInfoList = new List<ActorAttributeInfo>();
 
@@ -155,6 +105,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             TeamID = teamID;
             OwnerID = ownerID;
             Skilltransform = go != null ? go.transform : null;
+            BEffectData = new DynamicCharactorEffectData(this);
         }
 
         public new DynamicCharactorData staticData
@@ -406,6 +357,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
             if (ExposeTime.Value > 0)
                 ExposeTime.Value = Mathf.Max(0, ExposeTime.Value - Mathf.CeilToInt(fElapseTime * 1000));
+            BEffectData.Update(fElapseTime);
         }
 
         public override void FixUpdate(float fTime, float fElapseTime)

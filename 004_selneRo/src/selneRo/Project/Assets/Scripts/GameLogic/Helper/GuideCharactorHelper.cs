@@ -1,4 +1,7 @@
 using UnityEngine;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
 {
@@ -28,6 +31,34 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Helper
             CurWave = wave;
             CurIndex = index;
             CurStep = step;
+        }
+
+        /// <summary>
+        /// Creates the guide's local hero at the spawn point, named for the scene, and makes it its
+        /// team's active hero (the player's when the team is the player's).
+        /// </summary>
+        public static DynamicCharactor CreateHero(int heroID, int spawnPoint, int teamID, int ownerID, string name)
+        {
+            DynamicCharactor hero = CharactorHelper.AddRole(heroID, spawnPoint, spawnPoint, teamID, ownerID);
+            if (hero == null)
+            {
+                Debug.LogError("guide hero " + heroID + " could not be created");
+                return null;
+            }
+            if (hero.gameObject != null)
+            {
+                hero.gameObject.name = name;
+            }
+            LevelInfoManager.GetInstance().SetTeamActiveHeroID(hero.TeamID, hero.InstanceID);
+            ActiveActorChangeArgs args = new ActiveActorChangeArgs();
+            args.TeamID = hero.TeamID;
+            args.ActorInstID = hero.InstanceID;
+            LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.PlayerChangeHero, null, args);
+            if (hero.TeamID == LevelInfoManager.GetInstance().PlayerTeamID)
+            {
+                LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.PvpPlayerCreated, hero);
+            }
+            return hero;
         }
 
         /// <summary>Ends the guide: no step runs any more.</summary>

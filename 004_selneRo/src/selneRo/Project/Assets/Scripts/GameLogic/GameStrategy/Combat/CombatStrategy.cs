@@ -69,6 +69,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             BattleEnd = 3113,
             ActorAttribute = 3114,
             ActorBuff = 3115,
+            ItemCD = 3116,
         }
 
         /// <summary>
@@ -268,6 +269,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         actor.actorAttributeInfo[key] = value;
                         actor.attributeInfoList.Add(new ActorAttributeInfo(key, value));
                     }
+                    break;
+                case CombatNotify.ItemCD:
+                    if (actor != null)
+                        actor.BEffectData.StartCD(_Int(data, "slot"), _Int(data, "cd") / 1000f);
                     break;
                 case CombatNotify.ActorBuff:
                     if ((bool)data["add"])

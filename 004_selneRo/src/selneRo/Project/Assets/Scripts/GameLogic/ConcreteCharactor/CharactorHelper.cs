@@ -3,6 +3,7 @@ using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {
@@ -79,6 +80,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 go = new GameObject(data.Name);
             go.transform.position = pos;
             DynamicCharactor actor = new DynamicCharactor(data, go, instanceID, teamID, ownerID);
+            TCharactorFSMController<DynamicCharactor> fsm = new TCharactorFSMController<DynamicCharactor>();
+            fsm.Context = actor;
+            actor.AddController(fsm);
             if (!DynamicCharactorMgr.GetInstance().AddCharactor(actor))
                 return null;
             actor.OnAddToSecne(null);

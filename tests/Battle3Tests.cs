@@ -68,8 +68,8 @@ public class Battle3Tests : IDisposable
         skill.Model = new SkillModel(1001);
         skill.LevelModel = new SkillLevel(1001, 1);
         XmlDocument doc = new XmlDocument();
-        doc.LoadXml("<RECORD ChantTime=\"1000\" ChantType=\"1\"/>");
-        skill.LevelModel.LoadFromXML(doc.DocumentElement);
+        doc.LoadXml("<RECORD ID=\"1001\" ChantTime=\"1000\" ChantType=\"1\"/>");
+        Assert.True(skill.LevelModel.LoadFromXML(doc.DocumentElement));
         hero.SetSkillModels(new List<HeroSkillModel> { skill });
 
         ChannelSkillParam param = new ChannelSkillParam();

@@ -5,6 +5,7 @@ using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.GameLogic.ConcreteController.CameraController;
+using CameraController = selneRo.GameLogic.ConcreteController.CameraController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.DataManager;
 using galvaTra.Audio;

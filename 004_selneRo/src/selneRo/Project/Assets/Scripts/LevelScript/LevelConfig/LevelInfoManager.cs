@@ -44,6 +44,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         public bool CurrentIsRecommendingDiamondItem = false;
         public bool DirSkillAuto = false;
         public bool ISOpenNewSkillOP = false;
+        public bool ISTransForm = false;
         public bool PauseTeachGame = false;
         public bool isHaveFriendsList = false;
         public bool isEnterVoiceRoom = false;

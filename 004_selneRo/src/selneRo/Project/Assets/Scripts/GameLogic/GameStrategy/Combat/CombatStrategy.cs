@@ -187,6 +187,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     {
                         level.PlayerTeamID = _Int(data, "team");
                         level.CurrentMapID = _Int(data, "map");
+                        level.ISTransForm = _Int(data, "transform") != 0;
                         TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode = _Int(data, "mode");
                         List<CombatTeamInfo> teams = new List<CombatTeamInfo>();
                         JsonData list = data["teams"];

@@ -17,6 +17,7 @@ using cybeZo.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 {
@@ -67,6 +68,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             CapitulateVote = 3112,
             BattleEnd = 3113,
             ActorAttribute = 3114,
+            ActorBuff = 3115,
+            ItemCD = 3116,
         }
 
         /// <summary>
@@ -184,6 +187,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     {
                         level.PlayerTeamID = _Int(data, "team");
                         level.CurrentMapID = _Int(data, "map");
+                        level.ISTransForm = _Int(data, "transform") != 0;
                         TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode = _Int(data, "mode");
                         List<CombatTeamInfo> teams = new List<CombatTeamInfo>();
                         JsonData list = data["teams"];
@@ -267,6 +271,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         actor.attributeInfoList.Add(new ActorAttributeInfo(key, value));
                     }
                     break;
+                case CombatNotify.ItemCD:
+                    if (actor != null)
+                        actor.BEffectData.StartCD(_Int(data, "slot"), _Int(data, "cd") / 1000f);
+                    break;
+                case CombatNotify.ActorBuff:
+                    if ((bool)data["add"])
+                        TSingleton<CharactorBuffActionMgr>.GetInstance().AddBuff(_Int(data, "actor"), _Int(data, "buff"));
+                    else
+                        TSingleton<CharactorBuffActionMgr>.GetInstance().RemoveBuff(_Int(data, "actor"), _Int(data, "buff"));
+                    break;
                 case CombatNotify.ActorTarget:
                     if (actor != null)
                         actor.ChangeCurrentEnemy(DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "target")), true, false);
@@ -280,6 +294,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         HeroSkillModel model = actor.GetSkillModelBySkillID(_Int(data, "skill"));
                         if (model != null)
                             model.StartCD(_Int(data, "cd") / 1000f);
+                        UseSkillSuccessArgs used = TEventArgs<UseSkillSuccessArgs>.AutoCreate();
+                        used.SkillID = _Int(data, "skill");
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.USING_SKILL_SUCCESS, actor, used);
                     }
                     break;
                 case CombatNotify.CapitulatePropose:

@@ -11,6 +11,7 @@ using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
+using LevelConfig = selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
@@ -464,7 +465,7 @@ public class BattleEndItem_UI : MonoBehaviour
         if (xdataItem != null)
         {
             enabled = xdataItem.enabled;
-            CurrentPlayerTag = xdataItem.CurrentPlayerTag;
+            CurrentPlayerTag = (LevelConfig.PlayerTag)xdataItem.CurrentPlayerTag;
             AddFriendButton = xdataItem.AddFriendButton;
             mReportButton = xdataItem.reportButton;
             CharName = xdataItem.CharName;

@@ -52,7 +52,7 @@ public class BattlePlayerInfoItem : MonoBehaviour
         if (go != null)
         {
             enabled = go.enabled;
-            mTag = go.tag;
+            mTag = (PlayerTag)go.tag;
             mNameLb = go.name;
             mIconSp = go.icon;
             mReliveCDTimeLb = go.reliveCDTime;

@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using UnityEngine;
-using selneRo.Project.Assets.Scripts.Common;
 using System.Collections.Generic;
 using Object = UnityEngine.Object;
 using Object1 = System.Object;

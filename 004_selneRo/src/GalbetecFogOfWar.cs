@@ -11,7 +11,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
-using cybeZo = selneRo.Project.Assets.Scripts.lib.cybeZo;
 
 
 [ExecuteInEditMode]

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Engine.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.AIObject;
 

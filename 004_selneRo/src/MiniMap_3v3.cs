@@ -12,14 +12,11 @@ using UnityEngine;
 using selneRo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.AIObject;
-using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using evvaRa.Charactor;
 using galvaTra.MemCache.GameObjectCachePool;
 using cybeZo;
 using cybeZo.Helper;
-using SPLinger.Serialization;
-using ACTBattleField.CPPACTBattleField;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using static evvaRa.Charactor.CharactorDataDefine;
 

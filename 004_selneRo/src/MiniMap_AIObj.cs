@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.AIObject;
-using selneRo.Project.Assets.Scripts.DataManager.AIObject;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 /// <summary>

@@ -5,7 +5,6 @@ using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
-using DG.Tweening;
 using System.Collections.Generic;
 using selneRo.Project.UIScript;
 using selneRo.DataManager.WeaponData;

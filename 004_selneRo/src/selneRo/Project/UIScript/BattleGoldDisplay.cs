@@ -5,7 +5,6 @@ using UnityEngine;
 
 namespace selneRo.Project.UIScript
 {
-	using UIScriptLibrary;
 	using Assets.Scripts.LevelScript.LevelUtility;
 	using GameLogic.UILogic;
 	using UILogic = GameLogic.UILogic;

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 
 using selneRo.GameLogic.Store.BattleShop;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
-using selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -40,7 +40,7 @@ namespace selneRo.Project.UIScript
         if (uiData != null)
         {
             enabled = uiData.enabled;
-            playerTag = uiData.playerTag;
+            playerTag = (PlayerTag)uiData.playerTag;
             iconSprites = uiData.iconSprites;
             iconFrameSprites = uiData.iconFrameSprites;
             numLabels = uiData.numLabels;

@@ -36,7 +36,7 @@ namespace selneRo.Project.UIScript
             {
                 this.enabled = extraData.enabled;
 
-                playerTag = extraData.playerTag;
+                playerTag = (PlayerTag)extraData.playerTag;
                 lbKillHeroNum = extraData.lbKillHeroNum;
                 lbKillSoldierNum = extraData.lbKillSoldierNum;
                 lbDeadTimes = extraData.lbDeadTimes;

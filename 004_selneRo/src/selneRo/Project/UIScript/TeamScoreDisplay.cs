@@ -4,6 +4,7 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;  
+using LevelConfig = selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using evvaRa.Charactor;
@@ -81,9 +82,9 @@ namespace selneRo.Project.UIScript
             // These values are captured once, before any talk session can start, so that Update
             // can restore them after it has zeroed the volumes. They do not pick up volume changes
             // made later in the match.
-            audioVolume = AudioController.Instance.AudioVolume;
-            soundVolume = AudioController.Instance.SoundVolume;
-            actorVolume = AudioController.Instance.ActorVolume;
+            audioVolume = AudioController.GetInstance().AudioVolume;
+            soundVolume = AudioController.GetInstance().SoundVolume;
+            actorVolume = AudioController.GetInstance().ActorVolume;
 		}
 
 		/// <summary>
@@ -116,9 +117,9 @@ namespace selneRo.Project.UIScript
                 }
                 // Game audio is forced to zero on every frame while talking, so anything else that
                 // raises these volumes during the window is overridden on the next frame.
-                AudioController.Instance.AudioVolume = 0;
-                AudioController.Instance.SoundVolume = 0;
-                AudioController.Instance.ActorVolume = 0;
+                AudioController.GetInstance().AudioVolume = 0;
+                AudioController.GetInstance().SoundVolume = 0;
+                AudioController.GetInstance().ActorVolume = 0;
 
                 // On expiry the timer is reset to 6 before the next tap, and the volumes saved in
                 // Start are written back. If the saved values are not restored here, game audio
@@ -132,9 +133,9 @@ namespace selneRo.Project.UIScript
                     }
                     Debug.Log("停止说话");
                     CDTime = 6f;
-                    AudioController.Instance.AudioVolume = audioVolume;
-                    AudioController.Instance.SoundVolume = soundVolume;
-                    AudioController.Instance.ActorVolume = actorVolume;
+                    AudioController.GetInstance().AudioVolume = audioVolume;
+                    AudioController.GetInstance().SoundVolume = soundVolume;
+                    AudioController.GetInstance().ActorVolume = actorVolume;
                     ThirdPtfMgr.Instance.getVoiceHelper().StopTalk();
                 }
             }

@@ -141,6 +141,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_TeamStatics.Clear();
             m_PlayerStatics.Clear();
             m_PlayerHeros.Clear();
+            LevelEventManager.GetInstance().BattleGold = 0;
         }
 
         public bool GetSpawnObject(int spawnPointID, ref GameObject spawnObject)
@@ -194,7 +195,12 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         {
             m_PlayerHeros[charId] = instanceID;
             if (!m_PlayerStatics.ContainsKey(charId))
+            {
                 m_PlayerStatics[charId] = new PlayerStatics();
+                // The local player's gold is what the shop and the gold display show.
+                if (charId == TSingleton<UserData>.GetInstance().charId)
+                    m_PlayerStatics[charId].BattleMoney.AddListener((cur, last) => LevelEventManager.GetInstance().BattleGold = cur);
+            }
         }
 
         public int GetPlayerHeroID(int charId)

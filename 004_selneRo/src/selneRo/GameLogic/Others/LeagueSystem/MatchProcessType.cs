@@ -1,4 +1,4 @@
-namespace selneRo.Project.Assets.Scripts.DataManager
+namespace selneRo.GameLogic.Others.LeagueSystem
 {
     /// <summary>
     /// The stage a league match is in.

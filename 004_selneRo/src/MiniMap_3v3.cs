@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using DataManager = selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController;
@@ -220,7 +221,7 @@ public class MiniMap_3v3 : BaseBattleMap
                 BattleMapPrompt_UI script = obj.GetComponent<BattleMapPrompt_UI>();
                 if (null != script)
                 {
-                    script.SetPromptType(BattleMapPrompt_UI.PromptType.Alarm);
+                    script.SetPromptType(BattleMapPrompt_UI.PromptType.Alarm, LevelInfoManager.Instance.PlayerTeamCamp);
                 }
             }
         }
@@ -545,7 +546,7 @@ public class MiniMap_3v3 : BaseBattleMap
                     TeamStatics csTeam;
                     if (LevelInfoManager.Instance.GetTeamStatics(actor.TeamID, out csTeam))
                     {
-                        s.SetCamp(csTeam.TeamCamp);
+                        s.SetCamp(csTeam.TeamCamp, false);
                     }
                 }
                 else
@@ -1033,21 +1034,21 @@ public class MiniMap_3v3 : BaseBattleMap
             else
             {
                 // Reuse a pooled icon first; load and instantiate only when the pool is empty.
-                soliderActor.MiniMapGo = GameObjectCacheMgr.Instance.GetObject(path_soldier, Vector3.zero, true) as GameObject;
+                soliderActor.MiniMapGo = GameObjectCacheMgr.GetInstance().GetObject(path_soldier, Vector3.zero, true) as GameObject;
                 if (soliderActor.MiniMapGo == null)
                 {
                     soliderActor.MiniMapGo = FS.LoadUI(path_soldier);
                     soliderActor.MiniMapGo = GameObject.Instantiate(soliderActor.MiniMapGo) as GameObject;
                     if (soliderActor.MiniMapGo != null)
                     {
-                        GameObjectCacheMgr.Instance.SetObject(path_soldier, soliderActor.MiniMapGo);
+                        GameObjectCacheMgr.GetInstance().SetObject(path_soldier, soliderActor.MiniMapGo);
                     }
                 }
                 // Pool capacity of 40 is set once per minimap lifetime on first use.
                 if (!hasSetSoliderIconPoolSize)
                 {
                     hasSetSoliderIconPoolSize = true;
-                    GameObjectCacheMgr.Instance.SetPoolCapacity(path_soldier, 40);
+                    GameObjectCacheMgr.GetInstance().SetPoolCapacity(path_soldier, 40);
                 }
                 if (soliderActor.MiniMapGo == null) continue;
 

@@ -18,6 +18,11 @@ namespace selneRo
         private HashSet<int> m_ServerBarred = new HashSet<int>();
         private int m_SuperBought = 0;
 
+        /// <summary>
+        /// Whether a super item may still be bought this battle; the shop slots refresh on its change.
+        /// </summary>
+        public TSimpleNotifier<bool> BuySuperItemStateValue = new TSimpleNotifier<bool>(true);
+
         public static BattleShopCanNotBuyItemMgr Instance
         {
             get { return GetInstance(); }
@@ -66,6 +71,7 @@ namespace selneRo
         public void OnSuperItemBought()
         {
             m_SuperBought++;
+            BuySuperItemStateValue.Value = CanBuySuperItem();
         }
 
         /// <summary>
@@ -84,6 +90,7 @@ namespace selneRo
             m_MapBarred.Clear();
             m_ServerBarred.Clear();
             m_SuperBought = 0;
+            BuySuperItemStateValue.Value = true;
         }
     }
 }

@@ -322,7 +322,12 @@ namespace evvaRa.Charactor
 			/// </summary>
 			EROLEACTION_NPCTYPE = 4,	 //NPC操作类型
 
-			EROLEACTION_MAXTYPE
+			EROLEACTION_MAXTYPE,
+			// SubClass values of the unit table that the minimap and the fog tell apart.
+			HERO_TYPE_EMBODIMENT = 11,
+			TOWER_TYPE_CRYSTAL = 21,
+			TOWER_CAMP_BASE = 22,
+			BATONECORPS = 31,
 		}
 		
 		/// <summary>

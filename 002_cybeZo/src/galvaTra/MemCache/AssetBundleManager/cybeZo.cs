@@ -354,7 +354,7 @@ namespace cybeZo.Helper
         /// <summary>  
         /// 加入一个子节点  
         /// </summary>  
-        public static GameObject xGameAddChild(GameObject parent, GameObject prefab)
+        public static GameObject xGameAddChild(this GameObject parent, GameObject prefab)
         {
             // A null prefab makes Instantiate fail before the child is attached.
             GameObject go = UnityEngine.Object.Instantiate(prefab) as GameObject;
@@ -365,7 +365,7 @@ namespace cybeZo.Helper
         /// <summary>  
         /// 加入一个子节点  
         /// </summary>  
-        public static void xGameAddChildImp(GameObject parent, GameObject go)
+        public static void xGameAddChildImp(this GameObject parent, GameObject go)
         {
             if (go != null && parent != null)
             {

@@ -14,7 +14,7 @@ namespace selneRo.GameLogic.OB
             TEAM_RED_INDEX = 1,
         }
 
-        public int m_mode;
+        public string m_mode;
         public int[] m_Score = new int[2];
         public List<CRecordInfo> m_Records = new List<CRecordInfo>();
     }

@@ -442,7 +442,7 @@ namespace selneRo.Project.UIScript
                     // The weapon tab depends on the first selected hero; with no selection, id 0
                     // is used.
                     int charId = 0;
-                    if(cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList != null && cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList.Length>0)
+                    if(cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList != null && cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList.Count>0)
                     {
                         charId = (int)cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList[0];
                     }

@@ -26,7 +26,7 @@ namespace selneRo.Project.UIScript
         private List<int> _rList = new List<int>();
         public RecommendAniamtion rAnimation;
 
-        private ItemPriceArg _curItemPriceArg = null;
+        private ItemPriceArg _curItemPriceArg;
         void Start()
         {
             UIHelper.CheckComponent(animation);

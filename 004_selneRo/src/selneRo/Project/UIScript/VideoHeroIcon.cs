@@ -36,7 +36,7 @@ namespace selneRo.Project.UIScript
         /// The texture is reloaded only when the hero id changes. Reusing the icon for the same
         /// hero only clears the selection.
         /// </summary>
-        public void Init(int heroId, bool isShowSearchFlag, Action<int, bool> selectHero, bool isMvp)
+        public void Init(int heroId, bool isShowSearchFlag, Action<int, bool> selectHero, bool isMvp = false)
         {
             m_selectHero = selectHero;
             if (m_HeroId != heroId)

@@ -251,6 +251,18 @@ public enum TermWordType
     Miss, //MISS词条
     PushTower, //推塔词条
     Hide, //隐藏词条
+    // The quick-chat words and the minimap signs the battle panels name.
+    EM_TYPE_NORMAL,
+    FIND_ME,
+    GANK_REQUEST,
+    HELP_ME,
+    ON_MY_WAY,
+    UNDER_ATTACK,
+    DropBomb,
+    Ready,
+    Buy,
+    Bushes,
+    Watch,
 }
 public enum UITipsTypeDefine
 {

@@ -81,13 +81,13 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         base.Start();
     }
 
-    public override void ReturnHall()
+    public void ReturnHall()
     {
         ReturnHall(1f);
         StartCoroutine(mBattleTeachSys._ReturnHall(0.2f));
     }
 
-    protected override void InitComponent()
+    protected void InitComponent()
     {
         base.InitComponent();
         if (objSkipButton)
@@ -236,7 +236,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         bAutoFinish = false;
     }
 
-    public override void WelcomeTips(int AudioID)
+    public void WelcomeTips(int AudioID)
     {
         RestColliderState(false);
         string strName = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3465);
@@ -247,7 +247,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         StartCoroutine(DelayFinishStep(maxShowTime, BattleTeachBaseOp.TeachStep.Welcome));
     }
 
-    public override void ShowHero(int AudioID)
+    public void ShowHero(int AudioID)
     {
         RestColliderState(false);
         string strMSG = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3364);
@@ -257,7 +257,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         StartCoroutine(DelayFinishStep(time, BattleTeachBaseOp.TeachStep.HeroTipsShow));
     }
 
-    public override void ShowGestrueOp(int AudioID)
+    public void ShowGestrueOp(int AudioID)
     {
         RestColliderState(false);
         float delayTime = GetAudioLength(AudioID);
@@ -294,7 +294,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         }
     }
 
-    public override void ShowBattleShop()
+    public void ShowBattleShop()
     {
         SetTansParent(parentTrans, shopButtonTrans, false);
         UIManager.Instance.GetPanel<UIScript.BattleShopPanel>(DataManager.UIPrefabManager.UIDefine["BattleShopPanel"]).Show();
@@ -309,7 +309,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         }
     }
 
-    public override void BuyRecommonEquip()
+    public void BuyRecommonEquip()
     {
         if (objBuyEquipTips)
         {
@@ -328,7 +328,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         }
     }
 
-    public override void MoveJoystick()
+    public void MoveJoystick()
     {
         // Only a UIPanel added by SetTansParent is disabled here; a panel the button already had
         // is left as it was.
@@ -355,7 +355,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         SetButtonState(cursorTrans, false);
     }
 
-    public override void MoveBaseTarget()
+    public void MoveBaseTarget()
     {
         RestColliderState(false);
         if (objBlackBg)
@@ -365,7 +365,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         string strMSG = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3413);
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
-    public override void AttackSoldier()
+    public void AttackSoldier()
     {
         RestColliderState(false);
         SetColliderState(normalAttackTrans, true);
@@ -374,7 +374,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         SetCursorState(normalAttackTrans);
     }
 
-    public override void KillSoldier()
+    public void KillSoldier()
     {
         RestColliderState(true);
         string Topic = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3415);
@@ -385,7 +385,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         SetButtonState(cursorTrans, false);
     }
 
-    public override void LevelUpSkill1()
+    public void LevelUpSkill1()
     {
         RestColliderState(false);
         SetColliderState(skill1LevelUpTrans, true);
@@ -394,7 +394,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override  void UseSkill1()
+    public  void UseSkill1()
     {
         RestColliderState(false);
         SetColliderState(skill1Trans, true);
@@ -403,7 +403,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void UseSkill1KillSoldier()
+    public void UseSkill1KillSoldier()
     {
         RestColliderState(true);
         // Combat buttons are re-enabled, but the shop and item buttons stay locked so the player
@@ -418,7 +418,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void LevelUpskill2()
+    public void LevelUpskill2()
     {
         SetButtonState(cursorTrans, false);
         RestColliderState(false);
@@ -428,7 +428,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void UseSkill2()
+    public void UseSkill2()
     {
         SetButtonState(cursorTrans, false);
         RestColliderState(false);
@@ -438,7 +438,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void UseSkill2KillSoldier()
+    public void UseSkill2KillSoldier()
     {
         SetButtonState(cursorTrans, false);
         RestColliderState(true);
@@ -448,7 +448,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         SetColliderState(recommonEquip3Button, false);
     }
 
-    public override void BuySecondRecommonEquip()
+    public void BuySecondRecommonEquip()
     {
         if (objBuySecondEquipTips)
         {
@@ -460,7 +460,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         StartCoroutine(DelaySetCursor(2));
     }
 
-    public override void LevelUpSkill2Again()
+    public void LevelUpSkill2Again()
     {
         RestColliderState(false);
         if (bAddUIPanel)
@@ -484,7 +484,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void KillSoldierAroundTower()
+    public void KillSoldierAroundTower()
     {
         RestColliderState(true);
         SetButtonState(cursorTrans, false);
@@ -492,7 +492,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override  void MoveToTower()
+    public  void MoveToTower()
     {
         RestColliderState(true);
         SetButtonState(cursorTrans, false);
@@ -500,7 +500,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override  void LevelUpSkill3()
+    public  void LevelUpSkill3()
     {
         RestColliderState(false);
         SetColliderState(skill3LevelUpTrans, true);
@@ -509,7 +509,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void ShowSkill3(int AudioID)
+    public void ShowSkill3(int AudioID)
     {
 
         RestColliderState(true);
@@ -521,7 +521,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         StartCoroutine(DelayFinishStep(maxShowTime, BattleTeachBaseOp.TeachStep.ShowSkill3));
     }
 
-    public override void Movebattle()
+    public void Movebattle()
     {
         RestColliderState(true);
         SetButtonState(cursorTrans, false);
@@ -529,14 +529,14 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override  void AttackEnemyHero()
+    public  void AttackEnemyHero()
     {
         RestColliderState(true);
         string strMSG = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3382);
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override  void KillEnemyHero()
+    public  void KillEnemyHero()
     {
         string Topic = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3416);
         string strMsg = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3356);
@@ -545,19 +545,19 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         StartCoroutine(DelaySelectStep(delayTime));
     }
 
-    public override void StartBattle()
+    public void StartBattle()
     {
         string strMSG = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3385);
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);
     }
 
-    public override void EnemyTowerWarn()
+    public void EnemyTowerWarn()
     {
         string strMSG = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3386);
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Show(strMSG, 0, false);       
     }
 
-    public override  void DestroyEnemyTower()
+    public  void DestroyEnemyTower()
     {
         string Topic = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3417);
         string strMsg = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3357);
@@ -566,7 +566,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Hide();
     }
 
-    public override void FinishDestroyEnemyBase()
+    public void FinishDestroyEnemyBase()
     {
         string Topic = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3418);
         string strMsg = GameLogic.UILogic.UIStringHelper.GetUIStringInfo(3358);
@@ -574,7 +574,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         UIManager.Instance.GetPanel<BattleTeachMissionPanel>(teachMissionsPrefabPath).Show(Topic, strMsg,delayTime, missionKillBaseTxt);
     }
 
-    public override void ShowBaseIntro()
+    public void ShowBaseIntro()
     {
         if (lbBaseTowerIntro != null)
         {
@@ -597,7 +597,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
         }
     }
 
-    public override void ShowTowerIntro()
+    public void ShowTowerIntro()
     {
         if (lbBaseTowerIntro != null)
         {
@@ -630,7 +630,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
     }
 
     // 显示战斗结束面板
-    public override void ShowEndPanel()
+    public void ShowEndPanel()
     {
         StartCoroutine(DelayShowEndPanel(missionShowTime));
     }
@@ -678,7 +678,7 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
     /// A delayed finish advances the step only when it is still the current one, so a late timer
     /// does not skip ahead; its panel is hidden either way.
     /// </summary>
-    public override void FinishStep(BattleTeachBaseOp.TeachStep step)
+    public void FinishStep(BattleTeachBaseOp.TeachStep step)
     {
         if ((int)step == mBattleTeachSys.GetCurrentStep())
         {

@@ -11,6 +11,7 @@ using System.Collections.Generic;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using UserDataRev = selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
 #if UNITY_EDITOR
 #pragma warning disable 169, 67
 #pragma warning disable 169, 67

@@ -19,5 +19,10 @@ namespace galvaTra.FX
         /// 漂亮
         /// </summary>
         BEAUTIFUL,
+        // The spellings other files use for the same levels; EQ_VeryHigh is a level above them.
+        Qulity_Low = SIMPLE,
+        EQ_Middle = GOOD,
+        EQ_High = BEAUTIFUL,
+        EQ_VeryHigh,
     }
 }

@@ -19,8 +19,6 @@ namespace selneRo.Project.UIScript
 	using galvaTra;
 	using galvaTra.Charactor;
 
-	using selneRoImpl.Charactor;
-	using selneRoImpl.Shooter;
 
 	using cybeZo;
 

@@ -345,6 +345,14 @@ namespace selneRo.Project.Assets.Scripts.OB
             return ePlayerResult.PlayOK;
         }
 
+        /// <summary>
+        /// Whether a whole record file is loaded and playing, so its timeline can be sought.
+        /// </summary>
+        public bool IsLoadingToEnd()
+        {
+            return m_Mode == eRecordMode.clientPlayback && m_Frames.Count > 0;
+        }
+
         public ePlayerResult RequestPlayOBRecord(CRecordInfo record)
         {
             if (record == null)

@@ -313,6 +313,15 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             }
         }
 
+        /// <summary>
+        /// Called once a battle's combat connection is closed: the delay shown is the game
+        /// server's again, so its heartbeat goes out now instead of at the next interval.
+        /// </summary>
+        public void PingCombatServer()
+        {
+            GetServerTime();
+        }
+
         public void GetCombatServerTime()
         {
             JsonData req = new JsonData();

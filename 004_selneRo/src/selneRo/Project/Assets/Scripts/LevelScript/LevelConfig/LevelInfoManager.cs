@@ -77,6 +77,14 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             return teamA == teamB;
         }
 
+        /// <summary>
+        /// Seconds the battle has run, as the combat server's time notices tell.
+        /// </summary>
+        public float BattleTimer
+        {
+            get { return m_BattleTime.ValueInt; }
+        }
+
         public int PlayerTeamID
         {
             get { return m_PlayerTeamID; }

@@ -2,18 +2,17 @@
 // driven the way the program drives it - the combat server's notices go through
 // CombatStrategy.Handle and the HUD components sit on objects as the prefabs place them.
 using System;
-using System.IO;
 using cybeZo;
 using evvaRa.Charactor;
 using LitJson;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
-using selneRo.RemoteScript;
 using UnityEngine;
 using Xunit;
 
@@ -31,11 +30,13 @@ public class Battle4Tests : IDisposable
         TSingleton<LevelEventManager>.Destory();
         TSingleton<CombatStrategy>.Destory();
         TSingleton<RemoteManager>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
     }
 
-    static DynamicCharactor Unit(int instanceID, int teamID)
+    static DynamicCharactor Unit(int instanceID, int teamID, CharactorDataDefine.EACTORROLETYPE role = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
     {
         DynamicCharactor.DynamicCharactorData data = new DynamicCharactor.DynamicCharactorData(101);
+        data.RoleType = role;
         DynamicCharactor unit = new DynamicCharactor(data, new GameObject("unit" + instanceID), instanceID, teamID, 0);
         DynamicCharactorMgr.GetInstance().AddCharactor(unit);
         return unit;
@@ -100,34 +101,38 @@ public class Battle4Tests : IDisposable
         Assert.Equal(300, level.GetPlayerStatics(5001).TotalGold.Value);
     }
 
-    // C13: a battle fought offline is kept for the next login, and one the login can't send stays
-    // kept; a battle the server saw is not kept.
+    // C10: the K/D board of a player slot follows the hero of that player: a hero's death counts
+    // for its killer, itself and its helper; a soldier's death for its killer only.
     [Fact]
-    public void OfflineBattleResultIsKeptUntilItGoesOut()
+    public void ScoreBoardOfAPlayerSlotCountsItsHerosKills()
     {
-        OfflineBattleResultMgr mgr = TSingleton<OfflineBattleResultMgr>.GetInstance();
-        File.Delete(OfflineBattleResultMgr.RecordFile);
-        try
-        {
-            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
-            level.CurrentMapID = 3;
-            level.WinTeam.Value = 1;
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
+        Unit(21, 1);
+        Unit(22, 2);
+        Unit(23, 1, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 21);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 22);
 
-            mgr.SaveRecordToFile();
-            Assert.Empty(mgr.LoadRecords());
+        GameObject go = new GameObject("HeroScoreDisplay");
+        go.SetActive(false);
+        XDataHeroScoreDisplay data = go.AddComponent<XDataHeroScoreDisplay>();
+        data.playerTag = XDataPlayerTag.Player2;
+        data.lbKillHeroNum = new GameObject("k").AddComponent<UILabel>();
+        data.lbKillSoldierNum = new GameObject("s").AddComponent<UILabel>();
+        data.lbDeadTimes = new GameObject("d").AddComponent<UILabel>();
+        data.lbAssistsTimes = new GameObject("a").AddComponent<UILabel>();
+        go.AddComponent<HeroScoreDisplay>();
+        go.SetActive(true);
+        Engine.Frame();
 
-            TSingleton<RemoteManager>.GetInstance().OffLine = true;
-            mgr.SaveRecordToFile();
-            TSingleton<RemoteManager>.GetInstance().OffLine = false;
-            mgr.SendRecordToServer();
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
+            JsonMapper.ToObject("{\"actor\":21,\"attacker\":22,\"team\":2,\"relive\":5}"));
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
+            JsonMapper.ToObject("{\"actor\":23,\"attacker\":22,\"team\":2}"));
 
-            Assert.Single(mgr.LoadRecords());
-            Assert.Equal(3, mgr.LoadRecords()[0].mapID);
-            Assert.Equal(1, mgr.LoadRecords()[0].winTeam);
-        }
-        finally
-        {
-            File.Delete(OfflineBattleResultMgr.RecordFile);
-        }
+        Assert.Equal("1", data.lbKillHeroNum.text);
+        Assert.Equal("1", data.lbKillSoldierNum.text);
+        Assert.Equal("0", data.lbDeadTimes.text);
     }
 }

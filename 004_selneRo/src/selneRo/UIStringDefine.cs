@@ -1,11 +1,11 @@
 namespace selneRo
 {
     /// <summary>
-    /// Ids of interface texts (configs/L_*/UIString) that panels name rather than number.
+    /// UI string ids (configs/L_*/UIString) of the battle shop's sell button.
     /// </summary>
     public static class UIStringDefine
     {
-        public const int SellItemInfo = 5201;
-        public const int HowMuch = 5202;
+        public const int SellItemInfo = 5131;
+        public const int HowMuch = 5132;
     }
 }

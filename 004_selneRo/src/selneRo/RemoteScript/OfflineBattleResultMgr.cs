@@ -1,85 +1,79 @@
-using System.Collections.Generic;
+using System;
 using System.IO;
 using LitJson;
 using UnityEngine;
 using cybeZo;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.RemoteScript
 {
     /// <summary>
-    /// Results of battles fought while offline: the battle end screen keeps each in a file, and the
-    /// next login sends them to the game server and clears the file once they went out.
+    /// Results of battles played without the server (RemoteManager.OffLine): each is written, one
+    /// JSON line, to a file on this device when the battle ends, and the file is sent to the game
+    /// server and emptied once the player is back online.
     /// </summary>
-    public class OfflineBattleResultMgr : TSingleton<OfflineBattleResultMgr>, System.IDisposable
+    public class OfflineBattleResultMgr : TSingleton<OfflineBattleResultMgr>, IDisposable
     {
-        public const int REQ_OFFLINE_BATTLE_RESULT = 2101;
+        public const int MSG_OFFLINE_BATTLE_RESULT = 2901;
+        /// <summary>The combat report key that holds the battle's Combat_Result.</summary>
+        public const int REPORT_KEY_RESULT = 1007;
 
-        /// <summary>
-        /// One battle's result as the server reads it.
-        /// </summary>
-        public class OfflineBattleResult
+        private static string RecordPath
         {
-            public int mapID;
-            public int teamID;
-            public int winTeam;
-            public int battleTime;
-        }
-
-        public static string RecordFile
-        {
-            get { return Path.Combine(Application.persistentDataPath, "OfflineBattleResult.json"); }
+            get { return Application.persistentDataPath + "/OfflineBattleResult.txt"; }
         }
 
         /// <summary>
-        /// Keeps the battle just ended when it was fought offline; a battle the server saw is not kept.
+        /// Keeps the result of the battle that just ended when it was played offline.
         /// </summary>
         public void SaveRecordToFile()
         {
-            if (!TSingleton<RemoteManager>.GetInstance().OffLine)
+            if (!RemoteManager.GetInstance().OffLine)
+            {
                 return;
-
-            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
-            OfflineBattleResult result = new OfflineBattleResult();
-            result.mapID = level.CurrentMapID;
-            result.teamID = level.PlayerTeamID;
-            result.winTeam = level.WinTeam.Value;
-            result.battleTime = level.m_BattleTime.ValueInt;
-
-            List<OfflineBattleResult> records = LoadRecords();
-            records.Add(result);
-            File.WriteAllText(RecordFile, JsonMapper.ToJson(records));
+            }
+            CombatDataRemoteManager combat = CombatDataRemoteManager.GetInstance();
+            CombatReporterData reporter = LevelInfoManager.GetInstance().CurrentCombatReporterData;
+            JsonData record = HallRequest.NewBody();
+            record["mapMode"] = (int)combat.MapMode;
+            record["teamMode"] = (int)combat.TeamMode;
+            record["mapId"] = combat.MapID;
+            record["result"] = reporter != null ? reporter.GetValue(REPORT_KEY_RESULT) : 0;
+            File.AppendAllText(RecordPath, record.ToJson() + "\n");
         }
 
         /// <summary>
-        /// Sends the kept results in order; those that went out leave the file, the rest stay for the next login.
+        /// Sends the kept results, in the order they were played, and forgets them; nothing is sent
+        /// while offline.
         /// </summary>
         public void SendRecordToServer()
         {
-            List<OfflineBattleResult> records = LoadRecords();
-            int sent = 0;
-            while (sent < records.Count && TSingleton<RemoteManager>.GetInstance().SendMessage(REQ_OFFLINE_BATTLE_RESULT, records[sent]))
-                sent++;
-            if (sent == 0)
+            if (RemoteManager.GetInstance().OffLine || !File.Exists(RecordPath))
+            {
                 return;
-            records.RemoveRange(0, sent);
+            }
+            JsonData records = HallRequest.NewList();
+            foreach (string line in File.ReadAllLines(RecordPath))
+            {
+                if (line.Trim().Length > 0)
+                {
+                    records.Add(JsonMapper.ToObject(line));
+                }
+            }
+            File.Delete(RecordPath);
             if (records.Count == 0)
-                File.Delete(RecordFile);
-            else
-                File.WriteAllText(RecordFile, JsonMapper.ToJson(records));
+            {
+                return;
+            }
+            JsonData body = HallRequest.NewBody();
+            body["records"] = records;
+            HallRequest.Send(MSG_OFFLINE_BATTLE_RESULT, body);
         }
 
-        public List<OfflineBattleResult> LoadRecords()
-        {
-            if (!File.Exists(RecordFile))
-                return new List<OfflineBattleResult>();
-            return JsonMapper.ToObject<List<OfflineBattleResult>>(File.ReadAllText(RecordFile));
-        }
-
-        /// <summary>
-        /// The results live in the file only, so nothing is held to let go of.
-        /// </summary>
         public void Dispose()
         {
         }

@@ -18,8 +18,6 @@ namespace selneRo.Project.UIScript
 	
 	using galvaTra;
 	using galvaTra.Charactor;
-
-
 	using cybeZo;
 
 	using EACTORROLETYPE = evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE;

@@ -208,12 +208,6 @@ public enum PlayerRankTypeDefine
     God = 1,
     Ladder = 2,
     Ladder3v3 = 3,
-    // The spellings the battle end and login notice use for the same ranks.
-    PLAYER_RANK_NORMAL = Honor,
-    PLAYER_RANK_GOD = God,
-    PRT_HONOR = Honor,
-    PRT_LADDER_5V5 = Ladder,
-    PRT_LADDER_3V3 = Ladder3v3,
 }
 
 public enum PlayerRankPositionDefine

@@ -3,11 +3,12 @@ using UnityEngine;
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
     /// <summary>
-    /// A battle tip the server sends for the tips bar: its text ('#'-separated parts) and colour.
+    /// A battle tip (the CommonBattleTips events): its text, where "#id#" stands for a battle
+    /// prop's name, and the colour it is shown in.
     /// </summary>
     public class CommonBattleTipsParam
     {
         public string content;
-        public Color color;
+        public Color color = Color.white;
     }
 }

@@ -6,38 +6,45 @@ using cybeZo;
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
     /// <summary>
-    /// The ward areas of the current map (the scene's eye_point children): a ward dropped without
-    /// aiming goes to the nearest ward spot of the area it was dropped in, if one lies within reach.
+    /// The map's auto-ward areas (read from the scene's eye_point markers by the battle view): a ward
+    /// aimed inside an area snaps to that area's nearest ward spot within reach.
     /// </summary>
     public class EyeAiInfoManager : TSingleton<EyeAiInfoManager>, IDisposable
     {
-        private List<EyeAIArea> m_Areas = new List<EyeAIArea>();
+        private List<EyeAIArea> m_areas = new List<EyeAIArea>();
 
         public void AddEyeAIArea(EyeAIArea area)
         {
-            m_Areas.Add(area);
+            if (area != null)
+            {
+                m_areas.Add(area);
+            }
         }
 
         /// <summary>
-        /// The ward spot nearest to pos within radius in the area holding pos; pos itself when no
-        /// area holds it or none of its spots is near enough.
+        /// The ward spot for an aim point (ground x, z): the nearest spot of an area holding the point,
+        /// no farther than radius; the aim point itself when there is none.
         /// </summary>
         public Vector2 GetAutoEyePos(Vector2 pos, float radius)
         {
             Vector2 best = pos;
-            float bestDist = radius;
-            for (int i = 0; i < m_Areas.Count; ++i)
+            float bestDist = radius * radius;
+            bool found = false;
+            for (int i = 0; i < m_areas.Count; ++i)
             {
-                if (!m_Areas[i].Contains(pos))
-                    continue;
-                List<Vector2> spots = m_Areas[i].posList;
-                for (int j = 0; j < spots.Count; ++j)
+                EyeAIArea area = m_areas[i];
+                if (pos.x < area.min.x || pos.x > area.max.x || pos.y < area.min.y || pos.y > area.max.y)
                 {
-                    float dist = Vector2.Distance(pos, spots[j]);
-                    if (dist <= bestDist)
+                    continue;
+                }
+                for (int j = 0; j < area.posList.Count; ++j)
+                {
+                    float dist = (area.posList[j] - pos).sqrMagnitude;
+                    if (dist <= bestDist && (!found || dist < bestDist))
                     {
+                        best = area.posList[j];
                         bestDist = dist;
-                        best = spots[j];
+                        found = true;
                     }
                 }
             }
@@ -46,7 +53,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 
         public void Dispose()
         {
-            m_Areas.Clear();
+            m_areas.Clear();
         }
     }
 }

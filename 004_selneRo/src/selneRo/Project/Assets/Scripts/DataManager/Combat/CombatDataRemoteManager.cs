@@ -150,6 +150,22 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
             return null;
         }
 
+        /// <summary>
+        /// The team of the player whose hero has this instance id; 0 when no player plays it.
+        /// </summary>
+        public int GetTeamIDByInstanceID(int instanceID)
+        {
+            foreach (CombatTeamInfo team in m_Teams.Values)
+            {
+                for (int i = 0; i < team.teamCharList.Count; ++i)
+                {
+                    if (instanceID != 0 && TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetPlayerHeroID(team.teamCharList[i].charId) == instanceID)
+                        return team.teamid;
+                }
+            }
+            return 0;
+        }
+
         public void Dispose()
         {
             m_Teams.Clear();

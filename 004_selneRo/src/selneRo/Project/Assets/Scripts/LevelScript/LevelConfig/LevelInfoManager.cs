@@ -150,6 +150,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_PlayerStatics.Clear();
             m_PlayerHeros.Clear();
             LevelEventManager.GetInstance().BattleGold = 0;
+            selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.ResetScores();
         }
 
         public bool GetSpawnObject(int spawnPointID, ref GameObject spawnObject)

@@ -3,7 +3,8 @@ using System;
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 {
     /// <summary>
-    /// A unit cluster was added, appeared or disappeared: the cluster's id and the unit that stands for it.
+    /// A member of a unit cluster shown or hidden on the map: the cluster's id and the unit's
+    /// instance.
     /// </summary>
     public class ClusterArgs : EventArgs
     {

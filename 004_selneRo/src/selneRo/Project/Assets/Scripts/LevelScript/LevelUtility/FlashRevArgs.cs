@@ -3,7 +3,7 @@ using System;
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 {
     /// <summary>
-    /// A hero's flash was used: the hero's instance id, so each portrait restarts only its own flash countdown.
+    /// A unit whose battle item (hero) row is to flash: its instance.
     /// </summary>
     public class FlashRevArgs : EventArgs
     {

@@ -3,7 +3,7 @@ using System;
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 {
     /// <summary>
-    /// A notice message of the battle: its id in the notice table (10029 ends the tutorial battle).
+    /// A battle notice message (LevelEventDefine.NOTICE_MSG_UPDATE): the id of the notice.
     /// </summary>
     public class NoticeMsgArgs : EventArgs
     {

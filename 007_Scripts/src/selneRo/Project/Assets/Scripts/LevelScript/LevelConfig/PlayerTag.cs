@@ -15,5 +15,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         Player8,
         Player9,
         Player10,
+        // The number of slots, and the names the observer panels give the first player of each team.
+        ePlayerMax,
+        PlayerTagMax = ePlayerMax,
+        PlayerTagSelf = Player1,
+        PlayerTagOB1 = Player6,
     }
 }

@@ -168,6 +168,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             return data.Keys.Contains(key) ? (int)data[key] : 0;
         }
 
+        private static void _AddScore(int heroInstanceID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType type)
+        {
+            if (heroInstanceID <= 0)
+                return;
+            int score = selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.GetScore(heroInstanceID, type);
+            selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.SetScore(heroInstanceID, type, score + 1);
+        }
+
         /// <summary>
         /// Applies one notice of the combat server to the battle.
         /// </summary>
@@ -239,6 +247,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         TeamStatics statics;
                         if (actor.staticData != null && level.GetTeamStatics(args.iAttackerTeam, out statics))
                             statics.AddKill(actor.staticData.RoleType);
+                        // The heroes' K/D boards: a hero's death counts for it, its killer and each
+                        // helper; a soldier's death counts for its killer.
+                        if (actor.staticData != null && actor.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
+                        {
+                            _AddScore(args.iDeadActorID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.DEATH);
+                            _AddScore(args.iAttackActorID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.KILL);
+                            for (int i = 0; i < args.mAssistList.Count; ++i)
+                                _AddScore(args.mAssistList[i], selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.ASSIST);
+                        }
+                        else if (actor.staticData != null && actor.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER)
+                        {
+                            _AddScore(args.iAttackActorID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.KILL_SOLDIER);
+                        }
                         actor.OnDead(args, _Int(data, "relive"));
                     }
                     break;

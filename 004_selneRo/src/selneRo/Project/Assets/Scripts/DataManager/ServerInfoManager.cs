@@ -25,12 +25,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public string AppStarUrl = string.Empty;
         public bool IsNewVersion = false;
         public int Five2FiveLimit = 0;
-        /// <summary>Whether this client is the simple (low resource) version; the hall scenes set it.</summary>
-        public bool Simple = false;
         /// <summary>The frame rate (SignalMono.Frame) below which the simple version is offered and from which the HD one is.</summary>
         public int FrameLimit = 0;
         public string PhpRetIp = string.Empty;
         public string PhpRetPort = string.Empty;
+        /// <summary>
+        /// Whether battle results are checked the short way; the hall turns it off on entering.
+        /// </summary>
+        public bool Simple = false;
 
         public static ServerInfoManager Instance
         {

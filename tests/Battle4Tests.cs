@@ -6,7 +6,9 @@ using cybeZo;
 using evvaRa.Charactor;
 using LitJson;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -134,5 +136,46 @@ public class Battle4Tests : IDisposable
         Assert.Equal("1", data.lbKillHeroNum.text);
         Assert.Equal("1", data.lbKillSoldierNum.text);
         Assert.Equal("0", data.lbDeadTimes.text);
+    }
+
+    static XDataMinMap_HeroSign Sign(DynamicCharactor hero)
+    {
+        GameObject go = new GameObject("MinMap_HeroSign");
+        go.SetActive(false);
+        XDataMinMap_HeroSign data = go.AddComponent<XDataMinMap_HeroSign>();
+        data.Icon = new UISprite[5];
+        for (int i = 0; i < 5; ++i)
+        {
+            data.Icon[i] = new GameObject("icon" + i).AddComponent<UISprite>();
+            data.Icon[i].gameObject.SetActive(false);
+        }
+        data.EffectObjs = new UIWidget[] { new GameObject("effect").AddComponent<UISprite>() };
+        go.AddComponent<MinMap_HeroSign>().SetInfo(hero);
+        go.SetActive(true);
+        return data;
+    }
+
+    // C8: a sign a player sends shows on his hero's minimap marker for his team only, in the
+    // sign's colour, and goes away after a while.
+    [Fact]
+    public void MinimapSignShowsOnTheSendersMarkerForHisTeam()
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
+        TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(11).setHeroInfo(new CharHeroData { hero_id = 101 });
+        TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(12).setHeroInfo(new CharHeroData { hero_id = 101 });
+        XDataMinMap_HeroSign ally = Sign(Unit(21, 1));
+        XDataMinMap_HeroSign enemy = Sign(Unit(22, 2));
+
+        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.BP_SKILLTALK_NOTIFY, new ChatMessageParam { charID = 11, messageID = 2 });
+        Assert.True(ally.Icon[1].gameObject.activeSelf);
+        Assert.False(ally.Icon[0].gameObject.activeSelf);
+        Assert.Equal(new Color(245f / 255, 231f / 255, 26f / 255), ally.EffectObjs[0].color);
+
+        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.BP_SKILLTALK_NOTIFY, new ChatMessageParam { charID = 12, messageID = 2 });
+        Assert.False(enemy.Icon[1].gameObject.activeSelf);
+
+        Engine.Run(90);
+        Assert.False(ally.Icon[1].gameObject.activeSelf);
     }
 }

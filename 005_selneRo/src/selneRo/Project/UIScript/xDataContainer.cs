@@ -251,18 +251,11 @@ public enum TermWordType
     Miss, //MISS词条
     PushTower, //推塔词条
     Hide, //隐藏词条
-    // The quick-chat words and the minimap signs the battle panels name.
-    EM_TYPE_NORMAL,
-    FIND_ME,
-    GANK_REQUEST,
-    HELP_ME,
-    ON_MY_WAY,
-    UNDER_ATTACK,
-    DropBomb,
-    Ready,
-    Buy,
-    Bushes,
-    Watch,
+    // The names the battle panels give the same words: no word picked is the normal state, and a
+    // sent word is its number 1-5 (the notice texts 4525-4529 and the minimap sign icons follow it).
+    EM_TYPE_NORMAL = None,
+    FIND_ME = Attack, GANK_REQUEST = Defend, ON_MY_WAY = Miss, UNDER_ATTACK = PushTower, HELP_ME = Hide,
+    DropBomb = Attack, Ready = Defend, Buy = Miss, Bushes = PushTower, Watch = Hide,
 }
 public enum UITipsTypeDefine
 {

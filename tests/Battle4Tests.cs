@@ -1,0 +1,181 @@
+// Tests of the battle HUD of xGame (minimap markers, gold display, offline battle results): each
+// driven the way the program drives it - the combat server's notices go through
+// CombatStrategy.Handle and the HUD components sit on objects as the prefabs place them.
+using System;
+using cybeZo;
+using evvaRa.Charactor;
+using LitJson;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class Battle4Tests : IDisposable
+{
+    public Battle4Tests()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        DynamicCharactorMgr.GetInstance().Dispose();
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<LevelEventManager>.Destory();
+        TSingleton<CombatStrategy>.Destory();
+        TSingleton<RemoteManager>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
+    }
+
+    static DynamicCharactor Unit(int instanceID, int teamID, CharactorDataDefine.EACTORROLETYPE role = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
+    {
+        DynamicCharactor.DynamicCharactorData data = new DynamicCharactor.DynamicCharactorData(101);
+        data.RoleType = role;
+        DynamicCharactor unit = new DynamicCharactor(data, new GameObject("unit" + instanceID), instanceID, teamID, 0);
+        DynamicCharactorMgr.GetInstance().AddCharactor(unit);
+        return unit;
+    }
+
+    static void ActorData(int actor, CharactorDataDefine.EACTORDATA key, int value)
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData,
+            JsonMapper.ToObject("{\"actor\":" + actor + ",\"key\":" + (int)key + ",\"value\":" + value + "}"));
+    }
+
+    // C8: a tower's minimap marker fills with the tower's life as the combat server reports it.
+    [Fact]
+    public void MinimapTowerMarkerFollowsTheTowersLife()
+    {
+        DynamicCharactor tower = Unit(31, 2);
+        ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 500);
+        ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
+
+        GameObject go = new GameObject("MiniMap_Tower");
+        go.SetActive(false);
+        XDataMiniMap_Tower data = go.AddComponent<XDataMiniMap_Tower>();
+        data.Frame = new GameObject("frame").AddComponent<UISprite>();
+        data.Icon = new GameObject("icon").AddComponent<UISprite>();
+        MiniMap_Tower marker = go.AddComponent<MiniMap_Tower>();
+        go.SetActive(true);
+
+        marker.SetActor(tower);
+        marker.AddListener();
+        marker.UpdateHp();
+        Assert.Equal(0.5f, data.Icon.fillAmount, 3);
+
+        ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
+        Assert.Equal(0.25f, data.Icon.fillAmount, 3);
+    }
+
+    // C6/C10: the gold display shows the local player's battle gold from the start of the battle;
+    // another player's gold leaves it alone.
+    [Fact]
+    public void GoldDisplayShowsTheLocalPlayersGold()
+    {
+        TSingleton<UserData>.GetInstance().charId = 5001;
+        Unit(7, 1);
+        Unit(8, 2);
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        level.BindPlayerHero(5001, 7);
+        level.BindPlayerHero(5002, 8);
+
+        GameObject go = new GameObject("BattleGoldDisplay");
+        go.SetActive(false);
+        BattleGoldDisplay display = go.AddComponent<BattleGoldDisplay>();
+        display.lbBattleGold = go.AddComponent<UILabel>();
+        go.SetActive(true);
+        Engine.Frame();
+
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleStart, JsonMapper.ToObject("{}"));
+        ActorData(7, CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, 300);
+        Assert.Equal(300, BattleGoldDisplay.CurOwnedMoney);
+
+        ActorData(8, CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, 900);
+        Assert.Equal(300, BattleGoldDisplay.CurOwnedMoney);
+        Assert.Equal(300, level.GetPlayerStatics(5001).TotalGold.Value);
+    }
+
+    // C10: the K/D board of a player slot follows the hero of that player: a hero's death counts
+    // for its killer, itself and its helper; a soldier's death for its killer only.
+    [Fact]
+    public void ScoreBoardOfAPlayerSlotCountsItsHerosKills()
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
+        Unit(21, 1);
+        Unit(22, 2);
+        Unit(23, 1, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 21);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 22);
+
+        GameObject go = new GameObject("HeroScoreDisplay");
+        go.SetActive(false);
+        XDataHeroScoreDisplay data = go.AddComponent<XDataHeroScoreDisplay>();
+        data.playerTag = XDataPlayerTag.Player2;
+        data.lbKillHeroNum = new GameObject("k").AddComponent<UILabel>();
+        data.lbKillSoldierNum = new GameObject("s").AddComponent<UILabel>();
+        data.lbDeadTimes = new GameObject("d").AddComponent<UILabel>();
+        data.lbAssistsTimes = new GameObject("a").AddComponent<UILabel>();
+        go.AddComponent<HeroScoreDisplay>();
+        go.SetActive(true);
+        Engine.Frame();
+
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
+            JsonMapper.ToObject("{\"actor\":21,\"attacker\":22,\"team\":2,\"relive\":5}"));
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
+            JsonMapper.ToObject("{\"actor\":23,\"attacker\":22,\"team\":2}"));
+
+        Assert.Equal("1", data.lbKillHeroNum.text);
+        Assert.Equal("1", data.lbKillSoldierNum.text);
+        Assert.Equal("0", data.lbDeadTimes.text);
+    }
+
+    static XDataMinMap_HeroSign Sign(DynamicCharactor hero)
+    {
+        GameObject go = new GameObject("MinMap_HeroSign");
+        go.SetActive(false);
+        XDataMinMap_HeroSign data = go.AddComponent<XDataMinMap_HeroSign>();
+        data.Icon = new UISprite[5];
+        for (int i = 0; i < 5; ++i)
+        {
+            data.Icon[i] = new GameObject("icon" + i).AddComponent<UISprite>();
+            data.Icon[i].gameObject.SetActive(false);
+        }
+        data.EffectObjs = new UIWidget[] { new GameObject("effect").AddComponent<UISprite>() };
+        go.AddComponent<MinMap_HeroSign>().SetInfo(hero);
+        go.SetActive(true);
+        return data;
+    }
+
+    // C8: a sign a player sends shows on his hero's minimap marker for his team only, in the
+    // sign's colour, and goes away after a while.
+    [Fact]
+    public void MinimapSignShowsOnTheSendersMarkerForHisTeam()
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
+        TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(11).setHeroInfo(new CharHeroData { hero_id = 101 });
+        TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(12).setHeroInfo(new CharHeroData { hero_id = 101 });
+        XDataMinMap_HeroSign ally = Sign(Unit(21, 1));
+        XDataMinMap_HeroSign enemy = Sign(Unit(22, 2));
+
+        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.BP_SKILLTALK_NOTIFY, new ChatMessageParam { charID = 11, messageID = 2 });
+        Assert.True(ally.Icon[1].gameObject.activeSelf);
+        Assert.False(ally.Icon[0].gameObject.activeSelf);
+        Assert.Equal(new Color(245f / 255, 231f / 255, 26f / 255), ally.EffectObjs[0].color);
+
+        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.BP_SKILLTALK_NOTIFY, new ChatMessageParam { charID = 12, messageID = 2 });
+        Assert.False(enemy.Icon[1].gameObject.activeSelf);
+
+        Engine.Run(90);
+        Assert.False(ally.Icon[1].gameObject.activeSelf);
+    }
+}

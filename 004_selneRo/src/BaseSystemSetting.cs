@@ -1,6 +1,6 @@
 using UnityEngine;
 using selneRo.GameLogic.Others;
-using selneRo.Project.Assets.Scripts.LevelScript;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 /// <summary>
 /// Shared base for setting toggles and sliders; every value is stored as a float under its key.

@@ -5,7 +5,7 @@ using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
-using selneRo.Project.Assets.Scripts.LevelScript;
+using LevelUtility = selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 using galvaTra.Audio;
 using galvaTra.FX;

@@ -196,10 +196,11 @@ public enum ObMatchType
 public enum SystemSettingType
 {
     Default = 0,
-    Music = 1,
-    Sound = 2,
-    Vibrancy = 3,
+    MUSIC = 1,
+    EFFECT = 2,
+    MOBILE_TYPE_VIBRATION = 3,
     Map5v5 = 4,
+    ANTI_ALIASING = 5,
 }
 
 public enum PlayerRankTypeDefine

@@ -591,13 +591,13 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 
 		// The single chosen level drives model, effect and scene quality alike, each saved under
 		// its own key.
-		QualityManager.GetInstance().QualityModel = this.effectQuality;
+		QualityManager.GetInstance().QualityModel = (EffectQuality)this.effectQuality;
 		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.ModelQuality, (float)((int)effectQuality));
 
-		QualityManager.GetInstance().QualitySetter = this.effectQuality;
+		QualityManager.GetInstance().QualitySetter = (EffectQuality)this.effectQuality;
 		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
 
-		QualityManager.GetInstance().QualityScene = this.effectQuality;
+		QualityManager.GetInstance().QualityScene = (EffectQuality)this.effectQuality;
 		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)effectQuality));
 	}
 	#endregion

@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 /// <summary>
 /// Helpers the panels share: texts, click registration, list filling, layout refresh and animations.
 /// </summary>
-public class UIHelper
+public static class UIHelper
 {
     /// <summary>
     /// Ids of the interface texts the helpers' callers log or show.
@@ -75,7 +75,7 @@ public class UIHelper
     /// <summary>
     /// Lays out again the grids and tables at and under root.
     /// </summary>
-    public static void FreshUI(Transform root)
+    public static void FreshUI(this Transform root)
     {
         if (root == null)
         {

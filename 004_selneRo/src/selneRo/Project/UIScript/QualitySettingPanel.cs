@@ -284,7 +284,7 @@ namespace selneRo.Project.UIScript
 					
 				}
 				
-				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityModel = modelQuality;
+				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityModel = (galvaTra.FX.EffectQuality)modelQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.ModelQuality, (float)((int)modelQuality));
 			}
 			if(mResolutionController!=null)
@@ -298,7 +298,7 @@ namespace selneRo.Project.UIScript
 			{
 				effectQuality = mEffectController.CurrentEffectQuality;
 				
-				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = effectQuality;
+				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = (galvaTra.FX.EffectQuality)effectQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
 			}
 			else
@@ -307,7 +307,7 @@ namespace selneRo.Project.UIScript
 				// mQualityController must be set by then.
 				effectQuality = mQualityController.CurrentEffectQuality;
 				
-				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = effectQuality;
+				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = (galvaTra.FX.EffectQuality)effectQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
 			}
 			
@@ -315,14 +315,14 @@ namespace selneRo.Project.UIScript
 			{
 				sceneQuality = mSceneController.CurrentEffectQuality;
 				
-				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = sceneQuality;
+				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = (galvaTra.FX.EffectQuality)sceneQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)sceneQuality));
 			}
 			else
 			{
 				sceneQuality = mQualityController.CurrentEffectQuality;
 				
-				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = sceneQuality;
+				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = (galvaTra.FX.EffectQuality)sceneQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)sceneQuality));
 			}
 		}

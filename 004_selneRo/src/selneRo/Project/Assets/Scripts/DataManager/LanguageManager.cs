@@ -30,13 +30,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         }
 
         /// <summary>
-        /// One language: name is its button's object name, Dir the folder of its configs.
+        /// One language: name is its button's object name, Dir the folder of its configs; nLanIdUp
+        /// and nLanIdDown are the UIString ids of its button's caption and of its own name.
         /// </summary>
         public class LanguageTypeData
         {
             public int ID;
             public string name = string.Empty;
             public string Dir = string.Empty;
+            public int nLanIdUp;
+            public int nLanIdDown;
         }
 
         private const string CUR_LANGUAGE_KEY = "CurLanguageType";
@@ -78,6 +81,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
                     data.ID = Convert.ToInt32(reader["ID"]);
                     data.name = reader["name"] ?? string.Empty;
                     data.Dir = reader["Dir"] ?? string.Empty;
+                    data.nLanIdUp = Convert.ToInt32(reader["nLanIdUp"] ?? "0");
+                    data.nLanIdDown = Convert.ToInt32(reader["nLanIdDown"] ?? "0");
                     if (m_dicLanguageTypeData.Count == 0)
                     {
                         m_defaultLanguageId = data.ID;

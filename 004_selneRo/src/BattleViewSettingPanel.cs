@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using engine.helper;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

@@ -25,6 +25,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public string AppStarUrl = string.Empty;
         public bool IsNewVersion = false;
         public int Five2FiveLimit = 0;
+        /// <summary>
+        /// True on the simple (low resource) build; the halls set it on entering.
+        /// </summary>
+        public bool Simple = false;
+        /// <summary>
+        /// Frames a second (SignalMono.Frame) below which the device is offered the simple build.
+        /// </summary>
+        public int FrameLimit = 0;
         public string PhpRetIp = string.Empty;
         public string PhpRetPort = string.Empty;
 

@@ -46,6 +46,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             CapitulateVote = 3010,
             GetFreeEquip = 3011,
             ChangeFreeEquip = 3012,
+            QuitCombat = 3013,
         }
 
         /// <summary>

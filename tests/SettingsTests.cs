@@ -1,0 +1,143 @@
+// Tests of the settings helper: the Setting screens (BaseSystemSetting and its toggles/sliders, bound
+// to their XData placeholders by CodeUpdateManager) save through SystemSettingManager and read back;
+// the PVE quit request.
+using System;
+using System.IO;
+using cybeZo;
+using galvaTra.Audio;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using UnityEngine;
+using Xunit;
+
+public class SettingsTests : IDisposable
+{
+    private readonly string m_persistent;
+
+    public SettingsTests()
+    {
+        m_persistent = Path.Combine(Path.GetTempPath(), "settings-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", m_persistent);
+        Engine.Reset();
+        TSingleton<SystemSettingManager>.Destory();
+        // Scene 0's CodeUpdateManager, binding the placeholders to the logic classes in this domain.
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        GameObject go = new GameObject("CodeUpdateManager");
+        go.SetActive(false);
+        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        go.SetActive(true);
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
+        // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).
+        var types = (System.Collections.Generic.Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
+        types["BooleanSetting"] = typeof(BooleanSetting);
+        types["SliderSetting"] = typeof(SliderSetting);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        TSingleton<SystemSettingManager>.Destory();
+        TSingleton<AudioController>.Destory();
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<LevelEventManager>.Destory();
+        TSingleton<RemoteManager>.Destory();
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", null);
+        try { Directory.Delete(m_persistent, true); } catch (IOException) { }
+    }
+
+    // A toggle screen as a prefab builds it: the placeholder's fields set, then woken.
+    static XDataBooleanSetting MakeToggle(string key, SystemSettingType type)
+    {
+        GameObject go = new GameObject(key);
+        go.SetActive(false);
+        XDataBooleanSetting x = go.AddComponent<XDataBooleanSetting>();
+        x.key = key;
+        x.type = type;
+        x.button = new GameObject("btn");
+        x.green = new GameObject("green");
+        x.switchTag = new GameObject("tag").transform;
+        go.SetActive(true);
+        return x;
+    }
+
+    static void Click(GameObject button)
+    {
+        UIEventListener.Get(button).onClick(button);
+    }
+
+    [Fact]
+    public void ToggleScreenSavesOnCloseAndTheNextSessionReadsIt()
+    {
+        XDataBooleanSetting x = MakeToggle(SettingDefine.AutoBuyEquip, SystemSettingType.Default);
+        Assert.NotNull(x.GetComponent<BooleanSetting>());
+        Assert.False(x.green.activeSelf);
+
+        Click(x.button);
+        Assert.True(x.green.activeSelf);
+        x.gameObject.SetActive(false);
+
+        // Saved on close; the battle options follow; a new session reads it from PlayerPrefs.
+        Assert.True(DefaultSettingDefine.IsAutoBuyEquip);
+        TSingleton<SystemSettingManager>.Destory();
+        Assert.Equal(1f, TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.AutoBuyEquip));
+        XDataBooleanSetting again = MakeToggle(SettingDefine.AutoBuyEquip, SystemSettingType.Default);
+        Assert.True(again.green.activeSelf);
+    }
+
+    // Anti-aliasing is stored the other way round: switched on it is saved as 0.
+    [Fact]
+    public void AntiAliasingToggleIsStoredInverted()
+    {
+        XDataBooleanSetting x = MakeToggle("AntiAliasing", SystemSettingType.ANTI_ALIASING);
+        Assert.True(x.green.activeSelf);
+        Click(x.button);
+        x.gameObject.SetActive(false);
+        Assert.Equal(1f, TSingleton<SystemSettingManager>.GetInstance().GetSettingValue("AntiAliasing"));
+        Assert.False(MakeToggle("AntiAliasing", SystemSettingType.ANTI_ALIASING).green.activeSelf);
+    }
+
+    // The music slider sets the actor and background volume as it is dragged; the value is kept on close.
+    [Fact]
+    public void MusicSliderAppliesVolumeAndSavesOnClose()
+    {
+        TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.MusicVolume, 0.5f);
+        GameObject go = new GameObject("music");
+        go.SetActive(false);
+        XDataSliderSetting x = go.AddComponent<XDataSliderSetting>();
+        x.key = SettingDefine.MusicVolume;
+        x.type = SystemSettingType.MUSIC;
+        x.slider = new GameObject("slider").AddComponent<UISlider>();
+        go.SetActive(true);
+        Assert.Equal(0.5f, x.slider.value);
+        Assert.Equal(0.5f, TSingleton<AudioController>.GetInstance().ActorVolume);
+
+        x.slider.value = 0.2f;
+        Assert.Equal(0.2f, TSingleton<AudioController>.GetInstance().AudioVolume);
+        go.SetActive(false);
+        Assert.Equal(0.2f, TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.MusicVolume));
+    }
+
+    // Offline (no combat connection) a PVE quit ends the battle here, lost by quitting.
+    [Fact]
+    public void PveQuitOfflineEndsTheBattleLostByQuitting()
+    {
+        TSingleton<RemoteManager>.GetInstance().OffLine = true;
+        int ends = 0;
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.BATTLE_END, (s, e) => ends++);
+        Assert.Null(GameStrategyPVE.GetInstance());
+        GameStrategyPVE pve = new GameObject("GameController").AddComponent<GameStrategyPVE>();
+
+        GameStrategyPVE.GetInstance().RequestQuitCombat();
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.Equal(1, ends);
+        Assert.Equal(level.EnmyTeamID, level.WinTeam.Value);
+        Assert.Equal((int)BattleEndReason.QuitBattle, level.CurrentCombatReporterData.GetValue((int)CombatReportKeyDefine.CR_IS_QUIT));
+        UnityEngine.Object.DestroyImmediate(pve.gameObject);
+        Assert.Null(GameStrategyPVE.GetInstance());
+    }
+}

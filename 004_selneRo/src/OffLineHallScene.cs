@@ -222,11 +222,11 @@ public class OffLineHallScene : CHallSceneBase
 		UIHelper.isVibrate = isVibrate;
 		LevelUtility.DefaultSettingDefine.SystemDefaultSetting();
 		// Quality values are stored as floats and truncated to int before casting to the enum.
-		FXBadd fXBadd = (FXBadd)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.EffectQuality));
+		EffectQuality fXBadd = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.EffectQuality));
 		QualityManager.GetInstance().QualitySetter = fXBadd;
-		FXBadd fXBadd2 = (FXBadd)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.SceneQuality));
+		EffectQuality fXBadd2 = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.SceneQuality));
 		QualityManager.GetInstance().QualityScene = fXBadd2;
-		FXBadd fXBadd3 = (FXBadd)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality));
+		EffectQuality fXBadd3 = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality));
 		QualityManager.GetInstance().QualityModel = fXBadd3;
 		string version = Device.getVersion();
 		// Dots are removed before parsing, so a version of 1.2.3 becomes 123; an unparsable string

@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using UIWidgets;
 using UnityEngine;
 using selneRo;
 using selneRo.GameLogic.Others.CorpsSystem;

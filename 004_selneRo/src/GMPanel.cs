@@ -9,7 +9,6 @@ using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using evvaRa.Charactor;
-using evvaRa.DataDefine;
 using cybeZo;
 using UnityEngine;
 

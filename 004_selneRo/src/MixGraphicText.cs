@@ -303,7 +303,7 @@ public class MixGraphicText : MonoBehaviour
         mTempVerts.Clear();
         mTempIndices.Clear();
         //调用WrapText方法将文本行数及其他的调整box size 将会影响NGUIText.s_vertex
-        NGUIText.WrapText(text, ref final, false);
+        NGUIText.WrapText(text, out final, false);
 
         NGUIText.PrintExactCharacterPositions(final, mTempVerts, mTempIndices);
     }

@@ -130,4 +130,12 @@ public class NGUIBasePanel : MonoBehaviour
         Transform child = transform.Find(path);
         return child != null ? child.GetComponent<T>() : null;
     }
+
+    /// <summary>
+    /// The panels' own spelling of GetWidget: the component T of the child at a path below the panel.
+    /// </summary>
+    public T GetComponent<T>(string path) where T : Component
+    {
+        return GetWidget<T>(path);
+    }
 }

@@ -1,4 +1,5 @@
 using UnityEngine;
+using selneRo.Project.UIScript;
 
 /// <summary>
 /// Swap request popup with agree and refuse buttons; a positive CDTime auto-refuses when it runs

@@ -43,7 +43,7 @@ public class UIHelper
     /// <summary>
     /// Logs a missing inspector reference.
     /// </summary>
-    public static bool CheckComponent(UnityEngine.Object obj)
+    public static bool CheckComponent<T>(T obj) where T : UnityEngine.Object
     {
         if (obj == null)
         {

@@ -25,7 +25,7 @@ public class UIJumpStateManager : TSingleton<UIJumpStateManager>, IDisposable
 
 
     public bool isJumpCorps = false;
-    public CorpsPanelState JumpCorpsPanelState = CorpsPanelState.CorpsList;
+    public CorpsPanelState JumpCorpsPanelState = CorpsPanelState.ListPanel;
 
     public bool isJumpMenu = false;
     public MenuType jumpMenuPanelState = MenuType.HeroHost;

@@ -12,6 +12,6 @@ namespace CombatSend.LoginCombatServerSend
         public byte networkType;
         public int platform;
         public string version;
-        public int gameid;
+        public long gameid;
     }
 }

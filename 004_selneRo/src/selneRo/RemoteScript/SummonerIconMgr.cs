@@ -27,7 +27,7 @@ namespace selneRo.RemoteScript
         /// The head of a player: the built-in texture, or the downloaded photo when it is held;
         /// the callback is told once the photo is there (at once for a built-in head).
         /// </summary>
-        public Texture GetCharIcon(int serverId, int iconId, Action<object> callback = null)
+        public Texture2D GetCharIcon(int serverId, int iconId, Action<object> callback = null)
         {
             if (iconId < CUSTOM_ICON_START)
             {

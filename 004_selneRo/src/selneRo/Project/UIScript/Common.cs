@@ -441,8 +441,14 @@ namespace selneRo.Project.UIScript
     }
     public enum MenuType
     {
-        None,
+        None = -1,
         Mode,
+        Inscription,
+        Talent,
+        Honor,
+        Store,
+        Userinfo,
+        HeroHost,
     }
     public struct AttributeStringContent
     {

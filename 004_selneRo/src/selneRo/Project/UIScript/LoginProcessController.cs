@@ -3,7 +3,6 @@ using System.Collections;
 using System.Collections.Generic;
 
 using UnityEngine;
-using UnityEngine.UI;
 using UnityEngine.Events;
 
 using selneRo.GameLogic.UILogic;
@@ -14,7 +13,6 @@ using cybeZo.UniluaManager;
 using selneRo;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.GameLogic.GameHallLogic;
-using TX;
 using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.LevelScript;
@@ -857,13 +855,13 @@ namespace selneRo.Project.UIScript
 
             // Stored as a float and truncated to int before the cast. For example, 2.0 becomes 2.
             FXData.FXBadd quality = (FXData.FXBadd)(int)TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.EffectQuality);
-            TSingleton<QualityManager>.GetInstance().QualitySetter = quality;
+            TSingleton<QualityManager>.GetInstance().QualitySetter = (EffectQuality)quality;
 
             FXData.FXBadd quality_scene = (FXData.FXBadd)(int)TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.SceneQuality);
-            TSingleton<QualityManager>.GetInstance().QualityScene = quality_scene;
+            TSingleton<QualityManager>.GetInstance().QualityScene = (EffectQuality)quality_scene;
 
             FXData.FXBadd quality_model = (FXData.FXBadd)(int)TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.ModelQuality);
-            TSingleton<QualityManager>.GetInstance().QualityModel = quality_model;
+            TSingleton<QualityManager>.GetInstance().QualityModel = (EffectQuality)quality_model;
 
             //版本号转数字
             string strVer = Device.getVersion();

@@ -7,8 +7,6 @@ using System.Timers;
 using selneRo.GameLogic.UILogic;
 using UnityEngine.SocialPlatforms;
 
-using Assets.Scripts.UI;
-using Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

@@ -19,6 +19,7 @@ namespace selneRo.Project.UIScript
         {
             None,
             Chocolate,
+            OK,
         }
 
         protected override void Awake()
@@ -49,7 +50,7 @@ namespace selneRo.Project.UIScript
         /// <summary>
         /// The type argument is accepted but never used. mTex is not updated either.
         /// </summary>
-        public void Show(string title, PresentType type, string desc, UnityAction onClick)
+        public void Show(string title, PresentType type, string desc, UnityAction onClick = null)
         {
             base.Show();
 

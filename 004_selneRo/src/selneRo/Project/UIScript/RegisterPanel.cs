@@ -3,8 +3,6 @@ using cybeZo;
 using System.Timers;
 using selneRo.GameLogic.UILogic;
 
-using Assets.Scripts.UI;
-using Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.UIScript

@@ -7,6 +7,7 @@ using Assets.GameScripts.Others;
 using selneRo.DataManager;
 using selneRo.DataManager.UIString;
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.ConfigFile;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.UIDataManager;

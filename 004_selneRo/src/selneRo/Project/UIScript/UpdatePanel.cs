@@ -3,10 +3,7 @@ namespace selneRo.Project.UIScript
     using UnityEngine;
 
     using System;
-    using DordeRioGame.DataManger;
     using System.Collections.Generic;
-    using Game;
-    using Util;
     using selneRo.DataManager.Tips;
     using Assets.Scripts.UIDataManager;
     using selneRo.DataManager.UIString;
@@ -210,7 +207,7 @@ namespace selneRo.Project.UIScript
 
             if (m_bIsProcess)
             {
-                int nRateClient = GameUpdateSystem.instance.DownLoadRate;
+                int nRateClient = global::Assets.GameScripts.Others.GameUpdateSystem.instance.DownLoadRate;
 
                 // Target is the random floor plus the real rate scaled into the remaining span.
                 // Example: floor 50 and real rate 40 gives 50 + 40 * 50 / 100 = 70. The second

@@ -191,6 +191,7 @@ public enum ObMatchType
     FPL = 1,
     WCA = 2,
     NEST = 3,
+    Now = 4,
 }
 
 public enum SystemSettingType
@@ -231,6 +232,8 @@ public enum LoadingShowType
 {
     Default = 0,
     Collider = 1,
+    LoadingShowType_Label = 2,
+    WaitAnim = 3,
 }
 
 public enum WarnPlaceType

@@ -1,7 +1,6 @@
 using UnityEngine;
 using selneRo.DataManager.Item;
 using selneRo.Project.Assets.GameScripts;
-using galvaTra.IL;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

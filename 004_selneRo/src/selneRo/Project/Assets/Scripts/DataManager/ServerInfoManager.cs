@@ -27,6 +27,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public int Five2FiveLimit = 0;
         public string PhpRetIp = string.Empty;
         public string PhpRetPort = string.Empty;
+        /// <summary>
+        /// Whether battle results are checked the short way; the hall turns it off on entering.
+        /// </summary>
+        public bool Simple = false;
 
         public static ServerInfoManager Instance
         {

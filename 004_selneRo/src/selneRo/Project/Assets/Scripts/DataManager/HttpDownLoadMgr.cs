@@ -5,7 +5,7 @@ using System.IO;
 using UnityEngine;
 using cybeZo;
 
-namespace Assets.GameScripts.Others
+namespace selneRo.Project.Assets.Scripts.DataManager
 {
     /// <summary>
     /// Downloads files into the persistent data folder. Each request is keyed by the file name it

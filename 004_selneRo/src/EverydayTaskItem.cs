@@ -1,5 +1,4 @@
 using UnityEngine;
-using UnityEngine.UI;
 using System.Collections;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic;
@@ -9,13 +8,10 @@ using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using PlayerUIManager;
 using System;
-using UnityEngine.AI;
-using DataCenter;
 using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.UIScript;
 using galvaTra.Audio;
 using cybeZo;
-using DataManager;
 
 public class EverydayTaskItem : MonoBehaviour
 {

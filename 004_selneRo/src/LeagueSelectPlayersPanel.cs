@@ -1,5 +1,3 @@
-using ProtoBuf;
-using ScrollView;
 using System;
 using System.Collections;
 using System.Collections.Generic;

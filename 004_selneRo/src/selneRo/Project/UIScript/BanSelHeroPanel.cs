@@ -1,10 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using cybeZo;
-using Engine.Utility;
 using UnityEngine;
-using Engine;
-using GameLogic;
 using AbMgr;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;

@@ -1,4 +1,3 @@
-using StageTimeLimitTable;
 using UnityEngine;
 using System;
 using static selneRo.Project.UIScript.UIEventDefine;

@@ -1,4 +1,3 @@
-using StageTimeLimitTable;
 using UnityEngine;
 using System;
 using selneRo.GameLogic.Store;

@@ -1,6 +1,5 @@
 using System.Collections.Generic;
 using UnityEngine;
-using ProtoBuf;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
 
 namespace selneRo.Project.UIScript

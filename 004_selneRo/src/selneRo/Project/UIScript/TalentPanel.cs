@@ -4,7 +4,6 @@ using System.Linq;
 using System;
 using Object = UnityEngine.Object;
 
-using ASpeed;
 
 using UnityEngine;
 using UnityEngine.Events;

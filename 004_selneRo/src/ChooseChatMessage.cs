@@ -12,7 +12,7 @@ using UILogicEventDefine = selneRo.GameLogic.UILogic.UILogicEventDefine;
 /// Quick-chat picker: lists the preset phrases for the current map mode, sends the chosen one and
 /// locks the picker behind a countdown once chatMaxTime messages have been counted.
 /// </summary>
-class ChooseChatMessage :MonoBehaviour {
+public class ChooseChatMessage :MonoBehaviour {
 
     struct chatMessageParam
     {

@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Helper;
-using GameStateManager = selneRo.Project.Assets.Scripts.GameStates.GameStateManager;
+using GameStateManager = selneRo.Project.UIScript.GameStateManager;
 using UILogicEventDefine = selneRo.GameLogic.UILogic.UILogicEventDefine;
 using UIManager = PlayerUIManager.UIManager;
 using UserData = selneRo.Project.Assets.Scripts.DataManager.UserData;

@@ -244,6 +244,14 @@ public enum WarnPlaceType
     Talent = 3,
     Store = 4,
     Store_Hero = 5,
+    WPT_Gem = Gem,
+    WPT_GemEquip = Gem_Equip,
+    WPT_Talent = Talent,
+    WPT_Store = Store,
+    WPT_StoreHero = Store_Hero,
+    MenuGem = Gem,
+    MenuTalent = Talent,
+    MenuStore = Store,
 }
 
 public enum TermWordType

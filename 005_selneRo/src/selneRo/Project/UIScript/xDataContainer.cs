@@ -191,7 +191,15 @@ public enum ObMatchType
     FPL = 1,
     WCA = 2,
     NEST = 3,
-    Now = 4,
+    OM_NONE = None,
+    OM_ONLINE = 4,
+    OM_LOCAL = 5,
+    OM_COMPETITION = 6,
+    Now = OM_ONLINE,
+    Normal = OM_NONE,
+    Basic = OM_ONLINE,
+    LanBind = OM_LOCAL,
+    Flash = OM_COMPETITION,
 }
 
 public enum SystemSettingType

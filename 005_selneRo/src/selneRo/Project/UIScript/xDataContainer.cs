@@ -220,6 +220,15 @@ public enum ObMatchType
     FPL = 1,
     WCA = 2,
     NEST = 3,
+    OM_NONE = None,
+    OM_ONLINE = 4,
+    OM_LOCAL = 5,
+    OM_COMPETITION = 6,
+    Now = OM_ONLINE,
+    Normal = OM_NONE,
+    Basic = OM_ONLINE,
+    LanBind = OM_LOCAL,
+    Flash = OM_COMPETITION,
 }
 
 public enum SystemSettingType
@@ -270,6 +279,8 @@ public enum LoadingShowType
 {
     Default = 0,
     Collider = 1,
+    LoadingShowType_Label = 2,
+    WaitAnim = 3,
 }
 
 public enum WarnPlaceType
@@ -280,6 +291,14 @@ public enum WarnPlaceType
     Talent = 3,
     Store = 4,
     Store_Hero = 5,
+    WPT_Gem = Gem,
+    WPT_GemEquip = Gem_Equip,
+    WPT_Talent = Talent,
+    WPT_Store = Store,
+    WPT_StoreHero = Store_Hero,
+    MenuGem = Gem,
+    MenuTalent = Talent,
+    MenuStore = Store,
 }
 
 public enum TermWordType

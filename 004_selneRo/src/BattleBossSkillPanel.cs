@@ -5,9 +5,9 @@ using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor;
+using ActionFSM = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.UIScript;
 using galvaTra.Audio;
 using galvaTra.Charactor;
@@ -431,7 +431,7 @@ public class BattleBossSkillPanel : MonoBehaviour
             {
                 //修复技能释放过程中时的交互BUG
                 ChangeActionArgs presseArgs = TEventArgs<ChangeActionArgs>.AutoCreate();
-                presseArgs.actionStatus = (int)ActionStatus.IDLE;
+                presseArgs.actionStatus = (int)ACTION_STATUS.IDLE;
                 presseArgs.operationt_changesource = ActionFSM.OperationTypeSource.OperationTypeSourceHeroSkill;
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ChangeActionStatus, actor, presseArgs);
 

@@ -144,7 +144,9 @@ public enum GemPage
 public enum GemPanelType
 {
     Default,
-    League
+    League,
+    // The player's own gem pages (not a league's).
+    Single = Default,
 }
 /// <summary>
 /// None is 4, so the default value is RecruitPanel.
@@ -275,6 +277,11 @@ namespace selneRo.Project.UIScript
         StoreRecommend=1005,// 1005：商城推荐礼包
         FreedomLeague  = 1006,//1006:自选联赛礼包
     	ActivityCode = 9999,//9999:活动码
+        // Other spellings of the pages above: the kings skin page, the sign-in (accumulate) page
+        // and the online gift (charge activity) page.
+        Skin = KingsSkin,
+        Sign = AccumulateAward,
+        OnlineGift = ChargeActivity,
     };
 }
 public enum ChargeAwardItemState
@@ -389,6 +396,8 @@ namespace selneRo.Project.UIScript
     {
         Hide,
         HideAndRequest,
+        // TreasurePanel's spelling: closed with no new draw pending, so its loading mask goes too
+        HideAll = Hide,
     }
     
     /// <summary>
@@ -441,8 +450,14 @@ namespace selneRo.Project.UIScript
     }
     public enum MenuType
     {
-        None,
+        None = -1,
         Mode,
+        Inscription,
+        Talent,
+        Honor,
+        Store,
+        Userinfo,
+        HeroHost,
     }
     public struct AttributeStringContent
     {

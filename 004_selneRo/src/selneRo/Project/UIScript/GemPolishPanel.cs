@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using selneRo.Client;
+using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic;
@@ -11,6 +11,7 @@ using selneRo.GameLogic.GameStrategy;
 using selneRo.Project.Helper;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using ConcreteProp = selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 
 namespace selneRo.Project.UIScript
 {

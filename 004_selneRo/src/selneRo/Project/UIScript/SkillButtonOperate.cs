@@ -5,7 +5,6 @@ using UnityEngine.Events;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using evvaRa.Charactor;
@@ -17,6 +16,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 
 using selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj;
+using SkillButtonState = selneRo.Project.Assets.GameScripts.UIScript.BattleStage.SkillButtonObj.SkillButtonState;
 
 using selneRo.GameLogic.Others;
 using cybeZo;

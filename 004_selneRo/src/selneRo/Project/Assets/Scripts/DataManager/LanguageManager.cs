@@ -30,7 +30,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         }
 
         /// <summary>
-        /// One language: name is its button's object name, Dir the folder of its configs.
+        /// One language: name is its button's object name, Dir the folder of its configs; nLanIdUp
+        /// and nLanIdDown are the UIString ids of its button's caption and of its own name.
         /// </summary>
         public class LanguageTypeData
         {

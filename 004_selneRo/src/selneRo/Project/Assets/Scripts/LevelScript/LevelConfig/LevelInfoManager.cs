@@ -44,6 +44,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         public bool CurrentIsRecommendingDiamondItem = false;
         public bool DirSkillAuto = false;
         public bool ISOpenNewSkillOP = false;
+        public bool ISTransForm = false;
         public bool PauseTeachGame = false;
         public bool isHaveFriendsList = false;
         public bool isEnterVoiceRoom = false;
@@ -75,6 +76,14 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         public static bool IsFriend(int teamA, int teamB)
         {
             return teamA == teamB;
+        }
+
+        /// <summary>
+        /// Seconds the battle has run, as the combat server's time notices tell.
+        /// </summary>
+        public float BattleTimer
+        {
+            get { return m_BattleTime.ValueInt; }
         }
 
         public int PlayerTeamID
@@ -141,6 +150,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_TeamStatics.Clear();
             m_PlayerStatics.Clear();
             m_PlayerHeros.Clear();
+            LevelEventManager.GetInstance().BattleGold = 0;
+            selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.ResetScores();
         }
 
         public bool GetSpawnObject(int spawnPointID, ref GameObject spawnObject)
@@ -194,7 +205,12 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         {
             m_PlayerHeros[charId] = instanceID;
             if (!m_PlayerStatics.ContainsKey(charId))
+            {
                 m_PlayerStatics[charId] = new PlayerStatics();
+                // The local player's gold is what the shop and the gold display show.
+                if (charId == TSingleton<UserData>.GetInstance().charId)
+                    m_PlayerStatics[charId].BattleMoney.AddListener((cur, last) => LevelEventManager.GetInstance().BattleGold = cur);
+            }
         }
 
         public int GetPlayerHeroID(int charId)

@@ -94,7 +94,7 @@ namespace selneRo.Project.Helper
             return 0f;
         }
 
-        public float GetTotalLength(Animation anim, string[] animNames)
+        public float GetTotalLength(Animation anim, params string[] animNames)
         {
             if ( anim != null && animNames != null)
             {

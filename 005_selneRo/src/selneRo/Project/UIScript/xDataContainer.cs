@@ -18,6 +18,9 @@ public enum HighLightType
 {
 	OneStateHighLight,
 	TwoStateHighLight,
+	// CommonHighLight's spellings: one object toggled, or a selected/unselected pair
+	T1 = OneStateHighLight,
+	T2 = TwoStateHighLight,
 }
 
 public enum XDataTeamType

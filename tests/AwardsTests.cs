@@ -138,6 +138,20 @@ public class AwardsTests : System.IDisposable
         return data.desc.text;
     }
 
+    // B17: the month sign-in page lists the rewards of the server's month from the language
+    // table, day by day.
+    [Fact]
+    public void MonthSignAward_RowsOfTheMonth()
+    {
+        var rows = TSingleton<selneRo.DataManager.Others.XmlDataManager>.GetInstance().GetDataListByFunc<selneRo.DataManager.Others.MonthAwardData>(
+            selneRo.DataManager.Others.XmlFileName.MonthSignAward, d => d.Month == 5);
+        Assert.Equal(2, rows.Count);
+        var first = rows.Find(d => d.Day == 1);
+        Assert.Equal(1, first.ItemID);
+        Assert.Equal(100, first.Num);
+        TSingleton<selneRo.DataManager.Others.XmlDataManager>.Destory();
+    }
+
     // B18: a player's honor shows the title of the level his honor value falls in and one to three
     // stars cycling with the level; the widgets change only when the level does.
     [Fact]

@@ -6,4 +6,5 @@ public enum text_id
     OK = 5,
     NET_ERROR_TIPS = 419,
     WELCOME = 5901,
+    CORPS_ONLY_SENIOR = 5902,
 }

@@ -112,6 +112,14 @@ public enum BasePriceType
     Coin = 7,
     Crystal = 22,
     LuckyStone = 30,
+    // The spellings of the 004 panels: a store item's first price is in diamonds, its second in
+    // coins, its third in lucky stones; shenbi is the god money; Invaild marks an unbound slot.
+    BPT_DRAMOND = Diamond, DIAMOND = Diamond, recharge = Diamond, BPT_ONE = Diamond, Store_Item = Diamond, PolishMany = Diamond,
+    BPT_COIN = Coin, add = Coin, CoinAdd = Coin, BPT_TWO = Coin, Store_Buy = Coin,
+    BPT_DRAGONCRYSTAL = Crystal,
+    RECHARGE_LUCKY = LuckyStone, Store_Lucky = LuckyStone,
+    shenbi = 31, GoldAdd = shenbi,
+    Invaild = -1,
 }
 
 public enum BasePriceItemType
@@ -120,6 +128,8 @@ public enum BasePriceItemType
     One = 1,
     Two = 2,
     Three = 3,
+    // The 004 spellings: the plain price, the price with one old price, with two old prices.
+    BPIT_PRICE = One, BPIT_ONE_OLDPRICE = Two, BPIT_TWO_OLDPRICE = Three,
 }
 
 public enum TreasureResultType
@@ -127,6 +137,8 @@ public enum TreasureResultType
     None = 0,
     OneAward = 1,
     ManyAward = 2,
+    SINGLE_PANEL = OneAward,
+    THREE_PANEL = ManyAward,
 }
 
 public enum TreasureAwardType
@@ -139,14 +151,30 @@ public enum TreasureAwardType
     Talent,
     HeadFrame,
     Other,
+    TreasureAwardType_Max,
+    // the spellings of the 004 callers
+    EN_TREASURE_HERO = Hero,
+    EN_TREASURE_GEM = Gem,
+    EN_TREASURE_PRECIOUSBOX = PreciousBox,
+    EN_TREASURE_SKIN = Skin,
+    EN_TREASURE_WEAPON = Weapon,
+    EN_TREASURE_TALENT = Talent,
+    EN_TREASURE_HEAD_FRAME = HeadFrame,
 }
 
 public enum AwardItemSize
 {
     Little = 1,
     Middle = 2,
-    Big = 3,
+    Big_2 = 3,
     ThreeD = 4,
+    // the spellings of the 004 callers (AwardManager: Normal/Big/Big_2/Big_3 pick the Little/Mid/Big/3D templates)
+    Normal = Little, SMALL = Little, Scale_Small = Little, E_SMALL = Little, E_GEM_SMALL = Little,
+    SMALL_AVATAR = Little, Size_36 = Little, SIZE60 = Little, Size_80 = Little, SIZE_80 = Little,
+    Big = Middle, MID = Middle, SIZE_96 = Middle, Size100 = Middle, SIZE110 = Middle, _120_120_ = Middle,
+    NORMAL_SIZE = Middle,
+    BIG = Big_2, BIG_SIZE = Big_2, LARGER = Big_2, XL = Big_2, _150_150_ = Big_2, Size50 = Big_2,
+    Big_3 = ThreeD, E_BIG = ThreeD, Size150 = ThreeD,
 }
 
 /// <summary>
@@ -172,6 +200,7 @@ public enum AwardItemType
     GemStone = 14,  //宝石升级材料
     LuckyPackage = 15,//幸运卡包
     Package = 16,//成长卡包
+    Head = UserFrame, // ActivityKingsSkinItem's spelling: the head frame
 }
 
 /// <summary>
@@ -191,15 +220,25 @@ public enum ObMatchType
     FPL = 1,
     WCA = 2,
     NEST = 3,
+    OM_NONE = None,
+    OM_ONLINE = 4,
+    OM_LOCAL = 5,
+    OM_COMPETITION = 6,
+    Now = OM_ONLINE,
+    Normal = OM_NONE,
+    Basic = OM_ONLINE,
+    LanBind = OM_LOCAL,
+    Flash = OM_COMPETITION,
 }
 
 public enum SystemSettingType
 {
     Default = 0,
-    Music = 1,
-    Sound = 2,
-    Vibrancy = 3,
+    MUSIC = 1,
+    EFFECT = 2,
+    MOBILE_TYPE_VIBRATION = 3,
     Map5v5 = 4,
+    ANTI_ALIASING = 5,
 }
 
 public enum PlayerRankTypeDefine
@@ -208,6 +247,14 @@ public enum PlayerRankTypeDefine
     God = 1,
     Ladder = 2,
     Ladder3v3 = 3,
+    // the spellings of the 004 callers (Ladder is the 5v5 ladder, Ladder3v3 the 3v3 one)
+    PRTD_Honor = Honor, HONOR = Honor, kHonor = Honor, PT_Honor = Honor, PRT_HONOR = Honor, TYPE_KING = Honor,
+    PLAYER_RANK_NORMAL = Honor, PlayerRankType_Personal = Honor, Local = Honor, JJC = Honor, RankType_Daily = Honor,
+    GOD = God, kGod = God, PT_God = God, PLAYER_RANK_GOD = God,
+    PRTD_Ladder = Ladder, kLadder = Ladder, PT_Ladder = Ladder, TYPE_5V5_LADDER = Ladder, PRT_LADDER_5V5 = Ladder,
+    PlayerRankType_5v5 = Ladder, Ladder5v5 = Ladder, ARENA = Ladder,
+    PRTD_33ladder = Ladder3v3, LadderPlayerDefine = Ladder3v3, TYPE_LADDER = Ladder3v3, PRT_LADDER_3V3 = Ladder3v3,
+    PlayerRankType_3v3 = Ladder3v3, PT_Honor_Gift = Ladder3v3,
 }
 
 public enum PlayerRankPositionDefine
@@ -217,6 +264,7 @@ public enum PlayerRankPositionDefine
     Third = 2,
     Fourth = 3,
     Fifth = 4,
+    kLeft = First, kTop = Second, kRight = Third, kBottomLeft = Fourth, kBottomRight = Fifth,
 }
 
 public enum BattleEndAwardType
@@ -231,6 +279,8 @@ public enum LoadingShowType
 {
     Default = 0,
     Collider = 1,
+    LoadingShowType_Label = 2,
+    WaitAnim = 3,
 }
 
 public enum WarnPlaceType
@@ -241,6 +291,14 @@ public enum WarnPlaceType
     Talent = 3,
     Store = 4,
     Store_Hero = 5,
+    WPT_Gem = Gem,
+    WPT_GemEquip = Gem_Equip,
+    WPT_Talent = Talent,
+    WPT_Store = Store,
+    WPT_StoreHero = Store_Hero,
+    MenuGem = Gem,
+    MenuTalent = Talent,
+    MenuStore = Store,
 }
 
 public enum TermWordType
@@ -251,6 +309,11 @@ public enum TermWordType
     Miss, //MISS词条
     PushTower, //推塔词条
     Hide, //隐藏词条
+    // The names the battle panels give the same words: no word picked is the normal state, and a
+    // sent word is its number 1-5 (the notice texts 4525-4529 and the minimap sign icons follow it).
+    EM_TYPE_NORMAL = None,
+    FIND_ME = Attack, GANK_REQUEST = Defend, ON_MY_WAY = Miss, UNDER_ATTACK = PushTower, HELP_ME = Hide,
+    DropBomb = Attack, Ready = Defend, Buy = Miss, Bushes = PushTower, Watch = Hide,
 }
 public enum UITipsTypeDefine
 {

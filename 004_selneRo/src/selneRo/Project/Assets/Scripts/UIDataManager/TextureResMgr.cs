@@ -21,22 +21,22 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
             get { return m_instance; }
         }
 
-        public Texture GetTexture(TextureResType type, string name)
+        public Texture2D GetTexture(TextureResType type, string name)
         {
-            return _Load("Texture/" + type + "/" + name);
+            return _Load("Texture/" + type + "/" + name) as Texture2D;
         }
 
         /// <summary>
         /// The head frame of a frame item id.
         /// </summary>
-        public Texture GetShapeFrameTex(int frameId)
+        public Texture2D GetShapeFrameTex(int frameId)
         {
-            return _Load("Texture/HeadFrame/" + frameId);
+            return _Load("Texture/HeadFrame/" + frameId) as Texture2D;
         }
 
-        public Texture GetWeaponTex(int weaponId)
+        public Texture2D GetWeaponTex(int weaponId)
         {
-            return _Load("Texture/Weapon/" + weaponId);
+            return _Load("Texture/Weapon/" + weaponId) as Texture2D;
         }
 
         public Texture GetStoreHeroStarTex(int starLevel)

@@ -17,6 +17,7 @@ using cybeZo.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 {
@@ -46,6 +47,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             CapitulateVote = 3010,
             GetFreeEquip = 3011,
             ChangeFreeEquip = 3012,
+            QuitCombat = 3013,
         }
 
         /// <summary>
@@ -67,6 +69,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             CapitulateVote = 3112,
             BattleEnd = 3113,
             ActorAttribute = 3114,
+            ActorBuff = 3115,
+            ItemCD = 3116,
         }
 
         /// <summary>
@@ -168,6 +172,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             return data.Keys.Contains(key) ? (int)data[key] : 0;
         }
 
+        private static void _AddScore(int heroInstanceID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType type)
+        {
+            if (heroInstanceID <= 0)
+                return;
+            int score = selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.GetScore(heroInstanceID, type);
+            selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.SetScore(heroInstanceID, type, score + 1);
+        }
+
         /// <summary>
         /// Applies one notice of the combat server to the battle.
         /// </summary>
@@ -184,6 +196,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     {
                         level.PlayerTeamID = _Int(data, "team");
                         level.CurrentMapID = _Int(data, "map");
+                        level.ISTransForm = _Int(data, "transform") != 0;
                         TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode = _Int(data, "mode");
                         List<CombatTeamInfo> teams = new List<CombatTeamInfo>();
                         JsonData list = data["teams"];
@@ -239,6 +252,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         TeamStatics statics;
                         if (actor.staticData != null && level.GetTeamStatics(args.iAttackerTeam, out statics))
                             statics.AddKill(actor.staticData.RoleType);
+                        // The heroes' K/D boards: a hero's death counts for it, its killer and each
+                        // helper; a soldier's death counts for its killer.
+                        if (actor.staticData != null && actor.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
+                        {
+                            _AddScore(args.iDeadActorID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.DEATH);
+                            _AddScore(args.iAttackActorID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.KILL);
+                            for (int i = 0; i < args.mAssistList.Count; ++i)
+                                _AddScore(args.mAssistList[i], selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.ASSIST);
+                        }
+                        else if (actor.staticData != null && actor.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER)
+                        {
+                            _AddScore(args.iAttackActorID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.KILL_SOLDIER);
+                        }
                         actor.OnDead(args, _Int(data, "relive"));
                     }
                     break;
@@ -267,6 +293,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         actor.attributeInfoList.Add(new ActorAttributeInfo(key, value));
                     }
                     break;
+                case CombatNotify.ItemCD:
+                    if (actor != null)
+                        actor.BEffectData.StartCD(_Int(data, "slot"), _Int(data, "cd") / 1000f);
+                    break;
+                case CombatNotify.ActorBuff:
+                    if ((bool)data["add"])
+                        TSingleton<CharactorBuffActionMgr>.GetInstance().AddBuff(_Int(data, "actor"), _Int(data, "buff"));
+                    else
+                        TSingleton<CharactorBuffActionMgr>.GetInstance().RemoveBuff(_Int(data, "actor"), _Int(data, "buff"));
+                    break;
                 case CombatNotify.ActorTarget:
                     if (actor != null)
                         actor.ChangeCurrentEnemy(DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "target")), true, false);
@@ -280,6 +316,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         HeroSkillModel model = actor.GetSkillModelBySkillID(_Int(data, "skill"));
                         if (model != null)
                             model.StartCD(_Int(data, "cd") / 1000f);
+                        UseSkillSuccessArgs used = TEventArgs<UseSkillSuccessArgs>.AutoCreate();
+                        used.SkillID = _Int(data, "skill");
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.USING_SKILL_SUCCESS, actor, used);
                     }
                     break;
                 case CombatNotify.CapitulatePropose:

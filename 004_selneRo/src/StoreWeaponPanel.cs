@@ -7,7 +7,6 @@ using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.DataManager.WeaponData;
 using selneRo;

@@ -1,9 +1,6 @@
 using UnityEngine;
-using UnityEngine.EventSystems;
-using NewResourceSolution;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag;
 using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
-using selneRo.Client;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;

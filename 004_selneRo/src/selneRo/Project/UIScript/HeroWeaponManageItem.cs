@@ -16,7 +16,6 @@ using selneRo.GameLogic.UILogic;
 using cybeZo;
 
 using PlayerUIManager;
-using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev;
 
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.UIDataManager;

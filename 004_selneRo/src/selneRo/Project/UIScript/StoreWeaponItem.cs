@@ -1,7 +1,6 @@
 using UnityEngine;
 using System;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
-using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.ActivityRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;

@@ -8,7 +8,6 @@ using Object = UnityEngine.Object;
 using UnityEngine;
 using UnityEngine.Events;
 
-using selneRo.Client;
 using cybeZo;
 
 namespace selneRo.Project.UIScript

@@ -173,7 +173,7 @@ public class DynamicScrollView<T>
     /// </summary>
     /// <param name="dataList"></param>
     /// <param name="bAutoUpdateItem">使用默认的方式更新已经存在的item</param>
-    public void UpdateDataList(List<T> dataList, bool bAutoUpdateItem)
+    public void UpdateDataList(List<T> dataList, bool bAutoUpdateItem = true)
     {
 
         itemDataList = dataList;

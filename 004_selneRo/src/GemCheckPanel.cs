@@ -11,6 +11,7 @@ using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Helper;
+using cybeZo;
 
 /// <summary>
 /// Lists the gem pages filtered by the parent panel's League or Single type, shows the selected

@@ -64,6 +64,11 @@ public class ManyPriceDisplay : BasePriceDisplay
         mIsInitFinished = true;
     }
 
+    public void ShowPrice(BasePriceType priceType, uint price, params int[] oldPrices)
+    {
+        ShowPrice(priceType, (int)price, oldPrices);
+    }
+
     public void ShowPrice(BasePriceType priceType, int price, params int[] oldPrices)
     {
         BasePriceItem.PriceParam param = new BasePriceItem.PriceParam(priceType, price, oldPrices);

@@ -5,6 +5,7 @@ using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using selneRo.Project.UIScript;
+using selneRo.GameLogic.ConfigFile;
 
 /// <summary>
 /// Menu entry badge; the entry's name must start with a four-digit activity type such as "0005".

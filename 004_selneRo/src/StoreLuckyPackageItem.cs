@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using selneRo.Project;
-using selneRo.Project.Assets.Scripts.Common;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.UIScript;
 using selneRo.GameLogic.UILogic;

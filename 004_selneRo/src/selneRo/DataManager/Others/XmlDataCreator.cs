@@ -16,6 +16,8 @@ namespace selneRo.DataManager.Others
                     return new EverydayAwardData();
                 case XmlFileName.AccumulateAward:
                     return new AccumulateAwardData();
+                case XmlFileName.MonthSignAward:
+                    return new MonthAwardData();
                 case XmlFileName.SkillDescription:
                     return new SkillDescData();
                 default:

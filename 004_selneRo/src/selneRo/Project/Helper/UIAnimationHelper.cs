@@ -30,7 +30,7 @@ namespace selneRo.Project.Helper
         }
 
         //play animation
-        public void PlayAnimation(Animation anim, string animName, bool bForward, float fSpeed)
+        public void PlayAnimation(Animation anim, string animName, bool bForward, float fSpeed = 1f)
         {
             // Reverse play starts at the clip's end with negative speed, so the same clip runs
             // backwards at the given rate.

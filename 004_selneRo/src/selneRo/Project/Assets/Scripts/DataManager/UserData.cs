@@ -273,6 +273,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             m_eventDispatcher.RaiseEvent(eventId, raiser, args);
         }
 
+        public void RaiseEvent(string eventId, object raiser)
+        {
+            RaiseEvent(eventId, raiser, EventArgs.Empty);
+        }
+
         /// <summary>
         /// Forgets the player, e.g. on logout; the next GetInstance starts a fresh login.
         /// </summary>

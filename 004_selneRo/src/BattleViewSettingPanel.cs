@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections;
-using engine.helper;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -591,13 +590,13 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 
 		// The single chosen level drives model, effect and scene quality alike, each saved under
 		// its own key.
-		QualityManager.GetInstance().QualityModel = this.effectQuality;
+		QualityManager.GetInstance().QualityModel = (EffectQuality)this.effectQuality;
 		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.ModelQuality, (float)((int)effectQuality));
 
-		QualityManager.GetInstance().QualitySetter = this.effectQuality;
+		QualityManager.GetInstance().QualitySetter = (EffectQuality)this.effectQuality;
 		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
 
-		QualityManager.GetInstance().QualityScene = this.effectQuality;
+		QualityManager.GetInstance().QualityScene = (EffectQuality)this.effectQuality;
 		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)effectQuality));
 	}
 	#endregion

@@ -1,17 +1,18 @@
 namespace ProtoTable
 {
     /// <summary>
-    /// The interface string table, as the lucky package share names its rows: EIndex holds the
-    /// ids (rows of configs/&lt;language&gt;/UIString) that UIStringHelper.GetUIStringInfo reads.
+    /// The UI string table: EIndex names the ids (configs/L_*/UIString) of the share panels' texts.
     /// </summary>
     public class UIStringInfoTable
     {
-        public static class EIndex
+        public enum EIndex
         {
-            public const int ShareDesc = 3231;
-            public const int SaveSucceed = 3232;
-            public const int LuckyShare = 3233;
-            public const int StoreCoupon = 3234;
+            ShareDesc = 5151,
+            SaveSucceed = 5152,
+            LuckyShare = 5153,
+            StoreCoupon = 5154,
+            LuckyPlayer = 5155,
+            Day = 5156,
         }
     }
 }

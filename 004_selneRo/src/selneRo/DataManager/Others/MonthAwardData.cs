@@ -2,10 +2,7 @@ using System.Xml;
 
 namespace selneRo.DataManager.Others
 {
-    /// <summary>
-    /// The award of one day of the month sign-in (a row of the MonthSignAward table; Sign is 1
-    /// once signed).
-    /// </summary>
+    /// <summary>The award of one day of the month sign-in (Sign is 1 once signed).</summary>
     public class MonthAwardData : XmlData
     {
         public int Month;

@@ -396,6 +396,8 @@ namespace selneRo.Project.UIScript
     {
         Hide,
         HideAndRequest,
+        // TreasurePanel's spelling: closed with no new draw pending, so its loading mask goes too
+        HideAll = Hide,
     }
     
     /// <summary>
@@ -448,8 +450,14 @@ namespace selneRo.Project.UIScript
     }
     public enum MenuType
     {
-        None,
+        None = -1,
         Mode,
+        Inscription,
+        Talent,
+        Honor,
+        Store,
+        Userinfo,
+        HeroHost,
     }
     public struct AttributeStringContent
     {

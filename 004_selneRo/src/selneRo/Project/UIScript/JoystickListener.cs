@@ -4,7 +4,6 @@ using evvaRa.Skill;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
-using selneRo.Project.Assets.Scripts.GameLogic.Skill;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
@@ -1227,6 +1226,16 @@ namespace selneRo.Project.UIScript
             }
             // A gesture cached in an earlier scene is dropped so it is never replayed in this one.
             _lastGesture = null;
+        }
+        /// <summary>
+        /// The sticks by their EasyJoystickNGUI names: "0" moves, "1" aims skills, "2" is the
+        /// special stick.
+        /// </summary>
+        public enum JoyStickIndex
+        {
+            Normal = 0,
+            Skill = 1,
+            Auto = 2,
         }
         public enum JoyStickType
         {

@@ -21,9 +21,9 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
             get { return m_instance; }
         }
 
-        public Texture GetTexture(TextureResType type, string name)
+        public Texture2D GetTexture(TextureResType type, string name)
         {
-            return _Load("Texture/" + type + "/" + name);
+            return _Load("Texture/" + type + "/" + name) as Texture2D;
         }
 
         /// <summary>
@@ -34,9 +34,9 @@ namespace selneRo.Project.Assets.Scripts.UIDataManager
             return _Load("Texture/HeadFrame/" + frameId) as Texture2D;
         }
 
-        public Texture GetWeaponTex(int weaponId)
+        public Texture2D GetWeaponTex(int weaponId)
         {
-            return _Load("Texture/Weapon/" + weaponId);
+            return _Load("Texture/Weapon/" + weaponId) as Texture2D;
         }
 
         public Texture GetStoreHeroStarTex(int starLevel)

@@ -9,6 +9,7 @@ using LitJson;
 using selneRo;
 using selneRo.DataManager.UIString;
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.GameLogic.Others.ShapeFrameSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
@@ -36,6 +37,7 @@ public class Hall3Tests : IDisposable
     public void Dispose()
     {
         TSingleton<PlayerDepot>.Destory();
+        TSingleton<PackageSystem>.Destory();
         TSingleton<ShapeFrameSystem>.Destory();
         TSingleton<Friends.FriendSystem>.Destory();
         TSingleton<MsgInviteDataMgr>.Destory();
@@ -252,5 +254,27 @@ public class Hall3Tests : IDisposable
         Assert.Equal(1, (int)sent[1].Value["agree"]);
         ui.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_RequestResponseInvite, "not an answer");
         Assert.Equal(2, sent.Count);
+    }
+
+    // B17: an activity menu entry named by its page ("0003", the online gift page) shows its
+    // red point only when the server says that page's award can be claimed.
+    [Fact]
+    public void OnlineGiftEntryShowsItsRedPointWhenTheServerSaysTheAwardCanBeClaimed()
+    {
+        TSingleton<PackageSystem>.GetInstance();
+        GameObject go = new GameObject("0003_OnlineGift");
+        XDataPackageMenuItem data = go.AddComponent<XDataPackageMenuItem>();
+        data.redPoint = new GameObject("RedPoint");
+        data.redPoint.SetActive(false);
+        PackageMenuItem item = go.AddComponent<PackageMenuItem>();
+        Engine.Run(10);
+        Assert.Equal((int)PackageType.OnlineGift, item.activityType);
+
+        HallRequest.Dispatch(ChargeAwardMgr.MSG_CHARGE_AWARD_STATE, Json("{\"result\":1,\"canGet\":true}"));
+        Assert.False(data.redPoint.activeSelf);
+        HallRequest.Dispatch(ChargeAwardMgr.MSG_CHARGE_AWARD_STATE, Json("{\"result\":0,\"canGet\":true}"));
+        Assert.True(data.redPoint.activeSelf);
+        HallRequest.Dispatch(ChargeAwardMgr.MSG_CHARGE_AWARD_STATE, Json("{\"result\":0,\"canGet\":false}"));
+        Assert.False(data.redPoint.activeSelf);
     }
 }

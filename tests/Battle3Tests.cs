@@ -5,6 +5,7 @@
 using System;
 using System.Collections.Generic;
 using System.Xml;
+using Assets.GameScripts.UIScript.BattleStage;
 using Assets.GameScripts.UIScript.BattleStage.BattleView0613.SkillButton;
 using cybeZo;
 using cybeZo.TFSM;
@@ -191,5 +192,39 @@ public class Battle3Tests : IDisposable
         Assert.Same(enemy, found[0].GetDynamicCharactor());
         asked.Sort();
         Assert.Equal(new List<int> { 45, 46, 47 }, asked);
+    }
+
+    // C3: a target's marker: choosing a unit names the button after it (the click finds the unit
+    // by that name); the line shows only while the unit lives, a dead unit keeps its icon, and a
+    // locked marker ignores changes.
+    [Fact]
+    public void TargetMarker_NamedForTheUnitLineOnlyWhileItLives()
+    {
+        TargeterCell cell = new TargeterCell();
+        cell.HeroObj = new GameObject("0");
+        cell.ButtonObj = cell.HeroObj;
+        cell.LineObj = new GameObject("Line");
+        cell.LineObj.AddComponent<UISprite>();
+        cell.LineTail = new GameObject("PointBg");
+        GameObject force = new GameObject("ForceColor");
+        force.AddComponent<UISprite>();
+        force.transform.parent = cell.LineTail.transform;
+        DynamicCharactor enemy = Unit(51, 2, Vector3.zero);
+
+        cell.SetTargeter(enemy);
+        Assert.Equal("51", cell.ButtonObj.name);
+        cell.ShowLine(true, true);
+        Assert.True(cell.LineObj.activeSelf);
+
+        enemy.Alive.Value = false;
+        cell.ShowLine(false, false);
+        Assert.True(cell.HeroObj.activeSelf);
+        Assert.False(cell.LineObj.activeSelf);
+        Assert.True(cell.ShowState);
+
+        cell.LockLineState(true);
+        enemy.Alive.Value = true;
+        cell.ShowLine(true, true);
+        Assert.False(cell.LineObj.activeSelf);
     }
 }

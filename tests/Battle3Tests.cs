@@ -206,9 +206,12 @@ public class Battle3Tests : IDisposable
         cell.LineObj = new GameObject("Line");
         cell.LineObj.AddComponent<UISprite>();
         cell.LineTail = new GameObject("PointBg");
-        GameObject force = new GameObject("ForceColor");
-        force.AddComponent<UISprite>();
-        force.transform.parent = cell.LineTail.transform;
+        foreach (string part in new[] { "ForceColor", "Sprite", "Sprite_1" })
+        {
+            GameObject child = new GameObject(part);
+            child.AddComponent<UISprite>();
+            child.transform.parent = cell.LineTail.transform;
+        }
         DynamicCharactor enemy = Unit(51, 2, Vector3.zero);
 
         cell.SetTargeter(enemy);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using DataManager = selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.SightController;

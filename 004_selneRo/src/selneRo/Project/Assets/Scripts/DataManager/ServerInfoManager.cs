@@ -26,10 +26,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public bool IsNewVersion = false;
         public int Five2FiveLimit = 0;
         /// <summary>
-        /// True on the simple (low resource) build; the halls set it on entering.
-        /// </summary>
-        public bool Simple = false;
-        /// <summary>
         /// Frames a second (SignalMono.Frame) below which the device is offered the simple build.
         /// </summary>
         public int FrameLimit = 0;

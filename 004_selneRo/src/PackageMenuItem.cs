@@ -2,6 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.ConfigFile;
 using selneRo.Project.Assets.Scripts.DataManager;
 using cybeZo;
 using selneRo.Project.UIScript;

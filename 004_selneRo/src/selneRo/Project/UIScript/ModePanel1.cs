@@ -1,6 +1,5 @@
 using UnityEngine;
 using selneRo.DataManager.HonorData;
-using MessageBoxV2;
 using selneRo.GameLogic.UILogic;
 using cybeZo;
 using AbMgr;

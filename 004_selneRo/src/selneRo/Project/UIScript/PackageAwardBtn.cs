@@ -1,6 +1,7 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.ConfigFile;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Helper;

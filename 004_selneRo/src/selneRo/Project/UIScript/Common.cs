@@ -46,7 +46,8 @@ public enum ButtonTeachType:int
     First5v5TianTi,
     First5v5PvPMenu,
     First5v5NewPvP,
-    FirstRoomMenu
+    FirstRoomMenu,
+    ByPass
 }
 
 /// <summary>

@@ -1,9 +1,7 @@
 using System.Collections.Generic;
 
-using UnityEngine.UI;
 using UnityEngine;
 using System.IO;
-using ProtoBuf;
 using PlayerUIManager;
 using selneRo.Others;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;

@@ -1,4 +1,3 @@
-using NewResourceSolution;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

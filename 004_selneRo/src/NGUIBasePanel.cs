@@ -132,7 +132,7 @@ public class NGUIBasePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The panels' own spelling of GetWidget: the component T of the child at a path below the panel.
+    /// As GetWidget: the component T of the child at a path below the panel, or null.
     /// </summary>
     public T GetComponent<T>(string path) where T : Component
     {

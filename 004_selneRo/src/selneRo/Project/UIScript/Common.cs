@@ -145,7 +145,9 @@ public enum GemPage
 public enum GemPanelType
 {
     Default,
-    League
+    League,
+    // The player's own gem pages (not a league's).
+    Single = Default,
 }
 /// <summary>
 /// None is 4, so the default value is RecruitPanel.
@@ -276,6 +278,11 @@ namespace selneRo.Project.UIScript
         StoreRecommend=1005,// 1005：商城推荐礼包
         FreedomLeague  = 1006,//1006:自选联赛礼包
     	ActivityCode = 9999,//9999:活动码
+        // Other spellings of the pages above: the kings skin page, the sign-in (accumulate) page
+        // and the online gift (charge activity) page.
+        Skin = KingsSkin,
+        Sign = AccumulateAward,
+        OnlineGift = ChargeActivity,
     };
 }
 public enum ChargeAwardItemState
@@ -390,6 +397,8 @@ namespace selneRo.Project.UIScript
     {
         Hide,
         HideAndRequest,
+        // TreasurePanel's spelling: closed with no new draw pending, so its loading mask goes too
+        HideAll = Hide,
     }
     
     /// <summary>

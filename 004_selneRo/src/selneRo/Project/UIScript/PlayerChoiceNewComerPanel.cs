@@ -5,50 +5,41 @@ using selneRo.GameLogic.UILogic.GameHallLogic;
 namespace selneRo.Project.UIScript
 {
     /// <summary>
-    /// Asked once at the first login, before the tutorial: a click on one of the buttons records the
-    /// player's level (NewComerSystem.SelectLv, the button's place from 1) and closes the panel; the login goes on
-    /// once it is closed.
+    /// The choice shown to a new player after the first login: each button is one level; a click
+    /// stores the level (1 for the first button) in NewComerSystem.SelectLv and closes the panel, which
+    /// lets the login go on.
     /// </summary>
     public class PlayerChoiceNewComerPanel : NGUIBasePanel
     {
-        private UISprite[] mButtonFrames;
-
-        protected override void Awake()
-        {
-            XDataPlayerChoiceNewComerPanel xdata = GetComponent<XDataPlayerChoiceNewComerPanel>();
-            if (xdata != null)
-            {
-                mButtonFrames = xdata.buttonFrame;
-            }
-            base.Awake();
-        }
+        private UISprite[] m_buttonFrame;
 
         protected override void Initialize()
         {
             base.Initialize();
-            if (mButtonFrames == null)
+            XDataPlayerChoiceNewComerPanel data = GetComponent<XDataPlayerChoiceNewComerPanel>();
+            if (data != null)
+            {
+                m_buttonFrame = data.buttonFrame;
+            }
+            if (m_buttonFrame == null)
             {
                 return;
             }
-            for (int i = 0; i < mButtonFrames.Length; i++)
+            for (int i = 0; i < m_buttonFrame.Length; ++i)
             {
-                if (mButtonFrames[i] != null)
+                if (m_buttonFrame[i] == null)
                 {
-                    UIEventListener.Get(mButtonFrames[i].gameObject).onClick = OnClickChoice;
+                    continue;
                 }
+                int level = i + 1;
+                UIEventListener.Get(m_buttonFrame[i].gameObject).onClick = (go) => OnChoose(level);
             }
         }
 
-        private void OnClickChoice(GameObject go)
+        private void OnChoose(int level)
         {
-            for (int i = 0; i < mButtonFrames.Length; i++)
-            {
-                if (mButtonFrames[i] != null && mButtonFrames[i].gameObject == go)
-                {
-                    TSingleton<NewComerSystem>.GetInstance().SelectLv = i + 1;
-                    break;
-                }
-            }
+            NewComerSystem newComer = TSingleton<NewComerSystem>.GetInstance();
+            newComer.SelectLv = level;
             Hide();
         }
     }

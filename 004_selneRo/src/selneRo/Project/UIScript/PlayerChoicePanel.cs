@@ -5,50 +5,41 @@ using selneRo.GameLogic.UILogic.GameHallLogic;
 namespace selneRo.Project.UIScript
 {
     /// <summary>
-    /// The tutorial's choice of the player's skill level: a click on one of the buttons records the level
-    /// (NewComerSystem.SelectLv, the button's place from 1), finishes the tutorial step and closes the panel.
+    /// The newcomer teaching's ability choice: each button is one level; a click stores the level (1 for
+    /// the first button) in NewComerSystem.SelectLv, ends the teaching step and closes the panel.
     /// </summary>
     public class PlayerChoicePanel : NGUIBasePanel
     {
-        private UISprite[] mButtonFrames;
-
-        protected override void Awake()
-        {
-            XDataPlayerChoicePanel xdata = GetComponent<XDataPlayerChoicePanel>();
-            if (xdata != null)
-            {
-                mButtonFrames = xdata.buttonFrame;
-            }
-            base.Awake();
-        }
+        private UISprite[] m_buttonFrame;
 
         protected override void Initialize()
         {
             base.Initialize();
-            if (mButtonFrames == null)
+            XDataPlayerChoicePanel data = GetComponent<XDataPlayerChoicePanel>();
+            if (data != null)
+            {
+                m_buttonFrame = data.buttonFrame;
+            }
+            if (m_buttonFrame == null)
             {
                 return;
             }
-            for (int i = 0; i < mButtonFrames.Length; i++)
+            for (int i = 0; i < m_buttonFrame.Length; ++i)
             {
-                if (mButtonFrames[i] != null)
+                if (m_buttonFrame[i] == null)
                 {
-                    UIEventListener.Get(mButtonFrames[i].gameObject).onClick = OnClickChoice;
+                    continue;
                 }
+                int level = i + 1;
+                UIEventListener.Get(m_buttonFrame[i].gameObject).onClick = (go) => OnChoose(level);
             }
         }
 
-        private void OnClickChoice(GameObject go)
+        private void OnChoose(int level)
         {
-            for (int i = 0; i < mButtonFrames.Length; i++)
-            {
-                if (mButtonFrames[i] != null && mButtonFrames[i].gameObject == go)
-                {
-                    TSingleton<NewComerSystem>.GetInstance().SelectLv = i + 1;
-                    break;
-                }
-            }
-            TSingleton<NewComerSystem>.GetInstance().CurStepIsFinsh = true;
+            NewComerSystem newComer = TSingleton<NewComerSystem>.GetInstance();
+            newComer.SelectLv = level;
+            newComer.CurStepIsFinsh = true;
             Hide();
         }
     }

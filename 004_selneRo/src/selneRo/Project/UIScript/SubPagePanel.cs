@@ -4,42 +4,48 @@ using System.Collections.Generic;
 namespace selneRo.Project.UIScript
 {
     /// <summary>
-    /// A panel of several pages behind tabs. ChangeToPage records the page, shows its tab (the tab
-    /// object named by the page number) as selected and has the panel enter it; page 0 is no page.
+    /// A panel of several pages picked by tabs (children named by their page number). Asking for
+    /// the page already shown does nothing, so a panel leaves through page 0 when it hides.
     /// </summary>
-    public class SubPagePanel : NGUIBasePanel
+    public abstract class SubPagePanel : NGUIBasePanel
     {
         private List<UIItemHighLight> m_highlights = new List<UIItemHighLight>();
-        private int m_curPageIndex = 0;
 
-        protected int CurPageIndex
-        {
-            get { return m_curPageIndex; }
-        }
+        public int CurPageIndex { get; private set; }
 
+        /// <summary>
+        /// The tabs' highlights; the one named after the current page is shown selected.
+        /// </summary>
         protected void InitHighlights(List<UIItemHighLight> highlights)
         {
             m_highlights = highlights ?? new List<UIItemHighLight>();
         }
 
+        /// <summary>
+        /// Shows a page: selects its tab and calls OnEnterPage, unless it is the current page.
+        /// </summary>
         public void ChangeToPage(Enum page)
         {
-            m_curPageIndex = Convert.ToInt32(page);
-            string tabName = m_curPageIndex.ToString();
+            int pageIndex = Convert.ToInt32(page);
+            if (pageIndex == CurPageIndex)
+            {
+                return;
+            }
+            CurPageIndex = pageIndex;
+            string name = pageIndex.ToString();
             for (int i = 0; i < m_highlights.Count; i++)
             {
-                if (m_highlights[i] != null && m_highlights[i].gameObject.name == tabName)
+                if (m_highlights[i] != null && m_highlights[i].gameObject.name == name)
                 {
                     m_highlights[i].IsSelected = true;
                 }
             }
-            OnEnterPage(m_curPageIndex);
+            OnEnterPage(pageIndex);
         }
 
-        /// <summary>Fills the page the panel has just moved to.</summary>
-        protected virtual void OnEnterPage(int pageIndex)
-        {
-            m_curPageIndex = pageIndex;
-        }
+        /// <summary>
+        /// What a page shows when it is entered; the panels override it for their pages.
+        /// </summary>
+        protected abstract void OnEnterPage(int pageIndex);
     }
 }

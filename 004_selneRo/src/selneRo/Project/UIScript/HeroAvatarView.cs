@@ -54,8 +54,8 @@ namespace selneRo.Project.UIScript
             if(null != data)
             {
                 this.enabled = data.enabled;
-                avatarType = data.avatarType;
-                usePage = data.usePage;
+                avatarType = (AvatarType)data.avatarType;
+                usePage = (UsePage)data.usePage;
 
                 objHideRoot = data.objHideRoot;
                 avatarItemRoot = data.avatarItemRoot;

@@ -184,7 +184,7 @@ namespace selneRo.Project.UIScript
         }
         void OnClickCharge(GameObject go)
         {
-            UIManager.Instance.GetPanel<global::ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"]).Show();
+            UIManager.Instance.GetPanel<ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"]).Show();
         }
 
         void OnClickBuy(GameObject go)

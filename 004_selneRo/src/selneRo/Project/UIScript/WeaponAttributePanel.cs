@@ -85,7 +85,7 @@ namespace selneRo.Project.UIScript
 			List<DataManager.WeaponData.WeaponShowParam> subAttrList = new List<DataManager.WeaponData.WeaponShowParam>();
 			// Stats depend on the hero, so each screen supplies its own current hero. Any state
 			// not listed falls back to the weapon's default hero.
-			if(GameStateManager.Instance.CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.HeroAvatar)
+			if(GameStateManager.GetInstance().CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.HeroAvatar)
 			{
 				if (StoreCloudDetailPanel.showing)
 				{
@@ -102,7 +102,7 @@ namespace selneRo.Project.UIScript
 				DataManager.WeaponData.WeaponHelper.GetWeaponMainAttr(attributeId, heroID, ref mainAttr);
 				subAttrList = DataManager.WeaponData.WeaponHelper.GetWeaponSubAttrList(attributeId, heroID);
 			}
-			else if(GameStateManager.Instance.CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.BattleSelectHero)
+			else if(GameStateManager.GetInstance().CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.BattleSelectHero)
 			{
 				if (selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem.GetInstance().IsActive)
 				{
@@ -116,14 +116,14 @@ namespace selneRo.Project.UIScript
 				DataManager.WeaponData.WeaponHelper.GetWeaponMainAttr(attributeId, heroID, ref mainAttr);
 				subAttrList = DataManager.WeaponData.WeaponHelper.GetWeaponSubAttrList(attributeId, heroID);
 			}
-			else if(GameStateManager.Instance.CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.HeroManagePage)
+			else if(GameStateManager.GetInstance().CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.HeroManagePage)
 			{
 				heroID = selneRo.GameLogic.GameHallLogic.HeroManagePage.HeroManagePageMgr.GetInstance().CurShowHeroID;
 				
 				DataManager.WeaponData.WeaponHelper.GetWeaponMainAttr(attributeId, heroID, ref mainAttr);
 				subAttrList = DataManager.WeaponData.WeaponHelper.GetWeaponSubAttrList(attributeId, heroID);
 			}
-			else if(GameStateManager.Instance.CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.StoreWeapon)
+			else if(GameStateManager.GetInstance().CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.StoreWeapon)
 			{
 				heroID = StoreAvatarPanel.CurShowHeroRoleId;
 				

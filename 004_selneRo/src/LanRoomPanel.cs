@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using System.IO;
-using ProtoBuf;
 using PlayerUIManager;
 using selneRo.Others;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;

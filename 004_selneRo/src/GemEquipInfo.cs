@@ -1,4 +1,5 @@
 using UnityEngine;
+using cybeZo;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.GameLogic.Others.InscriptionSystem;
 using selneRo.GameLogic.Others.GemSystem;

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using cybeZo;
 using UnityEngine;
 using selneRo.DataManager.Talent;
 using selneRo.GameLogic.Others.TalentSystem;

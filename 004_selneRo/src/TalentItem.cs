@@ -1,4 +1,5 @@
 using UnityEngine;
+using cybeZo;
 using selneRo.DataManager.Talent;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.UIDataManager;

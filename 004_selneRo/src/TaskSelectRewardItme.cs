@@ -3,7 +3,6 @@ using selneRo.GameLogic.Others.PackageSystem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.DataManager.Others;
-using Scrolltemplate;
 using selneRo.GameLogic.UILogic;
 using cybeZo;
 

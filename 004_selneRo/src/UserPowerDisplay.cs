@@ -6,7 +6,7 @@ using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
-using selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
+using static selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
 using selneRo.GameLogic.Others.MonthCardSystem;
 using selneRo.GameLogic.Others.Rank;
 using cybeZo;

@@ -1,6 +1,7 @@
 using UnityEngine;
 using cybeZo;
 using selneRo.GameLogic.Others;
+using CharactorInfoSystem = selneRo.GameLogic.Others.CharactorInfoSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.UIDataManager;

@@ -1,6 +1,6 @@
 using UnityEngine;
-using DataManager.Stroe;
-using GameLogic;
+using selneRo.DataManager.Stroe;
+using selneRo.GameLogic;
 
 using selneRo.DataManager;
 using selneRo.DataManager.HeroSkins;

@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
-using DataManager;
-using GameLogic;
+using selneRo.DataManager;
+using selneRo.GameLogic;
 using PlayerUIManager;
 
 

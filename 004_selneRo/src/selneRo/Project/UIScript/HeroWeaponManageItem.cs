@@ -2,8 +2,8 @@
 
 using System;
 using Account.Server.Interface.Message_Tag;
-using DataManager.Stroe;
-using GameLogic;
+using selneRo.DataManager.Stroe;
+using selneRo.GameLogic;
 using UnityEngine;
 
 using selneRo;

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
-using selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
+using static selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using cybeZo;

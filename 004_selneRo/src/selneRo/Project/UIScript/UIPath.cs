@@ -5,7 +5,7 @@ namespace selneRo.Project.UIScript
     using Assets.Scripts.UIDataManager;
     using Assets.Scripts.DataManager;
 using PlayerUIManager;
-using GameLogic;
+using selneRo.GameLogic;
     using Assets.Scripts.Prop.GameProp;
     using Assets.Scripts.DataManager.CharactorData;
     using GameLogic.UILogic;

@@ -33,6 +33,8 @@ public enum MoveDirection
 {
     Horizontal,
     Vertical,
+    X = Horizontal,
+    Y = Vertical,
 }
 
 public enum UsePage

@@ -440,7 +440,7 @@ public class BaseBattleEnd
     #endregion
 
     #region 天赋石显示
-    public void SetTalentStoneAward(GameObject[] talentStones,bool bPlayDoubleAnim)
+    public void SetTalentStoneAward(GameObject[] talentStones,bool bPlayDoubleAnim = false)
     {
         if (talentStones == null)
         {

@@ -72,7 +72,7 @@ public class BattleTeachWelcomePanel : NGUIBasePanel {
 		}
 	}
 
-	public void Show(string titleStr,string contentStr, float hideTime, bool bShowButton, UnityEngine.Events.UnityAction mCallBack = null)
+	public void Show(string titleStr,string contentStr, float hideTime, bool bShowButton = false, UnityEngine.Events.UnityAction mCallBack = null)
 	{
 		base.Show();
 		if (objButton)

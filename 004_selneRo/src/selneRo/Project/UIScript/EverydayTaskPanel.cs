@@ -405,7 +405,7 @@ public class EverydayTaskPanel : NGUIBasePanel {
 
 	#region 任务快速跳转相关
 
-	public static void QuickJumpPanel(ButtonJumpType type , object param) {
+	public static void QuickJumpPanel(ButtonJumpType type , object param = null) {
 		switch (type) {
 			case ButtonJumpType.Charge:
 				UIManager.Instance.GetPanel<ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"], true).Show();

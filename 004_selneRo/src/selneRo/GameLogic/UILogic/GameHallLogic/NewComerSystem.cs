@@ -39,18 +39,13 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             COMPLETE_BATTLE,
             COMPLETE_STEP_3,
             COMPLETE_STEP_6,
-            COMPLETE_STEP_8,
             C_BEGIN_STEP_8,
             C_CLICK_POINT_GEM,
             C_CLICK_RETURN,
             C_GEMMENU_NURTRUE,
             C_GEMMENU_SELECT_FIRST,
             C_GEMMENU_SELECT_MAT,
-            C_GEMMENU_SUPPORT,
             C_HALL_GO_TO_RANK_BAR,
-            C_RANDFNAME_HOLDER,
-            C_USERDATA_COUNTRY_1,
-            C_USERDATA_SELECT_COUNTRY,
             ClickMofaZhengButton,
             ClickNextButton,
             ClickSelectState,
@@ -109,6 +104,12 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             teachPVPThreeModeButton,
             teachPVPThreeModeClick,
             MENU_BAR_HEAD,
+            // The tutorial panel names the step after each of these as X + 1, so each keeps the value after it free.
+            C_GEMMENU_SUPPORT = 1000,
+            C_USERDATA_SELECT_COUNTRY = 1002,
+            C_USERDATA_COUNTRY_1 = 1004,
+            C_RANDFNAME_HOLDER = 1006,
+            COMPLETE_STEP_8 = 1008,
         }
 
         private Dictionary<NewComerTeachEventType, Action<object>> m_eventListeners = new Dictionary<NewComerTeachEventType, Action<object>>();

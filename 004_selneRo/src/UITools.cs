@@ -179,6 +179,14 @@ public static class UITools
             }
             return;
         }
+        _RaiseQuickCharge();
+    }
+
+    /// <summary>
+    /// The quick-charge prompt: ShowChargePanel with the charge error's text.
+    /// </summary>
+    private static void _RaiseQuickCharge()
+    {
         ErrorData errorData;
         ErrorManager.GetInstance().GetData(ChargeSystem.GetInstance().QuickJumpChargeErrorID, out errorData);
         if (errorData != null)
@@ -216,12 +224,7 @@ public static class UITools
             }
             return;
         }
-        ErrorData errorData;
-        ErrorManager.GetInstance().GetData(ChargeSystem.GetInstance().QuickJumpChargeErrorID, out errorData);
-        if (errorData != null)
-        {
-            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.ShowChargePanel, errorData.ErrorDesc);
-        }
+        _RaiseQuickCharge();
     }
 
     /// <summary>

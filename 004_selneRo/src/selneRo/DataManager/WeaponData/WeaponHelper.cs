@@ -6,11 +6,12 @@ using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
+using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 
 namespace selneRo.DataManager.WeaponData
 {
     /// <summary>Weapon rules: which heroes use a weapon, a hero's weapons, and attribute values.</summary>
-    public partial class WeaponHelper
+    public class WeaponHelper
     {
         public const int MSG_SET_HERO_WEAPON = 7002;
 
@@ -113,6 +114,18 @@ namespace selneRo.DataManager.WeaponData
             body["weaponID"] = weaponID;
             body["heroID"] = GetWeaponCanUseDefaultHeroID(weaponID);
             HallRequest.Send(MSG_SET_HERO_WEAPON, body);
+        }
+
+        public static List<DynamicCharactorData> GetWeaponCanUseHeroDataList(int weaponID)
+        {
+            List<DynamicCharactorData> list = new List<DynamicCharactorData>();
+            foreach (int heroID in GetWeaponCanUseHeroList(weaponID))
+            {
+                DynamicCharactorData hero = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroID);
+                if (hero != null)
+                    list.Add(hero);
+            }
+            return list;
         }
     }
 }

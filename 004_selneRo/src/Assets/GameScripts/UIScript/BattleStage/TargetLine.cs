@@ -40,24 +40,30 @@ namespace Assets.GameScripts.UIScript.BattleStage
             {
                 return;
             }
-            Vector3 from = transform.position;
-            Vector3 to = m_Target.position;
+            Draw(m_LineArrowHead, m_LineArrowTail, transform.position, m_Target.position);
+        }
+
+        /// <summary>
+        /// Puts the head on the point and turns the tail from its start toward it, stretched over the distance.
+        /// </summary>
+        public static void Draw(GameObject lineArrowHead, GameObject lineArrowTail, Vector3 from, Vector3 to)
+        {
             Vector3 dir = to - from;
             Quaternion rot = Quaternion.Euler(0f, 0f, Mathf.Atan2(dir.y, dir.x) * Mathf.Rad2Deg);
-            if (m_LineArrowHead != null)
+            if (lineArrowHead != null)
             {
-                m_LineArrowHead.transform.position = to;
-                m_LineArrowHead.transform.rotation = rot;
+                lineArrowHead.transform.position = to;
+                lineArrowHead.transform.rotation = rot;
             }
-            if (m_LineArrowTail != null)
+            if (lineArrowTail != null)
             {
-                Transform tail = m_LineArrowTail.transform;
+                Transform tail = lineArrowTail.transform;
                 tail.position = from;
                 tail.rotation = rot;
                 // The length is measured in the tail's parent space, as its width and scale are.
                 float parentScale = tail.parent != null ? tail.parent.lossyScale.x : 1f;
                 float length = new Vector2(dir.x, dir.y).magnitude / (parentScale != 0f ? parentScale : 1f);
-                UIWidget widget = m_LineArrowTail.GetComponent<UIWidget>();
+                UIWidget widget = lineArrowTail.GetComponent<UIWidget>();
                 if (widget != null)
                 {
                     widget.width = Mathf.RoundToInt(length);

@@ -7,7 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 namespace selneRo.GameLogic.GameHallLogic.HeroManagePage
 {
     /// <summary>The hero the hero management screens show, told to its pages when it changes.</summary>
-    public partial class HeroManagePageMgr : TSingleton<HeroManagePageMgr>, IDisposable
+    public class HeroManagePageMgr : TSingleton<HeroManagePageMgr>, IDisposable
     {
         public int CurShowHeroID { get; private set; }
         public event Action<int> onShowHeroIDChanged;
@@ -26,5 +26,13 @@ namespace selneRo.GameLogic.GameHallLogic.HeroManagePage
                 onShowHeroIDChanged(heroID);
         }
 
+        /// <summary>What the pages show of a hero (its rarity from the store).</summary>
+        public HMHeroDisplayInfo GetHeroDisplayInfo(int heroID)
+        {
+            HMHeroDisplayInfo info = new HMHeroDisplayInfo();
+            StoreItem item = TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(StoreItem.BelongingType.Hero, heroID);
+            info.rareLevel = item == null ? 0 : item.RareLevel;
+            return info;
+        }
     }
 }

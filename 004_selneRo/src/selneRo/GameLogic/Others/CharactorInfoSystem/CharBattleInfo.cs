@@ -5,7 +5,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 namespace selneRo.GameLogic.Others.CharactorInfoSystem
 {
     /// <summary>My battle statistics and most used heroes; setting a value tells its listeners.</summary>
-    public partial class CharBattleInfo
+    public class CharBattleInfo
     {
         private Dictionary<CharBattleInfoType, int> m_values = new Dictionary<CharBattleInfoType, int>();
         private UnityAction<CharBattleInfoType, int> m_infoChanged;
@@ -35,6 +35,16 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             m_values[type] = value;
             if (m_infoChanged != null)
                 m_infoChanged(type, value);
+        }
+
+        private UnityAction<IList<UsedHeroData>> m_useHeroListChanged;
+        public List<UsedHeroData> UseHeroList = new List<UsedHeroData>();
+        public void AddUseHeroListChangedCallback(UnityAction<IList<UsedHeroData>> callback) { m_useHeroListChanged += callback; }
+        public void SetUseHeroList(List<UsedHeroData> list)
+        {
+            UseHeroList = list;
+            if (m_useHeroListChanged != null)
+                m_useHeroListChanged(UseHeroList);
         }
     }
 }

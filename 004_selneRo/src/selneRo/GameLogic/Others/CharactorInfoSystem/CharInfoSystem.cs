@@ -10,7 +10,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
     /// My profile side: battle statistics, battle history and the per-mode statistics, plus the
     /// profile requests (base info, credit, bindings).
     /// </summary>
-    public partial class CharInfoSystem : TSingleton<CharInfoSystem>, IDisposable
+    public class CharInfoSystem : TSingleton<CharInfoSystem>, IDisposable
     {
         public const int MSG_CHAR_BASE_INFO = 6301;
         public const int MSG_CHAR_BATTLE_INFO = 6302;
@@ -99,9 +99,6 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             _ReadUsedHeroes(info, HallRequest.GetList(data, "usedHeroes"));
         }
 
-        /// <summary>The most used heroes of the battle info (CharInfoSystem.UsedHeroes.cs).</summary>
-        partial void _ReadUsedHeroes(CharBattleInfo info, List<JsonData> heroes);
-
         /// <summary>My battle history, newest first.</summary>
         public void OnCharBattleData(JsonData data)
         {
@@ -162,6 +159,23 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             JsonData v = d[key];
             if (v.IsDouble) return (float)(double)v;
             return HallRequest.GetInt(d, key);
+        }
+
+        private void _ReadUsedHeroes(CharBattleInfo info, List<JsonData> heroes)
+        {
+            if (heroes.Count > 0)
+            {
+                List<UsedHeroData> list = new List<UsedHeroData>();
+                foreach (JsonData h in heroes)
+                {
+                    UsedHeroData used = new UsedHeroData();
+                    used.HeroID = HallRequest.GetInt(h, "heroID");
+                    used.HeroUseTime = HallRequest.GetInt(h, "useTimes");
+                    used.HeroWinTimes = HallRequest.GetInt(h, "winTimes");
+                    list.Add(used);
+                }
+                info.SetUseHeroList(list);
+            }
         }
     }
 }

@@ -11,7 +11,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
     /// The older gem (inscription) interface: pages and owned gems seen through GemSystem, league
     /// pages, fusion, polishing and the gems put in for fusion or polish.
     /// </summary>
-    public partial class InscriptionSystem : TSingleton<InscriptionSystem>, IDisposable
+    public class InscriptionSystem : TSingleton<InscriptionSystem>, IDisposable
     {
         public const int MSG_NEW_LEAGUE_PAGE = 5901;
         public const int MSG_FUSION = 5902;
@@ -213,9 +213,6 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
             ConsumeTempList.Clear();
         }
 
-        /// <summary>Keeps the gem made (InscriptionSystem.FixedGem.cs).</summary>
-        partial void _SetFixedGem(int itemID, int count);
-
         private void _OnGemPageListChanged()
         {
             if (m_pageListChanged != null)
@@ -239,6 +236,16 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
             item.ID = ins.itemID;
             item.InstanceID = ins.instanceID;
             return item;
+        }
+
+        /// <summary>The gem the last fusion or polish made.</summary>
+        public FixedGemParam FixedGemInfo = new FixedGemParam();
+
+        private void _SetFixedGem(int itemID, int count)
+        {
+            FixedGemInfo = new FixedGemParam();
+            FixedGemInfo.ItemID = itemID;
+            FixedGemInfo.ItemCount = count;
         }
     }
 }

@@ -7,7 +7,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
     /// A league match: its state and schedules, my corps' sign-up check (curCorpsCheck 0 none,
     /// 1 signed, 2 checked) and my corps' chosen players (0 for an empty place).
     /// </summary>
-    public partial class LeagueMatchInfo
+    public class LeagueMatchInfo
     {
         public int matchID;
         public string description = string.Empty;
@@ -24,6 +24,12 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         public LeagueMatchScheduleInfo GetScheduleInfoByDataTime(DateTime time)
         {
             return scheduleList.Find(s => s.startTime <= time && time <= s.endTime);
+        }
+
+        public MatchState matchState
+        {
+            get { return (MatchState)matchStateValue; }
+            set { matchStateValue = (int)value; }
         }
     }
 }

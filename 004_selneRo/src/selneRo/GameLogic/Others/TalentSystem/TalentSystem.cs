@@ -10,7 +10,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
     /// Hero talents: each hero's active talents, talent stones and stars as the server sends them,
     /// and the activate and reset requests (a talent turns on only with the server's answer).
     /// </summary>
-    public partial class TalentSystem : TSingleton<TalentSystem>, IDisposable
+    public class TalentSystem : TSingleton<TalentSystem>, IDisposable
     {
         public enum ActiveTalentCostType
         {
@@ -200,6 +200,15 @@ namespace selneRo.GameLogic.Others.TalentSystem
                 }
             }
             hasCanActiveTalentNotifier.Value = can;
+        }
+
+        public void RequestResetHeroTalent(ResetTalentCostType costType, int heroID, List<int> talents)
+        {
+            JsonData body = HallRequest.NewBody();
+            body["costType"] = (int)costType;
+            body["heroID"] = heroID;
+            body["talents"] = ToJsonArray(talents);
+            HallRequest.Send(MSG_RESET_TALENT, body);
         }
     }
 }

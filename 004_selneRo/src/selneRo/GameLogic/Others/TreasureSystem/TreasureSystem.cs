@@ -11,7 +11,7 @@ namespace selneRo.GameLogic.Others.TreasureSystem
     /// and the free-time and result answers handed to the treasure panels. What a dig gives comes
     /// only from the server.
     /// </summary>
-    public partial class TreasureSystem : TSingleton<TreasureSystem>, IDisposable
+    public class TreasureSystem : TSingleton<TreasureSystem>, IDisposable
     {
         public const int MSG_RAFFLE = 7901;
         public const int MSG_FREE_TIME = 7902;
@@ -27,7 +27,6 @@ namespace selneRo.GameLogic.Others.TreasureSystem
             HallRequest.Unlisten(MSG_RAFFLE, OnRaffle);
             HallRequest.Unlisten(MSG_FREE_TIME, OnFreeTime);
         }
-
 
         public void RequestTreasurteFreeTime()
         {
@@ -58,7 +57,20 @@ namespace selneRo.GameLogic.Others.TreasureSystem
             _RaiseFreeTime(HallRequest.GetInt(data, "coinTime"), HallRequest.GetInt(data, "diamondTime"));
         }
 
-        /// <summary>Tells the treasure panel (TreasureSystem.Raffle.cs).</summary>
-        partial void _RaiseFreeTime(int coinTime, int diamondTime);
+        public void RequestTreasureRaffle(CostType costType, RaffleType raffleType)
+        {
+            JsonData body = HallRequest.NewBody();
+            body["costType"] = (int)costType;
+            body["raffleType"] = (int)raffleType;
+            HallRequest.Send(MSG_RAFFLE, body);
+        }
+
+        private void _RaiseFreeTime(int coinTime, int diamondTime)
+        {
+            FreeTime time = new FreeTime();
+            time.CoinTime = coinTime;
+            time.DiamondTime = diamondTime;
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.TreasureFreeTime, time);
+        }
     }
 }

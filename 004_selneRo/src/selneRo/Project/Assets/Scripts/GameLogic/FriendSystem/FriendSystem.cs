@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
 {
@@ -13,7 +14,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
     /// Friends: the friend list the server keeps (changed only by its lists and notifies), the
     /// search results and applications, and the friend requests the social panels raise.
     /// </summary>
-    public partial class FriendSystem : TSingleton<FriendSystem>, IDisposable
+    public class FriendSystem : TSingleton<FriendSystem>, IDisposable
     {
         public const int MSG_FRIEND_LIST = 6101;
         public const int MSG_FRIEND_NOTIFY = 6102;
@@ -389,5 +390,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             f.CurrentStatus = (FriendStatus)HallRequest.GetInt(d, "status", (int)f.CurrentStatus);
             return f;
         }
+
+        public Func<List<FaceBookFriendData>> RequestFBFriendListCallBack;
     }
 }

@@ -183,7 +183,7 @@ public class ApplyFriendItem : MonoBehaviour
         // The default of 50 is only a starting value for the ref argument. If the parameter lookup
         // returns false, nothing at all happens, not even the full-list message.
         int iMaxFriendNum = 50;
-        const string strKey = GlobalDefine.LUA_PARAM_FRIENDS_DEFAULT_MAXFRIENDSCOUNT;
+        string strKey = GlobalDefine.LUA_PARAM_FRIENDS_DEFAULT_MAXFRIENDSCOUNT;
 
         if (LevelInfoManager.GetInstance().GetGloableParam(strKey, ref iMaxFriendNum))
         {

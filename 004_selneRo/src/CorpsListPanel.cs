@@ -313,7 +313,7 @@ public class CorpsListPanel :  NGUIBasePanel
         {
             // Binds the data and marks the list as built, so later notifications take the update
             // path.
-            mDynamicSV.InitData<CorpsInfo>(list, OnInitItemCallback);
+            mDynamicSV.InitData(list, OnInitItemCallback);
 
             // Also set in UpdateCorpsList, so LateUpdate starts loading whichever path runs first.
             mUpdate = true;

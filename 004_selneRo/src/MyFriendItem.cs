@@ -151,7 +151,7 @@ public class MyFriendItem : MonoBehaviour
             messagePanel.ShowSpecialMessage(messages
                 , null
                 , null);
-            messagePanel.GetComponent<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FBFriendMessageInvitePanel>().Show(m_data);
+            messagePanel.GetComponent<FBFriendMessageInvitePanel>().Show(m_data);
         }
         
     }

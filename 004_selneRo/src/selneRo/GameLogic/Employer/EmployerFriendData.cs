@@ -9,6 +9,6 @@ namespace selneRo.GameLogic.Employer
         public int HeadId;
         public int HeadFrame;
         public int Country;
-        public long EndTime;
+        public int EndTime;
     }
 }

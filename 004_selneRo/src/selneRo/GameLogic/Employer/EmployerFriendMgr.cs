@@ -156,7 +156,7 @@ namespace selneRo.GameLogic.Employer
                 f.HeadId = HallRequest.GetInt(one, "head");
                 f.HeadFrame = HallRequest.GetInt(one, "headFrame");
                 f.Country = HallRequest.GetInt(one, "country");
-                f.EndTime = HallRequest.GetLong(one, "endTime");
+                f.EndTime = HallRequest.GetInt(one, "endTime");
                 GetEmployerFriendDataList.Add(f);
             }
             if (m_showEmployerFriend != null)

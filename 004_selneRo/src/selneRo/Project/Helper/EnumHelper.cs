@@ -13,6 +13,14 @@ namespace selneRo.Project.Helper
     public class EnumHelper
     {
         /// <summary>
+        /// My corps' sign-up check of a league match (LeagueMatchInfo.curCorpsCheck): 2 once approved.
+        /// </summary>
+        public enum MatchCheck
+        {
+            AuditThrough = 2,
+        }
+
+        /// <summary>
         /// Maps enum values to display text. Unlisted values give an empty string.
         /// </summary>
         public static string FriendStatusToString(FriendStatus state)

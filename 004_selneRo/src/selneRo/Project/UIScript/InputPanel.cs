@@ -65,7 +65,7 @@ namespace selneRo.Project.UIScript
             base.Show();
             ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
         }
-        public void Show(string strTitle, string strSubTitle, int charLimit, SubmitHandler callback, float alpha)
+        public void Show(string strTitle, string strSubTitle, int charLimit, SubmitHandler callback, float alpha = 1f)
         {
             ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
             if (null != Title)

@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using LitJson;
 
@@ -6,6 +7,9 @@ namespace selneRo.GameLogic.Others.TalentSystem
     /// <summary>Talents used in league matches (kept apart from my own talents).</summary>
     public class LeagueTalentMgr
     {
+        public event Action<int> onHeroTalentInfoChanged;
+        public event Action<int> onResetTalentOK;
+
         private Dictionary<int, HeroTalentInfo> m_infos = new Dictionary<int, HeroTalentInfo>();
 
         public HeroTalentInfo GetTalent(int heroID)
@@ -44,7 +48,31 @@ namespace selneRo.GameLogic.Others.TalentSystem
         public void OnLeagueTalent(JsonData data)
         {
             foreach (JsonData h in HallRequest.GetList(data, "heroes"))
-                TalentSystem.ReadTalentInfo(GetTalent(HallRequest.GetInt(h, "heroID")), h);
+            {
+                int heroID = HallRequest.GetInt(h, "heroID");
+                TalentSystem.ReadTalentInfo(GetTalent(heroID), h);
+                _RaiseInfoChanged(heroID);
+            }
+        }
+
+        /// <summary>The answer to a league reset: a refused reset brings the kept list back.</summary>
+        public void OnResetTalent(JsonData data)
+        {
+            int heroID = HallRequest.GetInt(data, "heroID");
+            bool ok = HallRequest.GetInt(data, "result") == 0;
+            if (ok)
+                TalentSystem.ReadTalentInfo(GetTalent(heroID), data);
+            else
+                GetTalent(heroID).SyncActivedList(false);
+            _RaiseInfoChanged(heroID);
+            if (ok && onResetTalentOK != null)
+                onResetTalentOK(heroID);
+        }
+
+        private void _RaiseInfoChanged(int heroID)
+        {
+            if (onHeroTalentInfoChanged != null)
+                onHeroTalentInfoChanged(heroID);
         }
     }
 }

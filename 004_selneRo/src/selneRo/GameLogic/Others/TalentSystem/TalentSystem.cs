@@ -134,8 +134,13 @@ namespace selneRo.GameLogic.Others.TalentSystem
         /// <summary>A reset: the talents listed stay on; a refused reset brings the kept list back.</summary>
         public void OnResetTalent(JsonData data)
         {
+            if (HallRequest.GetBool(data, "league"))
+            {
+                leagueTalentMgr.OnResetTalent(data);
+                return;
+            }
             int heroID = HallRequest.GetInt(data, "heroID");
-            HeroTalentInfo info = HallRequest.GetBool(data, "league") ? leagueTalentMgr.GetTalent(heroID) : _GetOrAdd(heroID);
+            HeroTalentInfo info = _GetOrAdd(heroID);
             if (HallRequest.GetInt(data, "result") != 0)
                 info.SyncActivedList(false);
             else

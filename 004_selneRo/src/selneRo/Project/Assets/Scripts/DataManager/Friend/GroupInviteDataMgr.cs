@@ -42,6 +42,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             public int headFrame;
             public int countryID;
             public bool isReady;
+            public int corpsIconID;
+            public int corpsServerID;
         }
 
         public bool isOwner;
@@ -102,6 +104,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             info.headFrame = HallRequest.GetInt(data, "headFrame");
             info.countryID = HallRequest.GetInt(data, "country");
             info.isReady = HallRequest.GetBool(data, "isReady");
+            info.corpsIconID = HallRequest.GetInt(data, "corpsIconID");
+            info.corpsServerID = HallRequest.GetInt(data, "corpsServerID");
             DictInTeamPlayerInfo[info.charId] = info;
             GetStateInfoFromCharId(info.charId).state = eInviteState.Accept;
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_INTEAM_PLAYER_INFO, info.charId);

@@ -28,6 +28,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         public class LeagueUserData
         {
             public List<int> tickets = new List<int>();
+            public event Action onTicketListChanged;
 
             public bool HasTicket(int matchID)
             {
@@ -37,6 +38,8 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             public void OnTickets(JsonData data)
             {
                 tickets = HallRequest.GetList(data, "list").ConvertAll(j => (int)j);
+                if (onTicketListChanged != null)
+                    onTicketListChanged();
             }
         }
 

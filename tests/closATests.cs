@@ -5,6 +5,8 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
+using selneRo.GameLogic.Employer;
+using selneRo.GameLogic.GameStrategy;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.GameLogic.Others.TalentSystem;
@@ -16,13 +18,18 @@ public class closATests : IDisposable
     public closATests()
     {
         Engine.Reset();
-        HallRequest.Sender = (id, body) => { };
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
     }
+
+    readonly List<string> sent = new List<string>();
+    readonly int m_timeZone = ServerTime.offsetTimeZone;
 
     public void Dispose()
     {
         TSingleton<TalentSystem>.Destory();
         TSingleton<LeagueSystem>.Destory();
+        TSingleton<EmployerFriendMgr>.Destory();
+        ServerTime.SetServerTime((long)(DateTime.UtcNow - new DateTime(1970, 1, 1)).TotalSeconds, m_timeZone);
         HallRequest.Sender = null;
     }
 
@@ -62,5 +69,50 @@ public class closATests : IDisposable
         HallRequest.Dispatch(LeagueSystem.MSG_TICKETS, JsonMapper.ToObject("{\"list\":[51]}"));
 
         Assert.True(hadTicket);
+    }
+
+    // Recruit (B12): a recruited friend's row counts down to the end of the bond by the server's
+    // clock, and its add button asks the server to befriend that player at once.
+    [Fact]
+    public void RecruitRowCountsDownAndItsAddButtonAsksTheServer()
+    {
+        ServerTime.SetServerTime(1000000, 0);
+        GameObject row = new GameObject("RecruitInfoItem");
+        Child(row, "Role/Friends/Add");
+        Child(row, "Role/Icon_Country").AddComponent<UISprite>();
+        Child(row, "Role/HeadIcon").AddComponent<UITexture>();
+        Child(row, "Role/HeadIcon/HeadFrame").AddComponent<UITexture>();
+        Child(row, "Role/Name").AddComponent<UILabel>();
+        UILabel done = Child(row, "Role/Friends/Done").AddComponent<UILabel>();
+        UILabel time = Child(row, "Role/Time").AddComponent<UILabel>();
+        Child(row, "Role/Label");
+        RecruitInfoItem item = row.AddComponent<RecruitInfoItem>();
+
+        // One day, one hour, one minute and a half left: the minutes are whole.
+        item.InIt(new EmployerFriendData { SumId = 42, SrvId = 3, Name = "Bo", EndTime = 1000000 + 90090 });
+        Assert.Equal("111", time.text);
+        Assert.Equal("Bo", row.transform.Find("Role/Name").GetComponent<UILabel>().text);
+
+        GameObject add = row.transform.Find("Role/Friends/Add").gameObject;
+        UIEventListener.Get(add).onClick(add);
+        Assert.Equal(EmployerFriendMgr.MSG_ADD_FRIEND + ":{\"charID\":42,\"serverID\":3}", sent[sent.Count - 1]);
+        Assert.False(add.activeSelf);
+        Assert.True(done.gameObject.activeSelf);
+    }
+
+    static GameObject Child(GameObject root, string path)
+    {
+        Transform t = root.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform c = t.Find(name);
+            if (c == null)
+            {
+                c = new GameObject(name).transform;
+                c.parent = t;
+            }
+            t = c;
+        }
+        return t.gameObject;
     }
 }

@@ -10,6 +10,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 using cybeZo;
+using PlayerUIManager;
 
 /// <summary>
 /// Battle-item button: shows how many matching items the battle bag holds and opens the skill

@@ -27,6 +27,7 @@ public class BattleTeachAdvanceOp : BattleTeachSys
         LeaveSkillButton=12,
         UseSkil3KillHero=13,
         Max=14,
+        Defend=15,//the tips manager's joystick step; the chain above stops at Max and never reaches it
     }
     public enum TeachStepVoice
     {

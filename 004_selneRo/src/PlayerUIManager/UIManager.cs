@@ -1188,5 +1188,13 @@ namespace PlayerUIManager
             Instance.GetPanel<MessagePresentPanel>(UIPrefabManager.UIDefine["MessagePresentPanel"], true)
                 .Show(string.Empty, MessagePresentPanel.PresentType.Chocolate, chocolateMsg);
         }
+
+        /// <summary>
+        /// How a stick placed over a button aligns to it; NULL keeps it on the button's centre.
+        /// </summary>
+        public enum HideWndAlign
+        {
+            HA_ALIGN_NULL = 0,
+        }
     }
 }

@@ -331,6 +331,7 @@ namespace evvaRa.Charactor
 			HERO_TYPE_EMBODIMENT = 11,
 			TOWER_TYPE_CRYSTAL = 21,
 			TOWER_CAMP_BASE = 22,
+			TOWER_BASE = TOWER_CAMP_BASE,
 			BATONECORPS = 31,
 		}
 		

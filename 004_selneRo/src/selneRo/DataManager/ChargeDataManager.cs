@@ -61,6 +61,12 @@ namespace selneRo.DataManager
             return data != null;
         }
 
+        /// <summary>The same, for the battle end panels that hand their field in by ref.</summary>
+        public bool GetDataByFunc(Func<ChargeItemData, bool> filter, ref ChargeItemData data)
+        {
+            return GetDataByFunc(new Predicate<ChargeItemData>(filter), out data);
+        }
+
         public List<ChargeItemData> GetDataListByFunc(Predicate<ChargeItemData> filter)
         {
             return m_listDatas.FindAll(filter);

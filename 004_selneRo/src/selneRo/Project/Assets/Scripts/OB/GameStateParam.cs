@@ -2,11 +2,11 @@ namespace selneRo.Project.Assets.Scripts.OB
 {
     /// <summary>
     /// Sent when an observed game is paused or continued: the OBGameState value and, on continue,
-    /// the countdown before play resumes.
+    /// the countdown in seconds before play resumes.
     /// </summary>
     public class GameStateParam
     {
         public int gameState;
-        public float playTime;
+        public int playTime;
     }
 }

@@ -567,12 +567,16 @@ namespace selneRo.Project.Assets.Scripts.OB
             _Send(RecordMsg.SearchRecord, body);
         }
 
-        public void RequestRecordByID(int serverID, int mapID, int mode, long recordID)
+        /// <summary>
+        /// Asks for the record of one battle: of my history by its server, combat id and start
+        /// time, or of a friend's live match by its record id.
+        /// </summary>
+        public void RequestRecordByID(int serverID, long combatID, long createTime, long recordID)
         {
             JsonData body = new JsonData();
             body["server"] = serverID;
-            body["map"] = mapID;
-            body["mode"] = mode;
+            body["combat"] = combatID;
+            body["time"] = createTime;
             body["id"] = recordID;
             _Send(RecordMsg.RecordByID, body);
         }

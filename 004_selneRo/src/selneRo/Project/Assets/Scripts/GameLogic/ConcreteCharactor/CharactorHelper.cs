@@ -18,7 +18,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// <summary>
         /// A unit is valid while it is in the battle with its model.
         /// </summary>
-        public static bool IsValid(DynamicCharactor actor)
+        public static bool IsValid(this DynamicCharactor actor)
         {
             return actor != null && actor.gameObject != null && DynamicCharactorMgr.GetInstance().FindCharactor(actor.InstanceID) == actor;
         }

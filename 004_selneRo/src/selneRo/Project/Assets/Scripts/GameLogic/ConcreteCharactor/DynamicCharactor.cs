@@ -236,9 +236,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         /// <summary>
         /// Sets the unit's target. With bNotify the level hears of the new target; with bLock the
-        /// choice is the player's own and counts on the target's lock count.
+        /// choice is the player's own and counts on the target's lock count. The tutorial's own
+        /// units name only the target (and bNotify when it must be heard): both default to off.
         /// </summary>
-        public void ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify, bool bLock)
+        public void ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify = false, bool bLock = false)
         {
             DynamicCharactor last = m_CurrentEnemy.Value;
             if (last == enemy)

@@ -86,6 +86,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             {
                 if (!CharactorHelper.IsValid(hero) || !hero.Alive.Value)
                     return false;
+                Func<Vector3, Vector3> notInWall = TSingleton<CombatStrategy>.GetInstance().getPosNotInFogWallFunc;
+                if (bagType == WARD_BAG && notInWall != null)
+                {
+                    // The ward's spot (world x/z in hundredths) is moved out of a fog wall first.
+                    Vector3 pos = notInWall(new Vector3(x / 100f, 0f, y / 100f));
+                    x = (int)(pos.x * 100);
+                    y = (int)(pos.z * 100);
+                }
                 JsonData body = Body(hero);
                 body["bag"] = bagType;
                 body["slot"] = slot;
@@ -96,6 +104,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         }
 
         public CombatEventProcesser EventProcesser = new CombatEventProcesser();
+
+        private const int WARD_BAG = 5;
+
+        /// <summary>
+        /// Set by the fog of war while a level shows it: gives the nearest spot out of a fog wall.
+        /// </summary>
+        public Func<Vector3, Vector3> getPosNotInFogWallFunc;
 
         /// <summary>
         /// Requests of the battle carry the acting unit's instance id.

@@ -9,6 +9,7 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
+using MailItemType = selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType;
 
 public class AwardsTests : System.IDisposable
 {

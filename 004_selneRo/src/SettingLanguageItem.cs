@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Events;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CorpsSystem;
+using GemSystem = selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.UILogic;
 using static selneRo.GameLogic.UILogic.UILogicEventDefine;
 using selneRo.Project.Assets.Scripts.DataManager;

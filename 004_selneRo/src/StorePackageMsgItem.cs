@@ -209,7 +209,7 @@ public class StorePackageMsgItem : MonoBehaviour
                 SetPrice(mPriceNumLb, currentStore.GetDiscountPrice_1(), count);
                 if (mMoneyIcon != null)
                 {
-                    mMoneyIcon.spriteName = currentStore.ItemPriceType_1.MoneyIcon();
+                    mMoneyIcon.spriteName = EnumHelper.MoneyIcon(currentStore.ItemPriceType_1);
                 }
             }
             else
@@ -218,7 +218,7 @@ public class StorePackageMsgItem : MonoBehaviour
                 SetPrice(mOwnPriceLb, itemSuit.returnPrice, count);
                 if (mMoneyIcon != null)
                 {
-                    mMoneyIcon.spriteName = USERDATETYPE.GOLD.MoneyIcon();
+                    mMoneyIcon.spriteName = EnumHelper.MoneyIcon(USERDATETYPE.GOLD);
                 }
             }
         }

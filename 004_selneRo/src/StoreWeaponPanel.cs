@@ -681,7 +681,7 @@ public class StoreWeaponPanel : NGUIBasePanel
     private static bool FStoreWeaponfil(StoreItem store)
     {
         return (store.Beloning == StoreItem.BelongingType.WEAPON
-            && store.OnSell == StoreItem.SellStatus.BothSell);
+            && store.OnSell == StoreItem.OnSellType.BothSell);
     }
 
     #endregion

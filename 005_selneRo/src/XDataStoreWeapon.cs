@@ -23,7 +23,9 @@ public class XDataStoreWeaponPanel : XDataNGUIBasePanel
     public enum PanelType
     {
         Store,
-        ExtraPower
+        ExtraPower,
+        // The logic panel's name for the second mode: weapons by hero, owned first.
+        HERO = ExtraPower
     }
 
     public PanelType type;

@@ -283,6 +283,10 @@ namespace selneRo.Project.UIScript
         Skin = KingsSkin,
         Sign = AccumulateAward,
         OnlineGift = ChargeActivity,
+        // The kings activity panel's names: the pharaoh page is the kings skin page (skin bought
+        // through the store), the profile skin page is the king frame page (head frame).
+        KingsPharah = KingsSkin,
+        ProfileSkin = KingFrame,
     };
 }
 public enum ChargeAwardItemState

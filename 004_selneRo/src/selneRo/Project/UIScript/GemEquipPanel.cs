@@ -529,7 +529,7 @@ namespace selneRo.Project.UIScript
 
                     if (mListPanel != null)
                     {
-                        mListPanel.OpenTypeItem(itemType);
+                        mListPanel.OpenTypeItem((GemType)itemType);
                     }
                 }
             }

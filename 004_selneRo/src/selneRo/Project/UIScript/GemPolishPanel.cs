@@ -669,7 +669,7 @@ namespace selneRo.Project.UIScript
 
         private void _OnClickCharge(GameObject go)
         {
-            PlayerUIManager.UIManager.Instance.GetPanel<Client.Game.UI.ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"], true).Show();
+            PlayerUIManager.UIManager.Instance.GetPanel<ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"], true).Show();
         }
 
         private void OnClickIntro(GameObject go)

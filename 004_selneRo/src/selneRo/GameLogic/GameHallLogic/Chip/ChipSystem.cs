@@ -21,12 +21,6 @@ namespace selneRo.GameLogic.GameHallLogic.Chip
         private Dictionary<ChipType, int> m_counts = new Dictionary<ChipType, int>();
         private ChipStoreInfo m_store;
 
-        /// <summary>Mail attachments that are chips: rune fragments.</summary>
-        public static bool IsChip(MailItemType type)
-        {
-            return type == MailItemType.MIT_GOLDRUNE || type == MailItemType.MIT_GOLDRUNE_POWER;
-        }
-
         public static bool IsChip(PropClassType type)
         {
             return type == PropClassType.HeroChip || type == PropClassType.TalentStone

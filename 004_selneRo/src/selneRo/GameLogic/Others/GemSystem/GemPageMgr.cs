@@ -132,7 +132,7 @@ namespace selneRo.GameLogic.Others.GemSystem
                 slot.slotState.openType = (GemPageSlotStateInfo.OpenType)HallRequest.GetInt(slots[i], "openType");
                 slot.slotState.honorToOpen = HallRequest.GetInt(slots[i], "honorToOpen");
                 slot.slotState.moneyToOpen = HallRequest.GetInt(slots[i], "moneyToOpen");
-                slot.slotState.moneyType = (CurrencyType)HallRequest.GetInt(slots[i], "moneyType");
+                slot.slotState.moneyType = (UserData.USERDATETYPE)HallRequest.GetInt(slots[i], "moneyType");
                 page.slotArray[i] = slot;
             }
             return page;

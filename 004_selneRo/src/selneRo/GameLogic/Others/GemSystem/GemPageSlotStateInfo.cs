@@ -23,6 +23,6 @@ namespace selneRo.GameLogic.Others.GemSystem
         public OpenType openType;
         public int honorToOpen;
         public int moneyToOpen;
-        public CurrencyType moneyType;
+        public UserData.USERDATETYPE moneyType;
     }
 }

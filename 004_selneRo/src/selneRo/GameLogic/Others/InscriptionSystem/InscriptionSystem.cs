@@ -182,10 +182,10 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
             HallRequest.Send(MSG_FUSION, body);
         }
 
-        public void ReqPolishInscription(byte priceType, int instanceID)
+        public void ReqPolishInscription(int priceType, int instanceID)
         {
             JsonData body = HallRequest.NewBody();
-            body["priceType"] = (int)priceType;
+            body["priceType"] = priceType;
             body["instanceID"] = instanceID;
             HallRequest.Send(MSG_POLISH, body);
         }

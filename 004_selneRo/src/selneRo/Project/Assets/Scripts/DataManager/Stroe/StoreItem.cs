@@ -82,7 +82,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
         public enum OnSellType
         {
             OffSell = 0,
-            OnSell = 1, Selling = 1, ON_SALE = 1, IsSell = 1, INSTORE = 1,
+            OnSell = 1, Selling = 1, ON_SALE = 1, IsSell = 1, INSTORE = 1, BothSell = 1,
         }
 
         public int ID;

@@ -11,6 +11,6 @@ namespace selneRo.DataManager.Others
         public int conditionCount;
         public ButtonJumpType buttonJumpType;
         public List<OperatorActivityAward> awardList = new List<OperatorActivityAward>();
-        public List<OperatorActivityAward> awardScore = new List<OperatorActivityAward>();
+        public int awardScore;
     }
 }

@@ -125,7 +125,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
                 info.data.conditionCount = HallRequest.GetInt(t, "conditionCount");
                 info.data.buttonJumpType = (ButtonJumpType)HallRequest.GetInt(t, "buttonJumpType");
                 _ReadAwards(info.data.awardList, HallRequest.GetList(t, "awards"));
-                _ReadAwards(info.data.awardScore, HallRequest.GetList(t, "awardScore"));
+                info.data.awardScore = HallRequest.GetInt(t, "awardScore");
                 dayTaskInfo.everydayTaskItemList.Add(info);
             }
             List<JsonData> weeks = HallRequest.GetList(data, "weekAwards");

@@ -59,6 +59,19 @@ public class ThirdPtfMgr : MonoBehaviour
     }
 
     /// <summary>
+    /// Publishing channels (GetChannelType) that let the player bind his account with the
+    /// store's own sign-in. Like the other publisher channels they log in through the publisher
+    /// (ids from 1101 on).
+    /// </summary>
+    public enum XSdkChannelType
+    {
+        Android_Google_Play = 1201,
+        iOS_TW_JALVOTRA = 1401,
+        iOS_JALVOTRA = 1402,
+        iOS_JP_ValraVo = 1501,
+    }
+
+    /// <summary>
     /// Instance wrapper around the static ThirdPtf.VoiceHelper, so callers can hold it through
     /// getVoiceHelper; it keeps no state of its own.
     /// </summary>

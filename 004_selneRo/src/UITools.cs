@@ -59,6 +59,19 @@ public static class UITools
     }
 
     /// <summary>
+    /// The component T of the first object named name below trans (at any depth), or null.
+    /// </summary>
+    public static T FindChildComponentByName<T>(this Transform trans, string name) where T : Component
+    {
+        if (trans == null)
+        {
+            return null;
+        }
+        Transform child = cybeZo.Helper.xGameObjectUtility.FindTransform(trans, name);
+        return child != null ? child.GetComponent<T>() : null;
+    }
+
+    /// <summary>
     /// The text for a label: a text with characters the Latin title font lacks takes the label off that font.
     /// </summary>
     public static string CheckLanguageString(UILabel label, string text)

@@ -13,6 +13,7 @@ using selneRo.RemoteScript;
 using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.DataManager.HonorData;
+using selneRo.DataManager.Nationality;
 using selneRo.GameLogic;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CharactorInfoSystem;

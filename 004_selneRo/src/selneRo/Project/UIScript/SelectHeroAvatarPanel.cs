@@ -3,6 +3,7 @@ namespace selneRo.Project.UIScript
     using UnityEngine;
     using selneRo.DataManager;
     using selneRo.DataManager.HeroSkins;
+    using WeaponData = selneRo.DataManager.WeaponData;
     using selneRo.Project.Assets.Scripts.DataManager.Actor;
     using cybeZo;
     using galvaTra.Audio;

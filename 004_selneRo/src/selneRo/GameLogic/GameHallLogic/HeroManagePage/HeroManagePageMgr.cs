@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
+using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
+using selneRo.GameLogic.Others.TalentSystem;
 
 namespace selneRo.GameLogic.GameHallLogic.HeroManagePage
 {
@@ -26,12 +28,16 @@ namespace selneRo.GameLogic.GameHallLogic.HeroManagePage
                 onShowHeroIDChanged(heroID);
         }
 
-        /// <summary>What the pages show of a hero (its rarity from the store).</summary>
+        /// <summary>What the pages show of a hero: its name from the hero table, its rarity from the
+        /// store and the stars the server gave it.</summary>
         public HMHeroDisplayInfo GetHeroDisplayInfo(int heroID)
         {
             HMHeroDisplayInfo info = new HMHeroDisplayInfo();
             StoreItem item = TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(StoreItem.BelongingType.Hero, heroID);
             info.rareLevel = item == null ? 0 : item.RareLevel;
+            var data = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroID);
+            info.heroName = data == null ? string.Empty : data.Name;
+            info.starNum = TSingleton<TalentSystem>.GetInstance().GetHeroStarLevel(heroID);
             return info;
         }
     }

@@ -1,5 +1,7 @@
 using System.Collections.Generic;
 using selneRo.DataManager.Talent;
+using selneRo.GameLogic.Store;
+using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 
 namespace selneRo.GameLogic.Others.TalentSystem
 {
@@ -14,6 +16,12 @@ namespace selneRo.GameLogic.Others.TalentSystem
         /// <summary>The active list before a reset was prepared.</summary>
         public List<int> ActivedTalentListBackup = new List<int>();
         public int TalentStoneTotalCount;
+
+        /// <summary>The server lists the hero among mine.</summary>
+        public bool IsOwn
+        {
+            get { return cybeZo.TSingleton<UserItemOwnStateMgr>.GetInstance().GetItemOwnState(StoreItem.BelongingType.Hero, heroID); }
+        }
 
         /// <summary>Some talent can be activated now.</summary>
         public bool couldActive

@@ -1,13 +1,18 @@
 using System;
 using System.Collections.Generic;
+using LitJson;
 using UnityEngine;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.UILogic.GameHallLogic
 {
     /// <summary>
     /// Newcomer tutorial state: the current step (a hundred per big step, 950 when done), the
     /// flags the tutorial panel polls, and the UI events that hand the taught buttons between
-    /// the panels and the tutorial overlay.
+    /// the panels and the tutorial overlay. Also the new player's creation: the names the server
+    /// suggests and the create request, whose answer is told as eRandomName, eCreateSuccess or
+    /// eCreateFail.
     /// </summary>
     public class NewComerSystem : cybeZo.TSingleton<NewComerSystem>, IDisposable
     {
@@ -29,6 +34,9 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
 
         /// <summary>The step the tutorial ends on.</summary>
         public const short END_STEP = 950;
+
+        public const int MSG_NEWCOMER_NAME_LIST = 9401;
+        public const int MSG_CREATE_NEWCOMER = 9402;
 
         public enum NewComerTeachEventType
         {
@@ -121,6 +129,17 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
         public int SelectLv = 0;
         public bool isShowTPTeach = false;
         public NewComerTeachEventType CurWaittingEventType = NewComerTeachEventType.WAITING_UI;
+        /// <summary>The names the server last suggested for a new player.</summary>
+        public List<string> NameList = new List<string>();
+
+        private string m_createName = string.Empty;
+        private int m_createCountryID;
+
+        public NewComerSystem()
+        {
+            HallRequest.Listen(MSG_NEWCOMER_NAME_LIST, OnNewComerNameList);
+            HallRequest.Listen(MSG_CREATE_NEWCOMER, OnCreateNewComer);
+        }
 
         public bool TeachIsEnd
         {
@@ -162,8 +181,64 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             }
         }
 
+        /// <summary>Asks the server for a fresh list of suggested names.</summary>
+        public void ReqNewComerNameList()
+        {
+            HallRequest.Send(MSG_NEWCOMER_NAME_LIST, HallRequest.NewBody());
+        }
+
+        /// <summary>Asks the server to create the player under the name and country given.</summary>
+        public void ReqCreateNewComer(stCreatePlayerParam param)
+        {
+            m_createName = param.name ?? string.Empty;
+            m_createCountryID = param.countryID;
+            JsonData body = HallRequest.NewBody();
+            body["name"] = m_createName;
+            body["iconIndex"] = param.iconIndex;
+            body["networkType"] = (int)param.networkType;
+            body["device"] = param.device ?? string.Empty;
+            body["countryID"] = param.countryID;
+            body["languageType"] = (int)param.languageType;
+            HallRequest.Send(MSG_CREATE_NEWCOMER, body);
+        }
+
+        /// <summary>
+        /// {names:[...]}: the list replaces the old one. The first list (none was kept before)
+        /// is told as eRandomName, so the panel shows its first name; later lists only refill.
+        /// </summary>
+        public void OnNewComerNameList(JsonData data)
+        {
+            bool first = NameList.Count == 0;
+            NameList = HallRequest.GetList(data, "names").ConvertAll(n => n.IsString ? (string)n : n.ToString());
+            if (first && NameList.Count > 0)
+            {
+                RaiseUIEvent(NewComerTeachEventType.eRandomName, null);
+            }
+        }
+
+        /// <summary>
+        /// {result, name}: 0 created the player under the name (eCreateSuccess, no param);
+        /// anything else is a refusal (eCreateFail with the name to put back in the field).
+        /// </summary>
+        public void OnCreateNewComer(JsonData data)
+        {
+            string name = HallRequest.GetString(data, "name", m_createName);
+            if (HallRequest.GetInt(data, "result") != 0)
+            {
+                RaiseUIEvent(NewComerTeachEventType.eCreateFail, name);
+                return;
+            }
+            UserData userData = cybeZo.TSingleton<UserData>.GetInstance();
+            userData.charName = name;
+            userData.charCountry = m_createCountryID;
+            RaiseUIEvent(NewComerTeachEventType.eCreateSuccess, null);
+        }
+
         public void Dispose()
         {
+            HallRequest.Unlisten(MSG_NEWCOMER_NAME_LIST, OnNewComerNameList);
+            HallRequest.Unlisten(MSG_CREATE_NEWCOMER, OnCreateNewComer);
+            NameList.Clear();
             m_eventListeners.Clear();
             CurStep = 0;
             CurStepIsFinsh = false;

@@ -8,6 +8,7 @@ using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.Project.Helper;
 using selneRo.Project.UIScript;
 using selneRo.Project.Assets.Scripts;
+using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.UIDataManager;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;

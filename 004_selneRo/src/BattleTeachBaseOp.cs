@@ -44,6 +44,7 @@ public class BattleTeachBaseOp : BattleTeachSys
         None = 0, // None		
         Welcome = 1,  //欢迎页面
         HeroShow = 2, //英雄压缩
+        AppearHero = HeroShow, // the stage the player's hero comes on screen
         GestureOp = 3, //手势控制
         HeroTipsShow = 4, //英雄tips
         OpenShop = 5, //点击商店
@@ -73,6 +74,13 @@ public class BattleTeachBaseOp : BattleTeachSys
         DestroyTower = 29, //摧毁攻击塔
         DestroyBase = 30, //摧毁水晶	
         Max = 31, // Max
+    }
+    /// <summary>
+    /// The tutorial state this scripted battle runs under, in BattleTeachType's numbers.
+    /// </summary>
+    public enum TeachState
+    {
+        BATTLE = BattleTeachType.BaseCombat,
     }
     /// <summary>
     /// Voice ids for each stage. Some names share a value (LevelUpSkill1Voice and KillSoldierVoice,

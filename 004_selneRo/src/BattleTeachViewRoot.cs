@@ -1254,7 +1254,7 @@ public class BattleTeachViewRoot : MonoBehaviour
     private void ShowSwitchTexture()
     {
         Texture2D tex = null;
-        LanguageType type = TSingleton<LanguageManager>.GetInstance().GetCurLanguageId();
+        LanguageType type = (LanguageType)TSingleton<LanguageManager>.GetInstance().GetCurLanguageId();
         switch (type)
         {
             // Default and simplified Chinese use the same image, and any unlisted language falls

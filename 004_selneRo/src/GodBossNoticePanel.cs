@@ -3,6 +3,7 @@ using System.Collections;
 using selneRo.Project.Helper;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.Others;
+using BattleNoticeSystem = selneRo.GameLogic.Others.BattleNoticeSystem;
 using galvaTra.Audio;
 
 /// <summary>

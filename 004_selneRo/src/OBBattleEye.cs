@@ -129,7 +129,7 @@ public class OBBattleEye : MonoBehaviour
                 continue;
             }
 
-            if (slot.PropItem != null && slot.ItemCount > 0 && slot.PropItem.ClassType == classType && slot.PropItem.SubClass == subClassType)
+            if (slot.PropItem != null && slot.ItemCount > 0 && (int)slot.PropItem.ClassType == classType && slot.PropItem.SubClass == subClassType)
             {
                 count += slot.ItemCount;
                 // Keeps the highest matching slot index, because the loop goes upward.

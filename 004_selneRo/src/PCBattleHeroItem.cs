@@ -16,6 +16,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.Utility;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 
 /// <summary>
 /// pc端游戏中英雄界面控制

@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using galvaTra.Event;
 using galvaTra.Charactor;
 using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

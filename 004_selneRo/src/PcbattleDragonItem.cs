@@ -2,7 +2,6 @@ using System.Collections;
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using galvaTra.Event;
 using galvaTra.Charactor;
 using selneRo.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

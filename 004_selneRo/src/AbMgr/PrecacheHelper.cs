@@ -1,6 +1,9 @@
 using System.Collections.Generic;
 using System.Xml;
 using cybeZo;
+using selneRo.DataManager.WeaponData;
+using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 namespace AbMgr
 {
@@ -34,6 +37,38 @@ namespace AbMgr
             for (int i = 0; i < s_commonPaths.Count; ++i)
             {
                 task.SetPreLoadData(s_commonPaths[i]);
+            }
+        }
+
+        /// <summary>
+        /// The hero's model, from the unit table.
+        /// </summary>
+        public static void setPreLoadDataHero(AbResLoadTask task, int heroId)
+        {
+            DynamicCharactor.DynamicCharactorData data = TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(heroId);
+            if (data != null && !string.IsNullOrEmpty(data.Model))
+            {
+                task.SetPreLoadData(data.Model);
+            }
+        }
+
+        /// <summary>
+        /// The weapon's models (both hands), from the weapon table.
+        /// </summary>
+        public static void preloadHeroWeapon(AbResLoadTask task, int weaponId)
+        {
+            WeaponData weapon = TSingleton<WeaponeDataManager>.GetInstance().GetDataByID(weaponId);
+            if (weapon == null)
+            {
+                return;
+            }
+            if (!string.IsNullOrEmpty(weapon.Model1))
+            {
+                task.SetPreLoadData(weapon.Model1);
+            }
+            if (!string.IsNullOrEmpty(weapon.Model2))
+            {
+                task.SetPreLoadData(weapon.Model2);
             }
         }
     }

@@ -23,6 +23,10 @@ namespace evvaRa.Animation
             /// Used both as the unset default and as the "any type" wildcard in MoveKeyPercent.
             /// </summary>
             AnimKeyMax = 0x05, // 帧类型最大值 
+            // The names the animation key test manager gives these types.
+            EKT_Effect = AnimKeySkillEffect,
+            EKT_sliense = AnimKeyAudio,
+            EKT_Sfx = AnimKeyFX,
         }
         /// <summary>
         /// 动作帧错误类型定义

@@ -58,7 +58,8 @@ namespace galvaTra.FX
         public enum EFXState
         {
             FX_ACTOR_STATE_ALIVE,
-            FX_ACTOR_STATE_STOP
+            FX_ACTOR_STATE_STOP,
+            Dead = FX_ACTOR_STATE_STOP,
         }
 
         private GameObject m_gameObject = null;

@@ -299,7 +299,7 @@ namespace selneRo.Project.BattleView
             int iValue = 0;
             if (iAttrID > 0)
             {
-                if (mActor.DynamicData.GetBaseValue(iAttrID, ref iValue))
+                if (mActor.DynamicData.GetBaseValue(iAttrID, out iValue))
                 {
                     return iValue;
                 }

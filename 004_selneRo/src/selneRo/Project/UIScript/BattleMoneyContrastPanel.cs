@@ -1,4 +1,5 @@
 using System;
+using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;

@@ -44,7 +44,7 @@ namespace selneRo.Project.UIScript
             if (xData != null)
             {
                 this.enabled = xData.enabled;
-                playerTag = xData.playerTag;
+                playerTag = (PlayerTag)xData.playerTag;
                 iconSprites = xData.iconSprites;
                 numLabels = xData.numLabels;
                 // The loop copies into the existing six-element array instead of replacing it. An

@@ -4,6 +4,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;

@@ -5,6 +5,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Camera;
 using galvaTra.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.Helper;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -170,8 +171,8 @@ namespace selneRo.Project.UIScript
         void ClickCallBack(SetterEnum se)
         {
             // The chosen setting is written to both the quality model and the setter.
-            QualityManager.GetInstance().QualityModel = se;
-            QualityManager.GetInstance().QualitySetter = se;
+            QualityManager.GetInstance().QualityModel = (EffectQuality)se;
+            QualityManager.GetInstance().QualitySetter = (EffectQuality)se;
         }
 
 

@@ -278,6 +278,10 @@ public enum BattleEndAwardType
     LadderHonor = 1,
     CorpsScore = 2,
     LeagueScore = 3,
+    // The names the ladder end panel uses.
+    COIN = Coin,
+    HONOUR = LadderHonor,
+    CORPS_CONTRIBUTION = CorpsScore,
 }
 
 public enum LoadingShowType

@@ -62,7 +62,7 @@ namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor
         public int DropID; //掉落宝箱
         public int DropPercent;    //掉落概率
         public int CruelShake; //暴击抖动
-        DynamicCharactorCombatData(){}
+        public DynamicCharactorCombatData(){}
         public DynamicCharactorCombatData(DynamicCharactorCombatData data)
         {
             CopyFrom(data);

@@ -8,7 +8,7 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
     {
         public BattleNoticeDefine.TypeDefine type = BattleNoticeDefine.TypeDefine.DEFAULT;
         public int noticeID;
-        public int defineID;
+        public BattleNoticeDefine.DefineID defineID;
         public int attackID;
         public int defendID;
         public int attackTeamID;

@@ -17,6 +17,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         public int HeadFrame = 0;
         public int corpsIconID = 0;
         public int corpsServerID = 0;
+        public string corpsName = string.Empty;
         public CharHeroData combatHero = null;
 
         public void setCharInfo(int id, string name)

@@ -123,9 +123,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             get { return mVisibleMask.Value; }
         }
 
-        public Animation animation
+        /// <summary>
+        /// The unit's animation controller (plays clips and raises their key events).
+        /// </summary>
+        public galvaTra.GameObjectController.AnimationController.BasicAnimationController animation
         {
-            get { return gameObject != null ? gameObject.GetComponentInChildren<Animation>() : null; }
+            get { return gameObject != null ? gameObject.GetComponentInChildren<galvaTra.GameObjectController.AnimationController.BasicAnimationController>() : null; }
         }
 
         public float Life
@@ -197,6 +200,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
+        /// A state-machine parameter (FSMParameter) is kept among the states under its number.
+        /// </summary>
+        public void SetState(uint state, bool value)
+        {
+            SetState((int)state, value);
+        }
+
+        /// <summary>
         /// Returns whether the state is known, and its value in bValue.
         /// </summary>
         public bool GetState(int state, ref bool bValue)
@@ -236,13 +247,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         /// <summary>
         /// Sets the unit's target. With bNotify the level hears of the new target; with bLock the
-        /// choice is the player's own and counts on the target's lock count.
+        /// choice is the player's own and counts on the target's lock count. Returns whether the
+        /// target changed.
         /// </summary>
-        public void ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify, bool bLock)
+        public bool ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify, bool bLock)
         {
             DynamicCharactor last = m_CurrentEnemy.Value;
             if (last == enemy)
-                return;
+                return false;
             if (bLock && last != null)
                 last.LockedCount.ValueInt = Mathf.Max(0, last.LockedCount.ValueInt - 1);
             m_CurrentEnemy.Value = enemy;
@@ -250,6 +262,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 enemy.LockedCount.ValueInt = enemy.LockedCount.ValueInt + 1;
             if (bNotify)
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_ACTOR_NEWCURRENTTARGET, this, null);
+            return true;
         }
 
         public void SetActorVisible(int mask)

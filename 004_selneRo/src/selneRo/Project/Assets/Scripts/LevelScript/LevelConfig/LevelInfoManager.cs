@@ -54,6 +54,11 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         public int ExposeRate = 100;
         public float FlashCD = 180f;
         public float Flash5V5CD = 150f;
+        public float FlashDLD5V5CD = 150f;
+        public float FlashRELAX5V5CD = 150f;
+        /// <summary>Flash holds two charges instead of one.</summary>
+        public bool DoubleFlash = false;
+        public bool bShowAIobjectCollider = false;
         public int NextGameTime = 0;
         public float NextGameBeginTime = 0f;
 
@@ -152,6 +157,14 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_PlayerHeros.Clear();
             LevelEventManager.GetInstance().BattleGold = 0;
             selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.ResetScores();
+        }
+
+        /// <summary>
+        /// The item of this battle's shop with that id, or null.
+        /// </summary>
+        public ShopItemData findShopItem(int itemId)
+        {
+            return CurrentShopList.Find(data => data.ID == itemId);
         }
 
         public bool GetSpawnObject(int spawnPointID, ref GameObject spawnObject)

@@ -7,5 +7,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
     {
         Attack = 1,     //攻击
         Defend = 2,     //防御
+        // The names the minimap ping uses: an enemy ping is an attack call, one on the own side a defence call.
+        AlarmType_Enemy = Attack,
+        AlarmType_Self = Defend,
     }
 }

@@ -143,6 +143,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             TSingleton<OBRecordSystem>.GetInstance().m_onPlayFrame = bListen ? new OBRecordSystem.OnPlayFrame(Dispatch) : null;
         }
 
+        /// <summary>
+        /// Readies the strategy for the level just entered: a fresh event processor, and the
+        /// combat server's notices heard.
+        /// </summary>
+        public void InitStrategy()
+        {
+            EventProcesser = new CombatEventProcesser();
+            Listen(true);
+        }
+
         private Dictionary<CombatNotify, Action<JsonData>> m_Handlers = null;
 
         private Action<JsonData> _HandlerOf(CombatNotify id)
@@ -209,6 +219,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                             {
                                 CombatCharInfo info = new CombatCharInfo();
                                 info.setCharInfo(_Int(chars[j], "char"), (string)chars[j]["name"]);
+                                if (chars[j].Keys.Contains("corpsName"))
+                                    info.corpsName = (string)chars[j]["corpsName"];
                                 team.setCharInfo(info);
                             }
                             teams.Add(team);

@@ -6,7 +6,6 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic;
 using selneRo.Project.UIScript;
 using System;
-using Logger = selneRo.Project.Assets.Scripts.LogSystem.LogSystem;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;

@@ -1,7 +1,6 @@
 #define _DEBUG_LOGIC 
 
 using System;
-using Account.Server.Interface.Message_Tag;
 using selneRo.DataManager.Stroe;
 using selneRo.GameLogic;
 using UnityEngine;

@@ -210,7 +210,7 @@ public class HallActivityPanelCtrl
     {
         bool hasTips = false;
         if (TempPresellActivityPanel.hasTempPresellActivity
-         && TSingleton<ButtonTeachManager>.GetInstance().mButtonTeach == ButtonTeachManager.ButtonTeach.Default)
+         && TSingleton<ButtonTeachManager>.GetInstance().mButtonTeach == ButtonTeachType.None)
         {
             if (TempPresellActivityPanel.IsShow())
             {

@@ -270,7 +270,7 @@ public class HeroInfoPanel : MonoBehaviour
         int propType = 0;
         // If the actor has no auto-regenerate flag stored, the method returns here, so the rage
         // regen row stays visible with its previous text instead of being updated or hidden.
-        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.EACT_PARAM_AUTOREGENERATEFLAG, out propType))
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_XP_TIME_GROW_ADD, out propType))
         {
             return;
         }
@@ -326,13 +326,13 @@ public class HeroInfoPanel : MonoBehaviour
         switch ((EACTORDATA)attributeInfo.id)
         {
             //Xp
-            case EACTORDATA.EACT_PARAM_CURXP:
+            case EACTORDATA.HERO_CURR_XP:
                 heroXP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_MAXXP:
+            case EACTORDATA.HERO_CURR_XP_LIMIT:
                 heroMaxXP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_XPREGENERATERATE:
+            case EACTORDATA.HERO_XP_TIME_GROW_ADD:
                 heroRegenXP = attributeInfo.attributteNum;
                 break;
         }
@@ -340,95 +340,95 @@ public class HeroInfoPanel : MonoBehaviour
         switch ((EACTORDATA)attributeInfo.id)
         {
             //Hp
-            case EACTORDATA.EACT_PARAM_CURLIFE:
+            case EACTORDATA.HERO_CURR_HP:
                 heroHP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_MAXLIFE:
+            case EACTORDATA.HERO_CURR_HP_LIMIT:
                 heroMaxHP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_LIFEREGENERATERATE:
+            case EACTORDATA.HERO_BASIC_HP_REGEN_ADD:
                 heroRegenHP = attributeInfo.attributteNum;
                 break;
 
             //Mp
-            case EACTORDATA.EACT_PARAM_CURMAGIC:
+            case EACTORDATA.HERO_CURR_MP:
                 heroMP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_MAXMAGIC:
+            case EACTORDATA.HERO_CURR_MP_LIMIT:
                 heroMaxMP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_MAGICREGENERATERATE:
+            case EACTORDATA.HERO_BASIC_MP_REGEN_ADD:
                 heroRegenMP = attributeInfo.attributteNum;
                 break;
 
             //护甲穿透
-            case EACTORDATA.EACT_PARAM_ARMOR_PENETRATION:
+            case EACTORDATA.HERO_CURR_ARMOR_PEN:
                 armorPen = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_ARMOR_PENETRATION_RATIO:
+            case EACTORDATA.HERO_CURR_ARMOR_PEN_RAT:
                 armorPenRat = attributeInfo.attributteNum;
                 break;
             //法术穿透
-            case EACTORDATA.EACT_PARAM_MAGIC_PENETRATION:
+            case EACTORDATA.HERO_CURR_MAGIC_PEN:
                 magicPen = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.EACT_PARAM_MAGIC_PENETRATION_RATIO:
+            case EACTORDATA.HERO_CURR_MAGIC_PEN_RAT:
                 magicPenRat = attributeInfo.attributteNum;
                 break;
         }
 
         switch ((EACTORDATA)attributeInfo.id)
         {
-            case EACTORDATA.EACT_PARAM_ATTACKPOWER: //物理攻击力
+            case EACTORDATA.HERO_CURR_AD: //物理攻击力
                 if (heroADNumLabel != null)
                 {
                     heroADNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_MAGICATTACKPOWER: //法术攻击力
+            case EACTORDATA.HERO_CURR_AP: //法术攻击力
                 if (heroAPNumLabel != null)
                 {
                     heroAPNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_ARMOR: //物理防御力
+            case EACTORDATA.HERO_CURR_ARMOR: //物理防御力
                 if (heroArmorNumLabel != null)
                 {
                     heroArmorNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_MAGICARMOR: //法术防御力
+            case EACTORDATA.HERO_CURR_SPELL_BLOCK: //法术防御力
                 if (heroSpellBlockNumLabel != null)
                 {
                     heroSpellBlockNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_ATTACKSPEED: //攻击速度
+            case EACTORDATA.HERO_CURR_ATK_SPEED: //攻击速度
                 if (heroATKSpeedNumLabel != null)
                 {
                     // Attack speed arrives scaled by 1000, so 1250 shows as "1.25".
                     heroATKSpeedNumLabel.text = (attributeInfo.attributteNum / 1000.0f).ToString("0.00");
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_MOVESPEED: //移动速度
+            case EACTORDATA.HERO_CURR_MOVE_SPEED: //移动速度
                 if (heroMoveSpeedNumLabel != null)
                 {
                     heroMoveSpeedNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_AUTOAIDRATE: //吸血率
+            case EACTORDATA.HERO_CURR_HEALTH_STEALTH: //吸血率
                 if (heroHSNumLabel != null)
                 {
                     heroHSNumLabel.text = string.Format("{0}%", attributeInfo.attributteNum.ToString());
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_MAGICAIDRATE: //技能吸血率
+            case EACTORDATA.HERO_CURR_SPELL_VAMP: //技能吸血率
                 if (heroSVNumLabel != null)
                 {
                     heroSVNumLabel.text = string.Format("{0}%", attributeInfo.attributteNum.ToString());
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_MAGICCOOLDOWN: //技能冷却降低
+            case EACTORDATA.HERO_CURR_CD: //技能冷却降低
                 if (heroCDNumLabel != null)
                 {
                     // The value is an int, so "0.00" prints two zero decimals, as in 15 shown as
@@ -436,20 +436,20 @@ public class HeroInfoPanel : MonoBehaviour
                     heroCDNumLabel.text = string.Format("{0}%", attributeInfo.attributteNum.ToString("0.00"));
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_TOUGHNESS: //韧性
+            case EACTORDATA.HERO_CURR_TOUGHNESS: //韧性
                 if (heroToughNumLabel != null)
                 {
                     heroToughNumLabel.text = string.Format("{0}", attributeInfo.attributteNum.ToString());
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_CRIT: //暴击率
+            case EACTORDATA.HERO_CURR_CRI_PRO: //暴击率
                 if (heroCRINumLabel != null)
                 {
                     // Crit arrives scaled by 100, so 2550 shows as "25.5%".
                     heroCRINumLabel.text = string.Format("{0}%", (attributeInfo.attributteNum / 100.0f).ToString());
                 }
                 break;
-            case EACTORDATA.EACT_PARAM_ATTACKDISTANCE://普通攻击距离
+            case EACTORDATA.HERO_ATTACK_DISTANCE://普通攻击距离
                 if (heroATKDisNumLabel != null)
                 {
                     heroATKDisNumLabel.text = string.Format("{0}", attributeInfo.attributteNum.ToString());

@@ -123,12 +123,18 @@ public class NGUIBasePanel : MonoBehaviour
     }
 
     /// <summary>
-    /// The component T of the child at a path below the panel, or null.
+    /// The component T of the child at a path below the panel, or null; a missing one is logged
+    /// unless logMissing is false.
     /// </summary>
-    public T GetWidget<T>(string path) where T : Component
+    public T GetWidget<T>(string path, bool logMissing = true) where T : Component
     {
         Transform child = transform.Find(path);
-        return child != null ? child.GetComponent<T>() : null;
+        T widget = child != null ? child.GetComponent<T>() : null;
+        if (widget == null && logMissing)
+        {
+            Debug.LogWarning(string.Format("{0}: no {1} at {2}", name, typeof(T).Name, path));
+        }
+        return widget;
     }
 
     /// <summary>

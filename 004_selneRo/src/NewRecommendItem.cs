@@ -378,7 +378,7 @@ public class NewRecommendItem : MonoBehaviour
             if(mMenuPanel != null)
             {
                 StoreLuckyPackagePanel.defaultStoreItemID = mStore.ItemID;
-                mMenuPanel.ChangeState(StoreMenuPanel.STATE.LuckyPackage);
+                mMenuPanel.ChangeState((int)selneRo.GameLogic.Store.StorePanelState.LuckyPackage);
             }
         }
         else if(lBattleProp.ClassType == PropClassType.PACKAGE)
@@ -386,7 +386,7 @@ public class NewRecommendItem : MonoBehaviour
             if (mMenuPanel != null)
             {
                 StorePackagePanel.defaultStoreItemID = mStore.ItemID;
-                mMenuPanel.ChangeState(StoreMenuPanel.STATE.Package);
+                mMenuPanel.ChangeState((int)selneRo.GameLogic.Store.StorePanelState.Package);
             }
         }
         else

@@ -6,6 +6,7 @@ using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.GameLogic.Store;
+using static selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using cybeZo;

@@ -16,7 +16,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
         {
             None = 0,
             Hero = 1, HERO = 1, ROLE = 1, CHARACTOR = 1, ST_HERO = 1, eHero = 1, BT_HERO = 1, STORE_BELONING_ROLE = 1,
-            Weapon = 2, WEAPON = 2, STORE_BELONING_WEAPON = 2, eWeapon = 2,
+            Weapon = 2, WEAPON = 2, STORE_BELONING_WEAPON = 2, eWeapon = 2, WeaponMode = 2,
             Gem = 3, Fuwen = 3, ITEM_INSCRIPTION = 3,
             GEM_HOLE = 4,
             HeroSkin = 5, HEROSKIN = 5, SKIN = 5, Skin = 5, ACTOR = 5, ST_HERO_SKIN = 5, HERO_SKIN = 5, eHeroSkin = 5, SkinUnlock = 5, TYPE_5 = 5,

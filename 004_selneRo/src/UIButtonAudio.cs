@@ -23,7 +23,7 @@ public class UIButtonAudio : MonoBehaviour
         {
             // && binds tighter than ||, so this reads as (enter and OnHoverEnter) or (exit and
             // OnHoverExit).
-            if (isOver && trigger == XDataUIButtonAudio.Trigger.OnHoverEnter || !isOver && trigger == XDataUIButtonAudio.Trigger.OnHoverExit)
+            if (isOver && trigger == XDataUIButtonAudio.Trigger.OnMouseOver || !isOver && trigger == XDataUIButtonAudio.Trigger.OnMouseOut)
             {
                 TSingleton<AudioController>.GetInstance().PlayAudio(AudioID);
             }

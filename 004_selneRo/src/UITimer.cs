@@ -171,8 +171,8 @@ public class UITimer : MonoBehaviour
         if (null != datatimer)
         {
             enabled = datatimer.enabled;
-            CurrentTimeType = datatimer.CurrentTimeType;
-            CurrentTimeFormat = datatimer.CurrentTimeFormat;
+            CurrentTimeType = (TimeType)datatimer.CurrentTimeType;
+            CurrentTimeFormat = (TimeFormat)datatimer.CurrentTimeFormat;
             onChanged = datatimer.onChanged;
         }
     }

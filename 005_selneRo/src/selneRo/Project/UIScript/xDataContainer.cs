@@ -329,6 +329,13 @@ public enum UITipsTypeDefine
     WeaponChip = 4,//武器碎片
     LuckyStone = 5,//幸运石
     GemStone = 6,//宝石碎片
+    RankRefreshTime = 7, // the tip kinds UITipsDisplay names, after the currencies
+    TacticsDesc = 8,
+    MyCorpsCDTime = 9,
+    OB_WarTime = 10,
+    OB_EnterTime = 11,
+    OB_ForBidenWord = 12,
+    Gem_AttrAdd = 13,
 }
 
 

@@ -38,6 +38,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             GOLD_COINS = USER_CREDIT,
             TICKET = USER_CREDIT,
             CHARGE = USER_CREDIT,
+            E_ACCOUNT_RMBYuan = USER_CREDIT,
             GOLD = USER_GOLD,
             COIN = USER_GOLD,
             GOLD_CASH = USER_GOLD,

@@ -59,6 +59,20 @@ public class ThirdPtfMgr : MonoBehaviour
     }
 
     /// <summary>
+    /// Publishing channels the charge rows tell apart (GetChannelType), the same channels and
+    /// values as ThirdPtfLocationType: LOCAL is the SDK's 0, the game's own charge.
+    /// </summary>
+    public enum ChannelType
+    {
+        CHANNEL_LOCAL = (int)selneRo.GameLogic.Others.ChargeSystem.ThirdPtfLocationType.THIRD_PTF_NONE,
+        CHANNEL_YYB_M = (int)selneRo.GameLogic.Others.ChargeSystem.ThirdPtfLocationType.THIRD_PTF_YYB_ANDROID,
+        CHANNEL_MYCARD_TW = (int)selneRo.GameLogic.Others.ChargeSystem.ThirdPtfLocationType.THIRD_PTF_TAIWAN_MM,
+        CHANNEL_MYCARD_HK = (int)selneRo.GameLogic.Others.ChargeSystem.ThirdPtfLocationType.THIRD_PTF_TAIWAN_GASH,
+        CHANNEL_MYCARD_HK2 = (int)selneRo.GameLogic.Others.ChargeSystem.ThirdPtfLocationType.THIRD_PTF_TAIWAN_ONESTORE,
+        CHANNEL_RALEWAY = (int)selneRo.GameLogic.Others.ChargeSystem.ThirdPtfLocationType.THIRD_PTF_TAIWAN_WR,
+    }
+
+    /// <summary>
     /// Instance wrapper around the static ThirdPtf.VoiceHelper, so callers can hold it through
     /// getVoiceHelper; it keeps no state of its own.
     /// </summary>

@@ -5,7 +5,7 @@ namespace selneRo
 {
     /// <summary>
     /// A charge item as the charge list shows it: its table row, what the player may still buy of it,
-    /// the diamonds it really gives and its row colour.
+    /// the bonus diamonds it gives over its base and its row colour.
     /// </summary>
     public class DynamicChargeData
     {

@@ -32,6 +32,9 @@ namespace selneRo.DataManager
                     data.DiamondPrice = Convert.ToInt32(reader["DiamondPrice"]);
                     data.GoldPrice = Convert.ToInt32(reader["GoldPrice"]);
                     data.Credit = Convert.ToInt32(reader["Credit"]);
+                    data.NormalCredit = reader["NormalCredit"] != null ? Convert.ToInt32(reader["NormalCredit"]) : data.Credit;
+                    data.Recommendation = reader["Recommendation"] == "1";
+                    data.EffectName = reader["EffectName"] ?? string.Empty;
                     data.Icon = reader["Icon"] ?? string.Empty;
                     data.ShortDesc = reader["ShortDesc"] ?? string.Empty;
                     data.Name = reader["Name"] ?? string.Empty;

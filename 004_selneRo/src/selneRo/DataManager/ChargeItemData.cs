@@ -12,6 +12,12 @@ namespace selneRo.DataManager
         public int GoldPrice;
         /// <summary>Diamonds the item gives.</summary>
         public int Credit;
+        /// <summary>Diamonds the price buys without a bonus (the table's NormalCredit, else Credit).</summary>
+        public int NormalCredit;
+        /// <summary>The row shows its "recommended" mark.</summary>
+        public bool Recommendation;
+        /// <summary>Name of the effect child the row shows; empty for none.</summary>
+        public string EffectName = string.Empty;
         public string Icon = string.Empty;
         public string ShortDesc = string.Empty;
         public string Name = string.Empty;

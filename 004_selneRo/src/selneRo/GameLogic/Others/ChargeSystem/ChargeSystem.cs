@@ -138,7 +138,7 @@ namespace selneRo.GameLogic.Others.ChargeSystem
             m_boughtTimes.TryGetValue(data.ID, out bought);
             dyn.IsLimitedItem = limit > 0;
             dyn.CurCanBuyTime = Math.Max(0, limit - bought);
-            dyn.RealAddCredit = data.Credit;
+            dyn.RealAddCredit = data.Credit - data.NormalCredit;
             return dyn;
         }
     }

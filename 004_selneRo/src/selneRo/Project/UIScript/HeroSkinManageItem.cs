@@ -9,6 +9,7 @@ using selneRo;
 using selneRo.DataManager;
 using selneRo.GameLogic;
 using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using cybeZo;

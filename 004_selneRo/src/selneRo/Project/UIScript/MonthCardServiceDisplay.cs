@@ -63,7 +63,7 @@ namespace selneRo.Project.UIScript
             XDataMonthCardServiceDisplay data = GetComponent<XDataMonthCardServiceDisplay>();
             if (data != null)
             {
-                serviceType = data.serviceType;
+                serviceType = (MonthCardServiceType)data.serviceType;
                 lbRemainTime = data.lbRemainTime;
                 mHaveTag = data.haveTag;
                 mNoHaveTag = data.noHaveTag;

@@ -12,6 +12,12 @@ public enum ShowState
 	ShowHeroOnly,
 	ShowHeroDesc,
 	ShowHeroAndSkill,
+	// HeroDescription's spellings: root hidden, picture, description, skills; Skin shows the picture
+	None = ShowNothing,
+	HeroPicture = ShowHeroOnly,
+	HeroHead = ShowHeroDesc,
+	SkillInfo = ShowHeroAndSkill,
+	Skin = ShowHeroOnly,
 }
 
 public enum HighLightType
@@ -70,6 +76,10 @@ public enum UsePageDes
     SelectHeroPage = 0,
     StorePage,
     HeroManage,
+    // HeroDescription's spellings of the host pages
+    StoreAvatarPage = StorePage,
+    HeroManagePage = HeroManage,
+    Hero = HeroManage,
 }
 
 /// <summary>

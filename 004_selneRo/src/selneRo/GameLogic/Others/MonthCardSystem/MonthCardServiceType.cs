@@ -1,13 +1,15 @@
 namespace selneRo.GameLogic.Others.MonthCardSystem
 {
-    /// <summary>Services a month card gives; two spellings share a value.</summary>
+    /// <summary>
+    /// Month card services, numbered as the display placeholder's XMonthCardServiceType (Power 1,
+    /// CombatAward 2, WinCard 3), which the service display takes by value; the card kinds follow.
+    /// </summary>
     public enum MonthCardServiceType
     {
-        Power = 0,
-        single = 1,
-        married = 2,
+        Power = 1, back = 1,
+        auction = 2,
         win = 3, winning = 3,
-        back = 4,
-        auction = 5,
+        single = 4,
+        married = 5,
     }
 }

@@ -182,9 +182,9 @@ namespace selneRo.Project.UIScript {
 		private void OnClickJump(GameObject go)
 		{
 			// 跳转礼包
-			UIJumpStateManager.Instance.packageInitPanelState = PackageType.Presell;
+			UIJumpStateManager.GetInstance().packageInitPanelState = PackageType.Presell;
 
-			GameStateManager.Instance.ChangeState(GameState.UINewStateProfile);
+			GameStateManager.GetInstance().ChangeState(GameState.UINewStateProfile);
 
 			Hide();
 		}

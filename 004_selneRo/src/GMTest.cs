@@ -173,7 +173,7 @@ public class GMTest : MonoBehaviour
             int step = 0;
             if (int.TryParse(strStep, out step))
             {
-                cybeZo.TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.GetInstance().CurStep = step;
+                cybeZo.TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.GetInstance().CurStep = (short)step;
             }
         }
         GUILayout.EndHorizontal();

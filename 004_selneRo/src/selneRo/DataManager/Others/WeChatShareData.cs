@@ -17,6 +17,11 @@ namespace selneRo.DataManager.Others
         public Color OutlineColor;
         public int OutlinePixel;
 
+        /// <summary>
+        /// The row's ID attribute (MainKey).
+        /// </summary>
+        public int ID { get { return MainKey; } }
+
         protected override bool _Load(XmlNode node)
         {
             HeroID = _Int(node, "HeroID");

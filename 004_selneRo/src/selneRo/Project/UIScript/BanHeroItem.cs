@@ -21,7 +21,7 @@ namespace selneRo.Project.UIScript
             if (null != pXDataBanHeroItem)
             {
                 this.enabled = pXDataBanHeroItem.enabled;
-                this.teamType = pXDataBanHeroItem.teamType;
+                this.teamType = (TeamType)pXDataBanHeroItem.teamType;
                 this.slotIndex = pXDataBanHeroItem.slotIndex;
                 this.heroIcon = pXDataBanHeroItem.heroIcon;
             }

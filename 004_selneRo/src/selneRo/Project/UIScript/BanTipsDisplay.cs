@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.Events;
-using UnityEngine.EventSystems;
 using System.Collections.Generic;
 using selneRo.Project.Assets.Scripts.Utility;
 using cybeZo;

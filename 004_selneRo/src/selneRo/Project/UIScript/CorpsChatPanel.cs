@@ -1,6 +1,5 @@
 namespace selneRo.Project.UIScript
 {
-    using Data;
     using UnityEngine;
     using selneRo.GameLogic.GameHallLogic.Chat;
     using selneRo.GameLogic.GameHallLogic.ChatSystem;

@@ -32,7 +32,7 @@ namespace selneRo.Project.UIScript
             if (null != XInfo)
             {
                 this.enabled = XInfo.enabled;
-                teamType = XInfo.teamType;
+                teamType = (TeamType)XInfo.teamType;
                 seatPosition = XInfo.seatPosition;
                 heroIcon = XInfo.heroIcon;
                 objConfirmState = XInfo.objConfirmState;

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using cybeZo;
 using UnityEngine.Events;
 
@@ -9,6 +10,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         public int PlayerCharID;
         public int SeatPosition;
         public TeamType teamType;
+        /// <summary>Heroes the player may play, as the server lists them for hero swaps.</summary>
+        public List<int> OwnHeroList = new List<int>();
 
         private TSimpleNotifier<int> m_selectHeroID = new TSimpleNotifier<int>();
         private TSimpleNotifier<bool> m_confirm = new TSimpleNotifier<bool>();

@@ -183,6 +183,18 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 return m_players.Exists(p => p.PlayerCharID != me && p.SelectHeroID == heroID && heroID != 0);
             }
 
+            /// <summary>
+            /// A swap with charID works both ways: I may play their hero and they may play mine.
+            /// </summary>
+            public bool HaveSameHero(int charID, int myHeroID, int otherHeroID)
+            {
+                BanPlayerInfo other = GetPlayerInfo(charID);
+                if (other == null || myHeroID == 0 || otherHeroID == 0 || myHeroID == otherHeroID)
+                    return false;
+                bool iHave = TSingleton<UserData>.GetInstance().CanUseHeroList.Exists(h => h.hero_id == otherHeroID);
+                return iHave && other.OwnHeroList.Contains(myHeroID);
+            }
+
             public List<BanPlayerInfo> GetTeam(TeamType team)
             {
                 return m_players.FindAll(p => p.teamType == team);

@@ -136,6 +136,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 info.teamType = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
                 info.SetSelectHero(HallRequest.GetInt(p, "heroID"));
                 info.SetConfirm(HallRequest.GetBool(p, "confirm"));
+                info.OwnHeroList = HallRequest.GetList(p, "ownHeroes").ConvertAll(j => (int)j);
                 players.Add(info);
             }
             BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();

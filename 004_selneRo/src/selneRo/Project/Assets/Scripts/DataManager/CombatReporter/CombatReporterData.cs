@@ -19,6 +19,10 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
         public bool IsDouble;
         public bool IsIdle;
         public bool isCorpsTeam;
+        /// <summary>
+        /// Set when the report is opened from the league; LeagueResultPanel.OnCheck shows its popup once and clears it.
+        /// </summary>
+        public bool isShowInLeague;
         public int MVPCharID;
         public int LoseMVPCharID;
         public CampType winCamp = CampType.Sentinel;

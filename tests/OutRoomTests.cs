@@ -1,0 +1,105 @@
+// Tests of the ban-pick prompts (group outRoom): BanTipsDisplay and its states follow the
+// server's ban-pick messages as BanSelHeroSystem hands them to BanSelHeroModel.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class OutRoomTests : IDisposable
+{
+    readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
+
+    public OutRoomTests()
+    {
+        Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
+        TSingleton<UserData>.GetInstance().charId = 1;
+        TSingleton<BanSelHeroSystem>.GetInstance();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<BanSelHeroSystem>.GetInstance().Dispose();
+        TSingleton<BanSelHeroSystem>.Destory();
+        TSingleton<BanSelHeroModel>.Destory();
+        TSingleton<UserData>.Destory();
+        HallRequest.Sender = null;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    static void Dispatch(int msg, string json)
+    {
+        HallRequest.Dispatch(msg, JsonMapper.ToObject(json));
+    }
+
+    // B22: the ban prompt shows on the banning side only; in the pick phase the confirm button
+    // shows for me while I may pick, sends the confirm of my pick, and goes once my pick is locked.
+    [Fact]
+    public void BanTips_FollowTheBanPickPhases()
+    {
+        Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
+            "{\"charID\":1,\"seat\":0,\"team\":1,\"ownHeroes\":[10,20]},{\"charID\":2,\"seat\":1,\"team\":1,\"ownHeroes\":[10,20]}," +
+            "{\"charID\":3,\"seat\":0,\"team\":2}]}");
+        GameObject root = new GameObject("BanTips");
+        BanTipsDisplay tips = root.AddComponent<BanTipsDisplay>();
+        tips.objFriendBanTips = Child(root, "Friend");
+        tips.objEnemyBanTips = Child(root, "Enemy");
+        tips.objSelectTips = Child(root, "Select");
+        tips.objTopTime = Child(root, "Top");
+        tips.objConfirmBtn = Child(root, "Confirm");
+        tips.objConfirmBtn.SetActive(false);
+
+        Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":3,\"limit\":15}");
+        Assert.True(tips.objTopTime.activeSelf);
+        Assert.True(tips.objEnemyBanTips.activeSelf);
+        Assert.False(tips.objFriendBanTips.activeSelf);
+        Assert.False(tips.objConfirmBtn.activeSelf);
+
+        Dispatch(BanSelHeroSystem.MSG_SEL_OPERATORS, "{\"players\":[1,2],\"limit\":20}");
+        Assert.False(tips.objEnemyBanTips.activeSelf);
+        Assert.True(tips.objSelectTips.activeSelf);
+        Assert.True(tips.objConfirmBtn.activeSelf);
+        TSingleton<BanSelHeroSystem>.GetInstance().HeroSelection.SelectHero(10);
+        UIEventListener.Get(tips.objConfirmBtn).onClick(tips.objConfirmBtn);
+        Assert.Equal(BanSelHeroSystem.MSG_CONFIRM, sent[sent.Count - 1].Key);
+        Assert.False((bool)sent[sent.Count - 1].Value["ban"]);
+        Assert.Equal(10, (int)sent[sent.Count - 1].Value["heroID"]);
+
+        Dispatch(BanSelHeroSystem.MSG_SEAT_STATE, "{\"charID\":1,\"heroID\":10,\"confirm\":true}");
+        Assert.False(tips.objConfirmBtn.activeSelf);
+
+        Dispatch(BanSelHeroSystem.MSG_SEL_OPERATORS, "{\"players\":[]}");
+        Assert.True(tips.objSelectTips.activeSelf);
+        Assert.True(tips.objTopTime.activeSelf);
+    }
+
+    // B22: a teammate's hero swap is offered only when each of us may play the other's hero.
+    [Fact]
+    public void HeroSwap_NeedsEachToOwnTheOthersHero()
+    {
+        Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
+            "{\"charID\":1,\"seat\":0,\"team\":1,\"heroID\":10},{\"charID\":2,\"seat\":1,\"team\":1,\"heroID\":20,\"ownHeroes\":[10,20]}," +
+            "{\"charID\":4,\"seat\":2,\"team\":1,\"heroID\":30,\"ownHeroes\":[30]}]}");
+        CharHeroData own = new CharHeroData();
+        own.hero_id = 20;
+        TSingleton<UserData>.GetInstance().CanUseHeroList.Add(own);
+        BanSelHeroModel.SelectInfo info = TSingleton<BanSelHeroModel>.GetInstance().GetSelectInfo();
+
+        Assert.True(info.HaveSameHero(2, 10, 20));
+        Assert.False(info.HaveSameHero(4, 10, 30));
+        Assert.False(info.HaveSameHero(9, 10, 20));
+    }
+}

@@ -45,8 +45,8 @@ public class OutRoomTests : IDisposable
         HallRequest.Dispatch(msg, JsonMapper.ToObject(json));
     }
 
-    // B22: the ban prompt shows on the banning side only; in the pick phase the confirm button
-    // shows for me while I may pick, sends the confirm of my pick, and goes once my pick is locked.
+    // B22: the ban prompt shows on the banning side only, with the confirm button on my turn; in the
+    // pick phase the confirm button shows while I may pick, sends my pick, and goes once it is locked.
     [Fact]
     public void BanTips_FollowTheBanPickPhases()
     {
@@ -62,8 +62,16 @@ public class OutRoomTests : IDisposable
         tips.objConfirmBtn = Child(root, "Confirm");
         tips.objConfirmBtn.SetActive(false);
 
-        Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":3,\"limit\":15}");
+        Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":1,\"limit\":15}");
         Assert.True(tips.objTopTime.activeSelf);
+        Assert.True(tips.objFriendBanTips.activeSelf);
+        Assert.True(tips.objConfirmBtn.activeSelf);
+        TSingleton<BanSelHeroSystem>.GetInstance().BanSelection.SelectHero(30);
+        UIEventListener.Get(tips.objConfirmBtn).onClick(tips.objConfirmBtn);
+        Assert.True((bool)sent[sent.Count - 1].Value["ban"]);
+        Assert.Equal(30, (int)sent[sent.Count - 1].Value["heroID"]);
+
+        Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":3,\"limit\":15}");
         Assert.True(tips.objEnemyBanTips.activeSelf);
         Assert.False(tips.objFriendBanTips.activeSelf);
         Assert.False(tips.objConfirmBtn.activeSelf);

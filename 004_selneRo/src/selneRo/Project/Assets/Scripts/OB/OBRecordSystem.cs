@@ -17,8 +17,7 @@ namespace selneRo.Project.Assets.Scripts.OB
     {
         public enum eRecordMode
         {
-            NORMAL = 0,
-            Combat = NORMAL,
+            None = 0,
             Record = 1,
             e_RecordMode = Record,
             clientPlayback = 2,
@@ -27,6 +26,9 @@ namespace selneRo.Project.Assets.Scripts.OB
             Replay = clientPlayback,
             REPLAY = clientPlayback,
             RecordPlayMode = clientPlayback,
+            // the callers' "battle report" mode: no confirm, chat or reconnect while a record plays
+            NORMAL = clientPlayback,
+            Combat = clientPlayback,
             PVG = clientPlayback,
             OB_Mode = 3,
             LIVE = OB_Mode,
@@ -118,7 +120,7 @@ namespace selneRo.Project.Assets.Scripts.OB
         public eRecordError RecordError = eRecordError.Unkonw;
 
         private TEventDispatcher<object> m_Events = new TEventDispatcher<object>();
-        private eRecordMode m_Mode = eRecordMode.NORMAL;
+        private eRecordMode m_Mode = eRecordMode.None;
         private List<CRecordInfo> m_Records = new List<CRecordInfo>();
         private List<Frame> m_Frames = new List<Frame>();
         private string m_ClientVersion = string.Empty;
@@ -147,7 +149,7 @@ namespace selneRo.Project.Assets.Scripts.OB
         public void Init()
         {
             m_bInit = true;
-            m_Mode = eRecordMode.NORMAL;
+            m_Mode = eRecordMode.None;
             if (!Directory.Exists(RecordDir))
                 Directory.CreateDirectory(RecordDir);
         }
@@ -236,7 +238,7 @@ namespace selneRo.Project.Assets.Scripts.OB
                 else if (!_Write(m_RecordFile))
                     _Error(eRecordError.WriteFileError);
             }
-            m_Mode = eRecordMode.NORMAL;
+            m_Mode = eRecordMode.None;
             m_Frames.Clear();
             m_Next = 0;
             m_Time = 0f;

@@ -1,0 +1,58 @@
+// Tests of outRoom's panels that come in with the interface manager's closure (ThirdPtfMgr):
+// the corps chat panel sends what is typed through ChatSystem.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.GameHallLogic.Chat;
+using selneRo.GameLogic.GameHallLogic.ChatSystem;
+using selneRo.GameLogic.Others;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class OutRoom2Tests : IDisposable
+{
+    readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
+
+    public OutRoom2Tests()
+    {
+        Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
+    }
+
+    public void Dispose()
+    {
+        TSingleton<ChatSystem>.Destory();
+        HallRequest.Sender = null;
+    }
+
+    // B13: the send button sends the typed line to the corps channel and clears the input; an
+    // empty input sends nothing.
+    [Fact]
+    public void CorpsChat_SendsTheTypedLineToTheCorps()
+    {
+        GameObject root = new GameObject("CorpsChatPanel");
+        root.SetActive(false);
+        XDataCorpsChatPanel data = root.AddComponent<XDataCorpsChatPanel>();
+        data.objSendBtn = new GameObject("Send");
+        data.objSendBtn.transform.parent = root.transform;
+        GameObject input = new GameObject("Input");
+        input.transform.parent = root.transform;
+        data.msgInput = input.AddComponent<UIInput>();
+        data.msgInput.label = input.AddComponent<UILabel>();
+        root.AddComponent<CorpsChatPanel>();
+        root.SetActive(true);
+
+        UIEventListener.Get(data.objSendBtn).onClick(data.objSendBtn);
+        Assert.Empty(sent);
+
+        data.msgInput.value = "gather at mid";
+        UIEventListener.Get(data.objSendBtn).onClick(data.objSendBtn);
+        Assert.Single(sent);
+        Assert.Equal(ChatSystem.MSG_CHAT, sent[0].Key);
+        Assert.Equal((int)ChatChannel.CorpsChar, (int)sent[0].Value["channel"]);
+        Assert.Equal("gather at mid", (string)sent[0].Value["content"]);
+        Assert.Equal(string.Empty, data.msgInput.value);
+    }
+}

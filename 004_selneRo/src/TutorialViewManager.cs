@@ -152,7 +152,7 @@ public class TutorialViewManager : MonoBehaviour
         BvEventProcess.Instance.CurActiveHero.GetState(selneRo.Project.Assets.Scripts.GameLogic.AppearanceStateManager.AppearanceStateMask.AppearanceMask_CanUseEquipFromBattle, ref bCanOpenShop);
         if (bCanOpenShop)
         {
-            selneRo.Project.UIScript.BattleShopPanel battleShopPanel = PlayerUIManager.UIManager.Instance.GetPanel<selneRo.Project.UIScript.BattleShopPanel>(selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine[selneRo.Project.UIScript.BattleShopPanel.ControlID], isNeedOpenObj: true);
+            selneRo.Project.UIScript.BattleShopPanel battleShopPanel = PlayerUIManager.UIManager.Instance.GetPanel<selneRo.Project.UIScript.BattleShopPanel>(selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine[selneRo.Project.UIScript.BattleShopPanel.ControlID], true);
             battleShopPanel.Show();
         }
     }

@@ -270,7 +270,7 @@ namespace cybeZo.Helper
             return Mathf.Max(fDistancePtX, 0);
         }
         // 判断与敌人间是否在半径距离内
-        public static bool DistanceInScopeWithBound(Vector3 pt1, float fBound1, Vector3 pt2, float fBound2,
+        public static bool DistanceInScopeWithBound(this Vector3 pt1, float fBound1, Vector3 pt2, float fBound2,
            float fScope)
         {
             Vector3 distanceVec3 = pt2 - pt1;

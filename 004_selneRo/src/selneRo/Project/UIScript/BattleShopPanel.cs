@@ -14,6 +14,9 @@ namespace selneRo.Project.UIScript {
 	/// selection, and freezes the joystick while open.
 	/// </summary>
 	public class BattleShopPanel : NGUIBasePanel {
+		// The panel's key in UIPrefabManager.UIDefine.
+		public const string ControlID = "BattleShopPanel";
+
 		//购买格子点击的音效ID
 		public int clickSlotSoundID;
 

@@ -236,13 +236,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         /// <summary>
         /// Sets the unit's target. With bNotify the level hears of the new target; with bLock the
-        /// choice is the player's own and counts on the target's lock count.
+        /// choice is the player's own and counts on the target's lock count. Returns whether the
+        /// target changed.
         /// </summary>
-        public void ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify, bool bLock)
+        public bool ChangeCurrentEnemy(DynamicCharactor enemy, bool bNotify, bool bLock)
         {
             DynamicCharactor last = m_CurrentEnemy.Value;
             if (last == enemy)
-                return;
+                return false;
             if (bLock && last != null)
                 last.LockedCount.ValueInt = Mathf.Max(0, last.LockedCount.ValueInt - 1);
             m_CurrentEnemy.Value = enemy;
@@ -250,6 +251,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 enemy.LockedCount.ValueInt = enemy.LockedCount.ValueInt + 1;
             if (bNotify)
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_ACTOR_NEWCURRENTTARGET, this, null);
+            return true;
         }
 
         public void SetActorVisible(int mask)

@@ -17,12 +17,15 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
 
-        public GameObject(string name)
+        public GameObject(string name) : this(name, true) { }
+
+        GameObject(string name, bool inScene)
         {
             this.name = name;
             m_Transform = new Transform();
             m_Transform.m_GameObject = this;
             m_Components.Add(m_Transform);
+            if (!inScene) return;
             m_Registered = true;
             Engine.RegisterGameObject(this);
         }
@@ -369,6 +372,21 @@ namespace UnityEngine
             foreach (var child in m_Transform.m_Children)
                 child.m_GameObject.CloneHierarchy(map, copy.m_Transform);
             return copy;
+        }
+
+        /// <summary>A prefab whose art is missing: a blank object, outside the scene (it never wakes), holding the script
+        /// named XData&lt;name&gt; (the prefab's placeholder script), else the script named as the prefab.</summary>
+        internal static GameObject PrefabPlaceholder(string name)
+        {
+            GameObject go = new GameObject(name, false);
+            Type t = Engine.FindTypeByName("XData" + name, typeof(MonoBehaviour)) ?? Engine.FindTypeByName(name, typeof(MonoBehaviour));
+            if (t != null && !t.IsAbstract)
+            {
+                var c = (Component)Activator.CreateInstance(t, true);
+                c.m_GameObject = go;
+                go.m_Components.Add(c);
+            }
+            return go;
         }
 
         internal void RegisterHierarchy()

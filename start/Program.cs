@@ -29,6 +29,7 @@ public static class Program
         }
         // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads.
         var uiRoot = new GameObject("UI Root (2D)");
+        uiRoot.AddComponent<NGUISize>();
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
         UnityEngine.Object.DontDestroyOnLoad(uiRoot);

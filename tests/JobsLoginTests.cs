@@ -1,0 +1,143 @@
+// Job B1 from the program's start: GameHallScene runs LoginProcessController, the account logs in at a local
+// publish server (a TcpListener here, answering in issue 7's frames), the server list opens SelectServerPanel and
+// a click on it picks the server and connects to it.
+using System;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using cybeZo;
+using LitJson;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class JobsLoginTests
+{
+    static void WriteFrame(NetworkStream s, RemoteManager.MessageId msgId, string body)
+    {
+        byte[] data = Encoding.UTF8.GetBytes(body);
+        int id = (int)msgId;
+        s.Write(new byte[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length,
+            (byte)(id >> 24), (byte)(id >> 16), (byte)(id >> 8), (byte)id }, 0, 8);
+        s.Write(data, 0, data.Length);
+    }
+
+    static int ReadFrame(NetworkStream s)
+    {
+        byte[] head = new byte[8];
+        for (int n = 0; n < 8; n += s.Read(head, n, 8 - n)) { }
+        byte[] body = new byte[(head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3]];
+        for (int n = 0; n < body.Length; n += s.Read(body, n, body.Length - n)) { }
+        JsonMapper.ToObject(Encoding.UTF8.GetString(body));
+        return (head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7];
+    }
+
+    static bool RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); ++i)
+        {
+            Engine.Run(1);
+            Thread.Sleep(5);
+        }
+        return done();
+    }
+
+    [Fact]
+    public void StartLogsInShowsTheServerListAndPicksAServer()
+    {
+        Engine.Reset();
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        TSingleton<UserData>.Destory();
+        TSingleton<ServerInfoManager>.Destory();
+        GameObject code = new GameObject("CodeUpdateManager");
+        code.SetActive(false);
+        code.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        code.SetActive(true);
+        new GameObject("ThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
+        new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
+        GameObject.Find("Camera").transform.parent = new GameObject("UI Root (2D)").transform;
+        UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root (2D)"));
+        new GameObject("NGUISize").AddComponent<NGUISize>();
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(code.GetComponent<CodeUpdateManager>()), 120));
+        // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).
+        var types = (System.Collections.Generic.Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(code.GetComponent<CodeUpdateManager>());
+        foreach (Type t in typeof(GameHallScene).Assembly.GetExportedTypes())
+        {
+            types[t.Name] = t;
+        }
+        Engine.Run(2);
+
+        HttpListener gateLookup = new HttpListener();
+        gateLookup.Prefixes.Add("http://127.0.0.1:8080/gate/");
+        TcpListener publish = new TcpListener(IPAddress.Loopback, 0);
+        TcpListener game = new TcpListener(IPAddress.Loopback, 0);
+        publish.Start();
+        game.Start();
+        try
+        {
+            int gamePort = ((IPEndPoint)game.LocalEndpoint).Port;
+            // The gate lookup at the settings' "Public" address names the publish gate.
+            gateLookup.Start();
+            int publishPort = ((IPEndPoint)publish.LocalEndpoint).Port;
+            gateLookup.BeginGetContext(ar =>
+            {
+                HttpListenerResponse rsp = gateLookup.EndGetContext(ar).Response;
+                byte[] gates = Encoding.UTF8.GetBytes("{\"gate1\":\"127.0.0.1:" + publishPort + "\",\"gate2\":\"\",\"gate3\":\"\"}");
+                rsp.OutputStream.Write(gates, 0, gates.Length);
+                rsp.Close();
+            }, null);
+            int loginId = 0, listId = 0;
+            Thread server = new Thread(() =>
+            {
+                try
+                {
+                NetworkStream s = publish.AcceptTcpClient().GetStream();
+                loginId = ReadFrame(s);
+                WriteFrame(s, RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
+                listId = ReadFrame(s);
+                WriteFrame(s, RemoteManager.MessageId.RSP_SERVER_LIST,
+                    "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
+                }
+                catch (SocketException)
+                {
+                }
+            });
+            server.IsBackground = true;
+            server.Start();
+
+            Application.LoadLevel("GameHallScene");
+            Assert.True(RunUntil(() => AndroidJavaObject.Calls.Contains("com.channel.sdk.ThirdPtf.SDKInit")));
+            // The broadcast panel's two labels (its art is missing).
+            BroadcastPanel broadcast = PlayerUIManager.UIManager.Instance.GetPanel<BroadcastPanel>(UIPrefabManager.UIDefine["BroadcastPrefab"], true);
+            broadcast.lbMsg = new GameObject("lbMsg").AddComponent<UILabel>();
+            typeof(BroadcastPanel).GetField("mHorizontalLabel", flags).SetValue(broadcast, new GameObject("horizontalLabel").AddComponent<UILabel>());
+            // The device's SDK answers its init (ThirdPtf.SDKInit) through the callback object.
+            new GameObject("SdkCallBack").AddComponent<ThirdPtfCallBack_Android>()
+                .OnGameSdkCallback("{\"callbackType\":\"InitSDK\",\"code\":0,\"data\":\"\"}");
+
+            Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>() != null));
+            Assert.Equal((int)RemoteManager.MessageId.REQ_LOGIN, loginId);
+            Assert.Equal((int)RemoteManager.MessageId.REQ_SERVER_LIST, listId);
+            Assert.Equal(LoginProcessResult.LPR_INPROCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);
+
+            PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>().SendMessage("OnClickSrv", (GameObject)null);
+            TcpClient gameClient = game.AcceptTcpClient();
+            Assert.True(RunUntil(() => RemoteManager.GetInstance().gameSocket.Isconnected()));
+            Assert.Equal(LoginProcessResult.LPR_SUCCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);
+            Assert.Equal(7, TSingleton<UserData>.GetInstance().serverId);
+            gameClient.Close();
+        }
+        finally
+        {
+            TSingleton<RemoteManager>.GetInstance().Dispose();
+            gateLookup.Close();
+            publish.Stop();
+            game.Stop();
+        }
+    }
+}

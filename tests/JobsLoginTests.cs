@@ -1,13 +1,17 @@
 // Job B1 from the program's start: GameHallScene runs LoginProcessController, the account logs in at a local
 // publish server (a TcpListener here, answering in issue 7's frames), the server list opens SelectServerPanel and
-// a click on it picks the server and connects to it.
+// a click on it picks the server and connects to it. Job B2: GameUpdateSystem fetches the update lists from the
+// settings' "Update" address (a local HttpListener here), downloads a zipped config, unzips it and checks its CRC.
 using System;
+using System.IO;
+using System.IO.Compression;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
 using System.Threading;
 using cybeZo;
 using LitJson;
+using Assets.GameScripts.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
@@ -138,6 +142,76 @@ public class JobsLoginTests
             gateLookup.Close();
             publish.Stop();
             game.Stop();
+        }
+    }
+
+    public class Host : MonoBehaviour
+    {
+    }
+
+    [Fact]
+    public void HotUpdateFetchesTheListsDownloadsUnzipsAndChecksTheCrc()
+    {
+        string persistent = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N"));
+        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", persistent);
+        Engine.Reset();
+        byte[] config = Encoding.UTF8.GetBytes("<RECORDS><RECORD Id=\"1\"/></RECORDS>");
+        MemoryStream zip = new MemoryStream();
+        using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
+        using (Stream entry = archive.CreateEntry("Extra.xml").Open())
+        {
+            entry.Write(config, 0, config.Length);
+        }
+        string crc = SevenZip.CRC.CalculateDigest(config, 0, (uint)config.Length).ToString("X");
+        var files = new System.Collections.Generic.Dictionary<string, byte[]>
+        {
+            { "/update/updatefest.txt", Encoding.UTF8.GetBytes("Update_9.9.9.9\n") },
+            { "/update/Update_9.9.9.9", Encoding.UTF8.GetBytes("configs/Extra.xml.zip," + crc + ",0," + zip.Length + "\n") },
+            { "/update/configs/Extra.xml.zip", zip.ToArray() },
+        };
+        HttpListener http = new HttpListener();
+        http.Prefixes.Add("http://127.0.0.1:8081/update/");
+        http.Start();
+        Thread server = new Thread(() =>
+        {
+            try
+            {
+                while (true)
+                {
+                    HttpListenerContext ctx = http.GetContext();
+                    byte[] body;
+                    ctx.Response.StatusCode = files.TryGetValue(ctx.Request.Url.AbsolutePath, out body) ? 200 : 404;
+                    if (body != null) ctx.Response.OutputStream.Write(body, 0, body.Length);
+                    ctx.Response.Close();
+                }
+            }
+            catch (HttpListenerException)
+            {
+            }
+            catch (ObjectDisposedException)
+            {
+            }
+        });
+        server.IsBackground = true;
+        server.Start();
+        try
+        {
+            PlayerPrefs.SetInt(GlobalDefine.GAME_UPDATELIST_VER, 3);
+            GameUpdateSystem update = Singleton<GameUpdateSystem>.GetInstance();
+            update.m_state = 0;
+            new GameObject("Update").AddComponent<Host>().StartCoroutine(update.doUpdate(null));
+            Assert.True(RunUntil(() => update.m_state == 1));
+
+            Assert.Equal(config, File.ReadAllBytes(Path.Combine(persistent, "Res/configs/Extra.xml")));
+            Assert.False(File.Exists(Path.Combine(persistent, "Res/configs/Extra.xml.zip")));
+            Assert.True(update.isConfigUpdated());
+            Assert.Equal(3, PlayerPrefs.GetInt(GameUpdateSystem.GAME_UPDATELIST_VER_OLD));
+        }
+        finally
+        {
+            http.Close();
+            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", null);
+            Engine.Reset();
         }
     }
 }

@@ -27,11 +27,12 @@ public static class Program
             }
             new GameObject(name.Substring(name.LastIndexOf('.') + 1)).AddComponent(type);
         }
-        // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads.
+        // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
+        // across scene loads.
         var uiRoot = new GameObject("UI Root (2D)");
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
-        UnityEngine.Object.DontDestroyOnLoad(uiRoot);
+        uiRoot.AddComponent<NGUISize>();
         Engine.Run(frames);
         Console.WriteLine("ran " + frames + " frames");
         return 0;

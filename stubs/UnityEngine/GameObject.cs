@@ -375,11 +375,13 @@ namespace UnityEngine
         }
 
         /// <summary>A prefab whose art is missing: a blank object, outside the scene (it never wakes), holding the script
-        /// named XData&lt;name&gt; (the prefab's placeholder script), else the script named as the prefab.</summary>
-        internal static GameObject PrefabPlaceholder(string name)
+        /// the file names (its text), else XData&lt;name&gt; (the prefab's placeholder script), else the script named as the prefab.</summary>
+        internal static GameObject PrefabPlaceholder(string name, string script)
         {
             GameObject go = new GameObject(name, false);
-            Type t = Engine.FindTypeByName("XData" + name, typeof(MonoBehaviour)) ?? Engine.FindTypeByName(name, typeof(MonoBehaviour));
+            script = script.Trim();
+            Type t = script.Length > 0 ? Engine.FindTypeByName(script, typeof(MonoBehaviour))
+                : Engine.FindTypeByName("XData" + name, typeof(MonoBehaviour)) ?? Engine.FindTypeByName(name, typeof(MonoBehaviour));
             if (t != null && !t.IsAbstract)
             {
                 var c = (Component)Activator.CreateInstance(t, true);

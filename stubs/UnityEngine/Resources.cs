@@ -78,7 +78,7 @@ namespace UnityEngine
                 o = tex;
             }
             else if (Array.IndexOf(s_AudioExt, ext) >= 0) o = AudioClip.FromFile(bytes, ext);
-            else if (ext == ".prefab") o = GameObject.PrefabPlaceholder(name);
+            else if (ext == ".prefab") o = GameObject.PrefabPlaceholder(name, System.Text.Encoding.UTF8.GetString(bytes));
             else o = new TextAsset(bytes);
             o.name = name;
             return o;

@@ -1,0 +1,62 @@
+// Tests of the closA panels that come into the build with the UIManager closure: a daily task
+// row (B17) drawn from the server's task list, and its claim button.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.DataManager.Others;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.PackageSystem;
+using UnityEngine;
+using Xunit;
+
+public class closA2Tests : IDisposable
+{
+    readonly List<string> sent = new List<string>();
+
+    public closA2Tests()
+    {
+        Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
+    }
+
+    public void Dispose()
+    {
+        TSingleton<PackageSystem>.Destory();
+        HallRequest.Sender = null;
+    }
+
+    // A task row shows the activity score the task gives and its progress while unfinished; once
+    // finished, its claim button asks the server for that task's award.
+    [Fact]
+    public void TaskRowShowsScoreAndProgressAndClaimsItsAward()
+    {
+        EverydayTaskMgr mgr = TSingleton<PackageSystem>.GetInstance().everydayTaskMgr;
+        HallRequest.Dispatch(EverydayTaskMgr.MSG_TASK_LIST, JsonMapper.ToObject(
+            "{\"tasks\":[{\"ID\":9,\"finishNum\":3,\"conditionCount\":5,\"awardScore\":20,\"description\":\"\"}]}"));
+
+        GameObject row = new GameObject("EverydayTaskItem");
+        XDataEverydayTaskItem data = row.AddComponent<XDataEverydayTaskItem>();
+        data.lbAwardScore = new GameObject("Score").AddComponent<UILabel>();
+        data.title = new GameObject("Title").AddComponent<UILabel>();
+        data.go = new GameObject("Go");
+        data.got = new GameObject("Got");
+        data.objState = new GameObject("State");
+        data.mStateLabel = new GameObject("StateLabel").AddComponent<UILabel>();
+        GameObject claim = new GameObject("Button_Done");
+        claim.transform.parent = row.transform;
+        EverydayTaskItem item = row.AddComponent<EverydayTaskItem>();
+
+        item.ShowItemInfo(mgr.dayTaskInfo.everydayTaskItemList[0]);
+        Assert.Equal("+20", data.lbAwardScore.text);
+        Assert.Equal("3/5", data.mStateLabel.text);
+        Assert.True(data.go.activeSelf);
+        Assert.False(claim.activeSelf);
+
+        HallRequest.Dispatch(EverydayTaskMgr.MSG_TASK_STATE, JsonMapper.ToObject("{\"ID\":9,\"finishNum\":5}"));
+        item.ShowItemInfo(mgr.dayTaskInfo.everydayTaskItemList[0]);
+        Assert.True(claim.activeSelf);
+        UIEventListener.Get(claim).onClick(claim);
+        Assert.Equal(EverydayTaskMgr.MSG_GET_TASK_AWARD + ":{\"ID\":9}", sent[sent.Count - 1]);
+    }
+}

@@ -32,6 +32,9 @@ namespace selneRo.DataManager
                     data.DiamondPrice = Convert.ToInt32(reader["DiamondPrice"]);
                     data.GoldPrice = Convert.ToInt32(reader["GoldPrice"]);
                     data.Credit = Convert.ToInt32(reader["Credit"]);
+                    data.NormalCredit = reader["NormalCredit"] != null ? Convert.ToInt32(reader["NormalCredit"]) : data.Credit;
+                    data.Recommendation = reader["Recommendation"] == "1";
+                    data.EffectName = reader["EffectName"] ?? string.Empty;
                     data.Icon = reader["Icon"] ?? string.Empty;
                     data.ShortDesc = reader["ShortDesc"] ?? string.Empty;
                     data.Name = reader["Name"] ?? string.Empty;
@@ -59,6 +62,12 @@ namespace selneRo.DataManager
         {
             data = m_listDatas.Find(filter);
             return data != null;
+        }
+
+        /// <summary>The same, for the battle end panels that hand their field in by ref.</summary>
+        public bool GetDataByFunc(Func<ChargeItemData, bool> filter, ref ChargeItemData data)
+        {
+            return GetDataByFunc(new Predicate<ChargeItemData>(filter), out data);
         }
 
         public List<ChargeItemData> GetDataListByFunc(Predicate<ChargeItemData> filter)

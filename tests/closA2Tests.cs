@@ -1,5 +1,6 @@
 // Tests of the closA panels that come into the build with the UIManager closure: a daily task
-// row (B17) drawn from the server's task list, and its claim button.
+// row (B17) drawn from the server's task list, and its claim button; a friend request row (B12)
+// accepted within the friend limit.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -7,6 +8,8 @@ using LitJson;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.Project.Assets.Scripts.DataManager.Friend;
+using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using UnityEngine;
 using Xunit;
 
@@ -23,6 +26,7 @@ public class closA2Tests : IDisposable
     public void Dispose()
     {
         TSingleton<PackageSystem>.Destory();
+        TSingleton<Friends.FriendSystem>.Destory();
         HallRequest.Sender = null;
     }
 
@@ -58,5 +62,26 @@ public class closA2Tests : IDisposable
         Assert.True(claim.activeSelf);
         UIEventListener.Get(claim).onClick(claim);
         Assert.Equal(EverydayTaskMgr.MSG_GET_TASK_AWARD + ":{\"ID\":9}", sent[sent.Count - 1]);
+    }
+
+    // Accepting a friend request (the limit comes from the global Lua parameters, 100) answers the
+    // server for that requester; a row bound to nobody sends nothing.
+    [Fact]
+    public void AcceptedFriendRequestIsAnsweredForItsRequester()
+    {
+        TSingleton<Friends.FriendSystem>.GetInstance();
+        GameObject row = new GameObject("ApplyFriendItem");
+        XDataApplyFriendItem data = row.AddComponent<XDataApplyFriendItem>();
+        data.AcceptButton = new GameObject("Accept");
+        data.Label_Name = new GameObject("Name").AddComponent<UILabel>();
+        ApplyFriendItem item = row.AddComponent<ApplyFriendItem>();
+
+        UIEventListener.Get(data.AcceptButton).onClick(data.AcceptButton);
+        Assert.Empty(sent);
+
+        item.UpdateApplyItem(new FriendData { CharID = 5, BelongServerID = 2, FriendName = "Cy" });
+        UIEventListener.Get(data.AcceptButton).onClick(data.AcceptButton);
+        Assert.Equal("Cy", data.Label_Name.text);
+        Assert.Equal(new List<string> { Friends.FriendSystem.MSG_ANSWER_APPLY + ":{\"charID\":5,\"serverID\":2,\"agree\":true}" }, sent);
     }
 }

@@ -4,7 +4,10 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Store;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
@@ -12,17 +15,38 @@ using Xunit;
 
 public class closCTests : IDisposable
 {
+    readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
+
     public closCTests()
     {
         Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
     }
 
     public void Dispose()
     {
+        HallRequest.Sender = null;
+        TSingleton<UserData>.Destory();
         TSingleton<UserItemOwnStateMgr>.Destory();
         TSingleton<TimeLimitItemMgr>.Destory();
         TSingleton<GameStoreDataManager>.Destory();
         TSingleton<RemoteManager>.Destory();
+    }
+
+    static GameObject Child(GameObject root, string path)
+    {
+        Transform parent = root.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent.gameObject;
     }
 
     static void RemoteAnswer(RemoteManager.MessageId id, string json)
@@ -60,5 +84,45 @@ public class closCTests : IDisposable
         Assert.True(data.own.activeSelf);
         Assert.Equal("120", refund.text);
         Assert.Equal("Icon_coin", data.moneyIcon.spriteName);
+    }
+
+    // B10: a locked gem page slot sold for crystal shows its price with the crystal icon, and its
+    // buy button asks the server to open that slot when the player has enough; a slot sold for
+    // gold asks nothing.
+    [Fact]
+    public void LockedGemSlotSoldForCrystalAsksTheServerToOpenIt()
+    {
+        if (ThirdPtfMgr.Instance == null)
+        {
+            new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        }
+        GameObject root = new GameObject("GemPageSlotStatePanel");
+        GameObject buy = Child(root, "Button_Expend");
+        UISprite icon = Child(root, "Button_Expend/Icon").AddComponent<UISprite>();
+        UILabel price = Child(root, "Button_Expend/Label").AddComponent<UILabel>();
+        Child(root, "Button_Ok");
+        GemPageSlotStatePanel panel = root.AddComponent<GemPageSlotStatePanel>();
+        TSingleton<UserData>.GetInstance().charMoneyAS = 100;
+
+        GemPageSlotInfo slot = new GemPageSlotInfo { pageID = 2, index = 3 };
+        slot.slotState.state = GemPageSlotStateInfo.SlotState.Lock;
+        slot.slotState.openType = GemPageSlotStateInfo.OpenType.Money;
+        slot.slotState.moneyToOpen = 50;
+        slot.slotState.moneyType = UserData.USERDATETYPE.CRYSTAL;
+        panel.Show(slot);
+        Assert.True(buy.activeSelf);
+        Assert.Equal("50", price.text);
+        Assert.Equal("Icon_crystal", icon.spriteName);
+        UIEventListener.Get(buy).onClick(buy);
+        Assert.Single(sent);
+        Assert.Equal(GemSystem.MSG_OPEN_SLOT, sent[0].Key);
+        Assert.Equal(2, (int)sent[0].Value["pageID"]);
+        Assert.Equal(3, (int)sent[0].Value["index"]);
+
+        slot.slotState.moneyType = UserData.USERDATETYPE.GOLD;
+        panel.Show(slot);
+        Assert.Equal("Icon_coin", icon.spriteName);
+        UIEventListener.Get(buy).onClick(buy);
+        Assert.Single(sent);
     }
 }

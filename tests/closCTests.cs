@@ -10,8 +10,10 @@ using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
+using MailItemType = selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType;
 
 public class closCTests : IDisposable
 {
@@ -124,5 +126,38 @@ public class closCTests : IDisposable
         Assert.Equal("Icon_coin", icon.spriteName);
         UIEventListener.Get(buy).onClick(buy);
         Assert.Single(sent);
+    }
+
+    // B16: a reward mail's header shows its first attachment by kind: a chip in the talent-stone
+    // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
+    [Fact]
+    public void MailHeaderShowsTheFirstAttachmentByItsKind()
+    {
+        GameObject row = new GameObject("MailItem_UI");
+        Child(row, "Title").AddComponent<UILabel>();
+        UITexture icon = Child(row, "Icon/Icon").AddComponent<UITexture>();
+        Child(row, "Icon/Frame").AddComponent<UITexture>();
+        GameObject iconObj = Child(row, "Icon");
+        Child(row, "DefaultIcon");
+        Child(row, "TalentStone/Icon").AddComponent<UITexture>();
+        GameObject talentObj = Child(row, "TalentStone");
+        MailItem_UI ui = row.AddComponent<MailItem_UI>();
+
+        MailInfo mail = new MailInfo { InstanceID = 7, Title = "Gift" };
+        mail.Accessories.Add(new MailItem { type = MailItemType.MIT_BaodiCard, id = 1, count = 1 });
+        ui.UpdateMailItem(mail);
+        Assert.True(talentObj.activeSelf);
+        Assert.False(iconObj.activeSelf);
+
+        mail.Accessories[0] = new MailItem { type = MailItemType.MIT_HeroSkin, id = 501, count = 1 };
+        ui.UpdateMailItem(mail);
+        Assert.True(iconObj.activeSelf);
+        Assert.False(talentObj.activeSelf);
+        Assert.Equal(120, icon.width);
+
+        mail.Accessories[0] = new MailItem { type = MailItemType.MIT_Gold, id = 1, count = 500 };
+        ui.UpdateMailItem(mail);
+        Assert.True(iconObj.activeSelf);
+        Assert.Equal(80, icon.width);
     }
 }

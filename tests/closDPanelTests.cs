@@ -1,0 +1,89 @@
+// Tests of the new player's panel that came into the build with the UIManager closure (branch
+// closD): driven through the first commit's panel the way the login drives it.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class closDPanelTests : IDisposable
+{
+    readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
+
+    public closDPanelTests()
+    {
+        Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
+    }
+
+    public void Dispose()
+    {
+        ThirdPtfMgr.Instance = null;
+        TSingleton<NewComerSystem>.Destory();
+        TSingleton<UserData>.Destory();
+        HallRequest.Sender = null;
+    }
+
+    static GameObject Child(GameObject root, string path)
+    {
+        Transform parent = root.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform c = parent.Find(name);
+            if (c == null)
+            {
+                c = new GameObject(name).transform;
+                c.parent = parent;
+            }
+            parent = c;
+        }
+        return parent.gameObject;
+    }
+
+    // B3: the panel asks for names and shows the first that comes; the create button sends the
+    // name typed; a refusal shows the error and puts the name back; the server's yes names the
+    // player and closes the panel, which lets the login go on.
+    [Fact]
+    public void CreateNewComer_SendsTheNameAndClosesOnlyOnTheServersYes()
+    {
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        GameObject root = new GameObject("CreateNewComerPanel");
+        root.SetActive(false);
+        XDataCreateNewComerPanel data = root.AddComponent<XDataCreateNewComerPanel>();
+        data.ensureButton = Child(root, "Move/Ensure");
+        data.randomNameButton = Child(root, "Move/Random");
+        data.tip = Child(root, "Move/Tip").AddComponent<UILabel>();
+        GameObject input = Child(root, "Move/Input");
+        data.nameInput = input.AddComponent<UIInput>();
+        data.nameInput.label = input.AddComponent<UILabel>();
+        Child(root, "Move/Country/Button_Change");
+        Child(root, "Move/Country/CountryIcon").AddComponent<UISprite>();
+        Child(root, "Move/Country/Label_Country").AddComponent<UILabel>();
+        CreateNewComerPanel panel = root.AddComponent<CreateNewComerPanel>();
+        root.SetActive(true);
+
+        panel.Show();
+        Assert.Equal(NewComerSystem.MSG_NEWCOMER_NAME_LIST, sent[0].Key);
+        HallRequest.Dispatch(NewComerSystem.MSG_NEWCOMER_NAME_LIST, JsonMapper.ToObject("{\"names\":[\"Ann\",\"Bob\"]}"));
+        Assert.Equal("Ann", data.nameInput.value);
+
+        UIEventListener.Get(data.ensureButton).onClick(data.ensureButton);
+        Assert.Equal(NewComerSystem.MSG_CREATE_NEWCOMER, sent[sent.Count - 1].Key);
+        Assert.Equal("Ann", (string)sent[sent.Count - 1].Value["name"]);
+
+        data.nameInput.value = "changed";
+        HallRequest.Dispatch(NewComerSystem.MSG_CREATE_NEWCOMER, JsonMapper.ToObject("{\"result\":2}"));
+        Assert.Equal("Ann", data.nameInput.value);
+        Assert.NotEqual(string.Empty, data.tip.text);
+        Assert.True(panel.IsShow);
+
+        HallRequest.Dispatch(NewComerSystem.MSG_CREATE_NEWCOMER, JsonMapper.ToObject("{\"result\":0}"));
+        Assert.False(panel.IsShow);
+        Assert.Equal("Ann", TSingleton<UserData>.GetInstance().charName);
+    }
+}

@@ -24,6 +24,8 @@ public class closDPanelTests : IDisposable
     public void Dispose()
     {
         ThirdPtfMgr.Instance = null;
+        TSingleton<BroadcastSystem>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
         TSingleton<NewComerSystem>.Destory();
         TSingleton<UserData>.Destory();
         HallRequest.Sender = null;
@@ -85,5 +87,37 @@ public class closDPanelTests : IDisposable
         HallRequest.Dispatch(NewComerSystem.MSG_CREATE_NEWCOMER, JsonMapper.ToObject("{\"result\":0}"));
         Assert.False(panel.IsShow);
         Assert.Equal("Ann", TSingleton<UserData>.GetInstance().charName);
+    }
+
+    // C10: a hall broadcast of three lines shows each line five seconds, scrolling the label up
+    // one line height (over half a second) between them: twice, then it stays.
+    [Fact]
+    public void Broadcast_ScrollsAThreeLineMessageUpOneLineEveryFiveSeconds()
+    {
+        GameObject root = new GameObject("BroadcastPanel");
+        root.SetActive(false);
+        XDataBroadcastPanel data = root.AddComponent<XDataBroadcastPanel>();
+        data.mainAnimation = root.AddComponent<Animation>();
+        data.lbMsg = Child(root, "Msg").AddComponent<UILabel>();
+        data.horizontalLabel = Child(root, "Horizontal").AddComponent<UILabel>();
+        data.lbMsg.fontSize = 20;
+        BroadcastPanel panel = root.AddComponent<BroadcastPanel>();
+        root.SetActive(true);
+        panel.Show();
+
+        TSingleton<BroadcastSystem>.GetInstance();
+        var field = typeof(selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager).GetField("m_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+        var handlers = (Dictionary<int, Action<JsonData>>)field.GetValue(TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance());
+        handlers[BroadcastSystem.MSG_BROADCAST_NOTIFY](JsonMapper.ToObject("{\"msg\":\"one\\ntwo\\nthree\"}"));
+
+        Assert.True(Engine.RunUntil(() => data.lbMsg.text == "one\ntwo\nthree", 10));
+        Engine.RunUntil(() => Time.time > 4.8f, 1000);
+        Assert.Equal(0f, data.lbMsg.transform.localPosition.y, 3);
+        Engine.RunUntil(() => Time.time > 6f, 1000);
+        Assert.Equal(20f, data.lbMsg.transform.localPosition.y, 3);
+        Engine.RunUntil(() => Time.time > 12f, 1000);
+        Assert.Equal(40f, data.lbMsg.transform.localPosition.y, 3);
+        Engine.RunUntil(() => Time.time > 18f, 1000);
+        Assert.Equal(40f, data.lbMsg.transform.localPosition.y, 3);
     }
 }

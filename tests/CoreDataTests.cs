@@ -1,15 +1,27 @@
 // Part 004 core data (issue 7): the scene switch the back buttons ask for, made by the
-// LevelLoader that LevelLoaderDelegate ticks each frame.
+// LevelLoader that LevelLoaderDelegate ticks each frame; the server-list step of the login, where
+// the list the publish server gave is laid out by category.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
 using UnityEngine;
 using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.RemoteScript.DataMgr;
 using Xunit;
 
-public class CoreDataTests
+public class CoreDataTests : IDisposable
 {
     public CoreDataTests()
     {
         Engine.Reset();
         typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        TSingleton<RemoteDataMgr>.Destory();
     }
 
     [Fact]
@@ -28,5 +40,39 @@ public class CoreDataTests
         Assert.NotNull(GameObject.Find("GameHallScene"));
         Assert.Equal(GameState.HALL, LoadingLevelConfig.to_view);
         Assert.Equal(string.Empty, LoadingLevelConfig.loadingLevel);
+    }
+
+    // The publish server's list with a recommended and a new server: the two-list layout shows the
+    // new servers on top and the recommended ones below, whatever order the list came in.
+    [Fact]
+    public void TwoServerCategoriesShowNewOnTopAndRecommendBelow()
+    {
+        GameObject go = new GameObject("CodeUpdateManager");
+        go.SetActive(false);
+        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        go.SetActive(true);
+        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
+        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
+        types["ServerListController"] = typeof(ServerListController);
+        types["ServerListDisplay"] = typeof(ServerListDisplay);
+
+        TSingleton<RemoteDataMgr>.GetInstance().OnServerList(JsonMapper.ToObject(
+            "{\"servers\":[{\"serverID\":1,\"serverName\":\"S1\",\"state\":4,\"icon\":0,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":9101}," +
+            "{\"serverID\":2,\"serverName\":\"S2\",\"state\":1,\"icon\":0,\"type\":1,\"ip\":\"127.0.0.1\",\"port\":9102}]}"));
+
+        GameObject list = new GameObject("TwoServerList");
+        list.SetActive(false);
+        GameObject top = new GameObject("Top");
+        top.AddComponent<XDataServerListDisplay>();
+        GameObject bottom = new GameObject("Bottom");
+        bottom.AddComponent<XDataServerListDisplay>();
+        list.AddComponent<XDataServerListController>().serverListType = new GameObject[] { top, bottom };
+        list.SetActive(true);
+        Engine.Run(2);
+
+        Assert.Equal(RemoteDataMgr.ServerType.New, top.GetComponent<ServerListDisplay>().type);
+        Assert.Equal(RemoteDataMgr.ServerType.Recommend, bottom.GetComponent<ServerListDisplay>().type);
     }
 }

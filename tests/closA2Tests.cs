@@ -20,6 +20,8 @@ public class closA2Tests : IDisposable
     public closA2Tests()
     {
         Engine.Reset();
+        // A friend system left by another test listens on an event hub that test may have replaced.
+        TSingleton<Friends.FriendSystem>.Destory();
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
     }
 

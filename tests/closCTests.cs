@@ -4,25 +4,51 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Store;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
+using MailItemType = selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType;
 
 public class closCTests : IDisposable
 {
+    readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
+
     public closCTests()
     {
         Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
     }
 
     public void Dispose()
     {
+        HallRequest.Sender = null;
+        TSingleton<UserData>.Destory();
         TSingleton<UserItemOwnStateMgr>.Destory();
         TSingleton<TimeLimitItemMgr>.Destory();
         TSingleton<GameStoreDataManager>.Destory();
         TSingleton<RemoteManager>.Destory();
+    }
+
+    static GameObject Child(GameObject root, string path)
+    {
+        Transform parent = root.transform;
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent.gameObject;
     }
 
     static void RemoteAnswer(RemoteManager.MessageId id, string json)
@@ -60,5 +86,78 @@ public class closCTests : IDisposable
         Assert.True(data.own.activeSelf);
         Assert.Equal("120", refund.text);
         Assert.Equal("Icon_coin", data.moneyIcon.spriteName);
+    }
+
+    // B10: a locked gem page slot sold for crystal shows its price with the crystal icon, and its
+    // buy button asks the server to open that slot when the player has enough; a slot sold for
+    // gold asks nothing.
+    [Fact]
+    public void LockedGemSlotSoldForCrystalAsksTheServerToOpenIt()
+    {
+        if (ThirdPtfMgr.Instance == null)
+        {
+            new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        }
+        GameObject root = new GameObject("GemPageSlotStatePanel");
+        GameObject buy = Child(root, "Button_Expend");
+        UISprite icon = Child(root, "Button_Expend/Icon").AddComponent<UISprite>();
+        UILabel price = Child(root, "Button_Expend/Label").AddComponent<UILabel>();
+        Child(root, "Button_Ok");
+        GemPageSlotStatePanel panel = root.AddComponent<GemPageSlotStatePanel>();
+        TSingleton<UserData>.GetInstance().charMoneyAS = 100;
+
+        GemPageSlotInfo slot = new GemPageSlotInfo { pageID = 2, index = 3 };
+        slot.slotState.state = GemPageSlotStateInfo.SlotState.Lock;
+        slot.slotState.openType = GemPageSlotStateInfo.OpenType.Money;
+        slot.slotState.moneyToOpen = 50;
+        slot.slotState.moneyType = UserData.USERDATETYPE.CRYSTAL;
+        panel.Show(slot);
+        Assert.True(buy.activeSelf);
+        Assert.Equal("50", price.text);
+        Assert.Equal("Icon_crystal", icon.spriteName);
+        UIEventListener.Get(buy).onClick(buy);
+        Assert.Single(sent);
+        Assert.Equal(GemSystem.MSG_OPEN_SLOT, sent[0].Key);
+        Assert.Equal(2, (int)sent[0].Value["pageID"]);
+        Assert.Equal(3, (int)sent[0].Value["index"]);
+
+        slot.slotState.moneyType = UserData.USERDATETYPE.GOLD;
+        panel.Show(slot);
+        Assert.Equal("Icon_coin", icon.spriteName);
+        UIEventListener.Get(buy).onClick(buy);
+        Assert.Single(sent);
+    }
+
+    // B16: a reward mail's header shows its first attachment by kind: a chip in the talent-stone
+    // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
+    [Fact]
+    public void MailHeaderShowsTheFirstAttachmentByItsKind()
+    {
+        GameObject row = new GameObject("MailItem_UI");
+        Child(row, "Title").AddComponent<UILabel>();
+        UITexture icon = Child(row, "Icon/Icon").AddComponent<UITexture>();
+        Child(row, "Icon/Frame").AddComponent<UITexture>();
+        GameObject iconObj = Child(row, "Icon");
+        Child(row, "DefaultIcon");
+        Child(row, "TalentStone/Icon").AddComponent<UITexture>();
+        GameObject talentObj = Child(row, "TalentStone");
+        MailItem_UI ui = row.AddComponent<MailItem_UI>();
+
+        MailInfo mail = new MailInfo { InstanceID = 7, Title = "Gift" };
+        mail.Accessories.Add(new MailItem { type = MailItemType.MIT_BaodiCard, id = 1, count = 1 });
+        ui.UpdateMailItem(mail);
+        Assert.True(talentObj.activeSelf);
+        Assert.False(iconObj.activeSelf);
+
+        mail.Accessories[0] = new MailItem { type = MailItemType.MIT_HeroSkin, id = 501, count = 1 };
+        ui.UpdateMailItem(mail);
+        Assert.True(iconObj.activeSelf);
+        Assert.False(talentObj.activeSelf);
+        Assert.Equal(120, icon.width);
+
+        mail.Accessories[0] = new MailItem { type = MailItemType.MIT_Gold, id = 1, count = 500 };
+        ui.UpdateMailItem(mail);
+        Assert.True(iconObj.activeSelf);
+        Assert.Equal(80, icon.width);
     }
 }

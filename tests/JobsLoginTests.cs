@@ -12,7 +12,9 @@ using System.Threading;
 using cybeZo;
 using LitJson;
 using Assets.GameScripts.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.RemoteScript.DataMgr;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using UnityEngine;
@@ -57,11 +59,17 @@ public class JobsLoginTests
         TSingleton<RemoteManager>.GetInstance().Dispose();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
+        // A fresh event hub with the listeners the program's managers put on it.
+        Assert.NotNull(PlayerUIManager.UIManager.Instance);
+        TSingleton<UILogicManager>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        typeof(PlayerUIManager.UIManager).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic)
+            .SetValue(null, new PlayerUIManager.UIManager());
+        TSingleton<GameManager>.GetInstance().InitGame();
         GameObject code = new GameObject("CodeUpdateManager");
         code.SetActive(false);
         code.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
         code.SetActive(true);
-        new GameObject("ThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = new GameObject("UI Root (2D)").transform;
         UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root (2D)"));
@@ -74,6 +82,7 @@ public class JobsLoginTests
         {
             types[t.Name] = t;
         }
+        new GameObject("ThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
         Engine.Run(2);
 
         HttpListener gateLookup = new HttpListener();
@@ -139,6 +148,10 @@ public class JobsLoginTests
         finally
         {
             TSingleton<RemoteManager>.GetInstance().Dispose();
+            Engine.Reset();
+            TSingleton<UILogicManager>.Destory();
+            TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
+            ThirdPtfMgr.Instance = null;
             gateLookup.Close();
             publish.Stop();
             game.Stop();

@@ -30,7 +30,6 @@ public static class Program
         // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
         // across scene loads.
         var uiRoot = new GameObject("UI Root (2D)");
-        uiRoot.AddComponent<NGUISize>();
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
         uiRoot.AddComponent<NGUISize>();

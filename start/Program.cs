@@ -25,7 +25,9 @@ public static class Program
                 Debug.LogError("scene 0: " + name + " is not in the build");
                 continue;
             }
-            new GameObject(name.Substring(name.LastIndexOf('.') + 1)).AddComponent(type);
+            // The voice manager's object is the one the voice SDK answers (VoiceMgr and YoumeHelper find it by this name).
+            string objectName = name == "Voice.XDataVoiceMgr" ? "BluetoothManager" : name.Substring(name.LastIndexOf('.') + 1);
+            new GameObject(objectName).AddComponent(type);
         }
         // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
         // across scene loads.

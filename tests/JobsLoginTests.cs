@@ -109,12 +109,12 @@ public class JobsLoginTests
             {
                 try
                 {
-                NetworkStream s = publish.AcceptTcpClient().GetStream();
-                loginId = ReadFrame(s);
-                WriteFrame(s, RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
-                listId = ReadFrame(s);
-                WriteFrame(s, RemoteManager.MessageId.RSP_SERVER_LIST,
-                    "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
+                    NetworkStream s = publish.AcceptTcpClient().GetStream();
+                    loginId = ReadFrame(s);
+                    WriteFrame(s, RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
+                    listId = ReadFrame(s);
+                    WriteFrame(s, RemoteManager.MessageId.RSP_SERVER_LIST,
+                        "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
                 }
                 catch (SocketException)
                 {

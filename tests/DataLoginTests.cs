@@ -68,6 +68,8 @@ public class DataLoginTests
         TSingleton<RemoteManager>.GetInstance().OffLine = false;
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
+        // Made anew, it listens on the event hub of now (another test may have replaced the hub).
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         TSingleton<GameManager>.GetInstance().InitGame();
     }
 
@@ -89,16 +91,24 @@ public class DataLoginTests
             TcpClient publishClient = null;
             Thread server = new Thread(() =>
             {
-                publishClient = publish.AcceptTcpClient();
-                NetworkStream s = publishClient.GetStream();
-                JsonData req;
-                loginId = ReadFrame(s, out req);
-                account = (string)req["strName"];
-                WriteFrame(s, (int)RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
-                listId = ReadFrame(s, out req);
-                WriteFrame(s, (int)RemoteManager.MessageId.RSP_SERVER_LIST,
-                    "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}," +
-                    "{\"serverID\":9,\"serverName\":\"S9\",\"state\":1,\"icon\":1,\"type\":1,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
+                try
+                {
+                    publishClient = publish.AcceptTcpClient();
+                    NetworkStream s = publishClient.GetStream();
+                    JsonData req;
+                    // Other requests (the heartbeat) may come between: the server answers only these two.
+                    while ((loginId = ReadFrame(s, out req)) != (int)RemoteManager.MessageId.REQ_LOGIN) { }
+                    account = (string)req["strName"];
+                    WriteFrame(s, (int)RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
+                    while ((listId = ReadFrame(s, out req)) != (int)RemoteManager.MessageId.REQ_SERVER_LIST) { }
+                    WriteFrame(s, (int)RemoteManager.MessageId.RSP_SERVER_LIST,
+                        "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}," +
+                        "{\"serverID\":9,\"serverName\":\"S9\",\"state\":1,\"icon\":1,\"type\":1,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
+                }
+                catch (Exception)
+                {
+                    // The asserts below tell what was missed; a server thread's throw must not end the test run.
+                }
             });
             server.Start();
 

@@ -5,6 +5,7 @@
 using System;
 using System.IO;
 using System.IO.Compression;
+using System.Reflection;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -99,10 +100,17 @@ public class JobsLoginTests
             int publishPort = ((IPEndPoint)publish.LocalEndpoint).Port;
             gateLookup.BeginGetContext(ar =>
             {
-                HttpListenerResponse rsp = gateLookup.EndGetContext(ar).Response;
-                byte[] gates = Encoding.UTF8.GetBytes("{\"gate1\":\"127.0.0.1:" + publishPort + "\",\"gate2\":\"\",\"gate3\":\"\"}");
-                rsp.OutputStream.Write(gates, 0, gates.Length);
-                rsp.Close();
+                try
+                {
+                    HttpListenerResponse rsp = gateLookup.EndGetContext(ar).Response;
+                    byte[] gates = Encoding.UTF8.GetBytes("{\"gate1\":\"127.0.0.1:" + publishPort + "\",\"gate2\":\"\",\"gate3\":\"\"}");
+                    rsp.OutputStream.Write(gates, 0, gates.Length);
+                    rsp.Close();
+                }
+                catch (Exception)
+                {
+                    // Closed at the test's end.
+                }
             }, null);
             int loginId = 0, listId = 0;
             Thread server = new Thread(() =>
@@ -116,7 +124,7 @@ public class JobsLoginTests
                     WriteFrame(s, RemoteManager.MessageId.RSP_SERVER_LIST,
                         "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
                 }
-                catch (SocketException)
+                catch (Exception)
                 {
                 }
             });
@@ -150,6 +158,9 @@ public class JobsLoginTests
             TSingleton<RemoteManager>.GetInstance().Dispose();
             Engine.Reset();
             TSingleton<UILogicManager>.Destory();
+            TSingleton<RemoteDataMgr>.Destory();
+            // The hall scene's listeners on the UI event hub (made once, static) go with it.
+            typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
             TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
             ThirdPtfMgr.Instance = null;
             gateLookup.Close();
@@ -198,11 +209,9 @@ public class JobsLoginTests
                     ctx.Response.Close();
                 }
             }
-            catch (HttpListenerException)
+            catch (Exception)
             {
-            }
-            catch (ObjectDisposedException)
-            {
+                // Closed at the test's end.
             }
         });
         server.IsBackground = true;

@@ -32,6 +32,21 @@ public class JobsLoginTests
         s.Write(data, 0, data.Length);
     }
 
+    /// <summary>Points the settings entry at a free port of this machine (the shipped port may be taken) and gives
+    /// the listener prefix for it.</summary>
+    static string ServeEntry(string entry)
+    {
+        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
+        probe.Start();
+        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+        probe.Stop();
+        ServerInfo info;
+        Assert.True(TSingleton<ServerInfoManager>.GetInstance().GetServerInfo(entry, out info));
+        info.Ip = new UriBuilder(info.Ip) { Port = port }.Uri.ToString().TrimEnd('/');
+        info.Port = port;
+        return info.Ip + "/";
+    }
+
     static int ReadFrame(NetworkStream s)
     {
         byte[] head = new byte[8];
@@ -87,7 +102,7 @@ public class JobsLoginTests
         Engine.Run(2);
 
         HttpListener gateLookup = new HttpListener();
-        gateLookup.Prefixes.Add("http://127.0.0.1:8080/gate/");
+        gateLookup.Prefixes.Add(ServeEntry("Public"));
         TcpListener publish = new TcpListener(IPAddress.Loopback, 0);
         TcpListener game = new TcpListener(IPAddress.Loopback, 0);
         publish.Start();
@@ -194,7 +209,7 @@ public class JobsLoginTests
             { "/update/configs/Extra.xml.zip", zip.ToArray() },
         };
         HttpListener http = new HttpListener();
-        http.Prefixes.Add("http://127.0.0.1:8081/update/");
+        http.Prefixes.Add(ServeEntry("Update"));
         http.Start();
         Thread server = new Thread(() =>
         {

@@ -1,0 +1,70 @@
+// Tests of the battle views outside the UIManager closure, driven the way the program drives
+// them: the combat server's notices go through CombatStrategy.Handle and the views sit on
+// objects beside their XData placeholders, as the prefabs place them.
+using System;
+using cybeZo;
+using evvaRa.Charactor;
+using LitJson;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class OutBattleTests : IDisposable
+{
+    public OutBattleTests()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        DynamicCharactorMgr.GetInstance().Dispose();
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<LevelEventManager>.Destory();
+        TSingleton<CombatStrategy>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
+    }
+
+    static UILabel Label(string name)
+    {
+        return new GameObject(name).AddComponent<UILabel>();
+    }
+
+    // C15: the observer's score board names each side by its first player's corps, as the combat
+    // server's battle start lists them, and counts the dragons each side kills.
+    [Fact]
+    public void ObserverBoardNamesTheSidesByCorpsAndCountsDragons()
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\",\"corpsName\":\"North\"}]},"
+            + "{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\",\"corpsName\":\"South\"}]}]}"));
+
+        GameObject go = new GameObject("PcObViewTeamScoreBoard");
+        go.SetActive(false);
+        XDataPcObViewTeamScoreBoard data = go.AddComponent<XDataPcObViewTeamScoreBoard>();
+        data.LabOurTeamName = Label("our");
+        data.LabEnemyTeamName = Label("enemy");
+        data.LabOurSmallDragonCount = Label("ourDragons");
+        data.LabEnemySmallDragonCount = Label("enemyDragons");
+        go.AddComponent<PcObViewTeamScoreBoard>();
+        go.SetActive(true);
+        Engine.Frame();
+
+        Assert.Equal("North", data.LabOurTeamName.text);
+        Assert.Equal("South", data.LabEnemyTeamName.text);
+
+        DynamicCharactor.DynamicCharactorData dragonData = new DynamicCharactor.DynamicCharactorData(47013);
+        dragonData.RoleType = CharactorDataDefine.EACTORROLETYPE.EROLE_BOSS;
+        DynamicCharactorMgr.GetInstance().AddCharactor(new DynamicCharactor(dragonData, new GameObject("dragon"), 40, 3, 0));
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
+            JsonMapper.ToObject("{\"actor\":40,\"attacker\":22,\"team\":2}"));
+
+        Assert.Equal("0", data.LabOurSmallDragonCount.text);
+        Assert.Equal("1", data.LabEnemySmallDragonCount.text);
+    }
+}

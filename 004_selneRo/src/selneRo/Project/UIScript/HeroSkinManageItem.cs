@@ -1,7 +1,6 @@
 #define _DEBUG_LOGIC
 
 using System;
-using Account.Server.Interface.Message_Tag;
 using selneRo.DataManager.Stroe;
 using selneRo.GameLogic;
 using UnityEngine;
@@ -10,6 +9,7 @@ using selneRo;
 using selneRo.DataManager;
 using selneRo.GameLogic;
 using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using selneRo.GameLogic.Store;
 using selneRo.GameLogic.UILogic;
 using cybeZo;

@@ -12,6 +12,12 @@ public enum ShowState
 	ShowHeroOnly,
 	ShowHeroDesc,
 	ShowHeroAndSkill,
+	// HeroDescription's spellings: root hidden, picture, description, skills; Skin shows the picture
+	None = ShowNothing,
+	HeroPicture = ShowHeroOnly,
+	HeroHead = ShowHeroDesc,
+	SkillInfo = ShowHeroAndSkill,
+	Skin = ShowHeroOnly,
 }
 
 public enum HighLightType
@@ -70,6 +76,10 @@ public enum UsePageDes
     SelectHeroPage = 0,
     StorePage,
     HeroManage,
+    // HeroDescription's spellings of the host pages
+    StoreAvatarPage = StorePage,
+    HeroManagePage = HeroManage,
+    Hero = HeroManage,
 }
 
 /// <summary>
@@ -333,6 +343,13 @@ public enum UITipsTypeDefine
     WeaponChip = 4,//武器碎片
     LuckyStone = 5,//幸运石
     GemStone = 6,//宝石碎片
+    RankRefreshTime = 7, // the tip kinds UITipsDisplay names, after the currencies
+    TacticsDesc = 8,
+    MyCorpsCDTime = 9,
+    OB_WarTime = 10,
+    OB_EnterTime = 11,
+    OB_ForBidenWord = 12,
+    Gem_AttrAdd = 13,
 }
 
 

@@ -1,0 +1,143 @@
+// Tests of the hall and store views that came into the build outside the interface manager's
+// closure: a top-up row as the charge panel binds it, and the timer label the store and treasure
+// panels count with, both set up from their scene placeholders as the program does.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.TreasureSystem;
+using selneRo.Project.UIScript;
+using Charge = selneRo.GameLogic.Others.ChargeSystem;
+using UnityEngine;
+using Xunit;
+
+public class OutHallTests : IDisposable
+{
+    readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
+
+    public OutHallTests()
+    {
+        Engine.Reset();
+        HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
+    }
+
+    public void Dispose()
+    {
+        TSingleton<Charge.ChargeSystem>.Destory();
+        TSingleton<TreasureSystem>.Destory();
+        HallRequest.Sender = null;
+    }
+
+    static GameObject Child(GameObject parent, string name)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        return go;
+    }
+
+    // The node at a path below root, made on the way as the prefab has it.
+    static GameObject Path(GameObject root, string path)
+    {
+        GameObject go = root;
+        foreach (string part in path.Split('/'))
+        {
+            Transform child = go.transform.Find(part);
+            go = child != null ? child.gameObject : Child(go, part);
+        }
+        return go;
+    }
+
+    // B7: a top-up row shows the diamonds the price buys, the bonus over them and the
+    // recommended mark of the charge table; its buy button on the game's own channel only asks
+    // the server to charge that product.
+    [Fact]
+    public void ChargeRow_ShowsBaseAndBonusAndOnlyAsksTheServer()
+    {
+        if (ThirdPtfMgr.Instance == null)
+            new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        GameObject row = new GameObject("ChargeItem");
+        row.SetActive(false);
+        XDataChargeItem_UI x = row.AddComponent<XDataChargeItem_UI>();
+        x.objContent1 = Child(row, "Content_1");
+        x.objDiamondRoot1 = Child(row, "Diamond1");
+        x.lbDiamond1 = x.objDiamondRoot1.AddComponent<UILabel>();
+        x.objDiamondRoot2 = Child(row, "Diamond2");
+        x.lbDiamond2_Num = Child(x.objDiamondRoot2, "Num").AddComponent<UILabel>();
+        x.lbDiamond2_AddNum = Child(x.objDiamondRoot2, "Add").AddComponent<UILabel>();
+        x.objRecommend = Child(row, "Recommend");
+        x.objRecommend.SetActive(false);
+        x.objRmbBuyButton = Child(row, "RmbBuy");
+        x.lbRmbPrice = Child(row, "RmbPrice").AddComponent<UILabel>();
+        ChargeItem_UI ui = row.AddComponent<ChargeItem_UI>();
+        row.SetActive(true);
+
+        ui.UpdateItemInfo(TSingleton<Charge.ChargeSystem>.GetInstance().GetProductData(2));
+        Assert.False(x.objDiamondRoot1.activeSelf);
+        Assert.Equal("300", x.lbDiamond2_Num.text);
+        Assert.Equal("30", x.lbDiamond2_AddNum.text);
+        Assert.True(x.objRecommend.activeSelf);
+        Assert.Equal("30", x.lbRmbPrice.text);
+
+        UIEventListener.Get(x.objRmbBuyButton).onClick(x.objRmbBuyButton);
+        Assert.Equal(Charge.ChargeSystem.MSG_CHARGE, sent[sent.Count - 1].Key);
+        Assert.Equal(2, (int)sent[sent.Count - 1].Value["id"]);
+        Assert.Equal(0, TSingleton<Charge.ChargeSystem>.GetInstance().TotalChargeMoney.Value);
+    }
+
+    // The timer label takes its kind and format from its placeholder: counting up in minutes
+    // folds the hours into the minutes and moves one a second.
+    [Fact]
+    public void Timer_TakesItsPlaceholdersKindAndFormat()
+    {
+        GameObject go = new GameObject("Timer");
+        go.SetActive(false);
+        XDataUITimer data = go.AddComponent<XDataUITimer>();
+        data.CurrentTimeType = XDataUITimer.TimeType.CountUp;
+        data.CurrentTimeFormat = XDataUITimer.TimeFormat.Minutes_Second;
+        UITimer timer = go.AddComponent<UITimer>();
+        go.SetActive(true);
+
+        timer.Timer(3725);
+        Assert.Equal("62:05", timer.timeString);
+        Engine.RunUntil(() => timer.startTime != 3725, 120);
+        Assert.Equal(3726, timer.startTime);
+    }
+
+    // B6: the treasure page asks the server for the free digs when shown, counts the coin dig's
+    // wait down from the answer, and a coin dig only asks the server for it.
+    [Fact]
+    public void Treasure_CountsTheFreeDigDownAndDigsThroughTheServer()
+    {
+        if (ThirdPtfMgr.Instance == null)
+            new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        GameObject root = new GameObject("TreasurePanel");
+        root.SetActive(false);
+        foreach (string p in new[] { "PageRoot/Coin/Btn_1/Num", "PageRoot/Coin/Btn_2/Num", "PageRoot/Coin/Tips", "PageRoot/Btn_1/Num", "PageRoot/Btn_2/Num", "PageRoot/Crystal/Label" })
+            Path(root, p).AddComponent<UILabel>();
+        foreach (string p in new[] { "PageRoot/Coin/Btn_1/Time", "PageRoot/Btn_1/Time" })
+        {
+            Path(root, p).AddComponent<UILabel>();
+            Path(root, p).AddComponent<UITimer>();
+        }
+        foreach (string p in new[] { "PageRoot/Coin/chest02", "PageRoot/Crystal/chest01", "PageRoot/Coin/UIxiaobaoxiang_dakai", "PageRoot/Crystal/UIbaoxiang_dakai" })
+            Path(root, p);
+        TreasurePanel panel = root.AddComponent<TreasurePanel>();
+        root.SetActive(true);
+
+        panel.Show();
+        Assert.Equal(TreasureSystem.MSG_FREE_TIME, sent[sent.Count - 1].Key);
+        HallRequest.Dispatch(TreasureSystem.MSG_FREE_TIME, JsonMapper.ToObject("{\"coinTime\":65,\"diamondTime\":0}"));
+        UILabel coinTime = Path(root, "PageRoot/Coin/Btn_1/Time").GetComponent<UILabel>();
+        Assert.StartsWith("00:01:05", coinTime.text);
+        Engine.RunUntil(() => !coinTime.text.StartsWith("00:01:05"), 120);
+        Assert.StartsWith("00:01:04", coinTime.text);
+
+        GameObject dig = Path(root, "PageRoot/Coin/Btn_1");
+        UIEventListener.Get(dig).onClick(dig);
+        Assert.Equal(TreasureSystem.MSG_RAFFLE, sent[sent.Count - 1].Key);
+        Assert.Equal((int)CostType.Coin, (int)sent[sent.Count - 1].Value["costType"]);
+        Assert.Equal((int)RaffleType.Excavate, (int)sent[sent.Count - 1].Value["raffleType"]);
+        UnityEngine.Object.DestroyImmediate(root);
+    }
+}

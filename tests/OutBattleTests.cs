@@ -104,4 +104,36 @@ public class OutBattleTests : IDisposable
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_END, null, null);
         Assert.Equal(0, DefaultSettingDefine.SkillOpType);
     }
+
+    // C7: the hero's attack box shows its physical and spell attack and both defences as the
+    // combat server's attribute notices give them; other attributes leave it alone.
+    [Fact]
+    public void AttackBoxShowsTheAttributesTheServerSends()
+    {
+        DynamicCharactor hero = new DynamicCharactor(new DynamicCharactor.DynamicCharactorData(101), new GameObject("hero"), 21, 1, 0);
+        DynamicCharactorMgr.GetInstance().AddCharactor(hero);
+        CharactorDataDefine.EACTORDATA[] keys = { CharactorDataDefine.EACTORDATA.HERO_CURR_AD, CharactorDataDefine.EACTORDATA.HERO_CURR_AP,
+            CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR, CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK, CharactorDataDefine.EACTORDATA.HERO_CURR_CRI_PRO };
+        for (int i = 0; i < keys.Length; ++i)
+        {
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorAttribute,
+                JsonMapper.ToObject("{\"actor\":21,\"key\":" + (int)keys[i] + ",\"value\":" + (100 + i) + "}"));
+        }
+
+        GameObject go = new GameObject("BattleAttackInfo");
+        go.SetActive(false);
+        XDataBattleAttackInfo data = go.AddComponent<XDataBattleAttackInfo>();
+        data.attack_NumLabel = Label("ad");
+        data.spell_NumLabel = Label("ap");
+        data.def_NumLabel = Label("armor");
+        data.magicDef_NumLabel = Label("block");
+        BattleAttackInfo info = go.AddComponent<BattleAttackInfo>();
+        go.SetActive(true);
+        info.InitInfo(hero);
+
+        Assert.Equal("100", data.attack_NumLabel.text);
+        Assert.Equal("101", data.spell_NumLabel.text);
+        Assert.Equal("102", data.def_NumLabel.text);
+        Assert.Equal("103", data.magicDef_NumLabel.text);
+    }
 }

@@ -1,0 +1,139 @@
+// Tests of the battle views outside the UIManager closure, driven the way the program drives
+// them: the combat server's notices go through CombatStrategy.Handle and the views sit on
+// objects beside their XData placeholders, as the prefabs place them.
+using System;
+using cybeZo;
+using evvaRa.Charactor;
+using LitJson;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class OutBattleTests : IDisposable
+{
+    public OutBattleTests()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        DynamicCharactorMgr.GetInstance().Dispose();
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<LevelEventManager>.Destory();
+        TSingleton<CombatStrategy>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
+        DefaultSettingDefine.SkillOpType = 0;
+        FreeMoveCameraController.Instance = null;
+    }
+
+    static UILabel Label(string name)
+    {
+        return new GameObject(name).AddComponent<UILabel>();
+    }
+
+    // C15: the observer's score board names each side by its first player's corps, as the combat
+    // server's battle start lists them, and counts the dragons each side kills.
+    [Fact]
+    public void ObserverBoardNamesTheSidesByCorpsAndCountsDragons()
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\",\"corpsName\":\"North\"}]},"
+            + "{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\",\"corpsName\":\"South\"}]}]}"));
+
+        GameObject go = new GameObject("PcObViewTeamScoreBoard");
+        go.SetActive(false);
+        XDataPcObViewTeamScoreBoard data = go.AddComponent<XDataPcObViewTeamScoreBoard>();
+        data.LabOurTeamName = Label("our");
+        data.LabEnemyTeamName = Label("enemy");
+        data.LabOurSmallDragonCount = Label("ourDragons");
+        data.LabEnemySmallDragonCount = Label("enemyDragons");
+        go.AddComponent<PcObViewTeamScoreBoard>();
+        go.SetActive(true);
+        Engine.Frame();
+
+        Assert.Equal("North", data.LabOurTeamName.text);
+        Assert.Equal("South", data.LabEnemyTeamName.text);
+
+        DynamicCharactor.DynamicCharactorData dragonData = new DynamicCharactor.DynamicCharactorData(47013);
+        dragonData.RoleType = CharactorDataDefine.EACTORROLETYPE.EROLE_BOSS;
+        DynamicCharactorMgr.GetInstance().AddCharactor(new DynamicCharactor(dragonData, new GameObject("dragon"), 40, 3, 0));
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
+            JsonMapper.ToObject("{\"actor\":40,\"attacker\":22,\"team\":2}"));
+
+        Assert.Equal("0", data.LabOurSmallDragonCount.text);
+        Assert.Equal("1", data.LabEnemySmallDragonCount.text);
+    }
+
+    // C12: the camera button switches the free camera mode only while the battle runs, shows the
+    // button of the mode it is in, and the battle's end puts the mode back.
+    [Fact]
+    public void CameraButtonTogglesTheModeWhileTheBattleRuns()
+    {
+        GameObject camera = new GameObject("FreeMoveCamera");
+        camera.SetActive(false);
+        FreeMoveCameraController.Instance = camera.AddComponent<FreeMoveCameraController>();
+
+        GameObject go = new GameObject("CameraControllerPanel");
+        GameObject on = new GameObject("Button_On");
+        GameObject off = new GameObject("Button_Off");
+        on.transform.parent = go.transform;
+        off.transform.parent = go.transform;
+        go.AddComponent<CameraControllerPanel>();
+        Engine.Frame();
+
+        go.SendMessage("OnClick");
+        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
+
+        TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value = true;
+        go.SendMessage("OnClick");
+        Assert.Equal(1, DefaultSettingDefine.SkillOpType);
+        Assert.True(on.activeSelf);
+        Assert.False(off.activeSelf);
+
+        go.SendMessage("OnClick");
+        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
+        Assert.True(off.activeSelf);
+
+        go.SendMessage("OnClick");
+        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_END, null, null);
+        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
+    }
+
+    // C7: the hero's attack box shows its physical and spell attack and both defences as the
+    // combat server's attribute notices give them; other attributes leave it alone.
+    [Fact]
+    public void AttackBoxShowsTheAttributesTheServerSends()
+    {
+        DynamicCharactor hero = new DynamicCharactor(new DynamicCharactor.DynamicCharactorData(101), new GameObject("hero"), 21, 1, 0);
+        DynamicCharactorMgr.GetInstance().AddCharactor(hero);
+        CharactorDataDefine.EACTORDATA[] keys = { CharactorDataDefine.EACTORDATA.HERO_CURR_AD, CharactorDataDefine.EACTORDATA.HERO_CURR_AP,
+            CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR, CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK, CharactorDataDefine.EACTORDATA.HERO_CURR_CRI_PRO };
+        for (int i = 0; i < keys.Length; ++i)
+        {
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorAttribute,
+                JsonMapper.ToObject("{\"actor\":21,\"key\":" + (int)keys[i] + ",\"value\":" + (100 + i) + "}"));
+        }
+
+        GameObject go = new GameObject("BattleAttackInfo");
+        go.SetActive(false);
+        XDataBattleAttackInfo data = go.AddComponent<XDataBattleAttackInfo>();
+        data.attack_NumLabel = Label("ad");
+        data.spell_NumLabel = Label("ap");
+        data.def_NumLabel = Label("armor");
+        data.magicDef_NumLabel = Label("block");
+        BattleAttackInfo info = go.AddComponent<BattleAttackInfo>();
+        go.SetActive(true);
+        info.InitInfo(hero);
+
+        Assert.Equal("100", data.attack_NumLabel.text);
+        Assert.Equal("101", data.spell_NumLabel.text);
+        Assert.Equal("102", data.def_NumLabel.text);
+        Assert.Equal("103", data.magicDef_NumLabel.text);
+    }
+}

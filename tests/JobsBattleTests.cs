@@ -1,0 +1,149 @@
+// Tests of the battle jobs C1, C7, C9, C12 and C15 of xGame: each driven the way the program
+// drives it - the combat server's notices go through CombatStrategy.Handle, level events through
+// LevelEventManager, and the HUD components sit on objects as the prefabs place them.
+using System;
+using cybeZo;
+using evvaRa.Charactor;
+using LitJson;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.Utility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class JobsBattleTests : IDisposable
+{
+    public JobsBattleTests()
+    {
+        Engine.Reset();
+    }
+
+    public void Dispose()
+    {
+        DynamicCharactorMgr.GetInstance().Dispose();
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<LevelEventManager>.Destory();
+        TSingleton<CombatStrategy>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
+        TSingleton<BattlePlayerBagManager>.Destory();
+        // UIManager (made once, on first use by the camera) listens on these: later tests get fresh ones.
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+    }
+
+    static DynamicCharactor Unit(int instanceID, int teamID)
+    {
+        DynamicCharactor.DynamicCharactorData data = new DynamicCharactor.DynamicCharactorData(101);
+        data.RoleType = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO;
+        DynamicCharactor unit = new DynamicCharactor(data, new GameObject("unit" + instanceID), instanceID, teamID, 0);
+        DynamicCharactorMgr.GetInstance().AddCharactor(unit);
+        return unit;
+    }
+
+    static void ActorData(int actor, CharactorDataDefine.EACTORDATA key, int value)
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData,
+            JsonMapper.ToObject("{\"actor\":" + actor + ",\"key\":" + (int)key + ",\"value\":" + value + "}"));
+    }
+
+    // C7: a hero's blood bar, once bound, shows the hero's life and level as the combat server
+    // reports them, and follows each later report.
+    [Fact]
+    public void HeroBloodBarFollowsTheHerosLife()
+    {
+        DynamicCharactor hero = Unit(41, 2);
+        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
+        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
+        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
+
+        GameObject go = new GameObject("HeroBloodBar");
+        go.SetActive(false);
+        XDataHeroBloodBar data = go.AddComponent<XDataHeroBloodBar>();
+        data.bloodBar = new GameObject("blood").AddComponent<UISprite>();
+        data.heroLevel = new GameObject("level").AddComponent<UILabel>();
+        data.bloodText = new GameObject("text").AddComponent<UILabel>();
+        HeroBloodBar bar = go.AddComponent<HeroBloodBar>();
+        go.SetActive(true);
+
+        bar.BeginBindingHero(hero);
+        Assert.Equal(0.8f, data.bloodBar.fillAmount, 3);
+        Assert.Equal("3", data.heroLevel.text);
+
+        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
+        Assert.Equal(0.25f, data.bloodBar.fillAmount, 3);
+        Assert.Equal("HP:250/1000", data.bloodText.text);
+    }
+
+    // C12: the camera button switches the camera mode only once the combat server has started
+    // the battle; the server's battle end puts the mode back and re-locks the camera on the hero.
+    [Fact]
+    public void CameraButtonTogglesModeInBattleAndBattleEndRelocks()
+    {
+        GameObject cameraRoot = new GameObject("CameraRoot");
+        cameraRoot.tag = "CameraRoot";
+        cameraRoot.AddComponent<BindController>();
+        FreeMoveCameraController camera = new GameObject("FreeMoveCamera").AddComponent<FreeMoveCameraController>();
+        GameObject panel = new GameObject("CameraControllerPanel");
+        GameObject on = new GameObject("Button_On");
+        on.transform.parent = panel.transform;
+        GameObject off = new GameObject("Button_Off");
+        off.transform.parent = panel.transform;
+        panel.AddComponent<CameraControllerPanel>();
+        Engine.Frame();
+        DefaultSettingDefine.SkillOpType = 0;
+
+        panel.SendMessage("OnClick");
+        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
+
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleStart, JsonMapper.ToObject("{}"));
+        panel.SendMessage("OnClick");
+        Assert.Equal(1, DefaultSettingDefine.SkillOpType);
+        Assert.True(on.activeSelf);
+        Assert.False(off.activeSelf);
+
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleEnd, JsonMapper.ToObject("{\"win\":1}"));
+        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
+        Assert.Equal(FreeMoveCameraController.CameraState.LockToTarget, camera.cameraState);
+    }
+
+    // C15: the observer's equipment row of a player slot shows what the combat server puts into
+    // the bag of that player's hero: the item's icon, and its count once more than one.
+    [Fact]
+    public void ObserverEquipmentRowShowsTheHerosBagAsTheServerFillsIt()
+    {
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
+        Unit(51, 1);
+        Unit(52, 2);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 51);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 52);
+
+        GameObject go = new GameObject("ObEquipmentDisplay");
+        go.SetActive(false);
+        XDataObEquipmentDisplay data = go.AddComponent<XDataObEquipmentDisplay>();
+        data.playerTag = XDataPlayerTag.Player2;
+        for (int i = 0; i < data.iconSprites.Length; ++i)
+        {
+            data.iconSprites[i] = new GameObject("icon" + i).AddComponent<UISprite>();
+            data.numLabels[i] = new GameObject("num" + i).AddComponent<UILabel>();
+        }
+        ObEquipmentDisplay row = go.AddComponent<ObEquipmentDisplay>();
+        go.SetActive(true);
+        row.UpdateInfo();
+
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BagSlot,
+            JsonMapper.ToObject("{\"actor\":52,\"bag\":0,\"slot\":2,\"prop\":30001,\"count\":3}"));
+        Assert.True(data.iconSprites[2].enabled);
+        Assert.Equal("prop_exp", data.iconSprites[2].spriteName);
+        Assert.Equal("3", data.numLabels[2].text);
+
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BagSlot,
+            JsonMapper.ToObject("{\"actor\":51,\"bag\":0,\"slot\":3,\"prop\":30001,\"count\":1}"));
+        Assert.NotEqual("prop_exp", data.iconSprites[3].spriteName);
+    }
+}

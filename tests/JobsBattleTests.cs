@@ -31,6 +31,7 @@ public class JobsBattleTests : IDisposable
         TSingleton<CombatStrategy>.Destory();
         TSingleton<CombatDataRemoteManager>.Destory();
         TSingleton<BattlePlayerBagManager>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
         // UIManager (made once, on first use by the camera) listens on these: later tests get fresh ones.
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
@@ -145,5 +146,36 @@ public class JobsBattleTests : IDisposable
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BagSlot,
             JsonMapper.ToObject("{\"actor\":51,\"bag\":0,\"slot\":3,\"prop\":30001,\"count\":1}"));
         Assert.NotEqual("prop_exp", data.iconSprites[3].spriteName);
+    }
+
+    // C1: the battle's loading screen stays until the combat server starts the battle (every
+    // player loaded); a second later it announces BattleLoadingEnd and takes its UI root away.
+    [Fact]
+    public void LoadingScreenEndsWhenTheServerStartsTheBattle()
+    {
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
+            "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
+        GameObject root = new GameObject("UI Root (2D)");
+        GameObject panel = new GameObject("BattleLoading");
+        panel.transform.parent = root.transform;
+        panel.AddComponent<BattleLoading>();
+        bool ended = false;
+        Action<object> onEnd = param => ended = true;
+        UIEventManager.Instance.AddEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onEnd);
+        try
+        {
+            Assert.False(Engine.RunUntil(() => ended, 60));
+            Assert.True(root != null);
+
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleStart, JsonMapper.ToObject("{}"));
+            Assert.True(Engine.RunUntil(() => ended, 200));
+            Engine.Frame();
+            Assert.True(root == null);
+        }
+        finally
+        {
+            UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onEnd);
+        }
     }
 }

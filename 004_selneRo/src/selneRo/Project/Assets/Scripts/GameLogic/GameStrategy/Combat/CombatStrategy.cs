@@ -245,6 +245,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         break;
                     }
                 case CombatNotify.BattleStart:
+                    // The server starts the battle once every player has loaded.
+                    level.BServerStart = true;
+                    level.m_AllLoaded.Value = true;
                     level.BattleOpened = true;
                     level.m_BattleStarted.Value = true;
                     TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_START, this, null);

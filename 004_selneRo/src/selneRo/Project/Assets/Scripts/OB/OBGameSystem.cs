@@ -27,6 +27,12 @@ namespace selneRo.Project.Assets.Scripts.OB
 
         private UnityAction m_ListListeners = null;
 
+        public OBGameSystem()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)OBMsg.GameList, _OnGameList);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)OBMsg.SearchGame, _OnGameList);
+        }
+
         public void AddListListener(UnityAction fun)
         {
             m_ListListeners += fun;
@@ -78,6 +84,49 @@ namespace selneRo.Project.Assets.Scripts.OB
                 mMapRoom[((long)games[i].ServerID << 32) + games[i].GameID] = games[i];
             if (m_ListListeners != null)
                 m_ListListeners();
+        }
+
+        /// <summary>
+        /// The server's answer to a list or search: {games:[{game, server, time, teams:[{team, name,
+        /// server, head, score, players:[{name, hero, sum}]}]}]}.
+        /// </summary>
+        private void _OnGameList(JsonData data)
+        {
+            List<OBGameInfo> games = new List<OBGameInfo>();
+            JsonData list = data.Keys.Contains("games") ? data["games"] : null;
+            for (int i = 0; list != null && i < list.Count; ++i)
+            {
+                OBGameInfo game = new OBGameInfo();
+                game.GameID = System.Convert.ToInt64(list[i]["game"].ToString());
+                game.ServerID = _Int(list[i], "server");
+                game.ElapseTime = _Int(list[i], "time");
+                JsonData teams = list[i].Keys.Contains("teams") ? list[i]["teams"] : null;
+                for (int t = 0; teams != null && t < teams.Count && t < game.m_ObTeamInfo.Length; ++t)
+                {
+                    OBTeamInfo team = game.m_ObTeamInfo[t];
+                    team.TEAMID = _Int(teams[t], "team");
+                    team.TeamName = teams[t].Keys.Contains("name") ? (string)teams[t]["name"] : string.Empty;
+                    team.TeamServerID = _Int(teams[t], "server");
+                    team.HeadIcon = _Int(teams[t], "head");
+                    team.Score = _Int(teams[t], "score");
+                    JsonData players = teams[t].Keys.Contains("players") ? teams[t]["players"] : null;
+                    for (int p = 0; players != null && p < players.Count; ++p)
+                    {
+                        OBPlayerInfo player = new OBPlayerInfo();
+                        player.PlayerName = players[p].Keys.Contains("name") ? (string)players[p]["name"] : string.Empty;
+                        player.HeroID = _Int(players[p], "hero");
+                        player.nSumID = players[p].Keys.Contains("sum") ? System.Convert.ToInt64(players[p]["sum"].ToString()) : 0;
+                        team.mLstPlayerInfos.Add(player);
+                    }
+                }
+                games.Add(game);
+            }
+            OnGameList(games);
+        }
+
+        private static int _Int(JsonData data, string key)
+        {
+            return data.Keys.Contains(key) ? (int)data[key] : 0;
         }
 
         public void Dispose()

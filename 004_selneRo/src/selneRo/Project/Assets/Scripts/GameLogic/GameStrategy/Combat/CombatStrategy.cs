@@ -71,6 +71,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             ActorAttribute = 3114,
             ActorBuff = 3115,
             ItemCD = 3116,
+            GameState = 3117,
         }
 
         /// <summary>
@@ -340,6 +341,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 case CombatNotify.BagSlot:
                     _OnBagSlot(_Int(data, "actor"), _Int(data, "bag"), _Int(data, "slot"), _Int(data, "prop"), _Int(data, "count"));
                     break;
+                case CombatNotify.GameState:
+                    {
+                        // The game is paused or continued (after a countdown of time seconds).
+                        GameStateParam state = new GameStateParam();
+                        state.gameState = _Int(data, "state");
+                        state.playTime = _Int(data, "time");
+                        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(
+                            selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_NotifyObGameState, state);
+                        break;
+                    }
                 case CombatNotify.SkillCD:
                     if (actor != null)
                     {

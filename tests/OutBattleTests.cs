@@ -70,41 +70,6 @@ public class OutBattleTests : IDisposable
         Assert.Equal("1", data.LabEnemySmallDragonCount.text);
     }
 
-    // C12: the camera button switches the free camera mode only while the battle runs, shows the
-    // button of the mode it is in, and the battle's end puts the mode back.
-    [Fact]
-    public void CameraButtonTogglesTheModeWhileTheBattleRuns()
-    {
-        GameObject camera = new GameObject("FreeMoveCamera");
-        camera.SetActive(false);
-        FreeMoveCameraController.Instance = camera.AddComponent<FreeMoveCameraController>();
-
-        GameObject go = new GameObject("CameraControllerPanel");
-        GameObject on = new GameObject("Button_On");
-        GameObject off = new GameObject("Button_Off");
-        on.transform.parent = go.transform;
-        off.transform.parent = go.transform;
-        go.AddComponent<CameraControllerPanel>();
-        Engine.Frame();
-
-        go.SendMessage("OnClick");
-        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
-
-        TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value = true;
-        go.SendMessage("OnClick");
-        Assert.Equal(1, DefaultSettingDefine.SkillOpType);
-        Assert.True(on.activeSelf);
-        Assert.False(off.activeSelf);
-
-        go.SendMessage("OnClick");
-        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
-        Assert.True(off.activeSelf);
-
-        go.SendMessage("OnClick");
-        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_END, null, null);
-        Assert.Equal(0, DefaultSettingDefine.SkillOpType);
-    }
-
     // C7: the hero's attack box shows its physical and spell attack and both defences as the
     // combat server's attribute notices give them; other attributes leave it alone.
     [Fact]

@@ -35,7 +35,7 @@ public class Battle4Tests : IDisposable
         TSingleton<CombatDataRemoteManager>.Destory();
     }
 
-    static DynamicCharactor Unit(int instanceID, int teamID, CharactorDataDefine.EACTORROLETYPE role = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
+    internal static DynamicCharactor Unit(int instanceID, int teamID, CharactorDataDefine.EACTORROLETYPE role = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
     {
         DynamicCharactor.DynamicCharactorData data = new DynamicCharactor.DynamicCharactorData(101);
         data.RoleType = role;
@@ -44,7 +44,7 @@ public class Battle4Tests : IDisposable
         return unit;
     }
 
-    static void ActorData(int actor, CharactorDataDefine.EACTORDATA key, int value)
+    internal static void ActorData(int actor, CharactorDataDefine.EACTORDATA key, int value)
     {
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData,
             JsonMapper.ToObject("{\"actor\":" + actor + ",\"key\":" + (int)key + ",\"value\":" + value + "}"));

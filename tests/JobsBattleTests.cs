@@ -37,30 +37,15 @@ public class JobsBattleTests : IDisposable
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
     }
 
-    static DynamicCharactor Unit(int instanceID, int teamID)
-    {
-        DynamicCharactor.DynamicCharactorData data = new DynamicCharactor.DynamicCharactorData(101);
-        data.RoleType = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO;
-        DynamicCharactor unit = new DynamicCharactor(data, new GameObject("unit" + instanceID), instanceID, teamID, 0);
-        DynamicCharactorMgr.GetInstance().AddCharactor(unit);
-        return unit;
-    }
-
-    static void ActorData(int actor, CharactorDataDefine.EACTORDATA key, int value)
-    {
-        TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData,
-            JsonMapper.ToObject("{\"actor\":" + actor + ",\"key\":" + (int)key + ",\"value\":" + value + "}"));
-    }
-
     // C7: a hero's blood bar, once bound, shows the hero's life and level as the combat server
     // reports them, and follows each later report.
     [Fact]
     public void HeroBloodBarFollowsTheHerosLife()
     {
-        DynamicCharactor hero = Unit(41, 2);
-        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
-        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
-        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
+        DynamicCharactor hero = Battle4Tests.Unit(41, 2);
+        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
+        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
+        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
 
         GameObject go = new GameObject("HeroBloodBar");
         go.SetActive(false);
@@ -75,7 +60,7 @@ public class JobsBattleTests : IDisposable
         Assert.Equal(0.8f, data.bloodBar.fillAmount, 3);
         Assert.Equal("3", data.heroLevel.text);
 
-        ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
+        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
         Assert.Equal(0.25f, data.bloodBar.fillAmount, 3);
         Assert.Equal("HP:250/1000", data.bloodText.text);
     }
@@ -119,8 +104,8 @@ public class JobsBattleTests : IDisposable
     {
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
-        Unit(51, 1);
-        Unit(52, 2);
+        Battle4Tests.Unit(51, 1);
+        Battle4Tests.Unit(52, 2);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 51);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 52);
 

@@ -270,7 +270,7 @@ public class HeroInfoPanel : MonoBehaviour
         int propType = 0;
         // If the actor has no auto-regenerate flag stored, the method returns here, so the rage
         // regen row stays visible with its previous text instead of being updated or hidden.
-        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_XP_TIME_GROW_ADD, out propType))
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.EACT_PARAM_AUTOREGENERATEFLAG, out propType))
         {
             return;
         }
@@ -326,13 +326,13 @@ public class HeroInfoPanel : MonoBehaviour
         switch ((EACTORDATA)attributeInfo.id)
         {
             //Xp
-            case EACTORDATA.HERO_CURR_XP:
+            case EACTORDATA.EACT_PARAM_CURXP:
                 heroXP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_CURR_XP_LIMIT:
+            case EACTORDATA.EACT_PARAM_MAXXP:
                 heroMaxXP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_XP_TIME_GROW_ADD:
+            case EACTORDATA.EACT_PARAM_XPREGENERATERATE:
                 heroRegenXP = attributeInfo.attributteNum;
                 break;
         }
@@ -340,95 +340,95 @@ public class HeroInfoPanel : MonoBehaviour
         switch ((EACTORDATA)attributeInfo.id)
         {
             //Hp
-            case EACTORDATA.HERO_CURR_HP:
+            case EACTORDATA.EACT_PARAM_CURLIFE:
                 heroHP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_CURR_HP_LIMIT:
+            case EACTORDATA.EACT_PARAM_MAXLIFE:
                 heroMaxHP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_BASIC_HP_REGEN_ADD:
+            case EACTORDATA.EACT_PARAM_LIFEREGENERATERATE:
                 heroRegenHP = attributeInfo.attributteNum;
                 break;
 
             //Mp
-            case EACTORDATA.HERO_CURR_MP:
+            case EACTORDATA.EACT_PARAM_CURMAGIC:
                 heroMP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_CURR_MP_LIMIT:
+            case EACTORDATA.EACT_PARAM_MAXMAGIC:
                 heroMaxMP = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_BASIC_MP_REGEN_ADD:
+            case EACTORDATA.EACT_PARAM_MAGICREGENERATERATE:
                 heroRegenMP = attributeInfo.attributteNum;
                 break;
 
             //护甲穿透
-            case EACTORDATA.HERO_CURR_ARMOR_PEN:
+            case EACTORDATA.EACT_PARAM_ARMOR_PENETRATION:
                 armorPen = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_CURR_ARMOR_PEN_RAT:
+            case EACTORDATA.EACT_PARAM_ARMOR_PENETRATION_RATIO:
                 armorPenRat = attributeInfo.attributteNum;
                 break;
             //法术穿透
-            case EACTORDATA.HERO_CURR_MAGIC_PEN:
+            case EACTORDATA.EACT_PARAM_MAGIC_PENETRATION:
                 magicPen = attributeInfo.attributteNum;
                 break;
-            case EACTORDATA.HERO_CURR_MAGIC_PEN_RAT:
+            case EACTORDATA.EACT_PARAM_MAGIC_PENETRATION_RATIO:
                 magicPenRat = attributeInfo.attributteNum;
                 break;
         }
 
         switch ((EACTORDATA)attributeInfo.id)
         {
-            case EACTORDATA.HERO_CURR_AD: //物理攻击力
+            case EACTORDATA.EACT_PARAM_ATTACKPOWER: //物理攻击力
                 if (heroADNumLabel != null)
                 {
                     heroADNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.HERO_CURR_AP: //法术攻击力
+            case EACTORDATA.EACT_PARAM_MAGICATTACKPOWER: //法术攻击力
                 if (heroAPNumLabel != null)
                 {
                     heroAPNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.HERO_CURR_ARMOR: //物理防御力
+            case EACTORDATA.EACT_PARAM_ARMOR: //物理防御力
                 if (heroArmorNumLabel != null)
                 {
                     heroArmorNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.HERO_CURR_SPELL_BLOCK: //法术防御力
+            case EACTORDATA.EACT_PARAM_MAGICARMOR: //法术防御力
                 if (heroSpellBlockNumLabel != null)
                 {
                     heroSpellBlockNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.HERO_CURR_ATK_SPEED: //攻击速度
+            case EACTORDATA.EACT_PARAM_ATTACKSPEED: //攻击速度
                 if (heroATKSpeedNumLabel != null)
                 {
                     // Attack speed arrives scaled by 1000, so 1250 shows as "1.25".
                     heroATKSpeedNumLabel.text = (attributeInfo.attributteNum / 1000.0f).ToString("0.00");
                 }
                 break;
-            case EACTORDATA.HERO_CURR_MOVE_SPEED: //移动速度
+            case EACTORDATA.EACT_PARAM_MOVESPEED: //移动速度
                 if (heroMoveSpeedNumLabel != null)
                 {
                     heroMoveSpeedNumLabel.text = attributeInfo.attributteNum.ToString();
                 }
                 break;
-            case EACTORDATA.HERO_CURR_HEALTH_STEALTH: //吸血率
+            case EACTORDATA.EACT_PARAM_AUTOAIDRATE: //吸血率
                 if (heroHSNumLabel != null)
                 {
                     heroHSNumLabel.text = string.Format("{0}%", attributeInfo.attributteNum.ToString());
                 }
                 break;
-            case EACTORDATA.HERO_CURR_SPELL_VAMP: //技能吸血率
+            case EACTORDATA.EACT_PARAM_MAGICAIDRATE: //技能吸血率
                 if (heroSVNumLabel != null)
                 {
                     heroSVNumLabel.text = string.Format("{0}%", attributeInfo.attributteNum.ToString());
                 }
                 break;
-            case EACTORDATA.HERO_CURR_CD: //技能冷却降低
+            case EACTORDATA.EACT_PARAM_MAGICCOOLDOWN: //技能冷却降低
                 if (heroCDNumLabel != null)
                 {
                     // The value is an int, so "0.00" prints two zero decimals, as in 15 shown as
@@ -436,20 +436,20 @@ public class HeroInfoPanel : MonoBehaviour
                     heroCDNumLabel.text = string.Format("{0}%", attributeInfo.attributteNum.ToString("0.00"));
                 }
                 break;
-            case EACTORDATA.HERO_CURR_TOUGHNESS: //韧性
+            case EACTORDATA.EACT_PARAM_TOUGHNESS: //韧性
                 if (heroToughNumLabel != null)
                 {
                     heroToughNumLabel.text = string.Format("{0}", attributeInfo.attributteNum.ToString());
                 }
                 break;
-            case EACTORDATA.HERO_CURR_CRI_PRO: //暴击率
+            case EACTORDATA.EACT_PARAM_CRIT: //暴击率
                 if (heroCRINumLabel != null)
                 {
                     // Crit arrives scaled by 100, so 2550 shows as "25.5%".
                     heroCRINumLabel.text = string.Format("{0}%", (attributeInfo.attributteNum / 100.0f).ToString());
                 }
                 break;
-            case EACTORDATA.HERO_ATTACK_DISTANCE://普通攻击距离
+            case EACTORDATA.EACT_PARAM_ATTACKDISTANCE://普通攻击距离
                 if (heroATKDisNumLabel != null)
                 {
                     heroATKDisNumLabel.text = string.Format("{0}", attributeInfo.attributteNum.ToString());

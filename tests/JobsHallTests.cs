@@ -1,0 +1,94 @@
+// Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
+// talent needs the corps honor).
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using cybeZo;
+using PlayerUIManager;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class JobsHallTests : IDisposable
+{
+    public JobsHallTests()
+    {
+        Engine.Reset();
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        GameObject go = new GameObject("CodeUpdateManager");
+        go.SetActive(false);
+        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        go.SetActive(true);
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
+        // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).
+        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
+        foreach (Type t in typeof(MenuPanel).Assembly.GetExportedTypes())
+        {
+            types[t.Name] = t;
+        }
+        GameObject root = new GameObject("UI Root (2D)");
+        GameObject camera = new GameObject("Camera");
+        camera.transform.parent = root.transform;
+        new GameObject("Anchor").transform.parent = camera.transform;
+        root.AddComponent<NGUISize>();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<GameStateManager>.Destory();
+        TSingleton<UserData>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        Engine.Reset();
+    }
+
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent;
+    }
+
+    [Fact]
+    public void MenuButtonsMoveBetweenHallScreens()
+    {
+        // The hall view opens the menu; its art is missing, so its buttons are made here before it starts.
+        MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
+        List<GameObject> buttons = new List<GameObject>();
+        foreach (string name in new[] { "Button_Play", "Button_Hero", "Button_Talent", "Button_News", "Button_Store" })
+        {
+            buttons.Add(Child(menu.transform, "Panel/Left/" + name).gameObject);
+            buttons[buttons.Count - 1].AddComponent<CommonHighLight>();
+        }
+        Child(menu.transform, "Panel/Right/Button_Task/RedPoint");
+        Child(menu.transform, "Panel/Right/Button_Recruit/RedPoint");
+        typeof(MenuPanel).GetField("objLeftButtons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, buttons);
+        Engine.Run(30);
+        GameStateManager states = TSingleton<GameStateManager>.GetInstance();
+        TSingleton<UserData>.GetInstance().charHonorValue = 299;
+
+        buttons[2].SendMessage("OnClick");
+        Assert.NotEqual(GameState.UI_TALENT, states.CurrentState);
+        Assert.True(UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPrefab"], false).gameObject.activeInHierarchy);
+
+        TSingleton<UserData>.GetInstance().charHonorValue = 300;
+        buttons[2].SendMessage("OnClick");
+        Assert.NotEqual(GameState.UI_TALENT, states.CurrentState);
+        Engine.Run(10);
+        buttons[2].SendMessage("OnClick");
+        Assert.Equal(GameState.UI_TALENT, states.CurrentState);
+    }
+}

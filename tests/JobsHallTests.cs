@@ -1,9 +1,12 @@
 // Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
-// talent needs the corps honor).
+// talent needs the corps honor). B26 a GM command typed in the console goes to the game server and its answer is shown.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
 using cybeZo;
+using LitJson;
+using selneRo.GameLogic.GM;
+using selneRo.GameLogic.Others;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -41,6 +44,8 @@ public class JobsHallTests : IDisposable
     public void Dispose()
     {
         TSingleton<GameStateManager>.Destory();
+        TSingleton<GMManager>.Destory();
+        HallRequest.Sender = null;
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
@@ -90,5 +95,29 @@ public class JobsHallTests : IDisposable
         Engine.Run(10);
         buttons[2].SendMessage("OnClick");
         Assert.Equal(GameState.UI_TALENT, states.CurrentState);
+    }
+
+    [Fact]
+    public void GmCommandGoesToTheServerAndItsAnswerIsListed()
+    {
+        List<string> sent = new List<string>();
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
+        // The console page as the scene holds it: its XData names the input, send button and list.
+        GameObject page = new GameObject("GM_CMDPanel");
+        page.SetActive(false);
+        XDataGM_CMDPanel xData = page.AddComponent<XDataGM_CMDPanel>();
+        xData.input = new GameObject("Input").AddComponent<UIInput>();
+        xData.sendBtn = new GameObject("Send");
+        xData.table = new GameObject("Table").AddComponent<UITable>();
+        page.SetActive(true);
+
+        xData.input.value = " additem 1 5 ";
+        xData.sendBtn.SendMessage("OnClick");
+        Assert.Equal(new List<string> { "9001:{\"cmd\":\"additem 1 5\"}" }, sent);
+        Assert.Equal(string.Empty, xData.input.value);
+        Assert.Equal(1, xData.table.transform.childCount);
+
+        HallRequest.Dispatch(GMManager.MSG_GM_RESULT, JsonMapper.ToObject("{\"cmd\":\"additem 1 5\",\"result\":2,\"msg\":\"no item\"}"));
+        Assert.Equal("(2) no item", TSingleton<GMManager>.GetInstance().CMDMgr.cmdList[0].result);
     }
 }

@@ -1,5 +1,5 @@
 // Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
-// talent needs the corps honor). B26 a GM command typed in the console goes to the game server and its answer is shown.
+// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B26 a GM command typed in the console goes to the game server and its answer is shown.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -45,6 +45,8 @@ public class JobsHallTests : IDisposable
     {
         TSingleton<GameStateManager>.Destory();
         TSingleton<GMManager>.Destory();
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.Destory();
         HallRequest.Sender = null;
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
@@ -119,5 +121,36 @@ public class JobsHallTests : IDisposable
 
         HallRequest.Dispatch(GMManager.MSG_GM_RESULT, JsonMapper.ToObject("{\"cmd\":\"additem 1 5\",\"result\":2,\"msg\":\"no item\"}"));
         Assert.Equal("(2) no item", TSingleton<GMManager>.GetInstance().CMDMgr.cmdList[0].result);
+    }
+
+    [Fact]
+    public void LeagueSignUpOpensOnceFiveMembersHoldTheTicket()
+    {
+        List<string> sent = new List<string>();
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.GetInstance();
+        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_MY_CORPS, JsonMapper.ToObject("{\"corpsID\":9,\"status\":1}"));
+        // The sign-up page as the scene holds it.
+        GameObject page = new GameObject("LeagueSignUpPanel");
+        page.SetActive(false);
+        Child(page.transform, "LeagueSignUp").gameObject.AddComponent<Animation>();
+        GameObject apply = Child(page.transform, "LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
+        apply.AddComponent<UISprite>();
+        apply.AddComponent<BoxCollider>();
+        GameObject off = Child(page.transform, "LeagueSignUp/Apply/Animation/Apply_Off").gameObject;
+        page.AddComponent<XDataLeagueSignUpPanel>();
+        page.SetActive(true);
+
+        page.GetComponent<LeagueSignUpPanel>().Show(5);
+        Assert.Contains(sent, m => m.StartsWith(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST + ":"));
+        string members = "{\"charID\":1,\"tickets\":[5]},{\"charID\":2,\"tickets\":[5]},{\"charID\":3,\"tickets\":[5]},{\"charID\":4,\"tickets\":[5]}";
+        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
+        Assert.False(apply.activeSelf);
+        Assert.True(off.activeSelf);
+
+        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + ",{\"charID\":5,\"tickets\":[5,6]}]}"));
+        Assert.True(apply.activeSelf);
+        apply.SendMessage("OnClick");
+        Assert.Equal(selneRo.GameLogic.Others.LeagueSystem.LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":5}", sent[sent.Count - 1]);
     }
 }

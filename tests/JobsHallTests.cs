@@ -1,5 +1,5 @@
 // Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
-// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B26 a GM command typed in the console goes to the game server and its answer is shown.
+// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B23 the combat server's prepare list waits for the match screen and its ready marks the player. B26 a GM command typed in the console goes to the game server and its answer is shown.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -45,6 +45,7 @@ public class JobsHallTests : IDisposable
     {
         TSingleton<GameStateManager>.Destory();
         TSingleton<GMManager>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.Destory();
         HallRequest.Sender = null;
@@ -152,5 +153,32 @@ public class JobsHallTests : IDisposable
         Assert.True(apply.activeSelf);
         apply.SendMessage("OnClick");
         Assert.Equal(selneRo.GameLogic.Others.LeagueSystem.LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":5}", sent[sent.Count - 1]);
+    }
+
+    static void RemoteAnswer(int id, string json)
+    {
+        var field = typeof(selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager).GetField("m_handlers", BindingFlags.NonPublic | BindingFlags.Instance);
+        var handlers = (Dictionary<int, Action<JsonData>>)field.GetValue(TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance());
+        handlers[id](JsonMapper.ToObject(json));
+    }
+
+    [Fact]
+    public void CombatServersPrepareListWaitsForTheMatchScreenAndItsReadyMarksThePlayer()
+    {
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<GameManager>.GetInstance().InitGame();
+        int readied = 0;
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().AddEventListener(
+            selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_NOTIFY_READY, p => readied = (int)p);
+
+        // Played as the combat connection hands them on, while the match wait runs (not in the hall).
+        RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_LIST,
+            "{\"time\":30,\"players\":[{\"charID\":1,\"team\":1},{\"charID\":2,\"team\":2}]}");
+        var prepare = TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance();
+        Assert.True(prepare.WaitEnter);
+        RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_READY, "{\"charID\":2}");
+        Assert.Equal(2, readied);
+        Assert.True(prepare.GetCharInfo(2).IsPrepared);
+        Assert.False(prepare.GetCharInfo(1).IsPrepared);
     }
 }

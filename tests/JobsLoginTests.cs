@@ -157,6 +157,7 @@ public class JobsLoginTests
         {
             TSingleton<RemoteManager>.GetInstance().Dispose();
             Engine.Reset();
+            TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
             TSingleton<UILogicManager>.Destory();
             TSingleton<RemoteDataMgr>.Destory();
             // The hall scene's listeners on the UI event hub (made once, static) go with it.

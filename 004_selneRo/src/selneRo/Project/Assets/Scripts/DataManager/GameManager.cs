@@ -41,6 +41,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_USER_DATA, _OnUserData);
             TSingleton<RemoteDataMgr>.GetInstance();
             TSingleton<UserData>.GetInstance();
+            // The combat server sends the prepare list unasked: its handlers listen from the start.
+            TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance();
         }
 
         public void InitData()

@@ -1,5 +1,5 @@
 // Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
-// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B23 the combat server's prepare list waits for the match screen and its ready marks the player. B26 a GM command typed in the console goes to the game server and its answer is shown.
+// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B23 the combat server's prepare list waits for the match screen and its ready marks the player. B24 the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B26 a GM command typed in the console goes to the game server and its answer is shown.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -45,6 +45,7 @@ public class JobsHallTests : IDisposable
     {
         TSingleton<GameStateManager>.Destory();
         TSingleton<GMManager>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.Destory();
@@ -180,5 +181,27 @@ public class JobsHallTests : IDisposable
         Assert.Equal(2, readied);
         Assert.True(prepare.GetCharInfo(2).IsPrepared);
         Assert.False(prepare.GetCharInfo(1).IsPrepared);
+    }
+
+    [Fact]
+    public void OfflineRoomsOneVersusOneSetsUpAnAiBattle()
+    {
+        // The offline AI room as its art holds it.
+        GameObject room = new GameObject("OffLinePVERoomPanel");
+        room.SetActive(false);
+        foreach (string name in new[] { "TopRight/Button_Return", "Button_1V1", "Button_3V3", "Button_5V5", "Button_EST_5V5" })
+        {
+            Child(room.transform, "Animation/Center/" + name);
+        }
+        room.AddComponent<XDataOffLinePVERoomPanel>();
+        room.SetActive(true);
+        room.GetComponent<OffLinePVERoomPanel>().Show();
+        TSingleton<UserData>.GetInstance().charId = 77;
+
+        Child(room.transform, "Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        var combat = TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.CMM_PVE, combat.MapMode);
+        Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.CPN_1V1, combat.PlayerNumberMode);
+        Assert.Equal(GameState.OfflinePVEMenu, TSingleton<GameStateManager>.GetInstance().CurrentState);
     }
 }

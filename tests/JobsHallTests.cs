@@ -1,5 +1,5 @@
 // Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
-// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B23 the combat server's prepare list waits for the match screen and its ready marks the player. B24 the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B26 a GM command typed in the console goes to the game server and its answer is shown.
+// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B23 the combat server's prepare list waits for the match screen and its ready marks the player. B24 the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25 a LAN room of the chosen size is created through the device's Wi-Fi link. B26 a GM command typed in the console goes to the game server and its answer is shown.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -203,5 +203,35 @@ public class JobsHallTests : IDisposable
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.CMM_PVE, combat.MapMode);
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.CPN_1V1, combat.PlayerNumberMode);
         Assert.Equal(GameState.OfflinePVEMenu, TSingleton<GameStateManager>.GetInstance().CurrentState);
+    }
+
+    [Fact]
+    public void LanRoomOfTheChosenSizeIsCreatedOnTheWifiLink()
+    {
+        // The scene's LAN receiver installs the Android Wi-Fi link.
+        new GameObject("NearDataRev").AddComponent<NearDataRev>();
+        GameObject page = new GameObject("LanCreateRoomPanel");
+        page.SetActive(false);
+        GameObject twoVsTwo = Child(page.transform, "Animation/Center/Button_2V2").gameObject;
+        GameObject create = Child(page.transform, "Animation/Center/CreatButton").gameObject;
+        XDataLanCreateRoomPanel xData = page.AddComponent<XDataLanCreateRoomPanel>();
+        xData.roomNameInput = new GameObject("RoomName").AddComponent<UIInput>();
+        page.SetActive(true);
+        try
+        {
+            page.GetComponent<LanCreateRoomPanel>().Show();
+            xData.roomNameInput.value = "Room";
+            twoVsTwo.SendMessage("OnClick");
+            create.SendMessage("OnClick");
+            Engine.Run(2);
+
+            Assert.Contains("com.dw.WLanLink.WLanProxy.createRoom", AndroidJavaObject.Calls);
+            Assert.Equal(4, selneRo.Others.ZapyaAndroid.Instance.m_MaxPlayer);
+        }
+        finally
+        {
+            selneRo.Others.ZapyaAndroid.Instance.m_LanImp = null;
+            NearDataRev.Instance = null;
+        }
     }
 }

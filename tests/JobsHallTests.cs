@@ -1,5 +1,9 @@
-// Hall jobs from the first commit's entry points: B4 the menu's buttons move between hall screens (0.3 s debounce,
-// talent needs the corps honor). B15 a corps captain signs up for a league match once five members hold its ticket. B23 the combat server's prepare list waits for the match screen and its ready marks the player. B24 the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25 a LAN room of the chosen size is created through the device's Wi-Fi link. B26 a GM command typed in the console goes to the game server and its answer is shown.
+// Hall jobs from the first commit's entry points. B4: the menu's buttons move between hall screens (0.3 s
+// debounce, talent needs the corps honor). B15: a corps captain signs up for a league match once five members hold
+// its ticket. B23: the combat server's prepare list waits for the match screen and its ready marks the player.
+// B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25: a LAN room of the
+// chosen size is created through the device's Wi-Fi link. B26: a GM command typed in the console goes to the game
+// server and its answer is kept for its row.
 using System;
 using System.Collections.Generic;
 using System.Reflection;

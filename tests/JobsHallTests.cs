@@ -1,0 +1,241 @@
+// Hall jobs from the first commit's entry points. B4: the menu's buttons move between hall screens (0.3 s
+// debounce, talent needs the corps honor). B15: a corps captain signs up for a league match once five members hold
+// its ticket. B23: the combat server's prepare list waits for the match screen and its ready marks the player.
+// B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25: a LAN room of the
+// chosen size is created through the device's Wi-Fi link. B26: a GM command typed in the console goes to the game
+// server and its answer is kept for its row.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using cybeZo;
+using LitJson;
+using selneRo.GameLogic.GM;
+using selneRo.GameLogic.Others;
+using PlayerUIManager;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class JobsHallTests : IDisposable
+{
+    public JobsHallTests()
+    {
+        Engine.Reset();
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        GameObject go = new GameObject("CodeUpdateManager");
+        go.SetActive(false);
+        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        go.SetActive(true);
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
+        // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).
+        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
+        foreach (Type t in typeof(MenuPanel).Assembly.GetExportedTypes())
+        {
+            types[t.Name] = t;
+        }
+        GameObject root = new GameObject("UI Root (2D)");
+        GameObject camera = new GameObject("Camera");
+        camera.transform.parent = root.transform;
+        new GameObject("Anchor").transform.parent = camera.transform;
+        root.AddComponent<NGUISize>();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<GameStateManager>.Destory();
+        TSingleton<GMManager>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.Destory();
+        HallRequest.Sender = null;
+        TSingleton<UserData>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        Engine.Reset();
+    }
+
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent;
+    }
+
+    [Fact]
+    public void MenuButtonsMoveBetweenHallScreens()
+    {
+        // The hall view opens the menu; its art is missing, so its buttons are made here before it starts.
+        MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
+        List<GameObject> buttons = new List<GameObject>();
+        foreach (string name in new[] { "Button_Play", "Button_Hero", "Button_Talent", "Button_News", "Button_Store" })
+        {
+            buttons.Add(Child(menu.transform, "Panel/Left/" + name).gameObject);
+            buttons[buttons.Count - 1].AddComponent<CommonHighLight>();
+        }
+        Child(menu.transform, "Panel/Right/Button_Task/RedPoint");
+        Child(menu.transform, "Panel/Right/Button_Recruit/RedPoint");
+        typeof(MenuPanel).GetField("objLeftButtons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, buttons);
+        Engine.Run(30);
+        GameStateManager states = TSingleton<GameStateManager>.GetInstance();
+        TSingleton<UserData>.GetInstance().charHonorValue = 299;
+
+        buttons[2].SendMessage("OnClick");
+        Assert.NotEqual(GameState.UI_TALENT, states.CurrentState);
+        Assert.True(UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPrefab"], false).gameObject.activeInHierarchy);
+
+        TSingleton<UserData>.GetInstance().charHonorValue = 300;
+        buttons[2].SendMessage("OnClick");
+        Assert.NotEqual(GameState.UI_TALENT, states.CurrentState);
+        Engine.Run(10);
+        buttons[2].SendMessage("OnClick");
+        Assert.Equal(GameState.UI_TALENT, states.CurrentState);
+    }
+
+    [Fact]
+    public void GmCommandGoesToTheServerAndItsAnswerIsListed()
+    {
+        List<string> sent = new List<string>();
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
+        // The console page as the scene holds it: its XData names the input, send button and list.
+        GameObject page = new GameObject("GM_CMDPanel");
+        page.SetActive(false);
+        XDataGM_CMDPanel xData = page.AddComponent<XDataGM_CMDPanel>();
+        xData.input = new GameObject("Input").AddComponent<UIInput>();
+        xData.sendBtn = new GameObject("Send");
+        xData.table = new GameObject("Table").AddComponent<UITable>();
+        page.SetActive(true);
+
+        xData.input.value = " additem 1 5 ";
+        xData.sendBtn.SendMessage("OnClick");
+        Assert.Equal(new List<string> { "9001:{\"cmd\":\"additem 1 5\"}" }, sent);
+        Assert.Equal(string.Empty, xData.input.value);
+        Assert.Equal(1, xData.table.transform.childCount);
+
+        HallRequest.Dispatch(GMManager.MSG_GM_RESULT, JsonMapper.ToObject("{\"cmd\":\"additem 1 5\",\"result\":2,\"msg\":\"no item\"}"));
+        Assert.Equal("(2) no item", TSingleton<GMManager>.GetInstance().CMDMgr.cmdList[0].result);
+    }
+
+    [Fact]
+    public void LeagueSignUpOpensOnceFiveMembersHoldTheTicket()
+    {
+        List<string> sent = new List<string>();
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.GetInstance();
+        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_MY_CORPS, JsonMapper.ToObject("{\"corpsID\":9,\"status\":1}"));
+        // The sign-up page as the scene holds it.
+        GameObject page = new GameObject("LeagueSignUpPanel");
+        page.SetActive(false);
+        Child(page.transform, "LeagueSignUp").gameObject.AddComponent<Animation>();
+        GameObject apply = Child(page.transform, "LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
+        apply.AddComponent<UISprite>();
+        apply.AddComponent<BoxCollider>();
+        GameObject off = Child(page.transform, "LeagueSignUp/Apply/Animation/Apply_Off").gameObject;
+        page.AddComponent<XDataLeagueSignUpPanel>();
+        page.SetActive(true);
+
+        page.GetComponent<LeagueSignUpPanel>().Show(5);
+        Assert.Contains(sent, m => m.StartsWith(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST + ":"));
+        string members = "{\"charID\":1,\"tickets\":[5]},{\"charID\":2,\"tickets\":[5]},{\"charID\":3,\"tickets\":[5]},{\"charID\":4,\"tickets\":[5]}";
+        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
+        Assert.False(apply.activeSelf);
+        Assert.True(off.activeSelf);
+
+        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + ",{\"charID\":5,\"tickets\":[5,6]}]}"));
+        Assert.True(apply.activeSelf);
+        apply.SendMessage("OnClick");
+        Assert.Equal(selneRo.GameLogic.Others.LeagueSystem.LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":5}", sent[sent.Count - 1]);
+    }
+
+    static void RemoteAnswer(int id, string json)
+    {
+        var field = typeof(selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager).GetField("m_handlers", BindingFlags.NonPublic | BindingFlags.Instance);
+        var handlers = (Dictionary<int, Action<JsonData>>)field.GetValue(TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance());
+        handlers[id](JsonMapper.ToObject(json));
+    }
+
+    [Fact]
+    public void CombatServersPrepareListWaitsForTheMatchScreenAndItsReadyMarksThePlayer()
+    {
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<GameManager>.GetInstance().InitGame();
+        int readied = 0;
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().AddEventListener(
+            selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_NOTIFY_READY, p => readied = (int)p);
+
+        // Played as the combat connection hands them on, while the match wait runs (not in the hall).
+        RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_LIST,
+            "{\"time\":30,\"players\":[{\"charID\":1,\"team\":1},{\"charID\":2,\"team\":2}]}");
+        var prepare = TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance();
+        Assert.True(prepare.WaitEnter);
+        RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_READY, "{\"charID\":2}");
+        Assert.Equal(2, readied);
+        Assert.True(prepare.GetCharInfo(2).IsPrepared);
+        Assert.False(prepare.GetCharInfo(1).IsPrepared);
+    }
+
+    [Fact]
+    public void OfflineRoomsOneVersusOneSetsUpAnAiBattle()
+    {
+        // The offline AI room as its art holds it.
+        GameObject room = new GameObject("OffLinePVERoomPanel");
+        room.SetActive(false);
+        foreach (string name in new[] { "TopRight/Button_Return", "Button_1V1", "Button_3V3", "Button_5V5", "Button_EST_5V5" })
+        {
+            Child(room.transform, "Animation/Center/" + name);
+        }
+        room.AddComponent<XDataOffLinePVERoomPanel>();
+        room.SetActive(true);
+        room.GetComponent<OffLinePVERoomPanel>().Show();
+        TSingleton<UserData>.GetInstance().charId = 77;
+
+        Child(room.transform, "Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        var combat = TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.CMM_PVE, combat.MapMode);
+        Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.CPN_1V1, combat.PlayerNumberMode);
+        Assert.Equal(GameState.OfflinePVEMenu, TSingleton<GameStateManager>.GetInstance().CurrentState);
+    }
+
+    [Fact]
+    public void LanRoomOfTheChosenSizeIsCreatedOnTheWifiLink()
+    {
+        // The scene's LAN receiver installs the Android Wi-Fi link.
+        new GameObject("NearDataRev").AddComponent<NearDataRev>();
+        GameObject page = new GameObject("LanCreateRoomPanel");
+        page.SetActive(false);
+        GameObject twoVsTwo = Child(page.transform, "Animation/Center/Button_2V2").gameObject;
+        GameObject create = Child(page.transform, "Animation/Center/CreatButton").gameObject;
+        XDataLanCreateRoomPanel xData = page.AddComponent<XDataLanCreateRoomPanel>();
+        xData.roomNameInput = new GameObject("RoomName").AddComponent<UIInput>();
+        page.SetActive(true);
+        try
+        {
+            page.GetComponent<LanCreateRoomPanel>().Show();
+            xData.roomNameInput.value = "Room";
+            twoVsTwo.SendMessage("OnClick");
+            create.SendMessage("OnClick");
+            Engine.Run(2);
+
+            Assert.Contains("com.dw.WLanLink.WLanProxy.createRoom", AndroidJavaObject.Calls);
+            Assert.Equal(4, selneRo.Others.ZapyaAndroid.Instance.m_MaxPlayer);
+        }
+        finally
+        {
+            selneRo.Others.ZapyaAndroid.Instance.m_LanImp = null;
+            NearDataRev.Instance = null;
+        }
+    }
+}

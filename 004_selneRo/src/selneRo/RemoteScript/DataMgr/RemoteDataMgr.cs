@@ -2,9 +2,13 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using cybeZo;
+using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
 using CombatSend.LoginCombatServerSend;
 using UserDataSend.LoginGameServerSend;
 
@@ -67,6 +71,8 @@ namespace selneRo.RemoteScript.DataMgr
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_GSLogin, _OnGameLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
         }
 
         private void _OnPublishLogin(object param)
@@ -123,6 +129,22 @@ namespace selneRo.RemoteScript.DataMgr
         private void _OnCombatLogin(object param)
         {
             TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_COMBAT, (int)RemoteManager.MessageId.REQ_LOGIN_COMBAT, (LoginCombatServerData)param);
+        }
+
+        /// <summary>
+        /// A mode panel's match request (REQUEST_PVP_MODE; an AI room's StartGameNoSelectGoods): the
+        /// modes CombatDataRemoteManager holds go to the game server, and the client waits for the
+        /// match in the match-wait state.
+        /// </summary>
+        private void _OnRequestMatch(object param)
+        {
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            JsonData req = new JsonData();
+            req["mapMode"] = (int)combat.MapMode;
+            req["teamMode"] = (int)combat.TeamMode;
+            req["playerMode"] = (int)combat.PlayerNumberMode;
+            HallRequest.Send((int)RemoteManager.MessageId.REQ_COMBAT_MATCH, req);
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.matchWait);
         }
 
         /// <summary>
@@ -226,6 +248,8 @@ namespace selneRo.RemoteScript.DataMgr
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_GSLogin, _OnGameLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
             m_serverList.Clear();
             serverDic = null;
         }

@@ -58,6 +58,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_CONFIG = 1502,
             REQ_FIGHT_KING_LIST = 1601,
             RSP_FIGHT_KING_LIST = 1602,
+            REQ_COMBAT_MATCH = 1801,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,

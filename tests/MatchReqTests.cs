@@ -1,0 +1,96 @@
+// B20/B24: a mode chosen on the mode page (ModePanel1) raises REQUEST_PVP_MODE; RemoteDataMgr sends the match request
+// with the modes CombatDataRemoteManager holds to the game server and the client waits in the match-wait state.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using cybeZo;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class MatchReqTests : IDisposable
+{
+    public MatchReqTests()
+    {
+        Engine.Reset();
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        GameObject go = new GameObject("CodeUpdateManager");
+        go.SetActive(false);
+        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        go.SetActive(true);
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
+        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
+        foreach (Type t in typeof(ModePanel1).Assembly.GetExportedTypes())
+        {
+            types[t.Name] = t;
+        }
+        GameObject root = new GameObject("UI Root (2D)");
+        GameObject camera = new GameObject("Camera");
+        camera.transform.parent = root.transform;
+        new GameObject("Anchor").transform.parent = camera.transform;
+        root.AddComponent<NGUISize>();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<GameStateManager>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
+        HallRequest.Sender = null;
+        TSingleton<UserData>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        Engine.Reset();
+    }
+
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent;
+    }
+
+    [Fact]
+    public void OneVsOneClickSendsMatchRequestWithChosenModes()
+    {
+        List<string> sent = new List<string>();
+        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
+        // Made anew, it listens on the event hub of now.
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
+        // The mode page as the scene holds it.
+        GameObject page = new GameObject("ModePanel1");
+        page.SetActive(false);
+        foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
+            Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
+        foreach (string b in new[] { "Center/Button_OprShow", "Center/Button_OprShow2", "Center/Button_Room", "TopRight/Button_Return" })
+            Child(page.transform, b);
+        page.AddComponent<XDataModePanel1>();
+        page.SetActive(true);
+
+        page.GetComponent<ModePanel1>().Show();
+        Engine.Run(12);
+        page.transform.Find("Center/Button_1v1").gameObject.SendMessage("OnClick");
+
+        CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(CombatMapMode.MAP_MODE_1V1, combat.MapMode);
+        Assert.Equal((int)RemoteManager.MessageId.REQ_COMBAT_MATCH + ":{\"mapMode\":" + (int)combat.MapMode + ",\"teamMode\":" + (int)combat.TeamMode
+            + ",\"playerMode\":" + (int)combat.PlayerNumberMode + "}", sent[sent.Count - 1]);
+        Assert.Equal(GameState.matchWait, TSingleton<GameStateManager>.GetInstance().CurrentState);
+    }
+}

@@ -1,7 +1,16 @@
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Text;
+using LitJson;
+using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
+using selneRo.Project.Assets.Scripts.Prop.GameProp;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
@@ -10,7 +19,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
     /// far each login step has got. Currencies live in one table keyed by USERDATETYPE, so the
     /// char* properties and the property listeners read and tell the same values.
     /// </summary>
-    public partial class UserData : TSingleton<UserData>, IDisposable
+    public class UserData : TSingleton<UserData>, IDisposable
     {
         /// <summary>
         /// Currencies and owned properties. The screens spell one currency several ways; each
@@ -178,9 +187,6 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             _OnCreate();
         }
 
-        partial void _OnCreate();
-        partial void _OnDispose();
-
         public int charCredit
         {
             get { return GetUserProperty(USERDATETYPE.USER_CREDIT); }
@@ -288,6 +294,188 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             m_eventDispatcher.Dispose();
             m_properties.Clear();
             m_propertyListeners.Clear();
+        }
+
+        // The player's items: what the depot panel lists, read from PlayerDepot.
+        /// <summary>Classes of props used in battle (the depot's competitive props page).</summary>
+        private static readonly HashSet<PropClassType> s_competitiveProps = new HashSet<PropClassType>
+        {
+            PropClassType.SkillProp,
+            PropClassType.PhysicalMedicine,
+            PropClassType.MagicMedicine,
+            PropClassType.Card,
+            PropClassType.HeartOfIceCard,
+            PropClassType.TowerCard,
+            PropClassType.TowerCardChip,
+        };
+
+        /// <summary>Walks the depot items that match.</summary>
+        public IEnumerator FinderItemByFun(Predicate<AbstractProp> match)
+        {
+            return TSingleton<PlayerDepot>.GetInstance().GetPropList(match).GetEnumerator();
+        }
+
+        /// <summary>
+        /// The depot items of a page (Default: every item). A maxQuality above 0 keeps only items
+        /// of that quality or lower, as the sell list asks.
+        /// </summary>
+        public List<AbstractProp> GetItemTypeList(DepotItemType type, int maxQuality = 0)
+        {
+            return TSingleton<PlayerDepot>.GetInstance().GetPropList(prop =>
+                (maxQuality <= 0 || prop.Quality <= maxQuality)
+                && (type == DepotItemType.Default
+                    || (type == DepotItemType.CompetitiveProps) == s_competitiveProps.Contains(prop.ClassType)));
+        }
+
+        // The player's heroes, skins and weapons: heroList holds the owned heroes, CanUseHeroList those
+        // the player may play now.
+        /// <summary>
+        /// The player's weapons, and the weapon picked for the next local (multiple challenge)
+        /// fight, which the hero selection takes and clears.
+        /// </summary>
+        public class WeaponInfo
+        {
+            public int CurCombatSelectWeaponID;
+
+            /// <summary>The ids of the weapons the player owns, in table order.</summary>
+            public List<int> GetAllWeaponList()
+            {
+                List<int> weapons = new List<int>();
+                foreach (selneRo.DataManager.WeaponData.WeaponData data in cybeZo.TSingleton<selneRo.DataManager.WeaponData.WeaponeDataManager>.GetInstance().GetAllData())
+                {
+                    if (data.IsOwn)
+                    {
+                        weapons.Add(data.ID);
+                    }
+                }
+                return weapons;
+            }
+        }
+
+        public WeaponInfo WeaponData = new WeaponInfo();
+        public List<CharHeroData> heroList = new List<CharHeroData>();
+        public List<CharHeroData> CanUseHeroList = new List<CharHeroData>();
+
+        /// <summary>
+        /// Walks the owned heroes that match.
+        /// </summary>
+        public IEnumerator FinderHeroByFun(Predicate<CharHeroData> match)
+        {
+            for (int i = 0; i < heroList.Count; ++i)
+            {
+                if (match(heroList[i]))
+                {
+                    yield return heroList[i];
+                }
+            }
+        }
+
+        /// <summary>
+        /// The ids of the skins the player's heroes wear, each once.
+        /// </summary>
+        public List<int> GetAllSkins()
+        {
+            List<int> skins = new List<int>();
+            for (int i = 0; i < heroList.Count; ++i)
+            {
+                int skin = heroList[i].heroSkin_id;
+                if (skin != 0 && !skins.Contains(skin))
+                {
+                    skins.Add(skin);
+                }
+            }
+            return skins;
+        }
+
+        // The character kept on the device for offline play.
+        private static string _LocalDataPath()
+        {
+            return Application.persistentDataPath + "/ServerConfigFiles/UserData";
+        }
+
+        /// <summary>
+        /// Keeps the character for offline play: the fields as JSON, written as a string of bits
+        /// with its CRC in the prefs, which StartModePanel checks before offering offline play.
+        /// </summary>
+        public void SaveUserLocalData()
+        {
+            JsonData data = new JsonData();
+            data["accountId"] = accountId;
+            data["serverId"] = serverId;
+            data["charId"] = charId;
+            data["charName"] = charName;
+            data["charHead"] = charHead;
+            data["charCountry"] = charCountry;
+            data["charHonorValue"] = charHonorValue;
+            data["charCredit"] = charCredit;
+            data["charGold"] = charGold;
+            byte[] bytes = Encoding.UTF8.GetBytes(data.ToJson());
+
+            StringBuilder bits = new StringBuilder(bytes.Length * 8);
+            for (int i = 0; i < bytes.Length; ++i)
+            {
+                bits.Append(Convert.ToString(bytes[i], 2).PadLeft(8, '0'));
+            }
+            string path = _LocalDataPath();
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path, bits.ToString());
+            PlayerPrefs.SetString(GlobalDefine.OFFLINE_USERDATA_CRC, SevenZip.CRC.CalculateDigest(bytes, 0, (uint)bytes.Length).ToString("X"));
+            PlayerPrefs.Save();
+        }
+
+        /// <summary>
+        /// Loads the character kept by SaveUserLocalData, for offline play; nothing changes when
+        /// there is none.
+        /// </summary>
+        public void ReadUserLocalData()
+        {
+            string path = _LocalDataPath();
+            if (!File.Exists(path))
+            {
+                return;
+            }
+            string bits = File.ReadAllText(path);
+            byte[] bytes = new byte[bits.Length / 8];
+            for (int i = 0; i < bytes.Length; ++i)
+            {
+                bytes[i] = Convert.ToByte(bits.Substring(i * 8, 8), 2);
+            }
+            JsonData data = JsonMapper.ToObject(Encoding.UTF8.GetString(bytes));
+            accountId = (int)data["accountId"];
+            serverId = (int)data["serverId"];
+            charId = (int)data["charId"];
+            charName = (string)data["charName"];
+            charHead = (int)data["charHead"];
+            charCountry = (int)data["charCountry"];
+            charHonorValue = (int)data["charHonorValue"];
+            charCredit = (int)data["charCredit"];
+            charGold = (int)data["charGold"];
+        }
+
+        // What UserData sends to and hears from the game server.
+        private void _OnCreate()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+        }
+
+        private void _OnDispose()
+        {
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+        }
+
+        /// <summary>
+        /// Sends the disclaimers the player has agreed to (bits); the server's answer stores them.
+        /// </summary>
+        public void SendAgreeRelief(int sign)
+        {
+            JsonData req = new JsonData();
+            req["sign"] = sign;
+            TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_AGREE_RELIEF, req);
+        }
+
+        private void _OnAgreeRelief(JsonData data)
+        {
+            RelierSign = (int)data["sign"];
         }
     }
 }

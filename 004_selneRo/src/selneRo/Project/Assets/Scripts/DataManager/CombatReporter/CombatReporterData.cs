@@ -5,9 +5,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
 {
     /// <summary>
     /// The report of a finished battle as the server sends it: keyed values, rewards, the MVPs
-    /// and each player's figures (the praise players gave is in CombatReporterDataPraise.cs).
+    /// and each player's figures, and the praise players gave each other.
     /// </summary>
-    public partial class CombatReporterData
+    public class CombatReporterData
     {
         public int FirstWinCoinCount;
         public int PromiseFirstWinCoinCount;
@@ -43,6 +43,21 @@ namespace selneRo.Project.Assets.Scripts.DataManager.CombatReporter
         {
             int value;
             return m_Values.TryGetValue(key, out value) ? value : 0;
+        }
+
+        // The praise players gave each other in the report.
+        private Dictionary<int, PraiseType> m_Praise = new Dictionary<int, PraiseType>();
+
+        public void SetPlayerPraise(int charId, PraiseType praise)
+        {
+            m_Praise[charId] = praise;
+        }
+
+        public PraiseType GetPlayerPraise(int charId)
+        {
+            PraiseType praise;
+            m_Praise.TryGetValue(charId, out praise);
+            return praise;
         }
     }
 }

@@ -28,7 +28,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
     /// and votes and raise the level events. A recording keeps these notices; a replay feeds them
     /// back in the same order.
     /// </summary>
-    public partial class CombatStrategy : TSingleton<CombatStrategy>, System.IDisposable
+    public class CombatStrategy : TSingleton<CombatStrategy>, System.IDisposable
     {
         /// <summary>
         /// Combat request ids, in the order the requests were added.
@@ -77,7 +77,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         /// <summary>
         /// Checks the player's battle actions against the rules the client knows and sends them.
         /// </summary>
-        public partial class CombatEventProcesser
+        public class CombatEventProcesser
         {
             /// <summary>
             /// Uses what a bag slot holds: bag 1 the hero's own skill item, 2 an equipment slot, 5 a
@@ -101,6 +101,38 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 body["x"] = x;
                 body["y"] = y;
                 return Send(CombatMsg.UseItem, body);
+            }
+
+            // The battle shop: item use checks, buying and selling.
+            public PropUseSkillHelper.UseSkillCheck CanUseItemSkill(DynamicCharactor hero, int bagType, int slot)
+            {
+                return PropUseSkillHelper.CanUseEquipSKill(hero, bagType, slot);
+            }
+
+            /// <summary>
+            /// Whether the hero may buy the item now (see BattleShopManager.CheckBuy).
+            /// </summary>
+            public bool CheckBuyBattleShopItem(DynamicCharactor hero, int itemID)
+            {
+                return TSingleton<BattleShopManager>.GetInstance().CheckBuy(hero, itemID) == BattleShopManager.BuyResult.OK;
+            }
+
+            public bool RequestBuyBattleShopItem(DynamicCharactor hero, int itemID)
+            {
+                if (!CheckBuyBattleShopItem(hero, itemID))
+                    return false;
+                JsonData body = Body(hero);
+                body["item"] = itemID;
+                return Send(CombatMsg.BuyShopItem, body);
+            }
+
+            public bool RequestSellBattleShopItem(DynamicCharactor hero, int slot)
+            {
+                if (!CharactorHelper.IsValid(hero))
+                    return false;
+                JsonData body = Body(hero);
+                body["slot"] = slot;
+                return Send(CombatMsg.SellShopItem, body);
             }
         }
 
@@ -133,9 +165,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         }
 
         /// <summary>
-        /// A bag slot changed (CombatStrategyShop.cs, with the battle bags).
+        /// A bag slot changed: the server's bag notice goes to the battle bags.
         /// </summary>
-        partial void _OnBagSlot(int instanceID, int bagType, int slot, int propID, int count);
+        private void _OnBagSlot(int instanceID, int bagType, int slot, int propID, int count)
+        {
+            TSingleton<BattlePlayerBagManager>.GetInstance().OnBagSlotChanged(instanceID, (BattleBagType)bagType, slot, propID, count);
+        }
 
         private bool m_bListening = false;
 

@@ -7,6 +7,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.GameLogic.Others.CloudSystem;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Store
 {
@@ -16,7 +17,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
     /// to the game server, and the server's answer (with an error or none) is told to the result
     /// callbacks and updates the item's bought count.
     /// </summary>
-    public static partial class GameStoreStrategy
+    public static class GameStoreStrategy
     {
         public enum BuyResult
         {
@@ -180,6 +181,24 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
             {
                 m_buyResultCallbacks(storeId, error, count);
             }
+        }
+
+        // Buying shares of a cloud-store item.
+        /// <summary>
+        /// False when the player lacks the currency or the request could not be sent.
+        /// </summary>
+        public static bool RequestBuyCloudItem(CloudItemInfo item, int count, UserData.USERDATETYPE priceType)
+        {
+            if (item == null || count <= 0
+                || TSingleton<UserData>.GetInstance().GetUserProperty(priceType) < item.costUnit * count)
+            {
+                return false;
+            }
+            JsonData req = new JsonData();
+            req["keyId"] = item.keyId;
+            req["count"] = count;
+            req["priceType"] = (int)priceType;
+            return TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_BUY_CLOUD_ITEM, req);
         }
     }
 }

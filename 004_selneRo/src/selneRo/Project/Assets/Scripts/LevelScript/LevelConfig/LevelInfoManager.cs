@@ -7,6 +7,8 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
@@ -15,7 +17,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
     /// State of the level being played: the local player's team and camp, the battle flags the HUD
     /// watches, each team's statistics, loading progress and the global parameters.
     /// </summary>
-    public partial class LevelInfoManager : TSingleton<LevelInfoManager>, System.IDisposable
+    public class LevelInfoManager : TSingleton<LevelInfoManager>, System.IDisposable
     {
         private const string GLOBAL_PARAM_LUA = "GlobalParam";
         private const string COMBAT_PARAM_LUA = "CombatParam";
@@ -315,11 +317,18 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         }
 
         /// <summary>
-        /// The combat side (LevelInfoManagerCombat.cs): hearing the combat server while a level
-        /// runs, and asking it for a hero's attributes.
+        /// The combat side, the level's link to the combat server through CombatStrategy: hearing
+        /// the combat server while a level runs, and asking it for a hero's attributes.
         /// </summary>
-        partial void _ListenCombat(bool bListen);
-        partial void _RequestAttribute(int heroID);
+        private void _ListenCombat(bool bListen)
+        {
+            TSingleton<CombatStrategy>.GetInstance().Listen(bListen);
+        }
+
+        private void _RequestAttribute(int heroID)
+        {
+            CombatStrategy.Send(CombatStrategy.CombatMsg.GetAttribute, CombatStrategy.Body(DynamicCharactorMgr.GetInstance().FindCharactor(heroID)));
+        }
 
         public void Dispose()
         {

@@ -2,7 +2,10 @@
 // with the modes CombatDataRemoteManager holds to the game server and the client waits in the match-wait state.
 using System;
 using System.Collections.Generic;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
+using LitJson;
 using cybeZo;
 using selneRo.GameLogic.Others;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -41,6 +44,7 @@ public class MatchReqTests : IDisposable
 
     public void Dispose()
     {
+        TSingleton<RemoteManager>.GetInstance().DisposeCombatServer();
         TSingleton<GameStateManager>.Destory();
         TSingleton<CombatDataRemoteManager>.Destory();
         HallRequest.Sender = null;
@@ -48,6 +52,12 @@ public class MatchReqTests : IDisposable
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         Engine.Reset();
+    }
+
+    static void RemoteAnswer(RemoteManager.MessageId id, string json)
+    {
+        var handlers = (Dictionary<int, Action<JsonData>>)typeof(RemoteManager).GetField("m_handlers", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TSingleton<RemoteManager>.GetInstance());
+        handlers[(int)id](JsonMapper.ToObject(json));
     }
 
     static Transform Child(Transform parent, string path)
@@ -92,5 +102,53 @@ public class MatchReqTests : IDisposable
         Assert.Equal((int)RemoteManager.MessageId.REQ_COMBAT_MATCH + ":{\"mapMode\":" + (int)combat.MapMode + ",\"teamMode\":" + (int)combat.TeamMode
             + ",\"playerMode\":" + (int)combat.PlayerNumberMode + "}", sent[sent.Count - 1]);
         Assert.Equal(GameState.matchWait, TSingleton<GameStateManager>.GetInstance().CurrentState);
+    }
+
+    // B20 → C1: the game server's match-found answer names the combat server; the client connects
+    // to it (ConnectCombatServer raised) and keeps the sign for the combat login.
+    [Fact]
+    public void MatchFoundAnswerConnectsToTheNamedCombatServer()
+    {
+        HallRequest.Sender = (id, body) => { };
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        var data = TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
+        var logic = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+        bool connecting = false;
+        logic.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.ConnectCombatServer, p => connecting = true);
+        logic.RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, null);
+        TcpListener combat = new TcpListener(IPAddress.Loopback, 0);
+        combat.Start();
+        try
+        {
+            int port = ((IPEndPoint)combat.LocalEndpoint).Port;
+            RemoteAnswer(RemoteManager.MessageId.RSP_COMBAT_MATCH, "{\"ip\":\"127.0.0.1\",\"port\":" + port + ",\"sign\":77}");
+
+            Assert.True(combat.Server.Poll(5000000, SelectMode.SelectRead));
+            Assert.True(connecting);
+            Assert.Equal(77, data.CombatLoginSign);
+        }
+        finally
+        {
+            combat.Stop();
+        }
+    }
+
+    // B20: the match-wait cancel goes to the game server; its answer ends the wait on both match panels.
+    [Fact]
+    public void CancelAnswerEndsTheWaitOnTheMatchPanels()
+    {
+        List<int> sent = new List<int>();
+        HallRequest.Sender = (id, body) => sent.Add(id);
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
+        var logic = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+        List<string> raised = new List<string>();
+        logic.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUI_ExitCombatMatch, p => raised.Add("panel"));
+        logic.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.eNotifyCancelMatch, p => raised.Add("button"));
+
+        logic.RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, null);
+        Assert.Equal(new[] { (int)RemoteManager.MessageId.REQ_CANCEL_MATCH }, sent);
+        RemoteAnswer(RemoteManager.MessageId.RSP_CANCEL_MATCH, "{\"result\":0}");
+        Assert.Equal(new[] { "panel", "button" }, raised);
     }
 }

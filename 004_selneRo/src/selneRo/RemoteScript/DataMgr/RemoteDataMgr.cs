@@ -66,6 +66,8 @@ namespace selneRo.RemoteScript.DataMgr
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN, OnLogin);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SERVER_LIST, OnServerList);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_COMBAT_MATCH, OnCombatMatch);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_CANCEL_MATCH, OnCancelMatch);
             UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
@@ -73,6 +75,7 @@ namespace selneRo.RemoteScript.DataMgr
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
         }
 
         private void _OnPublishLogin(object param)
@@ -145,6 +148,41 @@ namespace selneRo.RemoteScript.DataMgr
             req["playerMode"] = (int)combat.PlayerNumberMode;
             HallRequest.Send((int)RemoteManager.MessageId.REQ_COMBAT_MATCH, req);
             TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.matchWait);
+        }
+
+        /// <summary>
+        /// The game server's answer when a match is found: {ip, port, sign}; the client connects to
+        /// that combat server (ReConnectCombat raises ConnectCombatServer) and logs in with the sign.
+        /// </summary>
+        public void OnCombatMatch(JsonData data)
+        {
+            CombatTcp = (string)data["ip"] + ":" + (int)data["port"];
+            CombatLoginSign = (int)data["sign"];
+            TSingleton<RemoteManager>.GetInstance().ReConnectCombat();
+        }
+
+        /// <summary>
+        /// The match-wait panel's cancel (EUI_CancelCombatMatch) goes to the game server.
+        /// </summary>
+        private void _OnCancelMatch(object param)
+        {
+            HallRequest.Send((int)RemoteManager.MessageId.REQ_CANCEL_MATCH, HallRequest.NewBody());
+        }
+
+        /// <summary>
+        /// The game server's answer to the cancel: {result}; result 0 ends the wait on the match
+        /// panels, any other is shown as an error.
+        /// </summary>
+        public void OnCancelMatch(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUI_ExitCombatMatch, null);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.eNotifyCancelMatch, null);
         }
 
         /// <summary>
@@ -243,6 +281,8 @@ namespace selneRo.RemoteScript.DataMgr
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN, OnLogin);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SERVER_LIST, OnServerList);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_COMBAT_MATCH, OnCombatMatch);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_CANCEL_MATCH, OnCancelMatch);
             UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
@@ -250,6 +290,7 @@ namespace selneRo.RemoteScript.DataMgr
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
             m_serverList.Clear();
             serverDic = null;
         }

@@ -110,6 +110,8 @@ public class MatchReqTests : IDisposable
     public void MatchFoundAnswerConnectsToTheNamedCombatServer()
     {
         HallRequest.Sender = (id, body) => { };
+        // Online (an offline test before may have left it off).
+        TSingleton<RemoteManager>.GetInstance().OffLine = false;
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         var data = TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
         var logic = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
@@ -131,6 +133,27 @@ public class MatchReqTests : IDisposable
         {
             combat.Stop();
         }
+    }
+
+    // B20: the game server's answer to the match request shows the hall's match-wait button with
+    // the wait it estimates.
+    [Fact]
+    public void QueueAnswerShowsTheMatchWaitButtonWithTheEstimate()
+    {
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
+        TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
+        GameObject button = new GameObject("MatchWaitButton");
+        button.SetActive(false);
+        UILabel estimate = Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
+        Child(button.transform, "Line/Time").gameObject.AddComponent<UILabel>();
+        Child(button.transform, "Bg/Cancel_Button");
+        button.AddComponent<MatchWaitButton>();
+        button.SetActive(true);
+        Assert.False(button.activeSelf);
+
+        RemoteAnswer(RemoteManager.MessageId.RSP_MATCH_WAIT, "{\"result\":0,\"waitTime\":30}");
+        Assert.True(button.activeSelf);
+        Assert.Contains("30", estimate.text);
     }
 
     // B20: the match-wait cancel goes to the game server; its answer ends the wait on both match panels.

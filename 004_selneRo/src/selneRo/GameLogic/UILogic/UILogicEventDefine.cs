@@ -266,7 +266,6 @@ namespace selneRo.GameLogic.UILogic
             NotifyPlayerStatus,
             NotifyQuickJumpCharge,
             NotifyRankRewardAck,
-            NotifyRequestCombatResult,
             NotifyResponseInviteResult,
             NotifyServerCloseInfo,
             NotifyServerInfoMsg,
@@ -311,7 +310,6 @@ namespace selneRo.GameLogic.UILogic
             ReqBPChatMessage,
             ReqPublicGateFromDGate,
             RequestActivity,
-            RequestCombatResult,
             RequestQuickJumpCharge,
             Request_GM,
             RequireChangeState,
@@ -401,7 +399,6 @@ namespace selneRo.GameLogic.UILogic
             UserEvent_PlayerStatus,
             UserSetLanguageType,
             UserSetLanguageTypeResult,
-            eCancelCombatMatch,
             eFriendGroupInviteCancel,
             eNotifyCancelMatch,
             eNotifyConfirmSelectHero_Result,
@@ -409,9 +406,14 @@ namespace selneRo.GameLogic.UILogic
             eNotifyScoketDisconnect_ConnectingCombat,
             eNotifySocketDisconnect,
             ePlayerStatus_Update,
-            eRequestCombatResult,
             e_On_Hero_SetSkin,
             onUIReq_addFriend,
+            // Spellings of one event, the game server's answer to a match request.
+            NotifyRequestCombatResult = NOTIFY_REQUEST_COMBAT_RESULT,
+            RequestCombatResult = NOTIFY_REQUEST_COMBAT_RESULT,
+            eRequestCombatResult = NOTIFY_REQUEST_COMBAT_RESULT,
+            // The match-wait button's cancel, the wait panel's cancel request.
+            eCancelCombatMatch = EUI_CancelCombatMatch,
         }
 
         /// <summary>

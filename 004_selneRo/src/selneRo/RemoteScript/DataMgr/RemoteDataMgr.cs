@@ -68,6 +68,7 @@ namespace selneRo.RemoteScript.DataMgr
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_COMBAT_MATCH, OnCombatMatch);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_CANCEL_MATCH, OnCancelMatch);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_MATCH_WAIT, OnMatchWait);
             UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
@@ -148,6 +149,23 @@ namespace selneRo.RemoteScript.DataMgr
             req["playerMode"] = (int)combat.PlayerNumberMode;
             HallRequest.Send((int)RemoteManager.MessageId.REQ_COMBAT_MATCH, req);
             TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.matchWait);
+        }
+
+        /// <summary>
+        /// The game server's answer to the match request: {result, waitTime}; result 0 puts the
+        /// player in the queue with the wait it estimates (seconds) and shows the match-wait button,
+        /// any other is shown as an error.
+        /// </summary>
+        public void OnMatchWait(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            TSingleton<MatchWaitMgr>.GetInstance().EstimatedWaitTime = (int)data["waitTime"];
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_REQUEST_COMBAT_RESULT, null);
         }
 
         /// <summary>
@@ -283,6 +301,7 @@ namespace selneRo.RemoteScript.DataMgr
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_LOGIN_GAME, OnLoginGame);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_COMBAT_MATCH, OnCombatMatch);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_CANCEL_MATCH, OnCancelMatch);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_MATCH_WAIT, OnMatchWait);
             UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);

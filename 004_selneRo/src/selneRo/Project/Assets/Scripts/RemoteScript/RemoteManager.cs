@@ -62,6 +62,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_COMBAT_MATCH = 1802,
             REQ_CANCEL_MATCH = 1803,
             RSP_CANCEL_MATCH = 1804,
+            RSP_MATCH_WAIT = 1805,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,

@@ -334,17 +334,7 @@ public static class UITools
     /// </summary>
     public static Texture2D CaptureFromCamera(Rect rect, Camera cam)
     {
-        RenderTexture rt = new RenderTexture((int)rect.width, (int)rect.height, 24);
-        cam.targetTexture = rt;
-        cam.Render();
-        RenderTexture.active = rt;
-        Texture2D tex = new Texture2D((int)rect.width, (int)rect.height, TextureFormat.RGB24, false);
-        tex.ReadPixels(rect, 0, 0);
-        tex.Apply();
-        cam.targetTexture = null;
-        RenderTexture.active = null;
-        UnityEngine.Object.Destroy(rt);
-        return tex;
+        return _Capture(cam, new RenderTexture((int)rect.width, (int)rect.height, 24), rect);
     }
 
     /// <summary>
@@ -355,7 +345,14 @@ public static class UITools
         Vector3 tl = cam.WorldToScreenPoint(topLeft.position);
         Vector3 br = cam.WorldToScreenPoint(bottomRight.position);
         Rect rect = new Rect(tl.x, br.y, br.x - tl.x, tl.y - br.y);
-        RenderTexture rt = new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24);
+        return _Capture(cam, new RenderTexture(cam.pixelWidth, cam.pixelHeight, 24), rect);
+    }
+
+    /// <summary>
+    /// Renders cam into rt and reads rect of it into a new picture; rt is released after.
+    /// </summary>
+    private static Texture2D _Capture(Camera cam, RenderTexture rt, Rect rect)
+    {
         cam.targetTexture = rt;
         cam.Render();
         RenderTexture.active = rt;

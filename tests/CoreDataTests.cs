@@ -47,16 +47,7 @@ public class CoreDataTests : IDisposable
     [Fact]
     public void TwoServerCategoriesShowNewOnTopAndRecommendBelow()
     {
-        GameObject go = new GameObject("CodeUpdateManager");
-        go.SetActive(false);
-        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
-        go.SetActive(true);
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
-        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
-        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
-        types["ServerListController"] = typeof(ServerListController);
-        types["ServerListDisplay"] = typeof(ServerListDisplay);
+        TestScene.CodeUpdateManager();
 
         TSingleton<RemoteDataMgr>.GetInstance().OnServerList(JsonMapper.ToObject(
             "{\"servers\":[{\"serverID\":1,\"serverName\":\"S1\",\"state\":4,\"icon\":0,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":9101}," +

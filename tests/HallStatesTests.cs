@@ -14,23 +14,8 @@ public class HallStatesTests : IDisposable
     public HallStatesTests()
     {
         Engine.Reset();
-        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
-        GameObject go = new GameObject("CodeUpdateManager");
-        go.SetActive(false);
-        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
-        go.SetActive(true);
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
-        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
-        // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).
-        var types = (System.Collections.Generic.Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
-        types["MessagePanel"] = typeof(MessagePanel);
-        // The scene's UI root, as the start makes it.
-        GameObject root = new GameObject("UI Root (2D)");
-        GameObject camera = new GameObject("Camera");
-        camera.transform.parent = root.transform;
-        new GameObject("Anchor").transform.parent = camera.transform;
-        root.AddComponent<NGUISize>();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
     }
 

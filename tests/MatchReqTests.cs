@@ -21,24 +21,8 @@ public class MatchReqTests : IDisposable
     public MatchReqTests()
     {
         Engine.Reset();
-        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
-        GameObject go = new GameObject("CodeUpdateManager");
-        go.SetActive(false);
-        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
-        go.SetActive(true);
-        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
-        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
-        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
-        foreach (Type t in typeof(ModePanel1).Assembly.GetExportedTypes())
-        {
-            types[t.Name] = t;
-        }
-        GameObject root = new GameObject("UI Root (2D)");
-        GameObject camera = new GameObject("Camera");
-        camera.transform.parent = root.transform;
-        new GameObject("Anchor").transform.parent = camera.transform;
-        root.AddComponent<NGUISize>();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
     }
 

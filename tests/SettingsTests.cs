@@ -23,19 +23,7 @@ public class SettingsTests : IDisposable
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", m_persistent);
         Engine.Reset();
         TSingleton<SystemSettingManager>.Destory();
-        // Scene 0's CodeUpdateManager, binding the placeholders to the logic classes in this domain.
-        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
-        GameObject go = new GameObject("CodeUpdateManager");
-        go.SetActive(false);
-        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
-        go.SetActive(true);
-        var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
-        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
-        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
-        // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).
-        var types = (System.Collections.Generic.Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
-        types["BooleanSetting"] = typeof(BooleanSetting);
-        types["SliderSetting"] = typeof(SliderSetting);
+        TestScene.CodeUpdateManager();
     }
 
     public void Dispose()

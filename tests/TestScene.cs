@@ -1,0 +1,39 @@
+// What a test's scene holds before its own objects: scene 0's CodeUpdateManager, binding the placeholders to the
+// logic classes this test sees, and the hall scene's UI root, as the start makes them.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+static class TestScene
+{
+    /// <summary>A first CodeUpdateManager, loaded; the twins of every logic class are the ones of the assembly this
+    /// test sees (another test may have loaded a copy from bytes).</summary>
+    public static void CodeUpdateManager()
+    {
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        GameObject go = new GameObject("CodeUpdateManager");
+        go.SetActive(false);
+        go.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
+        go.SetActive(true);
+        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
+        CodeUpdateManager mgr = SingletonMonoBehavior<CodeUpdateManager>.Instance;
+        Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(mgr), 120));
+        var types = (Dictionary<string, Type>)typeof(CodeUpdateManager).GetField("typeList", flags).GetValue(mgr);
+        foreach (Type t in typeof(GameHallScene).Assembly.GetExportedTypes())
+        {
+            types[t.Name] = t;
+        }
+    }
+
+    /// <summary>The UI root UIManager puts its panels under (Camera/Anchor), with its NGUISize.</summary>
+    public static void UiRoot()
+    {
+        GameObject root = new GameObject("UI Root (2D)");
+        GameObject camera = new GameObject("Camera");
+        camera.transform.parent = root.transform;
+        new GameObject("Anchor").transform.parent = camera.transform;
+        root.AddComponent<NGUISize>();
+    }
+}

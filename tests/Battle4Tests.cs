@@ -27,12 +27,8 @@ public class Battle4Tests : IDisposable
 
     public void Dispose()
     {
-        DynamicCharactorMgr.GetInstance().Dispose();
-        TSingleton<LevelInfoManager>.Destory();
-        TSingleton<LevelEventManager>.Destory();
-        TSingleton<CombatStrategy>.Destory();
+        TestScene.EndBattle();
         TSingleton<RemoteManager>.Destory();
-        TSingleton<CombatDataRemoteManager>.Destory();
     }
 
     internal static DynamicCharactor Unit(int instanceID, int teamID, CharactorDataDefine.EACTORROLETYPE role = CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)

@@ -25,11 +25,7 @@ public class JobsBattleTests : IDisposable
 
     public void Dispose()
     {
-        DynamicCharactorMgr.GetInstance().Dispose();
-        TSingleton<LevelInfoManager>.Destory();
-        TSingleton<LevelEventManager>.Destory();
-        TSingleton<CombatStrategy>.Destory();
-        TSingleton<CombatDataRemoteManager>.Destory();
+        TestScene.EndBattle();
         TSingleton<BattlePlayerBagManager>.Destory();
         TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
         // UIManager (made once, on first use by the camera) listens on these: later tests get fresh ones.

@@ -23,11 +23,7 @@ public class OutBattleTests : IDisposable
 
     public void Dispose()
     {
-        DynamicCharactorMgr.GetInstance().Dispose();
-        TSingleton<LevelInfoManager>.Destory();
-        TSingleton<LevelEventManager>.Destory();
-        TSingleton<CombatStrategy>.Destory();
-        TSingleton<CombatDataRemoteManager>.Destory();
+        TestScene.EndBattle();
         DefaultSettingDefine.SkillOpType = 0;
         FreeMoveCameraController.Instance = null;
     }

@@ -3,6 +3,12 @@
 using System;
 using System.Collections.Generic;
 using System.Reflection;
+using cybeZo;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
 using Xunit;
 
@@ -35,5 +41,15 @@ static class TestScene
         camera.transform.parent = root.transform;
         new GameObject("Anchor").transform.parent = camera.transform;
         root.AddComponent<NGUISize>();
+    }
+
+    /// <summary>Ends what a battle test made: its units, the level and its events, the combat strategy and modes.</summary>
+    public static void EndBattle()
+    {
+        DynamicCharactorMgr.GetInstance().Dispose();
+        TSingleton<LevelInfoManager>.Destory();
+        TSingleton<LevelEventManager>.Destory();
+        TSingleton<CombatStrategy>.Destory();
+        TSingleton<CombatDataRemoteManager>.Destory();
     }
 }

@@ -202,6 +202,17 @@ public partial class TweenPosition : UITweener
 
 	public override void SetStartToCurrentValue() { from = value; }
 	public override void SetEndToCurrentValue() { to = value; }
+
+	/// <summary>As Begin(go, duration, pos), the position taken in world or local space.</summary>
+	public static TweenPosition Begin(GameObject go, float duration, Vector3 pos, bool worldSpace)
+	{
+		TweenPosition comp = UITweener.Begin<TweenPosition>(go, duration);
+		comp.worldSpace = worldSpace;
+		comp.from = comp.value;
+		comp.to = pos;
+		if (duration <= 0f) { comp.Sample(1f, true); comp.enabled = false; }
+		return comp;
+	}
 }
 
 /// <summary>Tweens the alpha of the widget or panel on the object.</summary>

@@ -187,6 +187,25 @@ public partial class UILabel : UIWidget
 		}
 		base.MakePixelPerfect();
 	}
+
+	/// <summary>Lines the whole text wraps into at this label's width, whatever its height (the game's own addition to NGUI).</summary>
+	public int Label_TotalLineNum()
+	{
+		UpdateNGUIText();
+		NGUIText.rectHeight = 1000000;
+		NGUIText.maxLines = 0;
+		string final;
+		NGUIText.WrapText(text, out final, false);
+		return string.IsNullOrEmpty(final) ? 0 : final.Split('\n').Length;
+	}
+
+	/// <summary>Height of one printed line: the font size and the line spacing.</summary>
+	public float Label_HeightPerLine()
+	{
+		UpdateNGUIText();
+		NGUIText.Update(false);
+		return NGUIText.finalLineHeight;
+	}
 }
 
 /// <summary>Base of sprites and textures: the fill amount.</summary>

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Xml;
 using cybeZo;
+using cybeZo.Helper;
 using evvaRa.Skill;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
@@ -57,13 +58,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             m_bLoaded = true;
             foreach (XmlNode node in _Records("configs/SkillData"))
             {
-                SkillModel model = new SkillModel(0);
+                SkillModel model = new SkillModel((int)XMLDataHelper.Parse(node, "ID", 0));
                 if (model.LoadFromXML(node) && !m_Skills.ContainsKey(model.ID))
                     m_Skills.Add(model.ID, model);
             }
             foreach (XmlNode node in _Records("configs/SkillLevelData"))
             {
-                SkillLevel data = new SkillLevel(0, 0);
+                SkillLevel data = new SkillLevel((int)XMLDataHelper.Parse(node, "ID", 0), (int)XMLDataHelper.Parse(node, "Level", 1));
                 if (data.LoadFromXML(node))
                     m_Levels[((long)data.SkillID << 16) | (uint)data.Level] = data;
             }

@@ -220,9 +220,7 @@ namespace selneRo.GameLogic.UILogic
             Message_Normal,
             ModifBatterEquipmentSucc,
             NEARFRIEND_ADDFRIEND,
-            NOFITY_BATTLENOTICE,
             NOTIFY_APPLY_SWAP_HERO_RESULT,
-            NOTIFY_CAPITULATE_VOTE,
             NOTIFY_DEAL_SWAP_HERO_RESULT,
             NOTIFY_EVENT_CHANGENAMERESULT,
             NOTIFY_GROUP_EXIT,
@@ -414,6 +412,10 @@ namespace selneRo.GameLogic.UILogic
             eRequestCombatResult = NOTIFY_REQUEST_COMBAT_RESULT,
             // The match-wait button's cancel, the wait panel's cancel request.
             eCancelCombatMatch = EUI_CancelCombatMatch,
+            // One battle notice stream: the boss notices (BATTLE_SHOW_NOTICE) and the kill notices.
+            NOFITY_BATTLENOTICE = BATTLE_SHOW_NOTICE,
+            // A surrender vote, heard by the battle view and the surrender panels.
+            NOTIFY_CAPITULATE_VOTE = EUILogicEvent_Battle_Capitulate_Vote,
         }
 
         /// <summary>

@@ -228,6 +228,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             }
         }
 
+        /// <summary>
+        /// A player's hero entered the battle: it is bound to the player; the local player's hero becomes its team's
+        /// active hero, and the level hears it (ACTIVE_ACTOR_CHANGE, PvpPlayerCreated).
+        /// </summary>
+        public void OnPlayerHeroSpawn(int charId, DynamicCharactor hero)
+        {
+            BindPlayerHero(charId, hero.InstanceID);
+            if (charId != TSingleton<UserData>.GetInstance().charId)
+                return;
+            ActiveActorChangeArgs args = new ActiveActorChangeArgs();
+            args.TeamID = hero.TeamID;
+            args.ActorInstID = hero.InstanceID;
+            args.LastInstID = GetTeamActiveHeroID(hero.TeamID);
+            SetTeamActiveHeroID(hero.TeamID, hero.InstanceID);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTIVE_ACTOR_CHANGE, hero, args);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.PvpPlayerCreated, hero, null);
+        }
+
         public int GetPlayerHeroID(int charId)
         {
             int id;

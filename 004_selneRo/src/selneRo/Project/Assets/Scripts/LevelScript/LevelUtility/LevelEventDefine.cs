@@ -69,7 +69,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
         LEVEL_END = BATTLE_END,
         LE_BattleOver = BATTLE_END,
         On_BATTLES_END = BATTLE_END,
-        COMBAT_END_REPORT = 19,
+        COMBAT_END_REPORT = BATTLE_END,
         Victory = 20,
         ON_BEGIN_BACK_HOME = 21,
         ON_ACTOR_ACTIONCHANGE = 22,

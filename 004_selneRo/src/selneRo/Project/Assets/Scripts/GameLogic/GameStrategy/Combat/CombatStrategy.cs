@@ -281,7 +281,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         break;
                     }
                 case CombatNotify.BattleStart:
-                    // The server starts the battle once every player has loaded.
+                    // The server starts the battle once every player has loaded and the level's units exist.
+                    TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.AllReady, this, null);
                     level.BServerStart = true;
                     level.m_AllLoaded.Value = true;
                     level.BattleOpened = true;
@@ -296,11 +297,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         DynamicCharactor spawned = CharactorHelper.AddRoleWithID(_Int(data, "role"), _Int(data, "point"), _Int(data, "team"), _Int(data, "owner"), _Int(data, "actor"));
                         int charId = _Int(data, "char");
                         if (spawned != null && charId != 0)
-                        {
-                            level.BindPlayerHero(charId, spawned.InstanceID);
-                            if (charId == TSingleton<UserData>.GetInstance().charId)
-                                level.SetTeamActiveHeroID(spawned.TeamID, spawned.InstanceID);
-                        }
+                            level.OnPlayerHeroSpawn(charId, spawned);
                         break;
                     }
                 case CombatNotify.ActorDead:

@@ -1,16 +1,28 @@
 using UnityEngine;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.UIScript;
 using PlayerUIManager;
 using selneRo.GameLogic.Store.BattleShop;
+using cybeZo.Helper;
 using cybeZo;
 
 namespace selneRo.Project.UIScript
 {
+    /// <summary>
+    /// The battle: the map's scene (Map + map id) loads under the battle's loading screen; once its game controller is
+    /// there the level is entered with the rules of its mode, against the level (PVE) or the combat server's.
+    /// </summary>
     public class BattleView : GameBaseState
     {
+        private const string MAP_SCENE = "Map";
+        private bool m_bLevelEntered = false;
+
         public override GameState StateType
         {
             get { return GameState.Battle; }
@@ -21,6 +33,29 @@ namespace selneRo.Project.UIScript
             // The can-not-buy manager lives only while the battle state is active; exit disposes
             // it.
             TSingleton<BattleShopCanNotBuyItemMgr>.GetInstance().Init();
+            m_bLevelEntered = false;
+            // The loading screen is a root of its own: it outlives the scene load and takes itself away once loaded.
+            Object loading = xGameObjectUtility.CreatResourceInstance(UIPrefabManager.UIDefine["BattleLoading"]);
+            if (loading != null)
+                Object.DontDestroyOnLoad(loading);
+            Application.LoadLevelAdditive(MAP_SCENE + TSingleton<CombatDataRemoteManager>.GetInstance().MapID);
+        }
+
+        public override void Update()
+        {
+            if (m_bLevelEntered)
+                return;
+            GameObject controller = GameObject.FindGameObjectWithTag("GameController");
+            if (controller == null)
+                return;
+            m_bLevelEntered = true;
+            if (!TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(1, controller))
+                return;
+            if (TSingleton<CombatDataRemoteManager>.GetInstance().MapMode == CombatMapMode.MAP_PVE)
+                controller.AddComponent<GameStrategyPVE>();
+            else
+                controller.AddComponent<GameStrategyPVP>();
+            TSingleton<CombatStrategy>.GetInstance().InitStrategy();
         }
 
         public override void OnExit(GameState nextState)

@@ -267,7 +267,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         UI_EVERYDAY_TASK = everydaytask,
         AdvencementState = everydaytask,
         OFFLINE_HALLVIEW = OfflineHall,
-        OfflinePVEMenu = OfflineHall,
+        OfflinePVEMenu = battle,
         OB_RECRUITMENT = RecruitMenuView,
         UI_RESUIT = RecruitMenuView,
         RecruitTask = RecruitMenuView,

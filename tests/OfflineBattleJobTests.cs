@@ -1,0 +1,184 @@
+// The offline 1v1 (jobs B24 → C1-C4, C16): the offline room's 1v1 button starts the battle as the program does; the
+// map's scene loads under the loading screen, the level is entered against the level (GameStrategyPVE) and its units
+// spawn; the player's controls move, attack and cast; the robot fights back; the destroyed base ends the battle.
+using System;
+using System.Collections.Generic;
+using cybeZo;
+using evvaRa.Charactor;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.UIInterface;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class OfflineBattleJobTests : IDisposable
+{
+    const int PLAYER = 1001;
+
+    public OfflineBattleJobTests()
+    {
+        Engine.Reset();
+        Engine.DeltaTime = 0.1f;
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TSingleton<UserData>.GetInstance().charId = PLAYER;
+    }
+
+    public void Dispose()
+    {
+        BvEventProcess.Instance.Dispose();
+        TestScene.EndBattle();
+        TSingleton<GameStateManager>.Destory();
+        TSingleton<UserData>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        Engine.Reset();
+    }
+
+    /// <summary>The state machine's step each frame, as the hall scene takes it (OffLineHallScene.FixedUpdate).</summary>
+    class HallFrame : MonoBehaviour
+    {
+        void FixedUpdate()
+        {
+            TSingleton<GameStateManager>.GetInstance().Update();
+        }
+    }
+
+    static List<DynamicCharactor> Units(int team, CharactorDataDefine.EACTORROLETYPE type)
+    {
+        List<DynamicCharactor> list = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => a.TeamID == team && a.staticData.RoleType == type, list);
+        return list;
+    }
+
+    /// <summary>The offline room as its prefab holds it, shown; its 1v1 button clicked.</summary>
+    static void ClickOneVsOne()
+    {
+        GameObject room = new GameObject("OffLinePVERoomPanel");
+        room.SetActive(false);
+        foreach (string b in new[] { "TopRight/Button_Return", "Button_1V1", "Button_3V3", "Button_5V5", "Button_EST_5V5" })
+            Child(room.transform, "Animation/Center/" + b);
+        room.AddComponent<XDataOffLinePVERoomPanel>();
+        room.SetActive(true);
+        room.GetComponent<OffLinePVERoomPanel>().Show();
+        Engine.Run(2);
+        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+    }
+
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent;
+    }
+
+    static void Place(DynamicCharactor actor, Vector3 pos)
+    {
+        actor.transform.position = pos;
+        actor.SetLogicPosition(pos);
+    }
+
+    [Fact]
+    public void OneVsOneFromTheRoomRunsUntilTheBaseFallsAndTheEndPanelOpens()
+    {
+        new GameObject("Hall").AddComponent<HallFrame>();
+        bool loaded = false;
+        Action<object> onLoaded = p => loaded = true;
+        UIEventManager.Instance.AddEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onLoaded);
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        try
+        {
+            ClickOneVsOne();
+            Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
+            Assert.True(Engine.RunUntil(() => level.m_BattleStarted.Value, 100));
+            Assert.True(Engine.RunUntil(() => loaded, 100));
+        }
+        finally
+        {
+            UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onLoaded);
+        }
+        Assert.True(level.InCombatSever.Value);
+        Assert.NotNull(GameStrategyPVE.GetInstance());
+
+        // Both heroes, each side's tower and base, and the first creep wave.
+        DynamicCharactor hero = DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
+        Assert.NotNull(hero);
+        Assert.Same(hero, BvEventProcess.Instance.CurActiveHero);
+        Assert.Equal(1, hero.TeamID);
+        DynamicCharactor robot = DynamicCharactorMgr.GetInstance().FindCharactor(level.GetPlayerHeroID(2));
+        Assert.NotNull(robot);
+        Assert.Equal(2, robot.TeamID);
+        for (int team = 1; team <= 2; ++team)
+        {
+            Assert.Single(Units(team, CharactorDataDefine.EACTORROLETYPE.EROLE_HERO));
+            Assert.Single(Units(team, CharactorDataDefine.EACTORROLETYPE.EROLE_TOWER));
+            Assert.Single(Units(team, CharactorDataDefine.EACTORROLETYPE.EROLE_BASE));
+            Assert.NotEmpty(Units(team, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER));
+        }
+
+        // A joystick move moves the player's hero along the stick's angle.
+        Vector3 from = hero.transform.position;
+        JoystickMoveArgs move = new JoystickMoveArgs();
+        move.angle = 90f;
+        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_JOYSTICKMOVESTART, null, move);
+        Engine.Run(5);
+        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_JOYSTICKMOVEEND, null, new JoystickMoveArgs());
+        Assert.True(Vector3.Distance(from, hero.transform.position) > 0.5f);
+
+        // The robot beside the hero: the attack button's normal attack lowers its life, and it fights back.
+        Place(hero, new Vector3(0f, 0f, 10f));
+        Place(robot, new Vector3(1.5f, 0f, 10f));
+        float robotLife = robot.Life;
+        float heroLife = hero.Life;
+        new GameObject("Joystick0").AddComponent<EasyJoystickNGUI>();
+        GameObject button = new GameObject("NormalAttackButton");
+        button.AddComponent<NormalAttackButton>();
+        Engine.Frame();
+        button.SendMessage("OnClick");
+        Assert.True(Engine.RunUntil(() => robot.Life < robotLife, 30));
+        Assert.True(Engine.RunUntil(() => hero.Life < heroLife, 60));
+
+        // A skill goes off and its cooldown starts.
+        HeroSkillModel skill = hero.GetSkillModelByIndex(0);
+        SkillParam param = new SkillParam();
+        param.raiser = hero;
+        param.listTarget.Add(robot);
+        Assert.True(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, skill.ID, param));
+        Assert.True(skill.cdTime > 0f);
+
+        // The enemy base, all but destroyed, falls to the hero: the battle ends, won, and the end panel opens.
+        DynamicCharactor enemyBase = Units(2, CharactorDataDefine.EACTORROLETYPE.EROLE_BASE)[0];
+        enemyBase.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 1);
+        Place(robot, new Vector3(-30f, 0f, -10f));
+        Place(hero, enemyBase.transform.position + new Vector3(-1.5f, 0f, 0f));
+        hero.ChangeCurrentEnemy(enemyBase, true, true);
+        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTION_BEGIN, hero, ActionArgs());
+        Assert.True(Engine.RunUntil(() => !level.m_BattleStarted.Value, 60));
+        Assert.Equal(1, level.WinTeam.Value);
+        Assert.True(Engine.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null, 200));
+    }
+
+    static ChangeActionArgs ActionArgs()
+    {
+        ChangeActionArgs args = TEventArgs<ChangeActionArgs>.AutoCreate();
+        args.actionStatus = CharMainStateDefine.EACTORMAINSTATUS_ATTACK;
+        args.operationt_changesource = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.OperationTypeSource.OPERATIONT_INPUT;
+        return args;
+    }
+}

@@ -2,7 +2,8 @@
 // dataPath = env UNITY_DATA_PATH, else the first "Assets" folder found walking up from the current directory, then from
 // the program's folder; streamingAssetsPath = dataPath/StreamingAssets; persistentDataPath = env UNITY_PERSISTENT_PATH,
 // else dataPath/../Library/Persistent (created). LoadLevel(name) builds the scene's root: a GameObject named as the scene
-// holding the script XData<name> (scenes are not written; that placeholder is the whole scene).
+// holding the script XData<name> (scenes are not written), and below it the objects that code finds in that scene, from
+// Resources/Scenes/<name>.prefab when there is one (read as any prefab: Prefab.cs).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -196,7 +197,8 @@ namespace UnityEngine
         {
             isLoadingLevel = false;
             Type t = name == null ? null : Engine.FindTypeByName("XData" + name, typeof(MonoBehaviour));
-            if (t == null)
+            GameObject objects = name == null ? null : Resources.Load("Scenes/" + name, typeof(GameObject)) as GameObject;
+            if (t == null && objects == null)
             {
                 Debug.LogError("Level '" + name + "' (-1) couldn't be loaded because it has not been added to the build settings or the AssetBundle has not been loaded.\nTo add a level to the build settings use the menu File->Build Settings...");
                 return false;
@@ -211,7 +213,9 @@ namespace UnityEngine
                 s_LoadedLevel = index;
                 Time.LevelLoaded();
             }
-            new GameObject(name, t);
+            GameObject root = new GameObject(name);
+            if (objects != null) Object.Instantiate(objects, root.transform).name = objects.name;
+            if (t != null) root.AddComponent(t);
             foreach (var mb in Engine.Behaviours())
                 if (!mb.m_Destroyed && mb.m_EnabledState && mb.Methods.OnLevelWasLoaded != null)
                     Engine.Call(mb, mb.Methods.OnLevelWasLoaded, new object[] { index });

@@ -19,7 +19,7 @@ namespace UnityEngine
 
         public GameObject(string name) : this(name, true) { }
 
-        GameObject(string name, bool inScene)
+        internal GameObject(string name, bool inScene)
         {
             this.name = name;
             m_Transform = new Transform();
@@ -372,23 +372,6 @@ namespace UnityEngine
             foreach (var child in m_Transform.m_Children)
                 child.m_GameObject.CloneHierarchy(map, copy.m_Transform);
             return copy;
-        }
-
-        /// <summary>A prefab whose art is missing: a blank object, outside the scene (it never wakes), holding the script
-        /// the file names (its text), else XData&lt;name&gt; (the prefab's placeholder script), else the script named as the prefab.</summary>
-        internal static GameObject PrefabPlaceholder(string name, string script)
-        {
-            GameObject go = new GameObject(name, false);
-            script = script.Trim();
-            Type t = script.Length > 0 ? Engine.FindTypeByName(script, typeof(MonoBehaviour))
-                : Engine.FindTypeByName("XData" + name, typeof(MonoBehaviour)) ?? Engine.FindTypeByName(name, typeof(MonoBehaviour));
-            if (t != null && !t.IsAbstract)
-            {
-                var c = (Component)Activator.CreateInstance(t, true);
-                c.m_GameObject = go;
-                go.m_Components.Add(c);
-            }
-            return go;
         }
 
         internal void RegisterHierarchy()

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Resources, loading from the folder dataPath/Resources. The file whose
 // name without extension matches the path gives a TextAsset for data files, a Texture2D for images, an AudioClip for
-// sounds, a GameObject for a .prefab (a blank placeholder: GameObject.PrefabPlaceholder); no file gives null (as does a type that does not fit).
+// sounds, a GameObject for a .prefab (plain text: Prefab.Read); no file gives null (as does a type that does not fit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -78,7 +78,8 @@ namespace UnityEngine
                 o = tex;
             }
             else if (Array.IndexOf(s_AudioExt, ext) >= 0) o = AudioClip.FromFile(bytes, ext);
-            else if (ext == ".prefab") o = GameObject.PrefabPlaceholder(name, System.Text.Encoding.UTF8.GetString(bytes));
+            else if (ext == ".prefab")
+                o = Prefab.Read(name, System.Text.Encoding.UTF8.GetString(bytes), Path.GetFullPath(Path.GetDirectoryName(file)) != Path.GetFullPath(Path.Combine(Root, "Scenes")));
             else o = new TextAsset(bytes);
             o.name = name;
             return o;

@@ -35,6 +35,8 @@ public class OfflineBattleJobTests : IDisposable
     public void Dispose()
     {
         BvEventProcess.Instance.Dispose();
+        if (GameStrategyPVE.GetInstance() != null)
+            UnityEngine.Object.DestroyImmediate(GameStrategyPVE.GetInstance().gameObject);
         TestScene.EndBattle();
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();

@@ -57,8 +57,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
         private const string ROBOT_AI = "Robot";
 
         /// <summary>
-        /// The level is entered: each team's heroes (the player's and the robots'), towers and bases appear, and the
-        /// level is built; the battle starts once every player has loaded.
+        /// The level is entered: each team's heroes (the player's and the robots'), towers and bases appear at the
+        /// level's spawn points that the map holds, and the level is built; the battle starts once every player has
+        /// loaded.
         /// </summary>
         void Start()
         {
@@ -66,11 +67,22 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             for (int team = 1; team <= 2; ++team)
             {
                 _SpawnHeroes(team);
-                CharactorHelper.AddRole(TOWER_ROLE, TOWER_POINT + team, TOWER_POINT + team, team);
-                CharactorHelper.AddRole(BASE_ROLE, BASE_POINT + team, BASE_POINT + team, team);
+                _Spawn(TOWER_ROLE, TOWER_POINT + team, team);
+                _Spawn(BASE_ROLE, BASE_POINT + team, team);
             }
             TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.AllReady, this, null);
             StartCoroutine(_Run());
+        }
+
+        /// <summary>
+        /// A unit of the map at its spawn point; none where the map has no such point.
+        /// </summary>
+        private static DynamicCharactor _Spawn(int role, int point, int team)
+        {
+            GameObject spawn = null;
+            if (!TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(point, ref spawn))
+                return null;
+            return CharactorHelper.AddRole(role, point, point, team);
         }
 
         /// <summary>
@@ -80,7 +92,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
         private void _SpawnHeroes(int team)
         {
             CombatTeamInfo info;
-            if (!TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(team, out info))
+            GameObject spawn = null;
+            if (!TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(team, out info)
+                || !TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(HERO_POINT + team, ref spawn))
                 return;
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
             for (int i = 0; i < info.teamCharList.Count; ++i)
@@ -131,7 +145,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
                     nextWave += WAVE_TIME;
                     for (int team = 1; team <= 2; ++team)
                         for (int i = 0; i < CREEPS_PER_WAVE; ++i)
-                            CharactorHelper.AddRole(CREEP_ROLE, CREEP_POINT + team, CREEP_POINT + team, team);
+                            _Spawn(CREEP_ROLE, CREEP_POINT + team, team);
                 }
                 yield return null;
             }

@@ -1,4 +1,4 @@
-// The offline 1v1 (jobs B24 → C1-C4, C16): the offline room's 1v1 button starts the battle as the program does; the
+// The offline 1v1 (jobs B24 → C1-C4, C13): the offline room's 1v1 button starts the battle as the program does; the
 // map's scene loads under the loading screen, the level is entered against the level (GameStrategyPVE) and its units
 // spawn; the player's controls move, attack and cast; the robot fights back; the destroyed base ends the battle.
 using System;

@@ -3,12 +3,14 @@
 // spawn; the player's controls move, attack and cast; the robot fights back; the destroyed base ends the battle.
 using System;
 using System.Collections.Generic;
+using LitJson;
 using cybeZo;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -174,6 +176,60 @@ public class OfflineBattleJobTests : IDisposable
         Assert.True(Engine.RunUntil(() => !level.m_BattleStarted.Value, 60));
         Assert.Equal(1, level.WinTeam.Value);
         Assert.True(Engine.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null, 200));
+    }
+
+    // The level's rules: a fallen tower goes on with the battle, a fallen base ends it, won by the other team.
+    [Fact]
+    public void OnlyAFallenBaseEndsTheBattle()
+    {
+        GameObject controller = new GameObject("GameController");
+        foreach (int point in new[] { 11, 12, 21, 22 })
+        {
+            GameObject spawn = new GameObject("SpawnPoint" + point);
+            spawn.transform.parent = controller.transform;
+            spawn.transform.position = new Vector3(point % 10 == 1 ? -point : point, 0f, 0f);
+        }
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(level.ChangeCurrentLevel(1, controller));
+        controller.AddComponent<GameStrategyPVE>();
+        Engine.Frame();
+        level.m_AllLoaded.Value = true;
+        Assert.True(Engine.RunUntil(() => level.m_BattleStarted.Value, 5));
+        int ends = 0;
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.BATTLE_END, (s, e) => ends++);
+
+        Units(2, CharactorDataDefine.EACTORROLETYPE.EROLE_TOWER)[0].OnDead(new DeadEventArgs(), 0);
+        Assert.Equal(0, ends);
+        Assert.True(level.m_BattleStarted.Value);
+
+        Units(1, CharactorDataDefine.EACTORROLETYPE.EROLE_BASE)[0].OnDead(new DeadEventArgs(), 0);
+        Assert.Equal(1, ends);
+        Assert.False(level.m_BattleStarted.Value);
+        Assert.Equal(2, level.WinTeam.Value);
+    }
+
+    // The battle's end while the loading screen is still up (the combat server's end notice) is seen: offline, the
+    // game goes on through level loading to the replay.
+    [Fact]
+    public void AnEndDuringLoadingLeadsOnToTheReplay()
+    {
+        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().OffLine = true;
+        GameObject root = new GameObject("Loading Root");
+        GameObject panel = new GameObject("BattleLoading");
+        panel.transform.parent = root.transform;
+        panel.AddComponent<BattleLoading>();
+        Engine.Frame();
+        GameState toView = LoadingLevelConfig.to_view;
+        try
+        {
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleEnd, JsonMapper.ToObject("{\"win\":2}"));
+            Assert.Equal(GameState.BATTLE_REPLAY, LoadingLevelConfig.to_view);
+            Assert.Equal(GameState.loadingLevel, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        }
+        finally
+        {
+            LoadingLevelConfig.to_view = toView;
+        }
     }
 
     static ChangeActionArgs ActionArgs()

@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine (UnityEngine.dll): WWW over file:// (and plain paths), read at once, and over
+// Stand-in for the Unity engine (UnityEngine.dll): WWW over file:// (and plain paths), done on a later frame, as Unity's
+// loader thread is (a caller that waits for it in a loop, without yielding, sees it done after a few polls), and over
 // http(s):// with HttpClient off the main thread (isDone is polled, as in Unity).
 using System;
 using System.Collections.Generic;
@@ -14,6 +15,8 @@ namespace UnityEngine
         static readonly HttpClient s_Http = new HttpClient();
         readonly string m_Url;
         volatile bool m_IsDone;
+        int m_ReadyFrame;
+        int m_Polls;
         byte[] m_Bytes;
         string m_Error;
         string m_Text;
@@ -73,6 +76,7 @@ namespace UnityEngine
             {
                 try { m_Bytes = File.ReadAllBytes(path); }
                 catch (Exception) { m_Error = "Couldn't open file " + path; }
+                m_ReadyFrame = Time.frameCount + 1;
                 m_IsDone = true;
                 return;
             }
@@ -117,8 +121,8 @@ namespace UnityEngine
         }
 
         public string url { get { return m_Url; } }
-        public bool isDone { get { return m_IsDone; } }
-        bool IEngineWaitable.IsReady { get { return m_IsDone; } }
+        public bool isDone { get { return m_IsDone && (Time.frameCount >= m_ReadyFrame || ++m_Polls > 100); } }
+        bool IEngineWaitable.IsReady { get { return m_IsDone && Time.frameCount >= m_ReadyFrame; } }
         public float progress { get { return m_IsDone ? 1f : 0f; } }
         public float uploadProgress { get { return m_IsDone ? 1f : 0f; } }
         public int bytesDownloaded { get { return m_Bytes == null ? 0 : m_Bytes.Length; } }

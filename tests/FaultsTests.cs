@@ -1,0 +1,43 @@
+// Faults seen when the framework and device jobs were run (issue 18), each through the job's own entry point.
+using System.Collections.Generic;
+using System.IO;
+using cybeZo.ResourcePackage;
+using UnityEngine;
+using Xunit;
+
+public class FaultsTests
+{
+    public FaultsTests()
+    {
+        Engine.Reset();
+    }
+
+    /// <summary>A3: AssetBundleTest's loads (Load, then subscribe) each get their bundle, one after another.</summary>
+    [Fact]
+    public void AssetBundleLoadsAnswerEachCallerThatSubscribesAfterLoad()
+    {
+        string dir = Application.streamingAssetsPath;
+        File.WriteAllText(dir + "/Version.xml", "<Version><Bundle key=\"faults_a3.unity3d\" version=\"1\"/></Version>");
+        File.WriteAllBytes(dir + "/faults_a3.unity3d", new byte[] { 1, 2 });
+        try
+        {
+            AssetBundleManager.Instance = null;
+            new GameObject("AssetBundleManager").AddComponent<AssetBundleManager>().LoadHashtable();
+            var answered = new List<AssetBundle>();
+            for (int i = 0; i < 2; ++i)
+            {
+                AssetBundlePkg pkg = AssetBundleManager.Instance.Load("faults_a3.unity3d");
+                pkg.assetBundleResponds += p => answered.Add(p.Bundle);
+            }
+            Engine.Run(30);
+            Assert.Equal(2, answered.Count);
+            Assert.DoesNotContain(null, answered);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            File.Delete(dir + "/Version.xml");
+            File.Delete(dir + "/faults_a3.unity3d");
+        }
+    }
+}

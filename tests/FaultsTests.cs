@@ -1,7 +1,9 @@
 // Faults seen when the framework and device jobs were run (issue 18), each through the job's own entry point.
 using System.Collections.Generic;
 using System.IO;
+using System.Reflection;
 using cybeZo.ResourcePackage;
+using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
@@ -39,5 +41,16 @@ public class FaultsTests
             File.Delete(dir + "/Version.xml");
             File.Delete(dir + "/faults_a3.unity3d");
         }
+    }
+
+    /// <summary>A9: the rename prompt's cost (diamonds, first change) comes from the shipped ChangeName Lua file.</summary>
+    [Fact]
+    public void RenameCostComesFromTheChangeNameLuaFile()
+    {
+        GameObject go = new GameObject("CharInfoDataPanel");
+        go.SetActive(false);
+        CharInfoDataPanel panel = go.AddComponent<CharInfoDataPanel>();
+        MethodInfo cost = typeof(CharInfoDataPanel).GetMethod("_GetChangeNameCost", BindingFlags.Instance | BindingFlags.NonPublic);
+        Assert.Equal(100, (int)cost.Invoke(panel, new object[] { 2, 0 }));
     }
 }

@@ -2,7 +2,9 @@
 using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
+using cybeZo;
 using cybeZo.ResourcePackage;
+using galvaTra.Audio;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
@@ -52,5 +54,15 @@ public class FaultsTests
         CharInfoDataPanel panel = go.AddComponent<CharInfoDataPanel>();
         MethodInfo cost = typeof(CharInfoDataPanel).GetMethod("_GetChangeNameCost", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.Equal(100, (int)cost.Invoke(panel, new object[] { 2, 0 }));
+    }
+
+    /// <summary>A10: the start's scene 0 (as Program builds it) plays the login's background music (1001).</summary>
+    [Fact(Skip = "until the start makes scene 0's SoundController object (views branch)")]
+    public void StartPlaysTheLoginMusic()
+    {
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        TSingleton<AudioController>.Destory();
+        Program.Main(new[] { "200" });
+        Assert.True(TSingleton<AudioController>.GetInstance().HasAudio(1001));
     }
 }

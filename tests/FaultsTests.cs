@@ -4,7 +4,9 @@ using System.IO;
 using System.Reflection;
 using cybeZo;
 using cybeZo.ResourcePackage;
+using evvaRa.Animation;
 using galvaTra.Audio;
+using galvaTra.GameObjectController.AnimationController;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
@@ -64,5 +66,35 @@ public class FaultsTests
         TSingleton<AudioController>.Destory();
         Program.Main(new[] { "200" });
         Assert.True(TSingleton<AudioController>.GetInstance().HasAudio(1001));
+    }
+
+    /// <summary>A12: a one-second clip played through BasicAnimationController ends once, stops, and only its clip is
+    /// there.</summary>
+    [Fact]
+    public void AnimationEndsItsClipOnceAndHasOnlyItsClips()
+    {
+        var go = new GameObject("Hero");
+        go.SetActive(false);
+        var anim = go.AddComponent<Animation>();
+        var clip = new AnimationClip();
+        clip.name = "attack";
+        clip.length = 1f;
+        anim.AddClip(clip, "attack");
+        var keys = ScriptableObject.CreateInstance<AnimationKeyData>();
+        keys.ResetAnimation(clip, true);
+        var controller = go.AddComponent<BasicAnimationController>();
+        controller.KeyData.Add(keys);
+        go.SetActive(true);
+        var ended = new List<string>();
+        controller.RegisterKeyEndEvent("attack", name => ended.Add(name));
+
+        controller.Play("attack");
+        Engine.Run(20);
+        Assert.True(anim.IsPlaying("attack"));
+        Assert.Empty(ended);
+        Engine.Run(20);
+        Assert.Equal(new List<string> { "attack" }, ended);
+        Assert.False(anim.IsPlaying("attack"));
+        Assert.False(controller.HasAnimation("run"));
     }
 }

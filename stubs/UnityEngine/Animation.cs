@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the legacy Animation component and its states. Nothing is animated:
-// a state keeps its time, speed and wrap mode, and plays until its clip's length has passed in simulated time.
-// Asking for a state by a name the component does not hold adds one (a clip of length 0), as no clips are imported.
+// a state keeps its time, speed and wrap mode; a looping state's time keeps counting (normalizedTime 2.3 is the third
+// cycle), a clamped one stops once its clip's length has passed and keeps its end time until the next step rewinds it,
+// as Unity does. A state is asked for by the name of a clip the component holds; any other name gives null.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -44,6 +45,7 @@ namespace UnityEngine
         internal Animation m_Owner;
         float m_Time, m_LastSync;
         internal bool m_Playing;
+        bool m_Ended;
 
         public string name { get; set; }
         public AnimationClip clip { get; internal set; }
@@ -84,11 +86,12 @@ namespace UnityEngine
         {
             Sync();
             m_Playing = true;
+            m_Ended = false;
             if (m_Speed < 0f && m_Time <= 0f) m_Time = length;
             else if (m_Speed >= 0f && m_Time >= length && EffectiveWrap() != WrapMode.ClampForever) m_Time = 0f;
         }
 
-        internal void Halt() { Sync(); m_Playing = false; m_Time = 0f; }
+        internal void Halt() { Sync(); m_Playing = false; m_Ended = false; m_Time = 0f; }
 
         WrapMode EffectiveWrap()
         {
@@ -103,20 +106,17 @@ namespace UnityEngine
             float now = Time.time;
             float dt = now - m_LastSync;
             m_LastSync = now;
+            if (m_Ended && dt > 0f) { m_Ended = false; m_Time = 0f; }
             if (!m_Playing || dt <= 0f) return;
             m_Time += dt * m_Speed;
             float l = length;
             WrapMode w = EffectiveWrap();
-            if (w == WrapMode.Loop || w == WrapMode.PingPong)
-            {
-                if (l > 0f) m_Time = Mathf.Repeat(m_Time, l);
-                return;
-            }
+            if (w == WrapMode.Loop || w == WrapMode.PingPong) return;
             if (w == WrapMode.ClampForever) { m_Time = Mathf.Clamp(m_Time, 0f, l); return; }
             if (m_Speed >= 0f && m_Time >= l || m_Speed < 0f && m_Time <= 0f)
             {
                 m_Playing = false;
-                m_Time = 0f;
+                m_Ended = true;
             }
         }
     }
@@ -134,16 +134,13 @@ namespace UnityEngine
         public AnimationCullingType cullingType { get; set; }
         public Bounds localBounds { get; set; }
 
-        /// <summary>The state of that name (added with an empty clip when the component does not hold it).</summary>
+        /// <summary>The state of that name; null when the component holds no clip of that name.</summary>
         public AnimationState this[string name]
         {
             get
             {
-                if (name == null) return null;
                 foreach (var s in m_States) if (s.name == name) return s;
-                var c = new AnimationClip();
-                c.name = name;
-                return AddState(c, name);
+                return null;
             }
         }
 
@@ -177,8 +174,8 @@ namespace UnityEngine
 
         public bool Play(string animation, PlayMode mode)
         {
-            if (string.IsNullOrEmpty(animation)) return false;
             AnimationState st = this[animation];
+            if (st == null) return false;
             foreach (var s in m_States)
                 if (s != st && (mode == PlayMode.StopAll || s.layer == st.layer)) s.Halt();
             st.Start();
@@ -188,7 +185,7 @@ namespace UnityEngine
         public void CrossFade(string animation) { Play(animation); }
         public void CrossFade(string animation, float fadeLength) { Play(animation); }
         public void CrossFade(string animation, float fadeLength, PlayMode mode) { Play(animation, mode); }
-        public void Blend(string animation) { this[animation].Start(); }
+        public void Blend(string animation) { if (this[animation] != null) this[animation].Start(); }
         public void Blend(string animation, float targetWeight) { Blend(animation); }
         public void Blend(string animation, float targetWeight, float fadeLength) { Blend(animation); }
 
@@ -198,6 +195,7 @@ namespace UnityEngine
         public AnimationState PlayQueued(string animation, QueueMode queue, PlayMode mode)
         {
             AnimationState st = this[animation];
+            if (st == null) return null;
             if (queue == QueueMode.PlayNow || !isPlaying) Play(animation, mode);
             else m_Queue.Add(new KeyValuePair<string, PlayMode>(animation, mode));
             return st;

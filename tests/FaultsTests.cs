@@ -1,6 +1,8 @@
 // Faults seen when the framework and device jobs were run (issue 18), each through the job's own entry point.
+using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using cybeZo;
 using cybeZo.ResourcePackage;
@@ -96,5 +98,29 @@ public class FaultsTests
         Assert.Equal(new List<string> { "attack" }, ended);
         Assert.False(anim.IsPlaying("attack"));
         Assert.False(controller.HasAnimation("run"));
+    }
+
+    /// <summary>D6: on the start's scene 0, a player inits voice, joins a room and leaves it, each answered once, through
+    /// the voice manager on the object the voice SDK answers (the start's code, loaded as the program loads it).</summary>
+    [Fact]
+    public void VoiceInitJoinAndLeaveEachCallBackOnce()
+    {
+        typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+        Program.Main(new[] { "10" });
+        MonoBehaviour voice = GameObject.Find("BluetoothManager").GetComponents<MonoBehaviour>().First(c => c.GetType().FullName == "Voice.VoiceMgr");
+        Type callback = voice.GetType().Assembly.GetType("Voice.VoiceCallback");
+        var calls = new List<string>();
+        Func<string, Delegate> answer = name =>
+        {
+            Action<int, string> a = (code, data) => calls.Add(name);
+            return Delegate.CreateDelegate(callback, a.Target, a.Method);
+        };
+        voice.GetType().GetMethod("Init").Invoke(voice, new object[] { 0, answer("init") });
+        Engine.Run(60);
+        voice.GetType().GetMethod("Join").Invoke(voice, new object[] { "1001", "7", answer("join") });
+        Engine.Run(2);
+        voice.GetType().GetMethod("Leave").Invoke(voice, new object[] { "1001", answer("leave") });
+        Engine.Run(2);
+        Assert.Equal(new List<string> { "init", "join", "leave" }, calls);
     }
 }

@@ -43,7 +43,7 @@ public class Data3Tests : IDisposable
     public void ActivityPageBeginningAsksForTheStatesAgain()
     {
         int asked = 0;
-        HallRequest.Sender = (id, body) => { if (id == OperatorActivityMgr.MSG_ACTIVITY_STATE) asked++; };
+        HallRequest.Sender = (id, body) => { if (id == PackageSystem.MSG_ACTIVITY_STATE) asked++; };
         DateTime noon = new DateTime(2026, 3, 1, 12, 0, 0);
         OperatorActivityInfo page = new OperatorActivityInfo();
         page.activityPage = 3;

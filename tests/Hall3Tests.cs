@@ -270,11 +270,11 @@ public class Hall3Tests : IDisposable
         Engine.Run(10);
         Assert.Equal((int)PackageType.OnlineGift, item.activityType);
 
-        HallRequest.Dispatch(ChargeAwardMgr.MSG_CHARGE_AWARD_STATE, Json("{\"result\":1,\"canGet\":true}"));
+        HallRequest.Dispatch(PackageSystem.MSG_CHARGE_AWARD_STATE, Json("{\"result\":1,\"canGet\":true}"));
         Assert.False(data.redPoint.activeSelf);
-        HallRequest.Dispatch(ChargeAwardMgr.MSG_CHARGE_AWARD_STATE, Json("{\"result\":0,\"canGet\":true}"));
+        HallRequest.Dispatch(PackageSystem.MSG_CHARGE_AWARD_STATE, Json("{\"result\":0,\"canGet\":true}"));
         Assert.True(data.redPoint.activeSelf);
-        HallRequest.Dispatch(ChargeAwardMgr.MSG_CHARGE_AWARD_STATE, Json("{\"result\":0,\"canGet\":false}"));
+        HallRequest.Dispatch(PackageSystem.MSG_CHARGE_AWARD_STATE, Json("{\"result\":0,\"canGet\":false}"));
         Assert.False(data.redPoint.activeSelf);
     }
 }

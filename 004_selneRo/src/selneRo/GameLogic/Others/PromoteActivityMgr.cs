@@ -27,7 +27,7 @@ namespace selneRo.GameLogic.Others
             }
             m_lastScanSecond = second;
 
-            OperatorActivityMgr activityMgr = TSingleton<PackageSystem.PackageSystem>.GetInstance().operatorActivityMgr;
+            PackageSystem.PackageSystem activityMgr = TSingleton<PackageSystem.PackageSystem>.GetInstance().operatorActivityMgr;
             if (activityMgr == null || activityMgr.activityDic.Count == 0)
             {
                 // No list yet (or a new login cleared it): the next list is taken as it comes.

@@ -15,11 +15,11 @@ namespace selneRo.GameLogic.Others.GemSystem
         /// <summary>Owned gems of the shown level, by type (ALL holds every type).</summary>
         public Dictionary<GemItemInfo.GemType, List<GemInstanceItemInfo>> showGemDict = new Dictionary<GemItemInfo.GemType, List<GemInstanceItemInfo>>();
 
-        private GemDataMgr m_dataMgr;
+        private GemSystem m_dataMgr;
         private Dictionary<int, GemInstanceItemInfo> m_instanceDict = new Dictionary<int, GemInstanceItemInfo>();
         private int m_showLevel;
 
-        public GemItemMgr(GemDataMgr dataMgr)
+        public GemItemMgr(GemSystem dataMgr)
         {
             m_dataMgr = dataMgr;
         }

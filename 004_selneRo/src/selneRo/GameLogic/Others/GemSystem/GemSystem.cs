@@ -1,11 +1,15 @@
 using System;
+using System.Collections.Generic;
+using System.Xml;
+using UnityEngine;
 using cybeZo;
+using selneRo.DataManager.Gem;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {
     /// <summary>
-    /// Gems (inscriptions): the gem table, the gems I own, gem pages and their settings,
-    /// upgrades, decomposing and hero recommendations.
+    /// Gems (inscriptions): the gem table "configs/GemData" (each gem's kind and its stone values), the gems I
+    /// own, gem pages and their settings, upgrades, decomposing and hero recommendations.
     /// </summary>
     public class GemSystem : TSingleton<GemSystem>, IDisposable
     {
@@ -21,7 +25,15 @@ namespace selneRo.GameLogic.Others.GemSystem
         public const int MSG_DECOMPOSE = 5810;
         public const int MSG_HERO_RECOMMEND = 5811;
 
-        public GemDataMgr dataMgr;
+        /// <summary>The gem table's reader: the system itself.</summary>
+        public GemSystem dataMgr
+        {
+            get { return this; }
+        }
+
+        private Dictionary<int, GemItemInfo> m_itemDict = new Dictionary<int, GemItemInfo>();
+        private Dictionary<int, GemData> m_dataDict = new Dictionary<int, GemData>();
+
         public GemItemMgr itemMgr;
         public GemPageMgr pageMgr;
         public GemEquipMgr equipMgr;
@@ -32,8 +44,8 @@ namespace selneRo.GameLogic.Others.GemSystem
 
         public GemSystem()
         {
-            dataMgr = new GemDataMgr();
-            itemMgr = new GemItemMgr(dataMgr);
+            _Init();
+            itemMgr = new GemItemMgr(this);
             pageMgr = new GemPageMgr();
             equipMgr = new GemEquipMgr(this);
             upgradeMgr = new GemUpgradeMgr(this);
@@ -68,6 +80,59 @@ namespace selneRo.GameLogic.Others.GemSystem
             itemMgr.Clear();
             pageMgr.Clear();
             equipMgr.tempEquipArray = null;
+        }
+
+        public GemData GetGemData(int itemID)
+        {
+            GemData data;
+            return m_dataDict.TryGetValue(itemID, out data) ? data : null;
+        }
+
+        public GemItemInfo GetItemInfo(int itemID)
+        {
+            GemItemInfo info;
+            return m_itemDict.TryGetValue(itemID, out info) ? info : null;
+        }
+
+        public ICollection<GemItemInfo> GetAllItemInfo()
+        {
+            return m_itemDict.Values;
+        }
+
+        private void _Init()
+        {
+            System.IO.MemoryStream memStream = cybeZo.FS.Loadconfigs_MemoryStream("configs/GemData");
+            if (memStream == null)
+            {
+                Debug.LogError("GemSystem: configs/GemData not found");
+                return;
+            }
+            XmlReader reader = XmlReader.Create(memStream);
+            while (reader.Read())
+            {
+                if (reader.NodeType == XmlNodeType.Element && reader.Name == "RECORD")
+                {
+                    GemItemInfo info = new GemItemInfo();
+                    info.itemID = Convert.ToInt32(reader["ID"]);
+                    info.name = reader["Name"] ?? string.Empty;
+                    info.icon = reader["Icon"] ?? string.Empty;
+                    info.level = Convert.ToInt32(reader["Level"]);
+                    info.type = (GemItemInfo.GemType)Convert.ToInt32(reader["Type"]);
+                    info.nextLevelItemID = Convert.ToInt32(reader["NextLevelID"]);
+                    info.attributeInfo.id = Convert.ToInt32(reader["AttrID"]);
+                    info.attributeInfo.attributeName = reader["AttrName"] ?? string.Empty;
+                    info.attributeInfo.value = Convert.ToSingle(reader["AttrValue"], System.Globalization.CultureInfo.InvariantCulture);
+                    info.attributeInfo.addType = (GemAttributeInfo.AddType)Convert.ToInt32(reader["AddType"]);
+                    m_itemDict[info.itemID] = info;
+
+                    GemData data = new GemData();
+                    data.ID = info.itemID;
+                    data.stoneCountOfDecompose = Convert.ToInt32(reader["DecomposeStone"]);
+                    data.stoneCountOfUpgrade = Convert.ToInt32(reader["UpgradeStone"]);
+                    m_dataDict[data.ID] = data;
+                }
+            }
+            reader.Close();
         }
     }
 }

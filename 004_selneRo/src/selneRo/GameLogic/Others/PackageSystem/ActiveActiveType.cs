@@ -1,7 +1,7 @@
 namespace selneRo.GameLogic.Others.PackageSystem
 {
     /// <summary>
-    /// Page ids of operator activities (the keys of OperatorActivityMgr.activityDic).
+    /// Page ids of operator activities (the keys of PackageSystem.activityDic).
     /// </summary>
     public enum ActiveActiveType
     {

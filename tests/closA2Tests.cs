@@ -37,8 +37,8 @@ public class closA2Tests : IDisposable
     [Fact]
     public void TaskRowShowsScoreAndProgressAndClaimsItsAward()
     {
-        EverydayTaskMgr mgr = TSingleton<PackageSystem>.GetInstance().everydayTaskMgr;
-        HallRequest.Dispatch(EverydayTaskMgr.MSG_TASK_LIST, JsonMapper.ToObject(
+        PackageSystem.EverydayTaskMgr mgr = TSingleton<PackageSystem>.GetInstance().everydayTaskMgr;
+        HallRequest.Dispatch(PackageSystem.EverydayTaskMgr.MSG_TASK_LIST, JsonMapper.ToObject(
             "{\"tasks\":[{\"ID\":9,\"finishNum\":3,\"conditionCount\":5,\"awardScore\":20,\"description\":\"\"}]}"));
 
         GameObject row = new GameObject("EverydayTaskItem");
@@ -59,11 +59,11 @@ public class closA2Tests : IDisposable
         Assert.True(data.go.activeSelf);
         Assert.False(claim.activeSelf);
 
-        HallRequest.Dispatch(EverydayTaskMgr.MSG_TASK_STATE, JsonMapper.ToObject("{\"ID\":9,\"finishNum\":5}"));
+        HallRequest.Dispatch(PackageSystem.EverydayTaskMgr.MSG_TASK_STATE, JsonMapper.ToObject("{\"ID\":9,\"finishNum\":5}"));
         item.ShowItemInfo(mgr.dayTaskInfo.everydayTaskItemList[0]);
         Assert.True(claim.activeSelf);
         UIEventListener.Get(claim).onClick(claim);
-        Assert.Equal(EverydayTaskMgr.MSG_GET_TASK_AWARD + ":{\"ID\":9}", sent[sent.Count - 1]);
+        Assert.Equal(PackageSystem.EverydayTaskMgr.MSG_GET_TASK_AWARD + ":{\"ID\":9}", sent[sent.Count - 1]);
     }
 
     // Accepting a friend request (the limit comes from the global Lua parameters, 100) answers the

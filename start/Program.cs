@@ -16,6 +16,8 @@ public static class Program
     public static int Main(string[] args)
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
+        // The stand-in for the game's servers (stubs/GameServer), on threads of its own, at ServerInfo.xml's addresses.
+        GameServer.Server.Start();
         new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
         foreach (var name in Scene0)
         {

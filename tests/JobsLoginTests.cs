@@ -1,6 +1,6 @@
-// Job B1 from the program's start: GameHallScene runs LoginProcessController, the account logs in at a local
-// publish server (a TcpListener here, answering in issue 7's frames), the server list opens SelectServerPanel and
-// a click on it picks the server and connects to it. Job B2: GameUpdateSystem fetches the update lists from the
+// Job B1 from the program's start: GameHallScene runs LoginProcessController against the servers' stand-in
+// (stubs/GameServer) as the start starts it: the account logs in at its publish server, the server list opens
+// SelectServerPanel, and a click on it picks the server, logs in at the game server and gets the player's data. Job B2: GameUpdateSystem fetches the update lists from the
 // settings' "Update" address (a local HttpListener here), downloads a zipped config, unzips it and checks its CRC.
 using System;
 using System.IO;
@@ -23,15 +23,6 @@ using Xunit;
 
 public class JobsLoginTests
 {
-    static void WriteFrame(NetworkStream s, RemoteManager.MessageId msgId, string body)
-    {
-        byte[] data = Encoding.UTF8.GetBytes(body);
-        int id = (int)msgId;
-        s.Write(new byte[] { (byte)(data.Length >> 24), (byte)(data.Length >> 16), (byte)(data.Length >> 8), (byte)data.Length,
-            (byte)(id >> 24), (byte)(id >> 16), (byte)(id >> 8), (byte)id }, 0, 8);
-        s.Write(data, 0, data.Length);
-    }
-
     /// <summary>Points the settings entry at a free port of this machine (the shipped port may be taken) and gives
     /// the listener prefix for it.</summary>
     static string ServeEntry(string entry)
@@ -45,16 +36,6 @@ public class JobsLoginTests
         info.Ip = new UriBuilder(info.Ip) { Port = port }.Uri.ToString().TrimEnd('/');
         info.Port = port;
         return info.Ip + "/";
-    }
-
-    static int ReadFrame(NetworkStream s)
-    {
-        byte[] head = new byte[8];
-        for (int n = 0; n < 8; n += s.Read(head, n, 8 - n)) { }
-        byte[] body = new byte[(head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3]];
-        for (int n = 0; n < body.Length; n += s.Read(body, n, body.Length - n)) { }
-        JsonMapper.ToObject(Encoding.UTF8.GetString(body));
-        return (head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7];
     }
 
     static bool RunUntil(Func<bool> done)
@@ -101,51 +82,9 @@ public class JobsLoginTests
         new GameObject("ThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
         Engine.Run(2);
 
-        HttpListener gateLookup = new HttpListener();
-        gateLookup.Prefixes.Add(ServeEntry("Public"));
-        TcpListener publish = new TcpListener(IPAddress.Loopback, 0);
-        TcpListener game = new TcpListener(IPAddress.Loopback, 0);
-        publish.Start();
-        game.Start();
+        GameServer.Server stand = StartStandIn();
         try
         {
-            int gamePort = ((IPEndPoint)game.LocalEndpoint).Port;
-            // The gate lookup at the settings' "Public" address names the publish gate.
-            gateLookup.Start();
-            int publishPort = ((IPEndPoint)publish.LocalEndpoint).Port;
-            gateLookup.BeginGetContext(ar =>
-            {
-                try
-                {
-                    HttpListenerResponse rsp = gateLookup.EndGetContext(ar).Response;
-                    byte[] gates = Encoding.UTF8.GetBytes("{\"gate1\":\"127.0.0.1:" + publishPort + "\",\"gate2\":\"\",\"gate3\":\"\"}");
-                    rsp.OutputStream.Write(gates, 0, gates.Length);
-                    rsp.Close();
-                }
-                catch (Exception)
-                {
-                    // Closed at the test's end.
-                }
-            }, null);
-            int loginId = 0, listId = 0;
-            Thread server = new Thread(() =>
-            {
-                try
-                {
-                    NetworkStream s = publish.AcceptTcpClient().GetStream();
-                    loginId = ReadFrame(s);
-                    WriteFrame(s, RemoteManager.MessageId.RSP_LOGIN, "{\"result\":0,\"accountId\":42,\"sign\":\"abc\"}");
-                    listId = ReadFrame(s);
-                    WriteFrame(s, RemoteManager.MessageId.RSP_SERVER_LIST,
-                        "{\"servers\":[{\"serverID\":7,\"serverName\":\"S7\",\"state\":2,\"icon\":1,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":" + gamePort + "}]}");
-                }
-                catch (Exception)
-                {
-                }
-            });
-            server.IsBackground = true;
-            server.Start();
-
             Application.LoadLevel("GameHallScene");
             Assert.True(RunUntil(() => AndroidJavaObject.Calls.Contains("com.channel.sdk.ThirdPtf.SDKInit")));
             // The broadcast panel's two labels (its art is missing).
@@ -156,20 +95,24 @@ public class JobsLoginTests
             new GameObject("SdkCallBack").AddComponent<ThirdPtfCallBack_Android>()
                 .OnGameSdkCallback("{\"callbackType\":\"InitSDK\",\"code\":0,\"data\":\"\"}");
 
+            // The stand-in's gate names its publish server, where the account logs in and gets the server list.
             Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>() != null));
-            Assert.Equal((int)RemoteManager.MessageId.REQ_LOGIN, loginId);
-            Assert.Equal((int)RemoteManager.MessageId.REQ_SERVER_LIST, listId);
             Assert.Equal(LoginProcessResult.LPR_INPROCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);
+            RemoteDataMgr.ServerListInfo listed = TSingleton<RemoteDataMgr>.GetInstance().GetServerInfoByID(1);
+            Assert.Equal(stand.GamePort, listed.port);
+            Assert.Equal(stand.World.Accounts[0].Id, TSingleton<UserData>.GetInstance().accountId);
 
+            // The pick connects to the game server, logs in there and the hall gets the player's data.
             PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>().SendMessage("OnClickSrv", (GameObject)null);
-            TcpClient gameClient = game.AcceptTcpClient();
-            Assert.True(RunUntil(() => RemoteManager.GetInstance().gameSocket.Isconnected()));
+            Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().UserLoginState));
             Assert.Equal(LoginProcessResult.LPR_SUCCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);
-            Assert.Equal(7, TSingleton<UserData>.GetInstance().serverId);
-            gameClient.Close();
+            Assert.Equal((int)stand.World.Accounts[0].Player["charId"], TSingleton<UserData>.GetInstance().charId);
+            Assert.Equal((string)stand.World.Accounts[0].Player["charName"], TSingleton<UserData>.GetInstance().charName);
+            Assert.Equal((int)stand.World.Accounts[0].Player["serverId"], TSingleton<UserData>.GetInstance().serverId);
         }
         finally
         {
+            stand.Stop();
             TSingleton<RemoteManager>.GetInstance().Dispose();
             Engine.Reset();
             TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
@@ -179,9 +122,23 @@ public class JobsLoginTests
             typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
             TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
             ThirdPtfMgr.Instance = null;
-            gateLookup.Close();
-            publish.Stop();
-            game.Stop();
+        }
+    }
+
+    /// <summary>The servers' stand-in as the start starts it; its ports are ServerInfo.xml's, so another run may hold
+    /// them for a while.</summary>
+    static GameServer.Server StartStandIn()
+    {
+        for (int i = 0; ; ++i)
+        {
+            try
+            {
+                return GameServer.Server.Start();
+            }
+            catch (Exception) when (i < 100)
+            {
+                Thread.Sleep(200);
+            }
         }
     }
 

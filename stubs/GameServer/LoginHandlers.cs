@@ -1,0 +1,148 @@
+// Stand-in for the game's servers, which are not in the repo: the publish server's login and server list, the game
+// server's login, the player's data and the server time.
+using System;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Login path: publish login (1011 → 1012) and server list (1001 → 1002), game login (1013 → 1014), user data
+    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008) and the settings (1009).
+    /// Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone", "player".
+    /// </summary>
+    public class LoginHandlers : IHandlers
+    {
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Publish, 1011, _OnLogin);
+            server.Handlers.On(ServerKind.Publish, 1001, _OnServerList);
+            server.Handlers.On(ServerKind.Game, 1013, _OnLoginGame);
+            server.Handlers.On(ServerKind.Game, 1005, _OnUserData);
+            server.Handlers.On(ServerKind.Game, 1003, _OnServerTime);
+            server.Handlers.On(ServerKind.Game, 1007, _OnAgreeRelief);
+            server.Handlers.On(ServerKind.Game, 1009, _OnUserSetting);
+        }
+
+        /// <summary>
+        /// {serverIndex, strName, strPsw, strVersion}: the account of that name (made on its first login; a device with
+        /// no saved name logs in under the empty name) with a new sign for the game login.
+        /// </summary>
+        private static void _OnLogin(Session session, JsonData body)
+        {
+            session.Account = session.Server.World.Login((string)body["strName"] ?? string.Empty);
+            JsonData rsp = World.NewObject();
+            rsp["result"] = 0;
+            rsp["accountId"] = session.Account.Id;
+            rsp["sign"] = session.Account.Sign;
+            session.Send(1012, rsp);
+        }
+
+        /// <summary>
+        /// {accountId, version}: the seed's servers, each at this game server's address; empty for an account not
+        /// logged in on this connection.
+        /// </summary>
+        private static void _OnServerList(Session session, JsonData body)
+        {
+            JsonData servers = World.NewArray();
+            if (session.Account != null && session.Account.Id == (int)body["accountId"])
+            {
+                foreach (JsonData seed in session.Server.World.Section("servers"))
+                {
+                    JsonData server = World.Copy(seed);
+                    server["ip"] = session.Server.Host;
+                    server["port"] = session.Server.GamePort;
+                    servers.Add(server);
+                }
+            }
+            JsonData rsp = World.NewObject();
+            rsp["servers"] = servers;
+            session.Send(1002, rsp);
+        }
+
+        /// <summary>
+        /// {accountId, sign, …}: logs the account in on this connection when the sign is the one the publish login
+        /// gave, with a new sign for the combat login.
+        /// </summary>
+        private static void _OnLoginGame(Session session, JsonData body)
+        {
+            Account account = session.Server.World.FindAccount((int)body["accountId"]);
+            JsonData rsp = World.NewObject();
+            if (account == null || account.Sign != (string)body["sign"])
+            {
+                rsp["result"] = 1;
+                session.Send(1014, rsp);
+                return;
+            }
+            session.Account = account;
+            session.Values["combatLoginSign"] = session.Server.World.NextInt();
+            rsp["result"] = 0;
+            rsp["combatLoginSign"] = (int)session.Values["combatLoginSign"];
+            session.Send(1014, rsp);
+        }
+
+        /// <summary>
+        /// {accountId, serverId}: the logged-in player's data; the server chosen is kept with it.
+        /// </summary>
+        private static void _OnUserData(Session session, JsonData body)
+        {
+            if (session.Account == null || session.Account.Id != (int)body["accountId"])
+            {
+                return;
+            }
+            JsonData player = session.Account.Player;
+            player["serverId"] = (int)body["serverId"];
+            JsonData rsp = World.NewObject();
+            foreach (string key in new[] { "charId", "charName", "charHead", "charCountry", "charHonorValue", "charCredit", "charGold" })
+            {
+                rsp[key] = player[key];
+            }
+            session.Send(1006, rsp);
+        }
+
+        /// <summary>
+        /// {clientTime}: this machine's time (unix seconds) and the seed's time zone.
+        /// </summary>
+        private static void _OnServerTime(Session session, JsonData body)
+        {
+            JsonData rsp = World.NewObject();
+            rsp["serverTime"] = DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+            rsp["timeZone"] = (int)session.Server.World.Section("timeZone");
+            session.Send(1004, rsp);
+        }
+
+        /// <summary>
+        /// {sign}: the disclaimers agreed (bits) are kept with the player and told back.
+        /// </summary>
+        private static void _OnAgreeRelief(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            session.Account.Player["reliefSign"] = (int)body["sign"];
+            JsonData rsp = World.NewObject();
+            rsp["sign"] = session.Account.Player["reliefSign"];
+            session.Send(1008, rsp);
+        }
+
+        /// <summary>
+        /// {settings[]: {type, value1, value2}}: kept with the player, by type; nothing is answered.
+        /// </summary>
+        private static void _OnUserSetting(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData player = session.Account.Player;
+            if (!player.ContainsKey("settings"))
+            {
+                player["settings"] = World.NewObject();
+            }
+            foreach (JsonData setting in body["settings"])
+            {
+                player["settings"][((int)setting["type"]).ToString()] = World.Copy(setting);
+            }
+        }
+    }
+}

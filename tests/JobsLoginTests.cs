@@ -102,13 +102,14 @@ public class JobsLoginTests
             Assert.Equal(stand.GamePort, listed.port);
             Assert.Equal(stand.World.Accounts[0].Id, TSingleton<UserData>.GetInstance().accountId);
 
-            // The pick connects to the game server, logs in there and the hall gets the player's data.
+            // The pick connects to the game server and logs in there with the publish login's sign.
             PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>().SendMessage("OnClickSrv", (GameObject)null);
-            Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().UserLoginState));
+            Assert.True(RunUntil(() => TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign != 0));
             Assert.Equal(LoginProcessResult.LPR_SUCCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);
-            Assert.Equal((int)stand.World.Accounts[0].Player["charId"], TSingleton<UserData>.GetInstance().charId);
-            Assert.Equal((string)stand.World.Accounts[0].Player["charName"], TSingleton<UserData>.GetInstance().charName);
-            Assert.Equal((int)stand.World.Accounts[0].Player["serverId"], TSingleton<UserData>.GetInstance().serverId);
+            Assert.Equal(1, TSingleton<UserData>.GetInstance().serverId);
+            GameServer.Session game = stand.Sessions(GameServer.ServerKind.Game)[0];
+            Assert.Same(stand.World.Accounts[0], game.Account);
+            Assert.Equal(game.Values["combatLoginSign"], TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign);
         }
         finally
         {

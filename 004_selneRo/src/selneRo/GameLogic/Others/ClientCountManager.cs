@@ -10,7 +10,7 @@ namespace selneRo.GameLogic.Others
     /// </summary>
     public class ClientCountManager : TSingleton<ClientCountManager>, IDisposable
     {
-        public const int MSG_UI_COUNT = 9201;
+        public const int MSG_UI_COUNT = 9501;
 
         public enum UIType
         {

@@ -69,6 +69,7 @@ namespace selneRo.RemoteScript.DataMgr
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_COMBAT_MATCH, OnCombatMatch);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_CANCEL_MATCH, OnCancelMatch);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_MATCH_WAIT, OnMatchWait);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_EXIT_GROUP_MATCH, OnExitGroupMatch);
             UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
@@ -77,6 +78,7 @@ namespace selneRo.RemoteScript.DataMgr
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_ExitGroupMatch, _OnExitGroupMatch);
         }
 
         private void _OnPublishLogin(object param)
@@ -204,6 +206,30 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
+        /// The match-wait panel's exit from a started 2v2 group search (EUI_ExitGroupMatch) goes to the game server.
+        /// </summary>
+        private void _OnExitGroupMatch(object param)
+        {
+            HallRequest.Send((int)RemoteManager.MessageId.REQ_EXIT_GROUP_MATCH, HallRequest.NewBody());
+        }
+
+        /// <summary>
+        /// The game server's answer to the group exit: {result}; result 0 ends the wait on the match panels and the
+        /// group (the player left it), any other is shown as an error.
+        /// </summary>
+        public void OnExitGroupMatch(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUI_ExitCombatMatch, null);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_EXIT, TSingleton<UserData>.GetInstance().charId);
+        }
+
+        /// <summary>
         /// The publish server's answer: {"servers":[{serverID, serverName, state, icon, type, ip,
         /// port}, ...]}.
         /// </summary>
@@ -302,6 +328,7 @@ namespace selneRo.RemoteScript.DataMgr
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_COMBAT_MATCH, OnCombatMatch);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_CANCEL_MATCH, OnCancelMatch);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_MATCH_WAIT, OnMatchWait);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_EXIT_GROUP_MATCH, OnExitGroupMatch);
             UILogicManager logic = TSingleton<UILogicManager>.GetInstance();
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Login, _OnPublishLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, _OnSelectServer);
@@ -310,6 +337,7 @@ namespace selneRo.RemoteScript.DataMgr
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_ExitGroupMatch, _OnExitGroupMatch);
             m_serverList.Clear();
             serverDic = null;
         }

@@ -31,6 +31,7 @@ namespace selneRo.Project.Assets.Scripts.OB
         {
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)OBMsg.GameList, _OnGameList);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)OBMsg.SearchGame, _OnGameList);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)OBMsg.WatchGame, _OnWatchGame);
         }
 
         public void AddListListener(UnityAction fun)
@@ -122,6 +123,15 @@ namespace selneRo.Project.Assets.Scripts.OB
                 games.Add(game);
             }
             OnGameList(games);
+        }
+
+        /// <summary>
+        /// The server's answer to the watch request, as a found match's: {ip, port, sign}; the client connects to that
+        /// combat server and logs in there with the kept game id.
+        /// </summary>
+        private void _OnWatchGame(JsonData data)
+        {
+            TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().OnCombatMatch(data);
         }
 
         private static int _Int(JsonData data, string key)

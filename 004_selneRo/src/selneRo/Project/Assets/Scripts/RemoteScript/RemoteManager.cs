@@ -63,6 +63,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_CANCEL_MATCH = 1803,
             RSP_CANCEL_MATCH = 1804,
             RSP_MATCH_WAIT = 1805,
+            REQ_EXIT_GROUP_MATCH = 1806,
+            RSP_EXIT_GROUP_MATCH = 1807,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,

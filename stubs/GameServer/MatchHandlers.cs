@@ -1,0 +1,142 @@
+// Stand-in for the game's servers, which are not in the repo: the match queue of the game server and the combat
+// server's login, heartbeat and prepare phase.
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Match request (1801 → 1805 at once, 1802 when the match is found), cancel (1803 → 1804), the 2v2 group exit
+    /// (1806 → 1807); on the combat server: time (2001 → 2002), heartbeat (2003 → 2004), login (2011, then the prepare
+    /// list 2101), ready (2102 → 2102 to the match, 2103 once all are ready). Seed section "match": {waitTime (s, the
+    /// estimate told), foundAfterMs (when the players queued with the same modes make a match), prepareTime (s)}.
+    /// </summary>
+    public class MatchHandlers : IHandlers
+    {
+        /// <summary>The players of one match: game sessions, and the combat sessions logged in for them.</summary>
+        public class Match
+        {
+            public readonly List<Session> Players = new List<Session>();
+            public readonly List<Session> Combat = new List<Session>();
+            public readonly HashSet<int> Ready = new HashSet<int>();
+        }
+
+        private readonly List<Session> m_queue = new List<Session>();
+
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 1801, _OnRequestMatch);
+            server.Handlers.On(ServerKind.Game, 1803, (s, b) => _OnLeaveQueue(s, 1804));
+            server.Handlers.On(ServerKind.Game, 1806, (s, b) => _OnLeaveQueue(s, 1807));
+            server.Handlers.On(ServerKind.Combat, 2001, (s, b) => s.Send(2002, b));
+            server.Handlers.On(ServerKind.Combat, 2003, (s, b) => s.Send(2004, b));
+            server.Handlers.On(ServerKind.Combat, 2011, _OnCombatLogin);
+            server.Handlers.On(ServerKind.Combat, 2102, _OnReady);
+            server.Handlers.OnClosed(s => m_queue.Remove(s));
+        }
+
+        /// <summary>
+        /// {mapMode, teamMode, playerMode}: the player joins the queue (1805 with the estimated wait); after the seed's
+        /// delay everyone queued with the same modes gets the combat server's address and his combat sign (1802).
+        /// </summary>
+        private void _OnRequestMatch(Session session, JsonData body)
+        {
+            JsonData rsp = World.NewObject();
+            if (session.Account == null || m_queue.Contains(session))
+            {
+                rsp["result"] = 1;
+                session.Send(1805, rsp);
+                return;
+            }
+            JsonData seed = session.Server.World.Section("match");
+            session.Values["matchModes"] = body.ToJson();
+            m_queue.Add(session);
+            rsp["result"] = 0;
+            rsp["waitTime"] = seed["waitTime"];
+            session.Send(1805, rsp);
+            session.Server.After((int)seed["foundAfterMs"], () => _Found(session));
+        }
+
+        private void _Found(Session first)
+        {
+            if (!m_queue.Contains(first))
+            {
+                return;
+            }
+            Match match = new Match();
+            match.Players.AddRange(m_queue.FindAll(s => (string)s.Values["matchModes"] == (string)first.Values["matchModes"]));
+            foreach (Session player in match.Players)
+            {
+                m_queue.Remove(player);
+                player.Values["match"] = match;
+                JsonData rsp = World.NewObject();
+                rsp["ip"] = player.Server.Host;
+                rsp["port"] = player.Server.CombatPort;
+                rsp["sign"] = (int)player.Values["combatLoginSign"];
+                player.Send(1802, rsp);
+            }
+        }
+
+        /// <summary>
+        /// Cancel (1803 → 1804) or group exit (1806 → 1807): {result} 0 when the player was queued.
+        /// </summary>
+        private void _OnLeaveQueue(Session session, int answer)
+        {
+            JsonData rsp = World.NewObject();
+            rsp["result"] = m_queue.Remove(session) ? 0 : 1;
+            session.Send(answer, rsp);
+        }
+
+        /// <summary>
+        /// {sign, combatMode, playerMod, …, gameid}: the player whose game login gave that sign joins his match's
+        /// combat; all of the match's players get the prepare list (2101). An unknown sign is not answered.
+        /// </summary>
+        private void _OnCombatLogin(Session session, JsonData body)
+        {
+            Session game = session.Server.Sessions(ServerKind.Game).Find(s =>
+                s.Values.ContainsKey("match") && (int)s.Values["combatLoginSign"] == (int)body["sign"]);
+            if (game == null)
+            {
+                return;
+            }
+            Match match = (Match)game.Values["match"];
+            session.Account = game.Account;
+            session.Values["match"] = match;
+            match.Combat.Add(session);
+            JsonData list = World.NewObject();
+            list["time"] = session.Server.World.Section("match")["prepareTime"];
+            list["players"] = World.NewArray();
+            for (int i = 0; i < match.Players.Count; ++i)
+            {
+                JsonData player = World.NewObject();
+                player["charID"] = match.Players[i].Account.CharId;
+                player["serverID"] = match.Players[i].Account.Player.ContainsKey("serverId") ? match.Players[i].Account.Player["serverId"] : new JsonData(0);
+                player["head"] = match.Players[i].Account.Player["charHead"];
+                player["team"] = i % 2;
+                player["ready"] = match.Ready.Contains(match.Players[i].Account.CharId);
+                list["players"].Add(player);
+            }
+            foreach (Session combat in match.Combat) combat.Send(2101, list);
+        }
+
+        /// <summary>
+        /// {charID}: the player is ready; the match's players are told (2102), and the prepare phase ends (2103) once
+        /// every player is.
+        /// </summary>
+        private void _OnReady(Session session, JsonData body)
+        {
+            Match match = session.Values.ContainsKey("match") ? (Match)session.Values["match"] : null;
+            if (match == null || session.Account.CharId != (int)body["charID"] || !match.Ready.Add(session.Account.CharId))
+            {
+                return;
+            }
+            JsonData rsp = World.NewObject();
+            rsp["charID"] = session.Account.CharId;
+            foreach (Session combat in match.Combat) combat.Send(2102, rsp);
+            if (match.Ready.Count == match.Players.Count)
+            {
+                foreach (Session combat in match.Combat) combat.Send(2103, World.NewObject());
+            }
+        }
+    }
+}

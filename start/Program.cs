@@ -10,7 +10,8 @@ public static class Program
 {
     static readonly string[] Scene0 =
     {
-        "XDataThirdPtfMgr", "Voice.XDataVoiceMgr", "XDataNearDataRev", "XDataDontDestoryedOnLoad", "XDataTexturePanel",
+        "XDataThirdPtfMgr", "XDataThirdPtfCallBack_Android", "Voice.XDataVoiceMgr", "XDataNearDataRev", "XDataDontDestoryedOnLoad",
+        "XDataTexturePanel",
     };
 
     public static int Main(string[] args)
@@ -28,16 +29,28 @@ public static class Program
                 continue;
             }
             // The voice manager's object is the one the voice SDK answers (VoiceMgr and YoumeHelper find it by this name).
-            string objectName = name == "Voice.XDataVoiceMgr" ? "BluetoothManager" : name.Substring(name.LastIndexOf('.') + 1);
+            // The channel SDK's callback object is the one the SDK answers (GameServer.ChannelSdk finds it by this name).
+            string objectName = name == "Voice.XDataVoiceMgr" ? "BluetoothManager"
+                : name == "XDataThirdPtfCallBack_Android" ? GameServer.ChannelSdk.CallbackObject : name.Substring(name.LastIndexOf('.') + 1);
             new GameObject(objectName).AddComponent(type);
         }
+        // The channel SDK's callback object lives across scene loads (with the keep-alive placeholder), as ThirdPtfMgr's does.
+        GameObject.Find(GameServer.ChannelSdk.CallbackObject).AddComponent(typeof(CodeUpdateManager).Assembly.GetType("XDataDontDestoryedOnLoad"));
         // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
         // across scene loads.
         var uiRoot = new GameObject("UI Root (2D)");
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
         uiRoot.AddComponent<NGUISize>();
-        Engine.Run(frames);
+        // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
+        // they do on a device.
+        var clock = System.Diagnostics.Stopwatch.StartNew();
+        for (int i = 1; i <= frames; ++i)
+        {
+            Engine.Frame();
+            int wait = (int)(i * Engine.DeltaTime * 1000 - clock.ElapsedMilliseconds);
+            if (wait > 0) System.Threading.Thread.Sleep(wait);
+        }
         Console.WriteLine("ran " + frames + " frames");
         return 0;
     }

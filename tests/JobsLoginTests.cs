@@ -85,15 +85,14 @@ public class JobsLoginTests
         GameServer.Server stand = StartStandIn();
         try
         {
+            // Scene 0's object that the channel SDK answers (the stand-in's ChannelSdk answers its init).
+            UnityEngine.Object.DontDestroyOnLoad(new GameObject(GameServer.ChannelSdk.CallbackObject).AddComponent<ThirdPtfCallBack_Android>().gameObject);
             Application.LoadLevel("GameHallScene");
             Assert.True(RunUntil(() => AndroidJavaObject.Calls.Contains("com.channel.sdk.ThirdPtf.SDKInit")));
             // The broadcast panel's two labels (its art is missing).
             BroadcastPanel broadcast = PlayerUIManager.UIManager.Instance.GetPanel<BroadcastPanel>(UIPrefabManager.UIDefine["BroadcastPrefab"], true);
             broadcast.lbMsg = new GameObject("lbMsg").AddComponent<UILabel>();
             typeof(BroadcastPanel).GetField("mHorizontalLabel", flags).SetValue(broadcast, new GameObject("horizontalLabel").AddComponent<UILabel>());
-            // The device's SDK answers its init (ThirdPtf.SDKInit) through the callback object.
-            new GameObject("SdkCallBack").AddComponent<ThirdPtfCallBack_Android>()
-                .OnGameSdkCallback("{\"callbackType\":\"InitSDK\",\"code\":0,\"data\":\"\"}");
 
             // The stand-in's gate names its publish server, where the account logs in and gets the server list.
             Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>() != null));

@@ -1,5 +1,6 @@
 // Stand-in for the game's servers, which are not in the repo: the gate lookup, the update root, the publish server and
-// the game and combat servers, on this machine at the addresses of Assets/Resources/configs/ServerInfo.xml.
+// the game and combat servers, on this machine at the addresses of Assets/Resources/configs/ServerInfo.xml (and the
+// channel SDK's device side, ChannelSdk).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -60,6 +61,7 @@ namespace GameServer
             UpdateFolder = Path.Combine(folder, "Update");
             Handlers.RegisterAll(this);
             m_running = true;
+            ChannelSdk.Attach();
 
             Dictionary<string, string[]> info = ReadServerInfo(Path.Combine(assets, "Resources", "configs", "ServerInfo.xml"));
             Uri gate = new Uri(info["Public"][0]);
@@ -90,6 +92,7 @@ namespace GameServer
         public void Stop()
         {
             m_running = false;
+            ChannelSdk.Detach();
             lock (m_timers)
             {
                 foreach (Timer timer in m_timers) timer.Dispose();

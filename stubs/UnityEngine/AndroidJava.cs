@@ -23,7 +23,15 @@ namespace UnityEngine
 
         internal string ClassName { get { return m_ClassName; } }
 
-        void Record(string method) { lock (Calls) Calls.Add(m_ClassName + "." + method); }
+        /// <summary>Stand-in only: a device stand-in's answer to each call ("class", "method", arguments).</summary>
+        public static event Action<string, string, object[]> Called;
+
+        void Record(string method, object[] args = null)
+        {
+            lock (Calls) Calls.Add(m_ClassName + "." + method);
+            Action<string, string, object[]> called = Called;
+            if (called != null && args != null) called(m_ClassName, method, args);
+        }
 
         static T Answer<T>()
         {
@@ -40,10 +48,10 @@ namespace UnityEngine
             return Answer<T>();
         }
 
-        public void Call(string methodName, params object[] args) { Record(methodName); }
-        public T Call<T>(string methodName, params object[] args) { Record(methodName); return Answer<T>(); }
-        public void CallStatic(string methodName, params object[] args) { Record(methodName); }
-        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName); return Answer<T>(); }
+        public void Call(string methodName, params object[] args) { Record(methodName, args); }
+        public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(); }
+        public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
+        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(); }
         public T Get<T>(string fieldName) { return Kept<T>(m_Fields, fieldName); }
         public void Set<T>(string fieldName, T val) { lock (Calls) m_Fields[fieldName] = val; }
         public T GetStatic<T>(string fieldName) { return Kept<T>(s_Statics, m_ClassName + "." + fieldName); }

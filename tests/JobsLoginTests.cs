@@ -82,7 +82,7 @@ public class JobsLoginTests
         new GameObject("ThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
         Engine.Run(2);
 
-        GameServer.Server stand = StartStandIn();
+        GameServer.Server stand = GameServer.Server.Start();
         try
         {
             // Scene 0's object that the channel SDK answers (the stand-in's ChannelSdk answers its init).
@@ -122,23 +122,6 @@ public class JobsLoginTests
             typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
             TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
             ThirdPtfMgr.Instance = null;
-        }
-    }
-
-    /// <summary>The servers' stand-in as the start starts it; its ports are ServerInfo.xml's, so another run may hold
-    /// them for a while.</summary>
-    static GameServer.Server StartStandIn()
-    {
-        for (int i = 0; ; ++i)
-        {
-            try
-            {
-                return GameServer.Server.Start();
-            }
-            catch (Exception) when (i < 100)
-            {
-                Thread.Sleep(200);
-            }
         }
     }
 

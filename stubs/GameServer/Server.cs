@@ -37,21 +37,28 @@ namespace GameServer
 
         /// <summary>
         /// Starts every server: addresses from the ServerInfo.xml under assetsPath (else under the first Assets folder
-        /// above the current or the program's folder), the player state from Data/seed.json beside this assembly.
+        /// above the current or the program's folder), the player state from Data/seed.json beside this assembly. The
+        /// fixed ports may still be held by another run on this machine: the start is tried again for up to waitMs.
         /// </summary>
-        public static Server Start(string assetsPath = null)
+        public static Server Start(string assetsPath = null, int waitMs = 30000)
         {
-            Server server = new Server();
-            try
+            for (DateTime until = DateTime.Now.AddMilliseconds(waitMs); ; Thread.Sleep(200))
             {
-                server._Start(assetsPath ?? FindAssets());
+                Server server = new Server();
+                try
+                {
+                    server._Start(assetsPath ?? FindAssets());
+                    return server;
+                }
+                catch (Exception ex) when (ex is SocketException || ex is HttpListenerException)
+                {
+                    server.Stop();
+                    if (DateTime.Now > until)
+                    {
+                        throw;
+                    }
+                }
             }
-            catch
-            {
-                server.Stop();
-                throw;
-            }
-            return server;
         }
 
         private void _Start(string assets)

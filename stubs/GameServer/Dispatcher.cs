@@ -26,6 +26,7 @@ namespace GameServer
     {
         private readonly Dictionary<long, Handler> m_table = new Dictionary<long, Handler>();
         private Action<Session> m_closed;
+        private Action<Session> m_gameLogin;
 
         /// <summary>
         /// Sets the handler of a request id on one server.
@@ -46,6 +47,20 @@ namespace GameServer
         public void OnClosed(Action<Session> action)
         {
             m_closed += action;
+        }
+
+        /// <summary>
+        /// Adds an action run when a player has logged in on the game server (after its answer): the notices of the
+        /// player's state that the server pushes.
+        /// </summary>
+        public void OnGameLogin(Action<Session> action)
+        {
+            m_gameLogin += action;
+        }
+
+        internal void GameLogin(Session session)
+        {
+            if (m_gameLogin != null) m_gameLogin(session);
         }
 
         internal void RegisterAll(Server server)

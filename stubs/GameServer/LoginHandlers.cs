@@ -78,6 +78,7 @@ namespace GameServer
             rsp["result"] = 0;
             rsp["combatLoginSign"] = (int)session.Values["combatLoginSign"];
             session.Send(1014, rsp);
+            session.Server.Handlers.GameLogin(session);
         }
 
         /// <summary>
@@ -89,12 +90,19 @@ namespace GameServer
             {
                 return;
             }
-            JsonData player = session.Account.Player;
-            player["serverId"] = (int)body["serverId"];
+            session.Account.Player["serverId"] = (int)body["serverId"];
+            SendUserData(session);
+        }
+
+        /// <summary>
+        /// The player's data (1006), also sent unasked when a request changed it (e.g. a currency spent).
+        /// </summary>
+        public static void SendUserData(Session session)
+        {
             JsonData rsp = World.NewObject();
             foreach (string key in new[] { "charId", "charName", "charHead", "charCountry", "charHonorValue", "charCredit", "charGold" })
             {
-                rsp[key] = player[key];
+                rsp[key] = session.Account.Player[key];
             }
             session.Send(1006, rsp);
         }

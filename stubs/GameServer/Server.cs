@@ -28,6 +28,8 @@ namespace GameServer
         public int GamePort { get; private set; }
         public int CombatPort { get; private set; }
         public string UpdateFolder { get; private set; }
+        /// <summary>The client's Assets folder, whose tables (Resources/configs) the handlers may read.</summary>
+        public string Assets { get; private set; }
 
         private readonly List<TcpListener> m_listeners = new List<TcpListener>();
         private readonly List<HttpListener> m_http = new List<HttpListener>();
@@ -63,6 +65,7 @@ namespace GameServer
 
         private void _Start(string assets)
         {
+            Assets = assets;
             string folder = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "GameServer");
             World = new World(JsonMapper.ToObject(File.ReadAllText(Path.Combine(folder, "Data", "seed.json"))));
             UpdateFolder = Path.Combine(folder, "Update");

@@ -1,0 +1,86 @@
+// Stand-in for the game's servers, which are not in the repo: the game store (bought with the game's currencies) and
+// the items the player owns.
+using System.Collections.Generic;
+using System.IO;
+using System.Xml;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The items owned (1110, pushed after the game login), store buys (1101 → 1102, then 1111 for the item gained and
+    /// 1006 for the currency spent). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
+    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}]) and "currencies"
+    /// ({"priceType": the player's field}).
+    /// </summary>
+    public class StoreHandlers : IHandlers
+    {
+        private readonly Dictionary<int, XmlElement> m_store = new Dictionary<int, XmlElement>();
+
+        public void Register(Server server)
+        {
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(server.Assets, "Resources", "configs", "StoreData.xml"));
+            foreach (XmlElement record in doc.GetElementsByTagName("RECORD"))
+            {
+                m_store[int.Parse(record.GetAttribute("ID"))] = record;
+            }
+            server.Handlers.On(ServerKind.Game, 1101, _OnBuy);
+            server.Handlers.OnGameLogin(_SendOwnList);
+        }
+
+        private static void _SendOwnList(Session session)
+        {
+            JsonData rsp = World.NewObject();
+            rsp["items"] = session.Account.Player["owned"];
+            session.Send(1110, rsp);
+        }
+
+        /// <summary>
+        /// {storeId, count, priceType}: the price in that currency is taken from the player and the item is his
+        /// (errorCode 1 for an item the store does not sell in that currency).
+        /// </summary>
+        private void _OnBuy(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            int storeId = (int)body["storeId"];
+            int count = (int)body["count"];
+            string priceType = ((int)body["priceType"]).ToString();
+            JsonData currencies = session.Server.World.Section("currencies");
+            XmlElement item;
+            int price = -1;
+            if (m_store.TryGetValue(storeId, out item) && currencies.ContainsKey(priceType))
+            {
+                foreach (XmlAttribute attribute in item.Attributes)
+                {
+                    if (attribute.Name.StartsWith("ItemPriceType_") && attribute.Value == priceType)
+                    {
+                        price = int.Parse(item.GetAttribute("Price_" + attribute.Name.Substring("ItemPriceType_".Length)));
+                    }
+                }
+            }
+            JsonData rsp = World.NewObject();
+            rsp["storeId"] = storeId;
+            rsp["count"] = count;
+            rsp["errorCode"] = price < 0 ? 1 : 0;
+            session.Send(1102, rsp);
+            if (price < 0)
+            {
+                return;
+            }
+
+            JsonData player = session.Account.Player;
+            string field = (string)currencies[priceType];
+            player[field] = (int)player[field] - price * count;
+            JsonData owned = World.NewObject();
+            owned["type"] = int.Parse(item.GetAttribute("Beloning"));
+            owned["id"] = int.Parse(item.GetAttribute("ItemID"));
+            player["owned"].Add(owned);
+            session.Send(1111, owned);
+            LoginHandlers.SendUserData(session);
+        }
+    }
+}

@@ -1,0 +1,88 @@
+// The views: every .prefab under Assets/Resources, made as the game makes its panels, wakes without a missing child or field.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using cybeZo;
+using System.IO;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Xunit;
+
+public class PrefabsTests
+{
+    /// <summary>Where a panel's waking fails for want of something other than its view: the site in its stack, and why.</summary>
+    static readonly string[][] NotViews =
+    {
+        new[] { "BaseBattleEnd.GetPVPBattleReport", "a battle's end panel reads the report of the battle that ended" },
+        new[] { "AmuletPanel.UpdateTotalAmuletEffect", "AttributeWriter has no XData twin in the host, so no prefab can hold it" },
+        new[] { "ClipMesh.Awake", "the health bar's mesh material is art" },
+        new[] { "CodeUpdateManager.bind", "XDataBattleNoticePanel names a logic class (BattleNoticePanel) that no part holds" },
+    };
+
+    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
+    static HashSet<Type> Singletons()
+    {
+        var made = new HashSet<Type>();
+        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
+            foreach (Type t in asm.GetTypes())
+            {
+                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
+                Type s = typeof(TSingleton<>).MakeGenericType(t);
+                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
+            }
+        return made;
+    }
+
+    /// <summary>The first line of a stack trace in the project's own parts.</summary>
+    static string Where(string stack)
+    {
+        foreach (string line in stack.Split('\n')) if (line.Contains("/src/")) return line.Trim();
+        return "";
+    }
+
+    /// <summary>Each prefab, loaded through Resources and instantiated under the UI root's anchor as UIManager places its
+    /// panels, wakes (Awake, OnEnable) with no exception and no line the prefab reader can't read.</summary>
+    [Fact]
+    public void EveryPrefabWakes()
+    {
+        Engine.Reset();
+        var singletons = Singletons();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        // scene 0's managers that panels reach for as they wake, and the UIRoot of the UI root, as the start makes them
+        new GameObject("XDataThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
+        new GameObject("XDataNearDataRev").AddComponent<XDataNearDataRev>();
+        GameObject.Find("UI Root (2D)").AddComponent<UIRoot>();
+        Transform anchor = GameObject.Find("UI Root (2D)").transform.Find("Camera/Anchor");
+        string root = Path.Combine(Application.dataPath, "Resources");
+        var failures = new List<string>();
+        string current = null;
+        Application.LogCallback log = (message, stack, type) =>
+        {
+            if (type != LogType.Exception && !(type == LogType.Error && message.StartsWith("Prefab "))) return;
+            foreach (var known in NotViews) if (stack.Contains(known[0])) return;
+            failures.Add(current + ": " + message.Split('\n')[0] + " " + Where(stack + "\n" + message));
+        };
+        Application.logMessageReceived += log;
+        try
+        {
+            foreach (string file in Directory.GetFiles(root, "*.prefab", SearchOption.AllDirectories))
+            {
+                string rel = Path.GetRelativePath(root, file).Replace('\\', '/');
+                current = rel.Substring(0, rel.Length - ".prefab".Length);
+                GameObject prefab = Resources.Load<GameObject>(current);
+                if (prefab == null) { failures.Add(current + ": not loaded"); continue; }
+                Object.Instantiate(prefab, anchor);
+            }
+        }
+        finally
+        {
+            Application.logMessageReceived -= log;
+            Engine.Reset();
+            // the TSingletons the panels made go, so that the tests after this one start without them
+            foreach (Type t in Singletons())
+                if (!singletons.Contains(t)) t.GetMethod("Destory").Invoke(null, null);
+        }
+        Assert.True(failures.Count == 0, failures.Count + " failures:\n" + string.Join("\n", failures));
+    }
+}

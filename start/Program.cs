@@ -35,6 +35,12 @@ public static class Program
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
         uiRoot.AddComponent<NGUISize>();
+        uiRoot.AddComponent<UIRoot>();
+        // The object tagged SoundController whose AudioSources AudioController plays on (two looping, two for effects),
+        // kept across scene loads under the DontDestoryedOnLoad object.
+        var sound = new GameObject("SoundController") { tag = "SoundController" };
+        sound.transform.parent = GameObject.Find("XDataDontDestoryedOnLoad").transform;
+        for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
         Engine.Run(frames);
         Console.WriteLine("ran " + frames + " frames");
         return 0;

@@ -14,7 +14,7 @@ public class PrefabsTests
     static readonly string[][] NotViews =
     {
         new[] { "BaseBattleEnd.GetPVPBattleReport", "a battle's end panel reads the report of the battle that ended" },
-        new[] { "AmuletPanel.UpdateTotalAmuletEffect", "AttributeWriter has no XData twin in the host, so no prefab can hold it" },
+        new[] { "AmuletPanel.ExtraInit", "the panel's Awake selects its first tag, whose logic its child's XData attaches only as that child wakes, after the root" },
         new[] { "ClipMesh.Awake", "the health bar's mesh material is art" },
         new[] { "CodeUpdateManager.bind", "XDataBattleNoticePanel names a logic class (BattleNoticePanel) that no part holds" },
     };

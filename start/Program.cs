@@ -30,10 +30,11 @@ public static class Program
             new GameObject(objectName).AddComponent(type);
         }
         // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
-        // across scene loads.
+        // across scene loads; panels look up its UIRoot and its Camera's Camera.
         var uiRoot = new GameObject("UI Root (2D)");
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
+        GameObject.Find("UI Root (2D)/Camera").AddComponent<Camera>();
         uiRoot.AddComponent<NGUISize>();
         uiRoot.AddComponent<UIRoot>();
         // The object tagged SoundController whose AudioSources AudioController plays on (two looping, two for effects),

@@ -61,7 +61,7 @@ public class FaultsTests
     }
 
     /// <summary>A10: the start's scene 0 (as Program builds it) plays the login's background music (1001).</summary>
-    [Fact(Skip = "until the start makes scene 0's SoundController object (views branch)")]
+    [Fact]
     public void StartPlaysTheLoginMusic()
     {
         typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);

@@ -3,7 +3,10 @@ using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
-using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM;
+using selneRo.Project.Assets.Scripts.AIObject;
+using evvaRa.Charactor;
+using System.Collections.Generic;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {
@@ -33,6 +36,24 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
+        /// The nearest living enemy the unit may target within range (beside both bodies), or null.
+        /// </summary>
+        public static DynamicCharactor FindNearestEnemy(DynamicCharactor actor, float range)
+        {
+            List<DynamicCharactor> list = new List<DynamicCharactor>();
+            DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => SelectTargetHelper.CheckCanSetTargetToHero(actor, a)
+                && Vector3.Distance(a.transform.position, actor.transform.position) <= range + actor.colliderRaidus + a.colliderRaidus, list);
+            DynamicCharactor best = null;
+            for (int i = 0; i < list.Count; ++i)
+            {
+                if (best == null || Vector3.Distance(list[i].transform.position, actor.transform.position)
+                    < Vector3.Distance(best.transform.position, actor.transform.position))
+                    best = list[i];
+            }
+            return best;
+        }
+
+        /// <summary>
         /// Local units are numbered again from the start (a new test or teaching level).
         /// </summary>
         public static void RestActorCreator()
@@ -48,8 +69,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public static DynamicCharactor AddRole(int roleID, int respawnPoint, int spawnPoint, int bornPoint, int teamID, string ai)
         {
             DynamicCharactor actor = _Create(roleID, respawnPoint, bornPoint, teamID, 0, s_NextInstanceID++);
-            if (actor != null && !string.IsNullOrEmpty(ai))
-                actor.AddController(ai);
+            // A hero given an AI is a robot; other units have theirs already.
+            if (actor != null && !string.IsNullOrEmpty(ai) && actor.GetController<ActorAI>() == null)
+                actor.AddController(new ActorAI(actor));
             return actor;
         }
 
@@ -62,8 +84,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// Builds the unit from its data: its model from the cache placed at the spawn point, added
-        /// to the battle's units and to the scene.
+        /// Builds the unit from its data: its model from the cache placed at the spawn point, its
+        /// attack state machine (and AI, for all but heroes), added to the battle's units and to the
+        /// scene. It revives at the respawn point.
         /// </summary>
         private static DynamicCharactor _Create(int roleID, int respawnPoint, int spawnPoint, int teamID, int ownerID, int instanceID)
         {
@@ -75,16 +98,26 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             if (TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(spawnPoint, ref point)
                 || TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(respawnPoint, ref point))
                 pos = point.transform.position;
+            Vector3 respawnPos = pos;
+            if (TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(respawnPoint, ref point))
+                respawnPos = point.transform.position;
             GameObject go = string.IsNullOrEmpty(data.Model) ? null : TSingleton<GameObjectCacheMgr>.GetInstance().GetObject(data.Model, pos, true) as GameObject;
             if (go == null)
                 go = new GameObject(data.Name);
             go.transform.position = pos;
             DynamicCharactor actor = new DynamicCharactor(data, go, instanceID, teamID, ownerID);
-            TCharactorFSMController<DynamicCharactor> fsm = new TCharactorFSMController<DynamicCharactor>();
+            actor.m_RespawnPos = respawnPos;
+            actor.SetLogicPosition(pos);
+            CAttackTargetFSM fsm = new CAttackTargetFSM();
             fsm.Context = actor;
             actor.AddController(fsm);
+            if (data.RoleType != CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
+                actor.AddController(new ActorAI(actor));
             if (!DynamicCharactorMgr.GetInstance().AddCharactor(actor))
+            {
+                fsm.Context = null;
                 return null;
+            }
             actor.OnAddToSecne(null);
             return actor;
         }

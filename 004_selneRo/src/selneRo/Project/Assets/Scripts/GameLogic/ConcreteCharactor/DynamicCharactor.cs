@@ -10,13 +10,16 @@ using evvaRa.Charactor;
 using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.AIObject;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {
     /// <summary>
-    /// A unit of the battle (hero, soldier, tower, monster, eye). It holds what the combat server
-    /// tells about it: life, team, target, states, skills and attributes, and raises the level
-    /// events for its spawn, death and revival.
+    /// A unit of the battle (hero, soldier, tower, monster, eye): life, team, target, states, skills
+    /// and attributes, starting from its data. Each frame its controllers (the attack state machine,
+    /// the AI) and skill cooldowns run; hits lower its life, and it raises the level events for its
+    /// spawn, hits, death and revival.
     /// </summary>
     public class DynamicCharactor : galvaTra.Charactor.Charactor
     {
@@ -97,6 +100,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         private List<object> m_Controllers = new List<object>();
         private Vector3 m_LogicPosition = Vector3.zero;
         private float m_ReliveTimer = 0f;
+        internal Vector3 m_RespawnPos = Vector3.zero;
+
+        /// <summary>
+        /// The unit states a new unit starts with: it may move, attack, use skills and be targeted.
+        /// </summary>
+        private static readonly CharactorDataDefine.EACTORDATA[] s_InitStates = {
+            CharactorDataDefine.EACTORDATA.STATE_MOVE, CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK,
+            CharactorDataDefine.EACTORDATA.STATE_SKILL, CharactorDataDefine.EACTORDATA.STATE_CAN_CHANGE_TARGET,
+            CharactorDataDefine.EACTORDATA.STATE_CAN_BE_TARGETED, CharactorDataDefine.EACTORDATA.STATE_CAN_JOYSTICK };
 
         public DynamicCharactor(DynamicCharactorData data, GameObject go, int instanceID, int teamID, int ownerID)
             : base(data, go)
@@ -106,6 +118,25 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             OwnerID = ownerID;
             Skilltransform = go != null ? go.transform : null;
             BEffectData = new DynamicCharactorEffectData(this);
+            _InitFromData();
+        }
+
+        /// <summary>
+        /// The figures of its data (life, attack, speed…) become the unit's dynamic data, its
+        /// states are set free, and a hero gets its skills in their slots at level 1.
+        /// </summary>
+        private void _InitFromData()
+        {
+            if (staticData == null)
+                return;
+            foreach (ProperitesData p in staticData.ProperitesList)
+                DynamicData.AddData((int)p.Type, RangedDecoratedData.AutoCreate(p.Value, int.MinValue, int.MaxValue, null));
+            for (int i = 0; i < s_InitStates.Length; ++i)
+                SetState((int)s_InitStates[i], true);
+            List<HeroSkillModel> skills = new List<HeroSkillModel>();
+            for (int i = 0; i < staticData.ExtraDataCount; ++i)
+                skills.Add(new HeroSkillModel(i, staticData.GetExtraDataByIndex(i), 1));
+            SetSkillModels(skills);
         }
 
         public new DynamicCharactorData staticData
@@ -352,8 +383,68 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTOR_DEAD, this, args);
         }
 
+        /// <summary>
+        /// A hit on the unit: its life drops by the damage, the level hears the hit (DAMAGE and
+        /// LEVEL_ACTOR_UNDER_ATTACK with the attacker as sender), and at no life left the unit dies.
+        /// </summary>
+        public void OnDamage(DynamicCharactor attacker, int damage, EDamageSourceType source)
+        {
+            if (!Alive.Value || damage <= 0)
+                return;
+            int life = Mathf.Max(0, (int)Life - damage);
+            DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, life);
+            DamageInfo info = new DamageInfo();
+            info.iAttackID = attacker != null ? attacker.InstanceID : 0;
+            info.iDefencerID = InstanceID;
+            info.iDamage = damage;
+            info.eAttackerType = _ActorType(attacker);
+            info.eDefencerType = _ActorType(this);
+            info.eSourceType = source;
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.DAMAGE, attacker, info);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.LEVEL_ACTOR_UNDER_ATTACK, attacker, info);
+            if (life <= 0)
+                _Die(attacker);
+        }
+
+        private static EActorType _ActorType(DynamicCharactor actor)
+        {
+            return actor != null && actor.staticData != null && actor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO
+                ? EActorType.ACTORTYPE_HERO : default(EActorType);
+        }
+
+        /// <summary>
+        /// Life ran out: the death goes the way the combat server's death notice goes (kills,
+        /// scores, ACTOR_DEAD). A hero revives after its death time; other units leave the battle.
+        /// </summary>
+        private void _Die(DynamicCharactor killer)
+        {
+            int relive = 0;
+            bool hero = staticData != null && staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO;
+            if (hero)
+                DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_DEATH_TIME, out relive);
+            LitJson.JsonData body = CombatStrategy.Body(this);
+            body["attacker"] = killer != null ? killer.InstanceID : 0;
+            body["team"] = killer != null ? killer.TeamID : 0;
+            body["relive"] = hero ? Mathf.Max(1, relive) : 0;
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead, body);
+            if (!hero)
+            {
+                OnRemoveFromScene(null);
+                DynamicCharactorMgr.GetInstance().RemoveCharactor(this);
+            }
+        }
+
+        /// <summary>
+        /// The unit comes back at its respawn point with full life.
+        /// </summary>
         public void OnRelive()
         {
+            int max;
+            if (DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, out max))
+                DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, max);
+            if (transform != null)
+                transform.position = m_RespawnPos;
+            SetLogicPosition(m_RespawnPos);
             IsReliving = false;
             m_ReliveTimer = 0f;
             ReliveCD.Value = 0;
@@ -364,10 +455,25 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public override void Update(float fTime, float fElapseTime)
         {
             base.Update(fTime, fElapseTime);
+            for (int i = 0; i < m_Controllers.Count; ++i)
+            {
+                if (m_Controllers[i] is cybeZo.IController<DynamicCharactor>)
+                    ((cybeZo.IController<DynamicCharactor>)m_Controllers[i]).Update(fElapseTime);
+                else if (m_Controllers[i] is ActorAI)
+                    ((ActorAI)m_Controllers[i]).Update(fElapseTime);
+            }
+            for (int i = 0; i < m_SkillModels.Count; ++i)
+            {
+                if (m_SkillModels[i] != null)
+                    m_SkillModels[i].Update(fElapseTime);
+            }
+            TSingleton<selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action.CharactorBuffActionMgr>.GetInstance().Update(InstanceID, fElapseTime);
             if (IsReliving && m_ReliveTimer > 0f)
             {
                 m_ReliveTimer -= fElapseTime;
                 ReliveCD.Value = Mathf.Max(0, Mathf.CeilToInt(m_ReliveTimer));
+                if (m_ReliveTimer <= 0f)
+                    OnRelive();
             }
             if (ExposeTime.Value > 0)
                 ExposeTime.Value = Mathf.Max(0, ExposeTime.Value - Mathf.CeilToInt(fElapseTime * 1000));
@@ -377,6 +483,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public override void FixUpdate(float fTime, float fElapseTime)
         {
             UpdateMove(fElapseTime);
+            if (transform != null)
+                SetLogicPosition(transform.position);
         }
 
         public override bool OnAddToSecne(object[] paramters)
@@ -392,6 +500,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public override void OnRemoveFromScene(object[] paramters)
         {
             Enable = false;
+            SetVelocity(Vector3.zero);
+            selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM.CAttackTargetFSM fsm
+                = GetController<selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM.CAttackTargetFSM>();
+            if (fsm != null)
+                fsm.Context = null;
             TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.LEVEL_DESTORY_ACTOR, this, null);
         }
 

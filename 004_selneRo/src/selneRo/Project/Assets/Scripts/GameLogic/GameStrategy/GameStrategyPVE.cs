@@ -25,6 +25,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             m_Instance = this;
         }
 
+        /// <summary>
+        /// The battle's units act each frame and move each fixed step while the level runs.
+        /// </summary>
+        void Update()
+        {
+            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().Update(Time.time, Time.deltaTime);
+        }
+
+        void FixedUpdate()
+        {
+            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FixUpdate(Time.time, Time.deltaTime);
+        }
+
         void OnDestroy()
         {
             if (m_Instance == this)

@@ -4,14 +4,8 @@
 // UseHeroSkillHelper.RequestUseSkill) and the engine's frames.
 using System;
 using System.Collections.Generic;
-using System.Reflection;
-using System.Xml;
 using cybeZo;
 using evvaRa.Charactor;
-using evvaRa.Charactor.ConcreteCharactor.DynamicCharactor;
-using evvaRa.Skill;
-using selneRo.Project.Assets.Scripts.DataManager;
-using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
@@ -20,37 +14,21 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
-using DataMgrData = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor.DynamicCharactorData;
 
 public class UnitLayerTests : IDisposable
 {
-    const int HERO = 901, CREEP = 902, TOWER = 903, SKILL = 9101;
+    // From configs/DynamicCharactorData: hero 101 (2000 life, attack 120, reach 2, speed 4, revives
+    // after 5 s, skill 10101 first), creep 31001 (400 life, armor 5), tower 41001 (reach 7).
+    const int HERO = 101, CREEP = 31001, TOWER = 41001, SKILL = 10101;
     GameObject m_Controller;
+    DynamicCharactor.DynamicCharactorData m_Hero;
+    CharactorDataDefine.EACTORROLETYPE m_ShowRole;
 
     public UnitLayerTests()
     {
         Engine.Reset();
         Engine.DeltaTime = 0.1f;
         MoveAttackRule.Reset();
-        var datas = new Dictionary<int, DataMgrData>();
-        // A hero (shown as its player's), a creep and a tower; speeds in hundredths per second,
-        // attack speed in attacks per 100 s.
-        _Data(datas, "<RECORD ID='901' Class='0' ShowClass='7' InitHPLimit='300' InitAD='40' AttackDistance='2' InitMoveSpeed='300' InitAtkSpeed='200' InitDeathTime='1' HeroSkill='9101'/>");
-        _Data(datas, "<RECORD ID='902' Class='1' InitHPLimit='200' InitAD='10' AttackDistance='1' InitMoveSpeed='200' TargetAcquisitionRange='1'/>");
-        _Data(datas, "<RECORD ID='903' Class='3' InitHPLimit='2000' InitAD='60' AttackDistance='5'/>");
-        typeof(DynamicCharactorDataMgr).GetField("m_Datas", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(TSingleton<DynamicCharactorDataMgr>.GetInstance(), datas);
-        // The hero's skill: an instant skill with a 5 s cooldown hitting what stands within 4.
-        SkillDataManager skills = TSingleton<SkillDataManager>.GetInstance();
-        SkillModel model = new SkillModel(0);
-        Assert.True(model.LoadFromXML(_Node("<RECORD ID='9101' OperationType='2'/>")));
-        SkillLevel level = new SkillLevel(0, 0);
-        Assert.True(level.LoadFromXML(_Node("<RECORD ID='9101' Level='1' CD='5000' RangeParam1='4'/>")));
-        var flags = BindingFlags.Instance | BindingFlags.NonPublic;
-        ((Dictionary<int, SkillModel>)typeof(SkillDataManager).GetField("m_Skills", flags).GetValue(skills))[SKILL] = model;
-        ((Dictionary<long, SkillLevel>)typeof(SkillDataManager).GetField("m_Levels", flags).GetValue(skills))[((long)SKILL << 16) | 1u] = level;
-        typeof(SkillDataManager).GetField("m_bLoaded", flags).SetValue(skills, true);
-
         // The level as TestSkillPanel._InitLevel enters it, with its spawn points.
         m_Controller = new GameObject("GameController");
         _Point(1, new Vector3(0f, 0f, 0f));
@@ -64,27 +42,12 @@ public class UnitLayerTests : IDisposable
 
     public void Dispose()
     {
+        if (m_Hero != null)
+            m_Hero.ShowRoleType = m_ShowRole;
         BvEventProcess.Instance.Dispose();
-        TSingleton<DynamicCharactorDataMgr>.Destory();
-        TSingleton<SkillDataManager>.Destory();
         TestScene.EndBattle();
         MoveAttackRule.Reset();
         Engine.Reset();
-    }
-
-    static XmlNode _Node(string xml)
-    {
-        XmlDocument doc = new XmlDocument();
-        doc.LoadXml(xml);
-        return doc.DocumentElement;
-    }
-
-    static void _Data(Dictionary<int, DataMgrData> datas, string xml)
-    {
-        XmlNode node = _Node(xml);
-        DataMgrData data = new DataMgrData(int.Parse(node.Attributes["ID"].Value));
-        Assert.True(DataHelper.InitFromXML(data, node));
-        datas[data.RoleID] = data;
     }
 
     void _Point(int id, Vector3 pos)
@@ -94,17 +57,20 @@ public class UnitLayerTests : IDisposable
         point.transform.position = pos;
     }
 
-    /// <summary>The player's hero as TeachController._CreateHero makes it, made the active one.</summary>
-    static DynamicCharactor _PlayerHero()
+    /// <summary>The player's hero as TeachController._CreateHero makes it, made the active one
+    /// (BvEventProcess takes a team's active hero only when it shows as EACTORROLETYPE_MONSTER).</summary>
+    DynamicCharactor _PlayerHero()
     {
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 3, 1, 1, 1, null);
+        m_ShowRole = hero.staticData.ShowRoleType;
+        hero.staticData.ShowRoleType = CharactorDataDefine.EACTORROLETYPE.EACTORROLETYPE_MONSTER;
+        m_Hero = hero.staticData;
         TSingleton<LevelInfoManager>.GetInstance().SetTeamActiveHeroID(1, hero.InstanceID);
         BvEventProcess.Instance.Init();
         ActiveActorChangeArgs args = new ActiveActorChangeArgs();
         args.TeamID = 1;
         args.ActorInstID = hero.InstanceID;
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.PlayerChangeHero, null, args);
-        Assert.Same(hero, BvEventProcess.Instance.CurActiveHero);
         return hero;
     }
 
@@ -118,7 +84,7 @@ public class UnitLayerTests : IDisposable
         Engine.Run(10);
         Vector3 logic;
         hero.GetLogicPosition(out logic);
-        Assert.InRange(hero.transform.position.x, 2.5f, 3.5f);
+        Assert.InRange(hero.transform.position.x, 3.2f, 4f);
         Assert.Equal(0f, hero.transform.position.z, 3);
         Assert.Equal(hero.transform.position, logic);
 
@@ -134,7 +100,6 @@ public class UnitLayerTests : IDisposable
     {
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
-        creep.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, false);
         List<DamageInfo> hits = new List<DamageInfo>();
         object underAttackBy = null;
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.Skill_Damage, (s, e) =>
@@ -142,26 +107,34 @@ public class UnitLayerTests : IDisposable
             if (s == hero)
                 hits.Add((DamageInfo)e);
         });
-        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CHARACTER_ATTACT_HIT, (s, e) => underAttackBy = s);
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CHARACTER_ATTACT_HIT, (s, e) =>
+        {
+            if (s == hero)
+                underAttackBy = s;
+        });
         new GameObject("Joystick0").AddComponent<EasyJoystickNGUI>();
         GameObject button = new GameObject("NormalAttackButton");
         button.AddComponent<NormalAttackButton>();
         Engine.Frame();
+        Assert.Same(hero, BvEventProcess.Instance.CurActiveHero);
 
         button.SendMessage("OnClick");
         Assert.Same(creep, hero.CurrentEnemy);
         Assert.True(Engine.RunUntil(() => hits.Count > 0, 20));
         Assert.Equal(creep.InstanceID, hits[0].iDefencerID);
         Assert.Equal(EActorType.ACTORTYPE_HERO, hits[0].eAttackerType);
-        Assert.Equal(200 - hits[0].iDamage, (int)creep.Life);
+        Assert.Equal(120 * 100 / 105, hits[0].iDamage);
+        Assert.Equal(400 - hits[0].iDamage, (int)creep.Life);
         Assert.Same(hero, underAttackBy);
     }
 
     [Fact]
-    public void Skill_HitsAroundTheHeroAndStartsItsCooldown()
+    public void Skill_HitsTheTargetPaysAndStartsItsCooldown()
     {
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
+        creep.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, false);
+        Assert.True(SelectTargetHelper.ChangeTarget(hero, creep));
         HeroSkillModel skill = hero.GetSkillModelByIndex(0);
         float shown = -1f;
         SkillCDListener cd = new SkillCDListener(hero, skill, (left, total) => shown = total);
@@ -170,12 +143,15 @@ public class UnitLayerTests : IDisposable
         param.listTarget.Add(hero);
 
         Assert.True(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, SKILL, param));
-        Assert.Equal(5f, shown);
-        Assert.True(creep.Life < 200);
-        Assert.Equal(UseHeroSkillHelper.UseSkillCheck.NOT_CD, UseHeroSkillHelper.CheckCanUseSkill(SKILL, hero, false, true));
+        Assert.Equal(6f, shown);
+        Assert.Equal(400 - (100 + 120) * 100 / 105, (int)creep.Life);
+        int mp;
+        hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MP, out mp);
+        Assert.Equal(460, mp);
+        Assert.Equal(UseHeroSkillHelper.UseSkillCheck.NOT_CD, UseHeroSkillHelper.CheckCanUseSkill(SKILL, hero, true, true));
         Assert.False(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, SKILL, param));
-        Engine.Run(51);
-        Assert.Equal(UseHeroSkillHelper.UseSkillCheck.SUCCESS, UseHeroSkillHelper.CheckCanUseSkill(SKILL, hero, false, true));
+        Engine.Run(61);
+        Assert.Equal(UseHeroSkillHelper.UseSkillCheck.SUCCESS, UseHeroSkillHelper.CheckCanUseSkill(SKILL, hero, true, true));
         cd.Dispose();
     }
 
@@ -186,7 +162,7 @@ public class UnitLayerTests : IDisposable
         DynamicCharactor far = CharactorHelper.AddRole(CREEP, 1, 1, 1);
         far.SetState((int)CharactorDataDefine.EACTORDATA.STATE_MOVE, false);
         Engine.Run(20);
-        Assert.Equal(200f, far.Life);
+        Assert.Equal(400f, far.Life);
 
         DynamicCharactor near = CharactorHelper.AddRole(CREEP, 1, 1, 1);
         near.SetState((int)CharactorDataDefine.EACTORDATA.STATE_MOVE, false);
@@ -199,8 +175,8 @@ public class UnitLayerTests : IDisposable
         });
         Assert.True(Engine.RunUntil(() => hit != null, 30));
         Assert.Equal(near.InstanceID, hit.iDefencerID);
-        Assert.True(near.Life < 200);
-        Assert.Equal(200f, far.Life);
+        Assert.True(near.Life < 400);
+        Assert.Equal(400f, far.Life);
     }
 
     [Fact]
@@ -214,16 +190,16 @@ public class UnitLayerTests : IDisposable
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_DEAD, (s, e) => dead = (DeadEventArgs)e);
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_RESPAWN, (s, e) => respawned = s == hero);
 
-        hero.OnDamage(creep, 299, default(EDamageSourceType));
+        hero.OnDamage(creep, 1999, default(EDamageSourceType));
         Assert.True(hero.Alive.Value);
         Assert.True(Engine.RunUntil(() => dead != null, 40));
         Assert.Equal(hero.InstanceID, dead.iDeadActorID);
         Assert.Equal(creep.InstanceID, dead.iAttackActorID);
         Assert.False(hero.Alive.Value);
 
-        Assert.True(Engine.RunUntil(() => respawned, 15));
+        Assert.True(Engine.RunUntil(() => respawned, 60));
         Assert.True(hero.Alive.Value);
-        Assert.Equal(300f, hero.Life);
+        Assert.Equal(2000f, hero.Life);
         Assert.Equal(new Vector3(-10f, 0f, 0f), hero.transform.position);
     }
 }

@@ -5,6 +5,7 @@ using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.AIObject
@@ -12,8 +13,9 @@ namespace selneRo.Project.Assets.Scripts.AIObject
     /// <summary>
     /// The AI a unit is given (AddRole's ai, or its role): a tower or base hits the enemies in its
     /// attack range; a creep, or a hero played by the AI (a robot), fights the enemies in sight and
-    /// else walks the lane to the nearest enemy building; the robot also uses its skills. It gives
-    /// its orders as the player's controls do, through the level's action events.
+    /// else walks the lane to the nearest enemy building; the robot also uses its skills. The hero
+    /// the local player controls is left to the player. The AI gives its orders as the player's
+    /// controls do, through the level's action events.
     /// </summary>
     public class ActorAI
     {
@@ -52,6 +54,9 @@ namespace selneRo.Project.Assets.Scripts.AIObject
             if (m_Think > 0f || !CharactorHelper.IsValid(m_Actor) || !m_Actor.Alive.Value || m_Actor.staticData == null)
                 return;
             m_Think = THINK_TIME;
+            // The player's own hero is the player's; a unit with no normal attack (a base) stands.
+            if (TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID() == m_Actor.InstanceID || m_Actor.staticData.AttackSkillID <= 0)
+                return;
             bool building = _IsBuilding(m_Actor);
             float sight = building ? m_Actor.staticData.AttackRange : m_Actor.staticData.SightRange;
             DynamicCharactor enemy = m_Actor.CurrentEnemy;
@@ -99,6 +104,11 @@ namespace selneRo.Project.Assets.Scripts.AIObject
                 if (UseHeroSkillHelper.CheckCanUseSkill(model.ID, m_Actor, true, true) != UseHeroSkillHelper.UseSkillCheck.SUCCESS
                     || Vector3.Distance(enemy.transform.position, m_Actor.transform.position) > reach + m_Actor.colliderRaidus + enemy.colliderRaidus)
                     continue;
+                // Aimed as the player aims: at the enemy's spot, facing it.
+                Vector3 dir = enemy.transform.position - m_Actor.transform.position;
+                m_Actor.Skilltransform.position = enemy.transform.position;
+                if (dir != Vector3.zero)
+                    m_Actor.Skilltransform.rotation = Quaternion.LookRotation(dir);
                 SkillParam param = SkillParam.AutoCreate();
                 param.raiser = m_Actor;
                 param.loc = m_Actor.transform.position;

@@ -116,7 +116,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             InstanceID = instanceID;
             TeamID = teamID;
             OwnerID = ownerID;
-            Skilltransform = go != null ? go.transform : null;
+            // Where the player aims a skill (its point and direction): a mark of its own on the unit.
+            if (go != null)
+            {
+                Skilltransform = new GameObject("Skilltransform").transform;
+                Skilltransform.parent = go.transform;
+                Skilltransform.position = go.transform.position;
+            }
             BEffectData = new DynamicCharactorEffectData(this);
             _InitFromData();
         }

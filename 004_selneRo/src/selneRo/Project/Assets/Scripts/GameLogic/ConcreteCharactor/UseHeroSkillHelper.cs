@@ -127,8 +127,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                     doc.Load(stream);
                     foreach (XmlNode node in doc.GetElementsByTagName("RECORD"))
                     {
-                        SkillEffectData data = new SkillEffectData(0);
-                        if (data.LoadFromXML(node))
+                        // The record's ID is the constructor's: LoadFromXML reads all but it.
+                        XmlAttribute id = node.Attributes["ID"];
+                        SkillEffectData data = new SkillEffectData(id != null ? System.Convert.ToInt32(id.Value) : 0);
+                        if (id != null && data.LoadFromXML(node))
                             s_Effects[data.ID] = data;
                     }
                 }
@@ -170,37 +172,61 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// A skill aimed at a unit hits the hero's target; any other hits every enemy within its
-        /// range around the point it is cast at (the hero's own spot for an instant skill).
+        /// A skill aimed at a unit hits the hero's target. A direction skill hits the enemies along
+        /// the aimed direction (Skilltransform's) for its range (RangeParam1) and width (RangeParam2);
+        /// an area skill those within its range around the aimed point (Skilltransform's); an
+        /// instant skill those around the hero.
         /// </summary>
         private static List<DynamicCharactor> _Targets(DynamicCharactor hero, HeroSkillModel model, SkillParam param)
         {
             List<DynamicCharactor> list = new List<DynamicCharactor>();
-            SkillLevel level = model.LevelModel;
-            if (model.Model.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TARGET)
+            SkillModel skill = model.Model;
+            if (skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TARGET)
             {
                 if (SelectTargetHelper.CheckCanSetTargetToHero(hero, hero.CurrentEnemy))
                     list.Add(hero.CurrentEnemy);
                 return list;
             }
-            Vector3 center = hero.transform.position;
-            if (model.Model.OprationType != SkillModelDefine.ESkillOperationType.ESOP_INST && model.Model.OprationType != SkillModelDefine.ESkillOperationType.ESOP_NONE)
-                center = param.Targetloc != Vector3.zero ? param.Targetloc : hero.Skilltransform.position;
-            float range = level == null ? 0f : (level.RangeParam1 > 0f ? level.RangeParam1 : level.MaxDistance);
-            if (range <= 0f)
-                range = hero.staticData.AttackRange;
+            float range = skill.RangeParam1 > 0f ? skill.RangeParam1 : (model.LevelModel != null && model.LevelModel.MaxDistance > 0f ? model.LevelModel.MaxDistance : hero.staticData.AttackRange);
+            Vector3 from = hero.transform.position;
+            Vector3 dir = hero.Skilltransform != null ? hero.Skilltransform.rotation * Vector3.forward : hero.transform.forward;
+            dir.y = 0f;
+            bool line = skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_DIR || skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TUNNELDIR;
+            if (skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_AREA && hero.Skilltransform != null)
+                from = hero.Skilltransform.position;
+            float width = skill.RangeParam2 > 0f ? skill.RangeParam2 * 0.5f : 1f;
             DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => SelectTargetHelper.CheckCanSetTargetToHero(hero, a)
-                && Vector3.Distance(a.transform.position, center) <= range + a.colliderRaidus, list);
+                && (line ? _InLine(from, dir.normalized, range, width + a.colliderRaidus, a.transform.position)
+                    : Vector3.Distance(a.transform.position, from) <= range + a.colliderRaidus), list);
             return list;
         }
 
+        private static bool _InLine(Vector3 from, Vector3 dir, float length, float width, Vector3 pos)
+        {
+            Vector3 d = pos - from;
+            d.y = 0f;
+            float along = Vector3.Dot(d, dir);
+            return along >= -width && along <= length + width && (d - dir * along).magnitude <= width;
+        }
+
         /// <summary>
-        /// The skill's effects on one enemy: physical (AD) or magic (AP) damage of Value1 plus
-        /// Value2 percent of the attack power, lessened by armor or magic defence; true damage of
-        /// Value1; its non-positive effects stay on the enemy as buffs. A skill without a damage
-        /// effect hits as a normal attack does.
+        /// The skill's effects on one enemy: its damage, and its non-positive effects stay on the
+        /// enemy as buffs.
         /// </summary>
         private static void _Affect(DynamicCharactor hero, SkillLevel level, DynamicCharactor target)
+        {
+            for (int i = 0; level != null && i < level.DeActEffectCount; ++i)
+                _AddBuff(target, level, i, true);
+            target.OnDamage(hero, SkillDamage(hero, level, target), default(EDamageSourceType));
+        }
+
+        /// <summary>
+        /// The damage of a skill level (a normal attack's too) on the target: physical (AD) or
+        /// magic (AP) damage of Value1 plus Value2 percent of the attack power, lessened by armor
+        /// or magic defence; true damage of Value1. Without a damage effect it hits as the attack
+        /// power does; at least 1.
+        /// </summary>
+        public static int SkillDamage(DynamicCharactor hero, SkillLevel level, DynamicCharactor target)
         {
             int damage = -1;
             for (int i = 0; level != null && i < level.SkillEffectCount; ++i)
@@ -219,9 +245,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
             if (damage < 0)
                 damage = _Damage(hero, target, null, CharactorDataDefine.EACTORDATA.HERO_CURR_AD, CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR);
-            for (int i = 0; level != null && i < level.DeActEffectCount; ++i)
-                _AddBuff(target, level, i, true);
-            target.OnDamage(hero, Mathf.Max(1, damage), default(EDamageSourceType));
+            return Mathf.Max(1, damage);
         }
 
         private static int _Damage(DynamicCharactor hero, DynamicCharactor target, SkillEffectData effect, CharactorDataDefine.EACTORDATA power, CharactorDataDefine.EACTORDATA defence)

@@ -3,6 +3,8 @@ using UnityEngine;
 using cybeZo;
 using cybeZo.TFSM;
 using evvaRa.Charactor;
+using evvaRa.Skill;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -207,13 +209,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         }
 
         /// <summary>
-        /// Seconds between two normal attacks: the attack speed counts attacks per 100 seconds.
+        /// The level of the unit's normal attack skill (its cooldown and effects), or null.
+        /// </summary>
+        private SkillLevel _AttackSkill()
+        {
+            return Context.staticData != null ? TSingleton<SkillDataManager>.GetInstance().GetSkillLevelModel(Context.staticData.AttackSkillID, 1) : null;
+        }
+
+        /// <summary>
+        /// Seconds between two normal attacks: the attack skill's cooldown (1 s without one) at the
+        /// attack speed, a percent of that rate.
         /// </summary>
         private float _AttackInterval()
         {
             int v;
             Context.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ATK_SPEED, out v);
-            return v > 0 ? 100f / v : 1f;
+            SkillLevel skill = _AttackSkill();
+            float cd = skill != null && skill.CDTime > 0 ? skill.CDTime / 1000f : 1f;
+            return v > 0 ? cd * 100f / v : cd;
         }
 
         private void _Stop()
@@ -258,14 +271,11 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         }
 
         /// <summary>
-        /// The normal attack's hit: the attack power, lessened by the target's armor.
+        /// The normal attack's hit, with the damage of the attack skill's effects.
         /// </summary>
         private void _Hit(DynamicCharactor target)
         {
-            int ad, armor;
-            Context.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_AD, out ad);
-            target.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR, out armor);
-            target.OnDamage(Context, Mathf.Max(1, ad * 100 / (100 + Mathf.Max(0, armor))), default(EDamageSourceType));
+            target.OnDamage(Context, UseHeroSkillHelper.SkillDamage(Context, _AttackSkill(), target), default(EDamageSourceType));
         }
 
         /// <summary>

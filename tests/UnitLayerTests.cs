@@ -44,6 +44,7 @@ public class UnitLayerTests : IDisposable
     {
         if (m_Hero != null)
             m_Hero.ShowRoleType = m_ShowRole;
+        UnityEngine.Object.DestroyImmediate(m_Controller);
         BvEventProcess.Instance.Dispose();
         TestScene.EndBattle();
         MoveAttackRule.Reset();

@@ -181,6 +181,26 @@ public class UnitLayerTests : IDisposable
     }
 
     [Fact]
+    public void Robot_FightsThePlayersHeroWithSkillsAndCreepsWalkTheLane()
+    {
+        DynamicCharactor hero = _PlayerHero();
+        DynamicCharactor robot = CharactorHelper.AddRole(102, 2, 2, 2, 2, "Robot");
+        CharactorHelper.AddRole(TOWER, 4, 4, 2);
+        DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 3, 3, 1);
+        int robotHits = 0;
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.DAMAGE, (s, e) =>
+        {
+            if (s == robot && ((DamageInfo)e).iDefencerID == hero.InstanceID)
+                robotHits++;
+        });
+        Engine.Run(15);
+        Assert.True(robotHits >= 2);
+        Assert.True(robot.GetSkillModelByIndex(0).cdTime > 0f);
+        Assert.Equal(Vector3.zero, hero.transform.position);
+        Assert.True(creep.transform.position.x > -8f);
+    }
+
+    [Fact]
     public void Death_RaisesActorDeadAndTheHeroRevivesWhole()
     {
         DynamicCharactor hero = _PlayerHero();

@@ -150,7 +150,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 return false;
             HeroSkillModel model = hero.GetSkillModelBySkillID(skillID);
             CAttackTargetFSM fsm = hero.GetController<CAttackTargetFSM>();
-            if (fsm != null && !fsm.CastSkill(model.ChannelTime))
+            if (fsm != null && !fsm.CastSkill(model))
                 return false;
             int mp;
             if (model.LevelModel != null && model.LevelModel.ConsumValue1 > 0

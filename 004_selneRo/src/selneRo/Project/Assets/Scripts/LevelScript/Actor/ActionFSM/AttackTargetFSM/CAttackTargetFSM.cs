@@ -7,6 +7,7 @@ using evvaRa.Skill;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
@@ -35,6 +36,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         private bool m_bAttack = false;
         private float m_AttackCD = 0f;
         private float m_SkillTime = 0f;
+        private int m_SkillID = 0;
 
         public CAttackTargetFSM()
         {
@@ -102,15 +104,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
 
         /// <summary>
         /// The unit casts a skill: it stops and stays in the skill state for the skill's channel
-        /// time. False while another cast is not over.
+        /// time (a channel is raised as START_SKILL_CHANNEL; the cast's end as
+        /// USING_SKILL_SUCCESS_END). False while another cast is not over.
         /// </summary>
-        public bool CastSkill(float channelTime)
+        public bool CastSkill(HeroSkillModel model)
         {
             if (CurrentState == (int)EAttackActState.eAAS_SKILL && !CheckForceInterrupt())
                 return false;
             if (!_ChangeState((int)EAttackActState.eAAS_SKILL, true, true))
                 return false;
-            m_SkillTime = Mathf.Max(SKILL_MIN_TIME, channelTime);
+            m_SkillID = model.ID;
+            m_SkillTime = Mathf.Max(SKILL_MIN_TIME, model.ChannelTime);
+            if (model.ChannelTime > 0f && model.LevelModel != null)
+            {
+                ChannelSkillParam channel = TEventArgs<ChannelSkillParam>.AutoCreate();
+                channel.SkillChannelType = (int)model.LevelModel.ChantType;
+                channel.SkillIndex = model.index;
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.START_SKILL_CHANNEL, Context, channel);
+            }
             return true;
         }
 
@@ -425,8 +436,13 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             public override int Update(float fElapseTime)
             {
                 m_Time += fElapseTime;
-                if (m_Time >= m_fsm.m_SkillTime)
-                    m_fsm._ChangeState(m_fsm.m_bAttack ? (int)EAttackActState.eAAS_ATTACK : (int)EAttackActState.eAAS_IDLE, true, false);
+                if (m_Time < m_fsm.m_SkillTime)
+                    return 0;
+                CAttackTargetFSM f = m_fsm;
+                f._ChangeState(f.m_bAttack ? (int)EAttackActState.eAAS_ATTACK : (int)EAttackActState.eAAS_IDLE, true, false);
+                UseSkillSuccessArgs end = TEventArgs<UseSkillSuccessArgs>.AutoCreate();
+                end.SkillID = f.m_SkillID;
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.USING_SKILL_SUCCESS_END, f.Context, end);
                 return 0;
             }
         }

@@ -157,6 +157,20 @@ public class UnitLayerTests : IDisposable
     }
 
     [Fact]
+    public void SkillLevelUp_OfflineSpendsAPointUpToTheHighestLevel()
+    {
+        DynamicCharactor hero = _PlayerHero();
+        HeroSkillModel skill = hero.GetSkillModelByIndex(0);
+        hero.SkillPoint.Value = 3;
+        Assert.True(UseHeroSkillHelper.RequestLevelSkill(SKILL, hero));
+        Assert.True(UseHeroSkillHelper.RequestLevelSkill(SKILL, hero));
+        Assert.Equal(3, skill.level.Value);
+        Assert.Equal(5000, skill.LevelModel.CDTime);
+        Assert.False(UseHeroSkillHelper.RequestLevelSkill(SKILL, hero));
+        Assert.Equal(1, hero.SkillPoint.Value);
+    }
+
+    [Fact]
     public void Tower_HitsTheEnemyInItsRangeOnly()
     {
         DynamicCharactor tower = CharactorHelper.AddRole(TOWER, 4, 4, 2);

@@ -278,7 +278,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// Spends a skill point on the skill, when the hero has one.
+        /// Spends a skill point on the skill, when the hero has one; with no combat server to ask,
+        /// the skill goes up a level here (up to its highest).
         /// </summary>
         public static bool RequestLevelSkill(int skillID, DynamicCharactor hero)
         {
@@ -286,7 +287,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 return false;
             JsonData body = CombatStrategy.Body(hero);
             body["skill"] = skillID;
-            return CombatStrategy.Send(CombatStrategy.CombatMsg.LevelSkill, body);
+            if (CombatStrategy.Send(CombatStrategy.CombatMsg.LevelSkill, body))
+                return true;
+            HeroSkillModel model = hero.GetSkillModelBySkillID(skillID);
+            if (model == null || model.Model == null || (model.Model.MaxLevel > 0 && model.level.Value >= model.Model.MaxLevel))
+                return false;
+            hero.SkillPoint.Value = hero.SkillPoint.Value - 1;
+            model.level.Value = model.level.Value + 1;
+            model.SetSkill(skillID);
+            return true;
         }
 
         public static bool RequestUseSummonerEffect(int slot, int effectID, SkillParam param)

@@ -1,5 +1,5 @@
 // Tests of the client's unit layer: units made as the tutorial and the test panels make them
-// (CharactorHelper.AddRole in a level entered with ChangeCurrentLevel and GameStrategyPVE), driven by
+// (CharactorHelper.AddRole in a level entered with ChangeCurrentLevel and GameStrategyPVP), driven by
 // the first commit's entry points (the joystick's events, NormalAttackButton's click,
 // UseHeroSkillHelper.RequestUseSkill) and the engine's frames.
 using System;
@@ -36,7 +36,7 @@ public class UnitLayerTests : IDisposable
         _Point(3, new Vector3(-10f, 0f, 0f));
         _Point(4, new Vector3(20f, 0f, 0f));
         Assert.True(TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(1, m_Controller));
-        m_Controller.AddComponent<GameStrategyPVE>();
+        m_Controller.AddComponent<GameStrategyPVP>();
         CharactorHelper.RestActorCreator();
     }
 

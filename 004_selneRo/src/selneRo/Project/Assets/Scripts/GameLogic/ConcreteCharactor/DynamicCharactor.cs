@@ -507,11 +507,25 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         {
             Enable = false;
             SetVelocity(Vector3.zero);
+            _DetachControl();
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.LEVEL_DESTORY_ACTOR, this, null);
+        }
+
+        /// <summary>
+        /// A unit out of the battle hears no more actions.
+        /// </summary>
+        private void _DetachControl()
+        {
             selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM.CAttackTargetFSM fsm
                 = GetController<selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM.CAttackTargetFSM>();
             if (fsm != null)
                 fsm.Context = null;
-            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.LEVEL_DESTORY_ACTOR, this, null);
+        }
+
+        public override void Dispose(bool bShouldRecycle)
+        {
+            _DetachControl();
+            base.Dispose(bShouldRecycle);
         }
 
         public override int CompareTo(object obj)

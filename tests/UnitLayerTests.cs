@@ -97,6 +97,22 @@ public class UnitLayerTests : IDisposable
     }
 
     [Fact]
+    public void GroundTap_WalksTheHeroToThePointAndStopsThere()
+    {
+        DynamicCharactor hero = _PlayerHero();
+        Vector3 point = new Vector3(0f, 0f, 2f);
+        ChangeActionArgs tap = TEventArgs<ChangeActionArgs>.AutoCreate();
+        tap.vDesPos = point;
+        tap.operationt_changesource = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.OperationTypeSource.FreeScreenClick;
+        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ChangeAction, hero, tap);
+        Engine.Run(12);
+        Assert.True(Vector3.Distance(hero.transform.position, point) < 0.45f);
+        Vector3 stop = hero.transform.position;
+        Engine.Run(3);
+        Assert.Equal(stop, hero.transform.position);
+    }
+
+    [Fact]
     public void AttackButton_HitsTheEnemyInRangeAndRaisesDamage()
     {
         DynamicCharactor hero = _PlayerHero();

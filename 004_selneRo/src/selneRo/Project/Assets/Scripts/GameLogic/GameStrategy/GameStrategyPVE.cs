@@ -31,6 +31,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             m_Instance = this;
         }
 
+        /// <summary>
+        /// The battle's units act each frame and move each fixed step while the level runs.
+        /// </summary>
+        void Update()
+        {
+            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().Update(Time.time, Time.deltaTime);
+        }
+
+        void FixedUpdate()
+        {
+            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FixUpdate(Time.time, Time.deltaTime);
+        }
+
         void OnDestroy()
         {
             TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ACTOR_DEAD, _OnActorDead);

@@ -136,6 +136,7 @@ namespace GameServer
             if (match.Ready.Count == match.Players.Count)
             {
                 foreach (Session combat in match.Combat) combat.Send(2103, World.NewObject());
+                CombatBattleHandlers.Begin(session.Server, match);
             }
         }
     }

@@ -73,6 +73,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_COMBAT_HEART = 2003,
             RSP_COMBAT_HEART = 2004,
             REQ_LOGIN_COMBAT = 2011,
+            REQ_COMBAT_ACTION = 3014,
+            NOTIFY_COMBAT_ACTION = 3118,
         }
 
         private const int CONNECT_TIMEOUT_MS = 5000;

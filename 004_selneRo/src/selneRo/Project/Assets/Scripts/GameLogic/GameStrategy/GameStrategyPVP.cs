@@ -1,4 +1,10 @@
 using UnityEngine;
+using cybeZo;
+using evvaRa.Charactor;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
 {
@@ -19,6 +25,28 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
         void FixedUpdate()
         {
             selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FixUpdate(Time.time, Time.deltaTime);
+        }
+
+        void Start()
+        {
+            TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_DEAD, _OnActorDead);
+        }
+
+        void OnDestroy()
+        {
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ACTOR_DEAD, _OnActorDead);
+        }
+
+        /// <summary>
+        /// A destroyed base is reported to the combat server (the quit request naming it), which ends the battle: its
+        /// team loses.
+        /// </summary>
+        private void _OnActorDead(object sender, System.EventArgs e)
+        {
+            DynamicCharactor actor = sender as DynamicCharactor;
+            if (actor != null && actor.staticData != null && actor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_BASE
+                && TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value)
+                CombatStrategy.Send(CombatStrategy.CombatMsg.QuitCombat, CombatStrategy.Body(actor));
         }
     }
 }

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using LitJson;
 using cybeZo;
 using cybeZo.Unilua;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -10,6 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 {
@@ -76,6 +78,27 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         private Dictionary<int, TeamStatics> m_TeamStatics = new Dictionary<int, TeamStatics>();
         private Dictionary<int, PlayerStatics> m_PlayerStatics = new Dictionary<int, PlayerStatics>();
         private Dictionary<int, int> m_PlayerHeros = new Dictionary<int, int>();
+
+        /// <summary>
+        /// Hears the combat server announce a battle from the hall (BattleInit): the battle is entered.
+        /// </summary>
+        public LevelInfoManager()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)CombatStrategy.CombatNotify.BattleInit, _OnBattleAnnounced);
+        }
+
+        /// <summary>
+        /// The combat server's battle begins while no level runs: its map is the one to load, its notices are kept for
+        /// the level, and InCombatSever turns true (the hall switches to the battle, which enters the level).
+        /// </summary>
+        private void _OnBattleAnnounced(JsonData init)
+        {
+            if (m_CurrentLevel == 1)
+                return;
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapID = init.Keys.Contains("map") ? (int)init["map"] : 0;
+            TSingleton<CombatStrategy>.GetInstance().ListenBeforeLevel(init);
+            InCombatSever.Value = true;
+        }
 
         /// <summary>
         /// Units of one team are friends; every other team is an enemy.
@@ -354,6 +377,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_bObserverMode = false;
             videoRecordState = VideoRecordState.NONE;
             m_AllPlayersLoadingProgress.Clear();
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)CombatStrategy.CombatNotify.BattleInit, _OnBattleAnnounced);
         }
     }
 }

@@ -18,6 +18,8 @@ using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
+using selneRo.Project.Assets.Scripts.AIObject;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 {
@@ -175,15 +177,52 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         private bool m_bListening = false;
 
         /// <summary>
+        /// The notices of the players' requests that the combat server relays to all of a battle's players: a unit's
+        /// action (move, stop, attack) and a skill's use (the request echoed).
+        /// </summary>
+        private const CombatNotify ActionNotify = (CombatNotify)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION;
+        private const CombatNotify SkillNotify = (CombatNotify)CombatMsg.UseSkill;
+
+        /// <summary>How far ahead of the hero the held move stick sends him.</summary>
+        private const float STICK_REACH = 100f;
+
+        /// <summary>
+        /// Notices heard once the combat server announced the battle and before its level is entered, kept for it.
+        /// </summary>
+        private List<KeyValuePair<CombatNotify, JsonData>> m_Early = null;
+        private bool m_bApplying = false;
+
+        private static List<CombatNotify> _Heard()
+        {
+            List<CombatNotify> ids = new List<CombatNotify>((CombatNotify[])Enum.GetValues(typeof(CombatNotify)));
+            ids.Add(ActionNotify);
+            ids.Add(SkillNotify);
+            return ids;
+        }
+
+        /// <summary>
+        /// The combat server announced the battle (its init) while the hall runs: the notices from now on are heard and
+        /// kept until the level is entered (InitStrategy).
+        /// </summary>
+        public void ListenBeforeLevel(JsonData init)
+        {
+            Listen(true);
+            m_Early = new List<KeyValuePair<CombatNotify, JsonData>>();
+            m_Early.Add(new KeyValuePair<CombatNotify, JsonData>(CombatNotify.BattleInit, init));
+        }
+
+        /// <summary>
         /// Starts (entering a level) or stops hearing the combat server's notices.
         /// </summary>
         public void Listen(bool bListen)
         {
+            if (!bListen)
+                m_Early = null;
             if (bListen == m_bListening)
                 return;
             m_bListening = bListen;
             RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
-            foreach (CombatNotify id in Enum.GetValues(typeof(CombatNotify)))
+            foreach (CombatNotify id in _Heard())
             {
                 Action<JsonData> handler = _HandlerOf(id);
                 if (bListen)
@@ -202,6 +241,39 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         {
             EventProcesser = new CombatEventProcesser();
             Listen(true);
+            List<KeyValuePair<CombatNotify, JsonData>> early = m_Early;
+            m_Early = null;
+            if (early != null)
+            {
+                foreach (KeyValuePair<CombatNotify, JsonData> notice in early)
+                    Handle(notice.Key, notice.Value);
+            }
+        }
+
+        /// <summary>
+        /// An action of the player's own hero (his controls' ChangeActionArgs, or the move stick held or let go) in a
+        /// battle with a combat server: it is sent as a request, and the notice that relays it to all the battle's
+        /// players applies it. False (the action is taken here) offline, for other units, or while a notice applies.
+        /// </summary>
+        public bool SendAction(DynamicCharactor actor, EventArgs e, bool bHeld = true)
+        {
+            ChangeActionArgs action = e as ChangeActionArgs;
+            JoystickMoveArgs stick = e as JoystickMoveArgs;
+            if (!m_bListening || m_bApplying || actor == null || actor.InstanceID != TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID()
+                || (action != null && (action.source != RequestSource.Control || action.actionStatus == (int)ACTION_STATUS.DISAPPEAR)))
+                return false;
+            JsonData body = Body(actor);
+            Vector3 point = action != null ? action.vDesPos : actor.transform.position;
+            body["status"] = action != null ? action.actionStatus : (int)ACTION_STATUS.MOVE;
+            if (stick != null && bHeld)
+            {
+                float rad = stick.angle * Mathf.Deg2Rad;
+                point += new Vector3(Mathf.Sin(rad), 0f, Mathf.Cos(rad)) * STICK_REACH;
+            }
+            body["x"] = (int)(point.x * 100);
+            body["z"] = (int)(point.z * 100);
+            body["target"] = actor.CurrentEnemy != null ? actor.CurrentEnemy.InstanceID : 0;
+            return TSingleton<RemoteManager>.GetInstance().SendMessage(SocketManagerType.SOCKET_COMBAT, (int)RemoteManager.MessageId.REQ_COMBAT_ACTION, body);
         }
 
         private Dictionary<CombatNotify, Action<JsonData>> m_Handlers = null;
@@ -211,10 +283,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             if (m_Handlers == null)
             {
                 m_Handlers = new Dictionary<CombatNotify, Action<JsonData>>();
-                foreach (CombatNotify n in Enum.GetValues(typeof(CombatNotify)))
+                foreach (CombatNotify n in _Heard())
                 {
                     CombatNotify notify = n;
-                    m_Handlers[n] = data => Handle(notify, data);
+                    m_Handlers[n] = data =>
+                    {
+                        if (m_Early != null)
+                            m_Early.Add(new KeyValuePair<CombatNotify, JsonData>(notify, data));
+                        else
+                            Handle(notify, data);
+                    };
                 }
             }
             return m_Handlers[id];
@@ -231,6 +309,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         private static int _Int(JsonData data, string key)
         {
             return data.Keys.Contains(key) ? (int)data[key] : 0;
+        }
+
+        private static float _Float(JsonData data, string key)
+        {
+            return !data.Keys.Contains(key) ? 0f : data[key].IsDouble ? (float)(double)data[key] : (int)data[key];
         }
 
         private static void _AddScore(int heroInstanceID, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType type)
@@ -257,6 +340,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     {
                         level.PlayerTeamID = _Int(data, "team");
                         level.CurrentMapID = _Int(data, "map");
+                        TSingleton<CombatDataRemoteManager>.GetInstance().MapID = level.CurrentMapID;
                         level.ISTransForm = _Int(data, "transform") != 0;
                         TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode = _Int(data, "mode");
                         List<CombatTeamInfo> teams = new List<CombatTeamInfo>();
@@ -298,6 +382,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         int charId = _Int(data, "char");
                         if (spawned != null && charId != 0)
                             level.OnPlayerHeroSpawn(charId, spawned);
+                        // A seat with no player: the robot's hero, driven by the AI here.
+                        if (spawned != null && data.Keys.Contains("ai") && spawned.GetController<ActorAI>() == null)
+                            spawned.AddController(new ActorAI(spawned));
                         break;
                     }
                 case CombatNotify.ActorDead:
@@ -399,6 +486,32 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     break;
                 case CombatNotify.CapitulateVote:
                     TSingleton<CapitulateSystem>.GetInstance().OnVoteNotify(_Int(data, "actor"), (bool)data["agree"]);
+                    break;
+                case ActionNotify:
+                    if (actor != null)
+                    {
+                        DynamicCharactor target = DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "target"));
+                        if (target != null)
+                            actor.ChangeCurrentEnemy(target, true, false);
+                        ChangeActionArgs action = TEventArgs<ChangeActionArgs>.AutoCreate();
+                        action.actionStatus = _Int(data, "status");
+                        action.vDesPos = new Vector3(_Int(data, "x") / 100f, 0f, _Int(data, "z") / 100f);
+                        m_bApplying = true;
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ON_ACTOR_ACTIONCHANGE, actor, action);
+                        m_bApplying = false;
+                    }
+                    break;
+                case SkillNotify:
+                    if (actor != null)
+                    {
+                        SkillParam param = SkillParam.AutoCreate();
+                        param.raiser = actor;
+                        param.Targetloc = new Vector3(_Float(data, "x"), 0f, _Float(data, "z"));
+                        param.listTarget.Clear();
+                        for (int i = 0; data.Keys.Contains("targets") && i < data["targets"].Count; ++i)
+                            param.listTarget.Add(DynamicCharactorMgr.GetInstance().FindCharactor((int)data["targets"][i]));
+                        UseHeroSkillHelper.UseSkill(actor, _Int(data, "skill"), param);
+                    }
                     break;
                 case CombatNotify.BattleEnd:
                     {

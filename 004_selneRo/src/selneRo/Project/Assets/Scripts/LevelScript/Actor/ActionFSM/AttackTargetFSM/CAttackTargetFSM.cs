@@ -7,6 +7,7 @@ using evvaRa.Skill;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
@@ -128,7 +129,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         private void _OnActionChange(object sender, EventArgs e)
         {
             ChangeActionArgs args = e as ChangeActionArgs;
-            if (sender != Context || args == null || Context == null)
+            if (sender != Context || args == null || Context == null || TSingleton<CombatStrategy>.GetInstance().SendAction(Context, args))
                 return;
             m_MoveDir = Vector3.zero;
             m_bMoveToPoint = false;
@@ -188,7 +189,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         private void _OnJoystickMove(object sender, EventArgs e)
         {
             JoystickMoveArgs args = e as JoystickMoveArgs;
-            if (args == null || args.joystickNum != 0 || !_IsPlayerHero())
+            if (args == null || args.joystickNum != 0 || !_IsPlayerHero() || TSingleton<CombatStrategy>.GetInstance().SendAction(Context, args))
                 return;
             float rad = args.angle * Mathf.Deg2Rad;
             m_MoveDir = new Vector3(Mathf.Sin(rad), 0f, Mathf.Cos(rad));
@@ -200,7 +201,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         private void _OnJoystickMoveEnd(object sender, EventArgs e)
         {
             JoystickMoveArgs args = e as JoystickMoveArgs;
-            if (args == null || args.joystickNum != 0 || !_IsPlayerHero())
+            if (args == null || args.joystickNum != 0 || !_IsPlayerHero() || TSingleton<CombatStrategy>.GetInstance().SendAction(Context, args, false))
                 return;
             m_MoveDir = Vector3.zero;
         }

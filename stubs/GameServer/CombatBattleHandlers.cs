@@ -1,0 +1,215 @@
+// Stand-in for the game's servers, which are not in the repo: the combat server's battle. It computes nothing of a
+// battle (the clients simulate it): it sends the battle's start and relays the players' requests.
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}), the
+    /// units to spawn (3104 {actor, role, point, team, owner, char}; a seat with no player is a robot's hero, "ai"
+    /// naming the AI its clients drive it with), the start (3102), the time each second (3103) and a creep wave
+    /// (3104) every waveSeconds. The players' requests go to all of the battle's players: the move/attack action
+    /// (3014 → 3118), a skill (3001, echoed as 3001), the surrender proposal (3009 → 3111) and vote (3010 → 3112). The
+    /// end (3113 {win, mvp, values}) comes when a client reports a base destroyed (3013 with the base as actor; actor 0
+    /// is its player quitting) or a team's players all agree to surrender. Seed section "battle": {map, mode,
+    /// heroRole, robotRole, robotName, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role,
+    /// point}] (a team's number is added to each point; heroes stand on point 0 + team)}.
+    /// </summary>
+    public class CombatBattleHandlers : IHandlers
+    {
+        /// <summary>One battle: its combat sessions with their teams and heroes, and the units it spawned.</summary>
+        private class Battle
+        {
+            public readonly List<Session> Combat = new List<Session>();
+            public readonly Dictionary<int, int> UnitTeams = new Dictionary<int, int>();
+            public readonly HashSet<int> Agreed = new HashSet<int>();
+            public int NextActor = 1;
+            public int Time;
+            public bool Over;
+        }
+
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Combat, 3014, (s, b) => _Relay(s, b, 3118));
+            server.Handlers.On(ServerKind.Combat, 3001, (s, b) => _Relay(s, b, 3001));
+            server.Handlers.On(ServerKind.Combat, 3009, _OnPropose);
+            server.Handlers.On(ServerKind.Combat, 3010, _OnVote);
+            server.Handlers.On(ServerKind.Combat, 3013, _OnQuit);
+        }
+
+        /// <summary>
+        /// The match's prepare phase ended: its players get the battle's init, its units and its start; the clock runs.
+        /// </summary>
+        public static void Begin(Server server, MatchHandlers.Match match)
+        {
+            JsonData seed = server.World.Section("battle");
+            JsonData modes = JsonMapper.ToObject((string)match.Players[0].Values["matchModes"]);
+            int seats = System.Math.Max(1, (int)modes["playerMode"]);
+            Battle battle = new Battle();
+            battle.Combat.AddRange(match.Combat);
+            JsonData teams = World.NewArray();
+            List<JsonData> spawns = new List<JsonData>();
+            for (int team = 1; team <= 2; ++team)
+            {
+                JsonData chars = World.NewArray();
+                for (int seat = 0; seat < seats; ++seat)
+                {
+                    // Players take the seats in their order, alternating teams; a seat with none is a robot's.
+                    int index = seat * 2 + team - 1;
+                    Session player = index < match.Players.Count ? match.Players[index] : null;
+                    Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
+                    JsonData ch = World.NewObject();
+                    ch["char"] = player != null ? player.Account.CharId : 0;
+                    ch["name"] = player != null ? (string)player.Account.Player["charName"] : (string)seed["robotName"];
+                    chars.Add(ch);
+                    JsonData hero = _Unit(battle, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
+                    hero["char"] = ch["char"];
+                    if (player == null)
+                        hero["ai"] = seed["robotName"];
+                    spawns.Add(hero);
+                    if (combat != null)
+                    {
+                        combat.Values["battle"] = battle;
+                        combat.Values["team"] = team;
+                        combat.Values["hero"] = (int)hero["actor"];
+                    }
+                }
+                JsonData entry = World.NewObject();
+                entry["team"] = team;
+                entry["chars"] = chars;
+                teams.Add(entry);
+                foreach (JsonData unit in seed["units"])
+                    spawns.Add(_Unit(battle, (int)unit["role"], (int)unit["point"] + team, team));
+            }
+            foreach (Session combat in battle.Combat)
+            {
+                JsonData init = World.NewObject();
+                init["team"] = combat.Values.ContainsKey("team") ? (int)combat.Values["team"] : 1;
+                init["map"] = seed["map"];
+                init["mode"] = seed["mode"];
+                init["teams"] = teams;
+                combat.Send(3101, init);
+            }
+            foreach (JsonData spawn in spawns) _SendAll(battle, 3104, spawn);
+            _SendAll(battle, 3102, World.NewObject());
+            _Tick(server, battle);
+        }
+
+        private static JsonData _Unit(Battle battle, int role, int point, int team)
+        {
+            JsonData unit = World.NewObject();
+            unit["actor"] = battle.NextActor++;
+            unit["role"] = role;
+            unit["point"] = point;
+            unit["team"] = team;
+            unit["owner"] = 0;
+            unit["char"] = 0;
+            battle.UnitTeams[(int)unit["actor"]] = team;
+            return unit;
+        }
+
+        /// <summary>
+        /// Each second until the end: the time, and at its start and every waveSeconds a creep wave from each base.
+        /// </summary>
+        private static void _Tick(Server server, Battle battle)
+        {
+            if (battle.Over || !battle.Combat.Exists(c => server.Sessions(ServerKind.Combat).Contains(c)))
+                return;
+            JsonData seed = server.World.Section("battle");
+            JsonData time = World.NewObject();
+            time["time"] = battle.Time;
+            _SendAll(battle, 3103, time);
+            if (battle.Time % (int)seed["waveSeconds"] == 0)
+            {
+                for (int team = 1; team <= 2; ++team)
+                    for (int i = 0; i < (int)seed["creepsPerWave"]; ++i)
+                        _SendAll(battle, 3104, _Unit(battle, (int)seed["creepRole"], (int)seed["creepPoint"] + team, team));
+            }
+            ++battle.Time;
+            server.After(1000, () => _Tick(server, battle));
+        }
+
+        private static void _SendAll(Battle battle, int msgId, JsonData body)
+        {
+            foreach (Session combat in battle.Combat) combat.Send(msgId, body);
+        }
+
+        private static Battle _BattleOf(Session session)
+        {
+            return session.Values.ContainsKey("battle") ? (Battle)session.Values["battle"] : null;
+        }
+
+        /// <summary>
+        /// A player's request goes as it is to all of the battle's players.
+        /// </summary>
+        private void _Relay(Session session, JsonData body, int notice)
+        {
+            Battle battle = _BattleOf(session);
+            if (battle != null && !battle.Over)
+                _SendAll(battle, notice, body);
+        }
+
+        /// <summary>
+        /// {actor (0)}: the player proposes to surrender; his team is told with the vote's time, and his vote counts.
+        /// </summary>
+        private void _OnPropose(Session session, JsonData body)
+        {
+            Battle battle = _BattleOf(session);
+            if (battle == null || battle.Over)
+                return;
+            JsonData rsp = World.NewObject();
+            rsp["actor"] = (int)session.Values["hero"];
+            rsp["cd"] = session.Server.World.Section("battle")["voteSeconds"];
+            _SendAll(battle, 3111, rsp);
+            _Vote(session, battle, true);
+        }
+
+        /// <summary>
+        /// {actor (0), agree}: a vote on the surrender, told to all; once every player of the team agreed, it loses.
+        /// </summary>
+        private void _OnVote(Session session, JsonData body)
+        {
+            Battle battle = _BattleOf(session);
+            if (battle != null && !battle.Over)
+                _Vote(session, battle, (bool)body["agree"]);
+        }
+
+        private void _Vote(Session session, Battle battle, bool agree)
+        {
+            JsonData rsp = World.NewObject();
+            rsp["actor"] = (int)session.Values["hero"];
+            rsp["agree"] = agree;
+            _SendAll(battle, 3112, rsp);
+            if (agree)
+                battle.Agreed.Add((int)session.Values["hero"]);
+            int team = (int)session.Values["team"];
+            if (battle.Combat.TrueForAll(c => (int)c.Values["team"] != team || battle.Agreed.Contains((int)c.Values["hero"])))
+                _End(battle, team == 1 ? 2 : 1);
+        }
+
+        /// <summary>
+        /// {actor}: the base that actor names was destroyed (its team loses); actor 0: the player quits (his team loses).
+        /// </summary>
+        private void _OnQuit(Session session, JsonData body)
+        {
+            Battle battle = _BattleOf(session);
+            if (battle == null || battle.Over)
+                return;
+            int team;
+            if (!battle.UnitTeams.TryGetValue((int)body["actor"], out team))
+                team = (int)session.Values["team"];
+            _End(battle, team == 1 ? 2 : 1);
+        }
+
+        private static void _End(Battle battle, int win)
+        {
+            battle.Over = true;
+            JsonData end = World.NewObject();
+            end["win"] = win;
+            end["mvp"] = 0;
+            end["values"] = World.NewObject();
+            _SendAll(battle, 3113, end);
+        }
+    }
+}

@@ -1,0 +1,180 @@
+// The hall 1v1 online (jobs B20 → C1, C2): against the servers' stand-in as the start starts it, the account logs in,
+// the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
+// battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), and a move
+// of the player's hero goes to the combat server, whose relay moves it.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using LitJson;
+using cybeZo;
+using evvaRa.Charactor;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.AIObject;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using selneRo.RemoteScript.DataMgr;
+using UnityEngine;
+using Xunit;
+
+public class OnlineBattleJobTests : IDisposable
+{
+    GameServer.Server m_stand;
+
+    public OnlineBattleJobTests()
+    {
+        Engine.Reset();
+        Engine.DeltaTime = 0.1f;
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.EndBattle();
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        TSingleton<RemoteManager>.GetInstance().OffLine = false;
+        TSingleton<UserData>.Destory();
+        TSingleton<GameStateManager>.Destory();
+        // A fresh event hub with the listeners the program's managers put on it.
+        TSingleton<UILogicManager>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new PlayerUIManager.UIManager());
+        TSingleton<GameManager>.GetInstance().InitGame();
+    }
+
+    public void Dispose()
+    {
+        if (m_stand != null)
+            m_stand.Stop();
+        BvEventProcess.Instance.Dispose();
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        TestScene.EndBattle();
+        TSingleton<GameStateManager>.Destory();
+        TSingleton<UserData>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        TSingleton<UILogicManager>.Destory();
+        typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
+        Engine.Reset();
+    }
+
+    /// <summary>The state machine's and the connections' step each frame, as the hall scene takes them.</summary>
+    class HallFrame : MonoBehaviour
+    {
+        void FixedUpdate()
+        {
+            TSingleton<GameStateManager>.GetInstance().Update();
+            GameManager.GetInstance().FixedUpdate();
+            UIEventManager.Instance.Update(Time.time);
+        }
+    }
+
+    /// <summary>Frames, each leaving the servers' threads a moment to answer.</summary>
+    static bool RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); ++i)
+        {
+            Engine.Run(1);
+            Thread.Sleep(5);
+        }
+        return done();
+    }
+
+    static Transform Child(Transform parent, string path)
+    {
+        foreach (string name in path.Split('/'))
+        {
+            Transform next = parent.Find(name);
+            if (next == null)
+            {
+                next = new GameObject(name).transform;
+                next.parent = parent;
+            }
+            parent = next;
+        }
+        return parent;
+    }
+
+    static List<DynamicCharactor> Heroes(int team)
+    {
+        List<DynamicCharactor> list = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => a.TeamID == team && a.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO, list);
+        return list;
+    }
+
+    [Fact]
+    public void HallOneVsOneIsMatchedEnteredAndTheHerosMoveIsRelayed()
+    {
+        m_stand = GameServer.Server.Start();
+        new GameObject("Hall").AddComponent<HallFrame>();
+        RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
+        RemoteDataMgr data = TSingleton<RemoteDataMgr>.GetInstance();
+
+        // The account logs in at the publish server and on the game server it lists.
+        remote.ConnectPublishServer();
+        Assert.True(RunUntil(() => data.GetServerInfoByID(1) != null));
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, new stSelectServerParam { serverId = 1 });
+        Assert.True(RunUntil(() => data.CombatLoginSign != 0));
+        TSingleton<GameManager>.GetInstance().ReqUserData();
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charId != 0));
+
+        // The hall's match-wait button and mode page as the scene holds them; the 1v1 click.
+        GameObject button = new GameObject("MatchWaitButton");
+        button.SetActive(false);
+        Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
+        Child(button.transform, "Line/Time").gameObject.AddComponent<UILabel>();
+        Child(button.transform, "Bg/Cancel_Button");
+        button.AddComponent<MatchWaitButton>();
+        button.SetActive(true);
+        GameObject page = new GameObject("ModePanel1");
+        page.SetActive(false);
+        foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
+            Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
+        foreach (string b in new[] { "Center/Button_OprShow", "Center/Button_OprShow2", "Center/Button_Room", "TopRight/Button_Return" })
+            Child(page.transform, b);
+        page.AddComponent<XDataModePanel1>();
+        page.SetActive(true);
+        page.GetComponent<ModePanel1>().Show();
+        Engine.Run(2);
+        page.transform.Find("Center/Button_1v1").gameObject.SendMessage("OnClick");
+
+        // Matched, logged in on the combat server, the prepare list heard: the player is ready (the prepare
+        // panel's button), the battle begins and the client enters its level.
+        Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().CharacterInfoList.Count > 0));
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, null);
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(RunUntil(() => level.m_BattleStarted.Value));
+        Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.True(level.InCombatSever.Value);
+        Assert.NotNull(GameObject.FindGameObjectWithTag("GameController").GetComponent<GameStrategyPVP>());
+
+        // Both heroes: the player's, his active hero, on team 1; the robot's seat on team 2, driven by the AI here.
+        DynamicCharactor hero = DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
+        Assert.NotNull(hero);
+        Assert.Same(hero, BvEventProcess.Instance.CurActiveHero);
+        Assert.Single(Heroes(1));
+        Assert.Same(hero, Heroes(1)[0]);
+        DynamicCharactor robot = Assert.Single(Heroes(2));
+        Assert.NotNull(robot.GetController<ActorAI>());
+        Assert.Null(hero.GetController<ActorAI>());
+
+        // A tap on the ground (FreeMoveCameraController's action) goes to the combat server; its relay walks the hero.
+        List<int> relayed = new List<int>();
+        Action<JsonData> onRelay = d => relayed.Add((int)d["actor"]);
+        remote.RegisterHandler((int)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION, onRelay);
+        Vector3 from = hero.transform.position;
+        Vector3 to = from + new Vector3(0f, 0f, 5f);
+        ChangeActionArgs tap = TEventArgs<ChangeActionArgs>.AutoCreate();
+        tap.vDesPos = to;
+        tap.actionStatus = 0;
+        LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.ChangeAction, hero, tap);
+        Assert.True(RunUntil(() => Vector3.Distance(hero.transform.position, to) < 0.5f));
+        Assert.Contains(hero.InstanceID, relayed);
+        remote.UnregisterHandler((int)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION, onRelay);
+    }
+}

@@ -142,7 +142,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// <summary>
         /// The hero releases the skill: it stops to cast, pays the skill's cost, the skill's
         /// effects hit the enemies it reaches, and its cooldown starts as the combat server's
-        /// cooldown notice starts it. False when the hero can't release it now.
+        /// cooldown notice starts it. False when the hero can't release it now. A skill request
+        /// that comes back from the combat server is released here too.
         /// </summary>
         public static bool UseSkill(DynamicCharactor hero, int skillID, SkillParam param)
         {

@@ -15,6 +15,7 @@ public class Ui3Tests : IDisposable
     public Ui3Tests()
     {
         Engine.Reset();
+        Dispose(); // a panel opened by an earlier test may have made these
     }
 
     public void Dispose()

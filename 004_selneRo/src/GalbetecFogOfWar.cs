@@ -11,6 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 
 
 [ExecuteInEditMode]
@@ -193,6 +194,7 @@ public class GalbetecFogOfWar : MonoBehaviour
         cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CAMERA_ForceNear, _OnCameraNear);
         cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CAMERA_ForceFar, _OnCameraFar);
         cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CAMERA_LookAtActorChange, _OnLookAtActorChange);
+        cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.SPAWN_ACTOR, _OnActorSpawn);
         SwitchMode(false);
         _OnLookAtActorChange(null, null);
 
@@ -204,6 +206,7 @@ public class GalbetecFogOfWar : MonoBehaviour
         cybeZo.TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.CAMERA_ForceNear, _OnCameraNear);
         cybeZo.TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.CAMERA_ForceFar, _OnCameraFar);
         cybeZo.TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.CAMERA_LookAtActorChange, _OnLookAtActorChange);
+        cybeZo.TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.SPAWN_ACTOR, _OnActorSpawn);
         if (UseMultiThread && (m_pixelThread != null))
         {
             StopThread();
@@ -452,6 +455,28 @@ public class GalbetecFogOfWar : MonoBehaviour
     {
         bool bInverse = cybeZo.TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID == 2;
         SetInverse(bInverse);
+    }
+
+    /// <summary>
+    /// A spawned unit becomes a fog client: its own team's units light the fog with their FogRange,
+    /// the others are hidden while out of that light.
+    /// </summary>
+    void _OnActorSpawn(object sender, EventArgs e)
+    {
+        DynamicCharactor actor = sender as DynamicCharactor;
+        if (actor == null || actor.gameObject == null || actor.staticData == null)
+        {
+            return;
+        }
+        if (actor.gameObject.GetComponent<GalbetecFowClient>() == null)
+        {
+            actor.gameObject.AddComponent<GalbetecFowClient>();
+        }
+        FogClientParam param = new FogClientParam();
+        param.Actor = actor;
+        param.Radius = actor.staticData.FogRange;
+        param.Player = LevelInfoManager.IsFriend(actor.TeamID, cybeZo.TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID);
+        actor.gameObject.SendMessage("InitFog", param);
     }
 
     IEnumerator DlayNear(float t)

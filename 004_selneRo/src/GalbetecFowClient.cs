@@ -88,7 +88,12 @@ public class GalbetecFowClient : MonoBehaviour
 
         if (ClientType == EFowClientType.Enemy)
         {
+            bool wasVisible = m_isVisible;
             m_isVisible = GalbetecFogOfWar.GetInstance().CheckVisibleUseFrame(this);
+            if (m_isVisible != wasVisible)
+            {
+                SendMessage(selneRo.Project.Assets.Scripts.DataManager.GlobalDefine.GAME_DELEGATE_PLAYER_VISIBLE, m_isVisible, SendMessageOptions.DontRequireReceiver);
+            }
             if (m_actor != null)
             {
                 if (!m_isVisible)

@@ -1275,6 +1275,8 @@ public class MiniMap_3v3 : BaseBattleMap
         DynamicCharactor actor = raiser as DynamicCharactor;
         if (!CharactorHelper.IsValid(actor))
             return;
+        if (actor.TeamID == LevelInfoManager.Instance.PlayerTeamID)
+            ChangeActiveHero(actor.InstanceID);
 
         // Already tracked actors are ignored, so each gets one entry and one icon.
         if (mTempListActor.Contains(actor)) return;

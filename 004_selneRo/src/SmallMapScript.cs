@@ -54,10 +54,18 @@ public class SmallMapScript : MonoBehaviour {
 
         LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.UNIT_DAMAGE, _Damage);
         LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.UNIT_DEAD, _OnActorDead);
+        LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.SPAWN_ACTOR, _OnActorSpawn);
 
         BvEventProcess.Instance.onPlayerHeroActive += OnActiveHero;
 	}
     public void AddHeroInfo(DynamicCharactor role) {
+    }
+
+    void _OnActorSpawn(object sender, EventArgs param) {
+        DynamicCharactor role = sender as DynamicCharactor;
+        if (role != null && role.staticData != null && role.staticData.RoleType == EACTORROLETYPE.HERO) {
+            AddHeroInfo(role);
+        }
     }
     
     void Update() {

@@ -82,7 +82,8 @@ namespace UnityEngine
         public static int graphicsPixelFillrate { get { return -1; } }
         public static int graphicsShaderLevel { get { return 30; } }
         public static bool graphicsMultiThreaded { get { return false; } }
-        public static bool supportsImageEffects { get { return false; } }
+        /// <summary>True: an image effect (the fog of war) runs its logic; nothing is drawn here.</summary>
+        public static bool supportsImageEffects { get { return true; } }
         public static bool supportsRenderTextures { get { return false; } }
         public static bool supportsShadows { get { return false; } }
         public static bool supportsVibration { get { return false; } }

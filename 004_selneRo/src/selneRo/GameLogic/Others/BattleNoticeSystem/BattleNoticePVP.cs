@@ -4,13 +4,15 @@ using cybeZo;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.GameLogic.Others.BattleNoticeSystem
 {
     /// <summary>
     /// Turns the deaths of a PVP battle into notices: first blood, kill streaks (3 spree, 4
     /// dominating, 5 unstoppable, 6 godlike, 7 and more holy shit), quick double kills, ending a
-    /// streak (shut down) and destroyed buildings.
+    /// streak (shut down) and destroyed buildings; and the boss's birth and death.
     /// </summary>
     public class BattleNoticePVP : TSingleton<BattleNoticePVP>, IDisposable
     {
@@ -27,6 +29,24 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
                 return;
             m_bInit = true;
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_DEAD, OnActorDead);
+            TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.SPAWN_ACTOR, OnActorSpawn);
+        }
+
+        /// <summary>
+        /// The boss's birth is announced by the boss banner and marked on the minimap.
+        /// </summary>
+        private void OnActorSpawn(object sender, EventArgs e)
+        {
+            DynamicCharactor actor = sender as DynamicCharactor;
+            if (actor != null && _IsGodBoss(actor.InstanceID))
+            {
+                BattleNoticeContent content = new BattleNoticeContent();
+                content.type = BattleNoticeDefine.TypeDefine.System;
+                content.defineID = BattleNoticeDefine.DefineID.GodBossBorn;
+                content.defendID = actor.InstanceID;
+                TSingleton<BattleNoticeMgr>.GetInstance().AddNotice(content);
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.God_Dragon_Birth, actor);
+            }
         }
 
         private void OnActorDead(object sender, EventArgs e)
@@ -51,6 +71,14 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
                 content.type = BattleNoticeDefine.TypeDefine.Build;
                 content.noticeID = (int)BattleNoticeDefine.NoticeID.TowerDestroy;
                 mgr.AddNotice(content);
+                return content;
+            }
+            if (_IsGodBoss(args.iDeadActorID))
+            {
+                content.type = BattleNoticeDefine.TypeDefine.System;
+                content.defineID = BattleNoticeDefine.DefineID.GodBossDead;
+                mgr.AddNotice(content);
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.God_Dragon_Damage, content);
                 return content;
             }
             if (!_IsHero(args.iDeadActorID))
@@ -101,10 +129,19 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             return actor != null && actor.staticData != null && actor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO;
         }
 
+        private static bool _IsGodBoss(int instanceID)
+        {
+            DynamicCharactor actor = DynamicCharactorMgr.GetInstance().FindCharactor(instanceID);
+            return actor != null && actor.staticData != null && actor.staticData.RoleID == GlobalDefine.GodDragonRoleID;
+        }
+
         public void Dispose()
         {
             if (m_bInit)
+            {
                 TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ACTOR_DEAD, OnActorDead);
+                TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.SPAWN_ACTOR, OnActorSpawn);
+            }
             m_bInit = false;
             m_bFirstBlood = false;
             m_Streaks.Clear();

@@ -194,7 +194,6 @@ public class GalbetecFogOfWar : MonoBehaviour
         cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CAMERA_ForceNear, _OnCameraNear);
         cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CAMERA_ForceFar, _OnCameraFar);
         cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.CAMERA_LookAtActorChange, _OnLookAtActorChange);
-        cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.SPAWN_ACTOR, _OnActorSpawn);
         SwitchMode(false);
         _OnLookAtActorChange(null, null);
 
@@ -354,6 +353,7 @@ public class GalbetecFogOfWar : MonoBehaviour
     {
         XDataGalbetecFogOfWar baseType = GetComponent<XDataGalbetecFogOfWar>();
         Init(baseType);
+        cybeZo.TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.SPAWN_ACTOR, _OnActorSpawn);
     }
 
     private void OnEnable()

@@ -68,9 +68,10 @@ public class HPRoot : MonoBehaviour
             actor.gameObject.AddComponent<GameDelegate>();
         }
         DamageHUDText hud = bar.GetComponentInChildren<DamageHUDText>(true);
-        if (hud != null)
+        Transform head = actor.findUserTransform("Dummy_Head_0");
+        if (hud != null && head != null)
         {
-            hud.SendMessage(GlobalDefine.GAME_DELEGATE_HUDTARGET, actor.findUserTransform("Dummy_Head_0"), SendMessageOptions.DontRequireReceiver);
+            hud.SendMessage(GlobalDefine.GAME_DELEGATE_HUDTARGET, head, SendMessageOptions.DontRequireReceiver);
         }
         bar.GetComponent<HPPanel>().Init(actor);
     }
@@ -92,7 +93,7 @@ public class HPRoot : MonoBehaviour
     {
         DamageInfo info = e as DamageInfo;
         DynamicCharactor defender = info == null ? null : DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID);
-        DamageHUDText hud = (defender == null || defender.gameObject == null) ? null : defender.gameObject.GetComponentInChildren<DamageHUDText>();
+        DamageHUDText hud = (defender == null || defender.gameObject == null) ? null : defender.gameObject.GetComponentInChildren<DamageHUDText>(true);
         if (hud == null)
         {
             return;

@@ -376,7 +376,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public void OnDead(DeadEventArgs args, int reliveSeconds)
         {
             Alive.Value = false;
-            IsReliving = reliveSeconds > 0;
             m_ReliveTimer = reliveSeconds;
             ReliveCD.Value = reliveSeconds;
             ChangeCurrentEnemy(null, false, false);
@@ -468,7 +467,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                     m_SkillModels[i].Update(fElapseTime);
             }
             TSingleton<selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action.CharactorBuffActionMgr>.GetInstance().Update(InstanceID, fElapseTime);
-            if (IsReliving && m_ReliveTimer > 0f)
+            if (!Alive.Value && m_ReliveTimer > 0f)
             {
                 m_ReliveTimer -= fElapseTime;
                 ReliveCD.Value = Mathf.Max(0, Mathf.CeilToInt(m_ReliveTimer));

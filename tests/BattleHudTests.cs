@@ -114,7 +114,7 @@ public class BattleHudTests : IDisposable
     }
 
     // C7: each spawned unit gets the bar of its role type, bound to it; the bar follows its life; a
-    // recycled unit's bar is reset for the pool.
+    // recycled unit's bar is reset and serves the next unit.
     [Fact]
     public void SpawnedUnits_GetTheBarOfTheirRole_WhichFollowsTheirLife()
     {
@@ -135,7 +135,12 @@ public class BattleHudTests : IDisposable
 
         DynamicCharactorMgr.GetInstance().RecycleCharactor(creep);
         Assert.Null(creepBar.m_actor);
-        Assert.Null(creepBar.transform.parent);
+        Assert.False(creepBar.gameObject.activeSelf);
+
+        DynamicCharactor next = CharactorHelper.AddRole(CREEP, 0, 0, 2);
+        Assert.Same(creepBar, BarOf(next));
+        Assert.Same(next, creepBar.m_actor);
+        Assert.Equal(1f, creepBar.m_HPSlider.value);
     }
 
     // C7: a hit floats its damage over the defender, not over the attacker.

@@ -10,7 +10,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 /// Root of the battle's HP bars: the bar prefabs for heroes, soldiers and other units, and
 /// whether the bars are drawn grey (copied into every bar widget as it is set up). Each unit that
 /// spawns gets the bar of its role type as a child, the bar's damage text follows its head and
-/// shows each hit it takes; a recycled unit's bar is reset for the pool.
+/// shows each hit it takes; a recycled unit's bar is reset and kept here for the next unit.
 /// </summary>
 public class HPRoot : MonoBehaviour
 {
@@ -62,7 +62,9 @@ public class HPRoot : MonoBehaviour
         {
             return;
         }
-        GameObject bar = NGUITools.AddChild(actor.gameObject, prefab);
+        Transform pooled = transform.Find(prefab.name + "(Clone)");
+        GameObject bar = pooled != null ? pooled.gameObject : NGUITools.AddChild(actor.gameObject, prefab);
+        bar.transform.parent = actor.transform;
         if (actor.gameObject.GetComponent<GameDelegate>() == null)
         {
             actor.gameObject.AddComponent<GameDelegate>();
@@ -83,6 +85,7 @@ public class HPRoot : MonoBehaviour
         if (bar != null)
         {
             bar.ResetPanel();
+            bar.transform.parent = transform;
         }
     }
 

@@ -8,8 +8,7 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
 {
     /// <summary>
     /// The queue of battle notices: added notices wait in order and the notice panel takes them one
-    /// by one; the panel is told when one arrives, and a defined notice (the boss's birth or death)
-    /// is shown by its banner too.
+    /// by one; the panel is told when one arrives.
     /// </summary>
     public class BattleNoticeMgr : TSingleton<BattleNoticeMgr>, System.IDisposable
     {
@@ -21,8 +20,6 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
                 return;
             m_Notices.Enqueue(content);
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOFITY_BATTLENOTICE, content);
-            if (content.defineID > 0)
-                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.BATTLE_SHOW_NOTICE, content);
         }
 
         public BattleNoticeContent GetNotice()

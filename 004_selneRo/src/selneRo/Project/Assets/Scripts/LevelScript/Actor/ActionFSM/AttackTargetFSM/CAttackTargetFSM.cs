@@ -3,8 +3,11 @@ using UnityEngine;
 using cybeZo;
 using cybeZo.TFSM;
 using evvaRa.Charactor;
+using evvaRa.Skill;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteController.FSMController;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 
@@ -33,6 +36,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         private bool m_bAttack = false;
         private float m_AttackCD = 0f;
         private float m_SkillTime = 0f;
+        private int m_SkillID = 0;
 
         public CAttackTargetFSM()
         {
@@ -100,15 +104,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
 
         /// <summary>
         /// The unit casts a skill: it stops and stays in the skill state for the skill's channel
-        /// time. False while another cast is not over.
+        /// time (a channel is raised as START_SKILL_CHANNEL; the cast's end as
+        /// USING_SKILL_SUCCESS_END). False while another cast is not over.
         /// </summary>
-        public bool CastSkill(float channelTime)
+        public bool CastSkill(HeroSkillModel model)
         {
             if (CurrentState == (int)EAttackActState.eAAS_SKILL && !CheckForceInterrupt())
                 return false;
             if (!_ChangeState((int)EAttackActState.eAAS_SKILL, true, true))
                 return false;
-            m_SkillTime = Mathf.Max(SKILL_MIN_TIME, channelTime);
+            m_SkillID = model.ID;
+            m_SkillTime = Mathf.Max(SKILL_MIN_TIME, model.ChannelTime);
+            if (model.ChannelTime > 0f && model.LevelModel != null)
+            {
+                ChannelSkillParam channel = TEventArgs<ChannelSkillParam>.AutoCreate();
+                channel.SkillChannelType = (int)model.LevelModel.ChantType;
+                channel.SkillIndex = model.index;
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.START_SKILL_CHANNEL, Context, channel);
+            }
             return true;
         }
 
@@ -207,13 +220,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         }
 
         /// <summary>
-        /// Seconds between two normal attacks: the attack speed counts attacks per 100 seconds.
+        /// The level of the unit's normal attack skill (its cooldown and effects), or null.
+        /// </summary>
+        private SkillLevel _AttackSkill()
+        {
+            return Context.staticData != null ? TSingleton<SkillDataManager>.GetInstance().GetSkillLevelModel(Context.staticData.AttackSkillID, 1) : null;
+        }
+
+        /// <summary>
+        /// Seconds between two normal attacks: the attack skill's cooldown (1 s without one) at the
+        /// attack speed, a percent of that rate.
         /// </summary>
         private float _AttackInterval()
         {
             int v;
             Context.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ATK_SPEED, out v);
-            return v > 0 ? 100f / v : 1f;
+            SkillLevel skill = _AttackSkill();
+            float cd = skill != null && skill.CDTime > 0 ? skill.CDTime / 1000f : 1f;
+            return v > 0 ? cd * 100f / v : cd;
         }
 
         private void _Stop()
@@ -258,14 +282,11 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         }
 
         /// <summary>
-        /// The normal attack's hit: the attack power, lessened by the target's armor.
+        /// The normal attack's hit, with the damage of the attack skill's effects.
         /// </summary>
         private void _Hit(DynamicCharactor target)
         {
-            int ad, armor;
-            Context.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_AD, out ad);
-            target.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR, out armor);
-            target.OnDamage(Context, Mathf.Max(1, ad * 100 / (100 + Mathf.Max(0, armor))), default(EDamageSourceType));
+            target.OnDamage(Context, UseHeroSkillHelper.SkillDamage(Context, _AttackSkill(), target), default(EDamageSourceType));
         }
 
         /// <summary>
@@ -415,8 +436,13 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             public override int Update(float fElapseTime)
             {
                 m_Time += fElapseTime;
-                if (m_Time >= m_fsm.m_SkillTime)
-                    m_fsm._ChangeState(m_fsm.m_bAttack ? (int)EAttackActState.eAAS_ATTACK : (int)EAttackActState.eAAS_IDLE, true, false);
+                if (m_Time < m_fsm.m_SkillTime)
+                    return 0;
+                CAttackTargetFSM f = m_fsm;
+                f._ChangeState(f.m_bAttack ? (int)EAttackActState.eAAS_ATTACK : (int)EAttackActState.eAAS_IDLE, true, false);
+                UseSkillSuccessArgs end = TEventArgs<UseSkillSuccessArgs>.AutoCreate();
+                end.SkillID = f.m_SkillID;
+                TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.USING_SKILL_SUCCESS_END, f.Context, end);
                 return 0;
             }
         }

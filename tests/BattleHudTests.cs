@@ -1,12 +1,12 @@
-// The battle HUD (C7 HP bars and damage, C9 fog of war, C10 notices) on units made as the level makes them
-// (CharactorHelper.AddRole), hit and killed as the unit layer does it (DynamicCharactor.OnDamage).
+// The battle HUD (C7 HP bars and damage, C9 fog of war, C10 notices) in the 1v1 map's scene (Map1: the bars' root,
+// the fog), on units of the unit data made as the level makes them (CharactorHelper.AddRole), each with a head dummy
+// on its model, hit and killed as the unit layer does it (DynamicCharactor.OnDamage).
 using System;
-using System.Collections.Generic;
-using System.Reflection;
 using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
 using evvaRa.Charactor;
 using selneRo.GameLogic.Others.BattleNoticeSystem;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -16,26 +16,21 @@ using Xunit;
 
 public class BattleHudTests : IDisposable
 {
-    const int HERO = 101, CREEP = 31001, BOSS = 46030;
+    const int HERO = 101, CREEP = 31001, BOSS = GlobalDefine.GodDragonRoleID;
 
     public BattleHudTests()
     {
         Engine.Reset();
-        GameObject camera = new GameObject("Main Camera");
-        camera.AddComponent<Camera>().tag = "MainCamera";
-        camera.transform.position = new Vector3(0f, 0f, -10f);
+        TestScene.CodeUpdateManager();
+        Application.LoadLevel("Map1");
+        Camera.main.transform.position = new Vector3(0f, 0f, -10f);
         GameObject model = new GameObject("UnitModel");
         Child(model, "Dummy_Head_0");
         foreach (int id in new[] { HERO, CREEP, BOSS })
         {
             TSingleton<GameObjectCacheMgr>.GetInstance().SetObject("Model/" + id, model);
+            TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(id).Model = "Model/" + id;
         }
-        var datas = new Dictionary<int, DynamicCharactor.DynamicCharactorData>();
-        datas[HERO] = Role(HERO, CharactorDataDefine.EACTORROLETYPE.EROLE_HERO);
-        datas[CREEP] = Role(CREEP, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER);
-        datas[BOSS] = Role(BOSS, CharactorDataDefine.EACTORROLETYPE.EROLE_BOSS);
-        typeof(DynamicCharactorDataMgr).GetField("m_Datas", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(TSingleton<DynamicCharactorDataMgr>.GetInstance(), datas);
         CharactorHelper.RestActorCreator();
     }
 
@@ -46,19 +41,10 @@ public class BattleHudTests : IDisposable
         TSingleton<DynamicCharactorDataMgr>.Destory();
         TSingleton<SceneMgr>.Destory();
         TSingleton<GameObjectCacheMgr>.Destory();
+        BvEventProcess.Instance.Dispose();
         TestScene.EndBattle();
-    }
-
-    static DynamicCharactor.DynamicCharactorData Role(int id, CharactorDataDefine.EACTORROLETYPE type)
-    {
-        var data = new DynamicCharactor.DynamicCharactorData(id);
-        data.RoleType = type;
-        data.Model = "Model/" + id;
-        data.FogRange = 5;
-        data.AddProperties(CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 1000);
-        data.AddProperties(CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
-        data.AddProperties(CharactorDataDefine.EACTORDATA.HERO_CURR_DEATH_TIME, 5);
-        return data;
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        Engine.Reset();
     }
 
     static GameObject Child(GameObject root, string path)
@@ -77,37 +63,6 @@ public class BattleHudTests : IDisposable
         return t.gameObject;
     }
 
-    /// <summary>A bar prefab as HPRoot holds it: sliders, name and level labels, and its damage text.</summary>
-    static GameObject Bar(string name)
-    {
-        GameObject bar = new GameObject(name);
-        bar.SetActive(false);
-        bar.AddComponent<HPPanel>();
-        bar.AddComponent<HPFollowTarget>();
-        foreach (string slider in new[] { "HPSlider", "MPSlider" })
-        {
-            Child(bar, "Root/HP_state1/" + slider).AddComponent<UISlider>().foregroundWidget
-                = Child(bar, "Root/HP_state1/" + slider + "/Fore").AddComponent<UISprite>();
-        }
-        foreach (string label in new[] { "Root/HP_state1/Name", "Root/HP_state1/Level", "Root/HP_state2/Name", "Root/HP_state2/Level" })
-        {
-            Child(bar, label).AddComponent<UILabel>();
-        }
-        DamageHUDText hud = Child(bar, "HUDText").AddComponent<DamageHUDText>();
-        hud.fontSize = 20;
-        hud.font = new UIFont[1];
-        return bar;
-    }
-
-    static HPRoot HudRoot()
-    {
-        HPRoot root = new GameObject("HPRoot").AddComponent<HPRoot>();
-        root.heroGo = Bar("HeroBar");
-        root.soliderGo = Bar("SoldierBar");
-        root.otherGo = Bar("OtherBar");
-        return root;
-    }
-
     static HPPanel BarOf(DynamicCharactor unit)
     {
         return unit.gameObject.GetComponentInChildren<HPPanel>(true);
@@ -118,19 +73,18 @@ public class BattleHudTests : IDisposable
     [Fact]
     public void SpawnedUnits_GetTheBarOfTheirRole_WhichFollowsTheirLife()
     {
-        HudRoot();
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 0, 0, 2);
 
         HPPanel heroBar = BarOf(hero);
         HPPanel creepBar = BarOf(creep);
-        Assert.StartsWith("HeroBar", heroBar.name);
-        Assert.StartsWith("SoldierBar", creepBar.name);
+        Assert.StartsWith("HeroHPBar", heroBar.name);
+        Assert.StartsWith("SoliderHPBar", creepBar.name);
         Assert.Same(creep, creepBar.m_actor);
         Assert.NotNull(hero.gameObject.GetComponent<GameDelegate>());
         Assert.Equal(1f, creepBar.m_HPSlider.value);
 
-        creep.OnDamage(hero, 250, default(EDamageSourceType));
+        creep.OnDamage(hero, 100, default(EDamageSourceType));
         Assert.Equal(0.75f, creepBar.m_HPSlider.value, 3);
 
         DynamicCharactorMgr.GetInstance().RecycleCharactor(creep);
@@ -147,7 +101,6 @@ public class BattleHudTests : IDisposable
     [Fact]
     public void AHit_FloatsItsDamageOverTheDefender()
     {
-        HudRoot();
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 0, 0, 2);
         Engine.Frame();
@@ -160,26 +113,6 @@ public class BattleHudTests : IDisposable
         Assert.False(hero.gameObject.GetComponentInChildren<DamageHUDText>(true).isVisible);
     }
 
-    /// <summary>The fog of war as the battle scene holds it: a 64x64 area about the origin and its mesh.</summary>
-    static void Fog()
-    {
-        GameObject mesh = new GameObject("FogMesh");
-        mesh.AddComponent<MeshFilter>();
-        mesh.AddComponent<MeshRenderer>();
-        mesh.AddComponent<FogMesh>();
-        GameObject area = new GameObject("FogArea");
-        BoxCollider box = area.AddComponent<BoxCollider>();
-        box.size = new Vector3(64f, 1f, 64f);
-        GameObject fog = new GameObject("FogOfWar");
-        fog.SetActive(false);
-        XDataGalbetecFogOfWar data = fog.AddComponent<XDataGalbetecFogOfWar>();
-        data.AreaBox = box;
-        data.shader = Shader.Find("FogOfWar");
-        data.UseMultiThread = false;
-        fog.AddComponent<GalbetecFogOfWar>();
-        fog.SetActive(true);
-    }
-
     static void Place(DynamicCharactor unit, Vector3 pos)
     {
         unit.transform.position = pos;
@@ -190,7 +123,6 @@ public class BattleHudTests : IDisposable
     [Fact]
     public void AnEnemyOutOfSight_IsHiddenByTheFog_AndShownWhenNear()
     {
-        Fog();
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
         DynamicCharactor enemy = CharactorHelper.AddRole(HERO, 0, 0, 2);
         Place(hero, Vector3.zero);
@@ -218,11 +150,11 @@ public class BattleHudTests : IDisposable
         Engine.Frame();
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
         DynamicCharactor enemy = CharactorHelper.AddRole(HERO, 0, 0, 2);
-        TSingleton<LevelInfoManager>.GetInstance().SetTeamActiveHeroID(1, hero.InstanceID);
+        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(TSingleton<UserData>.GetInstance().charId, hero.InstanceID);
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_START, null, null);
         Assert.False(timer.activeSelf);
 
-        hero.OnDamage(enemy, 1000, default(EDamageSourceType));
+        hero.OnDamage(enemy, 2000, default(EDamageSourceType));
 
         BattleNoticeContent notice = TSingleton<BattleNoticeMgr>.GetInstance().GetNotice();
         Assert.Equal((int)BattleNoticeDefine.NoticeID.FirstBlood, notice.noticeID);
@@ -249,7 +181,7 @@ public class BattleHudTests : IDisposable
         Assert.Equal(BattleNoticeDefine.DefineID.GodBossBorn, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().defineID);
 
         banner.SetActive(false);
-        boss.OnDamage(hero, 1000, default(EDamageSourceType));
+        boss.OnDamage(hero, 8000, default(EDamageSourceType));
         Assert.True(banner.activeSelf);
         Assert.Equal(BattleNoticeDefine.DefineID.GodBossDead, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().defineID);
     }

@@ -26,6 +26,7 @@ public class BattleHudTests : IDisposable
         Camera.main.transform.position = new Vector3(0f, 0f, -10f);
         GameObject model = new GameObject("UnitModel");
         Child(model, "Dummy_Head_0");
+        model.AddComponent<FS_ShadowSimple>();
         foreach (int id in new[] { HERO, CREEP, BOSS })
         {
             TSingleton<GameObjectCacheMgr>.GetInstance().SetObject("Model/" + id, model);
@@ -119,7 +120,8 @@ public class BattleHudTests : IDisposable
         unit.SetLogicPosition(pos);
     }
 
-    // C9: an enemy out of the own units' sight is hidden, and shown again when it comes near.
+    // C9: an enemy out of the own units' sight is hidden (its renderer and, through GameDelegate, its shadow), and
+    // shown again when it comes near.
     [Fact]
     public void AnEnemyOutOfSight_IsHiddenByTheFog_AndShownWhenNear()
     {
@@ -131,12 +133,14 @@ public class BattleHudTests : IDisposable
         Engine.Run(40);
         Assert.False(enemy.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
         Assert.False(enemy.mEnableRenderer.Value);
+        Assert.False(enemy.gameObject.GetComponent<FS_ShadowSimple>().enabled);
         Assert.True(hero.mEnableRenderer.Value);
 
         Place(enemy, new Vector3(2f, 0f, 3f));
         Engine.Run(40);
         Assert.True(enemy.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
         Assert.True(enemy.mEnableRenderer.Value);
+        Assert.True(enemy.gameObject.GetComponent<FS_ShadowSimple>().enabled);
     }
 
     // C10: the own hero's death is announced (first blood for its killer) and its revive countdown shows.

@@ -20,6 +20,7 @@ public class BattleHudTests : IDisposable
 
     public BattleHudTests()
     {
+        TestScene.EndBattle();
         Engine.Reset();
         TestScene.CodeUpdateManager();
         Application.LoadLevel("Map1");

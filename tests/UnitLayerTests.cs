@@ -1,5 +1,5 @@
 // Tests of the client's unit layer: units made as the tutorial and the test panels make them
-// (CharactorHelper.AddRole in a level entered with ChangeCurrentLevel and GameStrategyPVE), driven by
+// (CharactorHelper.AddRole in a level entered with ChangeCurrentLevel and GameStrategyPVP), driven by
 // the first commit's entry points (the joystick's events, NormalAttackButton's click,
 // UseHeroSkillHelper.RequestUseSkill) and the engine's frames.
 using System;
@@ -36,7 +36,7 @@ public class UnitLayerTests : IDisposable
         _Point(3, new Vector3(-10f, 0f, 0f));
         _Point(4, new Vector3(20f, 0f, 0f));
         Assert.True(TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(1, m_Controller));
-        m_Controller.AddComponent<GameStrategyPVE>();
+        m_Controller.AddComponent<GameStrategyPVP>();
         CharactorHelper.RestActorCreator();
     }
 
@@ -94,6 +94,22 @@ public class UnitLayerTests : IDisposable
         float x = hero.transform.position.x;
         Engine.Run(5);
         Assert.Equal(x, hero.transform.position.x);
+    }
+
+    [Fact]
+    public void GroundTap_WalksTheHeroToThePointAndStopsThere()
+    {
+        DynamicCharactor hero = _PlayerHero();
+        Vector3 point = new Vector3(0f, 0f, 2f);
+        ChangeActionArgs tap = TEventArgs<ChangeActionArgs>.AutoCreate();
+        tap.vDesPos = point;
+        tap.operationt_changesource = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.OperationTypeSource.FreeScreenClick;
+        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ChangeAction, hero, tap);
+        Engine.Run(12);
+        Assert.True(Vector3.Distance(hero.transform.position, point) < 0.45f);
+        Vector3 stop = hero.transform.position;
+        Engine.Run(3);
+        Assert.Equal(stop, hero.transform.position);
     }
 
     [Fact]

@@ -63,6 +63,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_CANCEL_MATCH = 1803,
             RSP_CANCEL_MATCH = 1804,
             RSP_MATCH_WAIT = 1805,
+            REQ_EXIT_GROUP_MATCH = 1806,
+            RSP_EXIT_GROUP_MATCH = 1807,
             REQ_AFREECA_INFO = 1201,
             RSP_AFREECA_INFO = 1202,
             RSP_AFREECA_GIVE_CHOCOLATE = 1204,
@@ -71,6 +73,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_COMBAT_HEART = 2003,
             RSP_COMBAT_HEART = 2004,
             REQ_LOGIN_COMBAT = 2011,
+            REQ_COMBAT_ACTION = 3014,
+            NOTIFY_COMBAT_ACTION = 3118,
         }
 
         private const int CONNECT_TIMEOUT_MS = 5000;

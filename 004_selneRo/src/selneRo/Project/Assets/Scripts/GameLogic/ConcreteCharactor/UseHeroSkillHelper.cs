@@ -1,5 +1,11 @@
+using System.Collections.Generic;
+using System.Xml;
 using UnityEngine;
 using LitJson;
+using evvaRa.SkillEffect;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using cybeZo;
 using evvaRa.Charactor;
 using evvaRa.Skill;
@@ -9,7 +15,8 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {
     /// <summary>
-    /// Checks whether a hero can release a skill now and sends skill requests to the combat server.
+    /// Checks whether a hero can release a skill now and sends skill requests to the combat server;
+    /// with none to send them to, the skill goes off here (UseSkill).
     /// </summary>
     public static class UseHeroSkillHelper
     {
@@ -98,7 +105,168 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 }
                 body["targets"] = targets;
             }
-            return CombatStrategy.Send(CombatStrategy.CombatMsg.UseSkill, body);
+            if (CombatStrategy.Send(CombatStrategy.CombatMsg.UseSkill, body))
+                return true;
+            return param != null && UseSkill(param.raiser, skillID, param);
+        }
+
+        private static Dictionary<int, SkillEffectData> s_Effects = null;
+
+        /// <summary>
+        /// A skill effect from configs/SkillEffectData, read on first use; null when unknown.
+        /// </summary>
+        private static SkillEffectData _Effect(int effectID)
+        {
+            if (s_Effects == null)
+            {
+                s_Effects = new Dictionary<int, SkillEffectData>();
+                System.IO.MemoryStream stream = FS.Loadconfigs_MemoryStream("configs/SkillEffectData");
+                if (stream != null)
+                {
+                    XmlDocument doc = new XmlDocument();
+                    doc.Load(stream);
+                    foreach (XmlNode node in doc.GetElementsByTagName("RECORD"))
+                    {
+                        // The record's ID is the constructor's: LoadFromXML reads all but it.
+                        XmlAttribute id = node.Attributes["ID"];
+                        SkillEffectData data = new SkillEffectData(id != null ? System.Convert.ToInt32(id.Value) : 0);
+                        if (id != null && data.LoadFromXML(node))
+                            s_Effects[data.ID] = data;
+                    }
+                }
+            }
+            SkillEffectData effect;
+            return s_Effects.TryGetValue(effectID, out effect) ? effect : null;
+        }
+
+        /// <summary>
+        /// The hero releases the skill: it stops to cast, pays the skill's cost, the skill's
+        /// effects hit the enemies it reaches, and its cooldown starts as the combat server's
+        /// cooldown notice starts it. False when the hero can't release it now.
+        /// </summary>
+        public static bool UseSkill(DynamicCharactor hero, int skillID, SkillParam param)
+        {
+            if (CheckCanUseSkill(skillID, hero, false, true) != UseSkillCheck.SUCCESS)
+                return false;
+            HeroSkillModel model = hero.GetSkillModelBySkillID(skillID);
+            CAttackTargetFSM fsm = hero.GetController<CAttackTargetFSM>();
+            if (fsm != null && !fsm.CastSkill(model))
+                return false;
+            int mp;
+            if (model.LevelModel != null && model.LevelModel.ConsumValue1 > 0
+                && hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MP, out mp))
+                hero.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MP, mp - model.LevelModel.ConsumValue1);
+            List<DynamicCharactor> targets = _Targets(hero, model, param);
+            for (int i = 0; i < targets.Count; ++i)
+                _Affect(hero, model.LevelModel, targets[i]);
+            if (model.LevelModel != null)
+            {
+                for (int i = 0; i < model.LevelModel.PositiveEffectCount; ++i)
+                    _AddBuff(hero, model.LevelModel, i, false);
+            }
+            JsonData cd = CombatStrategy.Body(hero);
+            cd["skill"] = skillID;
+            cd["cd"] = model.LevelModel != null ? model.LevelModel.CDTime : 0;
+            cybeZo.TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.SkillCD, cd);
+            return true;
+        }
+
+        /// <summary>
+        /// A skill aimed at a unit hits the hero's target. A direction skill hits the enemies along
+        /// the aimed direction (Skilltransform's) for its range (RangeParam1) and width (RangeParam2);
+        /// an area skill those within its range around the aimed point (Skilltransform's); an
+        /// instant skill those around the hero.
+        /// </summary>
+        private static List<DynamicCharactor> _Targets(DynamicCharactor hero, HeroSkillModel model, SkillParam param)
+        {
+            List<DynamicCharactor> list = new List<DynamicCharactor>();
+            SkillModel skill = model.Model;
+            if (skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TARGET)
+            {
+                if (SelectTargetHelper.CheckCanSetTargetToHero(hero, hero.CurrentEnemy))
+                    list.Add(hero.CurrentEnemy);
+                return list;
+            }
+            float range = skill.RangeParam1 > 0f ? skill.RangeParam1 : (model.LevelModel != null && model.LevelModel.MaxDistance > 0f ? model.LevelModel.MaxDistance : hero.staticData.AttackRange);
+            Vector3 from = hero.transform.position;
+            Vector3 dir = hero.Skilltransform != null ? hero.Skilltransform.rotation * Vector3.forward : hero.transform.forward;
+            dir.y = 0f;
+            bool line = skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_DIR || skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TUNNELDIR;
+            if (skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_AREA && hero.Skilltransform != null)
+                from = hero.Skilltransform.position;
+            float width = skill.RangeParam2 > 0f ? skill.RangeParam2 * 0.5f : 1f;
+            DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => SelectTargetHelper.CheckCanSetTargetToHero(hero, a)
+                && (line ? _InLine(from, dir.normalized, range, width + a.colliderRaidus, a.transform.position)
+                    : Vector3.Distance(a.transform.position, from) <= range + a.colliderRaidus), list);
+            return list;
+        }
+
+        private static bool _InLine(Vector3 from, Vector3 dir, float length, float width, Vector3 pos)
+        {
+            Vector3 d = pos - from;
+            d.y = 0f;
+            float along = Vector3.Dot(d, dir);
+            return along >= -width && along <= length + width && (d - dir * along).magnitude <= width;
+        }
+
+        /// <summary>
+        /// The skill's effects on one enemy: its damage, and its non-positive effects stay on the
+        /// enemy as buffs.
+        /// </summary>
+        private static void _Affect(DynamicCharactor hero, SkillLevel level, DynamicCharactor target)
+        {
+            for (int i = 0; level != null && i < level.DeActEffectCount; ++i)
+                _AddBuff(target, level, i, true);
+            target.OnDamage(hero, SkillDamage(hero, level, target), default(EDamageSourceType));
+        }
+
+        /// <summary>
+        /// The damage of a skill level (a normal attack's too) on the target: physical (AD) or
+        /// magic (AP) damage of Value1 plus Value2 percent of the attack power, lessened by armor
+        /// or magic defence; true damage of Value1. Without a damage effect it hits as the attack
+        /// power does; at least 1.
+        /// </summary>
+        public static int SkillDamage(DynamicCharactor hero, SkillLevel level, DynamicCharactor target)
+        {
+            int damage = -1;
+            for (int i = 0; level != null && i < level.SkillEffectCount; ++i)
+            {
+                int id;
+                level.GetSkillEffect(i, out id);
+                SkillEffectData effect = _Effect(id);
+                if (effect == null)
+                    continue;
+                if (effect.InstantType == SkillEffectDataDefine.EInstEffectType.EIET_AD)
+                    damage = Mathf.Max(0, damage) + _Damage(hero, target, effect, CharactorDataDefine.EACTORDATA.HERO_CURR_AD, CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR);
+                else if (effect.InstantType == SkillEffectDataDefine.EInstEffectType.EIET_AP)
+                    damage = Mathf.Max(0, damage) + _Damage(hero, target, effect, CharactorDataDefine.EACTORDATA.HERO_CURR_AP, CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK);
+                else if (effect.InstantType == SkillEffectDataDefine.EInstEffectType.EIET_REAL_DAMAGE)
+                    damage = Mathf.Max(0, damage) + effect.GetParam(0);
+            }
+            if (damage < 0)
+                damage = _Damage(hero, target, null, CharactorDataDefine.EACTORDATA.HERO_CURR_AD, CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR);
+            return Mathf.Max(1, damage);
+        }
+
+        private static int _Damage(DynamicCharactor hero, DynamicCharactor target, SkillEffectData effect, CharactorDataDefine.EACTORDATA power, CharactorDataDefine.EACTORDATA defence)
+        {
+            int attack, guard;
+            hero.DynamicData.GetValue((int)power, out attack);
+            target.DynamicData.GetValue((int)defence, out guard);
+            int raw = effect == null ? attack : effect.GetParam(0) + attack * effect.GetParam(1) / 100;
+            return raw * 100 / (100 + Mathf.Max(0, guard));
+        }
+
+        /// <summary>
+        /// A skill's state effect stays on the unit as a buff for the effect's time.
+        /// </summary>
+        private static void _AddBuff(DynamicCharactor actor, SkillLevel level, int index, bool bDeAct)
+        {
+            int id;
+            if (!(bDeAct ? level.GetDeActSkillEffect(index, out id) : level.GetPositiveSkillEffect(index, out id)) || id <= 0)
+                return;
+            SkillEffectData effect = _Effect(id);
+            cybeZo.TSingleton<CharactorBuffActionMgr>.GetInstance().AddBuff(actor.InstanceID, id, effect != null ? effect.ConsistTime : 0f);
         }
 
         public static bool RequestCancleSkill(DynamicCharactor hero, int skillID, bool bForce)
@@ -110,7 +278,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// Spends a skill point on the skill, when the hero has one.
+        /// Spends a skill point on the skill, when the hero has one; with no combat server to ask,
+        /// the skill goes up a level here (up to its highest).
         /// </summary>
         public static bool RequestLevelSkill(int skillID, DynamicCharactor hero)
         {
@@ -118,7 +287,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 return false;
             JsonData body = CombatStrategy.Body(hero);
             body["skill"] = skillID;
-            return CombatStrategy.Send(CombatStrategy.CombatMsg.LevelSkill, body);
+            if (CombatStrategy.Send(CombatStrategy.CombatMsg.LevelSkill, body))
+                return true;
+            HeroSkillModel model = hero.GetSkillModelBySkillID(skillID);
+            if (model == null || model.Model == null || (model.Model.MaxLevel > 0 && model.level.Value >= model.Model.MaxLevel))
+                return false;
+            hero.SkillPoint.Value = hero.SkillPoint.Value - 1;
+            model.level.Value = model.level.Value + 1;
+            model.SetSkill(skillID);
+            return true;
         }
 
         public static bool RequestUseSummonerEffect(int slot, int effectID, SkillParam param)

@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
+using LitJson;
 using cybeZo;
 using cybeZo.Unilua;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -10,6 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 {
@@ -76,6 +78,27 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         private Dictionary<int, TeamStatics> m_TeamStatics = new Dictionary<int, TeamStatics>();
         private Dictionary<int, PlayerStatics> m_PlayerStatics = new Dictionary<int, PlayerStatics>();
         private Dictionary<int, int> m_PlayerHeros = new Dictionary<int, int>();
+
+        /// <summary>
+        /// Hears the combat server announce a battle from the hall (BattleInit): the battle is entered.
+        /// </summary>
+        public LevelInfoManager()
+        {
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)CombatStrategy.CombatNotify.BattleInit, _OnBattleAnnounced);
+        }
+
+        /// <summary>
+        /// The combat server's battle begins while no level runs: its map is the one to load, its notices are kept for
+        /// the level, and InCombatSever turns true (the hall switches to the battle, which enters the level).
+        /// </summary>
+        private void _OnBattleAnnounced(JsonData init)
+        {
+            if (m_CurrentLevel == 1)
+                return;
+            TSingleton<CombatDataRemoteManager>.GetInstance().MapID = init.Keys.Contains("map") ? (int)init["map"] : 0;
+            TSingleton<CombatStrategy>.GetInstance().ListenBeforeLevel(init);
+            InCombatSever.Value = true;
+        }
 
         /// <summary>
         /// Units of one team are friends; every other team is an enemy.
@@ -228,6 +251,24 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             }
         }
 
+        /// <summary>
+        /// A player's hero entered the battle: it is bound to the player; the local player's hero becomes its team's
+        /// active hero, and the level hears it (ACTIVE_ACTOR_CHANGE, PvpPlayerCreated).
+        /// </summary>
+        public void OnPlayerHeroSpawn(int charId, DynamicCharactor hero)
+        {
+            BindPlayerHero(charId, hero.InstanceID);
+            if (charId != TSingleton<UserData>.GetInstance().charId)
+                return;
+            ActiveActorChangeArgs args = new ActiveActorChangeArgs();
+            args.TeamID = hero.TeamID;
+            args.ActorInstID = hero.InstanceID;
+            args.LastInstID = GetTeamActiveHeroID(hero.TeamID);
+            SetTeamActiveHeroID(hero.TeamID, hero.InstanceID);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTIVE_ACTOR_CHANGE, hero, args);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.PvpPlayerCreated, hero, null);
+        }
+
         public int GetPlayerHeroID(int charId)
         {
             int id;
@@ -336,6 +377,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_bObserverMode = false;
             videoRecordState = VideoRecordState.NONE;
             m_AllPlayersLoadingProgress.Clear();
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)CombatStrategy.CombatNotify.BattleInit, _OnBattleAnnounced);
         }
     }
 }

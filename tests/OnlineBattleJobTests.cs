@@ -38,6 +38,7 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<RemoteManager>.GetInstance().Dispose();
         TSingleton<RemoteManager>.GetInstance().OffLine = false;
         TSingleton<UserData>.Destory();
+        TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameStateManager>.Destory();
         // A fresh event hub with the listeners the program's managers put on it.
         TSingleton<UILogicManager>.Destory();

@@ -8,8 +8,9 @@ namespace GameServer
     /// <summary>
     /// Match request (1801 → 1805 at once, 1802 when the match is found), cancel (1803 → 1804), the 2v2 group exit
     /// (1806 → 1807); on the combat server: time (2001 → 2002), heartbeat (2003 → 2004), login (2011, then the prepare
-    /// list 2101), ready (2102 → 2102 to the match, 2103 once all are ready). Seed section "match": {waitTime (s, the
-    /// estimate told), foundAfterMs (when the players queued with the same modes make a match), prepareTime (s)}.
+    /// list 2101), ready (2102 → 2102 to the match, 2103 once all are ready, when the battle begins:
+    /// CombatBattleHandlers.Begin). Seed section "match": {waitTime (s, the estimate told), foundAfterMs (when the
+    /// players queued with the same modes make a match), prepareTime (s)}.
     /// </summary>
     public class MatchHandlers : IHandlers
     {

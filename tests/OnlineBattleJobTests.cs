@@ -1,7 +1,7 @@
 // The hall 1v1 online (jobs B20 → C1, C2): against the servers' stand-in as the start starts it, the account logs in,
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
-// battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), and a move
-// of the player's hero goes to the combat server, whose relay moves it.
+// battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
+// of the player's hero goes to the combat server, whose relay moves it, and a destroyed base reported ends the battle.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -177,5 +177,13 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => Vector3.Distance(hero.transform.position, to) < 0.5f));
         Assert.Contains(hero.InstanceID, relayed);
         remote.UnregisterHandler((int)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION, onRelay);
+
+        // The robot's base destroyed here is reported to the combat server, whose end (won by the player's team) ends
+        // the battle.
+        List<DynamicCharactor> bases = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => a.TeamID == 2 && a.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_BASE, bases);
+        Assert.Single(bases).OnDamage(hero, 1000000, default(EDamageSourceType));
+        Assert.True(RunUntil(() => !level.m_BattleStarted.Value));
+        Assert.Equal(1, level.WinTeam.Value);
     }
 }

@@ -47,7 +47,12 @@ namespace GameServer
             JsonData modes = JsonMapper.ToObject((string)match.Players[0].Values["matchModes"]);
             int seats = System.Math.Max(1, (int)modes["playerMode"]);
             Battle battle = new Battle();
-            battle.Combat.AddRange(match.Combat);
+            foreach (Session combat in match.Combat)
+            {
+                // A connection that logged in more than once is one player.
+                if (!battle.Combat.Contains(combat))
+                    battle.Combat.Add(combat);
+            }
             JsonData teams = World.NewArray();
             List<JsonData> spawns = new List<JsonData>();
             for (int team = 1; team <= 2; ++team)

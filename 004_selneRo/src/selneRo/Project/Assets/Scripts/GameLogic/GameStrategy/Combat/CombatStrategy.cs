@@ -507,6 +507,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         SkillParam param = SkillParam.AutoCreate();
                         param.raiser = actor;
                         param.Targetloc = new Vector3(_Float(data, "x"), 0f, _Float(data, "z"));
+                        // Aimed where its player aimed it.
+                        if (data.Keys.Contains("x") && actor.Skilltransform != null)
+                            actor.Skilltransform.position = param.Targetloc;
                         param.listTarget.Clear();
                         for (int i = 0; data.Keys.Contains("targets") && i < data["targets"].Count; ++i)
                             param.listTarget.Add(DynamicCharactorMgr.GetInstance().FindCharactor((int)data["targets"][i]));

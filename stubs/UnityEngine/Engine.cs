@@ -136,6 +136,9 @@ namespace UnityEngine
         /// <summary>Destroys every object without callbacks and clears the scene, Time, PlayerPrefs cache and the stand-in's statics.</summary>
         public static void Reset()
         {
+            // Everything goes as in a scene change: each live object's scripts get OnDisable and OnDestroy.
+            foreach (var go in s_GameObjects.ToArray())
+                if (!go.m_Destroyed && go.m_Transform.m_Parent == null) go.DestroyNow();
             foreach (var go in s_GameObjects.ToArray())
             {
                 go.m_Destroyed = true;

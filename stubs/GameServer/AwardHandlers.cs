@@ -1,0 +1,329 @@
+// Stand-in for the game's servers, which are not in the repo: the game server's awards, tasks, sign-in and activities.
+using System;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Awards (5101-5103 package and gift codes, 5201-5202 kings' skins, 5301-5304 operator activities, 5401-5405
+    /// daily tasks, 5501-5503 sign-in, 5601-5602 charge awards, 5701 double-reward times). A claim is kept with the
+    /// account and shows in later answers; a charge award needs a charge, which never happens (purchases stay unpaid).
+    /// Seed sections, each account's own copy: "package" (dailyOpen, dailyDate: the day the daily award was taken,
+    /// usedCodes), "kingsActivity", "operatorActivity", "tasks" (needScore, score, tasks, weekAwards,
+    /// selectAwards, selectedID), "sign" (signType, monthAwards, accumulateAwards, mendPrices, monthSignDays,
+    /// mendCount, signDate, gotDays), "chargeAward" (firstGot, accumulateGot, canGet); shared: "activationCodes"
+    /// (code → {title, items}), "doubleConfig" (the 5701 list).
+    /// </summary>
+    public class AwardHandlers : IHandlers
+    {
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 5101, _OnPackageState);
+            server.Handlers.On(ServerKind.Game, 5102, _OnDailyAward);
+            server.Handlers.On(ServerKind.Game, 5103, _OnActivationCode);
+            server.Handlers.On(ServerKind.Game, 5202, _OnKingSkin);
+            server.Handlers.On(ServerKind.Game, 5302, _OnActivityState);
+            server.Handlers.On(ServerKind.Game, 5303, _OnActivityAward);
+            server.Handlers.On(ServerKind.Game, 5401, _OnTaskList);
+            server.Handlers.On(ServerKind.Game, 5403, _OnTaskAward);
+            server.Handlers.On(ServerKind.Game, 5404, _OnWeekAward);
+            server.Handlers.On(ServerKind.Game, 5405, _OnSelectAward);
+            server.Handlers.On(ServerKind.Game, 5502, _OnMonthSign);
+            server.Handlers.On(ServerKind.Game, 5503, _OnAccumulateAward);
+            server.Handlers.On(ServerKind.Game, 5602, _OnChargeAward);
+            server.Handlers.On(ServerKind.Game, 5701, _OnDoubleConfig);
+        }
+
+        /// <summary>
+        /// The notices of a login: kings' skins (5201), operator activities (5301), sign-in (5501), charge awards (5601).
+        /// </summary>
+        public static void SendLoginNotices(Session session)
+        {
+            session.Send(5201, HallPlayers.Own(session, "kingsActivity"));
+            session.Send(5301, HallPlayers.Own(session, "operatorActivity"));
+            session.Send(5501, _SignInfo(session, 0));
+            session.Send(5601, _ChargeState(session, 0));
+        }
+
+        /// <summary>
+        /// {}: whether the daily, cumulative sign-in and charge awards can be taken, and the activity news.
+        /// </summary>
+        private static void _OnPackageState(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData package = HallPlayers.Own(session, "package");
+            JsonData rsp = World.NewObject();
+            rsp["dailyOpen"] = HallPlayers.Bool(package, "dailyOpen");
+            rsp["dailyCanGet"] = _DailyCanGet(package);
+            rsp["accumulateCanGet"] = _AccumulateCanGet(HallPlayers.Own(session, "sign"));
+            rsp["chargeCanGet"] = HallPlayers.Bool(HallPlayers.Own(session, "chargeAward"), "canGet");
+            rsp["activities"] = HallPlayers.List(package, "activities");
+            session.Send(5101, rsp);
+        }
+
+        /// <summary>
+        /// {}: today's daily award, once a day (result 0).
+        /// </summary>
+        private static void _OnDailyAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData package = HallPlayers.Own(session, "package");
+            JsonData rsp = World.NewObject();
+            rsp["result"] = _DailyCanGet(package) ? 0 : 1;
+            if (_DailyCanGet(package)) package["dailyDate"] = _Today();
+            session.Send(5102, rsp);
+        }
+
+        /// <summary>
+        /// {code}: the gift of a known code, once for each account (result 0, title, items); else result 1.
+        /// </summary>
+        private static void _OnActivationCode(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            string code = (string)body["code"];
+            JsonData codes = session.Server.World.Section("activationCodes");
+            JsonData used = HallPlayers.List(HallPlayers.Own(session, "package"), "usedCodes");
+            JsonData rsp = World.NewObject();
+            bool taken = false;
+            for (int i = 0; i < used.Count; ++i) taken |= (string)used[i] == code;
+            if (codes == null || !codes.ContainsKey(code) || taken)
+            {
+                rsp["result"] = 1;
+                session.Send(5103, rsp);
+                return;
+            }
+            used.Add(code);
+            rsp["result"] = 0;
+            rsp["title"] = codes[code]["title"];
+            rsp["items"] = codes[code]["items"];
+            session.Send(5103, rsp);
+        }
+
+        /// <summary>
+        /// {heroID}: the completed kings' entry of that hero is awarded; its state is told back.
+        /// </summary>
+        private static void _OnKingSkin(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            int heroId = (int)body["heroID"];
+            JsonData pages = HallPlayers.List(HallPlayers.Own(session, "kingsActivity"), "pages");
+            for (int p = 0; p < pages.Count; ++p)
+            {
+                JsonData entry = HallPlayers.Find(HallPlayers.List(pages[p], "list"), "heroID", heroId);
+                if (entry == null) continue;
+                if ((int)entry["state"] == 1) entry["state"] = 2;
+                JsonData rsp = World.NewObject();
+                rsp["ID"] = entry["ID"];
+                rsp["state"] = entry["state"];
+                session.Send(5202, rsp);
+                return;
+            }
+        }
+
+        /// <summary>
+        /// {}: each activity entry's progress, one message an entry.
+        /// </summary>
+        private static void _OnActivityState(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData pages = HallPlayers.List(HallPlayers.Own(session, "operatorActivity"), "pages");
+            for (int p = 0; p < pages.Count; ++p)
+            {
+                JsonData items = HallPlayers.List(pages[p], "items");
+                for (int i = 0; i < items.Count; ++i) session.Send(5302, _EntryState(items[i]));
+            }
+        }
+
+        /// <summary>
+        /// {ID}: a finished activity entry's award is taken; the entry's state is told back.
+        /// </summary>
+        private static void _OnActivityAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData pages = HallPlayers.List(HallPlayers.Own(session, "operatorActivity"), "pages");
+            for (int p = 0; p < pages.Count; ++p)
+            {
+                JsonData entry = HallPlayers.Find(HallPlayers.List(pages[p], "items"), "ID", (int)body["ID"]);
+                if (entry == null) continue;
+                if ((int)entry["finishNum"] >= (int)entry["conditionCount"]) entry["gotAward"] = true;
+                session.Send(5303, _EntryState(entry));
+                return;
+            }
+        }
+
+        /// <summary>
+        /// {}: today's tasks, the weekly score awards and the selectable awards.
+        /// </summary>
+        private static void _OnTaskList(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            session.Send(5401, HallPlayers.Without(HallPlayers.Own(session, "tasks"), "score", "selectedID"));
+        }
+
+        /// <summary>
+        /// {ID}: a finished task's award, once; its score adds to the week's (result 0).
+        /// </summary>
+        private static void _OnTaskAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData tasks = HallPlayers.Own(session, "tasks");
+            JsonData task = HallPlayers.Find(HallPlayers.List(tasks, "tasks"), "ID", (int)body["ID"]);
+            bool ok = task != null && !(bool)task["gotAward"] && (int)task["finishNum"] >= (int)task["conditionCount"];
+            if (ok)
+            {
+                task["gotAward"] = true;
+                tasks["score"] = HallPlayers.Int(tasks, "score") + (int)task["awardScore"];
+            }
+            _SendResult(session, 5403, ok, (int)body["ID"]);
+        }
+
+        /// <summary>
+        /// {ID}: a weekly award whose score is reached, once (result 0).
+        /// </summary>
+        private static void _OnWeekAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData tasks = HallPlayers.Own(session, "tasks");
+            JsonData week = HallPlayers.Find(HallPlayers.List(tasks, "weekAwards"), "ID", (int)body["ID"]);
+            bool ok = week != null && !(bool)week["got"] && HallPlayers.Int(tasks, "score") >= (int)week["needScore"];
+            if (ok) week["got"] = true;
+            _SendResult(session, 5404, ok, (int)body["ID"]);
+        }
+
+        /// <summary>
+        /// {ID}: one of the selectable awards, once the score needed is reached and none was chosen (result 0).
+        /// </summary>
+        private static void _OnSelectAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData tasks = HallPlayers.Own(session, "tasks");
+            bool ok = HallPlayers.Find(HallPlayers.List(tasks, "selectAwards"), "ID", (int)body["ID"]) != null
+                && HallPlayers.Int(tasks, "selectedID") == 0 && HallPlayers.Int(tasks, "score") >= HallPlayers.Int(tasks, "needScore");
+            if (ok) tasks["selectedID"] = (int)body["ID"];
+            _SendResult(session, 5405, ok, (int)body["ID"]);
+        }
+
+        /// <summary>
+        /// {mend}: today's sign; with mend, once today is signed, a missed day of the month, paid in diamonds at the
+        /// price of the catch-ups used so far. The sign-in state is told back (result 1: nothing signed).
+        /// </summary>
+        private static void _OnMonthSign(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData sign = HallPlayers.Own(session, "sign");
+            bool today = _Today() == HallPlayers.Str(sign, "signDate");
+            int days = HallPlayers.Int(sign, "monthSignDays");
+            JsonData month = HallPlayers.List(sign, "monthAwards");
+            bool ok;
+            if (!(bool)body["mend"])
+            {
+                ok = !today && days < month.Count;
+                if (ok) sign["signDate"] = _Today();
+            }
+            else
+            {
+                JsonData prices = HallPlayers.List(sign, "mendPrices");
+                int mended = HallPlayers.Int(sign, "mendCount");
+                ok = today && days < Math.Min(month.Count, DateTime.Now.Day) && prices.Count > 0
+                    && HallPlayers.Spend(session, "charCredit", (int)prices[Math.Min(mended, prices.Count - 1)]);
+                if (ok) sign["mendCount"] = mended + 1;
+            }
+            if (ok)
+            {
+                month[days]["sign"] = 1;
+                sign["monthSignDays"] = days + 1;
+                sign["signDays"] = HallPlayers.Int(sign, "signDays") + 1;
+            }
+            session.Send(5502, _SignInfo(session, ok ? 0 : 1));
+        }
+
+        /// <summary>
+        /// {}: the next cumulative award, once its day count is signed (result 0).
+        /// </summary>
+        private static void _OnAccumulateAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData sign = HallPlayers.Own(session, "sign");
+            bool ok = _AccumulateCanGet(sign);
+            if (ok) sign["gotDays"] = HallPlayers.Int(sign, "gotDays") + 1;
+            session.Send(5503, _SignInfo(session, ok ? 0 : 1));
+        }
+
+        /// <summary>
+        /// {ID}: the charge award, when a charge made it gettable (result 0); else result 1.
+        /// </summary>
+        private static void _OnChargeAward(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData charge = HallPlayers.Own(session, "chargeAward");
+            bool ok = HallPlayers.Bool(charge, "canGet");
+            if (ok)
+            {
+                charge["canGet"] = false;
+                charge[HallPlayers.Bool(charge, "firstGot") ? "accumulateGot" : "firstGot"] = true;
+            }
+            session.Send(5602, _ChargeState(session, ok ? 0 : 1));
+        }
+
+        /// <summary>
+        /// {}: the times of the double-reward activities.
+        /// </summary>
+        private static void _OnDoubleConfig(Session session, JsonData body)
+        {
+            JsonData rsp = World.NewObject();
+            rsp["list"] = session.Server.World.Section("doubleConfig") ?? World.NewArray();
+            session.Send(5701, rsp);
+        }
+
+        private static JsonData _SignInfo(Session session, int result)
+        {
+            JsonData sign = HallPlayers.Own(session, "sign");
+            JsonData info = HallPlayers.Without(sign, "signDate", "signDays");
+            info["result"] = result;
+            info["todayGot"] = _Today() == HallPlayers.Str(sign, "signDate");
+            info["accumulateCanGet"] = _AccumulateCanGet(sign);
+            return info;
+        }
+
+        private static bool _AccumulateCanGet(JsonData sign)
+        {
+            JsonData awards = HallPlayers.List(sign, "accumulateAwards");
+            int got = HallPlayers.Int(sign, "gotDays");
+            return got < awards.Count && HallPlayers.Int(sign, "signDays") >= (int)awards[got]["day"];
+        }
+
+        private static JsonData _ChargeState(Session session, int result)
+        {
+            JsonData state = World.Copy(HallPlayers.Own(session, "chargeAward"));
+            state["result"] = result;
+            return state;
+        }
+
+        private static bool _DailyCanGet(JsonData package)
+        {
+            return HallPlayers.Bool(package, "dailyOpen") && HallPlayers.Str(package, "dailyDate") != _Today();
+        }
+
+        private static JsonData _EntryState(JsonData entry)
+        {
+            JsonData state = World.NewObject();
+            state["ID"] = entry["ID"];
+            state["finishNum"] = entry["finishNum"];
+            state["gotAward"] = entry["gotAward"];
+            return state;
+        }
+
+        private static void _SendResult(Session session, int msgId, bool ok, int id)
+        {
+            JsonData rsp = World.NewObject();
+            rsp["result"] = ok ? 0 : 1;
+            rsp["ID"] = id;
+            session.Send(msgId, rsp);
+        }
+
+        private static string _Today()
+        {
+            return DateTime.Now.ToString("yyyy-MM-dd");
+        }
+    }
+}

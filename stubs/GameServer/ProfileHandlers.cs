@@ -1,0 +1,130 @@
+// Stand-in for the game's servers, which are not in the repo: the game server's profile, battle records and rankings.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Profile (6301-6309: battle statistics, history, per-mode statistics, the Facebook name and friends) and the
+    /// honor rankings (6201). Seed section "battle", each account's own: the 6302 fields, history (the 6303 list) and
+    /// stats (the 6304 list). Rankings are of every player's card: honor, ladderValue or god.
+    /// </summary>
+    public class ProfileHandlers : IHandlers
+    {
+        private const int PVP = 0;
+        private const int THREE = 1;
+        private const int LADDER_KING = 3;
+        private const int GOD_KING = 4;
+
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 6201, _OnKingList);
+            server.Handlers.On(ServerKind.Game, 6302, _OnBattleInfo);
+            server.Handlers.On(ServerKind.Game, 6303, _OnBattleData);
+            server.Handlers.On(ServerKind.Game, 6304, _OnNewBattleInfo);
+            server.Handlers.On(ServerKind.Game, 6305, _OnUpdateFbInfo);
+            server.Handlers.On(ServerKind.Game, 6306, _OnUpdateFbFriends);
+        }
+
+        /// <summary>
+        /// {type}: the players ranked: kings by honor (2), ladder value (3) or god value (4); my friends and me by
+        /// honor (0) or ladder value (1).
+        /// </summary>
+        private static void _OnKingList(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            int type = (int)body["type"];
+            string key = type == LADDER_KING || type == THREE ? "ladderValue" : type == GOD_KING ? "god" : "honor";
+            bool ladder = key == "ladderValue";
+            List<JsonData> cards = new List<JsonData>();
+            if (type == PVP || type == THREE)
+            {
+                JsonData friends = HallPlayers.List(HallPlayers.Own(session, "friends"), "list");
+                cards.Add(HallPlayers.Card(session.Account));
+                for (int i = 0; i < friends.Count; ++i)
+                {
+                    JsonData card = HallPlayers.Card(session.Server.World, (int)friends[i]);
+                    if (card != null) cards.Add(card);
+                }
+            }
+            else
+            {
+                cards = HallPlayers.All(session.Server.World);
+            }
+            cards.Sort((a, b) => HallPlayers.Int(b, key).CompareTo(HallPlayers.Int(a, key)));
+            JsonData list = World.NewArray();
+            for (int i = 0; i < cards.Count; ++i)
+            {
+                JsonData card = cards[i];
+                JsonData one = World.NewObject();
+                one["charID"] = card["charID"];
+                one["serverID"] = HallPlayers.Int(card, "serverID");
+                one["name"] = HallPlayers.Str(card, "name");
+                one["icon"] = HallPlayers.Int(card, "icon");
+                one["headFrame"] = HallPlayers.Int(card, "headFrame");
+                one["country"] = HallPlayers.Int(card, "country");
+                one["honor"] = HallPlayers.Int(card, key);
+                one["rank"] = i + 1;
+                int wins = HallPlayers.Int(card, ladder ? "ladderWin" : "winTimes");
+                one["winTimes"] = wins;
+                one["loseTimes"] = HallPlayers.Int(card, ladder ? "ladderTotal" : "totalTimes") - wins;
+                list.Add(one);
+            }
+            JsonData rsp = World.NewObject();
+            rsp["type"] = type;
+            rsp["list"] = list;
+            session.Send(6201, rsp);
+        }
+
+        /// <summary>
+        /// {}: my battle statistics and the heroes I used.
+        /// </summary>
+        private static void _OnBattleInfo(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            session.Send(6302, HallPlayers.Without(HallPlayers.Own(session, "battle"), "history", "stats"));
+        }
+
+        /// <summary>
+        /// {}: my battle history.
+        /// </summary>
+        private static void _OnBattleData(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData rsp = World.NewObject();
+            rsp["list"] = HallPlayers.List(HallPlayers.Own(session, "battle"), "history");
+            session.Send(6303, rsp);
+        }
+
+        /// <summary>
+        /// {}: my statistics by mode kind.
+        /// </summary>
+        private static void _OnNewBattleInfo(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData rsp = World.NewObject();
+            rsp["list"] = HallPlayers.List(HallPlayers.Own(session, "battle"), "stats");
+            session.Send(6304, rsp);
+        }
+
+        /// <summary>
+        /// {name, url}: my Facebook name and picture, kept with the player (shown on my card); nothing is answered.
+        /// </summary>
+        private static void _OnUpdateFbInfo(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            session.Account.Player["fbName"] = (string)body["name"];
+            session.Account.Player["fbIcon"] = (string)body["url"];
+        }
+
+        /// <summary>
+        /// {list[]: names}: my Facebook friends' names, kept with the player; nothing is answered.
+        /// </summary>
+        private static void _OnUpdateFbFriends(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            session.Account.Player["fbFriends"] = body["list"];
+        }
+    }
+}

@@ -12,7 +12,7 @@ namespace GameServer
     /// (5901-5908: league pages, fusions, polishing). Gem kinds, levels and stone values come from the client's own
     /// table, Assets/Resources/configs/GemData.xml. Seed sections: "gems" (each account's own: nextID, stones, list
     /// {instanceID, itemID}, curPageID, autoOpenSlot, pages {pageID, name, slots}, leaguePages, leagueGems),
-    /// "gemRules" (fusionCount, freePages, pageCost by cost type 1004 coin / 1011 crystal: money and price,
+    /// "gemRules" (fusionCount, freePages, pageCost by cost type 2 coin / 5 crystal: money and price,
     /// newPageSlots, manyPolishCount), "gemRecommend" (hero id → item ids), "gemPolishConfig" (the 5907 notice).
     /// </summary>
     public class GemHandlers : IHandlers
@@ -461,7 +461,7 @@ namespace GameServer
 
         /// <summary>
         /// Pays the page after pageCount pages: free below the rules' free pages, then the cost type's price times
-        /// the pages past the first.
+        /// the pages held (as the client's GemParam.lua quotes it).
         /// </summary>
         private static bool _PayPage(Session session, int pageCount, int costType)
         {
@@ -469,7 +469,7 @@ namespace GameServer
             if (pageCount < (int)rules["freePages"]) return true;
             string type = costType.ToString();
             return rules["pageCost"].ContainsKey(type)
-                && HallPlayers.Spend(session, (string)rules["pageCost"][type]["money"], (int)rules["pageCost"][type]["price"] * (pageCount - 1));
+                && HallPlayers.Spend(session, (string)rules["pageCost"][type]["money"], (int)rules["pageCost"][type]["price"] * pageCount);
         }
 
         /// <summary>

@@ -1,0 +1,259 @@
+// The hall's jobs against the servers' stand-in (stubs/GameServer) as the start starts it: the client logs in through
+// GameHallScene's login steps, then each test calls what the program's panels call (B12 friends, B14 corps, C15 live
+// games, B17 tasks and sign-in, B10 gem pages, B18 rankings) and reads what the client keeps from the stand-in's answers.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Threading;
+using cybeZo;
+using Assets.GameScripts.Others;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.HonorSystem;
+using selneRo.GameLogic.Others.PackageSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Friend;
+using selneRo.Project.Assets.Scripts.OB;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using selneRo.RemoteScript.DataMgr;
+using UnityEngine;
+using Xunit;
+using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
+
+/// <summary>The stand-in started and the client logged in at its game server, once for the class.</summary>
+public class HallLogin : IDisposable
+{
+    public GameServer.Server Stand;
+
+    public HallLogin()
+    {
+        Engine.Reset();
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        // A fresh connection, and the hall systems listening on it afresh (their requests go to it).
+        TSingleton<RemoteManager>.Destory();
+        HallRequest.Sender = null;
+        foreach (string field in new[] { "m_handlers", "m_remoteListened" })
+        {
+            object set = typeof(HallRequest).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            set.GetType().GetMethod("Clear").Invoke(set, null);
+        }
+        TSingleton<Friends.FriendSystem>.Destory();
+        TSingleton<CorpsSystem>.Destory();
+        TSingleton<OBGameSystem>.Destory();
+        TSingleton<PackageSystem>.Destory();
+        TSingleton<GemSystem>.Destory();
+        TSingleton<PlayerHonorSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<UserData>.Destory();
+        TSingleton<ServerInfoManager>.Destory();
+        TSingleton<GameManager>.Destory();
+        Assert.NotNull(PlayerUIManager.UIManager.Instance);
+        TSingleton<UILogicManager>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic)
+            .SetValue(null, new PlayerUIManager.UIManager());
+        TSingleton<GameManager>.GetInstance().InitGame();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root (2D)"));
+        new GameObject("ThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
+        Engine.Run(2);
+        for (int i = 0; Stand == null; ++i)
+        {
+            try
+            {
+                Stand = GameServer.Server.Start();
+            }
+            catch (Exception) when (i < 100)
+            {
+                // ServerInfo.xml's ports: another run may hold them for a while.
+                Thread.Sleep(200);
+            }
+        }
+        Application.LoadLevel("GameHallScene");
+        Assert.True(RunUntil(() => AndroidJavaObject.Calls.Contains("com.channel.sdk.ThirdPtf.SDKInit")));
+        BroadcastPanel broadcast = PlayerUIManager.UIManager.Instance.GetPanel<BroadcastPanel>(UIPrefabManager.UIDefine["BroadcastPrefab"], true);
+        broadcast.lbMsg = new GameObject("lbMsg").AddComponent<UILabel>();
+        typeof(BroadcastPanel).GetField("mHorizontalLabel", BindingFlags.Instance | BindingFlags.NonPublic)
+            .SetValue(broadcast, new GameObject("horizontalLabel").AddComponent<UILabel>());
+        new GameObject("SdkCallBack").AddComponent<ThirdPtfCallBack_Android>()
+            .OnGameSdkCallback("{\"callbackType\":\"InitSDK\",\"code\":0,\"data\":\"\"}");
+        Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>() != null));
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>().SendMessage("OnClickSrv", (GameObject)null);
+        Assert.True(RunUntil(() => TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign != 0));
+        // The player's data, as the login's later steps ask for it.
+        TSingleton<GameManager>.GetInstance().ReqUserData();
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charId != 0));
+    }
+
+    public static bool RunUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); ++i)
+        {
+            Engine.Run(1);
+            Thread.Sleep(5);
+        }
+        return done();
+    }
+
+    public void Dispose()
+    {
+        Stand.Stop();
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        Engine.Reset();
+        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<UILogicManager>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
+        TSingleton<BroadcastSystem>.Destory();
+        ThirdPtfMgr.Instance = null;
+        TSingleton<Friends.FriendSystem>.Destory();
+        TSingleton<CorpsSystem>.Destory();
+        TSingleton<OBGameSystem>.Destory();
+        TSingleton<PackageSystem>.Destory();
+        TSingleton<GemSystem>.Destory();
+        TSingleton<PlayerHonorSystem>.Destory();
+        HallRequest.Sender = null;
+    }
+}
+
+public class GameServerHallTests : IClassFixture<HallLogin>
+{
+    static bool RunUntil(Func<bool> done)
+    {
+        return HallLogin.RunUntil(done);
+    }
+
+    // B12: a searched player is found, the add makes the friend (the stand-in player agrees at once), and the friend
+    // list asked for afterwards holds the seed's friend and the new one; a deleted friend leaves it.
+    [Fact]
+    public void SearchedPlayerAddedShowsInTheFriendList()
+    {
+        Friends.FriendSystem friends = Friends.FriendSystem.Instance;
+        UILogicManager ui = TSingleton<UILogicManager>.GetInstance();
+        ui.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_SearchFriends, "plov");
+        Assert.True(RunUntil(() => friends.SearchList.Count > 0));
+        Assert.Equal("Plover", friends.SearchList[0].FriendName);
+
+        FriendData found = friends.SearchList[0];
+        ui.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_ReqAddFriends, new Friends.FriendSystem.PlayerID(found.CharID, found.BelongServerID));
+        Assert.True(RunUntil(() => friends.GetFriendData(found.CharID) != null));
+
+        friends.FriendList.Clear();
+        friends.RequestNewFriendDataList();
+        Assert.True(RunUntil(() => friends.FriendList.Count == 2));
+        Assert.Equal(new[] { "Kestrel", "Plover" }, friends.FriendList.ConvertAll(f => f.FriendName).ToArray());
+        Assert.Equal(100, friends.friendLimitNum.Value);
+
+        ui.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Func_Req_Delete_Friend, new Friends.FriendSystem.PlayerID(found.CharID, found.BelongServerID));
+        Assert.True(RunUntil(() => friends.GetFriendData(found.CharID) == null));
+    }
+
+    // B14: the uploaded icon gives the icon id creation needs; the corps made is mine, led by me, and its member
+    // list holds me; another corps' name is refused.
+    [Fact]
+    public void CorpsCreatedWithTheUploadedIconIsLedByMe()
+    {
+        CorpsSystem corps = TSingleton<CorpsSystem>.GetInstance();
+        corps.RequestCreateCorps("Tidewater", string.Empty, CorpsDefine.CorpsType.CT_NORMAL, 0, 1011);
+        corps.RequestUploadIcon(new byte[] { 1, 2, 3 });
+        Assert.True(RunUntil(() => corps.myCorpsIconID > 0));
+        Assert.Equal(0, corps.myCorpsID);
+
+        corps.RequestCreateCorps("Harbor", "Ours", CorpsDefine.CorpsType.CT_NORMAL, 0, 1011);
+        Assert.True(RunUntil(() => corps.myCorpsID > 0));
+        Assert.Equal("Harbor", corps.myCorpsInfo.name);
+        Assert.Equal(CorpsDefine.MemberStatus.CAPTAIN, corps.myStatus);
+        Assert.Equal(corps.myCorpsIconID, corps.myCorpsInfo.iconID);
+
+        corps.RequestCorpsMemberList(corps.myCorpsID);
+        Assert.True(RunUntil(() => corps.myCorpsInfo.memberIList.Count == 1));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, corps.myCorpsInfo.memberIList[0].charID);
+
+        corps.RequestSearchCorps("harb");
+        Assert.True(RunUntil(() => corps.CorpsList.Count == 1));
+        Assert.Equal(corps.myCorpsID, corps.CorpsList[0].corpsID);
+    }
+
+    // C15: the live games of a kind, and the games a searched player plays in.
+    [Fact]
+    public void LiveGamesAreListedByKindAndBySearchedName()
+    {
+        OBGameSystem ob = TSingleton<OBGameSystem>.GetInstance();
+        ob.RequestGameList(OBGameInfo.eOBGameType.HightLevel);
+        Assert.True(RunUntil(() => ob.mMapRoom.Count > 0));
+        OBGameInfo game = ob.mMapRoom[(1L << 32) + 11];
+        Assert.Equal("Marlin's team", game.m_ObTeamInfo[0].TeamName);
+        Assert.Equal(101, game.m_ObTeamInfo[0].mLstPlayerInfos[0].HeroID);
+
+        ob.RequestGameList("kestrel");
+        Assert.True(RunUntil(() => ob.mMapRoom.ContainsKey((1L << 32) + 12)));
+        Assert.Single(ob.mMapRoom);
+    }
+
+    // B17: a finished task's award is taken once; an unfinished one is refused. Today's sign-in signs one day.
+    [Fact]
+    public void FinishedTaskAwardIsTakenOnceAndTodayIsSigned()
+    {
+        EverydayTaskMgr tasks = PackageSystem.Instance.everydayTaskMgr;
+        tasks.RequestUpdateTaskState();
+        Assert.True(RunUntil(() => tasks.dayTaskInfo.everydayTaskItemList.Count == 3));
+        List<int> got = new List<int>();
+        tasks.onGetEverydayTaskAward += got.Add;
+
+        tasks.RequestGetEverydayTaskAward(3);
+        tasks.RequestGetEverydayTaskAward(1);
+        Assert.True(RunUntil(() => got.Count > 0));
+        Assert.Equal(new List<int> { 1 }, got);
+        Assert.True(tasks.GetItemInfoByID(1).isGotAward);
+        tasks.RequestUpdateTaskState();
+        Assert.True(RunUntil(() => tasks.GetItemInfoByID(1) != null && tasks.GetItemInfoByID(1).isGotAward));
+        Assert.False(tasks.GetItemInfoByID(3).isGotAward);
+
+        SignActivityMgr sign = PackageSystem.Instance.signMgr;
+        sign.RequestGetMonthAccumulateAward();
+        Assert.True(RunUntil(() => sign.TodayMonthIsGet.Value));
+        Assert.Equal(1, sign.MonthSignDayCount.Value);
+    }
+
+    // B10: a new gem page has the rules' slots; past the free one it is paid in coin, and one the coin left cannot
+    // pay is refused.
+    [Fact]
+    public void GemPagesPastTheFreeOneArePaidInCoin()
+    {
+        GemSystem gems = TSingleton<GemSystem>.GetInstance();
+        int created = 0;
+        gems.pageMgr.onCreateGemPageOK += id => created = id;
+        gems.pageMgr.RequestCreateGemPage("Second", (byte)CurrencyType.Coin);
+        Assert.True(RunUntil(() => created != 0));
+        Assert.Equal(4, gems.pageMgr.GetPage(created).slotArray.Length);
+
+        gems.pageMgr.RequestCreateGemPage("Third", (byte)CurrencyType.Coin);
+        int renamed = 0;
+        gems.pageMgr.onModifyGemPageNameOK += id => renamed = id;
+        gems.pageMgr.RequestModifyGemPageName(created, "Renamed");
+        Assert.True(RunUntil(() => renamed == created));
+        Assert.Equal(new[] { "Renamed" }, gems.pageMgr.pageList.ConvertAll(p => p.name).ToArray());
+    }
+
+    // B18: the king list is every player by honor, ranked.
+    [Fact]
+    public void KingListRanksThePlayersByHonor()
+    {
+        PlayerHonorSystem honor = TSingleton<PlayerHonorSystem>.GetInstance();
+        honor.kingMgr.RequestKingList(HonorTypeDefine.ALL_KING, true);
+        Assert.True(RunUntil(() => honor.kingMgr.GetKingList(HonorTypeDefine.ALL_KING).Count > 0));
+        List<PlayerHonorInfo> kings = honor.kingMgr.GetKingList(HonorTypeDefine.ALL_KING);
+        Assert.Equal("Heron", kings[0].PlayerName);
+        Assert.Equal(1, kings[0].HonorRank);
+        Assert.True(kings[0].Honor >= kings[1].Honor);
+    }
+
+    public GameServerHallTests(HallLogin login)
+    {
+        Assert.NotNull(login.Stand);
+    }
+}

@@ -31,6 +31,16 @@ namespace GameServer
         }
 
         /// <summary>
+        /// The notice of a login: the friend rooms closed now (6111; seed section "friendRoomsClosed").
+        /// </summary>
+        public static void SendLoginNotices(Session session)
+        {
+            JsonData notice = World.NewObject();
+            notice["closed"] = session.Server.World.Section("friendRoomsClosed") ?? World.NewArray();
+            session.Send(6111, notice);
+        }
+
+        /// <summary>
         /// {}: every friend's card, the limit and the expansions bought.
         /// </summary>
         private static void _OnFriendList(Session session, JsonData body)

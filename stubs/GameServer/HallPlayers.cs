@@ -14,6 +14,18 @@ namespace GameServer
     public static class HallPlayers
     {
         /// <summary>
+        /// The hall's notices of a login (my corps and its rules, awards and sign-in, gems and pages, the closed friend
+        /// rooms), to be sent once the player's data (1006) is: the login handlers hold no call for them yet.
+        /// </summary>
+        public static void SendLoginNotices(Session session)
+        {
+            CorpsHandlers.SendLoginNotices(session);
+            AwardHandlers.SendLoginNotices(session);
+            GemHandlers.SendLoginNotices(session);
+            FriendHandlers.SendLoginNotices(session);
+        }
+
+        /// <summary>
         /// The account's own copy of the seed section (an empty object when the seed has none).
         /// </summary>
         public static JsonData Own(Session session, string section)

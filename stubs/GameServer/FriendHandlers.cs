@@ -8,7 +8,8 @@ namespace GameServer
     /// Friends (6101-6111): the list, states, search, adds, applications, deletes, one friend's info and the limit.
     /// Seed sections: "players" (the other players' cards), "friends" (each account's own copy: list and applies,
     /// char ids; expendTime) and "friendRules" (baseLimit, perExpend, expendCost by cost type: the money and
-    /// price, as the client's CommonParam.lua has them). A stand-in player answers at once: an add makes the friend, told by 6102.
+    /// price, as the client's CommonParam.lua has them), "friendRoomsClosed" (the 6111 notice). A stand-in player
+    /// answers at once: an add makes the friend, told by 6102.
     /// </summary>
     public class FriendHandlers : IHandlers
     {

@@ -28,6 +28,8 @@ namespace GameServer
         public int GamePort { get; private set; }
         public int CombatPort { get; private set; }
         public string UpdateFolder { get; private set; }
+        /// <summary>The client's Assets folder, whose tables (Resources/configs) the handlers may read.</summary>
+        public string Assets { get; private set; }
 
         private readonly List<TcpListener> m_listeners = new List<TcpListener>();
         private readonly List<HttpListener> m_http = new List<HttpListener>();
@@ -37,25 +39,33 @@ namespace GameServer
 
         /// <summary>
         /// Starts every server: addresses from the ServerInfo.xml under assetsPath (else under the first Assets folder
-        /// above the current or the program's folder), the player state from Data/seed.json beside this assembly.
+        /// above the current or the program's folder), the player state from Data/seed.json beside this assembly. The
+        /// fixed ports may still be held by another run on this machine: the start is tried again for up to waitMs.
         /// </summary>
-        public static Server Start(string assetsPath = null)
+        public static Server Start(string assetsPath = null, int waitMs = 30000)
         {
-            Server server = new Server();
-            try
+            for (DateTime until = DateTime.Now.AddMilliseconds(waitMs); ; Thread.Sleep(200))
             {
-                server._Start(assetsPath ?? FindAssets());
+                Server server = new Server();
+                try
+                {
+                    server._Start(assetsPath ?? FindAssets());
+                    return server;
+                }
+                catch (Exception ex) when (ex is SocketException || ex is HttpListenerException)
+                {
+                    server.Stop();
+                    if (DateTime.Now > until)
+                    {
+                        throw;
+                    }
+                }
             }
-            catch
-            {
-                server.Stop();
-                throw;
-            }
-            return server;
         }
 
         private void _Start(string assets)
         {
+            Assets = assets;
             string folder = Path.Combine(Path.GetDirectoryName(typeof(Server).Assembly.Location), "GameServer");
             World = new World(JsonMapper.ToObject(File.ReadAllText(Path.Combine(folder, "Data", "seed.json"))));
             UpdateFolder = Path.Combine(folder, "Update");

@@ -18,6 +18,7 @@ namespace GameServer
     {
         public void Register(Server server)
         {
+            server.Handlers.OnGameLogin(_SendLoginNotices);
             server.Handlers.On(ServerKind.Game, 5101, _OnPackageState);
             server.Handlers.On(ServerKind.Game, 5102, _OnDailyAward);
             server.Handlers.On(ServerKind.Game, 5103, _OnActivationCode);
@@ -37,7 +38,7 @@ namespace GameServer
         /// <summary>
         /// The notices of a login: kings' skins (5201), operator activities (5301), sign-in (5501), charge awards (5601).
         /// </summary>
-        public static void SendLoginNotices(Session session)
+        private static void _SendLoginNotices(Session session)
         {
             session.Send(5201, HallPlayers.Own(session, "kingsActivity"));
             session.Send(5301, HallPlayers.Own(session, "operatorActivity"));

@@ -24,6 +24,7 @@ namespace GameServer
 
         public void Register(Server server)
         {
+            server.Handlers.OnGameLogin(_SendLoginNotices);
             server.Handlers.On(ServerKind.Game, 5001, _OnCreate);
             server.Handlers.On(ServerKind.Game, 5002, _OnUploadIcon);
             server.Handlers.On(ServerKind.Game, 5003, _OnModify);
@@ -48,7 +49,7 @@ namespace GameServer
         /// The notices of a login: the corps rules (5022), my corps (5020), its applications when I lead it (5016)
         /// and my invitations (5017).
         /// </summary>
-        public static void SendLoginNotices(Session session)
+        private static void _SendLoginNotices(Session session)
         {
             session.Send(5022, HallPlayers.Without(session.Server.World.Section("corpsParam"), "createMoney", "leaveCooldown"));
             _SendMyCorps(session);

@@ -20,6 +20,7 @@ namespace GameServer
 
         public void Register(Server server)
         {
+            server.Handlers.OnGameLogin(_SendLoginNotices);
             server.Handlers.On(ServerKind.Game, MSG_FRIEND_LIST, _OnFriendList);
             server.Handlers.On(ServerKind.Game, 6103, _OnFriendState);
             server.Handlers.On(ServerKind.Game, 6104, _OnSearch);
@@ -34,7 +35,7 @@ namespace GameServer
         /// <summary>
         /// The notice of a login: the friend rooms closed now (6111; seed section "friendRoomsClosed").
         /// </summary>
-        public static void SendLoginNotices(Session session)
+        private static void _SendLoginNotices(Session session)
         {
             JsonData notice = World.NewObject();
             notice["closed"] = session.Server.World.Section("friendRoomsClosed") ?? World.NewArray();

@@ -10,8 +10,9 @@ namespace GameServer
     /// <summary>
     /// Gems (5801-5811: owned gems, pages, slots, settings, upgrades, decomposing, recommendations) and inscriptions
     /// (5901-5908: league pages, fusions, polishing). Gem kinds, levels and stone values come from the client's own
-    /// table, Assets/Resources/configs/GemData.xml. Seed sections: "gems" (each account's own: nextID, stones, list
-    /// {instanceID, itemID}, curPageID, autoOpenSlot, pages {pageID, name, slots}, leaguePages, leagueGems),
+    /// table, Assets/Resources/configs/GemData.xml, read at the start. Seed sections: "gems" (each account's own:
+    /// nextID, stones, list {instanceID, itemID}, curPageID, autoOpenSlot, pages {pageID, name, slots}, leaguePages,
+    /// leagueGems),
     /// "gemRules" (fusionCount, freePages, pageCost by cost type 2 coin / 5 crystal: money and price,
     /// newPageSlots, manyPolishCount), "gemRecommend" (hero id → item ids), "gemPolishConfig" (the 5907 notice).
     /// </summary>
@@ -39,6 +40,8 @@ namespace GameServer
 
         public void Register(Server server)
         {
+            s_kinds = _LoadKinds(server.Assets);
+            server.Handlers.OnGameLogin(_SendLoginNotices);
             server.Handlers.On(ServerKind.Game, 5804, _OnCreatePage);
             server.Handlers.On(ServerKind.Game, 5805, _OnModifyPageName);
             server.Handlers.On(ServerKind.Game, 5806, _OnOpenSlot);
@@ -58,7 +61,7 @@ namespace GameServer
         /// <summary>
         /// The notices of a login: my gems (5801), my pages (5803), the polish prices (5907), my league gems (5908).
         /// </summary>
-        public static void SendLoginNotices(Session session)
+        private static void _SendLoginNotices(Session session)
         {
             JsonData gems = HallPlayers.Own(session, "gems");
             _SendGemList(session);
@@ -424,26 +427,30 @@ namespace GameServer
             _SendGemList(session);
         }
 
+        /// <summary>
+        /// Reads the client's gem table.
+        /// </summary>
+        private static Dictionary<int, Kind> _LoadKinds(string assets)
+        {
+            Dictionary<int, Kind> kinds = new Dictionary<int, Kind>();
+            XmlDocument doc = new XmlDocument();
+            doc.Load(Path.Combine(assets, "Resources", "configs", "GemData.xml"));
+            foreach (XmlElement record in doc.GetElementsByTagName("RECORD"))
+            {
+                Kind kind = new Kind();
+                kind.id = int.Parse(record.GetAttribute("ID"));
+                kind.level = int.Parse(record.GetAttribute("Level"));
+                kind.type = int.Parse(record.GetAttribute("Type"));
+                kind.next = int.Parse(record.GetAttribute("NextLevelID"));
+                kind.decomposeStone = int.Parse(record.GetAttribute("DecomposeStone"));
+                kind.upgradeStone = int.Parse(record.GetAttribute("UpgradeStone"));
+                kinds[kind.id] = kind;
+            }
+            return kinds;
+        }
+
         private static Kind _Kind(int itemId)
         {
-            if (s_kinds == null)
-            {
-                Dictionary<int, Kind> kinds = new Dictionary<int, Kind>();
-                XmlDocument doc = new XmlDocument();
-                doc.Load(Path.Combine(Server.FindAssets(), "Resources", "configs", "GemData.xml"));
-                foreach (XmlElement record in doc.GetElementsByTagName("RECORD"))
-                {
-                    Kind kind = new Kind();
-                    kind.id = int.Parse(record.GetAttribute("ID"));
-                    kind.level = int.Parse(record.GetAttribute("Level"));
-                    kind.type = int.Parse(record.GetAttribute("Type"));
-                    kind.next = int.Parse(record.GetAttribute("NextLevelID"));
-                    kind.decomposeStone = int.Parse(record.GetAttribute("DecomposeStone"));
-                    kind.upgradeStone = int.Parse(record.GetAttribute("UpgradeStone"));
-                    kinds[kind.id] = kind;
-                }
-                s_kinds = kinds;
-            }
             Kind found;
             return s_kinds.TryGetValue(itemId, out found) ? found : null;
         }

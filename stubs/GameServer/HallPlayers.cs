@@ -14,18 +14,6 @@ namespace GameServer
     public static class HallPlayers
     {
         /// <summary>
-        /// The hall's notices of a login (my corps and its rules, awards and sign-in, gems and pages, the closed friend
-        /// rooms), to be sent once the player's data (1006) is: the login handlers hold no call for them yet.
-        /// </summary>
-        public static void SendLoginNotices(Session session)
-        {
-            CorpsHandlers.SendLoginNotices(session);
-            AwardHandlers.SendLoginNotices(session);
-            GemHandlers.SendLoginNotices(session);
-            FriendHandlers.SendLoginNotices(session);
-        }
-
-        /// <summary>
         /// The account's own copy of the seed section (an empty object when the seed has none).
         /// </summary>
         public static JsonData Own(Session session, string section)
@@ -220,8 +208,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Takes the amount from the player's money under that key (charCredit: diamonds, charGold: gold); false, and
-        /// nothing taken, when the player has too little.
+        /// Takes the amount from the player's money under that key (charCredit: diamonds, charGold: gold), told by the
+        /// player's data (1006); false, and nothing taken, when the player has too little.
         /// </summary>
         public static bool Spend(Session session, string money, int amount)
         {
@@ -233,6 +221,7 @@ namespace GameServer
             if (amount > 0)
             {
                 player[money] = Int(player, money) - amount;
+                LoginHandlers.SendUserData(session);
             }
             return true;
         }

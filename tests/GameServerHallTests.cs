@@ -194,7 +194,8 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.Single(ob.mMapRoom);
     }
 
-    // B17: a finished task's award is taken once; an unfinished one is refused. Today's sign-in signs one day.
+    // B17: a finished task's award is taken once, its gem given; an unfinished one is refused. Today's sign-in signs
+    // one day.
     [Fact]
     public void FinishedTaskAwardIsTakenOnceAndTodayIsSigned()
     {
@@ -203,12 +204,15 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.True(RunUntil(() => tasks.dayTaskInfo.everydayTaskItemList.Count == 3));
         List<int> got = new List<int>();
         tasks.onGetEverydayTaskAward += got.Add;
+        GemSystem gems = TSingleton<GemSystem>.GetInstance();
+        int owned = new List<GemInstanceItemInfo>(gems.itemMgr.GetAllInstance()).Count;
 
         tasks.RequestGetEverydayTaskAward(3);
         tasks.RequestGetEverydayTaskAward(1);
         Assert.True(RunUntil(() => got.Count > 0));
         Assert.Equal(new List<int> { 1 }, got);
         Assert.True(tasks.GetItemInfoByID(1).isGotAward);
+        Assert.True(RunUntil(() => new List<GemInstanceItemInfo>(gems.itemMgr.GetAllInstance()).Count == owned + 1));
         tasks.RequestUpdateTaskState();
         Assert.True(RunUntil(() => tasks.GetItemInfoByID(1) != null && tasks.GetItemInfoByID(1).isGotAward));
         Assert.False(tasks.GetItemInfoByID(3).isGotAward);

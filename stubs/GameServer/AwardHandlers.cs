@@ -7,7 +7,8 @@ namespace GameServer
     /// <summary>
     /// Awards (5101-5103 package and gift codes, 5201-5202 kings' skins, 5301-5304 operator activities, 5401-5405
     /// daily tasks, 5501-5503 sign-in, 5601-5602 charge awards, 5701 double-reward times). A claim is kept with the
-    /// account and shows in later answers; a charge award needs a charge, which never happens (purchases stay unpaid).
+    /// account and shows in later answers, and the award's gems are given (5802; its other items are the bag's, not kept
+    /// here); a charge award needs a charge, which never happens (purchases stay unpaid).
     /// Seed sections, each account's own copy: "package" (dailyOpen, dailyDate: the day the daily award was taken,
     /// usedCodes), "kingsActivity", "operatorActivity", "tasks" (needScore, score, tasks, weekAwards,
     /// selectAwards, selectedID), "sign" (signType, monthAwards, accumulateAwards, mendPrices, monthSignDays,
@@ -94,6 +95,7 @@ namespace GameServer
                 return;
             }
             used.Add(code);
+            _Give(session, codes[code]["items"], "count");
             rsp["result"] = 0;
             rsp["title"] = codes[code]["title"];
             rsp["items"] = codes[code]["items"];
@@ -146,7 +148,11 @@ namespace GameServer
             {
                 JsonData entry = HallPlayers.Find(HallPlayers.List(pages[p], "items"), "ID", (int)body["ID"]);
                 if (entry == null) continue;
-                if ((int)entry["finishNum"] >= (int)entry["conditionCount"]) entry["gotAward"] = true;
+                if ((int)entry["finishNum"] >= (int)entry["conditionCount"] && !(bool)entry["gotAward"])
+                {
+                    entry["gotAward"] = true;
+                    _Give(session, entry["awards"], "itemCount");
+                }
                 session.Send(5303, _EntryState(entry));
                 return;
             }
@@ -174,6 +180,7 @@ namespace GameServer
             {
                 task["gotAward"] = true;
                 tasks["score"] = HallPlayers.Int(tasks, "score") + (int)task["awardScore"];
+                _Give(session, task["awards"], "itemCount");
             }
             _SendResult(session, 5403, ok, (int)body["ID"]);
         }
@@ -187,7 +194,11 @@ namespace GameServer
             JsonData tasks = HallPlayers.Own(session, "tasks");
             JsonData week = HallPlayers.Find(HallPlayers.List(tasks, "weekAwards"), "ID", (int)body["ID"]);
             bool ok = week != null && !(bool)week["got"] && HallPlayers.Int(tasks, "score") >= (int)week["needScore"];
-            if (ok) week["got"] = true;
+            if (ok)
+            {
+                week["got"] = true;
+                _Give(session, week["items"], "num");
+            }
             _SendResult(session, 5404, ok, (int)body["ID"]);
         }
 
@@ -200,7 +211,12 @@ namespace GameServer
             JsonData tasks = HallPlayers.Own(session, "tasks");
             bool ok = HallPlayers.Find(HallPlayers.List(tasks, "selectAwards"), "ID", (int)body["ID"]) != null
                 && HallPlayers.Int(tasks, "selectedID") == 0 && HallPlayers.Int(tasks, "score") >= HallPlayers.Int(tasks, "needScore");
-            if (ok) tasks["selectedID"] = (int)body["ID"];
+            if (ok)
+            {
+                tasks["selectedID"] = (int)body["ID"];
+                JsonData chosen = HallPlayers.Find(tasks["selectAwards"], "ID", (int)body["ID"]);
+                GemHandlers.GiveGems(session, (int)chosen["itemID"], (int)chosen["num"]);
+            }
             _SendResult(session, 5405, ok, (int)body["ID"]);
         }
 
@@ -232,6 +248,7 @@ namespace GameServer
             if (ok)
             {
                 month[days]["sign"] = 1;
+                GemHandlers.GiveGems(session, (int)month[days]["itemID"], (int)month[days]["num"]);
                 sign["monthSignDays"] = days + 1;
                 sign["signDays"] = HallPlayers.Int(sign, "signDays") + 1;
             }
@@ -246,7 +263,12 @@ namespace GameServer
             if (session.Account == null) return;
             JsonData sign = HallPlayers.Own(session, "sign");
             bool ok = _AccumulateCanGet(sign);
-            if (ok) sign["gotDays"] = HallPlayers.Int(sign, "gotDays") + 1;
+            if (ok)
+            {
+                JsonData award = sign["accumulateAwards"][HallPlayers.Int(sign, "gotDays")];
+                GemHandlers.GiveGems(session, (int)award["itemID"], (int)award["num"]);
+                sign["gotDays"] = HallPlayers.Int(sign, "gotDays") + 1;
+            }
             session.Send(5503, _SignInfo(session, ok ? 0 : 1));
         }
 
@@ -274,6 +296,17 @@ namespace GameServer
             JsonData rsp = World.NewObject();
             rsp["list"] = session.Server.World.Section("doubleConfig") ?? World.NewArray();
             session.Send(5701, rsp);
+        }
+
+        /// <summary>
+        /// Gives the award's items that are gems (the other items are the bag's, not kept here).
+        /// </summary>
+        private static void _Give(Session session, JsonData items, string countKey)
+        {
+            for (int i = 0; items != null && i < items.Count; ++i)
+            {
+                GemHandlers.GiveGems(session, (int)items[i]["itemID"], (int)items[i][countKey]);
+            }
         }
 
         private static JsonData _SignInfo(Session session, int result)

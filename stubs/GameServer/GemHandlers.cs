@@ -428,6 +428,27 @@ namespace GameServer
         }
 
         /// <summary>
+        /// Gives the player count gems of that item when it is a gem of the table (an award's gems), told by 5802;
+        /// false for another item.
+        /// </summary>
+        public static bool GiveGems(Session session, int itemId, int count)
+        {
+            if (_Kind(itemId) == null)
+            {
+                return false;
+            }
+            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData notice = World.NewObject();
+            notice["list"] = World.NewArray();
+            for (int i = 0; i < count; ++i)
+            {
+                notice["list"].Add(_GemInfo(gems, _AddGem(gems, itemId)));
+            }
+            session.Send(MSG_GEM_ADD, notice);
+            return true;
+        }
+
+        /// <summary>
         /// Reads the client's gem table.
         /// </summary>
         private static Dictionary<int, Kind> _LoadKinds(string assets)
@@ -536,12 +557,13 @@ namespace GameServer
             return id;
         }
 
-        private static void _AddGem(JsonData gems, int itemId)
+        private static JsonData _AddGem(JsonData gems, int itemId)
         {
             JsonData gem = World.NewObject();
             gem["instanceID"] = _NextID(gems);
             gem["itemID"] = itemId;
             HallPlayers.List(gems, "list").Add(gem);
+            return gem;
         }
 
         private static JsonData _Page(Session session, int pageId)

@@ -103,7 +103,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {heroID}: the completed kings' entry of that hero is awarded; its state is told back.
+        /// {heroID}: the completed kings' entry of that hero is awarded: its skin (and weapon) become the player's
+        /// (1111); its state is told back.
         /// </summary>
         private static void _OnKingSkin(Session session, JsonData body)
         {
@@ -114,7 +115,12 @@ namespace GameServer
             {
                 JsonData entry = HallPlayers.Find(HallPlayers.List(pages[p], "list"), "heroID", heroId);
                 if (entry == null) continue;
-                if ((int)entry["state"] == 1) entry["state"] = 2;
+                if ((int)entry["state"] == 1)
+                {
+                    entry["state"] = 2;
+                    _Own(session, 5, (int)entry["skinID"]);
+                    _Own(session, 2, (int)entry["angelWeaponID"]);
+                }
                 JsonData rsp = World.NewObject();
                 rsp["ID"] = entry["ID"];
                 rsp["state"] = entry["state"];
@@ -307,6 +313,19 @@ namespace GameServer
             {
                 GemHandlers.GiveGems(session, (int)items[i]["itemID"], (int)items[i][countKey]);
             }
+        }
+
+        /// <summary>
+        /// An item of that kind (StoreItem.BelongingType) joins the player's owned items, told by 1111 (no item for id 0).
+        /// </summary>
+        private static void _Own(Session session, int type, int id)
+        {
+            if (id == 0) return;
+            JsonData owned = World.NewObject();
+            owned["type"] = type;
+            owned["id"] = id;
+            HallPlayers.List(session.Account.Player, "owned").Add(owned);
+            session.Send(1111, owned);
         }
 
         private static JsonData _SignInfo(Session session, int result)

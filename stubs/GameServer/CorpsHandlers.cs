@@ -317,7 +317,7 @@ namespace GameServer
             int charId = (int)body["charID"];
             if (corps == null || !HallPlayers.RemoveAll(corps, "applies", a => (int)a == charId)) return;
             if ((int)body["type"] == 1 && corps["members"].Count < (int)corps["maxMemberNum"]
-                && _CorpsOf(session.Server.World, charId) == null)
+                && CorpsOf(session.Server.World, charId) == null)
             {
                 _AddMember(session.Server, corps, charId, (int)body["serverID"]);
                 foreach (Session s in HallPlayers.SessionsOf(session.Server, charId)) _SendMyCorps(s);
@@ -375,7 +375,7 @@ namespace GameServer
             int charId = (int)body["charID"];
             World world = session.Server.World;
             if (corps == null || _Status(corps, session.Account.CharId) == MEMBER || HallPlayers.Card(world, charId) == null
-                || _CorpsOf(world, charId) != null || corps["members"].Count >= (int)corps["maxMemberNum"])
+                || CorpsOf(world, charId) != null || corps["members"].Count >= (int)corps["maxMemberNum"])
             {
                 return;
             }
@@ -398,7 +398,10 @@ namespace GameServer
             return HallPlayers.List(session.Server.World.Section("corps"), "list");
         }
 
-        private static JsonData _CorpsOf(World world, int charId)
+        /// <summary>
+        /// The corps the player is a member of, else null.
+        /// </summary>
+        public static JsonData CorpsOf(World world, int charId)
         {
             JsonData all = HallPlayers.List(world.Section("corps"), "list");
             for (int i = 0; i < all.Count; ++i)
@@ -410,7 +413,7 @@ namespace GameServer
 
         private static JsonData _MyCorps(Session session)
         {
-            return session.Account == null ? null : _CorpsOf(session.Server.World, session.Account.CharId);
+            return session.Account == null ? null : CorpsOf(session.Server.World, session.Account.CharId);
         }
 
         /// <summary>

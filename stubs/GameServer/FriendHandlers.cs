@@ -89,7 +89,7 @@ namespace GameServer
                 if (HallPlayers.Int(card, "charID") != session.Account.CharId && name.Length > 0
                     && HallPlayers.Str(card, "name").IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
-                    list.Add(card);
+                    list.Add(_WithCorps(session.Server.World, card));
                 }
             }
             JsonData rsp = World.NewObject();
@@ -164,7 +164,7 @@ namespace GameServer
             JsonData card = HallPlayers.Card(session.Server.World, (int)body["charID"]);
             if (card != null)
             {
-                session.Send(6109, card);
+                session.Send(6109, _WithCorps(session.Server.World, card));
             }
         }
 
@@ -230,7 +230,7 @@ namespace GameServer
         {
             JsonData notice = World.NewObject();
             notice["type"] = type;
-            notice["friend"] = card;
+            notice["friend"] = _WithCorps(session.Server.World, card);
             session.Send(MSG_FRIEND_NOTIFY, notice);
         }
 
@@ -240,9 +240,21 @@ namespace GameServer
             for (int i = 0; i < charIds.Count; ++i)
             {
                 JsonData card = HallPlayers.Card(session.Server.World, (int)charIds[i]);
-                if (card != null) cards.Add(card);
+                if (card != null) cards.Add(_WithCorps(session.Server.World, card));
             }
             return cards;
+        }
+
+        /// <summary>
+        /// The card with the icon and server of the player's corps.
+        /// </summary>
+        private static JsonData _WithCorps(World world, JsonData card)
+        {
+            JsonData corps = CorpsHandlers.CorpsOf(world, HallPlayers.Int(card, "charID"));
+            JsonData friend = HallPlayers.Without(card);
+            friend["corpsIconID"] = corps == null ? 0 : (int)corps["iconID"];
+            friend["corpsServerID"] = corps == null ? 0 : (int)corps["serverID"];
+            return friend;
         }
 
         private static JsonData _Id(int charId)

@@ -37,11 +37,18 @@ public static class Program
         // The channel SDK's callback object lives across scene loads (with the keep-alive placeholder), as ThirdPtfMgr's does.
         GameObject.Find(GameServer.ChannelSdk.CallbackObject).AddComponent(typeof(CodeUpdateManager).Assembly.GetType("XDataDontDestoryedOnLoad"));
         // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
-        // across scene loads.
+        // across scene loads; panels look up its UIRoot and its Camera's Camera.
         var uiRoot = new GameObject("UI Root (2D)");
         new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
         GameObject.Find("Camera").transform.parent = uiRoot.transform;
+        GameObject.Find("UI Root (2D)/Camera").AddComponent<Camera>();
         uiRoot.AddComponent<NGUISize>();
+        uiRoot.AddComponent<UIRoot>();
+        // The object tagged SoundController whose AudioSources AudioController plays on (two looping, two for effects),
+        // kept across scene loads under the DontDestoryedOnLoad object.
+        var sound = new GameObject("SoundController") { tag = "SoundController" };
+        sound.transform.parent = GameObject.Find("XDataDontDestoryedOnLoad").transform;
+        for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
         // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
         // they do on a device.
         var clock = System.Diagnostics.Stopwatch.StartNew();

@@ -199,7 +199,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
     [Fact]
     public void FinishedTaskAwardIsTakenOnceAndTodayIsSigned()
     {
-        EverydayTaskMgr tasks = PackageSystem.Instance.everydayTaskMgr;
+        PackageSystem.EverydayTaskMgr tasks = PackageSystem.Instance.everydayTaskMgr;
         tasks.RequestUpdateTaskState();
         Assert.True(RunUntil(() => tasks.dayTaskInfo.everydayTaskItemList.Count == 3));
         List<int> got = new List<int>();

@@ -185,6 +185,8 @@ namespace selneRo.Project.UIScript
             }
 
             SetBackground(false);
+            // The steps done, the player enters the hall (the dynamic update left the login in the loading state).
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.LOBBY);
             OnLoginFinished();
         }
 
@@ -750,6 +752,8 @@ namespace selneRo.Project.UIScript
             LoginProcessController.SetBackground(false);
 
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_RunTimeTip, null);
+            // The hall's buttons wait for this to ask for their data.
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.LoginFinished, null);
 
             if(TSingleton<UserData>.GetInstance().YuYinEnable)
 			{

@@ -129,6 +129,11 @@ namespace selneRo.RemoteScript.DataMgr
                 return;
             }
             CombatLoginSign = (int)data["combatLoginSign"];
+            // The login settles the two steps that follow the server choice: the client-update check (the
+            // update type the publish server gave) and the CD-key (an account that logs in needs none).
+            UserData.LoginStepData steps = TSingleton<UserData>.GetInstance().LoginData;
+            steps.GameUpdateRet = TSingleton<ServerInfoManager>.GetInstance().UpdateType == UPDATE_TYPE.UPDATE_TYPE_NONE ? LoginProcessResult.LPR_FAILED : LoginProcessResult.LPR_SUCCESS;
+            steps.GameActiveRet = LoginProcessResult.LPR_FAILED;
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Logic_ConnectGame_Success, null);
         }
 

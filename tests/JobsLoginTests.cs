@@ -1,6 +1,7 @@
 // Job B1 from the program's start: GameHallScene runs LoginProcessController against the servers' stand-in
 // (stubs/GameServer) as the start starts it: the account logs in at its publish server, the server list opens
-// SelectServerPanel, and a click on it picks the server, logs in at the game server and gets the player's data. Job B2: GameUpdateSystem fetches the update lists from the
+// SelectServerPanel, and a click on it picks the server, logs in at the game server and goes through the login steps
+// to the hall with the player's data. Job B2: GameUpdateSystem fetches the update lists from the
 // settings' "Update" address (a local HttpListener here), downloads a zipped config, unzips it and checks its CRC.
 using System;
 using System.IO;
@@ -18,6 +19,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript.DataMgr;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
+using selneRo.Project.Assets.Scripts.GameStates;
 using UnityEngine;
 using Xunit;
 
@@ -101,14 +103,19 @@ public class JobsLoginTests
             Assert.Equal(stand.GamePort, listed.port);
             Assert.Equal(stand.World.Accounts[0].Id, TSingleton<UserData>.GetInstance().accountId);
 
-            // The pick connects to the game server and logs in there with the publish login's sign.
+            // The pick logs in at the game server with the publish login's sign; the login steps then go on to the
+            // hall with the player's data from the stand-in.
             PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>().SendMessage("OnClickSrv", (GameObject)null);
-            Assert.True(RunUntil(() => TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign != 0));
-            Assert.Equal(LoginProcessResult.LPR_SUCCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);
+            Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
+            Assert.NotNull(PlayerUIManager.UIManager.Instance.GetPanelWithType<MenuPanel>());
             Assert.Equal(1, TSingleton<UserData>.GetInstance().serverId);
             GameServer.Session game = stand.Sessions(GameServer.ServerKind.Game)[0];
             Assert.Same(stand.World.Accounts[0], game.Account);
             Assert.Equal(game.Values["combatLoginSign"], TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign);
+            JsonData player = stand.World.Accounts[0].Player;
+            Assert.Equal((string)player["charName"], TSingleton<UserData>.GetInstance().charName);
+            Assert.Equal((int)player["charGold"], TSingleton<UserData>.GetInstance().charGold);
+            Assert.Equal((int)player["charCredit"], TSingleton<UserData>.GetInstance().charCredit);
         }
         finally
         {
@@ -121,6 +128,7 @@ public class JobsLoginTests
             // The hall scene's listeners on the UI event hub (made once, static) go with it.
             typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
             TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
+            TSingleton<GameStateManager>.Destory();
             ThirdPtfMgr.Instance = null;
         }
     }

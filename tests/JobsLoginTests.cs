@@ -129,6 +129,9 @@ public class JobsLoginTests
             typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
             TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
             TSingleton<GameStateManager>.Destory();
+            TSingleton<UserData>.Destory();
+            // The hall's panels (the menu…) go with the panel cache.
+            typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new PlayerUIManager.UIManager());
             ThirdPtfMgr.Instance = null;
         }
     }

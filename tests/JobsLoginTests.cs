@@ -123,6 +123,8 @@ public class JobsLoginTests
             TSingleton<RemoteManager>.GetInstance().Dispose();
             Engine.Reset();
             TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+            // The hall's panels (the menu…) go with the panel cache; its listeners with the hub.
+            typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new PlayerUIManager.UIManager());
             TSingleton<UILogicManager>.Destory();
             TSingleton<RemoteDataMgr>.Destory();
             // The hall scene's listeners on the UI event hub (made once, static) go with it.
@@ -130,9 +132,26 @@ public class JobsLoginTests
             TSingleton<selneRo.GameLogic.Others.BroadcastSystem>.Destory();
             TSingleton<GameStateManager>.Destory();
             TSingleton<UserData>.Destory();
-            // The hall's panels (the menu…) go with the panel cache.
-            typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new PlayerUIManager.UIManager());
             ThirdPtfMgr.Instance = null;
+        }
+    }
+
+    [Fact]
+    public void APlayerWithNoCharacterYetGoesThroughCreateMasterAndTheCourse()
+    {
+        TSingleton<UserData>.Destory();
+        try
+        {
+            typeof(GameManager).GetMethod("_OnUserData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(TSingleton<GameManager>.GetInstance(),
+                new object[] { JsonMapper.ToObject("{\"charId\":0,\"charName\":\"\",\"charHead\":0,\"charCountry\":0,\"charHonorValue\":0,\"charCredit\":0,\"charGold\":0}") });
+            UserData.LoginStepData steps = TSingleton<UserData>.GetInstance().LoginData;
+            Assert.Equal(LoginProcessResult.LPR_SUCCESS, steps.CreateMasterRet);
+            Assert.Equal(LoginProcessResult.LPR_SUCCESS, steps.NewPlayerCourseRet);
+            Assert.Equal(LoginProcessResult.LPR_FAILED, steps.LoginNoticeRet);
+        }
+        finally
+        {
+            TSingleton<UserData>.Destory();
         }
     }
 

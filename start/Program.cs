@@ -18,7 +18,7 @@ public static class Program
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
         // The stand-in for the game's servers (stubs/GameServer), on threads of its own, at ServerInfo.xml's addresses.
-        GameServer.Server.Start();
+        GameServer.Server stand = GameServer.Server.Start();
         new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
         foreach (var name in Scene0)
         {
@@ -52,13 +52,23 @@ public static class Program
         // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
         // they do on a device.
         var clock = System.Diagnostics.Stopwatch.StartNew();
+        bool picked = false;
         for (int i = 1; i <= frames; ++i)
         {
             Engine.Frame();
+            // The one tap the login waits for, as a user gives it: the server list's enter button, once it shows.
+            var enter = GameObject.Find("btnSelect");
+            if (!picked && enter != null && enter.transform.parent.name.EndsWith("SelectServerPanel"))
+            {
+                enter.SendMessage("OnClick");
+                picked = true;
+            }
             int wait = (int)(i * Engine.DeltaTime * 1000 - clock.ElapsedMilliseconds);
             if (wait > 0) System.Threading.Thread.Sleep(wait);
         }
         Console.WriteLine("ran " + frames + " frames");
+        // The servers close with the run, so that a later run (or test) in this process can listen on their ports.
+        stand.Stop();
         return 0;
     }
 }

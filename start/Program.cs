@@ -52,17 +52,9 @@ public static class Program
         // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
         // they do on a device.
         var clock = System.Diagnostics.Stopwatch.StartNew();
-        bool picked = false;
         for (int i = 1; i <= frames; ++i)
         {
             Engine.Frame();
-            // The one tap the login waits for, as a user gives it: the server list's enter button, once it shows.
-            var enter = GameObject.Find("btnSelect");
-            if (!picked && enter != null && enter.transform.parent.name.EndsWith("SelectServerPanel"))
-            {
-                enter.SendMessage("OnClick");
-                picked = true;
-            }
             int wait = (int)(i * Engine.DeltaTime * 1000 - clock.ElapsedMilliseconds);
             if (wait > 0) System.Threading.Thread.Sleep(wait);
         }

@@ -86,16 +86,10 @@ public class Battle2Tests
     public void TeachBook_ShowsOnePageAtATime()
     {
         Engine.Reset();
-        GameObject root = new GameObject("TeachBookPanel");
-        root.SetActive(false);
-        XDataTeachBookPanel data = root.AddComponent<XDataTeachBookPanel>();
-        data.objBookPages = new GameObject[] { new GameObject("p0"), new GameObject("p1"), new GameObject("p2") };
-        data.objBookPageButttons = new GameObject[] { new GameObject("b0"), new GameObject("b1"), new GameObject("b2") };
-        data.objNextButton = new GameObject("next");
-        data.objLastButton = new GameObject("last");
-        data.objBackButton = new GameObject("back");
-        TeachBookPanel book = root.AddComponent<TeachBookPanel>();
-        root.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject root = TestScene.View("UIPrefab/TeachBookPanel");
+        XDataTeachBookPanel data = root.GetComponent<XDataTeachBookPanel>();
+        TeachBookPanel book = root.GetComponent<TeachBookPanel>();
 
         book.Show();
         Assert.True(data.objBookPages[0].activeSelf);

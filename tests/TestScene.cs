@@ -43,6 +43,13 @@ static class TestScene
         root.AddComponent<NGUISize>();
     }
 
+    /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken
+    /// (its XData binds its logic class once CodeUpdateManager has loaded).</summary>
+    public static GameObject View(string path)
+    {
+        return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path));
+    }
+
     /// <summary>Ends what a battle test made: its units, the level and its events, the combat strategy and modes.</summary>
     public static void EndBattle()
     {

@@ -57,11 +57,9 @@ public class Battle3Tests : IDisposable
     [Fact]
     public void SkillChannel_BarFillsOverTheChannelTimeThenHides()
     {
-        GameObject root = new GameObject("SkillChannelPanel");
-        SkillChannelPanel panel = root.AddComponent<SkillChannelPanel>();
-        panel.ShowObj = new GameObject("bar");
-        UISlider slider = panel.ShowObj.AddComponent<UISlider>();
-        panel.SkillNameLabel = new GameObject("name").AddComponent<UILabel>();
+        TestScene.CodeUpdateManager();
+        SkillChannelPanel panel = TestScene.View("UIPrefab/BattleView0613/SkillChannel").GetComponent<SkillChannelPanel>();
+        UISlider slider = panel.ShowObj.GetComponent<UISlider>();
         Engine.Frame();
 
         DynamicCharactor hero = Unit(41, 1, Vector3.zero);

@@ -54,21 +54,18 @@ public class Battle4Tests : IDisposable
         ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 500);
         ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
 
-        GameObject go = new GameObject("MiniMap_Tower");
-        go.SetActive(false);
-        XDataMiniMap_Tower data = go.AddComponent<XDataMiniMap_Tower>();
-        data.Frame = new GameObject("frame").AddComponent<UISprite>();
-        data.Icon = new GameObject("icon").AddComponent<UISprite>();
-        MiniMap_Tower marker = go.AddComponent<MiniMap_Tower>();
-        go.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject go = TestScene.View("UIPrefab/MiniMapRole/Tower");
+        UISprite icon = go.transform.Find("Icon").GetComponent<UISprite>();
+        MiniMap_Tower marker = go.GetComponent<MiniMap_Tower>();
 
         marker.SetActor(tower);
         marker.AddListener();
         marker.UpdateHp();
-        Assert.Equal(0.5f, data.Icon.fillAmount, 3);
+        Assert.Equal(0.5f, icon.fillAmount, 3);
 
         ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
-        Assert.Equal(0.25f, data.Icon.fillAmount, 3);
+        Assert.Equal(0.25f, icon.fillAmount, 3);
     }
 
     // C6/C10: the gold display shows the local player's battle gold from the start of the battle;
@@ -83,11 +80,8 @@ public class Battle4Tests : IDisposable
         level.BindPlayerHero(5001, 7);
         level.BindPlayerHero(5002, 8);
 
-        GameObject go = new GameObject("BattleGoldDisplay");
-        go.SetActive(false);
-        BattleGoldDisplay display = go.AddComponent<BattleGoldDisplay>();
-        display.lbBattleGold = go.AddComponent<UILabel>();
-        go.SetActive(true);
+        TestScene.CodeUpdateManager();
+        TestScene.View("UIPrefab/BattleView0613/BattleGold");
         Engine.Frame();
 
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleStart, JsonMapper.ToObject("{}"));

@@ -105,27 +105,19 @@ public class JobsBattleTests : IDisposable
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 51);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 52);
 
-        GameObject go = new GameObject("ObEquipmentDisplay");
-        go.SetActive(false);
-        XDataObEquipmentDisplay data = go.AddComponent<XDataObEquipmentDisplay>();
-        data.playerTag = XDataPlayerTag.Player2;
-        for (int i = 0; i < data.iconSprites.Length; ++i)
-        {
-            data.iconSprites[i] = new GameObject("icon" + i).AddComponent<UISprite>();
-            data.numLabels[i] = new GameObject("num" + i).AddComponent<UILabel>();
-        }
-        ObEquipmentDisplay row = go.AddComponent<ObEquipmentDisplay>();
-        go.SetActive(true);
-        row.UpdateInfo();
+        TestScene.CodeUpdateManager();
+        Transform go = TestScene.View("UIPrefab/BattleHero").transform.Find("eqiupItem");
+        XDataObEquipmentDisplay data = go.GetComponent<XDataObEquipmentDisplay>();
+        go.GetComponent<ObEquipmentDisplay>().UpdateInfo();
 
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BagSlot,
-            JsonMapper.ToObject("{\"actor\":52,\"bag\":0,\"slot\":2,\"prop\":30001,\"count\":3}"));
+            JsonMapper.ToObject("{\"actor\":51,\"bag\":0,\"slot\":2,\"prop\":30001,\"count\":3}"));
         Assert.True(data.iconSprites[2].enabled);
         Assert.Equal("prop_exp", data.iconSprites[2].spriteName);
         Assert.Equal("3", data.numLabels[2].text);
 
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BagSlot,
-            JsonMapper.ToObject("{\"actor\":51,\"bag\":0,\"slot\":3,\"prop\":30001,\"count\":1}"));
+            JsonMapper.ToObject("{\"actor\":52,\"bag\":0,\"slot\":3,\"prop\":30001,\"count\":1}"));
         Assert.NotEqual("prop_exp", data.iconSprites[3].spriteName);
     }
 

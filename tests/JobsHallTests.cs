@@ -43,35 +43,12 @@ public class JobsHallTests : IDisposable
         Engine.Reset();
     }
 
-    static Transform Child(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent;
-    }
-
     [Fact]
     public void MenuButtonsMoveBetweenHallScreens()
     {
-        // The hall view opens the menu; its art is missing, so its buttons are made here before it starts.
+        // The hall view opens the menu.
         MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
-        List<GameObject> buttons = new List<GameObject>();
-        foreach (string name in new[] { "Button_Play", "Button_Hero", "Button_Talent", "Button_News", "Button_Store" })
-        {
-            buttons.Add(Child(menu.transform, "Panel/Left/" + name).gameObject);
-            buttons[buttons.Count - 1].AddComponent<CommonHighLight>();
-        }
-        Child(menu.transform, "Panel/Right/Button_Task/RedPoint");
-        Child(menu.transform, "Panel/Right/Button_Recruit/RedPoint");
-        typeof(MenuPanel).GetField("objLeftButtons", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(menu, buttons);
+        List<GameObject> buttons = menu.GetComponent<XDataMenuPanel>().objLeftButtons;
         Engine.Run(30);
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
         TSingleton<UserData>.GetInstance().charHonorValue = 299;
@@ -119,18 +96,10 @@ public class JobsHallTests : IDisposable
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
         TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.GetInstance();
         HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_MY_CORPS, JsonMapper.ToObject("{\"corpsID\":9,\"status\":1}"));
-        // The sign-up page as the scene holds it.
-        GameObject page = new GameObject("LeagueSignUpPanel");
-        page.SetActive(false);
-        Child(page.transform, "LeagueSignUp").gameObject.AddComponent<Animation>();
-        GameObject apply = Child(page.transform, "LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
-        apply.AddComponent<UISprite>();
-        apply.AddComponent<BoxCollider>();
-        GameObject off = Child(page.transform, "LeagueSignUp/Apply/Animation/Apply_Off").gameObject;
-        page.AddComponent<XDataLeagueSignUpPanel>();
-        page.SetActive(true);
-
-        page.GetComponent<LeagueSignUpPanel>().Show(5);
+        LeagueSignUpPanel page = UIManager.Instance.GetPanel<LeagueSignUpPanel>(UIPrefabManager.UIDefine["LeagueSignUpPanel"], true);
+        GameObject apply = page.transform.Find("LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
+        GameObject off = page.transform.Find("LeagueSignUp/Apply/Animation/Apply_Off").gameObject;
+        page.Show(5);
         Assert.Contains(sent, m => m.StartsWith(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST + ":"));
         string members = "{\"charID\":1,\"tickets\":[5]},{\"charID\":2,\"tickets\":[5]},{\"charID\":3,\"tickets\":[5]},{\"charID\":4,\"tickets\":[5]}";
         HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
@@ -173,19 +142,11 @@ public class JobsHallTests : IDisposable
     [Fact]
     public void OfflineRoomsOneVersusOneSetsUpAnAiBattle()
     {
-        // The offline AI room as its art holds it.
-        GameObject room = new GameObject("OffLinePVERoomPanel");
-        room.SetActive(false);
-        foreach (string name in new[] { "TopRight/Button_Return", "Button_1V1", "Button_3V3", "Button_5V5", "Button_EST_5V5" })
-        {
-            Child(room.transform, "Animation/Center/" + name);
-        }
-        room.AddComponent<XDataOffLinePVERoomPanel>();
-        room.SetActive(true);
-        room.GetComponent<OffLinePVERoomPanel>().Show();
+        OffLinePVERoomPanel room = UIManager.Instance.GetPanel<OffLinePVERoomPanel>(UIPrefabManager.UIDefine["OffLinePVERoomPanel"], true);
+        room.Show();
         TSingleton<UserData>.GetInstance().charId = 77;
 
-        Child(room.transform, "Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
         var combat = TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance();
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.CMM_PVE, combat.MapMode);
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.CPN_1V1, combat.PlayerNumberMode);
@@ -197,16 +158,13 @@ public class JobsHallTests : IDisposable
     {
         // The scene's LAN receiver installs the Android Wi-Fi link.
         new GameObject("NearDataRev").AddComponent<NearDataRev>();
-        GameObject page = new GameObject("LanCreateRoomPanel");
-        page.SetActive(false);
-        GameObject twoVsTwo = Child(page.transform, "Animation/Center/Button_2V2").gameObject;
-        GameObject create = Child(page.transform, "Animation/Center/CreatButton").gameObject;
-        XDataLanCreateRoomPanel xData = page.AddComponent<XDataLanCreateRoomPanel>();
-        xData.roomNameInput = new GameObject("RoomName").AddComponent<UIInput>();
-        page.SetActive(true);
+        LanCreateRoomPanel page = UIManager.Instance.GetPanel<LanCreateRoomPanel>(LanMainPanel.createPanelPath);
+        GameObject twoVsTwo = page.transform.Find("Animation/Center/Button_2V2").gameObject;
+        GameObject create = page.transform.Find("Animation/Center/CreatButton").gameObject;
+        XDataLanCreateRoomPanel xData = page.GetComponent<XDataLanCreateRoomPanel>();
         try
         {
-            page.GetComponent<LanCreateRoomPanel>().Show();
+            page.Show();
             xData.roomNameInput.value = "Room";
             twoVsTwo.SendMessage("OnClick");
             create.SendMessage("OnClick");

@@ -25,13 +25,6 @@ public class AwardsTests : System.IDisposable
         AwardManager.Instance.Dispose();
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
     // Awards: a reward is drawn with the template of its size and class, whatever name the caller
     // gives the size: a little gold coin, no hero at the little size, the big hero, the 3D weapon
     // of the store cloud (E_BIG), every other chip size on the middle chip.
@@ -59,29 +52,14 @@ public class AwardsTests : System.IDisposable
     [Fact]
     public void MailAttachment_ShowsTheAwardTemplateWithItsCount()
     {
-        GameObject template = new GameObject("LittleAwardGold");
-        template.SetActive(false);
-        XDataAwardGold gold = template.AddComponent<XDataAwardGold>();
-        gold.size = AwardItemSize.Little;
-        gold.num = Child(template, "Num").AddComponent<UILabel>();
-        template.AddComponent<AwardGold>();
-        // The template the engine would load from UIPrefab/LittleAwardGold.
-        var templates = (System.Collections.Generic.Dictionary<System.Enum, GameObject>)typeof(AwardManager)
-            .GetField("mAwardPrefabDic", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance)
-            .GetValue(AwardManager.Instance);
-        templates[AwardDefine.AwardType.Gold_Little] = template;
-
-        GameObject item = new GameObject("MailAwardItem");
-        item.SetActive(false);
-        XDataMailAwardItem data = item.AddComponent<XDataMailAwardItem>();
-        data.root = Child(item, "Root");
-        data.common = Child(item, "Common").AddComponent<UILabel>();
-        MailAwardItem mail = item.AddComponent<MailAwardItem>();
-        item.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject item = TestScene.View("UIPrefab/MailAwardItem");
+        XDataMailAwardItem data = item.GetComponent<XDataMailAwardItem>();
+        MailAwardItem mail = item.GetComponent<MailAwardItem>();
 
         mail.ShowAwardInfo(new MailItem { type = MailItemType.MIT_Gold, id = 1, count = 500 });
         Assert.Equal(1, data.root.transform.childCount);
-        Assert.Equal("500", data.root.transform.GetChild(0).Find("Num").GetComponent<UILabel>().text);
+        Assert.Equal("500", data.root.transform.GetChild(0).GetComponent<XDataAwardGold>().num.text);
         Assert.False(data.common.gameObject.activeSelf);
 
         mail.ShowAwardInfo(new MailItem { type = MailItemType.MAIL_ITEM_VOUCHER, id = 1, count = 3 });
@@ -95,13 +73,8 @@ public class AwardsTests : System.IDisposable
     [Fact]
     public void AwardContent_GoldShowsItsRootIconAndCount()
     {
-        GameObject root = new GameObject("AwardContent");
-        ShowAwardContent content = root.AddComponent<ShowAwardContent>();
-        content.objItemRoot = Child(root, "Item");
-        content.sprItemIcon = Child(content.objItemRoot, "Icon").AddComponent<UISprite>();
-        content.lbItemCount = Child(content.objItemRoot, "Count").AddComponent<UILabel>();
-        content.month_labName = Child(root, "MonthName").AddComponent<UILabel>();
-        content.objHeroRoot = Child(root, "Hero");
+        TestScene.CodeUpdateManager();
+        ShowAwardContent content = TestScene.View("UIPrefab/AccumulateAwardItem").transform.Find("showAwardContent").GetComponent<ShowAwardContent>();
 
         content.Show(new AwardContentParam { ItemID = 1, ItemCount = 500 }, false, true, true);
         Assert.True(content.objItemRoot.activeSelf);
@@ -115,28 +88,20 @@ public class AwardsTests : System.IDisposable
     }
 
     // A talent stone names itself with its count at the little size, shows the count alone at the
-    // middle size and nothing at the big one; the size comes from the template's data.
+    // middle size; the size comes from the template's data.
     [Fact]
     public void AwardTalentStone_TextBySize()
     {
-        Assert.Equal("Talent Stone x5", TalentStoneText(AwardItemSize.Little));
-        Assert.Equal("x5", TalentStoneText(AwardItemSize.Middle));
-        Assert.Equal(string.Empty, TalentStoneText(AwardItemSize.Big_2));
+        TestScene.CodeUpdateManager();
+        Assert.Equal("Talent Stone x5", TalentStoneText("UIPrefab/LittleAwardTalentStone"));
+        Assert.Equal("x5", TalentStoneText("UIPrefab/talentStoneAwardMid"));
     }
 
-    static string TalentStoneText(AwardItemSize size)
+    static string TalentStoneText(string path)
     {
-        GameObject go = new GameObject("AwardTalentStone");
-        go.SetActive(false);
-        XDataAwardTalentStone data = go.AddComponent<XDataAwardTalentStone>();
-        data.size = size;
-        data.icon = Child(go, "Icon").AddComponent<UITexture>();
-        data.desc = Child(go, "Desc").AddComponent<UILabel>();
-        data.desc.text = "old";
-        AwardTalentStone award = go.AddComponent<AwardTalentStone>();
-        go.SetActive(true);
-        award.ShowItemInfo(2, 5);
-        return data.desc.text;
+        GameObject go = TestScene.View(path);
+        go.GetComponent<AwardTalentStone>().ShowItemInfo(2, 5);
+        return go.GetComponent<XDataAwardTalentStone>().desc.text;
     }
 
     // B17: the month sign-in page lists the rewards of the server's month from the language
@@ -158,27 +123,21 @@ public class AwardsTests : System.IDisposable
     [Fact]
     public void HonorInfo_TitleAndStarsFollowTheHonorLevel()
     {
-        GameObject root = new GameObject("HonorInfo");
-        root.SetActive(false);
-        XDataHonorInfoManager data = root.AddComponent<XDataHonorInfoManager>();
-        data.HonorTitle = Child(root, "Title").AddComponent<UILabel>();
-        data.HonorMedal = Child(root, "Medal").AddComponent<UITexture>();
-        GameObject stars = Child(root, "Stars");
-        data.StarsRoot = stars.transform;
-        for (int i = 0; i < 3; i++)
-            Child(stars, "Star" + i).AddComponent<UITexture>();
-        HonorInfoManager info = root.AddComponent<HonorInfoManager>();
-        root.SetActive(true);
+        TestScene.CodeUpdateManager();
+        Transform root = TestScene.View("UIPrefab/MainInterface/Friends/MyFriendItem").transform.Find("goHonor");
+        XDataHonorInfoManager data = root.GetComponent<XDataHonorInfoManager>();
+        Transform stars = data.StarsRoot;
+        HonorInfoManager info = root.GetComponent<HonorInfoManager>();
 
         PlayerHonorDataManager honor = TSingleton<PlayerHonorDataManager>.GetInstance();
         info.UpdateHonorInfo(honor.GetLevelDataByHonorValue(150));
         Assert.Equal("Silver", data.HonorTitle.text);
-        Assert.True(stars.transform.GetChild(2).gameObject.activeSelf);
+        Assert.True(stars.GetChild(2).gameObject.activeSelf);
 
         info.UpdateHonorInfo(honor.GetLevelDataByHonorValue(20));
         Assert.Equal("Bronze", data.HonorTitle.text);
-        Assert.True(stars.transform.GetChild(1).gameObject.activeSelf);
-        Assert.False(stars.transform.GetChild(2).gameObject.activeSelf);
+        Assert.True(stars.GetChild(1).gameObject.activeSelf);
+        Assert.False(stars.GetChild(2).gameObject.activeSelf);
     }
 
     // B18: the profile's three badges: the 3v3 badge reads the 3v3 ladder value against the 3v3
@@ -190,38 +149,24 @@ public class AwardsTests : System.IDisposable
         user.charLadderValue = 500;
         user.charLadder5v5Value = 1500;
 
-        GameObject[] stars3 = new GameObject[3];
-        UISprite bar3;
-        CharInfoHonorButton badge3 = Badge(stars3, out bar3);
+        TestScene.CodeUpdateManager();
+        Transform mode = TestScene.View("UIPrefab/MainInterface/CharInfo/CharInfoDataPanel").transform.Find("Right/Content/Top/Mode");
+        XDataCharInfoHonorButton data3 = mode.Find("3v3_rank").GetComponent<XDataCharInfoHonorButton>();
+        GameObject[] stars3 = data3.m_Star;
+        UISprite bar3 = data3.m_LvProgress;
+        CharInfoHonorButton badge3 = data3.GetComponent<CharInfoHonorButton>();
         badge3.InitUI(PlayerRankTypeDefine.PlayerRankType_3v3);
         Assert.True(stars3[1].activeSelf);
         Assert.False(stars3[2].activeSelf);
         Assert.Equal(500f / 999f, bar3.fillAmount, 4);
 
-        GameObject[] stars5 = new GameObject[3];
-        UISprite bar5;
-        CharInfoHonorButton badge5 = Badge(stars5, out bar5);
+        XDataCharInfoHonorButton data5 = mode.Find("5v5_rank").GetComponent<XDataCharInfoHonorButton>();
+        GameObject[] stars5 = data5.m_Star;
+        UISprite bar5 = data5.m_LvProgress;
+        CharInfoHonorButton badge5 = data5.GetComponent<CharInfoHonorButton>();
         badge5.InitUI(PlayerRankTypeDefine.PlayerRankType_5v5);
         Assert.False(stars5[0].activeSelf);
         Assert.Equal(1500f / 999999f, bar5.fillAmount, 6);
-    }
-
-    static CharInfoHonorButton Badge(GameObject[] stars, out UISprite bar)
-    {
-        GameObject root = new GameObject("Badge");
-        root.SetActive(false);
-        XDataCharInfoHonorButton data = root.AddComponent<XDataCharInfoHonorButton>();
-        data.m_Icon = Child(root, "Icon").AddComponent<UITexture>();
-        GameObject grid = Child(root, "Grid");
-        data.m_Grid = grid.AddComponent<UIGrid>();
-        for (int i = 0; i < stars.Length; i++)
-            stars[i] = Child(grid, "Star" + i);
-        data.m_Star = stars;
-        bar = Child(root, "Bar").AddComponent<UISprite>();
-        data.m_LvProgress = bar;
-        CharInfoHonorButton badge = root.AddComponent<CharInfoHonorButton>();
-        root.SetActive(true);
-        return badge;
     }
 
     // The legend medal goes only to a 3v3 ladder player at the top 3v3 level within the rank

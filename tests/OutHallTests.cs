@@ -56,21 +56,11 @@ public class OutHallTests : IDisposable
     {
         if (ThirdPtfMgr.Instance == null)
             new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
-        GameObject row = new GameObject("ChargeItem");
-        row.SetActive(false);
-        XDataChargeItem_UI x = row.AddComponent<XDataChargeItem_UI>();
-        x.objContent1 = Child(row, "Content_1");
-        x.objDiamondRoot1 = Child(row, "Diamond1");
-        x.lbDiamond1 = x.objDiamondRoot1.AddComponent<UILabel>();
-        x.objDiamondRoot2 = Child(row, "Diamond2");
-        x.lbDiamond2_Num = Child(x.objDiamondRoot2, "Num").AddComponent<UILabel>();
-        x.lbDiamond2_AddNum = Child(x.objDiamondRoot2, "Add").AddComponent<UILabel>();
-        x.objRecommend = Child(row, "Recommend");
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View("UIPrefab/ChargeItem");
+        XDataChargeItem_UI x = row.GetComponent<XDataChargeItem_UI>();
         x.objRecommend.SetActive(false);
-        x.objRmbBuyButton = Child(row, "RmbBuy");
-        x.lbRmbPrice = Child(row, "RmbPrice").AddComponent<UILabel>();
-        ChargeItem_UI ui = row.AddComponent<ChargeItem_UI>();
-        row.SetActive(true);
+        ChargeItem_UI ui = row.GetComponent<ChargeItem_UI>();
 
         ui.UpdateItemInfo(TSingleton<Charge.ChargeSystem>.GetInstance().GetProductData(2));
         Assert.False(x.objDiamondRoot1.activeSelf);

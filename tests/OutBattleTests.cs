@@ -81,16 +81,10 @@ public class OutBattleTests : IDisposable
                 JsonMapper.ToObject("{\"actor\":21,\"key\":" + (int)keys[i] + ",\"value\":" + (100 + i) + "}"));
         }
 
-        GameObject go = new GameObject("BattleAttackInfo");
-        go.SetActive(false);
-        XDataBattleAttackInfo data = go.AddComponent<XDataBattleAttackInfo>();
-        data.attack_NumLabel = Label("ad");
-        data.spell_NumLabel = Label("ap");
-        data.def_NumLabel = Label("armor");
-        data.magicDef_NumLabel = Label("block");
-        BattleAttackInfo info = go.AddComponent<BattleAttackInfo>();
-        go.SetActive(true);
-        info.InitInfo(hero);
+        TestScene.CodeUpdateManager();
+        GameObject go = TestScene.View("UIPrefab/BattleView0613/BattleAttackInfo");
+        XDataBattleAttackInfo data = go.GetComponent<XDataBattleAttackInfo>();
+        go.GetComponent<BattleAttackInfo>().InitInfo(hero);
 
         Assert.Equal("100", data.attack_NumLabel.text);
         Assert.Equal("101", data.spell_NumLabel.text);

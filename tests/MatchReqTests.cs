@@ -126,13 +126,9 @@ public class MatchReqTests : IDisposable
     {
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
-        GameObject button = new GameObject("MatchWaitButton");
-        button.SetActive(false);
-        UILabel estimate = Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
-        Child(button.transform, "Line/Time").gameObject.AddComponent<UILabel>();
-        Child(button.transform, "Bg/Cancel_Button");
-        button.AddComponent<MatchWaitButton>();
-        button.SetActive(true);
+        // The hall menu holds the button.
+        GameObject button = PlayerUIManager.UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true).transform.Find("Panel/Left/Button_Wait").gameObject;
+        UILabel estimate = button.transform.Find("Bg/Label2").GetComponent<UILabel>();
         Assert.False(button.activeSelf);
 
         RemoteAnswer(RemoteManager.MessageId.RSP_MATCH_WAIT, "{\"result\":0,\"waitTime\":30}");

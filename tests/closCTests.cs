@@ -98,12 +98,12 @@ public class closCTests : IDisposable
         {
             new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
         }
-        GameObject root = new GameObject("GemPageSlotStatePanel");
-        GameObject buy = Child(root, "Button_Expend");
-        UISprite icon = Child(root, "Button_Expend/Icon").AddComponent<UISprite>();
-        UILabel price = Child(root, "Button_Expend/Label").AddComponent<UILabel>();
-        Child(root, "Button_Ok");
-        GemPageSlotStatePanel panel = root.AddComponent<GemPageSlotStatePanel>();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        GemPageSlotStatePanel panel = PlayerUIManager.UIManager.Instance.GetPanel<GemPageSlotStatePanel>(UIPrefabManager.UIDefine["GemPageSlotStatePanel"], true);
+        GameObject buy = panel.transform.Find("Button_Expend").gameObject;
+        UISprite icon = buy.transform.Find("Icon").GetComponent<UISprite>();
+        UILabel price = buy.transform.Find("Label").GetComponent<UILabel>();
         TSingleton<UserData>.GetInstance().charMoneyAS = 100;
 
         GemPageSlotInfo slot = new GemPageSlotInfo { pageID = 2, index = 3 };

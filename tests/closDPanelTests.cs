@@ -31,22 +31,6 @@ public class closDPanelTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    static GameObject Child(GameObject root, string path)
-    {
-        Transform parent = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform c = parent.Find(name);
-            if (c == null)
-            {
-                c = new GameObject(name).transform;
-                c.parent = parent;
-            }
-            parent = c;
-        }
-        return parent.gameObject;
-    }
-
     // B3: the panel asks for names and shows the first that comes; the create button sends the
     // name typed; a refusal shows the error and puts the name back; the server's yes names the
     // player and closes the panel, which lets the login go on.
@@ -54,20 +38,10 @@ public class closDPanelTests : IDisposable
     public void CreateNewComer_SendsTheNameAndClosesOnlyOnTheServersYes()
     {
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
-        GameObject root = new GameObject("CreateNewComerPanel");
-        root.SetActive(false);
-        XDataCreateNewComerPanel data = root.AddComponent<XDataCreateNewComerPanel>();
-        data.ensureButton = Child(root, "Move/Ensure");
-        data.randomNameButton = Child(root, "Move/Random");
-        data.tip = Child(root, "Move/Tip").AddComponent<UILabel>();
-        GameObject input = Child(root, "Move/Input");
-        data.nameInput = input.AddComponent<UIInput>();
-        data.nameInput.label = input.AddComponent<UILabel>();
-        Child(root, "Move/Country/Button_Change");
-        Child(root, "Move/Country/CountryIcon").AddComponent<UISprite>();
-        Child(root, "Move/Country/Label_Country").AddComponent<UILabel>();
-        CreateNewComerPanel panel = root.AddComponent<CreateNewComerPanel>();
-        root.SetActive(true);
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        CreateNewComerPanel panel = PlayerUIManager.UIManager.Instance.GetPanel<CreateNewComerPanel>(UIPrefabManager.UIDefine["CreateNewComerPanel"]);
+        XDataCreateNewComerPanel data = panel.GetComponent<XDataCreateNewComerPanel>();
 
         panel.Show();
         Assert.Equal(NewComerSystem.MSG_NEWCOMER_NAME_LIST, sent[0].Key);
@@ -94,15 +68,11 @@ public class closDPanelTests : IDisposable
     [Fact]
     public void Broadcast_ScrollsAThreeLineMessageUpOneLineEveryFiveSeconds()
     {
-        GameObject root = new GameObject("BroadcastPanel");
-        root.SetActive(false);
-        XDataBroadcastPanel data = root.AddComponent<XDataBroadcastPanel>();
-        data.mainAnimation = root.AddComponent<Animation>();
-        data.lbMsg = Child(root, "Msg").AddComponent<UILabel>();
-        data.horizontalLabel = Child(root, "Horizontal").AddComponent<UILabel>();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        BroadcastPanel panel = PlayerUIManager.UIManager.Instance.GetPanel<BroadcastPanel>(UIPrefabManager.UIDefine["BroadcastPrefab"]);
+        XDataBroadcastPanel data = panel.GetComponent<XDataBroadcastPanel>();
         data.lbMsg.fontSize = 20;
-        BroadcastPanel panel = root.AddComponent<BroadcastPanel>();
-        root.SetActive(true);
         panel.Show();
 
         TSingleton<BroadcastSystem>.GetInstance();

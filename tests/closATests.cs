@@ -77,16 +77,11 @@ public class closATests : IDisposable
     public void RecruitRowCountsDownAndItsAddButtonAsksTheServer()
     {
         ServerTime.SetServerTime(1000000, 0);
-        GameObject row = new GameObject("RecruitInfoItem");
-        Child(row, "Role/Friends/Add");
-        Child(row, "Role/Icon_Country").AddComponent<UISprite>();
-        Child(row, "Role/HeadIcon").AddComponent<UITexture>();
-        Child(row, "Role/HeadIcon/HeadFrame").AddComponent<UITexture>();
-        Child(row, "Role/Name").AddComponent<UILabel>();
-        UILabel done = Child(row, "Role/Friends/Done").AddComponent<UILabel>();
-        UILabel time = Child(row, "Role/Time").AddComponent<UILabel>();
-        Child(row, "Role/Label");
-        RecruitInfoItem item = row.AddComponent<RecruitInfoItem>();
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View("UIPrefab/RecruitInfoItem");
+        UILabel done = row.transform.Find("Role/Friends/Done").GetComponent<UILabel>();
+        UILabel time = row.transform.Find("Role/Time").GetComponent<UILabel>();
+        RecruitInfoItem item = row.GetComponent<RecruitInfoItem>();
 
         // One day, one hour, one minute and a half left: the minutes are whole.
         item.InIt(new EmployerFriendData { SumId = 42, SrvId = 3, Name = "Bo", EndTime = 1000000 + 90090 });
@@ -98,21 +93,5 @@ public class closATests : IDisposable
         Assert.Equal(EmployerFriendMgr.MSG_ADD_FRIEND + ":{\"charID\":42,\"serverID\":3}", sent[sent.Count - 1]);
         Assert.False(add.activeSelf);
         Assert.True(done.gameObject.activeSelf);
-    }
-
-    static GameObject Child(GameObject root, string path)
-    {
-        Transform t = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform c = t.Find(name);
-            if (c == null)
-            {
-                c = new GameObject(name).transform;
-                c.parent = t;
-            }
-            t = c;
-        }
-        return t.gameObject;
     }
 }

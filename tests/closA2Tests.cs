@@ -72,11 +72,10 @@ public class closA2Tests : IDisposable
     public void AcceptedFriendRequestIsAnsweredForItsRequester()
     {
         TSingleton<Friends.FriendSystem>.GetInstance();
-        GameObject row = new GameObject("ApplyFriendItem");
-        XDataApplyFriendItem data = row.AddComponent<XDataApplyFriendItem>();
-        data.AcceptButton = new GameObject("Accept");
-        data.Label_Name = new GameObject("Name").AddComponent<UILabel>();
-        ApplyFriendItem item = row.AddComponent<ApplyFriendItem>();
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View("UIPrefab/ApplyFriendItem");
+        XDataApplyFriendItem data = row.GetComponent<XDataApplyFriendItem>();
+        ApplyFriendItem item = row.GetComponent<ApplyFriendItem>();
 
         UIEventListener.Get(data.AcceptButton).onClick(data.AcceptButton);
         Assert.Empty(sent);

@@ -16,6 +16,8 @@ public class UiTests
     public UiTests()
     {
         Engine.Reset();
+        // a panel's UIManager of a test before listens on the logic events no more
+        TSingleton<UILogicManager>.Destory();
     }
 
     static void UseLanguage(int languageId)
@@ -113,31 +115,15 @@ public class UiTests
         }
     }
 
-    static GameObject Child(GameObject parent, string path)
-    {
-        GameObject go = parent;
-        foreach (string name in path.Split('/'))
-        {
-            Transform t = go.transform.Find(name);
-            if (t == null)
-            {
-                var child = new GameObject(name);
-                child.transform.parent = go.transform;
-                t = child.transform;
-            }
-            go = t.gameObject;
-        }
-        return go;
-    }
-
     [Fact]
     public void MessageBoxShowsTheTextAndCallsBackOnOk()
     {
-        var root = new GameObject("MessageOKLittlePanel");
-        UILabel label = Child(root, "Animation/Content/Label").AddComponent<UILabel>();
-        Child(root, "Animation/Content/Label2").AddComponent<UILabel>();
-        GameObject button = Child(root, "Animation/Content/Button");
-        MessageOKLittlePanel panel = root.AddComponent<MessageOKLittlePanel>();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        MessageOKLittlePanel panel = PlayerUIManager.UIManager.Instance.GetPanel<MessageOKLittlePanel>(UIDefine.MessageOKLittlePrefab);
+        GameObject root = panel.gameObject;
+        UILabel label = root.transform.Find("Animation/Content/Label").GetComponent<UILabel>();
+        GameObject button = root.transform.Find("Animation/Content/Button").gameObject;
         Assert.False(panel.IsShow);
 
         int calls = 0;

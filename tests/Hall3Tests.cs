@@ -155,12 +155,11 @@ public class Hall3Tests : IDisposable
     [Fact]
     public void PriceItemShowsTheIconOfThePricesMoney()
     {
-        GameObject go = new GameObject("PriceItem");
-        XDataBasePriceItem data = go.AddComponent<XDataBasePriceItem>();
-        data.priceIcon = new GameObject("Icon").AddComponent<UISprite>();
+        TestScene.CodeUpdateManager();
+        Transform go = TestScene.View("UIPrefab/LuckyPackagePanel").transform.Find("Anchor/Anima/Bottom/Button/Blessing/CanBuyRoot/Price");
+        XDataBasePriceItem data = go.GetComponent<XDataBasePriceItem>();
         data.priceIcon.spriteName = "prefab";
-        data.price = new GameObject("Price").AddComponent<UILabel>();
-        BasePriceItem item = go.AddComponent<BasePriceItem>();
+        BasePriceItem item = go.GetComponent<BasePriceItem>();
 
         item.ShowPrice(new BasePriceItem.PriceParam(BasePriceType.LuckyStone, 3, null));
         Assert.Equal("prefab", data.priceIcon.spriteName);
@@ -204,8 +203,9 @@ public class Hall3Tests : IDisposable
         Assert.Equal(new[] { 4, 5 }, info.GetFrameListByType(PropSubClass_Decoration.HeadFrame));
         Assert.Equal(4, info.UsingHeadFrame.Value);
 
-        GameObject go = new GameObject("ShapeFrameItem");
-        ShapeFrameItem item = go.AddComponent<ShapeFrameItem>();
+        TestScene.CodeUpdateManager();
+        GameObject go = TestScene.View("UIPrefab/ShapeFrameItem");
+        ShapeFrameItem item = go.GetComponent<ShapeFrameItem>();
         item.UpdateItemInfo(5);
         go.SendMessage("OnClick");
         Assert.Equal(5, info.UsingHeadFrame.Value);

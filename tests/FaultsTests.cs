@@ -53,9 +53,8 @@ public class FaultsTests
     [Fact]
     public void RenameCostComesFromTheChangeNameLuaFile()
     {
-        GameObject go = new GameObject("CharInfoDataPanel");
-        go.SetActive(false);
-        CharInfoDataPanel panel = go.AddComponent<CharInfoDataPanel>();
+        TestScene.CodeUpdateManager();
+        CharInfoDataPanel panel = TestScene.View("UIPrefab/MainInterface/CharInfo/CharInfoDataPanel").GetComponent<CharInfoDataPanel>();
         MethodInfo cost = typeof(CharInfoDataPanel).GetMethod("_GetChangeNameCost", BindingFlags.Instance | BindingFlags.NonPublic);
         Assert.Equal(100, (int)cost.Invoke(panel, new object[] { 2, 0 }));
     }

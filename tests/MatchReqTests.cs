@@ -127,7 +127,7 @@ public class MatchReqTests : IDisposable
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
         // The hall menu holds the button.
-        GameObject button = PlayerUIManager.UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true).transform.Find("Panel/Left/Button_Wait").gameObject;
+        GameObject button = TestScene.View(UIPrefabManager.UIDefine["MenuPrefab"]).transform.Find("Panel/Left/Button_Wait").gameObject;
         UILabel estimate = button.transform.Find("Bg/Label2").GetComponent<UILabel>();
         Assert.False(button.activeSelf);
 

@@ -130,19 +130,9 @@ public class Battle4Tests : IDisposable
 
     static XDataMinMap_HeroSign Sign(DynamicCharactor hero)
     {
-        GameObject go = new GameObject("MinMap_HeroSign");
-        go.SetActive(false);
-        XDataMinMap_HeroSign data = go.AddComponent<XDataMinMap_HeroSign>();
-        data.Icon = new UISprite[5];
-        for (int i = 0; i < 5; ++i)
-        {
-            data.Icon[i] = new GameObject("icon" + i).AddComponent<UISprite>();
-            data.Icon[i].gameObject.SetActive(false);
-        }
-        data.EffectObjs = new UIWidget[] { new GameObject("effect").AddComponent<UISprite>() };
-        go.AddComponent<MinMap_HeroSign>().SetInfo(hero);
-        go.SetActive(true);
-        return data;
+        GameObject go = TestScene.View("UIPrefab/MiniMapRole/Hero");
+        go.GetComponent<MinMap_HeroSign>().SetInfo(hero);
+        return go.GetComponent<XDataMinMap_HeroSign>();
     }
 
     // C8: a sign a player sends shows on his hero's minimap marker for his team only, in the
@@ -154,6 +144,7 @@ public class Battle4Tests : IDisposable
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
         TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(11).setHeroInfo(new CharHeroData { hero_id = 101 });
         TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(12).setHeroInfo(new CharHeroData { hero_id = 101 });
+        TestScene.CodeUpdateManager();
         XDataMinMap_HeroSign ally = Sign(Unit(21, 1));
         XDataMinMap_HeroSign enemy = Sign(Unit(22, 2));
 

@@ -115,17 +115,17 @@ public class Battle2Tests
     public void TargetLine_HeadOnTargetTailOverTheDistance()
     {
         Engine.Reset();
-        GameObject line = new GameObject("TargetLine");
-        line.SetActive(false);
-        XDataTargetLine data = line.AddComponent<XDataTargetLine>();
-        data.LineArrowHead = new GameObject("head");
-        data.LineArrowTail = new GameObject("tail");
-        Assets.GameScripts.UIScript.BattleStage.TargetLine targetLine = line.AddComponent<Assets.GameScripts.UIScript.BattleStage.TargetLine>();
-        line.SetActive(true);
+        TestScene.CodeUpdateManager();
+        // the line of a target marker of the select-target panel, shown for a living unit and given its target
+        var panel = TestScene.View("UIPrefab/BattleView0613/SelectTargetPanel").GetComponent<Assets.GameScripts.UIScript.BattleStage.SelectTargetPanel>();
+        Engine.Frame();
+        XDataTargetLine data = panel.transform.Find("Targetlineobj/Line").GetComponent<XDataTargetLine>();
         GameObject target = new GameObject("target");
         target.transform.position = new Vector3(3f, 4f, 0f);
 
-        targetLine.SetTargetTranform(target.transform);
+        panel.CellLine[0].SetTargeter(Battle4Tests.Unit(51, 2));
+        panel.CellLine[0].ShowLine(true, true);
+        panel.CellLine[0].SetTranform(target.transform);
         Assert.Equal(new Vector3(3f, 4f, 0f), data.LineArrowHead.transform.position);
         Assert.Equal(5f, data.LineArrowTail.transform.localScale.x, 3);
 
@@ -133,5 +133,6 @@ public class Battle2Tests
         Engine.Frame();
         Assert.Equal(new Vector3(0f, -2f, 0f), data.LineArrowHead.transform.position);
         Assert.Equal(2f, data.LineArrowTail.transform.localScale.x, 3);
+        TestScene.EndBattle();
     }
 }

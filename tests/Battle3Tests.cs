@@ -198,18 +198,10 @@ public class Battle3Tests : IDisposable
     [Fact]
     public void TargetMarker_NamedForTheUnitLineOnlyWhileItLives()
     {
-        TargeterCell cell = new TargeterCell();
-        cell.HeroObj = new GameObject("0");
-        cell.ButtonObj = cell.HeroObj;
-        cell.LineObj = new GameObject("Line");
-        cell.LineObj.AddComponent<UISprite>();
-        cell.LineTail = new GameObject("PointBg");
-        foreach (string part in new[] { "ForceColor", "Sprite", "Sprite_1" })
-        {
-            GameObject child = new GameObject(part);
-            child.AddComponent<UISprite>();
-            child.transform.parent = cell.LineTail.transform;
-        }
+        TestScene.CodeUpdateManager();
+        SelectTargetPanel panel = TestScene.View("UIPrefab/BattleView0613/SelectTargetPanel").GetComponent<SelectTargetPanel>();
+        Engine.Frame();
+        TargeterCell cell = panel.CellLine[0];
         DynamicCharactor enemy = Unit(51, 2, Vector3.zero);
 
         cell.SetTargeter(enemy);

@@ -35,22 +35,6 @@ public class closCTests : IDisposable
         TSingleton<RemoteManager>.Destory();
     }
 
-    static GameObject Child(GameObject root, string path)
-    {
-        Transform parent = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent.gameObject;
-    }
-
     static void RemoteAnswer(RemoteManager.MessageId id, string json)
     {
         var field = typeof(RemoteManager).GetField("m_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -133,15 +117,12 @@ public class closCTests : IDisposable
     [Fact]
     public void MailHeaderShowsTheFirstAttachmentByItsKind()
     {
-        GameObject row = new GameObject("MailItem_UI");
-        Child(row, "Title").AddComponent<UILabel>();
-        UITexture icon = Child(row, "Icon/Icon").AddComponent<UITexture>();
-        Child(row, "Icon/Frame").AddComponent<UITexture>();
-        GameObject iconObj = Child(row, "Icon");
-        Child(row, "DefaultIcon");
-        Child(row, "TalentStone/Icon").AddComponent<UITexture>();
-        GameObject talentObj = Child(row, "TalentStone");
-        MailItem_UI ui = row.AddComponent<MailItem_UI>();
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View(UIPrefabManager.UIDefine["MailItem"]);
+        UITexture icon = row.transform.Find("Icon/Icon").GetComponent<UITexture>();
+        GameObject iconObj = row.transform.Find("Icon").gameObject;
+        GameObject talentObj = row.transform.Find("TalentStone").gameObject;
+        MailItem_UI ui = row.GetComponent<MailItem_UI>();
 
         MailInfo mail = new MailInfo { InstanceID = 7, Title = "Gift" };
         mail.Accessories.Add(new MailItem { type = MailItemType.MIT_BaodiCard, id = 1, count = 1 });

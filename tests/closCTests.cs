@@ -47,17 +47,11 @@ public class closCTests : IDisposable
     [Fact]
     public void PackageRowShowsThePriceTimesCountAndAnOwnedItemsRefundInGold()
     {
-        GameObject row = new GameObject("StorePackageMsgItem");
-        row.SetActive(false);
-        XDataStorePackageMsgItem data = row.AddComponent<XDataStorePackageMsgItem>();
-        data.price = new GameObject("Price");
-        data.priceNum = new GameObject("Num").AddComponent<UILabel>();
-        data.own = new GameObject("Own");
-        UILabel refund = new GameObject("Num_2").AddComponent<UILabel>();
-        refund.transform.parent = data.own.transform;
-        data.moneyIcon = new GameObject("Icon").AddComponent<UISprite>();
-        StorePackageMsgItem item = row.AddComponent<StorePackageMsgItem>();
-        row.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View(UIPrefabManager.UIDefine["StorePackageMessageItem"]);
+        XDataStorePackageMsgItem data = row.GetComponent<XDataStorePackageMsgItem>();
+        UILabel refund = data.own.transform.Find("Num_2").GetComponent<UILabel>();
+        StorePackageMsgItem item = row.GetComponent<StorePackageMsgItem>();
 
         TSingleton<UserItemOwnStateMgr>.GetInstance();
         ItemSuitParam hero = new ItemSuitParam { itemID = 101, itemCount = 3, returnPrice = 40 };

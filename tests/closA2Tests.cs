@@ -41,17 +41,11 @@ public class closA2Tests : IDisposable
         HallRequest.Dispatch(PackageSystem.EverydayTaskMgr.MSG_TASK_LIST, JsonMapper.ToObject(
             "{\"tasks\":[{\"ID\":9,\"finishNum\":3,\"conditionCount\":5,\"awardScore\":20,\"description\":\"\"}]}"));
 
-        GameObject row = new GameObject("EverydayTaskItem");
-        XDataEverydayTaskItem data = row.AddComponent<XDataEverydayTaskItem>();
-        data.lbAwardScore = new GameObject("Score").AddComponent<UILabel>();
-        data.title = new GameObject("Title").AddComponent<UILabel>();
-        data.go = new GameObject("Go");
-        data.got = new GameObject("Got");
-        data.objState = new GameObject("State");
-        data.mStateLabel = new GameObject("StateLabel").AddComponent<UILabel>();
-        GameObject claim = new GameObject("Button_Done");
-        claim.transform.parent = row.transform;
-        EverydayTaskItem item = row.AddComponent<EverydayTaskItem>();
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View(selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine["TaskItem"]);
+        XDataEverydayTaskItem data = row.GetComponent<XDataEverydayTaskItem>();
+        GameObject claim = row.transform.Find("Button_Done").gameObject;
+        EverydayTaskItem item = row.GetComponent<EverydayTaskItem>();
 
         item.ShowItemInfo(mgr.dayTaskInfo.everydayTaskItemList[0]);
         Assert.Equal("+20", data.lbAwardScore.text);

@@ -54,21 +54,18 @@ public class Battle4Tests : IDisposable
         ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 500);
         ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
 
-        GameObject go = new GameObject("MiniMap_Tower");
-        go.SetActive(false);
-        XDataMiniMap_Tower data = go.AddComponent<XDataMiniMap_Tower>();
-        data.Frame = new GameObject("frame").AddComponent<UISprite>();
-        data.Icon = new GameObject("icon").AddComponent<UISprite>();
-        MiniMap_Tower marker = go.AddComponent<MiniMap_Tower>();
-        go.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject go = TestScene.View("UIPrefab/MiniMapRole/Tower");
+        UISprite icon = go.transform.Find("Icon").GetComponent<UISprite>();
+        MiniMap_Tower marker = go.GetComponent<MiniMap_Tower>();
 
         marker.SetActor(tower);
         marker.AddListener();
         marker.UpdateHp();
-        Assert.Equal(0.5f, data.Icon.fillAmount, 3);
+        Assert.Equal(0.5f, icon.fillAmount, 3);
 
         ActorData(31, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
-        Assert.Equal(0.25f, data.Icon.fillAmount, 3);
+        Assert.Equal(0.25f, icon.fillAmount, 3);
     }
 
     // C6/C10: the gold display shows the local player's battle gold from the start of the battle;
@@ -83,11 +80,8 @@ public class Battle4Tests : IDisposable
         level.BindPlayerHero(5001, 7);
         level.BindPlayerHero(5002, 8);
 
-        GameObject go = new GameObject("BattleGoldDisplay");
-        go.SetActive(false);
-        BattleGoldDisplay display = go.AddComponent<BattleGoldDisplay>();
-        display.lbBattleGold = go.AddComponent<UILabel>();
-        go.SetActive(true);
+        TestScene.CodeUpdateManager();
+        TestScene.View("UIPrefab/BattleView0613/BattleGold");
         Engine.Frame();
 
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleStart, JsonMapper.ToObject("{}"));
@@ -136,19 +130,9 @@ public class Battle4Tests : IDisposable
 
     static XDataMinMap_HeroSign Sign(DynamicCharactor hero)
     {
-        GameObject go = new GameObject("MinMap_HeroSign");
-        go.SetActive(false);
-        XDataMinMap_HeroSign data = go.AddComponent<XDataMinMap_HeroSign>();
-        data.Icon = new UISprite[5];
-        for (int i = 0; i < 5; ++i)
-        {
-            data.Icon[i] = new GameObject("icon" + i).AddComponent<UISprite>();
-            data.Icon[i].gameObject.SetActive(false);
-        }
-        data.EffectObjs = new UIWidget[] { new GameObject("effect").AddComponent<UISprite>() };
-        go.AddComponent<MinMap_HeroSign>().SetInfo(hero);
-        go.SetActive(true);
-        return data;
+        GameObject go = TestScene.View("UIPrefab/MiniMapRole/Hero");
+        go.GetComponent<MinMap_HeroSign>().SetInfo(hero);
+        return go.GetComponent<XDataMinMap_HeroSign>();
     }
 
     // C8: a sign a player sends shows on his hero's minimap marker for his team only, in the
@@ -160,6 +144,7 @@ public class Battle4Tests : IDisposable
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
         TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(11).setHeroInfo(new CharHeroData { hero_id = 101 });
         TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(12).setHeroInfo(new CharHeroData { hero_id = 101 });
+        TestScene.CodeUpdateManager();
         XDataMinMap_HeroSign ally = Sign(Unit(21, 1));
         XDataMinMap_HeroSign enemy = Sign(Unit(22, 2));
 

@@ -33,14 +33,24 @@ static class TestScene
         }
     }
 
-    /// <summary>The UI root UIManager puts its panels under (Camera/Anchor), with its NGUISize.</summary>
+    /// <summary>The UI root UIManager puts its panels under (Camera/Anchor), with its NGUISize; UIManager holds none of
+    /// the panels of a scene before.</summary>
     public static void UiRoot()
     {
+        ((System.Collections.IDictionary)typeof(PlayerUIManager.UIManager).GetField("_panelDicts", BindingFlags.Instance | BindingFlags.NonPublic)
+            .GetValue(PlayerUIManager.UIManager.Instance)).Clear();
         GameObject root = new GameObject("UI Root (2D)");
         GameObject camera = new GameObject("Camera");
         camera.transform.parent = root.transform;
         new GameObject("Anchor").transform.parent = camera.transform;
         root.AddComponent<NGUISize>();
+    }
+
+    /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken
+    /// (its XData binds its logic class once CodeUpdateManager has loaded).</summary>
+    public static GameObject View(string path)
+    {
+        return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path));
     }
 
     /// <summary>Ends what a battle test made: its units, the level and its events, the combat strategy and modes.</summary>

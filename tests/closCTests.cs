@@ -35,22 +35,6 @@ public class closCTests : IDisposable
         TSingleton<RemoteManager>.Destory();
     }
 
-    static GameObject Child(GameObject root, string path)
-    {
-        Transform parent = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent.gameObject;
-    }
-
     static void RemoteAnswer(RemoteManager.MessageId id, string json)
     {
         var field = typeof(RemoteManager).GetField("m_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
@@ -63,17 +47,11 @@ public class closCTests : IDisposable
     [Fact]
     public void PackageRowShowsThePriceTimesCountAndAnOwnedItemsRefundInGold()
     {
-        GameObject row = new GameObject("StorePackageMsgItem");
-        row.SetActive(false);
-        XDataStorePackageMsgItem data = row.AddComponent<XDataStorePackageMsgItem>();
-        data.price = new GameObject("Price");
-        data.priceNum = new GameObject("Num").AddComponent<UILabel>();
-        data.own = new GameObject("Own");
-        UILabel refund = new GameObject("Num_2").AddComponent<UILabel>();
-        refund.transform.parent = data.own.transform;
-        data.moneyIcon = new GameObject("Icon").AddComponent<UISprite>();
-        StorePackageMsgItem item = row.AddComponent<StorePackageMsgItem>();
-        row.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View(UIPrefabManager.UIDefine["StorePackageMessageItem"]);
+        XDataStorePackageMsgItem data = row.GetComponent<XDataStorePackageMsgItem>();
+        UILabel refund = data.own.transform.Find("Num_2").GetComponent<UILabel>();
+        StorePackageMsgItem item = row.GetComponent<StorePackageMsgItem>();
 
         TSingleton<UserItemOwnStateMgr>.GetInstance();
         ItemSuitParam hero = new ItemSuitParam { itemID = 101, itemCount = 3, returnPrice = 40 };
@@ -98,12 +76,12 @@ public class closCTests : IDisposable
         {
             new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
         }
-        GameObject root = new GameObject("GemPageSlotStatePanel");
-        GameObject buy = Child(root, "Button_Expend");
-        UISprite icon = Child(root, "Button_Expend/Icon").AddComponent<UISprite>();
-        UILabel price = Child(root, "Button_Expend/Label").AddComponent<UILabel>();
-        Child(root, "Button_Ok");
-        GemPageSlotStatePanel panel = root.AddComponent<GemPageSlotStatePanel>();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        GemPageSlotStatePanel panel = PlayerUIManager.UIManager.Instance.GetPanel<GemPageSlotStatePanel>(UIPrefabManager.UIDefine["GemPageSlotStatePanel"], true);
+        GameObject buy = panel.transform.Find("Button_Expend").gameObject;
+        UISprite icon = buy.transform.Find("Icon").GetComponent<UISprite>();
+        UILabel price = buy.transform.Find("Label").GetComponent<UILabel>();
         TSingleton<UserData>.GetInstance().charMoneyAS = 100;
 
         GemPageSlotInfo slot = new GemPageSlotInfo { pageID = 2, index = 3 };
@@ -133,15 +111,12 @@ public class closCTests : IDisposable
     [Fact]
     public void MailHeaderShowsTheFirstAttachmentByItsKind()
     {
-        GameObject row = new GameObject("MailItem_UI");
-        Child(row, "Title").AddComponent<UILabel>();
-        UITexture icon = Child(row, "Icon/Icon").AddComponent<UITexture>();
-        Child(row, "Icon/Frame").AddComponent<UITexture>();
-        GameObject iconObj = Child(row, "Icon");
-        Child(row, "DefaultIcon");
-        Child(row, "TalentStone/Icon").AddComponent<UITexture>();
-        GameObject talentObj = Child(row, "TalentStone");
-        MailItem_UI ui = row.AddComponent<MailItem_UI>();
+        TestScene.CodeUpdateManager();
+        GameObject row = TestScene.View(UIPrefabManager.UIDefine["MailItem"]);
+        UITexture icon = row.transform.Find("Icon/Icon").GetComponent<UITexture>();
+        GameObject iconObj = row.transform.Find("Icon").gameObject;
+        GameObject talentObj = row.transform.Find("TalentStone").gameObject;
+        MailItem_UI ui = row.GetComponent<MailItem_UI>();
 
         MailInfo mail = new MailInfo { InstanceID = 7, Title = "Gift" };
         mail.Accessories.Add(new MailItem { type = MailItemType.MIT_BaodiCard, id = 1, count = 1 });

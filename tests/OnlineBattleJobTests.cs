@@ -52,6 +52,8 @@ public class OnlineBattleJobTests : IDisposable
     {
         if (m_stand != null)
             m_stand.Stop();
+        // The scene's objects go first, taking their listeners off the managers that go after them.
+        Engine.Reset();
         BvEventProcess.Instance.Dispose();
         TSingleton<RemoteManager>.GetInstance().Dispose();
         TestScene.EndBattle();

@@ -150,7 +150,6 @@ public class OfflineBattleJobTests : IDisposable
         Place(robot, new Vector3(1.5f, 0f, 10f));
         float robotLife = robot.Life;
         float heroLife = hero.Life;
-        new GameObject("Joystick0").AddComponent<EasyJoystickNGUI>();
         GameObject button = new GameObject("NormalAttackButton");
         button.AddComponent<NormalAttackButton>();
         Engine.Frame();

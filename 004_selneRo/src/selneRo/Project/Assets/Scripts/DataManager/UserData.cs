@@ -178,8 +178,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public int charCreditValue;
         public int charGodValue;
 
-        public List<int> selectedheroList = new List<int>();
-        public List<int> selectedheroListskin = new List<int>();
+        public List<int> selectedheroList = new List<int> { 0 };
+        public List<int> selectedheroListskin = new List<int> { 0 };
         public List<int> selectedEnemyListSkin = new List<int>();
 
         public UserData()

@@ -2,7 +2,9 @@ using System.Collections;
 using UnityEngine;
 using cybeZo;
 using evvaRa.Charactor;
+using selneRo.DataManager.HeroSkins;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
@@ -114,9 +116,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             {
                 int charId = info.teamCharList[i].charId;
                 DynamicCharactor hero;
+                int role = ROBOT_HERO;
                 if (charId == TSingleton<UserData>.GetInstance().charId)
                 {
-                    int role = TSingleton<UserData>.GetInstance().selectedheroList.Count > 0 ? TSingleton<UserData>.GetInstance().selectedheroList[0] : 0;
+                    role = TSingleton<UserData>.GetInstance().selectedheroList.Count > 0 ? TSingleton<UserData>.GetInstance().selectedheroList[0] : 0;
                     if (TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(role) == null)
                         role = DEFAULT_HERO;
                     hero = CharactorHelper.AddRole(role, HERO_RESPAWN_POINT + team, HERO_POINT + team, team);
@@ -127,6 +130,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
                 }
                 if (hero == null)
                     continue;
+                // The player's battle hero (its default skin), as the hero pick sets it in a battle the server starts.
+                info.teamCharList[i].setHeroInfo(new CharHeroData(role, charId, 1, TSingleton<HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(role)));
                 level.OnPlayerHeroSpawn(charId, hero);
                 TeamStatics statics;
                 if (level.GetTeamStatics(team, out statics))

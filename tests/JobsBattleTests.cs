@@ -91,6 +91,7 @@ public class JobsBattleTests : IDisposable
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleEnd, JsonMapper.ToObject("{\"win\":1}"));
         Assert.Equal(0, DefaultSettingDefine.SkillOpType);
         Assert.Equal(FreeMoveCameraController.CameraState.LockToTarget, camera.cameraState);
+        UnityEngine.Object.DestroyImmediate(camera.gameObject); // its button listeners go with it
     }
 
     // C15: the observer's equipment row of a player slot shows what the combat server puts into

@@ -1,0 +1,74 @@
+// Stand-in for the game's servers, which are not in the repo: the game server's bag (depot) and what it gives.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// The bag (9201 notice at login, 9202 notice for each change, 9203 sale) and the giving of items: an item of the
+    /// coin or diamond class of the client's BattlePropData table adds to the player's gold or diamonds, any other goes
+    /// to the bag. Seed section "depot" (each account's own: nextInstanceID, items {instanceID, itemID, count, bagType,
+    /// bagId}). A sale takes the items out and pays their SellMoney in gold.
+    /// </summary>
+    public class DepotHandlers : IHandlers
+    {
+        private const int CLASS_COIN = 24;
+        private const int CLASS_DIAMOND = 25;
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 9203, _OnSell);
+            OwnState.OnLoggedIn(server, s => s.Send(9201, OwnState.Obj("items", OwnState.List(OwnState.Own(s, "depot"), "items"))));
+        }
+
+        /// <summary>
+        /// Gives count of the item to the player (money, or the bag with a 9202 notice).
+        /// </summary>
+        public static void Give(Session session, int itemID, int count)
+        {
+            JsonData player = session.Account.Player;
+            int cls = OwnState.Int(OwnState.Row("BattlePropData", "ID", itemID), "Class");
+            if (cls == CLASS_COIN || cls == CLASS_DIAMOND)
+            {
+                string key = cls == CLASS_COIN ? "charGold" : "charCredit";
+                player[key] = OwnState.Int(player, key) + count;
+                return;
+            }
+            JsonData depot = OwnState.Own(session, "depot");
+            JsonData item = OwnState.Find(OwnState.List(depot, "items"), "itemID", itemID);
+            if (item == null)
+            {
+                int id = Math.Max(1, OwnState.Int(depot, "nextInstanceID"));
+                depot["nextInstanceID"] = id + 1;
+                item = OwnState.Obj("instanceID", id, "itemID", itemID, "count", 0, "bagType", 0, "bagId", 0);
+                depot["items"].Add(item);
+            }
+            item["count"] = OwnState.Int(item, "count") + count;
+            session.Send(9202, item);
+        }
+
+        /// <summary>
+        /// {items[]: instance ids}: the items held are sold; {result, items[] sold}.
+        /// </summary>
+        private static void _OnSell(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData depot = OwnState.Own(session, "depot");
+            List<int> asked = OwnState.Ints(body, "items");
+            List<int> sold = new List<int>();
+            int money = 0;
+            OwnState.RemoveAll(depot, "items", item =>
+            {
+                if (!asked.Contains(OwnState.Int(item, "instanceID"))) return false;
+                sold.Add(OwnState.Int(item, "instanceID"));
+                money += OwnState.Int(OwnState.Row("BattlePropData", "ID", OwnState.Int(item, "itemID")), "SellMoney") * OwnState.Int(item, "count");
+                return true;
+            });
+            session.Account.Player["charGold"] = OwnState.Int(session.Account.Player, "charGold") + money;
+            session.Send(9203, OwnState.Obj("result", sold.Count > 0 ? 0 : 1, "items", OwnState.IntArray(sold)));
+        }
+    }
+}

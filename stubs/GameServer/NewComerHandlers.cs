@@ -1,0 +1,76 @@
+// Stand-in for the game's servers, which are not in the repo: the new player's names and creation.
+using System;
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// New player (9401, 9402): the suggested names are the seed's "newcomerNames" that no player holds, in a new order
+    /// each time; the creation takes a name no other player holds and keeps it with the icon and country.
+    /// </summary>
+    public class NewComerHandlers : IHandlers
+    {
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 9401, _OnNameList);
+            server.Handlers.On(ServerKind.Game, 9402, _OnCreate);
+        }
+
+        /// <summary>
+        /// {}: {names[]}.
+        /// </summary>
+        private static void _OnNameList(Session session, JsonData body)
+        {
+            World world = session.Server.World;
+            List<string> names = new List<string>();
+            JsonData seed = world.Section("newcomerNames");
+            for (int i = 0; seed != null && i < seed.Count; ++i)
+            {
+                if (!_Taken(world, (string)seed[i], null)) names.Insert(world.NextInt() % (names.Count + 1), (string)seed[i]);
+            }
+            JsonData list = World.NewArray();
+            foreach (string name in names) list.Add(name);
+            session.Send(9401, OwnState.Obj("names", list));
+        }
+
+        /// <summary>
+        /// {name, iconIndex, networkType, device, countryID, languageType}: {result (0 made, 1 name held), name}.
+        /// </summary>
+        private static void _OnCreate(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            string name = OwnState.Str(body, "name");
+            if (_Taken(session.Server.World, name, session.Account))
+            {
+                session.Send(9402, OwnState.Obj("result", 1, "name", name));
+                return;
+            }
+            JsonData player = session.Account.Player;
+            player["charName"] = name;
+            player["charHead"] = OwnState.Int(body, "iconIndex");
+            player["charCountry"] = OwnState.Int(body, "countryID");
+            session.Send(9402, OwnState.Obj("result", 0, "name", name));
+        }
+
+        /// <summary>
+        /// Whether a player other than me (an account or one of the seed's "players") has the name.
+        /// </summary>
+        private static bool _Taken(World world, string name, Account me)
+        {
+            if (world.Accounts.Exists(a => a != me && OwnState.Str(a.Player, "charName") == name))
+            {
+                return true;
+            }
+            JsonData players = world.Section("players");
+            for (int i = 0; players != null && i < players.Count; ++i)
+            {
+                if (OwnState.Str(players[i], "name") == name) return true;
+            }
+            return false;
+        }
+    }
+}

@@ -1,0 +1,254 @@
+// Hall jobs of the game server's ids 6500-9999 against the servers' stand-in (stubs/GameServer) as the start starts it:
+// the client logs in through its own login steps (publish login, server list, the pick, game login, player data),
+// then each job goes from its panel or system to the stand-in and back. B13: a corps chat line comes back as the chat
+// notice. B26: a GM command's answer is listed and its change shows in the next player data. B3: the suggested names
+// leave out a name taken by a created player. B12: a finished recruit task's award is given once. B16: a mail's
+// attachment, sent at login, is taken. B15: the league ranking comes ranked by integral.
+using System;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using cybeZo;
+using selneRo;
+using selneRo.GameLogic.GameHallLogic.Chat;
+using selneRo.GameLogic.GameHallLogic.ChatSystem;
+using selneRo.GameLogic.GM;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.RecruitTaskSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using selneRo.RemoteScript.DataMgr;
+using UnityEngine;
+using Xunit;
+
+public class GameServerSocialTests : IDisposable
+{
+    readonly GameServer.Server m_stand;
+
+    public GameServerSocialTests()
+    {
+        Engine.Reset();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        TSingleton<UserData>.Destory();
+        TSingleton<ServerInfoManager>.Destory();
+        // A fresh event hub with the listeners the program's managers put on it.
+        Assert.NotNull(PlayerUIManager.UIManager.Instance);
+        TSingleton<UILogicManager>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic)
+            .SetValue(null, new PlayerUIManager.UIManager());
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TSingleton<GameManager>.GetInstance().InitGame();
+        // The systems that keep what the server sends at login are there before it, as the hall's widgets make them.
+        TSingleton<MailSystem>.GetInstance();
+        TSingleton<PlayerDepot>.GetInstance();
+        m_stand = StartStandIn();
+
+        // The login steps: the publish login (on its connect) and the server list, the pick of server 1 (as
+        // SelectServerPanel raises it), the game login (on its connect) and the player's data.
+        TSingleton<RemoteManager>.GetInstance().ConnectPublishServer();
+        Assert.True(Pump(() => TSingleton<UserData>.GetInstance().LoginData.ServerListRet == LoginProcessResult.LPR_SUCCESS));
+        stSelectServerParam pick = new stSelectServerParam();
+        pick.serverId = 1;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, pick);
+        Assert.True(Pump(() => TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign != 0));
+        TSingleton<GameManager>.GetInstance().ReqUserData();
+        Assert.True(Pump(() => TSingleton<GameManager>.GetInstance().Logined));
+    }
+
+    public void Dispose()
+    {
+        m_stand.Stop();
+        TSingleton<RemoteManager>.GetInstance().Dispose();
+        TSingleton<ChatSystem>.Destory();
+        TSingleton<GMManager>.Destory();
+        TSingleton<NewComerSystem>.Destory();
+        TSingleton<RecruitTaskSystem>.Destory();
+        TSingleton<MailSystem>.Destory();
+        TSingleton<LeagueSystem>.Destory();
+        TSingleton<PlayerDepot>.Destory();
+        TSingleton<UILogicManager>.Destory();
+        TSingleton<RemoteDataMgr>.Destory();
+        TSingleton<UserData>.Destory();
+        ThirdPtfMgr.Instance = null;
+        Engine.Reset();
+    }
+
+    /// <summary>The servers' stand-in as the start starts it; its ports are ServerInfo.xml's, so another run may hold
+    /// them for a while.</summary>
+    static GameServer.Server StartStandIn()
+    {
+        for (int i = 0; ; ++i)
+        {
+            try
+            {
+                return GameServer.Server.Start();
+            }
+            catch (Exception) when (i < 100)
+            {
+                Thread.Sleep(200);
+            }
+        }
+    }
+
+    /// <summary>Frames of the hall (the game manager drives the connections) until done.</summary>
+    static bool Pump(Func<bool> done)
+    {
+        for (int i = 0; i < 600 && !done(); ++i)
+        {
+            Engine.Run(1);
+            TSingleton<GameManager>.GetInstance().FixedUpdate();
+            Thread.Sleep(5);
+        }
+        return done();
+    }
+
+    /// <summary>Asks the player's data again and waits for it.</summary>
+    static UserData ReloadUserData()
+    {
+        UserData user = TSingleton<UserData>.GetInstance();
+        user.charGold = -1;
+        TSingleton<GameManager>.GetInstance().ReqUserData();
+        Assert.True(Pump(() => user.charGold >= 0));
+        return user;
+    }
+
+    [Fact]
+    public void CorpsChatLineComesBackAsTheChatNotice()
+    {
+        GameObject root = new GameObject("CorpsChatPanel");
+        root.SetActive(false);
+        XDataCorpsChatPanel data = root.AddComponent<XDataCorpsChatPanel>();
+        data.objSendBtn = new GameObject("Send");
+        data.objSendBtn.transform.parent = root.transform;
+        GameObject input = new GameObject("Input");
+        input.transform.parent = root.transform;
+        data.msgInput = input.AddComponent<UIInput>();
+        data.msgInput.label = input.AddComponent<UILabel>();
+        root.AddComponent<CorpsChatPanel>();
+        root.SetActive(true);
+
+        data.msgInput.value = "gather at mid";
+        UIEventListener.Get(data.objSendBtn).onClick(data.objSendBtn);
+        ChatSystem chat = TSingleton<ChatSystem>.GetInstance();
+        Assert.True(Pump(() => chat.GetChatRoom(ChatChannel.CorpsChar, 0) != null));
+        ChatMessage line = Assert.Single(chat.GetChatRoom(ChatChannel.CorpsChar, 0).messageList);
+        Assert.Equal("gather at mid", line.content);
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, line.sourcePlayerId);
+        Assert.Equal(TSingleton<UserData>.GetInstance().charName, line.sourceName);
+    }
+
+    [Fact]
+    public void GmCommandIsAnsweredAndItsGoldShowsInThePlayerData()
+    {
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        GameObject page = new GameObject("GM_CMDPanel");
+        page.SetActive(false);
+        XDataGM_CMDPanel xData = page.AddComponent<XDataGM_CMDPanel>();
+        xData.input = new GameObject("Input").AddComponent<UIInput>();
+        xData.sendBtn = new GameObject("Send");
+        xData.table = new GameObject("Table").AddComponent<UITable>();
+        page.SetActive(true);
+
+        xData.input.value = "$addgold 250";
+        xData.sendBtn.SendMessage("OnClick");
+        GMDefine.CommandParam row = TSingleton<GMManager>.GetInstance().CMDMgr.cmdList[0];
+        Assert.True(Pump(() => row.result != string.Empty));
+        Assert.Equal("charGold " + (gold + 250), row.result);
+        Assert.Equal(gold + 250, ReloadUserData().charGold);
+
+        xData.input.value = "$fly";
+        xData.sendBtn.SendMessage("OnClick");
+        row = TSingleton<GMManager>.GetInstance().CMDMgr.cmdList[1];
+        Assert.True(Pump(() => row.result != string.Empty));
+        Assert.StartsWith("(1)", row.result);
+    }
+
+    [Fact]
+    public void SuggestedNamesLeaveOutTheNameACreatedPlayerTook()
+    {
+        NewComerSystem newComer = NewComerSystem.GetInstance();
+        bool created = false;
+        newComer.AddEventListener(NewComerSystem.NewComerTeachEventType.eCreateSuccess, p => created = true);
+        newComer.ReqNewComerNameList();
+        Assert.True(Pump(() => newComer.NameList.Count > 0));
+        string name = newComer.NameList[0];
+
+        stCreatePlayerParam param = new stCreatePlayerParam();
+        param.name = name;
+        param.countryID = 3;
+        newComer.ReqCreateNewComer(param);
+        Assert.True(Pump(() => created));
+        Assert.Equal(name, TSingleton<UserData>.GetInstance().charName);
+        Assert.Equal(name, ReloadUserData().charName);
+
+        int count = newComer.NameList.Count;
+        newComer.NameList.Clear();
+        newComer.ReqNewComerNameList();
+        Assert.True(Pump(() => newComer.NameList.Count > 0));
+        Assert.Equal(count - 1, newComer.NameList.Count);
+        Assert.DoesNotContain(name, newComer.NameList);
+    }
+
+    [Fact]
+    public void FinishedRecruitTaskGivesItsAwardOnce()
+    {
+        RecruitTaskSystem.RecruitTaskMgr tasks = TSingleton<RecruitTaskSystem>.GetInstance().recruitTaskMgr;
+        PlayerDepot depot = TSingleton<PlayerDepot>.GetInstance();
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        Assert.True(Pump(() => depot.GetPropList(p => true).Count > 0));
+        tasks.RequestUpdateTaskState();
+        Assert.True(Pump(() => tasks.dayTaskInfo.TaskItemList.Count > 0));
+        RecruitTaskItemInfo done = tasks.dayTaskInfo.TaskItemList.Find(t => t.isCanGet);
+        RecruitTaskItemInfo open = tasks.dayTaskInfo.TaskItemList.Find(t => !t.isCanGet);
+        Assert.True(tasks.CanGetAwardTask.Value);
+        int cards = depot.GetPropList(p => p.ID == 30001).ConvertAll(p => p.Count).Sum();
+
+        tasks.RequestGetAward(done.ID);
+        Assert.True(Pump(() => done.isGotAward));
+        Assert.False(tasks.CanGetAwardTask.Value);
+        Assert.True(Pump(() => depot.GetPropList(p => p.ID == 30001).ConvertAll(p => p.Count).Sum() == cards + 1));
+        Assert.Equal(gold + 500, ReloadUserData().charGold);
+
+        // Neither a claimed task nor an unfinished one gives anything.
+        tasks.RequestGetAward(done.ID);
+        tasks.RequestGetAward(open.ID);
+        tasks.RequestUpdateTaskState();
+        Assert.True(Pump(() => tasks.dayTaskInfo.TaskItemList.Count > 0 && tasks.dayTaskInfo.TaskItemList[0] != done));
+        Assert.Equal(gold + 500, ReloadUserData().charGold);
+        Assert.False(tasks.dayTaskInfo.TaskItemList.Find(t => t.ID == open.ID).isGotAward);
+    }
+
+    [Fact]
+    public void MailOfTheLoginGivesItsAttachmentOnce()
+    {
+        MailSystem mail = TSingleton<MailSystem>.GetInstance();
+        Assert.True(Pump(() => mail.MailList.Count > 0));
+        MailInfo gift = mail.MailList.Find(m => m.Accessories.Count > 0);
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        int given = gift.Accessories.Find(a => (int)a.type == 24).count;
+
+        mail.RequestGetMailAccessories(gift.InstanceID);
+        Assert.True(Pump(() => gift.Accessories.Count == 0));
+        Assert.Equal(gold + given, ReloadUserData().charGold);
+
+        mail.RequestDeletMail(gift.InstanceID);
+        Assert.True(Pump(() => !mail.MailList.Contains(gift)));
+    }
+
+    [Fact]
+    public void LeagueRankingComesRankedByIntegral()
+    {
+        LeagueRankManager ranks = TSingleton<LeagueSystem>.GetInstance().leagueRankMgr;
+        ranks.RequestLeagueRankList(1, true);
+        Assert.True(Pump(() => ranks.GetMatchRankList(1).Count > 0));
+        Assert.Equal(new[] { "Nightfall", "Vanguard" }, ranks.GetMatchRankList(1).ConvertAll(r => r.corpsName).ToArray());
+        Assert.Equal(new[] { 1, 2 }, ranks.GetMatchRankList(1).ConvertAll(r => r.rank).ToArray());
+    }
+}

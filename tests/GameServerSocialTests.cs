@@ -12,6 +12,7 @@ using cybeZo;
 using selneRo;
 using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
+using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.GameLogic.GM;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.LeagueSystem;
@@ -19,6 +20,7 @@ using selneRo.GameLogic.Others.RecruitTaskSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using selneRo.RemoteScript.DataMgr;
@@ -72,6 +74,7 @@ public class GameServerSocialTests : IDisposable
         TSingleton<RecruitTaskSystem>.Destory();
         TSingleton<MailSystem>.Destory();
         TSingleton<LeagueSystem>.Destory();
+        TSingleton<RoomSystem>.Destory();
         TSingleton<PlayerDepot>.Destory();
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
@@ -250,5 +253,31 @@ public class GameServerSocialTests : IDisposable
         Assert.True(Pump(() => ranks.GetMatchRankList(1).Count > 0));
         Assert.Equal(new[] { "Nightfall", "Vanguard" }, ranks.GetMatchRankList(1).ConvertAll(r => r.corpsName).ToArray());
         Assert.Equal(new[] { 1, 2 }, ranks.GetMatchRankList(1).ConvertAll(r => r.rank).ToArray());
+    }
+
+    [Fact]
+    public void RoomMadeIsListedWithItsMakerSeatedUntilHeLeaves()
+    {
+        RoomSystem rooms = TSingleton<RoomSystem>.GetInstance();
+        rooms.RoomCreator.SetRoomName("evening");
+        rooms.RoomCreator.SetPassword("7");
+        rooms.RoomCreator.SetRoomMode(CombatPlayerNumberMode.THREE_VS_THREE);
+        rooms.RoomCreator.RequestCreateRoom();
+        Assert.True(Pump(() => rooms.CurrentRoom.RoomInfo != null));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, rooms.CurrentRoom.RoomInfo.HostID);
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, rooms.CurrentRoom.GetMyRoomPlayer().CharID);
+        Assert.Same(rooms.CurrentRoom.GetMyRoomPlayer(), rooms.CurrentRoom.GetSeat(0, 0).RoomPlayer);
+
+        rooms.RequestRefreshRoomList();
+        Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Count > 0));
+        RoomInfo listed = Assert.Single(rooms.NormalRoomList.RoomList);
+        Assert.Equal("evening", listed.RoomName);
+        Assert.True(listed.NeedPassword);
+        Assert.Equal(1, listed.CurrentPlayerNum);
+
+        rooms.CurrentRoom.RequestQuitRoom();
+        Assert.True(Pump(() => rooms.CurrentRoom.RoomInfo == null));
+        rooms.RequestRefreshRoomList();
+        Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Count == 0));
     }
 }

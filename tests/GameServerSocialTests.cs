@@ -17,6 +17,8 @@ using selneRo.GameLogic.GM;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.GameLogic.Others.RecruitTaskSystem;
+using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.GameLogic.Others.ChargeSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -75,6 +77,8 @@ public class GameServerSocialTests : IDisposable
         TSingleton<MailSystem>.Destory();
         TSingleton<LeagueSystem>.Destory();
         TSingleton<RoomSystem>.Destory();
+        TSingleton<TalentSystem>.Destory();
+        TSingleton<ChargeSystem>.Destory();
         TSingleton<PlayerDepot>.Destory();
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
@@ -279,5 +283,46 @@ public class GameServerSocialTests : IDisposable
         Assert.True(Pump(() => rooms.CurrentRoom.RoomInfo == null));
         rooms.RequestRefreshRoomList();
         Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Count == 0));
+    }
+
+    [Fact]
+    public void TalentsTakeTheirStonesAndAResetGivesThemBack()
+    {
+        TalentSystem talents = TSingleton<TalentSystem>.GetInstance();
+        talents.RequestPlayerTalentInfo();
+        Assert.True(Pump(() => talents.GetTalentInfoByHeroID(101) != null));
+        HeroTalentInfo hero = talents.GetTalentInfoByHeroID(101);
+        int stones = hero.TalentStoneTotalCount;
+
+        talents.RequestActiveTalent(101, 10101, (byte)TalentSystem.ActiveTalentCostType.TalentStone);
+        Assert.True(Pump(() => talents.CheckIsActived(101, 10101)));
+        Assert.Equal(stones - 1, hero.TalentStoneTotalCount);
+        talents.RequestActiveTalent(101, 10201, (byte)TalentSystem.ActiveTalentCostType.TalentStone);
+        Assert.True(Pump(() => talents.CheckIsActived(101, 10201)));
+        // Too dear now: nothing turns on.
+        talents.RequestActiveTalent(101, 10202, (byte)TalentSystem.ActiveTalentCostType.TalentStone);
+        talents.RequestPlayerTalentInfo();
+        Assert.True(Pump(() => hero.ActivedTalentList.Count == 2 && hero.TalentStoneTotalCount == stones - 3));
+        Assert.False(talents.CheckIsActived(101, 10202));
+
+        talents.PreResetHeroTalent(101);
+        talents.RequestResetHeroTalent(ResetTalentCostType.ResetTalentCostChip, 101, new System.Collections.Generic.List<int> { 10101 });
+        Assert.True(Pump(() => !talents.CheckIsActived(101, 10201)));
+        Assert.True(talents.CheckIsActived(101, 10101));
+        Assert.Equal(stones - 1, hero.TalentStoneTotalCount);
+    }
+
+    [Fact]
+    public void TopUpStaysUnpaid()
+    {
+        ChargeSystem charge = TSingleton<ChargeSystem>.GetInstance();
+        int result = -1;
+        charge.OnNotifyChargeResult += r => result = r;
+        UserData user = TSingleton<UserData>.GetInstance();
+        int credit = user.charCredit;
+        charge.RequestCharge(1);
+        Assert.True(Pump(() => result >= 0));
+        Assert.NotEqual(0, result);
+        Assert.Equal(credit, ReloadUserData().charCredit);
     }
 }

@@ -38,7 +38,18 @@ public class GameServerSocialTests : IDisposable
         Engine.Reset();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
+        // A fresh game connection, which every system's message ids are handed from (HallRequest registers an id on
+        // the connection once; another test may have dropped the connection it was registered on).
         TSingleton<RemoteManager>.GetInstance().Dispose();
+        TSingleton<RemoteManager>.Destory();
+        HallRequest.Sender = null;
+        var hidden = BindingFlags.Static | BindingFlags.NonPublic;
+        ((System.Collections.Generic.HashSet<int>)typeof(HallRequest).GetField("m_remoteListened", hidden).GetValue(null)).Clear();
+        foreach (int id in ((System.Collections.IDictionary)typeof(HallRequest).GetField("m_handlers", hidden).GetValue(null)).Keys.Cast<int>().ToList())
+        {
+            typeof(HallRequest).GetMethod("_ListenRemote", hidden).Invoke(null, new object[] { id });
+            ((System.Collections.Generic.HashSet<int>)typeof(HallRequest).GetField("m_remoteListened", hidden).GetValue(null)).Add(id);
+        }
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         // A fresh event hub with the listeners the program's managers put on it.

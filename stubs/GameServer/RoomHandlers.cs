@@ -11,7 +11,10 @@ namespace GameServer
     /// room is made with its maker at the first seat; a join takes the first free seat of the emptier team (a locked
     /// room asks for its password); a move, a kick or a leave is told to the room (6712), a join or a ready mark as the
     /// whole room (6705); the last to leave closes it, a leaving host hands it on. An invite goes to the friend as the
-    /// invite notice (6002) whose acceptance joins the room. The friends shown are the player's ("friends" list).
+    /// invite notice (6002) whose acceptance joins the room. The friends shown are the player's ("friends" list). The
+    /// older room screen (6801-6804) sees the same rooms as slots (position = team × mode + seat): the host closes or
+    /// opens a free one (closed: positions, no one is seated there), kicks (6803) and invites (6804) as above; its
+    /// changes are told to the room as slots (6801).
     /// </summary>
     public class RoomHandlers : IHandlers
     {
@@ -20,6 +23,8 @@ namespace GameServer
         private const int MSG_ROOM_INFO = 6705;
         private const int MSG_SEAT_NOTIFY = 6712;
         private const int MSG_INVITE_NOTIFY = 6002;
+        private const int MSG_ROOM_SLOTS = 6801;
+        private const int POSITION_DISABLE = 1;
 
         public void Register(Server server)
         {
@@ -31,6 +36,9 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 6708, (s, b) => _Leave(s, _Room(s, b), OwnState.Int(b, "charID")));
             server.Handlers.On(ServerKind.Game, 6709, _OnQuit);
             server.Handlers.On(ServerKind.Game, 6710, _OnReady);
+            server.Handlers.On(ServerKind.Game, 6802, _OnPositionState);
+            server.Handlers.On(ServerKind.Game, 6803, _OnKickout);
+            server.Handlers.On(ServerKind.Game, 6804, _OnInvite);
             server.Handlers.OnClosed(s => { if (s.Account != null && s.Kind == ServerKind.Game) _Leave(s, _RoomOf(s.Server.World, s.Account.CharId), s.Account.CharId); });
         }
 
@@ -137,7 +145,7 @@ namespace GameServer
             {
                 for (int s = 0; s < mode; ++s)
                 {
-                    if (_At(room, team, s) == null) return OwnState.Obj("teamID", team, "seat", s);
+                    if (_At(room, team, s) == null && !OwnState.Ints(room, "closed").Contains(team * mode + s)) return OwnState.Obj("teamID", team, "seat", s);
                 }
             }
             return null;
@@ -248,7 +256,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {roomID, friendID}: the friend's connections get the invite (6002: the room as team id, its password, the
+        /// {roomID, friendID (6707) or charID (6804)}: the friend's connections get the invite (6002: the room as team id, its password, the
         /// room mode of its size).
         /// </summary>
         private static void _OnInvite(Session session, JsonData body)
@@ -265,7 +273,8 @@ namespace GameServer
                 "headFrame", OwnState.Int(player, "headFrame"), "honor", OwnState.Int(player, "charHonorValue"), "teamID", OwnState.Int(room, "roomID"),
                 "combatType", mode > 0 && mode < combatTypes.Length ? combatTypes[mode] : 0, "roomPassword", OwnState.Str(room, "password"),
                 "teamMode", 0, "mapMode", 0);
-            foreach (Session friend in OwnState.SessionsOf(session.Server, OwnState.Int(body, "friendID"))) friend.Send(MSG_INVITE_NOTIFY, invite);
+            int friendID = body.ContainsKey("friendID") ? OwnState.Int(body, "friendID") : OwnState.Int(body, "charID");
+            foreach (Session friend in OwnState.SessionsOf(session.Server, friendID)) friend.Send(MSG_INVITE_NOTIFY, invite);
         }
 
         /// <summary>
@@ -319,6 +328,59 @@ namespace GameServer
             }
             OwnState.Find(room["players"], "charID", session.Account.CharId)["ready"] = OwnState.Bool(body, "ready");
             _Tell(session.Server, room, MSG_ROOM_INFO, member => _Info(member, room, 0));
+        }
+
+        /// <summary>
+        /// {roomID, hostID, slots[]: {position, name, ready, state, memberID}} for every position of both teams.
+        /// </summary>
+        private static JsonData _Slots(World world, JsonData room)
+        {
+            int mode = Math.Max(1, OwnState.Int(room, "mode"));
+            List<int> closed = OwnState.Ints(room, "closed");
+            JsonData slots = World.NewArray();
+            for (int position = 0; position < TEAM_COUNT * mode; ++position)
+            {
+                JsonData seat = _At(room, position / mode, position % mode);
+                slots.Add(OwnState.Obj("position", position, "name", seat == null ? string.Empty : OwnState.Str(world.FindChar(OwnState.Int(seat, "charID")).Player, "charName"),
+                    "ready", OwnState.Bool(seat, "ready") ? 1 : 0, "state", closed.Contains(position) ? POSITION_DISABLE : 0,
+                    "memberID", (long)OwnState.Int(seat, "charID")));
+            }
+            return OwnState.Obj("roomID", OwnState.Int(room, "roomID"), "hostID", (long)OwnState.Int(room, "hostID"), "slots", slots);
+        }
+
+        /// <summary>
+        /// {roomID, position, state}: a free position is closed (state 1) or opened (0); the room is told (6801).
+        /// </summary>
+        private static void _OnPositionState(Session session, JsonData body)
+        {
+            JsonData room = _Room(session, body);
+            int mode = room == null ? 0 : Math.Max(1, OwnState.Int(room, "mode"));
+            int position = OwnState.Int(body, "position");
+            if (room == null || position < 0 || position >= TEAM_COUNT * mode || _At(room, position / mode, position % mode) != null)
+            {
+                return;
+            }
+            List<int> closed = OwnState.Ints(room, "closed");
+            closed.Remove(position);
+            if (OwnState.Int(body, "state") == POSITION_DISABLE)
+            {
+                closed.Add(position);
+            }
+            room["closed"] = OwnState.IntArray(closed);
+            _Tell(session.Server, room, MSG_ROOM_SLOTS, member => _Slots(session.Server.World, room));
+        }
+
+        /// <summary>
+        /// {roomID, memberID}: the member leaves the room; the others are told the seat (6712) and the slots (6801).
+        /// </summary>
+        private static void _OnKickout(Session session, JsonData body)
+        {
+            JsonData room = _Room(session, body);
+            _Leave(session, room, (int)OwnState.Long(body, "memberID"));
+            if (room != null && room["players"].Count > 0)
+            {
+                _Tell(session.Server, room, MSG_ROOM_SLOTS, member => _Slots(session.Server.World, room));
+            }
         }
     }
 }

@@ -3,7 +3,9 @@
 // then each job goes from its panel or system to the stand-in and back. B13: a corps chat line comes back as the chat
 // notice. B26: a GM command's answer is listed and its change shows in the next player data. B3: the suggested names
 // leave out a name taken by a created player. B12: a finished recruit task's award is given once. B16: a mail's
-// attachment, sent at login, is taken. B15: the league ranking comes ranked by integral.
+// attachment, sent at login, is taken. B15: the league ranking comes ranked by integral. B21: a room made is listed
+// with its maker seated until he leaves it. B11: a talent takes its stones, a reset gives back those of the talents
+// taken off. B7: a top-up stays unpaid. B18: the hero king list ranks me among the hero's players by fight.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -16,6 +18,7 @@ using selneRo.GameLogic.GameHallLogic.RoomSystem;
 using selneRo.GameLogic.GM;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.Others.Rank;
 using selneRo.GameLogic.Others.RecruitTaskSystem;
 using selneRo.GameLogic.Others.TalentSystem;
 using selneRo.GameLogic.Others.ChargeSystem;
@@ -90,6 +93,7 @@ public class GameServerSocialTests : IDisposable
         TSingleton<RoomSystem>.Destory();
         TSingleton<TalentSystem>.Destory();
         TSingleton<ChargeSystem>.Destory();
+        TSingleton<HeroFightSystem>.Destory();
         TSingleton<PlayerDepot>.Destory();
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
@@ -335,5 +339,16 @@ public class GameServerSocialTests : IDisposable
         Assert.True(Pump(() => result >= 0));
         Assert.NotEqual(0, result);
         Assert.Equal(credit, ReloadUserData().charCredit);
+    }
+
+    [Fact]
+    public void HeroKingListRanksMeAmongTheHerosPlayersByFight()
+    {
+        HeroFightSystem kings = TSingleton<HeroFightSystem>.GetInstance();
+        kings.RequestHeroKingList(101, true);
+        Assert.True(Pump(() => kings.GetMyHeroInfo(101) != null));
+        Assert.Equal(new[] { "Ace", TSingleton<UserData>.GetInstance().charName, "Blade" }, kings.GetHeroKingList(101).ConvertAll(k => k.charName).ToArray());
+        Assert.Equal(2, kings.GetMyHeroInfo(101).rank);
+        Assert.Equal(3.5f, kings.GetMyHeroInfo(101).KDA);
     }
 }

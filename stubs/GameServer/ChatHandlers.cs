@@ -7,7 +7,8 @@ namespace GameServer
 {
     /// <summary>
     /// Chat (7601 → 7602 notice): a line to a friend goes to the friend's connections and back to the sender's; a corps
-    /// line to the connections of every member of the sender's corps (the "corps" section's list, members by charID).
+    /// line to the connections of every member of the sender's corps (the "corps" section's list, members by charID), or
+    /// back to the sender alone when he is in none.
     /// </summary>
     public class ChatHandlers : IHandlers
     {

@@ -82,8 +82,8 @@ public class GameServerSocialTests : IDisposable
 
     public void Dispose()
     {
-        m_stand.Stop();
         TSingleton<RemoteManager>.GetInstance().Dispose();
+        m_stand.Stop();
         TSingleton<ChatSystem>.Destory();
         TSingleton<GMManager>.Destory();
         TSingleton<NewComerSystem>.Destory();

@@ -19,7 +19,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 8102, _OnEquip);
             server.Handlers.On(ServerKind.Game, 8103, _OnLevelUp);
             server.Handlers.On(ServerKind.Game, 8104, _OnDispose);
-            OwnState.OnLoggedIn(server, s => s.Send(8101, _List(s, 0)));
+            server.Handlers.OnGameLogin(s => s.Send(8101, _List(s, 0)));
         }
 
         private static JsonData _Own(Session session)
@@ -72,10 +72,10 @@ namespace GameServer
                 return;
             }
             JsonData item = OwnState.Find(OwnState.List(_Own(session), "items"), "instanceID", OwnState.Int(body, "instanceID"));
-            JsonData row = item == null ? null : OwnState.Row("AmuletLevelData", "ItemID", OwnState.Int(item, "itemID"));
-            JsonData next = row == null ? null : OwnState.Table("AmuletLevelData").Find(r => OwnState.Int(r, "ID") == OwnState.Int(row, "ID")
+            JsonData row = item == null ? null : OwnState.Row(session.Server, "AmuletLevelData", "ItemID", OwnState.Int(item, "itemID"));
+            JsonData next = row == null ? null : OwnState.Table(session.Server, "AmuletLevelData").Find(r => OwnState.Int(r, "ID") == OwnState.Int(row, "ID")
                 && OwnState.Int(r, "Level") == OwnState.Int(row, "Level") + 1);
-            if (next == null || !OwnState.Pay(session.Account, "charGold", OwnState.Int(row, "LevelUpCost")))
+            if (next == null || !OwnState.Pay(session, "charGold", OwnState.Int(row, "LevelUpCost")))
             {
                 session.Send(8103, _List(session, 1));
                 return;
@@ -101,11 +101,11 @@ namespace GameServer
             {
                 if (!asked.Contains(OwnState.Int(item, "instanceID"))) return false;
                 melted.Add(OwnState.Int(item, "instanceID"));
-                gold += OwnState.Int(OwnState.Row("AmuletLevelData", "ItemID", OwnState.Int(item, "itemID")), "RecycleCost");
+                gold += OwnState.Int(OwnState.Row(session.Server, "AmuletLevelData", "ItemID", OwnState.Int(item, "itemID")), "RecycleCost");
                 return true;
             });
             own["slots"] = OwnState.IntArray(OwnState.Ints(own, "slots").ConvertAll(id => melted.Contains(id) ? 0 : id));
-            session.Account.Player["charGold"] = OwnState.Int(session.Account.Player, "charGold") + gold;
+            OwnState.AddMoney(session, "charGold", gold);
             session.Send(8104, OwnState.Obj("result", melted.Count > 0 ? 0 : 1, "list", OwnState.IntArray(melted)));
         }
     }

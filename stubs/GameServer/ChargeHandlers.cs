@@ -26,8 +26,8 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 7302, _OnChargeByMoney);
             server.Handlers.On(ServerKind.Game, 7401, (s, b) => { if (s.Account != null) s.Send(7401, _Power(s, 0)); });
             server.Handlers.On(ServerKind.Game, 7402, _OnBuyPower);
-            OwnState.OnLoggedIn(server, s => s.Send(7201, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "monthCards"), "list"))));
-            OwnState.OnLoggedIn(server, s => s.Send(7305, OwnState.Own(s, "chargeInfo")));
+            server.Handlers.OnGameLogin(s => s.Send(7201, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "monthCards"), "list"))));
+            server.Handlers.OnGameLogin(s => s.Send(7305, OwnState.Own(s, "chargeInfo")));
         }
 
         /// <summary>
@@ -41,7 +41,7 @@ namespace GameServer
             }
             int id = OwnState.Int(body, "id");
             int priceType = OwnState.Int(body, "priceType");
-            JsonData row = OwnState.Row("ChargeData", "ID", id);
+            JsonData row = OwnState.Row(session.Server, "ChargeData", "ID", id);
             JsonData info = OwnState.Own(session, "chargeInfo");
             JsonData bought = OwnState.Find(OwnState.List(info, "items"), "id", id);
             int result = 0;
@@ -50,7 +50,7 @@ namespace GameServer
             {
                 result = NOT_PAID;
             }
-            else if (!OwnState.Pay(session.Account, priceType == PRICE_DIAMOND ? "charCredit" : "charGold",
+            else if (!OwnState.Pay(session, priceType == PRICE_DIAMOND ? "charCredit" : "charGold",
                 OwnState.Int(row, priceType == PRICE_DIAMOND ? "DiamondPrice" : "GoldPrice")))
             {
                 result = NOT_ENOUGH_DIAMONDS;
@@ -116,7 +116,7 @@ namespace GameServer
             JsonData prices = OwnState.List(power, "buyPrices");
             int times = OwnState.Int(power, "buyTimes");
             int cost = prices.Count == 0 ? 0 : (int)prices[Math.Min(times, prices.Count - 1)];
-            if (!OwnState.Pay(session.Account, "charCredit", cost))
+            if (!OwnState.Pay(session, "charCredit", cost))
             {
                 session.Send(7402, _Power(session, NOT_ENOUGH_DIAMONDS));
                 return;

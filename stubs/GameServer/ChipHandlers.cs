@@ -15,7 +15,7 @@ namespace GameServer
         {
             server.Handlers.On(ServerKind.Game, 7502, (s, b) => { if (s.Account != null) s.Send(7502, OwnState.Own(s, "chipStore")); });
             server.Handlers.On(ServerKind.Game, 7503, _OnExchange);
-            OwnState.OnLoggedIn(server, s => s.Send(7501, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "chips"), "list"))));
+            server.Handlers.OnGameLogin(s => s.Send(7501, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "chips"), "list"))));
         }
 
         /// <summary>

@@ -18,7 +18,7 @@ namespace GameServer
         public void Register(Server server)
         {
             server.Handlers.On(ServerKind.Game, 9203, _OnSell);
-            OwnState.OnLoggedIn(server, s => s.Send(9201, OwnState.Obj("items", OwnState.List(OwnState.Own(s, "depot"), "items"))));
+            server.Handlers.OnGameLogin(s => s.Send(9201, OwnState.Obj("items", OwnState.List(OwnState.Own(s, "depot"), "items"))));
         }
 
         /// <summary>
@@ -26,12 +26,10 @@ namespace GameServer
         /// </summary>
         public static void Give(Session session, int itemID, int count)
         {
-            JsonData player = session.Account.Player;
-            int cls = OwnState.Int(OwnState.Row("BattlePropData", "ID", itemID), "Class");
+            int cls = OwnState.Int(OwnState.Row(session.Server, "BattlePropData", "ID", itemID), "Class");
             if (cls == CLASS_COIN || cls == CLASS_DIAMOND)
             {
-                string key = cls == CLASS_COIN ? "charGold" : "charCredit";
-                player[key] = OwnState.Int(player, key) + count;
+                OwnState.AddMoney(session, cls == CLASS_COIN ? "charGold" : "charCredit", count);
                 return;
             }
             JsonData depot = OwnState.Own(session, "depot");
@@ -64,10 +62,10 @@ namespace GameServer
             {
                 if (!asked.Contains(OwnState.Int(item, "instanceID"))) return false;
                 sold.Add(OwnState.Int(item, "instanceID"));
-                money += OwnState.Int(OwnState.Row("BattlePropData", "ID", OwnState.Int(item, "itemID")), "SellMoney") * OwnState.Int(item, "count");
+                money += OwnState.Int(OwnState.Row(session.Server, "BattlePropData", "ID", OwnState.Int(item, "itemID")), "SellMoney") * OwnState.Int(item, "count");
                 return true;
             });
-            session.Account.Player["charGold"] = OwnState.Int(session.Account.Player, "charGold") + money;
+            OwnState.AddMoney(session, "charGold", money);
             session.Send(9203, OwnState.Obj("result", sold.Count > 0 ? 0 : 1, "items", OwnState.IntArray(sold)));
         }
     }

@@ -6,8 +6,8 @@ namespace GameServer
 {
     /// <summary>
     /// GM commands (9001 → 9002): "$addgold n", "$addcredit n" (diamonds) and "$addhonor n", as the GM test panel
-    /// sends them ("$" may be left out), add to the player's money or honor; the answer tells the new value. Any other
-    /// command is answered with code 1.
+    /// sends them ("$" may be left out), add to the player's money or honor; the answer tells the new value, as the
+    /// player's data (1006) does. Any other command is answered with code 1.
     /// </summary>
     public class GMHandlers : IHandlers
     {
@@ -42,9 +42,8 @@ namespace GameServer
                 session.Send(MSG_GM_RESULT, OwnState.Obj("result", 1, "cmd", cmd, "msg", "unknown command"));
                 return;
             }
-            JsonData player = session.Account.Player;
-            player[key] = Math.Max(0, OwnState.Int(player, key) + amount);
-            session.Send(MSG_GM_RESULT, OwnState.Obj("result", 0, "cmd", cmd, "msg", key + " " + (int)player[key]));
+            OwnState.AddMoney(session, key, amount);
+            session.Send(MSG_GM_RESULT, OwnState.Obj("result", 0, "cmd", cmd, "msg", key + " " + (int)session.Account.Player[key]));
         }
     }
 }

@@ -29,8 +29,8 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 8401, _OnWeekFreeHero);
             server.Handlers.On(ServerKind.Game, 9302, _OnSaveFrame);
             server.Handlers.On(ServerKind.Game, 9501, _OnUICount);
-            OwnState.OnLoggedIn(server, s => s.Send(8501, OwnState.Obj("list", s.Server.World.Section("recommendList") ?? World.NewArray())));
-            OwnState.OnLoggedIn(server, s => s.Send(9301, OwnState.Own(s, "frames")));
+            server.Handlers.OnGameLogin(s => s.Send(8501, OwnState.Obj("list", s.Server.World.Section("recommendList") ?? World.NewArray())));
+            server.Handlers.OnGameLogin(s => s.Send(9301, OwnState.Own(s, "frames")));
         }
 
         private static JsonData _Level(Session session, int heroID)
@@ -54,9 +54,9 @@ namespace GameServer
         /// <summary>
         /// The cost row of the hero's next level (null past the last).
         /// </summary>
-        private static JsonData _NextCost(int heroID, int level)
+        private static JsonData _NextCost(Session session, int heroID, int level)
         {
-            return OwnState.Table("StoreHeroLevel").Find(r => OwnState.Int(r, "HeroID") == heroID && OwnState.Int(r, "Level") == level + 1
+            return OwnState.Table(session.Server, "StoreHeroLevel").Find(r => OwnState.Int(r, "HeroID") == heroID && OwnState.Int(r, "Level") == level + 1
                 && r.ContainsKey("GoldCost"));
         }
 
@@ -72,7 +72,7 @@ namespace GameServer
             int heroID = OwnState.Int(body, "heroID");
             int moneyType = OwnState.Int(body, "moneyType");
             JsonData level = _Level(session, heroID);
-            JsonData cost = _NextCost(heroID, OwnState.Int(level, "level"));
+            JsonData cost = _NextCost(session, heroID, OwnState.Int(level, "level"));
             JsonData own = OwnState.Own(session, "heroLevels");
             bool paid = false;
             if (cost != null && moneyType >= 0 && moneyType < s_levelCosts.Length)
@@ -80,7 +80,7 @@ namespace GameServer
                 int price = OwnState.Int(cost, s_levelCosts[moneyType]);
                 if (moneyType < 2)
                 {
-                    paid = OwnState.Pay(session.Account, moneyType == 0 ? "charGold" : "charCredit", price);
+                    paid = OwnState.Pay(session, moneyType == 0 ? "charGold" : "charCredit", price);
                 }
                 else
                 {
@@ -110,7 +110,7 @@ namespace GameServer
             foreach (string key in new[] { "heroID1", "heroID2" })
             {
                 JsonData level = _Level(session, OwnState.Int(body, key));
-                if (_NextCost(OwnState.Int(level, "heroID"), OwnState.Int(level, "level")) == null) continue;
+                if (_NextCost(session, OwnState.Int(level, "heroID"), OwnState.Int(level, "level")) == null) continue;
                 level["level"] = OwnState.Int(level, "level") + 1;
                 session.Send(9102, _LevelNotice(session, level));
             }
@@ -129,8 +129,8 @@ namespace GameServer
             int weapon = OwnState.Int(body, "weaponModeId");
             int attribute = OwnState.Int(body, "attributeId");
             int moneyType = OwnState.Int(body, "moneyType");
-            JsonData step = OwnState.Table("WeaponUpLv").Find(r => OwnState.Int(r, "WeaponModeId") == weapon && OwnState.Int(r, "WeaponAttributeId") == attribute);
-            if (step == null || !OwnState.Pay(session.Account, moneyType == 0 ? "charGold" : "charCredit",
+            JsonData step = OwnState.Table(session.Server, "WeaponUpLv").Find(r => OwnState.Int(r, "WeaponModeId") == weapon && OwnState.Int(r, "WeaponAttributeId") == attribute);
+            if (step == null || !OwnState.Pay(session, moneyType == 0 ? "charGold" : "charCredit",
                 OwnState.Int(step, moneyType == 0 ? "UpLvNeedCoin" : "UpLvNeedDiamond")))
             {
                 session.Send(7001, OwnState.Obj("result", 1, "weaponModeId", weapon, "attributeId", attribute));

@@ -28,7 +28,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 7110, _OnSetMatchPlayer);
             server.Handlers.On(ServerKind.Game, 7111, _OnRankList);
             server.Handlers.On(ServerKind.Game, 7112, _OnCorpsRank);
-            OwnState.OnLoggedIn(server, s => s.Send(7113, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "leagueTickets"), "list"))));
+            server.Handlers.OnGameLogin(s => s.Send(7113, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "leagueTickets"), "list"))));
         }
 
         /// <summary>
@@ -153,7 +153,7 @@ namespace GameServer
             int costType = OwnState.Int(body, "costType");
             JsonData costs = OwnState.List(_League(session), "publishCost");
             int cost = costType < costs.Count ? (int)costs[costType] : 0;
-            if (!OwnState.Pay(session.Account, costType == 1 ? "charCredit" : "charGold", cost))
+            if (!OwnState.Pay(session, costType == 1 ? "charCredit" : "charGold", cost))
             {
                 return;
             }

@@ -19,7 +19,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 6602, _OnRead);
             server.Handlers.On(ServerKind.Game, 6603, _OnGetAccessories);
             server.Handlers.On(ServerKind.Game, 6604, _OnDelete);
-            OwnState.OnLoggedIn(server, s => s.Send(6601, OwnState.Obj("list", _Mails(s))));
+            server.Handlers.OnGameLogin(s => s.Send(6601, OwnState.Obj("list", _Mails(s))));
         }
 
         private static JsonData _Mails(Session session)
@@ -59,15 +59,13 @@ namespace GameServer
                 session.Send(6603, OwnState.Obj("result", 1, "instanceID", id));
                 return;
             }
-            JsonData player = session.Account.Player;
             foreach (JsonData item in mail["items"])
             {
                 int type = OwnState.Int(item, "type");
                 int count = OwnState.Int(item, "count");
                 if (type == CLASS_COIN || type == CLASS_DIAMOND)
                 {
-                    string key = type == CLASS_COIN ? "charGold" : "charCredit";
-                    player[key] = OwnState.Int(player, key) + count;
+                    OwnState.AddMoney(session, type == CLASS_COIN ? "charGold" : "charCredit", count);
                 }
                 else
                 {

@@ -10,12 +10,10 @@ namespace GameServer
 {
     /// <summary>
     /// An account's own copy of a seed section (its mails, its tasks…), made on first use and then changed by its
-    /// requests; lenient reads of request fields; the notices sent once a game connection has logged in.
+    /// requests; lenient reads of request fields; the client's config tables.
     /// </summary>
     public static class OwnState
     {
-        private static readonly System.Runtime.CompilerServices.ConditionalWeakTable<Server, List<Action<Session>>> s_loginNotices =
-            new System.Runtime.CompilerServices.ConditionalWeakTable<Server, List<Action<Session>>>();
         private static readonly Dictionary<string, List<JsonData>> s_tables = new Dictionary<string, List<JsonData>>();
 
         /// <summary>
@@ -35,42 +33,6 @@ namespace GameServer
                 player[section] = seed == null ? World.NewObject() : World.Copy(seed);
             }
             return player[section];
-        }
-
-        /// <summary>
-        /// Adds a notice sent to a game connection once its player's data was asked for (the player is logged in).
-        /// </summary>
-        public static void OnLoggedIn(Server server, Action<Session> send)
-        {
-            List<Action<Session>> notices;
-            if (!s_loginNotices.TryGetValue(server, out notices))
-            {
-                notices = new List<Action<Session>>();
-                s_loginNotices.Add(server, notices);
-                _Watch(server, notices);
-            }
-            notices.Add(send);
-        }
-
-        /// <summary>
-        /// Every 100 ms: the game connections whose player's data was answered (1006 keeps the server id in the player)
-        /// and that got no login notices yet get them. Stops with the server.
-        /// </summary>
-        private static void _Watch(Server server, List<Action<Session>> notices)
-        {
-            server.After(100, () =>
-            {
-                foreach (Session session in server.Sessions(ServerKind.Game))
-                {
-                    if (session.Account != null && session.Account.Player.ContainsKey("serverId")
-                        && !session.Values.ContainsKey("loginNotices"))
-                    {
-                        session.Values["loginNotices"] = true;
-                        foreach (Action<Session> send in notices) send(session);
-                    }
-                }
-                _Watch(server, notices);
-            });
         }
 
         /// <summary>
@@ -220,10 +182,10 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The rows of one of the client's config tables (Assets/Resources/configs/name.xml), each an object of its
-        /// attributes (numbers as ints), read once.
+        /// The rows of one of the client's config tables (the server's Assets/Resources/configs/name.xml), each an
+        /// object of its attributes (numbers as ints), read once.
         /// </summary>
-        public static List<JsonData> Table(string name)
+        public static List<JsonData> Table(Server server, string name)
         {
             lock (s_tables)
             {
@@ -232,7 +194,7 @@ namespace GameServer
                 {
                     rows = new List<JsonData>();
                     XmlDocument doc = new XmlDocument();
-                    doc.Load(Path.Combine(Server.FindAssets(), "Resources", "configs", name + ".xml"));
+                    doc.Load(Path.Combine(server.Assets, "Resources", "configs", name + ".xml"));
                     foreach (XmlElement record in doc.GetElementsByTagName("RECORD"))
                     {
                         JsonData row = World.NewObject();
@@ -253,23 +215,37 @@ namespace GameServer
         /// <summary>
         /// The first row of the table whose key holds value, null when none.
         /// </summary>
-        public static JsonData Row(string table, string key, int value)
+        public static JsonData Row(Server server, string table, string key, int value)
         {
-            return Table(table).Find(r => Int(r, key) == value);
+            return Table(server, table).Find(r => Int(r, key) == value);
         }
 
         /// <summary>
-        /// The player's money of that key (charGold, charCredit…) when it holds at least cost: it is taken; false else.
+        /// The player's money of that key (charGold, charCredit…) when it holds at least cost: it is taken and the
+        /// player's data told (1006); false else.
         /// </summary>
-        public static bool Pay(Account account, string key, int cost)
+        public static bool Pay(Session session, string key, int cost)
         {
-            int have = Int(account.Player, key);
+            int have = Int(session.Account.Player, key);
             if (have < cost)
             {
                 return false;
             }
-            account.Player[key] = have - cost;
+            AddMoney(session, key, -cost);
             return true;
+        }
+
+        /// <summary>
+        /// Adds to the player's money (or honor) of that key, never below 0; the player's data is told (1006).
+        /// </summary>
+        public static void AddMoney(Session session, string key, int amount)
+        {
+            if (amount == 0)
+            {
+                return;
+            }
+            session.Account.Player[key] = Math.Max(0, Int(session.Account.Player, key) + amount);
+            LoginHandlers.SendUserData(session);
         }
     }
 }

@@ -64,7 +64,7 @@ namespace GameServer
             }
             int heroID = OwnState.Int(body, "heroID");
             int talentID = OwnState.Int(body, "talentID");
-            JsonData row = OwnState.Row("TalentData", "TalentID", talentID);
+            JsonData row = OwnState.Row(session.Server, "TalentData", "TalentID", talentID);
             JsonData hero = _Hero(session, "talents", heroID);
             List<int> on = OwnState.Ints(hero, "talents");
             int cost = OwnState.Int(row, "DepleteCount");
@@ -104,7 +104,7 @@ namespace GameServer
                 int stones = OwnState.Int(hero, "stones");
                 foreach (int talentID in on)
                 {
-                    if (!kept.Contains(talentID)) stones += OwnState.Int(OwnState.Row("TalentData", "TalentID", talentID), "DepleteCount");
+                    if (!kept.Contains(talentID)) stones += OwnState.Int(OwnState.Row(session.Server, "TalentData", "TalentID", talentID), "DepleteCount");
                 }
                 on.RemoveAll(t => !kept.Contains(t));
                 hero["talents"] = OwnState.IntArray(on);

@@ -42,13 +42,13 @@ namespace GameServer
             int costType = OwnState.Int(body, "costType");
             int raffleType = OwnState.Int(body, "raffleType");
             bool single = raffleType == 1 || raffleType == 4;
-            JsonData price = OwnState.Row("TreasureData", "CostType", costType);
+            JsonData price = OwnState.Row(session.Server, "TreasureData", "CostType", costType);
             JsonData own = OwnState.Own(session, "treasure");
             string freeKey = costType == COST_COIN ? "coinFreeAt" : "diamondFreeAt";
             bool free = single && (costType == COST_COIN || costType == COST_DIAMOND) && OwnState.Long(own, freeKey) <= OwnState.Now();
             int cost = OwnState.Int(price, single ? "UnitPrice" : "WholesalePrice");
             if (price == null || (costType != COST_COIN && costType != COST_DIAMOND)
-                || !free && !OwnState.Pay(session.Account, costType == COST_COIN ? "charGold" : "charCredit", cost))
+                || !free && !OwnState.Pay(session, costType == COST_COIN ? "charGold" : "charCredit", cost))
             {
                 session.Send(7901, OwnState.Obj("result", 1, "items", World.NewArray()));
                 return;

@@ -279,12 +279,13 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             }
 
             string body = request == null ? "{}" : JsonMapper.ToJson(request);
-            if (type == SocketManagerType.SOCKET_GAME)
+            bool sent = socket.Send(msgId, body);
+            if (type == SocketManagerType.SOCKET_GAME && !sent)
             {
                 m_lastGameMsgId = msgId;
                 m_lastGameMsgBody = body;
             }
-            return socket.Send(msgId, body);
+            return sent;
         }
 
         /// <summary>
@@ -296,13 +297,13 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
         }
 
         /// <summary>
-        /// Sends the last game-server message again, e.g. after a reconnect.
+        /// Sends again, once, the last game-server message the lost connection did not take, e.g. after a reconnect.
         /// </summary>
         public void ReSendMessage()
         {
-            if (!OffLine && m_lastGameMsgBody != null && gameSocket != null)
+            if (!OffLine && m_lastGameMsgBody != null && gameSocket != null && gameSocket.Send(m_lastGameMsgId, m_lastGameMsgBody))
             {
-                gameSocket.Send(m_lastGameMsgId, m_lastGameMsgBody);
+                m_lastGameMsgBody = null;
             }
         }
 

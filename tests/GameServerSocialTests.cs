@@ -66,7 +66,8 @@ public class GameServerSocialTests : IDisposable
         // The systems that keep what the server sends at login are there before it, as the hall's widgets make them.
         TSingleton<MailSystem>.GetInstance();
         TSingleton<PlayerDepot>.GetInstance();
-        m_stand = StartStandIn();
+        // The servers' stand-in as the start starts it (it waits a while for ports another run still holds).
+        m_stand = GameServer.Server.Start();
 
         // The login steps: the publish login (on its connect) and the server list, the pick of server 1 (as
         // SelectServerPanel raises it), the game login (on its connect) and the player's data.
@@ -100,23 +101,6 @@ public class GameServerSocialTests : IDisposable
         TSingleton<UserData>.Destory();
         ThirdPtfMgr.Instance = null;
         Engine.Reset();
-    }
-
-    /// <summary>The servers' stand-in as the start starts it; its ports are ServerInfo.xml's, so another run may hold
-    /// them for a while.</summary>
-    static GameServer.Server StartStandIn()
-    {
-        for (int i = 0; ; ++i)
-        {
-            try
-            {
-                return GameServer.Server.Start();
-            }
-            catch (Exception) when (i < 100)
-            {
-                Thread.Sleep(200);
-            }
-        }
     }
 
     /// <summary>Frames of the hall (the game manager drives the connections) until done.</summary>

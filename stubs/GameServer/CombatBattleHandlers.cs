@@ -96,6 +96,18 @@ namespace GameServer
             _Tick(server, battle);
         }
 
+        /// <summary>
+        /// A watcher's combat session follows the running battle of that player: its actions are relayed to him too.
+        /// </summary>
+        public static void Watch(Session watcher, Session player)
+        {
+            Battle battle = _BattleOf(player);
+            if (battle == null || battle.Over)
+                return;
+            watcher.Values["battle"] = battle;
+            battle.Combat.Add(watcher);
+        }
+
         private static JsonData _Unit(Battle battle, int role, int point, int team)
         {
             JsonData unit = World.NewObject();

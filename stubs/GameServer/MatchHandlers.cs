@@ -75,6 +75,8 @@ namespace GameServer
                 rsp["sign"] = (int)player.Values["combatLoginSign"];
                 player.Send(1802, rsp);
             }
+            HeroSelectHandlers.Begin(first.Server, match.Players);
+            WatchHandlers.Track(first.Server, match);
         }
 
         /// <summary>
@@ -93,6 +95,10 @@ namespace GameServer
         /// </summary>
         private void _OnCombatLogin(Session session, JsonData body)
         {
+            if (WatchHandlers.Join(session, body))
+            {
+                return;
+            }
             Session game = session.Server.Sessions(ServerKind.Game).Find(s =>
                 s.Values.ContainsKey("match") && (int)s.Values["combatLoginSign"] == (int)body["sign"]);
             if (game == null)

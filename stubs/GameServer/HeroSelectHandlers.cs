@@ -1,0 +1,111 @@
+// Stand-in for the game's servers, which are not in the repo: the game server's hero selection before a battle.
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Hero selection of a found match whose map mode needs a pick (Begin): every player gets the seats and the heroes
+    /// he may pick (1301 {totalTime, finalCountTime, heroes[], seats[]: {team, seat, charId, charName, charHead}}; team
+    /// 0 is the receiver's own); a pick (1303 {heroId}), a confirmation (1304 {heroId}) and a pick given up (1305) are
+    /// told to the match's players as the seat's update (1302 {team, seat, heroId, confirm, percent}). A confirmed pick
+    /// is kept. Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
+    /// (offered besides the player's own heroes, the "owned" entries of type 1)}.
+    /// </summary>
+    public class HeroSelectHandlers : IHandlers
+    {
+        /// <summary>One player's seat in the selection.</summary>
+        private class Pick
+        {
+            public List<Session> Players;
+            public int Team;
+            public int Seat;
+            public int HeroId;
+            public bool Confirmed;
+            public JsonData Heroes;
+        }
+
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 1303, (s, b) => _OnPick(s, (int)b["heroId"], false));
+            server.Handlers.On(ServerKind.Game, 1304, (s, b) => _OnPick(s, (int)b["heroId"], true));
+            server.Handlers.On(ServerKind.Game, 1305, (s, b) => _OnPick(s, 0, false));
+        }
+
+        /// <summary>
+        /// The match was found: when its map mode needs a pick, its players take the seats in their order, alternating
+        /// teams (as the battle seats them), and each is told the selection's start.
+        /// </summary>
+        public static void Begin(Server server, List<Session> players)
+        {
+            foreach (Session player in players) player.Values.Remove("heroPick");
+            JsonData seed = server.World.Section("heroSelect");
+            JsonData modes = JsonMapper.ToObject((string)players[0].Values["matchModes"]);
+            if (seed == null || !HallPlayers.Has(seed["mapModes"], (int)modes["mapMode"]))
+            {
+                return;
+            }
+            for (int i = 0; i < players.Count; ++i)
+            {
+                Pick pick = new Pick();
+                pick.Players = players;
+                pick.Team = i % 2;
+                pick.Seat = i / 2;
+                pick.Heroes = World.Copy(seed["freeHeroes"]);
+                foreach (JsonData owned in HallPlayers.List(players[i].Account.Player, "owned"))
+                {
+                    if ((int)owned["type"] == 1 && !HallPlayers.Has(pick.Heroes, (int)owned["id"])) pick.Heroes.Add((int)owned["id"]);
+                }
+                players[i].Values["heroPick"] = pick;
+            }
+            foreach (Session player in players)
+            {
+                Pick mine = (Pick)player.Values["heroPick"];
+                JsonData seats = World.NewArray();
+                foreach (Session other in players)
+                {
+                    Pick pick = (Pick)other.Values["heroPick"];
+                    JsonData seat = World.NewObject();
+                    seat["team"] = pick.Team == mine.Team ? 0 : 1;
+                    seat["seat"] = pick.Seat;
+                    seat["charId"] = other.Account.CharId;
+                    seat["charName"] = other.Account.Player["charName"];
+                    seat["charHead"] = other.Account.Player["charHead"];
+                    seats.Add(seat);
+                }
+                JsonData begin = World.NewObject();
+                begin["totalTime"] = (double)(int)seed["totalTime"];
+                begin["finalCountTime"] = (double)(int)seed["finalCountTime"];
+                begin["heroes"] = mine.Heroes;
+                begin["seats"] = seats;
+                player.Send(1301, begin);
+            }
+        }
+
+        /// <summary>
+        /// A pick (hero id, or 0 when given up) of a player who has not yet confirmed one, among the heroes he was
+        /// offered; the match's players see his seat change.
+        /// </summary>
+        private static void _OnPick(Session session, int heroId, bool confirm)
+        {
+            Pick pick = session.Values.ContainsKey("heroPick") ? (Pick)session.Values["heroPick"] : null;
+            if (pick == null || pick.Confirmed || (heroId != 0 && !HallPlayers.Has(pick.Heroes, heroId)) || (confirm && heroId == 0))
+            {
+                return;
+            }
+            pick.HeroId = heroId;
+            pick.Confirmed = confirm;
+            if (confirm) session.Values["heroId"] = heroId;
+            foreach (Session player in pick.Players)
+            {
+                JsonData seat = World.NewObject();
+                seat["team"] = pick.Team == ((Pick)player.Values["heroPick"]).Team ? 0 : 1;
+                seat["seat"] = pick.Seat;
+                seat["heroId"] = heroId;
+                seat["confirm"] = confirm;
+                seat["percent"] = 0.0;
+                player.Send(1302, seat);
+            }
+        }
+    }
+}

@@ -23,6 +23,7 @@ namespace GameServer
         /// </summary>
         public static void Track(Server server, MatchHandlers.Match match)
         {
+            foreach (Session player in match.Players) _Untrack(player);
             Session first = match.Players[0];
             JsonData game = World.NewObject();
             game["type"] = server.World.Section("watch")["type"];
@@ -59,12 +60,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A player of a listed match left: the match leaves the live list.
+        /// A player of a listed match left, or is in a new one: the match leaves the live list.
         /// </summary>
         private static void _Untrack(Session session)
         {
             if (session.Kind != ServerKind.Game || !session.Values.ContainsKey("watchGame")) return;
             long id = (long)session.Values["watchGame"];
+            session.Values.Remove("watchGame");
             JsonData live = session.Server.World.Section("liveGames");
             for (int i = live.Count - 1; i >= 0; --i)
             {
@@ -101,9 +103,10 @@ namespace GameServer
             Session watcher = session.Server.Sessions(ServerKind.Game).Find(s => s.Account != null && s.Account.CharId == (int)body["sign"]);
             Session player = session.Server.Sessions(ServerKind.Game).Find(s =>
                 s.Values.ContainsKey("watchGame") && (long)s.Values["watchGame"] == id && s.Values.ContainsKey("match"));
-            if (watcher == null || player == null) return true;
-            MatchHandlers.Match match = (MatchHandlers.Match)player.Values["match"];
+            if (watcher == null) return true;
             session.Account = watcher.Account;
+            if (player == null) return true;
+            MatchHandlers.Match match = (MatchHandlers.Match)player.Values["match"];
             session.Values["team"] = 0;
             session.Values["hero"] = 0;
             Session fighting = match.Combat.Find(c => c.Values.ContainsKey("battle"));

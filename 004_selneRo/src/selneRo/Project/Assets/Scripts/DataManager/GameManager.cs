@@ -43,6 +43,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             TSingleton<UserData>.GetInstance();
             // The combat server sends the prepare list unasked: its handlers listen from the start.
             TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance();
+            // The game server sends the depot after the game login, and a match's hero selection, unasked.
+            TSingleton<PlayerDepot>.GetInstance();
+            TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance();
         }
 
         public void InitData()

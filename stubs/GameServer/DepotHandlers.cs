@@ -1,4 +1,4 @@
-// Stand-in for the game's servers, which are not in the repo: the game server's bag (depot) and what it gives.
+// Stand-in for the game's servers, which are not in the repo: the game server's bag (depot), its boxes and what it gives.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -9,7 +9,9 @@ namespace GameServer
     /// The bag (9201 notice at login, 9202 notice for each change, 9203 sale) and the giving of items: an item of the
     /// coin or diamond class of the client's BattlePropData table adds to the player's gold or diamonds, any other goes
     /// to the bag. Seed section "depot" (each account's own: nextInstanceID, items {instanceID, itemID, count, bagType,
-    /// bagId}). A sale takes the items out and pays their SellMoney in gold.
+    /// bagId}). A sale takes the items out and pays their SellMoney in gold. Opening a box of the bag (1103 {instanceId}
+    /// → 1104 {result, items[]: {itemID, count}}) uses one up (9202) and gives what the section "boxes" says it holds (by
+    /// the box's item id: {itemID, count}); anything that is not a box the player holds gives result 1.
     /// </summary>
     public class DepotHandlers : IHandlers
     {
@@ -18,6 +20,7 @@ namespace GameServer
         public void Register(Server server)
         {
             server.Handlers.On(ServerKind.Game, 9203, _OnSell);
+            server.Handlers.On(ServerKind.Game, 1103, _OnOpenBox);
             server.Handlers.OnGameLogin(s => s.Send(9201, OwnState.Obj("items", OwnState.List(OwnState.Own(s, "depot"), "items"))));
         }
 
@@ -67,6 +70,37 @@ namespace GameServer
             });
             OwnState.AddMoney(session, "charGold", money);
             session.Send(9203, OwnState.Obj("result", sold.Count > 0 ? 0 : 1, "items", OwnState.IntArray(sold)));
+        }
+
+        /// <summary>
+        /// {instanceId}: a box of the bag is opened (result 0) and what it holds is given; else result 1.
+        /// </summary>
+        private static void _OnOpenBox(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData depot = OwnState.Own(session, "depot");
+            JsonData box = OwnState.Find(OwnState.List(depot, "items"), "instanceID", OwnState.Int(body, "instanceId"));
+            JsonData boxes = session.Server.World.Section("boxes");
+            string key = box == null ? string.Empty : OwnState.Int(box, "itemID").ToString();
+            if (box == null || boxes == null || !boxes.ContainsKey(key) || OwnState.Int(box, "count") <= 0)
+            {
+                session.Send(1104, OwnState.Obj("result", 1));
+                return;
+            }
+            box["count"] = OwnState.Int(box, "count") - 1;
+            session.Send(9202, box);
+            if (OwnState.Int(box, "count") == 0)
+            {
+                OwnState.RemoveAll(depot, "items", item => item == box);
+            }
+            foreach (JsonData given in boxes[key])
+            {
+                Give(session, OwnState.Int(given, "itemID"), OwnState.Int(given, "count"));
+            }
+            session.Send(1104, OwnState.Obj("result", 0, "items", boxes[key]));
         }
     }
 }

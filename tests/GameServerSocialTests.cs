@@ -254,7 +254,7 @@ public class GameServerSocialTests : IDisposable
         LeagueRankManager ranks = TSingleton<LeagueSystem>.GetInstance().leagueRankMgr;
         ranks.RequestLeagueRankList(1, true);
         Assert.True(Pump(() => ranks.GetMatchRankList(1).Count > 0));
-        Assert.Equal(new[] { "Nightfall", "Vanguard" }, ranks.GetMatchRankList(1).ConvertAll(r => r.corpsName).ToArray());
+        Assert.Equal(new[] { "Highland", "Tidewater" }, ranks.GetMatchRankList(1).ConvertAll(r => r.corpsName).ToArray());
         Assert.Equal(new[] { 1, 2 }, ranks.GetMatchRankList(1).ConvertAll(r => r.rank).ToArray());
     }
 

@@ -68,6 +68,7 @@ public class JobsHallTests : IDisposable
     [Fact]
     public void GmCommandGoesToTheServerAndItsAnswerIsListed()
     {
+        TSingleton<GMManager>.Destory();
         List<string> sent = new List<string>();
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
         // The console page as the scene holds it: its XData names the input, send button and list.

@@ -129,10 +129,8 @@ public class JobsBattleTests : IDisposable
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
-        GameObject root = new GameObject("UI Root (2D)");
-        GameObject panel = new GameObject("BattleLoading");
-        panel.transform.parent = root.transform;
-        panel.AddComponent<BattleLoading>();
+        TestScene.CodeUpdateManager();
+        var root = (GameObject)cybeZo.Helper.xGameObjectUtility.CreatResourceInstance(selneRo.Project.Assets.Scripts.DataManager.UIPrefabManager.UIDefine["BattleLoading"]);
         bool ended = false;
         Action<object> onEnd = param => ended = true;
         UIEventManager.Instance.AddEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onEnd);

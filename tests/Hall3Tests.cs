@@ -262,11 +262,13 @@ public class Hall3Tests : IDisposable
     public void OnlineGiftEntryShowsItsRedPointWhenTheServerSaysTheAwardCanBeClaimed()
     {
         TSingleton<PackageSystem>.GetInstance();
-        GameObject go = new GameObject("0003_OnlineGift");
-        XDataPackageMenuItem data = go.AddComponent<XDataPackageMenuItem>();
-        data.redPoint = new GameObject("RedPoint");
-        data.redPoint.SetActive(false);
-        PackageMenuItem item = go.AddComponent<PackageMenuItem>();
+        TestScene.CodeUpdateManager();
+        GameObject panel = TestScene.View("UIPrefab/MainInterface/Package/PackageMenuPanel");
+        // as PackageMenuPanel.AddExtendMenu adds an entry: a copy of its menuItem, named by its page
+        GameObject go = NGUITools.AddChild(panel.transform.Find("Menu/ScrollView/Menu").gameObject, panel.GetComponent<XDataPackageMenuPanel>().menuItem);
+        go.name = "0003";
+        XDataPackageMenuItem data = go.GetComponent<XDataPackageMenuItem>();
+        PackageMenuItem item = go.GetComponent<PackageMenuItem>();
         Engine.Run(10);
         Assert.Equal((int)PackageType.OnlineGift, item.activityType);
 

@@ -53,17 +53,10 @@ public class CoreDataTests : IDisposable
             "{\"servers\":[{\"serverID\":1,\"serverName\":\"S1\",\"state\":4,\"icon\":0,\"type\":0,\"ip\":\"127.0.0.1\",\"port\":9101}," +
             "{\"serverID\":2,\"serverName\":\"S2\",\"state\":1,\"icon\":0,\"type\":1,\"ip\":\"127.0.0.1\",\"port\":9102}]}"));
 
-        GameObject list = new GameObject("TwoServerList");
-        list.SetActive(false);
-        GameObject top = new GameObject("Top");
-        top.AddComponent<XDataServerListDisplay>();
-        GameObject bottom = new GameObject("Bottom");
-        bottom.AddComponent<XDataServerListDisplay>();
-        list.AddComponent<XDataServerListController>().serverListType = new GameObject[] { top, bottom };
-        list.SetActive(true);
+        Transform list = TestScene.View("UIPrefab/TwoServerList").transform;
         Engine.Run(2);
 
-        Assert.Equal(RemoteDataMgr.ServerType.New, top.GetComponent<ServerListDisplay>().type);
-        Assert.Equal(RemoteDataMgr.ServerType.Recommend, bottom.GetComponent<ServerListDisplay>().type);
+        Assert.Equal(RemoteDataMgr.ServerType.New, list.Find("Top").GetComponent<ServerListDisplay>().type);
+        Assert.Equal(RemoteDataMgr.ServerType.Recommend, list.Find("Bottom").GetComponent<ServerListDisplay>().type);
     }
 }

@@ -7,6 +7,7 @@ using cybeZo;
 using LitJson;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.TreasureSystem;
+using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
 using Charge = selneRo.GameLogic.Others.ChargeSystem;
 using UnityEngine;
@@ -27,25 +28,6 @@ public class OutHallTests : IDisposable
         TSingleton<Charge.ChargeSystem>.Destory();
         TSingleton<TreasureSystem>.Destory();
         HallRequest.Sender = null;
-    }
-
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
-    // The node at a path below root, made on the way as the prefab has it.
-    static GameObject Path(GameObject root, string path)
-    {
-        GameObject go = root;
-        foreach (string part in path.Split('/'))
-        {
-            Transform child = go.transform.Find(part);
-            go = child != null ? child.gameObject : Child(go, part);
-        }
-        return go;
     }
 
     // B7: a top-up row shows the diamonds the price buys, the bonus over them and the
@@ -101,29 +83,19 @@ public class OutHallTests : IDisposable
     {
         if (ThirdPtfMgr.Instance == null)
             new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
-        GameObject root = new GameObject("TreasurePanel");
-        root.SetActive(false);
-        foreach (string p in new[] { "PageRoot/Coin/Btn_1/Num", "PageRoot/Coin/Btn_2/Num", "PageRoot/Coin/Tips", "PageRoot/Btn_1/Num", "PageRoot/Btn_2/Num", "PageRoot/Crystal/Label" })
-            Path(root, p).AddComponent<UILabel>();
-        foreach (string p in new[] { "PageRoot/Coin/Btn_1/Time", "PageRoot/Btn_1/Time" })
-        {
-            Path(root, p).AddComponent<UILabel>();
-            Path(root, p).AddComponent<UITimer>();
-        }
-        foreach (string p in new[] { "PageRoot/Coin/chest02", "PageRoot/Crystal/chest01", "PageRoot/Coin/UIxiaobaoxiang_dakai", "PageRoot/Crystal/UIbaoxiang_dakai" })
-            Path(root, p);
-        TreasurePanel panel = root.AddComponent<TreasurePanel>();
-        root.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject root = TestScene.View(UIPrefabManager.UIDefine["TreasurePrefab"]);
+        TreasurePanel panel = root.GetComponent<TreasurePanel>();
 
         panel.Show();
         Assert.Equal(TreasureSystem.MSG_FREE_TIME, sent[sent.Count - 1].Key);
         HallRequest.Dispatch(TreasureSystem.MSG_FREE_TIME, JsonMapper.ToObject("{\"coinTime\":65,\"diamondTime\":0}"));
-        UILabel coinTime = Path(root, "PageRoot/Coin/Btn_1/Time").GetComponent<UILabel>();
+        UILabel coinTime = root.transform.Find("PageRoot/Coin/Btn_1/Time").GetComponent<UILabel>();
         Assert.StartsWith("00:01:05", coinTime.text);
         Engine.RunUntil(() => !coinTime.text.StartsWith("00:01:05"), 120);
         Assert.StartsWith("00:01:04", coinTime.text);
 
-        GameObject dig = Path(root, "PageRoot/Coin/Btn_1");
+        GameObject dig = root.transform.Find("PageRoot/Coin/Btn_1").gameObject;
         UIEventListener.Get(dig).onClick(dig);
         Assert.Equal(TreasureSystem.MSG_RAFFLE, sent[sent.Count - 1].Key);
         Assert.Equal((int)CostType.Coin, (int)sent[sent.Count - 1].Value["costType"]);

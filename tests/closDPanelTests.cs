@@ -75,6 +75,7 @@ public class closDPanelTests : IDisposable
         data.lbMsg.fontSize = 20;
         panel.Show();
 
+        TSingleton<BroadcastSystem>.Destory();
         TSingleton<BroadcastSystem>.GetInstance();
         var field = typeof(selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager).GetField("m_handlers", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
         var handlers = (Dictionary<int, Action<JsonData>>)field.GetValue(TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance());

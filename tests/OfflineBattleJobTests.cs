@@ -145,6 +145,9 @@ public class OfflineBattleJobTests : IDisposable
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_JOYSTICKMOVEEND, null, new JoystickMoveArgs());
         Assert.True(Vector3.Distance(from, hero.transform.position) > 0.5f);
 
+        // The robot far off at its side is hidden by the fog (C9).
+        Assert.False(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
+
         // The robot beside the hero: the attack button's normal attack lowers its life, and it fights back.
         Place(hero, new Vector3(0f, 0f, 10f));
         Place(robot, new Vector3(1.5f, 0f, 10f));
@@ -155,7 +158,14 @@ public class OfflineBattleJobTests : IDisposable
         Engine.Frame();
         button.SendMessage("OnClick");
         Assert.True(Engine.RunUntil(() => robot.Life < robotLife, 30));
+        // C7: its bar follows its life.
+        HPPanel bar = robot.gameObject.GetComponentInChildren<HPPanel>(true);
+        Assert.Same(robot, bar.m_actor);
+        Assert.True(bar.m_HPSlider.value < 1f);
         Assert.True(Engine.RunUntil(() => hero.Life < heroLife, 60));
+        // Near the hero the fog shows the robot (C9).
+        Engine.Run(40);
+        Assert.True(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
 
         // A skill goes off and its cooldown starts.
         HeroSkillModel skill = hero.GetSkillModelByIndex(0);

@@ -68,7 +68,9 @@ public class DataLoginTests
         TSingleton<RemoteManager>.GetInstance().OffLine = false;
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
-        // Made anew, it listens on the event hub of now (another test may have replaced the hub).
+        // A fresh hub (UIManager, made by another test, would log in on ConnectSuccess itself); RemoteDataMgr, made
+        // anew, listens on it.
+        TSingleton<UILogicManager>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         TSingleton<GameManager>.GetInstance().InitGame();
     }

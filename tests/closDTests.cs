@@ -21,6 +21,8 @@ public class closDTests : IDisposable
     public closDTests()
     {
         Engine.Reset();
+        // Fresh systems listening on HallRequest now (another test may have cleared its handler table under them).
+        Dispose();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
     }
 

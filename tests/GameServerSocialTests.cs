@@ -287,6 +287,8 @@ public class GameServerSocialTests : IDisposable
     [Fact]
     public void TalentsTakeTheirStonesAndAResetGivesThemBack()
     {
+        // Made anew, it listens on HallRequest now (another test may have cleared its handler table).
+        TSingleton<TalentSystem>.Destory();
         TalentSystem talents = TSingleton<TalentSystem>.GetInstance();
         talents.RequestPlayerTalentInfo();
         Assert.True(Pump(() => talents.GetTalentInfoByHeroID(101) != null));

@@ -58,6 +58,8 @@ public class JobsLoginTests
         TSingleton<RemoteManager>.GetInstance().Dispose();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
+        // From no state (the hall state another test left would pass the wait for the hall at once).
+        TSingleton<GameStateManager>.Destory();
         // A fresh event hub with the listeners the program's managers put on it.
         Assert.NotNull(PlayerUIManager.UIManager.Instance);
         TSingleton<UILogicManager>.Destory();

@@ -41,8 +41,8 @@ namespace GameServer
         /// </summary>
         private static void _SendLoginNotices(Session session)
         {
-            session.Send(5201, HallPlayers.Own(session, "kingsActivity"));
-            session.Send(5301, HallPlayers.Own(session, "operatorActivity"));
+            session.Send(5201, OwnState.Own(session, "kingsActivity"));
+            session.Send(5301, OwnState.Own(session, "operatorActivity"));
             session.Send(5501, _SignInfo(session, 0));
             session.Send(5601, _ChargeState(session, 0));
         }
@@ -53,13 +53,13 @@ namespace GameServer
         private static void _OnPackageState(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData package = HallPlayers.Own(session, "package");
+            JsonData package = OwnState.Own(session, "package");
             JsonData rsp = World.NewObject();
-            rsp["dailyOpen"] = HallPlayers.Bool(package, "dailyOpen");
+            rsp["dailyOpen"] = OwnState.Bool(package, "dailyOpen");
             rsp["dailyCanGet"] = _DailyCanGet(package);
-            rsp["accumulateCanGet"] = _AccumulateCanGet(HallPlayers.Own(session, "sign"));
-            rsp["chargeCanGet"] = HallPlayers.Bool(HallPlayers.Own(session, "chargeAward"), "canGet");
-            rsp["activities"] = HallPlayers.List(package, "activities");
+            rsp["accumulateCanGet"] = _AccumulateCanGet(OwnState.Own(session, "sign"));
+            rsp["chargeCanGet"] = OwnState.Bool(OwnState.Own(session, "chargeAward"), "canGet");
+            rsp["activities"] = OwnState.List(package, "activities");
             session.Send(5101, rsp);
         }
 
@@ -69,7 +69,7 @@ namespace GameServer
         private static void _OnDailyAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData package = HallPlayers.Own(session, "package");
+            JsonData package = OwnState.Own(session, "package");
             JsonData rsp = World.NewObject();
             rsp["result"] = _DailyCanGet(package) ? 0 : 1;
             if (_DailyCanGet(package)) package["dailyDate"] = _Today();
@@ -84,7 +84,7 @@ namespace GameServer
             if (session.Account == null) return;
             string code = (string)body["code"];
             JsonData codes = session.Server.World.Section("activationCodes");
-            JsonData used = HallPlayers.List(HallPlayers.Own(session, "package"), "usedCodes");
+            JsonData used = OwnState.List(OwnState.Own(session, "package"), "usedCodes");
             JsonData rsp = World.NewObject();
             bool taken = false;
             for (int i = 0; i < used.Count; ++i) taken |= (string)used[i] == code;
@@ -110,10 +110,10 @@ namespace GameServer
         {
             if (session.Account == null) return;
             int heroId = (int)body["heroID"];
-            JsonData pages = HallPlayers.List(HallPlayers.Own(session, "kingsActivity"), "pages");
+            JsonData pages = OwnState.List(OwnState.Own(session, "kingsActivity"), "pages");
             for (int p = 0; p < pages.Count; ++p)
             {
-                JsonData entry = HallPlayers.Find(HallPlayers.List(pages[p], "list"), "heroID", heroId);
+                JsonData entry = OwnState.Find(OwnState.List(pages[p], "list"), "heroID", heroId);
                 if (entry == null) continue;
                 if ((int)entry["state"] == 1)
                 {
@@ -135,10 +135,10 @@ namespace GameServer
         private static void _OnActivityState(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData pages = HallPlayers.List(HallPlayers.Own(session, "operatorActivity"), "pages");
+            JsonData pages = OwnState.List(OwnState.Own(session, "operatorActivity"), "pages");
             for (int p = 0; p < pages.Count; ++p)
             {
-                JsonData items = HallPlayers.List(pages[p], "items");
+                JsonData items = OwnState.List(pages[p], "items");
                 for (int i = 0; i < items.Count; ++i) session.Send(5302, _EntryState(items[i]));
             }
         }
@@ -149,10 +149,10 @@ namespace GameServer
         private static void _OnActivityAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData pages = HallPlayers.List(HallPlayers.Own(session, "operatorActivity"), "pages");
+            JsonData pages = OwnState.List(OwnState.Own(session, "operatorActivity"), "pages");
             for (int p = 0; p < pages.Count; ++p)
             {
-                JsonData entry = HallPlayers.Find(HallPlayers.List(pages[p], "items"), "ID", (int)body["ID"]);
+                JsonData entry = OwnState.Find(OwnState.List(pages[p], "items"), "ID", (int)body["ID"]);
                 if (entry == null) continue;
                 if ((int)entry["finishNum"] >= (int)entry["conditionCount"] && !(bool)entry["gotAward"])
                 {
@@ -170,7 +170,7 @@ namespace GameServer
         private static void _OnTaskList(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            session.Send(5401, HallPlayers.Without(HallPlayers.Own(session, "tasks"), "score", "selectedID"));
+            session.Send(5401, HallPlayers.Without(OwnState.Own(session, "tasks"), "score", "selectedID"));
         }
 
         /// <summary>
@@ -179,13 +179,13 @@ namespace GameServer
         private static void _OnTaskAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData tasks = HallPlayers.Own(session, "tasks");
-            JsonData task = HallPlayers.Find(HallPlayers.List(tasks, "tasks"), "ID", (int)body["ID"]);
+            JsonData tasks = OwnState.Own(session, "tasks");
+            JsonData task = OwnState.Find(OwnState.List(tasks, "tasks"), "ID", (int)body["ID"]);
             bool ok = task != null && !(bool)task["gotAward"] && (int)task["finishNum"] >= (int)task["conditionCount"];
             if (ok)
             {
                 task["gotAward"] = true;
-                tasks["score"] = HallPlayers.Int(tasks, "score") + (int)task["awardScore"];
+                tasks["score"] = OwnState.Int(tasks, "score") + (int)task["awardScore"];
                 _Give(session, task["awards"], "itemCount");
             }
             _SendResult(session, 5403, ok, (int)body["ID"]);
@@ -197,9 +197,9 @@ namespace GameServer
         private static void _OnWeekAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData tasks = HallPlayers.Own(session, "tasks");
-            JsonData week = HallPlayers.Find(HallPlayers.List(tasks, "weekAwards"), "ID", (int)body["ID"]);
-            bool ok = week != null && !(bool)week["got"] && HallPlayers.Int(tasks, "score") >= (int)week["needScore"];
+            JsonData tasks = OwnState.Own(session, "tasks");
+            JsonData week = OwnState.Find(OwnState.List(tasks, "weekAwards"), "ID", (int)body["ID"]);
+            bool ok = week != null && !(bool)week["got"] && OwnState.Int(tasks, "score") >= (int)week["needScore"];
             if (ok)
             {
                 week["got"] = true;
@@ -214,13 +214,13 @@ namespace GameServer
         private static void _OnSelectAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData tasks = HallPlayers.Own(session, "tasks");
-            bool ok = HallPlayers.Find(HallPlayers.List(tasks, "selectAwards"), "ID", (int)body["ID"]) != null
-                && HallPlayers.Int(tasks, "selectedID") == 0 && HallPlayers.Int(tasks, "score") >= HallPlayers.Int(tasks, "needScore");
+            JsonData tasks = OwnState.Own(session, "tasks");
+            bool ok = OwnState.Find(OwnState.List(tasks, "selectAwards"), "ID", (int)body["ID"]) != null
+                && OwnState.Int(tasks, "selectedID") == 0 && OwnState.Int(tasks, "score") >= OwnState.Int(tasks, "needScore");
             if (ok)
             {
                 tasks["selectedID"] = (int)body["ID"];
-                JsonData chosen = HallPlayers.Find(tasks["selectAwards"], "ID", (int)body["ID"]);
+                JsonData chosen = OwnState.Find(tasks["selectAwards"], "ID", (int)body["ID"]);
                 GemHandlers.GiveGems(session, (int)chosen["itemID"], (int)chosen["num"]);
             }
             _SendResult(session, 5405, ok, (int)body["ID"]);
@@ -233,10 +233,10 @@ namespace GameServer
         private static void _OnMonthSign(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData sign = HallPlayers.Own(session, "sign");
-            bool today = _Today() == HallPlayers.Str(sign, "signDate");
-            int days = HallPlayers.Int(sign, "monthSignDays");
-            JsonData month = HallPlayers.List(sign, "monthAwards");
+            JsonData sign = OwnState.Own(session, "sign");
+            bool today = _Today() == OwnState.Str(sign, "signDate");
+            int days = OwnState.Int(sign, "monthSignDays");
+            JsonData month = OwnState.List(sign, "monthAwards");
             bool ok;
             if (!(bool)body["mend"])
             {
@@ -245,10 +245,10 @@ namespace GameServer
             }
             else
             {
-                JsonData prices = HallPlayers.List(sign, "mendPrices");
-                int mended = HallPlayers.Int(sign, "mendCount");
+                JsonData prices = OwnState.List(sign, "mendPrices");
+                int mended = OwnState.Int(sign, "mendCount");
                 ok = today && days < Math.Min(month.Count, DateTime.Now.Day) && prices.Count > 0
-                    && HallPlayers.Spend(session, "charCredit", (int)prices[Math.Min(mended, prices.Count - 1)]);
+                    && OwnState.Pay(session, "charCredit", (int)prices[Math.Min(mended, prices.Count - 1)]);
                 if (ok) sign["mendCount"] = mended + 1;
             }
             if (ok)
@@ -256,7 +256,7 @@ namespace GameServer
                 month[days]["sign"] = 1;
                 GemHandlers.GiveGems(session, (int)month[days]["itemID"], (int)month[days]["num"]);
                 sign["monthSignDays"] = days + 1;
-                sign["signDays"] = HallPlayers.Int(sign, "signDays") + 1;
+                sign["signDays"] = OwnState.Int(sign, "signDays") + 1;
             }
             session.Send(5502, _SignInfo(session, ok ? 0 : 1));
         }
@@ -267,13 +267,13 @@ namespace GameServer
         private static void _OnAccumulateAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData sign = HallPlayers.Own(session, "sign");
+            JsonData sign = OwnState.Own(session, "sign");
             bool ok = _AccumulateCanGet(sign);
             if (ok)
             {
-                JsonData award = sign["accumulateAwards"][HallPlayers.Int(sign, "gotDays")];
+                JsonData award = sign["accumulateAwards"][OwnState.Int(sign, "gotDays")];
                 GemHandlers.GiveGems(session, (int)award["itemID"], (int)award["num"]);
-                sign["gotDays"] = HallPlayers.Int(sign, "gotDays") + 1;
+                sign["gotDays"] = OwnState.Int(sign, "gotDays") + 1;
             }
             session.Send(5503, _SignInfo(session, ok ? 0 : 1));
         }
@@ -284,12 +284,12 @@ namespace GameServer
         private static void _OnChargeAward(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData charge = HallPlayers.Own(session, "chargeAward");
-            bool ok = HallPlayers.Bool(charge, "canGet");
+            JsonData charge = OwnState.Own(session, "chargeAward");
+            bool ok = OwnState.Bool(charge, "canGet");
             if (ok)
             {
                 charge["canGet"] = false;
-                charge[HallPlayers.Bool(charge, "firstGot") ? "accumulateGot" : "firstGot"] = true;
+                charge[OwnState.Bool(charge, "firstGot") ? "accumulateGot" : "firstGot"] = true;
             }
             session.Send(5602, _ChargeState(session, ok ? 0 : 1));
         }
@@ -324,37 +324,37 @@ namespace GameServer
             JsonData owned = World.NewObject();
             owned["type"] = type;
             owned["id"] = id;
-            HallPlayers.List(session.Account.Player, "owned").Add(owned);
+            OwnState.List(session.Account.Player, "owned").Add(owned);
             session.Send(1111, owned);
         }
 
         private static JsonData _SignInfo(Session session, int result)
         {
-            JsonData sign = HallPlayers.Own(session, "sign");
+            JsonData sign = OwnState.Own(session, "sign");
             JsonData info = HallPlayers.Without(sign, "signDate", "signDays");
             info["result"] = result;
-            info["todayGot"] = _Today() == HallPlayers.Str(sign, "signDate");
+            info["todayGot"] = _Today() == OwnState.Str(sign, "signDate");
             info["accumulateCanGet"] = _AccumulateCanGet(sign);
             return info;
         }
 
         private static bool _AccumulateCanGet(JsonData sign)
         {
-            JsonData awards = HallPlayers.List(sign, "accumulateAwards");
-            int got = HallPlayers.Int(sign, "gotDays");
-            return got < awards.Count && HallPlayers.Int(sign, "signDays") >= (int)awards[got]["day"];
+            JsonData awards = OwnState.List(sign, "accumulateAwards");
+            int got = OwnState.Int(sign, "gotDays");
+            return got < awards.Count && OwnState.Int(sign, "signDays") >= (int)awards[got]["day"];
         }
 
         private static JsonData _ChargeState(Session session, int result)
         {
-            JsonData state = World.Copy(HallPlayers.Own(session, "chargeAward"));
+            JsonData state = World.Copy(OwnState.Own(session, "chargeAward"));
             state["result"] = result;
             return state;
         }
 
         private static bool _DailyCanGet(JsonData package)
         {
-            return HallPlayers.Bool(package, "dailyOpen") && HallPlayers.Str(package, "dailyDate") != _Today();
+            return OwnState.Bool(package, "dailyOpen") && OwnState.Str(package, "dailyDate") != _Today();
         }
 
         private static JsonData _EntryState(JsonData entry)

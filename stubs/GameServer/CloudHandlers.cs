@@ -34,7 +34,7 @@ namespace GameServer
             JsonData cloud = session.Server.World.Section("cloud");
             long begin = new DateTimeOffset(DateTime.Today).ToUnixTimeSeconds();
             JsonData list = World.NewArray();
-            JsonData items = HallPlayers.List(cloud, "list");
+            JsonData items = OwnState.List(cloud, "list");
             for (int i = 0; i < items.Count; ++i) list.Add(HallPlayers.Without(items[i], "otherBuyer"));
             JsonData rsp = World.NewObject();
             rsp["beginTime"] = begin;
@@ -50,7 +50,7 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData rsp = World.NewObject();
-            rsp["list"] = HallPlayers.List(HallPlayers.Own(session, "cloudBuys"), "list");
+            rsp["list"] = OwnState.List(OwnState.Own(session, "cloudBuys"), "list");
             session.Send(6402, rsp);
         }
 
@@ -90,12 +90,12 @@ namespace GameServer
             if (session.Account == null) return;
             JsonData item = _Item(session, (int)body["keyId"]);
             int count = (int)body["buyNum"];
-            JsonData buys = HallPlayers.List(HallPlayers.Own(session, "cloudBuys"), "list");
-            JsonData mine = item == null ? null : HallPlayers.Find(buys, "keyId", (int)item["keyId"]);
+            JsonData buys = OwnState.List(OwnState.Own(session, "cloudBuys"), "list");
+            JsonData mine = item == null ? null : OwnState.Find(buys, "keyId", (int)item["keyId"]);
             int bought = mine == null ? 0 : (int)mine["buyNum"];
             bool ok = item != null && count > 0 && (int)item["winnerId"] == 0
                 && (int)item["hasBuyTimes"] + count <= (int)item["maxBuyTimes"] && bought + count <= (int)item["maxTimesPerOne"]
-                && HallPlayers.Spend(session, (int)item["costType"] == 2 ? "charGold" : "charCredit", (int)item["costUnit"] * count);
+                && OwnState.Pay(session, (int)item["costType"] == 2 ? "charGold" : "charCredit", (int)item["costUnit"] * count);
             if (ok)
             {
                 if (mine == null)
@@ -129,12 +129,12 @@ namespace GameServer
             World world = session.Server.World;
             int ticket = m_random.Next((int)item["maxBuyTimes"]);
             int winner = (int)item["otherBuyer"];
-            string winnerName = HallPlayers.Str(HallPlayers.Card(world, winner), "name");
+            string winnerName = OwnState.Str(HallPlayers.Card(world, winner), "name");
             int winnerShares = (int)item["maxBuyTimes"];
             foreach (Account account in world.Accounts)
             {
                 JsonData share = account.Player.ContainsKey("cloudBuys")
-                    ? HallPlayers.Find(HallPlayers.List(account.Player["cloudBuys"], "list"), "keyId", (int)item["keyId"]) : null;
+                    ? OwnState.Find(OwnState.List(account.Player["cloudBuys"], "list"), "keyId", (int)item["keyId"]) : null;
                 if (share == null) continue;
                 share["buyStatus"] = 2;
                 if (winner == (int)item["otherBuyer"]) winnerShares -= (int)share["buyNum"];
@@ -160,7 +160,7 @@ namespace GameServer
 
         private static JsonData _Item(Session session, int keyId)
         {
-            return HallPlayers.Find(HallPlayers.List(session.Server.World.Section("cloud"), "list"), "keyId", keyId);
+            return OwnState.Find(OwnState.List(session.Server.World.Section("cloud"), "list"), "keyId", keyId);
         }
     }
 }

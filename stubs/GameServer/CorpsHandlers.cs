@@ -76,16 +76,16 @@ namespace GameServer
             }
             JsonData param = session.Server.World.Section("corpsParam");
             int index = (int)body["costType"] == 1004 || (int)body["costType"] == 1 ? 1 : 0;
-            if (!HallPlayers.Spend(session, (string)param["createMoney"][index], (int)param["createCost"][index])) return;
+            if (!OwnState.Pay(session, (string)param["createMoney"][index], (int)param["createCost"][index])) return;
             JsonData section = session.Server.World.Section("corps");
             JsonData corps = World.NewObject();
             corps["corpsID"] = (int)section["nextID"];
             section["nextID"] = (int)section["nextID"] + 1;
-            corps["serverID"] = HallPlayers.Int(session.Account.Player, "serverId");
+            corps["serverID"] = OwnState.Int(session.Account.Player, "serverId");
             corps["name"] = name;
             corps["BJName"] = string.Empty;
             corps["desc"] = (string)body["desc"];
-            corps["iconID"] = HallPlayers.Int(HallPlayers.Own(session, "myCorps"), "iconID");
+            corps["iconID"] = OwnState.Int(OwnState.Own(session, "myCorps"), "iconID");
             corps["level"] = 1;
             corps["teamScore"] = 0;
             corps["minHonor"] = (int)body["minHonor"];
@@ -95,7 +95,7 @@ namespace GameServer
             corps["type"] = (int)body["type"];
             corps["members"] = World.NewArray();
             corps["applies"] = World.NewArray();
-            corps["members"].Add(_Member(session.Account.CharId, HallPlayers.Int(session.Account.Player, "serverId"), CAPTAIN));
+            corps["members"].Add(_Member(session.Account.CharId, OwnState.Int(session.Account.Player, "serverId"), CAPTAIN));
             all.Add(corps);
             _SendMyCorps(session);
         }
@@ -110,7 +110,7 @@ namespace GameServer
             JsonData section = session.Server.World.Section("corps");
             int iconId = (int)section["nextIconID"];
             section["nextIconID"] = iconId + 1;
-            HallPlayers.Own(session, "myCorps")["iconID"] = iconId;
+            OwnState.Own(session, "myCorps")["iconID"] = iconId;
             JsonData corps = _MyCorps(session);
             if (corps != null && _Status(corps, session.Account.CharId) != MEMBER)
             {
@@ -140,7 +140,7 @@ namespace GameServer
             JsonData corps = _Led(session, (int)body["corpsID"]);
             if (corps == null || _Status(corps, session.Account.CharId) != CAPTAIN) return;
             List<Session> members = _MemberSessions(session.Server, corps);
-            HallPlayers.RemoveAll(session.Server.World.Section("corps"), "list", c => c == corps);
+            OwnState.RemoveAll(session.Server.World.Section("corps"), "list", c => c == corps);
             foreach (Session s in members) _SendMyCorps(s);
         }
 
@@ -152,8 +152,8 @@ namespace GameServer
             JsonData corps = _MyCorps(session);
             if (corps == null || (int)corps["corpsID"] != (int)body["corpsID"]) return;
             int charId = session.Account.CharId;
-            HallPlayers.RemoveAll(corps, "members", m => (int)m["charID"] == charId);
-            HallPlayers.Own(session, "myCorps")["canJoinTime"] = HallPlayers.Now()
+            OwnState.RemoveAll(corps, "members", m => (int)m["charID"] == charId);
+            OwnState.Own(session, "myCorps")["canJoinTime"] = OwnState.Now()
                 + (int)session.Server.World.Section("corpsParam")["leaveCooldown"];
             _SendMyCorps(session);
         }
@@ -173,7 +173,7 @@ namespace GameServer
         private static void _OnRecommend(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            int honor = HallPlayers.Int(session.Account.Player, "charHonorValue");
+            int honor = OwnState.Int(session.Account.Player, "charHonorValue");
             JsonData mine = _MyCorps(session);
             _SendList(session, 5007, c => c != mine && c["members"].Count < (int)c["maxMemberNum"] && (int)c["minHonor"] <= honor);
         }
@@ -186,11 +186,11 @@ namespace GameServer
         {
             if (session.Account == null) return;
             int corpsId = (int)body["corpsID"];
-            JsonData corps = HallPlayers.Find(HallPlayers.List(session.Server.World.Section("corps"), "list"), "corpsID", corpsId);
+            JsonData corps = OwnState.Find(OwnState.List(session.Server.World.Section("corps"), "list"), "corpsID", corpsId);
             JsonData rsp = World.NewObject();
             rsp["corpsID"] = corpsId;
             if (corps == null || _MyCorps(session) != null || corps["members"].Count >= (int)corps["maxMemberNum"]
-                || HallPlayers.Int(session.Account.Player, "charHonorValue") < (int)corps["minHonor"])
+                || OwnState.Int(session.Account.Player, "charHonorValue") < (int)corps["minHonor"])
             {
                 rsp["result"] = 1;
                 session.Send(5008, rsp);
@@ -201,10 +201,10 @@ namespace GameServer
             int charId = session.Account.CharId;
             if ((int)corps["type"] == TYPE_FIXED)
             {
-                _AddMember(session.Server, corps, charId, HallPlayers.Int(session.Account.Player, "serverId"));
+                _AddMember(session.Server, corps, charId, OwnState.Int(session.Account.Player, "serverId"));
                 _SendMyCorps(session);
             }
-            else if (!HallPlayers.Has(HallPlayers.List(corps, "applies"), charId))
+            else if (!HallPlayers.Has(OwnState.List(corps, "applies"), charId))
             {
                 corps["applies"].Add(charId);
                 _SendToMembers(session.Server, corps, s => { if (_Status(corps, s.Account.CharId) != MEMBER) _SendApplies(s, corps); });
@@ -219,7 +219,7 @@ namespace GameServer
         {
             JsonData corps = _Led(session, (int)body["corpsID"]);
             if (corps == null || _Status(corps, session.Account.CharId) != CAPTAIN) return;
-            JsonData member = HallPlayers.Find(corps["members"], "charID", (int)body["charID"]);
+            JsonData member = OwnState.Find(corps["members"], "charID", (int)body["charID"]);
             if (member == null || (int)member["status"] == CAPTAIN) return;
             int cocaptains = 0;
             for (int i = 0; i < corps["members"].Count; ++i)
@@ -242,10 +242,10 @@ namespace GameServer
             JsonData corps = _Led(session, (int)body["corpsID"]);
             int charId = (int)body["charID"];
             if (corps == null) return;
-            JsonData member = HallPlayers.Find(corps["members"], "charID", charId);
+            JsonData member = OwnState.Find(corps["members"], "charID", charId);
             if (member == null || (int)member["status"] == CAPTAIN || (int)member["status"] == _Status(corps, session.Account.CharId)) return;
-            List<Session> kicked = HallPlayers.SessionsOf(session.Server, charId);
-            HallPlayers.RemoveAll(corps, "members", m => (int)m["charID"] == charId);
+            List<Session> kicked = OwnState.SessionsOf(session.Server, charId);
+            OwnState.RemoveAll(corps, "members", m => (int)m["charID"] == charId);
             foreach (Session s in kicked) _SendMyCorps(s);
             _OnMemberList(session, body);
         }
@@ -256,7 +256,7 @@ namespace GameServer
         private static void _OnRankList(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            int serverId = HallPlayers.Int(session.Account.Player, "serverId");
+            int serverId = OwnState.Int(session.Account.Player, "serverId");
             bool mine = (bool)body["server"];
             List<JsonData> ranked = _Ranked(session);
             JsonData list = World.NewArray();
@@ -274,7 +274,7 @@ namespace GameServer
         /// </summary>
         private static void _OnBaseInfo(Session session, JsonData body)
         {
-            JsonData corps = HallPlayers.Find(_All(session), "corpsID", (int)body["corpsID"]);
+            JsonData corps = OwnState.Find(_All(session), "corpsID", (int)body["corpsID"]);
             if (corps != null) session.Send(5012, _Info(session.Server.World, corps));
         }
 
@@ -284,7 +284,7 @@ namespace GameServer
         private static void _OnMemberList(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData corps = HallPlayers.Find(_All(session), "corpsID", (int)body["corpsID"]);
+            JsonData corps = OwnState.Find(_All(session), "corpsID", (int)body["corpsID"]);
             if (corps == null) return;
             JsonData members = World.NewArray();
             for (int i = 0; i < corps["members"].Count; ++i)
@@ -304,7 +304,7 @@ namespace GameServer
         private static void _OnBJLeagueList(Session session, JsonData body)
         {
             string openId = (string)body["openID"];
-            _SendList(session, 5014, c => HallPlayers.Str(c, "BJOpenID") == openId);
+            _SendList(session, 5014, c => OwnState.Str(c, "BJOpenID") == openId);
         }
 
         /// <summary>
@@ -315,12 +315,12 @@ namespace GameServer
         {
             JsonData corps = _Led(session, (int)body["corpsID"]);
             int charId = (int)body["charID"];
-            if (corps == null || !HallPlayers.RemoveAll(corps, "applies", a => (int)a == charId)) return;
+            if (corps == null || OwnState.RemoveAll(corps, "applies", a => (int)a == charId) == 0) return;
             if ((int)body["type"] == 1 && corps["members"].Count < (int)corps["maxMemberNum"]
                 && CorpsOf(session.Server.World, charId) == null)
             {
                 _AddMember(session.Server, corps, charId, (int)body["serverID"]);
-                foreach (Session s in HallPlayers.SessionsOf(session.Server, charId)) _SendMyCorps(s);
+                foreach (Session s in OwnState.SessionsOf(session.Server, charId)) _SendMyCorps(s);
             }
         }
 
@@ -330,11 +330,11 @@ namespace GameServer
         private static void _OnInviteList(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData invites = HallPlayers.List(HallPlayers.Own(session, "myCorps"), "invites");
+            JsonData invites = OwnState.List(OwnState.Own(session, "myCorps"), "invites");
             JsonData list = World.NewArray();
             for (int i = 0; i < invites.Count; ++i)
             {
-                JsonData corps = HallPlayers.Find(_All(session), "corpsID", (int)invites[i]["corpsID"]);
+                JsonData corps = OwnState.Find(_All(session), "corpsID", (int)invites[i]["corpsID"]);
                 if (corps == null) continue;
                 JsonData invite = World.NewObject();
                 invite["corpsID"] = corps["corpsID"];
@@ -356,11 +356,11 @@ namespace GameServer
         {
             if (session.Account == null) return;
             int corpsId = (int)body["corpsID"];
-            if (!HallPlayers.RemoveAll(HallPlayers.Own(session, "myCorps"), "invites", i => (int)i["corpsID"] == corpsId)) return;
-            JsonData corps = HallPlayers.Find(_All(session), "corpsID", corpsId);
+            if (OwnState.RemoveAll(OwnState.Own(session, "myCorps"), "invites", i => (int)i["corpsID"] == corpsId) == 0) return;
+            JsonData corps = OwnState.Find(_All(session), "corpsID", corpsId);
             if ((int)body["type"] == 1 && corps != null && _MyCorps(session) == null && corps["members"].Count < (int)corps["maxMemberNum"])
             {
-                _AddMember(session.Server, corps, session.Account.CharId, HallPlayers.Int(session.Account.Player, "serverId"));
+                _AddMember(session.Server, corps, session.Account.CharId, OwnState.Int(session.Account.Player, "serverId"));
                 _SendMyCorps(session);
             }
         }
@@ -389,13 +389,13 @@ namespace GameServer
             JsonData invite = World.NewObject();
             invite["corpsID"] = corps["corpsID"];
             invite["inviterName"] = session.Account.Player["charName"];
-            HallPlayers.List(other.Player["myCorps"], "invites").Add(invite);
-            foreach (Session s in HallPlayers.SessionsOf(session.Server, charId)) _OnInviteList(s, null);
+            OwnState.List(other.Player["myCorps"], "invites").Add(invite);
+            foreach (Session s in OwnState.SessionsOf(session.Server, charId)) _OnInviteList(s, null);
         }
 
         private static JsonData _All(Session session)
         {
-            return HallPlayers.List(session.Server.World.Section("corps"), "list");
+            return OwnState.List(session.Server.World.Section("corps"), "list");
         }
 
         /// <summary>
@@ -403,10 +403,10 @@ namespace GameServer
         /// </summary>
         public static JsonData CorpsOf(World world, int charId)
         {
-            JsonData all = HallPlayers.List(world.Section("corps"), "list");
+            JsonData all = OwnState.List(world.Section("corps"), "list");
             for (int i = 0; i < all.Count; ++i)
             {
-                if (HallPlayers.Find(all[i]["members"], "charID", charId) != null) return all[i];
+                if (OwnState.Find(all[i]["members"], "charID", charId) != null) return all[i];
             }
             return null;
         }
@@ -428,7 +428,7 @@ namespace GameServer
 
         private static int _Status(JsonData corps, int charId)
         {
-            JsonData member = HallPlayers.Find(corps["members"], "charID", charId);
+            JsonData member = OwnState.Find(corps["members"], "charID", charId);
             return member == null ? MEMBER : (int)member["status"];
         }
 
@@ -473,10 +473,10 @@ namespace GameServer
             {
                 info[key] = corps[key];
             }
-            info["publishLeagueEndTime"] = HallPlayers.Long(corps, "publishLeagueEndTime");
+            info["publishLeagueEndTime"] = OwnState.Long(corps, "publishLeagueEndTime");
             info["memberNum"] = corps["members"].Count;
             int rank = 1;
-            JsonData all = HallPlayers.List(world.Section("corps"), "list");
+            JsonData all = OwnState.List(world.Section("corps"), "list");
             for (int i = 0; i < all.Count; ++i)
             {
                 if ((int)all[i]["teamScore"] > (int)corps["teamScore"]) ++rank;
@@ -492,14 +492,14 @@ namespace GameServer
             info["corpsID"] = corps["corpsID"];
             info["charID"] = member["charID"];
             info["serverID"] = member["serverID"];
-            info["name"] = HallPlayers.Str(card, "name");
-            info["icon"] = HallPlayers.Int(card, "icon");
-            info["headFrameID"] = HallPlayers.Int(card, "headFrame");
-            info["honor"] = HallPlayers.Int(card, "honor");
-            info["country"] = HallPlayers.Int(card, "country");
-            info["state"] = HallPlayers.Int(card, "status");
+            info["name"] = OwnState.Str(card, "name");
+            info["icon"] = OwnState.Int(card, "icon");
+            info["headFrameID"] = OwnState.Int(card, "headFrame");
+            info["honor"] = OwnState.Int(card, "honor");
+            info["country"] = OwnState.Int(card, "country");
+            info["state"] = OwnState.Int(card, "status");
             info["status"] = member["status"];
-            info["tickets"] = HallPlayers.List(member, "tickets");
+            info["tickets"] = OwnState.List(member, "tickets");
             return info;
         }
 
@@ -508,32 +508,32 @@ namespace GameServer
         /// </summary>
         private static void _SendMyCorps(Session session)
         {
-            JsonData mine = HallPlayers.Own(session, "myCorps");
+            JsonData mine = OwnState.Own(session, "myCorps");
             JsonData corps = _MyCorps(session);
             JsonData notice = corps == null ? World.NewObject() : _Info(session.Server.World, corps);
             notice["corpsID"] = corps == null ? 0 : (int)corps["corpsID"];
-            notice["iconID"] = corps == null ? HallPlayers.Int(mine, "iconID") : (int)corps["iconID"];
+            notice["iconID"] = corps == null ? OwnState.Int(mine, "iconID") : (int)corps["iconID"];
             notice["status"] = corps == null ? MEMBER : _Status(corps, session.Account.CharId);
-            notice["canJoinTime"] = HallPlayers.Long(mine, "canJoinTime");
+            notice["canJoinTime"] = OwnState.Long(mine, "canJoinTime");
             session.Send(MSG_MY_CORPS, notice);
         }
 
         private static void _SendApplies(Session session, JsonData corps)
         {
             JsonData list = World.NewArray();
-            JsonData applies = HallPlayers.List(corps, "applies");
+            JsonData applies = OwnState.List(corps, "applies");
             for (int i = 0; i < applies.Count; ++i)
             {
                 JsonData card = HallPlayers.Card(session.Server.World, (int)applies[i]);
                 if (card == null) continue;
                 JsonData apply = World.NewObject();
                 apply["charID"] = card["charID"];
-                apply["serverID"] = HallPlayers.Int(card, "serverID");
-                apply["name"] = HallPlayers.Str(card, "name");
-                apply["icon"] = HallPlayers.Int(card, "icon");
-                apply["headFrameID"] = HallPlayers.Int(card, "headFrame");
-                apply["honor"] = HallPlayers.Int(card, "honor");
-                apply["country"] = HallPlayers.Int(card, "country");
+                apply["serverID"] = OwnState.Int(card, "serverID");
+                apply["name"] = OwnState.Str(card, "name");
+                apply["icon"] = OwnState.Int(card, "icon");
+                apply["headFrameID"] = OwnState.Int(card, "headFrame");
+                apply["honor"] = OwnState.Int(card, "honor");
+                apply["country"] = OwnState.Int(card, "country");
                 list.Add(apply);
             }
             JsonData notice = World.NewObject();
@@ -556,7 +556,7 @@ namespace GameServer
         private static List<Session> _MemberSessions(Server server, JsonData corps)
         {
             return server.Sessions(ServerKind.Game).FindAll(s => s.Account != null
-                && HallPlayers.Find(corps["members"], "charID", s.Account.CharId) != null);
+                && OwnState.Find(corps["members"], "charID", s.Account.CharId) != null);
         }
 
         private static void _SendToMembers(Server server, JsonData corps, Action<Session> send)

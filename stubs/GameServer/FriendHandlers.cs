@@ -48,11 +48,11 @@ namespace GameServer
         private static void _OnFriendList(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData friends = HallPlayers.Own(session, "friends");
+            JsonData friends = OwnState.Own(session, "friends");
             JsonData rsp = World.NewObject();
-            rsp["list"] = _Cards(session, HallPlayers.List(friends, "list"));
+            rsp["list"] = _Cards(session, OwnState.List(friends, "list"));
             rsp["limit"] = _Limit(session);
-            rsp["expendTime"] = HallPlayers.Int(friends, "expendTime");
+            rsp["expendTime"] = OwnState.Int(friends, "expendTime");
             session.Send(MSG_FRIEND_LIST, rsp);
         }
 
@@ -63,12 +63,12 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData list = World.NewArray();
-            foreach (JsonData card in _Cards(session, HallPlayers.List(HallPlayers.Own(session, "friends"), "list")))
+            foreach (JsonData card in _Cards(session, OwnState.List(OwnState.Own(session, "friends"), "list")))
             {
                 JsonData state = World.NewObject();
                 state["charID"] = card["charID"];
-                state["status"] = HallPlayers.Int(card, "status");
-                state["obID"] = HallPlayers.Int(card, "obID");
+                state["status"] = OwnState.Int(card, "status");
+                state["obID"] = OwnState.Int(card, "obID");
                 list.Add(state);
             }
             JsonData rsp = World.NewObject();
@@ -86,8 +86,8 @@ namespace GameServer
             JsonData list = World.NewArray();
             foreach (JsonData card in HallPlayers.All(session.Server.World))
             {
-                if (HallPlayers.Int(card, "charID") != session.Account.CharId && name.Length > 0
-                    && HallPlayers.Str(card, "name").IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
+                if (OwnState.Int(card, "charID") != session.Account.CharId && name.Length > 0
+                    && OwnState.Str(card, "name").IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
                 {
                     list.Add(_WithCorps(session.Server.World, card));
                 }
@@ -114,8 +114,8 @@ namespace GameServer
         {
             if (session.Account == null) return;
             int charId = (int)body["charID"];
-            JsonData friends = HallPlayers.Own(session, "friends");
-            bool applied = HallPlayers.RemoveAll(friends, "applies", a => (int)a == charId);
+            JsonData friends = OwnState.Own(session, "friends");
+            bool applied = OwnState.RemoveAll(friends, "applies", a => (int)a == charId) > 0;
             if (applied && (bool)body["agree"])
             {
                 _MakeFriends(session, charId);
@@ -129,15 +129,15 @@ namespace GameServer
         {
             if (session.Account == null) return;
             int charId = (int)body["charID"];
-            if (HallPlayers.RemoveAll(HallPlayers.Own(session, "friends"), "list", f => (int)f == charId))
+            if (OwnState.RemoveAll(OwnState.Own(session, "friends"), "list", f => (int)f == charId) > 0)
             {
                 _Notify(session, NOTIFY_REMOVE, HallPlayers.Card(session.Server.World, charId) ?? _Id(charId));
             }
             Account other = session.Server.World.FindChar(charId);
             if (other != null && other.Player.ContainsKey("friends")
-                && HallPlayers.RemoveAll(other.Player["friends"], "list", f => (int)f == session.Account.CharId))
+                && OwnState.RemoveAll(other.Player["friends"], "list", f => (int)f == session.Account.CharId) > 0)
             {
-                foreach (Session s in HallPlayers.SessionsOf(session.Server, charId))
+                foreach (Session s in OwnState.SessionsOf(session.Server, charId))
                 {
                     _Notify(s, NOTIFY_REMOVE, HallPlayers.Card(session.Account));
                 }
@@ -151,7 +151,7 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData rsp = World.NewObject();
-            rsp["list"] = _Cards(session, HallPlayers.List(HallPlayers.Own(session, "friends"), "applies"));
+            rsp["list"] = _Cards(session, OwnState.List(OwnState.Own(session, "friends"), "applies"));
             session.Send(6108, rsp);
         }
 
@@ -175,14 +175,14 @@ namespace GameServer
         private static void _OnExpendLimit(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData friends = HallPlayers.Own(session, "friends");
+            JsonData friends = OwnState.Own(session, "friends");
             JsonData rules = session.Server.World.Section("friendRules");
             int costType = (int)body["costType"];
-            int times = HallPlayers.Int(friends, "expendTime");
+            int times = OwnState.Int(friends, "expendTime");
             JsonData costs = rules["expendCost"];
             JsonData cost = costs.ContainsKey(costType.ToString()) ? costs[costType.ToString()] : null;
             JsonData rsp = World.NewObject();
-            if (cost == null || !HallPlayers.Spend(session, (string)cost["money"], (int)cost["price"] * (times + 1)))
+            if (cost == null || !OwnState.Pay(session, (string)cost["money"], (int)cost["price"] * (times + 1)))
             {
                 rsp["result"] = 1;
                 session.Send(6110, rsp);
@@ -199,13 +199,13 @@ namespace GameServer
         {
             World world = session.Server.World;
             JsonData card = HallPlayers.Card(world, charId);
-            JsonData list = HallPlayers.List(HallPlayers.Own(session, "friends"), "list");
+            JsonData list = OwnState.List(OwnState.Own(session, "friends"), "list");
             if (card == null || charId == session.Account.CharId || HallPlayers.Has(list, charId))
             {
                 return;
             }
             list.Add(charId);
-            HallPlayers.RemoveAll(HallPlayers.Own(session, "friends"), "applies", a => (int)a == charId);
+            OwnState.RemoveAll(OwnState.Own(session, "friends"), "applies", a => (int)a == charId);
             _Notify(session, NOTIFY_ADD, card);
             Account other = world.FindChar(charId);
             if (other != null)
@@ -214,11 +214,11 @@ namespace GameServer
                 {
                     other.Player["friends"] = World.Copy(world.Section("friends"));
                 }
-                JsonData otherList = HallPlayers.List(other.Player["friends"], "list");
+                JsonData otherList = OwnState.List(other.Player["friends"], "list");
                 if (!HallPlayers.Has(otherList, session.Account.CharId))
                 {
                     otherList.Add(session.Account.CharId);
-                    foreach (Session s in HallPlayers.SessionsOf(session.Server, charId))
+                    foreach (Session s in OwnState.SessionsOf(session.Server, charId))
                     {
                         _Notify(s, NOTIFY_ADD, HallPlayers.Card(session.Account));
                     }
@@ -250,7 +250,7 @@ namespace GameServer
         /// </summary>
         private static JsonData _WithCorps(World world, JsonData card)
         {
-            JsonData corps = CorpsHandlers.CorpsOf(world, HallPlayers.Int(card, "charID"));
+            JsonData corps = CorpsHandlers.CorpsOf(world, OwnState.Int(card, "charID"));
             JsonData friend = HallPlayers.Without(card);
             friend["corpsIconID"] = corps == null ? 0 : (int)corps["iconID"];
             friend["corpsServerID"] = corps == null ? 0 : (int)corps["serverID"];
@@ -267,7 +267,7 @@ namespace GameServer
         private static int _Limit(Session session)
         {
             JsonData rules = session.Server.World.Section("friendRules");
-            return (int)rules["baseLimit"] + (int)rules["perExpend"] * HallPlayers.Int(HallPlayers.Own(session, "friends"), "expendTime");
+            return (int)rules["baseLimit"] + (int)rules["perExpend"] * OwnState.Int(OwnState.Own(session, "friends"), "expendTime");
         }
     }
 }

@@ -63,16 +63,16 @@ namespace GameServer
         /// </summary>
         private static void _SendLoginNotices(Session session)
         {
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             _SendGemList(session);
             JsonData pages = World.NewObject();
-            pages["curPageID"] = HallPlayers.Int(gems, "curPageID");
-            pages["autoOpenSlot"] = HallPlayers.Int(gems, "autoOpenSlot");
-            pages["pages"] = HallPlayers.List(gems, "pages");
+            pages["curPageID"] = OwnState.Int(gems, "curPageID");
+            pages["autoOpenSlot"] = OwnState.Int(gems, "autoOpenSlot");
+            pages["pages"] = OwnState.List(gems, "pages");
             session.Send(5803, pages);
             session.Send(5907, session.Server.World.Section("gemPolishConfig"));
             JsonData league = World.NewObject();
-            league["list"] = HallPlayers.List(gems, "leagueGems");
+            league["list"] = OwnState.List(gems, "leagueGems");
             session.Send(5908, league);
         }
 
@@ -82,8 +82,8 @@ namespace GameServer
         private static void _OnCreatePage(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gems = HallPlayers.Own(session, "gems");
-            JsonData pages = HallPlayers.List(gems, "pages");
+            JsonData gems = OwnState.Own(session, "gems");
+            JsonData pages = OwnState.List(gems, "pages");
             JsonData rsp = World.NewObject();
             if (!_PayPage(session, pages.Count, (int)body["costType"]))
             {
@@ -131,9 +131,9 @@ namespace GameServer
             int index = (int)body["index"];
             JsonData slot = page != null && index >= 0 && index < page["slots"].Count ? page["slots"][index] : null;
             bool ok = slot != null && (int)slot["state"] != SLOT_OPEN
-                && ((int)slot["openType"] == OPEN_BY_HONOR && HallPlayers.Int(session.Account.Player, "charHonorValue") >= (int)slot["honorToOpen"]
+                && ((int)slot["openType"] == OPEN_BY_HONOR && OwnState.Int(session.Account.Player, "charHonorValue") >= (int)slot["honorToOpen"]
                     || (int)slot["openType"] == OPEN_BY_MONEY
-                    && HallPlayers.Spend(session, (int)slot["moneyType"] == 2 ? "charGold" : "charCredit", (int)slot["moneyToOpen"]));
+                    && OwnState.Pay(session, (int)slot["moneyType"] == 2 ? "charGold" : "charCredit", (int)slot["moneyToOpen"]));
             if (ok) slot["state"] = SLOT_OPEN;
             JsonData rsp = World.NewObject();
             rsp["result"] = ok ? 0 : 1;
@@ -148,7 +148,7 @@ namespace GameServer
         private static void _OnChoosePage(Session session, JsonData body)
         {
             if (session.Account == null || _Page(session, (int)body["pageID"]) == null) return;
-            HallPlayers.Own(session, "gems")["curPageID"] = (int)body["pageID"];
+            OwnState.Own(session, "gems")["curPageID"] = (int)body["pageID"];
         }
 
         /// <summary>
@@ -160,14 +160,14 @@ namespace GameServer
             if (session.Account == null) return;
             JsonData page = _Page(session, (int)body["pageID"]);
             JsonData wanted = body["slots"];
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             bool ok = page != null && wanted.Count == page["slots"].Count;
             List<int> used = new List<int>();
             for (int i = 0; ok && i < wanted.Count; ++i)
             {
                 int id = (int)wanted[i];
                 if (id == 0) continue;
-                JsonData gem = HallPlayers.Find(HallPlayers.List(gems, "list"), "instanceID", id);
+                JsonData gem = OwnState.Find(OwnState.List(gems, "list"), "instanceID", id);
                 JsonData slot = page["slots"][i];
                 Kind kind = gem == null ? null : _Kind((int)gem["itemID"]);
                 ok = kind != null && !used.Contains(id) && (int)slot["state"] == SLOT_OPEN
@@ -192,18 +192,18 @@ namespace GameServer
         private static void _OnUpgrade(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             int oldId = (int)body["instanceID"];
-            JsonData gem = HallPlayers.Find(HallPlayers.List(gems, "list"), "instanceID", oldId);
+            JsonData gem = OwnState.Find(OwnState.List(gems, "list"), "instanceID", oldId);
             Kind kind = gem == null ? null : _Kind((int)gem["itemID"]);
             JsonData rsp = World.NewObject();
-            if (kind == null || kind.next == 0 || HallPlayers.Int(gems, "stones") < kind.upgradeStone)
+            if (kind == null || kind.next == 0 || OwnState.Int(gems, "stones") < kind.upgradeStone)
             {
                 rsp["result"] = 1;
                 session.Send(5809, rsp);
                 return;
             }
-            gems["stones"] = HallPlayers.Int(gems, "stones") - kind.upgradeStone;
+            gems["stones"] = OwnState.Int(gems, "stones") - kind.upgradeStone;
             int newId = _NextID(gems);
             gem["instanceID"] = newId;
             gem["itemID"] = kind.next;
@@ -221,7 +221,7 @@ namespace GameServer
         private static void _OnDecompose(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             List<int> ids = _Free(session, body["list"]);
             JsonData rsp = World.NewObject();
             rsp["result"] = ids == null ? 1 : 0;
@@ -230,8 +230,8 @@ namespace GameServer
                 JsonData removed = World.NewArray();
                 foreach (int id in ids)
                 {
-                    gems["stones"] = HallPlayers.Int(gems, "stones") + _Kind((int)HallPlayers.Find(gems["list"], "instanceID", id)["itemID"]).decomposeStone;
-                    HallPlayers.RemoveAll(gems, "list", g => (int)g["instanceID"] == id);
+                    gems["stones"] = OwnState.Int(gems, "stones") + _Kind((int)OwnState.Find(gems["list"], "instanceID", id)["itemID"]).decomposeStone;
+                    OwnState.RemoveAll(gems, "list", g => (int)g["instanceID"] == id);
                     removed.Add(id);
                 }
                 rsp["list"] = removed;
@@ -258,8 +258,8 @@ namespace GameServer
         private static void _OnNewLeaguePage(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gems = HallPlayers.Own(session, "gems");
-            JsonData pages = HallPlayers.List(gems, "leaguePages");
+            JsonData gems = OwnState.Own(session, "gems");
+            JsonData pages = OwnState.List(gems, "leaguePages");
             JsonData rsp = World.NewObject();
             if (!_PayPage(session, pages.Count, (int)body["costType"]))
             {
@@ -288,9 +288,9 @@ namespace GameServer
         private static void _OnFusion(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             List<int> ids = _Free(session, body["list"]);
-            List<Kind> kinds = ids == null ? null : ids.ConvertAll(id => _Kind((int)HallPlayers.Find(gems["list"], "instanceID", id)["itemID"]));
+            List<Kind> kinds = ids == null ? null : ids.ConvertAll(id => _Kind((int)OwnState.Find(gems["list"], "instanceID", id)["itemID"]));
             JsonData rsp = World.NewObject();
             if (kinds == null || kinds.Count != (int)session.Server.World.Section("gemRules")["fusionCount"]
                 || kinds[0].next == 0 || kinds.Exists(k => k.level != kinds[0].level))
@@ -299,7 +299,7 @@ namespace GameServer
                 session.Send(5902, rsp);
                 return;
             }
-            HallPlayers.RemoveAll(gems, "list", g => ids.Contains((int)g["instanceID"]));
+            OwnState.RemoveAll(gems, "list", g => ids.Contains((int)g["instanceID"]));
             _AddGem(gems, kinds[0].next);
             rsp["result"] = 0;
             rsp["itemID"] = kinds[0].next;
@@ -315,7 +315,7 @@ namespace GameServer
         private void _OnPolish(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gem = HallPlayers.Find(HallPlayers.List(HallPlayers.Own(session, "gems"), "list"), "instanceID", (int)body["instanceID"]);
+            JsonData gem = OwnState.Find(OwnState.List(OwnState.Own(session, "gems"), "list"), "instanceID", (int)body["instanceID"]);
             List<Kind> others = gem == null ? null : _SameLevel((int)gem["itemID"]);
             JsonData rsp = World.NewObject();
             if (others == null || others.Count == 0 || !_PayPolish(session, 0, (int)body["priceType"], (int)gem["itemID"]))
@@ -339,7 +339,7 @@ namespace GameServer
         private void _OnManyPolish(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            JsonData gem = HallPlayers.Find(HallPlayers.List(HallPlayers.Own(session, "gems"), "list"), "instanceID", (int)body["instanceID"]);
+            JsonData gem = OwnState.Find(OwnState.List(OwnState.Own(session, "gems"), "list"), "instanceID", (int)body["instanceID"]);
             List<Kind> others = gem == null ? null : _SameLevel((int)gem["itemID"]);
             JsonData rsp = World.NewObject();
             if (others == null || others.Count == 0 || !_PayPolish(session, 1, (int)body["priceType"], (int)gem["itemID"]))
@@ -370,7 +370,7 @@ namespace GameServer
             int index = (int)body["index"];
             JsonData offered = session.Values.ContainsKey("polishOffered") ? (JsonData)session.Values["polishOffered"] : null;
             JsonData gem = offered == null ? null
-                : HallPlayers.Find(HallPlayers.List(HallPlayers.Own(session, "gems"), "list"), "instanceID", (int)session.Values["polishGem"]);
+                : OwnState.Find(OwnState.List(OwnState.Own(session, "gems"), "list"), "instanceID", (int)session.Values["polishGem"]);
             JsonData rsp = World.NewObject();
             rsp["result"] = gem == null || index < 0 || index >= offered.Count ? 1 : 0;
             if (gem != null && index >= 0 && index < offered.Count)
@@ -391,8 +391,8 @@ namespace GameServer
             if (session.Account == null) return;
             int level = (int)body["level"];
             int count = (int)session.Server.World.Section("gemRules")["fusionCount"];
-            JsonData gems = HallPlayers.Own(session, "gems");
-            JsonData list = HallPlayers.List(gems, "list");
+            JsonData gems = OwnState.Own(session, "gems");
+            JsonData list = OwnState.List(gems, "list");
             List<int> free = new List<int>();
             for (int i = 0; i < list.Count; ++i)
             {
@@ -406,8 +406,8 @@ namespace GameServer
             for (int group = 0; group + count <= free.Count && count > 0; group += count)
             {
                 List<int> used = free.GetRange(group, count);
-                int next = _Kind((int)HallPlayers.Find(gems["list"], "instanceID", used[0])["itemID"]).next;
-                HallPlayers.RemoveAll(gems, "list", g => used.Contains((int)g["instanceID"]));
+                int next = _Kind((int)OwnState.Find(gems["list"], "instanceID", used[0])["itemID"]).next;
+                OwnState.RemoveAll(gems, "list", g => used.Contains((int)g["instanceID"]));
                 _AddGem(gems, next);
                 made[next] = (made.ContainsKey(next) ? made[next] : 0) + 1;
             }
@@ -437,7 +437,7 @@ namespace GameServer
             {
                 return false;
             }
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             JsonData notice = World.NewObject();
             notice["list"] = World.NewArray();
             for (int i = 0; i < count; ++i)
@@ -497,7 +497,7 @@ namespace GameServer
             if (pageCount < (int)rules["freePages"]) return true;
             string type = costType.ToString();
             return rules["pageCost"].ContainsKey(type)
-                && HallPlayers.Spend(session, (string)rules["pageCost"][type]["money"], (int)rules["pageCost"][type]["price"] * pageCount);
+                && OwnState.Pay(session, (string)rules["pageCost"][type]["money"], (int)rules["pageCost"][type]["price"] * pageCount);
         }
 
         /// <summary>
@@ -505,11 +505,11 @@ namespace GameServer
         /// </summary>
         private static bool _PayPolish(Session session, int mode, int priceType, int itemId)
         {
-            JsonData modes = HallPlayers.List(session.Server.World.Section("gemPolishConfig"), "modes");
-            JsonData prices = HallPlayers.Find(modes, "mode", mode);
-            JsonData price = prices == null ? null : HallPlayers.Find(HallPlayers.List(prices, "prices"), "level", _Kind(itemId).level);
-            return price != null && (priceType == 1 ? HallPlayers.Spend(session, "charGold", (int)price["coin"])
-                : HallPlayers.Spend(session, "charCredit", (int)price["diamond"]));
+            JsonData modes = OwnState.List(session.Server.World.Section("gemPolishConfig"), "modes");
+            JsonData prices = OwnState.Find(modes, "mode", mode);
+            JsonData price = prices == null ? null : OwnState.Find(OwnState.List(prices, "prices"), "level", _Kind(itemId).level);
+            return price != null && (priceType == 1 ? OwnState.Pay(session, "charGold", (int)price["coin"])
+                : OwnState.Pay(session, "charCredit", (int)price["diamond"]));
         }
 
         /// <summary>
@@ -517,12 +517,12 @@ namespace GameServer
         /// </summary>
         private static List<int> _Free(Session session, JsonData ids)
         {
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             List<int> free = new List<int>();
             for (int i = 0; i < ids.Count; ++i)
             {
                 int id = (int)ids[i];
-                if (free.Contains(id) || HallPlayers.Find(HallPlayers.List(gems, "list"), "instanceID", id) == null || _OnAPage(gems, id)) return null;
+                if (free.Contains(id) || OwnState.Find(OwnState.List(gems, "list"), "instanceID", id) == null || _OnAPage(gems, id)) return null;
                 free.Add(id);
             }
             return free;
@@ -530,17 +530,17 @@ namespace GameServer
 
         private static bool _OnAPage(JsonData gems, int instanceId)
         {
-            JsonData pages = HallPlayers.List(gems, "pages");
+            JsonData pages = OwnState.List(gems, "pages");
             for (int p = 0; p < pages.Count; ++p)
             {
-                if (HallPlayers.Find(pages[p]["slots"], "instanceID", instanceId) != null) return true;
+                if (OwnState.Find(pages[p]["slots"], "instanceID", instanceId) != null) return true;
             }
             return false;
         }
 
         private static void _ReplaceOnPages(JsonData gems, int oldId, int newId)
         {
-            JsonData pages = HallPlayers.List(gems, "pages");
+            JsonData pages = OwnState.List(gems, "pages");
             for (int p = 0; p < pages.Count; ++p)
             {
                 for (int s = 0; s < pages[p]["slots"].Count; ++s)
@@ -552,7 +552,7 @@ namespace GameServer
 
         private static int _NextID(JsonData gems)
         {
-            int id = HallPlayers.Int(gems, "nextID");
+            int id = OwnState.Int(gems, "nextID");
             gems["nextID"] = id + 1;
             return id;
         }
@@ -562,13 +562,13 @@ namespace GameServer
             JsonData gem = World.NewObject();
             gem["instanceID"] = _NextID(gems);
             gem["itemID"] = itemId;
-            HallPlayers.List(gems, "list").Add(gem);
+            OwnState.List(gems, "list").Add(gem);
             return gem;
         }
 
         private static JsonData _Page(Session session, int pageId)
         {
-            return HallPlayers.Find(HallPlayers.List(HallPlayers.Own(session, "gems"), "pages"), "pageID", pageId);
+            return OwnState.Find(OwnState.List(OwnState.Own(session, "gems"), "pages"), "pageID", pageId);
         }
 
         /// <summary>
@@ -580,19 +580,19 @@ namespace GameServer
             info["instanceID"] = gem["instanceID"];
             info["itemID"] = gem["itemID"];
             info["pages"] = World.NewArray();
-            JsonData pages = HallPlayers.List(gems, "pages");
+            JsonData pages = OwnState.List(gems, "pages");
             for (int p = 0; p < pages.Count; ++p)
             {
-                if (HallPlayers.Find(pages[p]["slots"], "instanceID", (int)gem["instanceID"]) != null) info["pages"].Add(pages[p]["pageID"]);
+                if (OwnState.Find(pages[p]["slots"], "instanceID", (int)gem["instanceID"]) != null) info["pages"].Add(pages[p]["pageID"]);
             }
             return info;
         }
 
         private static void _SendGemList(Session session)
         {
-            JsonData gems = HallPlayers.Own(session, "gems");
+            JsonData gems = OwnState.Own(session, "gems");
             JsonData list = World.NewArray();
-            JsonData owned = HallPlayers.List(gems, "list");
+            JsonData owned = OwnState.List(gems, "list");
             for (int i = 0; i < owned.Count; ++i) list.Add(_GemInfo(gems, owned[i]));
             JsonData notice = World.NewObject();
             notice["list"] = list;
@@ -603,7 +603,7 @@ namespace GameServer
         {
             JsonData notice = World.NewObject();
             notice["list"] = World.NewArray();
-            notice["list"].Add(_GemInfo(HallPlayers.Own(session, "gems"), gem));
+            notice["list"].Add(_GemInfo(OwnState.Own(session, "gems"), gem));
             session.Send(MSG_GEM_ADD, notice);
         }
     }

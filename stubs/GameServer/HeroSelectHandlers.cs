@@ -52,7 +52,7 @@ namespace GameServer
                 pick.Team = i % 2;
                 pick.Seat = i / 2;
                 pick.Heroes = World.Copy(seed["freeHeroes"]);
-                foreach (JsonData owned in HallPlayers.List(players[i].Account.Player, "owned"))
+                foreach (JsonData owned in OwnState.List(players[i].Account.Player, "owned"))
                 {
                     if ((int)owned["type"] == 1 && !HallPlayers.Has(pick.Heroes, (int)owned["id"])) pick.Heroes.Add((int)owned["id"]);
                 }

@@ -24,7 +24,7 @@ namespace GameServer
         private static void _OnGameList(Session session, JsonData body)
         {
             int type = (int)body["type"];
-            _Send(session, 4101, game => HallPlayers.Int(game, "type") == type);
+            _Send(session, 4101, game => OwnState.Int(game, "type") == type);
         }
 
         /// <summary>
@@ -35,11 +35,11 @@ namespace GameServer
             string name = (string)body["name"];
             _Send(session, 4102, game =>
             {
-                JsonData teams = HallPlayers.List(game, "teams");
+                JsonData teams = OwnState.List(game, "teams");
                 for (int t = 0; name.Length > 0 && t < teams.Count; ++t)
                 {
                     if (_Holds(teams[t], name)) return true;
-                    JsonData players = HallPlayers.List(teams[t], "players");
+                    JsonData players = OwnState.List(teams[t], "players");
                     for (int p = 0; p < players.Count; ++p)
                     {
                         if (_Holds(players[p], name)) return true;
@@ -51,7 +51,7 @@ namespace GameServer
 
         private static bool _Holds(JsonData named, string text)
         {
-            return HallPlayers.Str(named, "name").IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
+            return OwnState.Str(named, "name").IndexOf(text, StringComparison.OrdinalIgnoreCase) >= 0;
         }
 
         private static void _Send(Session session, int msgId, Predicate<JsonData> pick)

@@ -40,7 +40,7 @@ namespace GameServer
             List<JsonData> cards = new List<JsonData>();
             if (type == PVP || type == THREE)
             {
-                JsonData friends = HallPlayers.List(HallPlayers.Own(session, "friends"), "list");
+                JsonData friends = OwnState.List(OwnState.Own(session, "friends"), "list");
                 cards.Add(HallPlayers.Card(session.Account));
                 for (int i = 0; i < friends.Count; ++i)
                 {
@@ -52,23 +52,23 @@ namespace GameServer
             {
                 cards = HallPlayers.All(session.Server.World);
             }
-            cards.Sort((a, b) => HallPlayers.Int(b, key).CompareTo(HallPlayers.Int(a, key)));
+            cards.Sort((a, b) => OwnState.Int(b, key).CompareTo(OwnState.Int(a, key)));
             JsonData list = World.NewArray();
             for (int i = 0; i < cards.Count; ++i)
             {
                 JsonData card = cards[i];
                 JsonData one = World.NewObject();
                 one["charID"] = card["charID"];
-                one["serverID"] = HallPlayers.Int(card, "serverID");
-                one["name"] = HallPlayers.Str(card, "name");
-                one["icon"] = HallPlayers.Int(card, "icon");
-                one["headFrame"] = HallPlayers.Int(card, "headFrame");
-                one["country"] = HallPlayers.Int(card, "country");
-                one["honor"] = HallPlayers.Int(card, key);
+                one["serverID"] = OwnState.Int(card, "serverID");
+                one["name"] = OwnState.Str(card, "name");
+                one["icon"] = OwnState.Int(card, "icon");
+                one["headFrame"] = OwnState.Int(card, "headFrame");
+                one["country"] = OwnState.Int(card, "country");
+                one["honor"] = OwnState.Int(card, key);
                 one["rank"] = i + 1;
-                int wins = HallPlayers.Int(card, ladder ? "ladderWin" : "winTimes");
+                int wins = OwnState.Int(card, ladder ? "ladderWin" : "winTimes");
                 one["winTimes"] = wins;
-                one["loseTimes"] = HallPlayers.Int(card, ladder ? "ladderTotal" : "totalTimes") - wins;
+                one["loseTimes"] = OwnState.Int(card, ladder ? "ladderTotal" : "totalTimes") - wins;
                 list.Add(one);
             }
             JsonData rsp = World.NewObject();
@@ -83,7 +83,7 @@ namespace GameServer
         private static void _OnBattleInfo(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            session.Send(6302, HallPlayers.Without(HallPlayers.Own(session, "battle"), "history", "stats"));
+            session.Send(6302, HallPlayers.Without(OwnState.Own(session, "battle"), "history", "stats"));
         }
 
         /// <summary>
@@ -93,7 +93,7 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData rsp = World.NewObject();
-            rsp["list"] = HallPlayers.List(HallPlayers.Own(session, "battle"), "history");
+            rsp["list"] = OwnState.List(OwnState.Own(session, "battle"), "history");
             session.Send(6303, rsp);
         }
 
@@ -104,7 +104,7 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData rsp = World.NewObject();
-            rsp["list"] = HallPlayers.List(HallPlayers.Own(session, "battle"), "stats");
+            rsp["list"] = OwnState.List(OwnState.Own(session, "battle"), "stats");
             session.Send(6304, rsp);
         }
 

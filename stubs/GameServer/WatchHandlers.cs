@@ -28,7 +28,7 @@ namespace GameServer
             JsonData game = World.NewObject();
             game["type"] = server.World.Section("watch")["type"];
             game["game"] = server.World.NextInt();
-            game["server"] = HallPlayers.Int(first.Account.Player, "serverId");
+            game["server"] = OwnState.Int(first.Account.Player, "serverId");
             game["time"] = 0;
             game["teams"] = World.NewArray();
             for (int team = 1; team <= 2; ++team)
@@ -56,7 +56,7 @@ namespace GameServer
 
         private static long _Id(JsonData game)
         {
-            return ((long)HallPlayers.Int(game, "server") << 32) + HallPlayers.Long(game, "game");
+            return ((long)OwnState.Int(game, "server") << 32) + OwnState.Long(game, "game");
         }
 
         /// <summary>
@@ -79,7 +79,7 @@ namespace GameServer
         /// </summary>
         private static void _OnWatch(Session session, JsonData body)
         {
-            long id = HallPlayers.Long(body, "game");
+            long id = OwnState.Long(body, "game");
             JsonData live = session.Server.World.Section("liveGames");
             bool listed = false;
             for (int i = 0; i < live.Count; ++i) listed |= _Id(live[i]) == id;
@@ -98,7 +98,7 @@ namespace GameServer
         /// </summary>
         public static bool Join(Session session, JsonData body)
         {
-            long id = HallPlayers.Long(body, "gameid");
+            long id = OwnState.Long(body, "gameid");
             if (id <= 0) return false;
             Session watcher = session.Server.Sessions(ServerKind.Game).Find(s => s.Account != null && s.Account.CharId == (int)body["sign"]);
             Session player = session.Server.Sessions(ServerKind.Game).Find(s =>

@@ -46,20 +46,6 @@ public class MatchReqTests : IDisposable
         handlers[(int)id](JsonMapper.ToObject(json));
     }
 
-    static Transform Child(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent;
-    }
 
     [Fact]
     public void OneVsOneClickSendsMatchRequestWithChosenModes()
@@ -73,9 +59,9 @@ public class MatchReqTests : IDisposable
         GameObject page = new GameObject("ModePanel1");
         page.SetActive(false);
         foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
-            Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
+            TestScene.Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
         foreach (string b in new[] { "Center/Button_OprShow", "Center/Button_OprShow2", "Center/Button_Room", "TopRight/Button_Return" })
-            Child(page.transform, b);
+            TestScene.Child(page.transform, b);
         page.AddComponent<XDataModePanel1>();
         page.SetActive(true);
 

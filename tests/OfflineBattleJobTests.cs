@@ -69,7 +69,7 @@ public class OfflineBattleJobTests : IDisposable
         GameObject room = new GameObject("OffLinePVERoomPanel");
         room.SetActive(false);
         foreach (string b in new[] { "TopRight/Button_Return", "Button_1V1", "Button_3V3", "Button_5V5", "Button_EST_5V5" })
-            Child(room.transform, "Animation/Center/" + b);
+            TestScene.Child(room.transform, "Animation/Center/" + b);
         room.AddComponent<XDataOffLinePVERoomPanel>();
         room.SetActive(true);
         room.GetComponent<OffLinePVERoomPanel>().Show();
@@ -77,20 +77,6 @@ public class OfflineBattleJobTests : IDisposable
         room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
     }
 
-    static Transform Child(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent;
-    }
 
     static void Place(DynamicCharactor actor, Vector3 pos)
     {

@@ -88,20 +88,6 @@ public class OnlineBattleJobTests : IDisposable
         return done();
     }
 
-    static Transform Child(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent;
-    }
 
     static List<DynamicCharactor> Heroes(int team)
     {
@@ -129,17 +115,17 @@ public class OnlineBattleJobTests : IDisposable
         // The hall's match-wait button and mode page as the scene holds them; the 1v1 click.
         GameObject button = new GameObject("MatchWaitButton");
         button.SetActive(false);
-        Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
-        Child(button.transform, "Line/Time").gameObject.AddComponent<UILabel>();
-        Child(button.transform, "Bg/Cancel_Button");
+        TestScene.Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
+        TestScene.Child(button.transform, "Line/Time").gameObject.AddComponent<UILabel>();
+        TestScene.Child(button.transform, "Bg/Cancel_Button");
         button.AddComponent<MatchWaitButton>();
         button.SetActive(true);
         GameObject page = new GameObject("ModePanel1");
         page.SetActive(false);
         foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
-            Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
+            TestScene.Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
         foreach (string b in new[] { "Center/Button_OprShow", "Center/Button_OprShow2", "Center/Button_Room", "TopRight/Button_Return" })
-            Child(page.transform, b);
+            TestScene.Child(page.transform, b);
         page.AddComponent<XDataModePanel1>();
         page.SetActive(true);
         page.GetComponent<ModePanel1>().Show();

@@ -7,6 +7,8 @@ using System.Collections.Generic;
 using cybeZo;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -184,6 +186,103 @@ public class UnitLayerTests : IDisposable
         Assert.Equal(5000, skill.LevelModel.CDTime);
         Assert.False(UseHeroSkillHelper.RequestLevelSkill(SKILL, hero));
         Assert.Equal(1, hero.SkillPoint.Value);
+    }
+
+    /// <summary>The hero's battle gold as the combat server's data notice sets it.</summary>
+    static int _Gold(DynamicCharactor hero, int set = -1)
+    {
+        int gold;
+        if (set >= 0)
+        {
+            LitJson.JsonData data = CombatStrategy.Body(hero);
+            data["key"] = (int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY;
+            data["value"] = set;
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData, data);
+        }
+        hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out gold);
+        return gold;
+    }
+
+    [Fact]
+    public void Shop_BuyingPaysAndFillsTheBagSellingRefundsTheFullPriceOnlyWithin10s()
+    {
+        // From configs/BattleShopItemData: 1001 costs 300 (sells for 180), 1002 250, 1030 900.
+        DynamicCharactor hero = _PlayerHero();
+        TSingleton<BattlePlayerBagManager>.GetInstance().Dispose();
+        CombatStrategy.CombatEventProcesser shop = TSingleton<CombatStrategy>.GetInstance().EventProcesser;
+        List<int> changed = new List<int>();
+        TSingleton<BattlePlayerBagManager>.GetInstance().AddBattleBagSlotChangeListener(hero.InstanceID, changed.Add);
+        var bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
+        _Gold(hero, 1000);
+
+        Assert.True(shop.RequestBuyBattleShopItem(hero, 1001));
+        Assert.True(shop.RequestBuyBattleShopItem(hero, 1002));
+        Assert.Equal(450, _Gold(hero));
+        Assert.Equal(1001, bag.getSlot(0).PropItem.ID);
+        Assert.Equal(1002, bag.getSlot(1).PropItem.ID);
+        Assert.Equal(new List<int> { 0, 1 }, changed);
+        Assert.False(shop.RequestBuyBattleShopItem(hero, 1030));
+        Assert.Equal(450, _Gold(hero));
+
+        Engine.Run(110);
+        Assert.True(shop.RequestSellBattleShopItem(hero, 0));
+        Assert.Equal(630, _Gold(hero));
+        Assert.Null(bag.getSlot(0).PropItem);
+        Assert.False(shop.RequestSellBattleShopItem(hero, 0));
+        Assert.True(shop.RequestBuyBattleShopItem(hero, 1001));
+        Assert.Equal(1001, bag.getSlot(0).PropItem.ID);
+        Assert.True(shop.RequestSellBattleShopItem(hero, 0));
+        Assert.Equal(630, _Gold(hero));
+    }
+
+    [Fact]
+    public void ItemUse_StartsTheItemsCooldownAndUsesUpAPotionNotEquipment()
+    {
+        // Potion 1003 (50 gold) uses skill 10003 (10 s cooldown); sword 1001 has no use.
+        DynamicCharactor hero = _PlayerHero();
+        TSingleton<BattlePlayerBagManager>.GetInstance().Dispose();
+        CombatStrategy.CombatEventProcesser items = TSingleton<CombatStrategy>.GetInstance().EventProcesser;
+        var bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
+        _Gold(hero, 1000);
+        Assert.True(items.RequestBuyBattleShopItem(hero, 1003));
+        Assert.True(items.RequestBuyBattleShopItem(hero, 1003));
+        Assert.True(items.RequestBuyBattleShopItem(hero, 1001));
+
+        Assert.True(items.RequestUseItem(hero, 2, 0));
+        Assert.Null(bag.getSlot(0).PropItem);
+        Assert.Equal(10f, hero.BEffectData[0].MaxCD);
+        Assert.False(items.RequestUseItem(hero, 2, 1));
+        Assert.False(items.RequestUseItem(hero, 2, 2));
+        Engine.Run(101);
+        Assert.True(items.RequestUseItem(hero, 2, 1));
+        Assert.Null(bag.getSlot(1).PropItem);
+    }
+
+    [Fact]
+    public void Flash_TakesTheHeroAheadAtMostItsReachAndStartsItsCooldown()
+    {
+        DynamicCharactor hero = _PlayerHero();
+        hero.transform.forward = Vector3.right;
+        List<object> flashes = new List<object>();
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.FlashReverse, (s, e) => flashes.Add(((FlashRevArgs)e).intanceid));
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.COMBAT_FLASH_CD, (s, e) => flashes.Add(e.GetType()));
+        SkillParam param = SkillParam.AutoCreate();
+        param.raiser = hero;
+        param.listTarget.Add(hero);
+
+        Assert.False(UseHeroSkillHelper.RequestUseSummonerEffect(2, 1030000, param));
+        Assert.Equal(Vector3.zero, hero.transform.position);
+        Assert.True(UseHeroSkillHelper.RequestUseSummonerEffect(1, 1501, param));
+        Vector3 logic;
+        hero.GetLogicPosition(out logic);
+        Assert.Equal(4f, hero.transform.position.x, 3);
+        Assert.Equal(hero.transform.position, logic);
+        Assert.Contains(hero.InstanceID, flashes);
+        Assert.Contains(typeof(TimeArgs), flashes);
+        param.Targetloc = new Vector3(4f, 0f, 10f);
+        Assert.True(UseHeroSkillHelper.RequestUseSummonerEffect(1, 1501, param));
+        Assert.Equal(4f, hero.transform.position.x, 3);
+        Assert.Equal(4f, hero.transform.position.z, 3);
     }
 
     [Fact]

@@ -10,7 +10,8 @@ namespace GameServer
     /// units to spawn (3104 {actor, role, point, team, owner, char}; a seat with no player is a robot's hero, "ai"
     /// naming the AI its clients drive it with), the start (3102), the time each second (3103) and a creep wave
     /// (3104) every waveSeconds. The players' requests go to all of the battle's players: the move/attack action
-    /// (3014 → 3118), a skill (3001, echoed as 3001), the surrender proposal (3009 → 3111) and vote (3010 → 3112). The
+    /// (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a summoner effect, an item's use, a buy and a
+    /// sale in the battle shop (3003-3007, each echoed), the surrender proposal (3009 → 3111) and vote (3010 → 3112). The
     /// end (3113 {win, mvp, values}) comes when a client reports a base destroyed (3013 with the base as actor; actor 0
     /// is its player quitting) or a team's players all agree to surrender. Seed section "battle": {map, mode,
     /// heroRole, robotRole, robotName, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role,
@@ -33,6 +34,12 @@ namespace GameServer
         {
             server.Handlers.On(ServerKind.Combat, 3014, (s, b) => _Relay(s, b, 3118));
             server.Handlers.On(ServerKind.Combat, 3001, (s, b) => _Relay(s, b, 3001));
+            // A skill's level-up, a summoner effect, an item's use, a buy and a sale in the battle shop, echoed.
+            foreach (int request in new int[] { 3003, 3004, 3005, 3006, 3007 })
+            {
+                int id = request;
+                server.Handlers.On(ServerKind.Combat, id, (s, b) => _Relay(s, b, id));
+            }
             server.Handlers.On(ServerKind.Combat, 3009, _OnPropose);
             server.Handlers.On(ServerKind.Combat, 3010, _OnVote);
             server.Handlers.On(ServerKind.Combat, 3013, _OnQuit);

@@ -36,7 +36,8 @@ namespace selneRo
 
         private static ShopItemData _Find(int itemID)
         {
-            List<ShopItemData> list = TSingleton<LevelInfoManager>.GetInstance().CurrentShopList;
+            // The shop the combat server gave this battle, else the shop table (an offline battle has no server).
+            List<ShopItemData> list = TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(true);
             return list == null ? null : list.Find(data => data.ID == itemID);
         }
 

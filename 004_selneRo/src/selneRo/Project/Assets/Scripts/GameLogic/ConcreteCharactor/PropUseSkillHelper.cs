@@ -44,18 +44,28 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             s_ReadyTime[_Key(heroID, propID)] = Time.time + seconds;
         }
 
+        /// <summary>
+        /// The battle bag an item use names: 1 the skill item bag; 2 (equipment) and 5 (a ward, which BattleEye
+        /// counts there) the equipment bag.
+        /// </summary>
+        public static BattleBagType BagOf(int bagType)
+        {
+            return bagType == 1 ? BattleBagType.ITEM_BAG : BattleBagType.HeroBattleBag;
+        }
+
         public static UseSkillCheck CanUseEquipSKill(DynamicCharactor hero, int bagType, int slot)
         {
             if (!CharactorHelper.IsValid(hero))
                 return UseSkillCheck.SkillIllegal;
-            PlayerBag.PlayerBag bag = BattlePlayerBagManager.GetInstance().GetPlayerBag(hero.InstanceID, (BattleBagType)(bagType == 2 ? (int)BattleBagType.HeroBattleBag : bagType));
+            PlayerBag.PlayerBag bag = BattlePlayerBagManager.GetInstance().GetPlayerBag(hero.InstanceID, BagOf(bagType));
             if (bag == null || slot < 0 || slot >= bag.Count())
                 return UseSkillCheck.SkillIllegal;
             PlayerBagSlot bagSlot = bag.getSlot(slot);
             if (bagSlot == null || bagSlot.PropItem == null || !CanUseEquipSKill(bagSlot.PropItem))
                 return UseSkillCheck.SkillIllegal;
-            bool bState = false;
-            if (hero.GetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_SKILL, ref bState) && bState)
+            // STATE_SKILL is "skills may be used" (CharactorStateType.SkillCanUse): off, the hero isn't free to act.
+            bool bState = true;
+            if (hero.GetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_SKILL, ref bState) && !bState)
                 return UseSkillCheck.InPlusState;
             if (bagSlot.ItemCount <= 0)
                 return UseSkillCheck.UseCountOut;

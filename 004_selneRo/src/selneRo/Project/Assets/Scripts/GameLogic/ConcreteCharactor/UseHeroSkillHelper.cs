@@ -279,8 +279,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// Spends a skill point on the skill, when the hero has one; with no combat server to ask,
-        /// the skill goes up a level here (up to its highest).
+        /// Spends a skill point on the skill, when the hero has one: the request goes to the combat server, whose
+        /// relay levels it (LevelSkill); with none to ask, it goes up here.
         /// </summary>
         public static bool RequestLevelSkill(int skillID, DynamicCharactor hero)
         {
@@ -290,6 +290,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             body["skill"] = skillID;
             if (CombatStrategy.Send(CombatStrategy.CombatMsg.LevelSkill, body))
                 return true;
+            return LevelSkill(hero, skillID);
+        }
+
+        /// <summary>
+        /// The hero spends a skill point and the skill goes up a level (up to its highest).
+        /// </summary>
+        public static bool LevelSkill(DynamicCharactor hero, int skillID)
+        {
+            if (!CharactorHelper.IsValid(hero) || hero.SkillPoint.Value <= 0)
+                return false;
             HeroSkillModel model = hero.GetSkillModelBySkillID(skillID);
             if (model == null || model.Model == null || (model.Model.MaxLevel > 0 && model.level.Value >= model.Model.MaxLevel))
                 return false;
@@ -299,17 +309,57 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             return true;
         }
 
+        /// <summary>The flash, the summoner effect the blink stick (BlinkCD) and the flash button use.</summary>
+        public const int FLASH_EFFECT = 1501;
+
+        /// <summary>How far the flash takes the hero at most (the flash dial's reach, BattleFlash).</summary>
+        private const float FLASH_REACH = 4f;
+
+        /// <summary>
+        /// Uses a summoner effect: aimed at the param's point, or straight ahead of the hero (the callers turn him
+        /// first). The request goes to the combat server, whose relay applies it (UseSummonerEffect); with none to
+        /// ask, it applies here.
+        /// </summary>
         public static bool RequestUseSummonerEffect(int slot, int effectID, SkillParam param)
         {
-            JsonData body = CombatStrategy.Body(param != null ? param.raiser : null);
+            DynamicCharactor hero = param != null ? param.raiser : null;
+            JsonData body = CombatStrategy.Body(hero);
             body["slot"] = slot;
             body["effect"] = effectID;
+            Vector3 aim = Vector3.zero;
             if (param != null)
             {
-                body["x"] = (double)param.Targetloc.x;
-                body["z"] = (double)param.Targetloc.z;
+                aim = param.Targetloc != Vector3.zero || hero == null ? param.Targetloc : hero.transform.position + hero.transform.forward * FLASH_REACH;
+                body["x"] = (double)aim.x;
+                body["z"] = (double)aim.z;
             }
-            return CombatStrategy.Send(CombatStrategy.CombatMsg.UseSummonerEffect, body);
+            if (CombatStrategy.Send(CombatStrategy.CombatMsg.UseSummonerEffect, body))
+                return true;
+            return UseSummonerEffect(hero, effectID, aim);
+        }
+
+        /// <summary>
+        /// The hero uses the summoner effect: the flash takes him towards the aimed point, FLASH_REACH at most, and
+        /// its cooldown starts on his flash button (the own hero's) and his cards (FlashRevArgs). False for a dead
+        /// hero or an effect the client does not know.
+        /// </summary>
+        public static bool UseSummonerEffect(DynamicCharactor hero, int effectID, Vector3 aim)
+        {
+            if (!CharactorHelper.IsValid(hero) || !hero.Alive.Value || effectID != FLASH_EFFECT)
+                return false;
+            Vector3 from = hero.transform.position;
+            aim.y = from.y;
+            Vector3 to = Vector3.Distance(from, aim) > FLASH_REACH ? from + (aim - from).normalized * FLASH_REACH : aim;
+            hero.transform.position = to;
+            hero.SetLogicPosition(to);
+            LevelEventManager events = cybeZo.TSingleton<LevelEventManager>.GetInstance();
+            FlashRevArgs cards = new FlashRevArgs();
+            cards.intanceid = hero.InstanceID;
+            events.RaiseEvent(LevelEventDefine.RemoteFlash, hero, cards);
+            events.RaiseEvent(LevelEventDefine.FlashReverse, hero, cards);
+            if (hero.InstanceID == cybeZo.TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager>.GetInstance().GetMainHeroID())
+                events.RaiseEvent(LevelEventDefine.COMBAT_FLASH_CD, hero, new TimeArgs());
+            return true;
         }
     }
 }

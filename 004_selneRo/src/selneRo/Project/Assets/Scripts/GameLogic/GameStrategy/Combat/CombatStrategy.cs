@@ -16,6 +16,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using cybeZo.Generic.DataComponet;
 using selneRo.Project.Assets.Scripts.Prop.GameProp.ConcreteProp;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Item;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM;
@@ -102,7 +103,31 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 body["slot"] = slot;
                 body["x"] = x;
                 body["y"] = y;
-                return Send(CombatMsg.UseItem, body);
+                return Send(CombatMsg.UseItem, body) || UseItem(hero, bagType, slot);
+            }
+
+            /// <summary>
+            /// The hero uses what the bag slot holds (offline at once, online when the combat server relays the
+            /// request): the item's cooldown starts (its use skill's), and an item that is not equipment is used up
+            /// one at a time. False when the item can't be used now.
+            /// </summary>
+            public bool UseItem(DynamicCharactor hero, int bagType, int slot)
+            {
+                if (CanUseItemSkill(hero, bagType, slot) != PropUseSkillHelper.UseSkillCheck.Succ || !hero.Alive.Value)
+                    return false;
+                BattleBagType type = PropUseSkillHelper.BagOf(bagType);
+                selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBagSlot item = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, type).getSlot(slot);
+                BattleProp prop = item.PropItem;
+                evvaRa.Skill.SkillLevel level = TSingleton<SkillDataManager>.GetInstance().GetSkillLevelModel(prop.UseSkillID, 1);
+                int cd = level != null ? level.CDTime : 0;
+                PropUseSkillHelper.StartCD(hero.InstanceID, prop.ID, cd / 1000f);
+                JsonData notice = Body(hero);
+                notice["slot"] = slot;
+                notice["cd"] = cd;
+                TSingleton<CombatStrategy>.GetInstance().Handle(CombatNotify.ItemCD, notice);
+                if (prop.ClassType != selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType.Equipment)
+                    _SetSlot(hero, type, slot, prop.ID, item.ItemCount - 1);
+                return true;
             }
 
             // The battle shop: item use checks, buying and selling.
@@ -125,7 +150,25 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     return false;
                 JsonData body = Body(hero);
                 body["item"] = itemID;
-                return Send(CombatMsg.BuyShopItem, body);
+                return Send(CombatMsg.BuyShopItem, body) || BuyBattleShopItem(hero, itemID);
+            }
+
+            /// <summary>
+            /// The hero buys the item (offline at once, online when the combat server relays the request): its gold
+            /// price leaves his battle gold and the item goes in the first free slot of his equipment bag.
+            /// </summary>
+            public bool BuyBattleShopItem(DynamicCharactor hero, int itemID)
+            {
+                if (!CheckBuyBattleShopItem(hero, itemID))
+                    return false;
+                ShopItemData data = _ShopItem(itemID);
+                selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
+                int slot = 0;
+                while (bag.getSlot(slot).PropItem != null && bag.getSlot(slot).ItemCount > 0)
+                    ++slot;
+                _AddGold(hero, -System.Math.Max(0, data.BuyGoldPrice));
+                _SetSlot(hero, BattleBagType.HeroBattleBag, slot, itemID, 1);
+                return true;
             }
 
             public bool RequestSellBattleShopItem(DynamicCharactor hero, int slot)
@@ -134,7 +177,54 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     return false;
                 JsonData body = Body(hero);
                 body["slot"] = slot;
-                return Send(CombatMsg.SellShopItem, body);
+                return Send(CombatMsg.SellShopItem, body) || SellBattleShopItem(hero, slot);
+            }
+
+            /// <summary>
+            /// The hero sells what the equipment bag's slot holds (offline at once, online when the combat server
+            /// relays the request): the slot empties and he gets its sell price for each, or its buy price within 10 s
+            /// of buying it (as the sale button shows).
+            /// </summary>
+            public bool SellBattleShopItem(DynamicCharactor hero, int slot)
+            {
+                if (!CharactorHelper.IsValid(hero))
+                    return false;
+                selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
+                if (slot < 0 || slot >= bag.Count() || bag.getSlot(slot).PropItem == null || bag.getSlot(slot).ItemCount <= 0)
+                    return false;
+                selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBagSlot item = bag.getSlot(slot);
+                ShopItemData data = _ShopItem(item.PropItem.ID);
+                if (data != null)
+                    _AddGold(hero, item.ItemCount * (Time.time - item.BuyTime <= 10f ? data.BuyGoldPrice : data.SellGoldPrice));
+                _SetSlot(hero, BattleBagType.HeroBattleBag, slot, 0, 0);
+                return true;
+            }
+
+            private static ShopItemData _ShopItem(int itemID)
+            {
+                return TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(true).Find(data => data.ID == itemID);
+            }
+
+            /// <summary>The hero's battle gold changes as the combat server's data notice changes it.</summary>
+            private static void _AddGold(DynamicCharactor hero, int gold)
+            {
+                int money;
+                hero.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out money);
+                JsonData notice = Body(hero);
+                notice["key"] = (int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY;
+                notice["value"] = money + gold;
+                TSingleton<CombatStrategy>.GetInstance().Handle(CombatNotify.ActorData, notice);
+            }
+
+            /// <summary>A bag slot changes as the combat server's bag notice changes it.</summary>
+            private static void _SetSlot(DynamicCharactor hero, BattleBagType bag, int slot, int propID, int count)
+            {
+                JsonData notice = Body(hero);
+                notice["bag"] = (int)bag;
+                notice["slot"] = slot;
+                notice["prop"] = propID;
+                notice["count"] = count;
+                TSingleton<CombatStrategy>.GetInstance().Handle(CombatNotify.BagSlot, notice);
             }
         }
 
@@ -183,6 +273,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         private const CombatNotify ActionNotify = (CombatNotify)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION;
         private const CombatNotify SkillNotify = (CombatNotify)CombatMsg.UseSkill;
 
+        /// <summary>
+        /// The other requests the combat server relays as they are: a skill's level-up, a summoner effect, an item's
+        /// use, a buy and a sale in the battle shop.
+        /// </summary>
+        private const CombatNotify LevelSkillNotify = (CombatNotify)CombatMsg.LevelSkill;
+        private const CombatNotify SummonerNotify = (CombatNotify)CombatMsg.UseSummonerEffect;
+        private const CombatNotify UseItemNotify = (CombatNotify)CombatMsg.UseItem;
+        private const CombatNotify BuyNotify = (CombatNotify)CombatMsg.BuyShopItem;
+        private const CombatNotify SellNotify = (CombatNotify)CombatMsg.SellShopItem;
+
         /// <summary>How far ahead of the hero the held move stick sends him.</summary>
         private const float STICK_REACH = 100f;
 
@@ -197,6 +297,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             List<CombatNotify> ids = new List<CombatNotify>((CombatNotify[])Enum.GetValues(typeof(CombatNotify)));
             ids.Add(ActionNotify);
             ids.Add(SkillNotify);
+            ids.AddRange(new CombatNotify[] { LevelSkillNotify, SummonerNotify, UseItemNotify, BuyNotify, SellNotify });
             return ids;
         }
 
@@ -515,6 +616,21 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                             param.listTarget.Add(DynamicCharactorMgr.GetInstance().FindCharactor((int)data["targets"][i]));
                         UseHeroSkillHelper.UseSkill(actor, _Int(data, "skill"), param);
                     }
+                    break;
+                case LevelSkillNotify:
+                    UseHeroSkillHelper.LevelSkill(actor, _Int(data, "skill"));
+                    break;
+                case SummonerNotify:
+                    UseHeroSkillHelper.UseSummonerEffect(actor, _Int(data, "effect"), new Vector3(_Float(data, "x"), 0f, _Float(data, "z")));
+                    break;
+                case UseItemNotify:
+                    EventProcesser.UseItem(actor, _Int(data, "bag"), _Int(data, "slot"));
+                    break;
+                case BuyNotify:
+                    EventProcesser.BuyBattleShopItem(actor, _Int(data, "item"));
+                    break;
+                case SellNotify:
+                    EventProcesser.SellBattleShopItem(actor, _Int(data, "slot"));
                     break;
                 case CombatNotify.BattleEnd:
                     {

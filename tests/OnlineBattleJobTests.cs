@@ -1,7 +1,8 @@
 // The hall 1v1 online (jobs B20 → C1, C2): against the servers' stand-in as the start starts it, the account logs in,
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
 // battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
-// of the player's hero goes to the combat server, whose relay moves it, and a destroyed base reported ends the battle.
+// of the player's hero and a skill's level-up go to the combat server, whose relay moves it and levels the skill, and
+// a destroyed base reported ends the battle.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -15,6 +16,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.RemoteScript;
@@ -165,6 +167,15 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => Vector3.Distance(hero.transform.position, to) < 0.5f));
         Assert.Contains(hero.InstanceID, relayed);
         remote.UnregisterHandler((int)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION, onRelay);
+
+        // A skill's level-up goes to the combat server too; its relay spends the point here.
+        HeroSkillModel skill = hero.GetSkillModelByIndex(0);
+        int skillLevel = skill.level.Value;
+        hero.SkillPoint.Value = 1;
+        Assert.True(UseHeroSkillHelper.RequestLevelSkill(skill.ID, hero));
+        Assert.Equal(1, hero.SkillPoint.Value);
+        Assert.True(RunUntil(() => hero.SkillPoint.Value == 0));
+        Assert.Equal(skillLevel + 1, skill.level.Value);
 
         // The robot's base destroyed here is reported to the combat server, whose end (won by the player's team) ends
         // the battle.

@@ -212,7 +212,8 @@ public class UnitLayerTests : IDisposable
         CombatStrategy.CombatEventProcesser shop = TSingleton<CombatStrategy>.GetInstance().EventProcesser;
         List<int> changed = new List<int>();
         TSingleton<BattlePlayerBagManager>.GetInstance().AddBattleBagSlotChangeListener(hero.InstanceID, changed.Add);
-        var bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
+        // The bag as the shop panel reads it (its hero's master's).
+        var bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.OwnerID, BattleBagType.HeroBattleBag);
         _Gold(hero, 1000);
 
         Assert.True(shop.RequestBuyBattleShopItem(hero, 1001));

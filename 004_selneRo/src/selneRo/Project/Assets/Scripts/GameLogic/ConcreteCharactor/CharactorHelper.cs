@@ -105,6 +105,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             if (go == null)
                 go = new GameObject(data.Name);
             go.transform.position = pos;
+            // A hero no unit owns is its own master (the bag, shop and score widgets read a hero's by its OwnerID).
+            if (ownerID == 0 && data.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
+                ownerID = instanceID;
             DynamicCharactor actor = new DynamicCharactor(data, go, instanceID, teamID, ownerID);
             actor.m_RespawnPos = respawnPos;
             actor.SetLogicPosition(pos);

@@ -5,7 +5,8 @@
 // leave out a name taken by a created player. B12: a finished recruit task's award is given once. B16: a mail's
 // attachment, sent at login, is taken. B15: the league ranking comes ranked by integral. B21: a room made is listed
 // with its maker seated until he leaves it. B11: a talent takes its stones, a reset gives back those of the talents
-// taken off. B7: a top-up stays unpaid. B18: the hero king list ranks me among the hero's players by fight.
+// taken off. B7: a top-up stays unpaid. B18: the hero king list ranks me among the hero's players by fight. B21: a
+// room's start leads its players to the combat server; a 1v1 room's match goes through the ban-pick, turn by turn.
 using System;
 using System.Linq;
 using System.Reflection;
@@ -14,7 +15,9 @@ using cybeZo;
 using selneRo;
 using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.GameLogic.GameHallLogic.ChatSystem;
+using selneRo.GameLogic.GameHallLogic.PreBattle;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.GM;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.LeagueSystem;
@@ -92,6 +95,9 @@ public class GameServerSocialTests : IDisposable
         TSingleton<MailSystem>.Destory();
         TSingleton<LeagueSystem>.Destory();
         TSingleton<RoomSystem>.Destory();
+        TSingleton<PreBattlePrepareSystem>.Destory();
+        TSingleton<BanSelHeroSystem>.Destory();
+        TSingleton<BanSelHeroModel>.Destory();
         TSingleton<TalentSystem>.Destory();
         TSingleton<ChargeSystem>.Destory();
         TSingleton<HeroFightSystem>.Destory();
@@ -282,6 +288,56 @@ public class GameServerSocialTests : IDisposable
         Assert.True(Pump(() => rooms.CurrentRoom.RoomInfo == null));
         rooms.RequestRefreshRoomList();
         Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Count == 0));
+    }
+
+    /// <summary>A room of that mode made with me in it, started by me.</summary>
+    static void StartRoom(CombatPlayerNumberMode mode)
+    {
+        RoomSystem rooms = TSingleton<RoomSystem>.GetInstance();
+        rooms.RoomCreator.SetRoomMode(mode);
+        rooms.RoomCreator.RequestCreateRoom();
+        Assert.True(Pump(() => rooms.CurrentRoom.RoomInfo != null));
+        rooms.CurrentRoom.RequestStartGame();
+    }
+
+    [Fact]
+    public void RoomStartLeadsItsPlayersToTheCombatServer()
+    {
+        // Made anew, it listens on this test's connection.
+        TSingleton<PreBattlePrepareSystem>.Destory();
+        PreBattlePrepareSystem prepare = TSingleton<PreBattlePrepareSystem>.GetInstance();
+        StartRoom(CombatPlayerNumberMode.THREE_VS_THREE);
+        // The match's combat address, the combat login with its sign, and the prepare list of the room's players.
+        Assert.True(Pump(() => prepare.CharacterInfoList.Count > 0));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, Assert.Single(prepare.CharacterInfoList).CharacterID);
+    }
+
+    [Fact]
+    public void OneVsOneRoomBansThenPicksTurnByTurn()
+    {
+        TSingleton<BanSelHeroModel>.Destory();
+        TSingleton<BanSelHeroSystem>.Destory();
+        BanSelHeroSystem banPick = TSingleton<BanSelHeroSystem>.GetInstance();
+        BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
+        StartRoom(CombatPlayerNumberMode.ONE_VS_ONE);
+        // My seat, and my team's ban first: a pick is not taken while the bans go on.
+        Assert.True(Pump(() => model.GetStateMgr().CurrentGlobalState == BanGlobalState.InBan));
+        Assert.Equal(BanSelfState.OP, model.GetStateMgr().CurrentSelfState);
+        banPick.HeroSelection.SelectHero(101);
+        banPick.HeroSelection.RequestConfirmSelection();
+        banPick.BanSelection.SelectHero(102);
+        banPick.BanSelection.RequestConfirmSelection();
+        Assert.True(Pump(() => model.GetStateMgr().CurrentGlobalState == BanGlobalState.InSelect));
+        Assert.Equal(new[] { 102 }, model.AllBanList.Value.ToArray());
+        Assert.True(model.GetBanOpMgr().GetBannedInfo().IsBannedHero(102));
+        Assert.False(model.GetSelectInfo().GetSelfInfo().IsConfirmed);
+
+        // The picks: mine locked ends the ban-pick.
+        banPick.HeroSelection.SelectHero(101);
+        banPick.HeroSelection.RequestConfirmSelection();
+        Assert.True(Pump(() => model.GetStateMgr().CurrentGlobalState == BanGlobalState.Finish));
+        Assert.True(model.GetSelectInfo().GetSelfInfo().IsConfirmed);
+        Assert.Equal(101, model.GetSelectInfo().GetSelfInfo().SelectHeroID);
     }
 
     [Fact]

@@ -5,7 +5,8 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Friends (6101-6111): the list, states, search, adds, applications, deletes, one friend's info and the limit.
+    /// Friends (6101-6111): the list, states, search, adds (also from the recruit list, 7804), applications, deletes,
+    /// one friend's info and the limit.
     /// Seed sections: "players" (the other players' cards), "friends" (each account's own copy: list and applies,
     /// char ids; expendTime) and "friendRules" (baseLimit, perExpend, expendCost by cost type: the money and
     /// price, as the client's CommonParam.lua has them), "friendRoomsClosed" (the 6111 notice). A stand-in player
@@ -25,6 +26,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 6103, _OnFriendState);
             server.Handlers.On(ServerKind.Game, 6104, _OnSearch);
             server.Handlers.On(ServerKind.Game, 6105, _OnAddFriend);
+            server.Handlers.On(ServerKind.Game, 7804, _OnAddFriend);
             server.Handlers.On(ServerKind.Game, 6106, _OnAnswerApply);
             server.Handlers.On(ServerKind.Game, 6107, _OnDeleteFriend);
             server.Handlers.On(ServerKind.Game, 6108, _OnApplyList);
@@ -98,8 +100,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {charID, serverID}: the player becomes a friend (a stand-in player agrees at once; an account gets me as a
-        /// friend too), told by 6102.
+        /// {charID, serverID} (6105, or 7804 from the recruit list): the player becomes a friend (a stand-in player
+        /// agrees at once; an account gets me as a friend too), told by 6102.
         /// </summary>
         private static void _OnAddFriend(Session session, JsonData body)
         {

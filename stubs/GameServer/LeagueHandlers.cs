@@ -12,22 +12,36 @@ namespace GameServer
     /// integral, win, lose}), publishCost (gold by costType), and each account's "leagueTickets" (7113 at login). My
     /// corps is the one of the "corps" section that lists me among its members. A member's sign-up (7104) marks my
     /// corps signed (corpsCheck 1), the captain's appointment (7103) checked (2) with him as leader; the match's info
-    /// (7102) then goes to the members, as the team's players (7106) do when the captain sets them (7110).
+    /// (7102) then goes to the members, as the team's players (7106) do when the captain sets them (7110) or a member
+    /// answers the match's invite (7108). The start (7105) makes two corps' teams of the match a match ("matchModes").
     /// </summary>
     public class LeagueHandlers : IHandlers
     {
+        /// <summary>A corps' team waiting for a rival in a match: its players' game sessions.</summary>
+        private class Waiting
+        {
+            public int CorpsID;
+            public int MatchID;
+            public List<Session> Team;
+        }
+
+        private readonly List<Waiting> m_waiting = new List<Waiting>();
+
         public void Register(Server server)
         {
             server.Handlers.On(ServerKind.Game, 7101, _OnConfig);
             server.Handlers.On(ServerKind.Game, 7102, (s, b) => s.Send(7102, _MatchInfo(s, OwnState.Int(b, "matchID"))));
             server.Handlers.On(ServerKind.Game, 7103, (s, b) => _OnSignUp(s, b, 2));
             server.Handlers.On(ServerKind.Game, 7104, (s, b) => _OnSignUp(s, b, 1));
+            server.Handlers.On(ServerKind.Game, 7105, _OnStartMatch);
             server.Handlers.On(ServerKind.Game, 7106, (s, b) => s.Send(7106, _Players(s, OwnState.Int(b, "matchID"), 1)));
             server.Handlers.On(ServerKind.Game, 7107, _OnPublishedCorps);
+            server.Handlers.On(ServerKind.Game, 7108, (s, b) => { if (s.Account != null) _SetPlayer(s, OwnState.Int(b, "matchID"), s.Account.CharId, OwnState.Bool(b, "agree")); });
             server.Handlers.On(ServerKind.Game, 7109, _OnPublishCorps);
-            server.Handlers.On(ServerKind.Game, 7110, _OnSetMatchPlayer);
+            server.Handlers.On(ServerKind.Game, 7110, (s, b) => _SetPlayer(s, OwnState.Int(b, "matchID"), OwnState.Int(b, "charID"), OwnState.Bool(b, "add")));
             server.Handlers.On(ServerKind.Game, 7111, _OnRankList);
             server.Handlers.On(ServerKind.Game, 7112, _OnCorpsRank);
+            server.Handlers.OnClosed(s => m_waiting.RemoveAll(w => w.Team.Contains(s)));
             server.Handlers.OnGameLogin(s => s.Send(7113, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "leagueTickets"), "list"))));
         }
 
@@ -98,19 +112,17 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {matchID, add, charID, serverID}: the player joins (or leaves) my corps' team for the match; the members
-        /// are told the team (7106, type 1 add, 2 remove).
+        /// The player joins (or leaves) my corps' team for the match (7110 {matchID, add, charID, serverID}; 7108
+        /// {matchID, agree}: my answer to the match's invite, agreed to join, else to leave); the members are told the
+        /// team (7106, type 1 add, 2 remove).
         /// </summary>
-        private static void _OnSetMatchPlayer(Session session, JsonData body)
+        private static void _SetPlayer(Session session, int matchID, int charID, bool add)
         {
-            int matchID = OwnState.Int(body, "matchID");
             JsonData entry = _Entry(session, matchID, true);
             if (entry == null)
             {
                 return;
             }
-            int charID = OwnState.Int(body, "charID");
-            bool add = OwnState.Bool(body, "add");
             List<int> players = OwnState.Ints(entry, "players");
             players.Remove(charID);
             if (add)
@@ -119,6 +131,49 @@ namespace GameServer
             }
             entry["players"] = OwnState.IntArray(players);
             foreach (Session member in _MemberSessions(session)) member.Send(7106, _Players(member, matchID, add ? 1 : 2));
+        }
+
+        /// <summary>
+        /// {matchID}: my corps' team for the match (its players on line, me alone when it has none) waits for another
+        /// corps' team of the same match; the two are a match (seed league "matchModes"), each team on its own side and
+        /// as many players a side as the smaller team has, led to the combat server as a queue's match is
+        /// (MatchHandlers.Start). Nothing is answered.
+        /// </summary>
+        private void _OnStartMatch(Session session, JsonData body)
+        {
+            int matchID = OwnState.Int(body, "matchID");
+            JsonData entry = _Entry(session, matchID, false);
+            if (entry == null)
+            {
+                return;
+            }
+            List<Session> team = new List<Session>();
+            foreach (int charID in OwnState.Ints(entry, "players"))
+            {
+                Session player = OwnState.SessionsOf(session.Server, charID).Find(s => s.Values.ContainsKey("combatLoginSign"));
+                if (player != null) team.Add(player);
+            }
+            if (team.Count == 0)
+            {
+                team.Add(session);
+            }
+            int corpsID = OwnState.Int(entry, "corpsID");
+            m_waiting.RemoveAll(w => w.CorpsID == corpsID && w.MatchID == matchID);
+            Waiting other = m_waiting.Find(w => w.MatchID == matchID);
+            if (other == null)
+            {
+                m_waiting.Add(new Waiting { CorpsID = corpsID, MatchID = matchID, Team = team });
+                return;
+            }
+            m_waiting.Remove(other);
+            List<Session> rival = other.Team;
+            List<Session> players = new List<Session>();
+            for (int i = 0; i < Math.Min(team.Count, rival.Count); ++i)
+            {
+                players.Add(rival[i]);
+                players.Add(team[i]);
+            }
+            MatchHandlers.Start(session.Server, players, _League(session)["matchModes"].ToJson());
         }
 
         /// <summary>

@@ -6,7 +6,8 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Match request (1801 → 1805 at once, 1802 when the match is found), cancel (1803 → 1804), the 2v2 group exit
+    /// Match request (1801 → 1805 at once, 1802 when the match is found: Start, also for a room's or a league's
+    /// match), cancel (1803 → 1804), the 2v2 group exit
     /// (1806 → 1807); on the combat server: time (2001 → 2002), heartbeat (2003 → 2004), login (2011, then the prepare
     /// list 2101), ready (2102 → 2102 to the match, 2103 once all are ready, when the battle begins:
     /// CombatBattleHandlers.Begin). Seed section "match": {waitTime (s, the estimate told), foundAfterMs (when the
@@ -64,11 +65,23 @@ namespace GameServer
             {
                 return;
             }
+            List<Session> players = m_queue.FindAll(s => (string)s.Values["matchModes"] == (string)first.Values["matchModes"]);
+            m_queue.RemoveAll(players.Contains);
+            Start(first.Server, players, (string)first.Values["matchModes"]);
+        }
+
+        /// <summary>
+        /// A match of these players (in their order, alternating teams) with these modes ({mapMode, teamMode,
+        /// playerMode}) was made: a queue's, a custom room's start or a league match's. Each gets the combat server's
+        /// address and his combat sign (1802); the hero selection and the ban-pick its map mode needs begin.
+        /// </summary>
+        public static void Start(Server server, List<Session> players, string modes)
+        {
             Match match = new Match();
-            match.Players.AddRange(m_queue.FindAll(s => (string)s.Values["matchModes"] == (string)first.Values["matchModes"]));
+            match.Players.AddRange(players);
             foreach (Session player in match.Players)
             {
-                m_queue.Remove(player);
+                player.Values["matchModes"] = modes;
                 player.Values["match"] = match;
                 JsonData rsp = World.NewObject();
                 rsp["ip"] = player.Server.Host;
@@ -76,8 +89,9 @@ namespace GameServer
                 rsp["sign"] = (int)player.Values["combatLoginSign"];
                 player.Send(1802, rsp);
             }
-            HeroSelectHandlers.Begin(first.Server, match.Players);
-            WatchHandlers.Track(first.Server, match);
+            HeroSelectHandlers.Begin(server, match.Players);
+            BanPickHandlers.Begin(server, match.Players);
+            WatchHandlers.Track(server, match);
         }
 
         /// <summary>

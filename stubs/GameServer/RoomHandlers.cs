@@ -6,12 +6,13 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Custom rooms (6701-6712 but 6703, unused, and 6711, the start of the battle). Seed section "rooms" (shared:
-    /// nextID, list {roomID, name, password, mode (players a team), hostID, players {teamID, seat, charID, ready}}). A
+    /// Custom rooms (6701-6712 but 6703, unused). Seed section "rooms" (shared: nextID, matchModes (room mode → {mapMode,
+    /// playerMode}), list {roomID, name, password, mode (players a team), hostID, players {teamID, seat, charID, ready}}). A
     /// room is made with its maker at the first seat; a join takes the first free seat of the emptier team (a locked
     /// room asks for its password); a move, a kick or a leave is told to the room (6712), a join or a ready mark as the
     /// whole room (6705); the last to leave closes it, a leaving host hands it on. An invite goes to the friend as the
-    /// invite notice (6002) whose acceptance joins the room. The friends shown are the player's ("friends" list). The
+    /// invite notice (6002) whose acceptance joins the room. The start (6711) makes the room's players a match, led to
+    /// the combat server as a queue's match is (MatchHandlers.Start). The friends shown are the player's ("friends" list). The
     /// older room screen (6801-6804) sees the same rooms as slots (position = team × mode + seat): the host closes or
     /// opens a free one (closed: positions, no one is seated there), kicks (6803) and invites (6804) as above; its
     /// changes are told to the room as slots (6801).
@@ -25,6 +26,7 @@ namespace GameServer
         private const int MSG_INVITE_NOTIFY = 6002;
         private const int MSG_ROOM_SLOTS = 6801;
         private const int POSITION_DISABLE = 1;
+        private const int TEAM_MODE_ROOM = 2;
 
         public void Register(Server server)
         {
@@ -36,6 +38,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 6708, (s, b) => _Leave(s, _Room(s, b), OwnState.Int(b, "charID")));
             server.Handlers.On(ServerKind.Game, 6709, _OnQuit);
             server.Handlers.On(ServerKind.Game, 6710, _OnReady);
+            server.Handlers.On(ServerKind.Game, 6711, _OnStartGame);
             server.Handlers.On(ServerKind.Game, 6802, _OnPositionState);
             server.Handlers.On(ServerKind.Game, 6803, _OnKickout);
             server.Handlers.On(ServerKind.Game, 6804, _OnInvite);
@@ -328,6 +331,31 @@ namespace GameServer
             }
             OwnState.Find(room["players"], "charID", session.Account.CharId)["ready"] = OwnState.Bool(body, "ready");
             _Tell(session.Server, room, MSG_ROOM_INFO, member => _Info(member, room, 0));
+        }
+
+        /// <summary>
+        /// {roomID}: the room's players (by seat, alternating teams, as the battle seats them) are a match of the
+        /// room's mode (its map and player modes from "matchModes", team mode ROOM); nothing is answered.
+        /// </summary>
+        private static void _OnStartGame(Session session, JsonData body)
+        {
+            JsonData room = _Room(session, body);
+            if (room == null)
+            {
+                return;
+            }
+            List<JsonData> seats = new List<JsonData>();
+            foreach (JsonData seat in room["players"]) seats.Add(seat);
+            seats.Sort((a, b) => (OwnState.Int(a, "seat") * TEAM_COUNT + OwnState.Int(a, "teamID")).CompareTo(OwnState.Int(b, "seat") * TEAM_COUNT + OwnState.Int(b, "teamID")));
+            List<Session> players = new List<Session>();
+            foreach (JsonData seat in seats)
+            {
+                Session player = OwnState.SessionsOf(session.Server, OwnState.Int(seat, "charID")).Find(s => s.Values.ContainsKey("combatLoginSign"));
+                if (player != null) players.Add(player);
+            }
+            JsonData modes = World.Copy(session.Server.World.Section("rooms")["matchModes"][OwnState.Int(room, "mode").ToString()]);
+            modes["teamMode"] = TEAM_MODE_ROOM;
+            MatchHandlers.Start(session.Server, players, modes.ToJson());
         }
 
         /// <summary>

@@ -1,0 +1,198 @@
+// Stand-in for the game's servers, which are not in the repo: the game server's ban-pick before a battle.
+using System.Collections.Generic;
+using LitJson;
+
+namespace GameServer
+{
+    /// <summary>
+    /// Ban-pick of a match whose map mode has one (Begin): every player gets the seats (8201 {myTeam, players[]:
+    /// {charID, seat, team, heroID, confirm, ownHeroes[]}, finalCountdown}); the teams then ban in turn, one banner at a
+    /// time (8204 {charID, limit}), then all pick at once (8205 {players[]: those who have not locked a pick, limit};
+    /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
+    /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
+    /// {heroes[]}). A turn whose limit passes goes on without the lock. The refresh (8208) sends the whole state again.
+    /// Seed section "banPick": {mapModes[], bansPerTeam, banSeconds, selectSeconds, finalCountdown}.
+    /// </summary>
+    public class BanPickHandlers : IHandlers
+    {
+        private const int MSG_BANPICK_INFO = 8201;
+        private const int MSG_BAN_OPERATOR = 8204;
+        private const int MSG_SEL_OPERATORS = 8205;
+        private const int MSG_ALL_BAN_LIST = 8206;
+        private const int MSG_SEAT_STATE = 8207;
+
+        /// <summary>One match's ban-pick: its seats, the banners' order, the banned heroes and the turn.</summary>
+        private class BanPick
+        {
+            public List<Session> Players;
+            public readonly Dictionary<Session, JsonData> Seats = new Dictionary<Session, JsonData>();
+            public readonly List<Session> Banners = new List<Session>();
+            public readonly List<int> Banned = new List<int>();
+            public JsonData Seed;
+            /// <summary>The banner's index in Banners while the bans go on; Banners.Count once the picks began.</summary>
+            public int Turn;
+            public int BanHero;
+        }
+
+        public void Register(Server server)
+        {
+            server.Handlers.On(ServerKind.Game, 8202, (s, b) => _OnChoice(s, b, false));
+            server.Handlers.On(ServerKind.Game, 8203, (s, b) => _OnChoice(s, b, true));
+            server.Handlers.On(ServerKind.Game, 8208, _OnRefresh);
+        }
+
+        /// <summary>
+        /// The match was found: when its map mode has a ban-pick, its players take the seats in their order,
+        /// alternating teams (as the battle seats them), are told them and the first banner.
+        /// </summary>
+        public static void Begin(Server server, List<Session> players)
+        {
+            foreach (Session player in players) player.Values.Remove("banPick");
+            JsonData seed = server.World.Section("banPick");
+            JsonData modes = JsonMapper.ToObject((string)players[0].Values["matchModes"]);
+            if (seed == null || !HallPlayers.Has(seed["mapModes"], (int)modes["mapMode"]))
+            {
+                return;
+            }
+            BanPick pick = new BanPick();
+            pick.Players = players;
+            pick.Seed = seed;
+            for (int i = 0; i < players.Count; ++i)
+            {
+                JsonData own = World.NewArray();
+                foreach (JsonData owned in OwnState.List(players[i].Account.Player, "owned"))
+                {
+                    if (OwnState.Int(owned, "type") == 1) own.Add(OwnState.Int(owned, "id"));
+                }
+                pick.Seats[players[i]] = OwnState.Obj("charID", players[i].Account.CharId, "seat", i / 2, "team", i % 2, "heroID", 0,
+                    "confirm", false, "ownHeroes", own);
+                players[i].Values["banPick"] = pick;
+            }
+            // The teams ban in turn, each seat after seat, bansPerTeam times a team.
+            for (int ban = 0; ban < 2 * (int)seed["bansPerTeam"]; ++ban)
+            {
+                List<Session> team = players.FindAll(p => (int)pick.Seats[p]["team"] == ban % 2);
+                if (team.Count > 0) pick.Banners.Add(team[(ban / 2) % team.Count]);
+            }
+            foreach (Session player in players) player.Send(MSG_BANPICK_INFO, _Info(pick, player));
+            _NextTurn(server, pick, 0);
+        }
+
+        private static JsonData _Info(BanPick pick, Session player)
+        {
+            JsonData seats = World.NewArray();
+            foreach (Session one in pick.Players) seats.Add(pick.Seats[one]);
+            return OwnState.Obj("myTeam", (int)pick.Seats[player]["team"], "players", seats, "finalCountdown", (int)pick.Seed["finalCountdown"]);
+        }
+
+        /// <summary>
+        /// The turn goes to that banner (the picks once the banners are done); a turn that is still the same when its
+        /// limit passes goes on.
+        /// </summary>
+        private static void _NextTurn(Server server, BanPick pick, int turn)
+        {
+            pick.Turn = turn;
+            pick.BanHero = 0;
+            _TellTurn(pick, pick.Players);
+            int limit = (int)pick.Seed[turn < pick.Banners.Count ? "banSeconds" : "selectSeconds"];
+            server.After(limit * 1000, () =>
+            {
+                if (pick.Turn == turn && turn < pick.Banners.Count) _NextTurn(server, pick, turn + 1);
+                else if (pick.Turn == turn) _EndPicks(pick);
+            });
+        }
+
+        private static void _TellTurn(BanPick pick, List<Session> to)
+        {
+            JsonData notice;
+            if (pick.Turn < pick.Banners.Count)
+            {
+                notice = OwnState.Obj("charID", pick.Banners[pick.Turn].Account.CharId, "limit", (int)pick.Seed["banSeconds"]);
+                foreach (Session player in to) player.Send(MSG_BAN_OPERATOR, notice);
+                return;
+            }
+            JsonData pickers = World.NewArray();
+            foreach (Session one in pick.Players)
+            {
+                if (!(bool)pick.Seats[one]["confirm"]) pickers.Add(one.Account.CharId);
+            }
+            notice = OwnState.Obj("players", pickers, "limit", pickers.Count == 0 ? 0 : (int)pick.Seed["selectSeconds"]);
+            foreach (Session player in to) player.Send(MSG_SEL_OPERATORS, notice);
+        }
+
+        /// <summary>
+        /// The picks' limit passed: those who have not locked one are done as they are.
+        /// </summary>
+        private static void _EndPicks(BanPick pick)
+        {
+            foreach (Session one in pick.Players) pick.Seats[one]["confirm"] = true;
+            pick.Turn = pick.Banners.Count + 1;
+            _TellTurn(pick, pick.Players);
+        }
+
+        /// <summary>
+        /// {ban, heroID}: the choice (or, locked, the decision) of the banner whose turn it is, or of a player who has
+        /// not locked his pick while the picks go on; the match is told the seat's state.
+        /// </summary>
+        private static void _OnChoice(Session session, JsonData body, bool confirm)
+        {
+            BanPick pick = session.Values.ContainsKey("banPick") ? (BanPick)session.Values["banPick"] : null;
+            bool ban = OwnState.Bool(body, "ban");
+            int heroID = OwnState.Int(body, "heroID");
+            bool banning = pick != null && pick.Turn < pick.Banners.Count;
+            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"]))
+            {
+                return;
+            }
+            if (ban)
+            {
+                pick.BanHero = heroID;
+            }
+            else
+            {
+                pick.Seats[session]["heroID"] = heroID;
+                pick.Seats[session]["confirm"] = confirm;
+                if (confirm) session.Values["heroId"] = heroID;
+            }
+            JsonData notice = OwnState.Obj("ban", ban, "charID", session.Account.CharId, "heroID", heroID, "confirm", confirm);
+            foreach (Session player in pick.Players) player.Send(MSG_SEAT_STATE, notice);
+            if (!confirm)
+            {
+                return;
+            }
+            if (ban)
+            {
+                pick.Banned.Add(heroID);
+                JsonData banned = OwnState.Obj("heroes", OwnState.IntArray(pick.Banned));
+                foreach (Session player in pick.Players) player.Send(MSG_ALL_BAN_LIST, banned);
+                _NextTurn(session.Server, pick, pick.Turn + 1);
+                return;
+            }
+            _TellTurn(pick, pick.Players);
+            if (pick.Players.TrueForAll(p => (bool)pick.Seats[p]["confirm"]))
+            {
+                pick.Turn = pick.Banners.Count + 1;
+            }
+        }
+
+        /// <summary>
+        /// {}: the seats (8201), the banned heroes (8206), the turn (8204 or 8205) and the banner's choice not yet
+        /// locked (8207).
+        /// </summary>
+        private static void _OnRefresh(Session session, JsonData body)
+        {
+            BanPick pick = session.Values.ContainsKey("banPick") ? (BanPick)session.Values["banPick"] : null;
+            if (pick == null)
+            {
+                return;
+            }
+            session.Send(MSG_BANPICK_INFO, _Info(pick, session));
+            session.Send(MSG_ALL_BAN_LIST, OwnState.Obj("heroes", OwnState.IntArray(pick.Banned)));
+            _TellTurn(pick, new List<Session> { session });
+            if (pick.Turn < pick.Banners.Count && pick.BanHero != 0)
+            {
+                session.Send(MSG_SEAT_STATE, OwnState.Obj("ban", true, "charID", pick.Banners[pick.Turn].Account.CharId, "heroID", pick.BanHero, "confirm", false));
+            }
+        }
+    }
+}

@@ -152,6 +152,23 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.True(RunUntil(() => friends.GetFriendData(found.CharID) == null));
     }
 
+    // B12: a player added from the recruit list (7804) is a friend at once, and the friend list asked for afterwards
+    // holds him.
+    [Fact]
+    public void RecruitAddedShowsInTheFriendList()
+    {
+        Friends.FriendSystem friends = Friends.FriendSystem.Instance;
+        TSingleton<selneRo.GameLogic.Employer.EmployerFriendMgr>.GetInstance().ReqAddFriend(200004, 1);
+        Assert.True(RunUntil(() => friends.GetFriendData(200004) != null));
+        friends.FriendList.Clear();
+        friends.RequestNewFriendDataList();
+        Assert.True(RunUntil(() => friends.GetFriendData(200004) != null));
+        Assert.Equal("Heron", friends.GetFriendData(200004).FriendName);
+
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Func_Req_Delete_Friend, new Friends.FriendSystem.PlayerID(200004, 1));
+        Assert.True(RunUntil(() => friends.GetFriendData(200004) == null));
+    }
+
     // B14: the uploaded icon gives the icon id creation needs; the corps made is mine, led by me, and its member
     // list holds me; another corps' name is refused.
     [Fact]

@@ -9,9 +9,9 @@ namespace GameServer
 {
     /// <summary>
     /// The items owned (1110, pushed after the game login), store buys (1101 → 1102, then 1111 for the item gained and
-    /// 1006 for the currency spent), the store's featured hero (6501, after the game login). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
-    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}]), "currencies"
-    /// ({"priceType": the player's field}) and "specialHero" (the featured hero's id).
+    /// 1006 for the currency spent). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
+    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}]) and "currencies"
+    /// ({"priceType": the player's field}).
     /// </summary>
     public class StoreHandlers : IHandlers
     {
@@ -27,7 +27,6 @@ namespace GameServer
             }
             server.Handlers.On(ServerKind.Game, 1101, _OnBuy);
             server.Handlers.OnGameLogin(_SendOwnList);
-            server.Handlers.OnGameLogin(s => { if (s.Server.World.Section("specialHero") != null) s.Send(6501, OwnState.Obj("heroID", s.Server.World.Section("specialHero"))); });
         }
 
         private static void _SendOwnList(Session session)

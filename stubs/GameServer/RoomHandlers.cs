@@ -7,15 +7,15 @@ namespace GameServer
 {
     /// <summary>
     /// Custom rooms (6701-6712 but 6703, unused). Seed section "rooms" (shared: nextID, matchModes (room mode → {mapMode,
-    /// playerMode}), list {roomID, name, password, mode (players a team), hostID, players {teamID, seat, charID, ready}}). A
-    /// room is made with its maker at the first seat; a join takes the first free seat of the emptier team (a locked
-    /// room asks for its password); a move, a kick or a leave is told to the room (6712), a join or a ready mark as the
-    /// whole room (6705); the last to leave closes it, a leaving host hands it on. An invite goes to the friend as the
-    /// invite notice (6002) whose acceptance joins the room. The start (6711) makes the room's players a match, led to
-    /// the combat server as a queue's match is (MatchHandlers.Start). The friends shown are the player's ("friends" list). The
-    /// older room screen (6801-6804) sees the same rooms as slots (position = team × mode + seat): the host closes or
-    /// opens a free one (closed: positions, no one is seated there), kicks (6803) and invites (6804) as above; its
-    /// changes are told to the room as slots (6801).
+    /// playerMode}), list {roomID, name, password, mode (players a team), hostID, players {teamID, seat, charID, ready}}).
+    /// A room is made with its maker at the first seat; a join takes the first free seat of the emptier team (a locked room
+    /// asks for its password); a move, a kick or a leave is told to the room (6712), a join or a ready mark as the whole
+    /// room (6705); the last to leave closes it, a leaving host hands it on. An invite goes to the friend as the invite
+    /// notice (6002) whose acceptance joins the room. The start (6711) makes the room's players a match, led to the combat
+    /// server as a queue's match is (MatchHandlers.Start). The friends shown are the player's ("friends" list). The older
+    /// room screen (6801-6804) sees the same rooms as slots (position = team × mode + seat): the host closes or opens a
+    /// free one (closed: positions, no one is seated there), kicks (6803) and invites (6804) as above; its changes are told
+    /// to the room as slots (6801).
     /// </summary>
     public class RoomHandlers : IHandlers
     {

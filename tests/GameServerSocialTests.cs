@@ -332,6 +332,14 @@ public class GameServerSocialTests : IDisposable
         Assert.True(model.GetBanOpMgr().GetBannedInfo().IsBannedHero(102));
         Assert.False(model.GetSelectInfo().GetSelfInfo().IsConfirmed);
 
+        // A client that lost the state (as after a reconnect) gets it all again on its refresh.
+        TSingleton<BanSelHeroModel>.Destory();
+        model = TSingleton<BanSelHeroModel>.GetInstance();
+        banPick.RequestRefresh();
+        Assert.True(Pump(() => model.GetStateMgr().CurrentGlobalState == BanGlobalState.InSelect));
+        Assert.Equal(new[] { 102 }, model.AllBanList.Value.ToArray());
+        Assert.Equal(BanSelfState.OP, model.GetStateMgr().CurrentSelfState);
+
         // The picks: mine locked ends the ban-pick.
         banPick.HeroSelection.SelectHero(101);
         banPick.HeroSelection.RequestConfirmSelection();

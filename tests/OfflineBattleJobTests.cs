@@ -152,6 +152,11 @@ public class OfflineBattleJobTests : IDisposable
         // Near the hero the fog shows the robot (C9).
         Engine.Run(40);
         Assert.True(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
+        // C7: a hit floats its damage over the robot.
+        robotLife = robot.Life;
+        Assert.True(Engine.RunUntil(() => robot.Life < robotLife, 30));
+        DamageHUDText text = robot.gameObject.GetComponentInChildren<DamageHUDText>(true);
+        Assert.True(text.gameObject.activeInHierarchy && text.isVisible);
 
         // A skill goes off and its cooldown starts.
         HeroSkillModel skill = hero.GetSkillModelByIndex(0);
@@ -160,6 +165,18 @@ public class OfflineBattleJobTests : IDisposable
         param.listTarget.Add(robot);
         Assert.True(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, skill.ID, param));
         Assert.True(skill.cdTime > 0f);
+
+        // C10: the hero's death shows its notice and the revive countdown, until it revives.
+        Transform view = GameObject.Find("BattleView").transform;
+        GameObject notice = view.Find("BattleNoticePanel/Root").gameObject;
+        ReliveCDTimeDisplay relive = view.Find("StaticRoot/Relive").GetComponent<ReliveCDTimeDisplay>();
+        Assert.False(relive.gameObject.activeSelf);
+        hero.OnDamage(robot, 99999, default(EDamageSourceType));
+        Assert.True(Engine.RunUntil(() => notice.activeSelf, 5));
+        Assert.True(relive.gameObject.activeSelf);
+        Assert.Equal(hero.ReliveCD.Value.ToString(), relive.Label_CDTime.text);
+        Assert.True(Engine.RunUntil(() => hero.Alive.Value, 100));
+        Assert.False(relive.gameObject.activeSelf);
 
         // The enemy base, all but destroyed, falls to the hero: the battle ends, won, and the end panel opens.
         DynamicCharactor enemyBase = Units(2, CharactorDataDefine.EACTORROLETYPE.EROLE_BASE)[0];
@@ -188,6 +205,7 @@ public class OfflineBattleJobTests : IDisposable
         Assert.True(level.ChangeCurrentLevel(1, controller));
         controller.AddComponent<GameStrategyPVE>();
         Engine.Frame();
+        TSingleton<CombatDataRemoteManager>.GetInstance().CombatUILoadComplete = true;
         level.m_AllLoaded.Value = true;
         Assert.True(Engine.RunUntil(() => level.m_BattleStarted.Value, 5));
         int ends = 0;

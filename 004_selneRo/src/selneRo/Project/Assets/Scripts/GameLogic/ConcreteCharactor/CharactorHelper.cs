@@ -103,7 +103,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 respawnPos = point.transform.position;
             GameObject go = string.IsNullOrEmpty(data.Model) ? null : TSingleton<GameObjectCacheMgr>.GetInstance().GetObject(data.Model, pos, true) as GameObject;
             if (go == null)
+            {
+                // No model art: a blank model with the head dummy its HP bar follows.
                 go = new GameObject(data.Name);
+                new GameObject("Dummy_Head_0").transform.parent = go.transform;
+            }
             go.transform.position = pos;
             DynamicCharactor actor = new DynamicCharactor(data, go, instanceID, teamID, ownerID);
             actor.m_RespawnPos = respawnPos;

@@ -146,6 +146,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
         private IEnumerator _Run()
         {
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            // The level is loaded a frame after the battle's own interface is (BattleViewManager.InitComponent).
+            while (!TSingleton<CombatDataRemoteManager>.GetInstance().CombatUILoadComplete)
+                yield return null;
             yield return null;
             level.m_BattleInitRate.Value = 100;
             while (!level.m_AllLoaded.Value)

@@ -26,6 +26,7 @@ public class OfflineBattleJobTests : IDisposable
 
     public OfflineBattleJobTests()
     {
+        TestScene.EndBattle();
         Engine.Reset();
         Engine.DeltaTime = 0.1f;
         TestScene.CodeUpdateManager();

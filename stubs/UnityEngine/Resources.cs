@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Resources, loading from the folder dataPath/Resources. The file whose
 // name without extension matches the path gives a TextAsset for data files, a Texture2D for images, an AudioClip for
-// sounds, a GameObject for a .prefab (plain text: Prefab.Read); no file gives null (as does a type that does not fit).
+// sounds, a GameObject for a .prefab (plain text: Prefab.Read), a ScriptableObject for a .asset (plain text: its class on
+// the first line, then its serialized fields as JSON); no file gives null (as does a type that does not fit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -80,9 +81,22 @@ namespace UnityEngine
             else if (Array.IndexOf(s_AudioExt, ext) >= 0) o = AudioClip.FromFile(bytes, ext);
             else if (ext == ".prefab")
                 o = Prefab.Read(name, System.Text.Encoding.UTF8.GetString(bytes), Path.GetFullPath(Path.GetDirectoryName(file)) != Path.GetFullPath(Path.Combine(Root, "Scenes")));
+            else if (ext == ".asset") o = ReadAsset(System.Text.Encoding.UTF8.GetString(bytes));
             else o = new TextAsset(bytes);
+            if (o == null) return null;
             o.name = name;
             return o;
+        }
+
+        static readonly System.Text.Json.JsonSerializerOptions s_AssetJson = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+
+        /// <summary>A .asset's ScriptableObject: the class named on the first line, its fields from the JSON below it.</summary>
+        static Object ReadAsset(string text)
+        {
+            int nl = text.IndexOf('\n');
+            Type t = Engine.FindTypeByName((nl < 0 ? text : text.Substring(0, nl)).Trim().TrimStart('\uFEFF'), typeof(ScriptableObject));
+            if (t == null) return null;
+            return nl < 0 ? ScriptableObject.CreateInstance(t) : (Object)System.Text.Json.JsonSerializer.Deserialize(text.Substring(nl + 1), t, s_AssetJson);
         }
 
         public static Object[] LoadAll(string path) { return LoadAll(path, typeof(Object)); }

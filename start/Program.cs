@@ -44,11 +44,9 @@ public static class Program
         GameObject.Find("UI Root (2D)/Camera").AddComponent<Camera>();
         uiRoot.AddComponent<NGUISize>();
         uiRoot.AddComponent<UIRoot>();
-        // The object tagged SoundController whose AudioSources AudioController plays on (two looping, two for effects),
-        // kept across scene loads under the DontDestoryedOnLoad object.
-        var sound = new GameObject("SoundController") { tag = "SoundController" };
-        sound.transform.parent = GameObject.Find("XDataDontDestoryedOnLoad").transform;
-        for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
+        SoundController(GameObject.Find("XDataDontDestoryedOnLoad").transform);
+        // Scene 0's StartModePanel is not made: on Android (the stand-in's platform) with no offline profile its Awake
+        // loads GameHallScene at once, before CodeUpdateManager has loaded the logic and the launcher has unpacked.
         // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
         // they do on a device.
         var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -62,5 +60,15 @@ public static class Program
         // The servers close with the run, so that a later run (or test) in this process can listen on their ports.
         stand.Stop();
         return 0;
+    }
+
+    /// <summary>The object tagged SoundController whose AudioSources AudioController plays on (two looping, two for
+    /// effects), under keeper (scene 0 keeps it across scene loads under the DontDestoryedOnLoad object).</summary>
+    public static GameObject SoundController(Transform keeper)
+    {
+        var sound = new GameObject("SoundController") { tag = "SoundController" };
+        sound.transform.parent = keeper;
+        for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
+        return sound;
     }
 }

@@ -102,26 +102,19 @@ public class Battle4Tests : IDisposable
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
         Unit(21, 1);
         Unit(22, 2);
-        Unit(23, 1, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER);
+        Unit(23, 2, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 21);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 22);
 
-        GameObject go = new GameObject("HeroScoreDisplay");
-        go.SetActive(false);
-        XDataHeroScoreDisplay data = go.AddComponent<XDataHeroScoreDisplay>();
-        data.playerTag = XDataPlayerTag.Player2;
-        data.lbKillHeroNum = new GameObject("k").AddComponent<UILabel>();
-        data.lbKillSoldierNum = new GameObject("s").AddComponent<UILabel>();
-        data.lbDeadTimes = new GameObject("d").AddComponent<UILabel>();
-        data.lbAssistsTimes = new GameObject("a").AddComponent<UILabel>();
-        go.AddComponent<HeroScoreDisplay>();
-        go.SetActive(true);
+        // The first player slot's board (hero 21's).
+        TestScene.CodeUpdateManager();
+        XDataHeroScoreDisplay data = TestScene.View("UIPrefab/HeroScoreDisplay").GetComponent<XDataHeroScoreDisplay>();
         Engine.Frame();
 
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
-            JsonMapper.ToObject("{\"actor\":21,\"attacker\":22,\"team\":2,\"relive\":5}"));
+            JsonMapper.ToObject("{\"actor\":22,\"attacker\":21,\"team\":1,\"relive\":5}"));
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead,
-            JsonMapper.ToObject("{\"actor\":23,\"attacker\":22,\"team\":2}"));
+            JsonMapper.ToObject("{\"actor\":23,\"attacker\":21,\"team\":1}"));
 
         Assert.Equal("1", data.lbKillHeroNum.text);
         Assert.Equal("1", data.lbKillSoldierNum.text);

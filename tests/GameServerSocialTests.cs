@@ -128,17 +128,7 @@ public class GameServerSocialTests : IDisposable
     [Fact]
     public void CorpsChatLineComesBackAsTheChatNotice()
     {
-        GameObject root = new GameObject("CorpsChatPanel");
-        root.SetActive(false);
-        XDataCorpsChatPanel data = root.AddComponent<XDataCorpsChatPanel>();
-        data.objSendBtn = new GameObject("Send");
-        data.objSendBtn.transform.parent = root.transform;
-        GameObject input = new GameObject("Input");
-        input.transform.parent = root.transform;
-        data.msgInput = input.AddComponent<UIInput>();
-        data.msgInput.label = input.AddComponent<UILabel>();
-        root.AddComponent<CorpsChatPanel>();
-        root.SetActive(true);
+        XDataCorpsChatPanel data = TestScene.View("UIPrefab/CorpsChatPanel").GetComponent<XDataCorpsChatPanel>();
 
         data.msgInput.value = "gather at mid";
         UIEventListener.Get(data.objSendBtn).onClick(data.objSendBtn);
@@ -154,13 +144,7 @@ public class GameServerSocialTests : IDisposable
     public void GmCommandIsAnsweredAndItsGoldShowsInThePlayerData()
     {
         int gold = TSingleton<UserData>.GetInstance().charGold;
-        GameObject page = new GameObject("GM_CMDPanel");
-        page.SetActive(false);
-        XDataGM_CMDPanel xData = page.AddComponent<XDataGM_CMDPanel>();
-        xData.input = new GameObject("Input").AddComponent<UIInput>();
-        xData.sendBtn = new GameObject("Send");
-        xData.table = new GameObject("Table").AddComponent<UITable>();
-        page.SetActive(true);
+        XDataGM_CMDPanel xData = TestScene.View("UIPrefab/GM/GMMainPanel").transform.Find("cmdPanel").GetComponent<XDataGM_CMDPanel>();
 
         xData.input.value = "$addgold 250";
         xData.sendBtn.SendMessage("OnClick");

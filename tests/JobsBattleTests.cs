@@ -43,14 +43,10 @@ public class JobsBattleTests : IDisposable
         Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
         Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
 
-        GameObject go = new GameObject("HeroBloodBar");
-        go.SetActive(false);
-        XDataHeroBloodBar data = go.AddComponent<XDataHeroBloodBar>();
-        data.bloodBar = new GameObject("blood").AddComponent<UISprite>();
-        data.heroLevel = new GameObject("level").AddComponent<UILabel>();
-        data.bloodText = new GameObject("text").AddComponent<UILabel>();
-        HeroBloodBar bar = go.AddComponent<HeroBloodBar>();
-        go.SetActive(true);
+        TestScene.CodeUpdateManager();
+        GameObject go = TestScene.View("UIPrefab/HeroBloodBar");
+        XDataHeroBloodBar data = go.GetComponent<XDataHeroBloodBar>();
+        HeroBloodBar bar = go.GetComponent<HeroBloodBar>();
 
         bar.BeginBindingHero(hero);
         Assert.Equal(0.8f, data.bloodBar.fillAmount, 3);
@@ -70,12 +66,10 @@ public class JobsBattleTests : IDisposable
         cameraRoot.tag = "CameraRoot";
         cameraRoot.AddComponent<BindController>();
         FreeMoveCameraController camera = new GameObject("FreeMoveCamera").AddComponent<FreeMoveCameraController>();
-        GameObject panel = new GameObject("CameraControllerPanel");
-        GameObject on = new GameObject("Button_On");
-        on.transform.parent = panel.transform;
-        GameObject off = new GameObject("Button_Off");
-        off.transform.parent = panel.transform;
-        panel.AddComponent<CameraControllerPanel>();
+        TestScene.CodeUpdateManager();
+        GameObject panel = TestScene.View("UIPrefab/CameraControllerPanel");
+        GameObject on = panel.transform.Find("Button_On").gameObject;
+        GameObject off = panel.transform.Find("Button_Off").gameObject;
         Engine.Frame();
         DefaultSettingDefine.SkillOpType = 0;
 

@@ -71,14 +71,8 @@ public class JobsHallTests : IDisposable
         TSingleton<GMManager>.Destory();
         List<string> sent = new List<string>();
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
-        // The console page as the scene holds it: its XData names the input, send button and list.
-        GameObject page = new GameObject("GM_CMDPanel");
-        page.SetActive(false);
-        XDataGM_CMDPanel xData = page.AddComponent<XDataGM_CMDPanel>();
-        xData.input = new GameObject("Input").AddComponent<UIInput>();
-        xData.sendBtn = new GameObject("Send");
-        xData.table = new GameObject("Table").AddComponent<UITable>();
-        page.SetActive(true);
+        // The console page as the GM panel holds it: its XData names the input, send button and list.
+        XDataGM_CMDPanel xData = TestScene.View("UIPrefab/GM/GMMainPanel").transform.Find("cmdPanel").GetComponent<XDataGM_CMDPanel>();
 
         xData.input.value = " additem 1 5 ";
         xData.sendBtn.SendMessage("OnClick");

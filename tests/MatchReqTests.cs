@@ -56,14 +56,7 @@ public class MatchReqTests : IDisposable
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance();
         // The mode page as the scene holds it.
-        GameObject page = new GameObject("ModePanel1");
-        page.SetActive(false);
-        foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
-            TestScene.Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
-        foreach (string b in new[] { "Center/Button_OprShow", "Center/Button_OprShow2", "Center/Button_Room", "TopRight/Button_Return" })
-            TestScene.Child(page.transform, b);
-        page.AddComponent<XDataModePanel1>();
-        page.SetActive(true);
+        GameObject page = TestScene.View("UIPrefab/ModePanel1");
 
         page.GetComponent<ModePanel1>().Show();
         Engine.Run(12);

@@ -112,22 +112,9 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<GameManager>.GetInstance().ReqUserData();
         Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charId != 0));
 
-        // The hall's match-wait button and mode page as the scene holds them; the 1v1 click.
-        GameObject button = new GameObject("MatchWaitButton");
-        button.SetActive(false);
-        TestScene.Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
-        TestScene.Child(button.transform, "Line/Time").gameObject.AddComponent<UILabel>();
-        TestScene.Child(button.transform, "Bg/Cancel_Button");
-        button.AddComponent<MatchWaitButton>();
-        button.SetActive(true);
-        GameObject page = new GameObject("ModePanel1");
-        page.SetActive(false);
-        foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
-            TestScene.Child(page.transform, "Center/Button_" + b + "/Background").gameObject.AddComponent<UITexture>();
-        foreach (string b in new[] { "Center/Button_OprShow", "Center/Button_OprShow2", "Center/Button_Room", "TopRight/Button_Return" })
-            TestScene.Child(page.transform, b);
-        page.AddComponent<XDataModePanel1>();
-        page.SetActive(true);
+        // The hall menu with its match-wait button, and the mode page; the 1v1 click.
+        TestScene.View("UIPrefab/MainInterface/MenuPanel");
+        GameObject page = TestScene.View("UIPrefab/ModePanel1");
         page.GetComponent<ModePanel1>().Show();
         Engine.Run(2);
         page.transform.Find("Center/Button_1v1").gameObject.SendMessage("OnClick");

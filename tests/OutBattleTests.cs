@@ -28,11 +28,6 @@ public class OutBattleTests : IDisposable
         FreeMoveCameraController.Instance = null;
     }
 
-    static UILabel Label(string name)
-    {
-        return new GameObject(name).AddComponent<UILabel>();
-    }
-
     // C15: the observer's score board names each side by its first player's corps, as the combat
     // server's battle start lists them, and counts the dragons each side kills.
     [Fact]
@@ -42,15 +37,8 @@ public class OutBattleTests : IDisposable
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\",\"corpsName\":\"North\"}]},"
             + "{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\",\"corpsName\":\"South\"}]}]}"));
 
-        GameObject go = new GameObject("PcObViewTeamScoreBoard");
-        go.SetActive(false);
-        XDataPcObViewTeamScoreBoard data = go.AddComponent<XDataPcObViewTeamScoreBoard>();
-        data.LabOurTeamName = Label("our");
-        data.LabEnemyTeamName = Label("enemy");
-        data.LabOurSmallDragonCount = Label("ourDragons");
-        data.LabEnemySmallDragonCount = Label("enemyDragons");
-        go.AddComponent<PcObViewTeamScoreBoard>();
-        go.SetActive(true);
+        TestScene.CodeUpdateManager();
+        XDataPcObViewTeamScoreBoard data = TestScene.View("UIPrefab/BattleView/Observer/PcObViewTeamScoreBoard").GetComponent<XDataPcObViewTeamScoreBoard>();
         Engine.Frame();
 
         Assert.Equal("North", data.LabOurTeamName.text);

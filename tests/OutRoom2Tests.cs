@@ -32,17 +32,8 @@ public class OutRoom2Tests : IDisposable
     [Fact]
     public void CorpsChat_SendsTheTypedLineToTheCorps()
     {
-        GameObject root = new GameObject("CorpsChatPanel");
-        root.SetActive(false);
-        XDataCorpsChatPanel data = root.AddComponent<XDataCorpsChatPanel>();
-        data.objSendBtn = new GameObject("Send");
-        data.objSendBtn.transform.parent = root.transform;
-        GameObject input = new GameObject("Input");
-        input.transform.parent = root.transform;
-        data.msgInput = input.AddComponent<UIInput>();
-        data.msgInput.label = input.AddComponent<UILabel>();
-        root.AddComponent<CorpsChatPanel>();
-        root.SetActive(true);
+        TestScene.CodeUpdateManager();
+        XDataCorpsChatPanel data = TestScene.View("UIPrefab/CorpsChatPanel").GetComponent<XDataCorpsChatPanel>();
 
         UIEventListener.Get(data.objSendBtn).onClick(data.objSendBtn);
         Assert.Empty(sent);

@@ -33,13 +33,6 @@ public class OutRoomTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    static GameObject Child(GameObject parent, string name)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        return go;
-    }
-
     static void Dispatch(int msg, string json)
     {
         HallRequest.Dispatch(msg, JsonMapper.ToObject(json));
@@ -53,14 +46,8 @@ public class OutRoomTests : IDisposable
         Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
             "{\"charID\":1,\"seat\":0,\"team\":1,\"ownHeroes\":[10,20]},{\"charID\":2,\"seat\":1,\"team\":1,\"ownHeroes\":[10,20]}," +
             "{\"charID\":3,\"seat\":0,\"team\":2}]}");
-        GameObject root = new GameObject("BanTips");
-        BanTipsDisplay tips = root.AddComponent<BanTipsDisplay>();
-        tips.objFriendBanTips = Child(root, "Friend");
-        tips.objEnemyBanTips = Child(root, "Enemy");
-        tips.objSelectTips = Child(root, "Select");
-        tips.objTopTime = Child(root, "Top");
-        tips.objConfirmBtn = Child(root, "Confirm");
-        tips.objConfirmBtn.SetActive(false);
+        TestScene.CodeUpdateManager();
+        BanTipsDisplay tips = TestScene.View("UIPrefab/BanTipsDisplay").GetComponent<BanTipsDisplay>();
 
         Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":1,\"limit\":15}");
         Assert.True(tips.objTopTime.activeSelf);

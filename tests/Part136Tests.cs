@@ -30,17 +30,12 @@ public class Part136Tests
         return doc.DocumentElement;
     }
 
-    /// <summary>A fresh AudioController over a "SoundController" object with four sources.</summary>
+    /// <summary>A fresh AudioController over scene 0's "SoundController" object, as the start makes it.</summary>
     static AudioSource[] NewAudio()
     {
         Engine.Reset();
         TSingleton<AudioController>.Destory();
-        var go = new GameObject("SoundController");
-        go.tag = "SoundController";
-        for (int i = 0; i < 4; i++)
-        {
-            go.AddComponent<AudioSource>();
-        }
+        GameObject go = Program.SoundController(null);
         TSingleton<AudioController>.GetInstance();
         return go.GetComponents<AudioSource>();
     }

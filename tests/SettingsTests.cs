@@ -38,19 +38,10 @@ public class SettingsTests : IDisposable
         try { Directory.Delete(m_persistent, true); } catch (IOException) { }
     }
 
-    // A toggle screen as a prefab builds it: the placeholder's fields set, then woken.
-    static XDataBooleanSetting MakeToggle(string key, SystemSettingType type)
+    // A setting item of the system settings page, the page opened as the program opens it.
+    static T Item<T>(string name) where T : Component
     {
-        GameObject go = new GameObject(key);
-        go.SetActive(false);
-        XDataBooleanSetting x = go.AddComponent<XDataBooleanSetting>();
-        x.key = key;
-        x.type = type;
-        x.button = new GameObject("btn");
-        x.green = new GameObject("green");
-        x.switchTag = new GameObject("tag").transform;
-        go.SetActive(true);
-        return x;
+        return TestScene.View("UIPrefab/SettingSystemPage").transform.Find(name).GetComponent<T>();
     }
 
     static void Click(GameObject button)
@@ -61,7 +52,7 @@ public class SettingsTests : IDisposable
     [Fact]
     public void ToggleScreenSavesOnCloseAndTheNextSessionReadsIt()
     {
-        XDataBooleanSetting x = MakeToggle(SettingDefine.AutoBuyEquip, SystemSettingType.Default);
+        XDataBooleanSetting x = Item<XDataBooleanSetting>(SettingDefine.AutoBuyEquip);
         Assert.NotNull(x.GetComponent<BooleanSetting>());
         Assert.False(x.green.activeSelf);
 
@@ -73,7 +64,7 @@ public class SettingsTests : IDisposable
         Assert.True(DefaultSettingDefine.IsAutoBuyEquip);
         TSingleton<SystemSettingManager>.Destory();
         Assert.Equal(1f, TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.AutoBuyEquip));
-        XDataBooleanSetting again = MakeToggle(SettingDefine.AutoBuyEquip, SystemSettingType.Default);
+        XDataBooleanSetting again = Item<XDataBooleanSetting>(SettingDefine.AutoBuyEquip);
         Assert.True(again.green.activeSelf);
     }
 
@@ -81,12 +72,12 @@ public class SettingsTests : IDisposable
     [Fact]
     public void AntiAliasingToggleIsStoredInverted()
     {
-        XDataBooleanSetting x = MakeToggle("AntiAliasing", SystemSettingType.ANTI_ALIASING);
+        XDataBooleanSetting x = Item<XDataBooleanSetting>("AntiAliasing");
         Assert.True(x.green.activeSelf);
         Click(x.button);
         x.gameObject.SetActive(false);
         Assert.Equal(1f, TSingleton<SystemSettingManager>.GetInstance().GetSettingValue("AntiAliasing"));
-        Assert.False(MakeToggle("AntiAliasing", SystemSettingType.ANTI_ALIASING).green.activeSelf);
+        Assert.False(Item<XDataBooleanSetting>("AntiAliasing").green.activeSelf);
     }
 
     // The music slider sets the actor and background volume as it is dragged; the value is kept on close.
@@ -94,19 +85,13 @@ public class SettingsTests : IDisposable
     public void MusicSliderAppliesVolumeAndSavesOnClose()
     {
         TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.MusicVolume, 0.5f);
-        GameObject go = new GameObject("music");
-        go.SetActive(false);
-        XDataSliderSetting x = go.AddComponent<XDataSliderSetting>();
-        x.key = SettingDefine.MusicVolume;
-        x.type = SystemSettingType.MUSIC;
-        x.slider = new GameObject("slider").AddComponent<UISlider>();
-        go.SetActive(true);
+        XDataSliderSetting x = Item<XDataSliderSetting>("Music");
         Assert.Equal(0.5f, x.slider.value);
         Assert.Equal(0.5f, TSingleton<AudioController>.GetInstance().ActorVolume);
 
         x.slider.value = 0.2f;
         Assert.Equal(0.2f, TSingleton<AudioController>.GetInstance().AudioVolume);
-        go.SetActive(false);
+        x.gameObject.SetActive(false);
         Assert.Equal(0.2f, TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.MusicVolume));
     }
 

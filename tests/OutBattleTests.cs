@@ -5,6 +5,7 @@ using System;
 using cybeZo;
 using evvaRa.Charactor;
 using LitJson;
+using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
@@ -78,5 +79,30 @@ public class OutBattleTests : IDisposable
         Assert.Equal("101", data.spell_NumLabel.text);
         Assert.Equal("102", data.def_NumLabel.text);
         Assert.Equal("103", data.magicDef_NumLabel.text);
+    }
+
+    // The battle's notice panel, as BattleViewManager loads it, shows each notice the battle raises: its
+    // text, and the attacker's head only when there is an attacker.
+    [Fact]
+    public void NoticePanelShowsTheNoticesTheBattleRaises()
+    {
+        DynamicCharactorMgr.GetInstance().AddCharactor(new DynamicCharactor(new DynamicCharactor.DynamicCharactorData(101), new GameObject("hero"), 21, 1, 0));
+        TestScene.CodeUpdateManager();
+        GameObject panel = TestScene.View("UIPrefab/BattleView0613/BattleNoticePanel");
+        Assert.NotNull(panel.GetComponent<BattleNoticePanel>());
+        XDataBattleNoticeNormal notice = panel.transform.Find("Notice").GetComponent<XDataBattleNoticeNormal>();
+        Assert.False(notice.root.activeSelf);
+
+        TSingleton<BattleNoticeMgr>.GetInstance().AddNotice(new BattleNoticeContent { attackID = 21, attackTeamID = 1, content = "the tower falls" });
+        Engine.Frame();
+        Assert.True(notice.root.activeSelf);
+        Assert.Equal("the tower falls", notice.content.text);
+        Assert.True(notice.attackObj.activeSelf);
+
+        TSingleton<BattleNoticeMgr>.GetInstance().AddNotice(new BattleNoticeContent { content = "the dragon wakes" });
+        Engine.Run(2);
+        Assert.Equal("the dragon wakes", notice.content.text);
+        Assert.False(notice.attackObj.activeSelf);
+        TSingleton<BattleNoticeMgr>.Destory();
     }
 }

@@ -149,9 +149,8 @@ public class BattleHudTests : IDisposable
     public void AHerosDeath_ShowsItsNoticeAndTheReviveTimer()
     {
         TSingleton<BattleNoticePVP>.GetInstance().BattleNoticePVPInit();
-        GameObject timer = new GameObject("ReliveCDTimeDisplay");
-        ReliveCDTimeDisplay display = timer.AddComponent<ReliveCDTimeDisplay>();
-        display.Label_CDTime = new GameObject("CDTime").AddComponent<UILabel>();
+        GameObject timer = TestScene.View("UIPrefab/BattleView0613/Relive");
+        ReliveCDTimeDisplay display = timer.GetComponent<ReliveCDTimeDisplay>();
         Engine.Frame();
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
         DynamicCharactor enemy = CharactorHelper.AddRole(HERO, 0, 0, 2);
@@ -174,9 +173,7 @@ public class BattleHudTests : IDisposable
     public void TheBoss_BornAndDead_ShowsItsBanner()
     {
         TSingleton<BattleNoticePVP>.GetInstance().BattleNoticePVPInit();
-        GameObject panel = new GameObject("GodBossNoticePanel");
-        GameObject banner = Child(panel, "Animation");
-        panel.AddComponent<GodBossNoticePanel>();
+        GameObject banner = TestScene.View("UIPrefab/BattleView0613/BattleNoticeWarnPanel").transform.Find("Animation").gameObject;
         Assert.False(banner.activeSelf);
         DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
         Assert.False(banner.activeSelf);

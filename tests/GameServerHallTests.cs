@@ -75,10 +75,6 @@ public class HallLogin : IDisposable
         }
         Application.LoadLevel("GameHallScene");
         Assert.True(RunUntil(() => AndroidJavaObject.Calls.Contains("com.channel.sdk.ThirdPtf.SDKInit")));
-        BroadcastPanel broadcast = PlayerUIManager.UIManager.Instance.GetPanel<BroadcastPanel>(UIPrefabManager.UIDefine["BroadcastPrefab"], true);
-        broadcast.lbMsg = new GameObject("lbMsg").AddComponent<UILabel>();
-        typeof(BroadcastPanel).GetField("mHorizontalLabel", BindingFlags.Instance | BindingFlags.NonPublic)
-            .SetValue(broadcast, new GameObject("horizontalLabel").AddComponent<UILabel>());
         new GameObject("SdkCallBack").AddComponent<ThirdPtfCallBack_Android>()
             .OnGameSdkCallback("{\"callbackType\":\"InitSDK\",\"code\":0,\"data\":\"\"}");
         Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>() != null));

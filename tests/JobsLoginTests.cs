@@ -93,11 +93,6 @@ public class JobsLoginTests
             UnityEngine.Object.DontDestroyOnLoad(new GameObject(GameServer.ChannelSdk.CallbackObject).AddComponent<ThirdPtfCallBack_Android>().gameObject);
             Application.LoadLevel("GameHallScene");
             Assert.True(RunUntil(() => AndroidJavaObject.Calls.Contains("com.channel.sdk.ThirdPtf.SDKInit")));
-            // The broadcast panel's two labels (its art is missing).
-            BroadcastPanel broadcast = PlayerUIManager.UIManager.Instance.GetPanel<BroadcastPanel>(UIPrefabManager.UIDefine["BroadcastPrefab"], true);
-            broadcast.lbMsg = new GameObject("lbMsg").AddComponent<UILabel>();
-            typeof(BroadcastPanel).GetField("mHorizontalLabel", flags).SetValue(broadcast, new GameObject("horizontalLabel").AddComponent<UILabel>());
-
             // The stand-in's gate names its publish server, where the account logs in and gets the server list.
             Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<SelectServerPanel>() != null));
             Assert.Equal(LoginProcessResult.LPR_INPROCESS, TSingleton<UserData>.GetInstance().LoginData.SelectServerRet);

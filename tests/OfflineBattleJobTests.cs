@@ -66,12 +66,7 @@ public class OfflineBattleJobTests : IDisposable
     /// <summary>The offline room as its prefab holds it, shown; its 1v1 button clicked.</summary>
     static void ClickOneVsOne()
     {
-        GameObject room = new GameObject("OffLinePVERoomPanel");
-        room.SetActive(false);
-        foreach (string b in new[] { "TopRight/Button_Return", "Button_1V1", "Button_3V3", "Button_5V5", "Button_EST_5V5" })
-            TestScene.Child(room.transform, "Animation/Center/" + b);
-        room.AddComponent<XDataOffLinePVERoomPanel>();
-        room.SetActive(true);
+        GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
         room.GetComponent<OffLinePVERoomPanel>().Show();
         Engine.Run(2);
         room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
@@ -209,10 +204,7 @@ public class OfflineBattleJobTests : IDisposable
     public void AnEndDuringLoadingLeadsOnToTheReplay()
     {
         TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().OffLine = true;
-        GameObject root = new GameObject("Loading Root");
-        GameObject panel = new GameObject("BattleLoading");
-        panel.transform.parent = root.transform;
-        panel.AddComponent<BattleLoading>();
+        TestScene.View(UIPrefabManager.UIDefine["BattleLoading"]);
         Engine.Frame();
         GameState toView = LoadingLevelConfig.to_view;
         try

@@ -62,20 +62,4 @@ static class TestScene
         TSingleton<CombatStrategy>.Destory();
         TSingleton<CombatDataRemoteManager>.Destory();
     }
-
-    /// <summary>The child at the path under parent, made (with its parents) where missing.</summary>
-    public static Transform Child(Transform parent, string path)
-    {
-        foreach (string name in path.Split('/'))
-        {
-            Transform next = parent.Find(name);
-            if (next == null)
-            {
-                next = new GameObject(name).transform;
-                next.parent = parent;
-            }
-            parent = next;
-        }
-        return parent;
-    }
 }

@@ -43,7 +43,7 @@ public class CoreDataTests : IDisposable
     }
 
     // The publish server's list with a recommended and a new server: the two-list layout shows the
-    // new servers on top and the recommended ones below, whatever order the list came in.
+    // new servers on top and the recommended ones below, whatever order the list came in, a row each.
     [Fact]
     public void TwoServerCategoriesShowNewOnTopAndRecommendBelow()
     {
@@ -58,5 +58,7 @@ public class CoreDataTests : IDisposable
 
         Assert.Equal(RemoteDataMgr.ServerType.New, list.Find("Top").GetComponent<ServerListDisplay>().type);
         Assert.Equal(RemoteDataMgr.ServerType.Recommend, list.Find("Bottom").GetComponent<ServerListDisplay>().type);
+        Assert.Equal("S2", list.Find("Top/ScrollView/Grid").GetChild(0).GetComponent<XDataServerItem>().ServerName.text);
+        Assert.Equal("S1", list.Find("Bottom/ScrollView/Grid").GetChild(0).GetComponent<XDataServerItem>().ServerName.text);
     }
 }

@@ -134,9 +134,7 @@ public class OfflineBattleJobTests : IDisposable
         Place(robot, new Vector3(1.5f, 0f, 10f));
         float robotLife = robot.Life;
         float heroLife = hero.Life;
-        GameObject button = new GameObject("NormalAttackButton");
-        button.AddComponent<NormalAttackButton>();
-        Engine.Frame();
+        GameObject button = UnityEngine.Object.FindObjectOfType<NormalAttackButton>().gameObject;
         button.SendMessage("OnClick");
         Assert.True(Engine.RunUntil(() => robot.Life < robotLife, 30));
         // C7: its bar follows its life.

@@ -27,10 +27,9 @@ public class CoreDataTests : IDisposable
     [Fact]
     public void BackHallLoadsTheHallSceneOnTheLoadersNextTick()
     {
-        new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
+        TestScene.CodeUpdateManager();
         new GameObject("LevelLoader").AddComponent<LevelLoaderDelegate>();
-        GameObject back = new GameObject("BackHall");
-        back.AddComponent<BackHall>();
+        GameObject back = TestScene.View("UIPrefab/BackHall");
         Engine.Run(1);
 
         back.SendMessage("OnClick");

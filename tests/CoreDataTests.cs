@@ -27,10 +27,9 @@ public class CoreDataTests : IDisposable
     [Fact]
     public void BackHallLoadsTheHallSceneOnTheLoadersNextTick()
     {
-        new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
+        TestScene.CodeUpdateManager();
         new GameObject("LevelLoader").AddComponent<LevelLoaderDelegate>();
-        GameObject back = new GameObject("BackHall");
-        back.AddComponent<BackHall>();
+        GameObject back = TestScene.View("UIPrefab/BackHall");
         Engine.Run(1);
 
         back.SendMessage("OnClick");
@@ -43,7 +42,7 @@ public class CoreDataTests : IDisposable
     }
 
     // The publish server's list with a recommended and a new server: the two-list layout shows the
-    // new servers on top and the recommended ones below, whatever order the list came in.
+    // new servers on top and the recommended ones below, whatever order the list came in, a row each.
     [Fact]
     public void TwoServerCategoriesShowNewOnTopAndRecommendBelow()
     {
@@ -58,5 +57,7 @@ public class CoreDataTests : IDisposable
 
         Assert.Equal(RemoteDataMgr.ServerType.New, list.Find("Top").GetComponent<ServerListDisplay>().type);
         Assert.Equal(RemoteDataMgr.ServerType.Recommend, list.Find("Bottom").GetComponent<ServerListDisplay>().type);
+        Assert.Equal("S2", list.Find("Top/ScrollView/Grid").GetChild(0).GetComponent<XDataServerItem>().ServerName.text);
+        Assert.Equal("S1", list.Find("Bottom/ScrollView/Grid").GetChild(0).GetComponent<XDataServerItem>().ServerName.text);
     }
 }

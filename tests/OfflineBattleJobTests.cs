@@ -162,7 +162,7 @@ public class OfflineBattleJobTests : IDisposable
 
         // C10: the hero's death shows its notice and the revive countdown, until it revives.
         Transform view = GameObject.Find("BattleView").transform;
-        GameObject notice = view.Find("BattleNoticePanel/Root").gameObject;
+        GameObject notice = view.Find("BattleNoticePanel/Notice/Root").gameObject;
         ReliveCDTimeDisplay relive = view.Find("StaticRoot/Relive").GetComponent<ReliveCDTimeDisplay>();
         Assert.False(relive.gameObject.activeSelf);
         hero.OnDamage(robot, 99999, default(EDamageSourceType));

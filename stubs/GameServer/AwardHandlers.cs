@@ -13,7 +13,8 @@ namespace GameServer
     /// usedCodes), "kingsActivity", "operatorActivity", "tasks" (needScore, score, tasks, weekAwards,
     /// selectAwards, selectedID), "sign" (signType, monthAwards, accumulateAwards, mendPrices, monthSignDays,
     /// mendCount, signDate, gotDays), "chargeAward" (firstGot, accumulateGot, canGet); shared: "activationCodes"
-    /// (code → {title, items}), "doubleConfig" (the 5701 list).
+    /// (code → {title, items}), "doubleConfig" (the 5701 list). A battle's gold (7403): the "battle" section's winGold or
+    /// loseGold, kept in the account's "battleAward" {gold} from the battle's end until taken.
     /// </summary>
     public class AwardHandlers : IHandlers
     {
@@ -34,6 +35,44 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 5503, _OnAccumulateAward);
             server.Handlers.On(ServerKind.Game, 5602, _OnChargeAward);
             server.Handlers.On(ServerKind.Game, 5701, _OnDoubleConfig);
+            server.Handlers.On(ServerKind.Game, 7403, _OnBattleAward);
+        }
+
+        /// <summary>
+        /// A battle ended (win: the winning team) for that combat session: a player earns its gold, kept with his
+        /// account until he takes it (7403). The end report's values for him: his result (1001: 1 won, 0 lost) and that
+        /// gold (1006); none for a watcher.
+        /// </summary>
+        public static JsonData BattleEnded(Session combat, int win)
+        {
+            JsonData values = World.NewObject();
+            if (combat.Account == null || !CombatBattleHandlers.IsFighter(combat))
+            {
+                return values;
+            }
+            bool won = (int)combat.Values["team"] == win;
+            int gold = OwnState.Int(combat.Server.World.Section("battle"), won ? "winGold" : "loseGold");
+            JsonData award = OwnState.Own(combat.Server.World, combat.Account, "battleAward");
+            award["gold"] = OwnState.Int(award, "gold") + gold;
+            values["1001"] = won ? 1 : 0;
+            values["1006"] = gold;
+            return values;
+        }
+
+        /// <summary>
+        /// {}: the gold of the battles the player ended since he last took it is his; {result (0, 1 none), gold}.
+        /// </summary>
+        private static void _OnBattleAward(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData award = OwnState.Own(session, "battleAward");
+            int gold = OwnState.Int(award, "gold");
+            award["gold"] = 0;
+            OwnState.AddMoney(session, "charGold", gold);
+            session.Send(7403, OwnState.Obj("result", gold > 0 ? 0 : 1, "gold", gold));
         }
 
         /// <summary>

@@ -11,7 +11,8 @@ namespace GameServer
     /// runs its services for monthCardDays more days. Seed sections: "chargeInfo" (each account's own: totalCharge,
     /// items {id, bought, limit}), "monthCards" (each account's own: list {type, endTime}), "monthCardServices" (the
     /// services of each card's ChargeType), "monthCardDays", "power" (each account's own: power, maxPower,
-    /// maxGodPower, buyPrices (diamonds of the n-th buy), buyTimes).
+    /// maxGodPower, buyPrices (diamonds of the n-th buy), buyTimes). An instant revive in battle (7303 → 7304) is paid
+    /// in diamonds held: the "battle" section's reliveCost, plus reliveStep for each revive bought in that battle.
     /// </summary>
     public class ChargeHandlers : IHandlers
     {
@@ -24,6 +25,7 @@ namespace GameServer
         {
             server.Handlers.On(ServerKind.Game, 7301, (s, b) => s.Send(7304, OwnState.Obj("result", NOT_PAID, "id", OwnState.Int(b, "id"))));
             server.Handlers.On(ServerKind.Game, 7302, _OnChargeByMoney);
+            server.Handlers.On(ServerKind.Game, 7303, _OnBuyRelive);
             server.Handlers.On(ServerKind.Game, 7401, (s, b) => { if (s.Account != null) s.Send(7401, _Power(s, 0)); });
             server.Handlers.On(ServerKind.Game, 7402, _OnBuyPower);
             server.Handlers.OnGameLogin(s => s.Send(7201, OwnState.Obj("list", OwnState.List(OwnState.Own(s, "monthCards"), "list"))));
@@ -66,6 +68,38 @@ namespace GameServer
                 _RunCard(session, OwnState.Int(row, "ChargeType"));
             }
             session.Send(7304, OwnState.Obj("result", result, "id", id, "totalCharge", OwnState.Int(info, "totalCharge")));
+        }
+
+        /// <summary>
+        /// {}: the player's hero in the battle he fights revives at once, told to the battle's players (3106);
+        /// {result (0, 1045 short, 1 in no battle)}.
+        /// </summary>
+        private static void _OnBuyRelive(Session session, JsonData body)
+        {
+            Session fighter = session.Account == null ? null : CombatBattleHandlers.Fighter(session);
+            int result = 0;
+            if (fighter == null)
+            {
+                result = NOT_PAID;
+            }
+            else
+            {
+                JsonData seed = session.Server.World.Section("battle");
+                int bought = fighter.Values.ContainsKey("relives") ? (int)fighter.Values["relives"] : 0;
+                if (!OwnState.Pay(session, "charCredit", OwnState.Int(seed, "reliveCost") + OwnState.Int(seed, "reliveStep") * bought))
+                {
+                    result = NOT_ENOUGH_DIAMONDS;
+                }
+                else
+                {
+                    fighter.Values["relives"] = bought + 1;
+                }
+            }
+            session.Send(7304, OwnState.Obj("result", result));
+            if (result == 0)
+            {
+                CombatBattleHandlers.Relive(fighter);
+            }
         }
 
         /// <summary>

@@ -15,6 +15,9 @@ namespace GameServer
     /// is its player quitting) or a team's players all agree to surrender. Seed section "battle": {map, mode,
     /// heroRole, robotRole, robotName, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role,
     /// point}] (a team's number is added to each point; heroes stand on point 0 + team)}.
+    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
+    /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
+    /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded).
     /// </summary>
     public class CombatBattleHandlers : IHandlers
     {
@@ -24,6 +27,9 @@ namespace GameServer
             public readonly List<Session> Combat = new List<Session>();
             public readonly Dictionary<int, int> UnitTeams = new Dictionary<int, int>();
             public readonly HashSet<int> Agreed = new HashSet<int>();
+            /// <summary>The init (3101) without its receiver's team, and every unit spawned so far (3104).</summary>
+            public readonly JsonData Init = World.NewObject();
+            public readonly List<JsonData> Spawned = new List<JsonData>();
             public int NextActor = 1;
             public int Time;
             public bool Over;
@@ -54,7 +60,7 @@ namespace GameServer
                     battle.Combat.Add(combat);
             }
             JsonData teams = World.NewArray();
-            List<JsonData> spawns = new List<JsonData>();
+            List<JsonData> spawns = battle.Spawned;
             for (int team = 1; team <= 2; ++team)
             {
                 JsonData chars = World.NewArray();
@@ -68,7 +74,8 @@ namespace GameServer
                     ch["char"] = player != null ? player.Account.CharId : 0;
                     ch["name"] = player != null ? (string)player.Account.Player["charName"] : (string)seed["robotName"];
                     chars.Add(ch);
-                    JsonData hero = _Unit(battle, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
+                    int picked = player != null ? HeroSelectHandlers.Picked(player) : 0;
+                    JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
                     hero["char"] = ch["char"];
                     if (player == null)
                         hero["ai"] = seed["robotName"];
@@ -78,6 +85,7 @@ namespace GameServer
                         combat.Values["battle"] = battle;
                         combat.Values["team"] = team;
                         combat.Values["hero"] = (int)hero["actor"];
+                        combat.Values["relives"] = 0;
                     }
                 }
                 JsonData entry = World.NewObject();
@@ -87,22 +95,16 @@ namespace GameServer
                 foreach (JsonData unit in seed["units"])
                     spawns.Add(_Unit(battle, (int)unit["role"], (int)unit["point"] + team, team));
             }
-            foreach (Session combat in battle.Combat)
-            {
-                JsonData init = World.NewObject();
-                init["team"] = combat.Values.ContainsKey("team") ? (int)combat.Values["team"] : 1;
-                init["map"] = seed["map"];
-                init["mode"] = seed["mode"];
-                init["teams"] = teams;
-                combat.Send(3101, init);
-            }
-            foreach (JsonData spawn in spawns) _SendAll(battle, 3104, spawn);
-            _SendAll(battle, 3102, World.NewObject());
+            battle.Init["map"] = seed["map"];
+            battle.Init["mode"] = seed["mode"];
+            battle.Init["teams"] = teams;
+            foreach (Session combat in battle.Combat) _SendStart(battle, combat);
             _Tick(server, battle);
         }
 
         /// <summary>
-        /// A watcher's combat session follows the running battle of that player: its actions are relayed to him too.
+        /// A watcher's combat session follows the running battle of that player: he is sent its start as its players
+        /// were (init, the units spawned so far, start) and the time it reached; its actions are relayed to him too.
         /// </summary>
         public static void Watch(Session watcher, Session player)
         {
@@ -111,6 +113,49 @@ namespace GameServer
                 return;
             watcher.Values["battle"] = battle;
             battle.Combat.Add(watcher);
+            _SendStart(battle, watcher);
+            JsonData time = World.NewObject();
+            time["time"] = System.Math.Max(0, battle.Time - 1);
+            watcher.Send(3103, time);
+        }
+
+        /// <summary>
+        /// The battle's start to one of its sessions: the init with his team (0 for a watcher), the units, the start.
+        /// </summary>
+        private static void _SendStart(Battle battle, Session combat)
+        {
+            JsonData init = World.Copy(battle.Init);
+            init["team"] = combat.Values.ContainsKey("team") ? (int)combat.Values["team"] : 1;
+            combat.Send(3101, init);
+            foreach (JsonData spawn in battle.Spawned) combat.Send(3104, spawn);
+            combat.Send(3102, World.NewObject());
+        }
+
+        /// <summary>
+        /// The combat session of that game session's player in a running battle he fights in, null when none.
+        /// </summary>
+        public static Session Fighter(Session game)
+        {
+            return game.Server.Sessions(ServerKind.Combat).Find(c => c.Account == game.Account && _BattleOf(c) != null
+                && !_BattleOf(c).Over && IsFighter(c));
+        }
+
+        /// <summary>
+        /// The combat session fights in its battle (a player's hero is his), not a watcher's.
+        /// </summary>
+        public static bool IsFighter(Session combat)
+        {
+            return combat.Values.ContainsKey("hero") && (int)combat.Values["hero"] != 0;
+        }
+
+        /// <summary>
+        /// That fighter's hero revives now, told to all of the battle's players (3106 {actor}).
+        /// </summary>
+        public static void Relive(Session fighter)
+        {
+            JsonData relive = World.NewObject();
+            relive["actor"] = (int)fighter.Values["hero"];
+            _SendAll(_BattleOf(fighter), 3106, relive);
         }
 
         private static JsonData _Unit(Battle battle, int role, int point, int team)
@@ -141,7 +186,11 @@ namespace GameServer
             {
                 for (int team = 1; team <= 2; ++team)
                     for (int i = 0; i < (int)seed["creepsPerWave"]; ++i)
-                        _SendAll(battle, 3104, _Unit(battle, (int)seed["creepRole"], (int)seed["creepPoint"] + team, team));
+                    {
+                        JsonData creep = _Unit(battle, (int)seed["creepRole"], (int)seed["creepPoint"] + team, team);
+                        battle.Spawned.Add(creep);
+                        _SendAll(battle, 3104, creep);
+                    }
             }
             ++battle.Time;
             server.After(1000, () => _Tick(server, battle));
@@ -222,11 +271,14 @@ namespace GameServer
         private static void _End(Battle battle, int win)
         {
             battle.Over = true;
-            JsonData end = World.NewObject();
-            end["win"] = win;
-            end["mvp"] = 0;
-            end["values"] = World.NewObject();
-            _SendAll(battle, 3113, end);
+            foreach (Session combat in battle.Combat)
+            {
+                JsonData end = World.NewObject();
+                end["win"] = win;
+                end["mvp"] = 0;
+                end["values"] = AwardHandlers.BattleEnded(combat, win);
+                combat.Send(3113, end);
+            }
         }
     }
 }

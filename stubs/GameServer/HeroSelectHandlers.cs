@@ -9,7 +9,7 @@ namespace GameServer
     /// he may pick (1301 {totalTime, finalCountTime, heroes[], seats[]: {team, seat, charId, charName, charHead}}; team
     /// 0 is the receiver's own); a pick (1303 {heroId}), a confirmation (1304 {heroId}) and a pick given up (1305) are
     /// told to the match's players as the seat's update (1302 {team, seat, heroId, confirm, percent}). A confirmed pick
-    /// is kept. Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
+    /// is kept; the last pick is the hero the battle spawns for the player (Picked). Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
     /// (offered besides the player's own heroes, the "owned" entries of type 1)}.
     /// </summary>
     public class HeroSelectHandlers : IHandlers
@@ -38,7 +38,11 @@ namespace GameServer
         /// </summary>
         public static void Begin(Server server, List<Session> players)
         {
-            foreach (Session player in players) player.Values.Remove("heroPick");
+            foreach (Session player in players)
+            {
+                player.Values.Remove("heroPick");
+                player.Values.Remove("heroId");
+            }
             JsonData seed = server.World.Section("heroSelect");
             JsonData modes = JsonMapper.ToObject((string)players[0].Values["matchModes"]);
             if (seed == null || !HallPlayers.Has(seed["mapModes"], (int)modes["mapMode"]))
@@ -80,6 +84,14 @@ namespace GameServer
                 begin["seats"] = seats;
                 player.Send(1301, begin);
             }
+        }
+
+        /// <summary>
+        /// The hero that player (his game session) last picked in his match's selection, confirmed or not; 0 when none.
+        /// </summary>
+        public static int Picked(Session player)
+        {
+            return player.Values.ContainsKey("heroPick") ? ((Pick)player.Values["heroPick"]).HeroId : 0;
         }
 
         /// <summary>

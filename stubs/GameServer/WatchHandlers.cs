@@ -94,7 +94,7 @@ namespace GameServer
         /// <summary>
         /// The combat login of a watcher ({sign: char id, gameid}; false for a player's, gameid 0): a logged-in player
         /// of that char id follows the match listed under the game id (in its prepare phase he is told what its players
-        /// are told, and its battle's; in its battle its actions from then on).
+        /// are told, and its battle's; in its battle its start, then its actions).
         /// </summary>
         public static bool Join(Session session, JsonData body)
         {

@@ -82,9 +82,7 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_Friend_OnRefuseFriend,
             EUILogicEvent_Friend_QuickAdd,
             EUILogicEvent_Func_Req_Delete_Friend,
-            EUILogicEvent_Function_BattleEnd,
             EUILogicEvent_GameToLogin,
-            EUILogicEvent_GetAward,
             EUILogicEvent_GetIntoPeopleCorpsInfoResult,
             EUILogicEvent_LoginServerConnectTimeOut,
             EUILogicEvent_LoginServerDisConnect,
@@ -211,7 +209,6 @@ namespace selneRo.GameLogic.UILogic
             LoginFinished,
             MESSAGE_OK_CALLBACK,
             MSGBOX_OK_CANCEL,
-            MSG_ON_GET_AWARD_RESULT,
             MYFRIEND_UPDATE_MYFRIENDLIST,
             MessageDig,
             Message_FriendApplyAgreeResult,
@@ -329,7 +326,6 @@ namespace selneRo.GameLogic.UILogic
             SelectHeroEvent_OtherPlayersSelectHero,
             SelectHeroEvent_SelfSelectBanHero,
             SelectHeroSuccess,
-            ShareFB,
             ShowBattleTips,
             ShowChargePanel,
             Show_MapLoadingPanel,
@@ -416,6 +412,11 @@ namespace selneRo.GameLogic.UILogic
             NOFITY_BATTLENOTICE = BATTLE_SHOW_NOTICE,
             // A surrender vote, heard by the battle view and the surrender panels.
             NOTIFY_CAPITULATE_VOTE = EUILogicEvent_Battle_Capitulate_Vote,
+            // The battle award's answer, heard by the battle end panels.
+            EUILogicEvent_Function_BattleEnd = EVENT_GET_BATTLE_AWARD_RESULT,
+            EUILogicEvent_GetAward = EVENT_GET_BATTLE_AWARD_RESULT,
+            MSG_ON_GET_AWARD_RESULT = EVENT_GET_BATTLE_AWARD_RESULT,
+            ShareFB = EVENT_GET_BATTLE_AWARD_RESULT,
         }
 
         /// <summary>

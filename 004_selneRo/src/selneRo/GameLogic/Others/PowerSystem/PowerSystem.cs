@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.GameLogic.Others.PowerSystem
 {
@@ -25,12 +26,14 @@ namespace selneRo.GameLogic.Others.PowerSystem
         {
             HallRequest.Listen(MSG_USER_POWER, OnUserPower);
             HallRequest.Listen(MSG_BUY_POWER, OnUserPower);
+            HallRequest.Listen(MSG_BATTLE_AWARD, OnBattleAward);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_USER_POWER, OnUserPower);
             HallRequest.Unlisten(MSG_BUY_POWER, OnUserPower);
+            HallRequest.Unlisten(MSG_BATTLE_AWARD, OnBattleAward);
         }
 
         /// <summary>Stamina limit (0 normal, 1 god mode).</summary>
@@ -69,6 +72,12 @@ namespace selneRo.GameLogic.Others.PowerSystem
         public void RequestGetBattleAward()
         {
             HallRequest.Send(MSG_BATTLE_AWARD, HallRequest.NewBody());
+        }
+
+        /// <summary>The server's answer to the battle award request: the end panels hear its result (0 given).</summary>
+        public void OnBattleAward(JsonData data)
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_GET_BATTLE_AWARD_RESULT, HallRequest.GetInt(data, "result"));
         }
 
         public void OnUserPower(JsonData data)

@@ -2,21 +2,26 @@
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
 // battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
 // of the player's hero goes to the combat server, whose relay moves it, and a destroyed base reported ends the battle.
+// The hero picked for a match is the one its battle spawns; a watcher who comes late enters the running battle.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using LitJson;
 using cybeZo;
 using evvaRa.Charactor;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using selneRo.RemoteScript.DataMgr;
@@ -96,23 +101,24 @@ public class OnlineBattleJobTests : IDisposable
         return list;
     }
 
-    [Fact]
-    public void HallOneVsOneIsMatchedEnteredAndTheHerosMoveIsRelayed()
+    /// <summary>The stand-in started, the hall's frame, and the account logged in at the publish server and on the
+    /// game server it lists.</summary>
+    void LogIn()
     {
         m_stand = GameServer.Server.Start();
         new GameObject("Hall").AddComponent<HallFrame>();
-        RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
         RemoteDataMgr data = TSingleton<RemoteDataMgr>.GetInstance();
-
-        // The account logs in at the publish server and on the game server it lists.
-        remote.ConnectPublishServer();
+        TSingleton<RemoteManager>.GetInstance().ConnectPublishServer();
         Assert.True(RunUntil(() => data.GetServerInfoByID(1) != null));
         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, new stSelectServerParam { serverId = 1 });
         Assert.True(RunUntil(() => data.CombatLoginSign != 0));
         TSingleton<GameManager>.GetInstance().ReqUserData();
         Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charId != 0));
+    }
 
-        // The hall's match-wait button and mode page as the scene holds them; the 1v1 click.
+    /// <summary>The hall's match-wait button as the scene holds it.</summary>
+    static void MatchWaitButton()
+    {
         GameObject button = new GameObject("MatchWaitButton");
         button.SetActive(false);
         TestScene.Child(button.transform, "Bg/Label2").gameObject.AddComponent<UILabel>();
@@ -120,6 +126,23 @@ public class OnlineBattleJobTests : IDisposable
         TestScene.Child(button.transform, "Bg/Cancel_Button");
         button.AddComponent<MatchWaitButton>();
         button.SetActive(true);
+    }
+
+    /// <summary>Once the combat server's prepare list is heard, the player is ready (the prepare panel's button).</summary>
+    static void Ready()
+    {
+        Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().CharacterInfoList.Count > 0));
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, null);
+    }
+
+    [Fact]
+    public void HallOneVsOneIsMatchedEnteredAndTheHerosMoveIsRelayed()
+    {
+        LogIn();
+        RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
+
+        // The hall's match-wait button and mode page as the scene holds them; the 1v1 click.
+        MatchWaitButton();
         GameObject page = new GameObject("ModePanel1");
         page.SetActive(false);
         foreach (string b in new[] { "Custom", "1v1", "2v2", "3v3", "Rank" })
@@ -134,8 +157,7 @@ public class OnlineBattleJobTests : IDisposable
 
         // Matched, logged in on the combat server, the prepare list heard: the player is ready (the prepare
         // panel's button), the battle begins and the client enters its level.
-        Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().CharacterInfoList.Count > 0));
-        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, null);
+        Ready();
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
         Assert.True(RunUntil(() => level.m_BattleStarted.Value));
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
@@ -173,5 +195,53 @@ public class OnlineBattleJobTests : IDisposable
         Assert.Single(bases).OnDamage(hero, 1000000, default(EDamageSourceType));
         Assert.True(RunUntil(() => !level.m_BattleStarted.Value));
         Assert.Equal(1, level.WinTeam.Value);
+    }
+
+    // B21 → C1: the hero picked in the hero selection of a match is the player's hero in its battle.
+    [Fact]
+    public void HeroPickedForTheMatchIsTheOneSpawned()
+    {
+        TSingleton<SelectHeroSystem>.Destory();
+        LogIn();
+        MatchWaitButton();
+        SelectHeroSystem select = TSingleton<SelectHeroSystem>.GetInstance();
+        TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.PVPMATCH4;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, null);
+        Assert.True(RunUntil(() => select.HeroListView.SelectHeroList.Contains(102)));
+        select.HeroSelection.SelectHero(102);
+        Assert.True(RunUntil(() => select.PlayerSelectMgr.GetSeatInfo(TeamType.TT_Mine, 0).SelectHeroID.Value == 102));
+
+        Ready();
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(RunUntil(() => level.m_BattleStarted.Value));
+        DynamicCharactor hero = DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
+        Assert.Equal(102, hero.staticData.RoleID);
+    }
+
+    // C15: a watcher who comes once the battle runs (a client fresh to it, watching from the live list) is sent its
+    // start and enters its level, on no team.
+    [Fact]
+    public void LateWatcherEntersTheRunningBattle()
+    {
+        LogIn();
+        TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.PVPMATCH1;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, null);
+        Ready();
+        Assert.True(RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().InCombatSever.Value));
+        TestScene.EndBattle();
+
+        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.OB_VIEW);
+        OBGameSystem ob = TSingleton<OBGameSystem>.GetInstance();
+        ob.RequestGameList(OBGameInfo.eOBGameType.Exhibition);
+        string me = TSingleton<UserData>.GetInstance().charName;
+        Assert.True(RunUntil(() => ob.mMapRoom.Values.Any(g => g.m_ObTeamInfo[0].TeamName == me)));
+        ob.RequestOBGame(ob.mMapRoom.Single(g => g.Value.m_ObTeamInfo[0].TeamName == me).Key);
+
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(RunUntil(() => level.m_BattleStarted.Value));
+        Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Equal(0, level.PlayerTeamID);
+        Assert.Single(Heroes(1));
+        Assert.Single(Heroes(2));
     }
 }

@@ -1,7 +1,8 @@
 // The hall 1v1 online (jobs B20 → C1, C2): against the servers' stand-in as the start starts it, the account logs in,
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
 // battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
-// of the player's hero goes to the combat server, whose relay moves it, and a destroyed base reported ends the battle.
+// of the player's hero goes to the combat server, whose relay moves it, a revive bought revives him, a destroyed base
+// reported ends the battle, and its gold is taken.
 // The hero picked for a match is the one its battle spawns; a watcher who comes late enters the running battle.
 using System;
 using System.Collections.Generic;
@@ -12,10 +13,13 @@ using LitJson;
 using cybeZo;
 using evvaRa.Charactor;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -188,6 +192,17 @@ public class OnlineBattleJobTests : IDisposable
         Assert.Contains(hero.InstanceID, relayed);
         remote.UnregisterHandler((int)RemoteManager.MessageId.NOTIFY_COMBAT_ACTION, onRelay);
 
+        // Killed, the hero is revived before his death time by an instant revive bought with diamonds held.
+        TSingleton<ChargeSystem>.Destory();
+        int credit = TSingleton<UserData>.GetInstance().charCredit;
+        hero.OnDamage(robot, 1000000, default(EDamageSourceType));
+        Assert.False(hero.Alive.Value);
+        float died = Time.time;
+        TSingleton<ChargeSystem>.GetInstance().RequestBuyRelive();
+        Assert.True(RunUntil(() => hero.Alive.Value));
+        Assert.True(Time.time - died < 4f);
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charCredit < credit));
+
         // The robot's base destroyed here is reported to the combat server, whose end (won by the player's team) ends
         // the battle.
         List<DynamicCharactor> bases = new List<DynamicCharactor>();
@@ -195,6 +210,21 @@ public class OnlineBattleJobTests : IDisposable
         Assert.Single(bases).OnDamage(hero, 1000000, default(EDamageSourceType));
         Assert.True(RunUntil(() => !level.m_BattleStarted.Value));
         Assert.Equal(1, level.WinTeam.Value);
+
+        // The end panel's award request gives the gold the end report told, once.
+        TSingleton<PowerSystem>.Destory();
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        int won = level.CurrentCombatReporterData.GetValue((int)CombatReporterPro.TotalMoney);
+        Assert.True(won > 0);
+        List<object> awards = new List<object>();
+        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_GetAward, awards.Add);
+        TSingleton<PowerSystem>.GetInstance().RequestGetBattleAward();
+        Assert.True(RunUntil(() => awards.Count == 1));
+        Assert.Equal(0, (int)awards[0]);
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charGold == gold + won));
+        TSingleton<PowerSystem>.GetInstance().RequestGetBattleAward();
+        Assert.True(RunUntil(() => awards.Count == 2));
+        Assert.NotEqual(0, (int)awards[1]);
     }
 
     // B21 → C1: the hero picked in the hero selection of a match is the player's hero in its battle.
@@ -229,6 +259,7 @@ public class OnlineBattleJobTests : IDisposable
         Ready();
         Assert.True(RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().InCombatSever.Value));
         TestScene.EndBattle();
+        TSingleton<OBGameSystem>.Destory();
 
         TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.OB_VIEW);
         OBGameSystem ob = TSingleton<OBGameSystem>.GetInstance();

@@ -197,11 +197,15 @@ public class OnlineBattleJobTests : IDisposable
         int credit = TSingleton<UserData>.GetInstance().charCredit;
         hero.OnDamage(robot, 1000000, default(EDamageSourceType));
         Assert.False(hero.Alive.Value);
+        int left = hero.ReliveCD.Value;
         float died = Time.time;
         TSingleton<ChargeSystem>.GetInstance().RequestBuyRelive();
         Assert.True(RunUntil(() => hero.Alive.Value));
-        Assert.True(Time.time - died < 4f);
-        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charCredit < credit));
+        Assert.True(Time.time - died < left - 1);
+        // Paid at the price shown for the seconds he had left.
+        int price = TSingleton<CombatReporterDataManager>.GetInstance().Battle_Relive_Consume(left);
+        Assert.True(price > 0);
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charCredit == credit - price));
 
         // The robot's base destroyed here is reported to the combat server, whose end (won by the player's team) ends
         // the battle.

@@ -12,7 +12,7 @@ namespace GameServer
     /// items {id, bought, limit}), "monthCards" (each account's own: list {type, endTime}), "monthCardServices" (the
     /// services of each card's ChargeType), "monthCardDays", "power" (each account's own: power, maxPower,
     /// maxGodPower, buyPrices (diamonds of the n-th buy), buyTimes). An instant revive in battle (7303 → 7304) is paid
-    /// in diamonds held: the "battle" section's reliveCost, plus reliveStep for each revive bought in that battle.
+    /// in diamonds held: the "battle" section's reliveCost, plus reliveStep for each second the hero had left to wait.
     /// </summary>
     public class ChargeHandlers : IHandlers
     {
@@ -71,8 +71,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {}: the player's hero in the battle he fights revives at once, told to the battle's players (3106);
-        /// {result (0, 1045 short, 1 in no battle)}.
+        /// {time (the seconds his hero had left to wait)}: the player's hero in the battle he fights revives at once,
+        /// told to the battle's players (3106); {result (0, 1045 short, 1 in no battle)}.
         /// </summary>
         private static void _OnBuyRelive(Session session, JsonData body)
         {
@@ -85,14 +85,10 @@ namespace GameServer
             else
             {
                 JsonData seed = session.Server.World.Section("battle");
-                int bought = fighter.Values.ContainsKey("relives") ? (int)fighter.Values["relives"] : 0;
-                if (!OwnState.Pay(session, "charCredit", OwnState.Int(seed, "reliveCost") + OwnState.Int(seed, "reliveStep") * bought))
+                int cost = OwnState.Int(seed, "reliveCost") + OwnState.Int(seed, "reliveStep") * Math.Max(0, OwnState.Int(body, "time"));
+                if (!OwnState.Pay(session, "charCredit", cost))
                 {
                     result = NOT_ENOUGH_DIAMONDS;
-                }
-                else
-                {
-                    fighter.Values["relives"] = bought + 1;
                 }
             }
             session.Send(7304, OwnState.Obj("result", result));

@@ -85,7 +85,6 @@ namespace GameServer
                         combat.Values["battle"] = battle;
                         combat.Values["team"] = team;
                         combat.Values["hero"] = (int)hero["actor"];
-                        combat.Values["relives"] = 0;
                     }
                 }
                 JsonData entry = World.NewObject();

@@ -4,6 +4,8 @@ using cybeZo;
 using LitJson;
 using UnityEngine;
 using selneRo.DataManager;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 
 namespace selneRo.GameLogic.Others.ChargeSystem
 {
@@ -62,10 +64,13 @@ namespace selneRo.GameLogic.Others.ChargeSystem
             HallRequest.Send(MSG_CHARGE_BY_MONEY, body);
         }
 
-        /// <summary>Asks to buy an instant revive in battle.</summary>
+        /// <summary>Asks to buy an instant revive in battle; its price goes by the seconds my hero has left to wait.</summary>
         public void RequestBuyRelive()
         {
-            HallRequest.Send(MSG_BUY_RELIVE, HallRequest.NewBody());
+            JsonData body = HallRequest.NewBody();
+            DynamicCharactor hero = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID());
+            body["time"] = hero != null ? hero.ReliveCD.Value : 0;
+            HallRequest.Send(MSG_BUY_RELIVE, body);
         }
 
         /// <summary>The server's answer to a purchase.</summary>

@@ -6,7 +6,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 {
     /// <summary>
     /// Prices the battle rules set: buying a revive costs the base price plus the step for each
-    /// revive already bought, from the global parameters; and the end of a battle told as one line.
+    /// second left to wait (the revive display's count), from the global parameters; and the end of
+    /// a battle told as one line.
     /// </summary>
     public class CombatReporterDataManager : TSingleton<CombatReporterDataManager>, System.IDisposable
     {

@@ -1,24 +1,32 @@
 // The hall 1v1 online (jobs B20 → C1, C2): against the servers' stand-in as the start starts it, the account logs in,
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
 // battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
-// of the player's hero and a skill's level-up go to the combat server, whose relay moves it and levels the skill, and
-// a destroyed base reported ends the battle.
+// of the player's hero and a skill's level-up go to the combat server, whose relay moves it and levels the skill, a
+// revive bought revives him, a destroyed base reported ends the battle, and its gold is taken.
+// The hero picked for a match is the one its battle spawns; a watcher who comes late enters the running battle.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using LitJson;
 using cybeZo;
 using evvaRa.Charactor;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
+using selneRo.GameLogic.Others.ChargeSystem;
+using selneRo.GameLogic.Others.PowerSystem;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.AIObject;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.CombatReporter;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.Project.UIScript;
 using selneRo.RemoteScript.DataMgr;
@@ -98,21 +106,33 @@ public class OnlineBattleJobTests : IDisposable
         return list;
     }
 
-    [Fact]
-    public void HallOneVsOneIsMatchedEnteredAndTheHerosMoveIsRelayed()
+    /// <summary>The stand-in started, the hall's frame, and the account logged in at the publish server and on the
+    /// game server it lists.</summary>
+    void LogIn()
     {
         m_stand = GameServer.Server.Start();
         new GameObject("Hall").AddComponent<HallFrame>();
-        RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
         RemoteDataMgr data = TSingleton<RemoteDataMgr>.GetInstance();
-
-        // The account logs in at the publish server and on the game server it lists.
-        remote.ConnectPublishServer();
+        TSingleton<RemoteManager>.GetInstance().ConnectPublishServer();
         Assert.True(RunUntil(() => data.GetServerInfoByID(1) != null));
         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_InHsu_SelServerOK, new stSelectServerParam { serverId = 1 });
         Assert.True(RunUntil(() => data.CombatLoginSign != 0));
         TSingleton<GameManager>.GetInstance().ReqUserData();
         Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charId != 0));
+    }
+
+    /// <summary>Once the combat server's prepare list is heard, the player is ready (the prepare panel's button).</summary>
+    static void Ready()
+    {
+        Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().CharacterInfoList.Count > 0));
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, null);
+    }
+
+    [Fact]
+    public void HallOneVsOneIsMatchedEnteredAndTheHerosMoveIsRelayed()
+    {
+        LogIn();
+        RemoteManager remote = TSingleton<RemoteManager>.GetInstance();
 
         // The hall menu with its match-wait button, and the mode page; the 1v1 click.
         TestScene.View("UIPrefab/MainInterface/MenuPanel");
@@ -123,8 +143,7 @@ public class OnlineBattleJobTests : IDisposable
 
         // Matched, logged in on the combat server, the prepare list heard: the player is ready (the prepare
         // panel's button), the battle begins and the client enters its level.
-        Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().CharacterInfoList.Count > 0));
-        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, null);
+        Ready();
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
         Assert.True(RunUntil(() => level.m_BattleStarted.Value));
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
@@ -164,6 +183,21 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => hero.SkillPoint.Value == 0));
         Assert.Equal(skillLevel + 1, skill.level.Value);
 
+        // Killed, the hero is revived before his death time by an instant revive bought with diamonds held.
+        TSingleton<ChargeSystem>.Destory();
+        int credit = TSingleton<UserData>.GetInstance().charCredit;
+        hero.OnDamage(robot, 1000000, default(EDamageSourceType));
+        Assert.False(hero.Alive.Value);
+        int left = hero.ReliveCD.Value;
+        float died = Time.time;
+        TSingleton<ChargeSystem>.GetInstance().RequestBuyRelive();
+        Assert.True(RunUntil(() => hero.Alive.Value));
+        Assert.True(Time.time - died < left - 1);
+        // Paid at the price shown for the seconds he had left.
+        int price = TSingleton<CombatReporterDataManager>.GetInstance().Battle_Relive_Consume(left);
+        Assert.True(price > 0);
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charCredit == credit - price));
+
         // The robot's base destroyed here is reported to the combat server, whose end (won by the player's team) ends
         // the battle.
         List<DynamicCharactor> bases = new List<DynamicCharactor>();
@@ -171,5 +205,69 @@ public class OnlineBattleJobTests : IDisposable
         Assert.Single(bases).OnDamage(hero, 1000000, default(EDamageSourceType));
         Assert.True(RunUntil(() => !level.m_BattleStarted.Value));
         Assert.Equal(1, level.WinTeam.Value);
+
+        // The end panel's award request gives the gold the end report told, once.
+        TSingleton<PowerSystem>.Destory();
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        int won = level.CurrentCombatReporterData.GetValue((int)CombatReporterPro.TotalMoney);
+        Assert.True(won > 0);
+        List<object> awards = new List<object>();
+        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_GetAward, awards.Add);
+        TSingleton<PowerSystem>.GetInstance().RequestGetBattleAward();
+        Assert.True(RunUntil(() => awards.Count == 1));
+        Assert.Equal(0, (int)awards[0]);
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().charGold == gold + won));
+        TSingleton<PowerSystem>.GetInstance().RequestGetBattleAward();
+        Assert.True(RunUntil(() => awards.Count == 2));
+        Assert.NotEqual(0, (int)awards[1]);
+    }
+
+    // B21 → C1: the hero picked in the hero selection of a match is the player's hero in its battle.
+    [Fact]
+    public void HeroPickedForTheMatchIsTheOneSpawned()
+    {
+        TSingleton<SelectHeroSystem>.Destory();
+        LogIn();
+        TestScene.View("UIPrefab/MainInterface/MenuPanel");
+        SelectHeroSystem select = TSingleton<SelectHeroSystem>.GetInstance();
+        TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.PVPMATCH4;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, null);
+        Assert.True(RunUntil(() => select.HeroListView.SelectHeroList.Contains(102)));
+        select.HeroSelection.SelectHero(102);
+        Assert.True(RunUntil(() => select.PlayerSelectMgr.GetSeatInfo(TeamType.TT_Mine, 0).SelectHeroID.Value == 102));
+
+        Ready();
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(RunUntil(() => level.m_BattleStarted.Value));
+        DynamicCharactor hero = DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
+        Assert.Equal(102, hero.staticData.RoleID);
+    }
+
+    // C15: a watcher who comes once the battle runs (a client fresh to it, watching from the live list) is sent its
+    // start and enters its level, on no team.
+    [Fact]
+    public void LateWatcherEntersTheRunningBattle()
+    {
+        LogIn();
+        TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.PVPMATCH1;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, null);
+        Ready();
+        Assert.True(RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().InCombatSever.Value));
+        TestScene.EndBattle();
+        TSingleton<OBGameSystem>.Destory();
+
+        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.OB_VIEW);
+        OBGameSystem ob = TSingleton<OBGameSystem>.GetInstance();
+        ob.RequestGameList(OBGameInfo.eOBGameType.Exhibition);
+        string me = TSingleton<UserData>.GetInstance().charName;
+        Assert.True(RunUntil(() => ob.mMapRoom.Values.Any(g => g.m_ObTeamInfo[0].TeamName == me)));
+        ob.RequestOBGame(ob.mMapRoom.Single(g => g.Value.m_ObTeamInfo[0].TeamName == me).Key);
+
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(RunUntil(() => level.m_BattleStarted.Value));
+        Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Equal(0, level.PlayerTeamID);
+        Assert.Single(Heroes(1));
+        Assert.Single(Heroes(2));
     }
 }

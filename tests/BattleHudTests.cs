@@ -161,7 +161,7 @@ public class BattleHudTests : IDisposable
         hero.OnDamage(enemy, 2000, default(EDamageSourceType));
 
         BattleNoticeContent notice = TSingleton<BattleNoticeMgr>.GetInstance().GetNotice();
-        Assert.Equal((int)BattleNoticeDefine.NoticeID.FirstBlood, notice.noticeID);
+        Assert.Equal((int)BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_FIRST_BLOOD, notice.noticeID);
         Assert.Equal(hero.InstanceID, notice.defendID);
         Assert.Equal(enemy.InstanceID, notice.attackID);
         Assert.True(timer.activeSelf);

@@ -167,6 +167,7 @@ public class OfflineBattleJobTests : IDisposable
         Assert.False(relive.gameObject.activeSelf);
         hero.OnDamage(robot, 99999, default(EDamageSourceType));
         Assert.True(Engine.RunUntil(() => notice.activeSelf, 5));
+        Assert.Equal(robot.staticData.Name + " > " + hero.staticData.Name, notice.transform.Find("Content").GetComponent<UILabel>().text);
         Assert.True(relive.gameObject.activeSelf);
         Assert.Equal(hero.ReliveCD.Value.ToString(), relive.Label_CDTime.text);
         Assert.True(Engine.RunUntil(() => hero.Alive.Value, 100));

@@ -32,8 +32,8 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             content.defendID = args.iDeadActorID;
             content.attackTeamID = args.iAttackerTeam;
             bool build = mgr.IsBuild(args.iDeadActorID);
-            content.type = build ? BattleNoticeDefine.TypeDefine.Build : BattleNoticeDefine.TypeDefine.Hero;
-            content.noticeID = (int)(build ? BattleNoticeDefine.NoticeID.TowerDestroy : BattleNoticeDefine.NoticeID.Kill);
+            content.type = BattleNoticeDefine.TypeDefine.NOTICE_TYPE_MONSTER_KILL;
+            content.noticeID = (int)(build ? BattleNoticeDefine.NoticeID.NOTICE_ID_BUILD_ENEMY_GET_DESTOR : BattleNoticeDefine.NoticeID.SELF_SPELL_DEAD_HERO);
             mgr.AddNotice(content);
         }
     }

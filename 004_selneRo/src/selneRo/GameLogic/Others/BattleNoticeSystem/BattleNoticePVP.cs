@@ -4,15 +4,16 @@ using cybeZo;
 using evvaRa.Charactor;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 
 namespace selneRo.GameLogic.Others.BattleNoticeSystem
 {
     /// <summary>
-    /// Turns the deaths of a PVP battle into notices: first blood, kill streaks (3 spree, 4
-    /// dominating, 5 unstoppable, 6 godlike, 7 and more holy shit), quick double kills, ending a
-    /// streak (shut down) and destroyed buildings; and the boss's birth and death.
+    /// Turns the deaths of a PVP battle into the notices BattleNoticeNormal shows: first blood, kill
+    /// streaks (3 multi, 4 mega, 5 ultra, 6 monster, 7 ludicrous, 8 and more holy shit), quick double
+    /// kills, other hero kills and destroyed buildings; and the boss's birth and death.
     /// </summary>
     public class BattleNoticePVP : TSingleton<BattleNoticePVP>, IDisposable
     {
@@ -66,10 +67,13 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             content.attackID = args.iAttackActorID;
             content.defendID = args.iDeadActorID;
             content.attackTeamID = args.iAttackerTeam;
+            // The notice panel's notice (BattleNoticeNormal) shows kills of this type, with its own ids and the text.
+            content.type = BattleNoticeDefine.TypeDefine.NOTICE_TYPE_MONSTER_KILL;
+            content.content = _Name(args.iAttackActorID) + " > " + _Name(args.iDeadActorID);
             if (mgr.IsBuild(args.iDeadActorID))
             {
-                content.type = BattleNoticeDefine.TypeDefine.Build;
-                content.noticeID = (int)BattleNoticeDefine.NoticeID.TowerDestroy;
+                bool own = DynamicCharactorMgr.GetInstance().FindCharactor(args.iDeadActorID).TeamID == TSingleton<LevelInfoManager>.GetInstance().PlayerTeamID;
+                content.noticeID = (int)(own ? BattleNoticeDefine.NoticeID.NOTICE_ID_BUILD_SELF_GET_DESTOR : BattleNoticeDefine.NoticeID.NOTICE_ID_BUILD_ENEMY_GET_DESTOR);
                 mgr.AddNotice(content);
                 return content;
             }
@@ -95,32 +99,37 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             bool quick = m_LastKillTime.TryGetValue(args.iAttackActorID, out last) && time - last <= DOUBLE_KILL_TIME;
             m_LastKillTime[args.iAttackActorID] = time;
 
-            content.type = BattleNoticeDefine.TypeDefine.Hero;
             content.attackSENum = streak;
             content.defendSENum = deadStreak;
-            BattleNoticeDefine.NoticeID id = BattleNoticeDefine.NoticeID.Kill;
+            BattleNoticeDefine.NoticeID id = BattleNoticeDefine.NoticeID.SELF_SPELL_DEAD_HERO;
             if (!m_bFirstBlood)
             {
                 m_bFirstBlood = true;
-                id = BattleNoticeDefine.NoticeID.FirstBlood;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_FIRST_BLOOD;
             }
-            else if (deadStreak >= 3)
-                id = BattleNoticeDefine.NoticeID.ShutDown;
+            else if (streak >= 8)
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_HOLY_SHIT;
             else if (streak >= 7)
-                id = BattleNoticeDefine.NoticeID.HolyShit;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_LUDICROUS_KILL;
             else if (streak >= 6)
-                id = BattleNoticeDefine.NoticeID.Godlike;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_MONSTER_KILL;
             else if (streak >= 5)
-                id = BattleNoticeDefine.NoticeID.UnStoppable;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_ULTRA_KILL;
             else if (streak >= 4)
-                id = BattleNoticeDefine.NoticeID.Dominating;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_MEGA_KILL;
             else if (streak >= 3)
-                id = BattleNoticeDefine.NoticeID.KillSpree;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_MULTI_KILL;
             else if (quick)
-                id = BattleNoticeDefine.NoticeID.DoubleKill;
+                id = BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_DOUBLE_KILLING;
             content.noticeID = (int)id;
             mgr.AddNotice(content);
             return content;
+        }
+
+        private static string _Name(int instanceID)
+        {
+            DynamicCharactor actor = DynamicCharactorMgr.GetInstance().FindCharactor(instanceID);
+            return actor != null && actor.staticData != null ? actor.staticData.Name : string.Empty;
         }
 
         private static bool _IsHero(int instanceID)

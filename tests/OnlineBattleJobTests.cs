@@ -267,6 +267,7 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => level.m_BattleStarted.Value));
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Equal(0, level.PlayerTeamID);
+        Assert.True(level.m_bObserverMode);
         Assert.Single(Heroes(1));
         Assert.Single(Heroes(2));
     }

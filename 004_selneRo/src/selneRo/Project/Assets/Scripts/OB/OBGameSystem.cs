@@ -3,6 +3,7 @@ using LitJson;
 using UnityEngine.Events;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.Assets.Scripts.OB
@@ -131,6 +132,8 @@ namespace selneRo.Project.Assets.Scripts.OB
         /// </summary>
         private void _OnWatchGame(JsonData data)
         {
+            // The battle that follows is watched: the fog, minimap, notices and map warnings take the observer's view.
+            TSingleton<LevelInfoManager>.GetInstance().m_bObserverMode = true;
             TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().OnCombatMatch(data);
         }
 

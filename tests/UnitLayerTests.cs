@@ -236,6 +236,17 @@ public class UnitLayerTests : IDisposable
         Assert.Equal(630, _Gold(hero));
     }
 
+    // C6: a kill pays the killer the dead unit's bounty (configs/ActorLevelData: a creep 30), as battle gold.
+    [Fact]
+    public void Kill_PaysTheKillerTheDeadUnitsBounty()
+    {
+        DynamicCharactor hero = _PlayerHero();
+        DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
+        int gold = _Gold(hero);
+        creep.OnDamage(hero, 99999, default(EDamageSourceType));
+        Assert.Equal(gold + 30, _Gold(hero));
+    }
+
     [Fact]
     public void ItemUse_StartsTheItemsCooldownAndUsesUpAPotionNotEquipment()
     {

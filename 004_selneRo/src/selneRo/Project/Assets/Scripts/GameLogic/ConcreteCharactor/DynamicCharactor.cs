@@ -12,6 +12,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.AIObject;
+using selneRo.Project.Assets.Scripts.DataManager.Actor;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 {
@@ -432,6 +433,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             body["team"] = killer != null ? killer.TeamID : 0;
             body["relive"] = hero ? Mathf.Max(1, relive) : 0;
             TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead, body);
+            // The killer earns the dead unit's bounty (DeadMoney of its level row), told as the combat server's gold notice.
+            int level, gold;
+            DynamicCharactorCombatData row;
+            if (killer != null && DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level)
+                && TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(this, level, out row) && row.DeadMoney > 0)
+            {
+                killer.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out gold);
+                LitJson.JsonData money = CombatStrategy.Body(killer);
+                money["key"] = (int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY;
+                money["value"] = gold + row.DeadMoney;
+                TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData, money);
+            }
             if (!hero)
             {
                 OnRemoveFromScene(null);

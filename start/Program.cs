@@ -45,8 +45,14 @@ public static class Program
         uiRoot.AddComponent<NGUISize>();
         uiRoot.AddComponent<UIRoot>();
         SoundController(GameObject.Find("XDataDontDestoryedOnLoad").transform);
-        // Scene 0's StartModePanel is not made: on Android (the stand-in's platform) with no offline profile its Awake
-        // loads GameHallScene at once, before CodeUpdateManager has loaded the logic and the launcher has unpacked.
+        LevelLoader(GameObject.Find("XDataDontDestoryedOnLoad"));
+        // Scene 0's StartModePanel is not made: it can't share scene 0 with the launcher. With no offline profile (on
+        // Android, the stand-in's platform) its Awake asks for GameHallScene, which Unity loads after the first frame:
+        // before the launcher has unpacked and before the keep-alive placeholder's twin, bound when the logic loads in
+        // that frame, has marked its objects in its Start (the channel SDK's callback object and the SoundController
+        // go with scene 0, so the SDK's init is never answered and the server list never shows). With an offline
+        // profile the panel stays, but the launcher loads GameHallScene as soon as it has unpacked (and on any tap,
+        // TexturePanel.OnClick), which takes the panel away before its offline button can load OffLineHallScene.
         // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
         // they do on a device.
         var clock = System.Diagnostics.Stopwatch.StartNew();
@@ -60,6 +66,13 @@ public static class Program
         // The servers close with the run, so that a later run (or test) in this process can listen on their ports.
         stand.Stop();
         return 0;
+    }
+
+    /// <summary>The LevelLoader's tick (XDataLevelLoaderDelegate), on keeper (scene 0's keep-alive object, so that it
+    /// outlives scene loads): the back buttons of any later scene ask it for the scene to load (LoadingLevelConfig.loadingLevel).</summary>
+    public static Component LevelLoader(GameObject keeper)
+    {
+        return keeper.AddComponent(typeof(CodeUpdateManager).Assembly.GetType("XDataLevelLoaderDelegate"));
     }
 
     /// <summary>The object tagged SoundController whose AudioSources AudioController plays on (two looping, two for

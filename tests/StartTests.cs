@@ -1,5 +1,6 @@
 // A scene load after scene 0: the new scene's root is built with its placeholder, and what scene 0 marked
-// DontDestroyOnLoad stays. (Binding before and after the code loads: Part57Tests.)
+// DontDestroyOnLoad stays, with the start's LevelLoader that loads the scene a later scene's back button asks for.
+// (Binding before and after the code loads: Part57Tests.)
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -19,6 +20,7 @@ public class StartTests
         new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
         var keeper = new GameObject("XDataDontDestoryedOnLoad");
         keeper.AddComponent<XDataDontDestoryedOnLoad>();
+        Program.LevelLoader(keeper);
         var other = new GameObject("Other");
         Engine.Run(3);
 
@@ -29,5 +31,13 @@ public class StartTests
         Assert.True(keeper != null);
         Assert.True(CodeUpdateManager.Instance != null);
         Assert.True(other == null);
+
+        // A later scene's back button: the loader scene 0 kept loads the hall in its stead.
+        Application.LoadLevel("Map1");
+        Engine.Run(1);
+        TestScene.View("UIPrefab/BackHall").SendMessage("OnClick");
+        Engine.Run(2);
+        Assert.Equal("GameHallScene", Application.loadedLevelName);
+        Assert.Null(GameObject.Find("Map1"));
     }
 }

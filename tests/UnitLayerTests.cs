@@ -117,6 +117,7 @@ public class UnitLayerTests : IDisposable
     [Fact]
     public void AttackButton_HitsTheEnemyInRangeAndRaisesDamage()
     {
+        TestScene.CodeUpdateManager();
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
         List<DamageInfo> hits = new List<DamageInfo>();
@@ -131,9 +132,9 @@ public class UnitLayerTests : IDisposable
             if (s == hero)
                 underAttackBy = s;
         });
-        new GameObject("Joystick0").AddComponent<EasyJoystickNGUI>();
-        GameObject button = new GameObject("NormalAttackButton");
-        button.AddComponent<NormalAttackButton>();
+        // The battle view's sticks and its skill panel's normal attack button, from their prefabs.
+        TestScene.View("UIPrefab/BattleView0613/Joysticks");
+        GameObject button = TestScene.View("UIPrefab/BattleView0613/Skill").transform.Find("Attack").gameObject;
         Engine.Frame();
         Assert.Same(hero, BvEventProcess.Instance.CurActiveHero);
 

@@ -247,6 +247,42 @@ public class UnitLayerTests : IDisposable
         Assert.Equal(gold + 30, _Gold(hero));
     }
 
+    // C4: a hero kill's experience (configs/ActorLevelData: DeadExp 200, hero level 1 ends at EXP 200) levels the
+    // killer up; its level row (CombateData) follows, and the level-2 row's skill point shows BvSkillLevelUp's button.
+    [Fact]
+    public void HeroKill_LevelsTheKillerUpAndItsSkillPointShowsTheLevelUpButton()
+    {
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList[0] = HERO;
+        DynamicCharactor hero = _PlayerHero();
+        DynamicCharactor enemy = CharactorHelper.AddRole(102, 2, 2, 2);
+        Assert.Equal(1, hero.CombateData.Level);
+        GameObject panel = new GameObject("SkillLevelUp");
+        BvSkillLevelUp levelUp = panel.AddComponent<BvSkillLevelUp>();
+        for (int i = 0; i < levelUp.levelUpButtons.Length; ++i)
+        {
+            levelUp.levelUpButtons[i] = new GameObject(i.ToString());
+            AnimationClip clip = new AnimationClip();
+            clip.name = "show";
+            Animation anim = levelUp.levelUpButtons[i].AddComponent<Animation>();
+            anim.AddClip(clip, clip.name);
+            anim.clip = clip;
+        }
+        Engine.Frame();
+        TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value = true;
+
+        enemy.OnDamage(hero, 99999, default(EDamageSourceType));
+        int level, exp;
+        hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level);
+        hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, out exp);
+        Assert.Equal(2, level);
+        Assert.Equal(200, exp);
+        Assert.Equal(2, hero.CombateData.Level);
+        Assert.Equal(500, hero.CombateData.EXP);
+        Assert.Equal(1, hero.SkillPoint.Value);
+        Assert.True(levelUp.levelUpButtons[0].activeSelf);
+        UnityEngine.Object.DestroyImmediate(panel);
+    }
+
     [Fact]
     public void ItemUse_StartsTheItemsCooldownAndUsesUpAPotionNotEquipment()
     {

@@ -126,6 +126,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
             BEffectData = new DynamicCharactorEffectData(this);
             _InitFromData();
+            // Its figures at its level (CombateData) are its level's row, and follow the level as it changes.
+            int level;
+            if (DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level))
+                _OnLevelChange(level, 0);
+            DynamicData.AddDataChangeListener((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, _OnLevelChange);
+        }
+
+        private void _OnLevelChange(int level, int last)
+        {
+            DynamicCharactorCombatData row;
+            TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(this, level, out row);
+            CombateData = row;
         }
 
         /// <summary>
@@ -433,23 +445,44 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             body["team"] = killer != null ? killer.TeamID : 0;
             body["relive"] = hero ? Mathf.Max(1, relive) : 0;
             TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorDead, body);
-            // The killer earns the dead unit's bounty (DeadMoney of its level row), told as the combat server's gold notice.
-            int level, gold;
-            DynamicCharactorCombatData row;
+            // The killer earns the dead unit's bounty and experience (DeadMoney, DeadExp of its level row), told as the
+            // combat server's data notices. At its own level row's EXP (where the HUD's experience bars end the level)
+            // the killer rises a level, told the same way, and gets the new level row's skill points.
+            int level, exp;
+            DynamicCharactorCombatData row, next;
             if (killer != null && DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level)
-                && TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(this, level, out row) && row.DeadMoney > 0)
+                && TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(this, level, out row))
             {
-                killer.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out gold);
-                LitJson.JsonData money = CombatStrategy.Body(killer);
-                money["key"] = (int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY;
-                money["value"] = gold + row.DeadMoney;
-                TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData, money);
+                if (row.DeadMoney > 0)
+                    _AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, row.DeadMoney);
+                exp = row.DeadExp > 0 ? _AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, row.DeadExp) : 0;
+                while (killer.CombateData != null && killer.CombateData.EXP > 0 && exp >= killer.CombateData.EXP
+                    && killer.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level)
+                    && TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(killer, level + 1, out next))
+                {
+                    _AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 1);
+                    killer.SkillPoint.Value = killer.SkillPoint.Value + next.SkillPoint;
+                }
             }
             if (!hero)
             {
                 OnRemoveFromScene(null);
                 DynamicCharactorMgr.GetInstance().RemoveCharactor(this);
             }
+        }
+
+        /// <summary>
+        /// Adds to one of the unit's data as the combat server's data notice sets it; returns the new value.
+        /// </summary>
+        private static int _AddData(DynamicCharactor actor, CharactorDataDefine.EACTORDATA key, int add)
+        {
+            int value;
+            actor.DynamicData.GetValue((int)key, out value);
+            LitJson.JsonData notice = CombatStrategy.Body(actor);
+            notice["key"] = (int)key;
+            notice["value"] = value + add;
+            TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.ActorData, notice);
+            return value + add;
         }
 
         /// <summary>

@@ -1,6 +1,7 @@
 // The offline 1v1 (jobs B24 → C1-C4, C13): the offline room's 1v1 button starts the battle as the program does; the
 // map's scene loads under the loading screen, the level is entered against the level (GameStrategyPVE) and its units
 // spawn; the player's controls move, attack and cast; the robot fights back; the destroyed base ends the battle.
+// The end panel's close goes back through level loading to the offline hall.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -88,6 +89,8 @@ public class OfflineBattleJobTests : IDisposable
         Action<object> onLoaded = p => loaded = true;
         UIEventManager.Instance.AddEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onLoaded);
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        // The offline hall's flag (OffLineHallView.OnPreEnter).
+        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().OffLine = true;
         try
         {
             ClickOneVsOne();
@@ -183,6 +186,28 @@ public class OfflineBattleJobTests : IDisposable
         Assert.True(Engine.RunUntil(() => !level.m_BattleStarted.Value, 60));
         Assert.Equal(1, level.WinTeam.Value);
         Assert.True(Engine.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null, 200));
+
+        // The end panel's close goes back through level loading: the start's LevelLoader loads the offline hall's scene,
+        // which enters the hall.
+        GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
+        UnityEngine.Object.DontDestroyOnLoad(keeper);
+        Program.LevelLoader(keeper);
+        GameState toView = LoadingLevelConfig.to_view;
+        try
+        {
+            Engine.Run(2);
+            BattleEndPanel end = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>();
+            end.transform.Find("backButton").gameObject.SendMessage("OnClick");
+            Assert.Equal(GameState.GS_PREPARE, LoadingLevelConfig.to_view);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "OffLineHallScene", 5));
+            Assert.Null(GameObject.Find("Map1"));
+            Assert.True(Engine.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall, 10));
+        }
+        finally
+        {
+            LoadingLevelConfig.to_view = toView;
+            LoadingLevelConfig.loadingLevel = string.Empty;
+        }
     }
 
     // The level's rules: a fallen tower goes on with the battle, a fallen base ends it, won by the other team.

@@ -89,8 +89,6 @@ public class OfflineBattleJobTests : IDisposable
         Action<object> onLoaded = p => loaded = true;
         UIEventManager.Instance.AddEventListener(UIEventDefine.NormalEvent.BattleLoadingEnd, onLoaded);
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
-        // The offline hall's flag (OffLineHallView.OnPreEnter).
-        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().OffLine = true;
         try
         {
             ClickOneVsOne();
@@ -196,6 +194,8 @@ public class OfflineBattleJobTests : IDisposable
         try
         {
             Engine.Run(2);
+            // The offline hall's flag (OffLineHallView.OnPreEnter).
+            TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().OffLine = true;
             BattleEndPanel end = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>();
             end.transform.Find("backButton").gameObject.SendMessage("OnClick");
             Assert.Equal(GameState.GS_PREPARE, LoadingLevelConfig.to_view);

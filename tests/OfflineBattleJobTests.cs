@@ -186,7 +186,7 @@ public class OfflineBattleJobTests : IDisposable
         Assert.True(Engine.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null, 200));
 
         // The end panel's close goes back through level loading: the start's LevelLoader loads the offline hall's scene,
-        // which enters the hall.
+        // which enters the offline hall (HallState).
         GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
         UnityEngine.Object.DontDestroyOnLoad(keeper);
         Program.LevelLoader(keeper);
@@ -201,7 +201,7 @@ public class OfflineBattleJobTests : IDisposable
             Assert.Equal(GameState.GS_PREPARE, LoadingLevelConfig.to_view);
             Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "OffLineHallScene", 5));
             Assert.Null(GameObject.Find("Map1"));
-            Assert.True(Engine.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall, 10));
+            Assert.True(Engine.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.HallState, 10));
         }
         finally
         {

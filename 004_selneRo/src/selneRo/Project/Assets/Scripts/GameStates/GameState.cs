@@ -55,7 +55,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         Hall = hall,
         HALL = hall,
         HALL_VIEW = hall,
-        HallState = hall,
         HallGame = hall,
         HallGameState = hall,
         GameHall = hall,
@@ -267,6 +266,8 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         UI_EVERYDAY_TASK = everydaytask,
         AdvencementState = everydaytask,
         OFFLINE_HALLVIEW = OfflineHall,
+        // The offline scene's hall (OffLineHallScene enters it and returns to it).
+        HallState = OfflineHall,
         OfflinePVEMenu = battle,
         OB_RECRUITMENT = RecruitMenuView,
         UI_RESUIT = RecruitMenuView,

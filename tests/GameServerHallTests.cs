@@ -100,6 +100,8 @@ public class HallLogin : IDisposable
         Stand.Stop();
         TSingleton<RemoteManager>.GetInstance().Dispose();
         Engine.Reset();
+        // No hall state stays for the tests after (a room's prepare list would show its panel at once).
+        TSingleton<GameStateManager>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();

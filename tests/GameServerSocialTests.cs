@@ -58,6 +58,8 @@ public class GameServerSocialTests : IDisposable
         }
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
+        // From no state (in the hall state a hall-login test left, a room's prepare list would show its panel at once).
+        TSingleton<GameStateManager>.Destory();
         // A fresh event hub with the listeners the program's managers put on it.
         Assert.NotNull(PlayerUIManager.UIManager.Instance);
         TSingleton<UILogicManager>.Destory();

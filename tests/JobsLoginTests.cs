@@ -60,6 +60,8 @@ public class JobsLoginTests
         TSingleton<ServerInfoManager>.Destory();
         // From no state (the hall state another test left would pass the wait for the hall at once).
         TSingleton<GameStateManager>.Destory();
+        // No state asked of the hall's scene (a back button another test pressed leaves the hall in to_view).
+        LoadingLevelConfig.to_view = GameState.invalid;
         // A fresh event hub with the listeners the program's managers put on it.
         Assert.NotNull(PlayerUIManager.UIManager.Instance);
         TSingleton<UILogicManager>.Destory();

@@ -218,7 +218,7 @@ namespace UnityEngine
             if (t != null) root.AddComponent(t);
             foreach (var mb in Engine.Behaviours())
                 if (!mb.m_Destroyed && mb.m_EnabledState && mb.Methods.OnLevelWasLoaded != null)
-                    Engine.Call(mb, mb.Methods.OnLevelWasLoaded, new object[] { index });
+                    Engine.Call(mb, mb.Methods.OnLevelWasLoaded, mb.Methods.OnLevelWasLoaded.GetParameters().Length == 0 ? null : new object[] { index });
             return true;
         }
 

@@ -157,7 +157,7 @@ namespace UnityEngine
             OnApplicationQuit = Find("OnApplicationQuit", false);
             OnApplicationPause = Find("OnApplicationPause", true);
             OnApplicationFocus = Find("OnApplicationFocus", true);
-            OnLevelWasLoaded = Find("OnLevelWasLoaded", true);
+            OnLevelWasLoaded = Find("OnLevelWasLoaded", true) ?? Find("OnLevelWasLoaded", false);
             OnGUI = Find("OnGUI", false);
         }
 

@@ -8,7 +8,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
     /// </summary>
     public static class LoadingLevelConfig
     {
-        public static GameState to_view = GameState.hall;
+        public static GameState to_view = GameState.invalid;
         public static string loadingLevel = string.Empty;
         public static Animation loadingAnim = null;
     }

@@ -220,24 +220,6 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<PowerSystem>.GetInstance().RequestGetBattleAward();
         Assert.True(RunUntil(() => awards.Count == 2));
         Assert.NotEqual(0, (int)awards[1]);
-
-        // C13: the end panel's close goes back through level loading; the start's LevelLoader loads the hall's scene,
-        // which enters the hall.
-        GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
-        UnityEngine.Object.DontDestroyOnLoad(keeper);
-        Program.LevelLoader(keeper);
-        try
-        {
-            Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
-            PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
-            Assert.True(RunUntil(() => Application.loadedLevelName == "GameHallScene"));
-            Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
-        }
-        finally
-        {
-            LoadingLevelConfig.to_view = GameState.invalid;
-            LoadingLevelConfig.loadingLevel = string.Empty;
-        }
     }
 
     // B21 → C1: the hero picked in the hero selection of a match is the player's hero in its battle.

@@ -132,6 +132,12 @@ public class JobsHallTests : IDisposable
         Assert.Equal(2, readied);
         Assert.True(prepare.GetCharInfo(2).IsPrepared);
         Assert.False(prepare.GetCharInfo(1).IsPrepared);
+
+        // Entered, the prepare panel shows (UIManager's step on NotifyShowPreBattle), playing its clip.
+        PreBattlePreparePanel panel = UIManager.Instance.GetPanel<PreBattlePreparePanel>(UIPrefabManager.UIDefine["PreBattlePreparePanel"], true);
+        panel.Show();
+        Assert.True(panel.gameObject.activeInHierarchy);
+        Assert.True(panel.GetComponent<Animation>().isPlaying);
     }
 
     [Fact]

@@ -127,7 +127,14 @@ namespace UnityEngine
         bool m_AutoPlayed;
         List<KeyValuePair<string, PlayMode>> m_Queue = new List<KeyValuePair<string, PlayMode>>();
 
-        public AnimationClip clip { get; set; }
+        AnimationClip m_Clip;
+
+        /// <summary>The default clip; set, it is one of the component's clips (as Unity's default clip is).</summary>
+        public AnimationClip clip
+        {
+            get { return m_Clip; }
+            set { m_Clip = value; if (value != null && GetClip(value.name) == null) AddClip(value, value.name); }
+        }
         public bool playAutomatically { get; set; } = true;
         public WrapMode wrapMode { get; set; }
         public bool animatePhysics { get; set; }

@@ -34,7 +34,8 @@ namespace selneRo
             get { return GetInstance(); }
         }
 
-        private static ShopItemData _Find(int itemID)
+        /// <summary>The item in this battle's shop, or null.</summary>
+        public static ShopItemData FindItem(int itemID)
         {
             // The shop the combat server gave this battle, else the shop table (an offline battle has no server).
             List<ShopItemData> list = TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(true);
@@ -46,7 +47,7 @@ namespace selneRo
         /// </summary>
         public bool IsDiamondItem(int itemID)
         {
-            ShopItemData data = _Find(itemID);
+            ShopItemData data = FindItem(itemID);
             return data != null && data.BuyDiamondPrice > 0;
         }
 
@@ -59,7 +60,7 @@ namespace selneRo
             arg.GoldPrice = -1;
             arg.DiamondPrice = -1;
             arg.GodPowerPrice = -1;
-            ShopItemData data = _Find(itemID);
+            ShopItemData data = FindItem(itemID);
             if (data == null)
                 return arg;
             arg.GoldPrice = data.BuyGoldPrice;
@@ -71,7 +72,7 @@ namespace selneRo
         {
             if (hero == null)
                 return BuyResult.NoHero;
-            ShopItemData data = _Find(itemID);
+            ShopItemData data = FindItem(itemID);
             if (data == null)
                 return BuyResult.NotInShop;
             BattleShopCanNotBuyItemMgr barred = TSingleton<BattleShopCanNotBuyItemMgr>.GetInstance();

@@ -454,13 +454,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 && TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(this, level, out row))
             {
                 if (row.DeadMoney > 0)
-                    _AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, row.DeadMoney);
-                exp = row.DeadExp > 0 ? _AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, row.DeadExp) : 0;
+                    AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, row.DeadMoney);
+                exp = row.DeadExp > 0 ? AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, row.DeadExp) : 0;
                 while (killer.CombateData != null && killer.CombateData.EXP > 0 && exp >= killer.CombateData.EXP
                     && killer.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level)
                     && TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(killer, level + 1, out next))
                 {
-                    _AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 1);
+                    AddData(killer, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 1);
                     killer.SkillPoint.Value = killer.SkillPoint.Value + next.SkillPoint;
                 }
             }
@@ -474,7 +474,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// <summary>
         /// Adds to one of the unit's data as the combat server's data notice sets it; returns the new value.
         /// </summary>
-        private static int _AddData(DynamicCharactor actor, CharactorDataDefine.EACTORDATA key, int add)
+        public static int AddData(DynamicCharactor actor, CharactorDataDefine.EACTORDATA key, int add)
         {
             int value;
             actor.DynamicData.GetValue((int)key, out value);

@@ -161,12 +161,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             {
                 if (!CheckBuyBattleShopItem(hero, itemID))
                     return false;
-                ShopItemData data = _ShopItem(itemID);
+                ShopItemData data = BattleShopManager.FindItem(itemID);
                 selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBag bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
                 int slot = 0;
                 while (bag.getSlot(slot).PropItem != null && bag.getSlot(slot).ItemCount > 0)
                     ++slot;
-                _AddGold(hero, -System.Math.Max(0, data.BuyGoldPrice));
+                DynamicCharactor.AddData(hero, evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, -System.Math.Max(0, data.BuyGoldPrice));
                 _SetSlot(hero, BattleBagType.HeroBattleBag, slot, itemID, 1);
                 return true;
             }
@@ -193,27 +193,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 if (slot < 0 || slot >= bag.Count() || bag.getSlot(slot).PropItem == null || bag.getSlot(slot).ItemCount <= 0)
                     return false;
                 selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.PlayerBagSlot item = bag.getSlot(slot);
-                ShopItemData data = _ShopItem(item.PropItem.ID);
+                ShopItemData data = BattleShopManager.FindItem(item.PropItem.ID);
                 if (data != null)
-                    _AddGold(hero, item.ItemCount * (Time.time - item.BuyTime <= 10f ? data.BuyGoldPrice : data.SellGoldPrice));
+                    DynamicCharactor.AddData(hero, evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, item.ItemCount * (Time.time - item.BuyTime <= 10f ? data.BuyGoldPrice : data.SellGoldPrice));
                 _SetSlot(hero, BattleBagType.HeroBattleBag, slot, 0, 0);
                 return true;
-            }
-
-            private static ShopItemData _ShopItem(int itemID)
-            {
-                return TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(true).Find(data => data.ID == itemID);
-            }
-
-            /// <summary>The hero's battle gold changes as the combat server's data notice changes it.</summary>
-            private static void _AddGold(DynamicCharactor hero, int gold)
-            {
-                int money;
-                hero.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out money);
-                JsonData notice = Body(hero);
-                notice["key"] = (int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY;
-                notice["value"] = money + gold;
-                TSingleton<CombatStrategy>.GetInstance().Handle(CombatNotify.ActorData, notice);
             }
 
             /// <summary>A bag slot changes as the combat server's bag notice changes it.</summary>

@@ -36,14 +36,7 @@ public static class Program
         }
         // The channel SDK's callback object lives across scene loads (with the keep-alive placeholder), as ThirdPtfMgr's does.
         GameObject.Find(GameServer.ChannelSdk.CallbackObject).AddComponent(typeof(CodeUpdateManager).Assembly.GetType("XDataDontDestoryedOnLoad"));
-        // The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
-        // across scene loads; panels look up its UIRoot and its Camera's Camera.
-        var uiRoot = new GameObject("UI Root (2D)");
-        new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
-        GameObject.Find("Camera").transform.parent = uiRoot.transform;
-        GameObject.Find("UI Root (2D)/Camera").AddComponent<Camera>();
-        uiRoot.AddComponent<NGUISize>();
-        uiRoot.AddComponent<UIRoot>();
+        UiRoot();
         SoundController(GameObject.Find("XDataDontDestoryedOnLoad").transform);
         LevelLoader(GameObject.Find("XDataDontDestoryedOnLoad"));
         // Scene 0's StartModePanel is not made: it can't share scene 0 with the launcher. With no offline profile (on
@@ -66,6 +59,20 @@ public static class Program
         // The servers close with the run, so that a later run (or test) in this process can listen on their ports.
         stand.Stop();
         return 0;
+    }
+
+    /// <summary>The scene's UI root, under whose Camera/Anchor UIManager puts every panel it loads; its NGUISize keeps it
+    /// across scene loads; panels look up its UIRoot and its Camera's Camera.</summary>
+    public static GameObject UiRoot()
+    {
+        var uiRoot = new GameObject("UI Root (2D)");
+        var camera = new GameObject("Camera");
+        camera.transform.parent = uiRoot.transform;
+        new GameObject("Anchor").transform.parent = camera.transform;
+        camera.AddComponent<Camera>();
+        uiRoot.AddComponent<NGUISize>();
+        uiRoot.AddComponent<UIRoot>();
+        return uiRoot;
     }
 
     /// <summary>The LevelLoader's tick (XDataLevelLoaderDelegate), on keeper (scene 0's keep-alive object, so that it

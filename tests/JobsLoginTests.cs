@@ -73,10 +73,7 @@ public class JobsLoginTests
         code.SetActive(false);
         code.AddComponent<CodeUpdateManager>().LocalCodeForDebug = true;
         code.SetActive(true);
-        new GameObject("Anchor").transform.parent = new GameObject("Camera").transform;
-        GameObject.Find("Camera").transform.parent = new GameObject("UI Root (2D)").transform;
-        UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root (2D)"));
-        new GameObject("NGUISize").AddComponent<NGUISize>();
+        UnityEngine.Object.DontDestroyOnLoad(Program.UiRoot());
         var flags = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
         Assert.True(Engine.RunUntil(() => (bool)typeof(CodeUpdateManager).GetField("completed", flags).GetValue(code.GetComponent<CodeUpdateManager>()), 120));
         // Twins of the logic assembly this test sees (another test may have loaded a copy from bytes).

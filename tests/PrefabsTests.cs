@@ -48,10 +48,9 @@ public class PrefabsTests
         var singletons = Singletons();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
-        // scene 0's managers that panels reach for as they wake, and the UIRoot of the UI root, as the start makes them
+        // scene 0's managers that panels reach for as they wake, as the start makes them
         new GameObject("XDataThirdPtfMgr").AddComponent<XDataThirdPtfMgr>();
         new GameObject("XDataNearDataRev").AddComponent<XDataNearDataRev>();
-        GameObject.Find("UI Root (2D)").AddComponent<UIRoot>();
         Transform anchor = GameObject.Find("UI Root (2D)").transform.Find("Camera/Anchor");
         string root = Path.Combine(Application.dataPath, "Resources");
         var failures = new List<string>();

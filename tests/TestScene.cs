@@ -33,17 +33,13 @@ static class TestScene
         }
     }
 
-    /// <summary>The UI root UIManager puts its panels under (Camera/Anchor), with its NGUISize; UIManager holds none of
-    /// the panels of a scene before.</summary>
+    /// <summary>The UI root UIManager puts its panels under (Camera/Anchor), as the start makes it; UIManager holds none
+    /// of the panels of a scene before.</summary>
     public static void UiRoot()
     {
         ((System.Collections.IDictionary)typeof(PlayerUIManager.UIManager).GetField("_panelDicts", BindingFlags.Instance | BindingFlags.NonPublic)
             .GetValue(PlayerUIManager.UIManager.Instance)).Clear();
-        GameObject root = new GameObject("UI Root (2D)");
-        GameObject camera = new GameObject("Camera");
-        camera.transform.parent = root.transform;
-        new GameObject("Anchor").transform.parent = camera.transform;
-        root.AddComponent<NGUISize>();
+        Program.UiRoot();
     }
 
     /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken

@@ -7,6 +7,7 @@ using selneRo.DataManager.UIString;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
+using selneRo.RemoteScript.DataMgr;
 using UnityEngine;
 using Xunit;
 
@@ -138,30 +139,36 @@ public class UiTests
         Assert.False(root.activeSelf);
     }
 
-    [Fact]
-    public void DynamicScrollListFillsRowsFromItsDataInOrder()
+    /// <summary>Each list's rows, as "row name: server name", in the order they sit under its grid.</summary>
+    static List<string> Rows(GameObject lists, string list)
     {
-        var svObj = new GameObject("ScrollView");
-        svObj.AddComponent<UIPanel>();
-        UIScrollView sv = svObj.AddComponent<UIScrollView>();
-        sv.movement = UIScrollView.Movement.Vertical;
-        var itemRoot = new GameObject("Grid");
-        itemRoot.transform.parent = svObj.transform;
+        var rows = new List<string>();
+        foreach (Transform row in lists.transform.Find(list + "/ScrollView/Grid"))
+        {
+            rows.Add(row.name + ": " + row.Find("Name").GetComponent<UILabel>().text);
+        }
+        return rows;
+    }
 
-        var prefab = new GameObject("Row");
-        prefab.AddComponent<UIWidget>();
-        DynamicScrollItem row = prefab.AddComponent<DynamicScrollItem>();
-        row.width = 100;
-        row.height = 40;
+    [Fact]
+    public void ServerListsFillTheirRowsFromTheirTypesServersInOrder()
+    {
+        TestScene.CodeUpdateManager();
+        TSingleton<RemoteDataMgr>.Destory();
+        // Recommended servers come first in the answer: the top list shows the new ones all the same.
+        var servers = new List<string>();
+        for (int i = 1; i <= 7; i++)
+        {
+            servers.Add("{\"serverID\":" + i + ",\"serverName\":\"S" + i + "\",\"state\":2,\"icon\":0,\"type\":" + (i > 5 ? 1 : 0)
+                + ",\"ip\":\"127.0.0.1\",\"port\":9001}");
+        }
+        TSingleton<RemoteDataMgr>.GetInstance().OnServerList(LitJson.JsonMapper.ToObject("{\"servers\":[" + string.Join(",", servers) + "]}"));
 
-        var view = new DynamicScrollView<string>();
-        view.Init(prefab, sv);
-        var shown = new List<string>();
-        view.InitData(new List<string> { "a", "b", "c", "d", "e", "f", "g" }, (item, data) => shown.Add(item.dataIndex + data));
+        GameObject lists = TestScene.View(UIPrefabManager.UIDefine["TwoServerList"]);
+        Engine.Run(5);
 
-        Assert.Equal(new[] { "0a", "1b", "2c" }, shown);
-        Assert.Equal(3, view.itemList.Count);
-        Assert.Equal(new[] { 0, 1, 2 }, view.itemList.ConvertAll(i => i.dataIndex));
-        Assert.True(view.itemList[1].transform.localPosition.y < view.itemList[0].transform.localPosition.y);
+        Assert.Equal(new[] { "0000: S6", "0001: S7" }, Rows(lists, "Top"));
+        Assert.Equal(new[] { "0000: S1", "0001: S2", "0002: S3", "0003: S4", "0004: S5" }, Rows(lists, "Bottom"));
+        TSingleton<RemoteDataMgr>.Destory();
     }
 }

@@ -1,5 +1,5 @@
-// Tests of the UI kit pieces of issue 6: runtime atlases (DynamicAtlas), the scroll list's data
-// refresh, the animation helper's short forms and the UI string ids.
+// Tests of the UI kit pieces of issue 6: runtime atlases (DynamicAtlas), the animation helper's short forms and the
+// UI string ids.
 using System.Collections.Generic;
 using cybeZo;
 using selneRo.Project.Helper;
@@ -68,32 +68,6 @@ public class UikitTests
         Assert.Equal(Color.blue, SpritePixel(clone, "b"));
         atlases.ClearAllAtlas();
         Assert.Null(atlases.GetAtlas("UikitSource"));
-    }
-
-    [Fact]
-    public void ScrollListRebindsItsRowsWhenGivenNewData()
-    {
-        var svObj = new GameObject("ScrollView");
-        svObj.AddComponent<UIPanel>();
-        UIScrollView sv = svObj.AddComponent<UIScrollView>();
-        sv.movement = UIScrollView.Movement.Vertical;
-        new GameObject("Grid").transform.parent = svObj.transform;
-        var prefab = new GameObject("Row");
-        prefab.AddComponent<UIWidget>();
-        DynamicScrollItem row = prefab.AddComponent<DynamicScrollItem>();
-        row.width = 100;
-        row.height = 40;
-        var view = new DynamicScrollView<string>();
-        view.Init(prefab, sv);
-        var shown = new List<string>();
-        view.InitData(new List<string> { "a", "b", "c", "d" }, (item, data) => shown.Add(data));
-        Assert.Equal(new[] { "a", "b", "c" }, shown);
-        shown.Clear();
-
-        view.UpdateDataList(new List<string> { "x", "y" });
-        Assert.Equal(new[] { "x", "y" }, shown);
-        view.UpdateDataList(new List<string> { "p", "q", "r" }, false);
-        Assert.Equal(new[] { "x", "y" }, shown);
     }
 
     [Fact]

@@ -131,11 +131,11 @@ public class Part57Tests : IDisposable
     [Fact]
     public void DamageNumbersRiseFadeAndAreReused()
     {
-        var go = new GameObject("HUD");
-        var hud = go.AddComponent<DamageHUDText>();
-        hud.font = new[] { new GameObject("font").AddComponent<UIFont>() };
-        hud.fontSize = 20;
-        hud.MaxLine = 2;
+        // The damage text of a soldier's bar, under the soldier as HPRoot puts it when the soldier spawns.
+        TestScene.CodeUpdateManager();
+        GameObject bar = NGUITools.AddChild(new GameObject("Soldier"), Resources.Load<GameObject>("UIPrefab/Battle/SoliderHPBar"));
+        var hud = bar.GetComponentInChildren<DamageHUDText>(true);
+        GameObject go = hud.gameObject;
         Engine.Frame();
 
         hud.Add(-12.6f, Color.red, 0f);

@@ -73,19 +73,19 @@ public class UikitTests
     [Fact]
     public void AnimationHelperPlaysForwardAtNormalSpeedUnlessToldOtherwise()
     {
-        var go = new GameObject("Panel");
-        Animation anim = go.AddComponent<Animation>();
-        var clip = new AnimationClip();
-        clip.length = 2f;
-        anim.AddClip(clip, "Enter");
+        // The league sign-up panel's Animation, which the panel plays forward as it shows and back as it hides; its clip
+        // is blank in the view (the art is not kept): here it is 2 s long.
+        TestScene.CodeUpdateManager();
+        Animation anim = TestScene.View("UIPrefab/LeagueSignUpPanel").transform.Find("LeagueSignUp").GetComponent<Animation>();
+        anim.GetClip("LeagueSignUp").length = 2f;
 
-        UIAnimationHelper.Instance.PlayAnimation(anim, "Enter");
-        Assert.Equal(1f, anim["Enter"].speed);
-        Assert.Equal(0f, anim["Enter"].time);
-        Assert.True(anim.IsPlaying("Enter"));
+        UIAnimationHelper.Instance.PlayAnimation(anim, "LeagueSignUp");
+        Assert.Equal(1f, anim["LeagueSignUp"].speed);
+        Assert.Equal(0f, anim["LeagueSignUp"].time);
+        Assert.True(anim.IsPlaying("LeagueSignUp"));
 
-        UIAnimationHelper.Instance.PlayAnimation(anim, "Enter", false, 2f);
-        Assert.Equal(-2f, anim["Enter"].speed);
-        Assert.Equal(2f, anim["Enter"].time);
+        UIAnimationHelper.Instance.PlayAnimation(anim, "LeagueSignUp", false, 2f);
+        Assert.Equal(-2f, anim["LeagueSignUp"].speed);
+        Assert.Equal(2f, anim["LeagueSignUp"].time);
     }
 }

@@ -62,11 +62,11 @@ public class JobsBattleTests : IDisposable
     [Fact]
     public void CameraButtonTogglesModeInBattleAndBattleEndRelocks()
     {
-        GameObject cameraRoot = new GameObject("CameraRoot");
-        cameraRoot.tag = "CameraRoot";
-        cameraRoot.AddComponent<BindController>();
-        FreeMoveCameraController camera = new GameObject("FreeMoveCamera").AddComponent<FreeMoveCameraController>();
+        // The 1v1 map's scene: its camera root and its free camera.
         TestScene.CodeUpdateManager();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        Application.LoadLevel("Map1");
+        FreeMoveCameraController camera = UnityEngine.Object.FindObjectOfType<FreeMoveCameraController>();
         GameObject panel = TestScene.View("UIPrefab/CameraControllerPanel");
         GameObject on = panel.transform.Find("Button_On").gameObject;
         GameObject off = panel.transform.Find("Button_Off").gameObject;
@@ -85,7 +85,7 @@ public class JobsBattleTests : IDisposable
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleEnd, JsonMapper.ToObject("{\"win\":1}"));
         Assert.Equal(0, DefaultSettingDefine.SkillOpType);
         Assert.Equal(FreeMoveCameraController.CameraState.LockToTarget, camera.cameraState);
-        UnityEngine.Object.DestroyImmediate(camera.gameObject); // its button listeners go with it
+        UnityEngine.Object.DestroyImmediate(GameObject.Find("Map1")); // the free camera's button listeners go with it
     }
 
     // C15: the observer's equipment row of a player slot shows what the combat server puts into

@@ -31,12 +31,12 @@ public class UnitLayerTests : IDisposable
         Engine.Reset();
         Engine.DeltaTime = 0.1f;
         MoveAttackRule.Reset();
-        // The level as TestSkillPanel._InitLevel enters it, with its spawn points.
-        m_Controller = new GameObject("GameController");
-        _Point(1, new Vector3(0f, 0f, 0f));
-        _Point(2, new Vector3(1.5f, 0f, 0f));
-        _Point(3, new Vector3(-10f, 0f, 0f));
-        _Point(4, new Vector3(20f, 0f, 0f));
+        // The 1v1 map's scene and its battle view; its game controller entered as the level as TestSkillPanel._InitLevel
+        // enters it (heroes at SpawnPoint1 and 2, revived at 3 and 4).
+        TestScene.CodeUpdateManager();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        Application.LoadLevel("Map1");
+        m_Controller = GameObject.FindGameObjectWithTag("GameController");
         Assert.True(TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(1, m_Controller));
         m_Controller.AddComponent<GameStrategyPVP>();
         CharactorHelper.RestActorCreator();
@@ -53,11 +53,18 @@ public class UnitLayerTests : IDisposable
         Engine.Reset();
     }
 
-    void _Point(int id, Vector3 pos)
+    /// <summary>Where the map's spawn point stands.</summary>
+    static Vector3 _Point(int id)
     {
-        GameObject point = new GameObject("SpawnPoint" + id);
-        point.transform.parent = m_Controller.transform;
-        point.transform.position = pos;
+        GameObject point = null;
+        Assert.True(TSingleton<LevelInfoManager>.GetInstance().GetSpawnObject(id, ref point));
+        return point.transform.position;
+    }
+
+    static void _Place(DynamicCharactor unit, Vector3 pos)
+    {
+        unit.transform.position = pos;
+        unit.SetLogicPosition(pos);
     }
 
     /// <summary>The player's hero as TeachController._CreateHero makes it, made the active one
@@ -81,14 +88,15 @@ public class UnitLayerTests : IDisposable
     public void Joystick_MovesThePlayerHeroAlongItsAngleUntilReleased()
     {
         DynamicCharactor hero = _PlayerHero();
+        Vector3 start = hero.transform.position;
         JoystickMoveArgs move = new JoystickMoveArgs();
         move.angle = 90f;
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_JOYSTICKMOVESTART, null, move);
         Engine.Run(10);
         Vector3 logic;
         hero.GetLogicPosition(out logic);
-        Assert.InRange(hero.transform.position.x, 3.2f, 4f);
-        Assert.Equal(0f, hero.transform.position.z, 3);
+        Assert.InRange(hero.transform.position.x - start.x, 3.2f, 4f);
+        Assert.Equal(start.z, hero.transform.position.z, 3);
         Assert.Equal(hero.transform.position, logic);
 
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_JOYSTICKMOVEEND, null, new JoystickMoveArgs());
@@ -102,7 +110,7 @@ public class UnitLayerTests : IDisposable
     public void GroundTap_WalksTheHeroToThePointAndStopsThere()
     {
         DynamicCharactor hero = _PlayerHero();
-        Vector3 point = new Vector3(0f, 0f, 2f);
+        Vector3 point = hero.transform.position + new Vector3(0f, 0f, 2f);
         ChangeActionArgs tap = TEventArgs<ChangeActionArgs>.AutoCreate();
         tap.vDesPos = point;
         tap.operationt_changesource = selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.OperationTypeSource.FreeScreenClick;
@@ -120,6 +128,7 @@ public class UnitLayerTests : IDisposable
         TestScene.CodeUpdateManager();
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
+        _Place(creep, hero.transform.position + new Vector3(1.5f, 0f, 0f));
         List<DamageInfo> hits = new List<DamageInfo>();
         object underAttackBy = null;
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.Skill_Damage, (s, e) =>
@@ -153,6 +162,7 @@ public class UnitLayerTests : IDisposable
     {
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
+        _Place(creep, hero.transform.position + new Vector3(1.5f, 0f, 0f));
         creep.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, false);
         Assert.True(SelectTargetHelper.ChangeTarget(hero, creep));
         HeroSkillModel skill = hero.GetSkillModelByIndex(0);
@@ -257,17 +267,9 @@ public class UnitLayerTests : IDisposable
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor enemy = CharactorHelper.AddRole(102, 2, 2, 2);
         Assert.Equal(1, hero.CombateData.Level);
-        GameObject panel = new GameObject("SkillLevelUp");
-        BvSkillLevelUp levelUp = panel.AddComponent<BvSkillLevelUp>();
-        for (int i = 0; i < levelUp.levelUpButtons.Length; ++i)
-        {
-            levelUp.levelUpButtons[i] = new GameObject(i.ToString());
-            AnimationClip clip = new AnimationClip();
-            clip.name = "show";
-            Animation anim = levelUp.levelUpButtons[i].AddComponent<Animation>();
-            anim.AddClip(clip, clip.name);
-            anim.clip = clip;
-        }
+        // The skill panel's level-up buttons, as the battle view loads the panel.
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<BvSkillLevelUp>() != null, 20));
+        BvSkillLevelUp levelUp = UnityEngine.Object.FindObjectOfType<BvSkillLevelUp>();
         Engine.Frame();
         TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value = true;
 
@@ -281,7 +283,6 @@ public class UnitLayerTests : IDisposable
         Assert.Equal(500, hero.CombateData.EXP);
         Assert.Equal(1, hero.SkillPoint.Value);
         Assert.True(levelUp.levelUpButtons[0].activeSelf);
-        UnityEngine.Object.DestroyImmediate(panel);
     }
 
     [Fact]
@@ -311,6 +312,7 @@ public class UnitLayerTests : IDisposable
     public void Flash_TakesTheHeroAheadAtMostItsReachAndStartsItsCooldown()
     {
         DynamicCharactor hero = _PlayerHero();
+        Vector3 start = hero.transform.position;
         hero.transform.forward = Vector3.right;
         List<object> flashes = new List<object>();
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.FlashReverse, (s, e) => flashes.Add(((FlashRevArgs)e).intanceid));
@@ -320,18 +322,18 @@ public class UnitLayerTests : IDisposable
         param.listTarget.Add(hero);
 
         Assert.False(UseHeroSkillHelper.RequestUseSummonerEffect(2, 1030000, param));
-        Assert.Equal(Vector3.zero, hero.transform.position);
+        Assert.Equal(start, hero.transform.position);
         Assert.True(UseHeroSkillHelper.RequestUseSummonerEffect(1, 1501, param));
         Vector3 logic;
         hero.GetLogicPosition(out logic);
-        Assert.Equal(4f, hero.transform.position.x, 3);
+        Assert.Equal(start.x + 4f, hero.transform.position.x, 3);
         Assert.Equal(hero.transform.position, logic);
         Assert.Contains(hero.InstanceID, flashes);
         Assert.Contains(typeof(TimeArgs), flashes);
-        param.Targetloc = new Vector3(4f, 0f, 10f);
+        param.Targetloc = start + new Vector3(4f, 0f, 10f);
         Assert.True(UseHeroSkillHelper.RequestUseSummonerEffect(1, 1501, param));
-        Assert.Equal(4f, hero.transform.position.x, 3);
-        Assert.Equal(4f, hero.transform.position.z, 3);
+        Assert.Equal(start.x + 4f, hero.transform.position.x, 3);
+        Assert.Equal(start.z + 4f, hero.transform.position.z, 3);
     }
 
     [Fact]
@@ -345,7 +347,7 @@ public class UnitLayerTests : IDisposable
 
         DynamicCharactor near = CharactorHelper.AddRole(CREEP, 1, 1, 1);
         near.SetState((int)CharactorDataDefine.EACTORDATA.STATE_MOVE, false);
-        near.transform.position = new Vector3(16f, 0f, 0f);
+        _Place(near, tower.transform.position - new Vector3(4f, 0f, 0f));
         DamageInfo hit = null;
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.DAMAGE, (s, e) =>
         {
@@ -362,7 +364,9 @@ public class UnitLayerTests : IDisposable
     public void Robot_FightsThePlayersHeroWithSkillsAndCreepsWalkTheLane()
     {
         DynamicCharactor hero = _PlayerHero();
+        Vector3 start = hero.transform.position;
         DynamicCharactor robot = CharactorHelper.AddRole(102, 2, 2, 2, 2, "Robot");
+        _Place(robot, start + new Vector3(1.5f, 0f, 0f));
         CharactorHelper.AddRole(TOWER, 4, 4, 2);
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 3, 3, 1);
         int robotHits = 0;
@@ -374,8 +378,8 @@ public class UnitLayerTests : IDisposable
         Engine.Run(15);
         Assert.True(robotHits >= 2);
         Assert.True(robot.GetSkillModelByIndex(0).cdTime > 0f);
-        Assert.Equal(Vector3.zero, hero.transform.position);
-        Assert.True(creep.transform.position.x > -8f);
+        Assert.Equal(start, hero.transform.position);
+        Assert.True(creep.transform.position.x > _Point(3).x + 2f);
     }
 
     [Fact]
@@ -383,7 +387,7 @@ public class UnitLayerTests : IDisposable
     {
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
-        hero.transform.position = new Vector3(3f, 0f, 0f);
+        _Place(hero, creep.transform.position + new Vector3(1.5f, 0f, 0f));
         DeadEventArgs dead = null;
         bool respawned = false;
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_DEAD, (s, e) => dead = (DeadEventArgs)e);
@@ -399,6 +403,6 @@ public class UnitLayerTests : IDisposable
         Assert.True(Engine.RunUntil(() => respawned, 60));
         Assert.True(hero.Alive.Value);
         Assert.Equal(2000f, hero.Life);
-        Assert.Equal(new Vector3(-10f, 0f, 0f), hero.transform.position);
+        Assert.Equal(_Point(3), hero.transform.position);
     }
 }

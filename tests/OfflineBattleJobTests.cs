@@ -214,13 +214,9 @@ public class OfflineBattleJobTests : IDisposable
     [Fact]
     public void OnlyAFallenBaseEndsTheBattle()
     {
-        GameObject controller = new GameObject("GameController");
-        foreach (int point in new[] { 11, 12, 21, 22 })
-        {
-            GameObject spawn = new GameObject("SpawnPoint" + point);
-            spawn.transform.parent = controller.transform;
-            spawn.transform.position = new Vector3(point % 10 == 1 ? -point : point, 0f, 0f);
-        }
+        // The 1v1 map's scene, its game controller entered as the level as TestSkillPanel._InitLevel enters it.
+        Application.LoadLevel("Map1");
+        GameObject controller = GameObject.FindGameObjectWithTag("GameController");
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
         Assert.True(level.ChangeCurrentLevel(1, controller));
         controller.AddComponent<GameStrategyPVE>();

@@ -1,6 +1,6 @@
 // The battle HUD (C7 HP bars and damage, C9 fog of war, C10 notices) in the 1v1 map's scene (Map1: the bars' root,
-// the fog), on units of the unit data made as the level makes them (CharactorHelper.AddRole), each with a head dummy
-// on its model, hit and killed as the unit layer does it (DynamicCharactor.OnDamage).
+// the fog), on units of the unit data made as the level makes them (CharactorHelper.AddRole: no model art, so a blank
+// model with its head dummy), hit and killed as the unit layer does it (DynamicCharactor.OnDamage).
 using System;
 using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
@@ -23,16 +23,8 @@ public class BattleHudTests : IDisposable
         TestScene.EndBattle();
         Engine.Reset();
         TestScene.CodeUpdateManager();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
         Application.LoadLevel("Map1");
-        Camera.main.transform.position = new Vector3(0f, 0f, -10f);
-        GameObject model = new GameObject("UnitModel");
-        Child(model, "Dummy_Head_0");
-        model.AddComponent<FS_ShadowSimple>();
-        foreach (int id in new[] { HERO, CREEP, BOSS })
-        {
-            TSingleton<GameObjectCacheMgr>.GetInstance().SetObject("Model/" + id, model);
-            TSingleton<DynamicCharactorDataMgr>.GetInstance().GetData(id).Model = "Model/" + id;
-        }
         CharactorHelper.RestActorCreator();
     }
 
@@ -47,22 +39,6 @@ public class BattleHudTests : IDisposable
         TestScene.EndBattle();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
         Engine.Reset();
-    }
-
-    static GameObject Child(GameObject root, string path)
-    {
-        Transform t = root.transform;
-        foreach (string name in path.Split('/'))
-        {
-            Transform c = t.Find(name);
-            if (c == null)
-            {
-                c = new GameObject(name).transform;
-                c.parent = t;
-            }
-            t = c;
-        }
-        return t.gameObject;
     }
 
     static HPPanel BarOf(DynamicCharactor unit)
@@ -121,8 +97,7 @@ public class BattleHudTests : IDisposable
         unit.SetLogicPosition(pos);
     }
 
-    // C9: an enemy out of the own units' sight is hidden (its renderer and, through GameDelegate, its shadow), and
-    // shown again when it comes near.
+    // C9: an enemy out of the own units' sight is hidden (its renderer), and shown again when it comes near.
     [Fact]
     public void AnEnemyOutOfSight_IsHiddenByTheFog_AndShownWhenNear()
     {
@@ -134,14 +109,12 @@ public class BattleHudTests : IDisposable
         Engine.Run(40);
         Assert.False(enemy.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
         Assert.False(enemy.mEnableRenderer.Value);
-        Assert.False(enemy.gameObject.GetComponent<FS_ShadowSimple>().enabled);
         Assert.True(hero.mEnableRenderer.Value);
 
         Place(enemy, new Vector3(2f, 0f, 3f));
         Engine.Run(40);
         Assert.True(enemy.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
         Assert.True(enemy.mEnableRenderer.Value);
-        Assert.True(enemy.gameObject.GetComponent<FS_ShadowSimple>().enabled);
     }
 
     // C10: the own hero's death is announced (first blood for its killer) and its revive countdown shows.

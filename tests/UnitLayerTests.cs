@@ -125,7 +125,6 @@ public class UnitLayerTests : IDisposable
     [Fact]
     public void AttackButton_HitsTheEnemyInRangeAndRaisesDamage()
     {
-        TestScene.CodeUpdateManager();
         DynamicCharactor hero = _PlayerHero();
         DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 2, 2, 2);
         _Place(creep, hero.transform.position + new Vector3(1.5f, 0f, 0f));
@@ -141,9 +140,9 @@ public class UnitLayerTests : IDisposable
             if (s == hero)
                 underAttackBy = s;
         });
-        // The battle view's sticks and its skill panel's normal attack button, from their prefabs.
-        TestScene.View("UIPrefab/BattleView0613/Joysticks");
-        GameObject button = TestScene.View("UIPrefab/BattleView0613/Skill").transform.Find("Attack").gameObject;
+        // The battle view's sticks and its skill panel's normal attack button, as the battle view loads them.
+        Assert.True(Engine.RunUntil(() => UnityEngine.Object.FindObjectOfType<NormalAttackButton>() != null, 20));
+        GameObject button = UnityEngine.Object.FindObjectOfType<NormalAttackButton>().gameObject;
         Engine.Frame();
         Assert.Same(hero, BvEventProcess.Instance.CurActiveHero);
 

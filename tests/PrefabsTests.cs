@@ -15,7 +15,6 @@ public class PrefabsTests
     {
         new[] { "BaseBattleEnd.GetPVPBattleReport", "a battle's end panel reads the report of the battle that ended" },
         new[] { "AmuletPanel.ExtraInit", "the panel's Awake selects its first tag, whose logic its child's XData attaches only as that child wakes, after the root" },
-        new[] { "ClipMesh.Awake", "the health bar's mesh material is art" },
     };
 
     /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>

@@ -104,11 +104,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         internal Vector3 m_RespawnPos = Vector3.zero;
 
         /// <summary>
-        /// The unit states a new unit starts with: it may move, attack, use skills and be targeted.
+        /// The unit states a new unit starts with: it may move, attack, use skills and the battle shop, and be targeted.
         /// </summary>
         private static readonly CharactorDataDefine.EACTORDATA[] s_InitStates = {
             CharactorDataDefine.EACTORDATA.STATE_MOVE, CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK,
-            CharactorDataDefine.EACTORDATA.STATE_SKILL, CharactorDataDefine.EACTORDATA.STATE_CAN_CHANGE_TARGET,
+            CharactorDataDefine.EACTORDATA.STATE_SKILL, CharactorDataDefine.EACTORDATA.STATE_SHOP, CharactorDataDefine.EACTORDATA.STATE_CAN_CHANGE_TARGET,
             CharactorDataDefine.EACTORDATA.STATE_CAN_BE_TARGETED, CharactorDataDefine.EACTORDATA.STATE_CAN_JOYSTICK };
 
         public DynamicCharactor(DynamicCharactorData data, GameObject go, int instanceID, int teamID, int ownerID)

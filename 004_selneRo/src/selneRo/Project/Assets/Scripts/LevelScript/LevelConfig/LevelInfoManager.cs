@@ -160,6 +160,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_CurrentLevel = level;
             m_LevelController = controller;
             ResetBattle();
+            // The battle's map is the one it was set up with (the room's, or the combat server's announce); its shop
+            // the shop table, until the combat server sends this battle's own.
+            CurrentMapID = TSingleton<CombatDataRemoteManager>.GetInstance().MapID;
+            CurrentShopList = new List<ShopItemData>(TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(false));
             _ListenCombat(level == 1);
             if (level == 1)
                 InCombatSever.Value = true;

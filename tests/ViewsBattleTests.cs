@@ -30,6 +30,8 @@ public class ViewsBattleTests : IDisposable
         TestScene.UiRoot();
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
         TSingleton<UserData>.GetInstance().charId = 1001;
+        TSingleton<BattlePlayerBagManager>.Destory();
+        TSingleton<BattleShopUIHelper>.Destory();
     }
 
     public void Dispose()

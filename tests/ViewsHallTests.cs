@@ -1,8 +1,10 @@
 // Hall screens whose code reads its view's Animation clips (a view holds a blank clip of each name the code uses): B20
 // the menu's Play opens the mode screen, its ranked page opens and closes, and its return goes back to the hall once
-// its exit clip has played.
+// its exit clip has played. B5/B7: the menu's Store opens the store, its hero tab's page refreshes once its enter clip
+// has played, and the charge panel its diamond button opens closes once its clip has played back.
 using System;
 using System.Collections.Generic;
+using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -19,22 +21,33 @@ public class ViewsHallTests : IDisposable
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        // The menu's 0.3 s debounce keeps the time of its last accepted click in a static; the engine's clock restarts.
+        s_MenuLastClick.SetValue(null, 0f);
     }
+
+    static readonly FieldInfo s_MenuLastClick = typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static);
 
     public void Dispose()
     {
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        s_MenuLastClick.SetValue(null, 0f);
         Engine.Reset();
+    }
+
+    /// <summary>The menu's left buttons, once the hall view has opened it.</summary>
+    static List<GameObject> MenuButtons()
+    {
+        MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
+        Engine.Run(30);
+        return menu.GetComponent<XDataMenuPanel>().objLeftButtons;
     }
 
     [Fact]
     public void ModeScreenOpensFromPlayAndItsReturnGoesBackToTheHallAfterItsClip()
     {
-        MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
-        List<GameObject> buttons = menu.GetComponent<XDataMenuPanel>().objLeftButtons;
-        Engine.Run(30);
+        List<GameObject> buttons = MenuButtons();
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
 
         buttons[0].SendMessage("OnClick");
@@ -56,5 +69,29 @@ public class ViewsHallTests : IDisposable
         Engine.Run(30);
         Assert.Equal(GameState.HallGame, states.CurrentState);
         Assert.False(mode.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void StoreHeroPageShowsAndItsChargePanelClosesAfterItsClip()
+    {
+        MenuButtons()[4].SendMessage("OnClick");
+        Engine.Run(30);
+        Assert.Equal(GameState.UI_STORE, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        StoreMenuPanel store = UIManager.Instance.GetPanel<StoreMenuPanel>(UIPrefabManager.UIDefine["StoreMainPanel"], false);
+
+        // The hero tab (the second of configs/UIMenu's store entries) shows its page, refreshed after its enter clip
+        // (with no store items its slide-in has nothing to move: the test's store is empty).
+        store.ChangeState(1);
+        Engine.Run(30);
+        StoreSubPage hero = Array.Find(store.GetComponentsInChildren<StoreSubPage>(true), p => p.GetComponent<XDataStoreSubPage>().pageType == StoreUIDefine.PageType.Hero);
+        Assert.True(hero.gameObject.activeInHierarchy);
+        Assert.DoesNotContain(Engine.Exceptions, e => e.StackTrace.Contains("StoreSubPage.DelayFresh"));
+
+        store.transform.Find("UserMoney/Diamond/AddButton").gameObject.SendMessage("OnClick");
+        ChargePanel charge = UIManager.Instance.GetPanel<ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"], false);
+        Assert.True(charge.gameObject.activeInHierarchy);
+        charge.transform.Find("ReturnButton/ReturnButton").gameObject.SendMessage("OnClick");
+        Engine.Run(30);
+        Assert.False(charge.gameObject.activeInHierarchy);
     }
 }

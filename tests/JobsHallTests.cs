@@ -105,6 +105,11 @@ public class JobsHallTests : IDisposable
         Assert.True(apply.activeSelf);
         apply.SendMessage("OnClick");
         Assert.Equal(selneRo.GameLogic.Others.LeagueSystem.LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":5}", sent[sent.Count - 1]);
+
+        // Its return closes it once its clip has played back.
+        page.transform.Find("LeagueSignUp/Apply/Animation/TopRight/Button_Return").gameObject.SendMessage("OnClick");
+        Engine.Run(10);
+        Assert.False(page.gameObject.activeSelf);
     }
 
     static void RemoteAnswer(int id, string json)

@@ -1,7 +1,8 @@
 // Hall screens whose code reads its view's Animation clips (a view holds a blank clip of each name the code uses): B20
 // the menu's Play opens the mode screen, its ranked page opens and closes, and its return goes back to the hall once
 // its exit clip has played. B5/B7: the menu's Store opens the store, its hero tab's page refreshes once its enter clip
-// has played, and the charge panel its diamond button opens closes once its clip has played back.
+// has played, and the charge panel its diamond button opens closes once its clip has played back. B1: the login's
+// register page warns, playing its warning's clip, when its two passwords differ.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -93,5 +94,22 @@ public class ViewsHallTests : IDisposable
         charge.transform.Find("ReturnButton/ReturnButton").gameObject.SendMessage("OnClick");
         Engine.Run(30);
         Assert.False(charge.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void RegisterWarnsWhenItsPasswordsDiffer()
+    {
+        LoginPanel login = UIManager.Instance.GetPanel<LoginPanel>(UIPrefabManager.UIDefine["LoginPanel"], true);
+        login.transform.Find("Btn/Btn_Register").gameObject.SendMessage("OnClick");
+        RegisterPanel register = UIManager.Instance.GetPanel<RegisterPanel>(UIPrefabManager.UIDefine["RegisterPanel"], false);
+        Assert.True(register.gameObject.activeInHierarchy);
+        register.transform.Find("input/InputMail").GetComponent<UIInput>().value = "player@example.com";
+        register.transform.Find("input/InputPwd").GetComponent<UIInput>().value = "secret1";
+        register.transform.Find("input/InputPwdEnsure").GetComponent<UIInput>().value = "secret2";
+
+        register.transform.Find("Btn/Btn_Next").gameObject.SendMessage("OnClick");
+        Transform warn = register.transform.Find("input/Warn");
+        Assert.Equal(UIHelper.getString(417), warn.GetComponent<UILabel>().text);
+        Assert.True(warn.GetComponent<Animation>().isPlaying);
     }
 }

@@ -2,7 +2,8 @@
 // the menu's Play opens the mode screen, its ranked page opens and closes, and its return goes back to the hall once
 // its exit clip has played. B5/B7: the menu's Store opens the store, its hero tab's page refreshes once its enter clip
 // has played, and the charge panel its diamond button opens closes once its clip has played back. B1: the login's
-// register page warns, playing its warning's clip, when its two passwords differ.
+// register page warns, playing its warning's clip, when its two passwords differ. B17: the menu's task button opens the
+// daily tasks, which close once their exit clip has played when the menu's store button leaves for the store.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -111,5 +112,21 @@ public class ViewsHallTests : IDisposable
         Transform warn = register.transform.Find("input/Warn");
         Assert.Equal(UIHelper.getString(417), warn.GetComponent<UILabel>().text);
         Assert.True(warn.GetComponent<Animation>().isPlaying);
+    }
+
+    [Fact]
+    public void DailyTasksOpenFromTheMenuAndCloseAfterTheirClip()
+    {
+        List<GameObject> buttons = MenuButtons();
+        MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], false);
+        menu.transform.Find("Panel/Right/Button_Task").gameObject.SendMessage("OnClick");
+        Engine.Run(30);
+        EverydayTaskPanel tasks = UIManager.Instance.GetPanel<EverydayTaskPanel>(UIPrefabManager.UIDefine["TaskPanel"], false);
+        Assert.True(tasks.gameObject.activeInHierarchy);
+
+        buttons[4].SendMessage("OnClick");
+        Engine.Run(30);
+        Assert.Equal(GameState.UI_STORE, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.False(tasks.gameObject.activeInHierarchy);
     }
 }

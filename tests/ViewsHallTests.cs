@@ -34,24 +34,24 @@ public class ViewsHallTests : IDisposable
     // The systems the hall's screens make as they open (store, tasks, menu) go with the test.
     readonly HashSet<Type> m_Singletons = Singletons();
 
+    // The menu's 0.3 s debounce keeps the time of its last accepted click in a static; the engine's clock restarts.
+    static readonly FieldInfo s_MenuLastClick = typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static);
+
     public ViewsHallTests()
     {
         Engine.Reset();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
-        // The menu's 0.3 s debounce keeps the time of its last accepted click in a static; the engine's clock restarts.
         s_MenuLastClick.SetValue(null, 0f);
     }
-
-    static readonly FieldInfo s_MenuLastClick = typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static);
 
     public void Dispose()
     {
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
-        // a system's Dispose may ask for one already gone (GainWarnManager for UserItemOwnStateMgr): again until none is new
+        // A system's Dispose may ask for one already gone (GainWarnManager for UserItemOwnStateMgr): again until none is new
         for (int pass = 0; pass < 5; ++pass)
         {
             List<Type> made = new List<Type>(Singletons());

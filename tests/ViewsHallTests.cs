@@ -3,7 +3,8 @@
 // its exit clip has played. B5/B7: the menu's Store opens the store, its hero tab's page refreshes once its enter clip
 // has played, and the charge panel its diamond button opens closes once its clip has played back. B1: the login's
 // register page warns, playing its warning's clip, when its two passwords differ. B17: the menu's task button opens the
-// daily tasks, which close once their exit clip has played when the menu's store button leaves for the store.
+// daily tasks, which close once their exit clip has played when the menu's store button leaves for the store. B4: the
+// hall lists each owned hero on its star panel, whose items play their effect clip as they come up.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -153,5 +154,17 @@ public class ViewsHallTests : IDisposable
         Engine.Run(30);
         Assert.Equal(GameState.UI_STORE, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.False(tasks.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void HallListsEachOwnedHeroWithItsStars()
+    {
+        TSingleton<UserData>.GetInstance().heroList.Add(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData { hero_id = 101 });
+        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.HallGame);
+        Engine.Run(5);
+        HeroStarPanel stars = UIManager.Instance.GetPanel<HeroStarPanel>(UIPrefabManager.UIDefine["HeroStarPrefab"], false);
+        HeroStarItem item = stars.GetComponentInChildren<HeroStarItem>();
+        Assert.True(item.gameObject.activeInHierarchy);
+        Assert.Empty(Engine.Exceptions);
     }
 }

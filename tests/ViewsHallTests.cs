@@ -3,7 +3,7 @@
 // its exit clip has played. B5/B7: the menu's Store opens the store, its hero tab's page refreshes once its enter clip
 // has played, and the charge panel its diamond button opens closes once its clip has played back. B1: the login's
 // register page warns, playing its warning's clip, when its two passwords differ. B17: the menu's task button opens the
-// daily tasks, which close once their exit clip has played when the menu's store button leaves for the store. B4: the
+// daily tasks, whose return button (wired as the panel starts) closes them once their exit clip has played. B4: the
 // hall lists each owned hero on its star panel, whose items play their effect clip as they come up.
 using System;
 using System.Collections.Generic;
@@ -150,9 +150,9 @@ public class ViewsHallTests : IDisposable
         EverydayTaskPanel tasks = UIManager.Instance.GetPanel<EverydayTaskPanel>(UIPrefabManager.UIDefine["TaskPanel"], false);
         Assert.True(tasks.gameObject.activeInHierarchy);
 
-        buttons[4].SendMessage("OnClick");
+        tasks.GetComponent<XDataEverydayTaskPanel>().objReturnButton.SendMessage("OnClick");
         Engine.Run(30);
-        Assert.Equal(GameState.UI_STORE, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Equal(GameState.mainmenu, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.False(tasks.gameObject.activeInHierarchy);
     }
 

@@ -4,7 +4,8 @@ using galvaTra.Audio;
 
 /// <summary>
 /// Base of every interface panel. Awake reads the XDataNGUIBasePanel placeholder and runs
-/// Initialize; Show and Hide switch the panel's object on and off and keep IsShow.
+/// Initialize (Start runs it for a panel whose own Awake copies its placeholder instead);
+/// Show and Hide switch the panel's object on and off and keep IsShow.
 /// </summary>
 public class NGUIBasePanel : MonoBehaviour
 {
@@ -21,6 +22,8 @@ public class NGUIBasePanel : MonoBehaviour
     protected int m_showSoundID = -1;
 
     private bool m_isShow = false;
+
+    private bool m_initialized = false;
 
     /// <summary>
     /// Raised each time the panel is hidden.
@@ -47,7 +50,17 @@ public class NGUIBasePanel : MonoBehaviour
             m_showSoundID = data.showSoundID;
         }
         m_isShow = gameObject.activeSelf;
+        m_initialized = true;
         Initialize();
+    }
+
+    void Start()
+    {
+        if (!m_initialized)
+        {
+            m_initialized = true;
+            Initialize();
+        }
     }
 
     /// <summary>
@@ -66,6 +79,7 @@ public class NGUIBasePanel : MonoBehaviour
     /// </summary>
     public virtual void Init()
     {
+        m_initialized = true;
         Initialize();
     }
 

@@ -2,7 +2,8 @@
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
 // battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
 // of the player's hero and a skill's level-up go to the combat server, whose relay moves it and levels the skill, a
-// revive bought revives him, a destroyed base reported ends the battle, and its gold is taken.
+// revive bought revives him, a destroyed base reported ends the battle, its gold is taken, and the end panel's close
+// goes back to the hall.
 // The hero picked for a match is the one its battle spawns; a watcher who comes late enters the running battle.
 using System;
 using System.Collections.Generic;
@@ -56,6 +57,15 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic).SetValue(null, new PlayerUIManager.UIManager());
         TSingleton<GameManager>.GetInstance().InitGame();
+        LoadingLevel();
+    }
+
+    /// <summary>No scene asked for and no view to go to, as in a fresh process: an earlier test's back button or login
+    /// (whose preload state asks for the hall's scene once a view is set) leaves them for the loader to load at once.</summary>
+    static void LoadingLevel()
+    {
+        LoadingLevelConfig.to_view = GameState.invalid;
+        LoadingLevelConfig.loadingLevel = string.Empty;
     }
 
     public void Dispose()
@@ -73,6 +83,7 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<RemoteDataMgr>.Destory();
         TSingleton<UILogicManager>.Destory();
         typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());
+        LoadingLevel();
         Engine.Reset();
     }
 
@@ -220,6 +231,17 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<PowerSystem>.GetInstance().RequestGetBattleAward();
         Assert.True(RunUntil(() => awards.Count == 2));
         Assert.NotEqual(0, (int)awards[1]);
+
+        // C13: the end panel opens; its close goes back through level loading, where the start's LevelLoader loads the
+        // hall's scene, which enters the hall.
+        GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
+        UnityEngine.Object.DontDestroyOnLoad(keeper);
+        Program.LevelLoader(keeper);
+        Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
+        Assert.Equal(GameState.hall, LoadingLevelConfig.to_view);
+        Assert.True(RunUntil(() => Application.loadedLevelName == "GameHallScene"));
+        Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
     }
 
     // B21 → C1: the hero picked in the hero selection of a match is the player's hero in its battle.

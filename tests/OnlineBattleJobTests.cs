@@ -232,13 +232,16 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => awards.Count == 2));
         Assert.NotEqual(0, (int)awards[1]);
 
-        // C13: the end panel opens; its close goes back through level loading, where the start's LevelLoader loads the
+        // C13: the end panel opens, won; its close goes back through level loading, where the start's LevelLoader loads the
         // hall's scene, which enters the hall.
         GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
         UnityEngine.Object.DontDestroyOnLoad(keeper);
         Program.LevelLoader(keeper);
         Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
-        PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
+        Transform end = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
+        Assert.True(end.Find("VictoryFlag").gameObject.activeSelf);
+        Assert.False(end.Find("FailureFlag").gameObject.activeSelf);
+        end.Find("backButton").gameObject.SendMessage("OnClick");
         Assert.Equal(GameState.hall, LoadingLevelConfig.to_view);
         Assert.True(RunUntil(() => Application.loadedLevelName == "GameHallScene"));
         Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));

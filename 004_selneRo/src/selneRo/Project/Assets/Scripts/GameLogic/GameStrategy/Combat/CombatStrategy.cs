@@ -466,7 +466,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         DynamicCharactor spawned = CharactorHelper.AddRoleWithID(_Int(data, "role"), _Int(data, "point"), _Int(data, "team"), _Int(data, "owner"), _Int(data, "actor"));
                         int charId = _Int(data, "char");
                         if (spawned != null && charId != 0)
+                        {
+                            // The player's battle hero (its default skin) in his seat's info, as the hero pick sets it:
+                            // the end panel shows its head.
+                            TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(charId).setHeroInfo(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData(
+                                spawned.staticData.RoleID, spawned.InstanceID, 1, TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(spawned.staticData.RoleID)));
                             level.OnPlayerHeroSpawn(charId, spawned);
+                        }
                         // A seat with no player: the robot's hero, driven by the AI here.
                         if (spawned != null && data.Keys.Contains("ai") && spawned.GetController<ActorAI>() == null)
                             spawned.AddController(new ActorAI(spawned));

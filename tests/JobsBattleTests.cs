@@ -20,6 +20,8 @@ public class JobsBattleTests : IDisposable
 {
     public JobsBattleTests()
     {
+        // From no level (a watch test elsewhere leaves the level in observer mode, whose camera does not lock).
+        TestScene.EndBattle();
         Engine.Reset();
     }
 

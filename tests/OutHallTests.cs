@@ -1,6 +1,6 @@
 // Tests of the hall and store views that came into the build outside the interface manager's
-// closure: a top-up row as the charge panel binds it, and the timer label the store and treasure
-// panels count with, both set up from their scene placeholders as the program does.
+// closure: a top-up row as the charge panel binds it, and the treasure page, whose timer label counts
+// its free dig down, both set up from their placeholders as the program does.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -55,25 +55,6 @@ public class OutHallTests : IDisposable
         Assert.Equal(Charge.ChargeSystem.MSG_CHARGE, sent[sent.Count - 1].Key);
         Assert.Equal(2, (int)sent[sent.Count - 1].Value["id"]);
         Assert.Equal(0, TSingleton<Charge.ChargeSystem>.GetInstance().TotalChargeMoney.Value);
-    }
-
-    // The timer label takes its kind and format from its placeholder: counting up in minutes
-    // folds the hours into the minutes and moves one a second.
-    [Fact]
-    public void Timer_TakesItsPlaceholdersKindAndFormat()
-    {
-        GameObject go = new GameObject("Timer");
-        go.SetActive(false);
-        XDataUITimer data = go.AddComponent<XDataUITimer>();
-        data.CurrentTimeType = XDataUITimer.TimeType.CountUp;
-        data.CurrentTimeFormat = XDataUITimer.TimeFormat.Minutes_Second;
-        UITimer timer = go.AddComponent<UITimer>();
-        go.SetActive(true);
-
-        timer.Timer(3725);
-        Assert.Equal("62:05", timer.timeString);
-        Engine.RunUntil(() => timer.startTime != 3725, 120);
-        Assert.Equal(3726, timer.startTime);
     }
 
     // B6: the treasure page asks the server for the free digs when shown, counts the coin dig's

@@ -98,6 +98,7 @@ public class JobsHallTests : IDisposable
         Assert.Contains(sent, m => m.StartsWith(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST + ":"));
         string members = "{\"charID\":1,\"tickets\":[5]},{\"charID\":2,\"tickets\":[5]},{\"charID\":3,\"tickets\":[5]},{\"charID\":4,\"tickets\":[5]}";
         HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
+        Assert.NotNull(page.transform.Find("scrollView/Grid/0000").GetComponent<LeagueSignUpItem>());
         Assert.False(apply.activeSelf);
         Assert.True(off.activeSelf);
 

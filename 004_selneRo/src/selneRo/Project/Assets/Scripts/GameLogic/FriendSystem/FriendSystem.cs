@@ -192,6 +192,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             Requested = true;
             if (m_listUpdated != null)
                 m_listUpdated(false);
+            // the friends page redraws its list on this (MyFriendsPanel.OnNotifyGetFriendList)
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.MYFRIEND_UPDATE_MYFRIENDLIST);
         }
 
         /// <summary>A friend was added, removed or changed.</summary>

@@ -1,11 +1,12 @@
 // The social screens' lists fill their rows from the game server's answers, as the program opens them. B12: the friends
-// page asks for the friend list and shows a row a friend. B14: the corps page of a player in no corps asks for the
-// recommended corps and shows a row a corps.
+// page asks for the friend list and shows a row a friend; B13: a row's chat button opens the chat, which shows the
+// friend's line. B14: the corps page of a player in no corps asks for the recommended corps and shows a row a corps.
 using System.Collections.Generic;
 using System.Linq;
 using cybeZo;
 using LitJson;
 using PlayerUIManager;
+using selneRo.GameLogic.GameHallLogic.Chat;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
@@ -26,6 +27,7 @@ public class ListsSocialTests : System.IDisposable
         new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
         TSingleton<FriendSystem>.Destory();
         TSingleton<CorpsSystem>.Destory();
+        TSingleton<ChatSystem>.Destory();
         HallRequest.Sender = (id, body) => m_sent.Add(id);
     }
 
@@ -34,6 +36,7 @@ public class ListsSocialTests : System.IDisposable
         HallRequest.Sender = null;
         TSingleton<FriendSystem>.Destory();
         TSingleton<CorpsSystem>.Destory();
+        TSingleton<ChatSystem>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
         Engine.Reset();
@@ -50,8 +53,15 @@ public class ListsSocialTests : System.IDisposable
 
         HallRequest.Dispatch(FriendSystem.MSG_FRIEND_LIST, JsonMapper.ToObject("{\"list\":[{\"charID\":7,\"name\":\"Kestrel\"},{\"charID\":8,\"name\":\"Plover\"}]}"));
         Engine.Run(5);
-        string[] rows = page.GetComponentsInChildren<XDataMyFriendItem>().Select(r => r.Label_Name.text).OrderBy(n => n).ToArray();
-        Assert.Equal(new[] { "Kestrel", "Plover" }, rows);
+        XDataMyFriendItem[] rows = page.GetComponentsInChildren<XDataMyFriendItem>().OrderBy(r => r.Label_Name.text).ToArray();
+        Assert.Equal(new[] { "Kestrel", "Plover" }, rows.Select(r => r.Label_Name.text));
+
+        // B13: a row's chat button opens the chat with that friend, whose line comes as a row of the chat room
+        rows[0].transform.Find("UIWidget/ChatButton").gameObject.SendMessage("OnClick");
+        HallRequest.Dispatch(ChatSystem.MSG_CHAT_NOTIFY, JsonMapper.ToObject("{\"channel\":2,\"sourceID\":7,\"sourceName\":\"Kestrel\",\"content\":\"ready?\"}"));
+        Engine.Run(5);
+        ChatPanel chat = UIManager.Instance.GetPanel<ChatPanel>(UIPrefabManager.UIDefine["ChatPanelPrb"]);
+        Assert.Equal("ready?", Assert.Single(chat.GetComponentsInChildren<XDataChatMessageItem_UI>()).lbFriendMsg.text);
     }
 
     [Fact]

@@ -76,12 +76,14 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The notices of a login: kings' skins (5201), operator activities (5301), sign-in (5501), charge awards (5601).
+        /// The notices of a login: kings' skins (5201), operator activities (5301), today's tasks (5401: the hall reads
+        /// their score threshold before any screen asks for them), sign-in (5501), charge awards (5601).
         /// </summary>
         private static void _SendLoginNotices(Session session)
         {
             session.Send(5201, OwnState.Own(session, "kingsActivity"));
             session.Send(5301, OwnState.Own(session, "operatorActivity"));
+            _OnTaskList(session, null);
             session.Send(5501, _SignInfo(session, 0));
             session.Send(5601, _ChargeState(session, 0));
         }

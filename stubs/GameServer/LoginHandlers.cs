@@ -7,8 +7,7 @@ namespace GameServer
 {
     /// <summary>
     /// Login path: publish login (1011 → 1012) and server list (1001 → 1002), game login (1013 → 1014), user data
-    /// (1005 → 1006, then today's tasks 5401), server time (1003 → 1004), the disclaimers agreed (1007 → 1008) and the
-    /// settings (1009).
+    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008) and the settings (1009).
     /// Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone", "player".
     /// </summary>
     public class LoginHandlers : IHandlers
@@ -83,9 +82,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {accountId, serverId}: the logged-in player's data; the server chosen is kept with it. Today's tasks (5401)
-        /// follow unasked: the hall reads their score threshold before any screen asks for them (the menu as it wakes,
-        /// the daily tasks as they start).
+        /// {accountId, serverId}: the logged-in player's data; the server chosen is kept with it.
         /// </summary>
         private static void _OnUserData(Session session, JsonData body)
         {
@@ -95,7 +92,6 @@ namespace GameServer
             }
             session.Account.Player["serverId"] = (int)body["serverId"];
             SendUserData(session);
-            session.Send(5401, HallPlayers.Without(OwnState.Own(session, "tasks"), "score", "selectedID"));
         }
 
         /// <summary>

@@ -1,6 +1,6 @@
 // Lists that DynamicScrollView fills from the item prefab's rows, against the servers' stand-in after the login: B17 the
 // daily tasks (which, with their score threshold, come with the login) show a row each of the stand-in's tasks; B18 the
-// ranking's fight page shows the stand-in's kings in order.
+// ranking's fight page shows the stand-in's kings in order, and its honor tab shows the medals with no exception.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -50,5 +50,11 @@ public class ListsTasksTests : IClassFixture<HallLogin>
             .GetComponent<XDataPlayerFightRankPanel>().scrollView.transform.GetChild(0);
         Assert.True(HallLogin.RunUntil(() => Rows<XDataPlayerFightRankItem>(root, r => r.name).Count >= 2));
         Assert.Equal(new[] { "King", "Knight" }, Rows<XDataPlayerFightRankItem>(root, r => r.name).GetRange(0, 2).ToArray());
+
+        // The honor tab shows the player's medals on its medal displays' slots.
+        Engine.Exceptions.Clear();
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<RankMainPanel>().ChangeState(RankDefine.RankType.Friend_Honor);
+        for (int i = 0; i < 30; ++i) { Engine.Run(1); System.Threading.Thread.Sleep(5); }
+        Assert.Empty(Engine.Exceptions);
     }
 }

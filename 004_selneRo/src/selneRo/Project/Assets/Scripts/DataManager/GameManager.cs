@@ -46,6 +46,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             // The game server sends the depot after the game login, and a match's hero selection, unasked.
             TSingleton<PlayerDepot>.GetInstance();
             TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance();
+            // The login's end asks for the cloud store, whose items decide whether the store shows its cloud tab.
+            TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.GetInstance();
         }
 
         public void InitData()

@@ -107,13 +107,14 @@ public class ViewsHallTests : IDisposable
         Assert.Equal(GameState.UI_STORE, TSingleton<GameStateManager>.GetInstance().CurrentState);
         StoreMenuPanel store = UIManager.Instance.GetPanel<StoreMenuPanel>(UIPrefabManager.UIDefine["StoreMainPanel"], false);
 
-        // The hero tab (the second of configs/UIMenu's store entries) shows its page, refreshed after its enter clip
-        // (with no store items its slide-in has nothing to move: the test's store is empty).
+        // The hero tab (the second of configs/UIMenu's store entries) shows its page, refreshed after its enter clip.
         store.ChangeState(1);
         Engine.Run(30);
         StoreSubPage hero = Array.Find(store.GetComponentsInChildren<StoreSubPage>(true), p => p.GetComponent<XDataStoreSubPage>().pageType == StoreUIDefine.PageType.Hero);
         Assert.True(hero.gameObject.activeInHierarchy);
         Assert.DoesNotContain(Engine.Exceptions, e => e.StackTrace.Contains("StoreSubPage.DelayFresh"));
+        // Its list shows a row for the store's hero (configs' one), named by the row's own script.
+        Assert.Equal("Blade", Array.ConvertAll(hero.GetComponentsInChildren<StoreHeroItemInfo_UI>(), r => r.GetComponent<XDataStoreHeroItemInfo_UI>().lbHeroName.text)[0]);
 
         store.transform.Find("UserMoney/Diamond/AddButton").gameObject.SendMessage("OnClick");
         ChargePanel charge = UIManager.Instance.GetPanel<ChargePanel>(UIPrefabManager.UIDefine["ChargePanel"], false);

@@ -1,0 +1,105 @@
+// The store's scrolling lists fill their rows from the server's answers (group lists, store side). B6: after the game
+// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. B7: the chip
+// exchange lists the chip store the server sends, each row showing its chip price.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using cybeZo;
+using LitJson;
+using PlayerUIManager;
+using selneRo.GameLogic.GameHallLogic;
+using selneRo.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.CloudSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class ListsStoreTests : IDisposable
+{
+    readonly List<int> sent = new List<int>();
+
+    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
+    static HashSet<Type> Singletons()
+    {
+        var made = new HashSet<Type>();
+        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
+            foreach (Type t in asm.GetTypes())
+            {
+                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
+                Type s = typeof(TSingleton<>).MakeGenericType(t);
+                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
+            }
+        return made;
+    }
+
+    // The systems the game start and the panels make go with the test.
+    readonly HashSet<Type> m_Singletons = Singletons();
+
+    public ListsStoreTests()
+    {
+        Engine.Reset();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        HallRequest.Sender = (id, body) => sent.Add(id);
+    }
+
+    public void Dispose()
+    {
+        TSingleton<UserData>.Destory();
+        TSingleton<UILogicManager>.Destory();
+        // A system's Dispose may ask for one already gone: again until none is new.
+        for (int pass = 0; pass < 5; ++pass)
+        {
+            List<Type> made = new List<Type>(Singletons());
+            made.RemoveAll(m_Singletons.Contains);
+            if (made.Count == 0) break;
+            foreach (Type t in made) t.GetMethod("Destory").Invoke(null, null);
+        }
+        HallRequest.Sender = null;
+        Engine.Reset();
+    }
+
+    /// <summary>The rows a DynamicScrollView made under the list's item root that carry the row script T.</summary>
+    static List<T> Rows<T>(Transform list) where T : Component
+    {
+        return new List<T>(list.GetChild(0).GetComponentsInChildren<T>(true));
+    }
+
+    [Fact]
+    public void CloudStoreListsTheServersItemsWithTheirSharesSold()
+    {
+        TSingleton<GameManager>.GetInstance().InitGame();
+        StoreCloudPanel cloud = UIManager.Instance.GetPanel<StoreCloudPanel>(UIPrefabManager.UIDefine["StoreCloudPanel"], true);
+        cloud.Show();
+        Assert.Contains(CloudSystem.MSG_CLOUD_STORE_INFO, sent);
+
+        HallRequest.Dispatch(CloudSystem.MSG_CLOUD_STORE_INFO, JsonMapper.ToObject("{\"beginTime\":0,\"endTime\":86400,\"list\":["
+            + "{\"keyId\":1,\"itemId\":60102,\"costType\":1,\"costUnit\":1,\"maxBuyTimes\":20,\"maxTimesPerOne\":10,\"hasBuyTimes\":12,\"winnerId\":0},"
+            + "{\"keyId\":2,\"itemId\":60202,\"costType\":2,\"costUnit\":100,\"maxBuyTimes\":50,\"maxTimesPerOne\":20,\"hasBuyTimes\":0,\"winnerId\":0}]}"));
+        Engine.Run(5);
+
+        List<StoreCloudItem> rows = Rows<StoreCloudItem>(cloud.transform.Find("Center/CloudItemList"));
+        Assert.Equal(2, rows.Count);
+        Assert.Equal("12 / 20", rows[0].GetComponent<XDataStoreCloudItem>().ProgressLbl.text);
+    }
+
+    [Fact]
+    public void ChipExchangeListsTheServersChipStoreWithEachPrice()
+    {
+        ChipExchangePanel chips = UIManager.Instance.GetPanel<ChipExchangePanel>(UIPrefabManager.UIDefine["ChipExchangePanel"], true);
+        chips.Show();
+        Assert.Contains(ChipSystem.MSG_CHIP_STORE, sent);
+
+        HallRequest.Dispatch(ChipSystem.MSG_CHIP_STORE, JsonMapper.ToObject("{\"key\":1,\"items\":["
+            + "{\"itemID\":30001,\"chipType\":1,\"chipCount\":5,\"stock\":2},{\"itemID\":30002,\"chipType\":4,\"chipCount\":8,\"stock\":-1}]}"));
+        Engine.Run(5);
+
+        List<ChipExchangeItem> rows = Rows<ChipExchangeItem>(chips.GetComponent<XDataChipExchangePanel>().scrollView.transform);
+        Assert.Equal(2, rows.Count);
+        Assert.Equal("5", rows[0].GetComponent<XDataChipExchangeItem>().chipCount.text);
+    }
+}

@@ -36,10 +36,14 @@ public class ListsStoreTests : IDisposable
     }
 
     // The systems the game start and the panels make go with the test.
-    readonly HashSet<Type> m_Singletons = Singletons();
+    readonly HashSet<Type> m_Singletons;
 
     public ListsStoreTests()
     {
+        // The stores' keepers start afresh, listening for the answers.
+        TSingleton<CloudSystem>.Destory();
+        TSingleton<ChipSystem>.Destory();
+        m_Singletons = Singletons();
         Engine.Reset();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();

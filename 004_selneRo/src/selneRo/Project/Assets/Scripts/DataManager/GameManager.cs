@@ -49,6 +49,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             // And the hall's activities, tasks and sign-in after the game login (the menu and the daily tasks read the
             // tasks' score threshold as they start).
             TSingleton<selneRo.GameLogic.Others.PackageSystem.PackageSystem>.GetInstance();
+            // The login's end asks for the cloud store, whose items decide whether the store shows its cloud tab.
+            TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.GetInstance();
         }
 
         public void InitData()

@@ -107,8 +107,9 @@ public class ViewsHallTests : IDisposable
         Assert.Equal(GameState.UI_STORE, TSingleton<GameStateManager>.GetInstance().CurrentState);
         StoreMenuPanel store = UIManager.Instance.GetPanel<StoreMenuPanel>(UIPrefabManager.UIDefine["StoreMainPanel"], false);
 
-        // The hero tab (the second of configs/UIMenu's store entries) shows its page, refreshed after its enter clip.
-        store.ChangeState(1);
+        // The hero tab (the second of configs/UIMenu's store entries; the panel names its tabs by position) shows its page,
+        // refreshed after its enter clip.
+        store.transform.Find("Menu/01").gameObject.SendMessage("OnClick");
         Engine.Run(30);
         StoreSubPage hero = Array.Find(store.GetComponentsInChildren<StoreSubPage>(true), p => p.GetComponent<XDataStoreSubPage>().pageType == StoreUIDefine.PageType.Hero);
         Assert.True(hero.gameObject.activeInHierarchy);

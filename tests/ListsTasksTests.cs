@@ -51,9 +51,11 @@ public class ListsTasksTests : IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => Rows<XDataPlayerFightRankItem>(root, r => r.name).Count >= 2));
         Assert.Equal(new[] { "King", "Knight" }, Rows<XDataPlayerFightRankItem>(root, r => r.name).GetRange(0, 2).ToArray());
 
-        // The honor tab shows the player's medals on its medal displays' slots.
+        // The honor tab, picked by its button, shows the player's medals on its medal displays' slots.
         Engine.Exceptions.Clear();
-        PlayerUIManager.UIManager.Instance.GetPanelWithType<RankMainPanel>().ChangeState(RankDefine.RankType.Friend_Honor);
+        RankMainPanel rank = PlayerUIManager.UIManager.Instance.GetPanelWithType<RankMainPanel>();
+        rank.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
+        Assert.Equal(RankDefine.RankType.Friend_Honor, rank.currentRankType);
         for (int i = 0; i < 30; ++i) { Engine.Run(1); System.Threading.Thread.Sleep(5); }
         Assert.Empty(Engine.Exceptions);
     }

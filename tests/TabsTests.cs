@@ -1,0 +1,84 @@
+// Hall screens whose pages are picked by their tab buttons, as a user clicks them (each view holds a tab for each page its
+// code maps by name or index). B19: the settings screen opens its display and language pages from their tabs. B9: the
+// hero screen's left buttons open their pages.
+using System;
+using System.Collections.Generic;
+using System.Reflection;
+using cybeZo;
+using PlayerUIManager;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class TabsTests : IDisposable
+{
+    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
+    static HashSet<Type> Singletons()
+    {
+        var made = new HashSet<Type>();
+        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
+            foreach (Type t in asm.GetTypes())
+            {
+                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
+                Type s = typeof(TSingleton<>).MakeGenericType(t);
+                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
+            }
+        return made;
+    }
+
+    // The systems the screens make as they open go with the test.
+    readonly HashSet<Type> m_Singletons = Singletons();
+
+    public TabsTests()
+    {
+        Engine.Reset();
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<GameStateManager>.Destory();
+        TSingleton<UserData>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        for (int pass = 0; pass < 5; ++pass)
+        {
+            List<Type> made = new List<Type>(Singletons());
+            made.RemoveAll(m_Singletons.Contains);
+            if (made.Count == 0) break;
+            foreach (Type t in made) t.GetMethod("Destory").Invoke(null, null);
+        }
+        Engine.Reset();
+    }
+
+    [Fact]
+    public void SettingsAndHeroScreensOpenThePageOfTheTabClicked()
+    {
+        GameStateManager states = TSingleton<GameStateManager>.GetInstance();
+        states.ChangeState(GameState.suggest);
+        Engine.Run(30);
+        SettingMenuPanel settings = UIManager.Instance.GetPanel<SettingMenuPanel>(UIPrefabManager.UIDefine["SettingMainPanel"], false);
+        Assert.Equal((int)SettingMenuPanel.PageType.Setting, settings.currentMenuIndex);
+
+        // The display tab (outside the grid) and the language tab open their pages.
+        settings.transform.Find("0008").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.Equal((int)SettingMenuPanel.PageType.DisplayOptions, settings.currentMenuIndex);
+        Assert.True(settings.GetComponentInChildren<QualitySettingPanel>(true).gameObject.activeInHierarchy);
+        settings.transform.Find("menuRoot/0006").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.Equal((int)SettingMenuPanel.PageType.Language, settings.currentMenuIndex);
+        Assert.True(settings.GetComponentInChildren<SettingLanguagePanel>(true).gameObject.activeInHierarchy);
+
+        // The hero screen's fifth left button opens the skin page.
+        states.ChangeState(GameState.heroManage);
+        Engine.Run(30);
+        HeroManagePanel hero = UIManager.Instance.GetPanel<HeroManagePanel>(UIPrefabManager.UIDefine["HeroManagePanel"], false);
+        hero.transform.Find("Left/4").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
+    }
+}

@@ -1,6 +1,6 @@
 // Hall screens whose pages are picked by their tab buttons, as a user clicks them (each view holds a tab for each page its
 // code maps by name or index). B19: the settings screen opens its display and language pages from their tabs. B9: the
-// hero screen's left buttons open their pages.
+// hero screen's left buttons open their pages. B10/B15: the gem screen's menu and the league's tabs open their pages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -80,5 +80,25 @@ public class TabsTests : IDisposable
         hero.transform.Find("Left/4").gameObject.SendMessage("OnClick");
         Engine.Run(5);
         Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
+    }
+
+    [Fact]
+    public void GemAndLeagueScreensOpenThePageOfTheTabClicked()
+    {
+        GameStateManager states = TSingleton<GameStateManager>.GetInstance();
+        states.ChangeState(GameState.runestone);
+        Engine.Run(30);
+        GemMainPanel gem = UIManager.Instance.GetPanel<GemMainPanel>(UIPrefabManager.UIDefine["GemMainPanel"], false);
+        gem.transform.Find("Anchor_Left/Menu/Button_Decompose").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.True(UIManager.Instance.GetPanel<GemDecomposePanel>(UIPrefabManager.UIDefine["GemDecomposePanel"], false).gameObject.activeInHierarchy);
+
+        // The league's third tab opens the talent page (index + 1).
+        states.ChangeState(GameState.league);
+        Engine.Run(30);
+        LeaguePanel league = UIManager.Instance.GetPanel<LeaguePanel>(UIPrefabManager.UIDefine["LeagueMenuPanel"], false);
+        league.transform.Find("Menu/2").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.Equal((int)LeagueUIDefine.LeaguePanelType.Talent, league.currentMenuIndex);
     }
 }

@@ -1,6 +1,7 @@
 // Hall screens whose pages are picked by their tab buttons, as a user clicks them (each view holds a tab for each page its
 // code maps by name or index). B19: the settings screen opens its display and language pages from their tabs. B9: the
-// hero screen's left buttons open their pages. B10/B15: the gem screen's menu and the league's tabs open their pages.
+// hero screen's left buttons open their pages. B10/B15/B12: the gem screen's menu, the league's,
+// the recruit screen's and the video hall's tabs open their pages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -83,7 +84,7 @@ public class TabsTests : IDisposable
     }
 
     [Fact]
-    public void GemAndLeagueScreensOpenThePageOfTheTabClicked()
+    public void GemLeagueRecruitAndVideoScreensOpenThePageOfTheTabClicked()
     {
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
         states.ChangeState(GameState.runestone);
@@ -100,5 +101,20 @@ public class TabsTests : IDisposable
         league.transform.Find("Menu/2").gameObject.SendMessage("OnClick");
         Engine.Run(5);
         Assert.Equal((int)LeagueUIDefine.LeaguePanelType.Talent, league.currentMenuIndex);
+
+        // The recruit screen's store tab and the video hall's local tab light their selected flags.
+        states.ChangeState(GameState.RecruitMenuView);
+        Engine.Run(30);
+        RecruitMenuPanel recruit = UIManager.Instance.GetPanel<RecruitMenuPanel>(UIPrefabManager.UIDefine["RecruitMenuPanel"], false);
+        recruit.transform.Find("Menu/RecruitStore").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.True(recruit.transform.Find("Menu/RecruitStore/On").gameObject.activeSelf);
+        Assert.False(recruit.transform.Find("Menu/Recruit/On").gameObject.activeSelf);
+        states.ChangeState(GameState.observerList);
+        Engine.Run(30);
+        VideoHallMenuPanel video = UIManager.Instance.GetPanel<VideoHallMenuPanel>(UIPrefabManager.UIDefine["VideoHallMenuPanel"], false);
+        video.transform.Find("grid_VideoHallMenuButtonRoot/LocalVideo").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.True(video.transform.Find("grid_VideoHallMenuButtonRoot/LocalVideo/On").gameObject.activeSelf);
     }
 }

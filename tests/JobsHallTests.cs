@@ -149,8 +149,12 @@ public class JobsHallTests : IDisposable
     [Fact]
     public void OfflineRoomsOneVersusOneSetsUpAnAiBattle()
     {
-        OffLinePVERoomPanel room = UIManager.Instance.GetPanel<OffLinePVERoomPanel>(UIPrefabManager.UIDefine["OffLinePVERoomPanel"], true);
-        room.Show();
+        // The offline menu's bot-match button opens the room.
+        OffLineMenuPanel menu = UIManager.Instance.GetPanel<OffLineMenuPanel>(UIPrefabManager.UIDefine["OffLineMenuPanel"], true);
+        Engine.Run(1);
+        menu.transform.Find("Buttons/Robot").gameObject.SendMessage("OnClick");
+        OffLinePVERoomPanel room = UIManager.Instance.GetPanel<OffLinePVERoomPanel>(UIPrefabManager.UIDefine["OffLinePVERoomPanel"], false);
+        Assert.True(room.gameObject.activeInHierarchy);
         TSingleton<UserData>.GetInstance().charId = 77;
 
         room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");

@@ -71,8 +71,14 @@ public class JobsHallTests : IDisposable
         TSingleton<GMManager>.Destory();
         List<string> sent = new List<string>();
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
-        // The console page as the GM panel holds it: its XData names the input, send button and list.
-        XDataGM_CMDPanel xData = TestScene.View("UIPrefab/GM/GMMainPanel").transform.Find("cmdPanel").GetComponent<XDataGM_CMDPanel>();
+        // The console page as the GM panel holds it: its XData names the input, send button and list. The log tab leaves
+        // it for the log page; the command tab brings it back.
+        GameObject gm = TestScene.View("UIPrefab/GM/GMMainPanel");
+        XDataGM_CMDPanel xData = gm.transform.Find("cmdPanel").GetComponent<XDataGM_CMDPanel>();
+        gm.transform.Find("menus/2").gameObject.SendMessage("OnClick");
+        Assert.False(xData.gameObject.activeSelf);
+        gm.transform.Find("menus/1").gameObject.SendMessage("OnClick");
+        Assert.True(xData.gameObject.activeSelf);
 
         xData.input.value = " additem 1 5 ";
         xData.sendBtn.SendMessage("OnClick");

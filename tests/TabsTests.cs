@@ -1,7 +1,8 @@
 // Hall screens whose pages are picked by their tab buttons, as a user clicks them (each view holds a tab for each page its
 // code maps by name or index). B19: the settings screen opens its display and language pages from their tabs. B9: the
 // hero screen's left buttons open their pages. B10/B15/B12: the gem screen's menu, the league's,
-// the recruit screen's and the video hall's tabs open their pages.
+// the recruit screen's, the video hall's and the
+// spectating screen's tabs open their pages.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -84,7 +85,7 @@ public class TabsTests : IDisposable
     }
 
     [Fact]
-    public void GemLeagueRecruitAndVideoScreensOpenThePageOfTheTabClicked()
+    public void GemLeagueRecruitVideoAndObserverScreensOpenThePageOfTheTabClicked()
     {
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
         states.ChangeState(GameState.runestone);
@@ -116,5 +117,13 @@ public class TabsTests : IDisposable
         video.transform.Find("grid_VideoHallMenuButtonRoot/LocalVideo").gameObject.SendMessage("OnClick");
         Engine.Run(5);
         Assert.True(video.transform.Find("grid_VideoHallMenuButtonRoot/LocalVideo/On").gameObject.activeSelf);
+
+        // The spectating screen's local-match menu opens that list.
+        states.ChangeState(GameState.observer);
+        Engine.Run(30);
+        ObMainPanel ob = UIManager.Instance.GetPanel<ObMainPanel>(UIPrefabManager.UIDefine["ObPanelPrefab"], false);
+        ob.transform.Find("Menu/0005").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.Equal(ObMatchType.OM_LOCAL, ob.currentType);
     }
 }

@@ -46,6 +46,7 @@ public class HallLogin : IDisposable
         TSingleton<PackageSystem>.Destory();
         TSingleton<GemSystem>.Destory();
         TSingleton<PlayerHonorSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
@@ -114,6 +115,7 @@ public class HallLogin : IDisposable
         TSingleton<PackageSystem>.Destory();
         TSingleton<GemSystem>.Destory();
         TSingleton<PlayerHonorSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
         HallRequest.Sender = null;
     }
 }

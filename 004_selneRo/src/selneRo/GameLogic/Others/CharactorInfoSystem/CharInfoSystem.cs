@@ -150,6 +150,8 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
                 info.Money = _F(k, "moneyRate");
                 m_newInfos[kind] = info;
             }
+            // The profile's data page (NewCharInfoPanel) shows the statistics and opens its battle tab on this event.
+            TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEventRefresPlayerNewBattleInfo);
         }
 
         private static float _F(JsonData d, string key)

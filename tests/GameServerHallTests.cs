@@ -51,6 +51,8 @@ public class HallLogin : IDisposable
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameManager>.Destory();
+        // From no state (the hall state another test left would pass a wait for the login's hall at once).
+        TSingleton<GameStateManager>.Destory();
         Assert.NotNull(PlayerUIManager.UIManager.Instance);
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();

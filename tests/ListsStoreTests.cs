@@ -21,20 +21,6 @@ public class ListsStoreTests : IDisposable
 {
     readonly List<int> sent = new List<int>();
 
-    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
-    static HashSet<Type> Singletons()
-    {
-        var made = new HashSet<Type>();
-        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
-            foreach (Type t in asm.GetTypes())
-            {
-                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
-                Type s = typeof(TSingleton<>).MakeGenericType(t);
-                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
-            }
-        return made;
-    }
-
     // The systems the game start and the panels make go with the test.
     readonly HashSet<Type> m_Singletons;
 
@@ -43,7 +29,7 @@ public class ListsStoreTests : IDisposable
         // The stores' keepers start afresh, listening for the answers.
         TSingleton<CloudSystem>.Destory();
         TSingleton<ChipSystem>.Destory();
-        m_Singletons = Singletons();
+        m_Singletons = TestScene.Singletons();
         Engine.Reset();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
@@ -55,14 +41,7 @@ public class ListsStoreTests : IDisposable
     {
         TSingleton<UserData>.Destory();
         TSingleton<UILogicManager>.Destory();
-        // A system's Dispose may ask for one already gone: again until none is new.
-        for (int pass = 0; pass < 5; ++pass)
-        {
-            List<Type> made = new List<Type>(Singletons());
-            made.RemoveAll(m_Singletons.Contains);
-            if (made.Count == 0) break;
-            foreach (Type t in made) t.GetMethod("Destory").Invoke(null, null);
-        }
+        TestScene.EndSingletonsSince(m_Singletons);
         HallRequest.Sender = null;
         Engine.Reset();
     }

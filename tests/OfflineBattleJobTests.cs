@@ -49,15 +49,6 @@ public class OfflineBattleJobTests : IDisposable
         Engine.Reset();
     }
 
-    /// <summary>The state machine's step each frame, as the hall scene takes it (OffLineHallScene.FixedUpdate).</summary>
-    class HallFrame : MonoBehaviour
-    {
-        void FixedUpdate()
-        {
-            TSingleton<GameStateManager>.GetInstance().Update();
-        }
-    }
-
     static List<DynamicCharactor> Units(int team, CharactorDataDefine.EACTORROLETYPE type)
     {
         List<DynamicCharactor> list = new List<DynamicCharactor>();
@@ -73,7 +64,6 @@ public class OfflineBattleJobTests : IDisposable
         Engine.Run(2);
         room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
     }
-
 
     static void Place(DynamicCharactor actor, Vector3 pos)
     {

@@ -109,7 +109,6 @@ public class OnlineBattleJobTests : IDisposable
         return done();
     }
 
-
     static List<DynamicCharactor> Heroes(int team)
     {
         List<DynamicCharactor> list = new List<DynamicCharactor>();

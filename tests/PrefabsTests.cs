@@ -17,20 +17,6 @@ public class PrefabsTests
         new[] { "AmuletPanel.ExtraInit", "the panel's Awake selects its first tag, whose logic its child's XData attaches only as that child wakes, after the root" },
     };
 
-    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
-    static HashSet<Type> Singletons()
-    {
-        var made = new HashSet<Type>();
-        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
-            foreach (Type t in asm.GetTypes())
-            {
-                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
-                Type s = typeof(TSingleton<>).MakeGenericType(t);
-                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
-            }
-        return made;
-    }
-
     /// <summary>The first line of a stack trace in the project's own parts.</summary>
     static string Where(string stack)
     {
@@ -44,7 +30,7 @@ public class PrefabsTests
     public void EveryPrefabWakes()
     {
         Engine.Reset();
-        var singletons = Singletons();
+        var singletons = TestScene.Singletons();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
         // scene 0's managers that panels reach for as they wake, as the start makes them
@@ -77,8 +63,7 @@ public class PrefabsTests
             Application.logMessageReceived -= log;
             Engine.Reset();
             // the TSingletons the panels made go, so that the tests after this one start without them
-            foreach (Type t in Singletons())
-                if (!singletons.Contains(t)) t.GetMethod("Destory").Invoke(null, null);
+            TestScene.EndSingletonsSince(singletons);
         }
         Assert.True(failures.Count == 0, failures.Count + " failures:\n" + string.Join("\n", failures));
     }

@@ -16,22 +16,8 @@ using Xunit;
 
 public class TabsTests : IDisposable
 {
-    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
-    static HashSet<Type> Singletons()
-    {
-        var made = new HashSet<Type>();
-        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
-            foreach (Type t in asm.GetTypes())
-            {
-                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
-                Type s = typeof(TSingleton<>).MakeGenericType(t);
-                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
-            }
-        return made;
-    }
-
     // The systems the screens make as they open go with the test.
-    readonly HashSet<Type> m_Singletons = Singletons();
+    readonly HashSet<Type> m_Singletons = TestScene.Singletons();
 
     public TabsTests()
     {
@@ -46,84 +32,69 @@ public class TabsTests : IDisposable
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
-        for (int pass = 0; pass < 5; ++pass)
-        {
-            List<Type> made = new List<Type>(Singletons());
-            made.RemoveAll(m_Singletons.Contains);
-            if (made.Count == 0) break;
-            foreach (Type t in made) t.GetMethod("Destory").Invoke(null, null);
-        }
+        TestScene.EndSingletonsSince(m_Singletons);
         Engine.Reset();
+    }
+
+    /// <summary>The screen's panel once the game has entered the state that opens it.</summary>
+    static T Open<T>(GameState state, string key) where T : NGUIBasePanel
+    {
+        TSingleton<GameStateManager>.GetInstance().ChangeState(state);
+        Engine.Run(30);
+        return UIManager.Instance.GetPanel<T>(UIPrefabManager.UIDefine[key], false);
+    }
+
+    /// <summary>Clicks the button at that path under the view, then runs a few frames.</summary>
+    static void Click(Component view, string path)
+    {
+        view.transform.Find(path).gameObject.SendMessage("OnClick");
+        Engine.Run(5);
     }
 
     [Fact]
     public void SettingsAndHeroScreensOpenThePageOfTheTabClicked()
     {
-        GameStateManager states = TSingleton<GameStateManager>.GetInstance();
-        states.ChangeState(GameState.suggest);
-        Engine.Run(30);
-        SettingMenuPanel settings = UIManager.Instance.GetPanel<SettingMenuPanel>(UIPrefabManager.UIDefine["SettingMainPanel"], false);
+        SettingMenuPanel settings = Open<SettingMenuPanel>(GameState.suggest, "SettingMainPanel");
         Assert.Equal((int)SettingMenuPanel.PageType.Setting, settings.currentMenuIndex);
 
         // The display tab (outside the grid) and the language tab open their pages.
-        settings.transform.Find("0008").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        Click(settings, "0008");
         Assert.Equal((int)SettingMenuPanel.PageType.DisplayOptions, settings.currentMenuIndex);
         Assert.True(settings.GetComponentInChildren<QualitySettingPanel>(true).gameObject.activeInHierarchy);
-        settings.transform.Find("menuRoot/0006").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        Click(settings, "menuRoot/0006");
         Assert.Equal((int)SettingMenuPanel.PageType.Language, settings.currentMenuIndex);
         Assert.True(settings.GetComponentInChildren<SettingLanguagePanel>(true).gameObject.activeInHierarchy);
 
         // The hero screen's fifth left button opens the skin page.
-        states.ChangeState(GameState.heroManage);
-        Engine.Run(30);
-        HeroManagePanel hero = UIManager.Instance.GetPanel<HeroManagePanel>(UIPrefabManager.UIDefine["HeroManagePanel"], false);
-        hero.transform.Find("Left/4").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        HeroManagePanel hero = Open<HeroManagePanel>(GameState.heroManage, "HeroManagePanel");
+        Click(hero, "Left/4");
         Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
     }
 
     [Fact]
     public void GemLeagueRecruitVideoAndObserverScreensOpenThePageOfTheTabClicked()
     {
-        GameStateManager states = TSingleton<GameStateManager>.GetInstance();
-        states.ChangeState(GameState.runestone);
-        Engine.Run(30);
-        GemMainPanel gem = UIManager.Instance.GetPanel<GemMainPanel>(UIPrefabManager.UIDefine["GemMainPanel"], false);
-        gem.transform.Find("Anchor_Left/Menu/Button_Decompose").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        GemMainPanel gem = Open<GemMainPanel>(GameState.runestone, "GemMainPanel");
+        Click(gem, "Anchor_Left/Menu/Button_Decompose");
         Assert.True(UIManager.Instance.GetPanel<GemDecomposePanel>(UIPrefabManager.UIDefine["GemDecomposePanel"], false).gameObject.activeInHierarchy);
 
         // The league's third tab opens the talent page (index + 1).
-        states.ChangeState(GameState.league);
-        Engine.Run(30);
-        LeaguePanel league = UIManager.Instance.GetPanel<LeaguePanel>(UIPrefabManager.UIDefine["LeagueMenuPanel"], false);
-        league.transform.Find("Menu/2").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        LeaguePanel league = Open<LeaguePanel>(GameState.league, "LeagueMenuPanel");
+        Click(league, "Menu/2");
         Assert.Equal((int)LeagueUIDefine.LeaguePanelType.Talent, league.currentMenuIndex);
 
         // The recruit screen's store tab and the video hall's local tab light their selected flags.
-        states.ChangeState(GameState.RecruitMenuView);
-        Engine.Run(30);
-        RecruitMenuPanel recruit = UIManager.Instance.GetPanel<RecruitMenuPanel>(UIPrefabManager.UIDefine["RecruitMenuPanel"], false);
-        recruit.transform.Find("Menu/RecruitStore").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        RecruitMenuPanel recruit = Open<RecruitMenuPanel>(GameState.RecruitMenuView, "RecruitMenuPanel");
+        Click(recruit, "Menu/RecruitStore");
         Assert.True(recruit.transform.Find("Menu/RecruitStore/On").gameObject.activeSelf);
         Assert.False(recruit.transform.Find("Menu/Recruit/On").gameObject.activeSelf);
-        states.ChangeState(GameState.observerList);
-        Engine.Run(30);
-        VideoHallMenuPanel video = UIManager.Instance.GetPanel<VideoHallMenuPanel>(UIPrefabManager.UIDefine["VideoHallMenuPanel"], false);
-        video.transform.Find("grid_VideoHallMenuButtonRoot/LocalVideo").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        VideoHallMenuPanel video = Open<VideoHallMenuPanel>(GameState.observerList, "VideoHallMenuPanel");
+        Click(video, "grid_VideoHallMenuButtonRoot/LocalVideo");
         Assert.True(video.transform.Find("grid_VideoHallMenuButtonRoot/LocalVideo/On").gameObject.activeSelf);
 
         // The spectating screen's local-match menu opens that list.
-        states.ChangeState(GameState.observer);
-        Engine.Run(30);
-        ObMainPanel ob = UIManager.Instance.GetPanel<ObMainPanel>(UIPrefabManager.UIDefine["ObPanelPrefab"], false);
-        ob.transform.Find("Menu/0005").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        ObMainPanel ob = Open<ObMainPanel>(GameState.observer, "ObPanelPrefab");
+        Click(ob, "Menu/0005");
         Assert.Equal(ObMatchType.OM_LOCAL, ob.currentType);
     }
 }

@@ -42,6 +42,33 @@ static class TestScene
         Program.UiRoot();
     }
 
+    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
+    public static HashSet<Type> Singletons()
+    {
+        var made = new HashSet<Type>();
+        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
+            foreach (Type t in asm.GetTypes())
+            {
+                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
+                Type s = typeof(TSingleton<>).MakeGenericType(t);
+                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
+            }
+        return made;
+    }
+
+    /// <summary>Ends the TSingletons made since before was taken; a system's Dispose may ask for one already gone
+    /// (GainWarnManager for UserItemOwnStateMgr), so again until none is new.</summary>
+    public static void EndSingletonsSince(HashSet<Type> before)
+    {
+        for (int pass = 0; pass < 5; ++pass)
+        {
+            List<Type> made = new List<Type>(Singletons());
+            made.RemoveAll(before.Contains);
+            if (made.Count == 0) break;
+            foreach (Type t in made) t.GetMethod("Destory").Invoke(null, null);
+        }
+    }
+
     /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken
     /// (its XData binds its logic class once CodeUpdateManager has loaded).</summary>
     public static GameObject View(string path)
@@ -57,5 +84,14 @@ static class TestScene
         TSingleton<LevelEventManager>.Destory();
         TSingleton<CombatStrategy>.Destory();
         TSingleton<CombatDataRemoteManager>.Destory();
+    }
+}
+
+/// <summary>The game state machine's step each frame, as the hall scene takes it (OffLineHallScene.FixedUpdate).</summary>
+class HallFrame : MonoBehaviour
+{
+    void FixedUpdate()
+    {
+        TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().Update();
     }
 }

@@ -21,6 +21,14 @@ using Xunit;
 
 public class ViewsBattleTests : IDisposable
 {
+    // The exceptions logged while a test runs.
+    readonly List<string> m_Exceptions = new List<string>();
+
+    void Log(string message, string stack, LogType type)
+    {
+        if (type == LogType.Exception) m_Exceptions.Add(message + "\n" + stack);
+    }
+
     public ViewsBattleTests()
     {
         TestScene.EndBattle();
@@ -32,10 +40,12 @@ public class ViewsBattleTests : IDisposable
         TSingleton<UserData>.GetInstance().charId = 1001;
         TSingleton<BattlePlayerBagManager>.Destory();
         TSingleton<BattleShopUIHelper>.Destory();
+        Application.logMessageReceived += Log;
     }
 
     public void Dispose()
     {
+        Application.logMessageReceived -= Log;
         BattleViewManager.BattleShopOpen = false;
         BvEventProcess.Instance.Dispose();
         if (GameStrategyPVE.GetInstance() != null)
@@ -48,49 +58,33 @@ public class ViewsBattleTests : IDisposable
         Engine.Reset();
     }
 
-    /// <summary>The state machine's step each frame, as the hall scene takes it (OffLineHallScene.FixedUpdate).</summary>
-    class HallFrame : MonoBehaviour
+    /// <summary>The offline 1v1 as a user starts it: the offline room's 1v1 button, then frames until the battle starts.</summary>
+    static void StartOneVsOne()
     {
-        void FixedUpdate()
-        {
-            TSingleton<GameStateManager>.GetInstance().Update();
-        }
+        new GameObject("Hall").AddComponent<HallFrame>();
+        GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
+        room.GetComponent<OffLinePVERoomPanel>().Show();
+        Engine.Run(2);
+        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
     }
 
     [Fact]
     public void OneVsOneLoadsItsHudAndTheShopButtonOpensTheShop()
     {
-        new GameObject("Hall").AddComponent<HallFrame>();
-        List<string> exceptions = new List<string>();
-        Application.LogCallback log = (message, stack, type) =>
-        {
-            if (type == LogType.Exception) exceptions.Add(message + "\n" + stack);
-        };
-        Application.logMessageReceived += log;
-        try
-        {
-            GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
-            room.GetComponent<OffLinePVERoomPanel>().Show();
-            Engine.Run(2);
-            room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
-            Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
+        StartOneVsOne();
 
-            GameObject.Find("BattleView").transform.Find("BattleShopButton_5V5").gameObject.SendMessage("OnClick");
-            BattleShopPanel shop = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleShopPanel>();
-            Assert.NotNull(shop);
-            Assert.True(shop.gameObject.activeInHierarchy);
-            Assert.True(BattleViewManager.BattleShopOpen);
+        GameObject.Find("BattleView").transform.Find("BattleShopButton_5V5").gameObject.SendMessage("OnClick");
+        BattleShopPanel shop = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleShopPanel>();
+        Assert.NotNull(shop);
+        Assert.True(shop.gameObject.activeInHierarchy);
+        Assert.True(BattleViewManager.BattleShopOpen);
 
-            // Its close button hides it again.
-            shop.transform.Find("Right/CloseButton").gameObject.SendMessage("OnClick");
-            Assert.False(shop.gameObject.activeInHierarchy);
-            Assert.False(BattleViewManager.BattleShopOpen);
-        }
-        finally
-        {
-            Application.logMessageReceived -= log;
-        }
-        Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        // Its close button hides it again.
+        shop.transform.Find("Right/CloseButton").gameObject.SendMessage("OnClick");
+        Assert.False(shop.gameObject.activeInHierarchy);
+        Assert.False(BattleViewManager.BattleShopOpen);
+        Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
     }
 
     /// <summary>The hero's battle gold.</summary>
@@ -114,20 +108,9 @@ public class ViewsBattleTests : IDisposable
     [Fact]
     public void OneVsOneShopBuysThePickedSlotsItemWithItsBuyButtonAndSellsItWithItsSellButton()
     {
-        new GameObject("Hall").AddComponent<HallFrame>();
-        List<string> exceptions = new List<string>();
-        Application.LogCallback log = (message, stack, type) =>
-        {
-            if (type == LogType.Exception) exceptions.Add(message + "\n" + stack);
-        };
-        Application.logMessageReceived += log;
+        StartOneVsOne();
         try
         {
-            GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
-            room.GetComponent<OffLinePVERoomPanel>().Show();
-            Engine.Run(2);
-            room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
-            Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
             DynamicCharactor hero = BvEventProcess.Instance.CurActiveHero;
             var bag = TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(hero.InstanceID, BattleBagType.HeroBattleBag);
             // A kill's bounty.
@@ -172,12 +155,11 @@ public class ViewsBattleTests : IDisposable
         }
         finally
         {
-            Application.logMessageReceived -= log;
             DefaultSettingDefine.IsAutoBuyEquip = false;
             PlayerPrefs.DeleteKey(SettingDefine.AutoBuyEquip);
             PlayerPrefs.DeleteKey(SettingDefine.AutoBuyEquipTimes);
             TSingleton<SystemSettingManager>.Destory();
         }
-        Assert.True(exceptions.Count == 0, string.Join("\n", exceptions));
+        Assert.True(m_Exceptions.Count == 0, string.Join("\n", m_Exceptions));
     }
 }

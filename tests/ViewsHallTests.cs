@@ -18,22 +18,8 @@ using Xunit;
 
 public class ViewsHallTests : IDisposable
 {
-    /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
-    static HashSet<Type> Singletons()
-    {
-        var made = new HashSet<Type>();
-        foreach (var asm in new[] { typeof(CodeUpdateManager).Assembly, typeof(GameHallScene).Assembly })
-            foreach (Type t in asm.GetTypes())
-            {
-                if (t.IsAbstract || t.ContainsGenericParameters || !typeof(IDisposable).IsAssignableFrom(t) || t.GetConstructor(Type.EmptyTypes) == null) continue;
-                Type s = typeof(TSingleton<>).MakeGenericType(t);
-                if (s.GetField("_instance", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null) != null) made.Add(s);
-            }
-        return made;
-    }
-
     // The systems the hall's screens make as they open (store, tasks, menu) go with the test.
-    readonly HashSet<Type> m_Singletons = Singletons();
+    readonly HashSet<Type> m_Singletons = TestScene.Singletons();
 
     // The menu's 0.3 s debounce keeps the time of its last accepted click in a static; the engine's clock restarts.
     static readonly FieldInfo s_MenuLastClick = typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static);
@@ -52,14 +38,7 @@ public class ViewsHallTests : IDisposable
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
-        // A system's Dispose may ask for one already gone (GainWarnManager for UserItemOwnStateMgr): again until none is new
-        for (int pass = 0; pass < 5; ++pass)
-        {
-            List<Type> made = new List<Type>(Singletons());
-            made.RemoveAll(m_Singletons.Contains);
-            if (made.Count == 0) break;
-            foreach (Type t in made) t.GetMethod("Destory").Invoke(null, null);
-        }
+        TestScene.EndSingletonsSince(m_Singletons);
         s_MenuLastClick.SetValue(null, 0f);
         Engine.Reset();
     }

@@ -1,6 +1,7 @@
 // B18: the profile screen, opened by its game state after the login, shows its data page again when its data tab is
 // clicked (after the hero tab); the page asks the servers' stand-in for the statistics by mode, shows them on each mode's
 // panel and then opens its battle tab, whose page holds the mode panels.
+using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
@@ -21,8 +22,11 @@ public class ProfileTests : IClassFixture<HallLogin>
     [Fact]
     public void ProfileDataTabShowsTheStatisticsAndItsBattleTabTheModePanels()
     {
-        // The login goes on to the hall; the profile opens from there.
-        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
+        // The login goes on to the hall; the profile opens from there once its steps are done (the loading level enters the
+        // hall before the last step enters it again).
+        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
+            && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
         TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.CharInfo);
         Engine.Run(30);
         CharInfoMainPanel profile = UIManager.Instance.GetPanelWithType<CharInfoMainPanel>();

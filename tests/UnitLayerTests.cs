@@ -29,6 +29,8 @@ public class UnitLayerTests : IDisposable
     public UnitLayerTests()
     {
         Engine.Reset();
+        // From no level: one left by another class may carry a screen's listener (the watch screen's leaves the battle).
+        TestScene.EndBattle();
         Engine.DeltaTime = 0.1f;
         MoveAttackRule.Reset();
         // The 1v1 map's scene and its battle view; its game controller entered as the level as TestSkillPanel._InitLevel

@@ -22,6 +22,8 @@ public class closCTests : IDisposable
     public closCTests()
     {
         Engine.Reset();
+        // From fresh managers: one left by another class listens on a connection since dropped.
+        Dispose();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
     }
 

@@ -39,13 +39,8 @@ public static class Program
         UiRoot();
         SoundController(GameObject.Find("XDataDontDestoryedOnLoad").transform);
         LevelLoader(GameObject.Find("XDataDontDestoryedOnLoad"));
-        // Scene 0's StartModePanel is not made: it can't share scene 0 with the launcher. With no offline profile (on
-        // Android, the stand-in's platform) its Awake asks for GameHallScene, which Unity loads after the first frame:
-        // before the launcher has unpacked and before the keep-alive placeholder's twin, bound when the logic loads in
-        // that frame, has marked its objects in its Start (the channel SDK's callback object and the SoundController
-        // go with scene 0, so the SDK's init is never answered and the server list never shows). With an offline
-        // profile the panel stays, but the launcher loads GameHallScene as soon as it has unpacked (and on any tap,
-        // TexturePanel.OnClick), which takes the panel away before its offline button can load OffLineHallScene.
+        // StartModePanel is not scene 0's: it is the start screen of VedioScene (Assets/Resources/Scenes), which the
+        // offline menu's return loads; the launcher here loads GameHallScene itself.
         // Each frame takes its simulated time in real time too, so that the servers' answers come between frames as
         // they do on a device.
         var clock = System.Diagnostics.Stopwatch.StartNew();

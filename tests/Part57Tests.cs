@@ -2,7 +2,9 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
@@ -54,21 +56,11 @@ public class Part57Tests : IDisposable
         Assert.Single(late.GetComponents<MonoBehaviour>(), c => c.GetType().Name == "DontDestoryedOnLoad");
     }
 
-    static StartModePanel MakeStartPanel()
+    /// <summary>The start screen, as the offline menu's return loads it (its scene holds the panel).</summary>
+    static StartModePanel LoadStartScene()
     {
-        PlayerPrefs.SetFloat("LanguageType", 3);
-        var go = new GameObject("StartModePanel");
-        go.SetActive(false);
-        var panel = go.AddComponent<StartModePanel>();
-        panel.offLineLabel = new GameObject("off").AddComponent<UILabel>();
-        panel.onLineLabel = new GameObject("on").AddComponent<UILabel>();
-        panel.offLine_en = "Offline";
-        panel.onLine_en = "Online";
-        panel.LoginGo = new GameObject("Login");
-        panel.LoginGo.AddComponent<AudioSource>();
-        panel.OffLineGo = new GameObject("OffLine");
-        panel.OffLineGo.AddComponent<AudioSource>();
-        return panel;
+        Application.LoadLevel("VedioScene");
+        return GameObject.Find("VedioScene").transform.Find("VedioScene/StartModePanel").GetComponent<StartModePanel>();
     }
 
     static void WriteOfflineProfile(string bits, string crc)
@@ -85,11 +77,8 @@ public class Part57Tests : IDisposable
     public void StartPanelRefusesAProfileWhoseCrcDoesNotMatchAndGoesToTheLobby()
     {
         WriteOfflineProfile("01000001 01000010", "0");
-        var panel = MakeStartPanel();
+        var panel = LoadStartScene();
         Assert.False(panel.CheckUserLockData());
-
-        panel.gameObject.SetActive(true);
-        Assert.Equal("Offline", panel.offLineLabel.text);
         Assert.False(panel.gameObject.activeSelf);
         Engine.Frame();
         Assert.Equal("GameHallScene", Application.loadedLevelName);
@@ -99,24 +88,33 @@ public class Part57Tests : IDisposable
     public void StartPanelWithoutAStoredCrcOrFlagIsOnlyDisabledOffMobileAndDesktop()
     {
         WriteOfflineProfile("01000001", null);
-        Assert.False(MakeStartPanel().CheckUserLockData());
+        Application.platform = RuntimePlatform.LinuxPlayer;
+        Assert.False(LoadStartScene().CheckUserLockData());
         PlayerPrefs.DeleteKey(GlobalDefine.OFFLINE_MODE_STATE);
 
-        Application.platform = RuntimePlatform.LinuxPlayer;
-        var panel = MakeStartPanel();
-        panel.gameObject.SetActive(true);
+        var panel = LoadStartScene();
         Assert.True(panel.gameObject.activeSelf);
         Assert.False(panel.enabled);
         Assert.NotEqual("GameHallScene", Application.loadedLevelName);
     }
 
+    // B24: the offline menu's return goes to the start screen; with a checked offline profile its panel stays, and its
+    // offline button loads the offline hall after the click sound (a second tap is refused).
     [Fact]
-    public void StartPanelButtonsLoadTheirSceneAfterTheClickSound()
+    public void OfflineMenuReturnsToTheStartPanelWhoseButtonsLoadTheirSceneAfterTheClickSound()
     {
-        Application.platform = RuntimePlatform.LinuxPlayer;
-        var panel = MakeStartPanel();
-        panel.gameObject.SetActive(true);
-        panel.enabled = true;
+        byte[] profile = { 0x41 };
+        WriteOfflineProfile("01000001", SevenZip.CRC.CalculateDigest(profile, 0, 1).ToString("X"));
+        PlayerPrefs.SetFloat("LanguageType", 3);
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        OffLineMenuPanel menu = UIManager.Instance.GetPanel<OffLineMenuPanel>(UIPrefabManager.UIDefine["OffLineMenuPanel"], true);
+        Engine.Run(1);
+        menu.transform.Find("Buttons/Return").gameObject.SendMessage("OnClick");
+        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "VedioScene", 60));
+        StartModePanel panel = UnityEngine.Object.FindObjectOfType<StartModePanel>();
+        Assert.True(panel.enabled);
+        Assert.Equal("Offline", panel.offLineLabel.text);
         Engine.Frame();
 
         panel.OffLineGo.SendMessage("OnClick");

@@ -158,9 +158,12 @@ namespace UnityEngine
         /// <summary>Loads the scene: now between frames, at the end of the current frame inside one.</summary>
         public static void LoadLevel(string name)
         {
-            if (Engine.InFrame) Engine.AtEndOfFrame(() => LoadLevelNow(name, false));
+            // Asked for in a frame, or by a script waking in a scene being loaded, it waits for the frame's end, as Unity's.
+            if (Engine.InFrame || s_Loading) Engine.AtEndOfFrame(() => LoadLevelNow(name, false));
             else LoadLevelNow(name, false);
         }
+
+        static bool s_Loading;
 
         public static void LoadLevel(int index) { LoadLevel(NameOf(index) ?? index.ToString()); }
 
@@ -214,8 +217,13 @@ namespace UnityEngine
                 Time.LevelLoaded();
             }
             GameObject root = new GameObject(name);
-            if (objects != null) Object.Instantiate(objects, root.transform).name = objects.name;
-            if (t != null) root.AddComponent(t);
+            s_Loading = true;
+            try
+            {
+                if (objects != null) Object.Instantiate(objects, root.transform).name = objects.name;
+                if (t != null) root.AddComponent(t);
+            }
+            finally { s_Loading = false; }
             foreach (var mb in Engine.Behaviours())
                 if (!mb.m_Destroyed && mb.m_EnabledState && mb.Methods.OnLevelWasLoaded != null)
                     Engine.Call(mb, mb.Methods.OnLevelWasLoaded, mb.Methods.OnLevelWasLoaded.GetParameters().Length == 0 ? null : new object[] { index });

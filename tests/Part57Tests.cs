@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using cybeZo;
 using PlayerUIManager;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.UIScript;
@@ -103,27 +104,41 @@ public class Part57Tests : IDisposable
     [Fact]
     public void OfflineMenuReturnsToTheStartPanelWhoseButtonsLoadTheirSceneAfterTheClickSound()
     {
-        byte[] profile = { 0x41 };
-        WriteOfflineProfile("01000001", SevenZip.CRC.CalculateDigest(profile, 0, 1).ToString("X"));
-        PlayerPrefs.SetFloat("LanguageType", 3);
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        OffLineMenuPanel menu = UIManager.Instance.GetPanel<OffLineMenuPanel>(UIPrefabManager.UIDefine["OffLineMenuPanel"], true);
-        Engine.Run(1);
-        menu.transform.Find("Buttons/Return").gameObject.SendMessage("OnClick");
-        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "VedioScene", 60));
-        StartModePanel panel = UnityEngine.Object.FindObjectOfType<StartModePanel>();
-        Assert.True(panel.enabled);
-        Assert.Equal("Offline", panel.offLineLabel.text);
-        Engine.Frame();
+        var singletons = TestScene.Singletons();
+        try
+        {
+            // The character kept for offline play, as the game keeps it.
+            TSingleton<UserData>.GetInstance().SaveUserLocalData();
+            PlayerPrefs.SetInt(GlobalDefine.OFFLINE_MODE_STATE, 1);
+            PlayerPrefs.SetInt("NeedUpdates", 0);
+            PlayerPrefs.SetFloat("LanguageType", 3);
+            TestScene.CodeUpdateManager();
+            TestScene.UiRoot();
+            new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+            OffLineMenuPanel menu = UIManager.Instance.GetPanel<OffLineMenuPanel>(UIPrefabManager.UIDefine["OffLineMenuPanel"], true);
+            Engine.Run(1);
+            menu.transform.Find("Buttons/Return").gameObject.SendMessage("OnClick");
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "VedioScene", 60));
+            StartModePanel panel = UnityEngine.Object.FindObjectOfType<StartModePanel>();
+            Assert.True(panel.enabled);
+            Assert.Equal("Offline", panel.offLineLabel.text);
+            Engine.Frame();
 
-        panel.OffLineGo.SendMessage("OnClick");
-        panel.LoginGo.SendMessage("OnClick");
-        Engine.Run(5);
-        Assert.NotEqual("OffLineHallScene", Application.loadedLevelName);
-        Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "OffLineHallScene", 30));
-        Engine.Run(30);
-        Assert.Equal("OffLineHallScene", Application.loadedLevelName);
+            panel.OffLineGo.SendMessage("OnClick");
+            panel.LoginGo.SendMessage("OnClick");
+            Engine.Run(5);
+            Assert.NotEqual("OffLineHallScene", Application.loadedLevelName);
+            Assert.True(Engine.RunUntil(() => Application.loadedLevelName == "OffLineHallScene", 30));
+            Engine.Run(30);
+            Assert.Equal("OffLineHallScene", Application.loadedLevelName);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            // The offline hall's systems and its first-entry flag go with the test.
+            TestScene.EndSingletonsSince(singletons);
+            OffLineHallScene.m_bInit = false;
+        }
     }
 
     [Fact]

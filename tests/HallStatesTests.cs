@@ -14,9 +14,7 @@ public class HallStatesTests : IDisposable
     public HallStatesTests()
     {
         Engine.Reset();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
     }
 
     public void Dispose()

@@ -23,9 +23,7 @@ public class JobsHallTests : IDisposable
     public JobsHallTests()
     {
         Engine.Reset();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
     }
 
     public void Dispose()

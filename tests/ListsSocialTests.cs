@@ -22,9 +22,7 @@ public class ListsSocialTests : System.IDisposable
     public ListsSocialTests()
     {
         Engine.Reset();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
         TSingleton<FriendSystem>.Destory();
         TSingleton<CorpsSystem>.Destory();
         TSingleton<ChatSystem>.Destory();

@@ -31,9 +31,7 @@ public class ListsStoreTests : IDisposable
         TSingleton<ChipSystem>.Destory();
         m_Singletons = TestScene.Singletons();
         Engine.Reset();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
         HallRequest.Sender = (id, body) => sent.Add(id);
     }
 

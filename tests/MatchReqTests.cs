@@ -23,9 +23,7 @@ public class MatchReqTests : IDisposable
         Engine.Reset();
         // From no state, as the program starts (a state another test left, the hall, sends its own request on leaving).
         TSingleton<GameStateManager>.Destory();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
     }
 
     public void Dispose()

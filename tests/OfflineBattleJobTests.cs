@@ -30,23 +30,13 @@ public class OfflineBattleJobTests : IDisposable
         TestScene.EndBattle();
         Engine.Reset();
         Engine.DeltaTime = 0.1f;
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
         TSingleton<UserData>.GetInstance().charId = PLAYER;
     }
 
     public void Dispose()
     {
-        BvEventProcess.Instance.Dispose();
-        if (GameStrategyPVE.GetInstance() != null)
-            UnityEngine.Object.DestroyImmediate(GameStrategyPVE.GetInstance().gameObject);
-        TestScene.EndBattle();
-        TSingleton<GameStateManager>.Destory();
-        TSingleton<UserData>.Destory();
-        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
-        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
-        Engine.Reset();
+        TestScene.EndOfflineBattle();
     }
 
     static List<DynamicCharactor> Units(int team, CharactorDataDefine.EACTORROLETYPE type)

@@ -42,9 +42,7 @@ public class OnlineBattleJobTests : IDisposable
     {
         Engine.Reset();
         Engine.DeltaTime = 0.1f;
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
         TestScene.EndBattle();
         TSingleton<RemoteManager>.GetInstance().Dispose();
         TSingleton<RemoteManager>.GetInstance().OffLine = false;

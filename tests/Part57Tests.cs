@@ -112,9 +112,7 @@ public class Part57Tests : IDisposable
             PlayerPrefs.SetInt(GlobalDefine.OFFLINE_MODE_STATE, 1);
             PlayerPrefs.SetInt("NeedUpdates", 0);
             PlayerPrefs.SetFloat("LanguageType", 3);
-            TestScene.CodeUpdateManager();
-            TestScene.UiRoot();
-            new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+            TestScene.Hall();
             OffLineMenuPanel menu = UIManager.Instance.GetPanel<OffLineMenuPanel>(UIPrefabManager.UIDefine["OffLineMenuPanel"], true);
             Engine.Run(1);
             menu.transform.Find("Buttons/Return").gameObject.SendMessage("OnClick");

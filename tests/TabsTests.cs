@@ -22,9 +22,7 @@ public class TabsTests : IDisposable
     public TabsTests()
     {
         Engine.Reset();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
     }
 
     public void Dispose()

@@ -6,6 +6,7 @@ using System.Reflection;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
@@ -40,6 +41,15 @@ static class TestScene
         ((System.Collections.IDictionary)typeof(PlayerUIManager.UIManager).GetField("_panelDicts", BindingFlags.Instance | BindingFlags.NonPublic)
             .GetValue(PlayerUIManager.UIManager.Instance)).Clear();
         Program.UiRoot();
+    }
+
+    /// <summary>A hall panel's scene: the loaded CodeUpdateManager, the UI root, and scene 0's platform manager (ThirdPtfMgr,
+    /// which the panels ask for the channel and the back key).</summary>
+    public static void Hall()
+    {
+        CodeUpdateManager();
+        UiRoot();
+        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
     }
 
     /// <summary>The TSingleton&lt;T&gt; classes of the game's assemblies that hold an instance.</summary>
@@ -84,6 +94,21 @@ static class TestScene
         TSingleton<LevelEventManager>.Destory();
         TSingleton<CombatStrategy>.Destory();
         TSingleton<CombatDataRemoteManager>.Destory();
+    }
+
+    /// <summary>An offline battle's end for the next test: its events, its game controller, the battle, and the hall's
+    /// state, player, connection and UI events.</summary>
+    public static void EndOfflineBattle()
+    {
+        BvEventProcess.Instance.Dispose();
+        if (GameStrategyPVE.GetInstance() != null)
+            UnityEngine.Object.DestroyImmediate(GameStrategyPVE.GetInstance().gameObject);
+        EndBattle();
+        TSingleton<selneRo.Project.UIScript.GameStateManager>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
+        Engine.Reset();
     }
 }
 

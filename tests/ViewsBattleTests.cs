@@ -34,9 +34,7 @@ public class ViewsBattleTests : IDisposable
         TestScene.EndBattle();
         Engine.Reset();
         Engine.DeltaTime = 0.1f;
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
         TSingleton<UserData>.GetInstance().charId = 1001;
         TSingleton<BattlePlayerBagManager>.Destory();
         TSingleton<BattleShopUIHelper>.Destory();
@@ -47,15 +45,7 @@ public class ViewsBattleTests : IDisposable
     {
         Application.logMessageReceived -= Log;
         BattleViewManager.BattleShopOpen = false;
-        BvEventProcess.Instance.Dispose();
-        if (GameStrategyPVE.GetInstance() != null)
-            UnityEngine.Object.DestroyImmediate(GameStrategyPVE.GetInstance().gameObject);
-        TestScene.EndBattle();
-        TSingleton<GameStateManager>.Destory();
-        TSingleton<UserData>.Destory();
-        TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.Destory();
-        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.Destory();
-        Engine.Reset();
+        TestScene.EndOfflineBattle();
     }
 
     /// <summary>The offline 1v1 as a user starts it: the offline room's 1v1 button, then frames until the battle starts.</summary>

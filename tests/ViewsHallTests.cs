@@ -27,9 +27,7 @@ public class ViewsHallTests : IDisposable
     public ViewsHallTests()
     {
         Engine.Reset();
-        TestScene.CodeUpdateManager();
-        TestScene.UiRoot();
-        new GameObject("ThirdPtfMgr").AddComponent<ThirdPtfMgr>();
+        TestScene.Hall();
         s_MenuLastClick.SetValue(null, 0f);
     }
 

@@ -30,6 +30,7 @@ namespace UnityEngine
         static string s_DataPath, s_PersistentPath;
         static string s_LoadedLevelName = "";
         static int s_LoadedLevel;
+        static bool s_Loading;
         static readonly Dictionary<string, int> s_LevelIndex = new Dictionary<string, int>();
         static readonly List<string> s_LevelNames = new List<string>();
         static LogCallback s_LegacyCallback;
@@ -162,8 +163,6 @@ namespace UnityEngine
             if (Engine.InFrame || s_Loading) Engine.AtEndOfFrame(() => LoadLevelNow(name, false));
             else LoadLevelNow(name, false);
         }
-
-        static bool s_Loading;
 
         public static void LoadLevel(int index) { LoadLevel(NameOf(index) ?? index.ToString()); }
 

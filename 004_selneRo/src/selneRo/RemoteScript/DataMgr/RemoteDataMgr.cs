@@ -77,6 +77,9 @@ namespace selneRo.RemoteScript.DataMgr
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UIEvent_StartPvEGame, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.ChangeStateToOrgIndexPrepare, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.OnSchedulePreview_StartPVP, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_ExitGroupMatch, _OnExitGroupMatch);
         }
@@ -143,7 +146,8 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
-        /// A mode panel's match request (REQUEST_PVP_MODE; an AI room's StartGameNoSelectGoods): the
+        /// A mode panel's match request (REQUEST_PVP_MODE; an AI room's StartGameNoSelectGoods; a mode button's
+        /// UIEvent_StartPvEGame, OnSchedulePreview_StartPVP or, ranked, ChangeStateToOrgIndexPrepare): the
         /// modes CombatDataRemoteManager holds go to the game server, and the client waits for the
         /// match in the match-wait state.
         /// </summary>
@@ -341,6 +345,9 @@ namespace selneRo.RemoteScript.DataMgr
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UIEvent_StartPvEGame, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.ChangeStateToOrgIndexPrepare, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.OnSchedulePreview_StartPVP, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_ExitGroupMatch, _OnExitGroupMatch);
             m_serverList.Clear();

@@ -180,7 +180,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         OneToOne = PVPMATCH1,
         OneVsOne = PVPMATCH1,
         POINT_TEACH = PVETUTORIAL,
-        PVE_1V1 = PVPMATCH1,
+        PVE_1V1 = PVEMATCH,
         PVE_5V5 = PVPMATCH4,
         PVP_1V1 = PVPMATCH1,
         PVP_2V2 = PVPMATCH2,

@@ -48,6 +48,11 @@ public class HallLogin : IDisposable
         TSingleton<PlayerHonorSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        // No battle an earlier test left (its level hears the combat server's battle on the old connection).
+        TestScene.EndBattle();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameManager>.Destory();

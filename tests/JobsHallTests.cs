@@ -1,6 +1,6 @@
 // Hall jobs from the first commit's entry points. B4: the menu's buttons move between hall screens (0.3 s
 // debounce, talent needs the corps honor). B15: a corps captain signs up for a league match once five members hold
-// its ticket. B23: the combat server's prepare list waits for the match screen and its ready marks the player.
+// its ticket. B23: the combat server's prepare list shows at once outside a hero selection and its ready marks the player.
 // B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25: a LAN room of the
 // chosen size is created through the device's Wi-Fi link. B26: a GM command typed in the console goes to the game
 // server and its answer is kept for its row.
@@ -24,6 +24,8 @@ public class JobsHallTests : IDisposable
     {
         Engine.Reset();
         TestScene.Hall();
+        // The menu's debounce starts afresh with the clock (an earlier test's last click is kept in a static).
+        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
     }
 
     public void Dispose()
@@ -125,7 +127,7 @@ public class JobsHallTests : IDisposable
     }
 
     [Fact]
-    public void CombatServersPrepareListWaitsForTheMatchScreenAndItsReadyMarksThePlayer()
+    public void CombatServersPrepareListShowsOutsideAHeroSelectionAndItsReadyMarksThePlayer()
     {
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         TSingleton<GameManager>.GetInstance().InitGame();
@@ -133,11 +135,11 @@ public class JobsHallTests : IDisposable
         TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().AddEventListener(
             selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_NOTIFY_READY, p => readied = (int)p);
 
-        // Played as the combat connection hands them on, while the match wait runs (not in the hall).
+        // Played as the combat connection hands them on, with no hero selection going on: entered at once.
         RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_LIST,
             "{\"time\":30,\"players\":[{\"charID\":1,\"team\":1},{\"charID\":2,\"team\":2}]}");
         var prepare = TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance();
-        Assert.True(prepare.WaitEnter);
+        Assert.False(prepare.WaitEnter);
         RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_READY, "{\"charID\":2}");
         Assert.Equal(2, readied);
         Assert.True(prepare.GetCharInfo(2).IsPrepared);

@@ -78,6 +78,9 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        // The ban-pick its 1v1 began stays in the model for the next screen that shows it.
+        TSingleton<BanSelHeroSystem>.Destory();
+        TSingleton<BanSelHeroModel>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
         TSingleton<UILogicManager>.Destory();
         typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());

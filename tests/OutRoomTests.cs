@@ -21,6 +21,9 @@ public class OutRoomTests : IDisposable
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
         TSingleton<UserData>.GetInstance().charId = 1;
+        // Fresh ones, listening on HallRequest now (the game's start makes one, whose handlers another test may have cleared).
+        TSingleton<BanSelHeroSystem>.Destory();
+        TSingleton<BanSelHeroModel>.Destory();
         TSingleton<BanSelHeroSystem>.GetInstance();
     }
 

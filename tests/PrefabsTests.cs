@@ -30,6 +30,8 @@ public class PrefabsTests
     public void EveryPrefabWakes()
     {
         Engine.Reset();
+        // no ban-pick going on (one an earlier test's match left would be shown by the ban-pick panel as it wakes)
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
         var singletons = TestScene.Singletons();
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();

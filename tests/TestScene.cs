@@ -96,6 +96,42 @@ static class TestScene
         TSingleton<CombatDataRemoteManager>.Destory();
     }
 
+    /// <summary>From the logged-in hall (its MenuPanel shown, the HallLogin fixture's stand-in running) to a running online
+    /// 1v1 battle by clicks on the shipped views: the menu's play, the play screen's 1v1 mode button; once the match is
+    /// found, the ban-pick screen's rows (on the player's ban turn another hero and the confirm button, then that hero and
+    /// the confirm button); the ready panel's ready. Returns the player's hero in the battle.</summary>
+    public static DynamicCharactor HallToOnlineOneVsOne(int hero)
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        var model = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.GetInstance().GetStateMgr();
+        // The menu takes one click in 0.3 s (of its last one's time, kept from an earlier test's clock): clicked till taken.
+        GameObject play = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find("Panel/Left/Button_Play").gameObject;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null) return true;
+            play.SendMessage("OnClick");
+            return false;
+        }));
+        Engine.Run(10);
+        ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().transform.Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        foreach (var phase in new[] { selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect })
+        {
+            Assert.True(HallLogin.RunUntil(() => model.CurrentGlobalState == phase && model.CurrentSelfState == selneRo.GameLogic.GameHallLogic.SelectHero.BanSelfState.OP));
+            Transform panel = ui.GetPanelWithType<selneRo.Project.UIScript.BanSelHeroPanel>().transform;
+            // The rows are named by their place in the list of heroes to pick from.
+            List<int> heroes = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList;
+            int row = phase == selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan ? heroes.FindIndex(h => h != hero) : heroes.IndexOf(hero);
+            panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + row.ToString("D6")).gameObject.SendMessage("OnClick");
+            panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
+        }
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>() != null
+            && ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>().IsShow));
+        ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>().transform.Find("readyBtn").gameObject.SendMessage("OnClick");
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(HallLogin.RunUntil(() => level.m_BattleStarted.Value), "no battle; state " + TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState);
+        return DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
+    }
+
     /// <summary>An offline battle's end for the next test: its events, its game controller, the battle, and the hall's
     /// state, player, connection and UI events.</summary>
     public static void EndOfflineBattle()

@@ -6,7 +6,8 @@ namespace GameServer
 {
     /// <summary>
     /// Ban-pick of a match whose map mode has one (Begin): every player gets the seats (8201 {myTeam, players[]:
-    /// {charID, seat, team, heroID, confirm, ownHeroes[]}, finalCountdown}); the teams then ban in turn, one banner at a
+    /// {charID, seat, team, heroID, confirm, ownHeroes[]}, finalCountdown}; a seat no player takes is a robot's, charID 0,
+    /// its pick locked); the teams then ban in turn, one banner at a
     /// time (8204 {charID, limit}), then all pick at once (8205 {players[]: those who have not locked a pick, limit};
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
@@ -28,6 +29,8 @@ namespace GameServer
             public readonly Dictionary<Session, JsonData> Seats = new Dictionary<Session, JsonData>();
             public readonly List<Session> Banners = new List<Session>();
             public readonly List<int> Banned = new List<int>();
+            /// <summary>The seats of the robots that fill the teams.</summary>
+            public readonly List<JsonData> Robots = new List<JsonData>();
             public JsonData Seed;
             /// <summary>The banner's index in Banners while the bans go on; Banners.Count once the picks began.</summary>
             public int Turn;
@@ -68,6 +71,11 @@ namespace GameServer
                     "confirm", false, "ownHeroes", own);
                 players[i].Values["banPick"] = pick;
             }
+            // The seats no player takes are the robots' the battle fills (charID 0, their pick made).
+            for (int i = players.Count; i < 2 * OwnState.Int(modes, "playerMode"); ++i)
+            {
+                pick.Robots.Add(OwnState.Obj("charID", 0, "seat", i / 2, "team", i % 2, "heroID", 0, "confirm", true, "ownHeroes", World.NewArray()));
+            }
             // The teams ban in turn, each seat after seat, bansPerTeam times a team.
             for (int ban = 0; ban < 2 * (int)seed["bansPerTeam"]; ++ban)
             {
@@ -82,6 +90,7 @@ namespace GameServer
         {
             JsonData seats = World.NewArray();
             foreach (Session one in pick.Players) seats.Add(pick.Seats[one]);
+            foreach (JsonData robot in pick.Robots) seats.Add(robot);
             return OwnState.Obj("myTeam", (int)pick.Seats[player]["team"], "players", seats, "finalCountdown", (int)pick.Seed["finalCountdown"]);
         }
 

@@ -87,11 +87,13 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The hero that player (his game session) last picked in his match's selection, confirmed or not; 0 when none.
+        /// The hero that player (his game session) last picked in his match's selection, confirmed or not, else the one
+        /// he locked in its ban-pick; 0 when none.
         /// </summary>
         public static int Picked(Session player)
         {
-            return player.Values.ContainsKey("heroPick") ? ((Pick)player.Values["heroPick"]).HeroId : 0;
+            int picked = player.Values.ContainsKey("heroPick") ? ((Pick)player.Values["heroPick"]).HeroId : 0;
+            return picked == 0 && player.Values.ContainsKey("heroId") ? (int)player.Values["heroId"] : picked;
         }
 
         /// <summary>

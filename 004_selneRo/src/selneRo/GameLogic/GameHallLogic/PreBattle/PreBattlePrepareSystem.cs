@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using cybeZo;
+using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -12,8 +13,9 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
 {
     /// <summary>
     /// The prepare step before a battle, run by the combat server: it sends the players and the
-    /// time left, each player's ready, and the end. The prepare panel is shown on Enter (at once
-    /// in the hall, else when the hall's match button starts) and told each change.
+    /// time left, each player's ready, and the end. The prepare panel is shown on Enter (at once,
+    /// or, during a hero selection, once the player's hero is locked or when the hall's match button
+    /// starts) and told each change.
     /// </summary>
     public class PreBattlePrepareSystem : TSingleton<PreBattlePrepareSystem>, IDisposable
     {
@@ -32,6 +34,7 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
             remote.RegisterHandler(MSG_PREBATTLE_READY, OnPlayerReady);
             remote.RegisterHandler(MSG_PREBATTLE_END, OnPrepareEnd);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, _OnRequestReady);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, _OnConfirmSelectHero);
         }
 
         public PreBattleCharacterInfo GetCharInfo(int charId)
@@ -72,13 +75,35 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
             }
             LastPrepareTime = data.ContainsKey("time") ? (float)(int)data["time"] : 0f;
 
-            if (TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.Hall)
+            if (TSingleton<GameStateManager>.GetInstance().CurrentState != GameState.SelectHero || _HeroLocked())
             {
                 Enter();
             }
             else
             {
                 WaitEnter = true;
+            }
+        }
+
+        /// <summary>
+        /// The player's hero is locked in the hero selection (or its ban-pick).
+        /// </summary>
+        private static bool _HeroLocked()
+        {
+            SeatInfo seat = TSingleton<SelectHeroSystem>.GetInstance().PlayerSelectMgr.GetUserSeat();
+            BanPlayerInfo self = TSingleton<BanSelHeroModel>.GetInstance().GetSelectInfo().GetSelfInfo();
+            return (seat != null && seat.ConfirmState.Value) || (self != null && self.IsConfirmed);
+        }
+
+        /// <summary>
+        /// The player's hero is locked: the prepare panel the selection held back shows.
+        /// </summary>
+        private void _OnConfirmSelectHero(object param)
+        {
+            if (WaitEnter)
+            {
+                WaitEnter = false;
+                Enter();
             }
         }
 
@@ -117,6 +142,7 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
             remote.UnregisterHandler(MSG_PREBATTLE_READY, OnPlayerReady);
             remote.UnregisterHandler(MSG_PREBATTLE_END, OnPrepareEnd);
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_PLAYER_READY, _OnRequestReady);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, _OnConfirmSelectHero);
             CharacterInfoList.Clear();
             WaitEnter = false;
         }

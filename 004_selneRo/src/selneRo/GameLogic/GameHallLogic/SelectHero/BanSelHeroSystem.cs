@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
@@ -33,7 +34,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 m_isBan = isBan;
             }
 
-            /// <summary>Shows the hero on my seat (or my team's ban slot) and tells the server.</summary>
+            /// <summary>Shows the hero on my seat (or my team's ban slot, and on the hero list) and tells the server.</summary>
             public void SelectHero(int heroID)
             {
                 m_heroID = heroID;
@@ -44,6 +45,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                     BanPlayerInfo slot = self == null ? null : model.GetBanOpMgr().GetBannedInfo().GetFreeSlot(self.teamType);
                     if (slot != null)
                         slot.SetSelectHero(heroID);
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_SelfSelectBanHero, heroID);
                 }
                 else if (self != null && !self.IsConfirmed)
                 {
@@ -160,7 +162,10 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             TSingleton<BanTest>.GetInstance().NotifyAllBanList(HallRequest.GetList(data, "heroes").ConvertAll(j => (int)j));
         }
 
-        /// <summary>A seat (or ban slot) chose or locked a hero.</summary>
+        /// <summary>
+        /// A seat (or ban slot) chose or locked a hero: the hero list is told a locked ban and another player's choice;
+        /// my own pick locked is the selection's confirm result.
+        /// </summary>
         public void OnSeatState(JsonData data)
         {
             BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
@@ -176,6 +181,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                     return;
                 slot.SetSelectHero(heroID);
                 slot.SetConfirm(confirm);
+                if (confirm)
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_BannedHero, heroID);
                 return;
             }
             BanPlayerInfo info = model.GetSelectInfo().GetPlayerInfo(HallRequest.GetInt(data, "charID"));
@@ -183,6 +190,10 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 return;
             info.SetSelectHero(heroID);
             info.SetConfirm(confirm);
+            if (info != model.GetSelectInfo().GetSelfInfo())
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_OtherPlayersSelectHero, heroID);
+            else if (confirm)
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, heroID);
         }
     }
 }

@@ -5,8 +5,11 @@ using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
 using selneRo.GameLogic.GameHallLogic.RoomSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {
@@ -209,7 +212,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
 
         /// <summary>
         /// {totalTime, finalCountTime, heroes:[id...], seats:[{team, seat, charId, charName,
-        /// charHead}...]}.
+        /// charHead}...]}: the selection begins, on its screen.
         /// </summary>
         private void _OnBegin(JsonData data)
         {
@@ -233,10 +236,11 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 seat.SetPlayer(player.CharID, player);
             }
             TimeMgr.Start(float.Parse(data["totalTime"].ToString()), float.Parse(data["finalCountTime"].ToString()));
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.SelectHero);
         }
 
         /// <summary>
-        /// {team, seat, heroId, confirm, percent}.
+        /// {team, seat, heroId, confirm, percent}; the player's own pick locked is told as the selection's confirm result.
         /// </summary>
         private void _OnSeatUpdate(JsonData data)
         {
@@ -248,6 +252,10 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             seat.SelectHeroID.Value = (int)data["heroId"];
             seat.ConfirmState.Value = (bool)data["confirm"];
             seat.Percent.Value = float.Parse(data["percent"].ToString());
+            if (seat == PlayerSelectMgr.GetUserSeat() && seat.ConfirmState.Value)
+            {
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, seat.SelectHeroID.Value);
+            }
         }
 
         public void Update()

@@ -46,6 +46,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             // The game server sends the depot after the game login, and a match's hero selection, unasked.
             TSingleton<PlayerDepot>.GetInstance();
             TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.GetInstance();
             // And the hall's activities, tasks and sign-in after the game login (the menu and the daily tasks read the
             // tasks' score threshold as they start).
             TSingleton<selneRo.GameLogic.Others.PackageSystem.PackageSystem>.GetInstance();

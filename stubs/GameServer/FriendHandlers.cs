@@ -79,7 +79,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {name}: the other players whose name holds the text (case ignored).
+        /// {name}: the other players whose account number (the char id followed by the 3-digit server id, as the
+        /// add-friend page takes it) is the text, or whose name holds it (case ignored).
         /// </summary>
         private static void _OnSearch(Session session, JsonData body)
         {
@@ -88,8 +89,9 @@ namespace GameServer
             JsonData list = World.NewArray();
             foreach (JsonData card in HallPlayers.All(session.Server.World))
             {
+                string account = OwnState.Int(card, "charID") + OwnState.Int(card, "serverID").ToString("D3");
                 if (OwnState.Int(card, "charID") != session.Account.CharId && name.Length > 0
-                    && OwnState.Str(card, "name").IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0)
+                    && (account == name || OwnState.Str(card, "name").IndexOf(name, StringComparison.OrdinalIgnoreCase) >= 0))
                 {
                     list.Add(_WithCorps(session.Server.World, card));
                 }

@@ -36,7 +36,8 @@ namespace selneRo.Project.UIScript
         private bool _bInit = false;
 
         private UITexture TextureCode;
-        private PanelUIState CurrentUIState = PanelUIState.SearchType;
+        // None until the first Show enters SearchType (_InitComponent hides every sub-panel).
+        private PanelUIState CurrentUIState = PanelUIState.None;
         private GameObject _objSearchTypePanel = null;
         private GameObject _objInputAccountPanel = null;
         private GameObject _objAddPanel = null;
@@ -79,7 +80,7 @@ namespace selneRo.Project.UIScript
         private void _InitWhenShow()
         {
             // Has no effect if the state is already SearchType, because SetState ignores a
-            // repeated state.
+            // repeated state; the first Show enters it from None.
             SetState(PanelUIState.SearchType);
 
             if (_CharId != null)

@@ -64,6 +64,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
 
         private UnityAction<bool> m_listUpdated;
         private UnityAction<FriendData> m_infoChanged;
+        /// <summary>The players I asked to add and to delete, whose 6102 notice answers me.</summary>
+        private List<int> m_adding = new List<int>();
+        private List<int> m_deleting = new List<int>();
 
         public FriendSystem()
         {
@@ -219,6 +222,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
                     ApplyCount.Value = ApplyList.Count;
                     if (m_listUpdated != null)
                         m_listUpdated(true);
+                    // my add is answered (the add pages show it)
+                    if (m_adding.Remove(charId))
+                        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.AddFriendResult, 0);
                     break;
                 case NOTIFY_REMOVE:
                     if (friend != null)
@@ -226,7 +232,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
                         FriendList.Remove(friend);
                         if (m_listUpdated != null)
                             m_listUpdated(false);
+                        // the friends page drops the row, and answers my delete
+                        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.GS_DELETE_FRIEND, charId);
                     }
+                    if (m_deleting.Remove(charId))
+                        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.GS_DELETE_FRIEND_RESULT, 0);
                     break;
                 case NOTIFY_CHANGE:
                     if (friend != null)
@@ -259,6 +269,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             SearchList.Clear();
             foreach (JsonData one in HallRequest.GetList(data, "list"))
                 SearchList.Add(ReadFriend(new FriendData(), one));
+            // no error text: the pages show SearchList
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.RefreshSearchList, null);
         }
 
         public void OnApplyList(JsonData data)
@@ -308,6 +320,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             body["charID"] = id.charId;
             body["serverID"] = id.serverId;
             HallRequest.Send(MSG_ADD_FRIEND, body);
+            m_adding.Add(id.charId);
         }
 
         private void _OnUIAccept(object param)
@@ -329,6 +342,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             body["charID"] = id.charId;
             body["serverID"] = id.serverId;
             HallRequest.Send(MSG_DELETE_FRIEND, body);
+            m_deleting.Add(id.charId);
         }
 
         /// <summary>The application leaves the list at once; the friend comes with the server's notify.</summary>

@@ -111,7 +111,6 @@ namespace selneRo.GameLogic.UILogic
             EUI_GroupExitMatch,
             EULE_NotifyCorpsDisbandSelf,
             EULE_NotifyCreateCorps,
-            EULE_NotifyKickOutSelf,
             EULE_NotifyModifyCorpsInfo,
             EVENT_BP_CHAT_MESSAGE,
             EVENT_BUY_POER,
@@ -130,7 +129,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_HALL_DAYFRESH,
             EVENT_HALL_UPDATE_BATTLE_DATA,
             EVENT_MESSAGE_CONFIRM,
-            EVENT_NOTIFY_ADD_FRIEND_OK,
             EVENT_NOTIFY_BIG_MESSAGE,
             EVENT_NOTIFY_CORPS_KICK_STATUS_RESULT,
             EVENT_NOTIFY_CORPS_MODIFY_STATUS_RESULT,
@@ -149,7 +147,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_SEND_TALK,
             EVENT_SUMMONER_ICON_UPDATE,
             EVENT_TEACH_GETSTEPSTART,
-            EVENT_UI_REQCHANGENAME,
             EVENT_UPDATA_STEP,
             EVT_CONNECTED_COMBAT_SUCCESS,
             EVT_DISCONNECT_COMBAT,
@@ -177,7 +174,6 @@ namespace selneRo.GameLogic.UILogic
             Evt_CloudDetailInfo_Result,
             Evt_CloudStore_Result,
             Evt_MyCloudBuyListInfo_Result,
-            Friend_NotifyAddFriendResult,
             Friend_RequestAddFriend,
             GAME_CONNECT_TIMEOUT,
             GS_DELETE_FRIEND,
@@ -197,7 +193,6 @@ namespace selneRo.GameLogic.UILogic
             IS_MESSAGE_SEND_MINIMAP_ALARM_POINT,
             IS_MESSAGE_SET_ADD_CIRCLE_FAN,
             JOYSTICK_SKILL_EVENT,
-            LeagueCheck_Result_Notify,
             LeaveCorps_Notify,
             LogicEvent_ReloadScriptTable,
             Logic_ConnectGame_Success,
@@ -219,7 +214,6 @@ namespace selneRo.GameLogic.UILogic
             NEARFRIEND_ADDFRIEND,
             NOTIFY_APPLY_SWAP_HERO_RESULT,
             NOTIFY_DEAL_SWAP_HERO_RESULT,
-            NOTIFY_EVENT_CHANGENAMERESULT,
             NOTIFY_GROUP_EXIT,
             NOTIFY_GROUP_EXIT_MATCH,
             NOTIFY_GROUP_KICK,
@@ -321,7 +315,6 @@ namespace selneRo.GameLogic.UILogic
             SEND_NEWHANDSTEP,
             SEND_TP,
             SearchFriend,
-            SearchFriendResult,
             SelectHeroEvent_BannedHero,
             SelectHeroEvent_OtherPlayersSelectHero,
             SelectHeroEvent_SelfSelectBanHero,
@@ -332,8 +325,6 @@ namespace selneRo.GameLogic.UILogic
             StartGameNoSelectGoods,
             SuggestDataPacket_CommitSuccess,
             SuggestDataPacket_Updated,
-            SuggestData_CommitSuccess,
-            SuggestData_Updated,
             SweepAddResult,
             SyncAttribute,
             SystemChangeLanguageSuccess,
@@ -417,6 +408,21 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_GetAward = EVENT_GET_BATTLE_AWARD_RESULT,
             MSG_ON_GET_AWARD_RESULT = EVENT_GET_BATTLE_AWARD_RESULT,
             ShareFB = EVENT_GET_BATTLE_AWARD_RESULT,
+            // One friend search's answer, heard by the add-friend page and the corps invite page.
+            SearchFriendResult = RefreshSearchList,
+            // An added friend, heard by the add-friend, corps and nearby pages.
+            EVENT_NOTIFY_ADD_FRIEND_OK = AddFriendResult,
+            Friend_NotifyAddFriendResult = AddFriendResult,
+            // A rename and its answer ("code,name"), of the profile page and the rename panel.
+            EVENT_UI_REQCHANGENAME = UI_ENVENT_CHANGENAME,
+            NOTIFY_EVENT_CHANGENAMERESULT = UPDATE_NAME,
+            // The feedback answers, heard by the feedback page and the feedback panel.
+            SuggestData_CommitSuccess = SuggestDataPacket_CommitSuccess,
+            SuggestData_Updated = SuggestDataPacket_Updated,
+            // My corps' check of a league match, heard by the match rows and the corps page.
+            LeagueCheck_Result_Notify = Event_Notify_LeagueCheckResult,
+            // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
+            EULE_NotifyKickOutSelf = LeaveCorps_Notify,
         }
 
         /// <summary>

@@ -63,20 +63,34 @@ namespace GameServer
 
         /// <summary>
         /// {name, desc, type, minHonor, costType (1011 crystal, 1004 gold)}: a corps led by me with my uploaded icon,
-        /// paid at the rules' create cost; a taken name or too little money makes nothing. Told by 5020.
+        /// paid at the rules' create cost, told by 5020, then answered by 5001 {result 0}. A taken name is refused with
+        /// error 2, too little money (or a corps of mine already) with 1, and makes nothing.
         /// </summary>
         private static void _OnCreate(Session session, JsonData body)
         {
-            if (session.Account == null || _MyCorps(session) != null) return;
+            if (session.Account == null) return;
+            if (_MyCorps(session) != null)
+            {
+                session.Send(5001, OwnState.Obj("result", 1));
+                return;
+            }
             string name = (string)body["name"];
             JsonData all = _All(session);
             for (int i = 0; i < all.Count; ++i)
             {
-                if ((string)all[i]["name"] == name) return;
+                if ((string)all[i]["name"] == name)
+                {
+                    session.Send(5001, OwnState.Obj("result", 2));
+                    return;
+                }
             }
             JsonData param = session.Server.World.Section("corpsParam");
             int index = (int)body["costType"] == 1004 || (int)body["costType"] == 1 ? 1 : 0;
-            if (!OwnState.Pay(session, (string)param["createMoney"][index], (int)param["createCost"][index])) return;
+            if (!OwnState.Pay(session, (string)param["createMoney"][index], (int)param["createCost"][index]))
+            {
+                session.Send(5001, OwnState.Obj("result", 1));
+                return;
+            }
             JsonData section = session.Server.World.Section("corps");
             JsonData corps = World.NewObject();
             corps["corpsID"] = (int)section["nextID"];
@@ -98,6 +112,7 @@ namespace GameServer
             corps["members"].Add(_Member(session.Account.CharId, OwnState.Int(session.Account.Player, "serverId"), CAPTAIN));
             all.Add(corps);
             _SendMyCorps(session);
+            session.Send(5001, OwnState.Obj("result", 0));
         }
 
         /// <summary>
@@ -179,8 +194,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {corpsID}: a corps of the fixed type takes me at once (told by 5020); one that examines keeps my
-        /// application for its leaders. 5008 tells the request was taken (result 0).
+        /// {corpsID}: a corps of the fixed type takes me at once (told by 5020, before the answer); one that examines
+        /// keeps my application for its leaders. 5008 tells the request was taken (result 0).
         /// </summary>
         private static void _OnJoin(Session session, JsonData body)
         {
@@ -197,7 +212,6 @@ namespace GameServer
                 return;
             }
             rsp["result"] = 0;
-            session.Send(5008, rsp);
             int charId = session.Account.CharId;
             if ((int)corps["type"] == TYPE_FIXED)
             {
@@ -209,6 +223,7 @@ namespace GameServer
                 corps["applies"].Add(charId);
                 _SendToMembers(session.Server, corps, s => { if (_Status(corps, s.Account.CharId) != MEMBER) _SendApplies(s, corps); });
             }
+            session.Send(5008, rsp);
         }
 
         /// <summary>

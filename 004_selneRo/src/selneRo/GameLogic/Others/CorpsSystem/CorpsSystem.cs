@@ -3,6 +3,8 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using UnityEngine.Events;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.CorpsSystem
 {
@@ -117,7 +119,8 @@ namespace selneRo.GameLogic.Others.CorpsSystem
         public int myCorpsID;
         public int myCorpsIconID;
         public CorpsDefine.MemberStatus myStatus;
-        public CorpsInfo myCorpsInfo = new CorpsInfo();
+        /// <summary>Null while I have no corps (the corps pages open the create page then).</summary>
+        public CorpsInfo myCorpsInfo;
         public int requestJoinCorpsID;
         /// <summary>Seconds since 1970 after which a corps may be joined again.</summary>
         public long canJoinCorpsTime;
@@ -154,7 +157,8 @@ namespace selneRo.GameLogic.Others.CorpsSystem
             HallRequest.Listen(MSG_CORPS_BASE_INFO, OnCorpsBaseInfo);
             HallRequest.Listen(MSG_CORPS_MEMBER_LIST, OnCorpsMemberList);
             HallRequest.Listen(MSG_MEMBER_INFO, OnMemberInfo);
-            HallRequest.Listen(MSG_SEARCH_CORPS, OnCorpsList);
+            HallRequest.Listen(MSG_CREATE_CORPS, OnCreateCorps);
+            HallRequest.Listen(MSG_SEARCH_CORPS, OnSearchCorps);
             HallRequest.Listen(MSG_RECOMMEND_CORPS, OnCorpsList);
             HallRequest.Listen(MSG_CORPS_RANK_LIST, OnCorpsRankList);
             HallRequest.Listen(MSG_BJ_LEAGUE_CORPS_LIST, OnBJLeagueCorpsList);
@@ -170,7 +174,8 @@ namespace selneRo.GameLogic.Others.CorpsSystem
             HallRequest.Unlisten(MSG_CORPS_BASE_INFO, OnCorpsBaseInfo);
             HallRequest.Unlisten(MSG_CORPS_MEMBER_LIST, OnCorpsMemberList);
             HallRequest.Unlisten(MSG_MEMBER_INFO, OnMemberInfo);
-            HallRequest.Unlisten(MSG_SEARCH_CORPS, OnCorpsList);
+            HallRequest.Unlisten(MSG_CREATE_CORPS, OnCreateCorps);
+            HallRequest.Unlisten(MSG_SEARCH_CORPS, OnSearchCorps);
             HallRequest.Unlisten(MSG_RECOMMEND_CORPS, OnCorpsList);
             HallRequest.Unlisten(MSG_CORPS_RANK_LIST, OnCorpsRankList);
             HallRequest.Unlisten(MSG_BJ_LEAGUE_CORPS_LIST, OnBJLeagueCorpsList);
@@ -368,21 +373,27 @@ namespace selneRo.GameLogic.Others.CorpsSystem
         /// <summary>My corps changed: created, joined, left, disbanded, or my rank in it.</summary>
         public void OnMyCorps(JsonData data)
         {
+            bool wasIn = myCorpsID > 0;
             myCorpsID = HallRequest.GetInt(data, "corpsID");
             myCorpsIconID = HallRequest.GetInt(data, "iconID");
             myStatus = (CorpsDefine.MemberStatus)HallRequest.GetInt(data, "status");
             canJoinCorpsTime = HallRequest.GetLong(data, "canJoinTime", canJoinCorpsTime);
             if (myCorpsID <= 0)
             {
-                myCorpsInfo = new CorpsInfo();
+                myCorpsInfo = null;
             }
             else
             {
+                if (myCorpsInfo == null)
+                    myCorpsInfo = new CorpsInfo();
                 _ReadCorpsInfo(myCorpsInfo, data);
                 requestJoinCorpsID = 0;
             }
-            if (m_corpsInfoChanged != null)
+            if (m_corpsInfoChanged != null && myCorpsInfo != null)
                 m_corpsInfoChanged(myCorpsInfo);
+            // out of my corps: the corps pages go to the list
+            if (wasIn && myCorpsID <= 0)
+                UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.LeaveCorps_Notify, UserData.GetInstance().charId);
         }
 
         public void OnCorpsBaseInfo(JsonData data)
@@ -439,6 +450,19 @@ namespace selneRo.GameLogic.Others.CorpsSystem
                 m_memberInfoChanged(member);
         }
 
+        /// <summary>My create's result (0: created, my corps came by 5020 before; else an error code).</summary>
+        public void OnCreateCorps(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EULE_NotifyCreateCorps, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>A search's corps; the corps page opens the first one found (0: none).</summary>
+        public void OnSearchCorps(JsonData data)
+        {
+            OnCorpsList(data);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_CORPS_SEARCH_RESULT, CorpsList.Count > 0 ? CorpsList[0].corpsID : 0);
+        }
+
         public void OnCorpsList(JsonData data)
         {
             _ReadCorpsList(CorpsList, data);
@@ -482,11 +506,14 @@ namespace selneRo.GameLogic.Others.CorpsSystem
                 m_applyListChanged();
         }
 
-        /// <summary>The server took my join request (the corps still has to accept it).</summary>
+        /// <summary>The server took my join request: the corps still has to accept it, unless it took me already (5020
+        /// came before).</summary>
         public void OnJoinCorps(JsonData data)
         {
-            if (HallRequest.GetInt(data, "result") == 0)
+            int result = HallRequest.GetInt(data, "result");
+            if (result == 0 && HallRequest.GetInt(data, "corpsID") != myCorpsID)
                 requestJoinCorpsID = HallRequest.GetInt(data, "corpsID");
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.E_RESULT_JOIN_CORPS, result);
         }
 
         public void OnCorpsParam(JsonData data)

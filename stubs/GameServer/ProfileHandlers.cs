@@ -6,9 +6,10 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Profile (6301-6309: battle statistics, history, per-mode statistics, the Facebook name and friends) and the
-    /// honor rankings (6201). Seed section "battle", each account's own: the 6302 fields, history (the 6303 list) and
-    /// stats (the 6304 list). Rankings are of every player's card: honor, ladderValue or god.
+    /// Profile (6301-6310: battle statistics, history, per-mode statistics, the Facebook name and friends, the rename)
+    /// and the honor rankings (6201). Seed section "battle", each account's own: the 6302 fields, history (the 6303
+    /// list) and stats (the 6304 list); "renameCost": the money and price of a rename (100 diamonds, as the client's
+    /// ChangeName.lua shows it). Rankings are of every player's card: honor, ladderValue or god.
     /// </summary>
     public class ProfileHandlers : IHandlers
     {
@@ -25,6 +26,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 6304, _OnNewBattleInfo);
             server.Handlers.On(ServerKind.Game, 6305, _OnUpdateFbInfo);
             server.Handlers.On(ServerKind.Game, 6306, _OnUpdateFbFriends);
+            server.Handlers.On(ServerKind.Game, 6310, _OnChangeName);
         }
 
         /// <summary>
@@ -116,6 +118,30 @@ namespace GameServer
             if (session.Account == null) return;
             session.Account.Player["fbName"] = (string)body["name"];
             session.Account.Player["fbIcon"] = (string)body["url"];
+        }
+
+        /// <summary>
+        /// {name}: my new name, paid at the rename cost; answered {result, name}: 0 and the name (the player's data
+        /// follows by 1006), 2 an empty name or one another player has, 1045 too few diamonds.
+        /// </summary>
+        private static void _OnChangeName(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            string name = (string)body["name"];
+            int result = 0;
+            foreach (JsonData card in HallPlayers.All(session.Server.World))
+            {
+                if (OwnState.Int(card, "charID") != session.Account.CharId && OwnState.Str(card, "name") == name) result = 2;
+            }
+            JsonData cost = session.Server.World.Section("renameCost");
+            if (name.Length == 0) result = 2;
+            else if (result == 0 && OwnState.Int(session.Account.Player, (string)cost["money"]) < (int)cost["price"]) result = 1045;
+            if (result == 0)
+            {
+                session.Account.Player["charName"] = name;
+                OwnState.AddMoney(session, (string)cost["money"], -(int)cost["price"]);
+            }
+            session.Send(6310, OwnState.Obj("result", result, "name", (string)session.Account.Player["charName"]));
         }
 
         /// <summary>

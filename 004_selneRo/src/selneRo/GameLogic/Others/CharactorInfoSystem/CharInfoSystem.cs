@@ -2,13 +2,14 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.CharactorInfoSystem
 {
     /// <summary>
     /// My profile side: battle statistics, battle history and the per-mode statistics, plus the
-    /// profile requests (base info, credit, bindings).
+    /// profile requests (base info, credit, bindings, the rename the profile page asks for).
     /// </summary>
     public class CharInfoSystem : TSingleton<CharInfoSystem>, IDisposable
     {
@@ -21,6 +22,7 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
         public const int MSG_RENEW_CREDIT = 6307;
         public const int MSG_OFFLINE_CORPS_MSG = 6308;
         public const int MSG_BIND_ACCOUNT_AWARD = 6309;
+        public const int MSG_CHANGE_NAME = 6310;
 
         /// <summary>Statistics kinds of NewCharBattleInfo in the server's answer.</summary>
         private const int KIND_COMMON = 0;
@@ -50,6 +52,8 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             HallRequest.Listen(MSG_CHAR_BATTLE_INFO, OnCharBattleInfo);
             HallRequest.Listen(MSG_CHAR_BATTLE_DATA, OnCharBattleData);
             HallRequest.Listen(MSG_NEW_CHAR_BATTLE_INFO, OnNewCharBattleInfo);
+            HallRequest.Listen(MSG_CHANGE_NAME, OnChangeName);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UI_ENVENT_CHANGENAME, _OnUIChangeName);
         }
 
         public void Dispose()
@@ -57,6 +61,8 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             HallRequest.Unlisten(MSG_CHAR_BATTLE_INFO, OnCharBattleInfo);
             HallRequest.Unlisten(MSG_CHAR_BATTLE_DATA, OnCharBattleData);
             HallRequest.Unlisten(MSG_NEW_CHAR_BATTLE_INFO, OnNewCharBattleInfo);
+            HallRequest.Unlisten(MSG_CHANGE_NAME, OnChangeName);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_ENVENT_CHANGENAME, _OnUIChangeName);
             m_battleDatas.Clear();
         }
 
@@ -84,6 +90,21 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
                 list.Add(name);
             body["list"] = list;
             HallRequest.Send(MSG_UPDATE_FB_FRIENDS, body);
+        }
+
+        /// <summary>The new name the profile page asks for (paid by the server).</summary>
+        private void _OnUIChangeName(object param)
+        {
+            JsonData body = HallRequest.NewBody();
+            body["name"] = param as string ?? string.Empty;
+            HallRequest.Send(MSG_CHANGE_NAME, body);
+        }
+
+        /// <summary>The rename's answer, told to the profile pages as "code,name".</summary>
+        public void OnChangeName(JsonData data)
+        {
+            string answer = HallRequest.GetInt(data, "result") + "," + HallRequest.GetString(data, "name");
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UPDATE_NAME, answer);
         }
 
         public void OnCharBattleInfo(JsonData data)

@@ -6,6 +6,7 @@ using System.Xml;
 using UnityEngine;
 using cybeZo;
 using selneRo.DataManager.UIString;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
@@ -62,6 +63,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         public LanguageManager()
         {
             _Init();
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UserSetLanguageType, _OnUserSetLanguageType);
+        }
+
+        /// <summary>
+        /// The settings page's language pick (a byte): the language is the client's own, so it is answered at once
+        /// with the language id, on which the page switches and reloads the texts.
+        /// </summary>
+        private void _OnUserSetLanguageType(object param)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UserSetLanguageTypeResult, (int)(byte)param);
         }
 
         private void _Init()
@@ -135,6 +146,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
 
         public void Dispose()
         {
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UserSetLanguageType, _OnUserSetLanguageType);
             m_dicLanguageTypeData.Clear();
         }
     }

@@ -5,6 +5,7 @@ using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.League;
 using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.GameLogic.Others.LeagueSystem
 {
@@ -124,11 +125,13 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             }
         }
 
+        /// <summary>My corps' state in a match (its check, players): the match rows and the corps page redraw it. Not
+        /// the info-changed listeners, which ask for it again.</summary>
         public void OnCorpsMatchInfo(JsonData data)
         {
             int matchID = HallRequest.GetInt(data, "matchID");
             _ReadMatch(_GetOrAdd(matchID), data);
-            _RaiseInfoChanged(matchID);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_Notify_LeagueCheckResult, matchID);
         }
 
         /// <summary>The match team's players changed.</summary>

@@ -1,6 +1,6 @@
 // Stand-in for the game's servers, which are not in the repo: the gate lookup, the update root, the publish server and
 // the game and combat servers, on this machine at the addresses of Assets/Resources/configs/ServerInfo.xml (and the
-// channel SDK's device side, ChannelSdk).
+// channel SDK's device side, ChannelSdk, and the device's photo picker, DevicePhotos).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -72,6 +72,7 @@ namespace GameServer
             Handlers.RegisterAll(this);
             m_running = true;
             ChannelSdk.Attach();
+            DevicePhotos.Attach();
 
             Dictionary<string, string[]> info = ReadServerInfo(Path.Combine(assets, "Resources", "configs", "ServerInfo.xml"));
             Uri gate = new Uri(info["Public"][0]);
@@ -103,6 +104,7 @@ namespace GameServer
         {
             m_running = false;
             ChannelSdk.Detach();
+            DevicePhotos.Detach();
             lock (m_timers)
             {
                 foreach (Timer timer in m_timers) timer.Dispose();

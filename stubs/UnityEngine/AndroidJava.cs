@@ -1,7 +1,7 @@
 // Stand-in for the Unity engine (UnityEngine.dll): the Java bridge (AndroidJavaClass, AndroidJavaObject,
 // AndroidJavaRunnable, AndroidJNI). There is no Java VM: calls are recorded (Calls) and answer as an absent device
-// would: default(T), or an empty string for string; GetStatic/Get of an object give an AndroidJavaObject that answers
-// likewise; fields set with Set/SetStatic are kept and read back.
+// would: default(T), or an empty string for string, unless a device stand-in answers the call (Answering); GetStatic/Get
+// of an object give an AndroidJavaObject that answers likewise; fields set with Set/SetStatic are kept and read back.
 using System;
 using System.Collections.Generic;
 
@@ -26,6 +26,10 @@ namespace UnityEngine
         /// <summary>Stand-in only: a device stand-in's answer to each call ("class", "method", arguments).</summary>
         public static event Action<string, string, object[]> Called;
 
+        /// <summary>Stand-in only: a device stand-in's value for a call that returns one ("class", "method", arguments);
+        /// null leaves the absent device's answer.</summary>
+        public static event Func<string, string, object[], object> Answering;
+
         void Record(string method, object[] args = null)
         {
             lock (Calls) Calls.Add(m_ClassName + "." + method);
@@ -41,6 +45,20 @@ namespace UnityEngine
             return default(T);
         }
 
+        T Answered<T>(string method, object[] args)
+        {
+            Func<string, string, object[], object> answering = Answering;
+            if (answering != null)
+            {
+                foreach (Func<string, string, object[], object> one in answering.GetInvocationList())
+                {
+                    object v = one(m_ClassName, method, args);
+                    if (v is T) return (T)v;
+                }
+            }
+            return Answer<T>();
+        }
+
         static T Kept<T>(Dictionary<string, object> table, string name)
         {
             object v;
@@ -49,9 +67,9 @@ namespace UnityEngine
         }
 
         public void Call(string methodName, params object[] args) { Record(methodName, args); }
-        public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(); }
+        public T Call<T>(string methodName, params object[] args) { Record(methodName, args); return Answered<T>(methodName, args); }
         public void CallStatic(string methodName, params object[] args) { Record(methodName, args); }
-        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Answer<T>(); }
+        public T CallStatic<T>(string methodName, params object[] args) { Record(methodName, args); return Answered<T>(methodName, args); }
         public T Get<T>(string fieldName) { return Kept<T>(m_Fields, fieldName); }
         public void Set<T>(string fieldName, T val) { lock (Calls) m_Fields[fieldName] = val; }
         public T GetStatic<T>(string fieldName) { return Kept<T>(s_Statics, m_ClassName + "." + fieldName); }

@@ -1,0 +1,348 @@
+// The social jobs from the hall, logged in at the servers' stand-in, by clicks on the shipped views (issue 24): B18 the
+// hall's user-info button opens the profile, whose rename (paid) changes the name on both sides; B12 the profile's
+// friends button, a friend found by account number and added, a friend deleted; B14 a corps of the corps ranking
+// joined, left, and one created with the device's picture (a refused create is answered); B13 my corps page's chat;
+// B19 the hall's settings button and a language pick; B15 the league's answer to my corps' match info asks nothing
+// again.
+using System.Linq;
+using System.Reflection;
+using cybeZo;
+using LitJson;
+using selneRo.DataManager.UIString;
+using selneRo.GameLogic.GameHallLogic.Chat;
+using selneRo.GameLogic.GameHallLogic.ChatSystem;
+using selneRo.GameLogic.Others;
+using selneRo.GameLogic.Others.CharactorInfoSystem;
+using selneRo.GameLogic.Others.CorpsSystem;
+using selneRo.GameLogic.Others.LeagueSystem;
+using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
+
+static class SocialClicks
+{
+    /// <summary>The login's steps done and the hall shown (the loading level enters the hall before the last step).</summary>
+    public static MenuPanel Hall()
+    {
+        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
+            && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && Shown<MenuPanel>() != null));
+        // its buttons are wired as it starts
+        Assert.True(HallLogin.RunUntil(() => Shown<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").GetComponent<UIEventListener>() != null));
+        // The menu's click debounce is static: a click time an earlier class left (its clock ran further) refuses clicks.
+        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        return Shown<MenuPanel>();
+    }
+
+    public static T Shown<T>() where T : Component
+    {
+        return Object.FindObjectsOfType<T>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+    }
+
+    public static void Click(Component root, string path, int frames = 10)
+    {
+        root.transform.Find(path).gameObject.SendMessage("OnClick");
+        Engine.Run(frames);
+    }
+
+    /// <summary>Types the text in the shown input box and submits it.</summary>
+    public static void Type(string text)
+    {
+        UIInput input = Shown<InputPanel>().GetComponentsInChildren<UIInput>(true).First();
+        input.value = text;
+        input.Submit();
+        Engine.Run(5);
+    }
+
+    public static string Message()
+    {
+        MessageOKPanel box = Shown<MessageOKPanel>();
+        return box == null ? null : string.Join("|", box.GetComponentsInChildren<UILabel>().Select(l => l.text));
+    }
+
+    public static void Ok()
+    {
+        Click(Shown<MessageOKPanel>(), "Animation/Content/Button");
+    }
+
+    /// <summary>Hall > honor > corps ranking > Tidewater's row > join (a corps open to all takes me at once).</summary>
+    public static void JoinTidewater(MenuPanel menu)
+    {
+        Click(menu, "Panel/Left/Button_News", 20);
+        Shown<RankMainPanel>().GetComponentsInChildren<Transform>(true).First(t => t.name == "TeamButton").gameObject.SendMessage("OnClick");
+        CorpsRankItem row = null;
+        Assert.True(HallLogin.RunUntil(() => (row = Object.FindObjectsOfType<CorpsRankItem>()
+            .FirstOrDefault(r => r.transform.Find("name")?.GetComponent<UILabel>().text == "Tidewater")) != null));
+        row.gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => Shown<CorpsInfoPanel>() != null));
+        Click(Shown<CorpsInfoPanel>(), "Left/Button_Join");
+        Assert.True(HallLogin.RunUntil(() => Shown<MessageOKPanel>() != null));
+        Ok();
+        Assert.True(HallLogin.RunUntil(() => Shown<MyCorpsInfoPanel>() != null));
+    }
+
+    public static JsonData Player(HallLogin login)
+    {
+        return login.Stand.World.Accounts.First(a => a.CharId != 0).Player;
+    }
+}
+
+public class JobsSocialProfileTests : IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsSocialProfileTests(HallLogin login)
+    {
+        m_login = login;
+        // One left by an earlier class listens on a dropped event hub and lost its answer's handler.
+        TSingleton<CharInfoSystem>.Destory();
+    }
+
+    // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text) and, agreed,
+    // the name changes on both sides and the diamonds are paid.
+    [Fact]
+    public void UserInfoButtonOpensTheProfileWhoseRenameChangesTheNameOnBothSides()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        SocialClicks.Click(menu, "Panel/Left/Button_UserInfo", 20);
+        CharInfoMainPanel profile = SocialClicks.Shown<CharInfoMainPanel>();
+        Assert.NotNull(profile);
+        SocialClicks.Click(profile, "Left/Button_Data");
+        CharInfoDataPanel data = SocialClicks.Shown<CharInfoDataPanel>();
+        int credit = TSingleton<UserData>.GetInstance().charCredit;
+
+        SocialClicks.Click(data, "Right/Content/Top/BaseInfo/CharName/ChangeName");
+        SocialClicks.Type("Falcon");
+        MessageCheckPanel cost = SocialClicks.Shown<MessageCheckPanel>();
+        Assert.Contains("100", string.Join("|", cost.GetComponentsInChildren<UILabel>().Select(l => l.text)));
+        SocialClicks.Click(cost, "OkButton");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charName == "Falcon"));
+        Assert.Equal("Falcon", data.transform.Find("Right/Content/Top/BaseInfo/CharName").GetComponent<UILabel>().text);
+        Assert.Equal("Falcon", (string)SocialClicks.Player(m_login)["charName"]);
+        Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charCredit == credit - 100));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsSocialFriendsTests : IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsSocialFriendsTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    // B12: the profile's friends page; the add page takes an account number (a name is refused), lists the player of
+    // that number and its add button makes him a friend on both sides; a deleted friend's row goes.
+    [Fact]
+    public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        SocialClicks.Click(menu, "Panel/Left/Button_UserInfo", 20);
+        SocialClicks.Click(SocialClicks.Shown<CharInfoMainPanel>(), "Left/Button_Friend", 20);
+        MyFriendsPanel mine = SocialClicks.Shown<MyFriendsPanel>();
+        SocialClicks.Click(mine, "Bottom/Button_AddFriends");
+        AddFriendsPanel add = SocialClicks.Shown<AddFriendsPanel>();
+        Assert.True(add.transform.Find("SearchTypePanel").gameObject.activeInHierarchy);
+        SocialClicks.Click(add, "SearchTypePanel/Button_InputAccount");
+        UIInput input = add.transform.Find("InputAccountPanel/Input").GetComponent<UIInput>();
+        input.value = "Marlin";
+        input.Submit();
+        Engine.Run(5);
+        Assert.False(string.IsNullOrEmpty(SocialClicks.Message()));
+        SocialClicks.Ok();
+
+        SocialClicks.Click(add, "SearchTypePanel/Button_InputAccount");
+        input.value = "200002001";
+        input.Submit();
+        Assert.True(HallLogin.RunUntil(() => add.transform.Find("AddPanel").gameObject.activeInHierarchy));
+        Assert.Equal("Marlin", add.transform.Find("AddPanel/Label_Name").GetComponent<UILabel>().text);
+        SocialClicks.Click(add, "AddPanel/AddButton");
+        Assert.True(HallLogin.RunUntil(() => Friends.FriendSystem.Instance.GetFriendData(200002) != null && SocialClicks.Message() != null));
+        Assert.Contains(200002, SocialClicks.Player(m_login)["friends"]["list"].Cast<JsonData>().Select(j => (int)j));
+        SocialClicks.Ok();
+
+        SocialClicks.Click(SocialClicks.Shown<FriendsPanel>(), "Right/Button_Return");
+        SocialClicks.Click(SocialClicks.Shown<FriendsPanel>(), "Right/Button_Return");
+        mine = SocialClicks.Shown<MyFriendsPanel>();
+        SocialClicks.Click(mine, "Bottom/Button_Edit");
+        Transform kestrel = mine.GetComponentsInChildren<UILabel>().First(l => l.name == "Label_Name" && l.text == "Kestrel").transform.parent;
+        kestrel.GetComponentsInChildren<Transform>().First(t => t.name == "DeleteButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => !mine.GetComponentsInChildren<UILabel>().Any(l => l.name == "Label_Name" && l.text == "Kestrel")));
+        Assert.Contains(mine.GetComponentsInChildren<UILabel>(), l => l.name == "Label_Name" && l.text == "Marlin");
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsSocialCorpsTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    readonly HallLogin m_login;
+
+    public JobsSocialCorpsTests(HallLogin login)
+    {
+        m_login = login;
+        TSingleton<ChatSystem>.Destory();
+    }
+
+    public void Dispose()
+    {
+        // The corps ranking's row leaves the jump back to the corps ranking (the honor screen's corps tab).
+        TSingleton<UIJumpStateManager>.Destory();
+    }
+
+    // B14: a corps of the corps ranking joined, then left from my corps' settings page (the corps list shows); the
+    // create page makes a corps with the device's picture as its icon, paid in gold, and my corps page shows it; a
+    // search from it shows the corps found. B13: my corps page's chat sends a line to the corps.
+    [Fact]
+    public void CorpsJoinedAndLeftThenOneCreatedShowsAsMineAndASearchShowsTheOneFound()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        SocialClicks.JoinTidewater(menu);
+        MyCorpsInfoPanel mine = SocialClicks.Shown<MyCorpsInfoPanel>();
+
+        SocialClicks.Click(mine, "MsgButton");
+        CorpsChatPanel chat = SocialClicks.Shown<CorpsChatPanel>();
+        chat.msgInput.value = "gather at mid";
+        SocialClicks.Click(chat, "Send");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<ChatSystem>.GetInstance().GetChatRoom(ChatChannel.Corps, 0) != null));
+        Assert.Equal("gather at mid", TSingleton<ChatSystem>.GetInstance().GetChatRoom(ChatChannel.Corps, 0).messageList.Last().content);
+        SocialClicks.Click(mine, "MsgButton");
+
+        SocialClicks.Click(mine, "Anchor/Button_Create");
+        SocialClicks.Click(SocialClicks.Shown<CreateCorpsPanel>(), "exitBtn");
+        SocialClicks.Click(SocialClicks.Shown<MessageCheckPanel>(), "OkButton");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<CorpsListPanel>() != null));
+
+        SocialClicks.Click(SocialClicks.Shown<CorpsListPanel>(), "Anchor/Button_Create");
+        CreateCorpsPanel create = SocialClicks.Shown<CreateCorpsPanel>();
+        SocialClicks.Click(create, "nameInput");
+        SocialClicks.Type("Falcons");
+        SocialClicks.Click(create, "Left/TeamFlag");
+        SocialClicks.Click(SocialClicks.Shown<MessageCheckPanel>(), "OkButton");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<CorpsSystem>.GetInstance().myCorpsIconID > 0));
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        SocialClicks.Click(create, "Center/Create/Button_Money");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        SocialClicks.Ok();
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<MyCorpsInfoPanel>() != null));
+        Assert.Equal("Falcons", mine.transform.Find("name").GetComponent<UILabel>().text);
+        Assert.Equal(gold - 1000, (int)SocialClicks.Player(m_login)["charGold"]);
+
+        SocialClicks.Click(mine, "Anchor/Button_Search");
+        SocialClicks.Type("Highland");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<CorpsInfoPanel>() != null));
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<CorpsInfoPanel>().transform.Find("name").GetComponent<UILabel>().text == "Highland"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+}
+
+public class JobsSocialCorpsRefusalTests : IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsSocialCorpsRefusalTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    // B14: a create the server refuses (a taken name, too little gold) is answered with its error and makes no corps.
+    [Fact]
+    public void RefusedCreateIsAnsweredWithItsError()
+    {
+        SocialClicks.Hall();
+        CorpsSystem corps = TSingleton<CorpsSystem>.GetInstance();
+        var results = new System.Collections.Generic.List<int>();
+        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EULE_NotifyCreateCorps, r => results.Add((int)r));
+        corps.RequestCreateCorps("Tidewater", string.Empty, CorpsDefine.CorpsType.Fixed, 0, 1004);
+        Assert.True(HallLogin.RunUntil(() => results.Count == 1));
+        SocialClicks.Player(m_login)["charGold"] = 500;
+        corps.RequestCreateCorps("Hawks", string.Empty, CorpsDefine.CorpsType.Fixed, 0, 1004);
+        Assert.True(HallLogin.RunUntil(() => results.Count == 2));
+
+        Assert.DoesNotContain(0, results);
+        Assert.True(corps.myCorpsID <= 0);
+        Assert.Null(corps.myCorpsInfo);
+        Assert.Equal(500, (int)SocialClicks.Player(m_login)["charGold"]);
+    }
+}
+
+public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    public JobsSocialSettingsTests(HallLogin login)
+    {
+        // One made by an earlier class listens on a dropped event hub.
+        TSingleton<LanguageManager>.Destory();
+    }
+
+    public void Dispose()
+    {
+        PlayerPrefs.DeleteKey("CurLanguageType");
+        TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.LanguageType, TSingleton<LanguageManager>.GetInstance().GetCurLanguageId());
+        TSingleton<UIStringDataManager>.GetInstance().ReInit();
+    }
+
+    // B19: the hall's settings button opens the settings; a language picked and agreed to is the language the texts
+    // are shown in from then on.
+    [Fact]
+    public void SettingsButtonOpensTheSettingsWhoseLanguagePickChangesTheTexts()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        SocialClicks.Click(menu, "Panel/Right/Button_Setting", 20);
+        SettingMenuPanel settings = SocialClicks.Shown<SettingMenuPanel>();
+        Assert.NotNull(settings);
+        SocialClicks.Click(settings, "menuRoot/0006");
+        Assert.Equal("OK", UIStringHelper.GetUIStringInfo(5));
+        SettingLanguageItem chinese = SocialClicks.Shown<SettingLanguagePanel>().GetComponentsInChildren<SettingLanguageItem>().First(i => i.name == "ChS");
+        chinese.gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        SocialClicks.Click(SocialClicks.Shown<MessageCheckPanel>(), "OkButton", 30);
+
+        Assert.Equal(1, TSingleton<LanguageManager>.GetInstance().GetCurLanguageId());
+        Assert.Equal("确定", UIStringHelper.GetUIStringInfo(5));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsSocialLeagueTests : System.IDisposable
+{
+    public JobsSocialLeagueTests()
+    {
+        Engine.Reset();
+        TSingleton<LeagueSystem>.Destory();
+    }
+
+    public void Dispose()
+    {
+        HallRequest.Sender = null;
+        TSingleton<LeagueSystem>.Destory();
+        Engine.Reset();
+    }
+
+    // B15: the answer to my corps' match info tells the match rows and the corps page (its check), not the
+    // match-info listeners, which ask for it again (one request a frame).
+    [Fact]
+    public void CorpsMatchInfoIsToldAsTheCheckNotAsAChangedMatch()
+    {
+        LeagueMatchManager matches = TSingleton<LeagueSystem>.GetInstance().matchMgr;
+        int changed = 0, checkedMatch = 0;
+        UnityEngine.Events.UnityAction<int> onChanged = id => ++changed;
+        matches.AddMatchInfoChangedListener(onChanged);
+        System.Action<object> onChecked = id => checkedMatch = (int)id;
+        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.LeagueCheck_Result_Notify, onChecked);
+
+        matches.OnLeagueConfig(JsonMapper.ToObject("{\"matches\":[{\"matchID\":1,\"state\":1}]}"));
+        matches.OnCorpsMatchInfo(JsonMapper.ToObject("{\"matchID\":1,\"corpsCheck\":2}"));
+
+        Assert.Equal(1, changed);
+        Assert.Equal(1, checkedMatch);
+        Assert.Equal(2, matches.GetMatchInfoByMatchID(1).curCorpsCheck);
+        matches.RemoveMatchInfoChangedListener(onChanged);
+        TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.LeagueCheck_Result_Notify, onChecked);
+    }
+}

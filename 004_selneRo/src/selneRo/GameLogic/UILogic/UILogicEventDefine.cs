@@ -157,7 +157,6 @@ namespace selneRo.GameLogic.UILogic
             EVT_PREBATTLE_NOTIFY_REFRESH,
             EVT_PREBATTLE_PLAYER_READY,
             E_GET_BATTLE_INFO,
-            E_GET_FRIEND_LIST,
             E_GS_CONNECT_SUCCESS,
             E_RESULT_JOIN_CORPS,
             E_ShowMessageOK,
@@ -181,7 +180,6 @@ namespace selneRo.GameLogic.UILogic
             GameActive_CDKEYResult,
             GameActive_SendCDKEY,
             GetBattleRankList,
-            GetFriendList,
             God_Dragon_Birth,
             God_Dragon_Damage,
             GotActivationGift,
@@ -423,6 +421,9 @@ namespace selneRo.GameLogic.UILogic
             LeagueCheck_Result_Notify = Event_Notify_LeagueCheckResult,
             // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
             EULE_NotifyKickOutSelf = LeaveCorps_Notify,
+            // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.
+            E_GET_FRIEND_LIST = MYFRIEND_UPDATE_MYFRIENDLIST,
+            GetFriendList = MYFRIEND_UPDATE_MYFRIENDLIST,
         }
 
         /// <summary>

@@ -309,6 +309,41 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
     }
 }
 
+public class JobsSocialFeedbackTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    readonly HallLogin m_login;
+
+    public JobsSocialFeedbackTests(HallLogin login)
+    {
+        m_login = login;
+        // One made by an earlier class lost its answers' handlers when the login cleared them.
+        TSingleton<selneRo.GameLogic.Others.UserSuggestSystem.UserSuggestSystem>.Destory();
+    }
+
+    public void Dispose()
+    {
+        TSingleton<ServerInfoManager>.GetInstance().IsChina = false;
+    }
+
+    // B19 (G1): the settings' feedback page (the China branch: this build's GameHallScene sets IsChina false, and the
+    // feedback tab opens the channel SDK's help) sends the text, and the answer clears the page.
+    [Fact]
+    public void FeedbackSentClearsThePage()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        TSingleton<ServerInfoManager>.GetInstance().IsChina = true;
+        SocialClicks.Click(menu, "Panel/Right/Button_Setting", 20);
+        SocialClicks.Click(SocialClicks.Shown<SettingMenuPanel>(), "menuRoot/0001");
+        UserSuggestPage page = SocialClicks.Shown<UserSuggestPage>();
+        UIInput input = page.transform.Find("input").GetComponent<UIInput>();
+        input.value = "The shop button lags";
+        SocialClicks.Click(page, "commitBtn");
+
+        Assert.True(HallLogin.RunUntil(() => input.value == string.Empty));
+        Assert.Contains("The shop button lags", SocialClicks.Player(m_login).ToJson());
+    }
+}
+
 public class JobsSocialLeagueTests : System.IDisposable
 {
     public JobsSocialLeagueTests()

@@ -83,9 +83,9 @@ public class closATests : IDisposable
         UILabel time = row.transform.Find("Role/Time").GetComponent<UILabel>();
         RecruitInfoItem item = row.GetComponent<RecruitInfoItem>();
 
-        // One day, one hour, one minute and a half left: the minutes are whole.
+        // One day, one hour, one minute and a half left: the minutes are whole (UIString 282-284 are the units).
         item.InIt(new EmployerFriendData { SumId = 42, SrvId = 3, Name = "Bo", EndTime = 1000000 + 90090 });
-        Assert.Equal("111", time.text);
+        Assert.Equal("1d 1h 1m ", time.text);
         Assert.Equal("Bo", row.transform.Find("Role/Name").GetComponent<UILabel>().text);
 
         GameObject add = row.transform.Find("Role/Friends/Add").gameObject;

@@ -40,6 +40,7 @@ public class HallLogin : IDisposable
             object set = typeof(HallRequest).GetField(field, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             set.GetType().GetMethod("Clear").Invoke(set, null);
         }
+        TestScene.EndLoginSystems();
         TSingleton<Friends.FriendSystem>.Destory();
         TSingleton<CorpsSystem>.Destory();
         TSingleton<OBGameSystem>.Destory();
@@ -118,6 +119,7 @@ public class HallLogin : IDisposable
         TSingleton<GemSystem>.Destory();
         TSingleton<PlayerHonorSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
+        TestScene.EndLoginSystems();
         HallRequest.Sender = null;
     }
 }
@@ -243,7 +245,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
     }
 
     // B10: a new gem page has the rules' slots; past the free one it is paid in coin, and one the coin left cannot
-    // pay is refused.
+    // pay is refused (the seed's page, sent at the login, stays).
     [Fact]
     public void GemPagesPastTheFreeOneArePaidInCoin()
     {
@@ -259,7 +261,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         gems.pageMgr.onModifyGemPageNameOK += id => renamed = id;
         gems.pageMgr.RequestModifyGemPageName(created, "Renamed");
         Assert.True(RunUntil(() => renamed == created));
-        Assert.Equal(new[] { "Renamed" }, gems.pageMgr.pageList.ConvertAll(p => p.name).ToArray());
+        Assert.Equal(new[] { "Page 1", "Renamed" }, gems.pageMgr.pageList.ConvertAll(p => p.name).ToArray());
     }
 
     // B18: the king list is every player by honor, ranked.

@@ -78,6 +78,9 @@ public class OnlineBattleJobTests : IDisposable
         TSingleton<GameStateManager>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        // The match's ban-pick, which the game's start made listen (a ban panel made later would wake in its turn).
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
         TSingleton<UILogicManager>.Destory();
         typeof(UIEventManager).GetField("m_instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, new UIEventManager());

@@ -79,6 +79,27 @@ static class TestScene
         }
     }
 
+    /// <summary>Ends the systems GameManager.InitGame makes for the game login's notices, so that the next InitGame makes
+    /// them listen on the connection and the HallRequest table of then.</summary>
+    public static void EndLoginSystems()
+    {
+        TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.GemSystem.GemSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Store.UserItemOwnStateMgr>.Destory();
+        TSingleton<selneRo.GameLogic.Store.TimeLimitItemMgr>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.Chip.ChipSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.ChargeSystem.ChargeSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.MonthCardSystem.MonthCardSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.AmuletSystem.AmuletSystemMgr>.Destory();
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.MailSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Store.StoreSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.ShapeFrameSystem.ShapeFrameSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
+    }
+
     /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken
     /// (its XData binds its logic class once CodeUpdateManager has loaded).</summary>
     public static GameObject View(string path)

@@ -51,6 +51,24 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             TSingleton<selneRo.GameLogic.Others.PackageSystem.PackageSystem>.GetInstance();
             // The login's end asks for the cloud store, whose items decide whether the store shows its cloud tab.
             TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.GetInstance();
+            // The game login's other notices, sent once and never asked again: the items owned, gems and pages, polish
+            // prices and league gems, chips, charge info, month cards, amulets, corps, mails, league tickets, store
+            // recommendations, closed room kinds and head frames; and after a match the ban-pick's.
+            TSingleton<selneRo.GameLogic.Store.UserItemOwnStateMgr>.GetInstance();
+            TSingleton<selneRo.GameLogic.Store.TimeLimitItemMgr>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.GemSystem.GemSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.GameHallLogic.Chip.ChipSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.ChargeSystem.ChargeSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.MonthCardSystem.MonthCardSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.AmuletSystem.AmuletSystemMgr>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.GetInstance();
+            TSingleton<MailSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Store.StoreSystem>.GetInstance();
+            System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FriendHelper).TypeHandle);
+            TSingleton<selneRo.GameLogic.Others.ShapeFrameSystem.ShapeFrameSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.GetInstance();
         }
 
         public void InitData()

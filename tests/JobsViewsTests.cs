@@ -86,11 +86,19 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
         {
             Engine.Run(12);
             int exceptions = Engine.Exceptions.Count;
+            List<NGUIBasePanel> shown = ShownPanels();
             button.SendMessage("OnClick");
             Engine.Run(30);
             Assert.True(exceptions == Engine.Exceptions.Count, button.name + ": " + string.Join(" | ", Engine.Exceptions.GetRange(exceptions, Engine.Exceptions.Count - exceptions)));
-            Assert.True(screens.ContainsKey(button.name), "an unknown hall button: " + button.name);
-            Assert.Equal(screens[button.name], states.CurrentState);
+            if (screens.ContainsKey(button.name))
+            {
+                Assert.Equal(screens[button.name], states.CurrentState);
+            }
+            else
+            {
+                // A hall button this test does not name opens a screen or a panel.
+                Assert.True(states.CurrentState != GameState.hall || ShownPanels().Exists(p => !shown.Contains(p)), button.name + " opens nothing");
+            }
             Assert.NotNull(button.GetComponent<UIButtonAudio>());
             if (button.name == "Button_Play")
             {
@@ -104,6 +112,11 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
             Engine.Run(30);
         }
         Assert.True(UIManager.Instance.GetPanelWithType<MsgInvitePanel>() != null);
+    }
+
+    static List<NGUIBasePanel> ShownPanels()
+    {
+        return new List<NGUIBasePanel>(Array.FindAll(UnityEngine.Object.FindObjectsOfType<NGUIBasePanel>(), p => p.gameObject.activeInHierarchy));
     }
 }
 

@@ -125,23 +125,29 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             HallRequest.Send(MSG_REFRESH, HallRequest.NewBody());
         }
 
-        /// <summary>Ban-pick begins: both teams' players by seat.</summary>
+        /// <summary>Ban-pick begins (or its refresh): both teams' players by seat.</summary>
         public void OnBanPickInfo(JsonData data)
         {
+            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
             List<BanPlayerInfo> players = new List<BanPlayerInfo>();
             int myTeam = HallRequest.GetInt(data, "myTeam");
             foreach (JsonData p in HallRequest.GetList(data, "players"))
             {
-                BanPlayerInfo info = new BanPlayerInfo();
-                info.PlayerCharID = HallRequest.GetInt(p, "charID");
-                info.SeatPosition = HallRequest.GetInt(p, "seat");
-                info.teamType = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
+                int charID = HallRequest.GetInt(p, "charID");
+                int seat = HallRequest.GetInt(p, "seat");
+                TeamType team = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
+                // A seat the refresh sends again keeps its info (the screen's rows listen on it).
+                BanPlayerInfo info = model.GetSelectInfo().GetPlayerInfo(team, seat);
+                if (info == null || info.PlayerCharID != charID)
+                    info = new BanPlayerInfo();
+                info.PlayerCharID = charID;
+                info.SeatPosition = seat;
+                info.teamType = team;
                 info.SetSelectHero(HallRequest.GetInt(p, "heroID"));
                 info.SetConfirm(HallRequest.GetBool(p, "confirm"));
                 info.OwnHeroList = HallRequest.GetList(p, "ownHeroes").ConvertAll(j => (int)j);
                 players.Add(info);
             }
-            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
             model.GetSelectInfo().SetPlayers(players);
             model.FinalCountdownTime = HallRequest.GetInt(data, "finalCountdown", (int)model.FinalCountdownTime);
             model.GetStateMgr().SetSelfState(BanSelfState.PREPARE);

@@ -57,6 +57,8 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp
         GEM = Inscription,
         Gem = Inscription,
         PropCls_Gem = Inscription,
+        // AwardManager's name for the gems (its Gem templates show an inscription's icon and level).
+        PCT_JEWELRY = Inscription,
         PropCls_GemEq = 12,
         TalentStone = 13,
         PRO_TALENT_RUNE = TalentStone,
@@ -144,7 +146,6 @@ namespace selneRo.Project.Assets.Scripts.Prop.GameProp
         Wing = 44,
         PCT_WING = Wing,
         Jewelry = 45,
-        PCT_JEWELRY = Jewelry,
         PCT_AMULET = Jewelry,
         PCT_BUTY = Jewelry,
         ItemSuit = 46,

@@ -7,8 +7,9 @@ namespace GameServer
 {
     /// <summary>
     /// Login path: publish login (1011 → 1012) and server list (1001 → 1002), game login (1013 → 1014), user data
-    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008) and the settings (1009).
-    /// Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone", "player".
+    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008), the settings (1009) and the
+    /// country (1015 → 1016). Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone",
+    /// "countryChangeCost" (diamonds a change of country costs after the first, free one), "player".
     /// </summary>
     public class LoginHandlers : IHandlers
     {
@@ -21,6 +22,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 1003, _OnServerTime);
             server.Handlers.On(ServerKind.Game, 1007, _OnAgreeRelief);
             server.Handlers.On(ServerKind.Game, 1009, _OnUserSetting);
+            server.Handlers.On(ServerKind.Game, 1015, _OnSetCountry);
         }
 
         /// <summary>
@@ -151,6 +153,36 @@ namespace GameServer
             {
                 player["settings"][((int)setting["type"]).ToString()] = World.Copy(setting);
             }
+        }
+
+        /// <summary>
+        /// {countryID, costType}: the player's new country; the first change is free, each later one costs the seed's
+        /// countryChangeCost in diamonds. {result (0; 1 no country or the same one; 1045 too few diamonds), countryID}.
+        /// </summary>
+        private static void _OnSetCountry(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData player = session.Account.Player;
+            int country = (int)body["countryID"];
+            int changes = OwnState.Int(player, "countryChanges");
+            int result = 0;
+            if (country <= 0 || country == OwnState.Int(player, "charCountry"))
+            {
+                result = 1;
+            }
+            else if (changes > 0 && !OwnState.Pay(session, "charCredit", (int)session.Server.World.Section("countryChangeCost")))
+            {
+                result = 1045;
+            }
+            else
+            {
+                player["charCountry"] = country;
+                player["countryChanges"] = changes + 1;
+            }
+            session.Send(1016, OwnState.Obj("result", result, "countryID", OwnState.Int(player, "charCountry")));
         }
     }
 }

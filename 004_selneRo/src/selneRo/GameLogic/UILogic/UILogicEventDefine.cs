@@ -340,7 +340,6 @@ namespace selneRo.GameLogic.UILogic
             UI_SearchFriends,
             UI_SweepAdd,
             UI_UPDATE_SUMMONER_ICON,
-            UPDATE_COUNTRY,
             UPDATE_NAME,
             UPDATE_SUMMONER_ICON,
             USER_NEW_BATTLE_DATA,
@@ -374,6 +373,8 @@ namespace selneRo.GameLogic.UILogic
             ShareFB = EVENT_GET_BATTLE_AWARD_RESULT,
             // The game-state change, heard by the menu (G23).
             EVENT_GAMESTATE_CHANGED = EVENT_GAMESTATE_CHANGE_END,
+            // The player's new country (G3), heard by the menu's flag and the profile's.
+            UPDATE_COUNTRY = EVENT_NOTIFY_SET_COUNTRY,
             // Connection states (G20): a link's success and its loss or time-out under the names RemoteManager raises them
             // (the loss carries the link's SocketManagerType).
             EVENT_CONNECT_SUCCESSED = ConnectGSSuccess,

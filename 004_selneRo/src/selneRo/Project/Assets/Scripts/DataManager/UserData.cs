@@ -7,6 +7,7 @@ using LitJson;
 using UnityEngine;
 using UnityEngine.Events;
 using cybeZo;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.Prop.GameProp;
 using selneRo.Project.Assets.Scripts.RemoteScript;
@@ -456,11 +457,15 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         private void _OnCreate()
         {
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SET_COUNTRY, _OnSetCountry);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Event_ModifyNationality, _OnModifyNationality);
         }
 
         private void _OnDispose()
         {
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SET_COUNTRY, _OnSetCountry);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Event_ModifyNationality, _OnModifyNationality);
         }
 
         /// <summary>
@@ -476,6 +481,33 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         private void _OnAgreeRelief(JsonData data)
         {
             RelierSign = (int)data["sign"];
+        }
+
+        /// <summary>
+        /// The country the player picked in game (stCountryInfoParam); the server's answer sets it.
+        /// </summary>
+        private void _OnModifyNationality(object param)
+        {
+            stCountryInfoParam info = (stCountryInfoParam)param;
+            JsonData req = new JsonData();
+            req["countryID"] = info.countryID;
+            req["costType"] = (int)info.costType;
+            TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_SET_COUNTRY, req);
+        }
+
+        /// <summary>
+        /// {result, countryID}: the new country, told to the flags; a refusal shows its error.
+        /// </summary>
+        private void _OnSetCountry(JsonData data)
+        {
+            int result = (int)data["result"];
+            if (result != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            charCountry = (int)data["countryID"];
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_SET_COUNTRY, charCountry);
         }
     }
 }

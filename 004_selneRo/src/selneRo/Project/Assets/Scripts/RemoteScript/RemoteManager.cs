@@ -40,6 +40,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_LOGIN = 1012,
             REQ_LOGIN_GAME = 1013,
             RSP_LOGIN_GAME = 1014,
+            REQ_SET_COUNTRY = 1015,
+            RSP_SET_COUNTRY = 1016,
             RSP_ITEM_OWN_LIST = 1110,
             RSP_ADD_ITEM = 1111,
             RSP_NEW_TALENT = 1112,

@@ -96,7 +96,6 @@ namespace selneRo.GameLogic.UILogic
             EUI_GroupExitMatch,
             EULE_NotifyCorpsDisbandSelf,
             EULE_NotifyCreateCorps,
-            EULE_NotifyKickOutSelf,
             EULE_NotifyModifyCorpsInfo,
             EVENT_BP_CHAT_MESSAGE,
             EVENT_BUY_POER,
@@ -110,7 +109,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_GROUP_ACTION_CHANGE,
             EVENT_HALL_DAYFRESH,
             EVENT_HALL_UPDATE_BATTLE_DATA,
-            EVENT_NOTIFY_ADD_FRIEND_OK,
             EVENT_NOTIFY_CORPS_KICK_STATUS_RESULT,
             EVENT_NOTIFY_CORPS_MODIFY_STATUS_RESULT,
             EVENT_NOTIFY_CORPS_SEARCH_RESULT,
@@ -127,7 +125,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_SEND_TALK,
             EVENT_SUMMONER_ICON_UPDATE,
             EVENT_TEACH_GETSTEPSTART,
-            EVENT_UI_REQCHANGENAME,
             EVENT_UPDATA_STEP,
             EVT_DISCONNECT_GAME,
             EVT_PREBATTLE_NOTIFY_HIDE,
@@ -135,7 +132,6 @@ namespace selneRo.GameLogic.UILogic
             EVT_PREBATTLE_NOTIFY_REFRESH,
             EVT_PREBATTLE_PLAYER_READY,
             E_GET_BATTLE_INFO,
-            E_GET_FRIEND_LIST,
             E_RESULT_JOIN_CORPS,
             E_ShowMessageOK,
             EventId_ChangePrepareBattlePopupList,
@@ -151,7 +147,6 @@ namespace selneRo.GameLogic.UILogic
             Evt_CloudDetailInfo_Result,
             Evt_CloudStore_Result,
             Evt_MyCloudBuyListInfo_Result,
-            Friend_NotifyAddFriendResult,
             Friend_RequestAddFriend,
             GAME_CONNECT_TIMEOUT,
             GS_DELETE_FRIEND,
@@ -159,7 +154,6 @@ namespace selneRo.GameLogic.UILogic
             GameActive_CDKEYResult,
             GameActive_SendCDKEY,
             GetBattleRankList,
-            GetFriendList,
             God_Dragon_Birth,
             God_Dragon_Damage,
             GotActivationGift,
@@ -169,7 +163,6 @@ namespace selneRo.GameLogic.UILogic
             IS_MESSAGE_SEND_MINIMAP_ALARM_POINT,
             IS_MESSAGE_SET_ADD_CIRCLE_FAN,
             JOYSTICK_SKILL_EVENT,
-            LeagueCheck_Result_Notify,
             LeaveCorps_Notify,
             LogicEvent_ReloadScriptTable,
             Logic_ConnectGame_Success,
@@ -186,7 +179,6 @@ namespace selneRo.GameLogic.UILogic
             NEARFRIEND_ADDFRIEND,
             NOTIFY_APPLY_SWAP_HERO_RESULT,
             NOTIFY_DEAL_SWAP_HERO_RESULT,
-            NOTIFY_EVENT_CHANGENAMERESULT,
             NOTIFY_GROUP_EXIT,
             NOTIFY_GROUP_EXIT_MATCH,
             NOTIFY_GROUP_KICK,
@@ -283,7 +275,6 @@ namespace selneRo.GameLogic.UILogic
             SEND_NEWHANDSTEP,
             SEND_TP,
             SearchFriend,
-            SearchFriendResult,
             SelectHeroEvent_BannedHero,
             SelectHeroEvent_OtherPlayersSelectHero,
             SelectHeroEvent_SelfSelectBanHero,
@@ -294,8 +285,6 @@ namespace selneRo.GameLogic.UILogic
             StartGameNoSelectGoods,
             SuggestDataPacket_CommitSuccess,
             SuggestDataPacket_Updated,
-            SuggestData_CommitSuccess,
-            SuggestData_Updated,
             SweepAddResult,
             SyncAttribute,
             SystemChangeLanguageSuccess,
@@ -422,6 +411,24 @@ namespace selneRo.GameLogic.UILogic
             EVENT_OPEN_ASK_MESSAGE_BOX = NotifyMessageCheckCallBack,
             MSGBOX_OK_CANCEL = NotifyMessageCheckCallBack,
             UI_MESSAGEBOX = NotifyMessageCheckCallBack,
+            // One friend search's answer, heard by the add-friend page and the corps invite page.
+            SearchFriendResult = RefreshSearchList,
+            // An added friend, heard by the add-friend, corps and nearby pages.
+            EVENT_NOTIFY_ADD_FRIEND_OK = AddFriendResult,
+            Friend_NotifyAddFriendResult = AddFriendResult,
+            // A rename and its answer ("code,name"), of the profile page and the rename panel.
+            EVENT_UI_REQCHANGENAME = UI_ENVENT_CHANGENAME,
+            NOTIFY_EVENT_CHANGENAMERESULT = UPDATE_NAME,
+            // The feedback answers, heard by the feedback page and the feedback panel.
+            SuggestData_CommitSuccess = SuggestDataPacket_CommitSuccess,
+            SuggestData_Updated = SuggestDataPacket_Updated,
+            // My corps' check of a league match, heard by the match rows and the corps page.
+            LeagueCheck_Result_Notify = Event_Notify_LeagueCheckResult,
+            // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
+            EULE_NotifyKickOutSelf = LeaveCorps_Notify,
+            // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.
+            E_GET_FRIEND_LIST = MYFRIEND_UPDATE_MYFRIENDLIST,
+            GetFriendList = MYFRIEND_UPDATE_MYFRIENDLIST,
         }
 
         /// <summary>

@@ -12,13 +12,19 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class JobsAwardCountryTests : IClassFixture<HallLogin>
+public class JobsAwardCountryTests : IClassFixture<HallLogin>, System.IDisposable
 {
     readonly HallLogin m_login;
 
     public JobsAwardCountryTests(HallLogin login)
     {
         m_login = login;
+    }
+
+    public void Dispose()
+    {
+        // The menu's click debounce of this clock is not left for the menus of other classes.
+        JobsViewsTests.ClearMenuDebounce();
     }
 
     static void Click(GameObject go)

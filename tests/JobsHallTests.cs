@@ -48,6 +48,8 @@ public class JobsHallTests : IDisposable
         MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
         List<GameObject> buttons = menu.GetComponent<XDataMenuPanel>().objLeftButtons;
         Engine.Run(30);
+        // The debounce is static: a click time another class's clock left would refuse the first click.
+        JobsViewsTests.ClearMenuDebounce();
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
         TSingleton<UserData>.GetInstance().charHonorValue = 299;
 

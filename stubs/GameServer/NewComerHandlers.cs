@@ -7,7 +7,7 @@ namespace GameServer
 {
     /// <summary>
     /// New player (9401, 9402): the suggested names are the seed's "newcomerNames" that no player holds, in a new order
-    /// each time; the creation takes a name no other player holds and keeps it with the icon and country.
+    /// each time; the creation takes a name, not empty, that no other player holds and keeps it with the icon and country.
     /// </summary>
     public class NewComerHandlers : IHandlers
     {
@@ -35,7 +35,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {name, iconIndex, networkType, device, countryID, languageType}: {result (0 made, 1 name held), name}.
+        /// {name, iconIndex, networkType, device, countryID, languageType}: {result (0 made, 1 name empty or held), name,
+        /// charId}; a player with no character yet (charId 0) gets the next char id free among the players.
         /// </summary>
         private static void _OnCreate(Session session, JsonData body)
         {
@@ -44,7 +45,7 @@ namespace GameServer
                 return;
             }
             string name = OwnState.Str(body, "name");
-            if (_Taken(session.Server.World, name, session.Account))
+            if (string.IsNullOrWhiteSpace(name) || _Taken(session.Server.World, name, session.Account))
             {
                 session.Send(9402, OwnState.Obj("result", 1, "name", name));
                 return;
@@ -53,7 +54,29 @@ namespace GameServer
             player["charName"] = name;
             player["charHead"] = OwnState.Int(body, "iconIndex");
             player["charCountry"] = OwnState.Int(body, "countryID");
-            session.Send(9402, OwnState.Obj("result", 0, "name", name));
+            if (OwnState.Int(player, "charId") == 0)
+            {
+                player["charId"] = _NextCharId(session.Server.World);
+            }
+            session.Send(9402, OwnState.Obj("result", 0, "name", name, "charId", OwnState.Int(player, "charId")));
+        }
+
+        /// <summary>
+        /// One past the highest char id of the accounts and of the seed's "players".
+        /// </summary>
+        private static int _NextCharId(World world)
+        {
+            int max = 0;
+            foreach (Account account in world.Accounts)
+            {
+                max = Math.Max(max, account.CharId);
+            }
+            JsonData players = world.Section("players");
+            for (int i = 0; players != null && i < players.Count; ++i)
+            {
+                max = Math.Max(max, OwnState.Int(players[i], "charID"));
+            }
+            return max + 1;
         }
 
         /// <summary>

@@ -217,8 +217,8 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
         }
 
         /// <summary>
-        /// {result, name}: 0 created the player under the name (eCreateSuccess, no param);
-        /// anything else is a refusal (eCreateFail with the name to put back in the field).
+        /// {result, name, charId}: 0 created the player under the name with its char id (eCreateSuccess,
+        /// no param); anything else is a refusal (eCreateFail with the name to put back in the field).
         /// </summary>
         public void OnCreateNewComer(JsonData data)
         {
@@ -229,6 +229,7 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
                 return;
             }
             UserData userData = cybeZo.TSingleton<UserData>.GetInstance();
+            userData.charId = HallRequest.GetInt(data, "charId", userData.charId);
             userData.charName = name;
             userData.charCountry = m_createCountryID;
             RaiseUIEvent(NewComerTeachEventType.eCreateSuccess, null);

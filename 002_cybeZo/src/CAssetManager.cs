@@ -4,8 +4,8 @@ using UnityEngine;
 
 /// <summary>
 /// Finds resources: from the package that the asset-bundle table names for a path when one is
-/// there, else from Resources. Text and binary files asked for as a plain Object come back as a
-/// CBinaryObject holding their bytes.
+/// there, else from the file a hot update wrote under Res/, else from Resources. Text and binary
+/// files asked for as a plain Object come back as a CBinaryObject holding their bytes.
 /// </summary>
 public class CAssetManager
 {
@@ -105,6 +105,10 @@ public class CAssetManager
         }
         if (content == null)
         {
+            content = _LoadUpdatedFile(fullPathInResources, resourceContentType);
+        }
+        if (content == null)
+        {
             content = Resources.Load(fullPathInResources, resourceContentType);
         }
 
@@ -123,5 +127,40 @@ public class CAssetManager
             m_cachedAssets[key] = asset;
         }
         return asset;
+    }
+
+    /// <summary>
+    /// The file a hot update wrote for the path (AssetBundleDir + path, any extension but the
+    /// download's .temp and .zip), read over the one in Resources: its bytes as a CBinaryObject, or
+    /// a TextAsset when one is asked for; null when there is none.
+    /// </summary>
+    private static UnityEngine.Object _LoadUpdatedFile(string fullPathInResources, Type resourceContentType)
+    {
+        if (resourceContentType != typeof(UnityEngine.Object) && resourceContentType != typeof(TextAsset))
+        {
+            return null;
+        }
+        string dir = Path.GetDirectoryName(AssetBundleDir + fullPathInResources);
+        if (!Directory.Exists(dir))
+        {
+            return null;
+        }
+        string[] files = Directory.GetFiles(dir, Path.GetFileName(fullPathInResources) + ".*");
+        for (int i = 0; i < files.Length; ++i)
+        {
+            string ext = Path.GetExtension(files[i]);
+            if (ext != ".temp" && ext != ".zip" && Path.GetFileNameWithoutExtension(files[i]) == Path.GetFileName(fullPathInResources))
+            {
+                if (resourceContentType == typeof(TextAsset))
+                {
+                    return new TextAsset(File.ReadAllText(files[i]));
+                }
+                CBinaryObject binary = ScriptableObject.CreateInstance<CBinaryObject>();
+                binary.name = Path.GetFileName(fullPathInResources);
+                binary.m_data = File.ReadAllBytes(files[i]);
+                return binary;
+            }
+        }
+        return null;
     }
 }

@@ -1,6 +1,7 @@
 // Stand-in for the game's servers, which are not in the repo: the publish server's login and server list, the game
 // server's login, the player's data and the server time.
 using System;
+using System.IO;
 using LitJson;
 
 namespace GameServer
@@ -25,7 +26,8 @@ namespace GameServer
 
         /// <summary>
         /// {serverIndex, strName, strPsw, strVersion}: the account of that name (made on its first login; a device with
-        /// no saved name logs in under the empty name) with a new sign for the game login.
+        /// no saved name logs in under the empty name) with a new sign for the game login, and the version of the update
+        /// root's list.
         /// </summary>
         private static void _OnLogin(Session session, JsonData body)
         {
@@ -34,7 +36,33 @@ namespace GameServer
             rsp["result"] = 0;
             rsp["accountId"] = session.Account.Id;
             rsp["sign"] = session.Account.Sign;
+            rsp["updateListVersion"] = _UpdateListVersion(session.Server.UpdateFolder);
             session.Send(1012, rsp);
+        }
+
+        /// <summary>
+        /// The version of the newest list the update root's updatefest.txt names ("Update_a.b.c.d" is c * 10 + d, as
+        /// the client reads a list's version); 0 when it names none.
+        /// </summary>
+        private static int _UpdateListVersion(string updateFolder)
+        {
+            string manifest = Path.Combine(updateFolder, "updatefest.txt");
+            int version = 0;
+            if (!File.Exists(manifest))
+            {
+                return version;
+            }
+            foreach (string line in File.ReadAllLines(manifest))
+            {
+                string[] name = line.Trim().Split('_');
+                string[] parts = name.Length == 2 ? name[1].Split('.') : new string[0];
+                int c, d;
+                if (parts.Length == 4 && int.TryParse(parts[2], out c) && int.TryParse(parts[3], out d))
+                {
+                    version = Math.Max(version, c * 10 + d);
+                }
+            }
+            return version;
         }
 
         /// <summary>

@@ -87,8 +87,10 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
-        /// The publish server's answer to the account login: {result, accountId, sign}; result 0
-        /// logs the account in and asks for the server list, any other is shown as an error.
+        /// The publish server's answer to the account login: {result, accountId, sign,
+        /// updateListVersion}; result 0 logs the account in and asks for the server list, any other
+        /// is shown as an error. The version of the update list is kept where the dynamic update
+        /// compares it with the one it last fetched (GameUpdateSystem.doUpdate).
         /// </summary>
         public void OnLogin(JsonData data)
         {
@@ -103,6 +105,7 @@ namespace selneRo.RemoteScript.DataMgr
             UserData user = TSingleton<UserData>.GetInstance();
             user.accountId = (int)data["accountId"];
             user.sign = (string)data["sign"];
+            UnityEngine.PlayerPrefs.SetInt(GlobalDefine.GAME_UPDATELIST_VER, HallRequest.GetInt(data, "updateListVersion", UnityEngine.PlayerPrefs.GetInt(GlobalDefine.GAME_UPDATELIST_VER, 0)));
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_PublicLogin, result);
 
             JsonData req = new JsonData();

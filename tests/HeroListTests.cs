@@ -1,6 +1,7 @@
 // B18 (and every hero page that holds the hero selector, B9's among them): the ranking's fight page lists the store's
 // heroes from the hero list's row prefab, a row a hero showing it, the player's own heroes first and in colour.
 using System.Collections.Generic;
+using System.Linq;
 using cybeZo;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Char;
@@ -28,6 +29,20 @@ public class HeroListTests : IClassFixture<HallLogin>
         return rows;
     }
 
+    /// <summary>Each row shows its hero; the player's heroes come first, in colour, the others after them, grey.</summary>
+    static void OwnedFirstInColour(HeroListPanel list)
+    {
+        bool other = false;
+        foreach (var row in Rows(list))
+        {
+            Assert.Equal(list.allHeroList[row.Key].ItemID, row.Value.currentHeroID);
+            bool own = TSingleton<UserData>.GetInstance().CanUseHeroList.Exists(h => h.hero_id == row.Value.currentHeroID);
+            Assert.Equal(!own, row.Value.HeroIcon.Gray);
+            Assert.False(own && other);
+            other |= !own;
+        }
+    }
+
     [Fact]
     public void FightRankHeroListShowsARowAHeroOwnedFirst()
     {
@@ -35,13 +50,11 @@ public class HeroListTests : IClassFixture<HallLogin>
         HeroListPanel list = PlayerUIManager.UIManager.Instance.GetPanelWithType<RankMainPanel>().GetComponentInChildren<FightRankPanel>()
             .GetComponent<XDataFightRankPanel>().heroList.GetComponent<HeroListPanel>();
         Assert.True(HallLogin.RunUntil(() => list.allHeroList.Count > 0 && Rows(list).Count == list.allHeroList.Count));
-        foreach (var row in Rows(list))
-        {
-            Assert.Equal(list.allHeroList[row.Key].ItemID, row.Value.currentHeroID);
-            Assert.True(row.Value.HeroIcon.Gray);
-        }
+        // The stand-in player's hero (from the login) first, in colour.
+        OwnedFirstInColour(list);
+        Assert.Equal(101, Rows(list)[0].currentHeroID);
 
-        // A hero of the player's (the last in the store's order) goes first, in colour, when the page shows again.
+        // Another hero of the player's (the last in the store's order) joins them, in colour, when the page shows again.
         int last = list.allHeroList[list.allHeroList.Count - 1].ItemID;
         CharHeroData own = new CharHeroData { hero_id = last };
         TSingleton<UserData>.GetInstance().CanUseHeroList.Add(own);
@@ -49,9 +62,10 @@ public class HeroListTests : IClassFixture<HallLogin>
         {
             list.InitShow();
             Assert.True(HallLogin.RunUntil(() => Rows(list).Count == list.allHeroList.Count));
-            Assert.Equal(last, Rows(list)[0].currentHeroID);
-            Assert.True(Rows(list)[0].IsOwn);
-            Assert.False(Rows(list)[0].HeroIcon.Gray);
+            OwnedFirstInColour(list);
+            HeroItem lastRow = Rows(list).Values.Single(r => r.currentHeroID == last);
+            Assert.True(lastRow.IsOwn);
+            Assert.False(lastRow.HeroIcon.Gray);
         }
         finally
         {

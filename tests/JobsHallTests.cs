@@ -24,6 +24,8 @@ public class JobsHallTests : IDisposable
     {
         Engine.Reset();
         TestScene.Hall();
+        // No corps rules yet (a login of another class leaves the ones the server sent): the honor floor is the default.
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
     }
 
     public void Dispose()

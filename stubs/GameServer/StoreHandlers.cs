@@ -10,8 +10,8 @@ namespace GameServer
     /// <summary>
     /// The items owned (1110, pushed after the game login), store buys (1101 → 1102, then 1111 for the item gained and
     /// 1006 for the currency spent). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
-    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}]) and "currencies"
-    /// ({"priceType": the player's field}).
+    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}], a hero's with its use counts
+    /// lastUseTimes and fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}).
     /// </summary>
     public class StoreHandlers : IHandlers
     {

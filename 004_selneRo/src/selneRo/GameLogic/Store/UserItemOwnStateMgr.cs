@@ -3,6 +3,9 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine.Events;
 using cybeZo;
+using selneRo.GameLogic.Others;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Char;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
@@ -11,7 +14,8 @@ namespace selneRo.GameLogic.Store
     /// <summary>
     /// What the player owns (heroes, skins, weapons…) by store type and id, as the game server
     /// lists it and then reports each new item. A new item is told to OnAddNewItem and to the
-    /// listeners of that item's own state.
+    /// listeners of that item's own state. The owned heroes are also the player's heroes
+    /// (UserData.heroList) and those the player may play (UserData.CanUseHeroList).
     /// </summary>
     public class UserItemOwnStateMgr : TSingleton<UserItemOwnStateMgr>, IDisposable
     {
@@ -56,16 +60,39 @@ namespace selneRo.GameLogic.Store
         }
 
         /// <summary>
-        /// The full list at login: {items:[{type, id}, ...]}.
+        /// The full list at login: {items:[{type, id}, ...]}, a hero's with its use counts
+        /// {lastUseTimes, fiveStarsPVPTime} when it has any.
         /// </summary>
         private void _OnOwnList(JsonData data)
         {
             m_owned.Clear();
+            UserData user = TSingleton<UserData>.GetInstance();
+            user.heroList.Clear();
+            user.CanUseHeroList.Clear();
             JsonData items = data["items"];
             for (int i = 0; i < items.Count; ++i)
             {
-                _Own((StoreItem.BelongingType)(int)items[i]["type"], (int)items[i]["id"]);
+                StoreItem.BelongingType type = (StoreItem.BelongingType)(int)items[i]["type"];
+                if (_Own(type, (int)items[i]["id"]) && type == StoreItem.BelongingType.Hero)
+                {
+                    CharHeroData hero = _AddHero((int)items[i]["id"]);
+                    hero.lastUseTimes = HallRequest.GetInt(items[i], "lastUseTimes");
+                    hero.FiveStarsPVPTime = HallRequest.GetInt(items[i], "fiveStarsPVPTime");
+                }
             }
+        }
+
+        /// <summary>
+        /// A hero the player now owns, in his heroes and those he may play.
+        /// </summary>
+        private static CharHeroData _AddHero(int heroId)
+        {
+            CharHeroData hero = new CharHeroData();
+            hero.hero_id = heroId;
+            UserData user = TSingleton<UserData>.GetInstance();
+            user.heroList.Add(hero);
+            user.CanUseHeroList.Add(hero);
+            return hero;
         }
 
         /// <summary>
@@ -78,6 +105,10 @@ namespace selneRo.GameLogic.Store
             if (!_Own(type, id))
             {
                 return;
+            }
+            if (type == StoreItem.BelongingType.Hero)
+            {
+                _AddHero(id);
             }
 
             UnityAction<bool, bool> listeners;

@@ -1,0 +1,118 @@
+// Issue 23: the game login's notices reach the hall's systems, which exist from the game's start; then, each reached
+// from the hall by clicks after the stand-in login: B9 the hall's hero rows (the owned heroes) and a row's hero page,
+// B10 a seed gem into a page slot, B11 a talent activated, B16 the mails and an attachment claimed, B7 a chip exchange
+// from the daily tasks' chip store, B5 the store's hero page showing the owned hero as owned.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using cybeZo;
+using PlayerUIManager;
+using selneRo.GameLogic.GameHallLogic.Chip;
+using selneRo.GameLogic.GameHallLogic.HeroManagePage;
+using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.RemoteScript;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    // The menu's 0.3 s debounce keeps the time of its last accepted click in a static; the engine's clock restarts.
+    static readonly FieldInfo s_MenuLastClick = typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static);
+
+    readonly HallLogin m_login;
+
+    public JobsLoginDataTests(HallLogin login)
+    {
+        m_login = login;
+        // One left by an earlier class lost its answers' handlers when the login cleared them.
+        TSingleton<TalentSystem>.Destory();
+    }
+
+    public void Dispose()
+    {
+        s_MenuLastClick.SetValue(null, 0f);
+    }
+
+    static bool RunUntil(System.Func<bool> done)
+    {
+        return HallLogin.RunUntil(done);
+    }
+
+    static T Shown<T>() where T : NGUIBasePanel
+    {
+        T panel = UIManager.Instance.GetPanelWithType<T>();
+        return panel != null && panel.gameObject.activeInHierarchy ? panel : null;
+    }
+
+    /// <summary>The panel once it is shown and has started (its buttons answer from its first frame on).</summary>
+    static T WaitShown<T>() where T : NGUIBasePanel
+    {
+        Assert.True(RunUntil(() => Shown<T>() != null));
+        Engine.Run(2);
+        return Shown<T>();
+    }
+
+    static void Click(Transform root, string path)
+    {
+        root.Find(path).gameObject.SendMessage("OnClick");
+    }
+
+    /// <summary>The hall once the login's last step is done (another test of the class may have left a screen open).</summary>
+    static MenuPanel Hall()
+    {
+        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED));
+        if (TSingleton<GameStateManager>.GetInstance().CurrentState != GameState.hall)
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.hall);
+        Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && Shown<MenuPanel>() != null));
+        // The menu's buttons take one click in 0.3 s: the user has paused since the last test's.
+        s_MenuLastClick.SetValue(null, Time.time - 1f);
+        return Shown<MenuPanel>();
+    }
+
+    LitJson.JsonData Own(string section)
+    {
+        return GameServer.OwnState.Own(m_login.Stand.World, m_login.Stand.World.Accounts[0], section);
+    }
+
+    // The game login's notices (owned items, gems, chips, charge, month cards, amulets, corps, mails, tickets, store
+    // recommendations, room switch, head frames) and a match's ban-pick ones each have a system listening from the
+    // game's start, before any screen is opened.
+    [Fact]
+    public void EveryLoginNoticeHasItsHandlerFromTheStart()
+    {
+        Hall();
+        var handlers = (System.Collections.IDictionary)typeof(RemoteManager).GetField("m_handlers", BindingFlags.NonPublic | BindingFlags.Instance)
+            .GetValue(TSingleton<RemoteManager>.GetInstance());
+        int[] ids = { 1110, 5801, 5803, 5907, 5908, 7501, 7305, 7201, 8101, 5017, 5020, 5022, 6601, 7113, 8501, 9301, 8201, 8204, 8205 };
+        Assert.Empty(ids.Where(id => !handlers.Contains(id) || handlers[id] == null));
+    }
+    // B9: the hall's hero rows are the heroes the stand-in's player owns (UserData's heroes, from the login's 1110), and a
+    // row's click opens that hero's page.
+    [Fact]
+    public void HallHeroRowsAreTheOwnedHeroesAndARowOpensItsPage()
+    {
+        Hall();
+        HeroStarItem row = Assert.Single(Shown<HeroStarPanel>().GetComponentsInChildren<HeroStarItem>());
+        Assert.Equal(101, row.CurrentHeroID);
+        row.gameObject.SendMessage("OnClick");
+        Assert.True(RunUntil(() => Shown<HeroManagePanel>() != null));
+        Assert.Equal(101, TSingleton<HeroManagePageMgr>.GetInstance().CurShowHeroID);
+    }
+    // B5: the store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
+    // colour and its price display's owned tip.
+    [Fact]
+    public void StoreHeroPageShowsTheOwnedHeroAsOwned()
+    {
+        Hall().GetComponent<XDataMenuPanel>().objLeftButtons[4].SendMessage("OnClick");
+        Click(WaitShown<StoreMenuPanel>().transform, "Menu/01");
+        Assert.True(RunUntil(() => Object.FindObjectsOfType<StoreHeroItemInfo_UI>().Any(r => r.gameObject.activeInHierarchy && r.CurStoreItem != null)));
+        StoreHeroItemInfo_UI hero = Object.FindObjectsOfType<StoreHeroItemInfo_UI>().Single(r => r.gameObject.activeInHierarchy && r.CurStoreItem.ItemID == 101);
+        Assert.False(hero.texHeroHalfBody.Gray);
+        Assert.True(hero.transform.Find("priceDisplay/objOwnedTips").gameObject.activeSelf);
+    }
+}

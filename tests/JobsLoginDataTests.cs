@@ -103,6 +103,30 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => Shown<HeroManagePanel>() != null));
         Assert.Equal(101, TSingleton<HeroManagePageMgr>.GetInstance().CurShowHeroID);
     }
+    // B10: the menu's hero button opens the gem screen holding the stand-in player's gems; the page list's equip button
+    // shows them by type, a gem's click sets it in the chosen page's free slot, and leaving the page (its save prompt's
+    // OK) saves the slot on both sides.
+    [Fact]
+    public void ASeedGemGoesIntoAPageSlotAndIsSavedOnBothSides()
+    {
+        Hall().GetComponent<XDataMenuPanel>().objLeftButtons[1].SendMessage("OnClick");
+        WaitShown<GemPagePanel>();
+        GemSystem gems = TSingleton<GemSystem>.GetInstance();
+        Assert.Equal(7, gems.itemMgr.GetAllInstance().Count());
+        Click(Shown<GemPagePanel>().transform, "Anchor_Center/Button_Equip");
+        Assert.True(RunUntil(() => Shown<GemListPanel>() != null && Shown<GemListPanel>().GetComponentsInChildren<GemTypeItem>().Any(t => t.hasItem)));
+        Transform attack = Shown<GemListPanel>().transform.Find("Anchor_Right/ListPanel/Table/Attack");
+        attack.gameObject.SendMessage("OnClick");
+        Engine.Run(2);
+        attack.GetComponentInChildren<GemItem>().gameObject.SendMessage("OnClick");
+        int gem = gems.equipMgr.tempEquipArray[0];
+        Assert.True(gem > 0);
+
+        Click(Shown<GemMainPanel>().transform, "Anchor_Left/Menu/Button_Upgrade");
+        Click(WaitShown<MessageCheckPanel>().transform, "OkButton");
+        LitJson.JsonData page = GameServer.OwnState.Find(Own("gems")["pages"], "pageID", 8);
+        Assert.True(RunUntil(() => gems.pageMgr.GetPage(8).slotInstanceIDArray[0] == gem && (int)page["slots"][0]["instanceID"] == gem));
+    }
     // B5: the store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
     // colour and its price display's owned tip.
     [Fact]

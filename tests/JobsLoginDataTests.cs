@@ -127,6 +127,22 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         LitJson.JsonData page = GameServer.OwnState.Find(Own("gems")["pages"], "pageID", 8);
         Assert.True(RunUntil(() => gems.pageMgr.GetPage(8).slotInstanceIDArray[0] == gem && (int)page["slots"][0]["instanceID"] == gem));
     }
+    // B16: the hall's message button opens the mail screen listing the stand-in player's mails (the login's 6601); claiming
+    // the one with an attachment gives its gold on both sides.
+    [Fact]
+    public void MailScreenListsTheMailsAndAClaimPaysTheAttachment()
+    {
+        MenuPanel menu = Hall();
+        UserData user = TSingleton<UserData>.GetInstance();
+        int gold = user.charGold;
+        Click(menu.transform, "Panel/Right/Button_Message");
+        Assert.True(RunUntil(() => Shown<MessagePanel>() != null && Shown<MessagePanel>().GetComponentsInChildren<MailItem_UI>().Length == 2));
+        MailItem_UI[] rows = Shown<MessagePanel>().GetComponentsInChildren<MailItem_UI>();
+        Assert.Equal(new[] { "Notice", "Welcome" }, rows.Select(r => r.mailInfo.Title).OrderBy(t => t).ToArray());
+
+        rows.Single(r => r.mailInfo.Accessories.Count > 0).Button.SendMessage("OnClick");
+        Assert.True(RunUntil(() => user.charGold == gold + 1000 && (int)m_login.Stand.World.Accounts[0].Player["charGold"] == gold + 1000));
+    }
     // B5: the store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
     // colour and its price display's owned tip.
     [Fact]

@@ -143,6 +143,26 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         rows.Single(r => r.mailInfo.Accessories.Count > 0).Button.SendMessage("OnClick");
         Assert.True(RunUntil(() => user.charGold == gold + 1000 && (int)m_login.Stand.World.Accounts[0].Player["charGold"] == gold + 1000));
     }
+    // B7: the daily tasks' chip button opens the chip store, whose rows the stand-in player's chips (the login's 7501) pay;
+    // a row's exchange takes its chips on both sides, and the store's return goes back to the tasks.
+    [Fact]
+    public void ChipStoreFromTheTasksExchangesARowThePlayerCanAfford()
+    {
+        Click(Hall().transform, "Panel/Right/Button_Task");
+        WaitShown<EverydayTaskPanel>().GetComponent<XDataEverydayTaskPanel>().objExchangeChip.SendMessage("OnClick");
+        Assert.True(RunUntil(() => Shown<ChipExchangePanel>() != null && Shown<ChipExchangePanel>().GetComponentsInChildren<ChipExchangeItem>().Length > 0));
+        ChipSystem chips = TSingleton<ChipSystem>.GetInstance();
+        Assert.Equal(20, chips.GetChipCount(ChipType.Hero));
+
+        XDataChipExchangeItem row = Shown<ChipExchangePanel>().GetComponentsInChildren<XDataChipExchangeItem>().First(r => r.canExchangeBtn.activeSelf);
+        row.canExchangeBtn.SendMessage("OnClick");
+        WaitShown<ChipExchangeConfirmPanel>().GetComponent<XDataChipExchangeConfirmPanel>().btn.SendMessage("OnClick");
+        LitJson.JsonData heroChips = GameServer.OwnState.Find(Own("chips")["list"], "type", (int)ChipType.Hero);
+        Assert.True(RunUntil(() => chips.GetChipCount(ChipType.Hero) < 20 && (int)heroChips["count"] == chips.GetChipCount(ChipType.Hero)));
+
+        Shown<ChipExchangePanel>().GetComponent<XDataChipExchangePanel>().returnBtn.SendMessage("OnClick");
+        Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.everydaytask));
+    }
     // B5: the store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
     // colour and its price display's owned tip.
     [Fact]

@@ -261,10 +261,12 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         OB_MENU_VIEW = observerList,
         ChipStore = chipStore,
         CS_CHIP_EXCHANGE = chipStore,
-        CS_PLAYERAMOUNT = chipStore,
+        // The daily tasks' chip button opens the chip store (AdvencementState), whose return goes back to the tasks
+        // (CS_PLAYERAMOUNT).
+        CS_PLAYERAMOUNT = everydaytask,
         EverydayTask = everydaytask,
         UI_EVERYDAY_TASK = everydaytask,
-        AdvencementState = everydaytask,
+        AdvencementState = chipStore,
         OFFLINE_HALLVIEW = OfflineHall,
         // The offline scene's hall (OffLineHallScene enters it and returns to it).
         HallState = OfflineHall,

@@ -91,6 +91,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         int[] ids = { 1110, 5801, 5803, 5907, 5908, 7501, 7305, 7201, 8101, 5017, 5020, 5022, 6601, 7113, 8501, 9301, 8201, 8204, 8205 };
         Assert.Empty(ids.Where(id => !handlers.Contains(id) || handlers[id] == null));
     }
+
     // B9: the hall's hero rows are the heroes the stand-in's player owns (UserData's heroes, from the login's 1110), and a
     // row's click opens that hero's page.
     [Fact]
@@ -103,6 +104,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => Shown<HeroManagePanel>() != null));
         Assert.Equal(101, TSingleton<HeroManagePageMgr>.GetInstance().CurShowHeroID);
     }
+
     // B10: the menu's hero button opens the gem screen holding the stand-in player's gems; the page list's equip button
     // shows them by type, a gem's click sets it in the chosen page's free slot, and leaving the page (its save prompt's
     // OK) saves the slot on both sides.
@@ -127,6 +129,23 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         LitJson.JsonData page = GameServer.OwnState.Find(Own("gems")["pages"], "pageID", 8);
         Assert.True(RunUntil(() => gems.pageMgr.GetPage(8).slotInstanceIDArray[0] == gem && (int)page["slots"][0]["instanceID"] == gem));
     }
+
+    // B11: the menu's talent button opens the talent screen at the seed's honor (the corps rules' floor, from the login,
+    // is 0); a talent the hero's stones pay for is activated on the stand-in and on the client.
+    [Fact]
+    public void ATalentThePlayerCanPayIsActivated()
+    {
+        Hall().GetComponent<XDataMenuPanel>().objLeftButtons[2].SendMessage("OnClick");
+        TalentPanel talents = WaitShown<TalentPanel>();
+        Assert.True(RunUntil(() => TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101) != null));
+        Engine.Run(2);
+        talents.GetComponent<XDataTalentPanel>().talentItems[0].SendMessage("OnClick");
+        Click(talents.transform, "Right/ActiveButton");
+        LitJson.JsonData hero = GameServer.OwnState.Find(Own("talents")["heroes"], "heroID", 101);
+        Assert.True(RunUntil(() => TSingleton<TalentSystem>.GetInstance().CheckIsActived(101, 10101)
+            && GameServer.OwnState.Ints(hero, "talents").Contains(10101)));
+    }
+
     // B16: the hall's message button opens the mail screen listing the stand-in player's mails (the login's 6601); claiming
     // the one with an attachment gives its gold on both sides.
     [Fact]
@@ -143,6 +162,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         rows.Single(r => r.mailInfo.Accessories.Count > 0).Button.SendMessage("OnClick");
         Assert.True(RunUntil(() => user.charGold == gold + 1000 && (int)m_login.Stand.World.Accounts[0].Player["charGold"] == gold + 1000));
     }
+
     // B7: the daily tasks' chip button opens the chip store, whose rows the stand-in player's chips (the login's 7501) pay;
     // a row's exchange takes its chips on both sides, and the store's return goes back to the tasks.
     [Fact]
@@ -163,6 +183,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Shown<ChipExchangePanel>().GetComponent<XDataChipExchangePanel>().returnBtn.SendMessage("OnClick");
         Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.everydaytask));
     }
+
     // B5: the store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
     // colour and its price display's owned tip.
     [Fact]

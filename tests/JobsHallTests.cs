@@ -26,6 +26,8 @@ public class JobsHallTests : IDisposable
         TestScene.Hall();
         // No corps rules yet (a login of another class leaves the ones the server sent): the honor floor is the default.
         TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
+        // The menu's click debounce is static: a click time another class left (its clock ran further) refuses clicks.
+        typeof(MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
     }
 
     public void Dispose()

@@ -105,9 +105,9 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(101, TSingleton<HeroManagePageMgr>.GetInstance().CurShowHeroID);
     }
 
-    // B10: the menu's hero button opens the gem screen holding the stand-in player's gems; the page list's equip button
-    // shows them by type, a gem's click sets it in the chosen page's free slot, and leaving the page (its save prompt's
-    // OK) saves the slot on both sides.
+    // B10: the menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's
+    // equip button shows the gems by type, a gem's click sets it in the chosen page's free slot, and leaving the page (its
+    // save prompt's OK) saves the slot on both sides.
     [Fact]
     public void ASeedGemGoesIntoAPageSlotAndIsSavedOnBothSides()
     {
@@ -115,6 +115,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         WaitShown<GemPagePanel>();
         GemSystem gems = TSingleton<GemSystem>.GetInstance();
         Assert.Equal(7, gems.itemMgr.GetAllInstance().Count());
+        Assert.Equal(50, TSingleton<UserData>.GetInstance().charGemStoneCount);
         Click(Shown<GemPagePanel>().transform, "Anchor_Center/Button_Equip");
         Assert.True(RunUntil(() => Shown<GemListPanel>() != null && Shown<GemListPanel>().GetComponentsInChildren<GemTypeItem>().Any(t => t.hasItem)));
         Transform attack = Shown<GemListPanel>().transform.Find("Anchor_Right/ListPanel/Table/Attack");

@@ -187,7 +187,7 @@ namespace GameServer
 
         /// <summary>
         /// {instanceID}: the gem becomes its next level for the table's stones; a new instance takes its place on the
-        /// pages (result 0).
+        /// pages (result 0, the stones left).
         /// </summary>
         private static void _OnUpgrade(Session session, JsonData body)
         {
@@ -212,11 +212,12 @@ namespace GameServer
             rsp["oldInstanceID"] = oldId;
             rsp["instanceID"] = newId;
             rsp["itemID"] = kind.next;
+            rsp["stones"] = OwnState.Int(gems, "stones");
             session.Send(5809, rsp);
         }
 
         /// <summary>
-        /// {list[]: instance ids}: the gems, none set on a page, become stones (result 0, the ids removed).
+        /// {list[]: instance ids}: the gems, none set on a page, become stones (result 0, the ids removed, the stones now).
         /// </summary>
         private static void _OnDecompose(Session session, JsonData body)
         {
@@ -235,6 +236,7 @@ namespace GameServer
                     removed.Add(id);
                 }
                 rsp["list"] = removed;
+                rsp["stones"] = OwnState.Int(gems, "stones");
             }
             session.Send(5810, rsp);
         }
@@ -596,6 +598,7 @@ namespace GameServer
             for (int i = 0; i < owned.Count; ++i) list.Add(_GemInfo(gems, owned[i]));
             JsonData notice = World.NewObject();
             notice["list"] = list;
+            notice["stones"] = OwnState.Int(gems, "stones");
             session.Send(MSG_GEM_LIST, notice);
         }
 

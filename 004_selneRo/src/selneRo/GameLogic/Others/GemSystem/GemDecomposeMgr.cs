@@ -31,6 +31,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         {
             if (HallRequest.GetInt(data, "result") != 0)
                 return;
+            GemItemMgr.SetStones(data);
             m_owner.itemMgr.RemoveInstances(HallRequest.GetList(data, "list").ConvertAll(j => (int)j));
             if (onDecomposeOK != null)
                 onDecomposeOK();

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using LitJson;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.GemSystem
 {
@@ -99,12 +100,20 @@ namespace selneRo.GameLogic.Others.GemSystem
         /// <summary>The whole owned list (on login).</summary>
         public void OnGemList(JsonData data)
         {
+            SetStones(data);
             m_instanceDict.Clear();
             foreach (JsonData one in HallRequest.GetList(data, "list"))
                 _ReadInstance(one);
             UpdateShowGemDict(m_showLevel);
             if (onOwnGemCountChanged != null)
                 onOwnGemCountChanged();
+        }
+
+        /// <summary>The gem stones I hold, which a gem list, an upgrade or a decompose answer tells (stones).</summary>
+        internal static void SetStones(JsonData data)
+        {
+            UserData user = cybeZo.TSingleton<UserData>.GetInstance();
+            user.charGemStoneCount = HallRequest.GetInt(data, "stones", user.charGemStoneCount);
         }
 
         /// <summary>Gems added (bought, made) or changed.</summary>

@@ -27,6 +27,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         {
             if (HallRequest.GetInt(data, "result") != 0)
                 return;
+            GemItemMgr.SetStones(data);
             int oldID = HallRequest.GetInt(data, "oldInstanceID");
             GemInstanceItemInfo oldIns = m_owner.itemMgr.GetInstanceItemInfo(oldID);
             GemInstanceItemInfo ins = new GemInstanceItemInfo();

@@ -24,8 +24,10 @@ public class JobsHallTests : IDisposable
     {
         Engine.Reset();
         TestScene.Hall();
-        // The menu's debounce starts afresh with the clock (an earlier test's last click is kept in a static).
-        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, 0f);
+        // No corps rules yet (a login of another class leaves the ones the server sent): the honor floor is the default.
+        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
+        // The menu's click debounce is static: a click time another class left (its clock ran further) refuses clicks.
+        typeof(MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
     }
 
     public void Dispose()
@@ -50,6 +52,8 @@ public class JobsHallTests : IDisposable
         MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
         List<GameObject> buttons = menu.GetComponent<XDataMenuPanel>().objLeftButtons;
         Engine.Run(30);
+        // The debounce is static: a click time another class's clock left would refuse the first click.
+        JobsViewsTests.ClearMenuDebounce();
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
         TSingleton<UserData>.GetInstance().charHonorValue = 299;
 

@@ -1,14 +1,16 @@
 // Stand-in for the game's servers, which are not in the repo: the publish server's login and server list, the game
 // server's login, the player's data and the server time.
 using System;
+using System.IO;
 using LitJson;
 
 namespace GameServer
 {
     /// <summary>
     /// Login path: publish login (1011 → 1012) and server list (1001 → 1002), game login (1013 → 1014), user data
-    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008) and the settings (1009).
-    /// Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone", "player".
+    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008), the settings (1009) and the
+    /// country (1015 → 1016). Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone",
+    /// "countryChangeCost" (diamonds a change of country costs after the first, free one), "player".
     /// </summary>
     public class LoginHandlers : IHandlers
     {
@@ -21,11 +23,13 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 1003, _OnServerTime);
             server.Handlers.On(ServerKind.Game, 1007, _OnAgreeRelief);
             server.Handlers.On(ServerKind.Game, 1009, _OnUserSetting);
+            server.Handlers.On(ServerKind.Game, 1015, _OnSetCountry);
         }
 
         /// <summary>
         /// {serverIndex, strName, strPsw, strVersion}: the account of that name (made on its first login; a device with
-        /// no saved name logs in under the empty name) with a new sign for the game login.
+        /// no saved name logs in under the empty name) with a new sign for the game login, and the version of the update
+        /// root's list.
         /// </summary>
         private static void _OnLogin(Session session, JsonData body)
         {
@@ -34,7 +38,33 @@ namespace GameServer
             rsp["result"] = 0;
             rsp["accountId"] = session.Account.Id;
             rsp["sign"] = session.Account.Sign;
+            rsp["updateListVersion"] = _UpdateListVersion(session.Server.UpdateFolder);
             session.Send(1012, rsp);
+        }
+
+        /// <summary>
+        /// The version of the newest list the update root's updatefest.txt names ("Update_a.b.c.d" is c * 10 + d, as
+        /// the client reads a list's version); 0 when it names none.
+        /// </summary>
+        private static int _UpdateListVersion(string updateFolder)
+        {
+            string manifest = Path.Combine(updateFolder, "updatefest.txt");
+            int version = 0;
+            if (!File.Exists(manifest))
+            {
+                return version;
+            }
+            foreach (string line in File.ReadAllLines(manifest))
+            {
+                string[] name = line.Trim().Split('_');
+                string[] parts = name.Length == 2 ? name[1].Split('.') : new string[0];
+                int c, d;
+                if (parts.Length == 4 && int.TryParse(parts[2], out c) && int.TryParse(parts[3], out d))
+                {
+                    version = Math.Max(version, c * 10 + d);
+                }
+            }
+            return version;
         }
 
         /// <summary>
@@ -151,6 +181,36 @@ namespace GameServer
             {
                 player["settings"][((int)setting["type"]).ToString()] = World.Copy(setting);
             }
+        }
+
+        /// <summary>
+        /// {countryID, costType}: the player's new country; the first change is free, each later one costs the seed's
+        /// countryChangeCost in diamonds. {result (0; 1 no country or the same one; 1045 too few diamonds), countryID}.
+        /// </summary>
+        private static void _OnSetCountry(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData player = session.Account.Player;
+            int country = (int)body["countryID"];
+            int changes = OwnState.Int(player, "countryChanges");
+            int result = 0;
+            if (country <= 0 || country == OwnState.Int(player, "charCountry"))
+            {
+                result = 1;
+            }
+            else if (changes > 0 && !OwnState.Pay(session, "charCredit", (int)session.Server.World.Section("countryChangeCost")))
+            {
+                result = 1045;
+            }
+            else
+            {
+                player["charCountry"] = country;
+                player["countryChanges"] = changes + 1;
+            }
+            session.Send(1016, OwnState.Obj("result", result, "countryID", OwnState.Int(player, "charCountry")));
         }
     }
 }

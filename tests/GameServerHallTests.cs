@@ -52,11 +52,16 @@ public class HallLogin : IDisposable
         // No battle an earlier test left (its level hears the combat server's battle on the old connection).
         TestScene.EndBattle();
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameManager>.Destory();
-        // From no state (the hall state another test left would pass a wait for the login's hall at once).
+        // From no state (the hall state another test left would pass a wait for the login's hall at once), and no scene
+        // load asking for a view (one another test's return left would take the next scene loaded, a battle's map, back
+        // to the hall).
         TSingleton<GameStateManager>.Destory();
+        selneRo.Project.Assets.Scripts.GameStates.LoadingLevelConfig.to_view = selneRo.Project.Assets.Scripts.GameStates.GameState.invalid;
+        selneRo.Project.Assets.Scripts.GameStates.LoadingLevelConfig.loadingLevel = string.Empty;
         Assert.NotNull(PlayerUIManager.UIManager.Instance);
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();

@@ -264,8 +264,9 @@ public class GameServerSocialTests : IDisposable
         Assert.Same(rooms.CurrentRoom.GetMyRoomPlayer(), rooms.CurrentRoom.GetSeat(0, 0).RoomPlayer);
 
         rooms.RequestRefreshRoomList();
-        Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Count > 0));
-        RoomInfo listed = Assert.Single(rooms.NormalRoomList.RoomList);
+        int made = rooms.CurrentRoom.RoomInfo.RoomID;
+        Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Exists(r => r.RoomID == made)));
+        RoomInfo listed = rooms.NormalRoomList.RoomList.Find(r => r.RoomID == made);
         Assert.Equal("evening", listed.RoomName);
         Assert.True(listed.NeedPassword);
         Assert.Equal(1, listed.CurrentPlayerNum);
@@ -273,7 +274,7 @@ public class GameServerSocialTests : IDisposable
         rooms.CurrentRoom.RequestQuitRoom();
         Assert.True(Pump(() => rooms.CurrentRoom.RoomInfo == null));
         rooms.RequestRefreshRoomList();
-        Assert.True(Pump(() => rooms.NormalRoomList.RoomList.Count == 0));
+        Assert.True(Pump(() => !rooms.NormalRoomList.RoomList.Exists(r => r.RoomID == made)));
     }
 
     /// <summary>A room of that mode made with me in it, started by me.</summary>

@@ -42,6 +42,7 @@ public class HallTests : IDisposable
         TSingleton<PlayerHonorDataManager>.Destory();
         TSingleton<Gems.GemSystem>.Destory();
         TSingleton<RoomSystem>.Destory();
+        TSingleton<selneRo.Project.UIScript.GameStateManager>.Destory();
         TSingleton<Charge.ChargeSystem>.Destory();
         TSingleton<Friends.FriendSystem>.Destory();
         TSingleton<UserItemOwnStateMgr>.Destory();
@@ -252,6 +253,8 @@ public class HallTests : IDisposable
     [Fact]
     public void RoomSeatNotifyMovesThePlayerBetweenSeats()
     {
+        // A joined room opens its screen.
+        TestScene.Hall();
         RoomSystem rooms = TSingleton<RoomSystem>.GetInstance();
         HallRequest.Dispatch(RoomSystem.MSG_JOIN_ROOM, Json(
             "{\"result\":0,\"roomID\":5,\"name\":\"R\",\"players\":[" +

@@ -1,6 +1,7 @@
 // Jobs B20-B25 (issue 26), each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
 // B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
-// heroes and takes the one clicked, the ready panel's ready, the battle with that hero).
+// heroes and takes the one clicked, the ready panel's ready, the battle with that hero); B21 a made room's screen and
+// its start, a wrong room password; B24 the training against the computer.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -55,6 +56,109 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.All(TSingleton<UserData>.GetInstance().heroList, h => Assert.Contains(h.hero_id, listed));
         Transform rows = PlayerUIManager.UIManager.Instance.GetPanelWithType<BanSelHeroPanel>().transform.Find("objHeroListHideNode/ScrollView/heroItemRoot");
         Assert.Equal(listed.Count, rows.GetComponentsInChildren<BanSelHeroItem>(true).Count(r => r.gameObject.activeSelf));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
+// the room screen with its maker seated; its start makes the match, whose ready panel's ready leads to the battle.
+public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchRoomTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void MadeRoomSeatsItsMakerAndItsStartLeadsToTheBattle()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<RoomListPanel>() != null));
+        ui.GetPanelWithType<RoomListPanel>().transform.Find("Animation/Button/CreateWarButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<CreateRoomPanel>() != null));
+        Transform create = ui.GetPanelWithType<CreateRoomPanel>().transform;
+        create.Find("nameInput").GetComponent<UIInput>().value = "Blue";
+        create.Find("passwordInput").GetComponent<UIInput>().value = "pw1";
+        create.Find("Animation/Center/Button_3V3").gameObject.SendMessage("OnClick");
+        create.Find("Animation/Center/CreatButton").gameObject.SendMessage("OnClick");
+
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
+        Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        Assert.True(room.gameObject.activeInHierarchy);
+        Assert.Equal(TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.GetInstance().CurrentRoom.RoomInfo.RoomID.ToString(),
+            room.Find("lbRoomID").GetComponent<UILabel>().text);
+        Assert.True(room.Find("Animation/Seats/0_0/HasPlayer").gameObject.activeSelf);
+        Assert.EndsWith(TSingleton<UserData>.GetInstance().charName, room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
+
+        room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        TestScene.ReadyToBattle();
+        Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message.
+public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchRoomPasswordTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void WrongRoomPasswordShowsItsMessage()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
+        Transform rows = null;
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<RoomListPanel>() != null
+            && (rows = ui.GetPanelWithType<RoomListPanel>().transform.Find("Animation/ScrollView/ScrollView/Grid")).GetComponentsInChildren<RoomItem>().Length > 0));
+        RoomItem locked = rows.GetComponentsInChildren<RoomItem>().Single(r => r.transform.Find("objLockIcon").gameObject.activeSelf);
+        locked.gameObject.SendMessage("OnClick");
+        Engine.Run(2);
+        UIInput password = ui.GetPanelWithType<InputPanel>().GetComponentInChildren<UIInput>();
+        password.value = "wrong";
+        password.Submit();
+
+        // (A message box shown before, as the first play screen's mode announcement, may still be up: the refusal's text.)
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<MessageOKPanel>() != null && ui.GetPanelWithType<MessageOKPanel>().IsShow
+            && ui.GetPanelWithType<MessageOKPanel>().GetComponentsInChildren<UILabel>().Any(l => l.text == "The room's password is wrong.")));
+        Assert.Equal(GameState.roomList, TSingleton<GameStateManager>.GetInstance().CurrentState);
+    }
+}
+
+// B24: the play screen's PVE button opens the PVE menu, whose training against the computer asks the game server for a
+// match of the training map (not the tutorial's, map mode 0) and leads to its battle.
+public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsMatchAiTests(HallLogin login) : base(login)
+    {
+        m_login = login;
+    }
+
+    [Fact]
+    public void TrainingAgainstTheComputerSendsItsMapAndLeadsToTheBattle()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.HallPlay().Find("objModeCenter/Mode_PVE").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<PVEPanel>() != null && ui.GetPanelWithType<PVEPanel>().IsShow));
+        ui.GetPanelWithType<PVEPanel>().transform.Find("Mode_Training").gameObject.SendMessage("OnClick");
+
+        string modes = null;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            lock (m_login.Stand.Sync)
+            {
+                GameServer.Session game = m_login.Stand.Sessions(GameServer.ServerKind.Game).Find(s => s.Values.ContainsKey("matchModes"));
+                modes = game == null ? null : (string)game.Values["matchModes"];
+            }
+            return modes != null;
+        }));
+        Assert.Equal((int)selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.COMBAT_MAP_ONLINE_TRAINING_1V1,
+            (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
+        TestScene.ReadyToBattle();
+        Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
 }

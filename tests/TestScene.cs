@@ -125,16 +125,7 @@ static class TestScene
     {
         var ui = PlayerUIManager.UIManager.Instance;
         var model = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.GetInstance().GetStateMgr();
-        // The menu takes one click in 0.3 s (of its last one's time, kept from an earlier test's clock): clicked till taken.
-        GameObject play = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find("Panel/Left/Button_Play").gameObject;
-        Assert.True(HallLogin.RunUntil(() =>
-        {
-            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null) return true;
-            play.SendMessage("OnClick");
-            return false;
-        }));
-        Engine.Run(10);
-        ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().transform.Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
         foreach (var phase in new[] { selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect })
         {
             Assert.True(HallLogin.RunUntil(() => model.CurrentGlobalState == phase && model.CurrentSelfState == selneRo.GameLogic.GameHallLogic.SelectHero.BanSelfState.OP));
@@ -145,6 +136,30 @@ static class TestScene
             panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + row.ToString("D6")).gameObject.SendMessage("OnClick");
             panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
         }
+        return ReadyToBattle();
+    }
+
+    /// <summary>The hall menu's play, clicked till taken (the menu takes one click in 0.3 s of its last one's time, which an
+    /// earlier test's clock may have left): the play screen (ModePanel), its enter clip played.</summary>
+    public static Transform HallPlay()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        GameObject play = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find("Panel/Left/Button_Play").gameObject;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null) return true;
+            play.SendMessage("OnClick");
+            return false;
+        }));
+        Engine.Run(10);
+        return ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().transform;
+    }
+
+    /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins. Returns the
+    /// player's hero in it.</summary>
+    public static DynamicCharactor ReadyToBattle()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>() != null
             && ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>().IsShow));
         ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>().transform.Find("readyBtn").gameObject.SendMessage("OnClick");

@@ -73,7 +73,7 @@ namespace GameServer
         /// <summary>
         /// A match of these players (in their order, alternating teams) with these modes ({mapMode, teamMode,
         /// playerMode}) was made: a queue's, a custom room's start or a league match's. Each gets the combat server's
-        /// address and his combat sign (1802); the hero selection and the ban-pick its map mode needs begin.
+        /// address, his combat sign and the match's modes (1802); the hero selection and the ban-pick its map mode needs begin.
         /// </summary>
         public static void Start(Server server, List<Session> players, string modes)
         {
@@ -87,6 +87,11 @@ namespace GameServer
                 rsp["ip"] = player.Server.Host;
                 rsp["port"] = player.Server.CombatPort;
                 rsp["sign"] = (int)player.Values["combatLoginSign"];
+                JsonData matchModes = JsonMapper.ToObject(modes);
+                foreach (string key in new[] { "mapMode", "teamMode", "playerMode" })
+                {
+                    if (matchModes.ContainsKey(key)) rsp[key] = matchModes[key];
+                }
                 player.Send(1802, rsp);
             }
             HeroSelectHandlers.Begin(server, match.Players);

@@ -27,6 +27,8 @@ namespace GameServer
         private const int MSG_ROOM_SLOTS = 6801;
         private const int POSITION_DISABLE = 1;
         private const int TEAM_MODE_ROOM = 2;
+        /// <summary>The refusal of a join whose password is wrong.</summary>
+        private const int WRONG_PASSWORD = 3;
 
         public void Register(Server server)
         {
@@ -206,8 +208,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {roomID, password}: 6704 with the room (result 0), or result 1 (no such room, or the password is wrong:
-        /// needPassword) or 2 (full); the room is told (6705).
+        /// {roomID, password}: 6704 with the room (result 0), or result 1 (no such room, or a locked one asked without a
+        /// password: needPassword), 3 (a wrong password) or 2 (full); the room is told (6705).
         /// </summary>
         private static void _OnJoin(Session session, JsonData body)
         {
@@ -217,6 +219,11 @@ namespace GameServer
             }
             World world = session.Server.World;
             JsonData room = OwnState.Find(_Rooms(world), "roomID", OwnState.Int(body, "roomID"));
+            if (room != null && OwnState.Str(body, "password").Length > 0 && OwnState.Str(room, "password") != OwnState.Str(body, "password"))
+            {
+                session.Send(6704, OwnState.Obj("result", WRONG_PASSWORD, "needPassword", false));
+                return;
+            }
             if (room == null || OwnState.Str(room, "password") != OwnState.Str(body, "password"))
             {
                 session.Send(6704, OwnState.Obj("result", 1, "needPassword", room != null));
@@ -335,7 +342,8 @@ namespace GameServer
 
         /// <summary>
         /// {roomID}: the room's players (by seat, alternating teams, as the battle seats them) are a match of the
-        /// room's mode (its map and player modes from "matchModes", team mode ROOM); nothing is answered.
+        /// room's mode (its map and player modes from "matchModes", team mode ROOM); each is answered as a queue's match
+        /// request is (1805, no wait).
         /// </summary>
         private static void _OnStartGame(Session session, JsonData body)
         {
@@ -355,6 +363,8 @@ namespace GameServer
             }
             JsonData modes = World.Copy(session.Server.World.Section("rooms")["matchModes"][OwnState.Int(room, "mode").ToString()]);
             modes["teamMode"] = TEAM_MODE_ROOM;
+            // Each player's match request, the room's start, is answered as a queue's (no wait), before the match.
+            foreach (Session player in players) player.Send(1805, OwnState.Obj("result", 0, "waitTime", 0));
             MatchHandlers.Start(session.Server, players, modes.ToJson());
         }
 

@@ -183,11 +183,16 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
-        /// The game server's answer when a match is found: {ip, port, sign}; the client connects to
-        /// that combat server (ReConnectCombat raises ConnectCombatServer) and logs in with the sign.
+        /// The game server's answer when a match is found: {ip, port, sign, mapMode, teamMode, playerMode}; the match's
+        /// modes are kept (a room's match was not asked for with them), and the client connects to that combat server
+        /// (ReConnectCombat raises ConnectCombatServer) and logs in with the sign.
         /// </summary>
         public void OnCombatMatch(JsonData data)
         {
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            combat.MapMode = (CombatMapMode)HallRequest.GetInt(data, "mapMode", (int)combat.MapMode);
+            combat.TeamMode = (CombatTeamMode)HallRequest.GetInt(data, "teamMode", (int)combat.TeamMode);
+            combat.PlayerNumberMode = (CombatPlayerNumberMode)HallRequest.GetInt(data, "playerMode", (int)combat.PlayerNumberMode);
             CombatTcp = (string)data["ip"] + ":" + (int)data["port"];
             CombatLoginSign = (int)data["sign"];
             TSingleton<RemoteManager>.GetInstance().ReConnectCombat();

@@ -4,8 +4,11 @@ using cybeZo;
 using LitJson;
 using UnityEngine.Events;
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.UIScript;
 
 namespace selneRo.GameLogic.GameHallLogic.RoomSystem
 {
@@ -301,16 +304,23 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
                 NormalRoomList.Set(list);
         }
 
-        /// <summary>Joined (or created) a room; a refused join that needs a password asks for it.</summary>
+        /// <summary>
+        /// Joined (or created) a room: its screen opens. A refused join that needs a password asks for it; any other
+        /// refusal (a wrong password, a full room) shows its message.
+        /// </summary>
         public void OnJoinRoom(JsonData data)
         {
-            if (HallRequest.GetInt(data, "result") != 0)
+            int result = HallRequest.GetInt(data, "result");
+            if (result != 0)
             {
                 if (HallRequest.GetBool(data, "needPassword"))
                     RoomSearcher.OnRequirePassword();
+                else
+                    TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
                 return;
             }
             OnRoomInfo(data);
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.CUSTOMROOM_VIEW);
         }
 
         /// <summary>The room I am in: info, seats and friends to invite.</summary>

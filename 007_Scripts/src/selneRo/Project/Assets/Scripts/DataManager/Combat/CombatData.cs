@@ -67,7 +67,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         COMBAT_MAP_5V5Croquet = PVPMATCH6,
         COMBAT_MAP_5V5DLD = PVPMATCH6,
         COMBAT_MAP_5V5Rank = PVPMATCH4,
-        COMBAT_MAP_ONLINE_TRAINING_1V1 = PVETUTORIAL,
+        COMBAT_MAP_ONLINE_TRAINING_1V1 = 106,
         CROSS_FIVE = PVPMATCH4,
         CampGloryPVP = 29,
         CareerLeTiao = 30,

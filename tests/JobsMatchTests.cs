@@ -162,3 +162,49 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Empty(Engine.Exceptions);
     }
 }
+
+// B25: the play screen's LAN button opens the LAN rooms, whose create page (a name typed, 3v3) hosts the room on the
+// device's Wi-Fi link: the bridge is told the room's name, its size and to create it.
+public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchLanTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void LanRoomCreateReachesTheWifiLinkWithItsName()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        var calls = new List<string>();
+        Action<string, string, object[]> record = (klass, method, args) => { lock (calls) calls.Add(klass + "." + method + "(" + string.Join(",", args) + ")"); };
+        AndroidJavaObject.Called += record;
+        // Scene 0's LAN receiver, as the start makes it, installs the Android Wi-Fi link.
+        new GameObject("XDataNearDataRev").AddComponent<XDataNearDataRev>();
+        try
+        {
+            TestScene.HallPlay().Find("objModeCenter/Mode_Lan").gameObject.SendMessage("OnClick");
+            Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<LanMainPanel>() != null && ui.GetPanelWithType<LanMainPanel>().IsShow));
+            Transform lan = ui.GetPanelWithType<LanMainPanel>().transform;
+            lan.GetComponentInChildren<LanRoomPanel>().transform.Find("Button/CreateWarButton").gameObject.SendMessage("OnClick");
+            Transform create = lan.GetComponentInChildren<LanCreateRoomPanel>().transform;
+            create.Find("roomNameInput").GetComponent<UIInput>().value = "Blue";
+            create.Find("passwordInput").GetComponent<UIInput>().value = "1234";
+            create.Find("Animation/Center/Button_3V3").gameObject.SendMessage("OnClick");
+            create.Find("Animation/Center/CreatButton").gameObject.SendMessage("OnClick");
+
+            Assert.True(HallLogin.RunUntil(() => { lock (calls) return calls.Contains("com.dw.WLanLink.WLanProxy.createRoom(False)"); }));
+            lock (calls)
+            {
+                int made = calls.IndexOf("com.dw.WLanLink.WLanProxy.createRoom(False)");
+                Assert.Equal(made - 2, calls.IndexOf("com.dw.WLanLink.WLanProxy.setRoomName(Blue)"));
+                Assert.Equal(made - 1, calls.IndexOf("com.dw.WLanLink.WLanProxy.setMaxLinkNum(6)"));
+            }
+        }
+        finally
+        {
+            AndroidJavaObject.Called -= record;
+            selneRo.Others.ZapyaAndroid.Instance.m_LanImp = null;
+            NearDataRev.Instance = null;
+        }
+    }
+}

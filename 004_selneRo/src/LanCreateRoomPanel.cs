@@ -268,7 +268,7 @@ public class LanCreateRoomPanel : NGUIBasePanel
     {
         yield return null;
         // The mode's enum value is passed as the team size, e.g. TWO for 2v2.
-        ZapyaAndroid.Instance.CreateRoom((int)mCombatMode, mIsHotspot);
+        ZapyaAndroid.Instance.CreateRoom((int)mCombatMode, mIsHotspot, myRoomName);
     }
 
     void OnClickHotspot (GameObject go)

@@ -6,6 +6,7 @@ namespace selneRo.Others
     public interface ILanImp
     {
         void InitLan();
+        void SetRoomName(string name);
         void CreateRoom(bool is_hotspot);
         void RemoveRoom();
         void StartScanRoom();

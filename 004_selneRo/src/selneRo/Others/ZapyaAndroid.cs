@@ -84,9 +84,9 @@ namespace selneRo.Others
 
         /// <summary>
         /// Hosts a room for the combat mode (its player count per side), on a hotspot or the
-        /// current Wi-Fi.
+        /// current Wi-Fi, found by the room's name when one is given (else the name the LAN was set up with).
         /// </summary>
-        public void CreateRoom(int playersPerSide, bool bHotspot)
+        public void CreateRoom(int playersPerSide, bool bHotspot, string roomName = null)
         {
             bHost = true;
             m_bLBS = true;
@@ -95,6 +95,8 @@ namespace selneRo.Others
             getMySummoner().byPos = 1;
             if (m_LanImp != null)
             {
+                if (!string.IsNullOrEmpty(roomName))
+                    m_LanImp.SetRoomName(roomName);
                 m_LanImp.SetMaxLinkNum(m_MaxPlayer);
                 m_LanImp.CreateRoom(bHotspot);
             }

@@ -75,6 +75,14 @@ namespace Assets.GameScripts.IOS
             return string.Empty; 
         }
 
+        /// <summary>
+        /// The name the device's room is found by.
+        /// </summary>
+        public void SetRoomName(string name)
+        {
+            klassCallStatic(klass, "setRoomName", new object[] { name });
+        }
+
         public void CreateRoom(bool is_hotspot)
         {
             {

@@ -25,6 +25,10 @@ namespace Assets.GameScripts.IOS
             return string.Empty;
         }
         
+        public void SetRoomName(string name)
+        {
+        }
+
         public void CreateRoom(bool is_hotspot)
         {
         

@@ -206,7 +206,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         CombatModeSelect = pvp,
         ModeSelecter = pvp,
         BATTLE_MODE_SELECT = pvp,
-        PVP_ROOM = pvp,
         SELECT_UI = pvp,
         GS_BattleMenu = pvp,
         PlayerAmulet = amulet,
@@ -242,6 +241,8 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         ROOMLIST_VIEW = roomList,
         State_RoomPanel = roomList,
         SelectFriendRoom = roomList,
+        // The tutorial hint's room button (ButtonTeachPanel._OnClickRoom) goes to the rooms.
+        PVP_ROOM = roomList,
         CREATEROOM_VIEW = createRoom,
         CreateRoom = createRoom,
         HeroManagePage = heroManage,

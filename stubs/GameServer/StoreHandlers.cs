@@ -1,5 +1,6 @@
 // Stand-in for the game's servers, which are not in the repo: the game store (bought with the game's currencies) and
 // the items the player owns.
+using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Xml;
@@ -15,6 +16,12 @@ namespace GameServer
     /// </summary>
     public class StoreHandlers : IHandlers
     {
+        private const int NOT_ENOUGH_DIAMONDS = 1045;
+        private const int NOT_ENOUGH_GOLD = 1046;
+        private const int ALREADY_OWNED = 1047;
+        /// <summary>The kinds (Beloning) a player owns once: hero, skin, frame.</summary>
+        private static readonly int[] OWNED_ONCE = { 1, 5, 6 };
+
         private readonly Dictionary<int, XmlElement> m_store = new Dictionary<int, XmlElement>();
 
         public void Register(Server server)
@@ -29,6 +36,19 @@ namespace GameServer
             server.Handlers.OnGameLogin(_SendOwnList);
         }
 
+        private static bool _Owns(JsonData player, int type, int id)
+        {
+            JsonData owned = player["owned"];
+            for (int i = 0; i < owned.Count; ++i)
+            {
+                if ((int)owned[i]["type"] == type && (int)owned[i]["id"] == id)
+                {
+                    return true;
+                }
+            }
+            return false;
+        }
+
         private static void _SendOwnList(Session session)
         {
             JsonData rsp = World.NewObject();
@@ -38,7 +58,8 @@ namespace GameServer
 
         /// <summary>
         /// {storeId, count, priceType}: the price in that currency is taken from the player and the item is his
-        /// (errorCode 1 for an item the store does not sell in that currency).
+        /// (errorCode 1 for an item the store does not sell in that currency, 1045 too few diamonds, 1046 too little
+        /// gold, 1047 a hero, skin or frame he owns already).
         /// </summary>
         private void _OnBuy(Session session, JsonData body)
         {
@@ -62,22 +83,32 @@ namespace GameServer
                     }
                 }
             }
+            JsonData player = session.Account.Player;
+            string field = null;
+            int type = 0, id = 0, error = 1;
+            if (price >= 0)
+            {
+                field = (string)currencies[priceType];
+                type = int.Parse(item.GetAttribute("Beloning"));
+                id = int.Parse(item.GetAttribute("ItemID"));
+                error = Array.IndexOf(OWNED_ONCE, type) >= 0 && _Owns(player, type, id) ? ALREADY_OWNED
+                    : (int)player[field] < price * count ? (field == "charGold" ? NOT_ENOUGH_GOLD : NOT_ENOUGH_DIAMONDS)
+                    : 0;
+            }
             JsonData rsp = World.NewObject();
             rsp["storeId"] = storeId;
             rsp["count"] = count;
-            rsp["errorCode"] = price < 0 ? 1 : 0;
+            rsp["errorCode"] = error;
             session.Send(1102, rsp);
-            if (price < 0)
+            if (error != 0)
             {
                 return;
             }
 
-            JsonData player = session.Account.Player;
-            string field = (string)currencies[priceType];
             player[field] = (int)player[field] - price * count;
             JsonData owned = World.NewObject();
-            owned["type"] = int.Parse(item.GetAttribute("Beloning"));
-            owned["id"] = int.Parse(item.GetAttribute("ItemID"));
+            owned["type"] = type;
+            owned["id"] = id;
             player["owned"].Add(owned);
             session.Send(1111, owned);
             LoginHandlers.SendUserData(session);

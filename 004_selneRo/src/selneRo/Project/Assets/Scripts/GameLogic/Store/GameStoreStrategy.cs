@@ -13,9 +13,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
 {
     /// <summary>
     /// Buying from the in-game store with game currency. A request is refused here when the item
-    /// is not on sale, its buy limit is reached or the player lacks the currency; otherwise it goes
-    /// to the game server, and the server's answer (with an error or none) is told to the result
-    /// callbacks and updates the item's bought count.
+    /// is not on sale or its buy limit is reached; otherwise it goes to the game server, which
+    /// takes the price or refuses (too little money, an item owned already), and the server's
+    /// answer (with an error or none) is told to the result callbacks and updates the item's
+    /// bought count.
     /// </summary>
     public static class GameStoreStrategy
     {
@@ -24,7 +25,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
             BuyResult_OK,
             BuyResult_InvalidItem,
             BuyResult_LimitReached,
-            BuyResult_NotEnoughMoney,
             BuyResult_OffLine,
         }
 
@@ -121,10 +121,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
             {
                 return BuyResult.BuyResult_InvalidItem;
             }
-            if (TSingleton<UserData>.GetInstance().GetUserProperty(priceType) < price * count)
-            {
-                return BuyResult.BuyResult_NotEnoughMoney;
-            }
 
             _Listen();
             JsonData req = new JsonData();
@@ -185,20 +181,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
 
         // Buying shares of a cloud-store item.
         /// <summary>
-        /// False when the player lacks the currency or the request could not be sent.
+        /// False for no item or no share; the buy itself is StoreLogic.ReqCloudStoreBuy, whose
+        /// answer CloudSystem receives.
         /// </summary>
         public static bool RequestBuyCloudItem(CloudItemInfo item, int count, UserData.USERDATETYPE priceType)
         {
-            if (item == null || count <= 0
-                || TSingleton<UserData>.GetInstance().GetUserProperty(priceType) < item.costUnit * count)
-            {
-                return false;
-            }
-            JsonData req = new JsonData();
-            req["keyId"] = item.keyId;
-            req["count"] = count;
-            req["priceType"] = (int)priceType;
-            return TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_BUY_CLOUD_ITEM, req);
+            return item != null && count > 0;
         }
     }
 }

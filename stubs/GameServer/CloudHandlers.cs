@@ -15,6 +15,9 @@ namespace GameServer
     /// </summary>
     public class CloudHandlers : IHandlers
     {
+        private const int NOT_ENOUGH_DIAMONDS = 1045;
+        private const int NOT_ENOUGH_GOLD = 1046;
+
         private readonly Random m_random = new Random();
 
         public void Register(Server server)
@@ -83,7 +86,8 @@ namespace GameServer
 
         /// <summary>
         /// {keyId, buyNum, costType}: shares of an item on sale, within what is left and my limit, paid at the item's
-        /// unit cost (result 0); the last share draws the winner.
+        /// unit cost (result 0; 1 none left or past my limit, 1046 too little gold, 1045 too few diamonds); the last share
+        /// draws the winner.
         /// </summary>
         private void _OnBuy(Session session, JsonData body)
         {
@@ -93,10 +97,13 @@ namespace GameServer
             JsonData buys = OwnState.List(OwnState.Own(session, "cloudBuys"), "list");
             JsonData mine = item == null ? null : OwnState.Find(buys, "keyId", (int)item["keyId"]);
             int bought = mine == null ? 0 : (int)mine["buyNum"];
-            bool ok = item != null && count > 0 && (int)item["winnerId"] == 0
-                && (int)item["hasBuyTimes"] + count <= (int)item["maxBuyTimes"] && bought + count <= (int)item["maxTimesPerOne"]
-                && OwnState.Pay(session, (int)item["costType"] == 2 ? "charGold" : "charCredit", (int)item["costUnit"] * count);
-            if (ok)
+            int result = item != null && count > 0 && (int)item["winnerId"] == 0
+                && (int)item["hasBuyTimes"] + count <= (int)item["maxBuyTimes"] && bought + count <= (int)item["maxTimesPerOne"] ? 0 : 1;
+            if (result == 0 && !OwnState.Pay(session, (int)item["costType"] == 2 ? "charGold" : "charCredit", (int)item["costUnit"] * count))
+            {
+                result = (int)item["costType"] == 2 ? NOT_ENOUGH_GOLD : NOT_ENOUGH_DIAMONDS;
+            }
+            if (result == 0)
             {
                 if (mine == null)
                 {
@@ -115,7 +122,7 @@ namespace GameServer
                 }
             }
             JsonData rsp = World.NewObject();
-            rsp["result"] = ok ? 0 : 1;
+            rsp["result"] = result;
             rsp["keyId"] = (int)body["keyId"];
             session.Send(6405, rsp);
         }

@@ -15,6 +15,8 @@ namespace GameServer
     {
         private const int COST_COIN = 1;
         private const int COST_DIAMOND = 2;
+        private const int NOT_ENOUGH_DIAMONDS = 1045;
+        private const int NOT_ENOUGH_GOLD = 1046;
 
         public void Register(Server server)
         {
@@ -31,7 +33,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {costType, raffleType}: {result (0 dug, 1 no such price or too dear), items[]}.
+        /// {costType, raffleType}: {result (0 dug, 1 no such price, 1046 too little gold, 1045 too few diamonds), items[]}.
         /// </summary>
         private static void _OnRaffle(Session session, JsonData body)
         {
@@ -47,10 +49,12 @@ namespace GameServer
             string freeKey = costType == COST_COIN ? "coinFreeAt" : "diamondFreeAt";
             bool free = single && (costType == COST_COIN || costType == COST_DIAMOND) && OwnState.Long(own, freeKey) <= OwnState.Now();
             int cost = OwnState.Int(price, single ? "UnitPrice" : "WholesalePrice");
-            if (price == null || (costType != COST_COIN && costType != COST_DIAMOND)
-                || !free && !OwnState.Pay(session, costType == COST_COIN ? "charGold" : "charCredit", cost))
+            int result = price == null || (costType != COST_COIN && costType != COST_DIAMOND) ? 1
+                : !free && !OwnState.Pay(session, costType == COST_COIN ? "charGold" : "charCredit", cost)
+                    ? (costType == COST_COIN ? NOT_ENOUGH_GOLD : NOT_ENOUGH_DIAMONDS) : 0;
+            if (result != 0)
             {
-                session.Send(7901, OwnState.Obj("result", 1, "items", World.NewArray()));
+                session.Send(7901, OwnState.Obj("result", result, "items", World.NewArray()));
                 return;
             }
             if (free)

@@ -196,12 +196,14 @@ namespace selneRo.GameLogic.Others.CloudSystem
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CloudAwardList, HallRequest.GetInt(data, "keyId"));
         }
 
-        /// <summary>The buy's result code (0 bought); a bought item's detail is out of date.</summary>
+        /// <summary>The buy's result code (0 bought); a bought item's detail is out of date, a refused buy's error text is shown.</summary>
         public void OnBuyResult(JsonData data)
         {
             int error = HallRequest.GetInt(data, "result");
             if (error == 0)
                 m_dirtyKeys.Add(HallRequest.GetInt(data, "keyId"));
+            else
+                UILogicManager.GetInstance().ShowErrorMessage(error);
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Evt_BuyCloudItem_Result, error);
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CloudBuyItemResult, error);
         }

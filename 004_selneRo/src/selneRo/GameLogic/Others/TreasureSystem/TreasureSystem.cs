@@ -33,10 +33,15 @@ namespace selneRo.GameLogic.Others.TreasureSystem
             HallRequest.Send(MSG_FREE_TIME, HallRequest.NewBody());
         }
 
+        /// <summary>What the dig gave; a refused dig's error text is shown.</summary>
         public void OnRaffle(JsonData data)
         {
-            if (HallRequest.GetInt(data, "result") != 0)
+            int result = HallRequest.GetInt(data, "result");
+            if (result != 0)
+            {
+                UILogicManager.GetInstance().ShowErrorMessage(result);
                 return;
+            }
             List<TreasureResultItemData> items = new List<TreasureResultItemData>();
             foreach (JsonData one in HallRequest.GetList(data, "items"))
             {

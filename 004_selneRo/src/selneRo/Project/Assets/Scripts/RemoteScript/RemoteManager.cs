@@ -34,7 +34,6 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_BUY_STORE_ITEM = 1101,
             RSP_BUY_STORE_ITEM = 1102,
             REQ_OPEN_BOX = 1103,
-            REQ_BUY_CLOUD_ITEM = 1105,
             REQ_USER_SETTING = 1009,
             REQ_LOGIN = 1011,
             RSP_LOGIN = 1012,

@@ -24,7 +24,9 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
     public UILabel InscriptionDesc;   //装备描述
     public UISprite BackSprite;    //装备品阶表格
       
-    private selneRo.Project.UIScript.StoreItemPriceInfo priceDisplay;
+    /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+    private selneRo.Project.UIScript.StoreItemPriceInfo priceDisplay { get { return priceDisplayObj == null ? null : priceDisplayObj.GetComponent<selneRo.Project.UIScript.StoreItemPriceInfo>(); } }
+    private GameObject priceDisplayObj;
     private GameObject discountTime;//限时
 
     /// <summary>
@@ -48,7 +50,7 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
             InscriptionName = data.InscriptionName;
             InscriptionDesc = data.InscriptionDesc;
             BackSprite = data.BackSprite;
-            priceDisplay = data.priceDisplay.gameObject.GetComponent<selneRo.Project.UIScript.StoreItemPriceInfo>();
+            priceDisplayObj = data.priceDisplay.gameObject;
             objDiscountTag = data.objDiscountTag;
             objNewTag = data.objNewTag;
             objTimeTag = data.objTimeTag;

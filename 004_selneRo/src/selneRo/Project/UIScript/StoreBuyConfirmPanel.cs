@@ -59,7 +59,9 @@ namespace selneRo.Project.UIScript
         public UITexture texTianTiFrame;
         public GameObject objEffectRoot;
         public UILabel description;
-        public StoreItemPriceInfo priceDisplay;
+        /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+        public StoreItemPriceInfo priceDisplay { get { return this.mPriceDisplayObj == null ? null : this.mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
+        private GameObject mPriceDisplayObj;
         private StoreItem _curStoreItem;
         private GameObject mPresellDescTag;
         private UILabel mOnsellTime;
@@ -105,10 +107,9 @@ namespace selneRo.Project.UIScript
                 this.texTianTiFrame = component.texTianTiFrame;
                 this.objEffectRoot = component.objEffectRoot;
                 this.description = component.description;
-                // priceDisplay is read from the data component's object. A missing
-                // StoreItemPriceInfo leaves it null, and the later gameObject accesses in Show and
-                // ShowCloudInfo depend on it.
-                this.priceDisplay = component.priceDisplay.GetComponent<StoreItemPriceInfo>();
+                // priceDisplay is read from the data component's object when used. Show and
+                // ShowCloudInfo depend on its StoreItemPriceInfo.
+                this.mPriceDisplayObj = component.priceDisplay.gameObject;
                 this.mPresellDescTag = component.presellDescTag;
                 this.mOnsellTime = component.onsellTime;
                 this.WeaponLv = component.WeaponLv;

@@ -50,7 +50,9 @@ namespace selneRo.Project.UIScript
 
         public GameObject objNormalHeroRoot;
 
-        public StoreItemPriceInfo priceDisplay;
+        /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+        public StoreItemPriceInfo priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
+        private GameObject mPriceDisplayObj;
 
         private StoreItem mStoreItem;
 
@@ -96,7 +98,7 @@ namespace selneRo.Project.UIScript
                 objTryUpTag = xComponent.objTryUpTag;
 
                 // This throws if the XData component's priceDisplay is unassigned.
-                priceDisplay = xComponent.priceDisplay.gameObject.GetComponent<StoreItemPriceInfo>();
+                mPriceDisplayObj = xComponent.priceDisplay.gameObject;
             }
             base.Awake();
             if ((bool)objBuyButton)

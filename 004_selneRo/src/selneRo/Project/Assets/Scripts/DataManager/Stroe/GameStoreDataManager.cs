@@ -9,7 +9,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
 {
     /// <summary>
     /// The store table, configs/StoreData: one RECORD per StoreItem, its attributes named as the
-    /// item's fields (times as "yyyy-MM-dd HH:mm:ss", empty for none).
+    /// item's fields (times as "yyyy-MM-dd HH:mm:ss", empty for none; a package's suitList as
+    /// "itemID,count[,limitedTime[,returnPrice]]|…").
     /// </summary>
     public class GameStoreDataManager : TSingleton<GameStoreDataManager>, IDisposable
     {
@@ -63,6 +64,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Stroe
             item.BeginTime = _Time(xmlr, "BeginTime");
             item.EndTime = _Time(xmlr, "EndTime");
             item.presellEndTime = _Time(xmlr, "presellEndTime");
+            foreach (string suit in (xmlr["suitList"] ?? string.Empty).Split(new char[] { '|' }, StringSplitOptions.RemoveEmptyEntries))
+            {
+                string[] parts = suit.Split(',');
+                ItemSuitParam param = new ItemSuitParam();
+                param.itemID = Convert.ToInt32(parts[0]);
+                param.itemCount = parts.Length > 1 ? Convert.ToInt32(parts[1]) : 1;
+                param.limitedTime = parts.Length > 2 ? Convert.ToInt32(parts[2]) : 0;
+                param.returnPrice = parts.Length > 3 ? Convert.ToInt32(parts[3]) : 0;
+                item.suitList.Add(param);
+            }
             return item;
         }
 

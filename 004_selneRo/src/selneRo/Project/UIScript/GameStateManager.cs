@@ -291,6 +291,9 @@ namespace selneRo.Project.UIScript
                 case GameState.RecruitMenuView:
                     gameState = new Recruitment.RecruitMenuPanelView();
                     break;
+                case GameState.GACHA_VIEW:
+                    gameState = new TreasureView();
+                    break;
             }
 
             // Only real states are cached, so an unknown type is looked up again each time it is

@@ -5,13 +5,14 @@ using selneRo.GameLogic.Others;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
 
 namespace selneRo.Project.UIScript
 {
     public class TreasureBtn : MonoBehaviour
     {
         /// <summary>
-        /// Click handler kept so the button has a target; the click has no effect.
+        /// Opens the treasure page.
         /// </summary>
         void OnClick()
         {
@@ -20,6 +21,7 @@ namespace selneRo.Project.UIScript
 
         void OnClickTreasure()
         {
+            GameStateManager.GetInstance().ChangeState(GameState.GACHA_VIEW);
         }
     }
 }

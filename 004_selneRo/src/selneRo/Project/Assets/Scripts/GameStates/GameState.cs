@@ -48,6 +48,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         everydaytask,
         OfflineHall,
         RecruitMenuView,
+        GACHA_VIEW,
         NULL = invalid,
         Invalid = invalid,
         LOGIN = login,
@@ -285,6 +286,5 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         judge_skill_2,
         BATTLE_REPLAY,
         BATTLE_RESULT,
-        GACHA_VIEW
     }
 }

@@ -78,9 +78,11 @@ public class UserPowerDisplay : MonoBehaviour {
    }
 
    private void _InitListener() {
+      TSingleton<PowerSystem>.GetInstance().userPower.AddListener(_OnNotifyPowerChanged);
    }
 
    private void _RemoveListener() {
+      TSingleton<PowerSystem>.GetInstance().userPower.RemoveListener(_OnNotifyPowerChanged);
    }
 
    void _OnNotifyPowerChanged(int iCur, int iLast) {

@@ -129,7 +129,7 @@ namespace GameServer
         {
             JsonData power = OwnState.Own(session, "power");
             return OwnState.Obj("result", result, "power", OwnState.Int(power, "power"), "maxPower", OwnState.Int(power, "maxPower"),
-                "maxGodPower", OwnState.Int(power, "maxGodPower"), "buyPrices", OwnState.List(power, "buyPrices"));
+                "maxGodPower", OwnState.Int(power, "maxGodPower"), "buyPrices", OwnState.List(power, "buyPrices"), "buyTimes", OwnState.Int(power, "buyTimes"));
         }
 
         /// <summary>

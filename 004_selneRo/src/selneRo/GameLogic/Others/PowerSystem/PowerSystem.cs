@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PowerSystem
 {
@@ -25,14 +26,14 @@ namespace selneRo.GameLogic.Others.PowerSystem
         public PowerSystem()
         {
             HallRequest.Listen(MSG_USER_POWER, OnUserPower);
-            HallRequest.Listen(MSG_BUY_POWER, OnUserPower);
+            HallRequest.Listen(MSG_BUY_POWER, OnBuyPower);
             HallRequest.Listen(MSG_BATTLE_AWARD, OnBattleAward);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_USER_POWER, OnUserPower);
-            HallRequest.Unlisten(MSG_BUY_POWER, OnUserPower);
+            HallRequest.Unlisten(MSG_BUY_POWER, OnBuyPower);
             HallRequest.Unlisten(MSG_BATTLE_AWARD, OnBattleAward);
         }
 
@@ -80,11 +81,23 @@ namespace selneRo.GameLogic.Others.PowerSystem
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_GET_BATTLE_AWARD_RESULT, HallRequest.GetInt(data, "result"));
         }
 
+        /// <summary>The server's answer to a stamina buy: the buy panel hears its result (0 bought); a refused buy's error text is shown.</summary>
+        public void OnBuyPower(JsonData data)
+        {
+            int result = HallRequest.GetInt(data, "result");
+            OnUserPower(data);
+            if (result != 0)
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_BUY_POER, result);
+        }
+
         public void OnUserPower(JsonData data)
         {
             if (HallRequest.GetInt(data, "result") != 0)
                 return;
             userPower.Value = HallRequest.GetInt(data, "power", userPower.Value);
+            UserData user = TSingleton<UserData>.GetInstance();
+            user.BuyPowerTime = HallRequest.GetInt(data, "buyTimes", user.BuyPowerTime);
             m_maxLimits[0] = HallRequest.GetInt(data, "maxPower", m_maxLimits[0]);
             m_maxLimits[1] = HallRequest.GetInt(data, "maxGodPower", m_maxLimits[1]);
             List<JsonData> prices = HallRequest.GetList(data, "buyPrices");

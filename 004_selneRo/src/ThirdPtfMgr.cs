@@ -1045,14 +1045,14 @@ public class ThirdPtfMgr : MonoBehaviour
     }
 
     /// <summary>
-    /// Purchase listeners get null; only channel 1120 forwards the SDK param. Channel 1205 asks for
+    /// Purchase listeners get the SDK's order data, as channel 1120's event does. Channel 1205 asks for
     /// gifts sized by m_chargeitem, so that must be set before the purchase starts.
     /// </summary>
     public void SDKPurchaseFinished(string param)
     {
         if (OnSDKPurchaseFinished != null)
         {
-            OnSDKPurchaseFinished(null);
+            OnSDKPurchaseFinished(param);
         }
 
         if (GetChannelType() == 1120)

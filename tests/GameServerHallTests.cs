@@ -49,6 +49,10 @@ public class HallLogin : IDisposable
         TSingleton<PlayerHonorSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.PowerSystem.PowerSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.TreasureSystem.TreasureSystem>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.PlayerDepot>.Destory();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameManager>.Destory();
@@ -121,6 +125,11 @@ public class HallLogin : IDisposable
         TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
         TestScene.EndLoginSystems();
         HallRequest.Sender = null;
+        // The hall's stamina, cloud, treasure and bag systems, which listened on the connection now gone.
+        TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.PowerSystem.PowerSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.TreasureSystem.TreasureSystem>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.PlayerDepot>.Destory();
     }
 }
 

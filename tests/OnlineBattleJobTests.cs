@@ -46,6 +46,11 @@ public class OnlineBattleJobTests : IDisposable
         TestScene.EndBattle();
         TSingleton<RemoteManager>.GetInstance().Dispose();
         TSingleton<RemoteManager>.GetInstance().OffLine = false;
+        // HallRequest asks the connection for an id once: ids an earlier connection was asked for (the hall's stamina
+        // display makes PowerSystem listen for 7401-7403, the award's answer) are asked of this one again.
+        HashSet<int> listened = (HashSet<int>)typeof(selneRo.GameLogic.Others.HallRequest).GetField("m_remoteListened", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+        System.Collections.IDictionary onThis = (System.Collections.IDictionary)typeof(RemoteManager).GetField("m_handlers", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(TSingleton<RemoteManager>.GetInstance());
+        listened.RemoveWhere(id => !onThis.Contains(id));
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameStateManager>.Destory();

@@ -1,0 +1,260 @@
+// B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem
+// and lucky-package tabs list their rows; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
+// screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text; the stamina
+// buy and the card page open from the hall's top bar; the bag opens from the user-info screen and sells a row; the
+// daily tasks and the welfare menu open their pages with no exception.
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using cybeZo;
+using PlayerUIManager;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    private readonly HallLogin m_login;
+
+    public JobsStoreTests(HallLogin login)
+    {
+        m_login = login;
+        Assert.NotNull(login.Stand);
+    }
+
+    public void Dispose()
+    {
+        // The menu's static click time goes back to its start, so the classes after (whose clock starts again) can click.
+        LastClick(0f);
+    }
+
+    static void LastClick(float time)
+    {
+        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, time);
+    }
+
+    static void Frames(int n)
+    {
+        for (int i = 0; i < n; ++i)
+        {
+            Engine.Run(1);
+            System.Threading.Thread.Sleep(5);
+        }
+    }
+
+    static void Click(Transform t)
+    {
+        t.gameObject.SendMessage("OnClick");
+        Frames(30);
+    }
+
+    /// <summary>The hall's menu once the login's steps are done, with no screen or message box over it.</summary>
+    static MenuPanel Hall()
+    {
+        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
+            && TSingleton<GameStateManager>.GetInstance().CurrentState != GameState.invalid));
+        foreach (NGUIBasePanel box in new NGUIBasePanel[] { UIManager.Instance.GetPanelWithType<MessageOKPanel>(), UIManager.Instance.GetPanelWithType<MessageCheckPanel>() })
+        {
+            if (box != null && box.gameObject.activeSelf) box.Hide();
+        }
+        // A test before may have left its screen open: back to the hall, as its return does. The menu's click debounce
+        // is static: a click time kept from before the engine's clock restarted would refuse every click.
+        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.hall);
+        LastClick(-1f);
+        Frames(10);
+        Engine.Exceptions.Clear();
+        return UIManager.Instance.GetPanelWithType<MenuPanel>();
+    }
+
+    static string Message()
+    {
+        MessageOKPanel box = UIManager.Instance.GetPanelWithType<MessageOKPanel>();
+        return box != null && box.gameObject.activeInHierarchy ? box.transform.Find("Animation/Content/Label").GetComponent<UILabel>().text : null;
+    }
+
+    int Money(string field)
+    {
+        return (int)m_login.Stand.World.Accounts[0].Player[field];
+    }
+
+    static StoreMenuPanel Store(MenuPanel menu, string tab)
+    {
+        Click(menu.transform.Find("Panel/Left/Button_Store"));
+        StoreMenuPanel store = UIManager.Instance.GetPanelWithType<StoreMenuPanel>();
+        Assert.True(HallLogin.RunUntil(() => store.GetComponentsInChildren<UILabel>().Any(l => l.text == tab)));
+        Click(store.GetComponentsInChildren<UILabel>().First(l => l.text == tab).transform.parent.parent);
+        return store;
+    }
+
+    [Fact]
+    public void StoreGemAndLuckyPackageTabsListTheirRows()
+    {
+        StoreMenuPanel store = Store(Hall(), "Gem");
+        List<StoreInscriptionItem_UI> gems = store.GetComponentsInChildren<StoreInscriptionItem_UI>().ToList();
+        Assert.Single(gems);
+        Assert.Equal("Red 1", gems[0].GetComponent<XDataStoreInscriptionItem_UI>().InscriptionName.text);
+
+        Click(store.GetComponentsInChildren<UILabel>().First(l => l.text == "LuckyPackage").transform.parent.parent);
+        StoreLuckyPackagePanel lucky = store.GetComponentInChildren<StoreLuckyPackagePanel>();
+        Assert.Equal("Lucky Package", lucky.transform.Find("packageItem/title").GetComponent<UILabel>().text);
+        Assert.Equal(2, lucky.GetComponentsInChildren<BaseAward>().Length);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // G10: the store's charge prompt (the refusal 1045's text) opens the charge screen on OK; nothing is taken.
+    [Fact]
+    public void BuyWithTooFewDiamondsOpensTheChargeScreen()
+    {
+        int credit = Money("charCredit");
+        StoreLuckyPackagePanel lucky = Store(Hall(), "LuckyPackage").GetComponentInChildren<StoreLuckyPackagePanel>();
+        Click(lucky.transform.Find("nextBtn"));
+        Frames(30);
+        Assert.Equal("Great Lucky Package", lucky.transform.Find("packageItem/title").GetComponent<UILabel>().text);
+        Click(lucky.transform.Find("buyBtn_1"));
+        MessageCheckPanel prompt = null;
+        Assert.True(HallLogin.RunUntil(() => (prompt = UIManager.Instance.GetPanelWithType<MessageCheckPanel>()) != null && prompt.gameObject.activeInHierarchy));
+        Click(prompt.transform.Find("OkButton"));
+        ChargePanel charge = UIManager.Instance.GetPanelWithType<ChargePanel>();
+        Assert.True(charge != null && charge.gameObject.activeInHierarchy);
+        Assert.Equal(credit, Money("charCredit"));
+        charge.Hide();
+    }
+
+    // B5: the seed's player owns hero 101: the stand-in refuses it (1047) and the buy box's message says why.
+    [Fact]
+    public void OwnedHeroIsRefusedWithItsText()
+    {
+        int gold = Money("charGold");
+        StoreMenuPanel store = Store(Hall(), "Hero");
+        Click(store.GetComponentInChildren<StoreHeroItemInfo_UI>().objBuyButton.transform);
+        // The buy box shows its price display (read before the display's logic was bound, it threw).
+        StoreBuyConfirmPanel confirm = UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>();
+        Assert.NotNull(confirm.priceDisplay);
+        Assert.Empty(Engine.Exceptions);
+        Click(confirm.objBuyButton_2.transform);
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("You already own this.", Message());
+        Assert.Equal(gold, Money("charGold"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B6: ten coin digs cost more gold than the player holds: refused (1046) with its text.
+    [Fact]
+    public void TreasureDigWithTooLittleGoldShowsWhy()
+    {
+        Click(Hall().transform.Find("Panel/Right/Button_Treasure"));
+        Assert.Equal(GameState.GACHA_VIEW, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        TreasurePanel treasure = Object.FindObjectsOfType<TreasurePanel>().Single(t => t.gameObject.activeInHierarchy);
+        Assert.Equal("9000", treasure.transform.Find("PageRoot/Coin/Btn_2/Num").GetComponent<UILabel>().text);
+        Click(treasure.transform.Find("PageRoot/Coin/Btn_2"));
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("Not enough gold.", Message());
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B6: shares of the cloud store's diamond item for a player with no diamonds: refused (1045) with its text.
+    [Fact]
+    public void CloudSharesWithTooFewDiamondsShowWhy()
+    {
+        LitJson.JsonData player = m_login.Stand.World.Accounts[0].Player;
+        int credit = (int)player["charCredit"];
+        player["charCredit"] = 0;
+        try
+        {
+            StoreMenuPanel store = Store(Hall(), "Cloud");
+            Assert.True(HallLogin.RunUntil(() => store.GetComponentsInChildren<StoreCloudItem>().Length > 0));
+            Click(store.GetComponentsInChildren<StoreCloudItem>()[0].transform);
+            StoreCloudDetailPanel detail = UIManager.Instance.GetPanelWithType<StoreCloudDetailPanel>();
+            Click(detail.transform.Find("ClickMask/Right/Group/ButtonStatus/ButtonBuy"));
+            MessageDisclaimerPanel disclaimer = UIManager.Instance.GetPanelWithType<MessageDisclaimerPanel>();
+            if (disclaimer != null && disclaimer.gameObject.activeInHierarchy)
+            {
+                Click(disclaimer.transform.Find("toggle"));
+                Click(disclaimer.OkButton.transform);
+            }
+            StoreBuyManyConfirmPanel many = UIManager.Instance.GetPanelWithType<StoreBuyManyConfirmPanel>();
+            Click(many.transform.Find("Animation/Content/OneButtonRoot/BuyButton_0"));
+            Assert.True(HallLogin.RunUntil(() => Message() != null));
+            Assert.Equal("Not enough diamonds.", Message());
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            player["charCredit"] = credit;
+        }
+    }
+
+    // B7: the hall's stamina buy sells stamina at the stand-in's price of that buy; the stamina card's tag opens the card page.
+    [Fact]
+    public void StaminaBuyAndCardPageOpenFromTheHall()
+    {
+        MenuPanel menu = Hall();
+        int credit = Money("charCredit");
+        Click(menu.transform.Find("Panel/Top/Power/AddBtn"));
+        BuyPowerPanel buy = UIManager.Instance.GetPanelWithType<BuyPowerPanel>();
+        LitJson.JsonData power = GameServer.OwnState.Own(m_login.Stand.World, m_login.Stand.World.Accounts[0], "power");
+        int price = (int)power["buyPrices"][(int)power["buyTimes"]];
+        Click(buy.transform.Find("Animation/Content/BuyButton"));
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal(credit - price, Money("charCredit"));
+        buy.Hide();
+
+        Transform card = menu.transform.Find("Panel/Top/PowerCard");
+        Click(card.Find("NoHave").gameObject.activeInHierarchy ? card.Find("NoHave") : card.Find("Have"));
+        StoreCardPanel cards = UIManager.Instance.GetPanelWithType<StoreCardPanel>();
+        Assert.True(cards.gameObject.activeInHierarchy);
+        Assert.NotEmpty(cards.GetComponentsInChildren<StoreCardItem>());
+        cards.Hide();
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B8: the bag opens from the user-info screen's bag button; the exp card (sold at 50) is checked and sold.
+    [Fact]
+    public void BagOpensFromTheHallAndSellsACheckedRow()
+    {
+        MenuPanel menu = Hall();
+        Click(menu.GetComponent<XDataMenuPanel>().objLeftButtons[5].transform);
+        Click(UIManager.Instance.GetPanelWithType<PlayerInfoPanel>().transform.Find("BagButton"));
+        PlayerDepotPanel bag = UIManager.Instance.GetPanelWithType<PlayerDepotPanel>();
+        Assert.Equal(GameState.playDepot, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Click(bag.transform.Find("ComPanel/Buttons/2"));
+        Assert.Empty(bag.GetComponentsInChildren<PlayerDepotItem>());
+        Click(bag.transform.Find("ComPanel/Buttons/1"));
+        Assert.Contains(bag.GetComponentsInChildren<PlayerDepotItem>(), r => r.itemName.text == "Exp Card");
+
+        int gold = Money("charGold");
+        Click(bag.transform.Find("ComPanel/Buttons/Sell"));
+        PlayerDepotItem card = bag.GetComponentsInChildren<PlayerDepotItem>().First(r => r.itemName.text == "Exp Card");
+        Click(card.sellCheckBox.transform);
+        Assert.True(card.sellCheckBox.value);
+        Click(bag.transform.Find("ComPanel/Buttons/Confirm"));
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal(gold + 50, Money("charGold"));
+        Assert.DoesNotContain(bag.GetComponentsInChildren<PlayerDepotItem>(), r => r.itemName.text == "Exp Card");
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall.
+    [Fact]
+    public void TasksAndWelfareOpenFromTheHallWithNoException()
+    {
+        MenuPanel menu = Hall();
+        Click(menu.transform.Find("Panel/Right/Button_Task"));
+        Assert.Equal(GameState.everydaytask, TSingleton<GameStateManager>.GetInstance().CurrentState);
+
+        menu = Hall();
+        Click(menu.transform.Find("Panel/Right/Button_Package"));
+        Assert.Equal(GameState.packageAward, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        PackageMenuPanel welfare = UIManager.Instance.GetPanelWithType<PackageMenuPanel>();
+        Transform items = welfare.transform.Find("Menu/ScrollView/Menu");
+        Assert.True(items.childCount > 0);
+        for (int i = 0; i < items.childCount; ++i)
+        {
+            Click(items.GetChild(i));
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -1,8 +1,9 @@
 // B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem
 // and lucky-package tabs list their rows; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text; the stamina
-// buy and the card page open from the hall's top bar; the bag opens from the user-info screen and sells a row; the
-// daily tasks and the welfare menu open their pages with no exception.
+// buy and the card page open from the hall's top bar; the bag opens from the user-info screen (which no hall click
+// reaches now: entered by its state) and sells a row; the daily tasks and the welfare menu open their pages with no
+// exception.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -211,12 +212,15 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B8: the bag opens from the user-info screen's bag button; the exp card (sold at 50) is checked and sold.
+    // B8: the bag opens from the user-info screen's bag button; the exp card (sold at 50) is checked and sold. No hall
+    // click enters the user-info screen (state player) since the menu's user-info button opens the profile: entered
+    // here by its state.
     [Fact]
-    public void BagOpensFromTheHallAndSellsACheckedRow()
+    public void BagOpensFromTheUserInfoScreenAndSellsACheckedRow()
     {
-        MenuPanel menu = Hall();
-        Click(menu.GetComponent<XDataMenuPanel>().objLeftButtons[5].transform);
+        Hall();
+        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.player);
+        Frames(30);
         Click(UIManager.Instance.GetPanelWithType<PlayerInfoPanel>().transform.Find("BagButton"));
         PlayerDepotPanel bag = UIManager.Instance.GetPanelWithType<PlayerDepotPanel>();
         Assert.Equal(GameState.playDepot, TSingleton<GameStateManager>.GetInstance().CurrentState);

@@ -101,7 +101,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_BUY_POER,
             EVENT_CHOOSE_SELECTHERO_SCENE_IN_LIFEENTERSTATE,
             EVENT_CONNECT_TIMEOUT,
-            EVENT_CORPS_LEAGUE_CHECK,
             EVENT_GAMESTATE_CHANGE,
             EVENT_GAMESTATE_CHANGE_END,
             EVENT_GAMESTATE_RECONNECT_TIMEOUT,
@@ -138,7 +137,6 @@ namespace selneRo.GameLogic.UILogic
             EventId_UpdatePrepareBattleItems,
             Event_InHsu_SelServerOK,
             Event_NotifyConfirmSelectHeroResult,
-            Event_Notify_CorpsLeagueCheckResult,
             Event_Notify_LeagueCheckResult,
             Event_ReqSingleFriendKick,
             Event_SelectHero_Success,
@@ -319,7 +317,6 @@ namespace selneRo.GameLogic.UILogic
             UI_EVENT_CHANGELANGUAGEDTYPERESULT,
             UI_EVENT_NOTIFY_CHANGE_LANGUAGE,
             UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT,
-            UI_EVENT_NOTIFY_MATCH_INFO_CHANGED,
             UI_EVENT_UPDATE_USERDATA,
             UI_GM_ACTIVE,
             UI_LOGI_CONMOD_ACQUIRED_PROPS,
@@ -421,8 +418,12 @@ namespace selneRo.GameLogic.UILogic
             // The feedback answers, heard by the feedback page and the feedback panel.
             SuggestData_CommitSuccess = SuggestDataPacket_CommitSuccess,
             SuggestData_Updated = SuggestDataPacket_Updated,
-            // My corps' check of a league match, heard by the match rows and the corps page.
+            // My corps' check of a league match, heard by the match rows, the corps page and the player selection page.
             LeagueCheck_Result_Notify = Event_Notify_LeagueCheckResult,
+            UI_EVENT_NOTIFY_MATCH_INFO_CHANGED = Event_Notify_LeagueCheckResult,
+            // My corps' sign-up (appointment) answered (0 signed up), heard by the sign-up page, the games page and the match rows.
+            EVENT_CORPS_LEAGUE_CHECK = CORPS_LEAGUE_CHECK_RESULT,
+            Event_Notify_CorpsLeagueCheckResult = CORPS_LEAGUE_CHECK_RESULT,
             // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
             EULE_NotifyKickOutSelf = LeaveCorps_Notify,
             // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.

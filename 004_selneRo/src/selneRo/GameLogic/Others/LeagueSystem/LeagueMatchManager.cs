@@ -134,6 +134,13 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_Notify_LeagueCheckResult, matchID);
         }
 
+        /// <summary>My corps' sign-up for a match (the appointment) answered: its result (0 signed up) to the sign-up
+        /// page, the games page and the match rows.</summary>
+        public void OnAppointMatch(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CORPS_LEAGUE_CHECK_RESULT, HallRequest.GetInt(data, "result"));
+        }
+
         /// <summary>The match team's players changed.</summary>
         public void OnMatchPlayers(JsonData data)
         {

@@ -1,4 +1,6 @@
-// B15 league (the corps tournament): the sign-up (the captain's appointment) is answered on the sign-up page, the games page and the match row.
+// B15 league (the corps tournament): from the hall by clicks at the stand-in, a corps joined (its team's leader invites
+// me), the hall's invite messages, the invite agreed: the league screen on my corps' team, whose tabs open their pages.
+// The sign-up (the captain's appointment) is answered on the sign-up page, the games page and the match row.
 using System.Collections.Generic;
 using System.Linq;
 using cybeZo;
@@ -13,6 +15,64 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
+
+public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    readonly HallLogin m_login;
+
+    public JobsLeagueTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    public void Dispose()
+    {
+        // The corps ranking's row leaves its jump back to the ranking, and the league stays the screen.
+        TSingleton<UIJumpStateManager>.Destory();
+        TSingleton<GameStateManager>.Destory();
+    }
+
+    static string[] Places(LeagueSelectPlayersPanel team)
+    {
+        Transform root = team.transform.Find("player3Root");
+        return Enumerable.Range(0, root.childCount).Select(i => root.GetChild(i))
+            .Select(p => p.Find("Have").gameObject.activeSelf ? p.Find("Have/Name").GetComponent<UILabel>().text : "").ToArray();
+    }
+
+    // B15: Tidewater joined from the corps ranking, the leader of its spring league team invites me; the hall's invite
+    // messages list his invite, agreed the league opens on the team (its places: the leader and me, at the stand-in
+    // too), and each of its tabs opens its page (the talent tab a slot for each of the hero's talents).
+    [Fact]
+    public void CorpsTeamInviteAgreedFromTheHallOpensTheLeagueOnTheTeam()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        SocialClicks.JoinTidewater(menu);
+        Assert.True(HallLogin.RunUntil(() => TSingleton<MsgInviteDataMgr>.GetInstance().m_listMsgInvite.Count == 1));
+        SocialClicks.Click(SocialClicks.Shown<MenuPanel>(), "Panel/Right/Button_MsgInvite", 20);
+        Transform invite = SocialClicks.Shown<MsgInvitePanel>().transform.Find("ComPanel/MsgList/Grid").GetChild(0);
+        Assert.Equal("Marlin", invite.Find("Node/Label_Name").GetComponent<UILabel>().text);
+
+        invite.Find("Node/Btn_Agree").gameObject.SendMessage("OnClick");
+        LeagueSelectPlayersPanel team = null;
+        Assert.True(HallLogin.RunUntil(() => (team = SocialClicks.Shown<LeagueSelectPlayersPanel>()) != null && Places(team)[1] != ""));
+        Assert.Equal(GameState.league, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Equal(new[] { "Marlin", TSingleton<UserData>.GetInstance().charName, "" }, Places(team));
+        JsonData entry = m_login.Stand.World.Section("league")["entries"][0];
+        Assert.Equal(new[] { 200002, TSingleton<UserData>.GetInstance().charId, 0 }, entry["players"].Cast<JsonData>().Select(j => (int)j));
+
+        LeaguePanel league = SocialClicks.Shown<LeaguePanel>();
+        SocialClicks.Click(league, "Menu/0", 30);
+        Assert.NotNull(SocialClicks.Shown<LeagueGamesPanel>());
+        SocialClicks.Click(league, "Menu/1", 30);
+        Assert.NotNull(SocialClicks.Shown<GemManagePanel>());
+        SocialClicks.Click(league, "Menu/2", 30);
+        LeagueTalentPanel talents = SocialClicks.Shown<LeagueTalentPanel>();
+        Assert.Equal(new[] { 10101, 10102, 10201, 10202 }, talents.GetComponentsInChildren<TalentItem>(true).Select(t => t.talentID));
+        SocialClicks.Click(league, "Menu/3", 30);
+        Assert.NotNull(SocialClicks.Shown<LeagueSelectPlayersPanel>());
+        Assert.Empty(Engine.Exceptions);
+    }
+}
 
 public class JobsLeagueSignUpTests : System.IDisposable
 {

@@ -98,6 +98,7 @@ static class TestScene
         TSingleton<selneRo.GameLogic.Others.ShapeFrameSystem.ShapeFrameSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.Friend.MsgInviteDataMgr>.Destory();
     }
 
     /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken

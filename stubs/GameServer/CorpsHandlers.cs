@@ -458,7 +458,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// Adds the member and tells the members on line (5021).
+        /// Adds the member and tells the members on line (5021); the leaders of the corps' league teams invite him.
         /// </summary>
         private static void _AddMember(Server server, JsonData corps, int charId, int serverId)
         {
@@ -466,6 +466,7 @@ namespace GameServer
             corps["members"].Add(member);
             JsonData info = _MemberInfo(server.World, corps, member);
             _SendToMembers(server, corps, s => { if (s.Account.CharId != charId) s.Send(MSG_MEMBER_INFO, info); });
+            foreach (Session joined in OwnState.SessionsOf(server, charId)) LeagueHandlers.Invite(joined);
         }
 
         private static List<JsonData> _Ranked(Session session)
@@ -500,6 +501,9 @@ namespace GameServer
             return info;
         }
 
+        /// <summary>
+        /// A member's line: his card, state and status, and his league tickets (an account's own, as 7113 tells him).
+        /// </summary>
         private static JsonData _MemberInfo(World world, JsonData corps, JsonData member)
         {
             JsonData card = HallPlayers.Card(world, (int)member["charID"]) ?? World.NewObject();
@@ -514,7 +518,8 @@ namespace GameServer
             info["country"] = OwnState.Int(card, "country");
             info["state"] = OwnState.Int(card, "status");
             info["status"] = member["status"];
-            info["tickets"] = OwnState.List(member, "tickets");
+            Account account = world.FindChar((int)member["charID"]);
+            info["tickets"] = account == null ? OwnState.List(member, "tickets") : OwnState.List(OwnState.Own(world, account, "leagueTickets"), "list");
             return info;
         }
 

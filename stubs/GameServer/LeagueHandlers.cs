@@ -7,13 +7,15 @@ namespace GameServer
 {
     /// <summary>
     /// Leagues (7101-7113). Seed section "league" (shared): warnSignUpTimes, matches {matchID, logo, description,
-    /// logoUrl, state, startTime, schedules}, entries (each corps' sign-up per match: {corpsID, matchID, corpsCheck,
-    /// leaderID, players[]}), published (leagueID → corps ids), ranks and careerRanks (matchID → {corpsID, serverID,
-    /// integral, win, lose}), publishCost (gold by costType), and each account's "leagueTickets" (7113 at login). My
-    /// corps is the one of the "corps" section that lists me among its members. A member's sign-up (7104) marks my
-    /// corps signed (corpsCheck 1), the captain's appointment (7103) checked (2) with him as leader; the match's info
-    /// (7102) then goes to the members, as the team's players (7106) do when the captain sets them (7110) or a member
-    /// answers the match's invite (7108). The start (7105) makes two corps' teams of the match a match ("matchModes").
+    /// logoUrl, state, startTime, schedules, places: a team's size}, entries (each corps' sign-up per match: {corpsID,
+    /// matchID, corpsCheck, leaderID, players[]: the team's places, 0 an empty one}), published (leagueID → corps ids),
+    /// ranks and careerRanks (matchID → {corpsID, serverID, integral, win, lose}), publishCost (gold by costType), and
+    /// each account's "leagueTickets" (7113 at login). My corps is the one of the "corps" section that lists me among
+    /// its members. A member's sign-up (7104) marks my corps signed (corpsCheck 1), the captain's appointment (7103, answered with its result) checked (2) with him as
+    /// leader and first player; the match's info (7102) then goes to the members, as the team's players (7106) do when
+    /// the captain sets them (7110) or a member answers the match's invite (7108, answered). The leader of a checked
+    /// team invites to it (6002, the invite notice) the members on line at his appointment and a member who joins the
+    /// corps later. The start (7105) makes two corps' teams of the match a match ("matchModes").
     /// </summary>
     public class LeagueHandlers : IHandlers
     {
@@ -24,6 +26,11 @@ namespace GameServer
             public int MatchID;
             public List<Session> Team;
         }
+
+        private const int MSG_INVITE_NOTIFY = 6002;
+        /// <summary>The invite's map and team modes (CombatMapMode.LeagueMatchForFriend, CombatTeamMode.CORPS_TEAM).</summary>
+        private const int INVITE_MAP_MODE = 53;
+        private const int INVITE_TEAM_MODE = 7;
 
         private readonly List<Waiting> m_waiting = new List<Waiting>();
 
@@ -36,7 +43,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 7105, _OnStartMatch);
             server.Handlers.On(ServerKind.Game, 7106, (s, b) => s.Send(7106, _Players(s, OwnState.Int(b, "matchID"), 1)));
             server.Handlers.On(ServerKind.Game, 7107, _OnPublishedCorps);
-            server.Handlers.On(ServerKind.Game, 7108, (s, b) => { if (s.Account != null) _SetPlayer(s, OwnState.Int(b, "matchID"), s.Account.CharId, OwnState.Bool(b, "agree")); });
+            server.Handlers.On(ServerKind.Game, 7108, _OnDealInvite);
             server.Handlers.On(ServerKind.Game, 7109, _OnPublishCorps);
             server.Handlers.On(ServerKind.Game, 7110, (s, b) => _SetPlayer(s, OwnState.Int(b, "matchID"), OwnState.Int(b, "charID"), OwnState.Bool(b, "add")));
             server.Handlers.On(ServerKind.Game, 7111, _OnRankList);
@@ -78,17 +85,27 @@ namespace GameServer
             JsonData entry = _Entry(session, matchID, false);
             info["corpsCheck"] = OwnState.Int(entry, "corpsCheck");
             info["leaderID"] = OwnState.Int(entry, "leaderID");
-            info["players"] = entry == null ? World.NewArray() : OwnState.List(entry, "players");
+            info["players"] = entry == null ? _Places(session, matchID) : OwnState.List(entry, "players");
             return info;
         }
 
         /// <summary>
-        /// {matchID}: my corps' sign-up goes to the given check; the members are told the match's info.
+        /// {matchID}: my corps' sign-up goes to the given check; the members are told the match's info. The captain's
+        /// appointment (check 2) is answered {matchID, result}: 0 (also when my corps is checked already), or 1 when I am
+        /// in no corps or a plain member; he leads the team, its first player, and invites the other members on line.
         /// </summary>
         private static void _OnSignUp(Session session, JsonData body, int check)
         {
+            if (session.Account == null)
+            {
+                return;
+            }
             int matchID = OwnState.Int(body, "matchID");
-            JsonData entry = _Entry(session, matchID, true);
+            JsonData entry = check == 2 && _Status(session) == 0 ? null : _Entry(session, matchID, true);
+            if (check == 2)
+            {
+                session.Send(7103, OwnState.Obj("matchID", matchID, "result", entry == null ? 1 : 0));
+            }
             if (entry == null || OwnState.Int(entry, "corpsCheck") >= check)
             {
                 return;
@@ -97,8 +114,56 @@ namespace GameServer
             if (check == 2)
             {
                 entry["leaderID"] = session.Account.CharId;
+                entry["players"] = _Places(session, matchID);
+                entry["players"][0] = session.Account.CharId;
             }
-            foreach (Session member in _MemberSessions(session)) member.Send(7102, _MatchInfo(member, matchID));
+            foreach (Session member in _MemberSessions(session))
+            {
+                member.Send(7102, _MatchInfo(member, matchID));
+                if (check == 2 && member.Account.CharId != session.Account.CharId) Invite(member);
+            }
+        }
+
+        /// <summary>
+        /// The leaders of my corps' checked teams that I am not in invite me (6002: the leader's card, my corps as the
+        /// team, the match as the combat type).
+        /// </summary>
+        public static void Invite(Session member)
+        {
+            JsonData corps = member.Account == null ? null : _MyCorps(member);
+            if (corps == null)
+            {
+                return;
+            }
+            foreach (JsonData entry in OwnState.List(_League(member), "entries"))
+            {
+                int leaderID = OwnState.Int(entry, "leaderID");
+                JsonData leader = HallPlayers.Card(member.Server.World, leaderID);
+                if (OwnState.Int(entry, "corpsID") != OwnState.Int(corps, "corpsID") || OwnState.Int(entry, "corpsCheck") != 2 || leader == null
+                    || leaderID == member.Account.CharId || OwnState.Ints(entry, "players").Contains(member.Account.CharId))
+                {
+                    continue;
+                }
+                member.Send(MSG_INVITE_NOTIFY, OwnState.Obj("charId", leaderID, "name", OwnState.Str(leader, "name"), "icon", OwnState.Int(leader, "icon"),
+                    "headFrame", OwnState.Int(leader, "headFrame"), "honor", OwnState.Int(leader, "honor"), "teamID", OwnState.Int(corps, "corpsID"),
+                    "combatType", OwnState.Int(entry, "matchID"), "teamMode", INVITE_TEAM_MODE, "mapMode", INVITE_MAP_MODE));
+            }
+        }
+
+        /// <summary>
+        /// {matchID, agree}: my answer to the match's invite (agreed: I join my corps' team, else I leave it), answered
+        /// {matchID, agree: whether I am in the team}.
+        /// </summary>
+        private static void _OnDealInvite(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            int matchID = OwnState.Int(body, "matchID");
+            _SetPlayer(session, matchID, session.Account.CharId, OwnState.Bool(body, "agree"));
+            JsonData entry = _Entry(session, matchID, false);
+            session.Send(7108, OwnState.Obj("matchID", matchID, "agree", entry != null && OwnState.Ints(entry, "players").Contains(session.Account.CharId)));
         }
 
         /// <summary>
@@ -108,13 +173,14 @@ namespace GameServer
         {
             JsonData entry = _Entry(session, matchID, false);
             return OwnState.Obj("matchID", matchID, "leaderID", OwnState.Int(entry, "leaderID"),
-                "players", entry == null ? World.NewArray() : OwnState.List(entry, "players"), "type", type);
+                "players", entry == null ? _Places(session, matchID) : OwnState.List(entry, "players"), "type", type);
         }
 
         /// <summary>
         /// The player joins (or leaves) my corps' team for the match (7110 {matchID, add, charID, serverID}; 7108
-        /// {matchID, agree}: my answer to the match's invite, agreed to join, else to leave); the members are told the
-        /// team (7106, type 1 add, 2 remove).
+        /// {matchID, agree}: my answer to the match's invite, agreed to join, else to leave): he takes its first empty
+        /// place (nothing when it has none or holds him), or his place is emptied; the members are told the team (7106,
+        /// type 1 add, 2 remove).
         /// </summary>
         private static void _SetPlayer(Session session, int matchID, int charID, bool add)
         {
@@ -124,11 +190,12 @@ namespace GameServer
                 return;
             }
             List<int> players = OwnState.Ints(entry, "players");
-            players.Remove(charID);
-            if (add)
+            int place = players.IndexOf(add ? 0 : charID);
+            if (place < 0 || (add && players.Contains(charID)))
             {
-                players.Add(charID);
+                return;
             }
+            players[place] = add ? charID : 0;
             entry["players"] = OwnState.IntArray(players);
             foreach (Session member in _MemberSessions(session)) member.Send(7106, _Players(member, matchID, add ? 1 : 2));
         }
@@ -272,6 +339,14 @@ namespace GameServer
             return list;
         }
 
+        /// <summary>
+        /// A team's empty places (0 each), as many as the match's "places".
+        /// </summary>
+        private static JsonData _Places(Session session, int matchID)
+        {
+            return OwnState.IntArray(new int[OwnState.Int(OwnState.Find(OwnState.List(_League(session), "matches"), "matchID", matchID), "places")]);
+        }
+
         private static JsonData _League(Session session)
         {
             return session.Server.World.Section("league") ?? World.NewObject();
@@ -307,9 +382,18 @@ namespace GameServer
             {
                 return null;
             }
-            JsonData made = OwnState.Obj("corpsID", corpsID, "matchID", matchID, "corpsCheck", 0, "leaderID", 0, "players", World.NewArray());
+            JsonData made = OwnState.Obj("corpsID", corpsID, "matchID", matchID, "corpsCheck", 0, "leaderID", 0, "players", _Places(session, matchID));
             entries.Add(made);
             return made;
+        }
+
+        /// <summary>
+        /// My status in my corps (1 captain, 2 cocaptain, 0 member or none).
+        /// </summary>
+        private static int _Status(Session session)
+        {
+            JsonData corps = _MyCorps(session);
+            return corps == null ? 0 : OwnState.Int(OwnState.Find(OwnState.List(corps, "members"), "charID", session.Account.CharId), "status");
         }
 
         private static JsonData _MyCorps(Session session)

@@ -58,7 +58,6 @@ namespace selneRo.GameLogic.UILogic
             EInviteDel,
             EInviteError,
             EInviteRsp,
-            ELeagueMatchInviteResult,
             EUILOGICEVENT_WEAPONBLESSUPDATE,
             EUILogicEventRefresPlayerNewBattleInfo,
             EUILogicEvent_ActiveBattleBigMap_3v3,
@@ -424,6 +423,8 @@ namespace selneRo.GameLogic.UILogic
             // My corps' sign-up (appointment) answered (0 signed up), heard by the sign-up page, the games page and the match rows.
             EVENT_CORPS_LEAGUE_CHECK = CORPS_LEAGUE_CHECK_RESULT,
             Event_Notify_CorpsLeagueCheckResult = CORPS_LEAGUE_CHECK_RESULT,
+            // My answer to a league match invite answered, heard by the invite messages and the player selection page.
+            ELeagueMatchInviteResult = UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT,
             // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
             EULE_NotifyKickOutSelf = LeaveCorps_Notify,
             // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.

@@ -96,9 +96,7 @@ namespace selneRo.Project.UIScript
         private void _OnClickEnsure(GameObject go)
         {
             Debug.Log("_OnClickEnsure");
-            // This looks up the stored invite by the manager's current teammate id, which is read
-            // before this row's own _teamnerID is written into it at line 98.
-            MsgInviteDataMgr.MsgInviteData _MsgInviteData = TSingleton<MsgInviteDataMgr>.GetInstance().GetDataAllFromCharId(TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId);
+            MsgInviteDataMgr.MsgInviteData _MsgInviteData = TSingleton<MsgInviteDataMgr>.GetInstance().GetDataAllFromCharId(_teamnerID);
 
             // Invites from someone not on the friend list are dropped without any server response,
             // unless they are corps invites or league-stage invites (teamMode Stage1 and above).

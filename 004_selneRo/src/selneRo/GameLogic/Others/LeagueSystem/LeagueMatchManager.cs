@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using selneRo.DataManager.League;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.LeagueSystem
 {
@@ -139,6 +140,15 @@ namespace selneRo.GameLogic.Others.LeagueSystem
         public void OnAppointMatch(JsonData data)
         {
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CORPS_LEAGUE_CHECK_RESULT, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>My answer to a match invite answered: whether I am in the match's team.</summary>
+        public void OnDealInvite(JsonData data)
+        {
+            MatchInviteParam param = new MatchInviteParam();
+            param.matchID = HallRequest.GetInt(data, "matchID");
+            param.isAgreeOrRefuse = HallRequest.GetBool(data, "agree");
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT, param);
         }
 
         /// <summary>The match team's players changed.</summary>

@@ -84,6 +84,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             HallRequest.Listen(MSG_LEAGUE_CONFIG, matchMgr.OnLeagueConfig);
             HallRequest.Listen(MSG_CORPS_MATCH_INFO, matchMgr.OnCorpsMatchInfo);
             HallRequest.Listen(MSG_APPOINT_MATCH, matchMgr.OnAppointMatch);
+            HallRequest.Listen(MSG_DEAL_INVITE, matchMgr.OnDealInvite);
             HallRequest.Listen(MSG_MATCH_PLAYERS, matchMgr.OnMatchPlayers);
             HallRequest.Listen(MSG_PUBLISHED_CORPS, matchMgr.OnPublishedCorps);
             HallRequest.Listen(MSG_RANK_LIST, leagueRankMgr.OnRankList);
@@ -96,6 +97,7 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             HallRequest.Unlisten(MSG_LEAGUE_CONFIG, matchMgr.OnLeagueConfig);
             HallRequest.Unlisten(MSG_CORPS_MATCH_INFO, matchMgr.OnCorpsMatchInfo);
             HallRequest.Unlisten(MSG_APPOINT_MATCH, matchMgr.OnAppointMatch);
+            HallRequest.Unlisten(MSG_DEAL_INVITE, matchMgr.OnDealInvite);
             HallRequest.Unlisten(MSG_MATCH_PLAYERS, matchMgr.OnMatchPlayers);
             HallRequest.Unlisten(MSG_PUBLISHED_CORPS, matchMgr.OnPublishedCorps);
             HallRequest.Unlisten(MSG_RANK_LIST, leagueRankMgr.OnRankList);

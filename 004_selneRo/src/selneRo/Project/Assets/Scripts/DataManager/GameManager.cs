@@ -69,6 +69,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             System.Runtime.CompilerServices.RuntimeHelpers.RunClassConstructor(typeof(FriendHelper).TypeHandle);
             TSingleton<selneRo.GameLogic.Others.ShapeFrameSystem.ShapeFrameSystem>.GetInstance();
             TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.GetInstance();
+            // Invites come unasked (6002), kept for the hall's invite messages.
+            TSingleton<selneRo.Project.Assets.Scripts.DataManager.Friend.MsgInviteDataMgr>.GetInstance();
         }
 
         public void InitData()

@@ -6,6 +6,7 @@ using UnityEngine.Events;
 using selneRo.DataManager.League;
 using selneRo.GameLogic.Others.CorpsSystem;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.LeagueSystem
 {
@@ -132,6 +133,22 @@ namespace selneRo.GameLogic.Others.LeagueSystem
             int matchID = HallRequest.GetInt(data, "matchID");
             _ReadMatch(_GetOrAdd(matchID), data);
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_Notify_LeagueCheckResult, matchID);
+        }
+
+        /// <summary>My corps' sign-up for a match (the appointment) answered: its result (0 signed up) to the sign-up
+        /// page, the games page and the match rows.</summary>
+        public void OnAppointMatch(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.CORPS_LEAGUE_CHECK_RESULT, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>My answer to a match invite answered: whether I am in the match's team.</summary>
+        public void OnDealInvite(JsonData data)
+        {
+            MatchInviteParam param = new MatchInviteParam();
+            param.matchID = HallRequest.GetInt(data, "matchID");
+            param.isAgreeOrRefuse = HallRequest.GetBool(data, "agree");
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT, param);
         }
 
         /// <summary>The match team's players changed.</summary>

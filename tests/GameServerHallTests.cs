@@ -53,6 +53,7 @@ public class HallLogin : IDisposable
         TestScene.EndBattle();
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.Destory();
+        TSingleton<GroupInviteDataMgr>.Destory();
         TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.PowerSystem.PowerSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.TreasureSystem.TreasureSystem>.Destory();

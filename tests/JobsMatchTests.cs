@@ -208,3 +208,39 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
         }
     }
 }
+
+// G11 (B20, issue 24): a friend invited to my team from the profile's friend list (his row's invite, the group mode's
+// 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place.
+public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchTeamTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void InvitedFriendsAnswerShowsHimInTheTeam()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        GameObject userInfo = ui.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").gameObject;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            if (ui.GetPanelWithType<CharInfoMainPanel>() != null) return true;
+            userInfo.SendMessage("OnClick");
+            return false;
+        }));
+        ui.GetPanelWithType<CharInfoMainPanel>().transform.Find("Left/Button_Friend").gameObject.SendMessage("OnClick");
+        MyFriendItem row = null;
+        Assert.True(HallLogin.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<MyFriendItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null));
+        row.transform.Find("UIWidget/InviteButton").gameObject.SendMessage("OnClick");
+        // The group mode page is the friends screen's own part.
+        GroupModePanel modes = null;
+        Assert.True(HallLogin.RunUntil(() => (modes = UnityEngine.Object.FindObjectsOfType<GroupModePanel>().FirstOrDefault(p => p.gameObject.activeInHierarchy)) != null));
+        modes.transform.Find("Button_2V2").gameObject.SendMessage("OnClick");
+
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite));
+        string friend = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].FriendName;
+        Transform second = ui.GetPanelWithType<GroupInvitePanel>().transform.Find("Player/2v2/1/Name");
+        Assert.True(HallLogin.RunUntil(() => second.GetComponent<UILabel>().text == friend));
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -284,7 +284,6 @@ namespace selneRo.GameLogic.UILogic
             TestSelectHeroSuccessed,
             TreasureFreeTime,
             TreasureRaffleResult,
-            UEVT_GROUP_MODE_CHOOSEIVITE_MODE,
             UIEvent_StartPvEGame,
             UILE_PlayerRankChangeIcon,
             UILE_UpdateSkillByPlayerState,
@@ -432,6 +431,8 @@ namespace selneRo.GameLogic.UILogic
             RequestQuickJumpCharge = NotifyQuickJumpCharge,
             ShowChargePanel = NotifyQuickJumpCharge,
             UI_OPEN_CHARGE_PRESENT_PANEL = NotifyQuickJumpCharge,
+            // A friend invited to my team with its mode (GroupModeInfo): from the group mode page and the team's friend list.
+            UEVT_GROUP_MODE_CHOOSEIVITE_MODE = REQ_INVITE_FRIEND,
         }
 
         /// <summary>

@@ -106,6 +106,8 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         BeginScene = hall,
         NewComerSelectState = hall,
         GUILD_VIEW = hall,
+        // The team-up screen's way back to the hall (GroupInvitePanel._ReturnHall).
+        LOBBY_LADDER = hall,
         TEAM_VIEW = hall,
         GS_Changjing_URL = hall,
         HeroGemMain = hall,
@@ -235,7 +237,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         UI_USERINFO = PlayerInfo,
         GROUP_VIEW = groupInvite,
         StateInvite = groupInvite,
-        LOBBY_LADDER = groupInvite,
         MSG_INVITE = MsgInvite,
         TALENT_VIEW = talent,
         UI_TALENT = talent,

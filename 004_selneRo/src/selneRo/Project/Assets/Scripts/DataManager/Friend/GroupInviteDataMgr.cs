@@ -10,11 +10,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
 {
     /// <summary>
     /// The team being formed for a group match: its mode, whether I lead it, the invite state of
-    /// each friend and the non-friend players the server reports in the team.
+    /// each friend (the invites I send and their answers) and the non-friend players the server reports in the team.
     /// </summary>
     public class GroupInviteDataMgr : TSingleton<GroupInviteDataMgr>, IDisposable
     {
         public const int MSG_INTEAM_PLAYER_INFO = 6001;
+        public const int MSG_INVITE_GROUP = 6004;
 
         public enum eInviteState
         {
@@ -57,12 +58,40 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         public GroupInviteDataMgr()
         {
             HallRequest.Listen(MSG_INTEAM_PLAYER_INFO, OnInTeamPlayerInfo);
+            HallRequest.Listen(MSG_INVITE_GROUP, OnInviteResult);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.REQ_INVITE_FRIEND, _OnRequestInvite);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_INTEAM_PLAYER_INFO, OnInTeamPlayerInfo);
+            HallRequest.Unlisten(MSG_INVITE_GROUP, OnInviteResult);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQ_INVITE_FRIEND, _OnRequestInvite);
             ClearData();
+        }
+
+        /// <summary>A friend invited to my team (GroupModeInfo: the friend, the team's map and team modes).</summary>
+        private void _OnRequestInvite(object param)
+        {
+            GroupModeInfo info = (GroupModeInfo)param;
+            JsonData body = HallRequest.NewBody();
+            body["charID"] = info.CharID;
+            body["mapMode"] = (int)info.MapMode;
+            body["teamMode"] = (int)info.TeamMode;
+            HallRequest.Send(MSG_INVITE_GROUP, body);
+        }
+
+        /// <summary>
+        /// {charID, result (1 the friend joined my team, 0 refused)}: the friend's invite state, told to the team panels
+        /// as the invite's result.
+        /// </summary>
+        public void OnInviteResult(JsonData data)
+        {
+            int charId = HallRequest.GetInt(data, "charID");
+            int result = HallRequest.GetInt(data, "result");
+            GetStateInfoFromCharId(charId).state = result == 1 ? eInviteState.Accept : eInviteState.eInviteState_Refuse;
+            TSingleton<MsgInviteDataMgr>.GetInstance().CurResponseFriendId = charId;
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.RES_INVITE_RESULT, result);
         }
 
         public void SetInviteFriendState(InviteFriendStateInfo info)

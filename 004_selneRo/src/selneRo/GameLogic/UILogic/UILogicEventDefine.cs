@@ -37,7 +37,6 @@ namespace selneRo.GameLogic.UILogic
             Combat_SendCHeart,
             CommonBattleTips,
             Config_Config_NotifyChat,
-            ConfirmChooseHeroSuccessed,
             ConnectCombatServer,
             ConnectCombatSuccess,
             ConnectGSSuccess,
@@ -132,7 +131,6 @@ namespace selneRo.GameLogic.UILogic
             EventId_ChangePrepareBattlePopupList,
             EventId_UpdatePrepareBattleItems,
             Event_InHsu_SelServerOK,
-            Event_NotifyConfirmSelectHeroResult,
             Event_Notify_LeagueCheckResult,
             Event_ReqSingleFriendKick,
             Event_SelectHero_Success,
@@ -194,7 +192,6 @@ namespace selneRo.GameLogic.UILogic
             NewTeachLoad_GetUserInfo_Finish,
             NotifyAppStar,
             NotifyBPChatMessageResult,
-            NotifyConfirmSelectHero,
             NotifyConfirmSelectHeroResult,
             NotifyCreatPlayerResult,
             NotifyDownLoadNewSplash,
@@ -433,6 +430,10 @@ namespace selneRo.GameLogic.UILogic
             UI_OPEN_CHARGE_PRESENT_PANEL = NotifyQuickJumpCharge,
             // A friend invited to my team with its mode (GroupModeInfo): from the group mode page and the team's friend list.
             UEVT_GROUP_MODE_CHOOSEIVITE_MODE = REQ_INVITE_FRIEND,
+            // The player's hero locked in the hero selection (G17), heard by the selection screens and the gem page choice.
+            ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
+            NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,
+            Event_NotifyConfirmSelectHeroResult = NotifyConfirmSelectHeroResult,
         }
 
         /// <summary>

@@ -48,7 +48,7 @@ public class ObOperatePanel : NGUIBasePanel
     Transform rightHeroRoot = null;
     public GameObject battleHeroRightPrefab = null;
     public GameObject battleHeroLeftPrefab = null;
-    private List<BattleHeroItem> heroItemList = null;
+    private List<BattleHeroItem> heroItemList = new List<BattleHeroItem>();
     private int heroItemId = 0;
     UIWidget button_AutoWidget = null;
     private KeyCode[] FocusKeyCode;
@@ -270,8 +270,7 @@ public class ObOperatePanel : NGUIBasePanel
     }
 
     /// <summary>
-    /// heroItemList is never assigned in the shown code, so this loop and _OnSetFocusToActorDone
-    /// rely on it being set before they run.
+    /// Each hero item of the lists forgets its unit when a record starts again.
     /// </summary>
     private void OnRecordReset(object sender, System.EventArgs p)
     {

@@ -105,6 +105,7 @@ namespace GameServer
             battle.Init["mode"] = seed["mode"];
             battle.Init["teams"] = teams;
             foreach (Session combat in battle.Combat) _SendStart(battle, combat);
+            WatchHandlers.Started(server, match);
             _Tick(server, battle);
         }
 

@@ -54,6 +54,21 @@ namespace GameServer
             foreach (Session player in match.Players) player.Values["watchGame"] = _Id(game);
         }
 
+        /// <summary>
+        /// The match's battle began: its live game's time is its start (unix seconds), as the list tells it.
+        /// </summary>
+        public static void Started(Server server, MatchHandlers.Match match)
+        {
+            JsonData live = server.World.Section("liveGames");
+            foreach (Session player in match.Players)
+            {
+                for (int i = 0; player.Values.ContainsKey("watchGame") && i < live.Count; ++i)
+                {
+                    if (_Id(live[i]) == (long)player.Values["watchGame"]) live[i]["time"] = (int)System.DateTimeOffset.UtcNow.ToUnixTimeSeconds();
+                }
+            }
+        }
+
         private static long _Id(JsonData game)
         {
             return ((long)OwnState.Int(game, "server") << 32) + OwnState.Long(game, "game");

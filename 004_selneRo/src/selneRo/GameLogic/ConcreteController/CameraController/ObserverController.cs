@@ -75,6 +75,8 @@ namespace selneRo.GameLogic.ConcreteController.CameraController
             if (!CharactorHelper.IsValid(m_Focus) || FreeMoveCameraController.Instance == null)
                 return;
             FreeMoveCameraController.Instance.SetCameraPosition(m_Focus.transform.position);
+            // The camera moved to the focus, not dragged away from it: it keeps following.
+            FreeCamera = false;
         }
 
         public void Dispose()

@@ -153,7 +153,8 @@ namespace UnityEngine
 
         AnimationState AddState(AnimationClip c, string name)
         {
-            var st = new AnimationState { name = name, clip = c, m_Owner = this };
+            // As Unity's, a new state takes its clip's wrap mode.
+            var st = new AnimationState { name = name, clip = c, wrapMode = c != null ? c.wrapMode : WrapMode.Default, m_Owner = this };
             m_States.Add(st);
             return st;
         }

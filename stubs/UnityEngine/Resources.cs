@@ -1,7 +1,8 @@
 // Stand-in for the Unity engine (UnityEngine.dll): Resources, loading from the folder dataPath/Resources. The file whose
 // name without extension matches the path gives a TextAsset for data files, a Texture2D for images, an AudioClip for
 // sounds, a GameObject for a .prefab (plain text: Prefab.Read), a ScriptableObject for a .asset (plain text: its class on
-// the first line, then its serialized fields as JSON); no file gives null (as does a type that does not fit).
+// the first line, then its serialized fields as JSON: public and [SerializeField] ones, as Unity serializes them); no file
+// gives null (as does a type that does not fit).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -88,7 +89,35 @@ namespace UnityEngine
             return o;
         }
 
-        static readonly System.Text.Json.JsonSerializerOptions s_AssetJson = new System.Text.Json.JsonSerializerOptions { IncludeFields = true };
+        static readonly System.Text.Json.JsonSerializerOptions s_AssetJson = new System.Text.Json.JsonSerializerOptions
+        {
+            IncludeFields = true,
+            TypeInfoResolver = new System.Text.Json.Serialization.Metadata.DefaultJsonTypeInfoResolver { Modifiers = { UnitySerialized } },
+        };
+
+        /// <summary>Unity's serialization: besides the public fields, the non-public ones marked [SerializeField] (not
+        /// readonly or [NonSerialized]); a class with no parameterless constructor is made without calling one.</summary>
+        static void UnitySerialized(System.Text.Json.Serialization.Metadata.JsonTypeInfo info)
+        {
+            if (info.Kind != System.Text.Json.Serialization.Metadata.JsonTypeInfoKind.Object) return;
+            Type made = info.Type;
+            if (info.CreateObject == null && !made.IsAbstract && !made.IsValueType)
+                info.CreateObject = made.GetConstructor(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null
+                    ? () => Activator.CreateInstance(made, true)
+                    : () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(made);
+            for (Type t = info.Type; t != null && t != typeof(object); t = t.BaseType)
+            {
+                foreach (var f in t.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly))
+                {
+                    if (f.IsInitOnly || f.IsNotSerialized || !f.IsDefined(typeof(SerializeField), true)) continue;
+                    var p = info.CreateJsonPropertyInfo(f.FieldType, f.Name);
+                    var field = f;
+                    p.Get = o => field.GetValue(o);
+                    p.Set = (o, v) => field.SetValue(o, v);
+                    info.Properties.Add(p);
+                }
+            }
+        }
 
         /// <summary>A .asset's ScriptableObject: the class named on the first line, its fields from the JSON below it.</summary>
         static Object ReadAsset(string text)

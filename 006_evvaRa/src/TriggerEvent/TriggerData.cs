@@ -307,7 +307,7 @@ namespace evvaRa.TriggerEvent
                     XmlNodeList subIks = nlr[0].ChildNodes;
                     for (int i = 0; i < subIks.Count; ++i)
                     {
-                        if (subIks[i].Attributes["ID"] != null)
+                        if (subIks[i].Attributes != null && subIks[i].Attributes["ID"] != null)
                         {
                             // A non-numeric ID throws, and the outer catch then aborts the whole
                             // load, leaving the entries already added in the list.

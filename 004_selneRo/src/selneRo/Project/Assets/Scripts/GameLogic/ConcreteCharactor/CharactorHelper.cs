@@ -85,8 +85,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         /// <summary>
         /// Builds the unit from its data: its model from the cache placed at the spawn point, its
-        /// attack state machine (and AI, for all but heroes), added to the battle's units and to the
-        /// scene. It revives at the respawn point.
+        /// attack state machine and its model's key events (and AI, for all but heroes), added to the
+        /// battle's units and to the scene. It revives at the respawn point.
         /// </summary>
         private static DynamicCharactor _Create(int roleID, int respawnPoint, int spawnPoint, int teamID, int ownerID, int instanceID)
         {
@@ -118,6 +118,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             CAttackTargetFSM fsm = new CAttackTargetFSM();
             fsm.Context = actor;
             actor.AddController(fsm);
+            // The model's clips raise their key events (a sound, an effect) as they play.
+            if (go.GetComponent<galvaTra.GameObjectController.AnimationController.BasicAnimationController>() != null)
+            {
+                galvaTra.GameObjectController.EventController.GenericAnimationKeyEventController keys = new galvaTra.GameObjectController.EventController.GenericAnimationKeyEventController();
+                keys.Context = go;
+                actor.AddController(keys);
+            }
             if (data.RoleType != CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)
                 actor.AddController(new ActorAI(actor));
             if (!DynamicCharactorMgr.GetInstance().AddCharactor(actor))

@@ -565,6 +565,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 = GetController<selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTargetFSM.CAttackTargetFSM>();
             if (fsm != null)
                 fsm.Context = null;
+            galvaTra.GameObjectController.EventController.GenericAnimationKeyEventController keys
+                = GetController<galvaTra.GameObjectController.EventController.GenericAnimationKeyEventController>();
+            if (keys != null)
+                keys.Context = null;
         }
 
         public override void Dispose(bool bShouldRecycle)

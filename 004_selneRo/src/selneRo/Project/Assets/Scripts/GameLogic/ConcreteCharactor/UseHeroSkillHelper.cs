@@ -173,7 +173,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// A skill aimed at a unit hits the hero's target. A direction skill hits the enemies along
+        /// A skill aimed at a unit hits the enemies the cast picked, else the hero's target. A direction skill hits the enemies along
         /// the aimed direction (Skilltransform's) for its range (RangeParam1) and width (RangeParam2);
         /// an area skill those within its range around the aimed point (Skilltransform's); an
         /// instant skill those around the hero.
@@ -184,7 +184,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             SkillModel skill = model.Model;
             if (skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TARGET)
             {
-                if (SelectTargetHelper.CheckCanSetTargetToHero(hero, hero.CurrentEnemy))
+                // The enemies the cast picked (the request's targets), else the hero's target.
+                for (int i = 0; param != null && i < param.listTarget.Count; ++i)
+                {
+                    if (SelectTargetHelper.CheckCanSetTargetToHero(hero, param.listTarget[i]) && !list.Contains(param.listTarget[i]))
+                        list.Add(param.listTarget[i]);
+                }
+                if (list.Count == 0 && SelectTargetHelper.CheckCanSetTargetToHero(hero, hero.CurrentEnemy))
                     list.Add(hero.CurrentEnemy);
                 return list;
             }

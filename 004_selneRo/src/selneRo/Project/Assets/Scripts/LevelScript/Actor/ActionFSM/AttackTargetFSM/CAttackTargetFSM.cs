@@ -116,6 +116,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
                 return false;
             m_SkillID = model.ID;
             m_SkillTime = Mathf.Max(SKILL_MIN_TIME, model.ChannelTime);
+            _PlayMotion(model.ID);
             if (model.ChannelTime > 0f && model.LevelModel != null)
             {
                 ChannelSkillParam channel = TEventArgs<ChannelSkillParam>.AutoCreate();
@@ -283,6 +284,18 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
         }
 
         /// <summary>
+        /// The unit's model plays the skill's release motion (SkillData ReleaseMotion) when it has
+        /// that clip; the clip's key events (sound, effect) go off as it plays.
+        /// </summary>
+        private void _PlayMotion(int skillID)
+        {
+            galvaTra.GameObjectController.AnimationController.BasicAnimationController anim = Context.animation;
+            SkillModel skill = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(skillID);
+            if (anim != null && skill != null && !string.IsNullOrEmpty(skill.SkillAnimation))
+                anim.Play(skill.SkillAnimation, true);
+        }
+
+        /// <summary>
         /// The normal attack's hit, with the damage of the attack skill's effects.
         /// </summary>
         private void _Hit(DynamicCharactor target)
@@ -399,6 +412,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
                 m_bHit = false;
                 m_Length = m_fsm._AttackInterval();
                 m_fsm.m_AttackCD = m_Length;
+                if (m_fsm.Context.staticData != null)
+                    m_fsm._PlayMotion(m_fsm.Context.staticData.AttackSkillID);
                 return true;
             }
 

@@ -217,6 +217,8 @@ public class BattleTeachManager : MonoBehaviour
         TSingleton<AudioController>.GetInstance().AudioVolume = 1f;
         
         TSingleton<BattleTeachSys>.GetInstance().currStepArawdList.Clear();
+        // The teach level's battle interface is this one: the level loads once it is there.
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance().CombatUILoadComplete = true;
     }
     /// <summary>
     /// 更新

@@ -23,12 +23,13 @@ namespace selneRo.GameLogic.BattleTeachSystem
             None = 0,
             battle_None = 1,
             BattleTeachTypeNewHand = 2,
-            OldPlayer = 3,
-            Normal = 4,
-            Advance = 5,
             BaseCombat = 6,
             NormalCombat = 7,
             AdvanceCombat = 8,
+            // The welcome panel's spellings of the same three trainings (base, normal, advance).
+            OldPlayer = BaseCombat,
+            Normal = NormalCombat,
+            Advance = AdvanceCombat,
             EteachOne = 9,
             EteachTwo = 10,
             EteachThree = 11,
@@ -187,13 +188,14 @@ namespace selneRo.GameLogic.BattleTeachSystem
         }
 
         /// <summary>
-        /// The player's tutorial hero becomes the team's active hero.
+        /// The player's tutorial hero becomes the team's active hero, as a player's hero does when it
+        /// enters a battle (the level hears it, and the controls take it).
         /// </summary>
         public virtual void SetCharactor(DynamicCharactor actor)
         {
             m_TeachHero = actor;
             if (actor != null)
-                TSingleton<LevelInfoManager>.GetInstance().SetTeamActiveHeroID(actor.TeamID, actor.InstanceID);
+                TSingleton<LevelInfoManager>.GetInstance().OnPlayerHeroSpawn(TSingleton<UserData>.GetInstance().charId, actor);
         }
 
         public void SetHeroLevel(int level)

@@ -1,14 +1,24 @@
 namespace selneRo.Project.UIScript
 {
+    using System.Collections.Generic;
+    using UnityEngine;
     using PlayerUIManager;
+    using selneRo.Project.Assets.Scripts.DataManager;
+    using selneRo.Project.Assets.Scripts.DataManager.Combat;
+    using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
+    using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
     using selneRo.Project.Assets.Scripts.GameStates;
+    using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
     using cybeZo;
 
     /// <summary>
-    /// Tutorial state; both entry and exit do nothing.
+    /// Tutorial state: the training's teach level loads, its game controller is entered as the level (against
+    /// the level, with no players' teams: the tutorial makes its own units) and the tutorial's
+    /// managers are told it starts.
     /// </summary>
     public class TutorialView : GameBaseState
     {
+        private bool m_bLevelEntered = false;
 
         public override GameState StateType
         {
@@ -16,7 +26,28 @@ namespace selneRo.Project.UIScript
         }
         public override void OnEnter(GameState lastState)
         {
+            m_bLevelEntered = false;
+            // The training's teach level, by the teach popup's button (GlobalDefine's teach levels).
+            GameState view = LoadingLevelConfig.to_view;
+            string level = view == GameState.TeachTrainChallenge ? GlobalDefine.LEVEL_TEACH_NORAML
+                : view == GameState.TeachTrainAdvance ? GlobalDefine.LEVEL_TEACH_ADVANCE : GlobalDefine.LEVEL_TEACH;
+            Application.LoadLevelAdditive(level);
+        }
 
+        public override void Update()
+        {
+            if (m_bLevelEntered)
+                return;
+            GameObject controller = GameObject.FindGameObjectWithTag("GameController");
+            if (controller == null)
+                return;
+            m_bLevelEntered = true;
+            TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
+            if (!TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(1, controller))
+                return;
+            controller.AddComponent<GameStrategyPVE>();
+            TSingleton<CombatStrategy>.GetInstance().InitStrategy();
+            TSingleton<LevelInfoManager>.GetInstance().m_BattleTeachStart.Value = true;
         }
 
         public override void OnExit(GameState nextState)

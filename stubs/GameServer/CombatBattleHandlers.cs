@@ -18,7 +18,8 @@ namespace GameServer
     /// point}] (a team's number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
-    /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded).
+    /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded). What its players are
+    /// sent is recorded, and kept as the battle's record when it ends (RecordHandlers.Keep).
     /// </summary>
     public class CombatBattleHandlers : IHandlers
     {
@@ -34,6 +35,9 @@ namespace GameServer
             public int NextActor = 1;
             public int Time;
             public bool Over;
+            /// <summary>The notices its players were sent, kept as its record once it ends.</summary>
+            public readonly RecordHandlers.Recording Record = new RecordHandlers.Recording();
+            public string ClientVersion;
         }
 
         public void Register(Server server)
@@ -104,6 +108,13 @@ namespace GameServer
             battle.Init["map"] = seed["map"];
             battle.Init["mode"] = seed["mode"];
             battle.Init["teams"] = teams;
+            // Its record starts as a watcher's start does (team 0).
+            JsonData recordedInit = World.Copy(battle.Init);
+            recordedInit["team"] = 0;
+            battle.Record.Add(0, 3101, recordedInit);
+            foreach (JsonData spawn in battle.Spawned) battle.Record.Add(0, 3104, spawn);
+            battle.Record.Add(0, 3102, World.NewObject());
+            battle.ClientVersion = OwnState.Str(match.Players[0].Account.Player, "clientVersion");
             foreach (Session combat in battle.Combat) _SendStart(battle, combat);
             WatchHandlers.Started(server, match);
             _Tick(server, battle);
@@ -205,6 +216,7 @@ namespace GameServer
 
         private static void _SendAll(Battle battle, int msgId, JsonData body)
         {
+            battle.Record.Add(battle.Time, msgId, body);
             foreach (Session combat in battle.Combat) combat.Send(msgId, body);
         }
 
@@ -278,6 +290,13 @@ namespace GameServer
         private static void _End(Battle battle, int win)
         {
             battle.Over = true;
+            JsonData recordedEnd = World.NewObject();
+            recordedEnd["win"] = win;
+            recordedEnd["mvp"] = 0;
+            recordedEnd["values"] = World.NewObject();
+            battle.Record.Add(battle.Time, 3113, recordedEnd);
+            if (battle.Combat.Count > 0)
+                RecordHandlers.Keep(battle.Combat[0].Server, battle.Init, battle.Spawned, battle.Record, battle.Time, battle.ClientVersion);
             foreach (Session combat in battle.Combat)
             {
                 JsonData end = World.NewObject();

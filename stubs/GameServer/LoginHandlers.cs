@@ -30,6 +30,8 @@ namespace GameServer
         private static void _OnLogin(Session session, JsonData body)
         {
             session.Account = session.Server.World.Login((string)body["strName"] ?? string.Empty);
+            // The client's version, which the records of its battles are written for.
+            session.Account.Player["clientVersion"] = OwnState.Str(body, "strVersion");
             JsonData rsp = World.NewObject();
             rsp["result"] = 0;
             rsp["accountId"] = session.Account.Id;

@@ -44,9 +44,14 @@ namespace selneRo.Project.Assets.Scripts.OB
             }
         }
 
+        /// <summary>
+        /// Whether its battle is over (a record still being made is not); the lists tell it.
+        /// </summary>
+        public bool m_bFinish = false;
+
         public bool IsFinish()
         {
-            return m_Progress >= 100;
+            return m_bFinish;
         }
     }
 }

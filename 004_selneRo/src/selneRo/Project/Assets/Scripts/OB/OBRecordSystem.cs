@@ -139,6 +139,80 @@ namespace selneRo.Project.Assets.Scripts.OB
         }
 
         /// <summary>
+        /// The server's answers to the record requests (lists, a record, a purchase, a download's
+        /// parts) are heard from the start.
+        /// </summary>
+        public OBRecordSystem()
+        {
+            selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager remote = TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance();
+            remote.RegisterHandler((int)RecordMsg.RecordList, _OnRecordList);
+            remote.RegisterHandler((int)RecordMsg.SearchRecord, _OnRecordList);
+            remote.RegisterHandler((int)RecordMsg.RecordByID, data => OnGetRecordInfo(data.Keys.Contains("record") ? _Record(data["record"], m_Records.Count) : null));
+            remote.RegisterHandler((int)RecordMsg.BuyRecord, data => OnBuyRecord(_Long(data, "id"), (eRecordBuyRes)(int)data["result"]));
+            remote.RegisterHandler((int)RecordMsg.DownloadRecord, data => OnRecordData(_Long(data, "id"), Convert.FromBase64String((string)data["data"]), (int)data["progress"]));
+        }
+
+        /// <summary>
+        /// {records:[{id, mode, recommend, score, cost, time, mvp, finish, teams:[{team, name, server, head,
+        /// score, players:[{name, hero, sum}]}]}]}: the list shown, indexed in its order.
+        /// </summary>
+        private void _OnRecordList(JsonData data)
+        {
+            List<CRecordInfo> list = new List<CRecordInfo>();
+            JsonData records = data.Keys.Contains("records") ? data["records"] : null;
+            for (int i = 0; records != null && i < records.Count; ++i)
+                list.Add(_Record(records[i], i));
+            OnRecordList(list);
+        }
+
+        private CRecordInfo _Record(JsonData data, int index)
+        {
+            CRecordInfo info = new CRecordInfo();
+            info.m_idx = index;
+            info.m_iID = _Long(data, "id");
+            info.m_cCombatMode = _Int(data, "mode");
+            info.m_cRecommendFlag = _Int(data, "recommend");
+            info.m_iAvgScore = _Int(data, "score");
+            info.m_iCost = _Int(data, "cost");
+            info.m_iElapseTime = _Int(data, "time");
+            info.m_iMVPID = _Long(data, "mvp");
+            info.m_bFinish = data.Keys.Contains("finish") && (bool)data["finish"];
+            // A record already here is downloaded.
+            if (File.Exists(_FileOf(info)))
+                info.m_iDownLoadProgress = 100;
+            JsonData teams = data.Keys.Contains("teams") ? data["teams"] : null;
+            for (int t = 0; teams != null && t < teams.Count && t < info.m_ObTeamInfo.Length; ++t)
+            {
+                OBTeamInfo team = info.m_ObTeamInfo[t];
+                team.TEAMID = _Int(teams[t], "team");
+                team.TeamName = teams[t].Keys.Contains("name") ? (string)teams[t]["name"] : string.Empty;
+                team.TeamServerID = _Int(teams[t], "server");
+                team.HeadIcon = _Int(teams[t], "head");
+                team.Score = _Int(teams[t], "score");
+                JsonData players = teams[t].Keys.Contains("players") ? teams[t]["players"] : null;
+                for (int p = 0; players != null && p < players.Count; ++p)
+                {
+                    OBPlayerInfo player = new OBPlayerInfo();
+                    player.PlayerName = players[p].Keys.Contains("name") ? (string)players[p]["name"] : string.Empty;
+                    player.HeroID = _Int(players[p], "hero");
+                    player.nSumID = _Long(players[p], "sum");
+                    team.mLstPlayerInfos.Add(player);
+                }
+            }
+            return info;
+        }
+
+        private static int _Int(JsonData data, string key)
+        {
+            return data.Keys.Contains(key) ? (int)data[key] : 0;
+        }
+
+        private static long _Long(JsonData data, string key)
+        {
+            return data.Keys.Contains(key) ? Convert.ToInt64(data[key].ToString()) : 0;
+        }
+
+        /// <summary>
         /// Folder of the records on this device.
         /// </summary>
         public static string RecordDir
@@ -338,6 +412,8 @@ namespace selneRo.Project.Assets.Scripts.OB
             m_Next = 0;
             m_Speed = 1;
             m_bPaused = false;
+            // A record's battle is watched as a live game is.
+            TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager>.GetInstance().m_bObserverMode = true;
             if (m_Driver == null && Application.isPlaying)
             {
                 m_Driver = new GameObject("OBRecordSystem");
@@ -359,9 +435,9 @@ namespace selneRo.Project.Assets.Scripts.OB
         {
             if (record == null)
                 return ePlayerResult.NoExist;
-            if (record.m_iCost > 0 && !record.IsFinish())
+            if (record.m_iCost > 0 && record.m_iDownLoadProgress < 100)
                 return ePlayerResult.NeedBuy;
-            if (!record.IsFinish())
+            if (record.m_iDownLoadProgress < 100)
                 return ePlayerResult.NotFinished;
             return PlayFile(_FileOf(record));
         }
@@ -381,7 +457,7 @@ namespace selneRo.Project.Assets.Scripts.OB
                 return ePlayerResult.NoExist;
             if (record.m_iCost > 0 && !File.Exists(_FileOf(record)))
                 return ePlayerResult.NeedBuy;
-            if (!record.IsFinish())
+            if (record.m_iDownLoadProgress < 100)
             {
                 BeginLoadRecord(record);
                 return ePlayerResult.NotFinished;
@@ -402,8 +478,12 @@ namespace selneRo.Project.Assets.Scripts.OB
                 Frame f = m_Frames[m_Next++];
                 if (f.msgId == SNAP_MSG)
                     continue;
+                // Before a level hears the record's notices, they go where the combat server's go
+                // (its battle's init announces the battle).
                 if (m_onPlayFrame != null)
                     m_onPlayFrame(f.msgId, f.body);
+                else
+                    TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance().Receive(f.msgId, JsonMapper.ToObject(f.body));
             }
         }
 
@@ -549,6 +629,7 @@ namespace selneRo.Project.Assets.Scripts.OB
                         long.TryParse(Path.GetFileNameWithoutExtension(files[i]), out id);
                         info.m_iID = id;
                         info.m_iDownLoadProgress = 100;
+                        info.m_bFinish = true;
                         list.Add(info);
                     }
                 }
@@ -598,7 +679,7 @@ namespace selneRo.Project.Assets.Scripts.OB
         /// </summary>
         public void BeginLoadRecord(CRecordInfo record)
         {
-            if (record == null || record.IsFinish())
+            if (record == null || record.m_iDownLoadProgress >= 100)
                 return;
             JsonData body = new JsonData();
             body["id"] = record.m_iID;
@@ -636,8 +717,12 @@ namespace selneRo.Project.Assets.Scripts.OB
         public void OnBuyRecord(long recordID, eRecordBuyRes res)
         {
             CRecordInfo record = m_Records.Find(r => r.m_iID == recordID);
+            // A record bought is downloaded to be played.
             if (res == eRecordBuyRes.Succeed && record != null)
+            {
                 record.m_iCost = 0;
+                BeginLoadRecord(record);
+            }
             if (m_onRecordBuyRes != null)
                 m_onRecordBuyRes(record != null ? _FileOf(record) : string.Empty, res);
         }

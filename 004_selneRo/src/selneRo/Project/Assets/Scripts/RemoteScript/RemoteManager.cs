@@ -123,6 +123,18 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             m_handlers[msgId] = handlers + handler;
         }
 
+        /// <summary>
+        /// A message as if the server sent it (a record played back): its handlers hear it.
+        /// </summary>
+        public void Receive(int msgId, JsonData body)
+        {
+            Action<JsonData> handlers;
+            if (m_handlers.TryGetValue(msgId, out handlers) && handlers != null)
+            {
+                handlers(body);
+            }
+        }
+
         public void UnregisterHandler(int msgId, Action<JsonData> handler)
         {
             Action<JsonData> handlers;

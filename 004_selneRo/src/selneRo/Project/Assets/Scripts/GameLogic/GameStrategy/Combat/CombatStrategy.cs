@@ -384,11 +384,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         }
 
         /// <summary>
-        /// A notice read back from a record.
+        /// A notice read back from a record, heard as the combat server's (kept until the level is
+        /// entered).
         /// </summary>
         public void Dispatch(int msgId, string body)
         {
-            Handle((CombatNotify)msgId, JsonMapper.ToObject(body));
+            _HandlerOf((CombatNotify)msgId)(JsonMapper.ToObject(body));
         }
 
         private static int _Int(JsonData data, string key)

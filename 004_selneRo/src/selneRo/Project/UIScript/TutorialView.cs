@@ -5,6 +5,7 @@ namespace selneRo.Project.UIScript
     using PlayerUIManager;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
+    using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
     using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
     using selneRo.Project.Assets.Scripts.GameStates;
@@ -43,6 +44,8 @@ namespace selneRo.Project.UIScript
                 return;
             m_bLevelEntered = true;
             TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>());
+            // Its units are counted afresh: the tutorial knows its buildings by their ids.
+            CharactorHelper.RestActorCreator();
             if (!TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(1, controller))
                 return;
             controller.AddComponent<GameStrategyPVE>();

@@ -1,0 +1,446 @@
+// The jobs of issue 28 (teach): C14 the base training from the mode page's training button, C15 watching a live match of
+// the stand-in from the hall's ob button (with B26, the watched battle's GM log page), C16 a record of the stand-in
+// bought, downloaded and played from the video hall, logged in at the servers' stand-in and reached by clicks on the
+// shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a skill on a picked target, in
+// the offline 1v1; A15 a trigger table read from its .asset.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net.Sockets;
+using System.Reflection;
+using System.Text;
+using System.Threading;
+using cybeZo;
+using evvaRa.TriggerEvent;
+using galvaTra.Audio;
+using galvaTra.TriggerEvent;
+using LitJson;
+using selneRo.GameLogic.BattleTeachSystem;
+using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
+using selneRo.Project.Assets.Scripts.GameStates;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.OB;
+using selneRo.Project.UIScript;
+using UnityEngine;
+using Xunit;
+
+/// <summary>Another player at the stand-in (the game runs one client): a bare framed-socket client.</summary>
+class TeachPeer : IDisposable
+{
+    private readonly TcpClient m_tcp;
+    private readonly List<KeyValuePair<int, JsonData>> m_got = new List<KeyValuePair<int, JsonData>>();
+
+    public TeachPeer(string host, int port)
+    {
+        m_tcp = new TcpClient(host, port);
+        new Thread(_Read) { IsBackground = true }.Start();
+    }
+
+    public void Send(int id, string json)
+    {
+        byte[] body = Encoding.UTF8.GetBytes(json);
+        byte[] frame = new byte[8 + body.Length];
+        _Put(frame, 0, body.Length);
+        _Put(frame, 4, id);
+        Buffer.BlockCopy(body, 0, frame, 8, body.Length);
+        m_tcp.GetStream().Write(frame, 0, frame.Length);
+    }
+
+    public JsonData Wait(int id)
+    {
+        for (int i = 0; i < 1000; ++i)
+        {
+            lock (m_got)
+            {
+                int at = m_got.FindIndex(p => p.Key == id);
+                if (at >= 0)
+                {
+                    JsonData data = m_got[at].Value;
+                    m_got.RemoveAt(at);
+                    return data;
+                }
+            }
+            Thread.Sleep(10);
+        }
+        return null;
+    }
+
+    private static void _Put(byte[] b, int o, int v)
+    {
+        b[o] = (byte)(v >> 24); b[o + 1] = (byte)(v >> 16); b[o + 2] = (byte)(v >> 8); b[o + 3] = (byte)v;
+    }
+
+    private void _Read()
+    {
+        try
+        {
+            NetworkStream stream = m_tcp.GetStream();
+            byte[] head = new byte[8];
+            while (_Fill(stream, head))
+            {
+                byte[] body = new byte[(head[0] << 24) | (head[1] << 16) | (head[2] << 8) | head[3]];
+                if (!_Fill(stream, body))
+                    return;
+                lock (m_got) m_got.Add(new KeyValuePair<int, JsonData>((head[4] << 24) | (head[5] << 16) | (head[6] << 8) | head[7], JsonMapper.ToObject(Encoding.UTF8.GetString(body))));
+            }
+        }
+        catch (Exception) { }
+    }
+
+    private static bool _Fill(NetworkStream stream, byte[] b)
+    {
+        for (int r = 0; r < b.Length;)
+        {
+            int n = stream.Read(b, r, b.Length - r);
+            if (n <= 0)
+                return false;
+            r += n;
+        }
+        return true;
+    }
+
+    public void Dispose()
+    {
+        m_tcp.Close();
+    }
+
+    /// <summary>Rival logs in, queues for a 1v1, logs in at the combat server and is ready: the stand-in runs his match.
+    /// Returns his combat connection.</summary>
+    public static TeachPeer RivalInABattle(GameServer.Server stand, List<TeachPeer> peers)
+    {
+        TeachPeer pub = new TeachPeer(stand.Host, stand.PublishPort);
+        peers.Add(pub);
+        pub.Send(1011, "{\"serverIndex\":0,\"strName\":\"Rival\",\"strPsw\":\"\",\"strVersion\":\"" + Device.getVersion() + "\"}");
+        JsonData login = pub.Wait(1012);
+        TeachPeer game = new TeachPeer(stand.Host, stand.GamePort);
+        peers.Add(game);
+        game.Send(1013, "{\"accountId\":" + (int)login["accountId"] + ",\"sign\":\"" + (string)login["sign"] + "\"}");
+        game.Wait(1014);
+        game.Send(1801, "{\"mapMode\":" + (int)CombatMapMode.PVPMATCH1 + ",\"teamMode\":0,\"playerMode\":1}");
+        JsonData found = game.Wait(1802);
+        TeachPeer combat = new TeachPeer(stand.Host, (int)found["port"]);
+        peers.Add(combat);
+        combat.Send(2011, "{\"sign\":" + (int)found["sign"] + ",\"gameid\":0}");
+        combat.Wait(2101);
+        combat.Send(2102, "{\"charID\":" + stand.World.FindAccount((int)login["accountId"]).CharId + "}");
+        Assert.NotNull(combat.Wait(2103));
+        return combat;
+    }
+}
+
+/// <summary>The hall's menu after the stand-in login, and clicks on shown views.</summary>
+static class TeachClicks
+{
+    public static MenuPanel Hall()
+    {
+        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
+            && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && Shown<MenuPanel>() != null));
+        Assert.True(HallLogin.RunUntil(() => Shown<MenuPanel>().transform.Find("Panel/Left/Button_Ob").GetComponent<UIEventListener>() != null));
+        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        return Shown<MenuPanel>();
+    }
+
+    /// <summary>A battle's entry takes longer than a screen's: the map loads and the level is entered.</summary>
+    public static bool RunLongUntil(Func<bool> done)
+    {
+        for (int i = 0; i < 4 && !done(); ++i)
+            HallLogin.RunUntil(done);
+        return done();
+    }
+
+    public static T Shown<T>() where T : Component
+    {
+        return UnityEngine.Object.FindObjectsOfType<T>().FirstOrDefault(p => p.gameObject.activeInHierarchy);
+    }
+
+    public static void Click(Component root, string path, int frames = 10)
+    {
+        root.transform.Find(path).gameObject.SendMessage("OnClick");
+        Engine.Run(frames);
+    }
+
+    /// <summary>What the watched or played battle left: its units, level, modes and playback; and a scene load another
+    /// test asked for and nothing took (it would reload the hall under the battle).</summary>
+    public static void EndWatchedBattle()
+    {
+        LoadingLevelConfig.loadingLevel = string.Empty;
+        TSingleton<OBRecordSystem>.GetInstance().End();
+        if (selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.GameStrategyPVE.GetInstance() != null)
+            UnityEngine.Object.DestroyImmediate(selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.GameStrategyPVE.GetInstance().gameObject);
+        BvEventProcess.Instance.Dispose();
+        TestScene.EndBattle();
+    }
+}
+
+public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
+{
+    public JobsTeachTrainingTests(HallLogin login)
+    {
+        Assert.NotNull(login.Stand);
+        TeachClicks.EndWatchedBattle();
+        TSingleton<BattleTeachSys>.Destory();
+    }
+
+    public void Dispose()
+    {
+        // The training's level goes first: its managers stop hearing the level they listen on.
+        UnityEngine.Object.DestroyImmediate(GameObject.Find("Teaching"));
+        TeachClicks.EndWatchedBattle();
+        TSingleton<BattleTeachSys>.Destory();
+        // The loading's target the training set (a later level load would lead to it again).
+        LoadingLevelConfig.to_view = GameState.invalid;
+    }
+
+    // C14: the mode page's training button, the base training: its level is entered, its welcome shows, and its steps
+    // go on as the player clicks: the welcome, the gesture page, then the shop button lit with the arrow at it.
+    [Fact]
+    public void BaseTrainingLoadsItsLevelAndItsStepsGoOnWithTheClicks()
+    {
+        TeachClicks.Click(TeachClicks.Hall(), "Panel/Left/Button_Play", 30);
+        TeachClicks.Click(TeachClicks.Shown<ModePanel>(), "LeftBottom/Button_OprShow", 20);
+        TeachClicks.Click(TeachClicks.Shown<BattleTeachPopupPanel>(), "objBaseTeachButton", 20);
+        BattleTeachWelcomePanel welcome = null;
+        Assert.True(HallLogin.RunUntil(() => (welcome = TeachClicks.Shown<BattleTeachWelcomePanel>()) != null));
+        Assert.Equal(GameState.tutorial, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.NotNull(GameObject.Find("Teaching"));
+        BattleTeachBaseTipsManager training = TeachClicks.Shown<BattleTeachBaseTipsManager>();
+        BattleTeachBaseOp op = (BattleTeachBaseOp)training.mBattleTeachSys;
+        Assert.Equal(BattleTeachBaseOp.TeachStep.Welcome, op.CurrentStep);
+        // The training's hero is the player's active hero.
+        Assert.True(HallLogin.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID() != 0));
+
+        Assert.True(HallLogin.RunUntil(() => welcome.transform.Find("objAnyClickButton").gameObject.activeInHierarchy));
+        TeachClicks.Click(welcome, "objAnyClickButton");
+        Assert.Equal(BattleTeachBaseOp.TeachStep.GestureOp, op.CurrentStep);
+        Assert.True(HallLogin.RunUntil(() => training.transform.Find("GestruePanel/Label3").gameObject.activeInHierarchy));
+        TeachClicks.Click(training, "GestruePanel/Label3");
+        Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachBaseOp.TeachStep.OpenShop));
+        Engine.Run(20);
+        Transform shop = training.transform.Find("Animation/Clone/ShopButton");
+        Assert.NotNull(shop);
+        Assert.Equal(shop.position, training.transform.Find("Animation/Clone/ArrowPanel").position);
+        shop.gameObject.SendMessage("OnClick");
+        Engine.Run(10);
+        Assert.Equal(BattleTeachBaseOp.TeachStep.ShowShop, op.CurrentStep);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
+{
+    private readonly HallLogin m_login;
+    private readonly List<TeachPeer> m_peers = new List<TeachPeer>();
+
+    public JobsTeachWatchTests(HallLogin login)
+    {
+        m_login = login;
+        TeachClicks.EndWatchedBattle();
+    }
+
+    public void Dispose()
+    {
+        foreach (TeachPeer peer in m_peers) peer.Dispose();
+        TeachClicks.EndWatchedBattle();
+    }
+
+    // C15: another player's match is listed on the live games page (the ob button's video hall, its live games button),
+    // and watching it shows its battle, watched; B26: the battle's GM button (three taps and a hold) opens the GM panel,
+    // whose log page lists the log.
+    [Fact]
+    public void ObButtonListsALiveMatchAndWatchingItShowsItsBattle_WhoseGmLogPageListsTheLog()
+    {
+        MenuPanel menu = TeachClicks.Hall();
+        TeachPeer.RivalInABattle(m_login.Stand, m_peers);
+        TeachClicks.Click(menu, "Panel/Left/Button_Ob", 20);
+        Assert.Equal(GameState.observerList, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        TeachClicks.Click(TeachClicks.Shown<VideoHallMenuPanel>(), "ObserverBtn", 20);
+        ObMatchItem row = null;
+        Assert.True(HallLogin.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<ObMatchItem>()
+            .FirstOrDefault(r => r.currentInfo != null && r.currentInfo.m_ObTeamInfo.Any(t => t.mLstPlayerInfos.Any(p => p.PlayerName == "Player2")))) != null));
+        // A row takes one watch click each two seconds.
+        Assert.True(HallLogin.RunUntil(() => Time.time > 2.5f));
+        TeachClicks.Click(row, "Button OB");
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(TeachClicks.RunLongUntil(() => level.m_BattleStarted.Value));
+        Assert.True(level.m_bObserverMode);
+        Assert.True(TeachClicks.RunLongUntil(() => TeachClicks.Shown<GMButton>() != null));
+
+        GMButton gm = TeachClicks.Shown<GMButton>();
+        for (int i = 0; i < 3; ++i)
+            TeachClicks.Click(gm, "btn2", 1);
+        gm.transform.Find("btn").gameObject.SendMessage("OnPress", true);
+        Assert.True(HallLogin.RunUntil(() => TeachClicks.Shown<GMMainPanel>() != null));
+        gm.transform.Find("btn").gameObject.SendMessage("OnPress", false);
+        Debug.Log("a line for the GM log");
+        TeachClicks.Click(TeachClicks.Shown<GMMainPanel>(), "menus/2", 5);
+        Assert.Contains("a line for the GM log", TeachClicks.Shown<GM_LogPanel>().transform.Find("ScrollView/Log").GetComponent<UILabel>().text);
+    }
+}
+
+public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
+{
+    private readonly HallLogin m_login;
+    private readonly List<TeachPeer> m_peers = new List<TeachPeer>();
+
+    public JobsTeachRecordTests(HallLogin login)
+    {
+        m_login = login;
+        TeachClicks.EndWatchedBattle();
+        // Its answers are heard on this login's connection.
+        TSingleton<OBRecordSystem>.Destory();
+    }
+
+    public void Dispose()
+    {
+        foreach (TeachPeer peer in m_peers) peer.Dispose();
+        TeachClicks.EndWatchedBattle();
+        string dir = OBRecordSystem.RecordDir;
+        if (Directory.Exists(dir))
+            Directory.Delete(dir, true);
+    }
+
+    // C16: another player's battle, once over, is a record of the video hall's list; bought (its cost paid), it
+    // downloads, and played it shows its battle, which a pause holds.
+    [Fact]
+    public void RecordOfTheStandInBoughtDownloadsAndPlays_APauseHoldsIt()
+    {
+        MenuPanel menu = TeachClicks.Hall();
+        TeachPeer rival = TeachPeer.RivalInABattle(m_login.Stand, m_peers);
+        Thread.Sleep(2500);
+        rival.Send(3013, "{\"actor\":0}");
+        Assert.NotNull(rival.Wait(3113));
+        TeachClicks.Click(menu, "Panel/Left/Button_Ob", 20);
+        TeachClicks.Click(TeachClicks.Shown<VideoHallMenuPanel>(), "grid_VideoHallMenuButtonRoot/HightLevelVideo", 20);
+        VideoItem item = null;
+        Assert.True(HallLogin.RunUntil(() => (item = TeachClicks.Shown<VideoItem>()) != null));
+        int credit = TSingleton<UserData>.GetInstance().charCredit;
+        TeachClicks.Click(item, "m_ButtonList/PayMoneyDownLoad");
+        TeachClicks.Click(TeachClicks.Shown<MessageCheckPanel>(), "OkButton");
+        Assert.True(HallLogin.RunUntil(() => item.transform.Find("m_ButtonList/PlayVideo").gameObject.activeSelf));
+        Assert.Equal(credit - 10, TSingleton<UserData>.GetInstance().charCredit);
+
+        TeachClicks.Click(item, "m_ButtonList/PlayVideo");
+        LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+        Assert.True(TeachClicks.RunLongUntil(() => level.m_BattleStarted.Value));
+        Assert.True(DynamicCharactorMgr.GetInstance().FindCharactor(1) != null);
+        SchedulePanel bar = null;
+        Assert.True(TeachClicks.RunLongUntil(() => (bar = TeachClicks.Shown<SchedulePanel>()) != null));
+        TeachClicks.Click(bar, "Pause", 1);
+        int time = level.m_BattleTime.ValueInt;
+        Engine.Run(40);
+        Assert.True(TSingleton<OBRecordSystem>.GetInstance().Paused());
+        Assert.Equal(time, level.m_BattleTime.ValueInt);
+        TeachClicks.Click(bar, "Pause", 40);
+        Assert.True(level.m_BattleTime.ValueInt > time);
+    }
+}
+
+public class JobsTeachBattleTests : IDisposable
+{
+    public JobsTeachBattleTests()
+    {
+        // From no battle, state, player or connection another class left.
+        TestScene.EndOfflineBattle();
+        Engine.DeltaTime = 0.1f;
+        TestScene.Hall();
+        TSingleton<UserData>.GetInstance().charId = 1001;
+        // The scene's sound sources, as the start makes them (the audio controller plays on them).
+        GameObject sound = new GameObject("SoundController") { tag = "SoundController" };
+        for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
+        TSingleton<AudioController>.Destory();
+        new GameObject("Hall").AddComponent<HallFrame>();
+        GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
+        room.GetComponent<OffLinePVERoomPanel>().Show();
+        Engine.Run(2);
+        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
+    }
+
+    public void Dispose()
+    {
+        TestScene.EndOfflineBattle();
+        TSingleton<AudioController>.Destory();
+    }
+
+    private static DynamicCharactor Hero(int team)
+    {
+        List<DynamicCharactor> heroes = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => a.TeamID == team && a.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO, heroes);
+        return heroes[0];
+    }
+
+    private static void Place(DynamicCharactor actor, Vector3 pos)
+    {
+        actor.transform.position = pos;
+        actor.SetLogicPosition(pos);
+    }
+
+    // A12: the hero's model (a placeholder) has the animation controller; the attack button's swing plays the attack's
+    // clip, whose audio key plays its sound (SoundData 1131); the looping clip's state loops.
+    [Fact]
+    public void HeroAttackPlaysItsClipAndItsKeyEventsSound()
+    {
+        DynamicCharactor hero = Hero(1);
+        DynamicCharactor robot = Hero(2);
+        Assert.NotNull(hero.animation);
+        Assert.True(hero.animation.IsLoop("stand"));
+        Place(hero, new Vector3(0f, 0f, 10f));
+        Place(robot, new Vector3(1.5f, 0f, 10f));
+        UnityEngine.Object.FindObjectOfType<NormalAttackButton>().gameObject.SendMessage("OnClick");
+        Assert.True(Engine.RunUntil(() => hero.animation.IsPlaying("attack"), 30));
+        AudioController audio = TSingleton<AudioController>.GetInstance();
+        int[] ids = (int[])typeof(AudioController).GetField("_idArray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
+        Assert.True(Engine.RunUntil(() => ids.Contains(1131), 30));
+    }
+
+    // A14: a skill aimed at a unit, cast with a picked target that is not the hero's target, hits the picked one.
+    [Fact]
+    public void SkillCastWithAPickedTargetHitsIt()
+    {
+        DynamicCharactor hero = Hero(1);
+        DynamicCharactor robot = Hero(2);
+        Place(hero, new Vector3(0f, 0f, 10f));
+        Place(robot, new Vector3(1.5f, 0f, 10f));
+        hero.SkillPoint.Value = 1;
+        Assert.True(UseHeroSkillHelper.LevelSkill(hero, 10101));
+        Engine.Run(2);
+        Assert.Null(hero.CurrentEnemy);
+        float life = robot.Life;
+        SkillParam param = new SkillParam();
+        param.raiser = hero;
+        param.listTarget.Add(hero);
+        param.listTarget.Add(robot);
+        Assert.True(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, 10101, param));
+        Assert.True(robot.Life < life);
+    }
+}
+
+public class JobsTeachTriggerTests
+{
+    // A15: a level's trigger table (configs/<level>_TriggerDataObject.asset) holds its triggers in the private fields
+    // Unity serializes, and the trigger manager finds them by id.
+    [Fact]
+    public void LevelTriggerTableReadsItsPrivateSerializedTriggers()
+    {
+        string file = Path.Combine(Application.dataPath, "Resources", "configs", "TeachJob_TriggerDataObject.asset");
+        File.WriteAllText(file, "evvaRa.TriggerEvent.TriggerDataObject\n{\"m_listDatas\": [{\"m_iID\": 701, \"m_bInfinite\": true, \"m_fLastedTime\": 5, \"m_strDes\": \"a level's trigger\", \"m_listParams\": [3]}]}");
+        try
+        {
+            EventTriggerDataManager triggers = new EventTriggerDataManager();
+            triggers.LoadExData("TeachJob");
+            TriggerData data = triggers.GetData(701);
+            Assert.NotNull(data);
+            Assert.Equal("a level's trigger", data.Description);
+            Assert.Equal(new List<int> { 3 }, data.Params);
+            Assert.Null(triggers.GetData(702));
+        }
+        finally
+        {
+            File.Delete(file);
+        }
+    }
+}

@@ -78,7 +78,6 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_OperateAppBar,
             EUILogicEvent_PlayerIconSet,
             EUILogicEvent_PublicLogin,
-            EUILogicEvent_Recharge,
             EUILogicEvent_RequestResponseInvite,
             EUILogicEvent_ResNotifyFusionSuccess,
             EUILogicEvent_RunTimeTip,
@@ -114,7 +113,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_NOTIFY_CORPS_SEARCH_RESULT,
             EVENT_NOTIFY_DEPOT_SELL_RESULT,
             EVENT_NOTIFY_GAIN_LUCKYPACKAGEITEM,
-            EVENT_NOTIFY_QUICK_JUMP_CHARGE,
             EVENT_NOTIFY_SET_COUNTRY,
             EVENT_NOTIFY_SHOW_BOX_CONTENTS,
             EVENT_NOTIFY_USER_DATA_RANK_TYPE,
@@ -133,7 +131,6 @@ namespace selneRo.GameLogic.UILogic
             EVT_PREBATTLE_PLAYER_READY,
             E_GET_BATTLE_INFO,
             E_RESULT_JOIN_CORPS,
-            E_ShowMessageOK,
             EventId_ChangePrepareBattlePopupList,
             EventId_UpdatePrepareBattleItems,
             Event_InHsu_SelServerOK,
@@ -198,7 +195,6 @@ namespace selneRo.GameLogic.UILogic
             NewComerTeach,
             NewEvent_ExitFuBen,
             NewTeachLoad_GetUserInfo_Finish,
-            NormalJumpToCharge,
             NotifyAppStar,
             NotifyBPChatMessageResult,
             NotifyConfirmSelectHero,
@@ -242,7 +238,6 @@ namespace selneRo.GameLogic.UILogic
             On_Game_Log_SendConfirmPos,
             On_Notify_Confirm_Pos,
             On_Notify_MiniMap_AllyWarnPos,
-            PlayerNoMoney_Notify,
             REFUSE_ADD_FRIEND,
             REMOTE_TEACH_PARAM,
             REQUEST_PVP_MODE,
@@ -259,7 +254,6 @@ namespace selneRo.GameLogic.UILogic
             ReqBPChatMessage,
             ReqPublicGateFromDGate,
             RequestActivity,
-            RequestQuickJumpCharge,
             Request_GM,
             RequireChangeState,
             ResetEquipmentInBag,
@@ -280,7 +274,6 @@ namespace selneRo.GameLogic.UILogic
             SelectHeroEvent_SelfSelectBanHero,
             SelectHeroSuccess,
             ShowBattleTips,
-            ShowChargePanel,
             Show_MapLoadingPanel,
             StartGameNoSelectGoods,
             SuggestDataPacket_CommitSuccess,
@@ -324,12 +317,10 @@ namespace selneRo.GameLogic.UILogic
             UI_GM_ACTIVE,
             UI_LOGI_CONMOD_ACQUIRED_PROPS,
             UI_LOGI_CONMOD_EXCHANGED_PROPS,
-            UI_OPEN_CHARGE_PRESENT_PANEL,
             UI_ReqAddFriends,
             UI_SearchFriends,
             UI_SweepAdd,
             UI_UPDATE_SUMMONER_ICON,
-            UPDATE_COUNTRY,
             UPDATE_NAME,
             UPDATE_SUMMONER_ICON,
             USER_NEW_BATTLE_DATA,
@@ -363,6 +354,8 @@ namespace selneRo.GameLogic.UILogic
             ShareFB = EVENT_GET_BATTLE_AWARD_RESULT,
             // The game-state change, heard by the menu (G23).
             EVENT_GAMESTATE_CHANGED = EVENT_GAMESTATE_CHANGE_END,
+            // The player's new country (G3), heard by the menu's flag and the profile's.
+            UPDATE_COUNTRY = EVENT_NOTIFY_SET_COUNTRY,
             // Connection states (G20): a link's success and its loss or time-out under the names RemoteManager raises them
             // (the loss carries the link's SocketManagerType).
             EVENT_CONNECT_SUCCESSED = ConnectGSSuccess,
@@ -428,6 +421,15 @@ namespace selneRo.GameLogic.UILogic
             // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.
             E_GET_FRIEND_LIST = MYFRIEND_UPDATE_MYFRIENDLIST,
             GetFriendList = MYFRIEND_UPDATE_MYFRIENDLIST,
+            // Too little money: the charge prompt UIManager shows (the error's text, OK opens the charge screen).
+            EUILogicEvent_Recharge = NotifyQuickJumpCharge,
+            EVENT_NOTIFY_QUICK_JUMP_CHARGE = NotifyQuickJumpCharge,
+            E_ShowMessageOK = NotifyQuickJumpCharge,
+            NormalJumpToCharge = NotifyQuickJumpCharge,
+            PlayerNoMoney_Notify = NotifyQuickJumpCharge,
+            RequestQuickJumpCharge = NotifyQuickJumpCharge,
+            ShowChargePanel = NotifyQuickJumpCharge,
+            UI_OPEN_CHARGE_PRESENT_PANEL = NotifyQuickJumpCharge,
         }
 
         /// <summary>

@@ -48,6 +48,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         everydaytask,
         OfflineHall,
         RecruitMenuView,
+        GACHA_VIEW,
         NULL = invalid,
         Invalid = invalid,
         LOGIN = login,
@@ -264,10 +265,12 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         UI_SUBSCRIBE = observerList,
         ChipStore = chipStore,
         CS_CHIP_EXCHANGE = chipStore,
-        CS_PLAYERAMOUNT = chipStore,
+        // The daily tasks' chip button opens the chip store (AdvencementState), whose return goes back to the tasks
+        // (CS_PLAYERAMOUNT).
+        CS_PLAYERAMOUNT = everydaytask,
         EverydayTask = everydaytask,
         UI_EVERYDAY_TASK = everydaytask,
-        AdvencementState = everydaytask,
+        AdvencementState = chipStore,
         OFFLINE_HALLVIEW = OfflineHall,
         // The offline scene's hall (OffLineHallScene enters it and returns to it).
         HallState = OfflineHall,
@@ -288,6 +291,5 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         judge_skill_2,
         BATTLE_REPLAY,
         BATTLE_RESULT,
-        GACHA_VIEW
     }
 }

@@ -290,8 +290,10 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
     {
         m_login = login;
         TeachClicks.EndWatchedBattle();
-        // Its answers are heard on this login's connection.
+        // Its answers are heard on this login's connection; its records are read for this client's version, as the
+        // login tells it.
         TSingleton<OBRecordSystem>.Destory();
+        TSingleton<OBRecordSystem>.GetInstance().SetClientVersion(Device.getVersion());
     }
 
     public void Dispose()

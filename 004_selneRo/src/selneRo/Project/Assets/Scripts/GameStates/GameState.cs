@@ -101,7 +101,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         InitServer = hall,
         Stronghold = hall,
         UINewStateProfile = hall,
-        UI_SUBSCRIBE = hall,
         EXPEDITION_MAINUI = hall,
         BeginScene = hall,
         NewComerSelectState = hall,
@@ -265,6 +264,7 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         OB_PHASE = observer,
         GS_PRESENTATION = observer,
         OB_MENU_VIEW = observerList,
+        UI_SUBSCRIBE = observerList,
         ChipStore = chipStore,
         CS_CHIP_EXCHANGE = chipStore,
         // The daily tasks' chip button opens the chip store (AdvencementState), whose return goes back to the tasks

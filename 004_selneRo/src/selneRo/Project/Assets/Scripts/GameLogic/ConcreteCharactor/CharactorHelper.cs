@@ -108,6 +108,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 go = new GameObject(data.Name);
                 new GameObject("Dummy_Head_0").transform.parent = go.transform;
             }
+            // A tapped unit is known by the instance id after '_' in its name (JoystickListener.On_SimpleTap).
+            go.name = data.Name + "_" + instanceID;
             go.transform.position = pos;
             // A hero no unit owns is its own master (the bag, shop and score widgets read a hero's by its OwnerID).
             if (ownerID == 0 && data.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)

@@ -78,6 +78,8 @@ public class JobsBattleTests : IDisposable
         panel.SendMessage("OnClick");
         Assert.Equal(0, DefaultSettingDefine.SkillOpType);
 
+        // The start heard once the battle's interface has loaded (a start heard before waits for it).
+        Assert.True(Engine.RunUntil(() => TSingleton<CombatDataRemoteManager>.GetInstance().CombatUILoadComplete, 100));
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleStart, JsonMapper.ToObject("{}"));
         panel.SendMessage("OnClick");
         Assert.Equal(1, DefaultSettingDefine.SkillOpType);

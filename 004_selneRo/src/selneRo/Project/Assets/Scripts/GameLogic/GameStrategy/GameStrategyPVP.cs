@@ -15,10 +15,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
     public class GameStrategyPVP : MonoBehaviour
     {
         /// <summary>
-        /// The battle's units act each frame and move each fixed step while the level runs.
+        /// The battle's units act each frame and move each fixed step while the level runs. The combat server's start
+        /// heard while the battle's own interface loaded begins the battle once it is loaded.
         /// </summary>
         void Update()
         {
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            if (level.BServerStart && !level.BattleOpened && TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance().CombatUILoadComplete)
+                TSingleton<CombatStrategy>.GetInstance().StartBattle();
             selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().Update(Time.time, Time.deltaTime);
         }
 

@@ -78,6 +78,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         private Dictionary<int, TeamStatics> m_TeamStatics = new Dictionary<int, TeamStatics>();
         private Dictionary<int, PlayerStatics> m_PlayerStatics = new Dictionary<int, PlayerStatics>();
         private Dictionary<int, int> m_PlayerHeros = new Dictionary<int, int>();
+        private ActiveActorChangeArgs m_ActiveHeroArgs = null;
 
         /// <summary>
         /// Hears the combat server announce a battle from the hall (BattleInit): the battle is entered.
@@ -85,6 +86,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         public LevelInfoManager()
         {
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)CombatStrategy.CombatNotify.BattleInit, _OnBattleAnnounced);
+            m_BattleStarted.AddListener(_OnBattleStartedChanged);
         }
 
         /// <summary>
@@ -184,6 +186,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_TeamStatics.Clear();
             m_PlayerStatics.Clear();
             m_PlayerHeros.Clear();
+            m_ActiveHeroArgs = null;
             LevelEventManager.GetInstance().BattleGold = 0;
             selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.ResetScores();
         }
@@ -257,7 +260,9 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 
         /// <summary>
         /// A player's hero entered the battle: it is bound to the player; the local player's hero becomes its team's
-        /// active hero, and the level hears it (ACTIVE_ACTOR_CHANGE, PvpPlayerCreated).
+        /// active hero. The battle's interface, made while the level loads (after its units spawn), hears it once the
+        /// battle starts (ACTIVE_ACTOR_CHANGE, then AftActiveActorChanged for what binds to the parts built on the first,
+        /// PvpPlayerCreated).
         /// </summary>
         public void OnPlayerHeroSpawn(int charId, DynamicCharactor hero)
         {
@@ -269,7 +274,19 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             args.ActorInstID = hero.InstanceID;
             args.LastInstID = GetTeamActiveHeroID(hero.TeamID);
             SetTeamActiveHeroID(hero.TeamID, hero.InstanceID);
+            m_ActiveHeroArgs = args;
+            _OnBattleStartedChanged(m_BattleStarted.Value, false);
+        }
+
+        private void _OnBattleStartedChanged(bool cur, bool last)
+        {
+            ActiveActorChangeArgs args = m_ActiveHeroArgs;
+            DynamicCharactor hero = args == null ? null : DynamicCharactorMgr.GetInstance().FindCharactor(args.ActorInstID);
+            if (!cur || hero == null)
+                return;
+            m_ActiveHeroArgs = null;
             TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTIVE_ACTOR_CHANGE, hero, args);
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.AftActiveActorChanged, hero, args);
             TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.PvpPlayerCreated, hero, null);
         }
 

@@ -410,6 +410,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         }
 
         /// <summary>
+        /// The battle the combat server started runs: loading ends and the level hears its start.
+        /// </summary>
+        public void StartBattle()
+        {
+            LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
+            level.m_AllLoaded.Value = true;
+            level.BattleOpened = true;
+            level.m_BattleStarted.Value = true;
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_START, this, null);
+        }
+
+        /// <summary>
         /// Applies one notice of the combat server to the battle.
         /// </summary>
         public void Handle(CombatNotify id, JsonData data)
@@ -450,13 +462,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         break;
                     }
                 case CombatNotify.BattleStart:
-                    // The server starts the battle once every player has loaded and the level's units exist.
+                    // The server starts the battle once every player has loaded and the level's units exist; while the
+                    // battle's own interface still loads here, the start waits for it (GameStrategyPVP).
                     TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.AllReady, this, null);
                     level.BServerStart = true;
-                    level.m_AllLoaded.Value = true;
-                    level.BattleOpened = true;
-                    level.m_BattleStarted.Value = true;
-                    TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_START, this, null);
+                    if (BattleViewManager.Instance == null || TSingleton<CombatDataRemoteManager>.GetInstance().CombatUILoadComplete)
+                        StartBattle();
                     break;
                 case CombatNotify.BattleTime:
                     level.m_BattleTime.ValueInt = _Int(data, "time");

@@ -80,7 +80,7 @@ public class BattleTests : IDisposable
         skill.Model = new SkillModel(1001);
         hero.SetSkillModels(new List<HeroSkillModel> { skill });
         List<float> left = new List<float>();
-        skill.CurrRaceCDTime.AddListener((cur, total) => left.Add(cur));
+        skill.CurrCDTime.AddListener((cur, total) => left.Add(cur));
 
         skill.StartCD(3f);
         skill.Update(1f);

@@ -18,13 +18,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             m_Model = model;
             m_Callback = callback;
             if (m_Model != null && m_Callback != null)
-                m_Model.CurrRaceCDTime.AddListener(m_Callback);
+                m_Model.CurrCDTime.AddListener(m_Callback);
         }
 
         public void Dispose()
         {
             if (m_Model != null && m_Callback != null)
-                m_Model.CurrRaceCDTime.RemoveListener(m_Callback);
+                m_Model.CurrCDTime.RemoveListener(m_Callback);
             m_Model = null;
             m_Actor = null;
             m_Callback = null;

@@ -42,6 +42,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
         public TSimpleNotifier<int> MaxReleaseTime = new TSimpleNotifier<int>(1);
         public TSimpleNotifier<int> CurSkillIcon = new TSimpleNotifier<int>(0);
         public CDNotifier CurrRaceCDTime = new CDNotifier();
+        /// <summary>The cooldown left and its total (SkillCDListener); CurrRaceCDTime is a race's, which no skill has.</summary>
+        public CDNotifier CurrCDTime = new CDNotifier();
 
         private TSimpleNotifier<int> m_ID = new TSimpleNotifier<int>(0);
         private TSimpleNotifier<float> m_CD = new TSimpleNotifier<float>(0f);
@@ -95,7 +97,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
             cdTime = seconds;
             m_CD.Value = seconds;
             IsCanUse.Value = seconds <= 0f;
-            CurrRaceCDTime.Notify(cdTime, m_TotalCD);
+            CurrCDTime.Notify(cdTime, m_TotalCD);
         }
 
         public void Update(float deltaTime)
@@ -104,7 +106,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.Actor
                 return;
             cdTime = Mathf.Max(0f, cdTime - deltaTime);
             m_CD.Value = cdTime;
-            CurrRaceCDTime.Notify(cdTime, m_TotalCD);
+            CurrCDTime.Notify(cdTime, m_TotalCD);
             if (cdTime <= 0f)
                 IsCanUse.Value = true;
         }

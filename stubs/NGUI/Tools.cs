@@ -130,10 +130,13 @@ public static partial class NGUITools
 		return t.gameObject;
 	}
 
-	/// <summary>The first enabled camera that draws the given layer.</summary>
+	/// <summary>The camera that draws the given layer: the main camera first (as NGUI looks after its event cameras,
+	/// which the stand-in keeps no list of), else the first enabled one.</summary>
 	public static Camera FindCameraForLayer(int layer)
 	{
 		int mask = 1 << layer;
+		Camera main = Camera.main;
+		if (main != null && (main.cullingMask & mask) != 0) return main;
 		Camera[] cams = Camera.allCameras;
 		for (int i = 0; i < cams.Length; ++i)
 			if (cams[i] != null && (cams[i].cullingMask & mask) != 0) return cams[i];

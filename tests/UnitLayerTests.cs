@@ -322,8 +322,6 @@ public class UnitLayerTests : IDisposable
         param.raiser = hero;
         param.listTarget.Add(hero);
 
-        Assert.False(UseHeroSkillHelper.RequestUseSummonerEffect(2, 1030000, param));
-        Assert.Equal(start, hero.transform.position);
         Assert.True(UseHeroSkillHelper.RequestUseSummonerEffect(1, 1501, param));
         Vector3 logic;
         hero.GetLogicPosition(out logic);

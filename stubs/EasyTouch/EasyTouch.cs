@@ -1,5 +1,5 @@
 // Stand-in for EasyTouch 3 (Hedgehog Team): turns the engine stand-in's mouse (first finger) into
-// gestures: touch down/up, simple and double tap, swipe start/swipe/end and drag.
+// gestures: touch down/up, simple and double tap, swipe start/swipe/end and drag/drag end.
 using UnityEngine;
 
 /// <summary>One gesture as handed to the EasyTouch events.</summary>
@@ -52,6 +52,7 @@ public partial class EasyTouch : MonoBehaviour
 	public delegate void SwipeHandler(Gesture gesture);
 	public delegate void SwipeEndHandler(Gesture gesture);
 	public delegate void DragHandler(Gesture gesture);
+	public delegate void DragEndHandler(Gesture gesture);
 
 	public static event TouchDownHandler On_TouchDown;
 	public static event TouchUpHandler On_TouchUp;
@@ -61,6 +62,7 @@ public partial class EasyTouch : MonoBehaviour
 	public static event SwipeHandler On_Swipe;
 	public static event SwipeEndHandler On_SwipeEnd;
 	public static event DragHandler On_Drag;
+	public static event DragEndHandler On_DragEnd;
 
 	public static EasyTouch instance;
 
@@ -85,7 +87,7 @@ public partial class EasyTouch : MonoBehaviour
 	public static void ClearEvent()
 	{
 		On_TouchDown = null; On_TouchUp = null; On_SimpleTap = null; On_DoubleTap = null;
-		On_SwipeStart = null; On_Swipe = null; On_SwipeEnd = null; On_Drag = null;
+		On_SwipeStart = null; On_Swipe = null; On_SwipeEnd = null; On_Drag = null; On_DragEnd = null;
 	}
 
 	Gesture Make(Vector2 pos)
@@ -155,7 +157,7 @@ public partial class EasyTouch : MonoBehaviour
 		{
 			mDown = false;
 			Gesture g = Make(pos);
-			if (mSwiping) { if (mPicked == null && On_SwipeEnd != null) On_SwipeEnd(g); }
+			if (mSwiping) { if (mPicked == null) { if (On_SwipeEnd != null) On_SwipeEnd(g); } else if (On_DragEnd != null) On_DragEnd(g); }
 			else if (Time.time - mLastTapTime <= doubleTapTime) { mLastTapTime = -10f; if (On_DoubleTap != null) On_DoubleTap(g); }
 			else { mLastTapTime = Time.time; if (On_SimpleTap != null) On_SimpleTap(g); }
 			if (On_TouchUp != null) On_TouchUp(g);

@@ -375,6 +375,7 @@ namespace selneRo.Project.UIScript
             //handlers
             EasyTouch.On_SimpleTap += new EasyTouch.SimpleTapHandler(On_SimpleTap);
             EasyTouch.On_TouchDown += On_TouchDown;
+            EasyTouch.On_DragEnd += On_DragEnd;
 
             DefaultSettingDefine.ExactJoyStickFuncs += SetJoystickMoveType;
         }
@@ -399,6 +400,7 @@ namespace selneRo.Project.UIScript
             // target and method.
             EasyTouch.On_SimpleTap -= new EasyTouch.SimpleTapHandler(On_SimpleTap);
             EasyTouch.On_TouchDown -= On_TouchDown;
+            EasyTouch.On_DragEnd -= On_DragEnd;
 
             DefaultSettingDefine.ExactJoyStickFuncs -= SetJoystickMoveType;
 

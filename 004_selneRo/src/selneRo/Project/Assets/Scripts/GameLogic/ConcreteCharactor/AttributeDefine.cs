@@ -10,7 +10,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         public enum eAttributeType
         {
             SYS_CANTARGETED = CharactorDataDefine.EACTORDATA.STATE_CAN_BE_TARGETED,
-            SYS_CANSKILL = CharactorDataDefine.EACTORDATA.STATE_CAN_CHANGSTATE,
+            SYS_CANSKILL = CharactorDataDefine.EACTORDATA.STATE_SKILL,
             SYS_CANMOVE = CharactorDataDefine.EACTORDATA.STATE_CAN_JOYSTICK,
         }
     }

@@ -315,6 +315,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// <summary>How far the flash takes the hero at most (the flash dial's reach, BattleFlash).</summary>
         private const float FLASH_REACH = 4f;
 
+        /// <summary>The way back home, the summoner effect of the downward swipe (JoystickListener) and the back-home
+        /// skill's id (MiniMap_Hero, BattleTeachTPPanel).</summary>
+        public const int BACK_HOME_EFFECT = 1030000;
+
         /// <summary>
         /// Uses a summoner effect: aimed at the param's point, or straight ahead of the hero (the callers turn him
         /// first). The request goes to the combat server, whose relay applies it (UseSummonerEffect); with none to
@@ -340,13 +344,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         /// <summary>
         /// The hero uses the summoner effect: the flash takes him towards the aimed point, FLASH_REACH at most, and
-        /// its cooldown starts on his flash button (the own hero's) and his cards (FlashRevArgs). False for a dead
-        /// hero or an effect the client does not know.
+        /// its cooldown starts on his flash button (the own hero's) and his cards (FlashRevArgs); the way back home
+        /// takes him to his base, where he revives. False for a dead hero or an effect the client does not know.
         /// </summary>
         public static bool UseSummonerEffect(DynamicCharactor hero, int effectID, Vector3 aim)
         {
-            if (!CharactorHelper.IsValid(hero) || !hero.Alive.Value || effectID != FLASH_EFFECT)
+            if (!CharactorHelper.IsValid(hero) || !hero.Alive.Value || (effectID != FLASH_EFFECT && effectID != BACK_HOME_EFFECT))
                 return false;
+            if (effectID == BACK_HOME_EFFECT)
+            {
+                hero.transform.position = hero.m_RespawnPos;
+                hero.SetLogicPosition(hero.m_RespawnPos);
+                return true;
+            }
             Vector3 from = hero.transform.position;
             aim.y = from.y;
             Vector3 to = Vector3.Distance(from, aim) > FLASH_REACH ? from + (aim - from).normalized * FLASH_REACH : aim;

@@ -68,6 +68,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             events.AddEventListener(LevelEventDefine.EVENT_ACTOR_TRYAUTOADDTARGET, _OnSelectTarget);
             events.AddEventListener(LevelEventDefine.EVENT_JOYSTICKMOVESTART, _OnJoystickMove);
             events.AddEventListener(LevelEventDefine.EVENT_JOYSTICKMOVEEND, _OnJoystickMoveEnd);
+            events.AddEventListener(LevelEventDefine.EVENT_SHOW_SKILLEFFECT, _OnSkillEffect);
             _ChangeState((int)EAttackActState.eAAS_IDLE, true, false);
         }
 
@@ -80,6 +81,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             events.RemoveEventListener(LevelEventDefine.EVENT_ACTOR_TRYAUTOADDTARGET, _OnSelectTarget);
             events.RemoveEventListener(LevelEventDefine.EVENT_JOYSTICKMOVESTART, _OnJoystickMove);
             events.RemoveEventListener(LevelEventDefine.EVENT_JOYSTICKMOVEEND, _OnJoystickMoveEnd);
+            events.RemoveEventListener(LevelEventDefine.EVENT_SHOW_SKILLEFFECT, _OnSkillEffect);
             base._OnRemoveContext(context);
         }
 
@@ -204,6 +206,22 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             if (args == null || args.joystickNum != 0 || !_IsPlayerHero() || TSingleton<CombatStrategy>.GetInstance().SendAction(Context, args, false))
                 return;
             m_MoveDir = Vector3.zero;
+        }
+
+        /// <summary>
+        /// The flash dial let go (JoystickListener): the unit turns the way it was aimed (its Skilltransform) and the
+        /// flash is asked for.
+        /// </summary>
+        private void _OnSkillEffect(object sender, EventArgs e)
+        {
+            RequestSkilleffectEvent args = e as RequestSkilleffectEvent;
+            if (sender != Context || args == null || args.skilleffect != UseHeroSkillHelper.FLASH_EFFECT)
+                return;
+            Context.transform.rotation = Context.Skilltransform.rotation;
+            SkillParam param = SkillParam.AutoCreate();
+            param.raiser = Context;
+            param.listTarget.Add(Context);
+            UseHeroSkillHelper.RequestUseSummonerEffect(1, UseHeroSkillHelper.FLASH_EFFECT, param);
         }
 
         private bool _Can(CharactorDataDefine.EACTORDATA state)

@@ -141,7 +141,7 @@ public class ViewsBattleTests : IDisposable
             Assert.Equal(0, bag.getSlot(0).ItemCount);
             Assert.Equal(700, Gold(hero));
             Assert.False(DefaultSettingDefine.IsAutoBuyEquip);
-            Assert.Equal(UIHelper.getString(1145), hud.Find("TipsInfo/HUDText").GetComponentInChildren<UILabel>().text);
+            Assert.Contains(UIHelper.getString(1145), Array.ConvertAll(hud.Find("TipsInfo/HUDText").GetComponentsInChildren<UILabel>(), l => l.text));
         }
         finally
         {

@@ -222,6 +222,24 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
+        /// A skill level's effects on its own user (an item's use skill): a heal gives back Value1 life, at most up to
+        /// the unit's full life; its positive effects stay on the user as buffs.
+        /// </summary>
+        public static void AffectSelf(DynamicCharactor hero, SkillLevel level)
+        {
+            for (int i = 0; level != null && i < level.SkillEffectCount; ++i)
+            {
+                int id;
+                level.GetSkillEffect(i, out id);
+                SkillEffectData effect = _Effect(id);
+                if (effect != null && effect.InstantType == SkillEffectDataDefine.EInstEffectType.EIET_HEAL)
+                    hero.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, Mathf.Min((int)hero.MaxLife, (int)hero.Life + effect.GetParam(0)));
+            }
+            for (int i = 0; level != null && i < level.PositiveEffectCount; ++i)
+                _AddBuff(hero, level, i, false);
+        }
+
+        /// <summary>
         /// The damage of a skill level (a normal attack's too) on the target: physical (AD) or
         /// magic (AP) damage of Value1 plus Value2 percent of the attack power, lessened by armor
         /// or magic defence; true damage of Value1. Without a damage effect it hits as the attack

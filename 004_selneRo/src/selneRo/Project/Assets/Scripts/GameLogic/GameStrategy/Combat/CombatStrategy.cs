@@ -108,8 +108,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 
             /// <summary>
             /// The hero uses what the bag slot holds (offline at once, online when the combat server relays the
-            /// request): the item's cooldown starts (its use skill's), and an item that is not equipment is used up
-            /// one at a time. False when the item can't be used now.
+            /// request): its use skill's effects take hold on him and its cooldown starts, and an item that is not
+            /// equipment is used up one at a time. False when the item can't be used now.
             /// </summary>
             public bool UseItem(DynamicCharactor hero, int bagType, int slot)
             {
@@ -120,6 +120,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 BattleProp prop = item.PropItem;
                 evvaRa.Skill.SkillLevel level = TSingleton<SkillDataManager>.GetInstance().GetSkillLevelModel(prop.UseSkillID, 1);
                 int cd = level != null ? level.CDTime : 0;
+                UseHeroSkillHelper.AffectSelf(hero, level);
                 PropUseSkillHelper.StartCD(hero.InstanceID, prop.ID, cd / 1000f);
                 JsonData notice = Body(hero);
                 notice["slot"] = slot;
@@ -144,9 +145,21 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 return TSingleton<BattleShopManager>.GetInstance().CheckBuy(hero, itemID) == BattleShopManager.BuyResult.OK;
             }
 
+            /// <summary>
+            /// A buy the hero may make goes to the combat server; one refused for too little gold or a full bag is
+            /// told in the battle's tips (BattleTipsType.BattleResult 1 and 2).
+            /// </summary>
             public bool RequestBuyBattleShopItem(DynamicCharactor hero, int itemID)
             {
-                if (!CheckBuyBattleShopItem(hero, itemID))
+                BattleShopManager.BuyResult check = TSingleton<BattleShopManager>.GetInstance().CheckBuy(hero, itemID);
+                if (check == BattleShopManager.BuyResult.NoMoney || check == BattleShopManager.BuyResult.BagFull)
+                {
+                    BattleTipsParam tips = new BattleTipsParam();
+                    tips.type = BattleTipsType.BattleResult;
+                    tips.content = check == BattleShopManager.BuyResult.NoMoney ? 1 : 2;
+                    TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_Tips, tips);
+                }
+                if (check != BattleShopManager.BuyResult.OK)
                     return false;
                 JsonData body = Body(hero);
                 body["item"] = itemID;

@@ -101,7 +101,8 @@ public class OutBattleTests : IDisposable
 
         TSingleton<BattleNoticeMgr>.GetInstance().AddNotice(new BattleNoticeContent { content = "the dragon wakes" });
         Engine.Run(2);
-        Assert.Equal("the dragon wakes", notice.content.text);
+        Assert.Equal("the tower falls", notice.content.text);
+        Assert.True(Engine.RunUntil(() => notice.content.text == "the dragon wakes", 90));
         Assert.False(notice.attackObj.activeSelf);
         TSingleton<BattleNoticeMgr>.Destory();
     }

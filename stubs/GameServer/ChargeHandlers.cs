@@ -72,13 +72,14 @@ namespace GameServer
 
         /// <summary>
         /// {time (the seconds his hero had left to wait)}: the player's hero in the battle he fights revives at once,
-        /// told to the battle's players (3106); {result (0, 1045 short, 1 in no battle)}.
+        /// told to the battle's players (3106); {result (0, 1045 short, 1 in no battle or with no wait left: his hero
+        /// is not dead)}.
         /// </summary>
         private static void _OnBuyRelive(Session session, JsonData body)
         {
             Session fighter = session.Account == null ? null : CombatBattleHandlers.Fighter(session);
             int result = 0;
-            if (fighter == null)
+            if (fighter == null || OwnState.Int(body, "time") <= 0)
             {
                 result = NOT_PAID;
             }

@@ -86,7 +86,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         GS_MAINMENU = hall,
         GS_HALL_MAINCITY = hall,
         GS_HALL_HEROMAIN = hall,
-        GameState_HomeForm = hall,
         GameState_InCity = hall,
         StateMainScene = hall,
         State_Hall = hall,
@@ -109,6 +108,8 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         TEAM_VIEW = hall,
         GS_Changjing_URL = hall,
         HeroGemMain = hall,
+        // My corps page's return when entered from the hall.
+        GameState_CustomLevel = hall,
         TalentDesign = hall,
         TUTORIAL_VIEW = tutorial,
         TECH = tutorial,
@@ -198,7 +199,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         STRENGTHEN_VIEW = strengthen,
         MainCity_Message = mail,
         PLAYER_INFO_VIEW = player,
-        UI_USERINFO = player,
         HeroState = player,
         CHOSE_MODE_VIEW = pvp,
         PLAY_GAME = pvp,
@@ -226,8 +226,13 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         LocalRoomState = lan,
         MainInterface = lan,
         UI_HONOR = honor,
+        // The corps pages' returns when entered from the corps ranking (isJumpCorps): back to the ranking.
+        GameState_HomeForm = honor,
+        CorpsLobby = honor,
         CharInfo = PlayerInfo,
         MainPlayer = PlayerInfo,
+        // The hall's user-info button (MenuPanel.OnClickUserInfo) opens the profile.
+        UI_USERINFO = PlayerInfo,
         GROUP_VIEW = groupInvite,
         StateInvite = groupInvite,
         LOBBY_LADDER = groupInvite,
@@ -251,8 +256,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         GS_PREPARE = customRoom,
         Corps = corps,
         GS_CORPS = corps,
-        CorpsLobby = corps,
-        GameState_CustomLevel = corps,
         LeagueMainBoard = league,
         OB_VIEW = observer,
         GS_OB = observer,
@@ -261,10 +264,12 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         OB_MENU_VIEW = observerList,
         ChipStore = chipStore,
         CS_CHIP_EXCHANGE = chipStore,
-        CS_PLAYERAMOUNT = chipStore,
+        // The daily tasks' chip button opens the chip store (AdvencementState), whose return goes back to the tasks
+        // (CS_PLAYERAMOUNT).
+        CS_PLAYERAMOUNT = everydaytask,
         EverydayTask = everydaytask,
         UI_EVERYDAY_TASK = everydaytask,
-        AdvencementState = everydaytask,
+        AdvencementState = chipStore,
         OFFLINE_HALLVIEW = OfflineHall,
         // The offline scene's hall (OffLineHallScene enters it and returns to it).
         HallState = OfflineHall,

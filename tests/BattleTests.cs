@@ -136,10 +136,10 @@ public class BattleTests : IDisposable
         Assert.True(vote.isCD);
         vote.OnVoteNotify(10, true);
         vote.OnVoteNotify(11, true);
-        Assert.True(vote.isActived);
+        Assert.True(vote.isVoting);
         vote.OnVoteNotify(12, true);
         Assert.True(vote.IsVotePassed);
-        Assert.False(vote.isActived);
+        Assert.False(vote.isVoting);
 
         combat.PlayerNumberMode = CombatPlayerNumberMode.FIVE_VS_FIVE;
         vote.OnProposeNotify(10, 120);

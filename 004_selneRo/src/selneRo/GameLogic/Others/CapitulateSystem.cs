@@ -18,7 +18,10 @@ namespace selneRo.GameLogic.Others
         public const byte CAPITULATE_CD = 120;
 
         public bool isProposer = false;
-        public bool isActived = false;
+        /// <summary>Surrender may be proposed (CapitulateButton proposes only then): from the battle's start.</summary>
+        public bool isActived = true;
+        /// <summary>A vote is open: no other proposal meanwhile.</summary>
+        public bool isVoting = false;
         public byte CDTime = 0;
         public float GetServerNoticeTime = 0f;
 
@@ -59,7 +62,7 @@ namespace selneRo.GameLogic.Others
 
         public void ReqProposeCapitulate()
         {
-            if (isActived || isCD)
+            if (isVoting || isCD)
                 return;
             if (CombatStrategy.Send(CombatStrategy.CombatMsg.ProposeCapitulate, CombatStrategy.Body(null)))
                 isProposer = true;
@@ -67,7 +70,7 @@ namespace selneRo.GameLogic.Others
 
         public void ReqSendCapitulateVote(CapitulateVoteResultDefine result)
         {
-            if (!isActived || m_bVoted)
+            if (!isVoting || m_bVoted)
                 return;
             JsonData body = CombatStrategy.Body(null);
             body["agree"] = result == CapitulateVoteResultDefine.DEFINE_AGREE;
@@ -81,7 +84,7 @@ namespace selneRo.GameLogic.Others
         /// </summary>
         public void OnProposeNotify(int proposerInstanceID, byte cdTime)
         {
-            isActived = true;
+            isVoting = true;
             m_AgreeCount = 0;
             m_RefuseCount = 0;
             m_bVoted = false;
@@ -106,7 +109,7 @@ namespace selneRo.GameLogic.Others
             param.isAgree = isAgree;
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_Capitulate_Vote, param);
             if (IsVotePassed || IsVoteFailed)
-                isActived = false;
+                isVoting = false;
         }
 
         public void ResetProposer()
@@ -117,7 +120,8 @@ namespace selneRo.GameLogic.Others
         public void Dispose()
         {
             isProposer = false;
-            isActived = false;
+            isActived = true;
+            isVoting = false;
             CDTime = 0;
             GetServerNoticeTime = 0f;
             m_AgreeCount = 0;

@@ -6,7 +6,8 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Profile (6301-6310: battle statistics, history, per-mode statistics, the Facebook name and friends, the rename)
+    /// Profile (6301-6310: the base info, battle statistics, history, per-mode statistics, the Facebook name and friends,
+    /// the rename)
     /// and the honor rankings (6201). Seed section "battle", each account's own: the 6302 fields, history (the 6303
     /// list) and stats (the 6304 list); "renameCost": the money and price of a rename (100 diamonds, as the client's
     /// ChangeName.lua shows it). Rankings are of every player's card: honor, ladderValue or god.
@@ -21,6 +22,8 @@ namespace GameServer
         public void Register(Server server)
         {
             server.Handlers.On(ServerKind.Game, 6201, _OnKingList);
+            // The player's base info (after a battle's award, as its end panel asks) is his user data (1006).
+            server.Handlers.On(ServerKind.Game, 6301, (s, b) => { if (s.Account != null) LoginHandlers.SendUserData(s); });
             server.Handlers.On(ServerKind.Game, 6302, _OnBattleInfo);
             server.Handlers.On(ServerKind.Game, 6303, _OnBattleData);
             server.Handlers.On(ServerKind.Game, 6304, _OnNewBattleInfo);

@@ -235,7 +235,7 @@ namespace PlayerUIManager
 
         /// <summary>
         /// Looks up without creating, so destroying a panel that was never loaded does nothing. The
-        /// dictionary entry is kept after destruction; GetPanel can then return a destroyed object.
+        /// dictionary entry is kept after destruction; GetPanel then loads the panel again.
         /// </summary>
         public void DestroyPanel<T>(string panelName) where T : NGUIBasePanel
         {
@@ -256,7 +256,7 @@ namespace PlayerUIManager
             // The lookup uses the generic type name, not panelName, so panelName is used only as
             // the resource path when the panel has to be loaded. Two prefabs with the same script
             // share one slot.
-            if (_panelDicts.ContainsKey(typeof(T).ToString()))
+            if (_panelDicts.ContainsKey(typeof(T).ToString()) && _panelDicts[typeof(T).ToString()] != null)
             {
                 return _panelDicts[typeof(T).ToString()] as T;
             }
@@ -273,7 +273,7 @@ namespace PlayerUIManager
         {
             // Same cache rule as the overload above; panelRoot is used only when a new panel is
             // loaded.
-            if (_panelDicts.ContainsKey(typeof(T).ToString()))
+            if (_panelDicts.ContainsKey(typeof(T).ToString()) && _panelDicts[typeof(T).ToString()] != null)
             {
                 return _panelDicts[typeof(T).ToString()] as T;
             }
@@ -292,7 +292,7 @@ namespace PlayerUIManager
         /// </summary>
         public T GetPanelWithType<T>() where T : NGUIBasePanel
         {
-            if (_panelDicts.ContainsKey(typeof(T).ToString()))
+            if (_panelDicts.ContainsKey(typeof(T).ToString()) && _panelDicts[typeof(T).ToString()] != null)
             {
                 return _panelDicts[typeof(T).ToString()] as T;
             }

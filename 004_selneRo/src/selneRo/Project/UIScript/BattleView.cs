@@ -2,6 +2,7 @@ using UnityEngine;
 using selneRo.Project.Assets.Scripts;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy;
 using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -38,6 +39,9 @@ namespace selneRo.Project.UIScript
             Object loading = xGameObjectUtility.CreatResourceInstance(UIPrefabManager.UIDefine["BattleLoading"]);
             if (loading != null)
                 Object.DontDestroyOnLoad(loading);
+            // The view the last battle's return went to (the hall) is reached: the map's load must not switch to it
+            // again (GameHallScene.OnLevelWasLoaded changes to LoadingLevelConfig.to_view on every scene load).
+            LoadingLevelConfig.to_view = GameState.invalid;
             Application.LoadLevelAdditive(MAP_SCENE + TSingleton<CombatDataRemoteManager>.GetInstance().MapID);
         }
 
@@ -58,9 +62,26 @@ namespace selneRo.Project.UIScript
             TSingleton<CombatStrategy>.GetInstance().InitStrategy();
         }
 
+        /// <summary>
+        /// The battle's level is left as the test levels leave it (TestLevelPanel): back to level 0 (its bags go), and
+        /// its units (each out of the scene first, which hands its HP bar back) with their AI and buffs, so that the next
+        /// battle starts with none of them. Its end panel, kept for the way back, goes too (it keeps its battle's result).
+        /// </summary>
         public override void OnExit(GameState nextState)
         {
             TSingleton<BattleShopCanNotBuyItemMgr>.GetInstance().Dispose();
+            BattleEndPanel end = UIManager.Instance.GetPanelWithType<BattleEndPanel>();
+            if (end != null)
+                Object.Destroy(end.gameObject);
+            CharactorHelper.RestActorCreator();
+            TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(0);
+            System.Collections.Generic.List<DynamicCharactor> units = new System.Collections.Generic.List<DynamicCharactor>();
+            DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
+            for (int i = 0; i < units.Count; ++i)
+                units[i].OnRemoveFromScene(null);
+            DynamicCharactorMgr.GetInstance().Dispose();
+            selneRo.Project.Assets.Scripts.AIObject.AICharactorManger.GetInstance().Dispose();
+            TSingleton<selneRo.Generic.Assets.Scripts.GameLogic.Buff.Action.CharactorBuffActionMgr>.GetInstance().Dispose();
         }
     }
 }

@@ -167,8 +167,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             CurrentMapID = TSingleton<CombatDataRemoteManager>.GetInstance().MapID;
             CurrentShopList = new List<ShopItemData>(TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(false));
             _ListenCombat(level == 1);
-            if (level == 1)
-                InCombatSever.Value = true;
+            // Back in the hall (level 0) the player is in no combat server's battle: the next one announced is heard.
+            InCombatSever.Value = level == 1;
             return true;
         }
 
@@ -187,6 +187,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_PlayerStatics.Clear();
             m_PlayerHeros.Clear();
             m_ActiveHeroArgs = null;
+            // The heroes' battle bags (keyed by instance ids, which a new battle gives again).
+            TSingleton<selneRo.Project.Assets.Scripts.GameLogic.PlayerBag.ConcreateBag.BattlePlayerBagManager>.GetInstance().Dispose();
             LevelEventManager.GetInstance().BattleGold = 0;
             selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.ResetScores();
         }

@@ -5,6 +5,7 @@
 // the item slot and sold in the shop; too little gold is told. C8/C12: the minimap places the heroes, the camera keeps
 // on the hero. C10: the hero's death shows its banner and the revive countdown with its buy button. C11/C12: the score
 // board opens the detail panel, whose settings button opens the settings and whose exit leaves the battle.
+// C1: the signal view's delay bars.
 // Online, against the servers' stand-in (the hall's 1v1): C10 the revive countdown's buy button revives the dead hero;
 // C11 the detail panel's surrender button ends the battle, lost; C13 the end panel's go-on takes the award and shows the
 // details, its return goes back to the hall, which keeps nothing of the battle for the next (no unit, bag or level).
@@ -121,6 +122,19 @@ public class JobsHudTests : IDisposable
         int gold;
         hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out gold);
         return gold;
+    }
+
+    // C1: the signal view's delay bars go out band by band as the delay grows (it held none, and every battle threw).
+    [Fact]
+    public void SignalBarsGoOutAsTheDelayGrows()
+    {
+        TestScene.CodeUpdateManager();
+        SignalMono signal = TestScene.View("UIPrefab/BattleView0613/Signal").GetComponent<SignalMono>();
+        signal.UpdateDelay(20, 0);
+        Assert.All(signal.signals, bar => Assert.True(bar.enabled));
+        signal.UpdateDelay(500, 0);
+        Assert.Equal(new[] { true, false, false, false }, Array.ConvertAll(signal.signals, bar => bar.enabled));
+        Assert.Equal("500", signal.label.text);
     }
 
     // C2, C3, C7: a tap on the enemy makes him the hero's target (a tap on the hero himself does not), the attack button

@@ -107,7 +107,7 @@ public class GameServerGameTests : IClassFixture<GameLogin>
         string me = TSingleton<UserData>.GetInstance().charName;
         ob.RequestGameList(OBGameInfo.eOBGameType.Exhibition);
         Assert.True(RunUntil(() => ob.mMapRoom.Count > 0));
-        // The seed's games of the kind, and mine.
+        // My match is listed among the live games of its kind.
         KeyValuePair<long, OBGameInfo> game = ob.mMapRoom.Single(g => g.Value.m_ObTeamInfo[0].TeamName == me);
 
         Assert.True(ob.RequestOBGame(game.Key));

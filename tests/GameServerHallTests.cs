@@ -217,22 +217,6 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.Equal(corps.myCorpsID, corps.CorpsList[0].corpsID);
     }
 
-    // C15: the live games of a kind, and the games a searched player plays in.
-    [Fact]
-    public void LiveGamesAreListedByKindAndBySearchedName()
-    {
-        OBGameSystem ob = TSingleton<OBGameSystem>.GetInstance();
-        ob.RequestGameList(OBGameInfo.eOBGameType.HightLevel);
-        Assert.True(RunUntil(() => ob.mMapRoom.Count > 0));
-        OBGameInfo game = ob.mMapRoom[(1L << 32) + 11];
-        Assert.Equal("Marlin's team", game.m_ObTeamInfo[0].TeamName);
-        Assert.Equal(101, game.m_ObTeamInfo[0].mLstPlayerInfos[0].HeroID);
-
-        ob.RequestGameList("kestrel");
-        Assert.True(RunUntil(() => ob.mMapRoom.ContainsKey((1L << 32) + 12)));
-        Assert.Single(ob.mMapRoom);
-    }
-
     // B17: a finished task's award is taken once, its gem given; an unfinished one is refused. Today's sign-in signs
     // one day.
     [Fact]

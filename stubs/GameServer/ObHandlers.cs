@@ -5,10 +5,10 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Live games (4101, 4102): the games being played that can be watched, by kind or by a searched name. Seed
-    /// section "liveGames": each game as the list gives it ({game, server, time, teams[]: {team, name, server, head,
-    /// score, players[]: {name, hero, sum}}}) with its kind, type (OBGameInfo.eOBGameType). Watching (4103) is
-    /// answered by the combat login that follows it, not here.
+    /// Live games (4101, 4102): the games being played that can be watched, by kind or by a searched name. State
+    /// section "liveGames" (empty in the seed; WatchHandlers.Track lists each found match): each game as the list gives
+    /// it ({game, server, time, teams[]: {team, name, server, head, score, players[]: {name, hero, sum}}}) with its
+    /// kind, type (OBGameInfo.eOBGameType). Watching (4103) is answered by the combat login that follows it, not here.
     /// </summary>
     public class ObHandlers : IHandlers
     {

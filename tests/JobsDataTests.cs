@@ -59,6 +59,9 @@ public class JobsDataTests
             set.GetType().GetMethod("Clear").Invoke(set, null);
         }
         DropHallSystems();
+        // The systems InitGame makes, so that it makes them listening on the table just cleared (one kept from before
+        // would stay deaf to it, for this test and the classes after).
+        TestScene.EndLoginSystems();
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameManager>.Destory();

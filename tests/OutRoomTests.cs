@@ -21,6 +21,9 @@ public class OutRoomTests : IDisposable
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
         TSingleton<UserData>.GetInstance().charId = 1;
+        // A ban-pick listening on HallRequest now (one another class left may be deaf: the table cleared under it).
+        TSingleton<BanSelHeroSystem>.Destory();
+        TSingleton<BanSelHeroModel>.Destory();
         TSingleton<BanSelHeroSystem>.GetInstance();
     }
 

@@ -22,6 +22,8 @@ public class CoreDataTests : IDisposable
     {
         Engine.Reset();
         TSingleton<RemoteDataMgr>.Destory();
+        // The hall the back button left as the view to go to (a later battle's map load would switch to it).
+        LoadingLevelConfig.to_view = GameState.invalid;
     }
 
     [Fact]

@@ -164,10 +164,12 @@ static class TeachClicks
     }
 
     /// <summary>What the watched or played battle left: its units, level, modes and playback; and a scene load another
-    /// test asked for and nothing took (it would reload the hall under the battle).</summary>
+    /// test asked for and nothing took (it would reload the hall under the battle), or the hall a back button left as the
+    /// view to go to (the hall's scene would switch to it when the battle's map loads).</summary>
     public static void EndWatchedBattle()
     {
         LoadingLevelConfig.loadingLevel = string.Empty;
+        LoadingLevelConfig.to_view = GameState.invalid;
         TSingleton<OBRecordSystem>.GetInstance().End();
         if (selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.GameStrategyPVE.GetInstance() != null)
             UnityEngine.Object.DestroyImmediate(selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.GameStrategyPVE.GetInstance().gameObject);

@@ -1,17 +1,25 @@
 // A scene load after scene 0: the new scene's root is built with its placeholder, and what scene 0 marked
 // DontDestroyOnLoad stays, with the start's LevelLoader that loads the scene a later scene's back button asks for.
 // (Binding before and after the code loads: Part57Tests.)
+using System;
 using System.Linq;
+using selneRo.Project.Assets.Scripts.GameStates;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+public class StartTests : IDisposable
 {
     public StartTests()
     {
         Engine.Reset();
         // Each test builds its own scene 0, with a first CodeUpdateManager.
         typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);
+    }
+
+    public void Dispose()
+    {
+        // The hall the back button left as the view to go to (a later battle's map load would switch to it).
+        LoadingLevelConfig.to_view = GameState.invalid;
     }
 
     [Fact]

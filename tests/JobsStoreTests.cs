@@ -228,6 +228,8 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(bag.GetComponentsInChildren<PlayerDepotItem>());
         Click(bag.transform.Find("ComPanel/Buttons/1"));
         Assert.Contains(bag.GetComponentsInChildren<PlayerDepotItem>(), r => r.itemName.text == "Exp Card");
+        // The bag's items (bagId 0) are worn by no hero: no row names the owned hero as their owner.
+        Assert.All(bag.GetComponentsInChildren<PlayerDepotItem>(), r => Assert.False(r.itemOwnerHero.enabled));
 
         int gold = Money("charGold");
         Click(bag.transform.Find("ComPanel/Buttons/Sell"));
@@ -236,6 +238,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(card.sellCheckBox.value);
         Click(bag.transform.Find("ComPanel/Buttons/Confirm"));
         Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("Sold 1 item(s).", Message());
         Assert.Equal(gold + 50, Money("charGold"));
         Assert.DoesNotContain(bag.GetComponentsInChildren<PlayerDepotItem>(), r => r.itemName.text == "Exp Card");
         Assert.Empty(Engine.Exceptions);

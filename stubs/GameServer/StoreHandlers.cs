@@ -11,8 +11,9 @@ namespace GameServer
     /// <summary>
     /// The items owned (1110, pushed after the game login), store buys (1101 → 1102, then 1111 for the item gained and
     /// 1006 for the currency spent). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
-    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}], a hero's with its use counts
-    /// lastUseTimes and fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}).
+    /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}], a hero's with its instanceID,
+    /// the bagId of the bag's items it wears (a hero bought takes the next), and its use counts lastUseTimes and
+    /// fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}).
     /// </summary>
     public class StoreHandlers : IHandlers
     {
@@ -109,6 +110,12 @@ namespace GameServer
             JsonData owned = World.NewObject();
             owned["type"] = type;
             owned["id"] = id;
+            if (type == 1)
+            {
+                int last = 0;
+                foreach (JsonData o in player["owned"]) last = Math.Max(last, OwnState.Int(o, "instanceID"));
+                owned["instanceID"] = last + 1;
+            }
             player["owned"].Add(owned);
             session.Send(1111, owned);
             LoginHandlers.SendUserData(session);

@@ -60,8 +60,8 @@ namespace selneRo.GameLogic.Store
         }
 
         /// <summary>
-        /// The full list at login: {items:[{type, id}, ...]}, a hero's with its use counts
-        /// {lastUseTimes, fiveStarsPVPTime} when it has any.
+        /// The full list at login: {items:[{type, id}, ...]}, a hero's with its instanceID and its
+        /// use counts {lastUseTimes, fiveStarsPVPTime} when it has any.
         /// </summary>
         private void _OnOwnList(JsonData data)
         {
@@ -76,6 +76,7 @@ namespace selneRo.GameLogic.Store
                 if (_Own(type, (int)items[i]["id"]) && type == StoreItem.BelongingType.Hero)
                 {
                     CharHeroData hero = _AddHero((int)items[i]["id"]);
+                    hero.hero_instance_id = HallRequest.GetInt(items[i], "instanceID");
                     hero.lastUseTimes = HallRequest.GetInt(items[i], "lastUseTimes");
                     hero.FiveStarsPVPTime = HallRequest.GetInt(items[i], "fiveStarsPVPTime");
                 }
@@ -96,7 +97,7 @@ namespace selneRo.GameLogic.Store
         }
 
         /// <summary>
-        /// One newly gained item: {type, id}.
+        /// One newly gained item: {type, id}, a hero's with its instanceID.
         /// </summary>
         private void _OnAddItem(JsonData data)
         {
@@ -108,7 +109,7 @@ namespace selneRo.GameLogic.Store
             }
             if (type == StoreItem.BelongingType.Hero)
             {
-                _AddHero(id);
+                _AddHero(id).hero_instance_id = HallRequest.GetInt(data, "instanceID");
             }
 
             UnityAction<bool, bool> listeners;

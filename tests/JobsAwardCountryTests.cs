@@ -1,5 +1,5 @@
-// B17 and B4: from the hall after the stand-in login, by clicks: the tasks claimed give the score whose award pick shows
-// each award in its template (a gem's name and count), and a pick is given by the stand-in and its box's OK closes the
+// B17 and B4: from the hall after the stand-in login, by clicks: the tasks claimed give the score, shown on the panel,
+// whose award pick shows each award in its template (a gem's name and count), and a pick is given by the stand-in and its box's OK closes the
 // pick; the hall's country flag (G3) opens the country screen, a pick confirmed reaches the stand-in and the flag shows
 // the new country, and a second change with too few diamonds is refused with its text.
 using System.Linq;
@@ -62,6 +62,12 @@ public class JobsAwardCountryTests : IClassFixture<HallLogin>, System.IDisposabl
             CloseBox();
         }
         Assert.True(HallLogin.RunUntil(() => (int)Player()["tasks"]["score"] == 60));
+        // The score comes with the player's data and shows on the panel; only the unfinished row shows its progress (a
+        // reused row kept the "1/3" of the row it showed before).
+        XDataEverydayTaskPanel panel = tasks.GetComponent<XDataEverydayTaskPanel>();
+        Assert.True(HallLogin.RunUntil(() => panel.lbNowActiveNum.text == "60"));
+        Assert.Equal(new[] { "1/3" }, tasks.GetComponentsInChildren<XDataEverydayTaskItem>()
+            .Where(r => r.mStateLabel.gameObject.activeInHierarchy).Select(r => r.mStateLabel.text).ToArray());
 
         Click(tasks.GetComponent<XDataEverydayTaskPanel>().objGainAward);
         TaskSelectRewardPanel pick = UIManager.Instance.GetPanelWithType<TaskSelectRewardPanel>();

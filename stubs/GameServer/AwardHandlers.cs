@@ -215,7 +215,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {ID}: a finished task's award, once; its score adds to the week's (result 0).
+        /// {ID}: a finished task's award, once; its score adds to the week's, told with the player's data (result 0).
         /// </summary>
         private static void _OnTaskAward(Session session, JsonData body)
         {
@@ -228,6 +228,7 @@ namespace GameServer
                 task["gotAward"] = true;
                 tasks["score"] = OwnState.Int(tasks, "score") + (int)task["awardScore"];
                 _Give(session, task["awards"], "itemCount");
+                LoginHandlers.SendUserData(session);
             }
             _SendResult(session, 5403, ok, (int)body["ID"]);
         }

@@ -125,7 +125,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The player's data (1006), also sent unasked when a request changed it (e.g. a currency spent).
+        /// The player's data (1006), with his task score (the "tasks" section's score), also sent unasked when a request
+        /// changed it (e.g. a currency spent, a task's award claimed).
         /// </summary>
         public static void SendUserData(Session session)
         {
@@ -134,6 +135,7 @@ namespace GameServer
             {
                 rsp[key] = session.Account.Player[key];
             }
+            rsp["charTaskScore"] = OwnState.Int(OwnState.Own(session, "tasks"), "score");
             session.Send(1006, rsp);
         }
 

@@ -3,7 +3,7 @@
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text; the stamina
 // buy and the card page open from the hall's top bar; the bag opens from the user-info screen (which no hall click
 // reaches now: entered by its state) and sells a row; the daily tasks and the welfare menu open their pages with no
-// exception.
+// exception, and the sign-in's and an activity's claims show their award.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -244,7 +244,18 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall.
+    /// <summary>The name shown by the award popup, once it shows; the popup is then closed.</summary>
+    static string Acquired()
+    {
+        AcquirePropPanel popup = null;
+        Assert.True(HallLogin.RunUntil(() => (popup = UIManager.Instance.GetPanelWithType<AcquirePropPanel>()) != null && popup.gameObject.activeInHierarchy));
+        string name = popup.GetComponentInChildren<XDataAcquirePropItem>().name.text;
+        popup.OnHideImm();
+        return name;
+    }
+
+    // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall; a sign-in's and
+    // an activity's claim show their award.
     [Fact]
     public void TasksAndWelfareOpenFromTheHallWithNoException()
     {
@@ -256,6 +267,12 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Click(menu.transform.Find("Panel/Right/Button_Package"));
         Assert.Equal(GameState.packageAward, TSingleton<GameStateManager>.GetInstance().CurrentState);
         PackageMenuPanel welfare = UIManager.Instance.GetPanelWithType<PackageMenuPanel>();
+        // The sign-in page's claim and the first-week activity's claim each show their award in the award popup.
+        Click(welfare.transform.Find("pagesRoot/ActivitySignInPanel/monthSignIn/getBtn"));
+        Assert.Equal("Red 1", Acquired());
+        Click(welfare.transform.Find("Menu/ScrollView/Menu/0100"));
+        Click(welfare.GetComponentInChildren<OperatorActivityItem>().transform.Find("canGet"));
+        Assert.Equal("Red 1", Acquired());
         Transform items = welfare.transform.Find("Menu/ScrollView/Menu");
         Assert.True(items.childCount > 0);
         for (int i = 0; i < items.childCount; ++i)

@@ -5,6 +5,7 @@ using LitJson;
 using UnityEngine.Events;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.GameStrategy;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
@@ -64,7 +65,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
             signMgr = new SignActivityMgr();
             HallRequest.Listen(MSG_ACTIVITY_LIST, OnActivityList);
             HallRequest.Listen(MSG_ACTIVITY_STATE, OnActivityState);
-            HallRequest.Listen(MSG_GET_AWARD, OnActivityState);
+            HallRequest.Listen(MSG_GET_AWARD, OnGetAward);
             everydayTaskMgr = new EverydayTaskMgr();
             HallRequest.Listen(MSG_KINGS_ACTIVITY, OnKingsActivityList);
             HallRequest.Listen(MSG_GET_KING_SKIN, OnKingsActivityState);
@@ -79,7 +80,7 @@ namespace selneRo.GameLogic.Others.PackageSystem
             signMgr.Clear();
             HallRequest.Unlisten(MSG_ACTIVITY_LIST, OnActivityList);
             HallRequest.Unlisten(MSG_ACTIVITY_STATE, OnActivityState);
-            HallRequest.Unlisten(MSG_GET_AWARD, OnActivityState);
+            HallRequest.Unlisten(MSG_GET_AWARD, OnGetAward);
             activityDic.Clear();
             m_itemDict.Clear();
             everydayTaskMgr.Clear();
@@ -284,6 +285,17 @@ namespace selneRo.GameLogic.Others.PackageSystem
             _RefreshAwardNotifier(item.data.activityPage);
             if (m_infoChanged != null)
                 m_infoChanged(item.ID);
+        }
+
+        /// <summary>
+        /// A claim's answer: the entry's state; its award, taken, shows in the award popup (the
+        /// entry queued it at the claim).
+        /// </summary>
+        public void OnGetAward(JsonData data)
+        {
+            OnActivityState(data);
+            if (HallRequest.GetBool(data, "gotAward"))
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_LOGI_CONMOD_ACQUIRED_PROPS, null);
         }
 
         private void _RefreshAwardNotifier(int page)

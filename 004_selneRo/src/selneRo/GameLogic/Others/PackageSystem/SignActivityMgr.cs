@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using selneRo.DataManager.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.Others.PackageSystem
@@ -42,15 +43,15 @@ namespace selneRo.GameLogic.Others.PackageSystem
         public SignActivityMgr()
         {
             HallRequest.Listen(MSG_SIGN_INFO, OnSignInfo);
-            HallRequest.Listen(MSG_GET_MONTH_AWARD, OnSignInfo);
-            HallRequest.Listen(MSG_GET_ACCUMULATE_AWARD, OnSignInfo);
+            HallRequest.Listen(MSG_GET_MONTH_AWARD, OnGetAward);
+            HallRequest.Listen(MSG_GET_ACCUMULATE_AWARD, OnGetAward);
         }
 
         public void Clear()
         {
             HallRequest.Unlisten(MSG_SIGN_INFO, OnSignInfo);
-            HallRequest.Unlisten(MSG_GET_MONTH_AWARD, OnSignInfo);
-            HallRequest.Unlisten(MSG_GET_ACCUMULATE_AWARD, OnSignInfo);
+            HallRequest.Unlisten(MSG_GET_MONTH_AWARD, OnGetAward);
+            HallRequest.Unlisten(MSG_GET_ACCUMULATE_AWARD, OnGetAward);
             ReInit();
         }
 
@@ -91,6 +92,17 @@ namespace selneRo.GameLogic.Others.PackageSystem
         public void RequestGetAccumulateAward()
         {
             HallRequest.Send(MSG_GET_ACCUMULATE_AWARD, HallRequest.NewBody());
+        }
+
+        /// <summary>
+        /// A claim's answer: the sign-in state; an award given shows in the award popup (the page
+        /// queued it at the claim).
+        /// </summary>
+        public void OnGetAward(JsonData data)
+        {
+            OnSignInfo(data);
+            if (HallRequest.GetInt(data, "result") == 0)
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_LOGI_CONMOD_ACQUIRED_PROPS, null);
         }
 
         /// <summary>The sign-in state (sent on login and after every claim).</summary>

@@ -208,6 +208,9 @@ public class JobsDataTests
                 PlayerPrefs.DeleteKey(key);
             }
             TSingleton<selneRo.DataManager.UIString.UIStringDataManager>.GetInstance().ReInit();
+            // The update system is static: a later login's update would find the configs updated and drop the sign-in,
+            // tasks and activities its game login had just received.
+            typeof(GameUpdateSystem).GetField("m_isConfigUpdated", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Singleton<GameUpdateSystem>.GetInstance(), false);
             Directory.Delete(folder, true);
             if (Directory.Exists(persistent))
             {

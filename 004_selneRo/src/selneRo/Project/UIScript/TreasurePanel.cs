@@ -171,6 +171,10 @@ namespace selneRo.Project.UIScript
 			lbWholesellCoinCount = t.Find("PageRoot/Coin/Btn_2/Num").GetComponent<UILabel>();
 			lbLeftad = t.Find("PageRoot/Coin/Tips").GetComponent<UILabel>();
 
+			// The store pages' money bar return (the page keeps the bar's coin and diamond labels too).
+			GameObject objReturn = t.Find("UserMoney/ReturnButton/ReturnButton").gameObject;
+			UIEventListener.Get(objReturn).onClick = _OnClickReturn;
+
 			GameObject objDiamondBtnExcavate = t.Find("PageRoot/Btn_1").gameObject;
 			UIEventListener.Get(objDiamondBtnExcavate).onClick = _OnClickExcavateByDiamond;
 

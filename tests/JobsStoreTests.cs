@@ -1,6 +1,7 @@
-// B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem
-// and lucky-package tabs list their rows; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
-// screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text; the stamina
+// B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem,
+// lucky-package, weapon, decoration and package tabs list their rows, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
+// screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
+// return goes back to the hall); the stamina
 // buy and the card page open from the hall's top bar; the bag opens from the user-info screen (which no hall click
 // reaches now: entered by its state) and sells a row; the daily tasks and the welfare menu open their pages with no
 // exception, and the sign-in's and an activity's claims show their award.
@@ -102,7 +103,48 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         StoreLuckyPackagePanel lucky = store.GetComponentInChildren<StoreLuckyPackagePanel>();
         Assert.Equal("Lucky Package", lucky.transform.Find("packageItem/title").GetComponent<UILabel>().text);
         Assert.Equal(2, lucky.GetComponentsInChildren<BaseAward>().Length);
+
+        // The weapon, decoration and package tabs list their rows; the package's buy box shows its price.
+        Click(Tab(store, "Weapon"));
+        Assert.Equal("Weapon 101 B", store.GetComponentInChildren<StoreWeaponItem_UI>().transform.Find("name").GetComponent<UILabel>().text);
+        Click(Tab(store, "Decoration"));
+        Assert.Equal("Gold Frame", store.GetComponentInChildren<StoreDecorationItem_UI>().lbDecorationName.text);
+        Click(Tab(store, "Package"));
+        StorePackagePanel package = store.GetComponentInChildren<StorePackagePanel>();
+        Assert.Equal("Festival Package", package.transform.Find("packageItem/title").GetComponent<UILabel>().text);
+        Click(package.transform.Find("buyBtn"));
+        StorePackageMsgPanel box = UIManager.Instance.GetPanelWithType<StorePackageMsgPanel>();
+        Assert.True(HallLogin.RunUntil(() => box.transform.Find("price/root/diamond/price/Num").GetComponent<UILabel>().text == "100"));
+        box.Hide();
         Assert.Empty(Engine.Exceptions);
+    }
+
+    static Transform Tab(StoreMenuPanel store, string tab)
+    {
+        return store.GetComponentsInChildren<UILabel>().First(l => l.text == tab).transform.parent.parent;
+    }
+
+    // B6: a lucky package bought (with gold) gives one of its contents, drawn by the stand-in, which its page reveals.
+    [Fact]
+    public void LuckyPackageBoughtGivesADrawOfItsContents()
+    {
+        LitJson.JsonData player = m_login.Stand.World.Accounts[0].Player;
+        int gold = (int)player["charGold"];
+        player["charGold"] = 3000;
+        try
+        {
+            StoreLuckyPackagePanel lucky = Store(Hall(), "LuckyPackage").GetComponentInChildren<StoreLuckyPackagePanel>();
+            Click(lucky.transform.Find("buyBtn_2"));
+            UILabel name = lucky.GetComponent<XDataStoreLuckyPackagePanel>().lbItemName;
+            Assert.True(HallLogin.RunUntil(() => name.gameObject.activeInHierarchy && name.text != ""));
+            // Gold 500 (paid with the gold left) or five talent stones (in the bag).
+            Assert.True(name.text == "Gold" ? Money("charGold") == 500 : name.text == "Talent Stone" && Money("charGold") == 0, name.text);
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            player["charGold"] = gold;
+        }
     }
 
     // G10: the store's charge prompt (the refusal 1045's text) opens the charge screen on OK; nothing is taken.
@@ -153,6 +195,9 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Click(treasure.transform.Find("PageRoot/Coin/Btn_2"));
         Assert.True(HallLogin.RunUntil(() => Message() != null));
         Assert.Equal("Not enough gold.", Message());
+        // The money bar's return goes back to the hall.
+        Click(treasure.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        Assert.Equal(GameState.hall, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -271,7 +316,8 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Click(welfare.transform.Find("pagesRoot/ActivitySignInPanel/monthSignIn/getBtn"));
         Assert.Equal("Red 1", Acquired());
         Click(welfare.transform.Find("Menu/ScrollView/Menu/0100"));
-        Click(welfare.GetComponentInChildren<OperatorActivityItem>().transform.Find("canGet"));
+        Assert.True(HallLogin.RunUntil(() => welfare.GetComponentsInChildren<OperatorActivityItem>().Any(r => r.transform.Find("canGet").gameObject.activeInHierarchy)));
+        Click(welfare.GetComponentsInChildren<OperatorActivityItem>().First(r => r.transform.Find("canGet").gameObject.activeInHierarchy).transform.Find("canGet"));
         Assert.Equal("Red 1", Acquired());
         Transform items = welfare.transform.Find("Menu/ScrollView/Menu");
         Assert.True(items.childCount > 0);

@@ -13,15 +13,18 @@ namespace GameServer
     /// 1006 for the currency spent). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
     /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}], a hero's with its instanceID,
     /// the bagId of the bag's items it wears (a hero bought takes the next), and its use counts lastUseTimes and
-    /// fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}).
+    /// fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}). A package (an item with a suitList
+    /// "itemID,count[,limitedTime]|…") gives its contents; a lucky package (Beloning 18) one of them, drawn at random,
+    /// which the answer carries as luckyItem {itemID, itemCount, limitedTime, itemIDAgo (0: nothing owned before)}.
     /// </summary>
     public class StoreHandlers : IHandlers
     {
         private const int NOT_ENOUGH_DIAMONDS = 1045;
         private const int NOT_ENOUGH_GOLD = 1046;
         private const int ALREADY_OWNED = 1047;
-        /// <summary>The kinds (Beloning) a player owns once: hero, skin, frame.</summary>
-        private static readonly int[] OWNED_ONCE = { 1, 5, 6 };
+        /// <summary>The kinds (Beloning) a player owns once: hero, weapon, skin, frame.</summary>
+        private static readonly int[] OWNED_ONCE = { 1, 2, 5, 6 };
+        private const int LUCKY_PACKAGE = 18;
 
         private readonly Dictionary<int, XmlElement> m_store = new Dictionary<int, XmlElement>();
 
@@ -100,6 +103,14 @@ namespace GameServer
             rsp["storeId"] = storeId;
             rsp["count"] = count;
             rsp["errorCode"] = error;
+            string[] suits = error == 0 ? item.GetAttribute("suitList").Split(new[] { '|' }, StringSplitOptions.RemoveEmptyEntries) : new string[0];
+            if (type == LUCKY_PACKAGE && suits.Length > 0)
+            {
+                suits = new[] { suits[session.Server.World.NextInt() % suits.Length] };
+                string[] drawn = suits[0].Split(',');
+                rsp["luckyItem"] = OwnState.Obj("itemID", int.Parse(drawn[0]), "itemCount", drawn.Length > 1 ? int.Parse(drawn[1]) : 1,
+                    "limitedTime", drawn.Length > 2 ? int.Parse(drawn[2]) : 0, "itemIDAgo", 0);
+            }
             session.Send(1102, rsp);
             if (error != 0)
             {
@@ -107,6 +118,12 @@ namespace GameServer
             }
 
             player[field] = (int)player[field] - price * count;
+            foreach (string suit in suits)
+            {
+                string[] parts = suit.Split(',');
+                int itemId = int.Parse(parts[0]), itemCount = (parts.Length > 1 ? int.Parse(parts[1]) : 1) * count;
+                if (!GemHandlers.GiveGems(session, itemId, itemCount)) DepotHandlers.Give(session, itemId, itemCount);
+            }
             JsonData owned = World.NewObject();
             owned["type"] = type;
             owned["id"] = id;

@@ -8,6 +8,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Error;
 using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.GameLogic.Others.CloudSystem;
+using selneRo.GameLogic.UILogic;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.Store
 {
@@ -145,7 +146,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
         }
 
         /// <summary>
-        /// The server's answer to a buy: {storeId, count, errorCode}; errorCode 0 means bought.
+        /// The server's answer to a buy: {storeId, count, errorCode}; errorCode 0 means bought. A
+        /// lucky package's answer carries what it gave (luckyItem), which its page reveals.
         /// </summary>
         private static void _OnBuyResult(JsonData data)
         {
@@ -176,6 +178,16 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.Store
             if (m_buyResultCallbacks != null)
             {
                 m_buyResultCallbacks(storeId, error, count);
+            }
+            if (error == null && data.ContainsKey("luckyItem"))
+            {
+                JsonData drawn = data["luckyItem"];
+                LuckyPackageParam lucky = new LuckyPackageParam();
+                lucky.itemIDAgo = (int)drawn["itemIDAgo"];
+                lucky.gainItem.itemID = (int)drawn["itemID"];
+                lucky.gainItem.itemCount = (int)drawn["itemCount"];
+                lucky.gainItem.limitedTime = (int)drawn["limitedTime"];
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_GAIN_LUCKYPACKAGEITEM, lucky);
             }
         }
 

@@ -116,6 +116,9 @@ public class JobsLeagueSignUpTests : System.IDisposable
         LeagueSignUpPanel signUp = UIManager.Instance.GetPanelWithType<LeagueSignUpPanel>();
         string members = string.Join(",", Enumerable.Range(1, 5).Select(i => "{\"charID\":" + i + ",\"status\":" + (i == 1 ? 1 : 0) + ",\"tickets\":[2]}"));
         HallRequest.Dispatch(CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
+        Engine.Run(5);
+        // Each member row tells that its member holds a ticket for the match.
+        Assert.Contains(signUp.GetComponentsInChildren<LeagueSignUpItem>(), r => r.transform.Find("Status/Label").GetComponent<UILabel>().text == "[986330]Owned[-]");
         GameObject apply = signUp.transform.Find("LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
         apply.SendMessage("OnClick");
         Assert.Equal(LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":2}", m_sent.Last());

@@ -81,6 +81,7 @@ static class SocialClicks
         Assert.True(HallLogin.RunUntil(() => Shown<CorpsInfoPanel>() != null));
         Click(Shown<CorpsInfoPanel>(), "Left/Button_Join");
         Assert.True(HallLogin.RunUntil(() => Shown<MessageOKPanel>() != null));
+        Assert.Equal("You joined the corps.", Message().Split('|')[0]);
         Ok();
         Assert.True(HallLogin.RunUntil(() => Shown<MyCorpsInfoPanel>() != null));
     }

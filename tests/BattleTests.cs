@@ -80,7 +80,7 @@ public class BattleTests : IDisposable
         skill.Model = new SkillModel(1001);
         hero.SetSkillModels(new List<HeroSkillModel> { skill });
         List<float> left = new List<float>();
-        skill.CurrRaceCDTime.AddListener((cur, total) => left.Add(cur));
+        skill.CurrCDTime.AddListener((cur, total) => left.Add(cur));
 
         skill.StartCD(3f);
         skill.Update(1f);
@@ -136,10 +136,10 @@ public class BattleTests : IDisposable
         Assert.True(vote.isCD);
         vote.OnVoteNotify(10, true);
         vote.OnVoteNotify(11, true);
-        Assert.True(vote.isActived);
+        Assert.True(vote.isVoting);
         vote.OnVoteNotify(12, true);
         Assert.True(vote.IsVotePassed);
-        Assert.False(vote.isActived);
+        Assert.False(vote.isVoting);
 
         combat.PlayerNumberMode = CombatPlayerNumberMode.FIVE_VS_FIVE;
         vote.OnProposeNotify(10, 120);

@@ -173,7 +173,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// A skill aimed at a unit hits the hero's target. A direction skill hits the enemies along
+        /// A skill aimed at a unit hits the enemies the cast picked, else the hero's target. A direction skill hits the enemies along
         /// the aimed direction (Skilltransform's) for its range (RangeParam1) and width (RangeParam2);
         /// an area skill those within its range around the aimed point (Skilltransform's); an
         /// instant skill those around the hero.
@@ -184,7 +184,13 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             SkillModel skill = model.Model;
             if (skill.OprationType == SkillModelDefine.ESkillOperationType.ESOP_TARGET)
             {
-                if (SelectTargetHelper.CheckCanSetTargetToHero(hero, hero.CurrentEnemy))
+                // The enemies the cast picked (the request's targets), else the hero's target.
+                for (int i = 0; param != null && i < param.listTarget.Count; ++i)
+                {
+                    if (SelectTargetHelper.CheckCanSetTargetToHero(hero, param.listTarget[i]) && !list.Contains(param.listTarget[i]))
+                        list.Add(param.listTarget[i]);
+                }
+                if (list.Count == 0 && SelectTargetHelper.CheckCanSetTargetToHero(hero, hero.CurrentEnemy))
                     list.Add(hero.CurrentEnemy);
                 return list;
             }
@@ -219,6 +225,24 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             for (int i = 0; level != null && i < level.DeActEffectCount; ++i)
                 _AddBuff(target, level, i, true);
             target.OnDamage(hero, SkillDamage(hero, level, target), default(EDamageSourceType));
+        }
+
+        /// <summary>
+        /// A skill level's effects on its own user (an item's use skill): a heal gives back Value1 life, at most up to
+        /// the unit's full life; its positive effects stay on the user as buffs.
+        /// </summary>
+        public static void AffectSelf(DynamicCharactor hero, SkillLevel level)
+        {
+            for (int i = 0; level != null && i < level.SkillEffectCount; ++i)
+            {
+                int id;
+                level.GetSkillEffect(i, out id);
+                SkillEffectData effect = _Effect(id);
+                if (effect != null && effect.InstantType == SkillEffectDataDefine.EInstEffectType.EIET_HEAL)
+                    hero.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, Mathf.Min((int)hero.MaxLife, (int)hero.Life + effect.GetParam(0)));
+            }
+            for (int i = 0; level != null && i < level.PositiveEffectCount; ++i)
+                _AddBuff(hero, level, i, false);
         }
 
         /// <summary>
@@ -315,6 +339,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         /// <summary>How far the flash takes the hero at most (the flash dial's reach, BattleFlash).</summary>
         private const float FLASH_REACH = 4f;
 
+        /// <summary>The way back home, the summoner effect of the downward swipe (JoystickListener) and the back-home
+        /// skill's id (MiniMap_Hero, BattleTeachTPPanel).</summary>
+        public const int BACK_HOME_EFFECT = 1030000;
+
         /// <summary>
         /// Uses a summoner effect: aimed at the param's point, or straight ahead of the hero (the callers turn him
         /// first). The request goes to the combat server, whose relay applies it (UseSummonerEffect); with none to
@@ -340,13 +368,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
 
         /// <summary>
         /// The hero uses the summoner effect: the flash takes him towards the aimed point, FLASH_REACH at most, and
-        /// its cooldown starts on his flash button (the own hero's) and his cards (FlashRevArgs). False for a dead
-        /// hero or an effect the client does not know.
+        /// its cooldown starts on his flash button (the own hero's) and his cards (FlashRevArgs); the way back home
+        /// takes him to his base, where he revives. False for a dead hero or an effect the client does not know.
         /// </summary>
         public static bool UseSummonerEffect(DynamicCharactor hero, int effectID, Vector3 aim)
         {
-            if (!CharactorHelper.IsValid(hero) || !hero.Alive.Value || effectID != FLASH_EFFECT)
+            if (!CharactorHelper.IsValid(hero) || !hero.Alive.Value || (effectID != FLASH_EFFECT && effectID != BACK_HOME_EFFECT))
                 return false;
+            if (effectID == BACK_HOME_EFFECT)
+            {
+                hero.transform.position = hero.m_RespawnPos;
+                hero.SetLogicPosition(hero.m_RespawnPos);
+                return true;
+            }
             Vector3 from = hero.transform.position;
             aim.y = from.y;
             Vector3 to = Vector3.Distance(from, aim) > FLASH_REACH ? from + (aim - from).normalized * FLASH_REACH : aim;

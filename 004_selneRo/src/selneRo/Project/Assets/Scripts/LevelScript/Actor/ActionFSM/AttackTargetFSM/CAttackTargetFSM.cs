@@ -68,6 +68,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             events.AddEventListener(LevelEventDefine.EVENT_ACTOR_TRYAUTOADDTARGET, _OnSelectTarget);
             events.AddEventListener(LevelEventDefine.EVENT_JOYSTICKMOVESTART, _OnJoystickMove);
             events.AddEventListener(LevelEventDefine.EVENT_JOYSTICKMOVEEND, _OnJoystickMoveEnd);
+            events.AddEventListener(LevelEventDefine.EVENT_SHOW_SKILLEFFECT, _OnSkillEffect);
             _ChangeState((int)EAttackActState.eAAS_IDLE, true, false);
         }
 
@@ -80,6 +81,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             events.RemoveEventListener(LevelEventDefine.EVENT_ACTOR_TRYAUTOADDTARGET, _OnSelectTarget);
             events.RemoveEventListener(LevelEventDefine.EVENT_JOYSTICKMOVESTART, _OnJoystickMove);
             events.RemoveEventListener(LevelEventDefine.EVENT_JOYSTICKMOVEEND, _OnJoystickMoveEnd);
+            events.RemoveEventListener(LevelEventDefine.EVENT_SHOW_SKILLEFFECT, _OnSkillEffect);
             base._OnRemoveContext(context);
         }
 
@@ -116,6 +118,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
                 return false;
             m_SkillID = model.ID;
             m_SkillTime = Mathf.Max(SKILL_MIN_TIME, model.ChannelTime);
+            _PlayMotion(model.ID);
             if (model.ChannelTime > 0f && model.LevelModel != null)
             {
                 ChannelSkillParam channel = TEventArgs<ChannelSkillParam>.AutoCreate();
@@ -206,6 +209,22 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             m_MoveDir = Vector3.zero;
         }
 
+        /// <summary>
+        /// The flash dial let go (JoystickListener): the unit turns the way it was aimed (its Skilltransform) and the
+        /// flash is asked for.
+        /// </summary>
+        private void _OnSkillEffect(object sender, EventArgs e)
+        {
+            RequestSkilleffectEvent args = e as RequestSkilleffectEvent;
+            if (sender != Context || args == null || args.skilleffect != UseHeroSkillHelper.FLASH_EFFECT)
+                return;
+            Context.transform.rotation = Context.Skilltransform.rotation;
+            SkillParam param = SkillParam.AutoCreate();
+            param.raiser = Context;
+            param.listTarget.Add(Context);
+            UseHeroSkillHelper.RequestUseSummonerEffect(1, UseHeroSkillHelper.FLASH_EFFECT, param);
+        }
+
         private bool _Can(CharactorDataDefine.EACTORDATA state)
         {
             bool value = true;
@@ -280,6 +299,18 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
             float range = Context.staticData != null ? Context.staticData.AttackRange : 0f;
             return Vector3.Distance(Context.transform.position, target.transform.position)
                 <= range + Context.colliderRaidus + target.colliderRaidus;
+        }
+
+        /// <summary>
+        /// The unit's model plays the skill's release motion (SkillData ReleaseMotion) when it has
+        /// that clip; the clip's key events (sound, effect) go off as it plays.
+        /// </summary>
+        private void _PlayMotion(int skillID)
+        {
+            galvaTra.GameObjectController.AnimationController.BasicAnimationController anim = Context.animation;
+            SkillModel skill = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(skillID);
+            if (anim != null && skill != null && !string.IsNullOrEmpty(skill.SkillAnimation))
+                anim.Play(skill.SkillAnimation, true);
         }
 
         /// <summary>
@@ -399,6 +430,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.Actor.ActionFSM.AttackTarge
                 m_bHit = false;
                 m_Length = m_fsm._AttackInterval();
                 m_fsm.m_AttackCD = m_Length;
+                if (m_fsm.Context.staticData != null)
+                    m_fsm._PlayMotion(m_fsm.Context.staticData.AttackSkillID);
                 return true;
             }
 

@@ -64,6 +64,8 @@ public class HallLogin : IDisposable
         typeof(PlayerUIManager.UIManager).GetField("_instance", BindingFlags.Static | BindingFlags.NonPublic)
             .SetValue(null, new PlayerUIManager.UIManager());
         TSingleton<GameManager>.GetInstance().InitGame();
+        // The update system is static: an update of an earlier login (configs fetched) would drop this login's sign-in.
+        typeof(GameUpdateSystem).GetField("m_isConfigUpdated", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Singleton<GameUpdateSystem>.GetInstance(), false);
         TestScene.CodeUpdateManager();
         TestScene.UiRoot();
         UnityEngine.Object.DontDestroyOnLoad(GameObject.Find("UI Root (2D)"));

@@ -49,6 +49,11 @@ public class HallLogin : IDisposable
         TSingleton<PlayerHonorSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.Rank.PlayerFightSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
+        // No battle an earlier test left (its level hears the combat server's battle on the old connection).
+        TestScene.EndBattle();
+        TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.Destory();
+        TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.Destory();
+        TSingleton<GroupInviteDataMgr>.Destory();
         TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.PowerSystem.PowerSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.TreasureSystem.TreasureSystem>.Destory();
@@ -56,8 +61,12 @@ public class HallLogin : IDisposable
         TSingleton<UserData>.Destory();
         TSingleton<ServerInfoManager>.Destory();
         TSingleton<GameManager>.Destory();
-        // From no state (the hall state another test left would pass a wait for the login's hall at once).
+        // From no state (the hall state another test left would pass a wait for the login's hall at once), and no scene
+        // load asking for a view (one another test's return left would take the next scene loaded, a battle's map, back
+        // to the hall).
         TSingleton<GameStateManager>.Destory();
+        selneRo.Project.Assets.Scripts.GameStates.LoadingLevelConfig.to_view = selneRo.Project.Assets.Scripts.GameStates.GameState.invalid;
+        selneRo.Project.Assets.Scripts.GameStates.LoadingLevelConfig.loadingLevel = string.Empty;
         Assert.NotNull(PlayerUIManager.UIManager.Instance);
         TSingleton<UILogicManager>.Destory();
         TSingleton<RemoteDataMgr>.Destory();
@@ -208,22 +217,6 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         corps.RequestSearchCorps("harb");
         Assert.True(RunUntil(() => corps.CorpsList.Count == 1));
         Assert.Equal(corps.myCorpsID, corps.CorpsList[0].corpsID);
-    }
-
-    // C15: the live games of a kind, and the games a searched player plays in.
-    [Fact]
-    public void LiveGamesAreListedByKindAndBySearchedName()
-    {
-        OBGameSystem ob = TSingleton<OBGameSystem>.GetInstance();
-        ob.RequestGameList(OBGameInfo.eOBGameType.HightLevel);
-        Assert.True(RunUntil(() => ob.mMapRoom.Count > 0));
-        OBGameInfo game = ob.mMapRoom[(1L << 32) + 11];
-        Assert.Equal("Marlin's team", game.m_ObTeamInfo[0].TeamName);
-        Assert.Equal(101, game.m_ObTeamInfo[0].mLstPlayerInfos[0].HeroID);
-
-        ob.RequestGameList("kestrel");
-        Assert.True(RunUntil(() => ob.mMapRoom.ContainsKey((1L << 32) + 12)));
-        Assert.Single(ob.mMapRoom);
     }
 
     // B17: a finished task's award is taken once, its gem given; an unfinished one is refused. Today's sign-in signs

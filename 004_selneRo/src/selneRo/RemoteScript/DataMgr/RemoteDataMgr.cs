@@ -77,6 +77,9 @@ namespace selneRo.RemoteScript.DataMgr
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.UIEvent_StartPvEGame, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.ChangeStateToOrgIndexPrepare, _OnRequestMatch);
+            logic.AddEventListener(UILogicEventDefine.EUILogicEvent.OnSchedulePreview_StartPVP, _OnRequestMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
             logic.AddEventListener(UILogicEventDefine.EUILogicEvent.EUI_ExitGroupMatch, _OnExitGroupMatch);
         }
@@ -146,7 +149,8 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
-        /// A mode panel's match request (REQUEST_PVP_MODE; an AI room's StartGameNoSelectGoods): the
+        /// A mode panel's match request (REQUEST_PVP_MODE; an AI room's StartGameNoSelectGoods; a mode button's
+        /// UIEvent_StartPvEGame, OnSchedulePreview_StartPVP or, ranked, ChangeStateToOrgIndexPrepare): the
         /// modes CombatDataRemoteManager holds go to the game server, and the client waits for the
         /// match in the match-wait state.
         /// </summary>
@@ -179,11 +183,16 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
-        /// The game server's answer when a match is found: {ip, port, sign}; the client connects to
-        /// that combat server (ReConnectCombat raises ConnectCombatServer) and logs in with the sign.
+        /// The game server's answer when a match is found: {ip, port, sign, mapMode, teamMode, playerMode}; the match's
+        /// modes are kept (a room's match was not asked for with them), and the client connects to that combat server
+        /// (ReConnectCombat raises ConnectCombatServer) and logs in with the sign.
         /// </summary>
         public void OnCombatMatch(JsonData data)
         {
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            combat.MapMode = (CombatMapMode)HallRequest.GetInt(data, "mapMode", (int)combat.MapMode);
+            combat.TeamMode = (CombatTeamMode)HallRequest.GetInt(data, "teamMode", (int)combat.TeamMode);
+            combat.PlayerNumberMode = (CombatPlayerNumberMode)HallRequest.GetInt(data, "playerMode", (int)combat.PlayerNumberMode);
             CombatTcp = (string)data["ip"] + ":" + (int)data["port"];
             CombatLoginSign = (int)data["sign"];
             TSingleton<RemoteManager>.GetInstance().ReConnectCombat();
@@ -344,6 +353,9 @@ namespace selneRo.RemoteScript.DataMgr
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Combat_Login, _OnCombatLogin);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQUEST_PVP_MODE, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.StartGameNoSelectGoods, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UIEvent_StartPvEGame, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.ChangeStateToOrgIndexPrepare, _OnRequestMatch);
+            logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.OnSchedulePreview_StartPVP, _OnRequestMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_CancelCombatMatch, _OnCancelMatch);
             logic.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUI_ExitGroupMatch, _OnExitGroupMatch);
             m_serverList.Clear();

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using selneRo.GameLogic.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
@@ -33,7 +34,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 m_isBan = isBan;
             }
 
-            /// <summary>Shows the hero on my seat (or my team's ban slot) and tells the server.</summary>
+            /// <summary>Shows the hero on my seat (or my team's ban slot, and on the hero list) and tells the server.</summary>
             public void SelectHero(int heroID)
             {
                 m_heroID = heroID;
@@ -44,6 +45,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                     BanPlayerInfo slot = self == null ? null : model.GetBanOpMgr().GetBannedInfo().GetFreeSlot(self.teamType);
                     if (slot != null)
                         slot.SetSelectHero(heroID);
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_SelfSelectBanHero, heroID);
                 }
                 else if (self != null && !self.IsConfirmed)
                 {
@@ -123,23 +125,29 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             HallRequest.Send(MSG_REFRESH, HallRequest.NewBody());
         }
 
-        /// <summary>Ban-pick begins: both teams' players by seat.</summary>
+        /// <summary>Ban-pick begins (or its refresh): both teams' players by seat.</summary>
         public void OnBanPickInfo(JsonData data)
         {
+            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
             List<BanPlayerInfo> players = new List<BanPlayerInfo>();
             int myTeam = HallRequest.GetInt(data, "myTeam");
             foreach (JsonData p in HallRequest.GetList(data, "players"))
             {
-                BanPlayerInfo info = new BanPlayerInfo();
-                info.PlayerCharID = HallRequest.GetInt(p, "charID");
-                info.SeatPosition = HallRequest.GetInt(p, "seat");
-                info.teamType = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
+                int charID = HallRequest.GetInt(p, "charID");
+                int seat = HallRequest.GetInt(p, "seat");
+                TeamType team = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
+                // A seat the refresh sends again keeps its info (the screen's rows listen on it).
+                BanPlayerInfo info = model.GetSelectInfo().GetPlayerInfo(team, seat);
+                if (info == null || info.PlayerCharID != charID)
+                    info = new BanPlayerInfo();
+                info.PlayerCharID = charID;
+                info.SeatPosition = seat;
+                info.teamType = team;
                 info.SetSelectHero(HallRequest.GetInt(p, "heroID"));
                 info.SetConfirm(HallRequest.GetBool(p, "confirm"));
                 info.OwnHeroList = HallRequest.GetList(p, "ownHeroes").ConvertAll(j => (int)j);
                 players.Add(info);
             }
-            BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
             model.GetSelectInfo().SetPlayers(players);
             model.FinalCountdownTime = HallRequest.GetInt(data, "finalCountdown", (int)model.FinalCountdownTime);
             model.GetStateMgr().SetSelfState(BanSelfState.PREPARE);
@@ -160,7 +168,10 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             TSingleton<BanTest>.GetInstance().NotifyAllBanList(HallRequest.GetList(data, "heroes").ConvertAll(j => (int)j));
         }
 
-        /// <summary>A seat (or ban slot) chose or locked a hero.</summary>
+        /// <summary>
+        /// A seat (or ban slot) chose or locked a hero: the hero list is told a locked ban and another player's choice;
+        /// my own pick locked is the selection's confirm result.
+        /// </summary>
         public void OnSeatState(JsonData data)
         {
             BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
@@ -176,6 +187,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                     return;
                 slot.SetSelectHero(heroID);
                 slot.SetConfirm(confirm);
+                if (confirm)
+                    TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_BannedHero, heroID);
                 return;
             }
             BanPlayerInfo info = model.GetSelectInfo().GetPlayerInfo(HallRequest.GetInt(data, "charID"));
@@ -183,6 +196,10 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 return;
             info.SetSelectHero(heroID);
             info.SetConfirm(confirm);
+            if (info != model.GetSelectInfo().GetSelfInfo())
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_OtherPlayersSelectHero, heroID);
+            else if (confirm)
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, heroID);
         }
     }
 }

@@ -214,6 +214,8 @@ public class JobsLoginTests
         finally
         {
             http.Close();
+            // The update system is static: a later login's update would find the configs updated and reload the tables.
+            typeof(GameUpdateSystem).GetField("m_isConfigUpdated", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Singleton<GameUpdateSystem>.GetInstance(), false);
             Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", null);
             Engine.Reset();
         }

@@ -141,14 +141,15 @@ static class TestScene
     }
 
     /// <summary>The hall menu's play, clicked till taken (the menu takes one click in 0.3 s of its last one's time, which an
-    /// earlier test's clock may have left): the play screen (ModePanel), its enter clip played.</summary>
+    /// earlier test's clock may have left far ahead: it is cleared): the play screen (ModePanel) shown, its enter clip played.</summary>
     public static Transform HallPlay()
     {
         var ui = PlayerUIManager.UIManager.Instance;
+        typeof(selneRo.Project.UIScript.MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
         GameObject play = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find("Panel/Left/Button_Play").gameObject;
         Assert.True(HallLogin.RunUntil(() =>
         {
-            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null) return true;
+            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null && ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().IsShow) return true;
             play.SendMessage("OnClick");
             return false;
         }));

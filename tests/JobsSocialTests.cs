@@ -139,7 +139,8 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
     }
 
     // B12: the profile's friends page; the add page takes an account number (a name is refused), lists the player of
-    // that number and its add button makes him a friend on both sides; a deleted friend's row goes.
+    // that number and its add button makes him a friend on both sides; a friend on line shows so; a deleted friend's row
+    // goes.
     [Fact]
     public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
     {
@@ -173,6 +174,7 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         mine = SocialClicks.Shown<MyFriendsPanel>();
         SocialClicks.Click(mine, "Bottom/Button_Edit");
         Transform kestrel = mine.GetComponentsInChildren<UILabel>().First(l => l.name == "Label_Name" && l.text == "Kestrel").transform.parent;
+        Assert.Equal("Online", kestrel.Find("UIWidget/Label_State").GetComponent<UILabel>().text);
         kestrel.GetComponentsInChildren<Transform>().First(t => t.name == "DeleteButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => !mine.GetComponentsInChildren<UILabel>().Any(l => l.name == "Label_Name" && l.text == "Kestrel")));
         Assert.Contains(mine.GetComponentsInChildren<UILabel>(), l => l.name == "Label_Name" && l.text == "Marlin");

@@ -1,6 +1,7 @@
 // Jobs B20-B25 (issue 26), each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
 // B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
-// heroes and takes the one clicked, the ready panel's ready, the battle with that hero); B21 a made room's screen and
+// heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
+// battles); B21 a made room's screen and
 // its start, a wrong room password; B24 the training against the computer.
 using System;
 using System.Collections.Generic;
@@ -47,6 +48,8 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void OneVsOneIsFoundPickedReadiedAndFoughtWithThePickedHero()
     {
+        UserData user = TSingleton<UserData>.GetInstance();
+        int battles = user.charBattleTimes;
         DynamicCharactor hero = TestScene.HallToOnlineOneVsOne(102);
 
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
@@ -56,6 +59,14 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.All(TSingleton<UserData>.GetInstance().heroList, h => Assert.Contains(h.hero_id, listed));
         Transform rows = PlayerUIManager.UIManager.Instance.GetPanelWithType<BanSelHeroPanel>().transform.Find("objHeroListHideNode/ScrollView/heroItemRoot");
         Assert.Equal(listed.Count, rows.GetComponentsInChildren<BanSelHeroItem>(true).Count(r => r.gameObject.activeSelf));
+
+        // The battle given up (the score board's detail panel), its end panel's go-on: one more battle in the player's
+        // data, whose count opens the modes.
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("nextButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => user.charBattleTimes == battles + 1), "battles " + battles + " -> " + user.charBattleTimes);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -40,8 +40,9 @@ namespace GameServer
 
         /// <summary>
         /// A battle ended (win: the winning team) for that combat session: a player earns its gold, kept with his
-        /// account until he takes it (7403). The end report's values for him: his result (1001: 1 won, 0 lost) and that
-        /// gold (1006); none for a watcher.
+        /// account until he takes it (7403), and counts one more battle (charBattleTimes of his data, 1006, which the
+        /// end panel asks for). The end report's values for him: his result (1001: 1 won, 0 lost) and that gold
+        /// (1006); none for a watcher.
         /// </summary>
         public static JsonData BattleEnded(Session combat, int win)
         {
@@ -54,6 +55,7 @@ namespace GameServer
             int gold = OwnState.Int(combat.Server.World.Section("battle"), won ? "winGold" : "loseGold");
             JsonData award = OwnState.Own(combat.Server.World, combat.Account, "battleAward");
             award["gold"] = OwnState.Int(award, "gold") + gold;
+            combat.Account.Player["charBattleTimes"] = OwnState.Int(combat.Account.Player, "charBattleTimes") + 1;
             values["1001"] = won ? 1 : 0;
             values["1006"] = gold;
             return values;

@@ -93,7 +93,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B9: the hall's hero rows are the heroes the stand-in's player owns (UserData's heroes, from the login's 1110), and a
-    // row's click opens that hero's page.
+    // row's click opens that hero's page, whose left buttons open its pages.
     [Fact]
     public void HallHeroRowsAreTheOwnedHeroesAndARowOpensItsPage()
     {
@@ -103,6 +103,9 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         row.gameObject.SendMessage("OnClick");
         Assert.True(RunUntil(() => Shown<HeroManagePanel>() != null));
         Assert.Equal(101, TSingleton<HeroManagePageMgr>.GetInstance().CurShowHeroID);
+        // The page's fifth left button opens its skin page.
+        Click(Shown<HeroManagePanel>().transform, "Left/4");
+        Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
     }
 
     // B10: the menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's
@@ -164,7 +167,8 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => user.charGold == gold + 1000 && (int)m_login.Stand.World.Accounts[0].Player["charGold"] == gold + 1000));
     }
 
-    // B7: the daily tasks' chip button opens the chip store, whose rows the stand-in player's chips (the login's 7501) pay;
+    // B7: the daily tasks' chip button opens the chip store, whose rows (each with its chip price, from the store's 7502)
+    // the stand-in player's chips (the login's 7501) pay;
     // a row's exchange takes its chips on both sides, and the store's return goes back to the tasks.
     [Fact]
     public void ChipStoreFromTheTasksExchangesARowThePlayerCanAfford()
@@ -176,6 +180,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(20, chips.GetChipCount(ChipType.Hero));
 
         XDataChipExchangeItem row = Shown<ChipExchangePanel>().GetComponentsInChildren<XDataChipExchangeItem>().First(r => r.canExchangeBtn.activeSelf);
+        Assert.Equal("5", row.chipCount.text);
         row.canExchangeBtn.SendMessage("OnClick");
         WaitShown<ChipExchangeConfirmPanel>().GetComponent<XDataChipExchangeConfirmPanel>().btn.SendMessage("OnClick");
         LitJson.JsonData heroChips = GameServer.OwnState.Find(Own("chips")["list"], "type", (int)ChipType.Hero);

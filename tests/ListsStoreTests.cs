@@ -1,6 +1,6 @@
 // The store's scrolling lists fill their rows from the server's answers (group lists, store side). B6: after the game
-// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. B7: the chip
-// exchange lists the chip store the server sends, each row showing its chip price.
+// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. (B7's chip
+// exchange list: JobsLoginDataTests, from the hall by clicks.)
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -66,21 +66,5 @@ public class ListsStoreTests : IDisposable
         List<StoreCloudItem> rows = Rows<StoreCloudItem>(cloud.transform.Find("Center/CloudItemList"));
         Assert.Equal(2, rows.Count);
         Assert.Equal("12 / 20", rows[0].GetComponent<XDataStoreCloudItem>().ProgressLbl.text);
-    }
-
-    [Fact]
-    public void ChipExchangeListsTheServersChipStoreWithEachPrice()
-    {
-        ChipExchangePanel chips = UIManager.Instance.GetPanel<ChipExchangePanel>(UIPrefabManager.UIDefine["ChipExchangePanel"], true);
-        chips.Show();
-        Assert.Contains(ChipSystem.MSG_CHIP_STORE, sent);
-
-        HallRequest.Dispatch(ChipSystem.MSG_CHIP_STORE, JsonMapper.ToObject("{\"key\":1,\"items\":["
-            + "{\"itemID\":30001,\"chipType\":1,\"chipCount\":5,\"stock\":2},{\"itemID\":30002,\"chipType\":4,\"chipCount\":8,\"stock\":-1}]}"));
-        Engine.Run(5);
-
-        List<ChipExchangeItem> rows = Rows<ChipExchangeItem>(chips.GetComponent<XDataChipExchangePanel>().scrollView.transform);
-        Assert.Equal(2, rows.Count);
-        Assert.Equal("5", rows[0].GetComponent<XDataChipExchangeItem>().chipCount.text);
     }
 }

@@ -1,6 +1,6 @@
 // Hall screens whose pages are picked by their tab buttons, as a user clicks them (each view holds a tab for each page its
-// code maps by name or index). B19: the settings screen opens its display and language pages from their tabs. B9: the
-// hero screen's left buttons open their pages. B10/B15/B12: the gem screen's menu, the league's,
+// code maps by name or index). B19: the settings screen opens its display and language pages from their tabs. B10/B15/B12:
+// the gem screen's menu (the screen from the hall menu's hero button), the league's,
 // the recruit screen's, the video hall's and the
 // spectating screen's tabs open their pages.
 using System;
@@ -50,7 +50,7 @@ public class TabsTests : IDisposable
     }
 
     [Fact]
-    public void SettingsAndHeroScreensOpenThePageOfTheTabClicked()
+    public void SettingsScreenOpensThePageOfTheTabClicked()
     {
         SettingMenuPanel settings = Open<SettingMenuPanel>(GameState.suggest, "SettingMainPanel");
         Assert.Equal((int)SettingMenuPanel.PageType.Setting, settings.currentMenuIndex);
@@ -62,17 +62,18 @@ public class TabsTests : IDisposable
         Click(settings, "menuRoot/0006");
         Assert.Equal((int)SettingMenuPanel.PageType.Language, settings.currentMenuIndex);
         Assert.True(settings.GetComponentInChildren<SettingLanguagePanel>(true).gameObject.activeInHierarchy);
-
-        // The hero screen's fifth left button opens the skin page.
-        HeroManagePanel hero = Open<HeroManagePanel>(GameState.heroManage, "HeroManagePanel");
-        Click(hero, "Left/4");
-        Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
     }
 
     [Fact]
     public void GemLeagueRecruitVideoAndObserverScreensOpenThePageOfTheTabClicked()
     {
-        GemMainPanel gem = Open<GemMainPanel>(GameState.runestone, "GemMainPanel");
+        // The gem screen from the hall menu's hero button (the menu's click debounce is static: no click before this one).
+        MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
+        Engine.Run(30);
+        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        menu.GetComponent<XDataMenuPanel>().objLeftButtons[1].SendMessage("OnClick");
+        Engine.Run(30);
+        GemMainPanel gem = UIManager.Instance.GetPanelWithType<GemMainPanel>();
         Click(gem, "Anchor_Left/Menu/Button_Decompose");
         Assert.True(UIManager.Instance.GetPanel<GemDecomposePanel>(UIPrefabManager.UIDefine["GemDecomposePanel"], false).gameObject.activeInHierarchy);
 

@@ -46,8 +46,7 @@ public class HeroListTests : IClassFixture<HallLogin>
     [Fact]
     public void FightRankHeroListShowsARowAHeroOwnedFirst()
     {
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.honor);
-        HeroListPanel list = PlayerUIManager.UIManager.Instance.GetPanelWithType<RankMainPanel>().GetComponentInChildren<FightRankPanel>()
+        HeroListPanel list = TestScene.HallOpen<RankMainPanel>("Panel/Left/Button_News").GetComponentInChildren<FightRankPanel>()
             .GetComponent<XDataFightRankPanel>().heroList.GetComponent<HeroListPanel>();
         Assert.True(HallLogin.RunUntil(() => list.allHeroList.Count > 0 && Rows(list).Count == list.allHeroList.Count));
         // The stand-in player's hero (from the login) first, in colour.

@@ -34,8 +34,7 @@ public class ListsTasksTests : IClassFixture<HallLogin>
     {
         // The tasks come with the login; the panel reads their score threshold as it starts.
         Assert.True(HallLogin.RunUntil(() => PackageSystem.Instance.everydayTaskMgr.NeedScoreGainAward > 0));
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.everydaytask);
-        Transform root = PlayerUIManager.UIManager.Instance.GetPanelWithType<EverydayTaskPanel>().transform.Find("Center/ListPanel/Root");
+        Transform root = TestScene.HallOpen<EverydayTaskPanel>("Panel/Right/Button_Task").transform.Find("Center/ListPanel/Root");
         Assert.True(HallLogin.RunUntil(() => Rows<XDataEverydayTaskItem>(root, r => r.title).Count == 3));
         List<string> titles = Rows<XDataEverydayTaskItem>(root, r => r.title);
         titles.Sort();
@@ -45,8 +44,7 @@ public class ListsTasksTests : IClassFixture<HallLogin>
     [Fact]
     public void FightRankShowsTheServersKingsInOrder()
     {
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.honor);
-        Transform root = PlayerUIManager.UIManager.Instance.GetPanelWithType<RankMainPanel>().GetComponentInChildren<PlayerFightRankPanel>()
+        Transform root = TestScene.HallOpen<RankMainPanel>("Panel/Left/Button_News").GetComponentInChildren<PlayerFightRankPanel>()
             .GetComponent<XDataPlayerFightRankPanel>().scrollView.transform.GetChild(0);
         Assert.True(HallLogin.RunUntil(() => Rows<XDataPlayerFightRankItem>(root, r => r.name).Count >= 2));
         Assert.Equal(new[] { "King", "Knight" }, Rows<XDataPlayerFightRankItem>(root, r => r.name).GetRange(0, 2).ToArray());

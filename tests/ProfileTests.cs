@@ -1,4 +1,4 @@
-// B18: the profile screen, opened by its game state after the login, shows its data page again when its data tab is
+// B18: the profile screen, opened by the hall menu's user info button after the login, shows its data page again when its data tab is
 // clicked (after the hero tab); the page asks the servers' stand-in for the statistics by mode, shows them on each mode's
 // panel and then opens its battle tab, whose page holds the mode panels.
 using System.Reflection;
@@ -22,14 +22,9 @@ public class ProfileTests : IClassFixture<HallLogin>
     [Fact]
     public void ProfileDataTabShowsTheStatisticsAndItsBattleTabTheModePanels()
     {
-        // The login goes on to the hall; the profile opens from there once its steps are done (the loading level enters the
-        // hall before the last step enters it again).
-        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
-        Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
-            && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.CharInfo);
+        // The login goes on to the hall; the profile opens from there by the menu's user info button.
+        CharInfoMainPanel profile = TestScene.HallOpen<CharInfoMainPanel>("Panel/Left/Button_UserInfo");
         Engine.Run(30);
-        CharInfoMainPanel profile = UIManager.Instance.GetPanelWithType<CharInfoMainPanel>();
         profile.transform.Find("Left/Button_Hero").gameObject.SendMessage("OnClick");
         Engine.Run(5);
         profile.transform.Find("Left/Button_Data").gameObject.SendMessage("OnClick");

@@ -156,6 +156,28 @@ static class TestScene
         return ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().transform;
     }
 
+    /// <summary>A hall menu button (its path under MenuPanel) clicked, once the login's last step is done, till the screen
+    /// T shows (the menu takes one click in 0.3 s of its last one's time); a screen an earlier test left open is left by
+    /// going back to the hall first, as its return does.</summary>
+    public static T HallOpen<T>(string button) where T : NGUIBasePanel
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        var states = TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance();
+        FieldInfo step = typeof(selneRo.Project.UIScript.LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(HallLogin.RunUntil(() => step.GetValue(null).ToString() == "LP_LASTFINISHED" && ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>() != null
+            && states.CurrentState != selneRo.Project.Assets.Scripts.GameStates.GameState.invalid));
+        if (states.CurrentState != selneRo.Project.Assets.Scripts.GameStates.GameState.hall) states.ChangeState(selneRo.Project.Assets.Scripts.GameStates.GameState.hall);
+        GameObject go = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find(button).gameObject;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            T shown = ui.GetPanelWithType<T>();
+            if (shown != null && shown.gameObject.activeInHierarchy) return true;
+            go.SendMessage("OnClick");
+            return false;
+        }));
+        return ui.GetPanelWithType<T>();
+    }
+
     /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins. Returns the
     /// player's hero in it.</summary>
     public static DynamicCharactor ReadyToBattle()

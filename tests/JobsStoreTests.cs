@@ -196,8 +196,9 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(HallLogin.RunUntil(() => Message() != null));
         Assert.Equal("Not enough gold.", Message());
         // The money bar's return goes back to the hall.
-        Click(treasure.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        Click(treasure.transform.Find("PageRoot/UserMoney/ReturnButton/ReturnButton"));
         Assert.Equal(GameState.hall, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.False(treasure.transform.Find("PageRoot/UserMoney").gameObject.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -171,8 +171,8 @@ namespace selneRo.Project.UIScript
 			lbWholesellCoinCount = t.Find("PageRoot/Coin/Btn_2/Num").GetComponent<UILabel>();
 			lbLeftad = t.Find("PageRoot/Coin/Tips").GetComponent<UILabel>();
 
-			// The store pages' money bar return (the page keeps the bar's coin and diamond labels too).
-			GameObject objReturn = t.Find("UserMoney/ReturnButton/ReturnButton").gameObject;
+			// The store pages' money bar return (in the page root, which the page's hide turns off).
+			GameObject objReturn = t.Find("PageRoot/UserMoney/ReturnButton/ReturnButton").gameObject;
 			UIEventListener.Get(objReturn).onClick = _OnClickReturn;
 
 			GameObject objDiamondBtnExcavate = t.Find("PageRoot/Btn_1").gameObject;

@@ -1,5 +1,5 @@
 // The jobs of issue 28 (teach): C14 the base training from the mode page's training button, C15 watching a live match of
-// the stand-in from the hall's ob button (with B26, the watched battle's GM log page), C16 a record of the stand-in
+// the stand-in from the hall's ob button (a hero card focused; B26 its GM log page), C16 a record of the stand-in
 // bought, downloaded and played from the video hall, logged in at the servers' stand-in and reached by clicks on the
 // shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a skill on a picked target, in
 // the offline 1v1; A15 a trigger table read from its .asset.
@@ -270,6 +270,11 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Assert.True(TeachClicks.RunLongUntil(() => level.m_BattleStarted.Value));
         Assert.True(level.m_bObserverMode);
         Assert.True(TeachClicks.RunLongUntil(() => TeachClicks.Shown<GMButton>() != null));
+        // A hero's card clicked: the camera keeps to him and his card (BattleActiveHero) shows.
+        BattleHeroItem card = UnityEngine.Object.FindObjectsOfType<BattleHeroItem>().First(c => c.m_actor != null);
+        card.gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.NotNull(TeachClicks.Shown<BattleActiveHero>());
 
         GMButton gm = TeachClicks.Shown<GMButton>();
         for (int i = 0; i < 3; ++i)

@@ -757,7 +757,8 @@ public class BattleHeroItem : NGUIBasePanel {
         GameObject prefab = assetObj as GameObject;
         if (prefab != null)
         {
-            prefabRoot = GameObject.Find("UI Root (2D)/Camera/Anchor/BattleViewRoot(Clone)/ObOperatePanel");
+            // The observer panel this card sits under (the battle view is the map scene's, not a root under the UI's anchor).
+            prefabRoot = NGUITools.FindInParents<ObOperatePanel>(gameObject).gameObject;
             if (prefabRoot.transform.FindChild(components) == null)
             {
                 go = NGUITools.AddChild(prefabRoot, prefab);

@@ -46,6 +46,8 @@ public abstract class JobsHudBase : JobsMatchBase
         base.Dispose();
         TSingleton<BattlePlayerBagManager>.Destory();
         TSingleton<selneRo.GameLogic.Others.CapitulateSystem>.Destory();
+        // The items' cooldowns, kept by hero and item at this clock's time, which the next test's clock starts behind.
+        ((System.Collections.IDictionary)typeof(PropUseSkillHelper).GetField("s_ReadyTime", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 
     protected static LevelInfoManager Level { get { return TSingleton<LevelInfoManager>.GetInstance(); } }

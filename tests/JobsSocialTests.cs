@@ -252,7 +252,8 @@ public class JobsSocialCorpsRefusalTests : IClassFixture<HallLogin>
         m_login = login;
     }
 
-    // B14: a create the server refuses (a taken name, too little gold) is answered with its error and makes no corps.
+    // B14: a create the server refuses (a taken name, too little gold) is answered with its error (the name's, the gold's:
+    // ErrorData 2, 1046) and makes no corps.
     [Fact]
     public void RefusedCreateIsAnsweredWithItsError()
     {
@@ -266,7 +267,7 @@ public class JobsSocialCorpsRefusalTests : IClassFixture<HallLogin>
         corps.RequestCreateCorps("Hawks", string.Empty, CorpsDefine.CorpsType.Fixed, 0, 1004);
         Assert.True(HallLogin.RunUntil(() => results.Count == 2));
 
-        Assert.DoesNotContain(0, results);
+        Assert.Equal(new[] { 2, 1046 }, results);
         Assert.True(corps.myCorpsID <= 0);
         Assert.Null(corps.myCorpsInfo);
         Assert.Equal(500, (int)SocialClicks.Player(m_login)["charGold"]);

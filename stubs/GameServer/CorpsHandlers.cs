@@ -64,7 +64,7 @@ namespace GameServer
         /// <summary>
         /// {name, desc, type, minHonor, costType (1011 crystal, 1004 gold)}: a corps led by me with my uploaded icon,
         /// paid at the rules' create cost, told by 5020, then answered by 5001 {result 0}. A taken name is refused with
-        /// error 2, too little money (or a corps of mine already) with 1, and makes nothing.
+        /// error 2, too little money with 1046 (gold) or 1045 (crystal), a corps of mine already with 1, and makes nothing.
         /// </summary>
         private static void _OnCreate(Session session, JsonData body)
         {
@@ -88,7 +88,7 @@ namespace GameServer
             int index = (int)body["costType"] == 1004 || (int)body["costType"] == 1 ? 1 : 0;
             if (!OwnState.Pay(session, (string)param["createMoney"][index], (int)param["createCost"][index]))
             {
-                session.Send(5001, OwnState.Obj("result", 1));
+                session.Send(5001, OwnState.Obj("result", index == 1 ? 1046 : 1045));
                 return;
             }
             JsonData section = session.Server.World.Section("corps");

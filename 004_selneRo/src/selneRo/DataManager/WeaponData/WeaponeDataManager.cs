@@ -30,7 +30,7 @@ namespace selneRo.DataManager.WeaponData
 
         private static readonly Color[] s_attributeColors = { Color.white, Color.white, Color.green, Color.blue, new Color(0.6f, 0.2f, 0.8f), new Color(1f, 0.6f, 0f) };
         private static readonly Color[] s_outLineColors = { Color.black, Color.black, new Color(0f, 0.3f, 0f), new Color(0f, 0f, 0.3f), new Color(0.2f, 0f, 0.3f), new Color(0.4f, 0.2f, 0f) };
-        private static readonly int[] s_attributeNameIDs = { 0, 3301, 3302, 3303, 3304, 3305 };
+        private static readonly int[] s_attributeNameIDs = { 0, 3301, 3302, 3306, 3304, 3305 };
 
         private Dictionary<int, WeaponData> m_weapons = new Dictionary<int, WeaponData>();
         private Dictionary<int, WeaponAttribute> m_attributes = new Dictionary<int, WeaponAttribute>();

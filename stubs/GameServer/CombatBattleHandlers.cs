@@ -14,7 +14,7 @@ namespace GameServer
     /// sale in the battle shop (3003-3007, each echoed), the surrender proposal (3009 → 3111) and vote (3010 → 3112). The
     /// end (3113 {win, mvp, values}) comes when a client reports a base destroyed (3013 with the base as actor; actor 0
     /// is its player quitting) or a team's players all agree to surrender. Seed section "battle": {map, mode,
-    /// heroRole, robotRole, robotName, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role,
+    /// heroRole, robotRole, robotName, robotChar (the char number of a robot's first seat), voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role,
     /// point}] (a team's number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
@@ -77,12 +77,12 @@ namespace GameServer
                 JsonData chars = World.NewArray();
                 for (int seat = 0; seat < seats; ++seat)
                 {
-                    // Players take the seats in their order, alternating teams; a seat with none is a robot's.
+                    // Players take the seats in their order, alternating teams; a seat with none is a robot's, its char robotChar + its index.
                     int index = seat * 2 + team - 1;
                     Session player = index < match.Players.Count ? match.Players[index] : null;
                     Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
                     JsonData ch = World.NewObject();
-                    ch["char"] = player != null ? player.Account.CharId : 0;
+                    ch["char"] = player != null ? player.Account.CharId : (int)seed["robotChar"] + index;
                     ch["name"] = player != null ? (string)player.Account.Player["charName"] : (string)seed["robotName"];
                     chars.Add(ch);
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : 0;

@@ -139,7 +139,8 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
     }
 
     // B12: the profile's friends page; the add page takes an account number (a name is refused), lists the player of
-    // that number and its add button makes him a friend on both sides; a deleted friend's row goes.
+    // that number and its add button makes him a friend on both sides; a friend on line shows so; a deleted friend's row
+    // goes.
     [Fact]
     public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
     {
@@ -173,6 +174,7 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         mine = SocialClicks.Shown<MyFriendsPanel>();
         SocialClicks.Click(mine, "Bottom/Button_Edit");
         Transform kestrel = mine.GetComponentsInChildren<UILabel>().First(l => l.name == "Label_Name" && l.text == "Kestrel").transform.parent;
+        Assert.Equal("Online", kestrel.Find("UIWidget/Label_State").GetComponent<UILabel>().text);
         kestrel.GetComponentsInChildren<Transform>().First(t => t.name == "DeleteButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => !mine.GetComponentsInChildren<UILabel>().Any(l => l.name == "Label_Name" && l.text == "Kestrel")));
         Assert.Contains(mine.GetComponentsInChildren<UILabel>(), l => l.name == "Label_Name" && l.text == "Marlin");
@@ -252,7 +254,8 @@ public class JobsSocialCorpsRefusalTests : IClassFixture<HallLogin>
         m_login = login;
     }
 
-    // B14: a create the server refuses (a taken name, too little gold) is answered with its error and makes no corps.
+    // B14: a create the server refuses (a taken name, too little gold) is answered with its error (the name's, the gold's:
+    // ErrorData 2, 1046) and makes no corps.
     [Fact]
     public void RefusedCreateIsAnsweredWithItsError()
     {
@@ -266,7 +269,7 @@ public class JobsSocialCorpsRefusalTests : IClassFixture<HallLogin>
         corps.RequestCreateCorps("Hawks", string.Empty, CorpsDefine.CorpsType.Fixed, 0, 1004);
         Assert.True(HallLogin.RunUntil(() => results.Count == 2));
 
-        Assert.DoesNotContain(0, results);
+        Assert.Equal(new[] { 2, 1046 }, results);
         Assert.True(corps.myCorpsID <= 0);
         Assert.Null(corps.myCorpsInfo);
         Assert.Equal(500, (int)SocialClicks.Player(m_login)["charGold"]);

@@ -141,19 +141,42 @@ static class TestScene
     }
 
     /// <summary>The hall menu's play, clicked till taken (the menu takes one click in 0.3 s of its last one's time, which an
-    /// earlier test's clock may have left): the play screen (ModePanel), its enter clip played.</summary>
+    /// earlier test's clock may have left far ahead: it is cleared): the play screen (ModePanel) shown, its enter clip played.</summary>
     public static Transform HallPlay()
     {
         var ui = PlayerUIManager.UIManager.Instance;
+        typeof(selneRo.Project.UIScript.MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
         GameObject play = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find("Panel/Left/Button_Play").gameObject;
         Assert.True(HallLogin.RunUntil(() =>
         {
-            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null) return true;
+            if (ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>() != null && ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().IsShow) return true;
             play.SendMessage("OnClick");
             return false;
         }));
         Engine.Run(10);
         return ui.GetPanelWithType<selneRo.Project.UIScript.ModePanel>().transform;
+    }
+
+    /// <summary>A hall menu button (its path under MenuPanel) clicked, once the login's last step is done, till the screen
+    /// T shows (the menu takes one click in 0.3 s of its last one's time); a screen an earlier test left open is left by
+    /// going back to the hall first, as its return does.</summary>
+    public static T HallOpen<T>(string button) where T : NGUIBasePanel
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        var states = TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance();
+        FieldInfo step = typeof(selneRo.Project.UIScript.LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        Assert.True(HallLogin.RunUntil(() => step.GetValue(null).ToString() == "LP_LASTFINISHED" && ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>() != null
+            && states.CurrentState != selneRo.Project.Assets.Scripts.GameStates.GameState.invalid));
+        if (states.CurrentState != selneRo.Project.Assets.Scripts.GameStates.GameState.hall) states.ChangeState(selneRo.Project.Assets.Scripts.GameStates.GameState.hall);
+        GameObject go = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find(button).gameObject;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            T shown = ui.GetPanelWithType<T>();
+            if (shown != null && shown.gameObject.activeInHierarchy) return true;
+            go.SendMessage("OnClick");
+            return false;
+        }));
+        return ui.GetPanelWithType<T>();
     }
 
     /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins. Returns the

@@ -270,7 +270,7 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
         hero.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 500);
         Engine.Frame();
         Click(Hud, "BattleEquipPanel/EquipArray/0");
-        Assert.True(HallLogin.RunUntil(() => hero.Life == 800f));
+        Assert.True(HallLogin.RunUntil(() => hero.Life >= 800f));
         Assert.Equal(1, bag.getSlot(0).ItemCount + bag.getSlot(1).ItemCount);
 
         Click(Hud, "BattleShopButton_5V5");

@@ -129,12 +129,21 @@ static class TestScene
         HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
         foreach (var phase in new[] { selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect })
         {
-            Assert.True(HallLogin.RunUntil(() => model.CurrentGlobalState == phase && model.CurrentSelfState == selneRo.GameLogic.GameHallLogic.SelectHero.BanSelfState.OP));
-            Transform panel = ui.GetPanelWithType<selneRo.Project.UIScript.BanSelHeroPanel>().transform;
-            // The rows are named by their place in the list of heroes to pick from.
-            List<int> heroes = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList;
-            int row = phase == selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan ? heroes.FindIndex(h => h != hero) : heroes.IndexOf(hero);
-            panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + row.ToString("D6")).gameObject.SendMessage("OnClick");
+            // The rows are named by their place in the list of heroes to pick from. The turn (OP) can come before this
+            // match's screen holds its rows (seen on the next match after a battle's return to the hall).
+            Transform panel = null, item = null;
+            Assert.True(HallLogin.RunUntil(() =>
+            {
+                if (model.CurrentGlobalState != phase || model.CurrentSelfState != selneRo.GameLogic.GameHallLogic.SelectHero.BanSelfState.OP) return false;
+                var shown = ui.GetPanelWithType<selneRo.Project.UIScript.BanSelHeroPanel>();
+                if (shown == null) return false;
+                List<int> heroes = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList;
+                int row = phase == selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan ? heroes.FindIndex(h => h != hero) : heroes.IndexOf(hero);
+                panel = shown.transform;
+                item = panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + row.ToString("D6"));
+                return item != null;
+            }), "no row to pick in " + phase);
+            item.gameObject.SendMessage("OnClick");
             panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
         }
         return ReadyToBattle();

@@ -35,6 +35,7 @@ public abstract class JobsHudBase : JobsMatchBase
 
     protected JobsHudBase(HallLogin login) : base(login)
     {
+        ClearItemCooldowns();
         m_hero = TestScene.HallToOnlineOneVsOne(101);
         List<DynamicCharactor> units = new List<DynamicCharactor>();
         DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
@@ -46,7 +47,12 @@ public abstract class JobsHudBase : JobsMatchBase
         base.Dispose();
         TSingleton<BattlePlayerBagManager>.Destory();
         TSingleton<selneRo.GameLogic.Others.CapitulateSystem>.Destory();
-        // The items' cooldowns, kept by hero and item at this clock's time, which the next test's clock starts behind.
+        ClearItemCooldowns();
+    }
+
+    // The items' cooldowns, kept by hero and item at a clock's time, which another test's clock starts behind (both ways).
+    static void ClearItemCooldowns()
+    {
         ((System.Collections.IDictionary)typeof(PropUseSkillHelper).GetField("s_ReadyTime", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).Clear();
     }
 

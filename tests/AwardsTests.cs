@@ -132,12 +132,13 @@ public class AwardsTests : System.IDisposable
         PlayerHonorDataManager honor = TSingleton<PlayerHonorDataManager>.GetInstance();
         info.UpdateHonorInfo(honor.GetLevelDataByHonorValue(150));
         Assert.Equal("Silver", data.HonorTitle.text);
-        Assert.True(stars.GetChild(2).gameObject.activeSelf);
+        Assert.True(stars.GetChild(1).gameObject.activeSelf);
+        Assert.False(stars.GetChild(2).gameObject.activeSelf);
 
         info.UpdateHonorInfo(honor.GetLevelDataByHonorValue(20));
         Assert.Equal("Bronze", data.HonorTitle.text);
-        Assert.True(stars.GetChild(1).gameObject.activeSelf);
-        Assert.False(stars.GetChild(2).gameObject.activeSelf);
+        Assert.True(stars.GetChild(0).gameObject.activeSelf);
+        Assert.False(stars.GetChild(1).gameObject.activeSelf);
     }
 
     // B18: the profile's three badges: the 3v3 badge reads the 3v3 ladder value against the 3v3
@@ -156,8 +157,8 @@ public class AwardsTests : System.IDisposable
         UISprite bar3 = data3.m_LvProgress;
         CharInfoHonorButton badge3 = data3.GetComponent<CharInfoHonorButton>();
         badge3.InitUI(PlayerRankTypeDefine.PlayerRankType_3v3);
-        Assert.True(stars3[1].activeSelf);
-        Assert.False(stars3[2].activeSelf);
+        Assert.True(stars3[0].activeSelf);
+        Assert.False(stars3[1].activeSelf);
         Assert.Equal(500f / 999f, bar3.fillAmount, 4);
 
         XDataCharInfoHonorButton data5 = mode.Find("5v5_rank").GetComponent<XDataCharInfoHonorButton>();

@@ -180,13 +180,13 @@ public class HallTests : IDisposable
     public void HonorLevelIsTheLevelWhoseRangeHoldsTheValue()
     {
         PlayerHonorDataManager honor = TSingleton<PlayerHonorDataManager>.GetInstance();
-        Assert.Equal(3, honor.MaxLevel);
-        Assert.Equal(1, honor.GetLevelByHonorValue(99));
-        Assert.Equal(2, honor.GetLevelByHonorValue(100));
+        Assert.Equal(2, honor.MaxLevel);
+        Assert.Equal(0, honor.GetLevelByHonorValue(99));
+        Assert.Equal(1, honor.GetLevelByHonorValue(100));
         Assert.Equal("Silver", honor.GetLevelDataByHonorValue(250).Title);
-        Assert.Equal(1, honor.GetLevelByHonorValue(-5));
-        Assert.Equal(3, honor.GetLevelByHonorValue(5000000));
-        Assert.Equal(2, honor.GetLadderLevelByValue(1000));
+        Assert.Equal(0, honor.GetLevelByHonorValue(-5));
+        Assert.Equal(2, honor.GetLevelByHonorValue(5000000));
+        Assert.Equal(1, honor.GetLadderLevelByValue(1000));
     }
 
     // B5: a discount holds only inside the item's sell window; an item shows as owned only when

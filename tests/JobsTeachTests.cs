@@ -313,7 +313,7 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
     }
 
     // C16: another player's battle, once over, is a record of the video hall's list; bought (its cost paid), it
-    // downloads, and played it shows its battle, which a pause holds.
+    // downloads, and played it shows its battle, which a pause holds, and at its end the end panel.
     [Fact]
     public void RecordOfTheStandInBoughtDownloadsAndPlays_APauseHoldsIt()
     {
@@ -345,6 +345,9 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
         Assert.Equal(time, level.m_BattleTime.ValueInt);
         TeachClicks.Click(bar, "Pause", 40);
         Assert.True(level.m_BattleTime.ValueInt > time);
+        // Played to its end, the record shows its end panel.
+        Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

@@ -659,7 +659,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         level.CurrentCombatReporterData = report;
                         level.WinTeam.Value = _Int(data, "win");
                         level.m_BattleStarted.Value = false;
-                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_END, this, null);
+                        // The winner, as the practice map's end panel reads it (BattleViewManager.ShowPVEResult).
+                        CombatEndArgs end = new CombatEndArgs();
+                        end.WinTeam = level.WinTeam.Value;
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_END, this, end);
                         break;
                     }
             }

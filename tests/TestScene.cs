@@ -142,7 +142,9 @@ static class TestScene
                 panel = shown.transform;
                 item = panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + row.ToString("D6"));
                 return item != null;
-            }), "no row to pick in " + phase);
+            }), "no row to pick in " + phase + ": heroes " + string.Join(",", TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList)
+                + "; state " + TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState + " self " + model.CurrentSelfState + " global " + model.CurrentGlobalState
+                + "; panel " + (panel != null) + " rows " + (panel == null ? -1 : panel.Find("objHeroListHideNode/ScrollView/heroItemRoot").childCount));
             item.gameObject.SendMessage("OnClick");
             panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
         }

@@ -144,7 +144,9 @@ static class TestScene
                 return item != null;
             }), "no row to pick in " + phase + ": heroes " + string.Join(",", TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList)
                 + "; state " + TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState + " self " + model.CurrentSelfState + " global " + model.CurrentGlobalState
-                + "; panel " + (panel != null) + " rows " + (panel == null ? -1 : panel.Find("objHeroListHideNode/ScrollView/heroItemRoot").childCount));
+                + "; panel " + (panel != null) + " rows " + (panel == null ? -1 : panel.Find("objHeroListHideNode/ScrollView/heroItemRoot").childCount)
+                + "; ban panels " + UnityEngine.Object.FindObjectsOfType<selneRo.Project.UIScript.BanSelHeroPanel>().Length
+                + "; exceptions " + string.Join(" | ", Engine.Exceptions.ConvertAll(e => e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0])));
             item.gameObject.SendMessage("OnClick");
             panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
         }

@@ -236,6 +236,9 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 seat.SetPlayer(player.CharID, player);
             }
             TimeMgr.Start(float.Parse(data["totalTime"].ToString()), float.Parse(data["finalCountTime"].ToString()));
+            // This match's ban-pick has not begun: its screen, told the state as it listens, must not take the last
+            // match's finish for this one's (its finish branch runs before the screen has its parts).
+            TSingleton<BanSelHeroModel>.GetInstance().GetStateMgr().SetSelfState(BanSelfState.PREPARE);
             TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.SelectHero);
         }
 

@@ -259,6 +259,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             m_teamBans.Clear();
             m_selectInfo.SetPlayers(new List<BanPlayerInfo>());
             m_stateMgr.SetGlobalState(BanGlobalState.None);
+            m_stateMgr.SetSelfState(BanSelfState.PREPARE);
         }
     }
 }

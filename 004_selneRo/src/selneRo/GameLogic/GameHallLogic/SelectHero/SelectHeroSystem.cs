@@ -236,9 +236,9 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 seat.SetPlayer(player.CharID, player);
             }
             TimeMgr.Start(float.Parse(data["totalTime"].ToString()), float.Parse(data["finalCountTime"].ToString()));
-            // This match's ban-pick has not begun: its screen, told the state as it listens, must not take the last
-            // match's finish for this one's (its finish branch runs before the screen has its parts).
-            TSingleton<BanSelHeroModel>.GetInstance().GetStateMgr().SetSelfState(BanSelfState.PREPARE);
+            // This match's ban-pick has not begun: its screen, made anew after a battle, is told the model's state as it
+            // listens, before it has its parts, so the last match's turn, seats and finish must not stand.
+            TSingleton<BanSelHeroModel>.GetInstance().Dispose();
             TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.SelectHero);
         }
 

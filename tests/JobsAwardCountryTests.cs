@@ -24,7 +24,7 @@ public class JobsAwardCountryTests : IClassFixture<HallLogin>, System.IDisposabl
     public void Dispose()
     {
         // The menu's click debounce of this clock is not left for the menus of other classes.
-        JobsViewsTests.ClearMenuDebounce();
+        TestScene.ClearMenuClick();
     }
 
     static void Click(GameObject go)

@@ -27,7 +27,7 @@ public class JobsHallTests : IDisposable
         // No corps rules yet (a login of another class leaves the ones the server sent): the honor floor is the default.
         TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
         // The menu's click debounce is static: a click time another class left (its clock ran further) refuses clicks.
-        typeof(MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
+        TestScene.ClearMenuClick();
     }
 
     public void Dispose()
@@ -53,7 +53,7 @@ public class JobsHallTests : IDisposable
         List<GameObject> buttons = menu.GetComponent<XDataMenuPanel>().objLeftButtons;
         Engine.Run(30);
         // The debounce is static: a click time another class's clock left would refuse the first click.
-        JobsViewsTests.ClearMenuDebounce();
+        TestScene.ClearMenuClick();
         GameStateManager states = TSingleton<GameStateManager>.GetInstance();
         TSingleton<UserData>.GetInstance().charHonorValue = 299;
 

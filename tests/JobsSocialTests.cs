@@ -34,7 +34,7 @@ static class SocialClicks
         // its buttons are wired as it starts
         Assert.True(HallLogin.RunUntil(() => Shown<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").GetComponent<UIEventListener>() != null));
         // The menu's click debounce is static: a click time an earlier class left (its clock ran further) refuses clicks.
-        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        TestScene.ClearMenuClick();
         return Shown<MenuPanel>();
     }
 

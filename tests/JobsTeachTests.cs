@@ -140,7 +140,7 @@ static class TeachClicks
         Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
             && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && Shown<MenuPanel>() != null));
         Assert.True(HallLogin.RunUntil(() => Shown<MenuPanel>().transform.Find("Panel/Left/Button_Ob").GetComponent<UIEventListener>() != null));
-        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        TestScene.ClearMenuClick();
         return Shown<MenuPanel>();
     }
 

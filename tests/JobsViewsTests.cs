@@ -27,12 +27,7 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
     public void Dispose()
     {
         // The debounce's time of this clock is not left for the menus of other classes.
-        ClearMenuDebounce();
-    }
-
-    public static void ClearMenuDebounce()
-    {
-        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        TestScene.ClearMenuClick();
     }
 
     /// <summary>The login's last step done and the hall shown (the loading level enters the hall before that step does).</summary>
@@ -44,7 +39,7 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
         // The menu wires its buttons as it starts.
         Engine.Run(10);
         // The menu's click debounce is static: one left by another class's clock would refuse the clicks.
-        ClearMenuDebounce();
+        TestScene.ClearMenuClick();
         return UIManager.Instance.GetPanelWithType<MenuPanel>();
     }
 

@@ -70,7 +70,7 @@ public class TabsTests : IDisposable
         // The gem screen from the hall menu's hero button (the menu's click debounce is static: no click before this one).
         MenuPanel menu = UIManager.Instance.GetPanel<MenuPanel>(UIPrefabManager.UIDefine["MenuPrefab"], true);
         Engine.Run(30);
-        typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, -1f);
+        TestScene.ClearMenuClick();
         menu.GetComponent<XDataMenuPanel>().objLeftButtons[1].SendMessage("OnClick");
         Engine.Run(30);
         GemMainPanel gem = UIManager.Instance.GetPanelWithType<GemMainPanel>();

@@ -153,12 +153,19 @@ static class TestScene
         return ReadyToBattle();
     }
 
+    /// <summary>The hall menu takes one click in 0.3 s of its last one's time, which an earlier test's clock may have left
+    /// far ahead: it is cleared.</summary>
+    public static void ClearMenuClick()
+    {
+        typeof(selneRo.Project.UIScript.MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
+    }
+
     /// <summary>The hall menu's play, clicked till taken (the menu takes one click in 0.3 s of its last one's time, which an
     /// earlier test's clock may have left far ahead: it is cleared): the play screen (ModePanel) shown, its enter clip played.</summary>
     public static Transform HallPlay()
     {
         var ui = PlayerUIManager.UIManager.Instance;
-        typeof(selneRo.Project.UIScript.MenuPanel).GetField("_LastClickTime", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).SetValue(null, -1f);
+        ClearMenuClick();
         GameObject play = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find("Panel/Left/Button_Play").gameObject;
         Assert.True(HallLogin.RunUntil(() =>
         {

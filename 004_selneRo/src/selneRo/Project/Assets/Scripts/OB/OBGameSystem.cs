@@ -102,25 +102,7 @@ namespace selneRo.Project.Assets.Scripts.OB
                 game.GameID = System.Convert.ToInt64(list[i]["game"].ToString());
                 game.ServerID = _Int(list[i], "server");
                 game.ElapseTime = _Int(list[i], "time");
-                JsonData teams = list[i].Keys.Contains("teams") ? list[i]["teams"] : null;
-                for (int t = 0; teams != null && t < teams.Count && t < game.m_ObTeamInfo.Length; ++t)
-                {
-                    OBTeamInfo team = game.m_ObTeamInfo[t];
-                    team.TEAMID = _Int(teams[t], "team");
-                    team.TeamName = teams[t].Keys.Contains("name") ? (string)teams[t]["name"] : string.Empty;
-                    team.TeamServerID = _Int(teams[t], "server");
-                    team.HeadIcon = _Int(teams[t], "head");
-                    team.Score = _Int(teams[t], "score");
-                    JsonData players = teams[t].Keys.Contains("players") ? teams[t]["players"] : null;
-                    for (int p = 0; players != null && p < players.Count; ++p)
-                    {
-                        OBPlayerInfo player = new OBPlayerInfo();
-                        player.PlayerName = players[p].Keys.Contains("name") ? (string)players[p]["name"] : string.Empty;
-                        player.HeroID = _Int(players[p], "hero");
-                        player.nSumID = players[p].Keys.Contains("sum") ? System.Convert.ToInt64(players[p]["sum"].ToString()) : 0;
-                        team.mLstPlayerInfos.Add(player);
-                    }
-                }
+                ReadTeams(game.m_ObTeamInfo, list[i].Keys.Contains("teams") ? list[i]["teams"] : null);
                 games.Add(game);
             }
             OnGameList(games);
@@ -135,6 +117,32 @@ namespace selneRo.Project.Assets.Scripts.OB
             // The battle that follows is watched: the fog, minimap, notices and map warnings take the observer's view.
             TSingleton<LevelInfoManager>.GetInstance().m_bObserverMode = true;
             TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().OnCombatMatch(data);
+        }
+
+        /// <summary>
+        /// A game's or a record's teams: [{team, name, server, head, score, players:[{name, hero, sum}]}], into its team
+        /// infos (those past their count are left out).
+        /// </summary>
+        public static void ReadTeams(OBTeamInfo[] into, JsonData teams)
+        {
+            for (int t = 0; teams != null && t < teams.Count && t < into.Length; ++t)
+            {
+                OBTeamInfo team = into[t];
+                team.TEAMID = _Int(teams[t], "team");
+                team.TeamName = teams[t].Keys.Contains("name") ? (string)teams[t]["name"] : string.Empty;
+                team.TeamServerID = _Int(teams[t], "server");
+                team.HeadIcon = _Int(teams[t], "head");
+                team.Score = _Int(teams[t], "score");
+                JsonData players = teams[t].Keys.Contains("players") ? teams[t]["players"] : null;
+                for (int p = 0; players != null && p < players.Count; ++p)
+                {
+                    OBPlayerInfo player = new OBPlayerInfo();
+                    player.PlayerName = players[p].Keys.Contains("name") ? (string)players[p]["name"] : string.Empty;
+                    player.HeroID = _Int(players[p], "hero");
+                    player.nSumID = players[p].Keys.Contains("sum") ? System.Convert.ToInt64(players[p]["sum"].ToString()) : 0;
+                    team.mLstPlayerInfos.Add(player);
+                }
+            }
         }
 
         private static int _Int(JsonData data, string key)

@@ -180,25 +180,7 @@ namespace selneRo.Project.Assets.Scripts.OB
             // A record already here is downloaded.
             if (File.Exists(_FileOf(info)))
                 info.m_iDownLoadProgress = 100;
-            JsonData teams = data.Keys.Contains("teams") ? data["teams"] : null;
-            for (int t = 0; teams != null && t < teams.Count && t < info.m_ObTeamInfo.Length; ++t)
-            {
-                OBTeamInfo team = info.m_ObTeamInfo[t];
-                team.TEAMID = _Int(teams[t], "team");
-                team.TeamName = teams[t].Keys.Contains("name") ? (string)teams[t]["name"] : string.Empty;
-                team.TeamServerID = _Int(teams[t], "server");
-                team.HeadIcon = _Int(teams[t], "head");
-                team.Score = _Int(teams[t], "score");
-                JsonData players = teams[t].Keys.Contains("players") ? teams[t]["players"] : null;
-                for (int p = 0; players != null && p < players.Count; ++p)
-                {
-                    OBPlayerInfo player = new OBPlayerInfo();
-                    player.PlayerName = players[p].Keys.Contains("name") ? (string)players[p]["name"] : string.Empty;
-                    player.HeroID = _Int(players[p], "hero");
-                    player.nSumID = _Long(players[p], "sum");
-                    team.mLstPlayerInfos.Add(player);
-                }
-            }
+            OBGameSystem.ReadTeams(info.m_ObTeamInfo, data.Keys.Contains("teams") ? data["teams"] : null);
             return info;
         }
 

@@ -365,10 +365,7 @@ public class JobsTeachBattleTests : IDisposable
         for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
         TSingleton<AudioController>.Destory();
         new GameObject("Hall").AddComponent<HallFrame>();
-        GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
-        room.GetComponent<OffLinePVERoomPanel>().Show();
-        Engine.Run(2);
-        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        TestScene.ClickOfflineOneVsOne();
         Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
     }
 

@@ -46,15 +46,6 @@ public class OfflineBattleJobTests : IDisposable
         return list;
     }
 
-    /// <summary>The offline room as its prefab holds it, shown; its 1v1 button clicked.</summary>
-    static void ClickOneVsOne()
-    {
-        GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
-        room.GetComponent<OffLinePVERoomPanel>().Show();
-        Engine.Run(2);
-        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
-    }
-
     static void Place(DynamicCharactor actor, Vector3 pos)
     {
         actor.transform.position = pos;
@@ -71,7 +62,7 @@ public class OfflineBattleJobTests : IDisposable
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
         try
         {
-            ClickOneVsOne();
+            TestScene.ClickOfflineOneVsOne();
             Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
             Assert.True(Engine.RunUntil(() => level.m_BattleStarted.Value, 100));
             Assert.True(Engine.RunUntil(() => loaded, 100));

@@ -108,6 +108,15 @@ static class TestScene
         return UnityEngine.Object.Instantiate(Resources.Load<GameObject>(path));
     }
 
+    /// <summary>The offline room as its prefab holds it, shown; its 1v1 button clicked.</summary>
+    public static void ClickOfflineOneVsOne()
+    {
+        GameObject room = View("UIPrefab/OffLinePVERoomPanel");
+        room.GetComponent<selneRo.Project.UIScript.OffLinePVERoomPanel>().Show();
+        Engine.Run(2);
+        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+    }
+
     /// <summary>Ends what a battle test made: its units, the level and its events, the combat strategy and modes.</summary>
     public static void EndBattle()
     {

@@ -52,10 +52,7 @@ public class ViewsBattleTests : IDisposable
     static void StartOneVsOne()
     {
         new GameObject("Hall").AddComponent<HallFrame>();
-        GameObject room = TestScene.View("UIPrefab/OffLinePVERoomPanel");
-        room.GetComponent<OffLinePVERoomPanel>().Show();
-        Engine.Run(2);
-        room.transform.Find("Animation/Center/Button_1V1").gameObject.SendMessage("OnClick");
+        TestScene.ClickOfflineOneVsOne();
         Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
     }
 

@@ -48,7 +48,7 @@ namespace GameServer
 
         /// <summary>
         /// A battle ended: its record is kept, its teams as the battle's init named them (each player's hero and char
-        /// id), recorded by the client version its first player logged in with.
+        /// id; the team's server and head its first player's), recorded by the client version its first player logged in with.
         /// </summary>
         public static void Keep(Server server, JsonData init, List<JsonData> spawned, Recording recording, int seconds, string version)
         {
@@ -69,8 +69,10 @@ namespace GameServer
                 JsonData entry = World.NewObject();
                 entry["team"] = team["team"];
                 entry["name"] = team["chars"][0]["name"];
-                entry["server"] = 1;
-                entry["head"] = 0;
+                // The team's server and head are its first player's, as the live games list tells them (a robot's: 0).
+                Account first = server.World.FindChar((int)team["chars"][0]["char"]);
+                entry["server"] = first != null ? OwnState.Int(first.Player, "serverId") : 0;
+                entry["head"] = first != null ? OwnState.Int(first.Player, "charHead") : 0;
                 entry["score"] = 0;
                 entry["players"] = World.NewArray();
                 foreach (JsonData ch in team["chars"])

@@ -38,86 +38,92 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
         public const int MSG_NEWCOMER_NAME_LIST = 9401;
         public const int MSG_CREATE_NEWCOMER = 9402;
 
+        /// <summary>
+        /// The guide's events. Each step NewComerTeachPanel raises asks the screen it names for its button (the
+        /// screen's "get" event); the click it then waits for is the value after it (step + 1), the same screen's
+        /// "click" event. Clicks above C_BEGIN_STEP_8's number (850) are shown as a text tip, the others with the arrow.
+        /// </summary>
         public enum NewComerTeachEventType
         {
             WAITING_UI = 0,
-            BEGIN_STEP_4,
-            BEGIN_STEP_7,
-            BEGIN_STEP_8,
-            COMPLETE_BATTLE,
+            MenuInitFinsh,                      // the hall's play button
+            ClickStartButton,
+            REQUEST_GET_BUTTON,                 // the mode page's training button
+            REQUEST_CLICK_BUTTON,
+            GetNextButton,                      // the training menu's normal training
+            ClickNextButton,
+            teachPVPThreeModeButton,            // the 3v3 mode
+            teachPVPThreeModeClick,
+            C_CLICK_RETURN,                     // the hero description's skill icon hands itself over
+            KeyUp,
+            teachPVPFiveModeButton,             // the 5v5 mode
+            teachPVPFiveModeClick,
+            MenuGetTalentButton,                // the hall's gem (inscription) button
+            MenuClickTalentButton,
+            TeachInsetGemButton,                // the gem page's equip button
+            TeachClickInsetGemButton,
+            OpenShenRongShi,                    // a gem list's group
+            EquipGem_ClickOpenShenRongShi,
+            EquipGem_GetGemButton,              // a gem list's gem
+            EquipGem_ClickGemButton,
+            TabHallMenuPintu_Back,              // the gem screen's return
+            PintuPanelBackButton_Click,
+            MenuMovePlayerInfoButton,           // the hall's player info button
+            MenuClickPlayerInfoButton,
+            CreateMaster_Select_CustomIcon,     // the create screen's portraits
+            CreateMaster_Upload,
             COMPLETE_STEP_3,
             COMPLETE_STEP_6,
-            C_BEGIN_STEP_8,
-            C_CLICK_POINT_GEM,
-            C_CLICK_RETURN,
-            C_GEMMENU_NURTRUE,
-            C_GEMMENU_SELECT_FIRST,
-            C_GEMMENU_SELECT_MAT,
-            C_HALL_GO_TO_RANK_BAR,
-            ClickMofaZhengButton,
-            ClickNextButton,
-            ClickSelectState,
-            ClickSelectStateButton,
-            ClickStartButton,
-            CreateMaster_Save,
-            CreateMaster_SelUploadPic,
-            CreateMaster_Select_CustomIcon,
-            CreateMaster_Upload,
-            EquipGem_ClickGemButton,
-            EquipGem_ClickOpenShenRongShi,
-            EquipGem_GetGemButton,
-            GetMofaZhengButton,
-            GetNextButton,
-            InsertGemTeachClick,
-            InsertGemTeachGetButton,
             JUMP,
-            KeyUp,
-            MenuClickPlayerInfoButton,
-            MenuClickTalentButton,
-            MenuGetTalentButton,
-            MenuInitFinsh,
-            MenuMovePlayerInfoButton,
-            OpenShenRongShi,
-            PintuPanelBackButton_Click,
-            RANDOM_NAME1,
-            RANDOM_NAME2,
-            REQUEST_CLICK_BUTTON,
-            REQUEST_GET_BUTTON,
             RefreshStepType,
-            TabHallMenuPintu_Back,
-            TeachClickInsetGemButton,
-            TeachInsetGemButton,
-            TutorialG_ClickMofaZheng,
-            TutorialG_FindMofaZheng,
-            WAITING_CHOOSE_GAME,
-            WAITING_CHOOSE_GAMELV,
-            WAITING_CHOOSE_GAMEMODEL,
-            WAITING_CHOOSE_TEAM,
             WAITING_CREATE_BAR,
-            WAITING_GET_REWARD,
-            WAITING_HALL,
-            WAITING_ROOM_CLICK_ENTER_GAME_BTN,
             WAITING_ROOM_START_GAME,
-            WAITING_START_GAME,
-            WAITING_TIMER_CLICK_START_GAME_BTN,
+            WAITING_GET_REWARD,
+            MENU_BAR_HEAD,
             eCreateFail,
             eCreateSuccess,
             eRandomName,
-            onlyClickModificationIconButton,
-            onlyClickModificationIconCloneButton,
-            onlyClickNationalButton,
+            TutorialG_FindMofaZheng = 1000,     // the gem page's page list
+            TutorialG_ClickMofaZheng,
+            onlyClickNationalButton,            // the player info's country flag
             onlyClickNationalCloneButton,
-            teachPVPFiveModeButton,
-            teachPVPFiveModeClick,
-            teachPVPThreeModeButton,
-            teachPVPThreeModeClick,
-            MENU_BAR_HEAD,
-            // The tutorial panel names the step after each of these as X + 1, so each keeps the value after it free.
-            C_GEMMENU_SUPPORT = 1000,
-            C_USERDATA_SELECT_COUNTRY = 1002,
-            C_USERDATA_COUNTRY_1 = 1004,
-            C_RANDFNAME_HOLDER = 1006,
-            COMPLETE_STEP_8 = 1008,
+            ClickSelectState,                   // the country list
+            ClickSelectStateButton,
+            onlyClickModificationIconButton,    // the player info's portrait
+            onlyClickModificationIconCloneButton,
+            CreateMaster_SelUploadPic,          // the create screen's upload
+            CreateMaster_Save,
+            // The guide's steps (NewComerTeachPanel) and the clicks its tips name, under the screens' names.
+            BEGIN_STEP_4 = MenuInitFinsh,
+            WAITING_CHOOSE_GAME = ClickStartButton,
+            WAITING_ROOM_CLICK_ENTER_GAME_BTN = REQUEST_GET_BUTTON,
+            WAITING_CHOOSE_GAMEMODEL = REQUEST_CLICK_BUTTON,
+            WAITING_TIMER_CLICK_START_GAME_BTN = GetNextButton,
+            WAITING_CHOOSE_GAMELV = ClickNextButton,
+            COMPLETE_BATTLE = teachPVPThreeModeButton,
+            WAITING_CHOOSE_TEAM = teachPVPThreeModeClick,
+            C_HALL_GO_TO_RANK_BAR = teachPVPFiveModeButton,
+            WAITING_START_GAME = teachPVPFiveModeClick,
+            BEGIN_STEP_7 = MenuGetTalentButton,
+            C_BEGIN_STEP_8 = MenuClickTalentButton,
+            C_CLICK_POINT_GEM = TeachInsetGemButton,
+            C_GEMMENU_SELECT_FIRST = OpenShenRongShi,
+            C_GEMMENU_SUPPORT = TutorialG_FindMofaZheng,
+            C_GEMMENU_SELECT_MAT = EquipGem_GetGemButton,
+            C_GEMMENU_NURTRUE = TabHallMenuPintu_Back,
+            WAITING_HALL = PintuPanelBackButton_Click,
+            BEGIN_STEP_8 = MenuMovePlayerInfoButton,
+            C_USERDATA_SELECT_COUNTRY = onlyClickNationalButton,
+            C_USERDATA_COUNTRY_1 = ClickSelectState,
+            C_RANDFNAME_HOLDER = onlyClickModificationIconButton,
+            RANDOM_NAME1 = CreateMaster_Select_CustomIcon,
+            RANDOM_NAME2 = CreateMaster_Upload,
+            COMPLETE_STEP_8 = CreateMaster_SelUploadPic,
+            // The gem check page's names of the gem page's buttons.
+            InsertGemTeachGetButton = TeachInsetGemButton,
+            InsertGemTeachClick = TeachClickInsetGemButton,
+            GetMofaZhengButton = TutorialG_FindMofaZheng,
+            ClickMofaZhengButton = TutorialG_ClickMofaZheng,
         }
 
         private Dictionary<NewComerTeachEventType, Action<object>> m_eventListeners = new Dictionary<NewComerTeachEventType, Action<object>>();

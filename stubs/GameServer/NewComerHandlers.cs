@@ -1,4 +1,5 @@
-// Stand-in for the game's servers, which are not in the repo: the new player's names and creation.
+// Stand-in for the game's servers, which are not in the repo: the new player's names and creation, and his tutorial
+// steps.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -8,6 +9,8 @@ namespace GameServer
     /// <summary>
     /// New player (9401, 9402): the suggested names are the seed's "newcomerNames" that no player holds, in a new order
     /// each time; the creation takes a name, not empty, that no other player holds and keeps it with the icon and country.
+    /// The tutorial's steps (9403): the player's furthest step is kept (told at the login as teachStep), and a step the
+    /// seed's "teachRewards" name pays its reward the first time it is reached.
     /// </summary>
     public class NewComerHandlers : IHandlers
     {
@@ -15,6 +18,7 @@ namespace GameServer
         {
             server.Handlers.On(ServerKind.Game, 9401, _OnNameList);
             server.Handlers.On(ServerKind.Game, 9402, _OnCreate);
+            server.Handlers.On(ServerKind.Game, 9403, _OnTeachStep);
         }
 
         /// <summary>
@@ -59,6 +63,29 @@ namespace GameServer
                 player["charId"] = _NextCharId(session.Server.World);
             }
             session.Send(9402, OwnState.Obj("result", 0, "name", name, "charId", OwnState.Int(player, "charId")));
+        }
+
+        /// <summary>
+        /// {teachStep, costTime, jumpOver}: {result 0, teachStep, rewards[]:{itemID, count}} (the rewards paid now).
+        /// </summary>
+        private static void _OnTeachStep(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            int step = OwnState.Int(body, "teachStep");
+            int kept = OwnState.Int(session.Account.Player, "teachStep");
+            JsonData rewards = World.NewArray();
+            JsonData seed = session.Server.World.Section("teachRewards");
+            for (int i = 0; step > kept && seed != null && i < seed.Count; ++i)
+            {
+                if (OwnState.Int(seed[i], "step") != step) continue;
+                DepotHandlers.Give(session, OwnState.Int(seed[i], "itemID"), OwnState.Int(seed[i], "count"));
+                rewards.Add(OwnState.Obj("itemID", OwnState.Int(seed[i], "itemID"), "count", OwnState.Int(seed[i], "count")));
+            }
+            session.Account.Player["teachStep"] = Math.Max(step, kept);
+            session.Send(9403, OwnState.Obj("result", 0, "teachStep", step, "rewards", rewards));
         }
 
         /// <summary>

@@ -119,8 +119,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_ResultOnSWAP,
             EVENT_SEND_TALK,
             EVENT_SUMMONER_ICON_UPDATE,
-            EVENT_TEACH_GETSTEPSTART,
-            EVENT_UPDATA_STEP,
             EVT_DISCONNECT_GAME,
             EVT_PREBATTLE_NOTIFY_HIDE,
             EVT_PREBATTLE_NOTIFY_READY,
@@ -187,7 +185,6 @@ namespace selneRo.GameLogic.UILogic
             NearFriends_RequestQuitGprs,
             NearFriends_RequestResearch,
             NetEvent_TerminateConnect,
-            NewComerTeach,
             NewEvent_ExitFuBen,
             NewTeachLoad_GetUserInfo_Finish,
             NotifyAppStar,
@@ -204,7 +201,6 @@ namespace selneRo.GameLogic.UILogic
             NotifyMessageCallBack,
             NotifyMessageCheckCallBack,
             NotifyMessageOBCallBack,
-            NotifyNewComeTeachEvent,
             NotifyPlayerStatus,
             NotifyQuickJumpCharge,
             NotifyRankRewardAck,
@@ -233,7 +229,6 @@ namespace selneRo.GameLogic.UILogic
             On_Notify_Confirm_Pos,
             On_Notify_MiniMap_AllyWarnPos,
             REFUSE_ADD_FRIEND,
-            REMOTE_TEACH_PARAM,
             REQUEST_PVP_MODE,
             REQ_EXIT_GROUP,
             REQ_GROUP_READY,
@@ -260,7 +255,6 @@ namespace selneRo.GameLogic.UILogic
             Rsq_GroupStart,
             Rsq_GroupStartResult,
             S2U_ActivityEvent_NotifyWeaponUpLvResult,
-            SEND_NEWHANDSTEP,
             SEND_TP,
             SearchFriend,
             SelectHeroEvent_BannedHero,
@@ -275,8 +269,6 @@ namespace selneRo.GameLogic.UILogic
             SweepAddResult,
             SyncAttribute,
             SystemChangeLanguageSuccess,
-            TEACH_REWARD,
-            TEACH_UPDATA,
             TeamateResponse_Result,
             TestSelectHeroSuccessed,
             TreasureFreeTime,
@@ -434,6 +426,17 @@ namespace selneRo.GameLogic.UILogic
             ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
             NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,
             Event_NotifyConfirmSelectHeroResult = NotifyConfirmSelectHeroResult,
+            // A tutorial step the player finished (TeachParam), reported to the game server by NewComerSystem: the
+            // battle trainings', the newcomer guide's and the hall's reports (G22).
+            REMOTE_TEACH_PARAM = REQ_TEACH_STEP,
+            EVENT_UPDATA_STEP = REQ_TEACH_STEP,
+            SEND_NEWHANDSTEP = REQ_TEACH_STEP,
+            TEACH_UPDATA = REQ_TEACH_STEP,
+            NewComerTeach = REQ_TEACH_STEP,
+            NotifyNewComeTeachEvent = REQ_TEACH_STEP,
+            EVENT_TEACH_GETSTEPSTART = REQ_TEACH_STEP,
+            // The rewards (List<TeachRewardData>) the server paid for a reported step.
+            TEACH_REWARD = REQ_TEACH_REWARD,
         }
 
         /// <summary>

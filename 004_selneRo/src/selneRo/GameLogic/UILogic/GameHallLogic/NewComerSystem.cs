@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
 using selneRo.GameLogic.Others;
+using selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev;
 using selneRo.Project.Assets.Scripts.DataManager;
 
 namespace selneRo.GameLogic.UILogic.GameHallLogic
@@ -12,7 +13,8 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
     /// flags the tutorial panel polls, and the UI events that hand the taught buttons between
     /// the panels and the tutorial overlay. Also the new player's creation: the names the server
     /// suggests and the create request, whose answer is told as eRandomName, eCreateSuccess or
-    /// eCreateFail.
+    /// eCreateFail. And the tutorial steps the player finishes (REQ_TEACH_STEP), which the server keeps and
+    /// rewards.
     /// </summary>
     public class NewComerSystem : cybeZo.TSingleton<NewComerSystem>, IDisposable
     {
@@ -37,6 +39,7 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
 
         public const int MSG_NEWCOMER_NAME_LIST = 9401;
         public const int MSG_CREATE_NEWCOMER = 9402;
+        public const int MSG_TEACH_STEP = 9403;
 
         /// <summary>
         /// The guide's events. Each step NewComerTeachPanel raises asks the screen it names for its button (the
@@ -145,6 +148,8 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
         {
             HallRequest.Listen(MSG_NEWCOMER_NAME_LIST, OnNewComerNameList);
             HallRequest.Listen(MSG_CREATE_NEWCOMER, OnCreateNewComer);
+            HallRequest.Listen(MSG_TEACH_STEP, OnTeachStep);
+            cybeZo.TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.REQ_TEACH_STEP, ReqTeachStep);
         }
 
         public bool TeachIsEnd
@@ -241,10 +246,40 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             RaiseUIEvent(NewComerTeachEventType.eCreateSuccess, null);
         }
 
+        /// <summary>Reports a finished tutorial step (TeachParam) to the server.</summary>
+        public void ReqTeachStep(object param)
+        {
+            TeachParam teach = (TeachParam)param;
+            JsonData body = HallRequest.NewBody();
+            body["teachStep"] = teach.TeachStep;
+            body["costTime"] = teach.CostTime;
+            body["jumpOver"] = teach.JumpOver;
+            HallRequest.Send(MSG_TEACH_STEP, body);
+        }
+
+        /// <summary>
+        /// {result, teachStep, rewards[]:{itemID, count}}: what the step paid is told as REQ_TEACH_REWARD; the base
+        /// tutorial's last step (TEACH.END) as REQ_TEACH_FIN.
+        /// </summary>
+        public void OnTeachStep(JsonData data)
+        {
+            List<TeachRewardData> rewards = HallRequest.GetList(data, "rewards").ConvertAll(r => new TeachRewardData { ItemID = HallRequest.GetInt(r, "itemID"), ItemCount = HallRequest.GetInt(r, "count") });
+            if (rewards.Count > 0)
+            {
+                cybeZo.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.REQ_TEACH_REWARD, rewards);
+            }
+            if (HallRequest.GetInt(data, "teachStep") == (int)TEACH.END)
+            {
+                cybeZo.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.REQ_TEACH_FIN, new TeachStepParam { teachStep = (int)TEACH.END, result = HallRequest.GetInt(data, "result") });
+            }
+        }
+
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_NEWCOMER_NAME_LIST, OnNewComerNameList);
             HallRequest.Unlisten(MSG_CREATE_NEWCOMER, OnCreateNewComer);
+            HallRequest.Unlisten(MSG_TEACH_STEP, OnTeachStep);
+            cybeZo.TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQ_TEACH_STEP, ReqTeachStep);
             NameList.Clear();
             m_eventListeners.Clear();
             CurStep = 0;

@@ -6,6 +6,7 @@ using cybeZo;
 using selneRo.DataManager.Others;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
+using selneRo.GameLogic.UILogic.GameHallLogic;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 using selneRo.RemoteScript.DataMgr;
 
@@ -121,6 +122,14 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.LoginData.CreateMasterRet = user.charId == 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
             user.LoginData.NewPlayerCourseRet = user.LoginData.CreateMasterRet;
             user.LoginData.LoginNoticeRet = user.strLoginNotice != string.Empty ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
+            if (!m_logined)
+            {
+                // The tutorial goes on from the step the server kept, a finished one, as after a training's return to
+                // the hall (BattleTeachAdvanceOp._ReturnHall).
+                NewComerSystem newComer = TSingleton<NewComerSystem>.GetInstance();
+                newComer.CurStep = (short)HallRequest.GetInt(data, "teachStep");
+                newComer.CurBigStepIsFinsh = true;
+            }
             user.UserLoginState = true;
             m_logined = true;
             m_isLogOut = false;

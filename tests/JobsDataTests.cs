@@ -159,6 +159,36 @@ public class JobsDataTests
         });
     }
 
+    // The newcomer guide (G28) of a player whose kept tutorial step is the advanced training's (300): from the hall its
+    // hints lead screen by screen (the play button, the mode page's training, the normal training), each moving on when
+    // its hinted button is clicked, to the normal training.
+    [Fact]
+    public void NewcomerGuideHintsLeadFromTheHallToTheNormalTraining()
+    {
+        FromTheServerList(null, (stand, servers) =>
+        {
+            stand.World.Accounts[0].Player["teachStep"] = 300;
+            servers.transform.Find("btnSelect").gameObject.SendMessage("OnClick");
+            Assert.True(RunUntil(() => Shown<MenuPanel>() != null));
+            NewComerTeachPanel guide = PlayerUIManager.UIManager.Instance.GetPanelWithType<NewComerTeachPanel>();
+            Transform arrow = guide.transform.Find("Arrow");
+            foreach (string button in new[] { "Button_Play", "Button_OprShow", "objNormalTeachButton" })
+            {
+                Assert.True(RunUntil(() => guide.TargetButton != null && guide.TargetButton.name == button && arrow.gameObject.activeInHierarchy));
+                Assert.Equal(guide.TargetButton.transform.position, arrow.position);
+                Assert.NotEqual(string.Empty, guide.transform.Find("ButLabel").GetComponent<UILabel>().text);
+                TestScene.ClearMenuClick();
+                arrow.gameObject.SendMessage("OnClick");
+            }
+            Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.BattleTeachSystem.BattleTeachSys>.GetInstance().CurBattleTeachState.Value
+                == selneRo.GameLogic.BattleTeachSystem.BattleTeachSys.BattleTeachType.NormalCombat));
+            Assert.Equal(GameState.TeachTrainChallenge, LoadingLevelConfig.to_view);
+        });
+        TSingleton<selneRo.GameLogic.BattleTeachSystem.BattleTeachSys>.Destory();
+        LoadingLevelConfig.to_view = GameState.invalid;
+        LoadingLevelConfig.loadingLevel = string.Empty;
+    }
+
     [Fact]
     public void HotUpdateTheStandInServesChangesTheTextTheHallShows()
     {

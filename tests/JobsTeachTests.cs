@@ -180,8 +180,11 @@ static class TeachClicks
 
 public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
 {
+    private readonly HallLogin m_login;
+
     public JobsTeachTrainingTests(HallLogin login)
     {
+        m_login = login;
         Assert.NotNull(login.Stand);
         TeachClicks.EndWatchedBattle();
         TSingleton<BattleTeachSys>.Destory();
@@ -198,7 +201,8 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
     }
 
     // C14: the mode page's training button, the base training: its level is entered, its welcome shows, and its steps
-    // go on as the player clicks: the welcome, the gesture page, then the shop button lit with the arrow at it.
+    // go on as the player clicks: the welcome, the gesture page, then the shop button lit with the arrow at it. Its skip
+    // button then ends it: its end is reported, kept by the stand-in, and its reward (200 gold) paid on both sides.
     [Fact]
     public void BaseTrainingLoadsItsLevelAndItsStepsGoOnWithTheClicks()
     {
@@ -229,6 +233,16 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         Engine.Run(10);
         Assert.Equal(BattleTeachBaseOp.TeachStep.ShowShop, op.CurrentStep);
         Assert.Empty(Engine.Exceptions);
+
+        GameServer.Account account = m_login.Stand.World.Accounts[0];
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        TeachClicks.Click(training, "SkipButton");
+        List<selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev.TeachRewardData> rewards = TSingleton<BattleTeachSys>.GetInstance().currStepArawdList;
+        Assert.True(HallLogin.RunUntil(() => rewards.Count > 0 && TSingleton<UserData>.GetInstance().charGold != gold));
+        Assert.Equal(200, rewards[0].ItemCount);
+        Assert.Equal(gold + 200, TSingleton<UserData>.GetInstance().charGold);
+        Assert.Equal(200, (int)account.Player["teachStep"]);
+        Assert.Equal(gold + 200, (int)account.Player["charGold"]);
     }
 }
 

@@ -99,6 +99,7 @@ static class TestScene
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroSystem>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
         TSingleton<selneRo.Project.Assets.Scripts.DataManager.Friend.MsgInviteDataMgr>.Destory();
+        TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.Destory();
     }
 
     /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken

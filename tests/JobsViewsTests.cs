@@ -1,7 +1,7 @@
 // B4 and A10: from the hall after the stand-in login, each button of the menu (MenuPanel's objLeftButtons and the
 // right-hand buttons, the invite messages' among them) opens the screen its code asks for with no exception and plays
-// its click sound, the talent button below the corps honor shows its refusal's text, and the menu's highlight follows
-// the screen (the game-state change). The hall's link events: a game link the server drops shows the menu's reconnect
+// its click sound, the talent button below the corps honor shows its refusal's text, each screen's return button takes
+// the user back to the hall, and the menu's highlight follows the screen (the game-state change). The hall's link events: a game link the server drops shows the menu's reconnect
 // prompt with its text, and its OK reconnects.
 using System;
 using System.Collections.Generic;
@@ -63,6 +63,15 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
             { "Button_MsgInvite", GameState.MSG_INVITE },
         };
         Assert.Contains(buttons, b => b.name == "Button_MsgInvite");
+        // Each screen's return button (its path under the screen's panel), which takes the user back to the hall.
+        Dictionary<string, string> returns = new Dictionary<string, string>
+        {
+            { "Button_Play", "TopRight/Button_Return" }, { "Button_Hero", "Anchor_TopRight/Button_Return" }, { "Button_Talent", "TopRight/Button_Return" },
+            { "Button_News", "TopRight/Button_Return" }, { "Button_Store", "UserMoney/ReturnButton/ReturnButton" }, { "Button_UserInfo", "BackButton" },
+            { "Button_Ob", "obj_BackButton" }, { "Button_Task", "objReturnButton" }, { "Button_Recruit", "TopRight/ReturnButton" },
+            { "Button_MsgInvite", "Right/Btn_Return" }, { "Button_Setting", "returnBtn" }, { "Button_Message", "Right/Btn_Return" },
+            { "Button_Treasure", "PageRoot/UserMoney/ReturnButton/ReturnButton" }, { "Button_Package", "ReturnButton/ReturnButton" },
+        };
 
         // Below the corps honor the talent button refuses with its text.
         int need = TSingleton<CorpsSystem>.GetInstance().GetParam(CorpsSystem.MinHonorToActiveCorps, 300);
@@ -81,7 +90,7 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
         {
             Engine.Run(12);
             int exceptions = Engine.Exceptions.Count;
-            List<NGUIBasePanel> shown = ShownPanels();
+            List<Transform> shown = Screens();
             button.SendMessage("OnClick");
             Engine.Run(30);
             Assert.True(exceptions == Engine.Exceptions.Count, button.name + ": " + string.Join(" | ", Engine.Exceptions.GetRange(exceptions, Engine.Exceptions.Count - exceptions)));
@@ -89,29 +98,32 @@ public class JobsViewsTests : IClassFixture<HallLogin>, IDisposable
             {
                 Assert.Equal(screens[button.name], states.CurrentState);
             }
-            else
-            {
-                // A hall button this test does not name opens a screen or a panel.
-                Assert.True(states.CurrentState != GameState.hall || ShownPanels().Exists(p => !shown.Contains(p)), button.name + " opens nothing");
-            }
+            List<Transform> opened = Screens().FindAll(p => !shown.Contains(p));
+            Assert.True(states.CurrentState != GameState.hall && opened.Count > 0, button.name + " opens nothing");
             Assert.NotNull(button.GetComponent<UIButtonAudio>());
-            if (button.name == "Button_Play")
-            {
-                // The menu lights the button of the screen shown, and clears it in the hall.
-                Assert.True(button.transform.Find("type1_highLight").gameObject.activeSelf);
-                states.ChangeState(GameState.hall);
-                Engine.Run(30);
-                Assert.False(button.transform.Find("type1_highLight").gameObject.activeSelf);
-            }
-            states.ChangeState(GameState.hall);
+            // The menu lights the button of the screen shown, and clears it back in the hall.
+            Transform light = button.transform.Find("type1_highLight");
+            Assert.True(light == null || light.gameObject.activeSelf, button.name);
+            Transform back = opened.ConvertAll(p => p.Find(returns[button.name])).Find(t => t != null);
+            Assert.True(back != null, button.name + ": no return in " + string.Join(", ", opened.ConvertAll(p => p.name)));
+            back.gameObject.SendMessage("OnClick");
+            Assert.True(HallLogin.RunUntil(() => states.CurrentState == GameState.hall), button.name + ": its return left " + states.CurrentState);
             Engine.Run(30);
+            Assert.True(light == null || !light.gameObject.activeSelf, button.name);
         }
         Assert.True(UIManager.Instance.GetPanelWithType<MsgInvitePanel>() != null);
     }
 
-    static List<NGUIBasePanel> ShownPanels()
+    /// <summary>The screens shown under the UI root's anchor (the treasure page is no NGUIBasePanel).</summary>
+    static List<Transform> Screens()
     {
-        return new List<NGUIBasePanel>(Array.FindAll(UnityEngine.Object.FindObjectsOfType<NGUIBasePanel>(), p => p.gameObject.activeInHierarchy));
+        Transform anchor = GameObject.Find("UI Root (2D)/Camera/Anchor").transform;
+        List<Transform> shown = new List<Transform>();
+        for (int i = 0; i < anchor.childCount; ++i)
+        {
+            if (anchor.GetChild(i).gameObject.activeInHierarchy) shown.Add(anchor.GetChild(i));
+        }
+        return shown;
     }
 }
 

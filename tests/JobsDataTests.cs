@@ -188,10 +188,8 @@ public class JobsDataTests
             {
                 // The publish login told the list's version (9.9.9.9: 99); the login's dynamic update fetches it.
                 Assert.Equal(99, PlayerPrefs.GetInt(GlobalDefine.GAME_UPDATELIST_VER));
-                Singleton<GameUpdateSystem>.GetInstance().m_state = 0;
                 servers.transform.Find("btnSelect").gameObject.SendMessage("OnClick");
-                Assert.True(RunUntil(() => Shown<MenuPanel>() != null && Singleton<GameUpdateSystem>.GetInstance().m_state == 1));
-                Assert.Equal(99, PlayerPrefs.GetInt(GameUpdateSystem.GAME_UPDATELIST_VER_OLD));
+                Assert.True(RunUntil(() => Shown<MenuPanel>() != null && PlayerPrefs.GetInt(GameUpdateSystem.GAME_UPDATELIST_VER_OLD) == 99));
                 Engine.Run(15);
 
                 // The news screen's fight ranking tells its rule from the updated table (the menu's debounce time is static).

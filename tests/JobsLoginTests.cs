@@ -1,19 +1,12 @@
 // Job B1 from the program's start: GameHallScene runs LoginProcessController against the servers' stand-in
 // (stubs/GameServer) as the start starts it: the account logs in at its publish server, the server list opens
 // SelectServerPanel, and a click on it picks the server, logs in at the game server and goes through the login steps
-// to the hall with the player's data. Job B2: GameUpdateSystem fetches the update lists from the
-// settings' "Update" address (a local HttpListener here), downloads a zipped config, unzips it and checks its CRC.
+// to the hall with the player's data. (B2, the login's hot update, is JobsDataTests'.)
 using System;
-using System.IO;
-using System.IO.Compression;
 using System.Reflection;
-using System.Net;
-using System.Net.Sockets;
-using System.Text;
 using System.Threading;
 using cybeZo;
 using LitJson;
-using Assets.GameScripts.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.RemoteScript.DataMgr;
@@ -25,21 +18,6 @@ using Xunit;
 
 public class JobsLoginTests
 {
-    /// <summary>Points the settings entry at a free port of this machine (the shipped port may be taken) and gives
-    /// the listener prefix for it.</summary>
-    static string ServeEntry(string entry)
-    {
-        TcpListener probe = new TcpListener(IPAddress.Loopback, 0);
-        probe.Start();
-        int port = ((IPEndPoint)probe.LocalEndpoint).Port;
-        probe.Stop();
-        ServerInfo info;
-        Assert.True(TSingleton<ServerInfoManager>.GetInstance().GetServerInfo(entry, out info));
-        info.Ip = new UriBuilder(info.Ip) { Port = port }.Uri.ToString().TrimEnd('/');
-        info.Port = port;
-        return info.Ip + "/";
-    }
-
     static bool RunUntil(Func<bool> done)
     {
         for (int i = 0; i < 600 && !done(); ++i)
@@ -148,76 +126,6 @@ public class JobsLoginTests
         finally
         {
             TSingleton<UserData>.Destory();
-        }
-    }
-
-    public class Host : MonoBehaviour
-    {
-    }
-
-    [Fact]
-    public void HotUpdateFetchesTheListsDownloadsUnzipsAndChecksTheCrc()
-    {
-        string persistent = Path.Combine(Path.GetTempPath(), "update-" + Guid.NewGuid().ToString("N"));
-        Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", persistent);
-        Engine.Reset();
-        byte[] config = Encoding.UTF8.GetBytes("<RECORDS><RECORD Id=\"1\"/></RECORDS>");
-        MemoryStream zip = new MemoryStream();
-        using (ZipArchive archive = new ZipArchive(zip, ZipArchiveMode.Create, true))
-        using (Stream entry = archive.CreateEntry("Extra.xml").Open())
-        {
-            entry.Write(config, 0, config.Length);
-        }
-        string crc = SevenZip.CRC.CalculateDigest(config, 0, (uint)config.Length).ToString("X");
-        var files = new System.Collections.Generic.Dictionary<string, byte[]>
-        {
-            { "/update/updatefest.txt", Encoding.UTF8.GetBytes("Update_9.9.9.9\n") },
-            { "/update/Update_9.9.9.9", Encoding.UTF8.GetBytes("configs/Extra.xml.zip," + crc + ",0," + zip.Length + "\n") },
-            { "/update/configs/Extra.xml.zip", zip.ToArray() },
-        };
-        HttpListener http = new HttpListener();
-        http.Prefixes.Add(ServeEntry("Update"));
-        http.Start();
-        Thread server = new Thread(() =>
-        {
-            try
-            {
-                while (true)
-                {
-                    HttpListenerContext ctx = http.GetContext();
-                    byte[] body;
-                    ctx.Response.StatusCode = files.TryGetValue(ctx.Request.Url.AbsolutePath, out body) ? 200 : 404;
-                    if (body != null) ctx.Response.OutputStream.Write(body, 0, body.Length);
-                    ctx.Response.Close();
-                }
-            }
-            catch (Exception)
-            {
-                // Closed at the test's end.
-            }
-        });
-        server.IsBackground = true;
-        server.Start();
-        try
-        {
-            PlayerPrefs.SetInt(GlobalDefine.GAME_UPDATELIST_VER, 3);
-            GameUpdateSystem update = Singleton<GameUpdateSystem>.GetInstance();
-            update.m_state = 0;
-            new GameObject("Update").AddComponent<Host>().StartCoroutine(update.doUpdate(null));
-            Assert.True(RunUntil(() => update.m_state == 1));
-
-            Assert.Equal(config, File.ReadAllBytes(Path.Combine(persistent, "Res/configs/Extra.xml")));
-            Assert.False(File.Exists(Path.Combine(persistent, "Res/configs/Extra.xml.zip")));
-            Assert.True(update.isConfigUpdated());
-            Assert.Equal(3, PlayerPrefs.GetInt(GameUpdateSystem.GAME_UPDATELIST_VER_OLD));
-        }
-        finally
-        {
-            http.Close();
-            // The update system is static: a later login's update would find the configs updated and reload the tables.
-            typeof(GameUpdateSystem).GetField("m_isConfigUpdated", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(Singleton<GameUpdateSystem>.GetInstance(), false);
-            Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", null);
-            Engine.Reset();
         }
     }
 }

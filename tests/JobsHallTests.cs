@@ -1,6 +1,6 @@
 // Hall jobs from the first commit's entry points. B4: the menu's buttons move between hall screens (0.3 s
-// debounce, talent needs the corps honor). B15: a corps captain signs up for a league match once five members hold
-// its ticket. B23: the combat server's prepare list shows at once outside a hero selection and its ready marks the player.
+// debounce, talent needs the corps honor).
+// B23: the combat server's prepare list shows at once outside a hero selection and its ready marks the player.
 // B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25: a LAN room of the
 // chosen size is created through the device's Wi-Fi link. B26: a GM command typed in the console goes to the game
 // server and its answer is kept for its row.
@@ -92,35 +92,6 @@ public class JobsHallTests : IDisposable
 
         HallRequest.Dispatch(GMManager.MSG_GM_RESULT, JsonMapper.ToObject("{\"cmd\":\"additem 1 5\",\"result\":2,\"msg\":\"no item\"}"));
         Assert.Equal("(2) no item", TSingleton<GMManager>.GetInstance().CMDMgr.cmdList[0].result);
-    }
-
-    [Fact]
-    public void LeagueSignUpOpensOnceFiveMembersHoldTheTicket()
-    {
-        List<string> sent = new List<string>();
-        HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
-        TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.GetInstance();
-        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_MY_CORPS, JsonMapper.ToObject("{\"corpsID\":9,\"status\":1}"));
-        LeagueSignUpPanel page = UIManager.Instance.GetPanel<LeagueSignUpPanel>(UIPrefabManager.UIDefine["LeagueSignUpPanel"], true);
-        GameObject apply = page.transform.Find("LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
-        GameObject off = page.transform.Find("LeagueSignUp/Apply/Animation/Apply_Off").gameObject;
-        page.Show(5);
-        Assert.Contains(sent, m => m.StartsWith(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST + ":"));
-        string members = "{\"charID\":1,\"tickets\":[5]},{\"charID\":2,\"tickets\":[5]},{\"charID\":3,\"tickets\":[5]},{\"charID\":4,\"tickets\":[5]}";
-        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
-        Assert.NotNull(page.transform.Find("scrollView/Grid/0000").GetComponent<LeagueSignUpItem>());
-        Assert.False(apply.activeSelf);
-        Assert.True(off.activeSelf);
-
-        HallRequest.Dispatch(selneRo.GameLogic.Others.CorpsSystem.CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + ",{\"charID\":5,\"tickets\":[5,6]}]}"));
-        Assert.True(apply.activeSelf);
-        apply.SendMessage("OnClick");
-        Assert.Equal(selneRo.GameLogic.Others.LeagueSystem.LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":5}", sent[sent.Count - 1]);
-
-        // Its return closes it once its clip has played back.
-        page.transform.Find("LeagueSignUp/Apply/Animation/TopRight/Button_Return").gameObject.SendMessage("OnClick");
-        Engine.Run(10);
-        Assert.False(page.gameObject.activeSelf);
     }
 
     static void RemoteAnswer(int id, string json)

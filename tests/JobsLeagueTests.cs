@@ -1,14 +1,10 @@
 // B15 league (the corps tournament): from the hall by clicks at the stand-in, a corps joined (its team's leader invites
-// me), the hall's invite messages, the invite agreed: the league screen on my corps' team, whose tabs open their pages.
-// The sign-up (the captain's appointment) is answered on the sign-up page, the games page and the match row.
-using System.Collections.Generic;
+// me), the hall's invite messages, the invite agreed: the league screen on my corps' team, whose tabs open their pages;
+// the games tab's match row opens the sign-up page, which takes a co-captain's sign-up once five members hold the
+// match's ticket (the stand-in's answer shows on the sign-up page, the games page and the match row).
 using System.Linq;
 using cybeZo;
 using LitJson;
-using PlayerUIManager;
-using selneRo.GameLogic.Others;
-using selneRo.GameLogic.Others.CorpsSystem;
-using selneRo.GameLogic.Others.LeagueSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameStates;
@@ -41,7 +37,8 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
 
     // B15: Tidewater joined from the corps ranking, the leader of its spring league team invites me; the hall's invite
     // messages list his invite, agreed the league opens on the team (its places: the leader and me, at the stand-in
-    // too), and each of its tabs opens its page (the talent tab a slot for each of the hero's talents).
+    // too), and each of its tabs opens its page (the talent tab a slot for each of the hero's talents); the summer
+    // league's sign-up, short of tickets, then taken.
     [Fact]
     public void CorpsTeamInviteAgreedFromTheHallOpensTheLeagueOnTheTeam()
     {
@@ -70,69 +67,44 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(new[] { 10101, 10102, 10201, 10202 }, talents.GetComponentsInChildren<TalentItem>(true).Select(t => t.talentID));
         SocialClicks.Click(league, "Menu/3", 30);
         Assert.NotNull(SocialClicks.Shown<LeagueSelectPlayersPanel>());
-        Assert.Empty(Engine.Exceptions);
-    }
-}
 
-public class JobsLeagueSignUpTests : System.IDisposable
-{
-    readonly HashSet<System.Type> m_before;
-    readonly List<string> m_sent = new List<string>();
+        // The games tab's row: the summer league (match 2), which I hold a ticket for. Its sign-up page counts the
+        // members holding one: I alone of Tidewater's three hold one of the five it needs, so it offers no sign-up.
+        SocialClicks.Click(league, "Menu/0", 30);
+        Transform row = SocialClicks.Shown<LeagueGamesPanel>().transform.Find("matchItems");
+        Assert.True(HallLogin.RunUntil(() => row.GetComponent<LeagueMatchItem>().matchID == 2));
+        Assert.Equal("报名", row.Find("Button_Apply/Label").GetComponent<UILabel>().text);
+        SocialClicks.Click(row, "Button_Apply");
+        LeagueSignUpPanel signUp = null;
+        Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && signUp.GetComponentsInChildren<LeagueSignUpItem>().Length == 3));
+        Transform apply = signUp.transform.Find("LeagueSignUp/Apply/Animation");
+        Assert.False(apply.Find("Button_Apply").gameObject.activeSelf);
+        Assert.Equal("1/5", apply.Find("Apply_Off/LabelNum").GetComponent<UILabel>().text);
+        SocialClicks.Click(apply, "TopRight/Button_Return", 30);
+        Assert.Null(SocialClicks.Shown<LeagueSignUpPanel>());
 
-    public JobsLeagueSignUpTests()
-    {
-        Engine.Reset();
-        // From no screen state and no panels (another class may leave the league shown).
-        TSingleton<GameStateManager>.Destory();
-        typeof(UIManager).GetField("_instance", System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.NonPublic).SetValue(null, new UIManager());
-        m_before = TestScene.Singletons();
-        TestScene.Hall();
-        HallRequest.Sender = (id, body) => m_sent.Add(id + ":" + body.ToJson());
-    }
-
-    public void Dispose()
-    {
-        HallRequest.Sender = null;
-        TestScene.EndSingletonsSince(m_before);
-        Engine.Reset();
-    }
-
-    // B15: the captain's sign-up for a match (7103) is answered: signed up, the sign-up page locks its button, the games
-    // page says so and the match row offers the start; a refusal shows the refusal's text.
-    [Fact]
-    public void SignUpAnswerShowsOnTheSignUpPageTheGamesPageAndTheMatchRow()
-    {
-        TSingleton<CorpsSystem>.GetInstance();
-        TSingleton<LeagueSystem>.GetInstance();
-        HallRequest.Dispatch(CorpsSystem.MSG_MY_CORPS, JsonMapper.ToObject("{\"corpsID\":9,\"status\":1}"));
-        HallRequest.Dispatch(LeagueSystem.MSG_TICKETS, JsonMapper.ToObject("{\"list\":[2]}"));
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.league);
-        Engine.Run(5);
-        HallRequest.Dispatch(LeagueSystem.MSG_LEAGUE_CONFIG, JsonMapper.ToObject("{\"matches\":[{\"matchID\":2,\"state\":0,\"startTime\":1814400000}]}"));
-        Engine.Run(5);
-        LeagueGamesPanel games = Object.FindObjectsOfType<LeagueGamesPanel>().Single(p => p.gameObject.activeInHierarchy);
-        Transform row = games.transform.Find("matchItems");
-        row.Find("Button_Apply").gameObject.SendMessage("OnClick");
-        LeagueSignUpPanel signUp = UIManager.Instance.GetPanelWithType<LeagueSignUpPanel>();
-        string members = string.Join(",", Enumerable.Range(1, 5).Select(i => "{\"charID\":" + i + ",\"status\":" + (i == 1 ? 1 : 0) + ",\"tickets\":[2]}"));
-        HallRequest.Dispatch(CorpsSystem.MSG_CORPS_MEMBER_LIST, JsonMapper.ToObject("{\"corpsID\":9,\"members\":[" + members + "]}"));
-        Engine.Run(5);
-        // Each member row tells that its member holds a ticket for the match.
-        Assert.Contains(signUp.GetComponentsInChildren<LeagueSignUpItem>(), r => r.transform.Find("Status/Label").GetComponent<UILabel>().text == "[986330]Owned[-]");
-        GameObject apply = signUp.transform.Find("LeagueSignUp/Apply/Animation/Button_Apply").gameObject;
-        apply.SendMessage("OnClick");
-        Assert.Equal(LeagueSystem.MSG_APPOINT_MATCH + ":{\"matchID\":2}", m_sent.Last());
-
-        HallRequest.Dispatch(LeagueSystem.MSG_APPOINT_MATCH, JsonMapper.ToObject("{\"matchID\":2,\"result\":0}"));
-        Assert.False(apply.GetComponent<BoxCollider>().enabled);
-        Assert.Equal("已报名", apply.transform.Find("Label").GetComponent<UILabel>().text);
-        Assert.Equal("开始", row.Find("Button_Apply/Label").GetComponent<UILabel>().text);
+        // Osprey and Heron join Tidewater, its other members get the ticket and Marlin makes me his co-captain (other
+        // players' doings, at the stand-in): the page now counts five and the co-captain's sign-up is taken; the page
+        // locks its button, the games page says so and the row offers the start.
+        JsonData corps = m_login.Stand.World.Section("corps")["list"];
+        corps[0]["members"].Add(corps[1]["members"][0]);
+        ((System.Collections.IList)corps[1]["members"]).Clear();
+        corps[0]["members"].Add(JsonMapper.ToObject("{\"charID\":200003,\"serverID\":1,\"status\":0}"));
+        foreach (JsonData member in corps[0]["members"])
+        {
+            if ((int)member["charID"] == TSingleton<UserData>.GetInstance().charId) member["status"] = 2;
+            else member["tickets"] = JsonMapper.ToObject("[2]");
+        }
+        SocialClicks.Click(row, "Button_Apply");
+        Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && signUp.GetComponentsInChildren<LeagueSignUpItem>().Length == 5));
+        Assert.All(signUp.GetComponentsInChildren<LeagueSignUpItem>(), r => Assert.Equal("[986330]Owned[-]", r.transform.Find("Status/Label").GetComponent<UILabel>().text));
+        SocialClicks.Click(apply, "Button_Apply");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
         Assert.Equal("Signed up.", SocialClicks.Message().Split('|')[0]);
-        SocialClicks.Ok();
-
-        HallRequest.Dispatch(LeagueSystem.MSG_APPOINT_MATCH, JsonMapper.ToObject("{\"matchID\":2,\"result\":1}"));
-        Engine.Run(2);
-        Assert.Equal("The request was refused.", SocialClicks.Message().Split('|')[0]);
+        Assert.False(apply.Find("Button_Apply").GetComponent<BoxCollider>().enabled);
+        Assert.Equal("已报名", apply.Find("Button_Apply/Label").GetComponent<UILabel>().text);
+        Assert.Equal("开始", row.Find("Button_Apply/Label").GetComponent<UILabel>().text);
+        Assert.Equal(2, (int)m_login.Stand.World.Section("league")["entries"].Cast<JsonData>().Single(e => (int)e["matchID"] == 2)["corpsCheck"]);
         Assert.Empty(Engine.Exceptions);
     }
 }

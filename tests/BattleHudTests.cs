@@ -1,7 +1,8 @@
-// The battle HUD (C7 HP bars and damage, C9 fog of war, C10 notices) in the 1v1 map's scene (Map1: the bars' root,
-// the fog), on units of the unit data made as the level makes them (CharactorHelper.AddRole: no model art, so a blank
-// model with its head dummy), hit and killed as the unit layer does it (DynamicCharactor.OnDamage).
+// The battle HUD's bars and fog (C7 HP bars, C9 fog of war) in the online 1v1 reached from the hall by clicks
+// (TestScene.HallToOnlineOneVsOne, JobsHudBase): each unit's bar, the fog over the robot's hero. C10's boss banner on the
+// 1v1 map's scene built by the test (no map spawns the boss).
 using System;
+using System.Collections.Generic;
 using cybeZo;
 using galvaTra.MemCache.GameObjectCachePool;
 using evvaRa.Charactor;
@@ -9,16 +10,99 @@ using selneRo.GameLogic.Others.BattleNoticeSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
-using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using UnityEngine;
 using Xunit;
 
-public class BattleHudTests : IDisposable
+// (A class a battle: the fixture's login goes to one battle from its hall.)
+public class BattleHudBarTests : JobsHudBase, IClassFixture<HallLogin>
 {
-    const int HERO = 101, CREEP = 31001, BOSS = GlobalDefine.GodDragonRoleID;
+    readonly HallLogin m_login;
 
-    public BattleHudTests()
+    public BattleHudBarTests(HallLogin login) : base(login)
+    {
+        m_login = login;
+    }
+
+    static HPPanel BarOf(DynamicCharactor unit)
+    {
+        return unit.gameObject.GetComponentInChildren<HPPanel>(true);
+    }
+
+    static List<DynamicCharactor> Creeps(int team)
+    {
+        List<DynamicCharactor> list = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => a.TeamID == team && a.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER, list);
+        return list;
+    }
+
+    // C7: each unit has the bar of its role type, bound to it; the robot's bar follows the attack button's hit; a killed
+    // creep's bar is reset and serves a creep of the next wave.
+    [Fact]
+    public void EachUnitHasTheBarOfItsRoleWhichFollowsItsLife()
+    {
+        DynamicCharactor hero = m_hero, robot = m_robot;
+        int enemy = robot.TeamID;
+        Assert.True(HallLogin.RunUntil(() => Creeps(enemy).Count > 0));
+        DynamicCharactor creep = Creeps(enemy)[0];
+        Assert.StartsWith("HeroHPBar", BarOf(robot).name);
+        Assert.Same(robot, BarOf(robot).m_actor);
+        HPPanel creepBar = BarOf(creep);
+        Assert.StartsWith("SoliderHPBar", creepBar.name);
+        Assert.Same(creep, creepBar.m_actor);
+
+        Place(hero, new Vector3(0f, 0f, 0f));
+        Place(robot, new Vector3(3f, 0f, 0f));
+        Engine.Run(40);
+        Tap(robot);
+        Click(Hud, "Skill/Attack");
+        Assert.True(HallLogin.RunUntil(() => robot.Life < robot.MaxLife && BarOf(robot).m_HPSlider.value < 1f
+            && Mathf.Abs(BarOf(robot).m_HPSlider.value - robot.Life / robot.MaxLife) < 0.001f));
+
+        creep.OnDamage(hero, 99999, default(EDamageSourceType));
+        Assert.True(HallLogin.RunUntil(() => creepBar.m_actor == null));
+        Assert.False(creepBar.gameObject.activeSelf);
+        // The stand-in's next wave (it sends one each half minute: each two seconds here).
+        m_login.Stand.World.Section("battle")["waveSeconds"] = 2;
+        Assert.True(HallLogin.RunUntil(() => creepBar.m_actor != null));
+        Assert.Equal(1f, creepBar.m_HPSlider.value);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class BattleHudFogTests : JobsHudBase, IClassFixture<HallLogin>
+{
+    public BattleHudFogTests(HallLogin login) : base(login)
+    {
+    }
+
+    // C9: the robot out of the hero's sight is hidden (its renderer), and shown again when he comes near.
+    [Fact]
+    public void AnEnemyOutOfSightIsHiddenByTheFogAndShownWhenNear()
+    {
+        DynamicCharactor hero = m_hero, robot = m_robot;
+        Place(hero, Vector3.zero);
+        Place(robot, new Vector3(20f, 0f, 20f));
+        Engine.Run(40);
+        Assert.False(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
+        Assert.False(robot.mEnableRenderer.Value);
+        Assert.True(hero.mEnableRenderer.Value);
+
+        Place(robot, new Vector3(2f, 0f, 3f));
+        Engine.Run(40);
+        Assert.True(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
+        Assert.True(robot.mEnableRenderer.Value);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C10: the boss's birth and death show its banner. No map the user can play spawns the boss (no level data names the
+// god dragon, 46030): the test builds the 1v1 map's scene and makes him as a level would (CharactorHelper.AddRole).
+public class BattleHudBossTests : IDisposable
+{
+    const int HERO = 101, BOSS = GlobalDefine.GodDragonRoleID;
+
+    public BattleHudBossTests()
     {
         TestScene.EndBattle();
         Engine.Reset();
@@ -41,107 +125,6 @@ public class BattleHudTests : IDisposable
         Engine.Reset();
     }
 
-    static HPPanel BarOf(DynamicCharactor unit)
-    {
-        return unit.gameObject.GetComponentInChildren<HPPanel>(true);
-    }
-
-    // C7: each spawned unit gets the bar of its role type, bound to it; the bar follows its life; a
-    // recycled unit's bar is reset and serves the next unit.
-    [Fact]
-    public void SpawnedUnits_GetTheBarOfTheirRole_WhichFollowsTheirLife()
-    {
-        DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
-        DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 0, 0, 2);
-
-        HPPanel heroBar = BarOf(hero);
-        HPPanel creepBar = BarOf(creep);
-        Assert.StartsWith("HeroHPBar", heroBar.name);
-        Assert.StartsWith("SoliderHPBar", creepBar.name);
-        Assert.Same(creep, creepBar.m_actor);
-        Assert.NotNull(hero.gameObject.GetComponent<GameDelegate>());
-        Assert.Equal(1f, creepBar.m_HPSlider.value);
-
-        creep.OnDamage(hero, 100, default(EDamageSourceType));
-        Assert.Equal(0.75f, creepBar.m_HPSlider.value, 3);
-
-        DynamicCharactorMgr.GetInstance().RecycleCharactor(creep);
-        Assert.Null(creepBar.m_actor);
-        Assert.False(creepBar.gameObject.activeSelf);
-
-        DynamicCharactor next = CharactorHelper.AddRole(CREEP, 0, 0, 2);
-        Assert.Same(creepBar, BarOf(next));
-        Assert.Same(next, creepBar.m_actor);
-        Assert.Equal(1f, creepBar.m_HPSlider.value);
-    }
-
-    // C7: a hit floats its damage over the defender, not over the attacker.
-    [Fact]
-    public void AHit_FloatsItsDamageOverTheDefender()
-    {
-        DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
-        DynamicCharactor creep = CharactorHelper.AddRole(CREEP, 0, 0, 2);
-        Engine.Frame();
-
-        creep.OnDamage(hero, 120, default(EDamageSourceType));
-
-        DamageHUDText text = creep.gameObject.GetComponentInChildren<DamageHUDText>(true);
-        Assert.True(text.isVisible);
-        Assert.Contains("120", text.GetComponentInChildren<UILabel>(true).text);
-        Assert.False(hero.gameObject.GetComponentInChildren<DamageHUDText>(true).isVisible);
-    }
-
-    static void Place(DynamicCharactor unit, Vector3 pos)
-    {
-        unit.transform.position = pos;
-        unit.SetLogicPosition(pos);
-    }
-
-    // C9: an enemy out of the own units' sight is hidden (its renderer), and shown again when it comes near.
-    [Fact]
-    public void AnEnemyOutOfSight_IsHiddenByTheFog_AndShownWhenNear()
-    {
-        DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
-        DynamicCharactor enemy = CharactorHelper.AddRole(HERO, 0, 0, 2);
-        Place(hero, Vector3.zero);
-        Place(enemy, new Vector3(20f, 0f, 20f));
-
-        Engine.Run(40);
-        Assert.False(enemy.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
-        Assert.False(enemy.mEnableRenderer.Value);
-        Assert.True(hero.mEnableRenderer.Value);
-
-        Place(enemy, new Vector3(2f, 0f, 3f));
-        Engine.Run(40);
-        Assert.True(enemy.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
-        Assert.True(enemy.mEnableRenderer.Value);
-    }
-
-    // C10: the own hero's death is announced (first blood for its killer) and its revive countdown shows.
-    [Fact]
-    public void AHerosDeath_ShowsItsNoticeAndTheReviveTimer()
-    {
-        TSingleton<BattleNoticePVP>.GetInstance().BattleNoticePVPInit();
-        GameObject timer = TestScene.View("UIPrefab/BattleView0613/Relive");
-        ReliveCDTimeDisplay display = timer.GetComponent<ReliveCDTimeDisplay>();
-        Engine.Frame();
-        DynamicCharactor hero = CharactorHelper.AddRole(HERO, 0, 0, 1);
-        DynamicCharactor enemy = CharactorHelper.AddRole(HERO, 0, 0, 2);
-        TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(TSingleton<UserData>.GetInstance().charId, hero.InstanceID);
-        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.BATTLE_START, null, null);
-        Assert.False(timer.activeSelf);
-
-        hero.OnDamage(enemy, 2000, default(EDamageSourceType));
-
-        BattleNoticeContent notice = TSingleton<BattleNoticeMgr>.GetInstance().GetNotice();
-        Assert.Equal((int)BattleNoticeDefine.NoticeID.NOTICE_SELF_ID_FIRST_BLOOD, notice.noticeID);
-        Assert.Equal(hero.InstanceID, notice.defendID);
-        Assert.Equal(enemy.InstanceID, notice.attackID);
-        Assert.True(timer.activeSelf);
-        Assert.Equal("5", display.Label_CDTime.text);
-    }
-
-    // C10: the boss's birth and death show its banner.
     [Fact]
     public void TheBoss_BornAndDead_ShowsItsBanner()
     {

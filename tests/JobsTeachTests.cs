@@ -2,7 +2,7 @@
 // the stand-in from the hall's ob button (a hero card focused; B26 its GM log page), C16 a record of the stand-in
 // bought, downloaded and played from the video hall, logged in at the servers' stand-in and reached by clicks on the
 // shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a skill on a picked target, in
-// the offline 1v1; A15 a trigger table read from its .asset.
+// the online 1v1 reached from the hall; A15 a trigger table read from its .asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -351,71 +351,61 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
     }
 }
 
-public class JobsTeachBattleTests : IDisposable
+// A12 and A14 in the online 1v1 reached from the hall by clicks (TestScene.HallToOnlineOneVsOne, JobsHudBase), a class a
+// battle.
+public class JobsTeachBattleTests : JobsHudBase, IClassFixture<HallLogin>
 {
-    public JobsTeachBattleTests()
-    {
-        // From no battle, state, player or connection another class left.
-        TestScene.EndOfflineBattle();
-        Engine.DeltaTime = 0.1f;
-        TestScene.Hall();
-        TSingleton<UserData>.GetInstance().charId = 1001;
-        // The scene's sound sources, as the start makes them (the audio controller plays on them).
-        GameObject sound = new GameObject("SoundController") { tag = "SoundController" };
-        for (int i = 0; i < 4; i++) sound.AddComponent<AudioSource>();
-        TSingleton<AudioController>.Destory();
-        new GameObject("Hall").AddComponent<HallFrame>();
-        TestScene.ClickOfflineOneVsOne();
-        Assert.True(Engine.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value, 100));
-    }
+    private readonly GameObject m_sound;
 
-    public void Dispose()
+    public JobsTeachBattleTests(HallLogin login) : base(login)
     {
-        TestScene.EndOfflineBattle();
+        // Scene 0's sound sources, as the start makes them, which a fresh audio controller plays on.
+        m_sound = Program.SoundController(null);
         TSingleton<AudioController>.Destory();
     }
 
-    private static DynamicCharactor Hero(int team)
+    public override void Dispose()
     {
-        List<DynamicCharactor> heroes = new List<DynamicCharactor>();
-        DynamicCharactorMgr.GetInstance().GetActorByFilterFun(a => a.TeamID == team && a.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO, heroes);
-        return heroes[0];
+        UnityEngine.Object.DestroyImmediate(m_sound);
+        TSingleton<AudioController>.Destory();
+        base.Dispose();
     }
 
-    private static void Place(DynamicCharactor actor, Vector3 pos)
-    {
-        actor.transform.position = pos;
-        actor.SetLogicPosition(pos);
-    }
-
-    // A12: the hero's model (a placeholder) has the animation controller; the attack button's swing plays the attack's
-    // clip, whose audio key plays its sound (SoundData 1131); the looping clip's state loops.
+    // A12: the hero's model (a placeholder) has the animation controller; the attack button's swing at the tapped robot
+    // plays the attack's clip, whose audio key plays its sound (SoundData 1131); the looping clip's state loops.
     [Fact]
     public void HeroAttackPlaysItsClipAndItsKeyEventsSound()
     {
-        DynamicCharactor hero = Hero(1);
-        DynamicCharactor robot = Hero(2);
+        DynamicCharactor hero = m_hero, robot = m_robot;
         Assert.NotNull(hero.animation);
         Assert.True(hero.animation.IsLoop("stand"));
         Place(hero, new Vector3(0f, 0f, 10f));
         Place(robot, new Vector3(1.5f, 0f, 10f));
-        UnityEngine.Object.FindObjectOfType<NormalAttackButton>().gameObject.SendMessage("OnClick");
-        Assert.True(Engine.RunUntil(() => hero.animation.IsPlaying("attack"), 30));
+        Engine.Run(40);
+        Tap(robot);
+        Click(Hud, "Skill/Attack");
+        Assert.True(HallLogin.RunUntil(() => hero.animation.IsPlaying("attack")));
         AudioController audio = TSingleton<AudioController>.GetInstance();
         int[] ids = (int[])typeof(AudioController).GetField("_idArray", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(audio);
-        Assert.True(Engine.RunUntil(() => ids.Contains(1131), 30));
+        Assert.True(HallLogin.RunUntil(() => ids.Contains(1131)));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsTeachSkillTests : JobsHudBase, IClassFixture<HallLogin>
+{
+    public JobsTeachSkillTests(HallLogin login) : base(login)
+    {
     }
 
-    // A14: a skill aimed at a unit, cast with a picked target that is not the hero's target, hits the picked one.
+    // A14: a skill aimed at a unit, cast with a picked target that is not the hero's target, hits the picked one (the
+    // request goes through the combat server's relay).
     [Fact]
     public void SkillCastWithAPickedTargetHitsIt()
     {
-        DynamicCharactor hero = Hero(1);
-        DynamicCharactor robot = Hero(2);
+        DynamicCharactor hero = m_hero, robot = m_robot;
         Place(hero, new Vector3(0f, 0f, 10f));
         Place(robot, new Vector3(1.5f, 0f, 10f));
-        hero.SkillPoint.Value = 1;
-        Assert.True(UseHeroSkillHelper.LevelSkill(hero, 10101));
         Engine.Run(2);
         Assert.Null(hero.CurrentEnemy);
         float life = robot.Life;
@@ -424,7 +414,8 @@ public class JobsTeachBattleTests : IDisposable
         param.listTarget.Add(hero);
         param.listTarget.Add(robot);
         Assert.True(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, 10101, param));
-        Assert.True(robot.Life < life);
+        Assert.True(HallLogin.RunUntil(() => robot.Life < life));
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

@@ -85,6 +85,7 @@ static class TestScene
     {
         TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.GemSystem.GemSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Others.TalentSystem.TalentSystem>.Destory();
         TSingleton<selneRo.GameLogic.Store.UserItemOwnStateMgr>.Destory();
         TSingleton<selneRo.GameLogic.Store.TimeLimitItemMgr>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.Chip.ChipSystem>.Destory();

@@ -6,7 +6,7 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Hero talents (6901-6905). Seed sections "talents" and "leagueTalents" (each account's own: crystal, heroes
+    /// Hero talents (6901-6905; 6901 also after the game login). Seed sections "talents" and "leagueTalents" (each account's own: crystal, heroes
     /// {heroID, stones, talents[], stars}) and "talentResetCost" (talent chips a reset takes for each star, at least
     /// once). Activating takes the talent's DepleteCount (the client's TalentData table) from the hero's stones
     /// (costType 0) or the crystal (1); a reset keeps the talents listed and gives back the stones of the others, paid
@@ -19,6 +19,8 @@ namespace GameServer
 
         public void Register(Server server)
         {
+            // The hero talents and stars are told at the game login too (the hall's hero screen shows the stars).
+            server.Handlers.OnGameLogin(s => _OnList(s, 6901, "talents"));
             server.Handlers.On(ServerKind.Game, 6901, (s, b) => _OnList(s, 6901, "talents"));
             server.Handlers.On(ServerKind.Game, 6905, (s, b) => _OnList(s, 6905, "leagueTalents"));
             server.Handlers.On(ServerKind.Game, 6902, _OnActive);

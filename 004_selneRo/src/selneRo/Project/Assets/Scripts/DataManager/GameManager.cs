@@ -52,12 +52,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             // The login's end asks for the cloud store, whose items decide whether the store shows its cloud tab.
             TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.GetInstance();
             // The game login's other notices, sent once and never asked again: the items owned, gems and pages, polish
-            // prices and league gems, chips, charge info, month cards, amulets, corps, mails, league tickets, store
-            // recommendations, closed room kinds and head frames; and after a match the ban-pick's.
+            // prices and league gems, hero talents and stars, chips, charge info, month cards, amulets, corps, mails,
+            // league tickets, store recommendations, closed room kinds and head frames; and after a match the ban-pick's.
             TSingleton<selneRo.GameLogic.Store.UserItemOwnStateMgr>.GetInstance();
             TSingleton<selneRo.GameLogic.Store.TimeLimitItemMgr>.GetInstance();
             TSingleton<selneRo.GameLogic.Others.GemSystem.GemSystem>.GetInstance();
             TSingleton<selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem>.GetInstance();
+            TSingleton<selneRo.GameLogic.Others.TalentSystem.TalentSystem>.GetInstance();
             TSingleton<selneRo.GameLogic.GameHallLogic.Chip.ChipSystem>.GetInstance();
             TSingleton<selneRo.GameLogic.Others.ChargeSystem.ChargeSystem>.GetInstance();
             TSingleton<selneRo.GameLogic.Others.MonthCardSystem.MonthCardSystem>.GetInstance();

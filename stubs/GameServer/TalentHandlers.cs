@@ -7,15 +7,14 @@ namespace GameServer
 {
     /// <summary>
     /// Hero talents (6901-6905; 6901 also after the game login). Seed sections "talents" and "leagueTalents" (each account's own: crystal, heroes
-    /// {heroID, stones, talents[], stars}) and "talentResetCost" (talent chips a reset takes for each star, at least
+    /// {heroID, stones, talents[], stars}) and "talentResetCost" (the money a reset takes for each star, at least
     /// once). Activating takes the talent's DepleteCount (the client's TalentData table) from the hero's stones
     /// (costType 0) or the crystal (1); a reset keeps the talents listed and gives back the stones of the others, paid
-    /// with talent chips (ChipHandlers' counts); a league reset is free.
+    /// in credit (charCredit: the client offers the price in credit, holding no other money); a league reset is free.
     /// </summary>
     public class TalentHandlers : IHandlers
     {
         private const int COST_STONE = 0;
-        private const int CHIP_TALENT = 4;
 
         public void Register(Server server)
         {
@@ -99,7 +98,7 @@ namespace GameServer
             JsonData rsp = OwnState.Obj("league", league, "result", 1, "heroID", heroID);
             JsonData baseCost = session.Server.World.Section("talentResetCost");
             int cost = league || baseCost == null ? 0 : (int)baseCost * Math.Max(1, OwnState.Int(hero, "stars"));
-            if (ChipHandlers.Take(session, CHIP_TALENT, cost, true))
+            if (OwnState.Pay(session, "charCredit", cost))
             {
                 List<int> kept = OwnState.Ints(body, "talents");
                 List<int> on = OwnState.Ints(hero, "talents");

@@ -75,13 +75,14 @@ namespace selneRo.GameLogic.Others.TalentSystem
                 TalentStoneTotalCount = 0;
         }
 
-        /// <summary>true: keep the active list in the backup; false: bring the backup back.</summary>
-        public void SyncActivedList(bool toBackup)
+        /// <summary>true: bring the backup back (as the talent screens roll back a reset); false: keep the active
+        /// list in the backup.</summary>
+        public void SyncActivedList(bool fromBackup)
         {
-            if (toBackup)
-                ActivedTalentListBackup = new List<int>(ActivedTalentList);
-            else
+            if (fromBackup)
                 ActivedTalentList = new List<int>(ActivedTalentListBackup);
+            else
+                ActivedTalentListBackup = new List<int>(ActivedTalentList);
         }
 
         private bool _ClusterActive(int cluster)

@@ -27,7 +27,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
         /// <summary>Keeps the active list so a refused reset can be undone.</summary>
         public void PrepareResetTalent(int heroID)
         {
-            GetTalent(heroID).SyncActivedList(true);
+            GetTalent(heroID).SyncActivedList(false);
         }
 
         public void RequestHeroTalent()
@@ -63,7 +63,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
             if (ok)
                 TalentSystem.ReadTalentInfo(GetTalent(heroID), data);
             else
-                GetTalent(heroID).SyncActivedList(false);
+                GetTalent(heroID).SyncActivedList(true);
             _RaiseInfoChanged(heroID);
             if (ok && onResetTalentOK != null)
                 onResetTalentOK(heroID);

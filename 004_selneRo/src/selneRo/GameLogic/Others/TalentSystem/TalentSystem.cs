@@ -82,12 +82,16 @@ namespace selneRo.GameLogic.Others.TalentSystem
             return baseCost * Math.Max(1, heroStars);
         }
 
-        /// <summary>Keeps the active list so a refused reset can be undone.</summary>
+        /// <summary>A paid reset begins: the hero's talents go off for the player to choose anew, the active list
+        /// kept so a reset left unfinished or refused can be undone.</summary>
         public void PreResetHeroTalent(int heroID)
         {
             HeroTalentInfo info = GetTalentInfoByHeroID(heroID);
-            if (info != null)
-                info.SyncActivedList(true);
+            if (info == null)
+                return;
+            info.SyncActivedList(false);
+            info.ActivedTalentList.Clear();
+            _RaiseInfoChanged(heroID);
         }
 
         public void RequestPlayerTalentInfo()
@@ -142,7 +146,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
             int heroID = HallRequest.GetInt(data, "heroID");
             HeroTalentInfo info = _GetOrAdd(heroID);
             if (HallRequest.GetInt(data, "result") != 0)
-                info.SyncActivedList(false);
+                info.SyncActivedList(true);
             else
                 ReadTalentInfo(info, data);
             _RaiseInfoChanged(heroID);

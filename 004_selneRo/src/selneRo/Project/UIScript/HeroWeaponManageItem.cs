@@ -32,7 +32,9 @@ public class HeroWeaponManageItem : TagedStoreItem
     public UILabel weaponName;
 
     public UIItemHighLight highLight;
-    public StoreItemPriceInfo priceDisplay;
+    /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+    public StoreItemPriceInfo priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
+    private GameObject mPriceDisplayObj;
 
     public GameObject objWeaponRebuildButton;
 
@@ -65,7 +67,7 @@ public class HeroWeaponManageItem : TagedStoreItem
             this.objTimeTag = selfData.objTimeTag;
             this.highLight = selfData.highLight.gameObject.GetComponent<UIItemHighLight>();
             this.objWeaponRebuildButton = selfData.objWeaponRebuildButton;
-            this.priceDisplay = selfData.priceDisplay.gameObject.GetComponent<StoreItemPriceInfo>();
+            this.mPriceDisplayObj = selfData.priceDisplay.gameObject;
         }
 
         mCachedTrans = transform;

@@ -7,7 +7,9 @@ namespace selneRo.Project.UIScript
 {
 	public class HeroWeaponManagePanel: NGUIBasePanel
 	{
-		public HeroAvatarView heroWeaponView;
+		/// <summary>The weapon list's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+		public HeroAvatarView heroWeaponView { get { return mHeroWeaponViewObj == null ? null : mHeroWeaponViewObj.GetComponent<HeroAvatarView>(); } }
+		private GameObject mHeroWeaponViewObj;
 		public GameObject objDefaultWeaponItem;
 		public GameObject objWeaponDescRoot;
 				
@@ -18,7 +20,7 @@ namespace selneRo.Project.UIScript
 			if( dataScript != null)
 			{
 				this.enabled = dataScript.enabled;
-				heroWeaponView = ((dataScript.heroWeaponView as Component).gameObject.GetComponent<HeroAvatarView>() );
+				mHeroWeaponViewObj = (dataScript.heroWeaponView as Component).gameObject;
 				objDefaultWeaponItem = dataScript.objDefaultWeaponItem;
 				objWeaponDescRoot = dataScript.objWeaponDescRoot;
 				

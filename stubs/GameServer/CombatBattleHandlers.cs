@@ -18,7 +18,8 @@ namespace GameServer
     /// point}] (a team's number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
-    /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded). What its players are
+    /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded), and the battle joins each
+    /// player's history (ProfileHandlers.BattlePlayed). What its players are
     /// sent is recorded, and kept as the battle's record when it ends (RecordHandlers.Keep).
     /// </summary>
     public class CombatBattleHandlers : IHandlers
@@ -295,10 +296,13 @@ namespace GameServer
             recordedEnd["mvp"] = 0;
             recordedEnd["values"] = World.NewObject();
             battle.Record.Add(battle.Time, 3113, recordedEnd);
-            if (battle.Combat.Count > 0)
-                RecordHandlers.Keep(battle.Combat[0].Server, battle.Init, battle.Spawned, battle.Record, battle.Time, battle.ClientVersion);
+            long recordId = battle.Combat.Count > 0
+                ? RecordHandlers.Keep(battle.Combat[0].Server, battle.Init, battle.Spawned, battle.Record, battle.Time, battle.ClientVersion) : 0;
             foreach (Session combat in battle.Combat)
             {
+                if (combat.Account != null && IsFighter(combat))
+                    ProfileHandlers.BattlePlayed(combat, recordId, (int)battle.Init["mode"], (int)battle.Spawned.Find(s => (int)s["actor"] == (int)combat.Values["hero"])["role"],
+                        (int)combat.Values["team"] == win);
                 JsonData end = World.NewObject();
                 end["win"] = win;
                 end["mvp"] = 0;

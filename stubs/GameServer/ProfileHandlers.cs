@@ -8,8 +8,8 @@ namespace GameServer
     /// <summary>
     /// Profile (6301-6310: the base info, battle statistics, history, per-mode statistics, the Facebook name and friends,
     /// the rename)
-    /// and the honor rankings (6201). Seed section "battle", each account's own: the 6302 fields, history (the 6303
-    /// list) and stats (the 6304 list); "renameCost": the money and price of a rename (100 diamonds, as the client's
+    /// and the honor rankings (6201). Seed section "charBattle", each account's own: the 6302 fields, history (the 6303
+    /// list, a battle played here added to it as it ends: BattlePlayed) and stats (the 6304 list); "renameCost": the money and price of a rename (100 diamonds, as the client's
     /// ChangeName.lua shows it). Rankings are of every player's card: honor, ladderValue or god.
     /// </summary>
     public class ProfileHandlers : IHandlers
@@ -88,7 +88,7 @@ namespace GameServer
         private static void _OnBattleInfo(Session session, JsonData body)
         {
             if (session.Account == null) return;
-            session.Send(6302, HallPlayers.Without(OwnState.Own(session, "battle"), "history", "stats"));
+            session.Send(6302, HallPlayers.Without(OwnState.Own(session, "charBattle"), "history", "stats"));
         }
 
         /// <summary>
@@ -98,7 +98,7 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData rsp = World.NewObject();
-            rsp["list"] = OwnState.List(OwnState.Own(session, "battle"), "history");
+            rsp["list"] = OwnState.List(OwnState.Own(session, "charBattle"), "history");
             session.Send(6303, rsp);
         }
 
@@ -109,8 +109,19 @@ namespace GameServer
         {
             if (session.Account == null) return;
             JsonData rsp = World.NewObject();
-            rsp["list"] = OwnState.List(OwnState.Own(session, "battle"), "stats");
+            rsp["list"] = OwnState.List(OwnState.Own(session, "charBattle"), "stats");
             session.Send(6304, rsp);
+        }
+
+        /// <summary>
+        /// A battle of that mode, kept as record combatId, ended for the player of that combat session with that hero:
+        /// it joins his history as the server knows it (what the clients simulated is not told to it).
+        /// </summary>
+        public static void BattlePlayed(Session combat, long combatId, int mode, int heroId, bool won)
+        {
+            OwnState.List(OwnState.Own(combat.Server.World, combat.Account, "charBattle"), "history").Add(OwnState.Obj("combatId", combatId,
+                "serverId", OwnState.Int(combat.Account.Player, "serverId"), "createTime", OwnState.Now(), "gameMode", mode,
+                "result", won ? 1 : 0, "heroId", heroId, "equips", World.NewArray()));
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace GameServer
     /// were sent, in a record file as the client writes one (OBRecordSystem: "OBREC", the players' client version, the
     /// frames {time s, id, body} with a snapshot of the battle's state, whether it had opened, every 30 s). The list
     /// by kind (4001 {type} → 4001 {records}), the search by hero or a player's name (4002 {hero, name} → 4002), one
-    /// record (4003 {id} → 4003 {record}), a purchase (4004 {id} → 4004 {id, result (eRecordBuyRes)}: the cost in the
+    /// record (4003 {id, combat} → 4003 {record}), a purchase (4004 {id} → 4004 {id, result (eRecordBuyRes)}: the cost in the
     /// player's charCredit, refused when short or already bought), the download of a free or bought record (4005 {id}
     /// → 4005 {id, data (base64), progress} in parts). A record as the lists give it: {id, mode, recommend, score,
     /// cost, time (s), mvp, finish (its battle is over), teams[]: {team, name, server, head, score, players[]: {name, hero, sum}}}. Seed section
@@ -49,8 +49,9 @@ namespace GameServer
         /// <summary>
         /// A battle ended: its record is kept, its teams as the battle's init named them (each player's hero and char
         /// id; the team's server and head its first player's), recorded by the client version its first player logged in with.
+        /// Returns its id.
         /// </summary>
-        public static void Keep(Server server, JsonData init, List<JsonData> spawned, Recording recording, int seconds, string version)
+        public static long Keep(Server server, JsonData init, List<JsonData> spawned, Recording recording, int seconds, string version)
         {
             JsonData rules = server.World.Section("recordRules");
             JsonData record = World.NewObject();
@@ -88,6 +89,7 @@ namespace GameServer
             }
             record["file"] = Convert.ToBase64String(_File(recording, version));
             _Records(server).Add(record);
+            return id;
         }
 
         /// <summary>The record file: its head and version, then each frame, a snapshot first every SNAP_INTERVAL.</summary>
@@ -188,10 +190,11 @@ namespace GameServer
             });
         }
 
-        /// <summary>{id}: that record.</summary>
+        /// <summary>{id, combat}: that record (id 0: the record of that combat id).</summary>
         private static void _OnRecord(Session session, JsonData body)
         {
-            JsonData record = _Find(session, OwnState.Long(body, "id"));
+            // A battle of my history names its record by its combat id (id 0).
+            JsonData record = _Find(session, OwnState.Long(body, "id") != 0 ? OwnState.Long(body, "id") : OwnState.Long(body, "combat"));
             if (record == null) return;
             JsonData rsp = World.NewObject();
             rsp["record"] = _Told(session, record);

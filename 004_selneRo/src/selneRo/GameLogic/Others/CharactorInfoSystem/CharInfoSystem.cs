@@ -146,6 +146,8 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
                 m_battleDatas.Add(battle);
             }
             m_battleDatas.Sort((a, b) => b.CombatCreateTime.CompareTo(a.CombatCreateTime));
+            // The battle history's page lists them as they come.
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.USER_NEW_BATTLE_DATA, null);
         }
 
         public void OnNewCharBattleInfo(JsonData data)

@@ -8,7 +8,7 @@ using evvaRa.Skill;
 namespace selneRo.Project.Assets.Scripts.DataManager
 {
     /// <summary>
-    /// The skill tables: skills from configs/SkillData and their levels from configs/SkillLevelData,
+    /// The skill tables: skills (with their names and texts) from configs/SkillData and their levels from configs/SkillLevelData,
     /// read on first use and again by ReInit after an update.
     /// </summary>
     public class SkillDataManager : TSingleton<SkillDataManager>, IDisposable
@@ -59,8 +59,12 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             foreach (XmlNode node in _Records("configs/SkillData"))
             {
                 SkillModel model = new SkillModel((int)XMLDataHelper.Parse(node, "ID", 0));
-                if (model.LoadFromXML(node) && !m_Skills.ContainsKey(model.ID))
-                    m_Skills.Add(model.ID, model);
+                if (!model.LoadFromXML(node) || m_Skills.ContainsKey(model.ID))
+                    continue;
+                // LoadFromXML leaves the texts empty: the row's name and description are the skill's texts.
+                model.Name = (string)XMLDataHelper.Parse(node, "Name", string.Empty);
+                model.Desc = (string)XMLDataHelper.Parse(node, "Desc", string.Empty);
+                m_Skills.Add(model.ID, model);
             }
             foreach (XmlNode node in _Records("configs/SkillLevelData"))
             {

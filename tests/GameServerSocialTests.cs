@@ -359,8 +359,8 @@ public class GameServerSocialTests : IDisposable
 
         talents.PreResetHeroTalent(101);
         talents.RequestResetHeroTalent(ResetTalentCostType.ResetTalentCostChip, 101, new System.Collections.Generic.List<int> { 10101 });
-        Assert.True(Pump(() => !talents.CheckIsActived(101, 10201)));
-        Assert.True(talents.CheckIsActived(101, 10101));
+        // The reset's start turned them all off; the answer keeps the one listed.
+        Assert.True(Pump(() => talents.CheckIsActived(101, 10101) && !talents.CheckIsActived(101, 10201)));
         Assert.Equal(stones - 1, hero.TalentStoneTotalCount);
     }
 

@@ -147,7 +147,7 @@ public class Hall3Tests : IDisposable
         Assert.True(helper.CheckOffSell(StoreItem.BelongingType.Gem, 60101, out reason));
         Assert.Equal(string.Empty, reason);
         Assert.True(helper.CheckOffSell(StoreItem.BelongingType.Hero, 999, out reason));
-        Assert.Equal(new[] { 1, 3, 5, 6, 7, 8, 9 }, Array.ConvertAll(TSingleton<GameStoreDataManager>.GetInstance().GetCanBuyStoreItem(), s => s.ID));
+        Assert.Equal(new[] { 1, 3, 5, 6, 7, 8, 9, 10 }, Array.ConvertAll(TSingleton<GameStoreDataManager>.GetInstance().GetCanBuyStoreItem(), s => s.ID));
     }
 
     // B5: a price shows the icon of its money; the prefab's Coin/Diamond/Crystal are the panels'

@@ -167,10 +167,10 @@ public class HallTests : IDisposable
         Assert.Equal(HeroTalentState.Next, info.GetTalentState(10201));
         Assert.False(info.couldActive);
 
-        info.SyncActivedList(true);
+        info.SyncActivedList(false);
         info.AddActivedTalentID(10102);
         Assert.Equal(new List<int> { 10102 }, info.ActivedTalentList);
-        info.SyncActivedList(false);
+        info.SyncActivedList(true);
         Assert.Equal(new List<int> { 10101 }, info.ActivedTalentList);
     }
 

@@ -1,7 +1,8 @@
 // Issue 23: the game login's notices reach the hall's systems, which exist from the game's start; then, each reached
-// from the hall by clicks after the stand-in login: B9 the hall's hero rows (the owned heroes) and a row's hero page,
-// B10 a seed gem into a page slot, B11 a talent activated, B16 the mails and an attachment claimed, B7 a chip exchange
-// from the daily tasks' chip store, B5 the store's hero page showing the owned hero as owned.
+// from the hall by clicks after the stand-in login: B9 the hall's hero rows (the owned heroes) and a row's hero page
+// with the hero's stars, its weapon page (a weapon bought, its rebuild) and a skin bought, B10 a seed gem into a page
+// slot, B11 a talent activated and the talents reset, B16 the mails and an attachment claimed, B7 a chip exchange from
+// the daily tasks' chip store, B5 the store's hero page showing the owned hero as owned.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -11,6 +12,8 @@ using selneRo.GameLogic.GameHallLogic.Chip;
 using selneRo.GameLogic.GameHallLogic.HeroManagePage;
 using selneRo.GameLogic.Others.GemSystem;
 using selneRo.GameLogic.Others.TalentSystem;
+using selneRo.GameLogic.Store;
+using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.RemoteScript;
@@ -28,8 +31,6 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     public JobsLoginDataTests(HallLogin login)
     {
         m_login = login;
-        // One left by an earlier class lost its answers' handlers when the login cleared them.
-        TSingleton<TalentSystem>.Destory();
     }
 
     public void Dispose()
@@ -74,6 +75,19 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         return Shown<MenuPanel>();
     }
 
+    /// <summary>The hall's hero row clicked: the hero's page.</summary>
+    static HeroManagePanel HeroPage()
+    {
+        Hall();
+        Assert.Single(Shown<HeroStarPanel>().GetComponentsInChildren<HeroStarItem>()).gameObject.SendMessage("OnClick");
+        return WaitShown<HeroManagePanel>();
+    }
+
+    int Money(string key)
+    {
+        return (int)m_login.Stand.World.Accounts[0].Player[key];
+    }
+
     LitJson.JsonData Own(string section)
     {
         return GameServer.OwnState.Own(m_login.Stand.World, m_login.Stand.World.Accounts[0], section);
@@ -93,7 +107,8 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B9: the hall's hero rows are the heroes the stand-in's player owns (UserData's heroes, from the login's 1110), and a
-    // row's click opens that hero's page, whose left buttons open its pages.
+    // row's click opens that hero's page, showing the stars the login told (the seed's one), whose left buttons open its
+    // pages.
     [Fact]
     public void HallHeroRowsAreTheOwnedHeroesAndARowOpensItsPage()
     {
@@ -103,9 +118,50 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         row.gameObject.SendMessage("OnClick");
         Assert.True(RunUntil(() => Shown<HeroManagePanel>() != null));
         Assert.Equal(101, TSingleton<HeroManagePageMgr>.GetInstance().CurShowHeroID);
+        GameObject[] stars = Shown<HeroManagePanel>().GetComponent<XDataHeroManagePanel>().objStarNum;
+        Assert.Equal(new[] { true, false, false, false, false }, stars.Select(s => s.activeSelf).ToArray());
         // The page's fifth left button opens its skin page.
         Click(Shown<HeroManagePanel>().transform, "Left/4");
         Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
+    }
+
+    // B9: the hero page's weapon page lists the hero's weapons, his own one owned (its rebuild button in place of a
+    // price); another is bought at its table price (100 credit) on both sides, and its rebuild shows its attributes.
+    [Fact]
+    public void WeaponPageListsTheHerosWeaponsAndABoughtOnesRebuildShowsItsAttributes()
+    {
+        Click(HeroPage().transform, "Left/2");
+        Assert.True(RunUntil(() => Shown<HeroWeaponManagePanel>() != null && Shown<HeroWeaponManagePanel>().GetComponentsInChildren<HeroWeaponManageItem>().Length == 2));
+        HeroWeaponManageItem[] rows = Shown<HeroWeaponManagePanel>().GetComponentsInChildren<HeroWeaponManageItem>();
+        Assert.Equal(new[] { 50100, 50101 }, rows.Select(r => r.CurHeroWeaponId).ToArray());
+        Assert.Equal(new[] { true, false }, rows.Select(r => r.objWeaponRebuildButton.activeSelf).ToArray());
+        int credit = Money("charCredit");
+        Click(rows[1].transform, "ScaleRoot/PriceInfo/CanBuyRoot/BuyButton");
+        WaitShown<StoreBuyConfirmPanel>().objBuyButton_1.SendMessage("OnClick");
+        Assert.True(RunUntil(() => rows[1].objWeaponRebuildButton.activeSelf && Money("charCredit") == credit - 100
+            && TSingleton<UserData>.GetInstance().charCredit == credit - 100));
+
+        rows[1].objWeaponRebuildButton.SendMessage("OnClick");
+        WaitShown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().objRebuildButton.SendMessage("OnClick");
+        Engine.Run(5);
+        XDataWeaponAttributePanel attributes = Shown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().attributePanelList[0];
+        Assert.Equal("Weapon 101 B", attributes.lbWeaponName.text);
+        Assert.Contains("Crit", attributes.GetComponentsInChildren<UILabel>().Select(l => l.text));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B9: the skin page's skin the player lacks is bought at its table price (1500 gold) on both sides.
+    [Fact]
+    public void ASkinIsBoughtAtItsTablePriceOnBothSides()
+    {
+        Click(HeroPage().transform, "Left/4");
+        Assert.True(RunUntil(() => Shown<HeroSkinManagePanel>() != null && Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Length == 2));
+        HeroSkinManageItem skin = Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Single(r => r.CurHeroSkinId == 10101);
+        int gold = Money("charGold");
+        Click(skin.transform, "PriceInfo/CanBuyRoot/Bg");
+        WaitShown<StoreBuyConfirmPanel>().objBuyButton_2.SendMessage("OnClick");
+        Assert.True(RunUntil(() => UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.HeroSkin, 10101)
+            && Money("charGold") == gold - 1500 && TSingleton<UserData>.GetInstance().charGold == gold - 1500));
     }
 
     // B10: the menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's
@@ -135,9 +191,11 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B11: the menu's talent button opens the talent screen at the seed's honor (the corps rules' floor, from the login,
-    // is 0); a talent the hero's stones pay for is activated on the stand-in and on the client.
+    // is 0); a talent the hero's stones pay for is activated on the stand-in and on the client. Its reset, at the price
+    // it shows (3, in credit: the player holds no other money), turns the talents off; the talent then chosen anew
+    // completes it: the stand-in keeps none of the old ones, and both sides have the hero's talents off and the price paid.
     [Fact]
-    public void ATalentThePlayerCanPayIsActivated()
+    public void ATalentThePlayerCanPayIsActivatedAndReset()
     {
         Hall().GetComponent<XDataMenuPanel>().objLeftButtons[2].SendMessage("OnClick");
         TalentPanel talents = WaitShown<TalentPanel>();
@@ -148,6 +206,20 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         LitJson.JsonData hero = GameServer.OwnState.Find(Own("talents")["heroes"], "heroID", 101);
         Assert.True(RunUntil(() => TSingleton<TalentSystem>.GetInstance().CheckIsActived(101, 10101)
             && GameServer.OwnState.Ints(hero, "talents").Contains(10101)));
+
+        int credit = Money("charCredit");
+        Click(talents.transform, "Center/ResetButton");
+        Assert.Equal("Resetting the talents costs 3. Reset them?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
+        Click(Shown<MessageCheckPanel>().transform, "OkButton");
+        Engine.Run(2);
+        Assert.Equal("Buy it for 3 credit?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
+        Click(Shown<MessageCheckPanel>().transform, "OkButton");
+        Assert.Empty(TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101).ActivedTalentList);
+        talents.GetComponent<XDataTalentPanel>().talentItems[1].SendMessage("OnClick");
+        Click(talents.transform, "Right/ActiveButton");
+        Assert.True(RunUntil(() => GameServer.OwnState.Ints(hero, "talents").Count == 0 && Money("charCredit") == credit - 3
+            && TSingleton<UserData>.GetInstance().charCredit == credit - 3));
+        Assert.Empty(TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101).ActivedTalentList);
     }
 
     // B16: the hall's message button opens the mail screen listing the stand-in player's mails (the login's 6601); claiming

@@ -1,6 +1,9 @@
-// B18: the profile screen, opened by the hall menu's user info button after the login, shows its data page again when its data tab is
-// clicked (after the hero tab); the page asks the servers' stand-in for the statistics by mode, shows them on each mode's
-// panel and then opens its battle tab, whose page holds the mode panels.
+// B18: the profile screen, opened by the hall menu's user info button after the login: its hero tab shows the hero, his
+// skills' names and texts, and a skill icon's click marks it; it shows its data page again when its data tab is
+// clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
+// opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
+// before among them, and a row's click shows that battle's details.
+using System.Linq;
 using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
@@ -27,6 +30,12 @@ public class ProfileTests : IClassFixture<HallLogin>
         Engine.Run(30);
         profile.transform.Find("Left/Button_Hero").gameObject.SendMessage("OnClick");
         Engine.Run(5);
+        Transform heroes = UIManager.Instance.GetPanelWithType<CharInfoHeroPanel>().transform;
+        Assert.Equal(new[] { "Blade", "Warrior", "Cleave", "Slashes the enemies in front for physical damage." },
+            new[] { "HeroName", "HeroType", "Skill/SkillName", "Skill/SkillDesc/SkillDescPanel/Root/SkillDesc" }.Select(l => heroes.Find("Center/" + l).GetComponent<UILabel>().text));
+        heroes.Find("Center/Skill/2").gameObject.SendMessage("OnClick");
+        Assert.Equal("Charge", heroes.Find("Center/Skill/SkillName").GetComponent<UILabel>().text);
+        Assert.Equal(new[] { false, true, false, false }, Enumerable.Range(1, 4).Select(i => heroes.Find("Center/Skill/" + i + "/Light").gameObject.activeSelf));
         profile.transform.Find("Left/Button_Data").gameObject.SendMessage("OnClick");
         Engine.Run(5);
 
@@ -43,5 +52,53 @@ public class ProfileTests : IClassFixture<HallLogin>
         Assert.Empty(Engine.Exceptions);
         Assert.True(common.gameObject.activeInHierarchy);
         Assert.False(page.m_TablePanel[(int)TabMenuType.AccountInfo].activeSelf);
+    }
+}
+
+public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly GameObject m_keeper;
+
+    public ProfileHistoryTests(HallLogin login) : base(login)
+    {
+        TSingleton<CharInfoSystem>.Destory();
+        // The start's level loader, which loads the hall's scene the battle end's return asks for.
+        m_keeper = new GameObject("XDataDontDestoryedOnLoad");
+        UnityEngine.Object.DontDestroyOnLoad(m_keeper);
+        Program.LevelLoader(m_keeper);
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
+    }
+
+    [Fact]
+    public void HistoryListsTheBattlesOnePlayedAmongThemAndARowShowsItsDetails()
+    {
+        // A battle given up (the score board's detail panel); the end panel's return to the hall.
+        TestScene.HallToOnlineOneVsOne(101);
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
+            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+
+        CharInfoMainPanel profile = TestScene.HallOpen<CharInfoMainPanel>("Panel/Left/Button_UserInfo");
+        profile.transform.Find("Left/Button_BattleDetails").gameObject.SendMessage("OnClick");
+        BattleDetailsPanel details = null;
+        Assert.True(HallLogin.RunUntil(() => (details = UIManager.Instance.GetPanelWithType<BattleDetailsPanel>()) != null
+            && details.transform.Find("m_BattleDetailItemRoot").childCount == 2));
+        BattleDetailItem[] rows = details.transform.Find("m_BattleDetailItemRoot").GetComponentsInChildren<BattleDetailItem>();
+        // Newest first: the battle just lost with hero 101, then the seed's.
+        Assert.Equal(new[] { 0, 1 }, rows.Select(r => r.m_CharBattleData.BattleResult));
+        Assert.Equal(101, rows[0].m_CharBattleData.UseHeroId);
+        UILabel kills = details.GetComponent<XDataBattleDetailsPanel>().m_KillHeroCount;
+        Assert.Equal("0", kills.text);
+        rows[1].gameObject.SendMessage("OnClick");
+        Assert.Equal("9", kills.text);
+        Assert.Empty(Engine.Exceptions);
     }
 }

@@ -80,7 +80,8 @@ namespace GameServer
 
         /// <summary>
         /// {name}: the other players whose account number (the char id followed by the 3-digit server id, as the
-        /// add-friend page takes it) is the text, or whose name holds it (case ignored).
+        /// add-friend page takes it) is the text, or whose name holds it (case ignored); none found: result 4 (ErrorData
+        /// "No player was found.").
         /// </summary>
         private static void _OnSearch(Session session, JsonData body)
         {
@@ -97,6 +98,7 @@ namespace GameServer
                 }
             }
             JsonData rsp = World.NewObject();
+            rsp["result"] = list.Count == 0 ? 4 : 0;
             rsp["list"] = list;
             session.Send(6104, rsp);
         }
@@ -112,7 +114,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {charID, serverID, agree}: the application goes; agreed, the player becomes a friend (6102).
+        /// {charID, serverID, agree}: the application goes; agreed, the player becomes a friend (6102). Answered with
+        /// {charID, agree, result}: 0, or 1 (ErrorData "The request was refused.") for no such application.
         /// </summary>
         private static void _OnAnswerApply(Session session, JsonData body)
         {
@@ -124,6 +127,11 @@ namespace GameServer
             {
                 _MakeFriends(session, charId);
             }
+            JsonData rsp = World.NewObject();
+            rsp["charID"] = charId;
+            rsp["agree"] = (bool)body["agree"];
+            rsp["result"] = applied ? 0 : 1;
+            session.Send(6106, rsp);
         }
 
         /// <summary>

@@ -7,6 +7,7 @@ using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Error;
 
 namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
 {
@@ -66,6 +67,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
         private UnityAction<FriendData> m_infoChanged;
         /// <summary>The players I asked to add and to delete, whose 6102 notice answers me.</summary>
         private List<int> m_adding = new List<int>();
+        /// <summary>Of those, the ones added by a scanned code (the add page tells them apart).</summary>
+        private List<int> m_sweepAdding = new List<int>();
         private List<int> m_deleting = new List<int>();
 
         public FriendSystem()
@@ -74,6 +77,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             HallRequest.Listen(MSG_FRIEND_NOTIFY, OnFriendNotify);
             HallRequest.Listen(MSG_FRIEND_STATE, OnFriendState);
             HallRequest.Listen(MSG_SEARCH, OnSearchResult);
+            HallRequest.Listen(MSG_ANSWER_APPLY, OnAnswerApply);
             HallRequest.Listen(MSG_APPLY_LIST, OnApplyList);
             HallRequest.Listen(MSG_FRIEND_INFO, OnFriendInfo);
             HallRequest.Listen(MSG_EXPEND_LIMIT, OnFriendLimit);
@@ -81,11 +85,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             UILogicManager ui = UILogicManager.GetInstance();
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.UI_SearchFriends, _OnUISearch);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.SearchFriend, _OnUISearch);
+            ui.AddEventListener((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eRequestSearchFriend, _OnUISearch);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.UI_ReqAddFriends, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.onUIReq_addFriend, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.Friend_RequestAddFriend, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.NEARFRIEND_ADDFRIEND, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.UI_SweepAdd, _OnUIAddFriend);
+            ui.AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_QuickAdd, _OnUIAddFriend);
+            ui.AddEventListener((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eRequestAddFriend, _OnUIAddFriend);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnAcceptFriend, _OnUIAccept);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.AGREE_ADD_FRIEND, _OnUIAccept);
             ui.AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnRefuseFriend, _OnUIRefuse);
@@ -99,6 +106,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             HallRequest.Unlisten(MSG_FRIEND_NOTIFY, OnFriendNotify);
             HallRequest.Unlisten(MSG_FRIEND_STATE, OnFriendState);
             HallRequest.Unlisten(MSG_SEARCH, OnSearchResult);
+            HallRequest.Unlisten(MSG_ANSWER_APPLY, OnAnswerApply);
             HallRequest.Unlisten(MSG_APPLY_LIST, OnApplyList);
             HallRequest.Unlisten(MSG_FRIEND_INFO, OnFriendInfo);
             HallRequest.Unlisten(MSG_EXPEND_LIMIT, OnFriendLimit);
@@ -106,11 +114,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             UILogicManager ui = UILogicManager.GetInstance();
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_SearchFriends, _OnUISearch);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.SearchFriend, _OnUISearch);
+            ui.RemoveEventListener((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eRequestSearchFriend, _OnUISearch);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_ReqAddFriends, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.onUIReq_addFriend, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.Friend_RequestAddFriend, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.NEARFRIEND_ADDFRIEND, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.UI_SweepAdd, _OnUIAddFriend);
+            ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_QuickAdd, _OnUIAddFriend);
+            ui.RemoveEventListener((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eRequestAddFriend, _OnUIAddFriend);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnAcceptFriend, _OnUIAccept);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.AGREE_ADD_FRIEND, _OnUIAccept);
             ui.RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Friend_OnRefuseFriend, _OnUIRefuse);
@@ -197,6 +208,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
                 m_listUpdated(false);
             // the friends page redraws its list on this (MyFriendsPanel.OnNotifyGetFriendList)
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.MYFRIEND_UPDATE_MYFRIENDLIST);
+            UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eUpdateFriendList);
         }
 
         /// <summary>A friend was added, removed or changed.</summary>
@@ -224,7 +236,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
                         m_listUpdated(true);
                     // my add is answered (the add pages show it)
                     if (m_adding.Remove(charId))
+                    {
                         UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.AddFriendResult, 0);
+                        UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eResponseAddFriend, 0);
+                    }
+                    if (m_sweepAdding.Remove(charId))
+                        UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SweepAddResult, 0);
                     break;
                 case NOTIFY_REMOVE:
                     if (friend != null)
@@ -236,7 +253,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
                         UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.GS_DELETE_FRIEND, charId);
                     }
                     if (m_deleting.Remove(charId))
+                    {
                         UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.GS_DELETE_FRIEND_RESULT, 0);
+                        UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eResponseDeleteFriend, 0);
+                    }
                     break;
                 case NOTIFY_CHANGE:
                     if (friend != null)
@@ -264,13 +284,23 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             }
         }
 
+        /// <summary>The players found; a search that found nobody is told by its error's text (the pages show
+        /// it and keep their last result).</summary>
         public void OnSearchResult(JsonData data)
         {
             SearchList.Clear();
             foreach (JsonData one in HallRequest.GetList(data, "list"))
                 SearchList.Add(ReadFriend(new FriendData(), one));
-            // no error text: the pages show SearchList
-            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.RefreshSearchList, null);
+            string error = null;
+            int result = HallRequest.GetInt(data, "result");
+            if (result != 0)
+            {
+                ErrorData errorData = null;
+                TSingleton<ErrorManager>.GetInstance().GetData(result, out errorData);
+                error = errorData == null ? UIHelper.getString(305) : errorData.ErrorDesc;
+            }
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.RefreshSearchList, error);
+            UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eUpdateSearchInfo, error);
         }
 
         public void OnApplyList(JsonData data)
@@ -282,6 +312,29 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             ApplyCount.Value = ApplyList.Count;
             if (ApplyList.Count > oldCount)
                 hasNewApply.Value = true;
+            _RaiseApplyListPosted();
+        }
+
+        /// <summary>My answer to an application: the result (0, or the error's code) by the answer's kind.</summary>
+        public void OnAnswerApply(JsonData data)
+        {
+            int result = HallRequest.GetInt(data, "result");
+            if (HallRequest.GetBool(data, "agree"))
+            {
+                UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Message_FriendApplyAgreeResult, result);
+                UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eResponseAgree, result);
+            }
+            else
+            {
+                UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Message_FriendApplyRefuseResult, result);
+                UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eResponseRefuse, result);
+            }
+        }
+
+        private void _RaiseApplyListPosted()
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Message_FriendApplyListPosted);
+            UILogicManager.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)UILogicEventDefine.SocialEvent.eUpdateRequestList);
         }
 
         public void OnFriendInfo(JsonData data)
@@ -321,6 +374,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             body["serverID"] = id.serverId;
             HallRequest.Send(MSG_ADD_FRIEND, body);
             m_adding.Add(id.charId);
+            if (param is SweepAddFriendSend.AddFriendData)
+                m_sweepAdding.Add(id.charId);
         }
 
         private void _OnUIAccept(object param)
@@ -357,6 +412,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             HallRequest.Send(MSG_ANSWER_APPLY, body);
             ApplyList.RemoveAll(a => a.CharID == id.charId);
             ApplyCount.Value = ApplyList.Count;
+            _RaiseApplyListPosted();
         }
 
         private PlayerID _ToPlayerID(object param)
@@ -370,7 +426,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.FriendSystem
             if (param is int)
             {
                 int charId = (int)param;
-                FriendData apply = ApplyList.Find(a => a.CharID == charId);
+                FriendData apply = ApplyList.Find(a => a.CharID == charId) ?? SearchList.Find(a => a.CharID == charId);
                 return new PlayerID(charId, apply == null ? 0 : apply.BelongServerID);
             }
             return null;

@@ -28,11 +28,13 @@ namespace selneRo.GameLogic.GameHallLogic.Chat
         public ChatSystem()
         {
             HallRequest.Listen(MSG_CHAT_NOTIFY, OnChatNotify);
+            HallRequest.Listen(Others.CharactorInfoSystem.CharInfoSystem.MSG_OFFLINE_CORPS_MSG, OnOfflineCorpsMsg);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_CHAT_NOTIFY, OnChatNotify);
+            HallRequest.Unlisten(Others.CharactorInfoSystem.CharInfoSystem.MSG_OFFLINE_CORPS_MSG, OnOfflineCorpsMsg);
             m_rooms.Clear();
         }
 
@@ -89,9 +91,16 @@ namespace selneRo.GameLogic.GameHallLogic.Chat
             HallRequest.Send(MSG_CHAT, body);
         }
 
+        /// <summary>The corps lines that came while I was off line (my corps page asks for them).</summary>
+        public void OnOfflineCorpsMsg(JsonData data)
+        {
+            foreach (JsonData line in HallRequest.GetList(data, "list"))
+                OnChatNotify(line);
+        }
+
         /// <summary>
         /// A message came. A private message goes to the room of the other player (its sender,
-        /// or its receiver when I sent it); a corps message to my corps' room.
+        /// or its receiver when I sent it); a corps message to my corps' room (its target is the corps).
         /// </summary>
         public void OnChatNotify(JsonData data)
         {

@@ -7,7 +7,8 @@ namespace GameServer
 {
     /// <summary>
     /// Corps (5001-5022): create, icon, modify, disband, leave, search and lists, join, members, applications and
-    /// invitations. My corps is told by the 5020 notice whenever it changes; a member's change by 5021.
+    /// invitations. My corps is told by the 5020 notice whenever it changes; a member's change by 5021; a leader's
+    /// modify, rank change, kick and answer to an application are answered with their result.
     /// Seed sections: "corps" (nextID and the corps list, each with its members {charID, serverID, status, tickets}
     /// and applies: char ids), "corpsParam" (the 5022 notice, the create cost's money by index and the cooldown after
     /// leaving, seconds), "myCorps" (each account's own: uploaded iconID, canJoinTime, invites {corpsID,
@@ -135,16 +136,20 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {corpsID, desc, type, minHonor}: my corps' settings, changed by its leaders. Told by 5020.
+        /// {corpsID, desc, type, minHonor}: my corps' settings, changed by its leaders. Told by 5020, then answered
+        /// {result} (1: not a leader of that corps).
         /// </summary>
         private static void _OnModify(Session session, JsonData body)
         {
             JsonData corps = _Led(session, (int)body["corpsID"]);
-            if (corps == null) return;
-            corps["desc"] = (string)body["desc"];
-            corps["type"] = (int)body["type"];
-            corps["minHonor"] = (int)body["minHonor"];
-            _SendToMembers(session.Server, corps, s => _SendMyCorps(s));
+            if (corps != null)
+            {
+                corps["desc"] = (string)body["desc"];
+                corps["type"] = (int)body["type"];
+                corps["minHonor"] = (int)body["minHonor"];
+                _SendToMembers(session.Server, corps, s => _SendMyCorps(s));
+            }
+            session.Send(5003, OwnState.Obj("result", corps == null ? 1 : 0));
         }
 
         /// <summary>
@@ -228,14 +233,20 @@ namespace GameServer
 
         /// <summary>
         /// {corpsID, charID, serverID, type (0 promoted, 1 demoted)}: the captain makes a member a cocaptain (while
-        /// the corps has room for one) or a cocaptain a member. Told by 5021.
+        /// the corps has room for one) or a cocaptain a member. Told by 5021, then answered {result} (1: refused).
         /// </summary>
         private static void _OnModifyMemberStatus(Session session, JsonData body)
         {
+            bool done = _ModifyMemberStatus(session, body);
+            session.Send(5009, OwnState.Obj("result", done ? 0 : 1));
+        }
+
+        private static bool _ModifyMemberStatus(Session session, JsonData body)
+        {
             JsonData corps = _Led(session, (int)body["corpsID"]);
-            if (corps == null || _Status(corps, session.Account.CharId) != CAPTAIN) return;
+            if (corps == null || _Status(corps, session.Account.CharId) != CAPTAIN) return false;
             JsonData member = OwnState.Find(corps["members"], "charID", (int)body["charID"]);
-            if (member == null || (int)member["status"] == CAPTAIN) return;
+            if (member == null || (int)member["status"] == CAPTAIN) return false;
             int cocaptains = 0;
             for (int i = 0; i < corps["members"].Count; ++i)
             {
@@ -243,26 +254,31 @@ namespace GameServer
             }
             if ((int)body["type"] == 0 && cocaptains < (int)corps["maxCocaptainNum"]) member["status"] = COCAPTAIN;
             else if ((int)body["type"] == 1) member["status"] = MEMBER;
-            else return;
+            else return false;
             JsonData info = _MemberInfo(session.Server.World, corps, member);
             _SendToMembers(session.Server, corps, s => s.Send(MSG_MEMBER_INFO, info));
+            return true;
         }
 
         /// <summary>
         /// {corpsID, charID, serverID}: a leader puts out a member of lower rank; the leaders get the new member list,
-        /// the member's 5020 tells it has no corps.
+        /// the member's 5020 tells it has no corps. Answered {result} (1: refused).
         /// </summary>
         private static void _OnKick(Session session, JsonData body)
         {
             JsonData corps = _Led(session, (int)body["corpsID"]);
             int charId = (int)body["charID"];
-            if (corps == null) return;
-            JsonData member = OwnState.Find(corps["members"], "charID", charId);
-            if (member == null || (int)member["status"] == CAPTAIN || (int)member["status"] == _Status(corps, session.Account.CharId)) return;
+            JsonData member = corps == null ? null : OwnState.Find(corps["members"], "charID", charId);
+            if (member == null || (int)member["status"] == CAPTAIN || (int)member["status"] == _Status(corps, session.Account.CharId))
+            {
+                session.Send(5010, OwnState.Obj("result", 1));
+                return;
+            }
             List<Session> kicked = OwnState.SessionsOf(session.Server, charId);
             OwnState.RemoveAll(corps, "members", m => (int)m["charID"] == charId);
             foreach (Session s in kicked) _SendMyCorps(s);
             _OnMemberList(session, body);
+            session.Send(5010, OwnState.Obj("result", 0));
         }
 
         /// <summary>
@@ -324,19 +340,24 @@ namespace GameServer
 
         /// <summary>
         /// {corpsID, charID, serverID, type (0 refuse, 1 accept)}: a leader answers an application; the accepted
-        /// player joins (5021 to the members, 5020 to the player).
+        /// player joins (5021 to the members, 5020 to the player). Answered {result, type} (1: no such application).
         /// </summary>
         private static void _OnDealApply(Session session, JsonData body)
         {
             JsonData corps = _Led(session, (int)body["corpsID"]);
             int charId = (int)body["charID"];
-            if (corps == null || OwnState.RemoveAll(corps, "applies", a => (int)a == charId) == 0) return;
+            if (corps == null || OwnState.RemoveAll(corps, "applies", a => (int)a == charId) == 0)
+            {
+                session.Send(5015, OwnState.Obj("result", 1, "type", (int)body["type"]));
+                return;
+            }
             if ((int)body["type"] == 1 && corps["members"].Count < (int)corps["maxMemberNum"]
                 && CorpsOf(session.Server.World, charId) == null)
             {
                 _AddMember(session.Server, corps, charId, (int)body["serverID"]);
                 foreach (Session s in OwnState.SessionsOf(session.Server, charId)) _SendMyCorps(s);
             }
+            session.Send(5015, OwnState.Obj("result", 0, "type", (int)body["type"]));
         }
 
         /// <summary>

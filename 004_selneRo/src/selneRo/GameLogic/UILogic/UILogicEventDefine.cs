@@ -42,7 +42,6 @@ namespace selneRo.GameLogic.UILogic
             ConnectGSSuccess,
             ConnectSuccess,
             ConnectToServer,
-            CorpsDisolved_Notify,
             CreateMaster_SelectCountry_Return,
             DEPOT_REFRESH_PLAYERDEPOT_FOR_BUFF_PROP,
             DISCONNECT_SOCKET_ERR2,
@@ -69,7 +68,6 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_Friend_QuickAdd,
             EUILogicEvent_Func_Req_Delete_Friend,
             EUILogicEvent_GameToLogin,
-            EUILogicEvent_GetIntoPeopleCorpsInfoResult,
             EUILogicEvent_LoginServerConnectTimeOut,
             EUILogicEvent_LoginServerDisConnect,
             EUILogicEvent_NotifyGetChargeAward,
@@ -91,7 +89,6 @@ namespace selneRo.GameLogic.UILogic
             EUI_ExitCombatMatch,
             EUI_ExitGroupMatch,
             EUI_GroupExitMatch,
-            EULE_NotifyCorpsDisbandSelf,
             EULE_NotifyCreateCorps,
             EULE_NotifyModifyCorpsInfo,
             EVENT_BP_CHAT_MESSAGE,
@@ -416,6 +413,10 @@ namespace selneRo.GameLogic.UILogic
             ELeagueMatchInviteResult = UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT,
             // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
             EULE_NotifyKickOutSelf = LeaveCorps_Notify,
+            EULE_NotifyCorpsDisbandSelf = LeaveCorps_Notify,
+            CorpsDisolved_Notify = LeaveCorps_Notify,
+            // My join request answered (0 taken), heard by the corps page and the league's published corps page.
+            EUILogicEvent_GetIntoPeopleCorpsInfoResult = E_RESULT_JOIN_CORPS,
             // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.
             E_GET_FRIEND_LIST = MYFRIEND_UPDATE_MYFRIENDLIST,
             GetFriendList = MYFRIEND_UPDATE_MYFRIENDLIST,

@@ -166,6 +166,10 @@ namespace selneRo.GameLogic.Others.CorpsSystem
             HallRequest.Listen(MSG_INVITE_LIST, inviteMgr.OnInviteList);
             HallRequest.Listen(MSG_JOIN_CORPS, OnJoinCorps);
             HallRequest.Listen(MSG_CORPS_PARAM, OnCorpsParam);
+            HallRequest.Listen(MSG_MODIFY_CORPS_INFO, OnModifyCorpsInfo);
+            HallRequest.Listen(MSG_MODIFY_MEMBER_STATUS, OnModifyMemberStatus);
+            HallRequest.Listen(MSG_KICK_MEMBER, OnKickMember);
+            HallRequest.Listen(MSG_DEAL_APPLY, OnDealApply);
         }
 
         public void Dispose()
@@ -183,6 +187,10 @@ namespace selneRo.GameLogic.Others.CorpsSystem
             HallRequest.Unlisten(MSG_INVITE_LIST, inviteMgr.OnInviteList);
             HallRequest.Unlisten(MSG_JOIN_CORPS, OnJoinCorps);
             HallRequest.Unlisten(MSG_CORPS_PARAM, OnCorpsParam);
+            HallRequest.Unlisten(MSG_MODIFY_CORPS_INFO, OnModifyCorpsInfo);
+            HallRequest.Unlisten(MSG_MODIFY_MEMBER_STATUS, OnModifyMemberStatus);
+            HallRequest.Unlisten(MSG_KICK_MEMBER, OnKickMember);
+            HallRequest.Unlisten(MSG_DEAL_APPLY, OnDealApply);
             m_corpsMap.Clear();
             CorpsList.Clear();
             BJLeagueCorpsList.Clear();
@@ -454,6 +462,31 @@ namespace selneRo.GameLogic.Others.CorpsSystem
         public void OnCreateCorps(JsonData data)
         {
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EULE_NotifyCreateCorps, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>My corps' settings changed (result 0) or refused; the new settings came by 5020 before.</summary>
+        public void OnModifyCorpsInfo(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EULE_NotifyModifyCorpsInfo, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>A member's rank changed (result 0) or refused; the member came by 5021 before.</summary>
+        public void OnModifyMemberStatus(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_CORPS_MODIFY_STATUS_RESULT, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>A member put out (result 0) or refused; the member list came by 5013 before.</summary>
+        public void OnKickMember(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_CORPS_KICK_STATUS_RESULT, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>My answer to an application taken (result 0): told with the answer's kind.</summary>
+        public void OnDealApply(JsonData data)
+        {
+            if (HallRequest.GetInt(data, "result") == 0)
+                UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.OnNotifyDealCorpsApply_Result, (CorpsDefine.DealRequstType)HallRequest.GetInt(data, "type"));
         }
 
         /// <summary>A search's corps; the corps page opens the first one found (0: none).</summary>

@@ -133,7 +133,7 @@ namespace GameServer
         public static void SendUserData(Session session)
         {
             JsonData rsp = World.NewObject();
-            foreach (string key in new[] { "charId", "charName", "charHead", "charCountry", "charHonorValue", "charCredit", "charGold", "charBattleTimes" })
+            foreach (string key in new[] { "charId", "charName", "charHead", "charCountry", "COUNTRY", "charHonorValue", "charCredit", "charGold", "charBattleTimes" })
             {
                 rsp[key] = session.Account.Player[key];
             }

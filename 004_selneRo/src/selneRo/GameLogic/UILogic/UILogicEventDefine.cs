@@ -42,7 +42,6 @@ namespace selneRo.GameLogic.UILogic
             ConnectGSSuccess,
             ConnectSuccess,
             ConnectToServer,
-            CreateMaster_SelectCountry_Return,
             DEPOT_REFRESH_PLAYERDEPOT_FOR_BUFF_PROP,
             DISCONNECT_SOCKET_ERR2,
             DISCONNECT_SOCKET_ERR3,
@@ -345,6 +344,8 @@ namespace selneRo.GameLogic.UILogic
             EVENT_GAMESTATE_CHANGED = EVENT_GAMESTATE_CHANGE_END,
             // The player's new country (G3), heard by the menu's flag and the profile's.
             UPDATE_COUNTRY = EVENT_NOTIFY_SET_COUNTRY,
+            // The new player's country picked (SelectNationalityPanel), heard by the create screens' country row (G3).
+            CreateMaster_SelectCountry_Return = UILogic_Event_Net_CreateChar_Begin,
             // Connection states (G20): a link's success and its loss or time-out under the names RemoteManager raises them
             // (the loss carries the link's SocketManagerType).
             EVENT_CONNECT_SUCCESSED = ConnectGSSuccess,

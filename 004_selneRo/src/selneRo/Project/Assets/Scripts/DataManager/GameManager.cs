@@ -112,6 +112,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.charName = (string)data["charName"];
             user.charHead = (int)data["charHead"];
             user.charCountry = (int)data["charCountry"];
+            user.COUNTRY = (bool)data["COUNTRY"];
             user.charHonorValue = (int)data["charHonorValue"];
             user.charCredit = (int)data["charCredit"];
             user.charGold = (int)data["charGold"];

@@ -1,9 +1,10 @@
 // Jobs B3 (a new player) and B2 (hot update) from the program's start, against the servers' stand-in: a player with no
-// character yet goes from the server list through the create screen, where an empty name is refused with a message, and
-// the newcomer's choice to the hall; a hot update the stand-in's update root serves is fetched at the login, and the
+// character yet goes from the server list through the create screen, where an empty name is refused with a message and
+// a nationality is picked, and the newcomer's choice to the hall; a hot update the stand-in's update root serves is fetched at the login, and the
 // hall shows the changed config's text.
 using System;
 using System.IO;
+using System.Linq;
 using System.IO.Compression;
 using System.Reflection;
 using System.Text;
@@ -147,7 +148,22 @@ public class JobsDataTests
             Assert.NotNull(Shown<CreateNewComerPanel>());
             Assert.Equal("", (string)account.Player["charName"]);
 
-            // A name is taken: the character gets its id, and the newcomer's choice leads to the hall.
+            // The country row (the stand-in's player data turns the feature on) opens the nationality list; a pick
+            // confirmed shows on the row.
+            UISprite flag = create.transform.Find("Move/Country/CountryIcon").GetComponent<UISprite>();
+            Assert.True(flag.gameObject.activeInHierarchy);
+            create.transform.Find("Move/Country/Button_Change").gameObject.SendMessage("OnClick");
+            SelectNationalityPanel nationalities = Shown<SelectNationalityPanel>();
+            Engine.Run(5);
+            NationalityItem picked = nationalities.GetComponentsInChildren<NationalityItem>().First(r => r.ID != TSingleton<UserData>.GetInstance().charCountry);
+            picked.gameObject.SendMessage("OnClick");
+            nationalities.GetComponent<XDataSelectNationalityPanel>().returnBtn.SendMessage("OnClick");
+            Engine.Run(3);
+            Shown<MessageCheckPanel>().transform.Find("OkButton").gameObject.SendMessage("OnClick");
+            Engine.Run(3);
+            Assert.Equal(selneRo.DataManager.Nationality.NationalityManager.GetInstance().GetDataListByID(picked.ID).flagName, flag.spriteName);
+
+            // A name is taken: the character gets its id and the country, and the newcomer's choice leads to the hall.
             name.value = "Falcon7";
             create.transform.Find("ensureButton").gameObject.SendMessage("OnClick");
             Assert.True(RunUntil(() => Shown<PlayerChoiceNewComerPanel>() != null));
@@ -156,6 +172,8 @@ public class JobsDataTests
             Assert.NotEqual(0, account.CharId);
             Assert.Equal(account.CharId, TSingleton<UserData>.GetInstance().charId);
             Assert.Equal("Falcon7", TSingleton<UserData>.GetInstance().charName);
+            Assert.Equal(picked.ID, TSingleton<UserData>.GetInstance().charCountry);
+            Assert.Equal(picked.ID, (int)account.Player["charCountry"]);
         });
     }
 

@@ -1,9 +1,10 @@
 // The social jobs from the hall, logged in at the servers' stand-in, by clicks on the shipped views (issue 24): B18 the
 // hall's user-info button opens the profile, whose rename (paid) changes the name on both sides; B12 the profile's
-// friends button, a friend found by account number and added, a friend deleted; B14 a corps of the corps ranking
-// joined, left, and one created with the device's picture (a refused create is answered); B13 my corps page's chat;
-// B19 the hall's settings button and a language pick; B15 the league's answer to my corps' match info asks nothing
-// again.
+// friends button, a friend found by account number and added, a search for nobody answered, a friend deleted, a
+// friend's chat; the hall's message button lists a friend's application, agreed or refused on both sides; B14 a corps
+// of the corps ranking joined, left (the list shows the corps), and one created with the device's picture (refused
+// creates are answered); B13 my corps page's chat; B19 the hall's settings button and a language pick; B15 the
+// league's answer to my corps' match info asks nothing again.
 using System.Linq;
 using System.Reflection;
 using cybeZo;
@@ -49,11 +50,15 @@ static class SocialClicks
         Engine.Run(frames);
     }
 
-    /// <summary>Types the text in the shown input box and submits it.</summary>
+    /// <summary>Types the text in the shown input box, a letter at a time (its limit follows the text typed), and
+    /// submits it.</summary>
     public static void Type(string text)
     {
         UIInput input = Shown<InputPanel>().GetComponentsInChildren<UIInput>(true).First();
-        input.value = text;
+        for (int i = 1; i <= text.Length; ++i)
+        {
+            input.value = text.Substring(0, i);
+        }
         input.Submit();
         Engine.Run(5);
     }
@@ -136,11 +141,14 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
     public JobsSocialFriendsTests(HallLogin login)
     {
         m_login = login;
+        // One an earlier class made listens on the answers' table its login cleared.
+        TSingleton<ChatSystem>.Destory();
     }
 
-    // B12: the profile's friends page; the add page takes an account number (a name is refused), lists the player of
-    // that number and its add button makes him a friend on both sides; a friend on line shows so; a deleted friend's row
-    // goes.
+    // B12: the profile's friends page; the add page takes an account number (a name is refused, a number nobody has
+    // is answered so and the page goes back to the search's kinds), lists the player of that number and its add button
+    // makes him a friend on both sides; a friend on line shows so; a deleted friend's row goes; B13: a friend's chat
+    // button opens the chat, whose line shows as a row.
     [Fact]
     public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
     {
@@ -160,6 +168,15 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         SocialClicks.Ok();
 
         SocialClicks.Click(add, "SearchTypePanel/Button_InputAccount");
+        input.value = "999999001";
+        input.Submit();
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        Assert.Equal("No player was found.", SocialClicks.Message().Split('|')[0]);
+        SocialClicks.Ok();
+        Assert.True(add.transform.Find("SearchTypePanel").gameObject.activeInHierarchy);
+        Assert.False(add.transform.Find("AddPanel").gameObject.activeInHierarchy);
+
+        SocialClicks.Click(add, "SearchTypePanel/Button_InputAccount");
         input.value = "200002001";
         input.Submit();
         Assert.True(HallLogin.RunUntil(() => add.transform.Find("AddPanel").gameObject.activeInHierarchy));
@@ -177,8 +194,66 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         Assert.Equal("Online", kestrel.Find("UIWidget/Label_State").GetComponent<UILabel>().text);
         kestrel.GetComponentsInChildren<Transform>().First(t => t.name == "DeleteButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => !mine.GetComponentsInChildren<UILabel>().Any(l => l.name == "Label_Name" && l.text == "Kestrel")));
-        Assert.Contains(mine.GetComponentsInChildren<UILabel>(), l => l.name == "Label_Name" && l.text == "Marlin");
+        SocialClicks.Click(mine, "Bottom/Button_Edit");
+        Transform marlin = mine.GetComponentsInChildren<UILabel>().First(l => l.name == "Label_Name" && l.text == "Marlin").transform.parent;
+
+        marlin.GetComponentsInChildren<Transform>().First(t => t.name == "ChatButton").gameObject.SendMessage("OnClick");
+        Engine.Run(10);
+        ChatPanel chat = SocialClicks.Shown<ChatPanel>();
+        chat.transform.Find("msgInput").GetComponent<UIInput>().value = "gg next game?";
+        SocialClicks.Click(chat, "objSendBtn");
+        Assert.True(HallLogin.RunUntil(() => chat.transform.Find("room").GetComponentsInChildren<XDataChatMessageItem_UI>().Any(r => r.lbSelfMsg.text == "gg next game?")));
         Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsSocialApplyTests : IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsSocialApplyTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    // B12: the hall's message button lists a friend's application on the first visit; agreed, he is a friend on both
+    // sides and the box says so; another one refused goes on both sides and the box says so.
+    [Fact]
+    public void ApplicationShowsOnTheFirstVisitAndItsAgreeAndRefuseAreAnswered()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        ApplyFriendItem osprey = Application(menu, "Osprey");
+        JsonData friends = SocialClicks.Player(m_login)["friends"];
+        SocialClicks.Click(osprey, "AcceptButton");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        Assert.Equal("Friend request accepted.", SocialClicks.Message().Split('|')[0]);
+        SocialClicks.Ok();
+        Assert.NotNull(Friends.FriendSystem.Instance.GetFriendData(200003));
+        Assert.Contains(200003, friends["list"].Cast<JsonData>().Select(j => (int)j));
+        Assert.Empty(SocialClicks.Shown<MessagePanel>().GetComponentsInChildren<ApplyFriendItem>());
+        SocialClicks.Click(SocialClicks.Shown<MessagePanel>(), "Right/Btn_Return", 40);
+
+        // Heron asks too (the stand-in's player), and is refused.
+        friends["applies"].Add(200004);
+        ApplyFriendItem heron = Application(menu, "Heron");
+        SocialClicks.Click(heron, "RefuseButton");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        Assert.Equal("Friend request refused.", SocialClicks.Message().Split('|')[0]);
+        SocialClicks.Ok();
+        Assert.Null(Friends.FriendSystem.Instance.GetFriendData(200004));
+        Assert.Equal(0, friends["applies"].Count);
+        Assert.DoesNotContain(200004, friends["list"].Cast<JsonData>().Select(j => (int)j));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>The hall's message button, and the one application the message page lists.</summary>
+    static ApplyFriendItem Application(MenuPanel menu, string name)
+    {
+        SocialClicks.Click(menu, "Panel/Right/Button_Message");
+        ApplyFriendItem row = null;
+        Assert.True(HallLogin.RunUntil(() => (row = SocialClicks.Shown<MessagePanel>()?.GetComponentsInChildren<ApplyFriendItem>().SingleOrDefault()) != null));
+        Assert.Equal(name, row.transform.Find("Label_Name").GetComponent<UILabel>().text);
+        return row;
     }
 }
 
@@ -198,9 +273,10 @@ public class JobsSocialCorpsTests : IClassFixture<HallLogin>, System.IDisposable
         TSingleton<UIJumpStateManager>.Destory();
     }
 
-    // B14: a corps of the corps ranking joined, then left from my corps' settings page (the corps list shows); the
-    // create page makes a corps with the device's picture as its icon, paid in gold, and my corps page shows it; a
-    // search from it shows the corps found. B13: my corps page's chat sends a line to the corps.
+    // B14: a corps of the corps ranking joined, then left from my corps' settings page (the corps list shows the
+    // corps); the create page refuses a taken name and too little gold with their errors and makes nothing, then makes a
+    // corps with the device's picture as its icon, paid in gold, and my corps page shows it; a search from it shows the
+    // corps found. B13: my corps page's chat sends a line to the corps, which shows it.
     [Fact]
     public void CorpsJoinedAndLeftThenOneCreatedShowsAsMineAndASearchShowsTheOneFound()
     {
@@ -212,23 +288,29 @@ public class JobsSocialCorpsTests : IClassFixture<HallLogin>, System.IDisposable
         CorpsChatPanel chat = SocialClicks.Shown<CorpsChatPanel>();
         chat.msgInput.value = "gather at mid";
         SocialClicks.Click(chat, "Send");
-        Assert.True(HallLogin.RunUntil(() => TSingleton<ChatSystem>.GetInstance().GetChatRoom(ChatChannel.Corps, 0) != null));
-        Assert.Equal("gather at mid", TSingleton<ChatSystem>.GetInstance().GetChatRoom(ChatChannel.Corps, 0).messageList.Last().content);
+        Assert.True(HallLogin.RunUntil(() => mine.transform.Find("TeamChatPanel/Room").GetComponentsInChildren<XDataChatMessageItem_UI>()
+            .Any(r => r.lbSelfMsg.text == "gather at mid")));
         SocialClicks.Click(mine, "MsgButton");
 
         SocialClicks.Click(mine, "Anchor/Button_Create");
         SocialClicks.Click(SocialClicks.Shown<CreateCorpsPanel>(), "exitBtn");
         SocialClicks.Click(SocialClicks.Shown<MessageCheckPanel>(), "OkButton");
         Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<CorpsListPanel>() != null));
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<CorpsListPanel>().GetComponentsInChildren<XDataCorpsItem>().Any(r => r.name.text == "Tidewater")));
 
         SocialClicks.Click(SocialClicks.Shown<CorpsListPanel>(), "Anchor/Button_Create");
         CreateCorpsPanel create = SocialClicks.Shown<CreateCorpsPanel>();
-        SocialClicks.Click(create, "nameInput");
-        SocialClicks.Type("Falcons");
         SocialClicks.Click(create, "Left/TeamFlag");
         SocialClicks.Click(SocialClicks.Shown<MessageCheckPanel>(), "OkButton");
         Assert.True(HallLogin.RunUntil(() => TSingleton<CorpsSystem>.GetInstance().myCorpsIconID > 0));
         int gold = TSingleton<UserData>.GetInstance().charGold;
+        Assert.Equal("This name is not allowed or already used.", Create(create, "Tidewater"));
+        SocialClicks.Player(m_login)["charGold"] = 500;
+        Assert.Equal("Not enough gold.", Create(create, "Falcons"));
+        Assert.Null(TSingleton<CorpsSystem>.GetInstance().myCorpsInfo);
+        Assert.Equal(500, (int)SocialClicks.Player(m_login)["charGold"]);
+        SocialClicks.Player(m_login)["charGold"] = gold;
+
         SocialClicks.Click(create, "Center/Create/Button_Money");
         Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
         SocialClicks.Ok();
@@ -243,36 +325,16 @@ public class JobsSocialCorpsTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-}
-
-public class JobsSocialCorpsRefusalTests : IClassFixture<HallLogin>
-{
-    readonly HallLogin m_login;
-
-    public JobsSocialCorpsRefusalTests(HallLogin login)
+    /// <summary>The create page's name typed and its gold button: the refusal's text, its box closed.</summary>
+    static string Create(CreateCorpsPanel create, string name)
     {
-        m_login = login;
-    }
-
-    // B14: a create the server refuses (a taken name, too little gold) is answered with its error (the name's, the gold's:
-    // ErrorData 2, 1046) and makes no corps.
-    [Fact]
-    public void RefusedCreateIsAnsweredWithItsError()
-    {
-        SocialClicks.Hall();
-        CorpsSystem corps = TSingleton<CorpsSystem>.GetInstance();
-        var results = new System.Collections.Generic.List<int>();
-        TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EULE_NotifyCreateCorps, r => results.Add((int)r));
-        corps.RequestCreateCorps("Tidewater", string.Empty, CorpsDefine.CorpsType.Fixed, 0, 1004);
-        Assert.True(HallLogin.RunUntil(() => results.Count == 1));
-        SocialClicks.Player(m_login)["charGold"] = 500;
-        corps.RequestCreateCorps("Hawks", string.Empty, CorpsDefine.CorpsType.Fixed, 0, 1004);
-        Assert.True(HallLogin.RunUntil(() => results.Count == 2));
-
-        Assert.Equal(new[] { 2, 1046 }, results);
-        Assert.True(corps.myCorpsID <= 0);
-        Assert.Null(corps.myCorpsInfo);
-        Assert.Equal(500, (int)SocialClicks.Player(m_login)["charGold"]);
+        SocialClicks.Click(create, "nameInput");
+        SocialClicks.Type(name);
+        SocialClicks.Click(create, "Center/Create/Button_Money");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        string text = SocialClicks.Message().Split('|')[0];
+        SocialClicks.Ok();
+        return text;
     }
 }
 

@@ -71,6 +71,9 @@ namespace UnityEngine
             bool one = withValue && value != null;
             MethodInfo m = Methods.Find(methodName, one) ?? (withValue ? Methods.Find(methodName, !one) : null);
             if (m == null) return false;
+            // Of overloads by the value's type (OnItemSelected(GameObject) and (int)), the one that takes the value.
+            if (one && m.GetParameters().Length == 1 && !m.GetParameters()[0].ParameterType.IsInstanceOfType(value))
+                m = Methods.Find(methodName, value.GetType()) ?? m;
             object[] args = null;
             ParameterInfo[] ps = m.GetParameters();
             if (ps.Length == 1)
@@ -169,6 +172,16 @@ namespace UnityEngine
                 if (!s_Cache.TryGetValue(t, out m)) s_Cache[t] = m = new ScriptMethods(t);
             }
             return m;
+        }
+
+        /// <summary>The most derived method of that name with one parameter that takes a value of that type.</summary>
+        public MethodInfo Find(string name, Type valueType)
+        {
+            for (Type t = m_Type; t != null && t != typeof(MonoBehaviour) && t != typeof(ScriptableObject) && t != typeof(Object); t = t.BaseType)
+                foreach (var m in t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                    if (m.Name == name && !m.IsGenericMethodDefinition && m.GetParameters().Length == 1 && m.GetParameters()[0].ParameterType.IsAssignableFrom(valueType))
+                        return m;
+            return null;
         }
 
         /// <summary>The most derived method of that name with no parameter (oneArg false) or one (oneArg true).</summary>

@@ -109,7 +109,8 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
     }
 
     // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text) and, agreed,
-    // the name changes on both sides and the diamonds are paid.
+    // the name changes on both sides and the diamonds are paid; its head opens the head page, where the device's
+    // picture saved is the head on both sides and in the hall.
     [Fact]
     public void UserInfoButtonOpensTheProfileWhoseRenameChangesTheNameOnBothSides()
     {
@@ -130,6 +131,20 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
         Assert.Equal("Falcon", data.transform.Find("Right/Content/Top/BaseInfo/CharName").GetComponent<UILabel>().text);
         Assert.Equal("Falcon", (string)SocialClicks.Player(m_login)["charName"]);
         Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charCredit == credit - 100));
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        SocialClicks.Ok();
+
+        SocialClicks.Click(data, "Right/Content/Top/BaseInfo/Texture_Icon");
+        CreateMasterPanel head = SocialClicks.Shown<ChangeHeadPanel>().GetComponentInChildren<CreateMasterPanel>();
+        SocialClicks.Click(head, "Move/CharIconList/UpdateHeadButton");
+        Assert.True(head.transform.Find("Move/CharIconList/Root/CreateMasterIconItemCustom").gameObject.activeInHierarchy);
+        SocialClicks.Click(head, "Move/ChangeName");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        Assert.Equal("Your head picture was changed.", SocialClicks.Message().Split('|')[0]);
+        SocialClicks.Ok();
+        int photo = TSingleton<UserData>.GetInstance().charHead;
+        Assert.True(photo > 10000);
+        Assert.Equal(photo, (int)SocialClicks.Player(m_login)["charHead"]);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -8,8 +8,8 @@ namespace GameServer
 {
     /// <summary>
     /// Login path: publish login (1011 → 1012) and server list (1001 → 1002), game login (1013 → 1014), user data
-    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008), the settings (1009) and the
-    /// country (1015 → 1016). Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone",
+    /// (1005 → 1006), server time (1003 → 1004), the disclaimers agreed (1007 → 1008), the settings (1009), the
+    /// country (1015 → 1016) and the head (1017 → 1018). Seed sections: "servers" (the list, without address), "firstAccountId", "timeZone",
     /// "countryChangeCost" (diamonds a change of country costs after the first, free one), "player".
     /// </summary>
     public class LoginHandlers : IHandlers
@@ -24,6 +24,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 1007, _OnAgreeRelief);
             server.Handlers.On(ServerKind.Game, 1009, _OnUserSetting);
             server.Handlers.On(ServerKind.Game, 1015, _OnSetCountry);
+            server.Handlers.On(ServerKind.Game, 1017, _OnSetCharHead);
         }
 
         /// <summary>
@@ -215,6 +216,37 @@ namespace GameServer
                 player["countryChanges"] = changes + 1;
             }
             session.Send(1016, OwnState.Obj("result", result, "countryID", OwnState.Int(player, "charCountry")));
+        }
+
+        /// <summary>
+        /// {iconId, photo}: the player's new head, a built-in one by its id, or the photo (base64) kept under a new id
+        /// past 10000 and every other player's. {iconId} (0: no head given).
+        /// </summary>
+        private static void _OnSetCharHead(Session session, JsonData body)
+        {
+            if (session.Account == null)
+            {
+                return;
+            }
+            JsonData player = session.Account.Player;
+            string photo = OwnState.Str(body, "photo");
+            int head = (int)body["iconId"];
+            if (photo.Length > 0)
+            {
+                Convert.FromBase64String(photo);
+                head = 10000;
+                foreach (Account account in session.Server.World.Accounts)
+                {
+                    head = Math.Max(head, OwnState.Int(account.Player, "charHead"));
+                }
+                head += 1;
+                player["headPhoto"] = photo;
+            }
+            if (head > 0)
+            {
+                player["charHead"] = head;
+            }
+            session.Send(1018, OwnState.Obj("iconId", Math.Max(head, 0)));
         }
     }
 }

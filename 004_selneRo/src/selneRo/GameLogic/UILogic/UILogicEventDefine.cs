@@ -8,7 +8,6 @@ namespace selneRo.GameLogic.UILogic
         public enum EUILogicEvent
         {
             AGREE_ADD_FRIEND,
-            ASK_UpdateSummonerIcon_ACK,
             UI_CTRLEVENT_YYB_PAYSUCC,
             ActiveBattleBigMap_3v3,
             AddFriendResult,
@@ -114,7 +113,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_PLAYER_DEPOT_PAGE,
             EVENT_ResultOnSWAP,
             EVENT_SEND_TALK,
-            EVENT_SUMMONER_ICON_UPDATE,
             EVENT_TEACH_GETSTEPSTART,
             EVENT_UPDATA_STEP,
             EVT_DISCONNECT_GAME,
@@ -308,7 +306,6 @@ namespace selneRo.GameLogic.UILogic
             UI_ReqAddFriends,
             UI_SearchFriends,
             UI_SweepAdd,
-            UI_UPDATE_SUMMONER_ICON,
             UPDATE_NAME,
             UPDATE_SUMMONER_ICON,
             USER_NEW_BATTLE_DATA,
@@ -346,6 +343,10 @@ namespace selneRo.GameLogic.UILogic
             UPDATE_COUNTRY = EVENT_NOTIFY_SET_COUNTRY,
             // The new player's country picked (SelectNationalityPanel), heard by the create screens' country row (G3).
             CreateMaster_SelectCountry_Return = UILogic_Event_Net_CreateChar_Begin,
+            // The player's new head answered (its id, 0 refused), heard by the head page, the hall's and the ranking's heads.
+            ASK_UpdateSummonerIcon_ACK = OnSummonerIconUpdateResult,
+            EVENT_SUMMONER_ICON_UPDATE = OnSummonerIconUpdateResult,
+            UI_UPDATE_SUMMONER_ICON = OnSummonerIconUpdateResult,
             // Connection states (G20): a link's success and its loss or time-out under the names RemoteManager raises them
             // (the loss carries the link's SocketManagerType).
             EVENT_CONNECT_SUCCESSED = ConnectGSSuccess,

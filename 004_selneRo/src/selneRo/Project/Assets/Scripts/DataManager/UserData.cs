@@ -459,6 +459,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SET_COUNTRY, _OnSetCountry);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Event_ModifyNationality, _OnModifyNationality);
+            TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SET_CHAR_HEAD, _OnSetCharHead);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.OnSummonerIconUpdateRequest, _OnSummonerIconUpdateRequest);
         }
 
         private void _OnDispose()
@@ -466,6 +468,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_AGREE_RELIEF, _OnAgreeRelief);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SET_COUNTRY, _OnSetCountry);
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.UILogic_Event_ModifyNationality, _OnModifyNationality);
+            TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SET_CHAR_HEAD, _OnSetCharHead);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.OnSummonerIconUpdateRequest, _OnSummonerIconUpdateRequest);
         }
 
         /// <summary>
@@ -508,6 +512,27 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             }
             charCountry = (int)data["countryID"];
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVENT_NOTIFY_SET_COUNTRY, charCountry);
+        }
+
+        /// <summary>
+        /// The head the player picked (ReqUpdateSummonerSend.SummonerSendData): a built-in one by its id, or the photo
+        /// at its path, sent with it.
+        /// </summary>
+        private void _OnSummonerIconUpdateRequest(object param)
+        {
+            selneRo.RemoteScript.ReqUpdateSummonerSend.SummonerSendData head = (selneRo.RemoteScript.ReqUpdateSummonerSend.SummonerSendData)param;
+            JsonData req = new JsonData();
+            req["iconId"] = head.iconId;
+            req["photo"] = string.IsNullOrEmpty(head.strPath) ? string.Empty : Convert.ToBase64String(File.ReadAllBytes(head.strPath));
+            TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_SET_CHAR_HEAD, req);
+        }
+
+        /// <summary>
+        /// {iconId}: the player's new head (0: refused), told to the pages that show it (they set it).
+        /// </summary>
+        private void _OnSetCharHead(JsonData data)
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.OnSummonerIconUpdateResult, (int)data["iconId"]);
         }
     }
 }

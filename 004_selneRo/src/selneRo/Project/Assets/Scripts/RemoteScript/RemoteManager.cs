@@ -41,6 +41,8 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             RSP_LOGIN_GAME = 1014,
             REQ_SET_COUNTRY = 1015,
             RSP_SET_COUNTRY = 1016,
+            REQ_SET_CHAR_HEAD = 1017,
+            RSP_SET_CHAR_HEAD = 1018,
             RSP_ITEM_OWN_LIST = 1110,
             RSP_ADD_ITEM = 1111,
             RSP_NEW_TALENT = 1112,

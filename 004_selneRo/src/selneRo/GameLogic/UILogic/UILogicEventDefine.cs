@@ -8,7 +8,6 @@ namespace selneRo.GameLogic.UILogic
         public enum EUILogicEvent
         {
             AGREE_ADD_FRIEND,
-            ASK_UpdateSummonerIcon_ACK,
             UI_CTRLEVENT_YYB_PAYSUCC,
             ActiveBattleBigMap_3v3,
             AddFriendResult,
@@ -42,8 +41,6 @@ namespace selneRo.GameLogic.UILogic
             ConnectGSSuccess,
             ConnectSuccess,
             ConnectToServer,
-            CorpsDisolved_Notify,
-            CreateMaster_SelectCountry_Return,
             DEPOT_REFRESH_PLAYERDEPOT_FOR_BUFF_PROP,
             DISCONNECT_SOCKET_ERR2,
             DISCONNECT_SOCKET_ERR3,
@@ -69,7 +66,6 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_Friend_QuickAdd,
             EUILogicEvent_Func_Req_Delete_Friend,
             EUILogicEvent_GameToLogin,
-            EUILogicEvent_GetIntoPeopleCorpsInfoResult,
             EUILogicEvent_LoginServerConnectTimeOut,
             EUILogicEvent_LoginServerDisConnect,
             EUILogicEvent_NotifyGetChargeAward,
@@ -91,7 +87,6 @@ namespace selneRo.GameLogic.UILogic
             EUI_ExitCombatMatch,
             EUI_ExitGroupMatch,
             EUI_GroupExitMatch,
-            EULE_NotifyCorpsDisbandSelf,
             EULE_NotifyCreateCorps,
             EULE_NotifyModifyCorpsInfo,
             EVENT_BP_CHAT_MESSAGE,
@@ -118,7 +113,6 @@ namespace selneRo.GameLogic.UILogic
             EVENT_PLAYER_DEPOT_PAGE,
             EVENT_ResultOnSWAP,
             EVENT_SEND_TALK,
-            EVENT_SUMMONER_ICON_UPDATE,
             EVT_DISCONNECT_GAME,
             EVT_PREBATTLE_NOTIFY_HIDE,
             EVT_PREBATTLE_NOTIFY_READY,
@@ -304,7 +298,6 @@ namespace selneRo.GameLogic.UILogic
             UI_ReqAddFriends,
             UI_SearchFriends,
             UI_SweepAdd,
-            UI_UPDATE_SUMMONER_ICON,
             UPDATE_NAME,
             UPDATE_SUMMONER_ICON,
             USER_NEW_BATTLE_DATA,
@@ -340,6 +333,12 @@ namespace selneRo.GameLogic.UILogic
             EVENT_GAMESTATE_CHANGED = EVENT_GAMESTATE_CHANGE_END,
             // The player's new country (G3), heard by the menu's flag and the profile's.
             UPDATE_COUNTRY = EVENT_NOTIFY_SET_COUNTRY,
+            // The new player's country picked (SelectNationalityPanel), heard by the create screens' country row (G3).
+            CreateMaster_SelectCountry_Return = UILogic_Event_Net_CreateChar_Begin,
+            // The player's new head answered (its id, 0 refused), heard by the head page, the hall's and the ranking's heads.
+            ASK_UpdateSummonerIcon_ACK = OnSummonerIconUpdateResult,
+            EVENT_SUMMONER_ICON_UPDATE = OnSummonerIconUpdateResult,
+            UI_UPDATE_SUMMONER_ICON = OnSummonerIconUpdateResult,
             // Connection states (G20): a link's success and its loss or time-out under the names RemoteManager raises them
             // (the loss carries the link's SocketManagerType).
             EVENT_CONNECT_SUCCESSED = ConnectGSSuccess,
@@ -408,6 +407,10 @@ namespace selneRo.GameLogic.UILogic
             ELeagueMatchInviteResult = UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT,
             // I am out of my corps (left, put out or disbanded): the corps pages go to the list.
             EULE_NotifyKickOutSelf = LeaveCorps_Notify,
+            EULE_NotifyCorpsDisbandSelf = LeaveCorps_Notify,
+            CorpsDisolved_Notify = LeaveCorps_Notify,
+            // My join request answered (0 taken), heard by the corps page and the league's published corps page.
+            EUILogicEvent_GetIntoPeopleCorpsInfoResult = E_RESULT_JOIN_CORPS,
             // The friend list received, heard by the friends page, the honor page's friends and the corps invite page.
             E_GET_FRIEND_LIST = MYFRIEND_UPDATE_MYFRIENDLIST,
             GetFriendList = MYFRIEND_UPDATE_MYFRIENDLIST,

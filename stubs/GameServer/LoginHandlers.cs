@@ -128,12 +128,18 @@ namespace GameServer
 
         /// <summary>
         /// The player's data (1006), with his task score (the "tasks" section's score), also sent unasked when a request
-        /// changed it (e.g. a currency spent, a task's award claimed).
+        /// changed it (e.g. a currency spent, a task's award claimed). The seed's player sets the features the server
+        /// opens (FunctionFlag bits), the voice switches and the ranked scores and games.
         /// </summary>
         public static void SendUserData(Session session)
         {
             JsonData rsp = World.NewObject();
             foreach (string key in new[] { "charId", "charName", "charHead", "charCountry", "charHonorValue", "charCredit", "charGold", "charBattleTimes" })
+            {
+                rsp[key] = session.Account.Player[key];
+            }
+            // The switches the server sets for the player and his ranked scores and games.
+            foreach (string key in new[] { "FunctionFlag", "YuYinEnable", "YuYinOpen", "RoomYuYinOpen", "charLadderValue", "charLadder5v5Value", "ladderTotalNum", "ladder5v5TotalCount" })
             {
                 rsp[key] = session.Account.Player[key];
             }

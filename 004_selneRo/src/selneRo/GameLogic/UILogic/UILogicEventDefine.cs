@@ -305,7 +305,6 @@ namespace selneRo.GameLogic.UILogic
             UI_EVENT_CHANGELANGUAGEDTYPERESULT,
             UI_EVENT_NOTIFY_CHANGE_LANGUAGE,
             UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT,
-            UI_EVENT_UPDATE_USERDATA,
             UI_GM_ACTIVE,
             UI_LOGI_CONMOD_ACQUIRED_PROPS,
             UI_LOGI_CONMOD_EXCHANGED_PROPS,
@@ -395,6 +394,8 @@ namespace selneRo.GameLogic.UILogic
             EVENT_OPEN_ASK_MESSAGE_BOX = NotifyMessageCheckCallBack,
             MSGBOX_OK_CANCEL = NotifyMessageCheckCallBack,
             UI_MESSAGEBOX = NotifyMessageCheckCallBack,
+            // The player's data received (GameManager), heard by UIManager and the accelerator's switch (FunctionFlag).
+            UI_EVENT_UPDATE_USERDATA = NotifyUserData,
             // One friend search's answer, heard by the add-friend page and the corps invite page.
             SearchFriendResult = RefreshSearchList,
             // An added friend, heard by the add-friend, corps and nearby pages.

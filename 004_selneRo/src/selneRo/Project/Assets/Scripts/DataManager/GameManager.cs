@@ -117,6 +117,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.charGold = (int)data["charGold"];
             user.charTaskScore = (int)data["charTaskScore"];
             user.charBattleTimes = (int)data["charBattleTimes"];
+            // The switches the server sets (FunctionFlagDefine bits: the activity code, the accelerator; voice in battle and
+            // in rooms) and the ranked scores and games the profile and the battle's end show.
+            user.FunctionFlag = HallRequest.GetInt(data, "FunctionFlag");
+            user.YuYinEnable = HallRequest.GetBool(data, "YuYinEnable");
+            user.YuYinOpen = HallRequest.GetBool(data, "YuYinOpen");
+            user.RoomYuYinOpen = HallRequest.GetBool(data, "RoomYuYinOpen");
+            user.charLadderValue = HallRequest.GetInt(data, "charLadderValue");
+            user.charLadder5v5Value = HallRequest.GetInt(data, "charLadder5v5Value");
+            user.ladderTotalNum = HallRequest.GetInt(data, "ladderTotalNum");
+            user.ladder5v5TotalCount = HallRequest.GetInt(data, "ladder5v5TotalCount");
             // A player with no character yet creates one and takes the newcomer course; the notice shows when there is one.
             user.LoginData.CreateMasterRet = user.charId == 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
             user.LoginData.NewPlayerCourseRet = user.LoginData.CreateMasterRet;
@@ -126,6 +136,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             m_isLogOut = false;
             user.SaveUserLocalData();
             user.RaiseEvent("USER_DATA_UPDATECHARINFO", user, EventArgs.Empty);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyUserData, null);
         }
 
         public void FixedUpdate()

@@ -300,6 +300,29 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return name;
     }
 
+    // B17: the welfare menu's gift-code page (the server's feature flag opens it): a code it does not know is refused
+    // with its text, a known one shows its gift.
+    [Fact]
+    public void GiftCodePageOpensFromWelfareAndACodeIsAnswered()
+    {
+        Click(Hall().transform.Find("Panel/Right/Button_Package"));
+        PackageMenuPanel welfare = UIManager.Instance.GetPanelWithType<PackageMenuPanel>();
+        Click(welfare.transform.Find("Menu/ScrollView/Menu/9999"));
+        ActivationAwardPage page = welfare.GetComponentInChildren<ActivationAwardPage>();
+        UIInput code = page.transform.Find("objInputPage/codeInput").GetComponent<UIInput>();
+        code.value = "NOSUCHCODE";
+        code.Submit();
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("The request was refused.", Message());
+        UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
+        code.value = "WELCOME";
+        code.Submit();
+        Assert.True(HallLogin.RunUntil(() => page.transform.Find("objShowResultPage").gameObject.activeSelf));
+        Assert.Equal("Welcome gift", page.transform.Find("objShowResultPage/lbGiftTitle").GetComponent<UILabel>().text);
+        Assert.Single(page.GetComponentsInChildren<ActivationGiftItem>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall; a sign-in's and
     // an activity's claim show their award.
     [Fact]

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using cybeZo;
 using LitJson;
 using selneRo.DataManager.Others;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 
 namespace selneRo.GameLogic.Others
@@ -90,12 +91,16 @@ namespace selneRo.GameLogic.Others
                 DailyAwardCanGet.Value = false;
         }
 
-        /// <summary>The gift the code gave; nothing is listed when the server refused the code.</summary>
+        /// <summary>The gift the code gave, which the code's page shows; nothing is listed when the server refused the
+        /// code, whose error it tells.</summary>
         public void OnGetActivationCodeAward(JsonData data)
         {
             ActivationGiftList.Clear();
             if (HallRequest.GetInt(data, "result") != 0)
+            {
+                TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(HallRequest.GetInt(data, "result"));
                 return;
+            }
             ActivationGiftTitle = HallRequest.GetString(data, "title");
             foreach (JsonData one in HallRequest.GetList(data, "items"))
             {
@@ -107,6 +112,7 @@ namespace selneRo.GameLogic.Others
                 gift.TimeLimit = GiftHelper.ConvertTimeLimitToString(limit);
                 ActivationGiftList.Add(gift);
             }
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.GotActivationGift, null);
         }
     }
 }

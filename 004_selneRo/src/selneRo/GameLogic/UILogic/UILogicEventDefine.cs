@@ -274,7 +274,6 @@ namespace selneRo.GameLogic.UILogic
             SuggestDataPacket_Updated,
             SweepAddResult,
             SyncAttribute,
-            SystemChangeLanguageSuccess,
             TEACH_REWARD,
             TEACH_UPDATA,
             TeamateResponse_Result,
@@ -301,9 +300,6 @@ namespace selneRo.GameLogic.UILogic
             UI_CTRLEVENT_TICK_OFF,
             UI_CTRLEVENT_WX_SHARE_RESULT,
             UI_ENVENT_CHANGENAME,
-            UI_EVENT_CHANGELANGAUGETYPE,
-            UI_EVENT_CHANGELANGUAGEDTYPERESULT,
-            UI_EVENT_NOTIFY_CHANGE_LANGUAGE,
             UI_EVENT_NOTIFY_DEALMATCH_INVITE_RESULT,
             UI_GM_ACTIVE,
             UI_LOGI_CONMOD_ACQUIRED_PROPS,
@@ -396,6 +392,13 @@ namespace selneRo.GameLogic.UILogic
             UI_MESSAGEBOX = NotifyMessageCheckCallBack,
             // The player's data received (GameManager), heard by UIManager and the accelerator's switch (FunctionFlag).
             UI_EVENT_UPDATE_USERDATA = NotifyUserData,
+            // A language picked (its type) and the client's answer (LanguageManager), of the settings' language rows and the
+            // language panel.
+            UI_EVENT_CHANGELANGAUGETYPE = UserSetLanguageType,
+            UI_EVENT_CHANGELANGUAGEDTYPERESULT = UserSetLanguageTypeResult,
+            // The language's texts reloaded, or the account switched: the game restarts its login (UIManager logs out).
+            SystemChangeLanguageSuccess = NotifyLoginOut,
+            UI_EVENT_NOTIFY_CHANGE_LANGUAGE = NotifyLoginOut,
             // One friend search's answer, heard by the add-friend page and the corps invite page.
             SearchFriendResult = RefreshSearchList,
             // An added friend, heard by the add-friend, corps and nearby pages.

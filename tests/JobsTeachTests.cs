@@ -1,8 +1,8 @@
 // The jobs of issue 28 (teach): C14 the base training from the mode page's training button, C15 watching a live match of
 // the stand-in from the hall's ob button (a hero card focused; B26 its GM log page), C16 a record of the stand-in
-// bought, downloaded and played from the video hall, logged in at the servers' stand-in and reached by clicks on the
-// shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a skill on a picked target, in
-// the offline 1v1; A15 a trigger table read from its .asset.
+// bought, downloaded and played from the video hall and its league page's matches, logged in at the servers' stand-in
+// and reached by clicks on the shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a
+// skill on a picked target, in the offline 1v1; A15 a trigger table read from its .asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -347,6 +347,33 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
         Assert.True(level.m_BattleTime.ValueInt > time);
         // Played to its end, the record shows its end panel.
         Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsTeachLeagueTests : IClassFixture<HallLogin>
+{
+    public JobsTeachLeagueTests(HallLogin login)
+    {
+        Assert.NotNull(login.Stand);
+        // Its answers are heard on this login's connection.
+        TSingleton<selneRo.GameLogic.OB.OBTourment>.Destory();
+    }
+
+    // C16: the video hall opens on its league page, which lists the stand-in's stages and the matches of the last one
+    // over, each with its teams, score and records.
+    [Fact]
+    public void VideoHallsLeaguePageListsTheStandInsMatches()
+    {
+        TeachClicks.Click(TeachClicks.Hall(), "Panel/Left/Button_Ob", 20);
+        VideoLeaguePanel league = TeachClicks.Shown<VideoLeaguePanel>();
+        Assert.NotNull(league);
+        Assert.True(HallLogin.RunUntil(() => league.GetComponentsInChildren<VideoLeagueItem>().Length == 2));
+        Assert.Equal(2, league.GetComponentsInChildren<TourmentStepItem>().Length);
+        VideoLeagueItem match = league.GetComponentsInChildren<VideoLeagueItem>()[0];
+        Assert.Equal("North Wolves", match.BlueName.text);
+        Assert.Equal("South Bears", match.RedName.text);
+        Assert.Single(match.m_videoList);
         Assert.Empty(Engine.Exceptions);
     }
 }

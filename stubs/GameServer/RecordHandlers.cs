@@ -15,7 +15,10 @@ namespace GameServer
     /// player's charCredit, refused when short or already bought), the download of a free or bought record (4005 {id}
     /// → 4005 {id, data (base64), progress} in parts). A record as the lists give it: {id, mode, recommend, score,
     /// cost, time (s), mvp, finish (its battle is over), teams[]: {team, name, server, head, score, players[]: {name, hero, sum}}}. Seed section
-    /// "recordRules": {type (the list kind, OBGameInfo.eOBGameType, records are listed under), cost, parts}.
+    /// "recordRules": {type (the list kind, OBGameInfo.eOBGameType, records are listed under), cost, parts}. The
+    /// video hall's league: its stages (4201 {type} → 4201 {steps[]: {step, finish}}) and a stage's matches (4202 {step
+    /// (its index)} → 4202 {matches[]: {mode, score [blue, red], records[] (as the lists give them)}}), from the seed
+    /// section "tourment": {steps[]: {step, finish, matches[]}}.
     /// </summary>
     public class RecordHandlers : IHandlers
     {
@@ -39,6 +42,8 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 4003, _OnRecord);
             server.Handlers.On(ServerKind.Game, 4004, _OnBuy);
             server.Handlers.On(ServerKind.Game, 4005, _OnDownload);
+            server.Handlers.On(ServerKind.Game, 4201, _OnTourmentSteps);
+            server.Handlers.On(ServerKind.Game, 4202, _OnTourmentList);
         }
 
         private static JsonData _Records(Server server)
@@ -186,6 +191,25 @@ namespace GameServer
                     }
                 return false;
             });
+        }
+
+        /// <summary>{type}: the league's stages, in their order.</summary>
+        private static void _OnTourmentSteps(Session session, JsonData body)
+        {
+            JsonData steps = World.NewArray();
+            foreach (JsonData step in OwnState.List(session.Server.World.Section("tourment"), "steps"))
+            {
+                steps.Add(HallPlayers.Without(step, "matches"));
+            }
+            session.Send(4201, OwnState.Obj("steps", steps));
+        }
+
+        /// <summary>{step}: the matches of the league's stage of that index (none for another).</summary>
+        private static void _OnTourmentList(Session session, JsonData body)
+        {
+            JsonData steps = OwnState.List(session.Server.World.Section("tourment"), "steps");
+            int index = OwnState.Int(body, "step");
+            session.Send(4202, OwnState.Obj("matches", index >= 0 && index < steps.Count ? OwnState.List(steps[index], "matches") : World.NewArray()));
         }
 
         /// <summary>{id}: that record.</summary>

@@ -147,7 +147,7 @@ namespace selneRo.Project.Assets.Scripts.OB
             selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager remote = TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance();
             remote.RegisterHandler((int)RecordMsg.RecordList, _OnRecordList);
             remote.RegisterHandler((int)RecordMsg.SearchRecord, _OnRecordList);
-            remote.RegisterHandler((int)RecordMsg.RecordByID, data => OnGetRecordInfo(data.Keys.Contains("record") ? _Record(data["record"], m_Records.Count) : null));
+            remote.RegisterHandler((int)RecordMsg.RecordByID, data => OnGetRecordInfo(data.Keys.Contains("record") ? ReadRecord(data["record"], m_Records.Count) : null));
             remote.RegisterHandler((int)RecordMsg.BuyRecord, data => OnBuyRecord(_Long(data, "id"), (eRecordBuyRes)(int)data["result"]));
             remote.RegisterHandler((int)RecordMsg.DownloadRecord, data => OnRecordData(_Long(data, "id"), Convert.FromBase64String((string)data["data"]), (int)data["progress"]));
         }
@@ -161,11 +161,14 @@ namespace selneRo.Project.Assets.Scripts.OB
             List<CRecordInfo> list = new List<CRecordInfo>();
             JsonData records = data.Keys.Contains("records") ? data["records"] : null;
             for (int i = 0; records != null && i < records.Count; ++i)
-                list.Add(_Record(records[i], i));
+                list.Add(ReadRecord(records[i], i));
             OnRecordList(list);
         }
 
-        private CRecordInfo _Record(JsonData data, int index)
+        /// <summary>
+        /// A record as the server's lists give it (also a tournament match's, OBTourment), at that index of its list.
+        /// </summary>
+        public CRecordInfo ReadRecord(JsonData data, int index)
         {
             CRecordInfo info = new CRecordInfo();
             info.m_idx = index;

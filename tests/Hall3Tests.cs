@@ -144,10 +144,20 @@ public class Hall3Tests : IDisposable
         Assert.Equal(string.Empty, reason);
         Assert.True(helper.CheckOffSell(StoreItem.BelongingType.HeroSkin, 501, out reason));
         Assert.Equal(TSingleton<UIStringDataManager>.GetInstance().GetString(1003), reason);
-        Assert.True(helper.CheckOffSell(StoreItem.BelongingType.Gem, 60101, out reason));
-        Assert.Equal(string.Empty, reason);
         Assert.True(helper.CheckOffSell(StoreItem.BelongingType.Hero, 999, out reason));
-        Assert.Equal(new[] { 1, 3, 5, 6, 7, 8, 9 }, Array.ConvertAll(TSingleton<GameStoreDataManager>.GetInstance().GetCanBuyStoreItem(), s => s.ID));
+        Assert.Equal(new[] { 1, 3, 4, 5, 6, 7, 8, 9 }, Array.ConvertAll(TSingleton<GameStoreDataManager>.GetInstance().GetCanBuyStoreItem(), s => s.ID));
+        // The gem row's sell window over: off sale, with no reason.
+        StoreItem gem = TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(StoreItem.BelongingType.Gem, 60101);
+        gem.EndTime = selneRo.GameLogic.GameStrategy.ServerTime.CurServerTime.AddDays(-1);
+        try
+        {
+            Assert.True(helper.CheckOffSell(StoreItem.BelongingType.Gem, 60101, out reason));
+            Assert.Equal(string.Empty, reason);
+        }
+        finally
+        {
+            gem.EndTime = default(DateTime);
+        }
     }
 
     // B5: a price shows the icon of its money; the prefab's Coin/Diamond/Crystal are the panels'

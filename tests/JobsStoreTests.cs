@@ -1,10 +1,10 @@
 // B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem,
-// lucky-package, weapon, decoration and package tabs list their rows, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
+// lucky-package, weapon, decoration and package tabs list their rows, the gem is bought, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
 // return goes back to the hall); the stamina
-// buy and the card page open from the hall's top bar; the bag opens from the user-info screen (which no hall click
+// buy and the card page open from the hall's top bar, where the gold card short of gold is refused; the bag opens from the user-info screen (which no hall click
 // reaches now: entered by its state) and sells a row; the daily tasks and the welfare menu open their pages with no
-// exception, and the sign-in's and an activity's claims show their award.
+// exception, the sign-in's and an activity's claims show their award, and the gift-code page answers a code.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -116,6 +116,20 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         StorePackageMsgPanel box = UIManager.Instance.GetPanelWithType<StorePackageMsgPanel>();
         Assert.True(HallLogin.RunUntil(() => box.transform.Find("price/root/diamond/price/Num").GetComponent<UILabel>().text == "100"));
         box.Hide();
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold.
+    [Fact]
+    public void GemIsBoughtFromTheGemTab()
+    {
+        int gold = Money("charGold");
+        StoreMenuPanel store = Store(Hall(), "Gem");
+        Click(store.GetComponentInChildren<StoreInscriptionItem_UI>().transform.Find("Animation/BuyButton"));
+        Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_0.transform);
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("Bought.", Message());
+        Assert.Equal(gold - 100, Money("charGold"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -254,6 +268,12 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         StoreCardPanel cards = UIManager.Instance.GetPanelWithType<StoreCardPanel>();
         Assert.True(cards.gameObject.activeInHierarchy);
         Assert.NotEmpty(cards.GetComponentsInChildren<StoreCardItem>());
+        // The gold card (30000 gold) bought short of gold: refused (1046) with its text.
+        int gold = Money("charGold");
+        Click(cards.transform.Find("scrollView/Grid/0001/BuyButtonPrecious"));
+        Click(UIManager.Instance.GetPanelWithType<BuyMonthCardPanel>().transform.Find("Animation/Content/Button"));
+        Assert.True(HallLogin.RunUntil(() => Message() == "Not enough gold."), Message());
+        Assert.Equal(gold, Money("charGold"));
         cards.Hide();
         Assert.Empty(Engine.Exceptions);
     }

@@ -7,7 +7,7 @@ namespace GameServer
     /// <summary>
     /// Top-ups and cards (7201 and 7305 notices at login, 7301, 7302 → 7304) and stamina (7401, 7402). A real-money
     /// top-up stays unpaid: no payment ever comes, so it is answered "not paid" (1) and gives nothing. A card bought
-    /// with diamonds or gold (the client's ChargeData prices) is paid from the player's money (1045 when short) and
+    /// with diamonds or gold (the client's ChargeData prices) is paid from the player's money (short: 1045, 1046) and
     /// runs its services for monthCardDays more days. Seed sections: "chargeInfo" (each account's own: totalCharge,
     /// items {id, bought, limit}), "monthCards" (each account's own: list {type, endTime}), "monthCardServices" (the
     /// services of each card's ChargeType), "monthCardDays", "power" (each account's own: power, maxPower,
@@ -18,6 +18,7 @@ namespace GameServer
     {
         private const int NOT_PAID = 1;
         private const int NOT_ENOUGH_DIAMONDS = 1045;
+        private const int NOT_ENOUGH_GOLD = 1046;
         private const int PRICE_DIAMOND = 1;
         private const int PRICE_GOLD = 2;
 
@@ -55,7 +56,7 @@ namespace GameServer
             else if (!OwnState.Pay(session, priceType == PRICE_DIAMOND ? "charCredit" : "charGold",
                 OwnState.Int(row, priceType == PRICE_DIAMOND ? "DiamondPrice" : "GoldPrice")))
             {
-                result = NOT_ENOUGH_DIAMONDS;
+                result = priceType == PRICE_DIAMOND ? NOT_ENOUGH_DIAMONDS : NOT_ENOUGH_GOLD;
             }
             else
             {

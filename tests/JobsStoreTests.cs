@@ -4,7 +4,8 @@
 // return goes back to the hall); the stamina
 // buy and the card page open from the hall's top bar, where the gold card short of gold is refused; the bag opens from the user-info screen (which no hall click
 // reaches now: entered by its state) and sells a row; the daily tasks and the welfare menu open their pages with no
-// exception, the sign-in's and an activity's claims show their award, and the gift-code page answers a code.
+// exception, the sign-in's and an activity's claims show their award, the story link counts as read, and the gift-code
+// page answers a code.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -344,7 +345,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall; a sign-in's and
-    // an activity's claim show their award.
+    // an activity's claim show their award; the story entry's link opened makes it claimable.
     [Fact]
     public void TasksAndWelfareOpenFromTheHallWithNoException()
     {
@@ -363,6 +364,11 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(HallLogin.RunUntil(() => welfare.GetComponentsInChildren<OperatorActivityItem>().Any(r => r.transform.Find("canGet").gameObject.activeInHierarchy)));
         Click(welfare.GetComponentsInChildren<OperatorActivityItem>().First(r => r.transform.Find("canGet").gameObject.activeInHierarchy).transform.Find("canGet"));
         Assert.Equal("Red 1", Acquired());
+        // The story entry's go opens the activities' story link; the server counts it read, and its award can be taken.
+        OperatorActivityItem story = welfare.GetComponentsInChildren<OperatorActivityItem>().First(r => r.ID == 3);
+        Click(story.transform.Find("go"));
+        Assert.Equal("https://example.com/story", Application.LastOpenedURL);
+        Assert.True(HallLogin.RunUntil(() => welfare.GetComponentsInChildren<OperatorActivityItem>().Any(r => r.ID == 3 && r.transform.Find("canGet").gameObject.activeInHierarchy)));
         Transform items = welfare.transform.Find("Menu/ScrollView/Menu");
         Assert.True(items.childCount > 0);
         for (int i = 0; i < items.childCount; ++i)

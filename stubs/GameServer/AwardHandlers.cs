@@ -27,6 +27,7 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 5202, _OnKingSkin);
             server.Handlers.On(ServerKind.Game, 5302, _OnActivityState);
             server.Handlers.On(ServerKind.Game, 5303, _OnActivityAward);
+            server.Handlers.On(ServerKind.Game, 5304, _OnStoryOpened);
             server.Handlers.On(ServerKind.Game, 5401, _OnTaskList);
             server.Handlers.On(ServerKind.Game, 5403, _OnTaskAward);
             server.Handlers.On(ServerKind.Game, 5404, _OnWeekAward);
@@ -204,6 +205,27 @@ namespace GameServer
                 }
                 session.Send(5303, _EntryState(entry));
                 return;
+            }
+        }
+
+        /// <summary>
+        /// {}: the activities' story link was opened: each unfinished entry that asks for it (activityType 43) counts it;
+        /// its state is told back (5302).
+        /// </summary>
+        private static void _OnStoryOpened(Session session, JsonData body)
+        {
+            if (session.Account == null) return;
+            JsonData pages = OwnState.List(OwnState.Own(session, "operatorActivity"), "pages");
+            for (int p = 0; p < pages.Count; ++p)
+            {
+                JsonData items = OwnState.List(pages[p], "items");
+                for (int i = 0; i < items.Count; ++i)
+                {
+                    JsonData entry = items[i];
+                    if ((int)entry["activityType"] != 43 || (int)entry["finishNum"] >= (int)entry["conditionCount"]) continue;
+                    entry["finishNum"] = (int)entry["finishNum"] + 1;
+                    session.Send(5302, _EntryState(entry));
+                }
             }
         }
 

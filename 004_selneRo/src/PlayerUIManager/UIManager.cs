@@ -53,6 +53,7 @@ namespace PlayerUIManager
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifyMessageCallBack, _OnNotifyMessageCallBack);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifyMessageCheckCallBack, _OnNotifyMessageCheckCallBack);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifyMessageOBCallBack, _OnNotifyMessageOBCallBack);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_ShowSelectServerPanel, _OnGetServerList);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifyServerMessage, _OnNotifyServerMessage);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.SelectHeroSuccess, _OnSelectHeroSuccess);
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifyPlayerStatus, _OnNotifyPlayerStatus);

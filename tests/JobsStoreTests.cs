@@ -1,10 +1,11 @@
 // B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem,
-// lucky-package, weapon, decoration and package tabs list their rows, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
+// lucky-package, weapon, decoration and package tabs list their rows, the gem is bought, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
 // return goes back to the hall); the stamina
-// buy and the card page open from the hall's top bar; the bag opens from the user-info screen (which no hall click
+// buy and the card page open from the hall's top bar, where the gold card short of gold is refused; the bag opens from the user-info screen (which no hall click
 // reaches now: entered by its state) and sells a row; the daily tasks and the welfare menu open their pages with no
-// exception, and the sign-in's and an activity's claims show their award.
+// exception, the sign-in's and an activity's claims show their award, the story link counts as read, and the gift-code
+// page answers a code.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -116,6 +117,20 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         StorePackageMsgPanel box = UIManager.Instance.GetPanelWithType<StorePackageMsgPanel>();
         Assert.True(HallLogin.RunUntil(() => box.transform.Find("price/root/diamond/price/Num").GetComponent<UILabel>().text == "100"));
         box.Hide();
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold.
+    [Fact]
+    public void GemIsBoughtFromTheGemTab()
+    {
+        int gold = Money("charGold");
+        StoreMenuPanel store = Store(Hall(), "Gem");
+        Click(store.GetComponentInChildren<StoreInscriptionItem_UI>().transform.Find("Animation/BuyButton"));
+        Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_0.transform);
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("Bought.", Message());
+        Assert.Equal(gold - 100, Money("charGold"));
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -254,6 +269,12 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         StoreCardPanel cards = UIManager.Instance.GetPanelWithType<StoreCardPanel>();
         Assert.True(cards.gameObject.activeInHierarchy);
         Assert.NotEmpty(cards.GetComponentsInChildren<StoreCardItem>());
+        // The gold card (30000 gold) bought short of gold: refused (1046) with its text.
+        int gold = Money("charGold");
+        Click(cards.transform.Find("scrollView/Grid/0001/BuyButtonPrecious"));
+        Click(UIManager.Instance.GetPanelWithType<BuyMonthCardPanel>().transform.Find("Animation/Content/Button"));
+        Assert.True(HallLogin.RunUntil(() => Message() == "Not enough gold."), Message());
+        Assert.Equal(gold, Money("charGold"));
         cards.Hide();
         Assert.Empty(Engine.Exceptions);
     }
@@ -300,8 +321,31 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return name;
     }
 
+    // B17: the welfare menu's gift-code page (the server's feature flag opens it): a code it does not know is refused
+    // with its text, a known one shows its gift.
+    [Fact]
+    public void GiftCodePageOpensFromWelfareAndACodeIsAnswered()
+    {
+        Click(Hall().transform.Find("Panel/Right/Button_Package"));
+        PackageMenuPanel welfare = UIManager.Instance.GetPanelWithType<PackageMenuPanel>();
+        Click(welfare.transform.Find("Menu/ScrollView/Menu/9999"));
+        ActivationAwardPage page = welfare.GetComponentInChildren<ActivationAwardPage>();
+        UIInput code = page.transform.Find("objInputPage/codeInput").GetComponent<UIInput>();
+        code.value = "NOSUCHCODE";
+        code.Submit();
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("The request was refused.", Message());
+        UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
+        code.value = "WELCOME";
+        code.Submit();
+        Assert.True(HallLogin.RunUntil(() => page.transform.Find("objShowResultPage").gameObject.activeSelf));
+        Assert.Equal("Welcome gift", page.transform.Find("objShowResultPage/lbGiftTitle").GetComponent<UILabel>().text);
+        Assert.Single(page.GetComponentsInChildren<ActivationGiftItem>());
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall; a sign-in's and
-    // an activity's claim show their award.
+    // an activity's claim show their award; the story entry's link opened makes it claimable.
     [Fact]
     public void TasksAndWelfareOpenFromTheHallWithNoException()
     {
@@ -320,6 +364,11 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(HallLogin.RunUntil(() => welfare.GetComponentsInChildren<OperatorActivityItem>().Any(r => r.transform.Find("canGet").gameObject.activeInHierarchy)));
         Click(welfare.GetComponentsInChildren<OperatorActivityItem>().First(r => r.transform.Find("canGet").gameObject.activeInHierarchy).transform.Find("canGet"));
         Assert.Equal("Red 1", Acquired());
+        // The story entry's go opens the activities' story link; the server counts it read, and its award can be taken.
+        OperatorActivityItem story = welfare.GetComponentsInChildren<OperatorActivityItem>().First(r => r.ID == 3);
+        Click(story.transform.Find("go"));
+        Assert.Equal("https://example.com/story", Application.LastOpenedURL);
+        Assert.True(HallLogin.RunUntil(() => welfare.GetComponentsInChildren<OperatorActivityItem>().Any(r => r.ID == 3 && r.transform.Find("canGet").gameObject.activeInHierarchy)));
         Transform items = welfare.transform.Find("Menu/ScrollView/Menu");
         Assert.True(items.childCount > 0);
         for (int i = 0; i < items.childCount; ++i)

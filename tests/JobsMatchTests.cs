@@ -1,8 +1,8 @@
 // Jobs B20-B25 (issue 26), each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
 // B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
-// battles); B21 a made room's screen and
-// its start, a wrong room password; B24 the training against the computer.
+// battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a wrong room
+// password; B24/B22 the training against the computer through the plain hero select.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +36,40 @@ public abstract class JobsMatchBase : IDisposable
         TestScene.EndBattle();
         TSingleton<BanSelHeroSystem>.Destory();
         TSingleton<BanSelHeroModel>.Destory();
+    }
+
+    /// <summary>The play screen's rooms button, the list's create button, a name, a password and the size button: the
+    /// room screen, once shown.</summary>
+    protected static Transform MakeRoom(string size, string name, string password)
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<RoomListPanel>() != null));
+        ui.GetPanelWithType<RoomListPanel>().transform.Find("Animation/Button/CreateWarButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<CreateRoomPanel>() != null));
+        Transform create = ui.GetPanelWithType<CreateRoomPanel>().transform;
+        create.Find("nameInput").GetComponent<UIInput>().value = name;
+        create.Find("passwordInput").GetComponent<UIInput>().value = password;
+        create.Find("Animation/Center/" + size).gameObject.SendMessage("OnClick");
+        create.Find("Animation/Center/CreatButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
+        return ui.GetPanelWithType<CustomRoomPanel>().transform;
+    }
+
+    /// <summary>The plain hero select, once it lists the heroes: the row of that hero, then its ready button.</summary>
+    protected static void PickInHeroSelect(int hero)
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        Transform row = null;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            SelectHeroPanel shown = ui.GetPanelWithType<SelectHeroPanel>();
+            int index = TSingleton<SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList.IndexOf(hero);
+            row = shown == null || index < 0 ? null : shown.transform.Find("objHideRoot/HeroList/ScrollView/heroItemRoot/" + index.ToString("D6"));
+            return row != null && row.gameObject.activeInHierarchy;
+        }), "no row of " + hero + " in the hero select; state " + TSingleton<GameStateManager>.GetInstance().CurrentState);
+        row.gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/Ready/ReadyButton").gameObject.SendMessage("OnClick");
     }
 }
 
@@ -72,7 +106,8 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
 }
 
 // B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
-// the room screen with its maker seated; its start makes the match, whose ready panel's ready leads to the battle.
+// the room screen with its maker seated; its start makes the match, whose plain hero select (B22) and ready panel's ready
+// lead to the battle with the hero picked.
 public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomTests(HallLogin login) : base(login)
@@ -82,27 +117,17 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void MadeRoomSeatsItsMakerAndItsStartLeadsToTheBattle()
     {
-        var ui = PlayerUIManager.UIManager.Instance;
-        TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<RoomListPanel>() != null));
-        ui.GetPanelWithType<RoomListPanel>().transform.Find("Animation/Button/CreateWarButton").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<CreateRoomPanel>() != null));
-        Transform create = ui.GetPanelWithType<CreateRoomPanel>().transform;
-        create.Find("nameInput").GetComponent<UIInput>().value = "Blue";
-        create.Find("passwordInput").GetComponent<UIInput>().value = "pw1";
-        create.Find("Animation/Center/Button_3V3").gameObject.SendMessage("OnClick");
-        create.Find("Animation/Center/CreatButton").gameObject.SendMessage("OnClick");
-
-        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
-        Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        Transform room = MakeRoom("Button_3V3", "Blue", "pw1");
         Assert.True(room.gameObject.activeInHierarchy);
         Assert.Equal(TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.GetInstance().CurrentRoom.RoomInfo.RoomID.ToString(),
             room.Find("lbRoomID").GetComponent<UILabel>().text);
         Assert.True(room.Find("Animation/Seats/0_0/HasPlayer").gameObject.activeSelf);
         Assert.EndsWith(TSingleton<UserData>.GetInstance().charName, room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
 
+        // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
-        TestScene.ReadyToBattle();
+        PickInHeroSelect(102);
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
@@ -138,7 +163,8 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
 }
 
 // B24: the play screen's PVE button opens the PVE menu, whose training against the computer asks the game server for a
-// match of the training map (not the tutorial's, map mode 0) and leads to its battle.
+// match of the training map (not the tutorial's, map mode 0) and, through its plain hero select (B22), leads to its battle
+// with the hero picked.
 public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly HallLogin m_login;
@@ -168,7 +194,9 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
         }));
         Assert.Equal((int)selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.COMBAT_MAP_ONLINE_TRAINING_1V1,
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
-        TestScene.ReadyToBattle();
+        // B22: its plain hero select; the hero picked there is the player's in the battle.
+        PickInHeroSelect(102);
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }

@@ -133,7 +133,6 @@ namespace selneRo.GameLogic.UILogic
             Event_InHsu_SelServerOK,
             Event_Notify_LeagueCheckResult,
             Event_ReqSingleFriendKick,
-            Event_SelectHero_Success,
             Event_UpdateRecommendEquipment,
             Evt_BuyCloudItem_Result,
             Evt_CloudDetailInfo_Result,
@@ -434,6 +433,8 @@ namespace selneRo.GameLogic.UILogic
             ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
             NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,
             Event_NotifyConfirmSelectHeroResult = NotifyConfirmSelectHeroResult,
+            // The selection's time ran out with a hero chosen (SelectHeroPanel), heard by the gem page choice.
+            Event_SelectHero_Success = TestSelectHeroSuccessed,
         }
 
         /// <summary>

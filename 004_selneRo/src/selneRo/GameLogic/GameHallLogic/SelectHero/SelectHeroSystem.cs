@@ -243,7 +243,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         }
 
         /// <summary>
-        /// {team, seat, heroId, confirm, percent}; the player's own pick locked is told as the selection's confirm result.
+        /// {team, seat, heroId, confirm, percent}; the player's own pick locked is told as the selection's confirm result,
+        /// another player's pick to the hero list (which greys a team mate's hero).
         /// </summary>
         private void _OnSeatUpdate(JsonData data)
         {
@@ -255,7 +256,11 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             seat.SelectHeroID.Value = (int)data["heroId"];
             seat.ConfirmState.Value = (bool)data["confirm"];
             seat.Percent.Value = float.Parse(data["percent"].ToString());
-            if (seat == PlayerSelectMgr.GetUserSeat() && seat.ConfirmState.Value)
+            if (seat != PlayerSelectMgr.GetUserSeat())
+            {
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UILogicEvent_PartnerSelectHero, seat.SelectHeroID.Value);
+            }
+            else if (seat.ConfirmState.Value)
             {
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, seat.SelectHeroID.Value);
             }

@@ -1,8 +1,8 @@
 // Jobs B20-B25 (issue 26), each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
 // B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
-// battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a wrong room
-// password; B24/B22 the training against the computer through the plain hero select.
+// battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a 5v5 room's ban-pick, a wrong
+// room password; B24/B22 the training against the computer through the plain hero select.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -129,6 +129,28 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         PickInHeroSelect(102);
         Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B22: a 5v5 room's ban-pick: the player's ban, a pick of the banned hero refused, another hero's pick locked, then the
+// ready panel and the battle with that hero.
+public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchFiveRoomTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void FiveRoomsBanPickRefusesTheBannedHeroAndLeadsToTheBattle()
+    {
+        MakeRoom("Button_5V5", "Five", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 102);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        // Refused, the pick is still open: the next one is taken.
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 101);
+        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
         Assert.Empty(Engine.Exceptions);
     }
 }

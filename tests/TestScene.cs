@@ -133,33 +133,37 @@ static class TestScene
     /// the confirm button); the ready panel's ready. Returns the player's hero in the battle.</summary>
     public static DynamicCharactor HallToOnlineOneVsOne(int hero)
     {
+        HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, heroes => heroes.Find(h => h != hero));
+        ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect, heroes => hero);
+        return ReadyToBattle();
+    }
+
+    /// <summary>On the ban-pick screen, once it is the player's turn in that phase (ban or pick): the row of the hero
+    /// chosen from those listed, then the confirm button.</summary>
+    public static void ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState phase, Func<List<int>, int> choose)
+    {
         var ui = PlayerUIManager.UIManager.Instance;
         var model = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.GetInstance().GetStateMgr();
-        HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
-        foreach (var phase in new[] { selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect })
+        // The rows are named by their place in the list of heroes to pick from. The turn (OP) can come before this
+        // match's screen holds its rows (seen on the next match after a battle's return to the hall).
+        Transform panel = null, item = null;
+        Assert.True(HallLogin.RunUntil(() =>
         {
-            // The rows are named by their place in the list of heroes to pick from. The turn (OP) can come before this
-            // match's screen holds its rows (seen on the next match after a battle's return to the hall).
-            Transform panel = null, item = null;
-            Assert.True(HallLogin.RunUntil(() =>
-            {
-                if (model.CurrentGlobalState != phase || model.CurrentSelfState != selneRo.GameLogic.GameHallLogic.SelectHero.BanSelfState.OP) return false;
-                var shown = ui.GetPanelWithType<selneRo.Project.UIScript.BanSelHeroPanel>();
-                if (shown == null) return false;
-                List<int> heroes = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList;
-                int row = phase == selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan ? heroes.FindIndex(h => h != hero) : heroes.IndexOf(hero);
-                panel = shown.transform;
-                item = panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + row.ToString("D6"));
-                return item != null;
-            }), "no row to pick in " + phase + ": heroes " + string.Join(",", TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList)
-                + "; state " + TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState + " self " + model.CurrentSelfState + " global " + model.CurrentGlobalState
-                + "; panel " + (panel != null) + " rows " + (panel == null ? -1 : panel.Find("objHeroListHideNode/ScrollView/heroItemRoot").childCount)
-                + "; ban panels " + UnityEngine.Object.FindObjectsOfType<selneRo.Project.UIScript.BanSelHeroPanel>().Length
-                + "; exceptions " + string.Join(" | ", Engine.Exceptions.ConvertAll(e => e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0])));
-            item.gameObject.SendMessage("OnClick");
-            panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
-        }
-        return ReadyToBattle();
+            if (model.CurrentGlobalState != phase || model.CurrentSelfState != selneRo.GameLogic.GameHallLogic.SelectHero.BanSelfState.OP) return false;
+            var shown = ui.GetPanelWithType<selneRo.Project.UIScript.BanSelHeroPanel>();
+            if (shown == null) return false;
+            List<int> heroes = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList;
+            panel = shown.transform;
+            item = panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + heroes.IndexOf(choose(heroes)).ToString("D6"));
+            return item != null;
+        }), "no row to pick in " + phase + ": heroes " + string.Join(",", TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList)
+            + "; state " + TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState + " self " + model.CurrentSelfState + " global " + model.CurrentGlobalState
+            + "; panel " + (panel != null) + " rows " + (panel == null ? -1 : panel.Find("objHeroListHideNode/ScrollView/heroItemRoot").childCount)
+            + "; ban panels " + UnityEngine.Object.FindObjectsOfType<selneRo.Project.UIScript.BanSelHeroPanel>().Length
+            + "; exceptions " + string.Join(" | ", Engine.Exceptions.ConvertAll(e => e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0])));
+        item.gameObject.SendMessage("OnClick");
+        panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
     }
 
     /// <summary>The hall menu takes one click in 0.3 s of its last one's time, which an earlier test's clock may have left

@@ -11,7 +11,8 @@ namespace GameServer
     /// time (8204 {charID, limit}), then all pick at once (8205 {players[]: those who have not locked a pick, limit};
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
-    /// {heroes[]}). A turn whose limit passes goes on without the lock. The refresh (8208) sends the whole state again.
+    /// {heroes[]}); a banned hero is not taken as a pick. A ban whose limit passes goes on without the lock; when the picks'
+    /// limit passes, the picks not locked are locked as they are (8207). The refresh (8208) sends the whole state again.
     /// Seed section "banPick": {mapModes[], bansPerTeam, banSeconds, selectSeconds, finalCountdown}.
     /// </summary>
     public class BanPickHandlers : IHandlers
@@ -130,18 +131,26 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The picks' limit passed: those who have not locked one are done as they are.
+        /// The picks' limit passed: those who have not locked one are locked as they are, and the match is told each of
+        /// them (8207) and the end.
         /// </summary>
         private static void _EndPicks(BanPick pick)
         {
-            foreach (Session one in pick.Players) pick.Seats[one]["confirm"] = true;
+            foreach (Session one in pick.Players)
+            {
+                if ((bool)pick.Seats[one]["confirm"]) continue;
+                pick.Seats[one]["confirm"] = true;
+                JsonData notice = OwnState.Obj("ban", false, "charID", one.Account.CharId, "heroID", (int)pick.Seats[one]["heroID"], "confirm", true);
+                foreach (Session player in pick.Players) player.Send(MSG_SEAT_STATE, notice);
+            }
             pick.Turn = pick.Banners.Count + 1;
             _TellTurn(pick, pick.Players);
         }
 
         /// <summary>
         /// {ban, heroID}: the choice (or, locked, the decision) of the banner whose turn it is, or of a player who has
-        /// not locked his pick while the picks go on; the match is told the seat's state.
+        /// not locked his pick while the picks go on; the match is told the seat's state. A banned hero is not taken as
+        /// a pick.
         /// </summary>
         private static void _OnChoice(Session session, JsonData body, bool confirm)
         {
@@ -149,7 +158,7 @@ namespace GameServer
             bool ban = OwnState.Bool(body, "ban");
             int heroID = OwnState.Int(body, "heroID");
             bool banning = pick != null && pick.Turn < pick.Banners.Count;
-            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"]))
+            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"] || pick.Banned.Contains(heroID)))
             {
                 return;
             }

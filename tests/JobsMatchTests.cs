@@ -155,7 +155,8 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message.
+// B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message;
+// joined with the right one, a joiner's ready shows on his seat, and his leave goes back to the room list.
 public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomPasswordTests(HallLogin login) : base(login)
@@ -163,7 +164,7 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
     }
 
     [Fact]
-    public void WrongRoomPasswordShowsItsMessage()
+    public void LockedRoomRefusesAWrongPasswordAndShowsAJoinersReadyUntilHeLeaves()
     {
         var ui = PlayerUIManager.UIManager.Instance;
         TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
@@ -181,6 +182,25 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<MessageOKPanel>() != null && ui.GetPanelWithType<MessageOKPanel>().IsShow
             && ui.GetPanelWithType<MessageOKPanel>().GetComponentsInChildren<UILabel>().Any(l => l.text == "The room's password is wrong.")));
         Assert.Equal(GameState.roomList, TSingleton<GameStateManager>.GetInstance().CurrentState);
+
+        // The right one seats me, a joiner, in its other team; my ready is shown on my seat, and the leave's confirm goes
+        // back to the room list.
+        locked.gameObject.SendMessage("OnClick");
+        Engine.Run(2);
+        password = ui.GetPanelWithType<InputPanel>().GetComponentInChildren<UIInput>();
+        password.value = "secret";
+        password.Submit();
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
+        Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        GameObject ready = room.Find("Animation/Seats/1_0/HasPlayer/Ready").gameObject;
+        Assert.False(ready.activeSelf);
+        room.Find("objReadyBtn/ReadyButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ready.activeSelf));
+        room.Find("objCloseBtn").gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<MessageCheckPanel>().transform.Find("OkButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.roomList));
+        Assert.True(ui.GetPanelWithType<RoomListPanel>().IsShow);
+        Assert.False(room.gameObject.activeInHierarchy);
     }
 }
 

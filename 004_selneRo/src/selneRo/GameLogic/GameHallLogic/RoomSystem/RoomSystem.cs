@@ -360,10 +360,14 @@ namespace selneRo.GameLogic.GameHallLogic.RoomSystem
             CurrentRoom.MovePlayer(charID, teamID, HallRequest.GetInt(data, "seat"));
         }
 
+        /// <summary>Left the room: its screen goes back to the room list.</summary>
         public void OnQuitRoom(JsonData data)
         {
-            if (HallRequest.GetInt(data, "result") == 0)
-                CurrentRoom.Clear();
+            if (HallRequest.GetInt(data, "result") != 0)
+                return;
+            // The room screen, hidden first, leaves the room's voice channel by its id.
+            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.ROOMLIST_VIEW);
+            CurrentRoom.Clear();
         }
 
         private static RoomInfo _ReadRoomInfo(RoomInfo info, JsonData d)

@@ -204,6 +204,48 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
     }
 }
 
+// B23: the hall's inscription button, its prepare page: the shop's first tab lists the items of the build kind's shop;
+// the build's edit, two items clicked, its ok set the build of the hero shown on both sides (the client's and the game
+// server's).
+public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsMatchPresetTests(HallLogin login) : base(login)
+    {
+        m_login = login;
+    }
+
+    [Fact]
+    public void PrepareShopTabListsItemsAndAnEditedBuildIsSetOnBothSides()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.HallOpen<GemMainPanel>("Panel/Left/Button_Hero").transform.Find("Anchor_Left/Menu/Button_Prepare").gameObject.SendMessage("OnClick");
+        PrepareBattleManager builds = TSingleton<PrepareBattleManager>.GetInstance();
+        Transform page = null;
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<PrepareBattlePanel>() != null && builds.GetKeyList().Count > 0
+            && (page = ui.GetPanelWithType<PrepareBattlePanel>().transform).Find("Bag/HeroList/root").childCount > 0));
+        page.Find("Left/Menu/0").gameObject.SendMessage("OnClick");
+        Assert.Equal(new[] { 1001, 1030, -1, 1002, 1003, -1 }, page.Find("scrollView").GetComponentsInChildren<PrepareBattleShopSlotDisplay>(true).Select(s => s.ItemID));
+        Assert.True(page.Find("scrollView/0/1/Item").gameObject.activeSelf);
+
+        // The build of the hero shown (the seeded default: 1001, 1002), edited: the clicked items fill its free slots.
+        page.Find("Bag/Edit").gameObject.SendMessage("OnClick");
+        page.Find("scrollView/0/1/Item").gameObject.SendMessage("OnClick");
+        page.Find("scrollView/1/1/Item").gameObject.SendMessage("OnClick");
+        page.Find("Bag/Ok").gameObject.SendMessage("OnClick");
+        int[] expected = { 1001, 1002, 1030, 1003, 0, 0 };
+        Assert.True(HallLogin.RunUntil(() => builds.GetBattleRecommendEquipmentByTypeAndHeroId(builds.PrepareBattleRecomendType, 101).BagItems.SequenceEqual(expected)));
+        lock (m_login.Stand.Sync)
+        {
+            LitJson.JsonData kept = m_login.Stand.Sessions(GameServer.ServerKind.Game).Find(s => s.Account != null).Account.Player["prepareEquip"][0]["builds"][0];
+            Assert.Equal(101, (int)kept["heroId"]);
+            Assert.Equal(expected, Enumerable.Range(0, kept["items"].Count).Select(i => (int)kept["items"][i]));
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
 // B24: the play screen's PVE button opens the PVE menu, whose training against the computer asks the game server for a
 // match of the training map (not the tutorial's, map mode 0) and, through its plain hero select (B22), leads to its battle
 // with the hero picked.

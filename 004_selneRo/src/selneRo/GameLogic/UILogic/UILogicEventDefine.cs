@@ -21,7 +21,6 @@ namespace selneRo.GameLogic.UILogic
             BATTLE_SKILL_CAST_SUCCESS,
             BP_SKILLTALK_NOTIFY,
             BattleLockGuild,
-            BattleShopView,
             CHATMESSAGE_RESULT,
             CORPS_LEAGUE_CHECK_RESULT,
             CS_DIDSELHERO_CONNECTSERVER,
@@ -433,6 +432,8 @@ namespace selneRo.GameLogic.UILogic
             ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
             NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,
             Event_NotifyConfirmSelectHeroResult = NotifyConfirmSelectHeroResult,
+            // The kind of build chosen in the prepare shop's list (PrepareBattlePanel), heard by its build of the first hero.
+            BattleShopView = EventId_ChangePrepareBattlePopupList,
             // The selection's time ran out with a hero chosen (SelectHeroPanel), heard by the gem page choice.
             Event_SelectHero_Success = TestSelectHeroSuccessed,
         }

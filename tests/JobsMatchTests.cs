@@ -36,6 +36,7 @@ public abstract class JobsMatchBase : IDisposable
         TestScene.EndBattle();
         TSingleton<BanSelHeroSystem>.Destory();
         TSingleton<BanSelHeroModel>.Destory();
+        TSingleton<PrepareBattleManager>.Destory();
     }
 
     /// <summary>The play screen's rooms button, the list's create button, a name, a password and the size button: the
@@ -128,6 +129,8 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
         Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        // B23: the ready panel's ready marked the player in the combat server's prepare list.
+        Assert.True(TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().GetCharInfo(TSingleton<UserData>.GetInstance().charId).IsPrepared);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
@@ -220,6 +223,8 @@ public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
     public void PrepareShopTabListsItemsAndAnEditedBuildIsSetOnBothSides()
     {
         var ui = PlayerUIManager.UIManager.Instance;
+        // Made anew, it listens on this class's connection (an earlier match's hero select made it on its own).
+        TSingleton<PrepareBattleManager>.Destory();
         TestScene.HallOpen<GemMainPanel>("Panel/Left/Button_Hero").transform.Find("Anchor_Left/Menu/Button_Prepare").gameObject.SendMessage("OnClick");
         PrepareBattleManager builds = TSingleton<PrepareBattleManager>.GetInstance();
         Transform page = null;
@@ -287,7 +292,8 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
 }
 
 // B25: the play screen's LAN button opens the LAN rooms, whose create page (a name typed, 3v3) hosts the room on the
-// device's Wi-Fi link: the bridge is told the room's name, its size and to create it.
+// device's Wi-Fi link: the bridge is told the room's name, its size and to create it; the room's page seats both
+// teams, and its return goes back to the room list.
 public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchLanTests(HallLogin login) : base(login)
@@ -295,7 +301,7 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 
     [Fact]
-    public void LanRoomCreateReachesTheWifiLinkWithItsName()
+    public void LanRoomMadeOnTheWifiLinkSeatsBothTeamsAndItsReturnGoesBackToTheList()
     {
         var ui = PlayerUIManager.UIManager.Instance;
         var calls = new List<string>();
@@ -322,6 +328,16 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
                 Assert.Equal(made - 2, calls.IndexOf("com.dw.WLanLink.WLanProxy.setRoomName(Blue)"));
                 Assert.Equal(made - 1, calls.IndexOf("com.dw.WLanLink.WLanProxy.setMaxLinkNum(6)"));
             }
+
+            // The room's page: a seat a player of both teams, mine taken; its return goes back to the room list.
+            LanCustomRoomPanel room = null;
+            Assert.True(HallLogin.RunUntil(() => (room = lan.GetComponentInChildren<LanCustomRoomPanel>()) != null && room.PlayItems.Length == 6 && room.PlayItems[0] != null));
+            Assert.All(room.PlayItems, seat => Assert.NotNull(seat));
+            Assert.True(room.PlayItems[0].gameObject.activeSelf);
+            room.transform.Find("objCloseBtn").gameObject.SendMessage("OnClick");
+            Assert.True(HallLogin.RunUntil(() => lan.GetComponentInChildren<LanRoomPanel>() != null));
+            Assert.Null(lan.GetComponentInChildren<LanCustomRoomPanel>());
+            Assert.Empty(Engine.Exceptions);
         }
         finally
         {

@@ -8,7 +8,6 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.UIScript;
 using ProtoTable;
-using selneRo.Project.Assets.Scripts.GameStates;
 
 /// <summary>
 /// Room screen showing every seat; seats are 1-based in network calls and emptySeatList, but
@@ -463,7 +462,7 @@ public class LanCustomRoomPanel : NGUIBasePanel
     {
         // Marks that the network answered so OnHideLoading does not change state a second time.
         callbackReturned = true;
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.Lan_MainMenu);
+        NGUITools.FindInParents<LanMainPanel>(transform).ChangeState(LanMainPanel.PanelType.ListPanel);
 
         if (null != mLoadingPanel)
         {
@@ -479,7 +478,7 @@ public class LanCustomRoomPanel : NGUIBasePanel
     void on_leaveGroupDone(string name)
     {
         callbackReturned = true;
-        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.Lan_MainMenu);
+        NGUITools.FindInParents<LanMainPanel>(transform).ChangeState(LanMainPanel.PanelType.ListPanel);
 
         if (null != mLoadingPanel)
         {
@@ -505,13 +504,14 @@ public class LanCustomRoomPanel : NGUIBasePanel
 
     /// <summary>
     /// Fallback after leaving: if no stop or leave callback came before the notice closed, the
-    /// state still returns to the main menu.
+    /// screen still returns to the LAN room list. The room is a page of the LAN menu (LanMainPanel), within
+    /// its game state, so the way back is the menu's page change, as the create page's return does.
     /// </summary>
     void OnHideLoading()
     {
         if (!callbackReturned)
         {
-            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.Lan_MainMenu);
+            NGUITools.FindInParents<LanMainPanel>(transform).ChangeState(LanMainPanel.PanelType.ListPanel);
         }
     }
 

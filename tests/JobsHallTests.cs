@@ -1,12 +1,11 @@
 // Hall jobs from the first commit's entry points. B4: the menu's buttons move between hall screens (0.3 s
 // debounce, talent needs the corps honor). B15: a corps captain signs up for a league match once five members hold
-// its ticket. B23: the combat server's prepare list shows at once outside a hero selection and its ready marks the player.
-// B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall. B25: a LAN room of the
-// chosen size is created through the device's Wi-Fi link. B26: a GM command typed in the console goes to the game
-// server and its answer is kept for its row.
+// its ticket. B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the offline hall (the offline menu
+// is opened by the test: no first-commit line opens the offline hall). B26: a GM command typed in the console goes to
+// the game server and its answer is kept for its row. (The ready panel and the LAN rooms are reached by clicks in
+// JobsMatchTests.)
 using System;
 using System.Collections.Generic;
-using System.Reflection;
 using cybeZo;
 using LitJson;
 using selneRo.GameLogic.GM;
@@ -35,7 +34,6 @@ public class JobsHallTests : IDisposable
         TSingleton<GameStateManager>.Destory();
         TSingleton<GMManager>.Destory();
         TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.Destory();
-        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.CorpsSystem.CorpsSystem>.Destory();
         TSingleton<selneRo.GameLogic.Others.LeagueSystem.LeagueSystem>.Destory();
         HallRequest.Sender = null;
@@ -123,39 +121,6 @@ public class JobsHallTests : IDisposable
         Assert.False(page.gameObject.activeSelf);
     }
 
-    static void RemoteAnswer(int id, string json)
-    {
-        var field = typeof(selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager).GetField("m_handlers", BindingFlags.NonPublic | BindingFlags.Instance);
-        var handlers = (Dictionary<int, Action<JsonData>>)field.GetValue(TSingleton<selneRo.Project.Assets.Scripts.RemoteScript.RemoteManager>.GetInstance());
-        handlers[id](JsonMapper.ToObject(json));
-    }
-
-    [Fact]
-    public void CombatServersPrepareListShowsOutsideAHeroSelectionAndItsReadyMarksThePlayer()
-    {
-        TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.Destory();
-        TSingleton<GameManager>.GetInstance().InitGame();
-        int readied = 0;
-        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().AddEventListener(
-            selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVT_PREBATTLE_NOTIFY_READY, p => readied = (int)p);
-
-        // Played as the combat connection hands them on, with no hero selection going on: entered at once.
-        RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_LIST,
-            "{\"time\":30,\"players\":[{\"charID\":1,\"team\":1},{\"charID\":2,\"team\":2}]}");
-        var prepare = TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance();
-        Assert.False(prepare.WaitEnter);
-        RemoteAnswer(selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem.MSG_PREBATTLE_READY, "{\"charID\":2}");
-        Assert.Equal(2, readied);
-        Assert.True(prepare.GetCharInfo(2).IsPrepared);
-        Assert.False(prepare.GetCharInfo(1).IsPrepared);
-
-        // Entered, the prepare panel shows (UIManager's step on NotifyShowPreBattle), playing its clip.
-        PreBattlePreparePanel panel = UIManager.Instance.GetPanel<PreBattlePreparePanel>(UIPrefabManager.UIDefine["PreBattlePreparePanel"], true);
-        panel.Show();
-        Assert.True(panel.gameObject.activeInHierarchy);
-        Assert.True(panel.GetComponent<Animation>().isPlaying);
-    }
-
     [Fact]
     public void OfflineRoomsOneVersusOneSetsUpAnAiBattle()
     {
@@ -172,32 +137,5 @@ public class JobsHallTests : IDisposable
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.CMM_PVE, combat.MapMode);
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.CPN_1V1, combat.PlayerNumberMode);
         Assert.Equal(GameState.OfflinePVEMenu, TSingleton<GameStateManager>.GetInstance().CurrentState);
-    }
-
-    [Fact]
-    public void LanRoomOfTheChosenSizeIsCreatedOnTheWifiLink()
-    {
-        // The scene's LAN receiver installs the Android Wi-Fi link.
-        new GameObject("NearDataRev").AddComponent<NearDataRev>();
-        LanCreateRoomPanel page = UIManager.Instance.GetPanel<LanCreateRoomPanel>(LanMainPanel.createPanelPath);
-        GameObject twoVsTwo = page.transform.Find("Animation/Center/Button_2V2").gameObject;
-        GameObject create = page.transform.Find("Animation/Center/CreatButton").gameObject;
-        XDataLanCreateRoomPanel xData = page.GetComponent<XDataLanCreateRoomPanel>();
-        try
-        {
-            page.Show();
-            xData.roomNameInput.value = "Room";
-            twoVsTwo.SendMessage("OnClick");
-            create.SendMessage("OnClick");
-            Engine.Run(2);
-
-            Assert.Contains("com.dw.WLanLink.WLanProxy.createRoom", AndroidJavaObject.Calls);
-            Assert.Equal(4, selneRo.Others.ZapyaAndroid.Instance.m_MaxPlayer);
-        }
-        finally
-        {
-            selneRo.Others.ZapyaAndroid.Instance.m_LanImp = null;
-            NearDataRev.Instance = null;
-        }
     }
 }

@@ -1,7 +1,8 @@
 // The offline 1v1 (jobs B24 → C1-C4, C13): the offline room's 1v1 button starts the battle as the program does; the
 // map's scene loads under the loading screen, the level is entered against the level (GameStrategyPVE) and its units
 // spawn; the player's controls move, attack and cast; the robot fights back; the destroyed base ends the battle.
-// The end panel's close goes back through level loading to the offline hall.
+// The end panel's close goes back through level loading to the offline hall. The offline room is opened by the test
+// (TestScene.ClickOfflineOneVsOne): no first-commit line opens the offline hall, whose menu holds the room's button.
 using System;
 using System.Collections.Generic;
 using LitJson;

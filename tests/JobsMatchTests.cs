@@ -1,8 +1,8 @@
 // Jobs B20-B25 (issue 26), each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
 // B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
-// battles); B21 a made room's screen and
-// its start, a wrong room password; B24 the training against the computer.
+// battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a 5v5 room's ban-pick, a wrong
+// room password; B24/B22 the training against the computer through the plain hero select.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -36,6 +36,41 @@ public abstract class JobsMatchBase : IDisposable
         TestScene.EndBattle();
         TSingleton<BanSelHeroSystem>.Destory();
         TSingleton<BanSelHeroModel>.Destory();
+        TSingleton<PrepareBattleManager>.Destory();
+    }
+
+    /// <summary>The play screen's rooms button, the list's create button, a name, a password and the size button: the
+    /// room screen, once shown.</summary>
+    protected static Transform MakeRoom(string size, string name, string password)
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<RoomListPanel>() != null));
+        ui.GetPanelWithType<RoomListPanel>().transform.Find("Animation/Button/CreateWarButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<CreateRoomPanel>() != null));
+        Transform create = ui.GetPanelWithType<CreateRoomPanel>().transform;
+        create.Find("nameInput").GetComponent<UIInput>().value = name;
+        create.Find("passwordInput").GetComponent<UIInput>().value = password;
+        create.Find("Animation/Center/" + size).gameObject.SendMessage("OnClick");
+        create.Find("Animation/Center/CreatButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
+        return ui.GetPanelWithType<CustomRoomPanel>().transform;
+    }
+
+    /// <summary>The plain hero select, once it lists the heroes: the row of that hero, then its ready button.</summary>
+    protected static void PickInHeroSelect(int hero)
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        Transform row = null;
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            SelectHeroPanel shown = ui.GetPanelWithType<SelectHeroPanel>();
+            int index = TSingleton<SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList.IndexOf(hero);
+            row = shown == null || index < 0 ? null : shown.transform.Find("objHideRoot/HeroList/ScrollView/heroItemRoot/" + index.ToString("D6"));
+            return row != null && row.gameObject.activeInHierarchy;
+        }), "no row of " + hero + " in the hero select; state " + TSingleton<GameStateManager>.GetInstance().CurrentState);
+        row.gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/Ready/ReadyButton").gameObject.SendMessage("OnClick");
     }
 }
 
@@ -72,7 +107,8 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
 }
 
 // B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
-// the room screen with its maker seated; its start makes the match, whose ready panel's ready leads to the battle.
+// the room screen with its maker seated; its start makes the match, whose plain hero select (B22) and ready panel's ready
+// lead to the battle with the hero picked.
 public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomTests(HallLogin login) : base(login)
@@ -82,33 +118,48 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void MadeRoomSeatsItsMakerAndItsStartLeadsToTheBattle()
     {
-        var ui = PlayerUIManager.UIManager.Instance;
-        TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<RoomListPanel>() != null));
-        ui.GetPanelWithType<RoomListPanel>().transform.Find("Animation/Button/CreateWarButton").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<CreateRoomPanel>() != null));
-        Transform create = ui.GetPanelWithType<CreateRoomPanel>().transform;
-        create.Find("nameInput").GetComponent<UIInput>().value = "Blue";
-        create.Find("passwordInput").GetComponent<UIInput>().value = "pw1";
-        create.Find("Animation/Center/Button_3V3").gameObject.SendMessage("OnClick");
-        create.Find("Animation/Center/CreatButton").gameObject.SendMessage("OnClick");
-
-        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
-        Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        Transform room = MakeRoom("Button_3V3", "Blue", "pw1");
         Assert.True(room.gameObject.activeInHierarchy);
         Assert.Equal(TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.GetInstance().CurrentRoom.RoomInfo.RoomID.ToString(),
             room.Find("lbRoomID").GetComponent<UILabel>().text);
         Assert.True(room.Find("Animation/Seats/0_0/HasPlayer").gameObject.activeSelf);
         Assert.EndsWith(TSingleton<UserData>.GetInstance().charName, room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
 
+        // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
-        TestScene.ReadyToBattle();
+        PickInHeroSelect(102);
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        // B23: the ready panel's ready marked the player in the combat server's prepare list.
+        Assert.True(TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().GetCharInfo(TSingleton<UserData>.GetInstance().charId).IsPrepared);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
 }
 
-// B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message.
+// B22: a 5v5 room's ban-pick: the player's ban, a pick of the banned hero refused, another hero's pick locked, then the
+// ready panel and the battle with that hero.
+public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchFiveRoomTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void FiveRoomsBanPickRefusesTheBannedHeroAndLeadsToTheBattle()
+    {
+        MakeRoom("Button_5V5", "Five", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 102);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        // Refused, the pick is still open: the next one is taken.
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 101);
+        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message;
+// joined with the right one, a joiner's ready shows on his seat, and his leave goes back to the room list.
 public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomPasswordTests(HallLogin login) : base(login)
@@ -116,7 +167,7 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
     }
 
     [Fact]
-    public void WrongRoomPasswordShowsItsMessage()
+    public void LockedRoomRefusesAWrongPasswordAndShowsAJoinersReadyUntilHeLeaves()
     {
         var ui = PlayerUIManager.UIManager.Instance;
         TestScene.HallPlay().Find("objModeCenter/Mode_Room").gameObject.SendMessage("OnClick");
@@ -134,11 +185,75 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<MessageOKPanel>() != null && ui.GetPanelWithType<MessageOKPanel>().IsShow
             && ui.GetPanelWithType<MessageOKPanel>().GetComponentsInChildren<UILabel>().Any(l => l.text == "The room's password is wrong.")));
         Assert.Equal(GameState.roomList, TSingleton<GameStateManager>.GetInstance().CurrentState);
+
+        // The right one seats me, a joiner, in its other team; my ready is shown on my seat, and the leave's confirm goes
+        // back to the room list.
+        locked.gameObject.SendMessage("OnClick");
+        Engine.Run(2);
+        password = ui.GetPanelWithType<InputPanel>().GetComponentInChildren<UIInput>();
+        password.value = "secret";
+        password.Submit();
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
+        Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        GameObject ready = room.Find("Animation/Seats/1_0/HasPlayer/Ready").gameObject;
+        Assert.False(ready.activeSelf);
+        room.Find("objReadyBtn/ReadyButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ready.activeSelf));
+        room.Find("objCloseBtn").gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<MessageCheckPanel>().transform.Find("OkButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.roomList));
+        Assert.True(ui.GetPanelWithType<RoomListPanel>().IsShow);
+        Assert.False(room.gameObject.activeInHierarchy);
+    }
+}
+
+// B23: the hall's inscription button, its prepare page: the shop's first tab lists the items of the build kind's shop;
+// the build's edit, two items clicked, its ok set the build of the hero shown on both sides (the client's and the game
+// server's).
+public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly HallLogin m_login;
+
+    public JobsMatchPresetTests(HallLogin login) : base(login)
+    {
+        m_login = login;
+    }
+
+    [Fact]
+    public void PrepareShopTabListsItemsAndAnEditedBuildIsSetOnBothSides()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        // Made anew, it listens on this class's connection (an earlier match's hero select made it on its own).
+        TSingleton<PrepareBattleManager>.Destory();
+        TestScene.HallOpen<GemMainPanel>("Panel/Left/Button_Hero").transform.Find("Anchor_Left/Menu/Button_Prepare").gameObject.SendMessage("OnClick");
+        PrepareBattleManager builds = TSingleton<PrepareBattleManager>.GetInstance();
+        Transform page = null;
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<PrepareBattlePanel>() != null && builds.GetKeyList().Count > 0
+            && (page = ui.GetPanelWithType<PrepareBattlePanel>().transform).Find("Bag/HeroList/root").childCount > 0));
+        page.Find("Left/Menu/0").gameObject.SendMessage("OnClick");
+        Assert.Equal(new[] { 1001, 1030, -1, 1002, 1003, -1 }, page.Find("scrollView").GetComponentsInChildren<PrepareBattleShopSlotDisplay>(true).Select(s => s.ItemID));
+        Assert.True(page.Find("scrollView/0/1/Item").gameObject.activeSelf);
+
+        // The build of the hero shown (the seeded default: 1001, 1002), edited: the clicked items fill its free slots.
+        page.Find("Bag/Edit").gameObject.SendMessage("OnClick");
+        page.Find("scrollView/0/1/Item").gameObject.SendMessage("OnClick");
+        page.Find("scrollView/1/1/Item").gameObject.SendMessage("OnClick");
+        page.Find("Bag/Ok").gameObject.SendMessage("OnClick");
+        int[] expected = { 1001, 1002, 1030, 1003, 0, 0 };
+        Assert.True(HallLogin.RunUntil(() => builds.GetBattleRecommendEquipmentByTypeAndHeroId(builds.PrepareBattleRecomendType, 101).BagItems.SequenceEqual(expected)));
+        lock (m_login.Stand.Sync)
+        {
+            LitJson.JsonData kept = m_login.Stand.Sessions(GameServer.ServerKind.Game).Find(s => s.Account != null).Account.Player["prepareEquip"][0]["builds"][0];
+            Assert.Equal(101, (int)kept["heroId"]);
+            Assert.Equal(expected, Enumerable.Range(0, kept["items"].Count).Select(i => (int)kept["items"][i]));
+        }
+        Assert.Empty(Engine.Exceptions);
     }
 }
 
 // B24: the play screen's PVE button opens the PVE menu, whose training against the computer asks the game server for a
-// match of the training map (not the tutorial's, map mode 0) and leads to its battle.
+// match of the training map (not the tutorial's, map mode 0) and, through its plain hero select (B22), leads to its battle
+// with the hero picked.
 public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly HallLogin m_login;
@@ -168,14 +283,17 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
         }));
         Assert.Equal((int)selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.COMBAT_MAP_ONLINE_TRAINING_1V1,
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
-        TestScene.ReadyToBattle();
+        // B22: its plain hero select; the hero picked there is the player's in the battle.
+        PickInHeroSelect(102);
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
 }
 
 // B25: the play screen's LAN button opens the LAN rooms, whose create page (a name typed, 3v3) hosts the room on the
-// device's Wi-Fi link: the bridge is told the room's name, its size and to create it.
+// device's Wi-Fi link: the bridge is told the room's name, its size and to create it; the room's page seats both
+// teams, and its return goes back to the room list.
 public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchLanTests(HallLogin login) : base(login)
@@ -183,7 +301,7 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 
     [Fact]
-    public void LanRoomCreateReachesTheWifiLinkWithItsName()
+    public void LanRoomMadeOnTheWifiLinkSeatsBothTeamsAndItsReturnGoesBackToTheList()
     {
         var ui = PlayerUIManager.UIManager.Instance;
         var calls = new List<string>();
@@ -210,6 +328,16 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
                 Assert.Equal(made - 2, calls.IndexOf("com.dw.WLanLink.WLanProxy.setRoomName(Blue)"));
                 Assert.Equal(made - 1, calls.IndexOf("com.dw.WLanLink.WLanProxy.setMaxLinkNum(6)"));
             }
+
+            // The room's page: a seat a player of both teams, mine taken; its return goes back to the room list.
+            LanCustomRoomPanel room = null;
+            Assert.True(HallLogin.RunUntil(() => (room = lan.GetComponentInChildren<LanCustomRoomPanel>()) != null && room.PlayItems.Length == 6 && room.PlayItems[0] != null));
+            Assert.All(room.PlayItems, seat => Assert.NotNull(seat));
+            Assert.True(room.PlayItems[0].gameObject.activeSelf);
+            room.transform.Find("objCloseBtn").gameObject.SendMessage("OnClick");
+            Assert.True(HallLogin.RunUntil(() => lan.GetComponentInChildren<LanRoomPanel>() != null));
+            Assert.Null(lan.GetComponentInChildren<LanCustomRoomPanel>());
+            Assert.Empty(Engine.Exceptions);
         }
         finally
         {

@@ -20,7 +20,6 @@ namespace selneRo.GameLogic.UILogic
             BATTLE_SKILL_CAST_SUCCESS,
             BP_SKILLTALK_NOTIFY,
             BattleLockGuild,
-            BattleShopView,
             CHATMESSAGE_RESULT,
             CORPS_LEAGUE_CHECK_RESULT,
             CS_DIDSELHERO_CONNECTSERVER,
@@ -125,7 +124,6 @@ namespace selneRo.GameLogic.UILogic
             Event_InHsu_SelServerOK,
             Event_Notify_LeagueCheckResult,
             Event_ReqSingleFriendKick,
-            Event_SelectHero_Success,
             Event_UpdateRecommendEquipment,
             Evt_BuyCloudItem_Result,
             Evt_CloudDetailInfo_Result,
@@ -444,6 +442,10 @@ namespace selneRo.GameLogic.UILogic
             EVENT_TEACH_GETSTEPSTART = REQ_TEACH_STEP,
             // The rewards (List<TeachRewardData>) the server paid for a reported step.
             TEACH_REWARD = REQ_TEACH_REWARD,
+            // The kind of build chosen in the prepare shop's list (PrepareBattlePanel), heard by its build of the first hero.
+            BattleShopView = EventId_ChangePrepareBattlePopupList,
+            // The selection's time ran out with a hero chosen (SelectHeroPanel), heard by the gem page choice.
+            Event_SelectHero_Success = TestSelectHeroSuccessed,
         }
 
         /// <summary>

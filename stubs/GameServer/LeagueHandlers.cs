@@ -28,9 +28,10 @@ namespace GameServer
         }
 
         private const int MSG_INVITE_NOTIFY = 6002;
-        /// <summary>The invite's map and team modes (CombatMapMode.LeagueMatchForFriend, CombatTeamMode.CORPS_TEAM).</summary>
-        private const int INVITE_MAP_MODE = 53;
-        private const int INVITE_TEAM_MODE = 7;
+        /// <summary>The invite's map and team modes (CombatMapMode.CareerPVE, CombatTeamMode.Stage1: a league stage's
+        /// invite, which the client answers to the league; a corps team's, CORPS_TEAM, joins the corps room).</summary>
+        private const int INVITE_MAP_MODE = 1;
+        private const int INVITE_TEAM_MODE = 1012;
 
         private readonly List<Waiting> m_waiting = new List<Waiting>();
 

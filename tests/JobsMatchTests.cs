@@ -10,6 +10,8 @@ using System.Reflection;
 using cybeZo;
 using selneRo.GameLogic.GameHallLogic.SelectHero;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.DataManager.Friend;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
@@ -220,16 +222,19 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// G11 (B20, issue 24): a friend invited to my team from the profile's friend list (his row's invite, the group mode's
-// 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place.
+// G11 (B20, issues 24 and 33): a friend invited to my team from the profile's friend list (his row's invite, the group
+// mode's 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place; his ready is told to
+// me, and my start asks for the team's match, which is found. Leaving the team by its return's confirm goes back to the
+// hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it.
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamTests(HallLogin login) : base(login)
     {
     }
 
-    [Fact]
-    public void InvitedFriendsAnswerShowsHimInTheTeam()
+    /// <summary>Hall > profile > friends > the friend's invite > the group mode's 2v2: the team-up screen with the friend in
+    /// its second place.</summary>
+    internal static GroupInvitePanel TeamWithFriend()
     {
         var ui = PlayerUIManager.UIManager.Instance;
         GameObject userInfo = ui.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").gameObject;
@@ -249,9 +254,67 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         modes.transform.Find("Button_2V2").gameObject.SendMessage("OnClick");
 
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite));
-        string friend = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].FriendName;
-        Transform second = ui.GetPanelWithType<GroupInvitePanel>().transform.Find("Player/2v2/1/Name");
-        Assert.True(HallLogin.RunUntil(() => second.GetComponent<UILabel>().text == friend));
+        string friend = Friend();
+        GroupInvitePanel team = ui.GetPanelWithType<GroupInvitePanel>();
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/Name").GetComponent<UILabel>().text == friend));
+        return team;
+    }
+
+    /// <summary>The name of the friend the profile's list shows first.</summary>
+    internal static string Friend()
+    {
+        return TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].FriendName;
+    }
+
+    [Fact]
+    public void InvitedFriendsReadyLetsTheOwnersStartFindTheTeamsMatch()
+    {
+        GroupInvitePanel team = TeamWithFriend();
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/State/objReady").gameObject.activeSelf));
+
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => !team.gameObject.activeSelf));
+        GameObject wait = PlayerUIManager.UIManager.Instance.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_Wait").gameObject;
+        Assert.True(HallLogin.RunUntil(() => wait.activeSelf));
+        Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
+        Assert.Equal(CombatPlayerNumberMode.TWO_VS_TWO, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
+        Assert.Equal(CombatMapMode.ComBat2V2Map3, TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchTeamLeaveTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void LeftTeamsFriendInvitesMeAndHisInviteAgreedPutsMeInHisTeam()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend();
+        string friend = JobsMatchTeamTests.Friend();
+        team.transform.Find("TopRight/Button_Return").gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<MessageCheckPanel>().transform.Find("OkButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && !team.gameObject.activeSelf));
+
+        Assert.True(HallLogin.RunUntil(() => TSingleton<MsgInviteDataMgr>.GetInstance().m_listMsgInvite.Count == 1));
+        TestScene.ClearMenuClick();
+        ui.GetPanelWithType<MenuPanel>().transform.Find("Panel/Right/Button_MsgInvite").gameObject.SendMessage("OnClick");
+        Transform invite = null;
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<MsgInvitePanel>() != null
+            && (invite = ui.GetPanelWithType<MsgInvitePanel>().transform.Find("ComPanel/MsgList/Grid")).childCount == 1));
+        invite = invite.GetChild(0);
+        Assert.Equal(friend, invite.Find("Node/Label_Name").GetComponent<UILabel>().text);
+        invite.Find("Node/Btn_Agree").gameObject.SendMessage("OnClick");
+
+        // His team's screen, he its owner in the first place, I in the second with the ready button.
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite && team.gameObject.activeSelf));
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/0/Name").GetComponent<UILabel>().text == friend));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charName, team.transform.Find("Player/2v2/1/Name").GetComponent<UILabel>().text);
+        Assert.False(TSingleton<GroupInviteDataMgr>.GetInstance().isOwner);
+        Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
         Assert.Empty(Engine.Exceptions);
     }
 }

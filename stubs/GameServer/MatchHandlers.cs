@@ -6,10 +6,9 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// Match request (1801 → 1805 at once, 1802 when the match is found: Start, also for a room's or a league's
-    /// match), cancel (1803 → 1804), the 2v2 group exit
-    /// (1806 → 1807); on the combat server: time (2001 → 2002), heartbeat (2003 → 2004), login (2011, then the prepare
-    /// list 2101), ready (2102 → 2102 to the match, 2103 once all are ready, when the battle begins:
+    /// Match request (1801 → 1805 at once, 1802 when the match is found: Start, also for a room's, a team's or a
+    /// league's match), cancel (1803 → 1804), a team's group exit (1806 → 1807, the team's other players too); on the
+    /// combat server: time (2001 → 2002), heartbeat (2003 → 2004), login (2011, then the prepare list 2101), ready (2102 → 2102 to the match, 2103 once all are ready, when the battle begins:
     /// CombatBattleHandlers.Begin). Seed section "match": {waitTime (s, the estimate told), foundAfterMs (when the
     /// players queued with the same modes make a match), prepareTime (s)}.
     /// </summary>
@@ -29,7 +28,7 @@ namespace GameServer
         {
             server.Handlers.On(ServerKind.Game, 1801, _OnRequestMatch);
             server.Handlers.On(ServerKind.Game, 1803, (s, b) => _OnLeaveQueue(s, 1804));
-            server.Handlers.On(ServerKind.Game, 1806, (s, b) => _OnLeaveQueue(s, 1807));
+            server.Handlers.On(ServerKind.Game, 1806, _OnExitGroupMatch);
             server.Handlers.On(ServerKind.Combat, 2001, (s, b) => s.Send(2002, b));
             server.Handlers.On(ServerKind.Combat, 2003, (s, b) => s.Send(2004, b));
             server.Handlers.On(ServerKind.Combat, 2011, _OnCombatLogin);
@@ -107,6 +106,18 @@ namespace GameServer
             JsonData rsp = World.NewObject();
             rsp["result"] = m_queue.Remove(session) ? 0 : 1;
             session.Send(answer, rsp);
+        }
+
+        /// <summary>
+        /// A team player's group exit (1806 → 1807): the team's other players leave the queue too, told as 1807 {result
+        /// 0, charID}, and he leaves the team (GroupHandlers).
+        /// </summary>
+        private void _OnExitGroupMatch(Session session, JsonData body)
+        {
+            JsonData team = GroupHandlers.Team(session);
+            _OnLeaveQueue(session, 1807);
+            foreach (Session player in GroupHandlers.Sessions(session.Server, team)) m_queue.Remove(player);
+            if (session.Account != null) GroupHandlers.Leave(session.Server, team, session.Account.CharId, 1807);
         }
 
         /// <summary>

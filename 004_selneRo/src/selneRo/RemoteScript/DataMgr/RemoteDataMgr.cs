@@ -231,8 +231,10 @@ namespace selneRo.RemoteScript.DataMgr
         }
 
         /// <summary>
-        /// The game server's answer to the group exit: {result}; result 0 ends the wait on the match panels and the
-        /// group (the player left it), any other is shown as an error.
+        /// The game server's answer to the group exit, also told to the team's other members: {result, charID (the
+        /// member who left the team's match search; mine when absent)}; result 0 is told to the match wait, team and
+        /// selection screens (NOTIFY_GROUP_EXIT_MATCH: the search ends, my leaving returns to the hall), any other is
+        /// shown as an error.
         /// </summary>
         public void OnExitGroupMatch(JsonData data)
         {
@@ -242,8 +244,8 @@ namespace selneRo.RemoteScript.DataMgr
                 TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
                 return;
             }
-            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUI_ExitCombatMatch, null);
-            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_EXIT, TSingleton<UserData>.GetInstance().charId);
+            int charId = HallRequest.GetInt(data, "charID", TSingleton<UserData>.GetInstance().charId);
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_EXIT_MATCH, charId);
         }
 
         /// <summary>

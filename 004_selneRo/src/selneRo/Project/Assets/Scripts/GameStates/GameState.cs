@@ -195,7 +195,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         GS_QUIT_BATTLE = loadingLevel,
         ResInit = loadingLevel,
         FRIEND_VIEW = chat,
-        Friend = chat,
         GS_FRIENDPANEL = chat,
         SelectSummoner = chat,
         STRENGTHEN_VIEW = strengthen,
@@ -235,6 +234,8 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         // The hall's user-info button (MenuPanel.OnClickUserInfo) opens the profile.
         UI_USERINFO = PlayerInfo,
         GROUP_VIEW = groupInvite,
+        // An accepted invite of a hall team (UIManager's TeamateResponse_Result; a corps team's goes to the corps room).
+        Friend = groupInvite,
         StateInvite = groupInvite,
         MSG_INVITE = MsgInvite,
         TALENT_VIEW = talent,

@@ -10,12 +10,18 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
 {
     /// <summary>
     /// The team being formed for a group match: its mode, whether I lead it, the invite state of
-    /// each friend (the invites I send and their answers) and the non-friend players the server reports in the team.
+    /// each friend (the invites I send and their answers) and the non-friend players the server reports in the team;
+    /// the team's requests (my start as its owner, my ready as a member, my leaving it, the owner's kick) go to the game
+    /// server, whose notices of them are told to the team panels.
     /// </summary>
     public class GroupInviteDataMgr : TSingleton<GroupInviteDataMgr>, IDisposable
     {
         public const int MSG_INTEAM_PLAYER_INFO = 6001;
         public const int MSG_INVITE_GROUP = 6004;
+        public const int MSG_GROUP_START = 6005;
+        public const int MSG_GROUP_READY = 6006;
+        public const int MSG_EXIT_GROUP = 6007;
+        public const int MSG_GROUP_KICK = 6008;
 
         public enum eInviteState
         {
@@ -59,15 +65,84 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         {
             HallRequest.Listen(MSG_INTEAM_PLAYER_INFO, OnInTeamPlayerInfo);
             HallRequest.Listen(MSG_INVITE_GROUP, OnInviteResult);
+            HallRequest.Listen(MSG_GROUP_START, OnGroupStart);
+            HallRequest.Listen(MSG_GROUP_READY, OnGroupReady);
+            HallRequest.Listen(MSG_EXIT_GROUP, OnExitGroup);
+            HallRequest.Listen(MSG_GROUP_KICK, OnGroupKick);
             UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.REQ_INVITE_FRIEND, _OnRequestInvite);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.REQ_GROUP_START, _OnRequestStart);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.REQ_GROUP_READY, _OnRequestReady);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.REQ_EXIT_GROUP, _OnRequestExit);
+            UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NOTIFY_KICK_PLAYER, _OnRequestKick);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_INTEAM_PLAYER_INFO, OnInTeamPlayerInfo);
             HallRequest.Unlisten(MSG_INVITE_GROUP, OnInviteResult);
+            HallRequest.Unlisten(MSG_GROUP_START, OnGroupStart);
+            HallRequest.Unlisten(MSG_GROUP_READY, OnGroupReady);
+            HallRequest.Unlisten(MSG_EXIT_GROUP, OnExitGroup);
+            HallRequest.Unlisten(MSG_GROUP_KICK, OnGroupKick);
             UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQ_INVITE_FRIEND, _OnRequestInvite);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQ_GROUP_START, _OnRequestStart);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQ_GROUP_READY, _OnRequestReady);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.REQ_EXIT_GROUP, _OnRequestExit);
+            UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.NOTIFY_KICK_PLAYER, _OnRequestKick);
             ClearData();
+        }
+
+        /// <summary>The owner's start of the team's match.</summary>
+        private void _OnRequestStart(object param)
+        {
+            HallRequest.Send(MSG_GROUP_START, HallRequest.NewBody());
+        }
+
+        /// <summary>A member's ready in the team of that id.</summary>
+        private void _OnRequestReady(object param)
+        {
+            JsonData body = HallRequest.NewBody();
+            body["teamID"] = (int)param;
+            HallRequest.Send(MSG_GROUP_READY, body);
+        }
+
+        /// <summary>I leave my team (the team screens' return, confirmed).</summary>
+        private void _OnRequestExit(object param)
+        {
+            HallRequest.Send(MSG_EXIT_GROUP, HallRequest.NewBody());
+        }
+
+        /// <summary>The owner puts the player of that char id out of the team.</summary>
+        private void _OnRequestKick(object param)
+        {
+            JsonData body = HallRequest.NewBody();
+            body["charID"] = (int)param;
+            HallRequest.Send(MSG_GROUP_KICK, body);
+        }
+
+        /// <summary>{result (0 the team's match is asked for)}: told to the team panels.</summary>
+        public void OnGroupStart(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_START, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>{charID, result (1 ready)}: the member who is ready, told to the team panels.</summary>
+        public void OnGroupReady(JsonData data)
+        {
+            CurClickReadyCharId = HallRequest.GetInt(data, "charID");
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_READY, HallRequest.GetInt(data, "result"));
+        }
+
+        /// <summary>{charID}: the player who left the team (its owner: the team is no more).</summary>
+        public void OnExitGroup(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_EXIT, HallRequest.GetInt(data, "charID"));
+        }
+
+        /// <summary>{charID}: the player put out of the team.</summary>
+        public void OnGroupKick(JsonData data)
+        {
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_GROUP_KICK, HallRequest.GetInt(data, "charID"));
         }
 
         /// <summary>A friend invited to my team (GroupModeInfo: the friend, the team's map and team modes).</summary>

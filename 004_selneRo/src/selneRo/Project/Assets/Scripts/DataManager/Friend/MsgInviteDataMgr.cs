@@ -10,8 +10,9 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 namespace selneRo.Project.Assets.Scripts.DataManager.Friend
 {
     /// <summary>
-    /// Team invitations received: kept in arrival order until answered or out of date, plus the
-    /// team I answered (its leader and whether I agreed).
+    /// Team invitations received: the messages shown, kept in arrival order until answered or out of date, and every
+    /// invitation (the team I join is read from it: its modes and id) until its team is left or refused; the team I
+    /// answered (its leader and whether I agreed), and the server's answer to my answer.
     /// </summary>
     public class MsgInviteDataMgr : TSingleton<MsgInviteDataMgr>, IDisposable
     {
@@ -38,6 +39,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         }
 
         public List<MsgInviteData> m_listMsgInvite = new List<MsgInviteData>();
+        /// <summary>Every invitation, answered ones too.</summary>
+        public List<MsgInviteData> m_listMsgInviteAll = new List<MsgInviteData>();
         /// <summary>Leader of the team I am answering or in.</summary>
         public int CurTeamnerId;
         /// <summary>The friend whose answer came last.</summary>
@@ -47,14 +50,17 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
         public MsgInviteDataMgr()
         {
             HallRequest.Listen(MSG_INVITE_NOTIFY, OnInviteNotify);
+            HallRequest.Listen(MSG_RESPONSE_INVITE, OnResponseInvite);
             UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_RequestResponseInvite, _OnUIResponseInvite);
         }
 
         public void Dispose()
         {
             HallRequest.Unlisten(MSG_INVITE_NOTIFY, OnInviteNotify);
+            HallRequest.Unlisten(MSG_RESPONSE_INVITE, OnResponseInvite);
             UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_RequestResponseInvite, _OnUIResponseInvite);
             m_listMsgInvite.Clear();
+            m_listMsgInviteAll.Clear();
         }
 
         public MsgInviteData GetDataFromIdx(int index)
@@ -64,12 +70,13 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             return m_listMsgInvite[index];
         }
 
+        /// <summary>The player's invitation, answered or not.</summary>
         public MsgInviteData GetDataAllFromCharId(int charId)
         {
-            return m_listMsgInvite.Find(d => d._teamnerId == charId);
+            return m_listMsgInviteAll.Find(d => d._teamnerId == charId);
         }
 
-        /// <summary>Removes the first invitation from the player.</summary>
+        /// <summary>Removes the first message of the player's invitations.</summary>
         public void RemoveMsg(int charId)
         {
             int index = m_listMsgInvite.FindIndex(d => d._teamnerId == charId);
@@ -77,19 +84,22 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
                 m_listMsgInvite.RemoveAt(index);
         }
 
-        /// <summary>Removes every invitation from the player.</summary>
+        /// <summary>Removes the player's invitations from every invitation kept.</summary>
         public void RemoveMsgAllList(int charId)
         {
-            m_listMsgInvite.RemoveAll(d => d._teamnerId == charId);
+            m_listMsgInviteAll.RemoveAll(d => d._teamnerId == charId);
         }
 
+        /// <summary>The messages out of date go, told to the invite messages.</summary>
         public void ClearOutTimeInfo()
         {
             float now = Time.realtimeSinceStartup;
-            m_listMsgInvite.RemoveAll(d => now - d.receiveTime > INVITE_KEEP_TIME);
+            if (m_listMsgInvite.RemoveAll(d => now - d.receiveTime > INVITE_KEEP_TIME) > 0)
+            {
+                UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EInviteDel, null);
+            }
         }
 
-        /// <summary>An invitation came; a newer one from the same player replaces the older.</summary>
         /// <summary>Sends my answer to a team's invite; joining happens when the server says so.</summary>
         private void _OnUIResponseInvite(object param)
         {
@@ -102,6 +112,27 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             HallRequest.Send(MSG_RESPONSE_INVITE, body);
         }
 
+        /// <summary>
+        /// The server's answer to my answer: {teamID, agree, result (0 done: agreed, I am in the team)}; told to the
+        /// invite messages (EInviteRsp, else EInviteError) and, done, as my own response (CurResponseFriendId: me) to
+        /// the team screens (TeamateResponse_Result: 1 agreed).
+        /// </summary>
+        public void OnResponseInvite(JsonData data)
+        {
+            int result = HallRequest.GetInt(data, "result");
+            if (result != 0)
+            {
+                UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EInviteError, result);
+                UILogicManager.GetInstance().ShowErrorMessage(result);
+                return;
+            }
+            CurResponseFriendId = TSingleton<UserData>.GetInstance().charId;
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EInviteRsp, result);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.TeamateResponse_Result, HallRequest.GetInt(data, "agree"));
+        }
+
+        /// <summary>An invitation came; a newer one from the same player replaces the older. Told to the invite
+        /// messages and the hall's invite icon.</summary>
         public void OnInviteNotify(JsonData data)
         {
             MsgInviteData msg = new MsgInviteData();
@@ -116,8 +147,11 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             msg.teamMode = (CombatTeamMode)HallRequest.GetInt(data, "teamMode");
             msg.mapMode = (CombatMapMode)HallRequest.GetInt(data, "mapMode");
             msg.receiveTime = Time.realtimeSinceStartup;
+            m_listMsgInvite.RemoveAll(d => d._teamnerId == msg._teamnerId);
             RemoveMsgAllList(msg._teamnerId);
             m_listMsgInvite.Add(msg);
+            m_listMsgInviteAll.Add(msg);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EInvite, null);
         }
     }
 }

@@ -318,3 +318,43 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Empty(Engine.Exceptions);
     }
 }
+
+// G12 (B14, issue 33): my corps' team room from my corps page (Tidewater joined from the corps ranking): its 3v3, its on-line
+// members invited from its member list join and are ready, and the owner's start finds the team's match as the hall's does.
+public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchCorpsRoomTests(HallLogin login) : base(login)
+    {
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        TSingleton<UIJumpStateManager>.Destory();
+        TSingleton<GameStateManager>.Destory();
+    }
+
+    [Fact]
+    public void CorpsRoomsMembersInvitedAndReadyLetTheOwnersStartFindTheTeamsMatch()
+    {
+        SocialClicks.JoinTidewater(SocialClicks.Hall());
+        SocialClicks.Click(SocialClicks.Shown<MyCorpsInfoPanel>(), "Left/Button_TianTi", 20);
+        CorpsRoomPanel room = SocialClicks.Shown<CorpsRoomPanel>();
+        SocialClicks.Click(room, "Left/Button_3v3", 20);
+        Transform members = room.transform.Find("Left/StaffList/StaffRoot");
+        Assert.True(HallLogin.RunUntil(() => members.childCount == 2));
+        foreach (Transform member in members.Cast<Transform>().ToList()) member.gameObject.SendMessage("OnClick");
+
+        Transform places = room.transform.Find("objMatch3v3Mode");
+        string[] Place(int i) => new[] { places.GetChild(i).Find("Have/Name").GetComponent<UILabel>().text, places.GetChild(i).Find("Have/State/Label").GetComponent<UILabel>().text };
+        Assert.True(HallLogin.RunUntil(() => Place(1)[1] == UIHelper.getString(143) && Place(2)[1] == UIHelper.getString(143)));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charName, Place(0)[0]);
+        Assert.Equal(new[] { "Gannet", "Tern" }, new[] { Place(1)[0], Place(2)[0] }.OrderBy(n => n));
+
+        SocialClicks.Click(room, "Bottom/Button");
+        Assert.True(HallLogin.RunUntil(() => !room.gameObject.activeSelf && TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
+        Assert.Equal(CombatTeamMode.CORPS_TEAM, TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode);
+        Assert.Equal(CombatPlayerNumberMode.THREE_VS_THREE, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
+        Assert.Empty(Engine.Exceptions);
+    }
+}

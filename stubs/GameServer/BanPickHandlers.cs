@@ -12,7 +12,14 @@ namespace GameServer
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
     /// {heroes[]}). A turn whose limit passes goes on without the lock. The refresh (8208) sends the whole state again.
-    /// Seed section "banPick": {mapModes[], bansPerTeam, banSeconds, selectSeconds, finalCountdown}.
+    /// A team's stand-in players (GroupHandlers: a team's players with no connection) take seats after its players on
+    /// their side, their picks locked: the seed's memberHeroes in turn, all of which they own. A player asks a teammate
+    /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
+    /// swapType}, told to the team as 8211 {applyCharID, dealCharID, swapType}); the teammate agrees (3) or refuses (4)
+    /// (8210 {charID: the one who asked, swapType}: answered as 8210 to him, told to the rest of the team as 8211; agreed,
+    /// the two seats' picks change places, his new one told to the others as his seat, 8207); a stand-in teammate agrees
+    /// after a moment.
+    /// Seed section "banPick": {mapModes[], bansPerTeam, banSeconds, selectSeconds, finalCountdown, memberHeroes[]}.
     /// </summary>
     public class BanPickHandlers : IHandlers
     {
@@ -21,6 +28,12 @@ namespace GameServer
         private const int MSG_SEL_OPERATORS = 8205;
         private const int MSG_ALL_BAN_LIST = 8206;
         private const int MSG_SEAT_STATE = 8207;
+        private const int MSG_APPLY_SWAP = 8209;
+        private const int MSG_DEAL_SWAP = 8210;
+        private const int MSG_SWAP_NOTIFY = 8211;
+        private const int SWAP_REQUEST = 1;
+        private const int SWAP_AGREE = 3;
+        private const int SWAP_ANSWER_MS = 500;
 
         /// <summary>One match's ban-pick: its seats, the banners' order, the banned heroes and the turn.</summary>
         private class BanPick
@@ -29,7 +42,7 @@ namespace GameServer
             public readonly Dictionary<Session, JsonData> Seats = new Dictionary<Session, JsonData>();
             public readonly List<Session> Banners = new List<Session>();
             public readonly List<int> Banned = new List<int>();
-            /// <summary>The seats of the robots that fill the teams.</summary>
+            /// <summary>The seats of the robots that fill the teams and of the teams' stand-in players.</summary>
             public readonly List<JsonData> Robots = new List<JsonData>();
             public JsonData Seed;
             /// <summary>The banner's index in Banners while the bans go on; Banners.Count once the picks began.</summary>
@@ -42,6 +55,8 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 8202, (s, b) => _OnChoice(s, b, false));
             server.Handlers.On(ServerKind.Game, 8203, (s, b) => _OnChoice(s, b, true));
             server.Handlers.On(ServerKind.Game, 8208, _OnRefresh);
+            server.Handlers.On(ServerKind.Game, MSG_APPLY_SWAP, _OnApplySwap);
+            server.Handlers.On(ServerKind.Game, MSG_DEAL_SWAP, (s, b) => _OnDealSwap(s, OwnState.Int(b, "charID"), s.Account == null ? 0 : s.Account.CharId, OwnState.Int(b, "swapType")));
         }
 
         /// <summary>
@@ -71,10 +86,26 @@ namespace GameServer
                     "confirm", false, "ownHeroes", own);
                 players[i].Values["banPick"] = pick;
             }
-            // The seats no player takes are the robots' the battle fills (charID 0, their pick made).
-            for (int i = players.Count; i < 2 * OwnState.Int(modes, "playerMode"); ++i)
+            // A team's stand-in players sit after its players on their side; the seats no one takes are the robots' the
+            // battle fills (charID 0, their pick made).
+            int[] taken = { (players.Count + 1) / 2, players.Count / 2 };
+            JsonData heroes = OwnState.List(seed, "memberHeroes");
+            foreach (Session player in players)
             {
-                pick.Robots.Add(OwnState.Obj("charID", 0, "seat", i / 2, "team", i % 2, "heroID", 0, "confirm", true, "ownHeroes", World.NewArray()));
+                int team = (int)pick.Seats[player]["team"];
+                foreach (int member in OwnState.Ints(GroupHandlers.Team(player), "members"))
+                {
+                    if (OwnState.SessionsOf(server, member).Count > 0 || taken[team] >= OwnState.Int(modes, "playerMode")) continue;
+                    int hero = heroes.Count == 0 ? 0 : (int)heroes[pick.Robots.Count % heroes.Count];
+                    pick.Robots.Add(OwnState.Obj("charID", member, "seat", taken[team]++, "team", team, "heroID", hero, "confirm", true, "ownHeroes", World.Copy(heroes)));
+                }
+            }
+            for (int team = 0; team < 2; ++team)
+            {
+                while (taken[team] < OwnState.Int(modes, "playerMode"))
+                {
+                    pick.Robots.Add(OwnState.Obj("charID", 0, "seat", taken[team]++, "team", team, "heroID", 0, "confirm", true, "ownHeroes", World.NewArray()));
+                }
             }
             // The teams ban in turn, each seat after seat, bansPerTeam times a team.
             for (int ban = 0; ban < 2 * (int)seed["bansPerTeam"]; ++ban)
@@ -181,6 +212,84 @@ namespace GameServer
             if (pick.Players.TrueForAll(p => (bool)pick.Seats[p]["confirm"]))
             {
                 pick.Turn = pick.Banners.Count + 1;
+            }
+        }
+
+        /// <summary>The seat of that char id in the ban-pick (a player's or a stand-in's), else null.</summary>
+        private static JsonData _Seat(BanPick pick, int charId)
+        {
+            foreach (JsonData seat in pick.Seats.Values) if ((int)seat["charID"] == charId) return seat;
+            foreach (JsonData seat in pick.Robots) if (charId != 0 && (int)seat["charID"] == charId) return seat;
+            return null;
+        }
+
+        /// <summary>The team's players but the one of that char id are told of the swap.</summary>
+        private static void _TellTeam(BanPick pick, int team, int but, JsonData notice)
+        {
+            foreach (Session player in pick.Players)
+            {
+                if ((int)pick.Seats[player]["team"] == team && player.Account.CharId != but) player.Send(MSG_SWAP_NOTIFY, notice);
+            }
+        }
+
+        /// <summary>
+        /// {charID, swapType}: my swap request to a teammate (or its withdrawal), once both have locked their picks; a
+        /// stand-in teammate agrees after a moment.
+        /// </summary>
+        private static void _OnApplySwap(Session session, JsonData body)
+        {
+            BanPick pick = session.Values.ContainsKey("banPick") ? (BanPick)session.Values["banPick"] : null;
+            JsonData mine = pick == null ? null : pick.Seats[session];
+            JsonData other = pick == null ? null : _Seat(pick, OwnState.Int(body, "charID"));
+            if (other == null || other == mine || (int)other["team"] != (int)mine["team"] || !(bool)mine["confirm"] || !(bool)other["confirm"])
+            {
+                return;
+            }
+            int apply = session.Account.CharId;
+            int deal = (int)other["charID"];
+            JsonData notice = OwnState.Obj("applyCharID", apply, "dealCharID", deal, "swapType", OwnState.Int(body, "swapType"));
+            session.Send(MSG_APPLY_SWAP, notice);
+            _TellTeam(pick, (int)mine["team"], 0, notice);
+            if (OwnState.Int(body, "swapType") == SWAP_REQUEST && OwnState.SessionsOf(session.Server, deal).Count == 0)
+            {
+                session.Server.After(SWAP_ANSWER_MS, () => _OnDealSwap(session, apply, deal, SWAP_AGREE));
+            }
+        }
+
+        /// <summary>
+        /// The teammate's answer (agreed: the two picks change places), told to him (8210, when he is a player) and to
+        /// the team; the teammate's new pick is told as his seat.
+        /// </summary>
+        private static void _OnDealSwap(Session session, int apply, int deal, int swapType)
+        {
+            BanPick pick = session.Values.ContainsKey("banPick") ? (BanPick)session.Values["banPick"] : null;
+            JsonData applySeat = pick == null ? null : _Seat(pick, apply);
+            JsonData dealSeat = pick == null ? null : _Seat(pick, deal);
+            if (applySeat == null || dealSeat == null || (int)applySeat["team"] != (int)dealSeat["team"])
+            {
+                return;
+            }
+            JsonData notice = OwnState.Obj("applyCharID", apply, "dealCharID", deal, "swapType", swapType);
+            if (swapType == SWAP_AGREE)
+            {
+                int hero = (int)applySeat["heroID"];
+                applySeat["heroID"] = (int)dealSeat["heroID"];
+                dealSeat["heroID"] = hero;
+                foreach (Session player in pick.Players)
+                {
+                    int charId = player.Account.CharId;
+                    if (charId == apply || charId == deal) player.Values["heroId"] = (int)pick.Seats[player]["heroID"];
+                }
+            }
+            foreach (Session player in OwnState.SessionsOf(session.Server, deal)) player.Send(MSG_DEAL_SWAP, notice);
+            _TellTeam(pick, (int)dealSeat["team"], deal, notice);
+            if (swapType == SWAP_AGREE)
+            {
+                JsonData seat = OwnState.Obj("ban", false, "charID", deal, "heroID", (int)dealSeat["heroID"], "confirm", true);
+                foreach (Session player in pick.Players)
+                {
+                    if (player.Account.CharId != deal) player.Send(MSG_SEAT_STATE, seat);
+                }
             }
         }
 

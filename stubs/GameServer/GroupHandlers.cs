@@ -10,9 +10,9 @@ namespace GameServer
     /// A friend invited to my team (6004 {charID, mapMode, teamMode}; of a corps team, teamMode 7, a member of my corps)
     /// is a stand-in player: he answers after a moment (ANSWER_MS, as a player takes to accept), joining when on line
     /// (his card's status 1) and refusing otherwise (6004 {charID, result: 1 joined, 0 refused}), and is ready a moment
-    /// later. A ready (6006 {teamID}) is told to the team (6006 {charID, result 1}); the leader's start (6005) with every
-    /// member ready is told to the team ({result 0}, else {result 1} to him) and is each player's match request of the
-    /// team's modes (1801, the queue's); a stand-in leader starts once his members are. A player leaving (6007) or put
+    /// later. A ready (6006 {teamID}) is told to the team (6006 {charID, result 1}); the leader's start (6005 {mapMode,
+    /// teamMode, playerMode}) with every member ready is told to the team ({result 0}, else {result 1} to him) and is
+    /// each player's match request of those modes (1801, the queue's); a stand-in leader starts once his members are. A player leaving (6007) or put
     /// out by the leader (6008 {charID}) is told to the team and to him ({charID}); the leader's leaving ends the team,
     /// and a stand-in member then invites him to a team he leads (6002). My answer to an invite (6003 {teamID, agree})
     /// is answered {teamID, agree, result: 0, or 1 when the team is no more}; agreed, I join it, told to its other
@@ -38,7 +38,7 @@ namespace GameServer
         {
             server.Handlers.On(ServerKind.Game, MSG_INVITE_GROUP, _OnInvite);
             server.Handlers.On(ServerKind.Game, MSG_RESPONSE_INVITE, _OnResponseInvite);
-            server.Handlers.On(ServerKind.Game, MSG_GROUP_START, (s, b) => _Start(s.Server, Team(s), s.Account == null ? 0 : s.Account.CharId));
+            server.Handlers.On(ServerKind.Game, MSG_GROUP_START, (s, b) => _Start(s.Server, Team(s), s.Account == null ? 0 : s.Account.CharId, b));
             server.Handlers.On(ServerKind.Game, MSG_GROUP_READY, _OnReady);
             server.Handlers.On(ServerKind.Game, MSG_EXIT_GROUP, (s, b) => { if (s.Account != null) Leave(s.Server, Team(s), s.Account.CharId, MSG_EXIT_GROUP); });
             server.Handlers.On(ServerKind.Game, MSG_GROUP_KICK, _OnKick);
@@ -122,7 +122,7 @@ namespace GameServer
             int leaderId = OwnState.Int(team, "leaderID");
             if (OwnState.SessionsOf(server, leaderId).Count == 0)
             {
-                server.After(ANSWER_MS, () => _Start(server, team, leaderId));
+                server.After(ANSWER_MS, () => _Start(server, team, leaderId, null));
             }
         }
 
@@ -136,10 +136,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The leader's start: with every member ready, {result 0} to the team and each player's match request of the
-        /// team's modes; else {result 1} to the leader.
+        /// The leader's start ({mapMode, teamMode, playerMode}; a stand-in's: the team's modes, as many players as it
+        /// has): with every member ready, {result 0} to the team and each player's match request of these modes; else
+        /// {result 1} to the leader.
         /// </summary>
-        private static void _Start(Server server, JsonData team, int leaderId)
+        private static void _Start(Server server, JsonData team, int leaderId, JsonData body)
         {
             if (team == null || OwnState.Int(team, "leaderID") != leaderId)
             {
@@ -152,8 +153,9 @@ namespace GameServer
                 foreach (Session leader in OwnState.SessionsOf(server, leaderId)) leader.Send(MSG_GROUP_START, OwnState.Obj("result", 1));
                 return;
             }
-            JsonData modes = OwnState.Obj("mapMode", OwnState.Int(team, "mapMode"), "teamMode", OwnState.Int(team, "teamMode"),
-                "playerMode", members.Count + 1);
+            JsonData modes = body != null ? OwnState.Obj("mapMode", OwnState.Int(body, "mapMode"), "teamMode", OwnState.Int(body, "teamMode"),
+                "playerMode", OwnState.Int(body, "playerMode")) : OwnState.Obj("mapMode", OwnState.Int(team, "mapMode"), "teamMode",
+                OwnState.Int(team, "teamMode"), "playerMode", members.Count + 1);
             foreach (Session player in Sessions(server, team))
             {
                 player.Send(MSG_GROUP_START, OwnState.Obj("result", 0));

@@ -127,7 +127,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The player's data (1006), with his task score (the "tasks" section's score), also sent unasked when a request
+        /// The player's data (1006), with his task score (the "tasks" section's score) and whether he may swap heroes with a
+        /// teammate in the ban-pick (his "swapHeroEnable"), also sent unasked when a request
         /// changed it (e.g. a currency spent, a task's award claimed).
         /// </summary>
         public static void SendUserData(Session session)
@@ -138,6 +139,7 @@ namespace GameServer
                 rsp[key] = session.Account.Player[key];
             }
             rsp["charTaskScore"] = OwnState.Int(OwnState.Own(session, "tasks"), "score");
+            rsp["swapHeroEnable"] = OwnState.Bool(session.Account.Player, "swapHeroEnable");
             session.Send(1006, rsp);
         }
 

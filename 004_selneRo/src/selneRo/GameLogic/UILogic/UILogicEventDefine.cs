@@ -47,12 +47,9 @@ namespace selneRo.GameLogic.UILogic
             DEPOT_REFRESH_PLAYERDEPOT_FOR_BUFF_PROP,
             DISCONNECT_SOCKET_ERR2,
             DISCONNECT_SOCKET_ERR3,
-            EE_APPLYSWAPHEROAPPLYRESULT,
             EE_BANHERO_FINISHED,
             EE_COMBAT_TIMEOUT,
             EE_CONNECT_TIMEOUT,
-            EE_DEALSWAPHEROAPPLYRESULT,
-            EE_NOTIFYSWAPHERORESULT,
             EInvite,
             EInviteDel,
             EInviteError,
@@ -436,6 +433,11 @@ namespace selneRo.GameLogic.UILogic
             eFriendGroupInviteCancel = EUI_ExitGroupMatch,
             // A team invite received, heard by the invite messages and the hall's invite icon.
             NOTIFY_HAS_INVITE_GROUP_INFO = EInvite,
+            // A hero swap's notices in the ban-pick (G16), heard by its seats and its screen: my request answered, my answer
+            // to a teammate's answered, and a swap of the team told.
+            EE_APPLYSWAPHEROAPPLYRESULT = NOTIFY_APPLY_SWAP_HERO_RESULT,
+            EE_DEALSWAPHEROAPPLYRESULT = NOTIFY_DEAL_SWAP_HERO_RESULT,
+            EE_NOTIFYSWAPHERORESULT = NOTIFY_SWAP_HERO_RESULT,
             // The player's hero locked in the hero selection (G17), heard by the selection screens and the gem page choice.
             ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
             NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,

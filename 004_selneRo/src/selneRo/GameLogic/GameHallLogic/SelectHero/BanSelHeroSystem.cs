@@ -5,12 +5,15 @@ using LitJson;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.UIScript;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
 {
     /// <summary>
     /// Ban-pick with the server: choosing and locking a ban or a pick, and taking the server's
-    /// ban-pick messages into BanSelHeroModel. A hero is locked only when the server says so.
+    /// ban-pick messages into BanSelHeroModel. A hero is locked only when the server says so. A hero swap with a teammate
+    /// once the picks are done (a seat's swap button, the asked player's agree or refuse) goes to the server, whose
+    /// notices are told to the seats and the screen ({applyCharID, dealCharID, swapType}).
     /// </summary>
     public class BanSelHeroSystem : TSingleton<BanSelHeroSystem>, IDisposable
     {
@@ -22,6 +25,9 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         public const int MSG_ALL_BAN_LIST = 8206;
         public const int MSG_SEAT_STATE = 8207;
         public const int MSG_REFRESH = 8208;
+        public const int MSG_APPLY_SWAP = 8209;
+        public const int MSG_DEAL_SWAP = 8210;
+        public const int MSG_SWAP_NOTIFY = 8211;
 
         /// <summary>Choosing and locking one kind of hero choice (a ban, or a pick).</summary>
         public class Selection
@@ -86,6 +92,11 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             HallRequest.Listen(MSG_SEL_OPERATORS, OnSelOperators);
             HallRequest.Listen(MSG_ALL_BAN_LIST, OnAllBanList);
             HallRequest.Listen(MSG_SEAT_STATE, OnSeatState);
+            HallRequest.Listen(MSG_APPLY_SWAP, OnApplySwap);
+            HallRequest.Listen(MSG_DEAL_SWAP, OnDealSwap);
+            HallRequest.Listen(MSG_SWAP_NOTIFY, OnSwapNotify);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_OnSWAP, _OnRequestSwap);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EVENT_ResultOnSWAP, _OnRequestDealSwap);
         }
 
         public void Dispose()
@@ -95,6 +106,58 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             HallRequest.Unlisten(MSG_SEL_OPERATORS, OnSelOperators);
             HallRequest.Unlisten(MSG_ALL_BAN_LIST, OnAllBanList);
             HallRequest.Unlisten(MSG_SEAT_STATE, OnSeatState);
+            HallRequest.Unlisten(MSG_APPLY_SWAP, OnApplySwap);
+            HallRequest.Unlisten(MSG_DEAL_SWAP, OnDealSwap);
+            HallRequest.Unlisten(MSG_SWAP_NOTIFY, OnSwapNotify);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_OnSWAP, _OnRequestSwap);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.EVENT_ResultOnSWAP, _OnRequestDealSwap);
+        }
+
+        /// <summary>My swap request to a teammate, or its cancel (stSwapHeroInfoParam: the teammate as dealCharID).</summary>
+        private void _OnRequestSwap(object param)
+        {
+            stSwapHeroInfoParam swap = (stSwapHeroInfoParam)param;
+            JsonData body = HallRequest.NewBody();
+            body["charID"] = swap.dealCharID;
+            body["swapType"] = swap.swapType;
+            HallRequest.Send(MSG_APPLY_SWAP, body);
+        }
+
+        /// <summary>My agree or refuse to a teammate's request (the teammate as applyCharID).</summary>
+        private void _OnRequestDealSwap(object param)
+        {
+            stSwapHeroInfoParam swap = (stSwapHeroInfoParam)param;
+            JsonData body = HallRequest.NewBody();
+            body["charID"] = swap.applyCharID;
+            body["swapType"] = swap.swapType;
+            HallRequest.Send(MSG_DEAL_SWAP, body);
+        }
+
+        private static stSwapHeroInfoParam _Swap(JsonData data)
+        {
+            stSwapHeroInfoParam swap = default(stSwapHeroInfoParam);
+            swap.applyCharID = HallRequest.GetInt(data, "applyCharID");
+            swap.dealCharID = HallRequest.GetInt(data, "dealCharID");
+            swap.swapType = HallRequest.GetInt(data, "swapType");
+            return swap;
+        }
+
+        /// <summary>My request (or cancel) answered.</summary>
+        public void OnApplySwap(JsonData data)
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_APPLY_SWAP_HERO_RESULT, _Swap(data));
+        }
+
+        /// <summary>My agree or refuse answered.</summary>
+        public void OnDealSwap(JsonData data)
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_DEAL_SWAP_HERO_RESULT, _Swap(data));
+        }
+
+        /// <summary>A swap of my team asked, withdrawn, agreed or refused.</summary>
+        public void OnSwapNotify(JsonData data)
+        {
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NOTIFY_SWAP_HERO_RESULT, _Swap(data));
         }
 
         /// <summary>The seats of my team (OURS) or the other (ENEMY), by seat.</summary>

@@ -92,10 +92,15 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             ClearData();
         }
 
-        /// <summary>The owner's start of the team's match.</summary>
+        /// <summary>The owner's start of the team's match, with the modes CombatDataRemoteManager holds (as a match request).</summary>
         private void _OnRequestStart(object param)
         {
-            HallRequest.Send(MSG_GROUP_START, HallRequest.NewBody());
+            CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+            JsonData body = HallRequest.NewBody();
+            body["mapMode"] = (int)combat.MapMode;
+            body["teamMode"] = (int)combat.TeamMode;
+            body["playerMode"] = (int)combat.PlayerNumberMode;
+            HallRequest.Send(MSG_GROUP_START, body);
         }
 
         /// <summary>A member's ready in the team of that id.</summary>

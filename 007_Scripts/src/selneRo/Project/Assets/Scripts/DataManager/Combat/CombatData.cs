@@ -241,7 +241,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CPNM_PlayerNumberMode_1 = ONE_VS_ONE,
         CPNM_PlayerNumberMode_2 = TWO_VS_TWO,
         CPNM_PlayerNumberMode_3 = THREE_VS_THREE,
-        CPNM_PlayerNumberMode_5 = 105,
+        CPNM_PlayerNumberMode_5 = FIVE_VS_FIVE,
         CPNM_SIX = 106,
         CPN_1V1 = ONE_VS_ONE,
         CPN_3V3 = THREE_VS_THREE,

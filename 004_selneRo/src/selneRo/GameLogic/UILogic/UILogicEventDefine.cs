@@ -199,14 +199,12 @@ namespace selneRo.GameLogic.UILogic
             NotifyPlayerStatus,
             NotifyQuickJumpCharge,
             NotifyRankRewardAck,
-            NotifyResponseInviteResult,
             NotifyServerCloseInfo,
             NotifyServerInfoMsg,
             NotifyServerMessage,
             NotifyShowPreBattle,
             NotifySocketDisconnect,
             NotifyUserData,
-            Ntf_GroupInvite,
             OBSERVER_LOOK_COUNT,
             ON_REPOST_PLAYER,
             OnNotifyCreatePlayerResult,
@@ -415,6 +413,7 @@ namespace selneRo.GameLogic.UILogic
             // a player who joined the team, and one who left its match search (the match wait and selection screens').
             EVENT_GROUP_ACTION_CHANGE = REQ_INVITE_FRIEND,
             Rsp_FriendInviteResult = RES_INVITE_RESULT,
+            NotifyResponseInviteResult = RES_INVITE_RESULT,
             Rsq_GroupStart = REQ_GROUP_START,
             Rsq_GroupStartResult = NOTIFY_GROUP_START,
             Rsq_GroupReady = REQ_GROUP_READY,
@@ -431,6 +430,9 @@ namespace selneRo.GameLogic.UILogic
             Ntf_GroupExitMatch = NOTIFY_GROUP_EXIT_MATCH,
             // The match wait button's cancel of a team's search, the wait panel's group exit.
             eFriendGroupInviteCancel = EUI_ExitGroupMatch,
+            // An invite of mine answered, told first by the invited (the team's friend rows show his state; the corps room
+            // has a player).
+            Ntf_GroupInvite = NotifyInviteGroupResult,
             // A team invite received, heard by the invite messages and the hall's invite icon.
             NOTIFY_HAS_INVITE_GROUP_INFO = EInvite,
             // A hero swap's notices in the ban-pick (G16), heard by its seats and its screen: my request answered, my answer

@@ -163,7 +163,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
 
         /// <summary>
         /// {charID, result (1 the friend joined my team, 0 refused)}: the friend's invite state, told to the team panels
-        /// as the invite's result.
+        /// by the friend (NotifyInviteGroupResult) and as the invite's result.
         /// </summary>
         public void OnInviteResult(JsonData data)
         {
@@ -171,6 +171,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Friend
             int result = HallRequest.GetInt(data, "result");
             GetStateInfoFromCharId(charId).state = result == 1 ? eInviteState.Accept : eInviteState.eInviteState_Refuse;
             TSingleton<MsgInviteDataMgr>.GetInstance().CurResponseFriendId = charId;
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyInviteGroupResult, charId);
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.RES_INVITE_RESULT, result);
         }
 

@@ -2,7 +2,8 @@
 // B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
 // battles); B21 a made room's screen and
-// its start, a wrong room password; B24 the training against the computer.
+// its start, a wrong room password; B24 the training against the computer; B20 a team with a friend started by its
+// owner, left, and a friend's team joined from the invite messages (issue 33); B14 a corps room's team started.
 using System;
 using System.Collections.Generic;
 using System.Linq;

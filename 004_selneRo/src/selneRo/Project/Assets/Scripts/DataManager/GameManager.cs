@@ -130,6 +130,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.charLadder5v5Value = HallRequest.GetInt(data, "charLadder5v5Value");
             user.ladderTotalNum = HallRequest.GetInt(data, "ladderTotalNum");
             user.ladder5v5TotalCount = HallRequest.GetInt(data, "ladder5v5TotalCount");
+            // Whether a teammate's hero may be swapped in the ban-pick (its seats show the swap button).
+            user.SwapHeroEnable = HallRequest.GetBool(data, "swapHeroEnable");
             // A player with no character yet creates one and takes the newcomer course; the notice shows when there is one.
             user.LoginData.CreateMasterRet = user.charId == 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
             user.LoginData.NewPlayerCourseRet = user.LoginData.CreateMasterRet;

@@ -69,34 +69,32 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.NotNull(SocialClicks.Shown<LeagueSelectPlayersPanel>());
 
         // The games tab's row: the summer league (match 2), which I hold a ticket for. Its sign-up page counts the
-        // members holding one: I alone of Tidewater's three hold one of the five it needs, so it offers no sign-up.
+        // members holding one: I alone of Tidewater's five hold one of the five it needs, so it offers no sign-up.
         SocialClicks.Click(league, "Menu/0", 30);
         Transform row = SocialClicks.Shown<LeagueGamesPanel>().transform.Find("matchItems");
         Assert.True(HallLogin.RunUntil(() => row.GetComponent<LeagueMatchItem>().matchID == 2));
         Assert.Equal("报名", row.Find("Button_Apply/Label").GetComponent<UILabel>().text);
         SocialClicks.Click(row, "Button_Apply");
         LeagueSignUpPanel signUp = null;
-        Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && signUp.GetComponentsInChildren<LeagueSignUpItem>().Length == 3));
+        Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && signUp.GetComponentsInChildren<LeagueSignUpItem>().Length == 5));
         Transform apply = signUp.transform.Find("LeagueSignUp/Apply/Animation");
         Assert.False(apply.Find("Button_Apply").gameObject.activeSelf);
         Assert.Equal("1/5", apply.Find("Apply_Off/LabelNum").GetComponent<UILabel>().text);
         SocialClicks.Click(apply, "TopRight/Button_Return", 30);
         Assert.Null(SocialClicks.Shown<LeagueSignUpPanel>());
 
-        // Osprey and Heron join Tidewater, its other members get the ticket and Marlin makes me his co-captain (other
-        // players' doings, at the stand-in): the page now counts five and the co-captain's sign-up is taken; the page
-        // locks its button, the games page says so and the row offers the start.
+        // Tidewater's other members get the ticket and Marlin makes me his co-captain (other players' doings, at the
+        // stand-in): the page now counts five and the co-captain's sign-up is taken; the page locks its button, the games
+        // page says so and the row offers the start.
         JsonData corps = m_login.Stand.World.Section("corps")["list"];
-        corps[0]["members"].Add(corps[1]["members"][0]);
-        ((System.Collections.IList)corps[1]["members"]).Clear();
-        corps[0]["members"].Add(JsonMapper.ToObject("{\"charID\":200003,\"serverID\":1,\"status\":0}"));
         foreach (JsonData member in corps[0]["members"])
         {
             if ((int)member["charID"] == TSingleton<UserData>.GetInstance().charId) member["status"] = 2;
             else member["tickets"] = JsonMapper.ToObject("[2]");
         }
         SocialClicks.Click(row, "Button_Apply");
-        Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && signUp.GetComponentsInChildren<LeagueSignUpItem>().Length == 5));
+        Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && apply.Find("Button_Apply").gameObject.activeSelf));
+        Assert.Equal(5, signUp.GetComponentsInChildren<LeagueSignUpItem>().Length);
         Assert.All(signUp.GetComponentsInChildren<LeagueSignUpItem>(), r => Assert.Equal("[986330]Owned[-]", r.transform.Find("Status/Label").GetComponent<UILabel>().text));
         SocialClicks.Click(apply, "Button_Apply");
         Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));

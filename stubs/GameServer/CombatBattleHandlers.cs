@@ -8,14 +8,16 @@ namespace GameServer
     /// <summary>
     /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}), the
     /// units to spawn (3104 {actor, role, point, team, owner, char}; a seat with no player is a robot's hero, "ai"
-    /// naming the AI its clients drive it with), the start (3102), the time each second (3103) and a creep wave
-    /// (3104) every waveSeconds. The players' requests go to all of the battle's players: the move/attack action
-    /// (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a summoner effect, an item's use, a buy and a
-    /// sale in the battle shop (3003-3007, each echoed), the surrender proposal (3009 → 3111) and vote (3010 → 3112). The
-    /// end (3113 {win, mvp, values}) comes when a client reports a base destroyed (3013 with the base as actor; actor 0
-    /// is its player quitting) or a team's players all agree to surrender. Seed section "battle": {map, mode,
-    /// heroRole, robotRole, robotName, robotChar (the char number of a robot's first seat), voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role,
-    /// point}] (a team's number is added to each point; heroes stand on point 0 + team)}.
+    /// naming the AI its clients drive it with), the start (3102), the time each second (3103) and a creep wave (3104)
+    /// every waveSeconds. The players' requests go to all of the battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
+    /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
+    /// spawns a ward, wardRole, where it is placed: 3104 with x, z), the surrender proposal (3009 → 3111) and vote
+    /// (3010 → 3112); a quick-chat word (3015, with its sender's char) to the sender's team, a ping (3016) to his
+    /// teammates. The end (3113 {win, mvp, values}) comes when a client reports a base destroyed (3013 with the base
+    /// as actor; actor 0 is its player quitting) or a team's players all agree to surrender.
+    /// Seed section "battle": {map, mode, heroRole, robotRole, robotName, robotChar (the char number of a robot's first
+    /// seat), wardRole, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role, point}] (a team's
+    /// number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded). What its players are
@@ -45,11 +47,19 @@ namespace GameServer
             server.Handlers.On(ServerKind.Combat, 3014, (s, b) => _Relay(s, b, 3118));
             server.Handlers.On(ServerKind.Combat, 3001, (s, b) => _Relay(s, b, 3001));
             // A skill's level-up, a summoner effect, an item's use, a buy and a sale in the battle shop, echoed.
-            foreach (int request in new int[] { 3003, 3004, 3005, 3006, 3007 })
+            foreach (int request in new int[] { 3003, 3004, 3006, 3007 })
             {
                 int id = request;
                 server.Handlers.On(ServerKind.Combat, id, (s, b) => _Relay(s, b, id));
             }
+            server.Handlers.On(ServerKind.Combat, 3005, _OnUseItem);
+            // A quick-chat word (with its sender's char) to his team, and a ping to his teammates.
+            server.Handlers.On(ServerKind.Combat, 3015, (s, b) =>
+            {
+                b["char"] = s.Account != null ? s.Account.CharId : 0;
+                _RelayTeam(s, b, 3015, true);
+            });
+            server.Handlers.On(ServerKind.Combat, 3016, (s, b) => _RelayTeam(s, b, 3016, false));
             server.Handlers.On(ServerKind.Combat, 3009, _OnPropose);
             server.Handlers.On(ServerKind.Combat, 3010, _OnVote);
             server.Handlers.On(ServerKind.Combat, 3013, _OnQuit);
@@ -233,6 +243,42 @@ namespace GameServer
             Battle battle = _BattleOf(session);
             if (battle != null && !battle.Over)
                 _SendAll(battle, notice, body);
+        }
+
+        /// <summary>
+        /// {actor, bag, slot, x, y}: an item's use, echoed; a ward's (bag 5) places a ward of the user's team at (x, y)
+        /// (hundredths of world units): its unit spawns there (3104 with x, z).
+        /// </summary>
+        private static void _OnUseItem(Session session, JsonData body)
+        {
+            Battle battle = _BattleOf(session);
+            if (battle == null || battle.Over)
+                return;
+            _SendAll(battle, 3005, body);
+            if (OwnState.Int(body, "bag") != 5 || !session.Values.ContainsKey("team"))
+                return;
+            JsonData ward = _Unit(battle, (int)session.Server.World.Section("battle")["wardRole"], 0, (int)session.Values["team"]);
+            ward["owner"] = OwnState.Int(body, "actor");
+            ward["x"] = OwnState.Int(body, "x");
+            ward["z"] = OwnState.Int(body, "y");
+            battle.Spawned.Add(ward);
+            _SendAll(battle, 3104, ward);
+        }
+
+        /// <summary>
+        /// A player's request goes as it is to the players of his team (himself too when toHimself).
+        /// </summary>
+        private static void _RelayTeam(Session session, JsonData body, int notice, bool toHimself)
+        {
+            Battle battle = _BattleOf(session);
+            if (battle == null || battle.Over || !session.Values.ContainsKey("team"))
+                return;
+            int team = (int)session.Values["team"];
+            foreach (Session combat in battle.Combat)
+            {
+                if (combat.Values.ContainsKey("team") && (int)combat.Values["team"] == team && (toHimself || combat != session))
+                    combat.Send(notice, body);
+            }
         }
 
         /// <summary>

@@ -79,8 +79,9 @@ namespace selneRo.GameLogic.Others
         }
 
         /// <summary>
-        /// The server opened a vote: the tally starts again and the cooldown runs from now. The
-        /// proposer's own vote comes like every other through OnVoteNotify.
+        /// The server opened a vote: the tally starts again and the cooldown runs from now, which the surrender button
+        /// and the signal hear (EUI_ACTIVE_CAPITULATE). The proposer's own vote comes like every other through
+        /// OnVoteNotify.
         /// </summary>
         public void OnProposeNotify(int proposerInstanceID, byte cdTime)
         {
@@ -92,6 +93,7 @@ namespace selneRo.GameLogic.Others
             GetServerNoticeTime = Time.realtimeSinceStartup;
             if (proposerInstanceID == TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID())
                 isProposer = true;
+            TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUI_ACTIVE_CAPITULATE, null);
         }
 
         /// <summary>

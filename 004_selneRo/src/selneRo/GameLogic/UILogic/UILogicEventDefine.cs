@@ -10,7 +10,6 @@ namespace selneRo.GameLogic.UILogic
             AGREE_ADD_FRIEND,
             ASK_UpdateSummonerIcon_ACK,
             UI_CTRLEVENT_YYB_PAYSUCC,
-            ActiveBattleBigMap_3v3,
             AddFriendResult,
             AdvancedWeaponElite_UpdataWeaponSuccess,
             BACK_LOBBY,
@@ -19,10 +18,8 @@ namespace selneRo.GameLogic.UILogic
             BATTLE_GET_EQUIP,
             BATTLE_SHOW_NOTICE,
             BATTLE_SKILL_CAST_SUCCESS,
-            BP_SKILLTALK_NOTIFY,
             BattleLockGuild,
             BattleShopView,
-            CHATMESSAGE_RESULT,
             CORPS_LEAGUE_CHECK_RESULT,
             CS_DIDSELHERO_CONNECTSERVER,
             C_TIMEOUT_BATTLE,
@@ -32,7 +29,6 @@ namespace selneRo.GameLogic.UILogic
             CloudAwardList,
             CloudBuyItemResult,
             CloudDetailInfo,
-            Combat_ActiveCapitulated,
             Combat_RevCHeart,
             Combat_SendCHeart,
             CommonBattleTips,
@@ -59,7 +55,6 @@ namespace selneRo.GameLogic.UILogic
             EInviteRsp,
             EUILOGICEVENT_WEAPONBLESSUPDATE,
             EUILogicEventRefresPlayerNewBattleInfo,
-            EUILogicEvent_ActiveBattleBigMap_3v3,
             EUILogicEvent_Battle_Capitulate_Vote,
             EUILogicEvent_Battle_CommonBattleTips,
             EUILogicEvent_Battle_NotifyObGameState,
@@ -82,7 +77,6 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_SC_RESP_PlayerInfoAck_NotifyInTeam,
             EUILogicEvent_ShowSelectServerPanel,
             EUILogicEvent_SystemInfo_NotifyPolishGemSuccess,
-            EUILogicEvent_UpdateAlarmPosition,
             EUILogicEvent_UpdateEquipInscription,
             EUILogicEvent_UpdateFireBaseToken,
             EUILogicEvent_publicLogin_client,
@@ -230,7 +224,6 @@ namespace selneRo.GameLogic.UILogic
             OnSummonerIconUpdateRequest,
             OnSummonerIconUpdateResult,
             On_Game_Log_SendConfirmPos,
-            On_Notify_Confirm_Pos,
             On_Notify_MiniMap_AllyWarnPos,
             REFUSE_ADD_FRIEND,
             REMOTE_TEACH_PARAM,
@@ -434,6 +427,17 @@ namespace selneRo.GameLogic.UILogic
             ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
             NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,
             Event_NotifyConfirmSelectHeroResult = NotifyConfirmSelectHeroResult,
+            // The alarm's drag (C8): its start and end show and hide the big map, the stick's moves place the big map's
+            // sight, its release confirms the ping on the minimap.
+            ActiveBattleBigMap_3v3 = ClickJoyStickEvent,
+            EUILogicEvent_ActiveBattleBigMap_3v3 = ClickJoyStickEvent,
+            EUILogicEvent_UpdateAlarmPosition = IS_MESSAGE_SEND_MINIMAP_ALARM_POINT,
+            On_Notify_Confirm_Pos = IS_MESSAGE_INFORM_MINIMAP_ALARM_POINT,
+            // A surrender vote's proposal (its cooldown), heard by the surrender button and the signal.
+            Combat_ActiveCapitulated = EUI_ACTIVE_CAPITULATE,
+            // A teammate's quick-chat word in battle, heard by the sign notice, his card and his minimap icon.
+            CHATMESSAGE_RESULT = EVENT_BP_CHAT_MESSAGE,
+            BP_SKILLTALK_NOTIFY = EVENT_BP_CHAT_MESSAGE,
         }
 
         /// <summary>

@@ -1231,13 +1231,13 @@ namespace selneRo.Project.UIScript
         }
         /// <summary>
         /// The sticks by their EasyJoystickNGUI names: "0" moves, "1" aims skills, "2" is the
-        /// special stick.
+        /// special stick, the dial a ward (BattleEye) is placed with, as the flash and the alarm are.
         /// </summary>
         public enum JoyStickIndex
         {
             Normal = 0,
-            Skill = 1,
-            Auto = 2,
+            Auto = 1,
+            Skill = 2,
         }
         public enum JoyStickType
         {

@@ -198,7 +198,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         Skirmish = 92,
         Story = PVEMATCH,
         Super = 93,
-        TCMM_BATTLE_FB = 94,
+        // The PVE map (a dungeon, FB): the battle's quick chat opens on the maps past it (NormalAttackButton).
+        TCMM_BATTLE_FB = PVEMATCH,
         TCMM_THIRTEEN_MIDDEN = 95,
         TIANTI = 96,
         TIANTIMatch = 97,

@@ -51,6 +51,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             GetFreeEquip = 3011,
             ChangeFreeEquip = 3012,
             QuitCombat = 3013,
+            // A quick-chat word (EVENT_SEND_TALK) and a minimap ping (On_Game_Log_SendConfirmPos) to the team.
+            Talk = 3015,
+            MapWarn = 3016,
         }
 
         /// <summary>
@@ -108,8 +111,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 
             /// <summary>
             /// The hero uses what the bag slot holds (offline at once, online when the combat server relays the
-            /// request): its use skill's effects take hold on him and its cooldown starts, and an item that is not
-            /// equipment is used up one at a time. False when the item can't be used now.
+            /// request): its use skill's effects take hold on him and its cooldown starts, and a ward placed and an item
+            /// that is not equipment are used up one at a time. False when the item can't be used now.
             /// </summary>
             public bool UseItem(DynamicCharactor hero, int bagType, int slot)
             {
@@ -126,7 +129,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 notice["slot"] = slot;
                 notice["cd"] = cd;
                 TSingleton<CombatStrategy>.GetInstance().Handle(CombatNotify.ItemCD, notice);
-                if (prop.ClassType != selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType.Equipment)
+                if (bagType == WARD_BAG || prop.ClassType != selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType.Equipment)
                     _SetSlot(hero, type, slot, prop.ID, item.ItemCount - 1);
                 return true;
             }
@@ -280,6 +283,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         private const CombatNotify BuyNotify = (CombatNotify)CombatMsg.BuyShopItem;
         private const CombatNotify SellNotify = (CombatNotify)CombatMsg.SellShopItem;
 
+        /// <summary>
+        /// A teammate's quick-chat word {char, word} and ping {x, y, type, team}, relayed to his team.
+        /// </summary>
+        private const CombatNotify TalkNotify = (CombatNotify)CombatMsg.Talk;
+        private const CombatNotify MapWarnNotify = (CombatNotify)CombatMsg.MapWarn;
+
         /// <summary>How far ahead of the hero the held move stick sends him.</summary>
         private const float STICK_REACH = 100f;
 
@@ -294,7 +303,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             List<CombatNotify> ids = new List<CombatNotify>((CombatNotify[])Enum.GetValues(typeof(CombatNotify)));
             ids.Add(ActionNotify);
             ids.Add(SkillNotify);
-            ids.AddRange(new CombatNotify[] { LevelSkillNotify, SummonerNotify, UseItemNotify, BuyNotify, SellNotify });
+            ids.AddRange(new CombatNotify[] { LevelSkillNotify, SummonerNotify, UseItemNotify, BuyNotify, SellNotify, TalkNotify, MapWarnNotify });
             return ids;
         }
 
@@ -329,6 +338,34 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     remote.UnregisterHandler((int)id, handler);
             }
             TSingleton<OBRecordSystem>.GetInstance().m_onPlayFrame = bListen ? new OBRecordSystem.OnPlayFrame(Dispatch) : null;
+            selneRo.GameLogic.UILogic.UILogicManager ui = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+            ui.RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_SEND_TALK, _OnSendTalk);
+            ui.RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Game_Log_SendConfirmPos, _OnSendMapWarn);
+            if (bListen)
+            {
+                ui.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_SEND_TALK, _OnSendTalk);
+                ui.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Game_Log_SendConfirmPos, _OnSendMapWarn);
+            }
+        }
+
+        /// <summary>The player's quick-chat word (a TermWordType) goes to his team.</summary>
+        private void _OnSendTalk(object param)
+        {
+            JsonData body = Body(null);
+            body["word"] = (int)param;
+            Send(CombatMsg.Talk, body);
+        }
+
+        /// <summary>The player's ping, placed on his minimap, goes to his team.</summary>
+        private void _OnSendMapWarn(object param)
+        {
+            selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev.MiniMapWarnData warn = (selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev.MiniMapWarnData)param;
+            JsonData body = Body(null);
+            body["x"] = (double)warn.x;
+            body["y"] = (double)warn.y;
+            body["type"] = (int)warn.type;
+            body["team"] = warn.teamID;
+            Send(CombatMsg.MapWarn, body);
         }
 
         /// <summary>
@@ -489,6 +526,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 case CombatNotify.ActorSpawn:
                     {
                         DynamicCharactor spawned = CharactorHelper.AddRoleWithID(_Int(data, "role"), _Int(data, "point"), _Int(data, "team"), _Int(data, "owner"), _Int(data, "actor"));
+                        // A unit placed where its player aimed (a ward: x, z in hundredths), not at a spawn point.
+                        if (spawned != null && data.Keys.Contains("x"))
+                        {
+                            spawned.transform.position = new Vector3(_Int(data, "x") / 100f, 0f, _Int(data, "z") / 100f);
+                            spawned.SetLogicPosition(spawned.transform.position);
+                        }
                         int charId = _Int(data, "char");
                         if (spawned != null && charId != 0)
                         {
@@ -647,6 +690,21 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 case SellNotify:
                     EventProcesser.SellBattleShopItem(actor, _Int(data, "slot"));
                     break;
+                case TalkNotify:
+                    {
+                        selneRo.GameLogic.UILogic.ChatMessageParam chat = new selneRo.GameLogic.UILogic.ChatMessageParam();
+                        chat.charID = _Int(data, "char");
+                        chat.messageID = _Int(data, "word");
+                        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_BP_CHAT_MESSAGE, chat);
+                        break;
+                    }
+                case MapWarnNotify:
+                    {
+                        selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev.MiniMapWarnData warn = new selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev.MiniMapWarnData(_Float(data, "x"), _Float(data, "y"), _Int(data, "type"));
+                        warn.teamID = _Int(data, "team");
+                        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Notify_MiniMap_AllyWarnPos, warn);
+                        break;
+                    }
                 case CombatNotify.BattleEnd:
                     {
                         CombatReporterData report = new CombatReporterData();

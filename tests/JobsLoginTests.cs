@@ -139,7 +139,7 @@ public class JobsLoginTests
         try
         {
             typeof(GameManager).GetMethod("_OnUserData", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(TSingleton<GameManager>.GetInstance(),
-                new object[] { JsonMapper.ToObject("{\"charId\":0,\"charName\":\"\",\"charHead\":0,\"charCountry\":0,\"charHonorValue\":0,\"charCredit\":0,\"charGold\":0,\"charTaskScore\":0,\"charBattleTimes\":0}") });
+                new object[] { JsonMapper.ToObject("{\"charId\":0,\"charName\":\"\",\"charHead\":0,\"charCountry\":0,\"charHonorValue\":0,\"charCredit\":0,\"charGold\":0,\"charTaskScore\":0,\"charBattleTimes\":0,\"charWinDoubleCardCount\":0}") });
             UserData.LoginStepData steps = TSingleton<UserData>.GetInstance().LoginData;
             Assert.Equal(LoginProcessResult.LPR_SUCCESS, steps.CreateMasterRet);
             Assert.Equal(LoginProcessResult.LPR_SUCCESS, steps.NewPlayerCourseRet);

@@ -222,10 +222,11 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => !level.m_BattleStarted.Value));
         Assert.Equal(1, level.WinTeam.Value);
 
-        // The end panel's award request gives the gold the end report told, once.
+        // The end panel's award request gives the gold the end report told (its gold, first win and MVP lines), once.
         TSingleton<PowerSystem>.Destory();
         int gold = TSingleton<UserData>.GetInstance().charGold;
-        int won = level.CurrentCombatReporterData.GetValue((int)CombatReporterPro.TotalMoney);
+        int won = level.CurrentCombatReporterData.GetValue((int)CombatReporterPro.TotalMoney)
+            + level.CurrentCombatReporterData.FirstWinCoinCount + level.CurrentCombatReporterData.MVPCoinAward;
         Assert.True(won > 0);
         List<object> awards = new List<object>();
         TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.EUILogicEvent_GetAward, awards.Add);

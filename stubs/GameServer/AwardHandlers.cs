@@ -14,7 +14,8 @@ namespace GameServer
     /// selectAwards, selectedID), "sign" (signType, monthAwards, accumulateAwards, mendPrices, monthSignDays,
     /// mendCount, signDate, gotDays), "chargeAward" (firstGot, accumulateGot, canGet); shared: "activationCodes"
     /// (code → {title, items}), "doubleConfig" (the 5701 list). A battle's gold (7403): the "battle" section's winGold or
-    /// loseGold, kept in the account's "battleAward" {gold} from the battle's end until taken.
+    /// loseGold, with firstWinGold and mvpGold when they are his, kept in the account's "battleAward" {gold} from the
+    /// battle's end until taken.
     /// </summary>
     public class AwardHandlers : IHandlers
     {
@@ -39,26 +40,36 @@ namespace GameServer
         }
 
         /// <summary>
-        /// A battle ended (win: the winning team) for that combat session: a player earns its gold, kept with his
-        /// account until he takes it (7403), and counts one more battle (charBattleTimes of his data, 1006, which the
-        /// end panel asks for). The end report's values for him: his result (1001: 1 won, 0 lost) and that gold
-        /// (1006); none for a watcher.
+        /// A battle ended (win: the winning team, mvp: its MVP's char) for that combat session: a player earns its
+        /// gold, the first win of his day its firstWinGold (his account's "firstWinDate" keeps the day), the MVP its
+        /// mvpGold, all kept with his account until he takes them (7403), and his hero winExp or loseExp; he counts one
+        /// more battle (charBattleTimes of his data, 1006, which the end panel asks for). The end report for him
+        /// (end): its values, his result (1001: 1 won, 0 lost) and that gold (1006), and the award's lines firstWin,
+        /// mvpGold and heroExp; none for a watcher.
         /// </summary>
-        public static JsonData BattleEnded(Session combat, int win)
+        public static void BattleEnded(Session combat, int win, int mvp, JsonData end)
         {
             JsonData values = World.NewObject();
+            end["values"] = values;
             if (combat.Account == null || !CombatBattleHandlers.IsFighter(combat))
             {
-                return values;
+                return;
             }
+            JsonData seed = combat.Server.World.Section("battle");
+            JsonData player = combat.Account.Player;
             bool won = (int)combat.Values["team"] == win;
-            int gold = OwnState.Int(combat.Server.World.Section("battle"), won ? "winGold" : "loseGold");
+            int gold = OwnState.Int(seed, won ? "winGold" : "loseGold");
+            int firstWin = won && OwnState.Str(player, "firstWinDate") != _Today() ? OwnState.Int(seed, "firstWinGold") : 0;
+            if (firstWin > 0) player["firstWinDate"] = _Today();
+            int mvpGold = mvp == combat.Account.CharId ? OwnState.Int(seed, "mvpGold") : 0;
             JsonData award = OwnState.Own(combat.Server.World, combat.Account, "battleAward");
-            award["gold"] = OwnState.Int(award, "gold") + gold;
-            combat.Account.Player["charBattleTimes"] = OwnState.Int(combat.Account.Player, "charBattleTimes") + 1;
+            award["gold"] = OwnState.Int(award, "gold") + gold + firstWin + mvpGold;
+            player["charBattleTimes"] = OwnState.Int(player, "charBattleTimes") + 1;
             values["1001"] = won ? 1 : 0;
             values["1006"] = gold;
-            return values;
+            end["firstWin"] = firstWin;
+            end["mvpGold"] = mvpGold;
+            end["heroExp"] = OwnState.Int(seed, won ? "winExp" : "loseExp");
         }
 
         /// <summary>

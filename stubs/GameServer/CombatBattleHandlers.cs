@@ -6,22 +6,24 @@ using LitJson;
 namespace GameServer
 {
     /// <summary>
-    /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}), the
-    /// units to spawn (3104 {actor, role, point, team, owner, char}; a seat with no player is a robot's hero, "ai"
-    /// naming the AI its clients drive it with), the start (3102), the time each second (3103) and a creep wave (3104)
-    /// every waveSeconds. The players' requests go to all of the battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
+    /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}: each
+    /// player's char, name, country, head frame and corps), the units to spawn (3104 {actor, role, point, team, owner,
+    /// char}; a seat with no player is a robot's hero, "ai" naming the AI its clients drive it with), the start (3102),
+    /// the time each second (3103) and a creep wave (3104) every waveSeconds. The players' requests go to all of the
+    /// battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
     /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
     /// spawns a ward, wardRole, where it is placed: 3104 with x, z), the surrender proposal (3009 → 3111) and vote
     /// (3010 → 3112); a quick-chat word (3015, with its sender's char) to the sender's team, a ping (3016) to his
-    /// teammates. The end (3113 {win, mvp, values}) comes when a client reports a base destroyed (3013 with the base
-    /// as actor; actor 0 is its player quitting) or a team's players all agree to surrender.
+    /// teammates, the ask for a hero's attributes (3008) back to its sender. The end (3113 {win, mvp, values,
+    /// firstWin, mvpGold, heroExp}) comes when a client reports a base destroyed (3013 with the base as actor; actor 0
+    /// is its player quitting) or a team's players all agree to surrender; its MVP is the winning team's first player.
     /// Seed section "battle": {map, mode, heroRole, robotRole, robotName, robotChar (the char number of a robot's first
     /// seat), wardRole, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role, point}] (a team's
     /// number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
-    /// is told as 3106 {actor}; the end's values are each player's (AwardHandlers.BattleEnded). What its players are
-    /// sent is recorded, and kept as the battle's record when it ends (RecordHandlers.Keep).
+    /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded). What
+    /// its players are sent is recorded, and kept as the battle's record when it ends (RecordHandlers.Keep).
     /// </summary>
     public class CombatBattleHandlers : IHandlers
     {
@@ -60,6 +62,12 @@ namespace GameServer
                 _RelayTeam(s, b, 3015, true);
             });
             server.Handlers.On(ServerKind.Combat, 3016, (s, b) => _RelayTeam(s, b, 3016, false));
+            // A player's ask for his hero's attributes goes back to him: his client runs the battle that holds them.
+            server.Handlers.On(ServerKind.Combat, 3008, (s, b) =>
+            {
+                if (_BattleOf(s) != null && !_BattleOf(s).Over)
+                    s.Send(3008, b);
+            });
             server.Handlers.On(ServerKind.Combat, 3009, _OnPropose);
             server.Handlers.On(ServerKind.Combat, 3010, _OnVote);
             server.Handlers.On(ServerKind.Combat, 3013, _OnQuit);
@@ -94,6 +102,19 @@ namespace GameServer
                     JsonData ch = World.NewObject();
                     ch["char"] = player != null ? player.Account.CharId : (int)seed["robotChar"] + index;
                     ch["name"] = player != null ? (string)player.Account.Player["charName"] : (string)seed["robotName"];
+                    if (player != null)
+                    {
+                        // His flag, head frame and corps (its icon and server), as the loading, the HUD and the end show.
+                        ch["country"] = OwnState.Int(player.Account.Player, "charCountry");
+                        ch["headFrame"] = OwnState.Int(player.Account.Player, "headFrame");
+                        JsonData corps = CorpsHandlers.CorpsOf(server.World, player.Account.CharId);
+                        if (corps != null)
+                        {
+                            ch["corpsName"] = corps["name"];
+                            ch["corpsIcon"] = corps["iconID"];
+                            ch["corpsServer"] = corps["serverID"];
+                        }
+                    }
                     chars.Add(ch);
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : 0;
                     JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
@@ -336,9 +357,16 @@ namespace GameServer
         private static void _End(Battle battle, int win)
         {
             battle.Over = true;
+            // The MVP: the winning team's first player (real or a robot).
+            int mvp = 0;
+            foreach (JsonData team in battle.Init["teams"])
+            {
+                if ((int)team["team"] == win && team["chars"].Count > 0)
+                    mvp = (int)team["chars"][0]["char"];
+            }
             JsonData recordedEnd = World.NewObject();
             recordedEnd["win"] = win;
-            recordedEnd["mvp"] = 0;
+            recordedEnd["mvp"] = mvp;
             recordedEnd["values"] = World.NewObject();
             battle.Record.Add(battle.Time, 3113, recordedEnd);
             if (battle.Combat.Count > 0)
@@ -347,8 +375,8 @@ namespace GameServer
             {
                 JsonData end = World.NewObject();
                 end["win"] = win;
-                end["mvp"] = 0;
-                end["values"] = AwardHandlers.BattleEnded(combat, win);
+                end["mvp"] = mvp;
+                AwardHandlers.BattleEnded(combat, win, mvp, end);
                 combat.Send(3113, end);
             }
         }

@@ -127,8 +127,9 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The player's data (1006), with his task score (the "tasks" section's score), also sent unasked when a request
-        /// changed it (e.g. a currency spent, a task's award claimed).
+        /// The player's data (1006), with his task score (the "tasks" section's score) and his win double cards (his
+        /// charWinDoubleCardCount), also sent unasked when a request changed it (e.g. a currency spent, a task's award
+        /// claimed).
         /// </summary>
         public static void SendUserData(Session session)
         {
@@ -138,6 +139,7 @@ namespace GameServer
                 rsp[key] = session.Account.Player[key];
             }
             rsp["charTaskScore"] = OwnState.Int(OwnState.Own(session, "tasks"), "score");
+            rsp["charWinDoubleCardCount"] = OwnState.Int(session.Account.Player, "charWinDoubleCardCount");
             session.Send(1006, rsp);
         }
 

@@ -117,6 +117,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.charGold = (int)data["charGold"];
             user.charTaskScore = (int)data["charTaskScore"];
             user.charBattleTimes = (int)data["charBattleTimes"];
+            user.charWinDoubleCardCount = (int)data["charWinDoubleCardCount"];
             // A player with no character yet creates one and takes the newcomer course; the notice shows when there is one.
             user.LoginData.CreateMasterRet = user.charId == 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
             user.LoginData.NewPlayerCourseRet = user.LoginData.CreateMasterRet;

@@ -287,6 +287,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         /// A teammate's quick-chat word {char, word} and ping {x, y, type, team}, relayed to his team.
         /// </summary>
         private const CombatNotify TalkNotify = (CombatNotify)CombatMsg.Talk;
+        /// <summary>The player's ask for his hero's attributes, echoed to him: the battle he runs holds them.</summary>
+        private const CombatNotify AttributeNotify = (CombatNotify)CombatMsg.GetAttribute;
         private const CombatNotify MapWarnNotify = (CombatNotify)CombatMsg.MapWarn;
 
         /// <summary>How far ahead of the hero the held move stick sends him.</summary>
@@ -303,7 +305,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             List<CombatNotify> ids = new List<CombatNotify>((CombatNotify[])Enum.GetValues(typeof(CombatNotify)));
             ids.Add(ActionNotify);
             ids.Add(SkillNotify);
-            ids.AddRange(new CombatNotify[] { LevelSkillNotify, SummonerNotify, UseItemNotify, BuyNotify, SellNotify, TalkNotify, MapWarnNotify });
+            ids.AddRange(new CombatNotify[] { LevelSkillNotify, SummonerNotify, UseItemNotify, BuyNotify, SellNotify, TalkNotify, MapWarnNotify, AttributeNotify });
             return ids;
         }
 
@@ -461,10 +463,12 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         }
 
         /// <summary>
-        /// The battle the combat server started runs: loading ends and the level hears its start.
+        /// The battle the combat server started runs, its interface loaded: all is ready (AllReady, which the HUD's
+        /// widgets wait for), loading ends and the level hears its start.
         /// </summary>
         public void StartBattle()
         {
+            TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.AllReady, this, null);
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
             level.m_AllLoaded.Value = true;
             level.BattleOpened = true;
@@ -504,6 +508,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                                 info.setCharInfo(_Int(chars[j], "char"), (string)chars[j]["name"]);
                                 if (chars[j].Keys.Contains("corpsName"))
                                     info.corpsName = (string)chars[j]["corpsName"];
+                                info.CountryID = _Int(chars[j], "country");
+                                info.HeadFrame = _Int(chars[j], "headFrame");
+                                info.corpsIconID = _Int(chars[j], "corpsIcon");
+                                info.corpsServerID = _Int(chars[j], "corpsServer");
                                 team.setCharInfo(info);
                             }
                             teams.Add(team);
@@ -515,7 +523,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 case CombatNotify.BattleStart:
                     // The server starts the battle once every player has loaded and the level's units exist; while the
                     // battle's own interface still loads here, the start waits for it (GameStrategyPVP).
-                    TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.AllReady, this, null);
                     level.BServerStart = true;
                     if (BattleViewManager.Instance == null || TSingleton<CombatDataRemoteManager>.GetInstance().CombatUILoadComplete)
                         StartBattle();
@@ -690,6 +697,23 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                 case SellNotify:
                     EventProcesser.SellBattleShopItem(actor, _Int(data, "slot"));
                     break;
+                case AttributeNotify:
+                    if (actor != null)
+                    {
+                        actor.attributeInfoList.Clear();
+                        HashSet<int> keys = new HashSet<int>();
+                        foreach (object attribute in Enum.GetValues(typeof(evvaRa.Charactor.CharactorDataDefine.EACTORDATA)))
+                        {
+                            int key = Convert.ToInt32(attribute), value;
+                            if (keys.Add(key) && actor.DynamicData.GetValue(key, out value))
+                            {
+                                actor.actorAttributeInfo[key] = value;
+                                actor.attributeInfoList.Add(new ActorAttributeInfo(key, value));
+                            }
+                        }
+                        TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ACTORATTRIBUTELIST, actor, null);
+                    }
+                    break;
                 case TalkNotify:
                     {
                         selneRo.GameLogic.UILogic.ChatMessageParam chat = new selneRo.GameLogic.UILogic.ChatMessageParam();
@@ -714,6 +738,32 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                                 report.SetValue(int.Parse(key), (int)data["values"][key]);
                         }
                         report.MVPCharID = _Int(data, "mvp");
+                        // The award's lines the combat server gave this player.
+                        report.FirstWinCoinCount = _Int(data, "firstWin");
+                        report.MVPCoinAward = _Int(data, "mvpGold");
+                        report.HeroExp = _Int(data, "heroExp");
+                        // Each player's figures as his hero ends the battle: kills, deaths, assists, soldiers killed, battle gold.
+                        foreach (int teamID in new int[] { 1, 2 })
+                        {
+                            CombatTeamInfo team;
+                            if (!TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(teamID, out team))
+                                continue;
+                            foreach (CombatCharInfo player in team.teamCharList)
+                            {
+                                if (player.combatHero == null)
+                                    continue;
+                                int hero = player.combatHero.hero_instance_id;
+                                BattleEndData figures = new BattleEndData();
+                                figures.killHeroNum = selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.GetScore(hero, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.KILL);
+                                figures.deadNum = selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.GetScore(hero, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.DEATH);
+                                figures.assistNum = selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.GetScore(hero, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.ASSIST);
+                                figures.killSoldierNum = selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.HeroScoreListener.GetScore(hero, selneRo.Project.Assets.Scripts.GameLogic.UILogic.BattleLogic.ScoreType.KILL_SOLDIER);
+                                DynamicCharactor unit = DynamicCharactorMgr.GetInstance().FindCharactor(hero);
+                                if (unit != null)
+                                    unit.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out figures.battleMoney);
+                                report.DicBattleEndData[player.charId] = figures;
+                            }
+                        }
                         level.CurrentCombatReporterData = report;
                         level.WinTeam.Value = _Int(data, "win");
                         level.m_BattleStarted.Value = false;

@@ -2,9 +2,11 @@
 // online 1v1 reached from the logged-in hall by clicks (play, the 1v1 mode button, the ban-pick, ready; TestScene.
 // HallToOnlineOneVsOne) against the servers' stand-in, whose seat with no player is a robot's hero the client's AI
 // drives. C1/C2/C3/C4/C7: the signal shows the delay; a tap targets the enemy, the attack button hits him, the hit
-// floats its damage; each skill button casts its skill and shows its cooldown. C5/C8/C12: the flash dial moves the hero,
-// the downward swipe takes him home, the minimap places the heroes, towers and bases, the camera keeps on the hero. C6:
-// too little gold is told; a kill's gold buys potions, one used from the item slot, one sold. C10/C11/C12/C13: the
+// floats its damage; each skill button casts its skill and shows its cooldown; the lock row locks the enemy near; the end
+// lists the award's lines (issue 36). C5/C8/C12: the flash dial moves the hero, the downward swipe takes him home, the
+// minimap places the heroes, towers and bases and shows the alarm's ping, the camera keeps on the hero. C6/C5: too little
+// gold is told; a kill's gold buys potions, one used from the item slot, one sold; a ward bought is counted, placed and
+// used up. C1/C3: the skill intro opens and closes; a quick-chat word shows in the battle order. C10/C11/C12/C13: the
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
 // award, its return goes back to the hall, from which a second battle starts clean.
@@ -92,18 +94,28 @@ public abstract class JobsHudBase : JobsMatchBase
 
     /// <summary>A finger on a stick a button opened over itself: down at its centre, dragged most of its reach along
     /// the ground's direction, lifted.</summary>
-    protected static void Drag(string stick, Vector3 direction)
+    protected static void Drag(string stick, Vector3 direction, float reach = 0.8f, int frames = 3)
     {
         EasyJoystickNGUI joystick = EasyJoystickNGUI.Instance(stick);
         Vector2 centre = (Vector2)typeof(EasyJoystickNGUI).GetField("m_Center", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(joystick);
         joystick.On_TouchStart(new Gesture { fingerIndex = 1, position = centre });
-        Gesture held = new Gesture { fingerIndex = 1, position = centre + new Vector2(direction.x, direction.z).normalized * joystick.radius * 0.8f };
-        for (int i = 0; i < 3; ++i)
+        Gesture held = new Gesture { fingerIndex = 1, position = centre + new Vector2(direction.x, direction.z).normalized * joystick.radius * reach };
+        for (int i = 0; i < frames; ++i)
         {
             joystick.On_TouchDown(held);
             Engine.Frame();
         }
+        Gesture("On_TouchUp", held);
         joystick.On_TouchUp(held);
+    }
+
+    /// <summary>A finger down where the button is on the screen (as EasyTouch hands it to its listeners), then the
+    /// button's drag start: the stick it opens takes the finger.</summary>
+    protected static void DragFrom(Transform button)
+    {
+        Vector3 at = Camera.main.WorldToScreenPoint(button.position);
+        Gesture("On_TouchDown", new Gesture { fingerIndex = 1, position = new Vector2(at.x, at.y) });
+        button.gameObject.SendMessage("OnDragStart");
     }
 
     protected static string[] Tips()
@@ -120,10 +132,11 @@ public abstract class JobsHudBase : JobsMatchBase
 }
 
 // C1, C2, C3, C7, C4, C13: the signal shows the connection's delay; a tap on the enemy makes him the hero's
-// target (a tap on the hero himself does not), the attack button goes for him and hits, the hit floats its damage over
-// him; the skill buttons cast the hero's skills (a click the target skill and the self one, the aimed skill its
-// stick's drag), each hits and shows its cooldown's count; a click in the cooldown casts nothing and says so; a tapped
-// enemy base falls to the attack button and its fall ends the battle.
+// target (a tap on the hero himself does not), as does his lock row near the hero, whose click locks him; the attack
+// button goes for him and hits, the hit floats its damage over him; the skill buttons cast the hero's skills (a click the
+// target skill and the self one, the aimed skill its stick's drag), each hits and shows its cooldown's count; a click in
+// the cooldown casts nothing and says so; a tapped enemy base falls to the attack button and its fall ends the battle,
+// whose end lists the award's lines the stand-in gave (the gold, the day's first win, the MVP's gold, the hero's exp).
 public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudFightTests(HallLogin login) : base(login)
@@ -144,6 +157,12 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
         Engine.Run(40);
         Tap(hero);
         Assert.Null(hero.CurrentEnemy);
+        // C3: near him, the robot's lock row shows (not far); its click locks him.
+        Transform lockRow = Hud.Find("SelectTargetPanel/" + robot.InstanceID);
+        Assert.True(lockRow.gameObject.activeSelf);
+        lockRow.gameObject.SendMessage("OnClick");
+        Assert.Same(robot, hero.CurrentEnemy);
+        Assert.Equal(1, robot.LockedCount.ValueInt);
         Tap(robot);
         Assert.Same(robot, hero.CurrentEnemy);
 
@@ -195,13 +214,24 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
         Click(Hud, "Skill/Attack");
         Assert.True(HallLogin.RunUntil(() => !Level.m_BattleStarted.Value));
         Assert.Equal(hero.TeamID, Level.WinTeam.Value);
+        // C13: the end lists the award's lines as the stand-in gave them: the gold won, the day's first win and the MVP's
+        // gold (his hero's exp too); the day's second win would have no first-win line.
+        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        Engine.Run(5);
+        Transform end = UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
+        Assert.Equal("+" + (100 + 50 + 20), end.Find("rewardGold").GetComponent<UILabel>().text);
+        Assert.Equal("+60", end.Find("heroExp").GetComponent<UILabel>().text);
+        Assert.True(end.Find("goldTypeFlag2").gameObject.activeSelf);
+        Assert.True(end.Find("goldTypeFlag4").gameObject.activeSelf);
+        Assert.False(end.Find("goldTypeFlag1").gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }
 
 // C5, C8, C12: the minimap holds an icon for each hero, tower and base; the flash button's dial let go takes the hero
 // along its drag, at most the flash's reach, starts the flash button's cooldown, and the camera and the hero's icon
-// follow him; a downward swipe takes him to his base, a short one does not.
+// follow him; a downward swipe takes him to his base, a short one does not. The alarm's drag let go a little way out shows
+// its ping's mark on the minimap.
 public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudMoveTests(HallLogin login) : base(login)
@@ -218,6 +248,15 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => heroes.childCount == 2 && buildings.childCount == 4));
         Assert.Equal(2, buildings.GetComponentsInChildren<MiniMap_Tower>(true).Length);
         Assert.Equal(2, buildings.GetComponentsInChildren<MiniMap_Base>(true).Length);
+
+        // The alarm's drag opens the ping stick; let go a little way from its centre, its mark shows on the minimap.
+        Transform alarm = Hud.Find("StaticRoot/BattleAlarm");
+        DragFrom(alarm);
+        Assert.False(alarm.gameObject.activeSelf);
+        Drag("2", Vector3.forward, 0.3f);
+        Assert.True(alarm.gameObject.activeSelf);
+        BattleMapPrompt_UI ping = Assert.Single(map.transform.Find("Map/Role").GetComponentsInChildren<BattleMapPrompt_UI>());
+        Assert.NotEqual(Vector3.zero, ping.transform.localPosition);
 
         Vector3 home = hero.transform.position;
         Place(hero, new Vector3(0f, 0f, 0f));
@@ -241,7 +280,8 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
 }
 
 // C6: a buy with too little gold is refused and told; the enemy hero's kill pays his bounty, which buys two potions;
-// one is used from the battle's item slot (it heals), the other sold with the shop's sell button.
+// one is used from the battle's item slot (it heals), the other sold with the shop's sell button. C5: a ward bought shows
+// its count on the ward button, whose dial places it where aimed and takes it off the count.
 public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudShopTests(HallLogin login) : base(login)
@@ -284,6 +324,72 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
         Click(shop, "Right/Sale/SellButton");
         Assert.True(HallLogin.RunUntil(() => Gold(hero) == 250));
         Assert.Equal(0, bag.getSlot(0).ItemCount + bag.getSlot(1).ItemCount);
+
+        // C5: a ward bought is counted on the ward button, whose dial let go places it where aimed; the count goes down.
+        UILabel wards = Hud.Find("StaticRoot/BattleEye/numLabel").GetComponent<UILabel>();
+        Assert.Equal("", wards.text);
+        Click(shop, "scrollView/0/1/Item");
+        Click(shop, "Right/Sale/BuyButton");
+        Assert.True(HallLogin.RunUntil(() => wards.text == "1"));
+        Click(shop, "Right/CloseButton");
+        Place(hero, Vector3.zero);
+        GameObject eye = wards.transform.parent.gameObject;
+        eye.SendMessage("OnPress", true);
+        Drag("2", Vector3.right, 0.8f, 6);
+        eye.SendMessage("OnPress", false);
+        Assert.True(HallLogin.RunUntil(() => wards.text == ""));
+        List<DynamicCharactor> placed = new List<DynamicCharactor>();
+        Assert.True(HallLogin.RunUntil(() =>
+        {
+            placed.Clear();
+            DynamicCharactorMgr.GetInstance().GetActorByFilterFun(u => u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_EYE, placed);
+            return placed.Count == 1;
+        }));
+        Assert.Equal(hero.TeamID, placed[0].TeamID);
+        Assert.True(placed[0].transform.position.x > 1f, "ward at " + placed[0].transform.position + " hero at " + hero.transform.position);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C1, C3: the skill intro's open button shows the hero's skill texts and his passive's icon, its background hides them; a
+// quick-chat word picked on the attack button's long press goes to the team and shows in the battle order.
+public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
+{
+    public JobsHudPanelsTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void TheSkillIntroOpensAndClosesAndAQuickChatWordShowsInTheBattleOrder()
+    {
+        Transform intro = Hud.Find("StaticRoot/SkillIntro/Position");
+        Click(intro, "Button_Open");
+        Assert.True(intro.Find("SwitchPanel/lbSkill_1").gameObject.activeInHierarchy);
+        Assert.Equal("skill_10100", intro.Find("SwitchPanel/PSkill").GetComponent<UISprite>().spriteName);
+        Click(intro, "SwitchPanel/Bg");
+        Assert.False(intro.Find("SwitchPanel/lbSkill_1").gameObject.activeInHierarchy);
+
+        // Held, the attack button opens the words round it; the finger swipes from the button's centre toward "under
+        // attack" (4) across the screen's right part, and the release sends it. The words' first show readies them
+        // (BattleTermWordPanel locks them as it first wakes, after the button unlocked them): the second press picks.
+        Transform attack = Hud.Find("Skill/Attack"), words = attack.Find("Language");
+        Transform sign = Hud.Find("BattleOrder/Sign");
+        for (int press = 0; press < 2; ++press)
+        {
+            attack.gameObject.SendMessage("OnPress", true);
+            Engine.Run(30);
+            Assert.True(words.gameObject.activeSelf);
+            Camera camera = NGUITools.FindCameraForLayer(words.gameObject.layer);
+            Vector3 centre = camera.WorldToScreenPoint(words.Find("Inductor").position);
+            Vector3 toWord = (camera.WorldToScreenPoint(words.Find("4").position) - centre).normalized;
+            Vector3 finger = centre + toWord * ((Screen.width * 0.8f - centre.x) / toWord.x);
+            Gesture("On_Swipe", new Gesture { position = new Vector2(finger.x, finger.y) });
+            Engine.Run(3);
+            attack.gameObject.SendMessage("OnPress", false);
+            Assert.False(words.gameObject.activeSelf);
+        }
+        Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
+        Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -128,10 +128,11 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The player's data (1006), with his task score (the "tasks" section's score), his tutorial's kept step and whether
-        /// he may swap heroes with a teammate in the ban-pick (his "swapHeroEnable"), also sent unasked when a request changed
-        /// it (e.g. a currency spent, a task's award claimed). The seed's player sets the features the server opens
-        /// (FunctionFlag bits), the voice switches and the ranked scores and games.
+        /// The player's data (1006), with his task score (the "tasks" section's score), his tutorial's kept step, whether
+        /// he may swap heroes with a teammate in the ban-pick (his "swapHeroEnable") and his win double cards (his
+        /// charWinDoubleCardCount), also sent unasked when a request changed it (e.g. a currency spent, a task's award
+        /// claimed). The seed's player sets the features the server opens (FunctionFlag bits), the voice switches and the
+        /// ranked scores and games.
         /// </summary>
         public static void SendUserData(Session session)
         {
@@ -148,6 +149,7 @@ namespace GameServer
             rsp["charTaskScore"] = OwnState.Int(OwnState.Own(session, "tasks"), "score");
             rsp["teachStep"] = OwnState.Int(session.Account.Player, "teachStep");
             rsp["swapHeroEnable"] = OwnState.Bool(session.Account.Player, "swapHeroEnable");
+            rsp["charWinDoubleCardCount"] = OwnState.Int(session.Account.Player, "charWinDoubleCardCount");
             session.Send(1006, rsp);
         }
 

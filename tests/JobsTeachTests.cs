@@ -181,6 +181,7 @@ static class TeachClicks
 public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
 {
     private readonly HallLogin m_login;
+    private readonly GameObject m_keeper;
 
     public JobsTeachTrainingTests(HallLogin login)
     {
@@ -188,10 +189,15 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         Assert.NotNull(login.Stand);
         TeachClicks.EndWatchedBattle();
         TSingleton<BattleTeachSys>.Destory();
+        // The start's level loader (on scene 0's keeper), which loads the hall's scene the training's return asks for.
+        m_keeper = new GameObject("XDataDontDestoryedOnLoad");
+        UnityEngine.Object.DontDestroyOnLoad(m_keeper);
+        Program.LevelLoader(m_keeper);
     }
 
     public void Dispose()
     {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
         // The training's level goes first: its managers stop hearing the level they listen on.
         UnityEngine.Object.DestroyImmediate(GameObject.Find("Teaching"));
         TeachClicks.EndWatchedBattle();
@@ -202,7 +208,8 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
 
     // C14: the mode page's training button, the base training: its level is entered, its welcome shows, and its steps
     // go on as the player clicks: the welcome, the gesture page, then the shop button lit with the arrow at it. Its skip
-    // button then ends it: its end is reported, kept by the stand-in, and its reward (200 gold) paid on both sides.
+    // button then ends it: its end is reported, kept by the stand-in, and its reward (200 gold) paid on both sides and
+    // shown on its end panel, whose next button returns to the hall.
     [Fact]
     public void BaseTrainingLoadsItsLevelAndItsStepsGoOnWithTheClicks()
     {
@@ -243,6 +250,15 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         Assert.Equal(gold + 200, TSingleton<UserData>.GetInstance().charGold);
         Assert.Equal(200, (int)account.Player["teachStep"]);
         Assert.Equal(gold + 200, (int)account.Player["charGold"]);
+
+        // Its end panel shows that reward; its next button goes back to the hall, where the training's step is kept too.
+        BattleEndPanel end = null;
+        Assert.True(HallLogin.RunUntil(() => (end = TeachClicks.Shown<BattleEndPanel>()) != null));
+        Assert.Equal("+200", end.transform.Find("rewardGold").GetComponent<UILabel>().text);
+        TeachClicks.Click(end, "nextButton");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && TeachClicks.Shown<BattleEndPanel>() == null));
+        Assert.Equal(200, TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.GetInstance().CurStep);
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

@@ -30,9 +30,10 @@ namespace selneRo.GameLogic.BattleTeachSystem
             OldPlayer = BaseCombat,
             Normal = NormalCombat,
             Advance = AdvanceCombat,
-            EteachOne = 9,
-            EteachTwo = 10,
-            EteachThree = 11,
+            // The end panel's spellings of the same three trainings.
+            EteachOne = BaseCombat,
+            EteachTwo = NormalCombat,
+            EteachThree = AdvanceCombat,
             battle_TP = 12,
             battle_BackHome = 13,
             BattleTeachEnd = 14,

@@ -33,6 +33,8 @@ namespace selneRo.Project.UIScript
             string level = view == GameState.TeachTrainChallenge ? GlobalDefine.LEVEL_TEACH_NORAML
                 : view == GameState.TeachTrainAdvance ? GlobalDefine.LEVEL_TEACH_ADVANCE : GlobalDefine.LEVEL_TEACH;
             Application.LoadLevelAdditive(level);
+            // A training is fought against the level (its end panel reads the level's report, not a combat server's).
+            TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel = CombatModel.PVE;
         }
 
         public override void Update()
@@ -53,9 +55,16 @@ namespace selneRo.Project.UIScript
             TSingleton<LevelInfoManager>.GetInstance().m_BattleTeachStart.Value = true;
         }
 
+        /// <summary>
+        /// As a battle's (BattleView.OnExit): the training's end panel, kept for the way back, goes (it keeps its
+        /// result), and the next battle is fought against players unless it says otherwise.
+        /// </summary>
         public override void OnExit(GameState nextState)
         {
-
+            BattleEndPanel end = UIManager.Instance.GetPanelWithType<BattleEndPanel>();
+            if (end != null)
+                Object.Destroy(end.gameObject);
+            TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel = CombatModel.PVP;
         }
 
     }

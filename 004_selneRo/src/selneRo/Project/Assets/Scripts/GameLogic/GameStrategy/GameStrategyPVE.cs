@@ -79,6 +79,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
         void Start()
         {
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_DEAD, _OnActorDead);
+            // The battle's report and result stand from its start: a battle ended by no base (a training's skip) ends
+            // with them as they are.
+            TSingleton<LevelInfoManager>.GetInstance().CurrentCombatReporterData = new CombatReporterData();
+            TSingleton<LevelInfoManager>.GetInstance().PVECombatReport = new CombatEndArgs();
             for (int team = 1; team <= 2; ++team)
             {
                 _SpawnHeroes(team);

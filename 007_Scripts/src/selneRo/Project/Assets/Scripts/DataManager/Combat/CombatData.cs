@@ -214,7 +214,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         YISITE = 102,
         eCombatMode_PVP_AREANA = 103,
         eCombatMode_PVP_CONTEND = 104,
-        two = 105,
+        two = PVETUTORIAL,
     }
 
     /// <summary>

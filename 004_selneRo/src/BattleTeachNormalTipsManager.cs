@@ -147,9 +147,9 @@ public class BattleTeachNormalTipsManager : BattleTeachManager
 
         LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.NotifyActiveActorChanged, _OnActiveActorChanged);
 
-        UILogicManager.GetInstance().AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.ActiveBattleBigMap_3v3, _OnNotifyActiveBattleBigMap_3v3);
-        UILogicManager.GetInstance().AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.ShowBattleTips, OnNotifyBattleTips);
-        UILogicManager.GetInstance().AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.CommonBattleTips, OnNotifyCommonBattleTips);
+        UILogicManager.GetInstance().AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_ActiveBattleBigMap_3v3, _OnNotifyActiveBattleBigMap_3v3);
+        UILogicManager.GetInstance().AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_Tips, OnNotifyBattleTips);
+        UILogicManager.GetInstance().AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_CommonBattleTips, OnNotifyCommonBattleTips);
         UIEventManager.Instance.AddEventListener(selneRo.Project.UIScript.UIEventDefine.ButtonEvent.ClickBattleShopButton, OnClickShopButton);
         LevelEventManager.GetInstance().AddEventListener(LevelEventDefine.NotifyMessage, OnNoticeMessage);
 
@@ -163,9 +163,9 @@ public class BattleTeachNormalTipsManager : BattleTeachManager
         UIEventManager.Instance.RemoveEventListener(selneRo.Project.UIScript.UIEventDefine.ButtonEvent.ClickBattleShopButton, OnClickShopButton);
         LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.NotifyActiveActorChanged, _OnActiveActorChanged);
 
-        UILogicManager.GetInstance().RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.ActiveBattleBigMap_3v3, _OnNotifyActiveBattleBigMap_3v3);
-        UILogicManager.GetInstance().RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.ShowBattleTips, OnNotifyBattleTips);
-        UILogicManager.GetInstance().RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.CommonBattleTips, OnNotifyCommonBattleTips);
+        UILogicManager.GetInstance().RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_ActiveBattleBigMap_3v3, _OnNotifyActiveBattleBigMap_3v3);
+        UILogicManager.GetInstance().RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_Tips, OnNotifyBattleTips);
+        UILogicManager.GetInstance().RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEvent_Battle_CommonBattleTips, OnNotifyCommonBattleTips);
         LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.NotifyMessage, OnNoticeMessage);
 
         LevelInfoManager.GetInstance().m_BattleTeachStart.RemoveListener(m_BattleTeachStart);

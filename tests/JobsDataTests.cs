@@ -159,30 +159,72 @@ public class JobsDataTests
         });
     }
 
-    // The newcomer guide (G28) of a player whose kept tutorial step is the advanced training's (300): from the hall its
-    // hints lead screen by screen (the play button, the mode page's training, the normal training), each moving on when
-    // its hinted button is clicked, to the normal training.
-    [Fact]
-    public void NewcomerGuideHintsLeadFromTheHallToTheNormalTraining()
+    // The newcomer guide (G28) of a player whose kept tutorial step is the one given: from the hall its hints lead screen
+    // by screen, each on the button its step names (the guide's arrow, its text tip, or at step 800 the button's own
+    // arrow) and moving on when clicked. After the advanced training (300): the play button, the mode page's training and
+    // the normal training, which starts. After the normal training (400): the ability choice, the play button and the 3v3
+    // mode, whose match, cancelled, starts the 3v3 part again. After the 3v3 (600): the gem button, the gem page's equip,
+    // the gem list's group, the page list and the return, which ends the gem part (700). After the player info (800): the
+    // play button and the 5v5 mode, which opens the 5v5 page.
+    [Theory]
+    [InlineData(300, "Button_Play,Button_OprShow,objNormalTeachButton")]
+    [InlineData(400, "buttonFrame,Button_Play,Mode_3v3")]
+    [InlineData(600, "Button_Hero,Button_Equip,OpenBoth,Grid,Button_Return")]
+    [InlineData(800, "Button_Play,Mode_5v5")]
+    public void NewcomerGuideHintsLeadScreenByScreen(int step, string buttons)
     {
         FromTheServerList(null, (stand, servers) =>
         {
-            stand.World.Accounts[0].Player["teachStep"] = 300;
+            stand.World.Accounts[0].Player["teachStep"] = step;
             servers.transform.Find("btnSelect").gameObject.SendMessage("OnClick");
             Assert.True(RunUntil(() => Shown<MenuPanel>() != null));
             NewComerTeachPanel guide = PlayerUIManager.UIManager.Instance.GetPanelWithType<NewComerTeachPanel>();
-            Transform arrow = guide.transform.Find("Arrow");
-            foreach (string button in new[] { "Button_Play", "Button_OprShow", "objNormalTeachButton" })
+            NewComerSystem newComer = TSingleton<NewComerSystem>.GetInstance();
+            Transform arrow = guide.transform.Find("Arrow"), tip = guide.transform.Find("Tips");
+            GameObject last = null;
+            foreach (string button in buttons.Split(','))
             {
-                Assert.True(RunUntil(() => guide.TargetButton != null && guide.TargetButton.name == button && arrow.gameObject.activeInHierarchy));
-                Assert.Equal(guide.TargetButton.transform.position, arrow.position);
-                Assert.NotEqual(string.Empty, guide.transform.Find("ButLabel").GetComponent<UILabel>().text);
+                if (button == "buttonFrame")
+                {
+                    Assert.True(RunUntil(() => Shown<PlayerChoicePanel>() != null));
+                    Shown<PlayerChoicePanel>().transform.Find(button).gameObject.SendMessage("OnClick");
+                    continue;
+                }
+                Assert.True(RunUntil(() => guide.TargetButton != null && guide.TargetButton != last && guide.TargetButton.name == button
+                    && (arrow.gameObject.activeInHierarchy || tip.gameObject.activeInHierarchy || guide.TargetButton.transform.Find("Arrow").gameObject.activeInHierarchy)),
+                    "no hint at " + button + "; at " + (guide.TargetButton == null ? "nothing" : guide.TargetButton.name));
+                last = guide.TargetButton;
+                if (arrow.gameObject.activeInHierarchy)
+                {
+                    Assert.Equal(guide.TargetButton.transform.position, arrow.position);
+                    Assert.NotEqual(string.Empty, guide.transform.Find("ButLabel").GetComponent<UILabel>().text);
+                }
                 TestScene.ClearMenuClick();
-                arrow.gameObject.SendMessage("OnClick");
+                (arrow.gameObject.activeInHierarchy ? arrow.gameObject : tip.gameObject.activeInHierarchy ? tip.gameObject : guide.TargetButton).SendMessage("OnClick");
             }
-            Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.BattleTeachSystem.BattleTeachSys>.GetInstance().CurBattleTeachState.Value
-                == selneRo.GameLogic.BattleTeachSystem.BattleTeachSys.BattleTeachType.NormalCombat));
-            Assert.Equal(GameState.TeachTrainChallenge, LoadingLevelConfig.to_view);
+            switch (step)
+            {
+                case 300:
+                    Assert.True(RunUntil(() => TSingleton<selneRo.GameLogic.BattleTeachSystem.BattleTeachSys>.GetInstance().CurBattleTeachState.Value
+                        == selneRo.GameLogic.BattleTeachSystem.BattleTeachSys.BattleTeachType.NormalCombat));
+                    Assert.Equal(GameState.TeachTrainChallenge, LoadingLevelConfig.to_view);
+                    break;
+                case 400:
+                    MatchWaitButton wait = Shown<MenuPanel>().transform.Find("Panel/Left/Button_Wait").GetComponent<MatchWaitButton>();
+                    Assert.True(RunUntil(() => wait.IsShowing));
+                    Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.THREE_VS_THREE,
+                        TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
+                    wait.transform.Find("Bg/Cancel_Button").gameObject.SendMessage("OnClick");
+                    Assert.True(RunUntil(() => guide.TargetButton != null && guide.TargetButton.name == "Button_Play" && arrow.gameObject.activeInHierarchy));
+                    break;
+                case 600:
+                    Assert.True(RunUntil(() => newComer.CurStep == 700));
+                    break;
+                case 800:
+                    Assert.True(RunUntil(() => Shown<ModePanel>().transform.Find("objChoosing5v5/mAnimation").GetComponent<Animation>().IsPlaying("ModetoChoosingBattle5v5")));
+                    break;
+            }
+            Assert.Empty(Engine.Exceptions);
         });
         TSingleton<selneRo.GameLogic.BattleTeachSystem.BattleTeachSys>.Destory();
         LoadingLevelConfig.to_view = GameState.invalid;

@@ -11,8 +11,9 @@ function GetParam(key)
 end
 
 -- Battles needed before a mode opens, by map mode (CombatMapMode); team mode 2 (ranked and
--- room play, map -1) needs its own count.
-local unlockByMap = { [2] = 0, [3] = 3, [4] = 5, [5] = 10, [6] = 10, [7] = 10 }
+-- room play, map -1) needs its own count. The 3v3 and 5v5 matches are open from the start: the
+-- newcomer guide leads a new player to them (NewComerTeachPanel.teach3v3, teach5v5).
+local unlockByMap = { [2] = 0, [3] = 3, [4] = 0, [5] = 0, [6] = 10, [7] = 10 }
 local unlockByTeam = { [2] = 10 }
 
 function BattleTimesForUnLockMode(mapMode, teamMode, battleTimes)

@@ -26,7 +26,8 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             C_COMPLETE_STEP_6 = 650,
             BEGIN_STEP_7 = 700,
             BEGIN_STEP_8 = 800,
-            C_BEGIN_STEP_8 = 850,
+            // The big step after BEGIN_STEP_8 (GetNextStep), where the guide goes on as it shows at BEGIN_STEP_8: the 5v5.
+            C_BEGIN_STEP_8 = 900,
         }
 
         public enum NewComerTeachStep
@@ -44,7 +45,7 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
         /// <summary>
         /// The guide's events. Each step NewComerTeachPanel raises asks the screen it names for its button (the
         /// screen's "get" event); the click it then waits for is the value after it (step + 1), the same screen's
-        /// "click" event. Clicks above C_BEGIN_STEP_8's number (850) are shown as a text tip, the others with the arrow.
+        /// "click" event. Clicks above C_BEGIN_STEP_8's number (900) are shown as a text tip, the others with the arrow.
         /// </summary>
         public enum NewComerTeachEventType
         {
@@ -75,7 +76,6 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             MenuClickPlayerInfoButton,
             CreateMaster_Select_CustomIcon,     // the create screen's portraits
             CreateMaster_Upload,
-            COMPLETE_STEP_3,
             COMPLETE_STEP_6,
             JUMP,
             RefreshStepType,
@@ -127,6 +127,9 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             InsertGemTeachClick = TeachClickInsetGemButton,
             GetMofaZhengButton = TutorialG_FindMofaZheng,
             ClickMofaZhengButton = TutorialG_ClickMofaZheng,
+            // A cancelled match pauses the guide's step and refreshes it (MatchWaitButton): the guide starts its 3v3 or
+            // 5v5 part again.
+            COMPLETE_STEP_3 = RefreshStepType,
         }
 
         private Dictionary<NewComerTeachEventType, Action<object>> m_eventListeners = new Dictionary<NewComerTeachEventType, Action<object>>();

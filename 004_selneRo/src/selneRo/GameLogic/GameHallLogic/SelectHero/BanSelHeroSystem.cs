@@ -262,7 +262,11 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             if (info != model.GetSelectInfo().GetSelfInfo())
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_OtherPlayersSelectHero, heroID);
             else if (confirm)
+            {
+                // My hero, as the ban-pick's end (its avatars, a swap) and the battle's skill buttons read it.
+                TSingleton<UserData>.GetInstance().selectedheroList[0] = heroID;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, heroID);
+            }
         }
     }
 }

@@ -262,6 +262,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             }
             else if (seat.ConfirmState.Value)
             {
+                // My hero, as the battle's skill buttons read it.
+                TSingleton<UserData>.GetInstance().selectedheroList[0] = seat.SelectHeroID.Value;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, seat.SelectHeroID.Value);
             }
         }

@@ -3,8 +3,8 @@
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
 // battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a 5v5 room's ban-pick, a wrong
 // room password; B24/B22 the training against the computer through the plain hero select; B20 a team with a friend
-// started by its owner, left, and a friend's team joined from the invite messages (issue 33); B14 a corps room's team
-// started.
+// started by its owner, left, and a friend's team joined from the invite messages (issue 33), a 5v5 team's hero swap in
+// its ban-pick (G16); B14 a corps room's team started.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -362,9 +362,9 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
     {
     }
 
-    /// <summary>Hall > profile > friends > the friend's invite > the group mode's 2v2: the team-up screen with the friend in
-    /// its second place.</summary>
-    internal static GroupInvitePanel TeamWithFriend()
+    /// <summary>Hall > profile > friends > the friend's invite > the group mode's size (2V2, 5V5): the team-up screen with the
+    /// friend in its second place.</summary>
+    internal static GroupInvitePanel TeamWithFriend(string size = "2V2")
     {
         var ui = PlayerUIManager.UIManager.Instance;
         GameObject userInfo = ui.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").gameObject;
@@ -381,12 +381,12 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         // The group mode page is the friends screen's own part.
         GroupModePanel modes = null;
         Assert.True(HallLogin.RunUntil(() => (modes = UnityEngine.Object.FindObjectsOfType<GroupModePanel>().FirstOrDefault(p => p.gameObject.activeInHierarchy)) != null));
-        modes.transform.Find("Button_2V2").gameObject.SendMessage("OnClick");
+        modes.transform.Find("Button_" + size).gameObject.SendMessage("OnClick");
 
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite));
         string friend = Friend();
         GroupInvitePanel team = ui.GetPanelWithType<GroupInvitePanel>();
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/Name").GetComponent<UILabel>().text == friend));
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/" + size.ToLower() + "/1/Name").GetComponent<UILabel>().text == friend));
         return team;
     }
 
@@ -409,6 +409,47 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatPlayerNumberMode.TWO_VS_TWO, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
         Assert.Equal(CombatMapMode.ComBat2V2Map3, TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// G16 (B22, issue 33): a 5v5 team with the friend; its ban-pick's seats: once the picks are done his seat's swap button
+// asks him to swap heroes, he agrees, and each has the other's hero, on the ban-pick screen and in the battle.
+public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchTeamSwapTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void TeammatesSwapButtonAgreedSwapsOurHeroesForTheBattle()
+    {
+        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("5V5");
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/5v5/1/State/objReady").gameObject.activeSelf));
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+
+        // Two heroes exist: the friend's pick is one, mine the other, so my ban is none (its confirm, no hero chosen).
+        var ui = PlayerUIManager.UIManager.Instance;
+        BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<BanSelHeroPanel>() != null && model.GetStateMgr().CurrentGlobalState == BanGlobalState.InBan
+            && model.GetStateMgr().CurrentSelfState == BanSelfState.OP));
+        Transform panel = ui.GetPanelWithType<BanSelHeroPanel>().transform;
+        panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        Assert.True(HallLogin.RunUntil(() => model.GetStateMgr().CurrentGlobalState == BanGlobalState.Finish));
+
+        BanPlayerInfo me = model.GetSelectInfo().GetSelfInfo();
+        BanPlayerInfo mate = model.GetSelectInfo().GetPlayerInfo(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID);
+        Assert.Equal(new[] { 102, 101 }, new[] { me.SelectHeroID, mate.SelectHeroID });
+        GameObject swap = panel.Find("Friend" + mate.SeatPosition + "/Item/ScaleRoot/swap").gameObject;
+        Assert.True(HallLogin.RunUntil(() => swap.activeSelf));
+        swap.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => me.SelectHeroID == 101 && mate.SelectHeroID == 102));
+        // My hero as the battle's skill buttons read it when they are made.
+        Assert.Equal(101, TSingleton<UserData>.GetInstance().selectedheroList[0]);
+
+        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        Assert.Equal(102, (int)TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(mate.PlayerCharID).combatHero.hero_id);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -84,10 +84,10 @@ public class OutRoomTests : IDisposable
         Assert.True(tips.objTopTime.activeSelf);
     }
 
-    // B22 (G16): a teammate's hero swap is offered only when each of us may play the other's hero; my request goes to
-    // the server with the teammate, and the swap it tells agreed gives each the other's hero on the ban-pick screen.
+    // B22 (G16): a teammate's hero swap is offered only when each of us may play the other's hero (the swap itself by its
+    // clicks: JobsMatchTeamSwapTests).
     [Fact]
-    public void HeroSwap_NeedsEachToOwnTheOthersHeroAndAgreedChangesThePicks()
+    public void HeroSwap_NeedsEachToOwnTheOthersHero()
     {
         Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
             "{\"charID\":1,\"seat\":0,\"team\":1,\"heroID\":10},{\"charID\":2,\"seat\":1,\"team\":1,\"heroID\":20,\"ownHeroes\":[10,20]}," +
@@ -100,18 +100,5 @@ public class OutRoomTests : IDisposable
         Assert.True(info.HaveSameHero(2, 10, 20));
         Assert.False(info.HaveSameHero(4, 10, 30));
         Assert.False(info.HaveSameHero(9, 10, 20));
-
-        TestScene.CodeUpdateManager();
-        TestScene.View("UIPrefab/MainInterface/SelectHero_Ban/BanPickHeroPanel").GetComponent<BanSelHeroPanel>().Show();
-        stSwapHeroInfoParam swap = default(stSwapHeroInfoParam);
-        swap.dealCharID = 2;
-        swap.swapType = (int)ENUM_SwapType.SwapRequest;
-        TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_OnSWAP, swap);
-        Assert.Equal(BanSelHeroSystem.MSG_APPLY_SWAP, sent[sent.Count - 1].Key);
-        Assert.Equal(2, (int)sent[sent.Count - 1].Value["charID"]);
-        Dispatch(BanSelHeroSystem.MSG_SWAP_NOTIFY, "{\"applyCharID\":1,\"dealCharID\":2,\"swapType\":3}");
-        Dispatch(BanSelHeroSystem.MSG_SEAT_STATE, "{\"charID\":2,\"heroID\":10,\"confirm\":true}");
-        Assert.Equal(20, info.GetSelfInfo().SelectHeroID);
-        Assert.Equal(10, info.GetPlayerInfo(2).SelectHeroID);
     }
 }

@@ -18,7 +18,7 @@ namespace GameServer
     /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
     /// swapType}, told to the team as 8211 {applyCharID, dealCharID, swapType}); the teammate agrees (3) or refuses (4)
     /// (8210 {charID: the one who asked, swapType}: answered as 8210 to him, told to the rest of the team as 8211; agreed,
-    /// the two seats' picks change places, his new one told to the others as his seat, 8207); a stand-in teammate agrees
+    /// the two seats' picks change places, both told to the others as their seats, 8207); a stand-in teammate agrees
     /// after a moment.
     /// Seed section "banPick": {mapModes[], bansPerTeam, banSeconds, selectSeconds, finalCountdown, memberHeroes[]}.
     /// </summary>
@@ -211,7 +211,8 @@ namespace GameServer
             }
             if (ban)
             {
-                pick.Banned.Add(heroID);
+                // A ban locked with no hero chosen bans none.
+                if (heroID != 0) pick.Banned.Add(heroID);
                 JsonData banned = OwnState.Obj("heroes", OwnState.IntArray(pick.Banned));
                 foreach (Session player in pick.Players) player.Send(MSG_ALL_BAN_LIST, banned);
                 _NextTurn(session.Server, pick, pick.Turn + 1);
@@ -222,6 +223,20 @@ namespace GameServer
             {
                 pick.Turn = pick.Banners.Count + 1;
             }
+        }
+
+        /// <summary>
+        /// The seat of a team's stand-in player at that place (team, seat) in the ban-pick of that player's match, else
+        /// null: the battle seats him there with his pick.
+        /// </summary>
+        public static JsonData StandIn(Session player, int team, int seat)
+        {
+            BanPick pick = player.Values.ContainsKey("banPick") ? (BanPick)player.Values["banPick"] : null;
+            foreach (JsonData robot in pick == null ? new List<JsonData>() : pick.Robots)
+            {
+                if ((int)robot["charID"] != 0 && (int)robot["team"] == team && (int)robot["seat"] == seat) return robot;
+            }
+            return null;
         }
 
         /// <summary>The seat of that char id in the ban-pick (a player's or a stand-in's), else null.</summary>
@@ -267,7 +282,7 @@ namespace GameServer
 
         /// <summary>
         /// The teammate's answer (agreed: the two picks change places), told to him (8210, when he is a player) and to
-        /// the team; the teammate's new pick is told as his seat.
+        /// the team; the two new picks are told to the others as their seats.
         /// </summary>
         private static void _OnDealSwap(Session session, int apply, int deal, int swapType)
         {
@@ -294,10 +309,13 @@ namespace GameServer
             _TellTeam(pick, (int)dealSeat["team"], deal, notice);
             if (swapType == SWAP_AGREE)
             {
-                JsonData seat = OwnState.Obj("ban", false, "charID", deal, "heroID", (int)dealSeat["heroID"], "confirm", true);
-                foreach (Session player in pick.Players)
+                foreach (JsonData changed in new JsonData[] { applySeat, dealSeat })
                 {
-                    if (player.Account.CharId != deal) player.Send(MSG_SEAT_STATE, seat);
+                    JsonData seat = OwnState.Obj("ban", false, "charID", (int)changed["charID"], "heroID", (int)changed["heroID"], "confirm", true);
+                    foreach (Session player in pick.Players)
+                    {
+                        if (player.Account.CharId != deal) player.Send(MSG_SEAT_STATE, seat);
+                    }
                 }
             }
         }

@@ -8,7 +8,8 @@ namespace GameServer
     /// <summary>
     /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}: each
     /// player's char, name, country, head frame and corps), the units to spawn (3104 {actor, role, point, team, owner,
-    /// char}; a seat with no player is a robot's hero, "ai" naming the AI its clients drive it with), the start (3102),
+    /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sat there in the
+    /// ban-pick, "ai" naming the AI its clients drive it with), the start (3102),
     /// the time each second (3103) and a creep wave (3104) every waveSeconds. The players' requests go to all of the
     /// battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
     /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
@@ -96,13 +97,16 @@ namespace GameServer
                 JsonData chars = World.NewArray();
                 for (int seat = 0; seat < seats; ++seat)
                 {
-                    // Players take the seats in their order, alternating teams; a seat with none is a robot's, its char robotChar + its index.
+                    // Players take the seats in their order, alternating teams; a seat with none is a team's stand-in
+                    // player's who sat there in the ban-pick, else a robot's, its char robotChar + its index.
                     int index = seat * 2 + team - 1;
                     Session player = index < match.Players.Count ? match.Players[index] : null;
                     Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
+                    JsonData member = player == null ? BanPickHandlers.StandIn(match.Players[0], team - 1, seat) : null;
                     JsonData ch = World.NewObject();
-                    ch["char"] = player != null ? player.Account.CharId : (int)seed["robotChar"] + index;
-                    ch["name"] = player != null ? (string)player.Account.Player["charName"] : (string)seed["robotName"];
+                    ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : (int)seed["robotChar"] + index;
+                    ch["name"] = player != null ? (string)player.Account.Player["charName"] : member != null
+                        ? (string)HallPlayers.Card(server.World, (int)member["charID"])["name"] : (string)seed["robotName"];
                     if (player != null)
                     {
                         // His flag, head frame and corps (its icon and server), as the loading, the HUD and the end show.
@@ -117,7 +121,7 @@ namespace GameServer
                         }
                     }
                     chars.Add(ch);
-                    int picked = player != null ? HeroSelectHandlers.Picked(player) : 0;
+                    int picked = player != null ? HeroSelectHandlers.Picked(player) : member != null ? (int)member["heroID"] : 0;
                     JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
                     hero["char"] = ch["char"];
                     if (player == null)

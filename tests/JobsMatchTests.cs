@@ -3,8 +3,8 @@
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
 // battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a 5v5 room's ban-pick, a wrong
 // room password; B24/B22 the training against the computer through the plain hero select; B20 a team with a friend
-// started by its owner, left, and a friend's team joined from the invite messages (issue 33), a 5v5 team's hero swap in
-// its ban-pick (G16); B14 a corps room's team started.
+// started by its owner through its hero select to its battle, left, and a friend's team joined from the invite messages
+// (issue 33), a 5v5 team's hero swap in its ban-pick (G16); B14 a corps room's team started.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -354,7 +354,7 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 
 // G11 (B20, issues 24 and 33): a friend invited to my team from the profile's friend list (his row's invite, the group
 // mode's 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place; his ready is told to
-// me, and my start asks for the team's match, which is found. Leaving the team by its return's confirm goes back to the
+// me, and my start asks for the team's match, which is found and goes through its hero select to the battle. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it.
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -397,7 +397,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 
     [Fact]
-    public void InvitedFriendsReadyLetsTheOwnersStartFindTheTeamsMatch()
+    public void InvitedFriendsReadyLetsTheOwnersStartFindTheTeamsMatchAndItsBattle()
     {
         GroupInvitePanel team = TeamWithFriend();
         Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/State/objReady").gameObject.activeSelf));
@@ -409,6 +409,9 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatPlayerNumberMode.TWO_VS_TWO, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
         Assert.Equal(CombatMapMode.ComBat2V2Map3, TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
+        // B22: the match's plain hero select; the hero picked there is mine in the battle.
+        PickInHeroSelect(101);
+        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Empty(Engine.Exceptions);
     }
 }

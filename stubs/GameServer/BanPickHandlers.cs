@@ -6,9 +6,11 @@ namespace GameServer
 {
     /// <summary>
     /// Ban-pick of a match whose map mode has one (Begin): every player gets the seats (8201 {myTeam, players[]:
-    /// {charID, seat, team, heroID, confirm, ownHeroes[]}, finalCountdown}; a seat no player takes is a robot's, charID 0,
-    /// its pick locked); the teams then ban in turn, one banner at a
-    /// time (8204 {charID, limit}), then all pick at once (8205 {players[]: those who have not locked a pick, limit};
+    /// {charID, seat, team (1 or 2, as the battle numbers them), heroID, confirm, ownHeroes[], and the seat's player as
+    /// the battle's init tells him: name, country, headFrame, corpsName?, corpsIcon?, corpsServer?}, finalCountdown}; a
+    /// seat no player takes is a robot's, its char as the battle numbers it, its pick locked); the teams then ban in
+    /// turn, one banner at a time (8204 {charID, limit}), then all pick at once (8205 {players[]: those who have not
+    /// locked a pick, limit};
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
     /// {heroes[]}); a banned hero is not taken as a pick. A ban whose limit passes goes on without the lock; when the picks'
@@ -83,13 +85,13 @@ namespace GameServer
                 {
                     if (OwnState.Int(owned, "type") == 1) own.Add(OwnState.Int(owned, "id"));
                 }
-                pick.Seats[players[i]] = OwnState.Obj("charID", players[i].Account.CharId, "seat", i / 2, "team", i % 2, "heroID", 0,
-                    "confirm", false, "ownHeroes", own);
+                pick.Seats[players[i]] = CombatBattleHandlers.Player(OwnState.Obj("charID", players[i].Account.CharId, "seat", i / 2,
+                    "team", i % 2 + 1, "heroID", 0, "confirm", false, "ownHeroes", own), server.World, players[i].Account.CharId);
                 players[i].Values["banPick"] = pick;
             }
             // A team's stand-in players sit after its players on their side; the seats no one takes are the robots' the
-            // battle fills (charID 0, their pick made).
-            int[] taken = { (players.Count + 1) / 2, players.Count / 2 };
+            // battle fills (their chars robotChar + their place, as the battle's, their pick made). Seats taken by team:
+            int[] taken = { 0, (players.Count + 1) / 2, players.Count / 2 };
             JsonData heroes = OwnState.List(seed, "memberHeroes");
             foreach (Session player in players)
             {
@@ -98,20 +100,23 @@ namespace GameServer
                 {
                     if (OwnState.SessionsOf(server, member).Count > 0 || taken[team] >= OwnState.Int(modes, "playerMode")) continue;
                     int hero = heroes.Count == 0 ? 0 : (int)heroes[pick.Robots.Count % heroes.Count];
-                    pick.Robots.Add(OwnState.Obj("charID", member, "seat", taken[team]++, "team", team, "heroID", hero, "confirm", true, "ownHeroes", World.Copy(heroes)));
+                    pick.Robots.Add(CombatBattleHandlers.Player(OwnState.Obj("charID", member, "seat", taken[team]++, "team", team, "heroID", hero,
+                        "confirm", true, "ownHeroes", World.Copy(heroes)), server.World, member));
                 }
             }
-            for (int team = 0; team < 2; ++team)
+            for (int team = 1; team <= 2; ++team)
             {
                 while (taken[team] < OwnState.Int(modes, "playerMode"))
                 {
-                    pick.Robots.Add(OwnState.Obj("charID", 0, "seat", taken[team]++, "team", team, "heroID", 0, "confirm", true, "ownHeroes", World.NewArray()));
+                    int robot = (int)server.World.Section("battle")["robotChar"] + taken[team] * 2 + team - 1;
+                    pick.Robots.Add(CombatBattleHandlers.Player(OwnState.Obj("charID", robot, "seat", taken[team]++, "team", team, "heroID", 0,
+                        "confirm", true, "ownHeroes", World.NewArray()), server.World, robot));
                 }
             }
             // The teams ban in turn, each seat after seat, bansPerTeam times a team.
             for (int ban = 0; ban < 2 * (int)seed["bansPerTeam"]; ++ban)
             {
-                List<Session> team = players.FindAll(p => (int)pick.Seats[p]["team"] == ban % 2);
+                List<Session> team = players.FindAll(p => (int)pick.Seats[p]["team"] == ban % 2 + 1);
                 if (team.Count > 0) pick.Banners.Add(team[(ban / 2) % team.Count]);
             }
             foreach (Session player in players) player.Send(MSG_BANPICK_INFO, _Info(pick, player));
@@ -226,15 +231,15 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The seat of a team's stand-in player at that place (team, seat) in the ban-pick of that player's match, else
-        /// null: the battle seats him there with his pick.
+        /// The seat of a team's stand-in player or a robot at that place (team, seat) in the ban-pick of that player's
+        /// match, else null: the battle seats him there with his pick.
         /// </summary>
         public static JsonData StandIn(Session player, int team, int seat)
         {
             BanPick pick = player.Values.ContainsKey("banPick") ? (BanPick)player.Values["banPick"] : null;
             foreach (JsonData robot in pick == null ? new List<JsonData>() : pick.Robots)
             {
-                if ((int)robot["charID"] != 0 && (int)robot["team"] == team && (int)robot["seat"] == seat) return robot;
+                if ((int)robot["team"] == team && (int)robot["seat"] == seat) return robot;
             }
             return null;
         }

@@ -102,25 +102,10 @@ namespace GameServer
                     int index = seat * 2 + team - 1;
                     Session player = index < match.Players.Count ? match.Players[index] : null;
                     Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
-                    JsonData member = player == null ? BanPickHandlers.StandIn(match.Players[0], team - 1, seat) : null;
+                    JsonData member = player == null ? BanPickHandlers.StandIn(match.Players[0], team, seat) : null;
                     JsonData ch = World.NewObject();
                     ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : (int)seed["robotChar"] + index;
-                    ch["name"] = player != null ? (string)player.Account.Player["charName"] : member != null
-                        ? (string)HallPlayers.Card(server.World, (int)member["charID"])["name"] : (string)seed["robotName"];
-                    if (player != null)
-                    {
-                        // His flag, head frame and corps (its icon and server), as the loading, the HUD and the end show.
-                        ch["country"] = OwnState.Int(player.Account.Player, "charCountry");
-                        ch["headFrame"] = OwnState.Int(player.Account.Player, "headFrame");
-                        JsonData corps = CorpsHandlers.CorpsOf(server.World, player.Account.CharId);
-                        if (corps != null)
-                        {
-                            ch["corpsName"] = corps["name"];
-                            ch["corpsIcon"] = corps["iconID"];
-                            ch["corpsServer"] = corps["serverID"];
-                        }
-                    }
-                    chars.Add(ch);
+                    chars.Add(Player(ch, server.World, (int)ch["char"]));
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : member != null ? (int)member["heroID"] : 0;
                     JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
                     hero["char"] = ch["char"];
@@ -154,6 +139,27 @@ namespace GameServer
             foreach (Session combat in battle.Combat) _SendStart(battle, combat);
             WatchHandlers.Started(server, match);
             _Tick(server, battle);
+        }
+
+        /// <summary>
+        /// A match's player as his seat tells him (the battle's init, the ban-pick's seats), added to it: his name, flag,
+        /// head frame and corps (its name, icon and server), as the ban-pick, the loading, the HUD and the end show; a
+        /// char no player has is a robot's, named robotName.
+        /// </summary>
+        public static JsonData Player(JsonData seat, World world, int charId)
+        {
+            JsonData card = HallPlayers.Card(world, charId);
+            seat["name"] = card == null ? (string)world.Section("battle")["robotName"] : OwnState.Str(card, "name");
+            seat["country"] = OwnState.Int(card, "country");
+            seat["headFrame"] = OwnState.Int(card, "headFrame");
+            JsonData corps = CorpsHandlers.CorpsOf(world, charId);
+            if (corps != null)
+            {
+                seat["corpsName"] = corps["name"];
+                seat["corpsIcon"] = corps["iconID"];
+                seat["corpsServer"] = corps["serverID"];
+            }
+            return seat;
         }
 
         /// <summary>

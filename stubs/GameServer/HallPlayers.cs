@@ -43,6 +43,7 @@ namespace GameServer
             card["name"] = (string)player["charName"];
             card["icon"] = OwnState.Int(player, "charHead");
             card["country"] = OwnState.Int(player, "charCountry");
+            card["headFrame"] = OwnState.Int(player, "headFrame");
             card["honor"] = OwnState.Int(player, "charHonorValue");
             card["status"] = 1;
             card["fbName"] = OwnState.Str(player, "fbName");

@@ -32,6 +32,7 @@ public class OutRoomTests : IDisposable
         TSingleton<BanSelHeroSystem>.GetInstance().Dispose();
         TSingleton<BanSelHeroSystem>.Destory();
         TSingleton<BanSelHeroModel>.Destory();
+        TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.Destory();
         TSingleton<UserData>.Destory();
         HallRequest.Sender = null;
     }
@@ -47,8 +48,8 @@ public class OutRoomTests : IDisposable
     public void BanTips_FollowTheBanPickPhases()
     {
         Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
-            "{\"charID\":1,\"seat\":0,\"team\":1,\"ownHeroes\":[10,20]},{\"charID\":2,\"seat\":1,\"team\":1,\"ownHeroes\":[10,20]}," +
-            "{\"charID\":3,\"seat\":0,\"team\":2}]}");
+            "{\"charID\":1,\"name\":\"A\",\"seat\":0,\"team\":1,\"ownHeroes\":[10,20]},{\"charID\":2,\"name\":\"B\",\"seat\":1,\"team\":1,\"ownHeroes\":[10,20]}," +
+            "{\"charID\":3,\"name\":\"C\",\"seat\":0,\"team\":2}]}");
         TestScene.CodeUpdateManager();
         BanTipsDisplay tips = TestScene.View("UIPrefab/BanTipsDisplay").GetComponent<BanTipsDisplay>();
 
@@ -90,8 +91,8 @@ public class OutRoomTests : IDisposable
     public void HeroSwap_NeedsEachToOwnTheOthersHero()
     {
         Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
-            "{\"charID\":1,\"seat\":0,\"team\":1,\"heroID\":10},{\"charID\":2,\"seat\":1,\"team\":1,\"heroID\":20,\"ownHeroes\":[10,20]}," +
-            "{\"charID\":4,\"seat\":2,\"team\":1,\"heroID\":30,\"ownHeroes\":[30]}]}");
+            "{\"charID\":1,\"name\":\"A\",\"seat\":0,\"team\":1,\"heroID\":10},{\"charID\":2,\"name\":\"B\",\"seat\":1,\"team\":1,\"heroID\":20,\"ownHeroes\":[10,20]}," +
+            "{\"charID\":4,\"name\":\"D\",\"seat\":2,\"team\":1,\"heroID\":30,\"ownHeroes\":[30]}]}");
         CharHeroData own = new CharHeroData();
         own.hero_id = 20;
         TSingleton<UserData>.GetInstance().CanUseHeroList.Add(own);

@@ -5,6 +5,8 @@ using LitJson;
 using selneRo.GameLogic.Others;
 using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Combat;
+using selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat;
 using selneRo.Project.UIScript;
 
 namespace selneRo.GameLogic.GameHallLogic.SelectHero
@@ -188,17 +190,25 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             HallRequest.Send(MSG_REFRESH, HallRequest.NewBody());
         }
 
-        /// <summary>Ban-pick begins (or its refresh): both teams' players by seat.</summary>
+        /// <summary>
+        /// Ban-pick begins (or its refresh): both teams' players by seat. Who sits there (name, flag, corps) is the match's
+        /// teams, as the seats, the ban and pick tips and a swap's refusal read them until the battle's init tells them.
+        /// </summary>
         public void OnBanPickInfo(JsonData data)
         {
             BanSelHeroModel model = TSingleton<BanSelHeroModel>.GetInstance();
             List<BanPlayerInfo> players = new List<BanPlayerInfo>();
+            Dictionary<int, CombatTeamInfo> teams = new Dictionary<int, CombatTeamInfo>();
             int myTeam = HallRequest.GetInt(data, "myTeam");
             foreach (JsonData p in HallRequest.GetList(data, "players"))
             {
                 int charID = HallRequest.GetInt(p, "charID");
+                int teamID = HallRequest.GetInt(p, "team");
+                if (!teams.ContainsKey(teamID))
+                    teams[teamID] = new CombatTeamInfo { teamid = teamID };
+                teams[teamID].setCharInfo(CombatStrategy.ReadChar(charID, p));
                 int seat = HallRequest.GetInt(p, "seat");
-                TeamType team = HallRequest.GetInt(p, "team") == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
+                TeamType team = teamID == myTeam ? TeamType.TeamType_Friended : TeamType.TeamType_Enemiy;
                 // A seat the refresh sends again keeps its info (the screen's rows listen on it).
                 BanPlayerInfo info = model.GetSelectInfo().GetPlayerInfo(team, seat);
                 if (info == null || info.PlayerCharID != charID)
@@ -211,6 +221,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 info.OwnHeroList = HallRequest.GetList(p, "ownHeroes").ConvertAll(j => (int)j);
                 players.Add(info);
             }
+            TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(new List<CombatTeamInfo>(teams.Values));
             model.GetSelectInfo().SetPlayers(players);
             model.FinalCountdownTime = HallRequest.GetInt(data, "finalCountdown", (int)model.FinalCountdownTime);
             model.GetStateMgr().SetSelfState(BanSelfState.PREPARE);

@@ -444,6 +444,23 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             _HandlerOf((CombatNotify)msgId)(JsonMapper.ToObject(body));
         }
 
+        /// <summary>
+        /// A player of the battle as the servers tell him (the battle's init, the ban-pick's seats): that char's name, flag,
+        /// head frame and corps.
+        /// </summary>
+        public static CombatCharInfo ReadChar(int charId, JsonData data)
+        {
+            CombatCharInfo info = new CombatCharInfo();
+            info.setCharInfo(charId, (string)data["name"]);
+            if (data.Keys.Contains("corpsName"))
+                info.corpsName = (string)data["corpsName"];
+            info.CountryID = _Int(data, "country");
+            info.HeadFrame = _Int(data, "headFrame");
+            info.corpsIconID = _Int(data, "corpsIcon");
+            info.corpsServerID = _Int(data, "corpsServer");
+            return info;
+        }
+
         private static int _Int(JsonData data, string key)
         {
             return data.Keys.Contains(key) ? (int)data[key] : 0;
@@ -503,17 +520,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                             team.teamid = _Int(list[i], "team");
                             JsonData chars = list[i]["chars"];
                             for (int j = 0; j < chars.Count; ++j)
-                            {
-                                CombatCharInfo info = new CombatCharInfo();
-                                info.setCharInfo(_Int(chars[j], "char"), (string)chars[j]["name"]);
-                                if (chars[j].Keys.Contains("corpsName"))
-                                    info.corpsName = (string)chars[j]["corpsName"];
-                                info.CountryID = _Int(chars[j], "country");
-                                info.HeadFrame = _Int(chars[j], "headFrame");
-                                info.corpsIconID = _Int(chars[j], "corpsIcon");
-                                info.corpsServerID = _Int(chars[j], "corpsServer");
-                                team.setCharInfo(info);
-                            }
+                                team.setCharInfo(ReadChar(_Int(chars[j], "char"), chars[j]));
                             teams.Add(team);
                         }
                         TSingleton<CombatDataRemoteManager>.GetInstance().UpdatePveTeamMsg(teams);

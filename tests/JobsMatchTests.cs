@@ -98,6 +98,10 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.All(TSingleton<UserData>.GetInstance().heroList, h => Assert.Contains(h.hero_id, listed));
         Transform rows = PlayerUIManager.UIManager.Instance.GetPanelWithType<BanSelHeroPanel>().transform.Find("objHeroListHideNode/ScrollView/heroItemRoot");
         Assert.Equal(listed.Count, rows.GetComponentsInChildren<BanSelHeroItem>(true).Count(r => r.gameObject.activeSelf));
+        // Its seats: mine with my name, the other's by its seat number.
+        Transform pick = PlayerUIManager.UIManager.Instance.GetPanelWithType<BanSelHeroPanel>().transform;
+        Assert.Equal(new[] { user.charName, selneRo.GameLogic.UILogic.UIStringHelper.GetUIStringInfo(846) + 1 },
+            new[] { pick.Find("Friend0/Item/Name").GetComponent<UILabel>().text, pick.Find("Enemy0/Item/Name").GetComponent<UILabel>().text });
 
         // The battle given up (the score board's detail panel), its end panel's go-on: one more battle in the player's
         // data, whose count opens the modes.
@@ -416,8 +420,9 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// G16 (B22, issue 33): a 5v5 team with the friend; its ban-pick's seats: once the picks are done his seat's swap button
-// asks him to swap heroes, he agrees, and each has the other's hero, on the ban-pick screen and in the battle.
+// G16 (B22, issue 33): a 5v5 team with the friend; its ban-pick's seats (his with his name and flag, the other team's by
+// number): once the picks are done his seat's swap button asks him to swap heroes, he agrees, and each has the other's
+// hero, on the ban-pick screen and in the battle.
 public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamSwapTests(HallLogin login) : base(login)
@@ -444,6 +449,10 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
         BanPlayerInfo me = model.GetSelectInfo().GetSelfInfo();
         BanPlayerInfo mate = model.GetSelectInfo().GetPlayerInfo(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID);
         Assert.Equal(new[] { 102, 101 }, new[] { me.SelectHeroID, mate.SelectHeroID });
+        // The seats tell the match's players: the friend's name and flag, the other team's by seat number.
+        Assert.Equal(new[] { JobsMatchTeamTests.Friend(), selneRo.GameLogic.UILogic.UIStringHelper.GetUIStringInfo(846) + 5 },
+            new[] { panel.Find("Friend" + mate.SeatPosition + "/Item/Name").GetComponent<UILabel>().text, panel.Find("Enemy4/Item/Name").GetComponent<UILabel>().text });
+        Assert.True(panel.Find("Friend" + mate.SeatPosition + "/Item/Country").gameObject.activeSelf);
         GameObject swap = panel.Find("Friend" + mate.SeatPosition + "/Item/ScaleRoot/swap").gameObject;
         Assert.True(HallLogin.RunUntil(() => swap.activeSelf));
         swap.SendMessage("OnClick");

@@ -370,24 +370,20 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.False(intro.Find("SwitchPanel/lbSkill_1").gameObject.activeInHierarchy);
 
         // Held, the attack button opens the words round it; the finger swipes from the button's centre toward "under
-        // attack" (4) across the screen's right part, and the release sends it. The words' first show readies them
-        // (BattleTermWordPanel locks them as it first wakes, after the button unlocked them): the second press picks.
+        // attack" (4) across the screen's right part, and the release sends it.
         Transform attack = Hud.Find("Skill/Attack"), words = attack.Find("Language");
         Transform sign = Hud.Find("BattleOrder/Sign");
-        for (int press = 0; press < 2; ++press)
-        {
-            attack.gameObject.SendMessage("OnPress", true);
-            Engine.Run(30);
-            Assert.True(words.gameObject.activeSelf);
-            Camera camera = NGUITools.FindCameraForLayer(words.gameObject.layer);
-            Vector3 centre = camera.WorldToScreenPoint(words.Find("Inductor").position);
-            Vector3 toWord = (camera.WorldToScreenPoint(words.Find("4").position) - centre).normalized;
-            Vector3 finger = centre + toWord * ((Screen.width * 0.8f - centre.x) / toWord.x);
-            Gesture("On_Swipe", new Gesture { position = new Vector2(finger.x, finger.y) });
-            Engine.Run(3);
-            attack.gameObject.SendMessage("OnPress", false);
-            Assert.False(words.gameObject.activeSelf);
-        }
+        attack.gameObject.SendMessage("OnPress", true);
+        Engine.Run(30);
+        Assert.True(words.gameObject.activeSelf);
+        Camera camera = NGUITools.FindCameraForLayer(words.gameObject.layer);
+        Vector3 centre = camera.WorldToScreenPoint(words.Find("Inductor").position);
+        Vector3 toWord = (camera.WorldToScreenPoint(words.Find("4").position) - centre).normalized;
+        Vector3 finger = centre + toWord * ((Screen.width * 0.8f - centre.x) / toWord.x);
+        Gesture("On_Swipe", new Gesture { position = new Vector2(finger.x, finger.y) });
+        Engine.Run(3);
+        attack.gameObject.SendMessage("OnPress", false);
+        Assert.False(words.gameObject.activeSelf);
         Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
         Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);
         Assert.Empty(Engine.Exceptions);

@@ -31,7 +31,8 @@ namespace selneRo.Project.Assets.Scripts.DataManager.Combat
         CMMDragonMap = 12,
         CMMMobaHero5kMap = PVPMATCH4,
         CMMMobaNew2v2Map = PVPMATCH2,
-        CMMMobaNew3v3Map = PVPMATCH3,
+        // The new players' 3v3 (its HUD has the teaching tips and no alarm or ward, BattleViewManager), not the 3v3.
+        CMMMobaNew3v3Map = 107,
         CMMMobaNew5v5Map = PVPMATCH4,
         CMMPVPNoticePanelMap = 13,
         CMMPractiseMap = PVETUTORIAL,

@@ -9,7 +9,9 @@
 // used up. C1/C3: the skill intro opens and closes; a quick-chat word shows in the battle order. C10/C11/C12/C13: the
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
-// award, its return goes back to the hall, from which a second battle starts clean.
+// award, its return goes back to the hall, from which a second battle starts clean. C3/C8 in a 3v3 room's battle with
+// a teammate (another player at the stand-in): the first long press's word reaches him, his shows on his card and icon;
+// the alarm's drag opens the big map.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -29,19 +31,28 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-/// <summary>The hall's 1v1 reached by clicks, and the HUD's objects and input events a test plays it with.</summary>
+/// <summary>A battle reached from the hall by clicks (the 1v1 unless a test says), and the HUD's objects and input
+/// events a test plays it with.</summary>
 public abstract class JobsHudBase : JobsMatchBase
 {
+    protected readonly GameServer.Server m_stand;
     protected readonly DynamicCharactor m_hero;
     protected readonly DynamicCharactor m_robot;
 
     protected JobsHudBase(HallLogin login) : base(login)
     {
         ClearItemCooldowns();
-        m_hero = TestScene.HallToOnlineOneVsOne(101);
+        m_stand = login.Stand;
+        m_hero = ToBattle();
         List<DynamicCharactor> units = new List<DynamicCharactor>();
         DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
-        m_robot = units.Single(u => u.TeamID != m_hero.TeamID && u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO);
+        m_robot = units.First(u => u.TeamID != m_hero.TeamID && u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO);
+    }
+
+    /// <summary>The battle from the hall: the online 1v1. Returns the player's hero.</summary>
+    protected virtual DynamicCharactor ToBattle()
+    {
+        return TestScene.HallToOnlineOneVsOne(101);
     }
 
     public override void Dispose()
@@ -371,8 +382,17 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
 
         // Held, the attack button opens the words round it; the finger swipes from the button's centre toward "under
         // attack" (4) across the screen's right part, and the release sends it.
-        Transform attack = Hud.Find("Skill/Attack"), words = attack.Find("Language");
+        SayUnderAttack();
         Transform sign = Hud.Find("BattleOrder/Sign");
+        Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
+        Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>One long press on the attack button, the finger swiped toward "under attack" (4), the release.</summary>
+    internal static void SayUnderAttack()
+    {
+        Transform attack = Hud.Find("Skill/Attack"), words = attack.Find("Language");
         attack.gameObject.SendMessage("OnPress", true);
         Engine.Run(30);
         Assert.True(words.gameObject.activeSelf);
@@ -384,9 +404,6 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
         Engine.Run(3);
         attack.gameObject.SendMessage("OnPress", false);
         Assert.False(words.gameObject.activeSelf);
-        Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
-        Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);
-        Assert.Empty(Engine.Exceptions);
     }
 }
 
@@ -480,6 +497,107 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.Null(TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(next.InstanceID, BattleBagType.HeroBattleBag).getSlot(0).PropItem);
         Assert.Equal(0, Gold(next));
         Assert.True(next.Alive.Value);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C3, C8 (issue 36): a 3v3 room's battle with a teammate (the room made by clicks; two other players at the stand-in join
+// it, one on each side). The first long press on the attack button sends its word: it shows in the battle order and on
+// the hero's minimap icon, and reaches the teammate; his word shows on his card and on his minimap icon. The alarm's drag
+// shows the 3v3's big map with the towers, its release hides it.
+public class JobsHudTeamTests : JobsHudBase, IClassFixture<HallLogin>
+{
+    readonly List<TeachPeer> m_peers = new List<TeachPeer>();
+    TeachPeer m_mate;
+
+    public JobsHudTeamTests(HallLogin login) : base(login)
+    {
+    }
+
+    public override void Dispose()
+    {
+        base.Dispose();
+        foreach (TeachPeer peer in m_peers) peer.Dispose();
+    }
+
+    /// <summary>The room made by clicks; Rival joins it (the other side), then Mate (mine); its start, my hero select;
+    /// both log in at the combat server and are ready; my ready panel's ready. Mate's combat connection is kept.</summary>
+    protected override DynamicCharactor ToBattle()
+    {
+        Transform room = MakeRoom("Button_3V3", "Blue", string.Empty);
+        int roomId = TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.GetInstance().CurrentRoom.RoomInfo.RoomID;
+        int rival, mate;
+        TeachPeer[] games = { Join("Rival", roomId, out rival), Join("Mate", roomId, out mate) };
+        room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        PickInHeroSelect(102);
+        foreach (TeachPeer game in games)
+        {
+            LitJson.JsonData found = game.Wait(1802);
+            m_mate = new TeachPeer(m_stand.Host, (int)found["port"]);
+            m_peers.Add(m_mate);
+            m_mate.Send(2011, "{\"sign\":" + (int)found["sign"] + ",\"gameid\":0}");
+            m_mate.Wait(2101);
+            m_mate.Send(2102, "{\"charID\":" + (game == games[0] ? rival : mate) + "}");
+        }
+        return TestScene.ReadyToBattle();
+    }
+
+    /// <summary>A player logs in at the stand-in and joins the room; his game connection and his char.</summary>
+    TeachPeer Join(string name, int roomId, out int charId)
+    {
+        TeachPeer pub = new TeachPeer(m_stand.Host, m_stand.PublishPort);
+        m_peers.Add(pub);
+        pub.Send(1011, "{\"serverIndex\":0,\"strName\":\"" + name + "\",\"strPsw\":\"\",\"strVersion\":\"" + Device.getVersion() + "\"}");
+        LitJson.JsonData login = pub.Wait(1012);
+        charId = m_stand.World.FindAccount((int)login["accountId"]).CharId;
+        TeachPeer game = new TeachPeer(m_stand.Host, m_stand.GamePort);
+        m_peers.Add(game);
+        game.Send(1013, "{\"accountId\":" + (int)login["accountId"] + ",\"sign\":\"" + (string)login["sign"] + "\"}");
+        game.Wait(1014);
+        game.Send(6704, "{\"roomID\":" + roomId + ",\"password\":\"\"}");
+        Assert.Equal(0, (int)game.Wait(6704)["result"]);
+        return game;
+    }
+
+    static bool SignShown(Transform signs, string name, int word)
+    {
+        return signs.Find(name + (word - 1)).gameObject.activeSelf;
+    }
+
+    [Fact]
+    public void FirstLongPressesWordReachesTheTeammateWhoseWordShowsOnHisCardAndIconAndTheAlarmOpensTheBigMap()
+    {
+        List<DynamicCharactor> units = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
+        DynamicCharactor mate = units.Single(u => u.TeamID == m_hero.TeamID && u.staticData.RoleID == 101);
+        FieldInfo signHero = typeof(MinMap_HeroSign).GetField("mactor", BindingFlags.Instance | BindingFlags.NonPublic);
+        Func<DynamicCharactor, Transform> icon = hero => Hud.parent.Find("MiniMap/Map/Role/Heros").GetComponentsInChildren<MinMap_HeroSign>(true)
+            .Single(s => signHero.GetValue(s) == hero).transform;
+
+        JobsHudPanelsTests.SayUnderAttack();
+        Transform sign = Hud.Find("BattleOrder/Sign");
+        Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
+        Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);
+        Assert.True(SignShown(icon(m_hero), "Icon", 4));
+        LitJson.JsonData heard = m_mate.Wait(3015);
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, (int)heard["char"]);
+        Assert.Equal(4, (int)heard["word"]);
+
+        m_mate.Send(3015, "{\"word\":2}");
+        Transform card = Hud.Find("StaticRoot/TeamScore_1/battleMateRoot").GetComponentInChildren<BattleMate>().transform;
+        Assert.True(HallLogin.RunUntil(() => SignShown(card, "Sign", 2)));
+        Assert.True(SignShown(icon(mate), "Icon", 2));
+        // The battle order's other panel takes it while the first word is still up.
+        Assert.True(HallLogin.RunUntil(() => Hud.Find("BattleOrder/SignClone/Content").GetComponent<UILabel>().text == UIHelper.getString(4526)));
+
+        // The alarm's drag shows the big map, which places the towers; let go, it hides.
+        Transform bigMap = Hud.Find("StaticRoot/BattleBigMapPanel/Center").GetChild(0);
+        Assert.False(bigMap.gameObject.activeSelf);
+        DragFrom(Hud.Find("StaticRoot/BattleAlarm"));
+        Assert.True(bigMap.gameObject.activeSelf);
+        Assert.Equal(2, bigMap.Find("Map/RoleRoot").GetComponentsInChildren<MiniMap_Tower>().Length);
+        Drag("2", Vector3.forward, 0.3f);
+        Assert.False(bigMap.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 }

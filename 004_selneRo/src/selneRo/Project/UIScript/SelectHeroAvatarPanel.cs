@@ -14,12 +14,15 @@ namespace selneRo.Project.UIScript
     /// </summary>
     public class SelectHeroAvatarPanel : NGUIBasePanel
     {
-        public HeroAvatarView heroSkinView;
-        public HeroAvatarView heroWeaponView;
+        /// <summary>The carousels' and their depth managers' logic, which their objects' placeholders bind as those
+        /// objects wake (after this Awake).</summary>
+        public HeroAvatarView heroSkinView { get { return mHeroSkinViewObj == null ? null : mHeroSkinViewObj.GetComponent<HeroAvatarView>(); } }
+        public HeroAvatarView heroWeaponView { get { return mHeroWeaponViewObj == null ? null : mHeroWeaponViewObj.GetComponent<HeroAvatarView>(); } }
         public GameObject  objDefaultWeaponItem;
 
-        public ScaleItemDepthMgr skinDepthMgr;
-        public ScaleItemDepthMgr weaponDepthMgr;
+        public ScaleItemDepthMgr skinDepthMgr { get { return mSkinDepthMgrObj == null ? null : mSkinDepthMgrObj.GetComponent<ScaleItemDepthMgr>(); } }
+        public ScaleItemDepthMgr weaponDepthMgr { get { return mWeaponDepthMgrObj == null ? null : mWeaponDepthMgrObj.GetComponent<ScaleItemDepthMgr>(); } }
+        private GameObject mHeroSkinViewObj, mHeroWeaponViewObj, mSkinDepthMgrObj, mWeaponDepthMgrObj;
 
         private bool mIsFirst = true;
 
@@ -29,16 +32,20 @@ namespace selneRo.Project.UIScript
             if (null != XInfo)
             {
                 this.enabled = XInfo.enabled;
-                heroSkinView = XInfo.heroSkinView.gameObject.GetComponent<HeroAvatarView>();
-                heroWeaponView = XInfo.heroWeaponView.gameObject.GetComponent<HeroAvatarView>();
+                mHeroSkinViewObj = XInfo.heroSkinView.gameObject;
+                mHeroWeaponViewObj = XInfo.heroWeaponView.gameObject;
                 objDefaultWeaponItem = XInfo.objDefaultWeaponItem;
-                skinDepthMgr = XInfo.skinDepthMgr.gameObject.GetComponent<ScaleItemDepthMgr>();
-                weaponDepthMgr = XInfo.weaponDepthMgr.gameObject.GetComponent<ScaleItemDepthMgr>();
+                mSkinDepthMgrObj = XInfo.skinDepthMgr.gameObject;
+                mWeaponDepthMgrObj = XInfo.weaponDepthMgr.gameObject;
             }
 
             base.Awake();
-            // Listeners are added once in Awake and removed in OnDestroy, so they stay bound while
-            // the panel is hidden.
+        }
+
+        void Start()
+        {
+            // Listeners are added once, when the depth managers have woken, and removed in OnDestroy, so they stay
+            // bound while the panel is hidden.
             InitEvent();
         }
 

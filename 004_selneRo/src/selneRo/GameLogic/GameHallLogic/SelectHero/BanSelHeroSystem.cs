@@ -233,7 +233,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
 
         /// <summary>
         /// A seat (or ban slot) chose or locked a hero: the hero list is told a locked ban and another player's choice;
-        /// my own pick locked is the selection's confirm result.
+        /// my own pick locked is my hero (UserData.selectedheroList) and the selection's confirm result.
         /// </summary>
         public void OnSeatState(JsonData data)
         {
@@ -262,7 +262,11 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             if (info != model.GetSelectInfo().GetSelfInfo())
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_OtherPlayersSelectHero, heroID);
             else if (confirm)
+            {
+                // The player's hero, whose skins and weapons the screen then offers (BanHeroAvatarPanel).
+                TSingleton<UserData>.GetInstance().selectedheroList[0] = heroID;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, heroID);
+            }
         }
     }
 }

@@ -20,7 +20,8 @@ namespace GameServer
     /// Seed section "battle": {map, mode, heroRole, robotRole, robotName, robotChar (the char number of a robot's first
     /// seat), wardRole, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role, point}] (a team's
     /// number is added to each point; heroes stand on point 0 + team)}.
-    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
+    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none, its
+    /// spawn holding the skin he picked for it (HeroSelectHandlers.Skin: "skin"); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
@@ -120,6 +121,9 @@ namespace GameServer
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : 0;
                     JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
                     hero["char"] = ch["char"];
+                    // The skin he picked for it, told as a server tells the seats' heroes.
+                    int skin = player != null ? HeroSelectHandlers.Skin(player, (int)hero["role"]) : 0;
+                    if (skin != 0) hero["skin"] = skin;
                     if (player == null)
                         hero["ai"] = seed["robotName"];
                     spawns.Add(hero);

@@ -1,5 +1,6 @@
 // Stand-in for the game's servers, which are not in the repo: the game server's hero selection before a battle.
 using System.Collections.Generic;
+using System.Linq;
 using LitJson;
 
 namespace GameServer
@@ -9,7 +10,8 @@ namespace GameServer
     /// he may pick (1301 {totalTime, finalCountTime, heroes[], seats[]: {team, seat, charId, charName, charHead}}; team
     /// 0 is the receiver's own); a pick (1303 {heroId}), a confirmation (1304 {heroId}) and a pick given up (1305) are
     /// told to the match's players as the seat's update (1302 {team, seat, heroId, confirm, percent}). A confirmed pick
-    /// is kept; the last pick is the hero the battle spawns for the player (Picked). Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
+    /// is kept; the last pick is the hero the battle spawns for the player (Picked), with the skin he picked for it
+    /// (1306 {skinId}), one he owns (Skin). Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
     /// (offered besides the player's own heroes, the "owned" entries of type 1)}.
     /// </summary>
     public class HeroSelectHandlers : IHandlers
@@ -30,6 +32,12 @@ namespace GameServer
             server.Handlers.On(ServerKind.Game, 1303, (s, b) => _OnPick(s, (int)b["heroId"], false));
             server.Handlers.On(ServerKind.Game, 1304, (s, b) => _OnPick(s, (int)b["heroId"], true));
             server.Handlers.On(ServerKind.Game, 1305, (s, b) => _OnPick(s, 0, false));
+            // A skin picked for the hero (1306 {skinId}) is kept when the player owns it (an "owned" entry of type 5).
+            server.Handlers.On(ServerKind.Game, 1306, (s, b) =>
+            {
+                if (s.Account != null && OwnState.List(s.Account.Player, "owned").Cast<JsonData>().Any(o => (int)o["type"] == 5 && (int)o["id"] == OwnState.Int(b, "skinId")))
+                    s.Values["heroSkin"] = OwnState.Int(b, "skinId");
+            });
         }
 
         /// <summary>
@@ -42,6 +50,7 @@ namespace GameServer
             {
                 player.Values.Remove("heroPick");
                 player.Values.Remove("heroId");
+                player.Values.Remove("heroSkin");
             }
             JsonData seed = server.World.Section("heroSelect");
             JsonData modes = JsonMapper.ToObject((string)players[0].Values["matchModes"]);
@@ -94,6 +103,15 @@ namespace GameServer
         {
             int picked = player.Values.ContainsKey("heroPick") ? ((Pick)player.Values["heroPick"]).HeroId : 0;
             return picked == 0 && player.Values.ContainsKey("heroId") ? (int)player.Values["heroId"] : picked;
+        }
+
+        /// <summary>
+        /// The skin that player (his game session) last picked in his match that he owns, if it is that hero's; 0 when none.
+        /// </summary>
+        public static int Skin(Session player, int heroId)
+        {
+            int skin = player.Values.ContainsKey("heroSkin") ? (int)player.Values["heroSkin"] : 0;
+            return skin != 0 && OwnState.Int(OwnState.Row(player.Server, "HeroSkinsData", "ID", skin), "HeroID") == heroId ? skin : 0;
         }
 
         /// <summary>

@@ -208,6 +208,17 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         {
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SELECT_HERO_BEGIN, _OnBegin);
             TSingleton<RemoteManager>.GetInstance().RegisterHandler((int)RemoteManager.MessageId.RSP_SEAT_UPDATE, _OnSeatUpdate);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.e_On_Hero_SetSkin, _OnSetSkin);
+        }
+
+        /// <summary>
+        /// The skin the player picked for his hero (HeroSkinItem), sent to the game server, which tells it with the battle.
+        /// </summary>
+        private void _OnSetSkin(object skinId)
+        {
+            JsonData req = new JsonData();
+            req["skinId"] = (int)skinId;
+            TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_SET_HERO_SKIN, req);
         }
 
         /// <summary>
@@ -294,6 +305,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
         {
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SELECT_HERO_BEGIN, _OnBegin);
             TSingleton<RemoteManager>.GetInstance().UnregisterHandler((int)RemoteManager.MessageId.RSP_SEAT_UPDATE, _OnSeatUpdate);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.e_On_Hero_SetSkin, _OnSetSkin);
             QuitSelectHero();
         }
     }

@@ -51,6 +51,7 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
             REQ_SELECT_HERO = 1303,
             REQ_CONFIRM_HERO = 1304,
             REQ_GIVEUP_HERO = 1305,
+            REQ_SET_HERO_SKIN = 1306,
             REQ_PREPARE_EQUIP_LIST = 1401,
             RSP_PREPARE_EQUIP_LIST = 1402,
             REQ_SET_PREPARE_EQUIP = 1403,

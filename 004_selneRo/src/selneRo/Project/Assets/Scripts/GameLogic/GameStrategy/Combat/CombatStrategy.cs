@@ -542,10 +542,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         int charId = _Int(data, "char");
                         if (spawned != null && charId != 0)
                         {
-                            // The player's battle hero (its default skin) in his seat's info, as the hero pick sets it:
-                            // the end panel shows its head.
+                            // The player's battle hero (the skin he picked, else its default) in his seat's info, as the
+                            // hero pick sets it: the battle's heads and its end panel show it.
+                            int skin = _Int(data, "skin");
                             TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(charId).setHeroInfo(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData(
-                                spawned.staticData.RoleID, spawned.InstanceID, 1, TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(spawned.staticData.RoleID)));
+                                spawned.staticData.RoleID, spawned.InstanceID, 1, skin != 0 ? skin : TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(spawned.staticData.RoleID)));
                             level.OnPlayerHeroSpawn(charId, spawned);
                         }
                         // A seat with no player: the robot's hero, driven by the AI here.

@@ -110,6 +110,53 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
+// B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
+// centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
+// battle, as the combat server's start tells his seat.
+public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly GameServer.Server m_stand;
+
+    public JobsMatchSkinTests(HallLogin login) : base(login)
+    {
+        m_stand = login.Stand;
+    }
+
+    [Fact]
+    public void ASkinBoughtAndPickedBeforeTheBattleIsTheHerosSkinInIt()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.ClearMenuClick();
+        ui.GetPanelWithType<HeroStarPanel>().GetComponentInChildren<HeroStarItem>().gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<HeroManagePanel>() != null && ui.GetPanelWithType<HeroManagePanel>().IsShow));
+        Engine.Run(2);
+        Transform page = ui.GetPanelWithType<HeroManagePanel>().transform;
+        page.Find("Left/4").gameObject.SendMessage("OnClick");
+        HeroSkinManageItem row = null;
+        Assert.True(HallLogin.RunUntil(() => (row = ui.GetPanelWithType<HeroSkinManagePanel>()?.GetComponentsInChildren<HeroSkinManageItem>().FirstOrDefault(r => r.CurHeroSkinId == 10101)) != null));
+        row.transform.Find("PriceInfo/CanBuyRoot/Bg").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<StoreBuyConfirmPanel>() != null && ui.GetPanelWithType<StoreBuyConfirmPanel>().IsShow));
+        Engine.Run(2);
+        ui.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.HeroSkin, 10101)));
+        ui.GetPanelWithType<HeroSkinManagePanel>().transform.Find("Animation/Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        page.Find("Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
+
+        TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => heroes.Find(h => h != 101));
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 101);
+        BanSkinItem skin = null;
+        Assert.True(HallLogin.RunUntil(() => (skin = ui.GetPanelWithType<BanHeroAvatarPanel>()?.GetComponentsInChildren<BanSkinItem>().FirstOrDefault(i => i.CurHeroSkinId == 10101)) != null));
+        skin.gameObject.SendMessage("OnClick");
+        // The game server keeps the pick for the seat (before the ready, as a user's pause between the clicks gives it).
+        Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object kept) && (int)kept == 10101); }));
+        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        Assert.Equal(10101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
 // B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
 // the room screen with its maker seated; its start makes the match, whose plain hero select (B22) and ready panel's ready
 // lead to the battle with the hero picked.

@@ -263,7 +263,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_OtherPlayersSelectHero, heroID);
             else if (confirm)
             {
-                // My hero, as the ban-pick's end (its avatars, its skins and weapons, a swap) and the battle's skill buttons read it.
+                // My hero, as the ban-pick's end (its avatars, its skins and weapons, a swap) and the battle's skill
+                // buttons read it.
                 TSingleton<UserData>.GetInstance().selectedheroList[0] = heroID;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, heroID);
             }

@@ -61,11 +61,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The match was found: when its map mode has a ban-pick, its players take the seats in their order,
-        /// alternating teams (as the battle seats them), are told them and the first banner.
+        /// The match was found: when its map mode has a ban-pick, its players take the seats of their sides in their
+        /// order (as the battle seats them), are told them and the first banner.
         /// </summary>
-        public static void Begin(Server server, List<Session> players)
+        public static void Begin(Server server, MatchHandlers.Match match)
         {
+            List<Session> players = match.Players;
             foreach (Session player in players) player.Values.Remove("banPick");
             JsonData seed = server.World.Section("banPick");
             JsonData modes = JsonMapper.ToObject((string)players[0].Values["matchModes"]);
@@ -83,13 +84,13 @@ namespace GameServer
                 {
                     if (OwnState.Int(owned, "type") == 1) own.Add(OwnState.Int(owned, "id"));
                 }
-                pick.Seats[players[i]] = OwnState.Obj("charID", players[i].Account.CharId, "seat", i / 2, "team", i % 2, "heroID", 0,
+                pick.Seats[players[i]] = OwnState.Obj("charID", players[i].Account.CharId, "seat", match.Seat(players[i]), "team", match.Side(players[i]), "heroID", 0,
                     "confirm", false, "ownHeroes", own);
                 players[i].Values["banPick"] = pick;
             }
             // A team's stand-in players sit after its players on their side; the seats no one takes are the robots' the
             // battle fills (charID 0, their pick made).
-            int[] taken = { (players.Count + 1) / 2, players.Count / 2 };
+            int[] taken = { match.Sides.FindAll(s => s == 0).Count, match.Sides.FindAll(s => s == 1).Count };
             JsonData heroes = OwnState.List(seed, "memberHeroes");
             foreach (Session player in players)
             {

@@ -97,10 +97,10 @@ namespace GameServer
                 JsonData chars = World.NewArray();
                 for (int seat = 0; seat < seats; ++seat)
                 {
-                    // Players take the seats in their order, alternating teams; a seat with none is a team's stand-in
+                    // Players take the seats of their sides in their order; a seat with none is a team's stand-in
                     // player's who sat there in the ban-pick, else a robot's, its char robotChar + its index.
                     int index = seat * 2 + team - 1;
-                    Session player = index < match.Players.Count ? match.Players[index] : null;
+                    Session player = match.At(team - 1, seat);
                     Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
                     JsonData member = player == null ? BanPickHandlers.StandIn(match.Players[0], team - 1, seat) : null;
                     JsonData ch = World.NewObject();

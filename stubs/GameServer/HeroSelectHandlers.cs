@@ -33,11 +33,12 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The match was found: when its map mode needs a pick, its players take the seats in their order, alternating
-        /// teams (as the battle seats them), and each is told the selection's start.
+        /// The match was found: when its map mode needs a pick, its players take the seats of their sides in their
+        /// order (as the battle seats them), and each is told the selection's start.
         /// </summary>
-        public static void Begin(Server server, List<Session> players)
+        public static void Begin(Server server, MatchHandlers.Match match)
         {
+            List<Session> players = match.Players;
             foreach (Session player in players)
             {
                 player.Values.Remove("heroPick");
@@ -53,8 +54,8 @@ namespace GameServer
             {
                 Pick pick = new Pick();
                 pick.Players = players;
-                pick.Team = i % 2;
-                pick.Seat = i / 2;
+                pick.Team = match.Side(players[i]);
+                pick.Seat = match.Seat(players[i]);
                 pick.Heroes = World.Copy(seed["freeHeroes"]);
                 foreach (JsonData owned in OwnState.List(players[i].Account.Player, "owned"))
                 {

@@ -236,12 +236,14 @@ namespace GameServer
             m_waiting.Remove(other);
             List<Session> rival = other.Team;
             List<Session> players = new List<Session>();
+            List<int> sides = new List<int>();
             for (int i = 0; i < Math.Min(team.Count, rival.Count); ++i)
             {
                 players.Add(rival[i]);
                 players.Add(team[i]);
+                sides.AddRange(new[] { 0, 1 });
             }
-            MatchHandlers.Start(session.Server, players, _League(session)["matchModes"].ToJson());
+            MatchHandlers.Start(session.Server, players, sides, _League(session)["matchModes"].ToJson());
         }
 
         /// <summary>

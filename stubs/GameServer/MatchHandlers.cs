@@ -14,12 +14,33 @@ namespace GameServer
     /// </summary>
     public class MatchHandlers : IHandlers
     {
-        /// <summary>The players of one match: game sessions, and the combat sessions logged in for them.</summary>
+        /// <summary>The players of one match (game sessions, each on his side), and the combat sessions logged in for them.</summary>
         public class Match
         {
             public readonly List<Session> Players = new List<Session>();
+            /// <summary>Each player's side (0 or 1), in the players' order.</summary>
+            public readonly List<int> Sides = new List<int>();
             public readonly List<Session> Combat = new List<Session>();
             public readonly HashSet<int> Ready = new HashSet<int>();
+
+            /// <summary>That player's side (0 or 1).</summary>
+            public int Side(Session player)
+            {
+                return Sides[Players.IndexOf(player)];
+            }
+
+            /// <summary>That player's seat on his side: his side's players before him.</summary>
+            public int Seat(Session player)
+            {
+                int i = Players.IndexOf(player);
+                return Sides.GetRange(0, i).FindAll(s => s == Sides[i]).Count;
+            }
+
+            /// <summary>The player at that seat of that side, else null.</summary>
+            public Session At(int side, int seat)
+            {
+                return Players.Find(p => Side(p) == side && Seat(p) == seat);
+            }
         }
 
         private readonly List<Session> m_queue = new List<Session>();
@@ -66,18 +87,26 @@ namespace GameServer
             }
             List<Session> players = m_queue.FindAll(s => (string)s.Values["matchModes"] == (string)first.Values["matchModes"]);
             m_queue.RemoveAll(players.Contains);
-            Start(first.Server, players, (string)first.Values["matchModes"]);
+            Start(first.Server, players, null, (string)first.Values["matchModes"]);
         }
 
         /// <summary>
-        /// A match of these players (in their order, alternating teams) with these modes ({mapMode, teamMode,
-        /// playerMode}) was made: a queue's, a custom room's start or a league match's. Each gets the combat server's
-        /// address, his combat sign and the match's modes (1802); the hero selection and the ban-pick its map mode needs begin.
+        /// A match of these players with these modes ({mapMode, teamMode, playerMode}) was made: a queue's, a custom
+        /// room's start or a league match's. Each is on his side (0 or 1): the one given (a room's seat's, a league
+        /// entry's), else a queue's: a team-up's players on its first one's, any other on the emptier side (a plain
+        /// queue's in turn). Each gets the combat server's address, his combat sign and the match's modes (1802); the hero
+        /// selection and the ban-pick its map mode needs begin.
         /// </summary>
-        public static void Start(Server server, List<Session> players, string modes)
+        public static void Start(Server server, List<Session> players, List<int> sides, string modes)
         {
             Match match = new Match();
             match.Players.AddRange(players);
+            for (int i = 0; i < players.Count; ++i)
+            {
+                int mate = players.FindIndex(p => p == players[i] || (GroupHandlers.Team(p) != null && GroupHandlers.Team(p) == GroupHandlers.Team(players[i])));
+                match.Sides.Add(sides != null ? sides[i] : mate < i ? match.Sides[mate]
+                    : match.Sides.FindAll(s => s == 1).Count < match.Sides.FindAll(s => s == 0).Count ? 1 : 0);
+            }
             foreach (Session player in match.Players)
             {
                 player.Values["matchModes"] = modes;
@@ -93,8 +122,8 @@ namespace GameServer
                 }
                 player.Send(1802, rsp);
             }
-            HeroSelectHandlers.Begin(server, match.Players);
-            BanPickHandlers.Begin(server, match.Players);
+            HeroSelectHandlers.Begin(server, match);
+            BanPickHandlers.Begin(server, match);
             WatchHandlers.Track(server, match);
         }
 
@@ -149,7 +178,7 @@ namespace GameServer
                 player["charID"] = match.Players[i].Account.CharId;
                 player["serverID"] = match.Players[i].Account.Player.ContainsKey("serverId") ? match.Players[i].Account.Player["serverId"] : new JsonData(0);
                 player["head"] = match.Players[i].Account.Player["charHead"];
-                player["team"] = i % 2;
+                player["team"] = match.Sides[i];
                 player["ready"] = match.Ready.Contains(match.Players[i].Account.CharId);
                 list["players"].Add(player);
             }

@@ -341,7 +341,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {roomID}: the room's players (by seat, alternating teams, as the battle seats them) are a match of the
+        /// {roomID}: the room's players (by seat, each on his seat's team, as the battle seats them) are a match of the
         /// room's mode (its map and player modes from "matchModes", team mode ROOM); each is answered as a queue's match
         /// request is (1805, no wait).
         /// </summary>
@@ -356,16 +356,19 @@ namespace GameServer
             foreach (JsonData seat in room["players"]) seats.Add(seat);
             seats.Sort((a, b) => (OwnState.Int(a, "seat") * TEAM_COUNT + OwnState.Int(a, "teamID")).CompareTo(OwnState.Int(b, "seat") * TEAM_COUNT + OwnState.Int(b, "teamID")));
             List<Session> players = new List<Session>();
+            List<int> sides = new List<int>();
             foreach (JsonData seat in seats)
             {
                 Session player = OwnState.SessionsOf(session.Server, OwnState.Int(seat, "charID")).Find(s => s.Values.ContainsKey("combatLoginSign"));
-                if (player != null) players.Add(player);
+                if (player == null) continue;
+                players.Add(player);
+                sides.Add(OwnState.Int(seat, "teamID"));
             }
             JsonData modes = World.Copy(session.Server.World.Section("rooms")["matchModes"][OwnState.Int(room, "mode").ToString()]);
             modes["teamMode"] = TEAM_MODE_ROOM;
             // Each player's match request, the room's start, is answered as a queue's (no wait), before the match.
             foreach (Session player in players) player.Send(1805, OwnState.Obj("result", 0, "waitTime", 0));
-            MatchHandlers.Start(session.Server, players, modes.ToJson());
+            MatchHandlers.Start(session.Server, players, sides, modes.ToJson());
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 // Stand-in for the game's servers, which are not in the repo: watching a live game.
+using System.Collections.Generic;
 using LitJson;
 
 namespace GameServer
@@ -34,18 +35,19 @@ namespace GameServer
             for (int team = 1; team <= 2; ++team)
             {
                 JsonData entry = World.NewObject();
+                List<Session> side = match.Players.FindAll(p => match.Side(p) == team - 1);
                 entry["team"] = team;
-                entry["name"] = match.Players.Count >= team ? match.Players[team - 1].Account.Player["charName"] : new JsonData(string.Empty);
+                entry["name"] = side.Count > 0 ? side[0].Account.Player["charName"] : new JsonData(string.Empty);
                 entry["server"] = game["server"];
-                entry["head"] = match.Players.Count >= team ? match.Players[team - 1].Account.Player["charHead"] : new JsonData(0);
+                entry["head"] = side.Count > 0 ? side[0].Account.Player["charHead"] : new JsonData(0);
                 entry["score"] = 0;
                 entry["players"] = World.NewArray();
-                for (int i = team - 1; i < match.Players.Count; i += 2)
+                foreach (Session one in side)
                 {
                     JsonData player = World.NewObject();
-                    player["name"] = match.Players[i].Account.Player["charName"];
-                    player["hero"] = match.Players[i].Values.ContainsKey("heroId") ? (int)match.Players[i].Values["heroId"] : 0;
-                    player["sum"] = (long)match.Players[i].Account.CharId;
+                    player["name"] = one.Account.Player["charName"];
+                    player["hero"] = one.Values.ContainsKey("heroId") ? (int)one.Values["heroId"] : 0;
+                    player["sum"] = (long)one.Account.CharId;
                     entry["players"].Add(player);
                 }
                 game["teams"].Add(entry);

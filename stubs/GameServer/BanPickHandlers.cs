@@ -88,25 +88,14 @@ namespace GameServer
                     "confirm", false, "ownHeroes", own);
                 players[i].Values["banPick"] = pick;
             }
-            // A team's stand-in players sit after its players on their side; the seats no one takes are the robots' the
-            // battle fills (charID 0, their pick made).
-            int[] taken = { match.Sides.FindAll(s => s == 0).Count, match.Sides.FindAll(s => s == 1).Count };
-            JsonData heroes = OwnState.List(seed, "memberHeroes");
-            foreach (Session player in players)
-            {
-                int team = (int)pick.Seats[player]["team"];
-                foreach (int member in OwnState.Ints(GroupHandlers.Team(player), "members"))
-                {
-                    if (OwnState.SessionsOf(server, member).Count > 0 || taken[team] >= OwnState.Int(modes, "playerMode")) continue;
-                    int hero = heroes.Count == 0 ? 0 : (int)heroes[pick.Robots.Count % heroes.Count];
-                    pick.Robots.Add(OwnState.Obj("charID", member, "seat", taken[team]++, "team", team, "heroID", hero, "confirm", true, "ownHeroes", World.Copy(heroes)));
-                }
-            }
+            // The teams' stand-in players sit after its players on their side; the seats no one takes are the robots'
+            // the battle fills (charID 0, their pick made).
+            pick.Robots.AddRange(match.StandIns);
             for (int team = 0; team < 2; ++team)
             {
-                while (taken[team] < OwnState.Int(modes, "playerMode"))
+                for (int seat = match.Sides.FindAll(s => s == team).Count + match.StandIns.FindAll(m => (int)m["team"] == team).Count; seat < OwnState.Int(modes, "playerMode"); ++seat)
                 {
-                    pick.Robots.Add(OwnState.Obj("charID", 0, "seat", taken[team]++, "team", team, "heroID", 0, "confirm", true, "ownHeroes", World.NewArray()));
+                    pick.Robots.Add(OwnState.Obj("charID", 0, "seat", seat, "team", team, "heroID", 0, "confirm", true, "ownHeroes", World.NewArray()));
                 }
             }
             // The teams ban in turn, each seat after seat, bansPerTeam times a team.
@@ -227,17 +216,26 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The seat of a team's stand-in player at that place (team, seat) in the ban-pick of that player's match, else
-        /// null: the battle seats him there with his pick.
+        /// The seats of the match's teams' stand-in players (GroupHandlers: a team's players with no connection), each
+        /// once: after the players of his side, while it has room for that many players, his pick locked: the seed's
+        /// memberHeroes in turn, all of which he owns. The hero selection and the battle seat them there too.
         /// </summary>
-        public static JsonData StandIn(Session player, int team, int seat)
+        public static List<JsonData> StandIns(Server server, MatchHandlers.Match match, int playerMode)
         {
-            BanPick pick = player.Values.ContainsKey("banPick") ? (BanPick)player.Values["banPick"] : null;
-            foreach (JsonData robot in pick == null ? new List<JsonData>() : pick.Robots)
+            List<JsonData> members = new List<JsonData>();
+            int[] taken = { match.Sides.FindAll(s => s == 0).Count, match.Sides.FindAll(s => s == 1).Count };
+            JsonData heroes = OwnState.List(server.World.Section("banPick"), "memberHeroes");
+            foreach (Session player in match.Players)
             {
-                if ((int)robot["charID"] != 0 && (int)robot["team"] == team && (int)robot["seat"] == seat) return robot;
+                int team = match.Side(player);
+                foreach (int member in OwnState.Ints(GroupHandlers.Team(player), "members"))
+                {
+                    if (OwnState.SessionsOf(server, member).Count > 0 || taken[team] >= playerMode || members.Exists(m => (int)m["charID"] == member)) continue;
+                    int hero = heroes.Count == 0 ? 0 : (int)heroes[members.Count % heroes.Count];
+                    members.Add(OwnState.Obj("charID", member, "seat", taken[team]++, "team", team, "heroID", hero, "confirm", true, "ownHeroes", World.Copy(heroes)));
+                }
             }
-            return null;
+            return members;
         }
 
         /// <summary>The seat of that char id in the ban-pick (a player's or a stand-in's), else null.</summary>

@@ -8,8 +8,8 @@ namespace GameServer
     /// <summary>
     /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}: each
     /// player's char, name, country, head frame and corps), the units to spawn (3104 {actor, role, point, team, owner,
-    /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sat there in the
-    /// ban-pick, "ai" naming the AI its clients drive it with), the start (3102),
+    /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sits there in the
+    /// match, "ai" naming the AI its clients drive it with), the start (3102),
     /// the time each second (3103) and a creep wave (3104) every waveSeconds. The players' requests go to all of the
     /// battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
     /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
@@ -98,11 +98,11 @@ namespace GameServer
                 for (int seat = 0; seat < seats; ++seat)
                 {
                     // Players take the seats of their sides in their order; a seat with none is a team's stand-in
-                    // player's who sat there in the ban-pick, else a robot's, its char robotChar + its index.
+                    // player's (the match's), else a robot's, its char robotChar + its index.
                     int index = seat * 2 + team - 1;
                     Session player = match.At(team - 1, seat);
                     Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
-                    JsonData member = player == null ? BanPickHandlers.StandIn(match.Players[0], team - 1, seat) : null;
+                    JsonData member = player == null ? match.StandIns.Find(m => (int)m["team"] == team - 1 && (int)m["seat"] == seat) : null;
                     JsonData ch = World.NewObject();
                     ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : (int)seed["robotChar"] + index;
                     ch["name"] = player != null ? (string)player.Account.Player["charName"] : member != null

@@ -34,7 +34,8 @@ namespace GameServer
 
         /// <summary>
         /// The match was found: when its map mode needs a pick, its players take the seats of their sides in their
-        /// order (as the battle seats them), and each is told the selection's start.
+        /// order (as the battle seats them), and each is told the selection's start, the teams' stand-in players in
+        /// their seats (BanPickHandlers.StandIns) and their picks, locked.
         /// </summary>
         public static void Begin(Server server, MatchHandlers.Match match)
         {
@@ -78,12 +79,23 @@ namespace GameServer
                     seat["charHead"] = other.Account.Player["charHead"];
                     seats.Add(seat);
                 }
+                foreach (JsonData member in match.StandIns)
+                {
+                    JsonData card = HallPlayers.Card(server.World, (int)member["charID"]);
+                    seats.Add(OwnState.Obj("team", (int)member["team"] == mine.Team ? 0 : 1, "seat", (int)member["seat"], "charId", (int)member["charID"],
+                        "charName", OwnState.Str(card, "name"), "charHead", OwnState.Int(card, "icon")));
+                }
                 JsonData begin = World.NewObject();
                 begin["totalTime"] = (double)(int)seed["totalTime"];
                 begin["finalCountTime"] = (double)(int)seed["finalCountTime"];
                 begin["heroes"] = mine.Heroes;
                 begin["seats"] = seats;
                 player.Send(1301, begin);
+                foreach (JsonData member in match.StandIns)
+                {
+                    player.Send(1302, OwnState.Obj("team", (int)member["team"] == mine.Team ? 0 : 1, "seat", (int)member["seat"], "heroId", (int)member["heroID"],
+                        "confirm", true, "percent", new JsonData(0.0)));
+                }
             }
         }
 

@@ -14,12 +14,17 @@ namespace GameServer
     /// </summary>
     public class MatchHandlers : IHandlers
     {
-        /// <summary>The players of one match (game sessions, each on his side), and the combat sessions logged in for them.</summary>
+        /// <summary>
+        /// The players of one match (game sessions, each on his side), its teams' stand-in players, and the combat
+        /// sessions logged in for them.
+        /// </summary>
         public class Match
         {
             public readonly List<Session> Players = new List<Session>();
             /// <summary>Each player's side (0 or 1), in the players' order.</summary>
             public readonly List<int> Sides = new List<int>();
+            /// <summary>The seats of the teams' stand-in players (BanPickHandlers.StandIns), their picks made.</summary>
+            public readonly List<JsonData> StandIns = new List<JsonData>();
             public readonly List<Session> Combat = new List<Session>();
             public readonly HashSet<int> Ready = new HashSet<int>();
 
@@ -94,8 +99,8 @@ namespace GameServer
         /// A match of these players with these modes ({mapMode, teamMode, playerMode}) was made: a queue's, a custom
         /// room's start or a league match's. Each is on his side (0 or 1): the one given (a room's seat's, a league
         /// entry's), else a queue's: a team-up's players on its first one's, any other on the emptier side (a plain
-        /// queue's in turn). Each gets the combat server's address, his combat sign and the match's modes (1802); the hero
-        /// selection and the ban-pick its map mode needs begin.
+        /// queue's in turn); the teams' stand-in players take their seats. Each gets the combat server's address, his
+        /// combat sign and the match's modes (1802); the hero selection and the ban-pick its map mode needs begin.
         /// </summary>
         public static void Start(Server server, List<Session> players, List<int> sides, string modes)
         {
@@ -107,6 +112,7 @@ namespace GameServer
                 match.Sides.Add(sides != null ? sides[i] : mate < i ? match.Sides[mate]
                     : match.Sides.FindAll(s => s == 1).Count < match.Sides.FindAll(s => s == 0).Count ? 1 : 0);
             }
+            match.StandIns.AddRange(BanPickHandlers.StandIns(server, match, OwnState.Int(JsonMapper.ToObject(modes), "playerMode")));
             foreach (Session player in match.Players)
             {
                 player.Values["matchModes"] = modes;

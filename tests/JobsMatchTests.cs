@@ -111,8 +111,8 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
 }
 
 // B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
-// the room screen with its maker seated; its start makes the match, whose plain hero select (B22) and ready panel's ready
-// lead to the battle with the hero picked.
+// the room screen with its maker seated; he moves to the other team's seat; its start makes the match, whose plain hero
+// select (B22) and ready panel's ready lead to the battle with the hero picked, on the team he chose.
 public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomTests(HallLogin login) : base(login)
@@ -129,10 +129,16 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(room.Find("Animation/Seats/0_0/HasPlayer").gameObject.activeSelf);
         Assert.EndsWith(TSingleton<UserData>.GetInstance().charName, room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
 
+        // The other team's empty seat clicked: I move there, and the match seats me on that side (the battle's team 2).
+        room.Find("Animation/Seats/1_1").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_1/HasPlayer").gameObject.activeSelf));
+
         // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
-        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(102, hero.staticData.RoleID);
+        Assert.Equal(2, hero.TeamID);
         // B23: the ready panel's ready marked the player in the combat server's prepare list.
         Assert.True(TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().GetCharInfo(TSingleton<UserData>.GetInstance().charId).IsPrepared);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
@@ -354,7 +360,8 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 
 // G11 (B20, issues 24 and 33): a friend invited to my team from the profile's friend list (his row's invite, the group
 // mode's 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place; his ready is told to
-// me, and my start asks for the team's match, which is found and goes through its hero select to the battle. Leaving the team by its return's confirm goes back to the
+// me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
+// on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it.
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -409,9 +416,14 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatPlayerNumberMode.TWO_VS_TWO, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
         Assert.Equal(CombatMapMode.ComBat2V2Map3, TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
-        // B22: the match's plain hero select; the hero picked there is mine in the battle.
-        PickInHeroSelect(101);
-        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        // B22: the match's plain hero select; the hero picked there is mine in the battle, and the friend (a stand-in)
+        // is on my side with his pick, the first of the team members' heroes.
+        PickInHeroSelect(102);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(102, hero.staticData.RoleID);
+        CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID,
+            combat.GetComBatCharByHero(hero.TeamID, 101)?.charId);
         Assert.Empty(Engine.Exceptions);
     }
 }

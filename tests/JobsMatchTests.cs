@@ -114,9 +114,56 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
+// B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
+// centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
+// battle, as the combat server's start tells his seat.
+public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly GameServer.Server m_stand;
+
+    public JobsMatchSkinTests(HallLogin login) : base(login)
+    {
+        m_stand = login.Stand;
+    }
+
+    [Fact]
+    public void ASkinBoughtAndPickedBeforeTheBattleIsTheHerosSkinInIt()
+    {
+        var ui = PlayerUIManager.UIManager.Instance;
+        TestScene.ClearMenuClick();
+        ui.GetPanelWithType<HeroStarPanel>().GetComponentInChildren<HeroStarItem>().gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<HeroManagePanel>() != null && ui.GetPanelWithType<HeroManagePanel>().IsShow));
+        Engine.Run(2);
+        Transform page = ui.GetPanelWithType<HeroManagePanel>().transform;
+        page.Find("Left/4").gameObject.SendMessage("OnClick");
+        HeroSkinManageItem row = null;
+        Assert.True(HallLogin.RunUntil(() => (row = ui.GetPanelWithType<HeroSkinManagePanel>()?.GetComponentsInChildren<HeroSkinManageItem>().FirstOrDefault(r => r.CurHeroSkinId == 10101)) != null));
+        row.transform.Find("PriceInfo/CanBuyRoot/Bg").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<StoreBuyConfirmPanel>() != null && ui.GetPanelWithType<StoreBuyConfirmPanel>().IsShow));
+        Engine.Run(2);
+        ui.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.HeroSkin, 10101)));
+        ui.GetPanelWithType<HeroSkinManagePanel>().transform.Find("Animation/Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        page.Find("Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
+
+        TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => heroes.Find(h => h != 101));
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 101);
+        BanSkinItem skin = null;
+        Assert.True(HallLogin.RunUntil(() => (skin = ui.GetPanelWithType<BanHeroAvatarPanel>()?.GetComponentsInChildren<BanSkinItem>().FirstOrDefault(i => i.CurHeroSkinId == 10101)) != null));
+        skin.gameObject.SendMessage("OnClick");
+        // The game server keeps the pick for the seat (before the ready, as a user's pause between the clicks gives it).
+        Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object kept) && (int)kept == 10101); }));
+        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        Assert.Equal(10101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
 // B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
-// the room screen with its maker seated; its start makes the match, whose plain hero select (B22) and ready panel's ready
-// lead to the battle with the hero picked.
+// the room screen with its maker seated; he moves to the other team's seat; its start makes the match, whose plain hero
+// select (B22) and ready panel's ready lead to the battle with the hero picked, on the team he chose.
 public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomTests(HallLogin login) : base(login)
@@ -133,10 +180,16 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(room.Find("Animation/Seats/0_0/HasPlayer").gameObject.activeSelf);
         Assert.EndsWith(TSingleton<UserData>.GetInstance().charName, room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
 
+        // The other team's empty seat clicked: I move there, and the match seats me on that side (the battle's team 2).
+        room.Find("Animation/Seats/1_1").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_1/HasPlayer").gameObject.activeSelf));
+
         // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
-        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(102, hero.staticData.RoleID);
+        Assert.Equal(2, hero.TeamID);
         // B23: the ready panel's ready marked the player in the combat server's prepare list.
         Assert.True(TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().GetCharInfo(TSingleton<UserData>.GetInstance().charId).IsPrepared);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
@@ -358,7 +411,8 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 
 // G11 (B20, issues 24 and 33): a friend invited to my team from the profile's friend list (his row's invite, the group
 // mode's 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place; his ready is told to
-// me, and my start asks for the team's match, which is found and goes through its hero select to the battle. Leaving the team by its return's confirm goes back to the
+// me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
+// on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it.
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -413,9 +467,14 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatPlayerNumberMode.TWO_VS_TWO, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
         Assert.Equal(CombatMapMode.ComBat2V2Map3, TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
-        // B22: the match's plain hero select; the hero picked there is mine in the battle.
-        PickInHeroSelect(101);
-        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        // B22: the match's plain hero select; the hero picked there is mine in the battle, and the friend (a stand-in)
+        // is on my side with his pick, the first of the team members' heroes.
+        PickInHeroSelect(102);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(102, hero.staticData.RoleID);
+        CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID,
+            combat.GetComBatCharByHero(hero.TeamID, 101)?.charId);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -8,8 +8,8 @@ namespace GameServer
     /// <summary>
     /// The battle of a match whose prepare phase ended (Begin): the battle's init (3101 {team, map, mode, teams}: each
     /// player's char, name, country, head frame and corps), the units to spawn (3104 {actor, role, point, team, owner,
-    /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sat there in the
-    /// ban-pick, "ai" naming the AI its clients drive it with), the start (3102),
+    /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sits there in the
+    /// match, "ai" naming the AI its clients drive it with), the start (3102),
     /// the time each second (3103) and a creep wave (3104) every waveSeconds. The players' requests go to all of the
     /// battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
     /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
@@ -21,7 +21,8 @@ namespace GameServer
     /// Seed section "battle": {map, mode, heroRole, robotRole, robotName, robotChar (the char number of a robot's first
     /// seat), wardRole, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role, point}] (a team's
     /// number is added to each point; heroes stand on point 0 + team)}.
-    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none; a
+    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none, its
+    /// spawn holding the skin he picked for it (HeroSelectHandlers.Skin: "skin"); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
@@ -97,18 +98,20 @@ namespace GameServer
                 JsonData chars = World.NewArray();
                 for (int seat = 0; seat < seats; ++seat)
                 {
-                    // Players take the seats in their order, alternating teams; a seat with none is a team's stand-in
-                    // player's who sat there in the ban-pick, else a robot's, its char robotChar + its index.
-                    int index = seat * 2 + team - 1;
-                    Session player = index < match.Players.Count ? match.Players[index] : null;
+                    // Players take the seats of their sides in their order; a seat with none is a team's stand-in
+                    // player's (the match's), else a robot's (RobotChar).
+                    Session player = match.At(team - 1, seat);
                     Session combat = player == null ? null : match.Combat.Find(c => c.Account == player.Account);
-                    JsonData member = player == null ? BanPickHandlers.StandIn(match.Players[0], team, seat) : null;
+                    JsonData member = player == null ? match.StandIns.Find(m => (int)m["team"] == team - 1 && (int)m["seat"] == seat) : null;
                     JsonData ch = World.NewObject();
-                    ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : (int)seed["robotChar"] + index;
+                    ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : RobotChar(server.World, team - 1, seat);
                     chars.Add(Player(ch, server.World, (int)ch["char"]));
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : member != null ? (int)member["heroID"] : 0;
                     JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
                     hero["char"] = ch["char"];
+                    // The skin he picked for it, told as a server tells the seats' heroes.
+                    int skin = player != null ? HeroSelectHandlers.Skin(player, (int)hero["role"]) : 0;
+                    if (skin != 0) hero["skin"] = skin;
                     if (player == null)
                         hero["ai"] = seed["robotName"];
                     spawns.Add(hero);
@@ -139,6 +142,12 @@ namespace GameServer
             foreach (Session combat in battle.Combat) _SendStart(battle, combat);
             WatchHandlers.Started(server, match);
             _Tick(server, battle);
+        }
+
+        /// <summary>The char of the robot at that seat of that side (0 or 1): robotChar + seat * 2 + side.</summary>
+        public static int RobotChar(World world, int side, int seat)
+        {
+            return (int)world.Section("battle")["robotChar"] + seat * 2 + side;
         }
 
         /// <summary>

@@ -244,7 +244,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
 
         /// <summary>
         /// A seat (or ban slot) chose or locked a hero: the hero list is told a locked ban and another player's choice;
-        /// my own pick locked is the selection's confirm result.
+        /// my own pick locked is my hero (UserData.selectedheroList) and the selection's confirm result.
         /// </summary>
         public void OnSeatState(JsonData data)
         {
@@ -274,7 +274,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.SelectHeroEvent_OtherPlayersSelectHero, heroID);
             else if (confirm)
             {
-                // My hero, as the ban-pick's end (its avatars, a swap) and the battle's skill buttons read it.
+                // My hero, as the ban-pick's end (its avatars, its skins and weapons, a swap) and the battle's skill
+                // buttons read it.
                 TSingleton<UserData>.GetInstance().selectedheroList[0] = heroID;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, heroID);
             }

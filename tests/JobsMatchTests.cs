@@ -93,6 +93,10 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
 
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Equal(102, hero.staticData.RoleID);
+        // Each unit holds one HP bar (the robot's hero, 102 too, which the cache pool copies from mine, had two).
+        List<DynamicCharactor> units = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
+        Assert.All(units, u => Assert.Single(u.gameObject.GetComponentsInChildren<HPPanel>(true)));
         // The ban-pick listed the heroes the player owns, a row each.
         List<int> listed = TSingleton<SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList;
         Assert.All(TSingleton<UserData>.GetInstance().heroList, h => Assert.Contains(h.hero_id, listed));

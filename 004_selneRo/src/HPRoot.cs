@@ -63,7 +63,10 @@ public class HPRoot : MonoBehaviour
             return;
         }
         Transform pooled = transform.Find(prefab.name + "(Clone)");
-        GameObject bar = pooled != null ? pooled.gameObject : NGUITools.AddChild(actor.gameObject, prefab);
+        // A unit the cache pool copied from one in the battle (GameObjectCachPool.Pop) came with that one's bar.
+        HPPanel held = actor.gameObject.GetComponentInChildren<HPPanel>(true);
+        GameObject bar = held != null ? held.gameObject
+            : pooled != null ? pooled.gameObject : NGUITools.AddChild(actor.gameObject, prefab);
         bar.transform.parent = actor.transform;
         if (actor.gameObject.GetComponent<GameDelegate>() == null)
         {

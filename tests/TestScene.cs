@@ -214,8 +214,8 @@ static class TestScene
         return ui.GetPanelWithType<T>();
     }
 
-    /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins. Returns the
-    /// player's hero in it.</summary>
+    /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins, once its
+    /// loading screen is gone. Returns the player's hero in it.</summary>
     public static DynamicCharactor ReadyToBattle()
     {
         var ui = PlayerUIManager.UIManager.Instance;
@@ -224,6 +224,11 @@ static class TestScene
         ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>().transform.Find("readyBtn").gameObject.SendMessage("OnClick");
         LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
         Assert.True(HallLogin.RunUntil(() => level.m_BattleStarted.Value), "no battle; state " + TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState);
+        // The loading screen, in front of the HUD, is up as the battle starts and goes a second later (BattleLoading
+        // .Finish): the HUD is the player's from then. A battle's end heard while it is up goes through level loading
+        // (its OnCombatEndReport).
+        Assert.NotNull(selneRo.Project.UIScript.BattleLoading.ObjInstance);
+        Assert.True(HallLogin.RunUntil(() => selneRo.Project.UIScript.BattleLoading.ObjInstance == null));
         return DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
     }
 

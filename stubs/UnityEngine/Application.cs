@@ -209,12 +209,11 @@ namespace UnityEngine
                 foreach (var go in Engine.GameObjects())
                     if (!go.m_Destroyed && go.transform.m_Parent == null && !go.m_DontDestroyOnLoad) go.DestroyNow();
             int index = IndexOf(name);
-            if (!additive)
-            {
-                s_LoadedLevelName = name;
-                s_LoadedLevel = index;
-                Time.LevelLoaded();
-            }
+            // An additive load is the last level loaded too (the battle's map over the hall: its loading screens and
+            // camera read the map's name); only a full load starts the level's time.
+            s_LoadedLevelName = name;
+            s_LoadedLevel = index;
+            if (!additive) Time.LevelLoaded();
             GameObject root = new GameObject(name);
             s_Loading = true;
             try

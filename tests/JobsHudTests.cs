@@ -418,9 +418,7 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
     public JobsHudEndTests(HallLogin login) : base(login)
     {
         // The start's level loader (on scene 0's keeper), which loads the hall's scene the return asks for.
-        m_keeper = new GameObject("XDataDontDestoryedOnLoad");
-        UnityEngine.Object.DontDestroyOnLoad(m_keeper);
-        Program.LevelLoader(m_keeper);
+        m_keeper = TestScene.LevelLoaderKeeper();
     }
 
     public override void Dispose()

@@ -190,9 +190,7 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         TeachClicks.EndWatchedBattle();
         TSingleton<BattleTeachSys>.Destory();
         // The start's level loader (on scene 0's keeper), which loads the hall's scene the training's return asks for.
-        m_keeper = new GameObject("XDataDontDestoryedOnLoad");
-        UnityEngine.Object.DontDestroyOnLoad(m_keeper);
-        Program.LevelLoader(m_keeper);
+        m_keeper = TestScene.LevelLoaderKeeper();
     }
 
     public void Dispose()

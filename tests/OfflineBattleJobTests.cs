@@ -159,9 +159,7 @@ public class OfflineBattleJobTests : IDisposable
 
         // The end panel's close goes back through level loading: the start's LevelLoader loads the offline hall's scene,
         // which enters the offline hall (HallState).
-        GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
-        UnityEngine.Object.DontDestroyOnLoad(keeper);
-        Program.LevelLoader(keeper);
+        GameObject keeper = TestScene.LevelLoaderKeeper();
         GameState toView = LoadingLevelConfig.to_view;
         try
         {

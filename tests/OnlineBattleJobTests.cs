@@ -240,9 +240,7 @@ public class OnlineBattleJobTests : IDisposable
 
         // C13: the end panel opens, won; its close goes back through level loading, where the start's LevelLoader loads the
         // hall's scene, which enters the hall.
-        GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
-        UnityEngine.Object.DontDestroyOnLoad(keeper);
-        Program.LevelLoader(keeper);
+        GameObject keeper = TestScene.LevelLoaderKeeper();
         Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         Transform end = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
         Assert.True(end.Find("VictoryFlag").gameObject.activeSelf);

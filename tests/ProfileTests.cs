@@ -63,9 +63,7 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
     {
         TSingleton<CharInfoSystem>.Destory();
         // The start's level loader, which loads the hall's scene the battle end's return asks for.
-        m_keeper = new GameObject("XDataDontDestoryedOnLoad");
-        UnityEngine.Object.DontDestroyOnLoad(m_keeper);
-        Program.LevelLoader(m_keeper);
+        m_keeper = TestScene.LevelLoaderKeeper();
     }
 
     public override void Dispose()

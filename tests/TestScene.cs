@@ -103,6 +103,15 @@ static class TestScene
         TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.Destory();
     }
 
+    /// <summary>Scene 0's keeper as the start makes it, with the level loader that loads the scene a return asks for.</summary>
+    public static GameObject LevelLoaderKeeper()
+    {
+        GameObject keeper = new GameObject("XDataDontDestoryedOnLoad");
+        UnityEngine.Object.DontDestroyOnLoad(keeper);
+        Program.LevelLoader(keeper);
+        return keeper;
+    }
+
     /// <summary>The view at that path under Resources, made as the program makes it: loaded, instantiated and woken
     /// (its XData binds its logic class once CodeUpdateManager has loaded).</summary>
     public static GameObject View(string path)

@@ -126,7 +126,8 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B9: the hero page's weapon page lists the hero's weapons, his own one owned (its rebuild button in place of a
-    // price); another is bought at its table price (100 credit) on both sides, and its rebuild shows its attributes.
+    // price and its Buy button); another is bought at its table price (100 credit) on both sides, its Buy going, and its
+    // rebuild shows its attributes.
     [Fact]
     public void WeaponPageListsTheHerosWeaponsAndABoughtOnesRebuildShowsItsAttributes()
     {
@@ -135,11 +136,14 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         HeroWeaponManageItem[] rows = Shown<HeroWeaponManagePanel>().GetComponentsInChildren<HeroWeaponManageItem>();
         Assert.Equal(new[] { 50100, 50101 }, rows.Select(r => r.CurHeroWeaponId).ToArray());
         Assert.Equal(new[] { true, false }, rows.Select(r => r.objWeaponRebuildButton.activeSelf).ToArray());
+        System.Func<bool[]> buy = () => rows.Select(r => r.transform.Find("ScaleRoot/PriceInfo/CanBuyRoot/BuyButton").gameObject.activeInHierarchy).ToArray();
+        Assert.Equal(new[] { false, true }, buy());
         int credit = Money("charCredit");
         Click(rows[1].transform, "ScaleRoot/PriceInfo/CanBuyRoot/BuyButton");
         WaitShown<StoreBuyConfirmPanel>().objBuyButton_1.SendMessage("OnClick");
         Assert.True(RunUntil(() => rows[1].objWeaponRebuildButton.activeSelf && Money("charCredit") == credit - 100
             && TSingleton<UserData>.GetInstance().charCredit == credit - 100));
+        Assert.Equal(new[] { false, false }, buy());
 
         rows[1].objWeaponRebuildButton.SendMessage("OnClick");
         WaitShown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().objRebuildButton.SendMessage("OnClick");

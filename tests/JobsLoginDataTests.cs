@@ -154,7 +154,8 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B9: the skin page's skin the player lacks is bought at its table price (1500 gold) on both sides.
+    // B9: the skin page's skin the player lacks is bought at its table price (1500 gold) on both sides; its buy box shows
+    // the skin, none of a weapon's name and attributes.
     [Fact]
     public void ASkinIsBoughtAtItsTablePriceOnBothSides()
     {
@@ -163,7 +164,10 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         HeroSkinManageItem skin = Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Single(r => r.CurHeroSkinId == 10101);
         int gold = Money("charGold");
         Click(skin.transform, "PriceInfo/CanBuyRoot/Bg");
-        WaitShown<StoreBuyConfirmPanel>().objBuyButton_2.SendMessage("OnClick");
+        StoreBuyConfirmPanel box = WaitShown<StoreBuyConfirmPanel>();
+        Assert.Equal("Hero 101 skin", box.lbSkinName.text);
+        Assert.False(box.lbWeaponName.gameObject.activeInHierarchy || box.transform.Find("Animation/Content/WeaponRoot/MainAttr").gameObject.activeInHierarchy);
+        box.objBuyButton_2.SendMessage("OnClick");
         Assert.True(RunUntil(() => UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.HeroSkin, 10101)
             && Money("charGold") == gold - 1500 && TSingleton<UserData>.GetInstance().charGold == gold - 1500));
     }

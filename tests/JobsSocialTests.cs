@@ -108,9 +108,9 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
         TSingleton<CharInfoSystem>.Destory();
     }
 
-    // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text) and, agreed,
-    // the name changes on both sides and the diamonds are paid; its head opens the head page, where the device's
-    // picture saved is the head on both sides and in the hall.
+    // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text; the session's
+    // first dialog, its buttons named) and, agreed, the name changes on both sides and the diamonds are paid; its head
+    // opens the head page, where a built-in head and then the device's picture saved is the head on both sides.
     [Fact]
     public void UserInfoButtonOpensTheProfileWhoseRenameChangesTheNameOnBothSides()
     {
@@ -126,6 +126,8 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
         SocialClicks.Type("Falcon");
         MessageCheckPanel cost = SocialClicks.Shown<MessageCheckPanel>();
         Assert.Contains("100", string.Join("|", cost.GetComponentsInChildren<UILabel>().Select(l => l.text)));
+        XDataMessageCheckPanel buttons = cost.GetComponent<XDataMessageCheckPanel>();
+        Assert.Equal(new[] { "OK", "Cancel" }, new[] { buttons.LabelOK.text, buttons.CancelLabel.text });
         SocialClicks.Click(cost, "OkButton");
         Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charName == "Falcon"));
         Assert.Equal("Falcon", data.transform.Find("Right/Content/Top/BaseInfo/CharName").GetComponent<UILabel>().text);

@@ -138,6 +138,16 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
 
         SocialClicks.Click(data, "Right/Content/Top/BaseInfo/Texture_Icon");
         CreateMasterPanel head = SocialClicks.Shown<ChangeHeadPanel>().GetComponentInChildren<CreateMasterPanel>();
+        CreateMasterItem[] heads = head.GetComponentsInChildren<CreateMasterItem>();
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, heads.Select(h => h.HeadIconID));
+        heads[2].gameObject.SendMessage("OnClick");
+        SocialClicks.Click(head, "Move/ChangeName");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        SocialClicks.Ok();
+        Assert.Equal(3, TSingleton<UserData>.GetInstance().charHead);
+        Assert.Equal(3, (int)SocialClicks.Player(m_login)["charHead"]);
+        SocialClicks.Click(data, "Right/Content/Top/BaseInfo/Texture_Icon");
+        head = SocialClicks.Shown<ChangeHeadPanel>().GetComponentInChildren<CreateMasterPanel>();
         SocialClicks.Click(head, "Move/CharIconList/UpdateHeadButton");
         Assert.True(head.transform.Find("Move/CharIconList/Root/CreateMasterIconItemCustom").gameObject.activeInHierarchy);
         SocialClicks.Click(head, "Move/ChangeName");

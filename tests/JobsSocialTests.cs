@@ -400,6 +400,26 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
         Assert.Equal("确定", UIStringHelper.GetUIStringInfo(5));
         Assert.Empty(Engine.Exceptions);
     }
+
+    // D5: the settings' system page holds the network accelerator's switch (the seed's FunctionFlag allows it); a click
+    // turns it on, starting the native engine through its bridge, and saves it; a second turns it off.
+    [Fact]
+    public void AcceleratorSwitchInTheSettingsStartsAndStopsTheEngine()
+    {
+        SocialClicks.Click(SocialClicks.Hall(), "Panel/Right/Button_Setting", 20);
+        SettingMenuPanel settings = SocialClicks.Shown<SettingMenuPanel>();
+        NetAcceleratorSetting accelerator = settings.GetComponentInChildren<NetAcceleratorSetting>();
+        Assert.True(accelerator.transform.Find("off").gameObject.activeSelf);
+        foreach (string state in new[] { "on", "off" })
+        {
+            accelerator.gameObject.SendMessage("OnClick");
+            Assert.True(accelerator.transform.Find(state).gameObject.activeSelf);
+            Assert.Equal(state == "on" ? "StartSBEngine" : "StopSBEngine", AndroidJavaObject.Calls.Last().Split('.').Last());
+            float saved = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.NetAcceleratorSwitch);
+            Assert.Equal(state == "on" ? 1f : 0f, saved);
+        }
+        SocialClicks.Click(settings, "returnBtn", 20);
+    }
 }
 
 public class JobsSocialFeedbackTests : IClassFixture<HallLogin>, System.IDisposable

@@ -174,8 +174,8 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
 
     // B12: the profile's friends page; the add page takes an account number (a name is refused, a number nobody has
     // is answered so and the page goes back to the search's kinds), lists the player of that number and its add button
-    // makes him a friend on both sides; a friend on line shows so; a deleted friend's row goes; B13: a friend's chat
-    // button opens the chat, whose line shows as a row.
+    // makes him a friend on both sides (a second add is answered too); a friend on line shows so; a deleted friend's
+    // row goes; B13: a friend's chat button opens the chat, whose line shows as a row.
     [Fact]
     public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
     {
@@ -211,6 +211,13 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         SocialClicks.Click(add, "AddPanel/AddButton");
         Assert.True(HallLogin.RunUntil(() => Friends.FriendSystem.Instance.GetFriendData(200002) != null && SocialClicks.Message() != null));
         Assert.Contains(200002, SocialClicks.Player(m_login)["friends"]["list"].Cast<JsonData>().Select(j => (int)j));
+        SocialClicks.Ok();
+        input.Submit();
+        Assert.True(HallLogin.RunUntil(() => add.transform.Find("AddPanel").gameObject.activeInHierarchy));
+        SocialClicks.Click(add, "AddPanel/AddButton");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        Assert.Equal("Request sent.", SocialClicks.Message().Split('|')[0]);
+        Assert.Single(SocialClicks.Player(m_login)["friends"]["list"].Cast<JsonData>(), j => (int)j == 200002);
         SocialClicks.Ok();
 
         SocialClicks.Click(SocialClicks.Shown<FriendsPanel>(), "Right/Button_Return");

@@ -105,7 +105,7 @@ namespace GameServer
 
         /// <summary>
         /// {charID, serverID} (6105, or 7804 from the recruit list): the player becomes a friend (a stand-in player
-        /// agrees at once; an account gets me as a friend too), told by 6102.
+        /// agrees at once; an account gets me as a friend too), told by 6102; a friend already is told so again.
         /// </summary>
         private static void _OnAddFriend(Session session, JsonData body)
         {
@@ -212,8 +212,14 @@ namespace GameServer
             World world = session.Server.World;
             JsonData card = HallPlayers.Card(world, charId);
             JsonData list = OwnState.List(OwnState.Own(session, "friends"), "list");
-            if (card == null || charId == session.Account.CharId || HallPlayers.Has(list, charId))
+            if (card == null || charId == session.Account.CharId)
             {
+                return;
+            }
+            if (HallPlayers.Has(list, charId))
+            {
+                // already a friend: the add is answered with his card, as a new friend's is
+                _Notify(session, NOTIFY_ADD, card);
                 return;
             }
             list.Add(charId);

@@ -36,8 +36,8 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B15: Tidewater joined from the corps ranking, the leader of its spring league team invites me; the hall's invite
-    // messages list his invite, agreed the league opens on the team (its places: the leader and me, at the stand-in
-    // too), and each of its tabs opens its page (the talent tab a slot for each of the hero's talents); the summer
+    // messages list his invite (a league stage's), agreed the league opens on the team (its places: the leader and me,
+    // at the stand-in too), and each of its tabs opens its page (the talent tab a slot for each of the hero's talents); the summer
     // league's sign-up, short of tickets, then taken.
     [Fact]
     public void CorpsTeamInviteAgreedFromTheHallOpensTheLeagueOnTheTeam()
@@ -48,6 +48,7 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
         SocialClicks.Click(SocialClicks.Shown<MenuPanel>(), "Panel/Right/Button_MsgInvite", 20);
         Transform invite = SocialClicks.Shown<MsgInvitePanel>().transform.Find("ComPanel/MsgList/Grid").GetChild(0);
         Assert.Equal("Marlin", invite.Find("Node/Label_Name").GetComponent<UILabel>().text);
+        Assert.Equal("League stage 1", invite.Find("Node/Label_Invite").GetComponent<UILabel>().text);
 
         invite.Find("Node/Btn_Agree").gameObject.SendMessage("OnClick");
         LeagueSelectPlayersPanel team = null;

@@ -108,9 +108,9 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
         TSingleton<CharInfoSystem>.Destory();
     }
 
-    // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text) and, agreed,
-    // the name changes on both sides and the diamonds are paid; its head opens the head page, where the device's
-    // picture saved is the head on both sides and in the hall.
+    // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text; the session's
+    // first dialog, its buttons named) and, agreed, the name changes on both sides and the diamonds are paid; its head
+    // opens the head page, where a built-in head and then the device's picture saved is the head on both sides.
     [Fact]
     public void UserInfoButtonOpensTheProfileWhoseRenameChangesTheNameOnBothSides()
     {
@@ -126,6 +126,8 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
         SocialClicks.Type("Falcon");
         MessageCheckPanel cost = SocialClicks.Shown<MessageCheckPanel>();
         Assert.Contains("100", string.Join("|", cost.GetComponentsInChildren<UILabel>().Select(l => l.text)));
+        XDataMessageCheckPanel buttons = cost.GetComponent<XDataMessageCheckPanel>();
+        Assert.Equal(new[] { "OK", "Cancel" }, new[] { buttons.LabelOK.text, buttons.CancelLabel.text });
         SocialClicks.Click(cost, "OkButton");
         Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charName == "Falcon"));
         Assert.Equal("Falcon", data.transform.Find("Right/Content/Top/BaseInfo/CharName").GetComponent<UILabel>().text);
@@ -136,6 +138,16 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
 
         SocialClicks.Click(data, "Right/Content/Top/BaseInfo/Texture_Icon");
         CreateMasterPanel head = SocialClicks.Shown<ChangeHeadPanel>().GetComponentInChildren<CreateMasterPanel>();
+        CreateMasterItem[] heads = head.GetComponentsInChildren<CreateMasterItem>();
+        Assert.Equal(new[] { 1, 2, 3, 4, 5 }, heads.Select(h => h.HeadIconID));
+        heads[2].gameObject.SendMessage("OnClick");
+        SocialClicks.Click(head, "Move/ChangeName");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        SocialClicks.Ok();
+        Assert.Equal(3, TSingleton<UserData>.GetInstance().charHead);
+        Assert.Equal(3, (int)SocialClicks.Player(m_login)["charHead"]);
+        SocialClicks.Click(data, "Right/Content/Top/BaseInfo/Texture_Icon");
+        head = SocialClicks.Shown<ChangeHeadPanel>().GetComponentInChildren<CreateMasterPanel>();
         SocialClicks.Click(head, "Move/CharIconList/UpdateHeadButton");
         Assert.True(head.transform.Find("Move/CharIconList/Root/CreateMasterIconItemCustom").gameObject.activeInHierarchy);
         SocialClicks.Click(head, "Move/ChangeName");
@@ -162,8 +174,8 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
 
     // B12: the profile's friends page; the add page takes an account number (a name is refused, a number nobody has
     // is answered so and the page goes back to the search's kinds), lists the player of that number and its add button
-    // makes him a friend on both sides; a friend on line shows so; a deleted friend's row goes; B13: a friend's chat
-    // button opens the chat, whose line shows as a row.
+    // makes him a friend on both sides (a second add is answered too); a friend on line shows so; a deleted friend's
+    // row goes; B13: a friend's chat button opens the chat, whose line shows as a row.
     [Fact]
     public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
     {
@@ -199,6 +211,13 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         SocialClicks.Click(add, "AddPanel/AddButton");
         Assert.True(HallLogin.RunUntil(() => Friends.FriendSystem.Instance.GetFriendData(200002) != null && SocialClicks.Message() != null));
         Assert.Contains(200002, SocialClicks.Player(m_login)["friends"]["list"].Cast<JsonData>().Select(j => (int)j));
+        SocialClicks.Ok();
+        input.Submit();
+        Assert.True(HallLogin.RunUntil(() => add.transform.Find("AddPanel").gameObject.activeInHierarchy));
+        SocialClicks.Click(add, "AddPanel/AddButton");
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Message() != null));
+        Assert.Equal("Request sent.", SocialClicks.Message().Split('|')[0]);
+        Assert.Single(SocialClicks.Player(m_login)["friends"]["list"].Cast<JsonData>(), j => (int)j == 200002);
         SocialClicks.Ok();
 
         SocialClicks.Click(SocialClicks.Shown<FriendsPanel>(), "Right/Button_Return");
@@ -387,6 +406,26 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
         Assert.Equal(1, TSingleton<LanguageManager>.GetInstance().GetCurLanguageId());
         Assert.Equal("确定", UIStringHelper.GetUIStringInfo(5));
         Assert.Empty(Engine.Exceptions);
+    }
+
+    // D5: the settings' system page holds the network accelerator's switch (the seed's FunctionFlag allows it); a click
+    // turns it on, starting the native engine through its bridge, and saves it; a second turns it off.
+    [Fact]
+    public void AcceleratorSwitchInTheSettingsStartsAndStopsTheEngine()
+    {
+        SocialClicks.Click(SocialClicks.Hall(), "Panel/Right/Button_Setting", 20);
+        SettingMenuPanel settings = SocialClicks.Shown<SettingMenuPanel>();
+        NetAcceleratorSetting accelerator = settings.GetComponentInChildren<NetAcceleratorSetting>();
+        Assert.True(accelerator.transform.Find("off").gameObject.activeSelf);
+        foreach (string state in new[] { "on", "off" })
+        {
+            accelerator.gameObject.SendMessage("OnClick");
+            Assert.True(accelerator.transform.Find(state).gameObject.activeSelf);
+            Assert.Equal(state == "on" ? "StartSBEngine" : "StopSBEngine", AndroidJavaObject.Calls.Last().Split('.').Last());
+            float saved = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.NetAcceleratorSwitch);
+            Assert.Equal(state == "on" ? 1f : 0f, saved);
+        }
+        SocialClicks.Click(settings, "returnBtn", 20);
     }
 }
 

@@ -1,6 +1,7 @@
-// The jobs of issue 28 (teach): C14 the base training from the mode page's training button, C15 watching a live match of
-// the stand-in from the hall's ob button (a hero card focused; B26 its GM log page), C16 a record of the stand-in
-// bought, downloaded and played from the video hall and its league page's matches, logged in at the servers' stand-in
+// The jobs of issue 28 (teach): C14 the base training from the mode page's training button (and the normal and advanced
+// trainings' first steps), C15 watching a live match of the stand-in from the hall's ob button (a hero card focused; B26
+// its GM log page), C16 a record of the stand-in bought, downloaded and played from the video hall and its league
+// page's matches, logged in at the servers' stand-in
 // and reached by clicks on the shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a
 // skill on a picked target, in the online 1v1 reached from the hall; A15 a trigger table read from its .asset.
 using System;
@@ -256,6 +257,98 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         TeachClicks.Click(end, "nextButton");
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && TeachClicks.Shown<BattleEndPanel>() == null));
         Assert.Equal(200, TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.GetInstance().CurStep);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+/// <summary>A training entered from the hall by clicks (the play button, the mode page's training button, then the
+/// popup's button of the training), a class each with a login of its own (a training left on its way keeps the player
+/// in it): its level is entered and its welcome shows, and is clicked once its click catcher shows.</summary>
+public abstract class JobsTeachLevelTests : IDisposable
+{
+    private readonly string m_level;
+
+    protected JobsTeachLevelTests(HallLogin login, string level)
+    {
+        Assert.NotNull(login.Stand);
+        m_level = level;
+        TeachClicks.EndWatchedBattle();
+        TSingleton<BattleTeachSys>.Destory();
+    }
+
+    public void Dispose()
+    {
+        // The training's level goes first: its managers stop hearing the level they listen on.
+        UnityEngine.Object.DestroyImmediate(GameObject.Find(m_level));
+        TeachClicks.EndWatchedBattle();
+        TSingleton<BattleTeachSys>.Destory();
+        LoadingLevelConfig.to_view = GameState.invalid;
+    }
+
+    protected T Enter<T>(string button) where T : BattleTeachManager
+    {
+        TeachClicks.Click(TeachClicks.Hall(), "Panel/Left/Button_Play", 30);
+        TeachClicks.Click(TeachClicks.Shown<ModePanel>(), "LeftBottom/Button_OprShow", 20);
+        TeachClicks.Click(TeachClicks.Shown<BattleTeachPopupPanel>(), button, 20);
+        BattleTeachWelcomePanel welcome = null;
+        Assert.True(HallLogin.RunUntil(() => (welcome = TeachClicks.Shown<BattleTeachWelcomePanel>()) != null));
+        Assert.Equal(GameState.tutorial, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.NotNull(GameObject.Find(m_level));
+        T training = TeachClicks.Shown<T>();
+        Assert.Equal(1, training.mBattleTeachSys.GetCurrentStep());
+        Assert.True(HallLogin.RunUntil(() => welcome.transform.Find("objAnyClickButton").gameObject.activeInHierarchy));
+        TeachClicks.Click(welcome, "objAnyClickButton");
+        return training;
+    }
+}
+
+public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<HallLogin>
+{
+    public JobsTeachNormalTrainingTests(HallLogin login) : base(login, GlobalDefine.LEVEL_TEACH_NORAML)
+    {
+    }
+
+    // The normal training (3v3Teach): its hero is the player's active hero; the welcome clicked, the map's introduction
+    // shows, and its button clicked, the buy step shows its tip and lights the first recommended item with the arrow.
+    [Fact]
+    public void NormalTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
+    {
+        BattleTeachNormalTipsManager training = Enter<BattleTeachNormalTipsManager>("objNormalTeachButton");
+        BattleTeachNormalOp op = (BattleTeachNormalOp)training.mBattleTeachSys;
+        Assert.Equal(BattleTeachNormalOp.TeachStep.MapIntroduce, op.CurrentStep);
+        Assert.True(HallLogin.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID() != 0));
+        BattleTeachTexturePanel intro = TeachClicks.Shown<BattleTeachTexturePanel>();
+        Assert.True(HallLogin.RunUntil(() => intro.transform.Find("objButton").gameObject.activeInHierarchy));
+        TeachClicks.Click(intro, "objButton", 20);
+        Assert.Equal(BattleTeachNormalOp.TeachStep.BuyEquip, op.CurrentStep);
+        Assert.True(training.transform.Find("BuyEquipTips").gameObject.activeInHierarchy);
+        Transform arrow = training.transform.Find("Clone/ArrowPanel");
+        Assert.True(arrow.gameObject.activeInHierarchy);
+        Assert.Equal(training.transform.Find("BattleShopButton/RecommendEquipment/Equipment1").position, arrow.position);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+public class JobsTeachAdvancedTrainingTests : JobsTeachLevelTests, IClassFixture<HallLogin>
+{
+    public JobsTeachAdvancedTrainingTests(HallLogin login) : base(login, GlobalDefine.LEVEL_TEACH_ADVANCE)
+    {
+    }
+
+    // The advanced training (TeachAdvance): the welcome clicked, the rules' introduction shows its tip, and once told,
+    // the first lesson shows the guide's card, the finger showing the move and the skip button.
+    [Fact]
+    public void AdvancedTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
+    {
+        BattleTeachAdvanceTipsManager training = Enter<BattleTeachAdvanceTipsManager>("objAdvanceTeachButton");
+        BattleTeachAdvanceOp op = (BattleTeachAdvanceOp)training.mBattleTeachSys;
+        Assert.Equal(BattleTeachAdvanceOp.TeachStep.IntroBg, op.CurrentStep);
+        Assert.NotNull(TeachClicks.Shown<BattleTeachTipsPanel>());
+        Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachAdvanceOp.TeachStep.StartTeach));
+        Engine.Run(5);
+        Assert.True(training.transform.Find("TeachGuide").gameObject.activeInHierarchy);
+        Assert.True(training.transform.Find("MoveDown").gameObject.activeInHierarchy);
+        Assert.True(training.transform.Find("SkipButton").gameObject.activeInHierarchy);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -224,7 +224,8 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 }
 
 // B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message;
-// joined with the right one, a joiner's ready shows on his seat, and his leave goes back to the room list.
+// joined with the right one, its host is named on his seat, a joiner's ready shows on his seat, and his leave goes back to
+// the room list.
 public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomPasswordTests(HallLogin login) : base(login)
@@ -260,6 +261,8 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
         password.Submit();
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
         Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        // Its host, the seeded player (no account), is named on his seat.
+        Assert.EndsWith("Kestrel", room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
         GameObject ready = room.Find("Animation/Seats/1_0/HasPlayer/Ready").gameObject;
         Assert.False(ready.activeSelf);
         room.Find("objReadyBtn/ReadyButton").gameObject.SendMessage("OnClick");

@@ -91,11 +91,10 @@ namespace GameServer
             JsonData players = World.NewArray();
             foreach (JsonData seat in room["players"])
             {
-                Account account = world.FindChar(OwnState.Int(seat, "charID"));
-                JsonData player = account == null ? World.NewObject() : account.Player;
+                JsonData card = _Card(world, OwnState.Int(seat, "charID")) ?? World.NewObject();
                 players.Add(OwnState.Obj("teamID", OwnState.Int(seat, "teamID"), "seat", OwnState.Int(seat, "seat"), "charID", OwnState.Int(seat, "charID"),
-                    "serverID", OwnState.Int(player, "serverId"), "name", OwnState.Str(player, "charName"), "head", OwnState.Int(player, "charHead"),
-                    "headFrame", OwnState.Int(player, "headFrame"), "country", OwnState.Int(player, "charCountry"), "ready", OwnState.Bool(seat, "ready")));
+                    "serverID", OwnState.Int(card, "serverID"), "name", OwnState.Str(card, "name"), "head", OwnState.Int(card, "head"),
+                    "headFrame", OwnState.Int(card, "headFrame"), "country", OwnState.Int(card, "country"), "ready", OwnState.Bool(seat, "ready")));
             }
             info["players"] = players;
             JsonData friends = World.NewArray();
@@ -109,7 +108,7 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {charID, serverID, name, head, country} of an account or of the seed's "players" (null when neither).
+        /// {charID, serverID, name, head, headFrame, country} of an account or of the seed's "players" (null when neither).
         /// </summary>
         private static JsonData _Card(World world, int charId)
         {
@@ -117,11 +116,11 @@ namespace GameServer
             if (account != null)
             {
                 return OwnState.Obj("charID", charId, "serverID", OwnState.Int(account.Player, "serverId"), "name", OwnState.Str(account.Player, "charName"),
-                    "head", OwnState.Int(account.Player, "charHead"), "country", OwnState.Int(account.Player, "charCountry"));
+                    "head", OwnState.Int(account.Player, "charHead"), "headFrame", OwnState.Int(account.Player, "headFrame"), "country", OwnState.Int(account.Player, "charCountry"));
             }
             JsonData card = OwnState.Find(world.Section("players"), "charID", charId);
             return card == null ? null : OwnState.Obj("charID", charId, "serverID", OwnState.Int(card, "serverID"), "name", OwnState.Str(card, "name"),
-                "head", OwnState.Int(card, "icon"), "country", OwnState.Int(card, "country"));
+                "head", OwnState.Int(card, "icon"), "headFrame", OwnState.Int(card, "headFrame"), "country", OwnState.Int(card, "country"));
         }
 
         /// <summary>

@@ -61,6 +61,13 @@ public abstract class JobsMatchBase : IDisposable
         return ui.GetPanelWithType<CustomRoomPanel>().transform;
     }
 
+    /// <summary>The names of the battle loading's shown slots on one side (Player: mine, Enemy: the other team's).</summary>
+    protected static string[] LoadingNames(Transform loading, string side)
+    {
+        return loading.Find("Animation/" + side).Cast<Transform>().Where(slot => slot.gameObject.activeSelf)
+            .Select(slot => slot.Find("CharName").GetComponent<UILabel>().text).ToArray();
+    }
+
     /// <summary>The plain hero select, once it lists the heroes: the row of that hero, then its ready button.</summary>
     protected static void PickInHeroSelect(int hero)
     {
@@ -191,7 +198,13 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
-        DynamicCharactor hero = TestScene.ReadyToBattle();
+        // C1: the loading shows the battle's teams, mine on the left: my name and flag, the robots by name.
+        DynamicCharactor hero = TestScene.ReadyToBattle(loading =>
+        {
+            Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, "Robot", "Robot" }, LoadingNames(loading, "Player"));
+            Assert.Equal(new[] { "Robot", "Robot", "Robot" }, LoadingNames(loading, "Enemy"));
+            Assert.True(loading.Find("Animation/Player/Slot0/Country").gameObject.activeSelf);
+        });
         Assert.Equal(102, hero.staticData.RoleID);
         Assert.Equal(2, hero.TeamID);
         // B23: the ready panel's ready marked the player in the combat server's prepare list.
@@ -353,7 +366,13 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
         // B22: its plain hero select; the hero picked there is the player's in the battle.
         PickInHeroSelect(102);
-        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        // C1: its loading shows me (name and flag) and the computer's robot.
+        Assert.Equal(102, TestScene.ReadyToBattle(loading =>
+        {
+            Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName }, LoadingNames(loading, "Player"));
+            Assert.Equal(new[] { "Robot" }, LoadingNames(loading, "Enemy"));
+            Assert.True(loading.Find("Animation/Player/Slot0/Country").gameObject.activeSelf);
+        }).staticData.RoleID);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
@@ -477,7 +496,12 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         // B22: the match's plain hero select; the hero picked there is mine in the battle, and the friend (a stand-in)
         // is on my side with his pick, the first of the team members' heroes.
         PickInHeroSelect(102);
-        DynamicCharactor hero = TestScene.ReadyToBattle();
+        // C1: the loading shows the friend beside me, with his flag.
+        DynamicCharactor hero = TestScene.ReadyToBattle(loading =>
+        {
+            Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, Friend() }, LoadingNames(loading, "Player"));
+            Assert.True(loading.Find("Animation/Player/Slot1/Country").gameObject.activeSelf);
+        });
         Assert.Equal(102, hero.staticData.RoleID);
         CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
         Assert.Equal(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID,

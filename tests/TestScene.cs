@@ -223,9 +223,10 @@ static class TestScene
         return ui.GetPanelWithType<T>();
     }
 
-    /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins, once its
-    /// loading screen is gone. Returns the player's hero in it.</summary>
-    public static DynamicCharactor ReadyToBattle()
+    /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins (its loading
+    /// screen, still up as it starts, handed to the caller's checks), once its loading screen is gone. Returns the
+    /// player's hero in it.</summary>
+    public static DynamicCharactor ReadyToBattle(Action<Transform> loading = null)
     {
         var ui = PlayerUIManager.UIManager.Instance;
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>() != null
@@ -237,6 +238,7 @@ static class TestScene
         // .Finish): the HUD is the player's from then. A battle's end heard while it is up goes through level loading
         // (its OnCombatEndReport).
         Assert.NotNull(selneRo.Project.UIScript.BattleLoading.ObjInstance);
+        loading?.Invoke(selneRo.Project.UIScript.BattleLoading.ObjInstance.transform);
         Assert.True(HallLogin.RunUntil(() => selneRo.Project.UIScript.BattleLoading.ObjInstance == null));
         return DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
     }

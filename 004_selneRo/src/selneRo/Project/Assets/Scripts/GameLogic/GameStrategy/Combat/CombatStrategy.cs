@@ -310,14 +310,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         }
 
         /// <summary>
-        /// The combat server announced the battle (its init) while the hall runs: the notices from now on are heard and
-        /// kept until the level is entered (InitStrategy).
+        /// The combat server announced the battle (its init) while the hall runs: its teams and my side are known at once,
+        /// as the battle's loading shows them from its start; the notices from now on are heard and kept until the level
+        /// is entered (InitStrategy).
         /// </summary>
         public void ListenBeforeLevel(JsonData init)
         {
             Listen(true);
+            Handle(CombatNotify.BattleInit, init);
             m_Early = new List<KeyValuePair<CombatNotify, JsonData>>();
-            m_Early.Add(new KeyValuePair<CombatNotify, JsonData>(CombatNotify.BattleInit, init));
         }
 
         /// <summary>

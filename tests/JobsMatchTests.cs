@@ -214,6 +214,39 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
+// C13: a 1v1 room's maker on the other team's seat (the battle's team 2), its ban-pick and its battle given up: the end
+// panel's left row is his side's (his hero), the right one the other team's.
+public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchRoomEndTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void EndPanelsRowsStandOnTheirTeamsSides()
+    {
+        Transform room = MakeRoom("Button_solo", "Red", string.Empty);
+        room.Find("Animation/Seats/1_0").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_0/HasPlayer").gameObject.activeSelf));
+        room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(2, hero.TeamID);
+
+        var ui = PlayerUIManager.UIManager.Instance;
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        BattleEndItem_UI mine = null, theirs = null;
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<BattleEndPanel>() != null
+            && (mine = ui.GetPanelWithType<BattleEndPanel>().transform.Find("playerItems").GetComponent<BattleEndItem_UI>()).CurrentCharactor != null
+            && (theirs = ui.GetPanelWithType<BattleEndPanel>().transform.Find("playerItems5").GetComponent<BattleEndItem_UI>()).CurrentCharactor != null));
+        Assert.Same(hero, mine.CurrentCharactor);
+        Assert.Equal(1, theirs.CurrentCharactor.TeamID);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
 // B22: a 5v5 room's ban-pick: the player's ban, a pick of the banned hero refused, another hero's pick locked, then the
 // ready panel and the battle with that hero.
 public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>

@@ -299,17 +299,17 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         }
 
         /// <summary>
-        /// Player1.. are the first team's players in seat order, then the second team's.
+        /// The even tags (Player1, Player3..) are my team's players in seat order, the odd ones the other team's, as the
+        /// battle's end panel takes them for its two sides; a watcher's (no team of his own) are the first team's, as the
+        /// battle's loading shows them.
         /// </summary>
         public int GetPlayerInstanceIDByTag(PlayerTag tag)
         {
             int index = (int)tag;
-            int perTeam = (int)TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode;
-            if (perTeam <= 0)
-                return 0;
             CombatTeamInfo teamInfo;
-            int teamID = index / perTeam + 1;
-            int seat = index % perTeam;
+            int mine = PlayerTeamID == 0 ? 1 : PlayerTeamID;
+            int teamID = index % 2 == 0 ? mine : (mine == 1 ? 2 : 1);
+            int seat = index / 2;
             if (!TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(teamID, out teamInfo) || seat >= teamInfo.teamCharList.Count)
                 return 0;
             return GetPlayerHeroID(teamInfo.teamCharList[seat].charId);

@@ -19,6 +19,6 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         ePlayerMax,
         PlayerTagMax = ePlayerMax,
         PlayerTagSelf = Player1,
-        PlayerTagOB1 = Player6,
+        PlayerTagOB1 = Player2,
     }
 }

@@ -52,6 +52,7 @@ public class HallLogin : IDisposable
         // No battle an earlier test left (its level hears the combat server's battle on the old connection).
         TestScene.EndBattle();
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.SelectHeroSystem>.Destory();
+        TSingleton<PrepareBattleManager>.Destory();
         TSingleton<selneRo.GameLogic.GameHallLogic.RoomSystem.RoomSystem>.Destory();
         TSingleton<GroupInviteDataMgr>.Destory();
         TSingleton<selneRo.GameLogic.Others.CloudSystem.CloudSystem>.Destory();

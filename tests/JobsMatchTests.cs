@@ -247,7 +247,8 @@ public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B22: a 5v5 room's ban-pick: the player's ban, a pick of the banned hero refused, another hero's pick locked, then the
+// B22: a 5v5 room's ban-pick: the player's ban (its prompt and confirm on his turn), a pick of the banned hero refused,
+// another hero's pick locked (the pick's prompt and confirm while he may pick; the confirm gone once locked), then the
 // ready panel and the battle with that hero.
 public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -258,11 +259,24 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void FiveRoomsBanPickRefusesTheBannedHeroAndLeadsToTheBattle()
     {
+        var ui = PlayerUIManager.UIManager.Instance;
+        var states = TSingleton<BanSelHeroModel>.GetInstance().GetStateMgr();
+        BanTipsDisplay tips = null;
+        bool MyTurn(BanGlobalState phase) => HallLogin.RunUntil(() => states.CurrentGlobalState == phase && states.CurrentSelfState == BanSelfState.OP
+            && (tips = ui.GetPanelWithType<BanSelHeroPanel>()?.GetComponentInChildren<BanTipsDisplay>()) != null);
         MakeRoom("Button_5V5", "Five", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        // My ban turn: the ban's time, my side's ban prompt and the confirm button.
+        Assert.True(MyTurn(BanGlobalState.InBan));
+        Assert.True(HallLogin.RunUntil(() => tips.objTopTime.activeSelf && tips.objFriendBanTips.activeSelf && tips.objConfirmBtn.activeSelf));
+        Assert.False(tips.objEnemyBanTips.activeSelf);
         TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 102);
+        // The picks: the pick prompt and the confirm button while I may pick.
+        Assert.True(MyTurn(BanGlobalState.InSelect));
+        Assert.True(HallLogin.RunUntil(() => tips.objSelectTips.activeSelf && tips.objConfirmBtn.activeSelf && !tips.objFriendBanTips.activeSelf));
         TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
-        // Refused, the pick is still open: the next one is taken.
+        // Refused, the pick is still open: the next one is taken, and locked, the confirm button goes.
         TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 101);
+        Assert.True(HallLogin.RunUntil(() => !tips.objConfirmBtn.activeSelf));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
         Assert.Empty(Engine.Exceptions);
@@ -337,8 +351,6 @@ public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
     public void PrepareShopTabListsItemsAndAnEditedBuildIsSetOnBothSides()
     {
         var ui = PlayerUIManager.UIManager.Instance;
-        // Made anew, it listens on this class's connection (an earlier match's hero select made it on its own).
-        TSingleton<PrepareBattleManager>.Destory();
         TestScene.HallOpen<GemMainPanel>("Panel/Left/Button_Hero").transform.Find("Anchor_Left/Menu/Button_Prepare").gameObject.SendMessage("OnClick");
         PrepareBattleManager builds = TSingleton<PrepareBattleManager>.GetInstance();
         Transform page = null;

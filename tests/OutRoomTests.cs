@@ -1,5 +1,5 @@
-// Tests of the ban-pick prompts (group outRoom): BanTipsDisplay and its states follow the
-// server's ban-pick messages as BanSelHeroSystem hands them to BanSelHeroModel.
+// Tests of the ban-pick's rules (group outRoom): BanSelHeroModel follows the server's ban-pick messages as
+// BanSelHeroSystem hands them to it (the prompts on the ban-pick screen: JobsMatchFiveRoomTests).
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -40,49 +40,6 @@ public class OutRoomTests : IDisposable
     static void Dispatch(int msg, string json)
     {
         HallRequest.Dispatch(msg, JsonMapper.ToObject(json));
-    }
-
-    // B22: the ban prompt shows on the banning side only, with the confirm button on my turn; in the
-    // pick phase the confirm button shows while I may pick, sends my pick, and goes once it is locked.
-    [Fact]
-    public void BanTips_FollowTheBanPickPhases()
-    {
-        Dispatch(BanSelHeroSystem.MSG_BANPICK_INFO, "{\"myTeam\":1,\"players\":[" +
-            "{\"charID\":1,\"name\":\"A\",\"seat\":0,\"team\":1,\"ownHeroes\":[10,20]},{\"charID\":2,\"name\":\"B\",\"seat\":1,\"team\":1,\"ownHeroes\":[10,20]}," +
-            "{\"charID\":3,\"name\":\"C\",\"seat\":0,\"team\":2}]}");
-        TestScene.CodeUpdateManager();
-        BanTipsDisplay tips = TestScene.View("UIPrefab/BanTipsDisplay").GetComponent<BanTipsDisplay>();
-
-        Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":1,\"limit\":15}");
-        Assert.True(tips.objTopTime.activeSelf);
-        Assert.True(tips.objFriendBanTips.activeSelf);
-        Assert.True(tips.objConfirmBtn.activeSelf);
-        TSingleton<BanSelHeroSystem>.GetInstance().BanSelection.SelectHero(30);
-        UIEventListener.Get(tips.objConfirmBtn).onClick(tips.objConfirmBtn);
-        Assert.True((bool)sent[sent.Count - 1].Value["ban"]);
-        Assert.Equal(30, (int)sent[sent.Count - 1].Value["heroID"]);
-
-        Dispatch(BanSelHeroSystem.MSG_BAN_OPERATOR, "{\"charID\":3,\"limit\":15}");
-        Assert.True(tips.objEnemyBanTips.activeSelf);
-        Assert.False(tips.objFriendBanTips.activeSelf);
-        Assert.False(tips.objConfirmBtn.activeSelf);
-
-        Dispatch(BanSelHeroSystem.MSG_SEL_OPERATORS, "{\"players\":[1,2],\"limit\":20}");
-        Assert.False(tips.objEnemyBanTips.activeSelf);
-        Assert.True(tips.objSelectTips.activeSelf);
-        Assert.True(tips.objConfirmBtn.activeSelf);
-        TSingleton<BanSelHeroSystem>.GetInstance().HeroSelection.SelectHero(10);
-        UIEventListener.Get(tips.objConfirmBtn).onClick(tips.objConfirmBtn);
-        Assert.Equal(BanSelHeroSystem.MSG_CONFIRM, sent[sent.Count - 1].Key);
-        Assert.False((bool)sent[sent.Count - 1].Value["ban"]);
-        Assert.Equal(10, (int)sent[sent.Count - 1].Value["heroID"]);
-
-        Dispatch(BanSelHeroSystem.MSG_SEAT_STATE, "{\"charID\":1,\"heroID\":10,\"confirm\":true}");
-        Assert.False(tips.objConfirmBtn.activeSelf);
-
-        Dispatch(BanSelHeroSystem.MSG_SEL_OPERATORS, "{\"players\":[]}");
-        Assert.True(tips.objSelectTips.activeSelf);
-        Assert.True(tips.objTopTime.activeSelf);
     }
 
     // B22 (G16): a teammate's hero swap is offered only when each of us may play the other's hero (the swap itself by its

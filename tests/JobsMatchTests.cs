@@ -61,6 +61,13 @@ public abstract class JobsMatchBase : IDisposable
         return ui.GetPanelWithType<CustomRoomPanel>().transform;
     }
 
+    /// <summary>The names of the battle loading's shown slots on one side (Player: mine, Enemy: the other team's).</summary>
+    protected static string[] LoadingNames(Transform loading, string side)
+    {
+        return loading.Find("Animation/" + side).Cast<Transform>().Where(slot => slot.gameObject.activeSelf)
+            .Select(slot => slot.Find("CharName").GetComponent<UILabel>().text).ToArray();
+    }
+
     /// <summary>The plain hero select, once it lists the heroes: the row of that hero, then its ready button.</summary>
     protected static void PickInHeroSelect(int hero)
     {
@@ -191,7 +198,13 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
-        DynamicCharactor hero = TestScene.ReadyToBattle();
+        // C1: the loading shows the battle's teams, mine on the left: my name and flag, the robots by name.
+        DynamicCharactor hero = TestScene.ReadyToBattle(loading =>
+        {
+            Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, "Robot", "Robot" }, LoadingNames(loading, "Player"));
+            Assert.Equal(new[] { "Robot", "Robot", "Robot" }, LoadingNames(loading, "Enemy"));
+            Assert.True(loading.Find("Animation/Player/Slot0/Country").gameObject.activeSelf);
+        });
         Assert.Equal(102, hero.staticData.RoleID);
         Assert.Equal(2, hero.TeamID);
         // B23: the ready panel's ready marked the player in the combat server's prepare list.
@@ -201,7 +214,41 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B22: a 5v5 room's ban-pick: the player's ban, a pick of the banned hero refused, another hero's pick locked, then the
+// C13: a 1v1 room's maker on the other team's seat (the battle's team 2), its ban-pick and its battle given up: the end
+// panel's left row is his side's (his hero), the right one the other team's.
+public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchRoomEndTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void EndPanelsRowsStandOnTheirTeamsSides()
+    {
+        Transform room = MakeRoom("Button_solo", "Red", string.Empty);
+        room.Find("Animation/Seats/1_0").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_0/HasPlayer").gameObject.activeSelf));
+        room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(2, hero.TeamID);
+
+        var ui = PlayerUIManager.UIManager.Instance;
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        ui.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        BattleEndItem_UI mine = null, theirs = null;
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<BattleEndPanel>() != null
+            && (mine = ui.GetPanelWithType<BattleEndPanel>().transform.Find("playerItems").GetComponent<BattleEndItem_UI>()).CurrentCharactor != null
+            && (theirs = ui.GetPanelWithType<BattleEndPanel>().transform.Find("playerItems5").GetComponent<BattleEndItem_UI>()).CurrentCharactor != null));
+        Assert.Same(hero, mine.CurrentCharactor);
+        Assert.Equal(1, theirs.CurrentCharactor.TeamID);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B22: a 5v5 room's ban-pick: the player's ban (its prompt and confirm on his turn), a pick of the banned hero refused,
+// another hero's pick locked (the pick's prompt and confirm while he may pick; the confirm gone once locked), then the
 // ready panel and the battle with that hero.
 public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -212,11 +259,24 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void FiveRoomsBanPickRefusesTheBannedHeroAndLeadsToTheBattle()
     {
+        var ui = PlayerUIManager.UIManager.Instance;
+        var states = TSingleton<BanSelHeroModel>.GetInstance().GetStateMgr();
+        BanTipsDisplay tips = null;
+        bool MyTurn(BanGlobalState phase) => HallLogin.RunUntil(() => states.CurrentGlobalState == phase && states.CurrentSelfState == BanSelfState.OP
+            && (tips = ui.GetPanelWithType<BanSelHeroPanel>()?.GetComponentInChildren<BanTipsDisplay>()) != null);
         MakeRoom("Button_5V5", "Five", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        // My ban turn: the ban's time, my side's ban prompt and the confirm button.
+        Assert.True(MyTurn(BanGlobalState.InBan));
+        Assert.True(HallLogin.RunUntil(() => tips.objTopTime.activeSelf && tips.objFriendBanTips.activeSelf && tips.objConfirmBtn.activeSelf));
+        Assert.False(tips.objEnemyBanTips.activeSelf);
         TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 102);
+        // The picks: the pick prompt and the confirm button while I may pick.
+        Assert.True(MyTurn(BanGlobalState.InSelect));
+        Assert.True(HallLogin.RunUntil(() => tips.objSelectTips.activeSelf && tips.objConfirmBtn.activeSelf && !tips.objFriendBanTips.activeSelf));
         TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
-        // Refused, the pick is still open: the next one is taken.
+        // Refused, the pick is still open: the next one is taken, and locked, the confirm button goes.
         TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 101);
+        Assert.True(HallLogin.RunUntil(() => !tips.objConfirmBtn.activeSelf));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
         Assert.Empty(Engine.Exceptions);
@@ -224,7 +284,8 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 }
 
 // B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message;
-// joined with the right one, a joiner's ready shows on his seat, and his leave goes back to the room list.
+// joined with the right one, its host is named on his seat, a joiner's ready shows on his seat, and his leave goes back to
+// the room list.
 public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomPasswordTests(HallLogin login) : base(login)
@@ -260,6 +321,8 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
         password.Submit();
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.customRoom));
         Transform room = ui.GetPanelWithType<CustomRoomPanel>().transform;
+        // Its host, the seeded player (no account), is named on his seat.
+        Assert.EndsWith("Kestrel", room.Find("Animation/Seats/0_0/HasPlayer/Name").GetComponent<UILabel>().text);
         GameObject ready = room.Find("Animation/Seats/1_0/HasPlayer/Ready").gameObject;
         Assert.False(ready.activeSelf);
         room.Find("objReadyBtn/ReadyButton").gameObject.SendMessage("OnClick");
@@ -288,8 +351,6 @@ public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
     public void PrepareShopTabListsItemsAndAnEditedBuildIsSetOnBothSides()
     {
         var ui = PlayerUIManager.UIManager.Instance;
-        // Made anew, it listens on this class's connection (an earlier match's hero select made it on its own).
-        TSingleton<PrepareBattleManager>.Destory();
         TestScene.HallOpen<GemMainPanel>("Panel/Left/Button_Hero").transform.Find("Anchor_Left/Menu/Button_Prepare").gameObject.SendMessage("OnClick");
         PrepareBattleManager builds = TSingleton<PrepareBattleManager>.GetInstance();
         Transform page = null;
@@ -350,7 +411,13 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
         // B22: its plain hero select; the hero picked there is the player's in the battle.
         PickInHeroSelect(102);
-        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        // C1: its loading shows me (name and flag) and the computer's robot.
+        Assert.Equal(102, TestScene.ReadyToBattle(loading =>
+        {
+            Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName }, LoadingNames(loading, "Player"));
+            Assert.Equal(new[] { "Robot" }, LoadingNames(loading, "Enemy"));
+            Assert.True(loading.Find("Animation/Player/Slot0/Country").gameObject.activeSelf);
+        }).staticData.RoleID);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
@@ -474,7 +541,12 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         // B22: the match's plain hero select; the hero picked there is mine in the battle, and the friend (a stand-in)
         // is on my side with his pick, the first of the team members' heroes.
         PickInHeroSelect(102);
-        DynamicCharactor hero = TestScene.ReadyToBattle();
+        // C1: the loading shows the friend beside me, with his flag.
+        DynamicCharactor hero = TestScene.ReadyToBattle(loading =>
+        {
+            Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, Friend() }, LoadingNames(loading, "Player"));
+            Assert.True(loading.Find("Animation/Player/Slot1/Country").gameObject.activeSelf);
+        });
         Assert.Equal(102, hero.staticData.RoleID);
         CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
         Assert.Equal(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID,

@@ -241,7 +241,7 @@ namespace GameServer
             foreach (Session player in match.Players)
             {
                 int team = match.Side(player);
-                foreach (int member in OwnState.Ints(GroupHandlers.Team(player), "members"))
+                foreach (int member in GroupHandlers.Players(GroupHandlers.Team(player)))
                 {
                     if (OwnState.SessionsOf(server, member).Count > 0 || taken[team] >= playerMode || members.Exists(m => (int)m["charID"] == member)) continue;
                     int hero = heroes.Count == 0 ? 0 : (int)heroes[members.Count % heroes.Count];

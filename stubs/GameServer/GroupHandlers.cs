@@ -55,14 +55,15 @@ namespace GameServer
         {
             List<Session> sessions = new List<Session>();
             if (team == null) return sessions;
-            foreach (int charId in _Players(team)) sessions.AddRange(OwnState.SessionsOf(server, charId).FindAll(s => Team(s) == team));
+            foreach (int charId in Players(team)) sessions.AddRange(OwnState.SessionsOf(server, charId).FindAll(s => Team(s) == team));
             return sessions;
         }
 
-        private static List<int> _Players(JsonData team)
+        /// <summary>The char ids of the team's players, its leader first (none when no team).</summary>
+        public static List<int> Players(JsonData team)
         {
             List<int> players = OwnState.Ints(team, "members");
-            players.Insert(0, OwnState.Int(team, "leaderID"));
+            if (team != null) players.Insert(0, OwnState.Int(team, "leaderID"));
             return players;
         }
 
@@ -113,7 +114,7 @@ namespace GameServer
         /// <summary>The player of the team is ready: told to the team; a stand-in leader then starts when all are.</summary>
         private static void _Ready(Server server, JsonData team, int charId)
         {
-            if (!_Players(team).Contains(charId) || Sessions(server, team).Count == 0)
+            if (!Players(team).Contains(charId) || Sessions(server, team).Count == 0)
             {
                 return;
             }
@@ -170,7 +171,7 @@ namespace GameServer
         /// </summary>
         public static void Leave(Server server, JsonData team, int charId, int msgId)
         {
-            if (team == null || !_Players(team).Contains(charId))
+            if (team == null || !Players(team).Contains(charId))
             {
                 return;
             }

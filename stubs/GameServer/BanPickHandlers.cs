@@ -14,7 +14,7 @@ namespace GameServer
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
     /// {heroes[]}); a banned hero is not taken as a pick. A ban whose limit passes goes on without the lock; when the picks'
-    /// limit passes, the picks not locked are locked as they are (8207). The refresh (8208) sends the whole state again.
+    /// limit passes, the picks not locked are locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
     /// A team's stand-in players (GroupHandlers: a team's players with no connection) take seats after its players on
     /// their side, their picks locked: the seed's memberHeroes in turn, all of which they own. A player asks a teammate
     /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
@@ -164,8 +164,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The picks' limit passed: those who have not locked one are locked as they are, and the match is told each of
-        /// them (8207) and the end.
+        /// The picks' limit passed: those who have not locked one are locked as they are (the battle's hero), and the
+        /// match is told each of them (8207) and the end.
         /// </summary>
         private static void _EndPicks(BanPick pick)
         {
@@ -173,6 +173,7 @@ namespace GameServer
             {
                 if ((bool)pick.Seats[one]["confirm"]) continue;
                 pick.Seats[one]["confirm"] = true;
+                one.Values["heroId"] = (int)pick.Seats[one]["heroID"];
                 JsonData notice = OwnState.Obj("ban", false, "charID", one.Account.CharId, "heroID", (int)pick.Seats[one]["heroID"], "confirm", true);
                 foreach (Session player in pick.Players) player.Send(MSG_SEAT_STATE, notice);
             }

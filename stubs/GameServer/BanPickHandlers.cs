@@ -13,8 +13,8 @@ namespace GameServer
     /// locked a pick, limit};
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
-    /// {heroes[]}); a banned hero is not taken as a pick. A ban whose limit passes goes on without the lock; when the picks'
-    /// limit passes, the picks not locked are locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
+    /// {heroes[]}); a pick of a banned hero is refused, told as the chooser's seat as it stands (8207). A ban whose limit
+    /// passes goes on without the lock; when the picks' limit passes, the picks not locked are locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
     /// A team's stand-in players (GroupHandlers: a team's players with no connection) take seats after its players on
     /// their side, their picks locked: the seed's memberHeroes in turn, all of which they own. A player asks a teammate
     /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
@@ -183,8 +183,8 @@ namespace GameServer
 
         /// <summary>
         /// {ban, heroID}: the choice (or, locked, the decision) of the banner whose turn it is, or of a player who has
-        /// not locked his pick while the picks go on; the match is told the seat's state. A banned hero is not taken as
-        /// a pick.
+        /// not locked his pick while the picks go on; the match is told the seat's state. A pick of a banned hero is
+        /// refused: the chooser is told his seat as it stands.
         /// </summary>
         private static void _OnChoice(Session session, JsonData body, bool confirm)
         {
@@ -192,8 +192,14 @@ namespace GameServer
             bool ban = OwnState.Bool(body, "ban");
             int heroID = OwnState.Int(body, "heroID");
             bool banning = pick != null && pick.Turn < pick.Banners.Count;
-            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"] || pick.Banned.Contains(heroID)))
+            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"]))
             {
+                return;
+            }
+            if (!ban && heroID != 0 && pick.Banned.Contains(heroID))
+            {
+                // Refused: he is told his seat as it stands, which his choice had changed on his screen.
+                session.Send(MSG_SEAT_STATE, OwnState.Obj("ban", false, "charID", session.Account.CharId, "heroID", (int)pick.Seats[session]["heroID"], "confirm", false));
                 return;
             }
             if (ban)

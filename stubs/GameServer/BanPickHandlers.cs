@@ -13,8 +13,9 @@ namespace GameServer
     /// locked a pick, limit};
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
-    /// {heroes[]}); a pick of a banned hero is refused, told as the chooser's seat as it stands (8207). A ban whose limit
-    /// passes goes on without the lock; when the picks' limit passes, the picks not locked are locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
+    /// {heroes[]}); a pick of a banned hero or of one another seat holds is refused, told as the chooser's seat as it stands
+    /// (8207). A ban whose limit passes goes on without the lock; when the picks' limit passes, the picks not locked are
+    /// locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
     /// A team's stand-in players (GroupHandlers: a team's players with no connection) take seats after its players on
     /// their side, their picks locked: the seed's memberHeroes in turn, all of which they own. A player asks a teammate
     /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
@@ -183,8 +184,8 @@ namespace GameServer
 
         /// <summary>
         /// {ban, heroID}: the choice (or, locked, the decision) of the banner whose turn it is, or of a player who has
-        /// not locked his pick while the picks go on; the match is told the seat's state. A pick of a banned hero is
-        /// refused: the chooser is told his seat as it stands.
+        /// not locked his pick while the picks go on; the match is told the seat's state. A pick of a banned hero or of
+        /// one another seat holds is refused: the chooser is told his seat as it stands.
         /// </summary>
         private static void _OnChoice(Session session, JsonData body, bool confirm)
         {
@@ -196,7 +197,9 @@ namespace GameServer
             {
                 return;
             }
-            if (!ban && heroID != 0 && pick.Banned.Contains(heroID))
+            List<JsonData> seats = new List<JsonData>(pick.Seats.Values);
+            seats.AddRange(pick.Robots);
+            if (!ban && heroID != 0 && (pick.Banned.Contains(heroID) || seats.Exists(s => s != pick.Seats[session] && (int)s["heroID"] == heroID)))
             {
                 // Refused: he is told his seat as it stands, which his choice had changed on his screen.
                 session.Send(MSG_SEAT_STATE, OwnState.Obj("ban", false, "charID", session.Account.CharId, "heroID", (int)pick.Seats[session]["heroID"], "confirm", false));

@@ -21,8 +21,9 @@ namespace GameServer
     /// Seed section "battle": {map, mode, heroRole, robotRole, robotName, robotChar (the char number of a robot's first
     /// seat), wardRole, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role, point}] (a team's
     /// number is added to each point; heroes stand on point 0 + team)}.
-    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), heroRole when none, its
-    /// spawn holding the skin he picked for it (HeroSelectHandlers.Skin: "skin"); a
+    /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), its spawn holding the
+    /// skin he picked for it (HeroSelectHandlers.Skin: "skin"); a player who picked none and a robot take heroRole
+    /// (robotRole) when no one of the battle holds it, else a member hero no one holds (_Free); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
@@ -93,6 +94,8 @@ namespace GameServer
             }
             JsonData teams = World.NewArray();
             List<JsonData> spawns = battle.Spawned;
+            List<int> held = match.Players.ConvertAll(HeroSelectHandlers.Picked);
+            held.AddRange(match.StandIns.ConvertAll(m => (int)m["heroID"]));
             for (int team = 1; team <= 2; ++team)
             {
                 JsonData chars = World.NewArray();
@@ -107,7 +110,8 @@ namespace GameServer
                     ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : RobotChar(server.World, team - 1, seat);
                     chars.Add(Player(ch, server.World, (int)ch["char"]));
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : member != null ? (int)member["heroID"] : 0;
-                    JsonData hero = _Unit(battle, picked != 0 ? picked : player != null ? (int)seed["heroRole"] : (int)seed["robotRole"], team, team);
+                    if (picked == 0) held.Add(picked = _Free(server.World, held, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"]));
+                    JsonData hero = _Unit(battle, picked, team, team);
                     hero["char"] = ch["char"];
                     // The skin he picked for it, told as a server tells the seats' heroes.
                     int skin = player != null ? HeroSelectHandlers.Skin(player, (int)hero["role"]) : 0;
@@ -142,6 +146,16 @@ namespace GameServer
             foreach (Session combat in battle.Combat) _SendStart(battle, combat);
             WatchHandlers.Started(server, match);
             _Tick(server, battle);
+        }
+
+        /// <summary>
+        /// The hero of a seat with no pick: that role when no one of the battle holds it, else the first of the teams'
+        /// member heroes (banPick memberHeroes) no one holds; that role when they are all held.
+        /// </summary>
+        private static int _Free(World world, List<int> held, int role)
+        {
+            int free = OwnState.Ints(world.Section("banPick"), "memberHeroes").Find(h => !held.Contains(h));
+            return held.Contains(role) && free != 0 ? free : role;
         }
 
         /// <summary>The char of the robot at that seat of that side (0 or 1): robotChar + seat * 2 + side.</summary>

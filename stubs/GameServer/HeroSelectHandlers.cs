@@ -9,7 +9,8 @@ namespace GameServer
     /// Hero selection of a found match whose map mode needs a pick (Begin): every player gets the seats and the heroes
     /// he may pick (1301 {totalTime, finalCountTime, heroes[], seats[]: {team, seat, charId, charName, charHead}}; team
     /// 0 is the receiver's own); a pick (1303 {heroId}), a confirmation (1304 {heroId}) and a pick given up (1305) are
-    /// told to the match's players as the seat's update (1302 {team, seat, heroId, confirm, percent}). A confirmed pick
+    /// told to the match's players as the seat's update (1302 {team, seat, heroId, confirm, percent}); a hero a teammate
+    /// holds (a player's pick or a stand-in's) is not taken. A confirmed pick
     /// is kept; the last pick is the hero the battle spawns for the player (Picked), with the skin he picked for it
     /// (1306 {skinId}), one he owns (Skin). Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
     /// (offered besides the player's own heroes, the "owned" entries of type 1)}.
@@ -129,12 +130,18 @@ namespace GameServer
 
         /// <summary>
         /// A pick (hero id, or 0 when given up) of a player who has not yet confirmed one, among the heroes he was
-        /// offered; the match's players see his seat change.
+        /// offered and not one a teammate holds; the match's players see his seat change.
         /// </summary>
         private static void _OnPick(Session session, int heroId, bool confirm)
         {
             Pick pick = session.Values.ContainsKey("heroPick") ? (Pick)session.Values["heroPick"] : null;
             if (pick == null || pick.Confirmed || (heroId != 0 && !HallPlayers.Has(pick.Heroes, heroId)) || (confirm && heroId == 0))
+            {
+                return;
+            }
+            // A hero a teammate holds is not taken.
+            if (heroId != 0 && (pick.Players.Exists(p => p != session && ((Pick)p.Values["heroPick"]).Team == pick.Team && ((Pick)p.Values["heroPick"]).HeroId == heroId)
+                || ((MatchHandlers.Match)session.Values["match"]).StandIns.Exists(m => (int)m["team"] == pick.Team && (int)m["heroID"] == heroId)))
             {
                 return;
             }

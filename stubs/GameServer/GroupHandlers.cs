@@ -10,7 +10,7 @@ namespace GameServer
     /// A friend invited to my team (6004 {charID, mapMode, teamMode}; of a corps team, teamMode 7, a member of my corps)
     /// is a stand-in player: he answers after a moment (ANSWER_MS, as a player takes to accept), joining when on line
     /// (his card's status 1) and refusing otherwise (6004 {charID, result: 1 joined, 0 refused}), and is ready a moment
-    /// later. A ready (6006 {teamID}) is told to the team (6006 {charID, result 1}); the leader's start (6005 {mapMode,
+    /// later; a team left before he answers he joins not, and its answer is not sent. A ready (6006 {teamID}) is told to the team (6006 {charID, result 1}); the leader's start (6005 {mapMode,
     /// teamMode, playerMode}) with every member ready is told to the team ({result 0}, else {result 1} to him) and is
     /// each player's match request of those modes (1801, the queue's); a stand-in leader starts once his members are. A player leaving (6007) or put
     /// out by the leader (6008 {charID}) is told to the team and to him ({charID}); the leader's leaving ends the team,
@@ -102,10 +102,12 @@ namespace GameServer
                     team = _NewTeam(server, me, mapMode, teamMode);
                     session.Values["group"] = team;
                 }
-                if (!HallPlayers.Has(team["members"], charId)) team["members"].Add(charId);
             }
             server.After(ANSWER_MS, () =>
             {
+                // He joins as he answers; not a team left in the meantime, whose answer is not sent.
+                if (Team(session) != team) return;
+                if (result == 1 && !HallPlayers.Has(team["members"], charId)) team["members"].Add(charId);
                 session.Send(MSG_INVITE_GROUP, OwnState.Obj("charID", charId, "result", result));
                 if (result == 1) server.After(ANSWER_MS, () => _Ready(server, team, charId));
             });

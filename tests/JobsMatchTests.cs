@@ -93,7 +93,7 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
 
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Equal(102, hero.staticData.RoleID);
-        // Each unit holds one HP bar (the robot's hero, 102 too, which the cache pool copies from mine, had two).
+        // Each unit holds one HP bar (a hero of a model already in the battle, which the cache pool copies, had two).
         List<DynamicCharactor> units = new List<DynamicCharactor>();
         DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
         Assert.All(units, u => Assert.Single(u.gameObject.GetComponentsInChildren<HPPanel>(true)));
@@ -114,6 +114,26 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("nextButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => user.charBattleTimes == battles + 1), "battles " + battles + " -> " + user.charBattleTimes);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B22 (issue 41): a hero clicked on the 1v1's ban-pick but not locked when the picks' time runs out (made 2 s) is the
+// player's hero in the battle.
+public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchPickTimeoutTests(HallLogin login) : base(login)
+    {
+        lock (login.Stand.Sync) login.Stand.World.Section("banPick")["selectSeconds"] = 2;
+    }
+
+    [Fact]
+    public void PickClickedButNotLockedWhenItsTimeRunsOutIsTheBattlesHero()
+    {
+        TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102, false);
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Empty(Engine.Exceptions);
     }
 }
@@ -417,7 +437,8 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 // mode's 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place; his ready is told to
 // me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
 // on my side. Leaving the team by its return's confirm goes back to the
-// hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it.
+// hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it; my
+// ready there leads through his start to the battle, he on my side (issue 41).
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamTests(HallLogin login) : base(login)
@@ -536,7 +557,7 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 
     [Fact]
-    public void LeftTeamsFriendInvitesMeAndHisInviteAgreedPutsMeInHisTeam()
+    public void LeftTeamsFriendInvitesMeAndInHisTeamMyReadyLeadsToHisBattleBesideMe()
     {
         var ui = PlayerUIManager.UIManager.Instance;
         GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend();
@@ -561,12 +582,24 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Equal(TSingleton<UserData>.GetInstance().charName, team.transform.Find("Player/2v2/1/Name").GetComponent<UILabel>().text);
         Assert.False(TSingleton<GroupInviteDataMgr>.GetInstance().isOwner);
         Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
+
+        // My ready: his start (a stand-in's) finds the match; in its hero select his hero is not taken, another is; in the
+        // battle he is on my side with his.
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
+        PickInHeroSelect(101);
+        Engine.Run(10);
+        PickInHeroSelect(102);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(102, hero.staticData.RoleID);
+        Assert.Equal(his, TSingleton<CombatDataRemoteManager>.GetInstance().GetComBatCharByHero(hero.TeamID, 101)?.charId);
         Assert.Empty(Engine.Exceptions);
     }
 }
 
 // G12 (B14, issue 33): my corps' team room from my corps page (Tidewater joined from the corps ranking): its 3v3, its on-line
-// members invited from its member list join and are ready, and the owner's start finds the team's match as the hall's does.
+// members invited from its member list join and are ready, and the owner's start finds the team's match as the hall's does,
+// through its hero select to the battle.
 public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchCorpsRoomTests(HallLogin login) : base(login)
@@ -601,6 +634,9 @@ public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => !room.gameObject.activeSelf && TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatTeamMode.CORPS_TEAM, TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode);
         Assert.Equal(CombatPlayerNumberMode.THREE_VS_THREE, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
+        // Its hero select (issue 41), then the battle with the hero picked.
+        PickInHeroSelect(102);
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Empty(Engine.Exceptions);
     }
 }

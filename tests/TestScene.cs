@@ -151,8 +151,8 @@ static class TestScene
     }
 
     /// <summary>On the ban-pick screen, once it is the player's turn in that phase (ban or pick): the row of the hero
-    /// chosen from those listed, then the confirm button.</summary>
-    public static void ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState phase, Func<List<int>, int> choose)
+    /// chosen from those listed, then (unless not to lock it) the confirm button.</summary>
+    public static void ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState phase, Func<List<int>, int> choose, bool confirm = true)
     {
         var ui = PlayerUIManager.UIManager.Instance;
         var model = TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.GetInstance().GetStateMgr();
@@ -174,7 +174,7 @@ static class TestScene
             + "; ban panels " + UnityEngine.Object.FindObjectsOfType<selneRo.Project.UIScript.BanSelHeroPanel>().Length
             + "; exceptions " + string.Join(" | ", Engine.Exceptions.ConvertAll(e => e.GetType().Name + ": " + e.Message + " " + (e.StackTrace ?? "").Split('\n')[0])));
         item.gameObject.SendMessage("OnClick");
-        panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
+        if (confirm) panel.Find("BanTips/ConfirmBtn").gameObject.SendMessage("OnClick");
     }
 
     /// <summary>The hall menu takes one click in 0.3 s of its last one's time, which an earlier test's clock may have left

@@ -13,8 +13,9 @@ namespace GameServer
     /// locked a pick, limit};
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
-    /// {heroes[]}); a banned hero is not taken as a pick. A ban whose limit passes goes on without the lock; when the picks'
-    /// limit passes, the picks not locked are locked as they are (8207). The refresh (8208) sends the whole state again.
+    /// {heroes[]}); a pick of a banned hero or of one another seat holds is refused, told as the chooser's seat as it stands
+    /// (8207). A ban whose limit passes goes on without the lock; when the picks' limit passes, the picks not locked are
+    /// locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
     /// A team's stand-in players (GroupHandlers: a team's players with no connection) take seats after its players on
     /// their side, their picks locked: the seed's memberHeroes in turn, all of which they own. A player asks a teammate
     /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
@@ -164,8 +165,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The picks' limit passed: those who have not locked one are locked as they are, and the match is told each of
-        /// them (8207) and the end.
+        /// The picks' limit passed: those who have not locked one are locked as they are (the battle's hero), and the
+        /// match is told each of them (8207) and the end.
         /// </summary>
         private static void _EndPicks(BanPick pick)
         {
@@ -173,6 +174,7 @@ namespace GameServer
             {
                 if ((bool)pick.Seats[one]["confirm"]) continue;
                 pick.Seats[one]["confirm"] = true;
+                one.Values["heroId"] = (int)pick.Seats[one]["heroID"];
                 JsonData notice = OwnState.Obj("ban", false, "charID", one.Account.CharId, "heroID", (int)pick.Seats[one]["heroID"], "confirm", true);
                 foreach (Session player in pick.Players) player.Send(MSG_SEAT_STATE, notice);
             }
@@ -182,8 +184,8 @@ namespace GameServer
 
         /// <summary>
         /// {ban, heroID}: the choice (or, locked, the decision) of the banner whose turn it is, or of a player who has
-        /// not locked his pick while the picks go on; the match is told the seat's state. A banned hero is not taken as
-        /// a pick.
+        /// not locked his pick while the picks go on; the match is told the seat's state. A pick of a banned hero or of
+        /// one another seat holds is refused: the chooser is told his seat as it stands.
         /// </summary>
         private static void _OnChoice(Session session, JsonData body, bool confirm)
         {
@@ -191,8 +193,16 @@ namespace GameServer
             bool ban = OwnState.Bool(body, "ban");
             int heroID = OwnState.Int(body, "heroID");
             bool banning = pick != null && pick.Turn < pick.Banners.Count;
-            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"] || pick.Banned.Contains(heroID)))
+            if (pick == null || ban != banning || (ban ? pick.Banners[pick.Turn] != session : (bool)pick.Seats[session]["confirm"]))
             {
+                return;
+            }
+            List<JsonData> seats = new List<JsonData>(pick.Seats.Values);
+            seats.AddRange(pick.Robots);
+            if (!ban && heroID != 0 && (pick.Banned.Contains(heroID) || seats.Exists(s => s != pick.Seats[session] && (int)s["heroID"] == heroID)))
+            {
+                // Refused: he is told his seat as it stands, which his choice had changed on his screen.
+                session.Send(MSG_SEAT_STATE, OwnState.Obj("ban", false, "charID", session.Account.CharId, "heroID", (int)pick.Seats[session]["heroID"], "confirm", false));
                 return;
             }
             if (ban)
@@ -241,7 +251,7 @@ namespace GameServer
             foreach (Session player in match.Players)
             {
                 int team = match.Side(player);
-                foreach (int member in OwnState.Ints(GroupHandlers.Team(player), "members"))
+                foreach (int member in GroupHandlers.Players(GroupHandlers.Team(player)))
                 {
                     if (OwnState.SessionsOf(server, member).Count > 0 || taken[team] >= playerMode || members.Exists(m => (int)m["charID"] == member)) continue;
                     int hero = heroes.Count == 0 ? 0 : (int)heroes[members.Count % heroes.Count];

@@ -127,6 +127,9 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
 
     // B9: the hero page's weapon page lists the hero's weapons, his own one owned (its rebuild button in place of a
     // price); another is bought at its table price (100 credit) on both sides, and its rebuild shows its attributes.
+    // Its paid rebuild (gold and 5 patches the player lacks, which the buy box prices at 4 diamonds) takes the gold
+    // and the diamonds on both sides, closes the boxes and shows the result once: the weapon's new attribute and its
+    // old one; it can't be rebuilt again.
     [Fact]
     public void WeaponPageListsTheHerosWeaponsAndABoughtOnesRebuildShowsItsAttributes()
     {
@@ -147,6 +150,27 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         XDataWeaponAttributePanel attributes = Shown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().attributePanelList[0];
         Assert.Equal("Weapon 101 B", attributes.lbWeaponName.text);
         Assert.Contains("Crit", attributes.GetComponentsInChildren<UILabel>().Select(l => l.text));
+
+        int gold = Money("charGold");
+        Shown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().objRebuildButton2.SendMessage("OnClick");
+        WaitShown<WeaponRebuildBuyConfirmPanel>().objCoinBuyButton.SendMessage("OnClick");
+        Assert.Equal("Rebuilding costs 4 diamonds. Go on?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
+        Click(Shown<MessageCheckPanel>().transform, "OkButton");
+        Assert.True(RunUntil(() => Shown<WeaponRebuildConfirmPanel>() != null));
+        Assert.Null(Shown<WeaponRebuildBuyConfirmPanel>());
+        Assert.Null(Shown<WeaponRebuildPanel>());
+        XDataWeaponAttributePanel[] result = Shown<WeaponRebuildConfirmPanel>().GetComponent<XDataWeaponRebuildConfirmPanel>().attributePanelList;
+        Assert.Equal(new[] { "Rare", "Uncommon" }, result.Take(2).Select(r => r.lbWeaponAttributeLv.text));
+        Assert.True(RunUntil(() => Money("charGold") == gold - 1000 && Money("charCredit") == credit - 104
+            && TSingleton<UserData>.GetInstance().charGold == gold - 1000 && TSingleton<UserData>.GetInstance().charCredit == credit - 104));
+        Shown<WeaponRebuildConfirmPanel>().gameObject.SendMessage("OnClick");
+        Assert.True(RunUntil(() => Shown<WeaponRebuildConfirmPanel>() == null));
+        rows[1].objWeaponRebuildButton.SendMessage("OnClick");
+        WaitShown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().objRebuildButton.SendMessage("OnClick");
+        Assert.Equal("This weapon can't be rebuilt yet.", WaitShown<MessageOKPanel>().transform.Find("Animation/Content/Label").GetComponent<UILabel>().text);
+        Assert.Equal(gold - 1000, Money("charGold"));
+        Click(Shown<MessageOKPanel>().transform, "Animation/Content/Button");
+        Shown<WeaponRebuildPanel>().GetComponent<XDataWeaponRebuildPanel>().objCloseButton.SendMessage("OnClick");
         Assert.Empty(Engine.Exceptions);
     }
 

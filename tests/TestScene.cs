@@ -101,6 +101,7 @@ static class TestScene
         TSingleton<selneRo.GameLogic.GameHallLogic.SelectHero.BanSelHeroModel>.Destory();
         TSingleton<selneRo.Project.Assets.Scripts.DataManager.Friend.MsgInviteDataMgr>.Destory();
         TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.Destory();
+        TSingleton<selneRo.DataManager.WeaponData.WeaponeDataManager>.Destory();
     }
 
     /// <summary>Scene 0's keeper as the start makes it, with the level loader that loads the scene a return asks for.</summary>

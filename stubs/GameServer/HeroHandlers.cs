@@ -13,12 +13,16 @@ namespace GameServer
     /// tickets, list {heroID, level}), "weapons" (each account's own: attributes {weapon id: attribute id}, heroWeapons
     /// {hero id: weapon id}), "weekFreeHeroes" {heroes[], days}, "recommendList", "frames" (each account's own: headFrame,
     /// frames {type, list[]}). A level costs the client's StoreHeroLevel row of the next level in the money asked (0
-    /// gold, 1 diamonds, 2 hero stones, 3 tickets); a rebuild the WeaponUpLv row of the attribute asked (0 gold, 1
-    /// diamonds).
+    /// gold, 1 diamonds, 2 hero stones, 3 tickets); a rebuild to an attribute of a higher level than the weapon's (its
+    /// WeaponData attribute until rebuilt) costs the WeaponUpLv rows of the weapon up to that attribute's, as the
+    /// client's buy box adds them up: in diamonds (1), or in gold and rebuild patches (0, chip type 6), what the player
+    /// lacks of these paid in diamonds at the box's rate.
     /// </summary>
     public class HeroHandlers : IHandlers
     {
         private static readonly string[] s_levelCosts = { "GoldCost", "DiamondCost", "StoneCost", "TicketCost" };
+        /// <summary>The chip type of the weapon rebuild's patches (the client's ChipType.BBJNP_WEAPON_REBUILD).</summary>
+        private const int REBUILD_PATCH = 6;
 
         public void Register(Server server)
         {
@@ -117,8 +121,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {moneyType, weaponModeId, attributeId}: {result (0 rebuilt, 1 no such step or too dear), weaponModeId,
-        /// attributeId}.
+        /// {moneyType, weaponModeId, attributeId}: {result (0 rebuilt, 1 no such step, not above the weapon's attribute
+        /// or too dear), weaponModeId, attributeId}.
         /// </summary>
         private static void _OnRebuildWeapon(Session session, JsonData body)
         {
@@ -128,18 +132,45 @@ namespace GameServer
             }
             int weapon = OwnState.Int(body, "weaponModeId");
             int attribute = OwnState.Int(body, "attributeId");
-            int moneyType = OwnState.Int(body, "moneyType");
-            JsonData step = OwnState.Table(session.Server, "WeaponUpLv").Find(r => OwnState.Int(r, "WeaponModeId") == weapon && OwnState.Int(r, "WeaponAttributeId") == attribute);
-            if (step == null || !OwnState.Pay(session, moneyType == 0 ? "charGold" : "charCredit",
-                OwnState.Int(step, moneyType == 0 ? "UpLvNeedCoin" : "UpLvNeedDiamond")))
+            List<JsonData> steps = OwnState.Table(session.Server, "WeaponUpLv").FindAll(r => OwnState.Int(r, "WeaponModeId") == weapon);
+            steps.Sort((a, b) => OwnState.Int(a, "Step").CompareTo(OwnState.Int(b, "Step")));
+            int last = steps.FindIndex(r => OwnState.Int(r, "WeaponAttributeId") == attribute);
+            JsonData weapons = OwnState.Own(session, "weapons");
+            if (!weapons.ContainsKey("attributes")) weapons["attributes"] = World.NewObject();
+            int current = OwnState.Int(weapons["attributes"], weapon.ToString(), OwnState.Int(OwnState.Row(session.Server, "WeaponData", "ID", weapon), "AttributeId"));
+            int coin = 0, patch = 0, diamond = 0;
+            for (int i = 0; i <= last; ++i)
+            {
+                coin += OwnState.Int(steps[i], "UpLvNeedCoin");
+                patch += OwnState.Int(steps[i], "UpLvNeedPatch");
+                diamond += OwnState.Int(steps[i], "UpLvNeedDiamond");
+            }
+            JsonData chip = OwnState.Find(OwnState.List(OwnState.Own(session, "chips"), "list"), "type", REBUILD_PATCH);
+            int gold = Math.Min(coin, OwnState.Int(session.Account.Player, "charGold")), patches = Math.Min(patch, OwnState.Int(chip, "count"));
+            if (OwnState.Int(body, "moneyType") == 0)
+            {
+                // What the player lacks of the gold and patches, priced as WeaponRebuildBuyConfirmPanel prices it.
+                diamond = gold == coin && patches == patch ? 0
+                    : (int)Math.Ceiling(diamond * ((coin - gold) / 10.0f + (patch - patches) * 5.0f) / (coin / 10.0f + patch * 5.0f));
+            }
+            else
+            {
+                gold = patches = 0;
+            }
+            if (last < 0 || _AttributeLv(session, attribute) <= _AttributeLv(session, current) || !OwnState.Pay(session, "charCredit", diamond))
             {
                 session.Send(7001, OwnState.Obj("result", 1, "weaponModeId", weapon, "attributeId", attribute));
                 return;
             }
-            JsonData weapons = OwnState.Own(session, "weapons");
-            if (!weapons.ContainsKey("attributes")) weapons["attributes"] = World.NewObject();
+            OwnState.AddMoney(session, "charGold", -gold);
+            ChipHandlers.Take(session, REBUILD_PATCH, patches, true);
             weapons["attributes"][weapon.ToString()] = attribute;
             session.Send(7001, OwnState.Obj("result", 0, "weaponModeId", weapon, "attributeId", attribute));
+        }
+
+        private static int _AttributeLv(Session session, int attribute)
+        {
+            return OwnState.Int(OwnState.Row(session.Server, "WeaponAttribute", "ID", attribute), "AttributeLv");
         }
 
         /// <summary>

@@ -140,7 +140,10 @@ namespace selneRo.DataManager.WeaponData
                 weapon.OutLineColor = GetOutLineColorByAttributeLv(weapon.AttributeLv);
                 info.Name = weapon.Name;
             }
+            // Heard by the store's weapon page, the hero page's weapon rows and the rebuild's buy box (which shows the result).
             UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.S2U_ActivityEvent_NotifyWeaponUpLvResult, info);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UpdateWeaponInfo, info);
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.AdvancedWeaponElite_UpdataWeaponSuccess, info);
         }
 
         private static XmlReader _Open(string file)

@@ -1,8 +1,8 @@
 // Issue 23: the game login's notices reach the hall's systems, which exist from the game's start; then, each reached
 // from the hall by clicks after the stand-in login: B9 the hall's hero rows (the owned heroes) and a row's hero page
-// with the hero's stars, its weapon page (a weapon bought, its rebuild) and a skin bought, B10 a seed gem into a page
-// slot, B11 a talent activated and the talents reset, B16 the mails and an attachment claimed, B7 a chip exchange from
-// the daily tasks' chip store, B5 the store's hero page showing the owned hero as owned.
+// with the hero's stars, its weapon page (a weapon bought, its paid rebuild) and a skin bought, B10 a seed gem into a
+// page slot, B11 two talents activated and reset to two others, B16 the mails and an attachment claimed, B7 a chip
+// exchange from the daily tasks' chip store, B5 the store's hero page showing the owned hero as owned.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -215,35 +215,48 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B11: the menu's talent button opens the talent screen at the seed's honor (the corps rules' floor, from the login,
-    // is 0); a talent the hero's stones pay for is activated on the stand-in and on the client. Its reset, at the price
-    // it shows (3, in credit: the player holds no other money), turns the talents off; the talent then chosen anew
-    // completes it: the stand-in keeps none of the old ones, and both sides have the hero's talents off and the price paid.
+    // is 0); two talents the hero's stones pay for are activated on the stand-in and on the client. Their reset, at the
+    // price it shows (3 a star, the hero's two talents two stars, in credit: the player holds no other money), turns
+    // them off and gives their stones back; the talents then chosen anew complete it: both sides keep them, hold the
+    // stones they leave and have the price paid.
     [Fact]
-    public void ATalentThePlayerCanPayIsActivatedAndReset()
+    public void TwoTalentsThePlayerCanPayAreActivatedAndResetToOthers()
     {
         Hall().GetComponent<XDataMenuPanel>().objLeftButtons[2].SendMessage("OnClick");
         TalentPanel talents = WaitShown<TalentPanel>();
         Assert.True(RunUntil(() => TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101) != null));
         Engine.Run(2);
-        talents.GetComponent<XDataTalentPanel>().talentItems[0].SendMessage("OnClick");
-        Click(talents.transform, "Right/ActiveButton");
+        GameObject[] items = talents.GetComponent<XDataTalentPanel>().talentItems;
         LitJson.JsonData hero = GameServer.OwnState.Find(Own("talents")["heroes"], "heroID", 101);
-        Assert.True(RunUntil(() => TSingleton<TalentSystem>.GetInstance().CheckIsActived(101, 10101)
-            && GameServer.OwnState.Ints(hero, "talents").Contains(10101)));
+        HeroTalentInfo info = TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101);
+        foreach (int i in new[] { 0, 2 })
+        {
+            items[i].SendMessage("OnClick");
+            Click(talents.transform, "Right/ActiveButton");
+            Assert.True(RunUntil(() => info.ActivedTalentList.Count == i / 2 + 1 && GameServer.OwnState.Ints(hero, "talents").Count == i / 2 + 1));
+        }
+        Assert.Equal(new[] { 10101, 10201 }, GameServer.OwnState.Ints(hero, "talents"));
 
         int credit = Money("charCredit");
         Click(talents.transform, "Center/ResetButton");
-        Assert.Equal("Resetting the talents costs 3. Reset them?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
+        Assert.Equal("Resetting the talents costs 6. Reset them?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
         Click(Shown<MessageCheckPanel>().transform, "OkButton");
         Engine.Run(2);
-        Assert.Equal("Buy it for 3 credit?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
+        Assert.Equal("Buy it for 6 credit?", WaitShown<MessageCheckPanel>().GetComponent<XDataMessageCheckPanel>().Content.text);
         Click(Shown<MessageCheckPanel>().transform, "OkButton");
-        Assert.Empty(TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101).ActivedTalentList);
-        talents.GetComponent<XDataTalentPanel>().talentItems[1].SendMessage("OnClick");
-        Click(talents.transform, "Right/ActiveButton");
-        Assert.True(RunUntil(() => GameServer.OwnState.Ints(hero, "talents").Count == 0 && Money("charCredit") == credit - 3
-            && TSingleton<UserData>.GetInstance().charCredit == credit - 3));
-        Assert.Empty(TSingleton<TalentSystem>.GetInstance().GetTalentInfoByHeroID(101).ActivedTalentList);
+        Assert.Empty(info.ActivedTalentList);
+        Assert.Equal(4, info.TalentStoneTotalCount);
+        foreach (int i in new[] { 1, 3 })
+        {
+            items[i].SendMessage("OnClick");
+            Click(talents.transform, "Right/ActiveButton");
+        }
+        Assert.True(RunUntil(() => GameServer.OwnState.Ints(hero, "talents").Count == 2 && Money("charCredit") == credit - 6
+            && TSingleton<UserData>.GetInstance().charCredit == credit - 6));
+        Assert.Equal(new[] { 10102, 10202 }, GameServer.OwnState.Ints(hero, "talents"));
+        Assert.Equal(new[] { 10102, 10202 }, info.ActivedTalentList);
+        Assert.Equal(1, (int)hero["stones"]);
+        Assert.Equal(1, info.TalentStoneTotalCount);
     }
 
     // B16: the hall's message button opens the mail screen listing the stand-in player's mails (the login's 6601); claiming

@@ -9,8 +9,9 @@ namespace GameServer
     /// Hero talents (6901-6905; 6901 also after the game login). Seed sections "talents" and "leagueTalents" (each account's own: crystal, heroes
     /// {heroID, stones, talents[], stars}) and "talentResetCost" (the money a reset takes for each star, at least
     /// once). Activating takes the talent's DepleteCount (the client's TalentData table) from the hero's stones
-    /// (costType 0) or the crystal (1); a reset keeps the talents listed and gives back the stones of the others, paid
-    /// in credit (charCredit: the client offers the price in credit, holding no other money); a league reset is free.
+    /// (costType 0) or the crystal (1); a reset gives back the stones of the hero's talents and turns on the talents
+    /// chosen anew at their stones, paid in credit (charCredit: the client offers the price in credit, holding no other
+    /// money) at the base cost for each of the hero's stars; a league reset is free.
     /// </summary>
     public class TalentHandlers : IHandlers
     {
@@ -84,7 +85,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// {costType, heroID, talents[] kept, league?}: {league, result (0 reset, 1 too dear), heroID, stones, talents[]}.
+        /// {costType, heroID, talents[] chosen anew, league?}: {league, result (0 reset, 1 too dear or not the hero's
+        /// talents), heroID, stones, talents[]}.
         /// </summary>
         private static void _OnReset(Session session, JsonData body)
         {
@@ -96,25 +98,32 @@ namespace GameServer
             int heroID = OwnState.Int(body, "heroID");
             JsonData hero = _Hero(session, league ? "leagueTalents" : "talents", heroID);
             JsonData rsp = OwnState.Obj("league", league, "result", 1, "heroID", heroID);
+            List<int> on = OwnState.Ints(hero, "talents");
+            List<int> chosen = OwnState.Ints(body, "talents");
+            // The hero's stars are his active talents (five give the fifth star only after 100 five-star PvP battles),
+            // as the talent screen counts them for the price it shows.
+            JsonData owned = OwnState.Find(session.Account.Player["owned"], "id", heroID);
+            int stars = on.Count == 5 && OwnState.Int(owned, "fiveStarsPVPTime") < 100 ? 4 : on.Count;
             JsonData baseCost = session.Server.World.Section("talentResetCost");
-            int cost = league || baseCost == null ? 0 : (int)baseCost * Math.Max(1, OwnState.Int(hero, "stars"));
-            if (OwnState.Pay(session, "charCredit", cost))
+            int cost = league || baseCost == null ? 0 : (int)baseCost * Math.Max(1, stars);
+            int stones = OwnState.Int(hero, "stones");
+            foreach (int talentID in on) stones += _Deplete(session, talentID);
+            foreach (int talentID in chosen) stones -= _Deplete(session, talentID);
+            bool heros = chosen.TrueForAll(t => OwnState.Int(OwnState.Row(session.Server, "TalentData", "TalentID", t), "HeroID") == heroID);
+            if (heros && stones >= 0 && OwnState.Pay(session, "charCredit", cost))
             {
-                List<int> kept = OwnState.Ints(body, "talents");
-                List<int> on = OwnState.Ints(hero, "talents");
-                int stones = OwnState.Int(hero, "stones");
-                foreach (int talentID in on)
-                {
-                    if (!kept.Contains(talentID)) stones += OwnState.Int(OwnState.Row(session.Server, "TalentData", "TalentID", talentID), "DepleteCount");
-                }
-                on.RemoveAll(t => !kept.Contains(t));
-                hero["talents"] = OwnState.IntArray(on);
+                hero["talents"] = OwnState.IntArray(chosen);
                 hero["stones"] = stones;
                 rsp["result"] = 0;
                 rsp["stones"] = stones;
                 rsp["talents"] = hero["talents"];
             }
             session.Send(6903, rsp);
+        }
+
+        private static int _Deplete(Session session, int talentID)
+        {
+            return OwnState.Int(OwnState.Row(session.Server, "TalentData", "TalentID", talentID), "DepleteCount");
         }
     }
 }

@@ -16,6 +16,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
         /// <summary>The active list before a reset was prepared.</summary>
         public List<int> ActivedTalentListBackup = new List<int>();
         public int TalentStoneTotalCount;
+        private int m_stonesBackup;
 
         /// <summary>The server lists the hero among mine.</summary>
         public bool IsOwn
@@ -76,13 +77,19 @@ namespace selneRo.GameLogic.Others.TalentSystem
         }
 
         /// <summary>true: bring the backup back (as the talent screens roll back a reset); false: keep the active
-        /// list in the backup.</summary>
+        /// list in the backup. The stones go with the list.</summary>
         public void SyncActivedList(bool fromBackup)
         {
             if (fromBackup)
+            {
                 ActivedTalentList = new List<int>(ActivedTalentListBackup);
+                TalentStoneTotalCount = m_stonesBackup;
+            }
             else
+            {
                 ActivedTalentListBackup = new List<int>(ActivedTalentList);
+                m_stonesBackup = TalentStoneTotalCount;
+            }
         }
 
         private bool _ClusterActive(int cluster)

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using cybeZo;
 using LitJson;
+using selneRo.DataManager.Talent;
 using UnityEngine.Events;
 
 namespace selneRo.GameLogic.Others.TalentSystem
@@ -82,14 +83,16 @@ namespace selneRo.GameLogic.Others.TalentSystem
             return baseCost * Math.Max(1, heroStars);
         }
 
-        /// <summary>A paid reset begins: the hero's talents go off for the player to choose anew, the active list
-        /// kept so a reset left unfinished or refused can be undone.</summary>
+        /// <summary>A paid reset begins: the hero's talents go off and their stones come back for the player to
+        /// choose anew, the active list and stones kept so a reset left unfinished or refused can be undone.</summary>
         public void PreResetHeroTalent(int heroID)
         {
             HeroTalentInfo info = GetTalentInfoByHeroID(heroID);
             if (info == null)
                 return;
             info.SyncActivedList(false);
+            foreach (int talentID in info.ActivedTalentList)
+                info.TalentStoneTotalCount += TSingleton<TalentDataManager>.GetInstance().GetDepleteCountByTalentID(talentID);
             info.ActivedTalentList.Clear();
             _RaiseInfoChanged(heroID);
         }

@@ -1,5 +1,5 @@
 // B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem,
-// lucky-package, weapon, decoration and package tabs list their rows, the gem is bought, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
+// lucky-package, weapon, decoration and package tabs list their rows, the gem is bought (into the gem list), and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
 // return goes back to the hall); the stamina
 // buy and the card page open from the hall's top bar, where the gold card short of gold is refused; the bag opens from the user-info screen (which no hall click
@@ -11,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
@@ -120,17 +121,30 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold.
+    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold, and the
+    // gem is one more in the gem screen's list (reached from the hall once the store's return is clicked).
     [Fact]
     public void GemIsBoughtFromTheGemTab()
     {
         int gold = Money("charGold");
+        int gems = TSingleton<GemSystem>.GetInstance().itemMgr.GetAllInstance().Count(g => g.itemID == 60101);
         StoreMenuPanel store = Store(Hall(), "Gem");
         Click(store.GetComponentInChildren<StoreInscriptionItem_UI>().transform.Find("Animation/BuyButton"));
         Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_0.transform);
         Assert.True(HallLogin.RunUntil(() => Message() != null));
         Assert.Equal("Bought.", Message());
         Assert.Equal(gold - 100, Money("charGold"));
+
+        Click(UIManager.Instance.GetPanelWithType<MessageOKPanel>().transform.Find("Animation/Content/Button"));
+        Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
+        LastClick(-1f);
+        Click(UIManager.Instance.GetPanelWithType<MenuPanel>().GetComponent<XDataMenuPanel>().objLeftButtons[1].transform);
+        Click(UIManager.Instance.GetPanelWithType<GemPagePanel>().transform.Find("Anchor_Center/Button_Equip"));
+        Transform attack = UIManager.Instance.GetPanelWithType<GemListPanel>().transform.Find("Anchor_Right/ListPanel/Table/Attack");
+        Click(attack);
+        GemItem red = attack.GetComponentsInChildren<GemItem>().Single(g => g.mItemInfo.itemID == 60101);
+        Assert.Equal("x" + (gems + 1), red.GetComponent<XDataGemItem>().count.text);
         Assert.Empty(Engine.Exceptions);
     }
 

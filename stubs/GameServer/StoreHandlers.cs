@@ -13,9 +13,10 @@ namespace GameServer
     /// 1006 for the currency spent). Prices come from the client's table configs/StoreData.xml (ItemPriceType_n and
     /// Price_n, the item is ItemID of kind Beloning). Seed: "player" "owned" ([{type, id}], a hero's with its instanceID,
     /// the bagId of the bag's items it wears (a hero bought takes the next), and its use counts lastUseTimes and
-    /// fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}). A package (an item with a suitList
-    /// "itemID,count[,limitedTime]|…") gives its contents; a lucky package (Beloning 18) one of them, drawn at random,
-    /// which the answer carries as luckyItem {itemID, itemCount, limitedTime, itemIDAgo (0: nothing owned before)}.
+    /// fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}). A gem (Beloning 3) bought joins the
+    /// player's gems; a package (an item with a suitList "itemID,count[,limitedTime]|…") gives its contents; a lucky
+    /// package (Beloning 18) one of them, drawn at random, which the answer carries as luckyItem {itemID, itemCount,
+    /// limitedTime, itemIDAgo (0: nothing owned before)}.
     /// </summary>
     public class StoreHandlers : IHandlers
     {
@@ -25,6 +26,7 @@ namespace GameServer
         /// <summary>The kinds (Beloning) a player owns once: hero, weapon, skin, frame.</summary>
         private static readonly int[] OWNED_ONCE = { 1, 2, 5, 6 };
         private const int LUCKY_PACKAGE = 18;
+        private const int GEM = 3;
 
         private readonly Dictionary<int, XmlElement> m_store = new Dictionary<int, XmlElement>();
 
@@ -123,6 +125,10 @@ namespace GameServer
                 string[] parts = suit.Split(',');
                 int itemId = int.Parse(parts[0]), itemCount = (parts.Length > 1 ? int.Parse(parts[1]) : 1) * count;
                 if (!GemHandlers.GiveGems(session, itemId, itemCount)) DepotHandlers.Give(session, itemId, itemCount);
+            }
+            if (type == GEM)
+            {
+                GemHandlers.GiveGems(session, id, count);
             }
             JsonData owned = World.NewObject();
             owned["type"] = type;

@@ -39,7 +39,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, time);
     }
 
-    static void Frames(int n)
+    internal static void Frames(int n)
     {
         for (int i = 0; i < n; ++i)
         {
@@ -48,14 +48,14 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         }
     }
 
-    static void Click(Transform t)
+    internal static void Click(Transform t)
     {
         t.gameObject.SendMessage("OnClick");
         Frames(30);
     }
 
     /// <summary>The hall's menu once the login's steps are done, with no screen or message box over it.</summary>
-    static MenuPanel Hall()
+    internal static MenuPanel Hall()
     {
         FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
         Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
@@ -84,7 +84,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return (int)m_login.Stand.World.Accounts[0].Player[field];
     }
 
-    static StoreMenuPanel Store(MenuPanel menu, string tab)
+    internal static StoreMenuPanel Store(MenuPanel menu, string tab)
     {
         Click(menu.transform.Find("Panel/Left/Button_Store"));
         StoreMenuPanel store = UIManager.Instance.GetPanelWithType<StoreMenuPanel>();
@@ -389,6 +389,50 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         {
             Click(items.GetChild(i));
         }
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+/// <summary>B6's cloud store in a login of its own: the store is opened before the game server's first heartbeat.</summary>
+public class JobsStoreCloudTests : IClassFixture<HallLogin>
+{
+    private readonly HallLogin m_login;
+
+    public JobsStoreCloudTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    // B6: the cloud store's share buy opens its confirm each time while shares remain, the disclaimer once agreed no
+    // more: a buy soon after the login, a pause longer than the game server's heartbeat (whose answer tells the server's
+    // time zone again) and a second buy; the stand-in sells both shares, which the detail's progress shows.
+    [Fact]
+    public void CloudShareBuyOpensItsConfirmEachTime()
+    {
+        StoreMenuPanel store = JobsStoreTests.Store(JobsStoreTests.Hall(), "Cloud");
+        Assert.True(HallLogin.RunUntil(() => store.GetComponentsInChildren<StoreCloudItem>().Length > 0));
+        JobsStoreTests.Click(store.GetComponentsInChildren<StoreCloudItem>()[0].transform);
+        StoreCloudDetailPanel detail = UIManager.Instance.GetPanelWithType<StoreCloudDetailPanel>();
+        LitJson.JsonData item = GameServer.OwnState.Find(m_login.Stand.World.Section("cloud")["list"], "keyId", 1);
+        int sold = (int)item["hasBuyTimes"];
+        for (int buy = 0; buy < 2; ++buy)
+        {
+            JobsStoreTests.Click(detail.transform.Find("ClickMask/Right/Group/ButtonStatus/ButtonBuy"));
+            MessageDisclaimerPanel disclaimer = UIManager.Instance.GetPanelWithType<MessageDisclaimerPanel>();
+            Assert.Equal(buy == 0, disclaimer != null && disclaimer.IsShow);
+            if (buy == 0)
+            {
+                JobsStoreTests.Click(disclaimer.transform.Find("toggle"));
+                JobsStoreTests.Click(disclaimer.OkButton.transform);
+            }
+            StoreBuyManyConfirmPanel many = UIManager.Instance.GetPanelWithType<StoreBuyManyConfirmPanel>();
+            Assert.True(many != null && many.IsShow, "buy " + buy + ": " + detail.transform.Find("ClickMask/Right/Group/ButtonStatus/Over").GetComponent<UILabel>().text);
+            JobsStoreTests.Click(many.transform.Find("Animation/Content/OneButtonRoot/BuyButton_0"));
+            Assert.True(HallLogin.RunUntil(() => (int)item["hasBuyTimes"] == sold + buy + 1 && !many.IsShow));
+            JobsStoreTests.Frames(500);
+        }
+        Assert.Equal((sold + 2) + "/20", detail.GetComponent<XDataStoreCloudDetailPanel>().Progress.text);
+        JobsStoreTests.Click(detail.transform.Find("ClickMask/Return/ReturnButton"));
         Assert.Empty(Engine.Exceptions);
     }
 }

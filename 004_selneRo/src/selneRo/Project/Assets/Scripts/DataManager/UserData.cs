@@ -485,6 +485,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         private void _OnAgreeRelief(JsonData data)
         {
             RelierSign = (int)data["sign"];
+            // The disclaimers' bits (MessageDisclaimerPanel.PanelType), as the cloud store and the presell ask them.
+            IsPrepareBuy = (RelierSign & (int)MessageDisclaimerPanel.PanelType.Presell) != 0;
+            IsSignCouldStore = (RelierSign & (int)MessageDisclaimerPanel.PanelType.Cloud) != 0;
         }
 
         /// <summary>

@@ -462,6 +462,9 @@ namespace selneRo.Project.Assets.Scripts.RemoteScript
                     {
                         BNeedReconnect = false;
                         m_lastReceiveTime = DateTime.Now;
+                        // The server's clock and time zone, before the login's answers bring times in them (the
+                        // heartbeat asks only after its first interval).
+                        GetServerTime();
                         logic.RaiseUIEvent(UILogicEventDefine.EUILogicEvent.ConnectGSSuccess, null);
                     }
                     else if (state == SocketManager.State.ConnectFailed || state == SocketManager.State.Disconnected)

@@ -1,6 +1,6 @@
 // B18: the profile screen, opened by the hall menu's user info button after the login: its hero tab shows the hero, his
-// skills' names and texts, and a skill icon's click marks it; it shows its data page again when its data tab is
-// clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
+// skills' names and texts, and a skill icon's click marks it (the passive's too); it shows its data page again when its
+// data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
 // before among them, and a row's click shows that battle's details.
 using System.Linq;
@@ -36,6 +36,10 @@ public class ProfileTests : IClassFixture<HallLogin>
         heroes.Find("Center/Skill/2").gameObject.SendMessage("OnClick");
         Assert.Equal("Charge", heroes.Find("Center/Skill/SkillName").GetComponent<UILabel>().text);
         Assert.Equal(new[] { false, true, false, false }, Enumerable.Range(1, 4).Select(i => heroes.Find("Center/Skill/" + i + "/Light").gameObject.activeSelf));
+        // The fourth icon is the hero's passive skill.
+        heroes.Find("Center/Skill/4").gameObject.SendMessage("OnClick");
+        Assert.Equal(new[] { "Blade Mastery", "Passive: the swordsman's long training with the blade." },
+            new[] { "Skill/SkillName", "Skill/SkillDesc/SkillDescPanel/Root/SkillDesc" }.Select(l => heroes.Find("Center/" + l).GetComponent<UILabel>().text));
         profile.transform.Find("Left/Button_Data").gameObject.SendMessage("OnClick");
         Engine.Run(5);
 

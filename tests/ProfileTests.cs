@@ -2,7 +2,8 @@
 // skills' names and texts, and a skill icon's click marks it (the passive's too); it shows its data page again when its
 // data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
-// before among them, and a row's click shows that battle's details.
+// before among them, and a row's click shows that battle's details; the battle counts in the profile's and the honor
+// page's battles.
 using System.Linq;
 using System.Reflection;
 using cybeZo;
@@ -62,9 +63,11 @@ public class ProfileTests : IClassFixture<HallLogin>
 public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper;
+    readonly HallLogin m_login;
 
     public ProfileHistoryTests(HallLogin login) : base(login)
     {
+        m_login = login;
         TSingleton<CharInfoSystem>.Destory();
         // The start's level loader, which loads the hall's scene the battle end's return asks for.
         m_keeper = TestScene.LevelLoaderKeeper();
@@ -80,6 +83,8 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
     public void HistoryListsTheBattlesOnePlayedAmongThemAndARowShowsItsDetails()
     {
         // A battle given up (the score board's detail panel); the end panel's return to the hall.
+        LitJson.JsonData counts = GameServer.OwnState.Own(m_login.Stand.World, m_login.Stand.World.Accounts[0], "charBattle");
+        int battles = (int)counts["totalTimes"], wins = (int)counts["winTimes"];
         TestScene.HallToOnlineOneVsOne(101);
         GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
         UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
@@ -101,6 +106,17 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Equal("0", kills.text);
         rows[1].gameObject.SendMessage("OnClick");
         Assert.Equal("9", kills.text);
+
+        // The battle counts in the profile's data page and in the honor page (the menu's news button, its honor tab).
+        profile.transform.Find("Left/Button_Data").gameObject.SendMessage("OnClick");
+        CharInfoDataPanel data = UIManager.Instance.GetPanelWithType<CharInfoDataPanel>();
+        Assert.True(HallLogin.RunUntil(() => data.transform.Find("Right/Content/Account/BattleInfo/AllInfo/Label_TotalTimes").GetComponent<UILabel>().text == (battles + 1).ToString()));
+        data.transform.Find("BackButton").gameObject.SendMessage("OnClick");
+        RankMainPanel ranks = TestScene.HallOpen<RankMainPanel>("Panel/Left/Button_News");
+        ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
+        XDataHonorPanel honor = null;
+        Assert.True(HallLogin.RunUntil(() => (honor = UnityEngine.Object.FindObjectOfType<XDataHonorPanel>()) != null
+            && honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
         Assert.Empty(Engine.Exceptions);
     }
 }

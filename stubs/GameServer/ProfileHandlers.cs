@@ -71,9 +71,12 @@ namespace GameServer
                 one["country"] = OwnState.Int(card, "country");
                 one["honor"] = OwnState.Int(card, key);
                 one["rank"] = i + 1;
-                int wins = OwnState.Int(card, ladder ? "ladderWin" : "winTimes");
+                // An account's counts are its battle statistics.
+                Account account = session.Server.World.FindChar(OwnState.Int(card, "charID"));
+                JsonData counts = account == null ? card : OwnState.Own(session.Server.World, account, "charBattle");
+                int wins = OwnState.Int(counts, ladder ? "ladderWin" : "winTimes");
                 one["winTimes"] = wins;
-                one["loseTimes"] = OwnState.Int(card, ladder ? "ladderTotal" : "totalTimes") - wins;
+                one["loseTimes"] = OwnState.Int(counts, ladder ? "ladderTotal" : "totalTimes") - wins;
                 list.Add(one);
             }
             JsonData rsp = World.NewObject();
@@ -115,11 +118,15 @@ namespace GameServer
 
         /// <summary>
         /// A battle of that mode, kept as record combatId, ended for the player of that combat session with that hero:
-        /// it joins his history as the server knows it (what the clients simulated is not told to it).
+        /// it joins his history and his battle and win counts as the server knows it (what the clients simulated is not
+        /// told to it).
         /// </summary>
         public static void BattlePlayed(Session combat, long combatId, int mode, int heroId, bool won)
         {
-            OwnState.List(OwnState.Own(combat.Server.World, combat.Account, "charBattle"), "history").Add(OwnState.Obj("combatId", combatId,
+            JsonData battle = OwnState.Own(combat.Server.World, combat.Account, "charBattle");
+            battle["totalTimes"] = OwnState.Int(battle, "totalTimes") + 1;
+            battle["winTimes"] = OwnState.Int(battle, "winTimes") + (won ? 1 : 0);
+            OwnState.List(battle, "history").Add(OwnState.Obj("combatId", combatId,
                 "serverId", OwnState.Int(combat.Account.Player, "serverId"), "createTime", OwnState.Now(), "gameMode", mode,
                 "result", won ? 1 : 0, "heroId", heroId, "equips", World.NewArray()));
         }

@@ -118,6 +118,8 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
             info.KillSoldierNum = HallRequest.GetInt(data, "killSoldier", info.KillSoldierNum);
             info.GameTime = HallRequest.GetInt(data, "gameTime", info.GameTime);
             _ReadUsedHeroes(info, HallRequest.GetList(data, "usedHeroes"));
+            // The honor page shows my battles and wins from it.
+            UILogicManager.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.E_GET_BATTLE_INFO, info);
         }
 
         /// <summary>My battle history, newest first.</summary>

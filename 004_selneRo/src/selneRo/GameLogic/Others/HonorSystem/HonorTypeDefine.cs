@@ -1,12 +1,12 @@
 namespace selneRo.GameLogic.Others.HonorSystem
 {
-    /// <summary>The honor rankings: friends by PVP honor or 3v3 ladder, and the king lists.</summary>
+    /// <summary>The honor rankings, by PVP honor, 3v3 ladder or 5v5 ladder, each as a friend list and a king list
+    /// (HonorDataCtrl builds the friend lists as Pvp and Three, which the honor screen shows as ALL_KING and
+    /// LADDER_KING).</summary>
     public enum HonorTypeDefine
     {
-        Pvp = 0,
-        Three = 1,
-        ALL_KING = 2,
-        LADDER_KING = 3,
+        ALL_KING = 2, Pvp = 2,
+        LADDER_KING = 3, Three = 3,
         GOD_KING = 4,
     }
 }

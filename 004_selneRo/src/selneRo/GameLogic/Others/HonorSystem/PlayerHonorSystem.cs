@@ -137,7 +137,6 @@ namespace selneRo.GameLogic.Others.HonorSystem
                 info.CountryID = friend.CountryID;
                 switch (type)
                 {
-                    case HonorTypeDefine.Three:
                     case HonorTypeDefine.LADDER_KING:
                         info.Honor = friend.ladderValue;
                         info.WinTimes = friend.ladderWinTime;

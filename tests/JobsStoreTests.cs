@@ -1,5 +1,5 @@
 // B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem,
-// lucky-package, weapon, decoration and package tabs list their rows, the gem is bought, and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
+// lucky-package, weapon, decoration and package tabs list their rows, the gem is bought (into the gem list), and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
 // return goes back to the hall); the stamina
 // buy and the card page open from the hall's top bar, where the gold card short of gold is refused; the bag opens from the user-info screen (which no hall click
@@ -11,6 +11,7 @@ using System.Linq;
 using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
+using selneRo.GameLogic.Others.GemSystem;
 using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
@@ -38,7 +39,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         typeof(MenuPanel).GetField("_LastClickTime", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, time);
     }
 
-    static void Frames(int n)
+    internal static void Frames(int n)
     {
         for (int i = 0; i < n; ++i)
         {
@@ -47,14 +48,14 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         }
     }
 
-    static void Click(Transform t)
+    internal static void Click(Transform t)
     {
         t.gameObject.SendMessage("OnClick");
         Frames(30);
     }
 
     /// <summary>The hall's menu once the login's steps are done, with no screen or message box over it.</summary>
-    static MenuPanel Hall()
+    internal static MenuPanel Hall()
     {
         FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
         Assert.True(HallLogin.RunUntil(() => (LoginProcess)step.GetValue(null) == LoginProcess.LP_LASTFINISHED
@@ -83,7 +84,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return (int)m_login.Stand.World.Accounts[0].Player[field];
     }
 
-    static StoreMenuPanel Store(MenuPanel menu, string tab)
+    internal static StoreMenuPanel Store(MenuPanel menu, string tab)
     {
         Click(menu.transform.Find("Panel/Left/Button_Store"));
         StoreMenuPanel store = UIManager.Instance.GetPanelWithType<StoreMenuPanel>();
@@ -120,17 +121,30 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold.
+    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold, and the
+    // gem is one more in the gem screen's list (reached from the hall once the store's return is clicked).
     [Fact]
     public void GemIsBoughtFromTheGemTab()
     {
         int gold = Money("charGold");
+        int gems = TSingleton<GemSystem>.GetInstance().itemMgr.GetAllInstance().Count(g => g.itemID == 60101);
         StoreMenuPanel store = Store(Hall(), "Gem");
         Click(store.GetComponentInChildren<StoreInscriptionItem_UI>().transform.Find("Animation/BuyButton"));
         Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_0.transform);
         Assert.True(HallLogin.RunUntil(() => Message() != null));
         Assert.Equal("Bought.", Message());
         Assert.Equal(gold - 100, Money("charGold"));
+
+        Click(UIManager.Instance.GetPanelWithType<MessageOKPanel>().transform.Find("Animation/Content/Button"));
+        Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
+        LastClick(-1f);
+        Click(UIManager.Instance.GetPanelWithType<MenuPanel>().GetComponent<XDataMenuPanel>().objLeftButtons[1].transform);
+        Click(UIManager.Instance.GetPanelWithType<GemPagePanel>().transform.Find("Anchor_Center/Button_Equip"));
+        Transform attack = UIManager.Instance.GetPanelWithType<GemListPanel>().transform.Find("Anchor_Right/ListPanel/Table/Attack");
+        Click(attack);
+        GemItem red = attack.GetComponentsInChildren<GemItem>().Single(g => g.mItemInfo.itemID == 60101);
+        Assert.Equal("x" + (gems + 1), red.GetComponent<XDataGemItem>().count.text);
         Assert.Empty(Engine.Exceptions);
     }
 
@@ -375,6 +389,50 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         {
             Click(items.GetChild(i));
         }
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+/// <summary>B6's cloud store in a login of its own: the store is opened before the game server's first heartbeat.</summary>
+public class JobsStoreCloudTests : IClassFixture<HallLogin>
+{
+    private readonly HallLogin m_login;
+
+    public JobsStoreCloudTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    // B6: the cloud store's share buy opens its confirm each time while shares remain, the disclaimer once agreed no
+    // more: a buy soon after the login, a pause longer than the game server's heartbeat (whose answer tells the server's
+    // time zone again) and a second buy; the stand-in sells both shares, which the detail's progress shows.
+    [Fact]
+    public void CloudShareBuyOpensItsConfirmEachTime()
+    {
+        StoreMenuPanel store = JobsStoreTests.Store(JobsStoreTests.Hall(), "Cloud");
+        Assert.True(HallLogin.RunUntil(() => store.GetComponentsInChildren<StoreCloudItem>().Length > 0));
+        JobsStoreTests.Click(store.GetComponentsInChildren<StoreCloudItem>()[0].transform);
+        StoreCloudDetailPanel detail = UIManager.Instance.GetPanelWithType<StoreCloudDetailPanel>();
+        LitJson.JsonData item = GameServer.OwnState.Find(m_login.Stand.World.Section("cloud")["list"], "keyId", 1);
+        int sold = (int)item["hasBuyTimes"];
+        for (int buy = 0; buy < 2; ++buy)
+        {
+            JobsStoreTests.Click(detail.transform.Find("ClickMask/Right/Group/ButtonStatus/ButtonBuy"));
+            MessageDisclaimerPanel disclaimer = UIManager.Instance.GetPanelWithType<MessageDisclaimerPanel>();
+            Assert.Equal(buy == 0, disclaimer != null && disclaimer.IsShow);
+            if (buy == 0)
+            {
+                JobsStoreTests.Click(disclaimer.transform.Find("toggle"));
+                JobsStoreTests.Click(disclaimer.OkButton.transform);
+            }
+            StoreBuyManyConfirmPanel many = UIManager.Instance.GetPanelWithType<StoreBuyManyConfirmPanel>();
+            Assert.True(many != null && many.IsShow, "buy " + buy + ": " + detail.transform.Find("ClickMask/Right/Group/ButtonStatus/Over").GetComponent<UILabel>().text);
+            JobsStoreTests.Click(many.transform.Find("Animation/Content/OneButtonRoot/BuyButton_0"));
+            Assert.True(HallLogin.RunUntil(() => (int)item["hasBuyTimes"] == sold + buy + 1 && !many.IsShow));
+            JobsStoreTests.Frames(500);
+        }
+        Assert.Equal((sold + 2) + "/20", detail.GetComponent<XDataStoreCloudDetailPanel>().Progress.text);
+        JobsStoreTests.Click(detail.transform.Find("ClickMask/Return/ReturnButton"));
         Assert.Empty(Engine.Exceptions);
     }
 }

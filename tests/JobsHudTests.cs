@@ -292,7 +292,7 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
 
 // C6: a buy with too little gold is refused and told; the enemy hero's kill pays his bounty, which buys two potions;
 // one is used from the battle's item slot (it heals), the other sold with the shop's sell button. C5: a ward bought shows
-// its count on the ward button, whose dial places it where aimed and takes it off the count.
+// its count on the ward button, whose dial places it where aimed from the hero and takes it off the count.
 public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudShopTests(HallLogin login) : base(login)
@@ -343,7 +343,8 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
         Click(shop, "Right/Sale/BuyButton");
         Assert.True(HallLogin.RunUntil(() => wards.text == "1"));
         Click(shop, "Right/CloseButton");
-        Place(hero, Vector3.zero);
+        // Away from the map's origin: the aim is taken from the hero's foot.
+        Place(hero, new Vector3(-10f, 0f, 2f));
         GameObject eye = wards.transform.parent.gameObject;
         eye.SendMessage("OnPress", true);
         Drag("2", Vector3.right, 0.8f, 6);
@@ -357,7 +358,8 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
             return placed.Count == 1;
         }));
         Assert.Equal(hero.TeamID, placed[0].TeamID);
-        Assert.True(placed[0].transform.position.x > 1f, "ward at " + placed[0].transform.position + " hero at " + hero.transform.position);
+        Vector3 aim = placed[0].transform.position - hero.transform.position;
+        Assert.True(aim.x > 1f && Mathf.Abs(aim.z) < 0.1f, "ward at " + placed[0].transform.position + " hero at " + hero.transform.position);
         Assert.Empty(Engine.Exceptions);
     }
 }

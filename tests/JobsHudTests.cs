@@ -242,7 +242,7 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
 // C5, C8, C12: the minimap holds an icon for each hero, tower and base; the flash button's dial let go takes the hero
 // along its drag, at most the flash's reach, starts the flash button's cooldown, and the camera and the hero's icon
 // follow him; a downward swipe takes him to his base, a short one does not. The alarm's drag let go a little way out shows
-// its ping's mark on the minimap.
+// its ping's mark on the minimap; five pings in 20 s go to the team, the sixth is refused.
 public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudMoveTests(HallLogin login) : base(login)
@@ -268,6 +268,18 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.True(alarm.gameObject.activeSelf);
         BattleMapPrompt_UI ping = Assert.Single(map.transform.Find("Map/Role").GetComponentsInChildren<BattleMapPrompt_UI>());
         Assert.NotEqual(Vector3.zero, ping.transform.localPosition);
+        // Five pings in the alarm's 20 s go to the team; the sixth is refused.
+        int sent = 1;
+        Action<object> count = warn => ++sent;
+        var ui = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+        ui.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Game_Log_SendConfirmPos, count);
+        for (int i = 0; i < 5; ++i)
+        {
+            DragFrom(alarm);
+            Drag("2", Vector3.forward, 0.3f);
+        }
+        ui.RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Game_Log_SendConfirmPos, count);
+        Assert.Equal(5, sent);
 
         Vector3 home = hero.transform.position;
         Place(hero, new Vector3(0f, 0f, 0f));

@@ -17,7 +17,6 @@ namespace selneRo.GameLogic.UILogic
             BATTLE_GET_EQUIP,
             BATTLE_SHOW_NOTICE,
             BATTLE_SKILL_CAST_SUCCESS,
-            BattleLockGuild,
             CORPS_LEAGUE_CHECK_RESULT,
             CS_DIDSELHERO_CONNECTSERVER,
             C_TIMEOUT_BATTLE,
@@ -453,6 +452,8 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_ActiveBattleBigMap_3v3 = ClickJoyStickEvent,
             EUILogicEvent_UpdateAlarmPosition = IS_MESSAGE_SEND_MINIMAP_ALARM_POINT,
             On_Notify_Confirm_Pos = IS_MESSAGE_INFORM_MINIMAP_ALARM_POINT,
+            // The ping's confirm, counted by the alarm button against its limit (5 in 20 s).
+            BattleLockGuild = IS_MESSAGE_INFORM_MINIMAP_ALARM_POINT,
             // A surrender vote's proposal (its cooldown), heard by the surrender button and the signal.
             Combat_ActiveCapitulated = EUI_ACTIVE_CAPITULATE,
             // A teammate's quick-chat word in battle, heard by the sign notice, his card and his minimap icon.

@@ -9,7 +9,8 @@
 // used up. C1/C3: the skill intro opens and closes; a quick-chat word shows in the battle order. C10/C11/C12/C13: the
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
-// award, its return goes back to the hall, from which a second battle starts clean. C3/C8 in a 3v3 room's battle with
+// award, its return goes back to the hall, from which a second battle starts clean. C11: the surrender button ends a 3v3
+// room's battle and then the next 1v1 (issue 43). C3/C8 in a 3v3 room's battle with
 // a teammate (another player at the stand-in): the first long press's word reaches him, his shows on his card and icon;
 // the alarm's drag opens the big map.
 using System;
@@ -509,6 +510,56 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.Null(TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(next.InstanceID, BattleBagType.HeroBattleBag).getSlot(0).PropItem);
         Assert.Equal(0, Gold(next));
         Assert.True(next.Alive.Value);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C11, C13: in a 3v3 room's battle the detail panel's give-up ends the battle, lost; its end panel's return goes back to
+// the hall, from which the next 1v1's give-up ends that battle too (nothing of the 3v3's panels and vote is reset
+// between them but by the program).
+public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
+{
+    readonly GameObject m_keeper;
+
+    public JobsHudGiveUpTests(HallLogin login) : base(login)
+    {
+        m_keeper = TestScene.LevelLoaderKeeper();
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
+    }
+
+    protected override DynamicCharactor ToBattle()
+    {
+        MakeRoom("Button_3V3", "Three", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        PickInHeroSelect(102);
+        return TestScene.ReadyToBattle();
+    }
+
+    /// <summary>The score board's detail panel, its give-up: the battle ends, lost; its end panel shows.</summary>
+    static Transform GiveUp(DynamicCharactor hero)
+    {
+        Click(Hud, "StaticRoot/TeamScore_1/bg");
+        Click(UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform, "Button_GiveUp");
+        Assert.True(HallLogin.RunUntil(() => !Level.m_BattleStarted.Value));
+        Assert.NotEqual(hero.TeamID, Level.WinTeam.Value);
+        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        return UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
+    }
+
+    [Fact]
+    public void GiveUpEndsTheThreeVsThreeAndTheNextOneVsOne()
+    {
+        Assert.Equal(6, Hud.parent.Find("MiniMap/Map/Role/Heros").childCount);
+        Transform end = GiveUp(m_hero);
+        Click(end, "backButton");
+        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
+            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+
+        GiveUp(TestScene.HallToOnlineOneVsOne(101));
         Assert.Empty(Engine.Exceptions);
     }
 }

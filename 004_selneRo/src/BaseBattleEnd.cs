@@ -609,9 +609,8 @@ public class BaseBattleEnd
     {
         if (parent != null)
         {
-            // DestroyImmediate removes the child at once, and childCount drops while i still goes
-            // up, so the sibling after each destroyed child is skipped.
-            for (int i = 0; i < parent.childCount; i++)
+            // DestroyImmediate removes the child at once, so the children are walked from the last.
+            for (int i = parent.childCount - 1; i >= 0; i--)
             {
                 if (parent.GetChild(i) != showTrans)
                 {

@@ -146,9 +146,10 @@ public abstract class JobsHudBase : JobsMatchBase
 // C1, C2, C3, C7, C4, C13: the signal shows the connection's delay; a tap on the enemy makes him the hero's
 // target (a tap on the hero himself does not), as does his lock row near the hero, whose click locks him; the attack
 // button goes for him and hits, the hit floats its damage over him; the skill buttons cast the hero's skills (a click the
-// target skill and the self one, the aimed skill its stick's drag), each hits and shows its cooldown's count; a click in
-// the cooldown casts nothing and says so; a tapped enemy base falls to the attack button and its fall ends the battle,
-// whose end lists the award's lines the stand-in gave (the gold, the day's first win, the MVP's gold, the hero's exp).
+// target skill and the self one, the aimed skill its stick's drag, its press showing its range round him), each hits and
+// shows its cooldown's count, none logging an error; a click in the cooldown casts nothing and says so; a tapped enemy
+// base falls to the attack button and its fall ends the battle, whose end lists the award's lines the stand-in gave
+// (the gold, the day's first win, the MVP's gold, the hero's exp).
 public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudFightTests(HallLogin login) : base(login)
@@ -187,6 +188,10 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.Contains("-" + (int)(life - robot.Life), Array.ConvertAll(text.GetComponentsInChildren<UILabel>(), l => l.text));
 
         Transform skills = Hud.Find("Skill");
+        // A press logs no error (the range effects' script answers) and the aimed skill's range shows round the hero.
+        List<string> errors = new List<string>();
+        Application.LogCallback heard = (message, stack, type) => { if (message.Contains("Exception")) errors.Add(message); };
+        Application.logMessageReceived += heard;
         for (int i = 0; i < 3; ++i)
         {
             // The last cast played out.
@@ -197,6 +202,9 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
             if (hero.GetSkillModelByIndex(i).Model.OprationType == evvaRa.Skill.SkillModelDefine.ESkillOperationType.ESOP_DIR)
             {
                 button.gameObject.SendMessage("OnPress", true);
+                GameObject range = SkillButtonPressEffect.Instance.m_SelEffect;
+                Assert.True(range.activeInHierarchy);
+                Assert.Equal(hero.transform.position, range.transform.position);
                 Drag("1", robot.transform.position - hero.transform.position);
                 button.gameObject.SendMessage("OnPress", false);
             }
@@ -208,6 +216,8 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
             Assert.True(button.Find("CD").gameObject.activeSelf);
             Assert.Equal(Mathf.Ceil(cd).ToString(), button.Find("CD/lbl_text").GetComponent<UILabel>().text);
         }
+        Application.logMessageReceived -= heard;
+        Assert.Empty(errors);
 
         life = robot.Life;
         Touch(skills.Find("0"));

@@ -10,9 +10,9 @@
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
 // award, its return goes back to the hall, from which a second battle starts clean. C11: the surrender button ends a 3v3
-// room's battle and then the next 1v1 (issue 43). C3/C8 in a 3v3 room's battle with
-// a teammate (another player at the stand-in): the first long press's word reaches him, his shows on his card and icon;
-// the alarm's drag opens the big map.
+// room's battle and then the next 1v1 (issue 43); an end heard while the loading screen shows returns to the hall.
+// C3/C8 in a 3v3 room's battle with a teammate (another player at the stand-in): the first long press's word reaches him,
+// his shows on his card and icon; the alarm's drag opens the big map.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -570,6 +570,42 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
             && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
 
         GiveUp(TestScene.HallToOnlineOneVsOne(101));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C11, C1: a 1v1's end heard while its loading screen still shows (its last second: a give-up) leaves the battle through
+// level loading, back to the hall.
+public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly GameObject m_keeper;
+
+    public JobsHudEndInLoadingTests(HallLogin login) : base(login)
+    {
+        m_keeper = TestScene.LevelLoaderKeeper();
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
+        TSingleton<selneRo.GameLogic.Others.CapitulateSystem>.Destory();
+    }
+
+    [Fact]
+    public void AnEndWhileTheLoadingShowsReturnsToTheHall()
+    {
+        TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, heroes => heroes.Find(h => h != 101));
+        TestScene.ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect, heroes => 101);
+        TestScene.ReadyToBattle(false);
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => !TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value));
+        Assert.NotNull(BattleLoading.ObjInstance);
+        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
+            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+        Assert.True(BattleLoading.ObjInstance == null);
         Assert.Empty(Engine.Exceptions);
     }
 }

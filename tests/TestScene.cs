@@ -224,8 +224,8 @@ static class TestScene
     }
 
     /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins, once its
-    /// loading screen is gone. Returns the player's hero in it.</summary>
-    public static DynamicCharactor ReadyToBattle()
+    /// loading screen is gone (unless not loaded: as it begins, the loading screen up). Returns the player's hero in it.</summary>
+    public static DynamicCharactor ReadyToBattle(bool loaded = true)
     {
         var ui = PlayerUIManager.UIManager.Instance;
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>() != null
@@ -237,7 +237,7 @@ static class TestScene
         // .Finish): the HUD is the player's from then. A battle's end heard while it is up goes through level loading
         // (its OnCombatEndReport).
         Assert.NotNull(selneRo.Project.UIScript.BattleLoading.ObjInstance);
-        Assert.True(HallLogin.RunUntil(() => selneRo.Project.UIScript.BattleLoading.ObjInstance == null));
+        Assert.True(!loaded || HallLogin.RunUntil(() => selneRo.Project.UIScript.BattleLoading.ObjInstance == null));
         return DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
     }
 

@@ -388,7 +388,8 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
 }
 
 // C1, C3: the skill intro's open button shows the hero's skill texts and his passive's icon, its background hides them; a
-// quick-chat word picked on the attack button's long press goes to the team and shows in the battle order.
+// long press on the attack button with no swipe sends no word; a quick-chat word picked on its long press goes to the
+// team and shows in the battle order.
 public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudPanelsTests(HallLogin login) : base(login)
@@ -405,9 +406,21 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
         Click(intro, "SwitchPanel/Bg");
         Assert.False(intro.Find("SwitchPanel/lbSkill_1").gameObject.activeInHierarchy);
 
+        // Held and let go with no swipe, the attack button's words send none.
+        List<object> said = new List<object>();
+        Action<object> heard = word => said.Add(word);
+        var ui = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+        ui.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_SEND_TALK, heard);
+        GameObject attack = Hud.Find("Skill/Attack").gameObject;
+        attack.SendMessage("OnPress", true);
+        Engine.Run(30);
+        attack.SendMessage("OnPress", false);
+        Assert.Empty(said);
         // Held, the attack button opens the words round it; the finger swipes from the button's centre toward "under
         // attack" (4) across the screen's right part, and the release sends it.
         SayUnderAttack();
+        ui.RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_SEND_TALK, heard);
+        Assert.Equal(new object[] { 4 }, said);
         Transform sign = Hud.Find("BattleOrder/Sign");
         Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
         Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);

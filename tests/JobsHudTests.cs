@@ -9,9 +9,10 @@
 // used up. C1/C3: the skill intro opens and closes; a quick-chat word shows in the battle order. C10/C11/C12/C13: the
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
-// award, its return goes back to the hall, from which a second battle starts clean. C3/C8 in a 3v3 room's battle with
-// a teammate (another player at the stand-in): the first long press's word reaches him, his shows on his card and icon;
-// the alarm's drag opens the big map.
+// award, its return goes back to the hall, from which a second battle starts clean. C11: the surrender button ends a 3v3
+// room's battle and then the next 1v1 (issue 43); an end heard while the loading screen shows returns to the hall.
+// C3/C8 in a 3v3 room's battle with a teammate (another player at the stand-in): the first long press's word reaches him,
+// his shows on his card and icon; the alarm's drag opens the big map.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -145,9 +146,10 @@ public abstract class JobsHudBase : JobsMatchBase
 // C1, C2, C3, C7, C4, C13: the signal shows the connection's delay; a tap on the enemy makes him the hero's
 // target (a tap on the hero himself does not), as does his lock row near the hero, whose click locks him; the attack
 // button goes for him and hits, the hit floats its damage over him; the skill buttons cast the hero's skills (a click the
-// target skill and the self one, the aimed skill its stick's drag), each hits and shows its cooldown's count; a click in
-// the cooldown casts nothing and says so; a tapped enemy base falls to the attack button and its fall ends the battle,
-// whose end lists the award's lines the stand-in gave (the gold, the day's first win, the MVP's gold, the hero's exp).
+// target skill and the self one, the aimed skill its stick's drag, its press showing its range round him), each hits and
+// shows its cooldown's count, none logging an error; a click in the cooldown casts nothing and says so; a tapped enemy
+// base falls to the attack button and its fall ends the battle, whose end lists the award's lines the stand-in gave
+// (the gold, the day's first win, the MVP's gold, the hero's exp).
 public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudFightTests(HallLogin login) : base(login)
@@ -186,6 +188,10 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.Contains("-" + (int)(life - robot.Life), Array.ConvertAll(text.GetComponentsInChildren<UILabel>(), l => l.text));
 
         Transform skills = Hud.Find("Skill");
+        // A press logs no error (the range effects' script answers) and the aimed skill's range shows round the hero.
+        List<string> errors = new List<string>();
+        Application.LogCallback heard = (message, stack, type) => { if (message.Contains("Exception")) errors.Add(message); };
+        Application.logMessageReceived += heard;
         for (int i = 0; i < 3; ++i)
         {
             // The last cast played out.
@@ -196,6 +202,9 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
             if (hero.GetSkillModelByIndex(i).Model.OprationType == evvaRa.Skill.SkillModelDefine.ESkillOperationType.ESOP_DIR)
             {
                 button.gameObject.SendMessage("OnPress", true);
+                GameObject range = SkillButtonPressEffect.Instance.m_SelEffect;
+                Assert.True(range.activeInHierarchy);
+                Assert.Equal(hero.transform.position, range.transform.position);
                 Drag("1", robot.transform.position - hero.transform.position);
                 button.gameObject.SendMessage("OnPress", false);
             }
@@ -207,6 +216,8 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
             Assert.True(button.Find("CD").gameObject.activeSelf);
             Assert.Equal(Mathf.Ceil(cd).ToString(), button.Find("CD/lbl_text").GetComponent<UILabel>().text);
         }
+        Application.logMessageReceived -= heard;
+        Assert.Empty(errors);
 
         life = robot.Life;
         Touch(skills.Find("0"));
@@ -242,7 +253,7 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
 // C5, C8, C12: the minimap holds an icon for each hero, tower and base; the flash button's dial let go takes the hero
 // along its drag, at most the flash's reach, starts the flash button's cooldown, and the camera and the hero's icon
 // follow him; a downward swipe takes him to his base, a short one does not. The alarm's drag let go a little way out shows
-// its ping's mark on the minimap.
+// its ping's mark on the minimap; five pings in 20 s go to the team, the sixth is refused.
 public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudMoveTests(HallLogin login) : base(login)
@@ -268,6 +279,18 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.True(alarm.gameObject.activeSelf);
         BattleMapPrompt_UI ping = Assert.Single(map.transform.Find("Map/Role").GetComponentsInChildren<BattleMapPrompt_UI>());
         Assert.NotEqual(Vector3.zero, ping.transform.localPosition);
+        // Five pings in the alarm's 20 s go to the team; the sixth is refused.
+        int sent = 1;
+        Action<object> count = warn => ++sent;
+        var ui = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+        ui.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Game_Log_SendConfirmPos, count);
+        for (int i = 0; i < 5; ++i)
+        {
+            DragFrom(alarm);
+            Drag("2", Vector3.forward, 0.3f);
+        }
+        ui.RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.On_Game_Log_SendConfirmPos, count);
+        Assert.Equal(5, sent);
 
         Vector3 home = hero.transform.position;
         Place(hero, new Vector3(0f, 0f, 0f));
@@ -292,7 +315,7 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
 
 // C6: a buy with too little gold is refused and told; the enemy hero's kill pays his bounty, which buys two potions;
 // one is used from the battle's item slot (it heals), the other sold with the shop's sell button. C5: a ward bought shows
-// its count on the ward button, whose dial places it where aimed and takes it off the count.
+// its count on the ward button, whose dial places it where aimed from the hero and takes it off the count.
 public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudShopTests(HallLogin login) : base(login)
@@ -343,7 +366,8 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
         Click(shop, "Right/Sale/BuyButton");
         Assert.True(HallLogin.RunUntil(() => wards.text == "1"));
         Click(shop, "Right/CloseButton");
-        Place(hero, Vector3.zero);
+        // Away from the map's origin: the aim is taken from the hero's foot.
+        Place(hero, new Vector3(-10f, 0f, 2f));
         GameObject eye = wards.transform.parent.gameObject;
         eye.SendMessage("OnPress", true);
         Drag("2", Vector3.right, 0.8f, 6);
@@ -357,13 +381,15 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
             return placed.Count == 1;
         }));
         Assert.Equal(hero.TeamID, placed[0].TeamID);
-        Assert.True(placed[0].transform.position.x > 1f, "ward at " + placed[0].transform.position + " hero at " + hero.transform.position);
+        Vector3 aim = placed[0].transform.position - hero.transform.position;
+        Assert.True(aim.x > 1f && Mathf.Abs(aim.z) < 0.1f, "ward at " + placed[0].transform.position + " hero at " + hero.transform.position);
         Assert.Empty(Engine.Exceptions);
     }
 }
 
 // C1, C3: the skill intro's open button shows the hero's skill texts and his passive's icon, its background hides them; a
-// quick-chat word picked on the attack button's long press goes to the team and shows in the battle order.
+// long press on the attack button with no swipe sends no word; a quick-chat word picked on its long press goes to the
+// team and shows in the battle order.
 public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
 {
     public JobsHudPanelsTests(HallLogin login) : base(login)
@@ -380,9 +406,21 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
         Click(intro, "SwitchPanel/Bg");
         Assert.False(intro.Find("SwitchPanel/lbSkill_1").gameObject.activeInHierarchy);
 
+        // Held and let go with no swipe, the attack button's words send none.
+        List<object> said = new List<object>();
+        Action<object> heard = word => said.Add(word);
+        var ui = TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance();
+        ui.AddEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_SEND_TALK, heard);
+        GameObject attack = Hud.Find("Skill/Attack").gameObject;
+        attack.SendMessage("OnPress", true);
+        Engine.Run(30);
+        attack.SendMessage("OnPress", false);
+        Assert.Empty(said);
         // Held, the attack button opens the words round it; the finger swipes from the button's centre toward "under
         // attack" (4) across the screen's right part, and the release sends it.
         SayUnderAttack();
+        ui.RemoveEventListener(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EVENT_SEND_TALK, heard);
+        Assert.Equal(new object[] { 4 }, said);
         Transform sign = Hud.Find("BattleOrder/Sign");
         Assert.True(HallLogin.RunUntil(() => sign.gameObject.activeSelf));
         Assert.Equal(UIHelper.getString(4528), sign.Find("Content").GetComponent<UILabel>().text);
@@ -495,6 +533,92 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.Null(TSingleton<BattlePlayerBagManager>.GetInstance().GetPlayerBag(next.InstanceID, BattleBagType.HeroBattleBag).getSlot(0).PropItem);
         Assert.Equal(0, Gold(next));
         Assert.True(next.Alive.Value);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C11, C13: in a 3v3 room's battle the detail panel's give-up ends the battle, lost; its end panel's return goes back to
+// the hall, from which the next 1v1's give-up ends that battle too (nothing of the 3v3's panels and vote is reset
+// between them but by the program).
+public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
+{
+    readonly GameObject m_keeper;
+
+    public JobsHudGiveUpTests(HallLogin login) : base(login)
+    {
+        m_keeper = TestScene.LevelLoaderKeeper();
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
+    }
+
+    protected override DynamicCharactor ToBattle()
+    {
+        MakeRoom("Button_3V3", "Three", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        PickInHeroSelect(102);
+        return TestScene.ReadyToBattle();
+    }
+
+    /// <summary>The score board's detail panel, its give-up: the battle ends, lost; its end panel shows.</summary>
+    static Transform GiveUp(DynamicCharactor hero)
+    {
+        Click(Hud, "StaticRoot/TeamScore_1/bg");
+        Click(UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform, "Button_GiveUp");
+        Assert.True(HallLogin.RunUntil(() => !Level.m_BattleStarted.Value));
+        Assert.NotEqual(hero.TeamID, Level.WinTeam.Value);
+        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        return UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
+    }
+
+    [Fact]
+    public void GiveUpEndsTheThreeVsThreeAndTheNextOneVsOne()
+    {
+        Assert.Equal(6, Hud.parent.Find("MiniMap/Map/Role/Heros").childCount);
+        Transform end = GiveUp(m_hero);
+        Click(end, "backButton");
+        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
+            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+
+        GiveUp(TestScene.HallToOnlineOneVsOne(101));
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// C11, C1: a 1v1's end heard while its loading screen still shows (its last second: a give-up) leaves the battle through
+// level loading, back to the hall.
+public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    readonly GameObject m_keeper;
+
+    public JobsHudEndInLoadingTests(HallLogin login) : base(login)
+    {
+        m_keeper = TestScene.LevelLoaderKeeper();
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
+        TSingleton<selneRo.GameLogic.Others.CapitulateSystem>.Destory();
+    }
+
+    [Fact]
+    public void AnEndWhileTheLoadingShowsReturnsToTheHall()
+    {
+        TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, heroes => heroes.Find(h => h != 101));
+        TestScene.ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InSelect, heroes => 101);
+        TestScene.ReadyToBattle(loaded: false);
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => !TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value));
+        Assert.NotNull(BattleLoading.ObjInstance);
+        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
+            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+        Assert.True(BattleLoading.ObjInstance == null);
         Assert.Empty(Engine.Exceptions);
     }
 }

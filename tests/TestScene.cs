@@ -225,9 +225,9 @@ static class TestScene
     }
 
     /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins (its loading
-    /// screen, still up as it starts, handed to the caller's checks), once its loading screen is gone. Returns the
-    /// player's hero in it.</summary>
-    public static DynamicCharactor ReadyToBattle(Action<Transform> loading = null)
+    /// screen, still up as it starts, handed to the caller's checks), once its loading screen is gone (unless not loaded:
+    /// as it begins, the loading screen up). Returns the player's hero in it.</summary>
+    public static DynamicCharactor ReadyToBattle(Action<Transform> loading = null, bool loaded = true)
     {
         var ui = PlayerUIManager.UIManager.Instance;
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<selneRo.Project.UIScript.PreBattlePreparePanel>() != null
@@ -240,7 +240,7 @@ static class TestScene
         // (its OnCombatEndReport).
         Assert.NotNull(selneRo.Project.UIScript.BattleLoading.ObjInstance);
         loading?.Invoke(selneRo.Project.UIScript.BattleLoading.ObjInstance.transform);
-        Assert.True(HallLogin.RunUntil(() => selneRo.Project.UIScript.BattleLoading.ObjInstance == null));
+        Assert.True(!loaded || HallLogin.RunUntil(() => selneRo.Project.UIScript.BattleLoading.ObjInstance == null));
         return DynamicCharactorMgr.GetInstance().FindCharactor(level.GetMainHeroID());
     }
 

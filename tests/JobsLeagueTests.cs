@@ -103,7 +103,8 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.False(apply.Find("Button_Apply").GetComponent<BoxCollider>().enabled);
         Assert.Equal("已报名", apply.Find("Button_Apply/Label").GetComponent<UILabel>().text);
         Assert.Equal("开始", row.Find("Button_Apply/Label").GetComponent<UILabel>().text);
-        Assert.Equal(2, (int)m_login.Stand.World.Section("league")["entries"].Cast<JsonData>().Single(e => (int)e["matchID"] == 2)["corpsCheck"]);
+        // The stand-in answers the appointment before it marks the entry (LeagueHandlers._OnSignUp), on its own thread.
+        Assert.True(HallLogin.RunUntil(() => (int)m_login.Stand.World.Section("league")["entries"].Cast<JsonData>().Single(e => (int)e["matchID"] == 2)["corpsCheck"] == 2));
         Assert.Empty(Engine.Exceptions);
     }
 }

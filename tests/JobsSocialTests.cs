@@ -409,7 +409,8 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
     }
 
     // D5: the settings' system page holds the network accelerator's switch (the seed's FunctionFlag allows it); a click
-    // turns it on, starting the native engine through its bridge, and saves it; a second turns it off.
+    // turns it on, starting the native engine through its bridge, and saves it; a second turns it off. The server's flag
+    // withdrawn hides it.
     [Fact]
     public void AcceleratorSwitchInTheSettingsStartsAndStopsTheEngine()
     {
@@ -425,6 +426,16 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
             float saved = TSingleton<SystemSettingManager>.GetInstance().GetSettingValue(SettingDefine.NetAcceleratorSwitch);
             Assert.Equal(state == "on" ? 1f : 0f, saved);
         }
+        // The player's data (GameManager raises NotifyUserData) withdrawing the accelerator (FunctionFlag bit 2) hides
+        // the switch and keeps the engine stopped; the hidden switch rereads and saves what it is told of, once.
+        UserData user = TSingleton<UserData>.GetInstance();
+        int flag = user.FunctionFlag;
+        user.FunctionFlag = flag & ~2;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyUserData, null);
+        Assert.False(accelerator.gameObject.activeSelf);
+        Assert.Equal("StopSBEngine", AndroidJavaObject.Calls.Last().Split('.').Last());
+        user.FunctionFlag = flag;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyUserData, null);
         SocialClicks.Click(settings, "returnBtn", 20);
     }
 }

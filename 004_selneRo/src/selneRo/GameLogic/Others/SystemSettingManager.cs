@@ -10,7 +10,8 @@ namespace selneRo.GameLogic.Others
     /// <summary>
     /// The player's local settings, kept in PlayerPrefs under the SettingDefine keys: numbers as
     /// floats, the rest as text. A key never saved reads as its default. Listeners are told the key
-    /// of each saved setting.
+    /// of each saved setting, a number only when the save changes it (NetAcceleratorSetting, hidden, saves
+    /// again what it is told of).
     /// </summary>
     public class SystemSettingManager : TSingleton<SystemSettingManager>, IDisposable
     {
@@ -94,10 +95,14 @@ namespace selneRo.GameLogic.Others
 
         public void SaveSetting(string key, float value)
         {
+            bool changed = GetSettingValue(key) != value;
             m_values[key] = value;
             PlayerPrefs.SetFloat(key, value);
             PlayerPrefs.Save();
-            _NotifyChanged(key);
+            if (changed)
+            {
+                _NotifyChanged(key);
+            }
         }
 
         public void SaveSetting(string key, string value, SettingValueType type = SettingValueType.SvtStr)

@@ -1,2 +1,2 @@
--- Battle parameters read by LevelInfoManager.GetCombatGloableParam (one global number each).
-AUTOBUYITEM_TIME = 3
+-- Battle parameters read by LevelInfoManager.GetCombatGloableParam (one global number each; times in ms).
+AUTOBUYITEM_TIME = 3000

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using LitJson;
 using cybeZo;
 using selneRo.GameLogic.UILogic;
+using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.RemoteScript;
 
 namespace selneRo.Project.UIScript
@@ -178,6 +179,22 @@ namespace selneRo.Project.UIScript
             }
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EventId_UpdatePrepareBattleItems, null);
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.ResetEquipmentInBag, null);
+            UpdateRecommendEquipment();
+        }
+
+        /// <summary>
+        /// In a battle, the build of the player's hero (of the kind chosen) is the equipment recommended beside the
+        /// battle shop's button, which shows those not yet bought: told when the battle shop's opening asks for the
+        /// builds again and when the hero's bag changes.
+        /// </summary>
+        public void UpdateRecommendEquipment()
+        {
+            DynamicCharactor hero = BvEventProcess.Instance.CurActiveHero;
+            PrepareBattleRecommendEquipment build = hero == null ? null : GetBattleRecommendEquipmentByTypeAndHeroId(PrepareBattleRecomendType, hero.staticData.RoleID);
+            if (build != null)
+            {
+                TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.Event_UpdateRecommendEquipment, new List<int>(build.BagItems).FindAll(item => item > 0));
+            }
         }
 
         private static void _ReadBuilds(JsonData list, Dictionary<int, PrepareBattleRecommendEquipment> builds)

@@ -141,8 +141,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// The figures of its data (life, attack, speed…) become the unit's dynamic data, its
-        /// states are set free, and a hero gets its skills in their slots at level 1.
+        /// The figures of its data (life, attack, speed…) and its battle money become the unit's
+        /// dynamic data, its states are set free, and a hero gets its skills in their slots at level 1.
         /// </summary>
         private void _InitFromData()
         {
@@ -150,6 +150,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 return;
             foreach (ProperitesData p in staticData.ProperitesList)
                 DynamicData.AddData((int)p.Type, RangedDecoratedData.AutoCreate(p.Value, int.MinValue, int.MaxValue, null));
+            // Its battle money (PKCOIN), which a kill brings and a buy spends, starts at none.
+            DynamicData.AddData((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, RangedDecoratedData.AutoCreate(0, int.MinValue, int.MaxValue, null));
             for (int i = 0; i < s_InitStates.Length; ++i)
                 SetState((int)s_InitStates[i], true);
             List<HeroSkillModel> skills = new List<HeroSkillModel>();

@@ -262,6 +262,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         private void _OnBagSlot(int instanceID, int bagType, int slot, int propID, int count)
         {
             TSingleton<BattlePlayerBagManager>.GetInstance().OnBagSlotChanged(instanceID, (BattleBagType)bagType, slot, propID, count);
+            if (BvEventProcess.Instance.CurActiveHero != null && BvEventProcess.Instance.CurActiveHero.InstanceID == instanceID)
+                TSingleton<selneRo.Project.UIScript.PrepareBattleManager>.GetInstance().UpdateRecommendEquipment();
         }
 
         private bool m_bListening = false;

@@ -285,7 +285,8 @@ namespace selneRo.GameLogic.BattleTeachSystem
         }
 
         /// <summary>
-        /// Creates a soldier of the tutorial with the given life.
+        /// Creates a unit of the tutorial with the given life: a soldier, whose death the soldier steps
+        /// wait for, or a hero (the base training's hidden enemy hero), kept with the tutorial's heroes.
         /// </summary>
         public DynamicCharactor _CreateCharactor(int roleID, int respawnPoint, int spawnPoint, int teamID, int blood)
         {
@@ -293,7 +294,7 @@ namespace selneRo.GameLogic.BattleTeachSystem
             if (actor == null)
                 return null;
             actor.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HP, blood);
-            m_Soldiers.Add(actor);
+            (actor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO ? m_Heroes : m_Soldiers).Add(actor);
             m_BornPos[actor.InstanceID] = actor.transform.position;
             return actor;
         }

@@ -621,8 +621,10 @@ public class BattleTeachBaseOp : BattleTeachSys
             _InitCharactorData();
         }
 
-        // Setting this value fires _OnBattleStart, which binds the bag and finds the enemy base.
+        // Setting this value fires _OnBattleStart, which binds the bag and finds the enemy base; the battle is open
+        // (the skill buttons cast only then).
         TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value = true;
+        TSingleton<LevelInfoManager>.GetInstance().BattleOpened = true;
         
         //开始后设置技能状态
         GameObject uiRoot = GameObject.Find("UI Root (2D)");

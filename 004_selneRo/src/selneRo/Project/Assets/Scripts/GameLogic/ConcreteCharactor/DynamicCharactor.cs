@@ -126,10 +126,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
             BEffectData = new DynamicCharactorEffectData(this);
             _InitFromData();
-            // Its figures at its level (CombateData) are its level's row, and follow the level as it changes.
+            // Its figures at its level (CombateData) are its level's row, and follow the level as it changes; it starts
+            // with its row's skill points (the first skill a hero learns), as each level it rises to gives its own.
             int level;
             if (DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level))
+            {
                 _OnLevelChange(level, 0);
+                SkillPoint.Value = CombateData != null ? CombateData.SkillPoint : 0;
+            }
             DynamicData.AddDataChangeListener((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, _OnLevelChange);
         }
 

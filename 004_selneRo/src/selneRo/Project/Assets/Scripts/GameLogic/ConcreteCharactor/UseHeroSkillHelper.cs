@@ -140,10 +140,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// The hero releases the skill: it stops to cast, pays the skill's cost, the skill's
-        /// effects hit the enemies it reaches, and its cooldown starts as the combat server's
-        /// cooldown notice starts it. False when the hero can't release it now. A skill request
-        /// that comes back from the combat server is released here too.
+        /// The hero releases the skill: it stops to cast, pays the skill's cost, its cooldown starts
+        /// as the combat server's cooldown notice starts it, and then the skill's effects hit the
+        /// enemies it reaches (a kill is heard after the cast). False when the hero can't release
+        /// it now. A skill request that comes back from the combat server is released here too.
         /// </summary>
         public static bool UseSkill(DynamicCharactor hero, int skillID, SkillParam param)
         {
@@ -157,6 +157,10 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             if (model.LevelModel != null && model.LevelModel.ConsumValue1 > 0
                 && hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MP, out mp))
                 hero.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MP, mp - model.LevelModel.ConsumValue1);
+            JsonData cd = CombatStrategy.Body(hero);
+            cd["skill"] = skillID;
+            cd["cd"] = model.LevelModel != null ? model.LevelModel.CDTime : 0;
+            cybeZo.TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.SkillCD, cd);
             List<DynamicCharactor> targets = _Targets(hero, model, param);
             for (int i = 0; i < targets.Count; ++i)
                 _Affect(hero, model.LevelModel, targets[i]);
@@ -165,10 +169,6 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 for (int i = 0; i < model.LevelModel.PositiveEffectCount; ++i)
                     _AddBuff(hero, model.LevelModel, i, false);
             }
-            JsonData cd = CombatStrategy.Body(hero);
-            cd["skill"] = skillID;
-            cd["cd"] = model.LevelModel != null ? model.LevelModel.CDTime : 0;
-            cybeZo.TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.SkillCD, cd);
             return true;
         }
 

@@ -469,7 +469,7 @@ public class BattleTeachBaseOp : BattleTeachSys
     void _InitListener()
     {
         TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(_OnBattleStart);
-        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.LEVEL_DESTORY_ACTOR, _OnNotifyActorDead);
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.ACTOR_DEAD, _OnNotifyActorDead);
         TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.LEVEL_ACTOR_UNDER_ATTACK, _OnNotifyDamage);
         UIEventManager.Instance.AddEventListener(UIEventDefine.NormalEvent.BattleShop_HidePanel, _OnNotifyHideBattleShop);
         TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.LevelEventManager>.GetInstance().AddEventListener(selneRo.Project.Assets.Scripts.LevelScript.LevelUtility.LevelEventDefine.LEVEL_BATTLE_END, _OnBattleEnd);
@@ -478,7 +478,7 @@ public class BattleTeachBaseOp : BattleTeachSys
 
     void _RemoveListener()
     {
-        TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.LEVEL_DESTORY_ACTOR, _OnNotifyActorDead);
+        TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ACTOR_DEAD, _OnNotifyActorDead);
         TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.LEVEL_BATTLE_END, _OnBattleEnd);
         TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.RemoveListener(OnSelfLoadingProgressChanged);
         // Bag Slot

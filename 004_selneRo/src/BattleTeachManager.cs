@@ -371,6 +371,8 @@ public class BattleTeachManager : MonoBehaviour
         {
             PlayerUIManager.UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().Hide();
         }
+        // The step's tip goes with the training's interface (it would stay over the end panel and the hall).
+        PlayerUIManager.UIManager.Instance.GetPanel<BattleTeachTipsPanel>(teachTipsPrefabPath).Hide();
 
         for (int i = 0; i < transform.childCount; i++)
         {

@@ -2,7 +2,6 @@ namespace selneRo.Project.UIScript
 {
     using System.Collections.Generic;
     using UnityEngine;
-    using PlayerUIManager;
     using selneRo.Project.Assets.Scripts.DataManager;
     using selneRo.Project.Assets.Scripts.DataManager.Combat;
     using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
@@ -17,7 +16,7 @@ namespace selneRo.Project.UIScript
     /// the level, with no players' teams: the tutorial makes its own units) and the tutorial's
     /// managers are told it starts.
     /// </summary>
-    public class TutorialView : GameBaseState
+    public class TutorialView : BattleView
     {
         private bool m_bLevelEntered = false;
 
@@ -56,14 +55,13 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// As a battle's (BattleView.OnExit): the training's end panel, kept for the way back, goes (it keeps its
-        /// result), and the next battle is fought against players unless it says otherwise.
+        /// As a battle's (BattleView.OnExit): the training's level is left with its units and its end panel (kept for
+        /// the way back, it keeps its result), so that the next training starts with none; and the next battle is
+        /// fought against players unless it says otherwise.
         /// </summary>
         public override void OnExit(GameState nextState)
         {
-            BattleEndPanel end = UIManager.Instance.GetPanelWithType<BattleEndPanel>();
-            if (end != null)
-                Object.Destroy(end.gameObject);
+            base.OnExit(nextState);
             TSingleton<CombatDataRemoteManager>.GetInstance().comBatModel = CombatModel.PVP;
         }
 

@@ -78,7 +78,7 @@ public abstract class JobsHudBase : JobsMatchBase
     }
 
     /// <summary>A finger's tap on a button: pressed, let go, clicked.</summary>
-    protected static void Touch(Transform button)
+    protected internal static void Touch(Transform button)
     {
         button.gameObject.SendMessage("OnPress", true);
         Engine.Frame();
@@ -93,19 +93,19 @@ public abstract class JobsHudBase : JobsMatchBase
     }
 
     /// <summary>A gesture as EasyTouch hands it to its listeners.</summary>
-    protected static void Gesture(string evt, Gesture gesture)
+    protected internal static void Gesture(string evt, Gesture gesture)
     {
-        ((Delegate)typeof(EasyTouch).GetField(evt, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null)).DynamicInvoke(gesture);
+        ((Delegate)typeof(EasyTouch).GetField(evt, BindingFlags.Static | BindingFlags.NonPublic).GetValue(null))?.DynamicInvoke(gesture);
     }
 
-    protected static void Tap(DynamicCharactor unit)
+    protected internal static void Tap(DynamicCharactor unit)
     {
         Gesture("On_SimpleTap", new Gesture { position = new Vector2(100, 100), pickObject = unit.gameObject });
     }
 
     /// <summary>A finger on a stick a button opened over itself: down at its centre, dragged most of its reach along
     /// the ground's direction, lifted.</summary>
-    protected static void Drag(string stick, Vector3 direction, float reach = 0.8f, int frames = 3)
+    protected internal static void Drag(string stick, Vector3 direction, float reach = 0.8f, int frames = 3)
     {
         EasyJoystickNGUI joystick = EasyJoystickNGUI.Instance(stick);
         Vector2 centre = (Vector2)typeof(EasyJoystickNGUI).GetField("m_Center", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(joystick);

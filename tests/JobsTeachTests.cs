@@ -1,8 +1,9 @@
-// The jobs of issue 28 (teach): C14 the base training from the mode page's training button, C15 watching a live match of
-// the stand-in from the hall's ob button (a hero card focused; B26 its GM log page), C16 a record of the stand-in
-// bought, downloaded and played from the video hall and its league page's matches, logged in at the servers' stand-in
-// and reached by clicks on the shipped views; A12 a hero's attack playing its clip and its key event's sound and A14 a
-// skill on a picked target, in the online 1v1 reached from the hall; A15 a trigger table read from its .asset.
+// The jobs of issue 28 (teach): C14 the base training from the mode page's training button (issue 44: played by clicks
+// to its battle's intro, and a second one after it), C15 watching a live match of the stand-in from the hall's ob
+// button (a hero card focused; B26 its GM log page), C16 a record of the stand-in bought, downloaded and played from the
+// video hall and its league page's matches, logged in at the servers' stand-in and reached by clicks on the shipped
+// views; A12 a hero's attack playing its clip and its key event's sound and A14 a skill on a picked target, in the
+// online 1v1 reached from the hall; A15 a trigger table read from its .asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -12,6 +13,7 @@ using System.Reflection;
 using System.Text;
 using System.Threading;
 using cybeZo;
+using evvaRa.Charactor;
 using evvaRa.TriggerEvent;
 using galvaTra.Audio;
 using galvaTra.TriggerEvent;
@@ -22,6 +24,7 @@ using selneRo.Project.Assets.Scripts.DataManager.Combat;
 using selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
+using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.OB;
 using selneRo.Project.UIScript;
 using UnityEngine;
@@ -204,12 +207,134 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         LoadingLevelConfig.to_view = GameState.invalid;
     }
 
-    // C14: the mode page's training button, the base training: its level is entered, its welcome shows, and its steps
-    // go on as the player clicks: the welcome, the gesture page, then the shop button lit with the arrow at it. Its skip
-    // button then ends it: its end is reported, kept by the stand-in, and its reward (200 gold) paid on both sides and
-    // shown on its end panel, whose next button returns to the hall.
+    // C14: the mode page's training button, the base training, played by clicks: its level is entered and its welcome
+    // shows; the welcome, the gesture page and the lit shop button (the arrow at it) move it on. The shop shows its items and
+    // closes; the recommended item lit beside its button is bought from the hero's battle gold. The move stick walks the
+    // hero off and to the base's mark; the attack button fights the first soldier; the lit level-up buttons learn the
+    // skills, the first cast on the tapped soldier, the second aimed with the skill stick, the attack button ends the
+    // soldiers; the second recommended item is bought and the second skill learnt again. The hero walks to the tower's
+    // mark and fights its soldiers, learns the third skill, closes its show and walks to the battle's mark, where he
+    // fights the enemy hero, to the battle's intro. Its skip button then ends it: its end is reported, kept by the
+    // stand-in, and its reward (200 gold) paid on both sides and shown on its end panel, whose next button returns to
+    // the hall, where the training's step is kept and no tip of its steps stays.
     [Fact]
-    public void BaseTrainingLoadsItsLevelAndItsStepsGoOnWithTheClicks()
+    public void BaseTrainingIsPlayedByClicksToTheBattlesIntro_ItsSkipPaysTheReward()
+    {
+        bool autoBuy = DefaultSettingDefine.IsAutoBuyEquip;
+        // The player's battle setting: the items are bought by his clicks (a new player's buys the lit ones itself).
+        DefaultSettingDefine.IsAutoBuyEquip = false;
+        try
+        {
+            BattleTeachBaseTipsManager training = _EnterBaseTraining();
+            BattleTeachBaseOp op = (BattleTeachBaseOp)training.mBattleTeachSys;
+            TeachClicks.Click(training, "GestruePanel/Label3");
+            Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachBaseOp.TeachStep.OpenShop));
+            Engine.Run(20);
+            Transform shop = training.transform.Find("Animation/Clone/ShopButton");
+            Assert.NotNull(shop);
+            Assert.Equal(shop.position, training.transform.Find("Animation/Clone/ArrowPanel").position);
+            _Lit(training, "Animation/Clone/ShopButton", BattleTeachBaseOp.TeachStep.ShowShop);
+            DynamicCharactor hero = BvEventProcess.Instance.CurActiveHero;
+            Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachBaseOp.TeachStep.BuyEquip));
+            Engine.Run(40);
+            int gold = _Gold(hero);
+            _Lit(training, "Animation/Clone/Equipment1", BattleTeachBaseOp.TeachStep.Move);
+            Assert.Equal(gold - 75, _Gold(hero));
+
+            // The move stick, shown at the move step, walks the hero off his place, then to the base's mark.
+            _Walk(hero, hero.transform.position + new Vector3(1.5f, 0f, 0f), BattleTeachBaseOp.TeachStep.MoveBase);
+            _Walk(hero, _Mark(op), BattleTeachBaseOp.TeachStep.AttackSoldier);
+            for (int i = 0; i < 30 && op.CurrentStep != BattleTeachBaseOp.TeachStep.BattleIntro; ++i)
+            {
+                BattleTeachBaseOp.TeachStep step = op.CurrentStep;
+                string name = step.ToString();
+                if (name.StartsWith("LevelUp"))
+                    _Lit(training, "Animation/UI/Skill/SkillLevelUpBtns/" + (name.EndsWith("3") ? 2 : name.Contains("2") ? 1 : 0), step + 1);
+                else if (step == BattleTeachBaseOp.TeachStep.UseSkill1)
+                {
+                    JobsHudBase.Tap(_Soldier());
+                    JobsHudBase.Touch(training.transform.Find("Animation/UI/Skill/SkillRoot1/0"));
+                }
+                else if (step == BattleTeachBaseOp.TeachStep.UseSkill2)
+                {
+                    JobsHudBase.Tap(_Soldier());
+                    Transform skill = training.transform.Find("Animation/UI/Skill/SkillRoot2/1");
+                    skill.gameObject.SendMessage("OnPress", true);
+                    JobsHudBase.Drag("1", _Soldier().transform.position - hero.transform.position, 0.5f);
+                    skill.gameObject.SendMessage("OnPress", false);
+                }
+                else if (step == BattleTeachBaseOp.TeachStep.BuySecondEquip)
+                {
+                    Engine.Run(90);
+                    gold = _Gold(hero);
+                    _Lit(training, "Animation/Clone/Equipment1", step + 1);
+                    Assert.Equal(gold - 50, _Gold(hero));
+                }
+                else if (step == BattleTeachBaseOp.TeachStep.ShowSkill3)
+                {
+                    BattleTeachTexturePanel show = null;
+                    Assert.True(HallLogin.RunUntil(() => (show = TeachClicks.Shown<BattleTeachTexturePanel>()) != null
+                        && show.transform.Find("objClickTips").gameObject.activeInHierarchy));
+                    TeachClicks.Click(show, "objClickTips");
+                }
+                else if (step == BattleTeachBaseOp.TeachStep.MoveTower || step == BattleTeachBaseOp.TeachStep.MoveBattle)
+                    _Walk(hero, _Mark(op), step + 1);
+                // The soldiers' steps and the enemy hero's: the attack button, tapped again while one stands.
+                for (int n = 0; n < 15 && op.CurrentStep == step && (name.Contains("Soldier") || step == BattleTeachBaseOp.TeachStep.KillHero); ++n)
+                {
+                    Assert.True(training.transform.Find("Animation/UI/Skill/NormalAttack").GetComponent<Collider>().enabled, "attack off at " + step);
+                    TeachClicks.Click(training, "Animation/UI/Skill/NormalAttack", 40);
+                }
+                Assert.True(HallLogin.RunUntil(() => op.CurrentStep != step), "stopped at " + step);
+            }
+            Assert.Equal(BattleTeachBaseOp.TeachStep.BattleIntro, op.CurrentStep);
+            Assert.Empty(Engine.Exceptions);
+
+            GameServer.Account account = m_login.Stand.World.Accounts[0];
+            gold = TSingleton<UserData>.GetInstance().charGold;
+            TeachClicks.Click(training, "SkipButton");
+            List<selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev.TeachRewardData> rewards = TSingleton<BattleTeachSys>.GetInstance().currStepArawdList;
+            Assert.True(HallLogin.RunUntil(() => rewards.Count > 0 && TSingleton<UserData>.GetInstance().charGold != gold));
+            Assert.Equal(200, rewards[0].ItemCount);
+            Assert.Equal(gold + 200, TSingleton<UserData>.GetInstance().charGold);
+            Assert.Equal(200, (int)account.Player["teachStep"]);
+            Assert.Equal(gold + 200, (int)account.Player["charGold"]);
+            BattleEndPanel end = null;
+            Assert.True(HallLogin.RunUntil(() => (end = TeachClicks.Shown<BattleEndPanel>()) != null));
+            Assert.Equal("+200", end.transform.Find("rewardGold").GetComponent<UILabel>().text);
+            TeachClicks.Click(end, "nextButton");
+            Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && TeachClicks.Shown<BattleEndPanel>() == null));
+            Assert.Equal(200, TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.GetInstance().CurStep);
+            Assert.Null(TeachClicks.Shown<BattleTeachTipsPanel>());
+            Assert.Empty(Engine.Exceptions);
+        }
+        finally
+        {
+            DefaultSettingDefine.IsAutoBuyEquip = autoBuy;
+        }
+    }
+
+    // C14: a second base training, after the first's return to the hall, starts as the first: its hero is made and its
+    // welcome's click moves it on (the first's level stayed entered, and the second's steps began before its hero).
+    [Fact]
+    public void SecondBaseTrainingStartsAsTheFirst()
+    {
+        BattleTeachBaseTipsManager first = _EnterBaseTraining();
+        TeachClicks.Click(first, "GestruePanel/Label3");
+        Assert.True(HallLogin.RunUntil(() => first.transform.Find("SkipButton").gameObject.activeInHierarchy));
+        TeachClicks.Click(first, "SkipButton");
+        BattleEndPanel end = null;
+        Assert.True(HallLogin.RunUntil(() => (end = TeachClicks.Shown<BattleEndPanel>()) != null));
+        TeachClicks.Click(end, "nextButton");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && TeachClicks.Shown<MenuPanel>() != null));
+        BattleTeachBaseTipsManager second = _EnterBaseTraining();
+        Assert.NotSame(first, second);
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>The hall's play button, the mode page's training, the base training; its welcome clicked once the hero
+    /// is there: the gesture page. Returns the training's interface.</summary>
+    private static BattleTeachBaseTipsManager _EnterBaseTraining()
     {
         TeachClicks.Click(TeachClicks.Hall(), "Panel/Left/Button_Play", 30);
         TeachClicks.Click(TeachClicks.Shown<ModePanel>(), "LeftBottom/Button_OprShow", 20);
@@ -223,40 +348,49 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         Assert.Equal(BattleTeachBaseOp.TeachStep.Welcome, op.CurrentStep);
         // The training's hero is the player's active hero.
         Assert.True(HallLogin.RunUntil(() => TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID() != 0));
-
         Assert.True(HallLogin.RunUntil(() => welcome.transform.Find("objAnyClickButton").gameObject.activeInHierarchy));
         TeachClicks.Click(welcome, "objAnyClickButton");
         Assert.Equal(BattleTeachBaseOp.TeachStep.GestureOp, op.CurrentStep);
         Assert.True(HallLogin.RunUntil(() => training.transform.Find("GestruePanel/Label3").gameObject.activeInHierarchy));
-        TeachClicks.Click(training, "GestruePanel/Label3");
-        Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachBaseOp.TeachStep.OpenShop));
-        Engine.Run(20);
-        Transform shop = training.transform.Find("Animation/Clone/ShopButton");
-        Assert.NotNull(shop);
-        Assert.Equal(shop.position, training.transform.Find("Animation/Clone/ArrowPanel").position);
-        shop.gameObject.SendMessage("OnClick");
-        Engine.Run(10);
-        Assert.Equal(BattleTeachBaseOp.TeachStep.ShowShop, op.CurrentStep);
-        Assert.Empty(Engine.Exceptions);
+        return training;
+    }
 
-        GameServer.Account account = m_login.Stand.World.Accounts[0];
-        int gold = TSingleton<UserData>.GetInstance().charGold;
-        TeachClicks.Click(training, "SkipButton");
-        List<selneRo.Generic.Assets.Scripts.RemoteScript.Struct.UserDataRev.TeachRewardData> rewards = TSingleton<BattleTeachSys>.GetInstance().currStepArawdList;
-        Assert.True(HallLogin.RunUntil(() => rewards.Count > 0 && TSingleton<UserData>.GetInstance().charGold != gold));
-        Assert.Equal(200, rewards[0].ItemCount);
-        Assert.Equal(gold + 200, TSingleton<UserData>.GetInstance().charGold);
-        Assert.Equal(200, (int)account.Player["teachStep"]);
-        Assert.Equal(gold + 200, (int)account.Player["charGold"]);
+    /// <summary>The control the step lights (its collider on) clicked; the step is then the one given.</summary>
+    private static void _Lit(Component training, string path, BattleTeachBaseOp.TeachStep next, int frames = 10)
+    {
+        BattleTeachBaseOp op = (BattleTeachBaseOp)((BattleTeachManager)training).mBattleTeachSys;
+        Assert.True(training.transform.Find(path).GetComponent<Collider>().enabled, path + " off at " + op.CurrentStep);
+        TeachClicks.Click(training, path, frames);
+        Assert.True(HallLogin.RunUntil(() => op.CurrentStep == next), path + ": at " + op.CurrentStep);
+    }
 
-        // Its end panel shows that reward; its next button goes back to the hall, where the training's step is kept too.
-        BattleEndPanel end = null;
-        Assert.True(HallLogin.RunUntil(() => (end = TeachClicks.Shown<BattleEndPanel>()) != null));
-        Assert.Equal("+200", end.transform.Find("rewardGold").GetComponent<UILabel>().text);
-        TeachClicks.Click(end, "nextButton");
-        Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && TeachClicks.Shown<BattleEndPanel>() == null));
-        Assert.Equal(200, TSingleton<selneRo.GameLogic.UILogic.GameHallLogic.NewComerSystem>.GetInstance().CurStep);
-        Assert.Empty(Engine.Exceptions);
+    /// <summary>The move stick held toward the point until the hero stands there; the step is then the one given.</summary>
+    private static void _Walk(DynamicCharactor hero, Vector3 to, BattleTeachBaseOp.TeachStep next)
+    {
+        BattleTeachBaseOp op = (BattleTeachBaseOp)BattleTeachBaseTipsManager.Instance.mBattleTeachSys;
+        for (int i = 0; i < 200 && op.CurrentStep != next; ++i)
+            JobsHudBase.Drag("0", to - hero.transform.position, 0.8f, 2);
+        Assert.Equal(next, op.CurrentStep);
+    }
+
+    /// <summary>Where the step's arrow leads the hero (its mark).</summary>
+    private static Vector3 _Mark(BattleTeachBaseOp op)
+    {
+        return (Vector3)typeof(BattleTeachBaseOp).GetField("mMarkPosition", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(op);
+    }
+
+    private static DynamicCharactor _Soldier()
+    {
+        List<DynamicCharactor> units = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
+        return units.First(u => u.Alive.Value && u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER);
+    }
+
+    private static int _Gold(DynamicCharactor hero)
+    {
+        int gold;
+        hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out gold);
+        return gold;
     }
 }
 

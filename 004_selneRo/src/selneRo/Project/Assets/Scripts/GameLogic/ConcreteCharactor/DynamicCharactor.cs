@@ -126,10 +126,14 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             }
             BEffectData = new DynamicCharactorEffectData(this);
             _InitFromData();
-            // Its figures at its level (CombateData) are its level's row, and follow the level as it changes.
+            // Its figures at its level (CombateData) are its level's row, and follow the level as it changes; it starts
+            // with its row's skill points (the first skill a hero learns), as each level it rises to gives its own.
             int level;
             if (DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out level))
+            {
                 _OnLevelChange(level, 0);
+                SkillPoint.Value = CombateData != null ? CombateData.SkillPoint : 0;
+            }
             DynamicData.AddDataChangeListener((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, _OnLevelChange);
         }
 
@@ -141,8 +145,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
         }
 
         /// <summary>
-        /// The figures of its data (life, attack, speed…) become the unit's dynamic data, its
-        /// states are set free, and a hero gets its skills in their slots at level 1.
+        /// The figures of its data (life, attack, speed…) and its battle money become the unit's
+        /// dynamic data, its states are set free, and a hero gets its skills in their slots at level 1.
         /// </summary>
         private void _InitFromData()
         {
@@ -150,6 +154,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
                 return;
             foreach (ProperitesData p in staticData.ProperitesList)
                 DynamicData.AddData((int)p.Type, RangedDecoratedData.AutoCreate(p.Value, int.MinValue, int.MaxValue, null));
+            // Its battle money (PKCOIN), which a kill brings and a buy spends, starts at none.
+            DynamicData.AddData((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, RangedDecoratedData.AutoCreate(0, int.MinValue, int.MaxValue, null));
             for (int i = 0; i < s_InitStates.Length; ++i)
                 SetState((int)s_InitStates[i], true);
             List<HeroSkillModel> skills = new List<HeroSkillModel>();

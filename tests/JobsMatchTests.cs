@@ -234,8 +234,9 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// C13: a 1v1 room's maker on the other team's seat (the battle's team 2), its ban-pick and its battle given up: the end
-// panel's left row is his side's (his hero), the right one the other team's.
+// C13: a 3v3 room's maker on the other team's seat (the battle's team 2), its hero select and its battle given up: the
+// end panel's left rows are his side's (he first, then his teammates), the right ones the other team's, each with its
+// player's name and hero.
 public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomEndTests(HallLogin login) : base(login)
@@ -245,24 +246,30 @@ public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void EndPanelsRowsStandOnTheirTeamsSides()
     {
-        Transform room = MakeRoom("Button_solo", "Red", string.Empty);
+        Transform room = MakeRoom("Button_3V3", "Red", string.Empty);
         room.Find("Animation/Seats/1_0").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_0/HasPlayer").gameObject.activeSelf));
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
-        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
-        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        PickInHeroSelect(102);
         DynamicCharactor hero = TestScene.ReadyToBattle();
         Assert.Equal(2, hero.TeamID);
 
         var ui = PlayerUIManager.UIManager.Instance;
         GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
         ui.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
-        BattleEndItem_UI mine = null, theirs = null;
-        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<BattleEndPanel>() != null
-            && (mine = ui.GetPanelWithType<BattleEndPanel>().transform.Find("playerItems").GetComponent<BattleEndItem_UI>()).CurrentCharactor != null
-            && (theirs = ui.GetPanelWithType<BattleEndPanel>().transform.Find("playerItems5").GetComponent<BattleEndItem_UI>()).CurrentCharactor != null));
-        Assert.Same(hero, mine.CurrentCharactor);
-        Assert.Equal(1, theirs.CurrentCharactor.TeamID);
+        Transform end = null;
+        Assert.True(HallLogin.RunUntil(() => (end = ui.GetPanelWithType<BattleEndPanel>()?.transform) != null
+            && end.Find("playerItems7").GetComponent<BattleEndItem_UI>().CurrentCharactor != null));
+        Transform[] left = { end.Find("playerItems"), end.Find("playerItems1"), end.Find("playerItems2") };
+        Transform[] right = { end.Find("playerItems5"), end.Find("playerItems6"), end.Find("playerItems7") };
+        Func<Transform, DynamicCharactor> unit = row => row.GetComponent<BattleEndItem_UI>().CurrentCharactor;
+        Func<Transform, string> label = row => row.GetComponent<UILabel>().text;
+        Assert.Same(hero, unit(left[0]));
+        Assert.Equal(new[] { 2, 2, 2, 1, 1, 1 }, left.Concat(right).Select(row => unit(row).TeamID));
+        Assert.Equal(6, left.Concat(right).Select(unit).Distinct().Count());
+        Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, "Robot", "Robot", "Robot", "Robot", "Robot" },
+            left.Concat(right).Select(row => label(row.Find("CharName"))));
+        Assert.Equal(left.Concat(right).Select(row => unit(row).staticData.Name), left.Concat(right).Select(row => label(row.Find("HeroName"))));
         Assert.Empty(Engine.Exceptions);
     }
 }

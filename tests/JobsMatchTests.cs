@@ -306,6 +306,12 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => !tips.objConfirmBtn.activeSelf));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
+        // The robots take heroes no one holds; the ten seats outnumber the heroes, so at last those their team doesn't.
+        foreach (int team in new[] { 1, 2 })
+        {
+            Assert.True(TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(team, out CombatTeamInfo info));
+            Assert.Equal(5, info.teamCharList.Select(c => (int)c.combatHero.hero_id).Distinct().Count());
+        }
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -23,7 +23,7 @@ namespace GameServer
     /// number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), its spawn holding the
     /// skin he picked for it (HeroSelectHandlers.Skin: "skin"); a player who picked none and a robot take heroRole
-    /// (robotRole) when no one of the battle holds it, else a member hero no one holds (_Free); a
+    /// (robotRole) when no one of the battle holds it, else a member hero no one holds, else one his team doesn't (_Free); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
@@ -99,6 +99,7 @@ namespace GameServer
             for (int team = 1; team <= 2; ++team)
             {
                 JsonData chars = World.NewArray();
+                List<int> teamHeld = new List<int>();
                 for (int seat = 0; seat < seats; ++seat)
                 {
                     // Players take the seats of their sides in their order; a seat with none is a team's stand-in
@@ -110,7 +111,8 @@ namespace GameServer
                     ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : RobotChar(server.World, team - 1, seat);
                     chars.Add(Player(ch, server.World, (int)ch["char"]));
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : member != null ? (int)member["heroID"] : 0;
-                    if (picked == 0) held.Add(picked = _Free(server.World, held, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"]));
+                    if (picked == 0) held.Add(picked = _Free(server.World, held, teamHeld, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"]));
+                    teamHeld.Add(picked);
                     JsonData hero = _Unit(battle, picked, team, team);
                     hero["char"] = ch["char"];
                     // The skin he picked for it, told as a server tells the seats' heroes.
@@ -150,11 +152,14 @@ namespace GameServer
 
         /// <summary>
         /// The hero of a seat with no pick: that role when no one of the battle holds it, else the first of the teams'
-        /// member heroes (banPick memberHeroes) no one holds; that role when they are all held.
+        /// member heroes (banPick memberHeroes) no one holds; when they are all held (a 5v5's ten seats), the first its
+        /// own team doesn't hold (teamHeld, its seats before it); that role when its team holds them all.
         /// </summary>
-        private static int _Free(World world, List<int> held, int role)
+        private static int _Free(World world, List<int> held, List<int> teamHeld, int role)
         {
-            int free = OwnState.Ints(world.Section("banPick"), "memberHeroes").Find(h => !held.Contains(h));
+            List<int> heroes = OwnState.Ints(world.Section("banPick"), "memberHeroes");
+            int free = heroes.Find(h => !held.Contains(h));
+            if (free == 0) free = heroes.Find(h => !teamHeld.Contains(h));
             return held.Contains(role) && free != 0 ? free : role;
         }
 

@@ -522,8 +522,7 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
         Click(end, "nextButton");
         Assert.True(HallLogin.RunUntil(() => user.charGold > gold));
         Click(end, "backButton");
-        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
-            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+        Assert.True(TestScene.BackInHall());
         Assert.True(end == null);
 
         // The next battle's hero (the same instance id) has no bag, gold or death of the first.
@@ -579,8 +578,7 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.Equal(6, Hud.parent.Find("MiniMap/Map/Role/Heros").childCount);
         Transform end = GiveUp(m_hero);
         Click(end, "backButton");
-        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
-            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+        Assert.True(TestScene.BackInHall());
 
         GiveUp(TestScene.HallToOnlineOneVsOne(101));
         Assert.Empty(Engine.Exceptions);
@@ -616,8 +614,7 @@ public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
         UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => !TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value));
         Assert.NotNull(BattleLoading.ObjInstance);
-        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
-            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+        Assert.True(TestScene.BackInHall());
         Assert.True(BattleLoading.ObjInstance == null);
         Assert.Empty(Engine.Exceptions);
     }

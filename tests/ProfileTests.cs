@@ -90,8 +90,7 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene" && TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall
-            && UIManager.Instance.GetPanelWithType<MenuPanel>() != null));
+        Assert.True(TestScene.BackInHall());
 
         CharInfoMainPanel profile = TestScene.HallOpen<CharInfoMainPanel>("Panel/Left/Button_UserInfo");
         profile.transform.Find("Left/Button_BattleDetails").gameObject.SendMessage("OnClick");

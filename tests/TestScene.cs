@@ -224,6 +224,15 @@ static class TestScene
         return ui.GetPanelWithType<T>();
     }
 
+    /// <summary>Back in the hall, as a battle's return leaves the player: its scene loaded, its state entered, its menu
+    /// shown.</summary>
+    public static bool BackInHall()
+    {
+        return HallLogin.RunUntil(() => Application.loadedLevelName == "GameHallScene"
+            && TSingleton<selneRo.Project.UIScript.GameStateManager>.GetInstance().CurrentState == selneRo.Project.Assets.Scripts.GameStates.GameState.hall
+            && PlayerUIManager.UIManager.Instance.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>() != null);
+    }
+
     /// <summary>The ready panel, once it shows, clicked ready; the battle the combat server then begins (its loading
     /// screen, still up as it starts, handed to the caller's checks), once its loading screen is gone (unless not loaded:
     /// as it begins, the loading screen up). Returns the player's hero in it.</summary>

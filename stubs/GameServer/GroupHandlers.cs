@@ -10,8 +10,9 @@ namespace GameServer
     /// A friend invited to my team (6004 {charID, mapMode, teamMode}; of a corps team, teamMode 7, a member of my corps)
     /// is a stand-in player: he answers after a moment (ANSWER_MS, as a player takes to accept), joining when on line
     /// (his card's status 1) and refusing otherwise (6004 {charID, result: 1 joined, 0 refused}), and is ready a moment
-    /// later; a team left before he answers he joins not, and its answer is not sent. A ready (6006 {teamID}) is told to the team (6006 {charID, result 1}); the leader's start (6005 {mapMode,
-    /// teamMode, playerMode}) with every member ready is told to the team ({result 0}, else {result 1} to him) and is
+    /// later; he does not join a team left before he answers, and its answer is not sent. A ready (6006 {teamID}) is
+    /// told to the team (6006 {charID, result 1}); the leader's start (6005 {mapMode, teamMode, playerMode}) with every
+    /// member ready is told to the team ({result 0}, else {result 1} to him) and is
     /// each player's match request of those modes (1801, the queue's); a stand-in leader starts once his members are. A player leaving (6007) or put
     /// out by the leader (6008 {charID}) is told to the team and to him ({charID}); the leader's leaving ends the team,
     /// and a stand-in member then invites him to a team he leads (6002). My answer to an invite (6003 {teamID, agree})

@@ -5,8 +5,11 @@ namespace selneRo.GameLogic.Others.HonorSystem
     /// LADDER_KING).</summary>
     public enum HonorTypeDefine
     {
-        ALL_KING = 2, Pvp = 2,
-        LADDER_KING = 3, Three = 3,
+        ALL_KING = 2,
+        LADDER_KING = 3,
         GOD_KING = 4,
+        // The friend lists, under the names HonorDataCtrl builds them with.
+        Pvp = ALL_KING,
+        Three = LADDER_KING,
     }
 }

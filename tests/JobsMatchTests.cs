@@ -518,7 +518,7 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 // me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
 // on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it; my
-// ready there leads through his start to the battle, he on my side (issue 41).
+// ready there leads through his start to the battle, he on my side (issue 41); his team of the 3v3 plays a 3v3 (issue 47).
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamTests(HallLogin login) : base(login)
@@ -645,7 +645,7 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
     public void LeftTeamsFriendInvitesMeAndInHisTeamMyReadyLeadsToHisBattleBesideMe()
     {
         var ui = PlayerUIManager.UIManager.Instance;
-        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend();
+        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("3V3");
         string friend = JobsMatchTeamTests.Friend();
         team.transform.Find("TopRight/Button_Return").gameObject.SendMessage("OnClick");
         ui.GetPanelWithType<MessageCheckPanel>().transform.Find("OkButton").gameObject.SendMessage("OnClick");
@@ -663,19 +663,20 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
 
         // His team's screen, he its owner in the first place, I in the second with the ready button.
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite && team.gameObject.activeSelf));
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/0/Name").GetComponent<UILabel>().text == friend));
-        Assert.Equal(TSingleton<UserData>.GetInstance().charName, team.transform.Find("Player/2v2/1/Name").GetComponent<UILabel>().text);
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/3v3/0/Name").GetComponent<UILabel>().text == friend));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charName, team.transform.Find("Player/3v3/1/Name").GetComponent<UILabel>().text);
         Assert.False(TSingleton<GroupInviteDataMgr>.GetInstance().isOwner);
         Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
 
         // My ready: his start (a stand-in's) finds the match; in its hero select his hero is not taken, another is; in the
-        // battle he is on my side with his.
+        // battle he is on my side with his, and a robot on his map's third seat.
         team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
         int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
         PickInHeroSelect(101);
         Engine.Run(10);
         PickInHeroSelect(102);
-        DynamicCharactor hero = TestScene.ReadyToBattle();
+        DynamicCharactor hero = TestScene.ReadyToBattle(loading => Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, friend, "Robot" },
+            LoadingNames(loading, "Player")));
         Assert.Equal(102, hero.staticData.RoleID);
         Assert.Equal(his, TSingleton<CombatDataRemoteManager>.GetInstance().GetComBatCharByHero(hero.TeamID, 101)?.charId);
         Assert.Empty(Engine.Exceptions);

@@ -140,8 +140,8 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The leader's start ({mapMode, teamMode, playerMode}; a stand-in's: the team's modes, as many players as it
-        /// has): with every member ready, {result 0} to the team and each player's match request of these modes; else
+        /// The leader's start ({mapMode, teamMode, playerMode}; a stand-in's: the team's modes, as many players as its
+        /// map holds): with every member ready, {result 0} to the team and each player's match request of these modes; else
         /// {result 1} to the leader.
         /// </summary>
         private static void _Start(Server server, JsonData team, int leaderId, JsonData body)
@@ -157,9 +157,12 @@ namespace GameServer
                 foreach (Session leader in OwnState.SessionsOf(server, leaderId)) leader.Send(MSG_GROUP_START, OwnState.Obj("result", 1));
                 return;
             }
+            // A stand-in's: its map's size, as the rooms' match modes of its map mode give it.
+            JsonData sizes = server.World.Section("rooms")["matchModes"];
+            string size = new List<string>(sizes.Keys).Find(k => OwnState.Int(sizes[k], "mapMode") == OwnState.Int(team, "mapMode"));
             JsonData modes = body != null ? OwnState.Obj("mapMode", OwnState.Int(body, "mapMode"), "teamMode", OwnState.Int(body, "teamMode"),
                 "playerMode", OwnState.Int(body, "playerMode")) : OwnState.Obj("mapMode", OwnState.Int(team, "mapMode"), "teamMode",
-                OwnState.Int(team, "teamMode"), "playerMode", members.Count + 1);
+                OwnState.Int(team, "teamMode"), "playerMode", size == null ? members.Count + 1 : OwnState.Int(sizes[size], "playerMode"));
             foreach (Session player in Sessions(server, team))
             {
                 player.Send(MSG_GROUP_START, OwnState.Obj("result", 0));

@@ -306,11 +306,13 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => !tips.objConfirmBtn.activeSelf));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
-        // The robots take heroes no one holds; the ten seats outnumber the heroes, so at last those their team doesn't.
+        // The robots take heroes no one holds, none banned; the ten seats outnumber the heroes, so at last those their
+        // team doesn't.
         foreach (int team in new[] { 1, 2 })
         {
             Assert.True(TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(team, out CombatTeamInfo info));
             Assert.Equal(5, info.teamCharList.Select(c => (int)c.combatHero.hero_id).Distinct().Count());
+            Assert.DoesNotContain(102, info.teamCharList.Select(c => (int)c.combatHero.hero_id));
         }
         Assert.Empty(Engine.Exceptions);
     }
@@ -631,6 +633,38 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
 
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(102, (int)TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(mate.PlayerCharID).combatHero.hero_id);
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
+// B22 (issue 47): a 5v5 team's ban of the friend's pick (his, locked when the match was found): his seat takes another
+// hero, and no one of the battle, a robot or a player, plays the banned one.
+public class JobsMatchTeamBanTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchTeamBanTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void HeroBannedIsPlayedByNoOneOfItsBattle()
+    {
+        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("5V5");
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/5v5/1/State/objReady").gameObject.activeSelf));
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
+        BanPlayerInfo mate = TSingleton<BanSelHeroModel>.GetInstance().GetSelectInfo().GetPlayerInfo(his);
+        Assert.True(HallLogin.RunUntil(() => mate.SelectHeroID != 101 && mate.SelectHeroID != 0));
+
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(mate.SelectHeroID, (int)combat.GetCombatChar(his).combatHero.hero_id);
+        foreach (int side in new[] { 1, 2 })
+        {
+            Assert.True(combat.GetTeamInfo(side, out CombatTeamInfo info));
+            Assert.DoesNotContain(101, info.teamCharList.Select(c => (int)c.combatHero.hero_id));
+        }
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -14,8 +14,9 @@ namespace GameServer
     /// an empty list ends the ban-pick). A choice (8202 {ban, heroID}) and a lock (8203) of the player whose turn it is
     /// are told to the match (8207 {ban, charID, heroID, confirm}); a locked ban goes to the banned list (8206
     /// {heroes[]}); a pick of a banned hero or of one another seat holds is refused, told as the chooser's seat as it stands
-    /// (8207). A ban whose limit passes goes on without the lock; when the picks' limit passes, the picks not locked are
-    /// locked as they are (8207), each the player's hero. The refresh (8208) sends the whole state again.
+    /// (8207); a stand-in's pick of a hero banned goes to another (8207). A ban whose limit passes goes on without the
+    /// lock; when the picks' limit passes, the picks not locked are locked as they are (8207), each the player's hero. The
+    /// refresh (8208) sends the whole state again.
     /// A team's stand-in players (GroupHandlers: a team's players with no connection) take seats after its players on
     /// their side, their picks locked: the seed's memberHeroes in turn, all of which they own. A player asks a teammate
     /// to swap picks (8209 {charID: the teammate, swapType 1, or 2 withdrawn}: answered {applyCharID, dealCharID,
@@ -227,6 +228,14 @@ namespace GameServer
                 if (heroID != 0) pick.Banned.Add(heroID);
                 JsonData banned = OwnState.Obj("heroes", OwnState.IntArray(pick.Banned));
                 foreach (Session player in pick.Players) player.Send(MSG_ALL_BAN_LIST, banned);
+                // A stand-in's pick (locked when the match was found) of the hero banned now is his first hero no seat
+                // holds nor is banned, told to the match as his seat.
+                foreach (JsonData member in pick.Robots.FindAll(m => heroID != 0 && (int)m["heroID"] == heroID))
+                {
+                    member["heroID"] = OwnState.Ints(member, "ownHeroes").Find(h => !pick.Banned.Contains(h) && !seats.Exists(s => (int)s["heroID"] == h));
+                    JsonData seat = OwnState.Obj("ban", false, "charID", (int)member["charID"], "heroID", (int)member["heroID"], "confirm", true);
+                    foreach (Session player in pick.Players) player.Send(MSG_SEAT_STATE, seat);
+                }
                 _NextTurn(session.Server, pick, pick.Turn + 1);
                 return;
             }
@@ -260,6 +269,12 @@ namespace GameServer
                 }
             }
             return members;
+        }
+
+        /// <summary>The heroes banned in that player's ban-pick (none when his match has none).</summary>
+        public static List<int> Banned(Session player)
+        {
+            return player.Values.ContainsKey("banPick") ? ((BanPick)player.Values["banPick"]).Banned : new List<int>();
         }
 
         /// <summary>The seat of that char id in the ban-pick (a player's or a stand-in's), else null.</summary>

@@ -23,7 +23,8 @@ namespace GameServer
     /// number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), its spawn holding the
     /// skin he picked for it (HeroSelectHandlers.Skin: "skin"); a player who picked none and a robot take heroRole
-    /// (robotRole) when no one of the battle holds it, else a member hero no one holds, else one his team doesn't (_Free); a
+    /// (robotRole) when no one of the battle holds it, else a member hero no one holds, else one his team doesn't, none
+    /// banned in its ban-pick (_Free); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
@@ -96,6 +97,7 @@ namespace GameServer
             List<JsonData> spawns = battle.Spawned;
             List<int> held = match.Players.ConvertAll(HeroSelectHandlers.Picked);
             held.AddRange(match.StandIns.ConvertAll(m => (int)m["heroID"]));
+            List<int> banned = BanPickHandlers.Banned(match.Players[0]);
             for (int team = 1; team <= 2; ++team)
             {
                 JsonData chars = World.NewArray();
@@ -111,7 +113,7 @@ namespace GameServer
                     ch["char"] = player != null ? player.Account.CharId : member != null ? (int)member["charID"] : RobotChar(server.World, team - 1, seat);
                     chars.Add(Player(ch, server.World, (int)ch["char"]));
                     int picked = player != null ? HeroSelectHandlers.Picked(player) : member != null ? (int)member["heroID"] : 0;
-                    if (picked == 0) held.Add(picked = _Free(server.World, held, teamHeld, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"]));
+                    if (picked == 0) held.Add(picked = _Free(server.World, held, teamHeld, banned, player != null ? (int)seed["heroRole"] : (int)seed["robotRole"]));
                     teamHeld.Add(picked);
                     JsonData hero = _Unit(battle, picked, team, team);
                     hero["char"] = ch["char"];
@@ -151,16 +153,17 @@ namespace GameServer
         }
 
         /// <summary>
-        /// The hero of a seat with no pick: that role when no one of the battle holds it, else the first of the teams'
-        /// member heroes (banPick memberHeroes) no one holds; when they are all held (a 5v5's ten seats), the first its
-        /// own team doesn't hold (teamHeld, its seats before it); that role when its team holds them all.
+        /// The hero of a seat with no pick: that role when no one of the battle holds it nor its ban-pick banned it, else
+        /// the first of the teams' member heroes (banPick memberHeroes) not banned that no one holds; when they are all
+        /// held (a 5v5's ten seats), the first its own team doesn't hold (teamHeld, its seats before it); that role when
+        /// its team holds them all.
         /// </summary>
-        private static int _Free(World world, List<int> held, List<int> teamHeld, int role)
+        private static int _Free(World world, List<int> held, List<int> teamHeld, List<int> banned, int role)
         {
-            List<int> heroes = OwnState.Ints(world.Section("banPick"), "memberHeroes");
+            List<int> heroes = OwnState.Ints(world.Section("banPick"), "memberHeroes").FindAll(h => !banned.Contains(h));
             int free = heroes.Find(h => !held.Contains(h));
             if (free == 0) free = heroes.Find(h => !teamHeld.Contains(h));
-            return held.Contains(role) && free != 0 ? free : role;
+            return (held.Contains(role) || banned.Contains(role)) && free != 0 ? free : role;
         }
 
         /// <summary>The char of the robot at that seat of that side (0 or 1): robotChar + seat * 2 + side.</summary>

@@ -306,11 +306,13 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => !tips.objConfirmBtn.activeSelf));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(new[] { 102 }, TSingleton<BanSelHeroModel>.GetInstance().AllBanList.Value.ToArray());
-        // The robots take heroes no one holds; the ten seats outnumber the heroes, so at last those their team doesn't.
+        // The robots take heroes no one holds, none banned; the ten seats outnumber the heroes, so at last those their
+        // team doesn't.
         foreach (int team in new[] { 1, 2 })
         {
             Assert.True(TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(team, out CombatTeamInfo info));
             Assert.Equal(5, info.teamCharList.Select(c => (int)c.combatHero.hero_id).Distinct().Count());
+            Assert.DoesNotContain(102, info.teamCharList.Select(c => (int)c.combatHero.hero_id));
         }
         Assert.Empty(Engine.Exceptions);
     }
@@ -518,7 +520,7 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 // me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
 // on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it; my
-// ready there leads through his start to the battle, he on my side (issue 41).
+// ready there leads through his start to the battle, he on my side (issue 41); his team of the 3v3 plays a 3v3 (issue 47).
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamTests(HallLogin login) : base(login)
@@ -635,6 +637,38 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
+// B22 (issue 47): a 5v5 team's ban of the friend's pick (his, locked when the match was found): his seat takes another
+// hero, and no one of the battle, a robot or a player, plays the banned one.
+public class JobsMatchTeamBanTests : JobsMatchBase, IClassFixture<HallLogin>
+{
+    public JobsMatchTeamBanTests(HallLogin login) : base(login)
+    {
+    }
+
+    [Fact]
+    public void HeroBannedIsPlayedByNoOneOfItsBattle()
+    {
+        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("5V5");
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/5v5/1/State/objReady").gameObject.activeSelf));
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
+        TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
+        int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
+        BanPlayerInfo mate = TSingleton<BanSelHeroModel>.GetInstance().GetSelectInfo().GetPlayerInfo(his);
+        Assert.True(HallLogin.RunUntil(() => mate.SelectHeroID != 101 && mate.SelectHeroID != 0));
+
+        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
+        Assert.Equal(mate.SelectHeroID, (int)combat.GetCombatChar(his).combatHero.hero_id);
+        foreach (int side in new[] { 1, 2 })
+        {
+            Assert.True(combat.GetTeamInfo(side, out CombatTeamInfo info));
+            Assert.DoesNotContain(101, info.teamCharList.Select(c => (int)c.combatHero.hero_id));
+        }
+        Assert.Empty(Engine.Exceptions);
+    }
+}
+
 public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamLeaveTests(HallLogin login) : base(login)
@@ -645,7 +679,7 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
     public void LeftTeamsFriendInvitesMeAndInHisTeamMyReadyLeadsToHisBattleBesideMe()
     {
         var ui = PlayerUIManager.UIManager.Instance;
-        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend();
+        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("3V3");
         string friend = JobsMatchTeamTests.Friend();
         team.transform.Find("TopRight/Button_Return").gameObject.SendMessage("OnClick");
         ui.GetPanelWithType<MessageCheckPanel>().transform.Find("OkButton").gameObject.SendMessage("OnClick");
@@ -663,19 +697,20 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
 
         // His team's screen, he its owner in the first place, I in the second with the ready button.
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite && team.gameObject.activeSelf));
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/0/Name").GetComponent<UILabel>().text == friend));
-        Assert.Equal(TSingleton<UserData>.GetInstance().charName, team.transform.Find("Player/2v2/1/Name").GetComponent<UILabel>().text);
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/3v3/0/Name").GetComponent<UILabel>().text == friend));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charName, team.transform.Find("Player/3v3/1/Name").GetComponent<UILabel>().text);
         Assert.False(TSingleton<GroupInviteDataMgr>.GetInstance().isOwner);
         Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
 
         // My ready: his start (a stand-in's) finds the match; in its hero select his hero is not taken, another is; in the
-        // battle he is on my side with his.
+        // battle he is on my side with his, and a robot on his map's third seat.
         team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
         int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
         PickInHeroSelect(101);
         Engine.Run(10);
         PickInHeroSelect(102);
-        DynamicCharactor hero = TestScene.ReadyToBattle();
+        DynamicCharactor hero = TestScene.ReadyToBattle(loading => Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, friend, "Robot" },
+            LoadingNames(loading, "Player")));
         Assert.Equal(102, hero.staticData.RoleID);
         Assert.Equal(his, TSingleton<CombatDataRemoteManager>.GetInstance().GetComBatCharByHero(hero.TeamID, 101)?.charId);
         Assert.Empty(Engine.Exceptions);

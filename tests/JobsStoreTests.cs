@@ -405,7 +405,8 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
 
     // B6: the cloud store's share buy opens its confirm each time while shares remain, the disclaimer once agreed no
     // more: a buy soon after the login, a pause longer than the game server's heartbeat (whose answer tells the server's
-    // time zone again) and a second buy; the stand-in sells both shares, which the detail's progress shows.
+    // time zone again) and a second buy; the stand-in sells both shares, which the detail's progress (priced in diamonds)
+    // and my cloud's row show.
     [Fact]
     public void CloudShareBuyOpensItsConfirmEachTime()
     {
@@ -432,7 +433,12 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
             JobsStoreTests.Frames(500);
         }
         Assert.Equal((sold + 2) + "/20", detail.GetComponent<XDataStoreCloudDetailPanel>().Progress.text);
+        Assert.Equal(BasePriceItem.diamondIcon, detail.transform.Find("ClickMask/Right/Group/ButtonStatus/ButtonBuy/Icon").GetComponent<UISprite>().spriteName);
         JobsStoreTests.Click(detail.transform.Find("ClickMask/Return/ReturnButton"));
+        JobsStoreTests.Click(store.transform.Find("panelRoot/selneRo.Project.UIScript.StoreCloudPanel/BottomRight/MyCloudBuyButton"));
+        StoreCloudMyPanel mine = UIManager.Instance.GetPanelWithType<StoreCloudMyPanel>();
+        Assert.True(HallLogin.RunUntil(() => mine.GetComponentsInChildren<StoreCloudMineItem>().Length > 0));
+        Assert.Equal(new[] { "2" }, mine.GetComponentsInChildren<StoreCloudMineItem>().Select(r => r.GetComponent<XDataStoreCloudMineItem>().BuyNum.text));
         Assert.Empty(Engine.Exceptions);
     }
 }

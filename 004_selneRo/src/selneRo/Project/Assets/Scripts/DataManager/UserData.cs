@@ -57,7 +57,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             DT_SILVER = USER_GOLD,
             DT_GIVE_COIN_ID = USER_GOLD,
             BINDCASH = DT_PRESENTCREDIT,
-            DT_CRYSTAL_ID = CRYSTAL,
+            DT_CRYSTAL_ID = USER_CREDIT,
             DT_GEM_DIAMOND_ID = NEW_CRYSTAL,
             TYPE_JEWEL = NEW_CRYSTAL,
         }

@@ -132,6 +132,7 @@ public class JobsDataTests
             GameServer.Account account = stand.World.Accounts[0];
             account.Player["charId"] = 0;
             account.Player["charName"] = "";
+            account.Player["charHead"] = 0;
             servers.transform.Find("btnSelect").gameObject.SendMessage("OnClick");
             Assert.True(RunUntil(() => Shown<CreateNewComerPanel>() != null));
             CreateNewComerPanel create = Shown<CreateNewComerPanel>();
@@ -174,6 +175,13 @@ public class JobsDataTests
             Assert.Equal("Falcon7", TSingleton<UserData>.GetInstance().charName);
             Assert.Equal(picked.ID, TSingleton<UserData>.GetInstance().charCountry);
             Assert.Equal(picked.ID, (int)account.Player["charCountry"]);
+
+            // The profile's head opens the head page with the head the character was created with picked.
+            SocialClicks.Click(SocialClicks.Hall(), "Panel/Left/Button_UserInfo", 20);
+            SocialClicks.Click(Shown<CharInfoMainPanel>(), "Left/Button_Data");
+            SocialClicks.Click(Shown<CharInfoDataPanel>(), "Right/Content/Top/BaseInfo/Texture_Icon");
+            CreateMasterItem[] heads = Shown<ChangeHeadPanel>().GetComponentsInChildren<CreateMasterItem>();
+            Assert.Equal(new[] { (int)account.Player["charHead"] }, heads.Where(h => h.highLight.activeSelf).Select(h => h.HeadIconID));
         });
     }
 

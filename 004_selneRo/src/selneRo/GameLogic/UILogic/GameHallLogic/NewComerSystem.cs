@@ -146,6 +146,7 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
 
         private string m_createName = string.Empty;
         private int m_createCountryID;
+        private int m_createHead;
 
         public NewComerSystem()
         {
@@ -201,11 +202,12 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             HallRequest.Send(MSG_NEWCOMER_NAME_LIST, HallRequest.NewBody());
         }
 
-        /// <summary>Asks the server to create the player under the name and country given.</summary>
+        /// <summary>Asks the server to create the player under the name, head and country given.</summary>
         public void ReqCreateNewComer(stCreatePlayerParam param)
         {
             m_createName = param.name ?? string.Empty;
             m_createCountryID = param.countryID;
+            m_createHead = param.iconIndex;
             JsonData body = HallRequest.NewBody();
             body["name"] = m_createName;
             body["iconIndex"] = param.iconIndex;
@@ -231,8 +233,8 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
         }
 
         /// <summary>
-        /// {result, name, charId}: 0 created the player under the name with its char id (eCreateSuccess,
-        /// no param); anything else is a refusal (eCreateFail with the name to put back in the field).
+        /// {result, name, charId}: 0 created the player under the name with its char id, the head and country sent
+        /// (eCreateSuccess, no param); anything else is a refusal (eCreateFail with the name to put back in the field).
         /// </summary>
         public void OnCreateNewComer(JsonData data)
         {
@@ -246,6 +248,7 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             userData.charId = HallRequest.GetInt(data, "charId", userData.charId);
             userData.charName = name;
             userData.charCountry = m_createCountryID;
+            userData.charHead = m_createHead;
             RaiseUIEvent(NewComerTeachEventType.eCreateSuccess, null);
         }
 

@@ -639,6 +639,7 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamLeaveTests(HallLogin login) : base(login)
     {
+        lock (login.Stand.Sync) login.Stand.World.Section("heroSelect")["totalTime"] = 2;
     }
 
     [Fact]
@@ -668,13 +669,17 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.False(TSingleton<GroupInviteDataMgr>.GetInstance().isOwner);
         Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
 
-        // My ready: his start (a stand-in's) finds the match; in its hero select his hero is not taken, another is; in the
-        // battle he is on my side with his.
+        // My ready: his start (a stand-in's) finds the match; in its hero select his hero's row is grey, and its pick is
+        // refused (issue 47): the row's mark goes, the ready locks nothing. The select's time (made 2 s) gives me the
+        // first hero offered that he doesn't hold; in the battle he is on my side with his.
         team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
         int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
         PickInHeroSelect(101);
-        Engine.Run(10);
-        PickInHeroSelect(102);
+        Transform row = ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/HeroList/ScrollView/heroItemRoot/"
+            + TSingleton<SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList.IndexOf(101).ToString("D6"));
+        Assert.True(HallLogin.RunUntil(() => !row.Find("selectedBg").gameObject.activeSelf));
+        Assert.Equal(Color.gray, row.Find("heroIcon").GetComponent<UITexture>().color);
+        Assert.False(TSingleton<SelectHeroSystem>.GetInstance().PlayerSelectMgr.GetUserSeat().ConfirmState.Value);
         DynamicCharactor hero = TestScene.ReadyToBattle();
         Assert.Equal(102, hero.staticData.RoleID);
         Assert.Equal(his, TSingleton<CombatDataRemoteManager>.GetInstance().GetComBatCharByHero(hero.TeamID, 101)?.charId);

@@ -10,7 +10,9 @@ namespace GameServer
     /// he may pick (1301 {totalTime, finalCountTime, heroes[], seats[]: {team, seat, charId, charName, charHead}}; team
     /// 0 is the receiver's own); a pick (1303 {heroId}), a confirmation (1304 {heroId}) and a pick given up (1305) are
     /// told to the match's players as the seat's update (1302 {team, seat, heroId, confirm, percent}); a hero a teammate
-    /// holds (a player's pick or a stand-in's) is not taken. A confirmed pick
+    /// holds (a player's pick or a stand-in's) is refused, told as the chooser's seat as it stands (1302). When the time
+    /// passes (totalTime; a match with a ban-pick ends its own picks) the picks not confirmed are locked as they stand, a
+    /// player with none the first hero offered him that no teammate holds (1302). A confirmed pick
     /// is kept; the last pick is the hero the battle spawns for the player (Picked), with the skin he picked for it
     /// (1306 {skinId}), one he owns (Skin). Seed section "heroSelect": {mapModes[] (those that need a pick), totalTime, finalCountTime, freeHeroes[]
     /// (offered besides the player's own heroes, the "owned" entries of type 1)}.
@@ -107,6 +109,36 @@ namespace GameServer
                         "confirm", true, "percent", new JsonData(0.0)));
                 }
             }
+            server.After((int)seed["totalTime"] * 1000, () => _End(players));
+        }
+
+        /// <summary>
+        /// The selection's time passed (its players in no later one): each who has not confirmed a pick (and is not in a
+        /// ban-pick, which ends its own) is locked as he stands, or, with none, in the first hero he was offered that no
+        /// teammate holds.
+        /// </summary>
+        private static void _End(List<Session> players)
+        {
+            if (!players.TrueForAll(p => p.Values.ContainsKey("heroPick") && ((Pick)p.Values["heroPick"]).Players == players))
+            {
+                return;
+            }
+            foreach (Session one in players)
+            {
+                Pick pick = (Pick)one.Values["heroPick"];
+                if (pick.Confirmed || one.Values.ContainsKey("banPick")) continue;
+                int hero = pick.HeroId;
+                for (int i = 0; hero == 0 && i < pick.Heroes.Count; ++i) hero = _Held(one, (int)pick.Heroes[i]) ? 0 : (int)pick.Heroes[i];
+                _OnPick(one, hero, true);
+            }
+        }
+
+        /// <summary>True when a teammate of that player (a player's pick or a stand-in's) holds that hero.</summary>
+        private static bool _Held(Session session, int heroId)
+        {
+            Pick pick = (Pick)session.Values["heroPick"];
+            return pick.Players.Exists(p => p != session && ((Pick)p.Values["heroPick"]).Team == pick.Team && ((Pick)p.Values["heroPick"]).HeroId == heroId)
+                || ((MatchHandlers.Match)session.Values["match"]).StandIns.Exists(m => (int)m["team"] == pick.Team && (int)m["heroID"] == heroId);
         }
 
         /// <summary>
@@ -130,7 +162,8 @@ namespace GameServer
 
         /// <summary>
         /// A pick (hero id, or 0 when given up) of a player who has not yet confirmed one, among the heroes he was
-        /// offered and not one a teammate holds; the match's players see his seat change.
+        /// offered; the match's players see his seat change. One a teammate holds is refused: he is told his seat as it
+        /// stands, which his click had changed on his screen.
         /// </summary>
         private static void _OnPick(Session session, int heroId, bool confirm)
         {
@@ -139,10 +172,9 @@ namespace GameServer
             {
                 return;
             }
-            // A hero a teammate holds is not taken.
-            if (heroId != 0 && (pick.Players.Exists(p => p != session && ((Pick)p.Values["heroPick"]).Team == pick.Team && ((Pick)p.Values["heroPick"]).HeroId == heroId)
-                || ((MatchHandlers.Match)session.Values["match"]).StandIns.Exists(m => (int)m["team"] == pick.Team && (int)m["heroID"] == heroId)))
+            if (heroId != 0 && _Held(session, heroId))
             {
+                session.Send(1302, OwnState.Obj("team", 0, "seat", pick.Seat, "heroId", pick.HeroId, "confirm", false, "percent", new JsonData(0.0)));
                 return;
             }
             pick.HeroId = heroId;

@@ -46,8 +46,9 @@ namespace selneRo.Project.UIScript
                     heroIcon.mainTexture = tex;
                 }
             });
-            // Reused items start white; greying comes only from a later teammate event.
+            // Reused items start white, grey when a teammate already holds the hero (his pick may come before the rows).
             ShowItemResume();
+            _OnNotifyPartnerSelectHero(null);
         }
 
         private void Awake()
@@ -103,12 +104,8 @@ namespace selneRo.Project.UIScript
 
         void OnSelectHeroChanged(int cur, int last)
         {
-            // Only sets the highlight; clearing it when another hero is chosen is never done here,
-            // so it persists until the next OnEnable.
-            if(_curHeroRoleId.Equals(cur))
-            {
-                mHighlight.IsSelected = true;
-            }
+            // The player's pick as told: its row is marked, the others not (a refused click had marked its row).
+            mHighlight.IsSelected = _curHeroRoleId.Equals(cur);
         }
 
         private void _OnNotifyPartnerSelectHero(object data)

@@ -142,6 +142,18 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 return false;
             }
 
+            /// <summary>
+            /// Tells the listeners of the player's pick his seat's hero again, unchanged (a refused pick).
+            /// </summary>
+            public void TellUserSelectHero()
+            {
+                SeatInfo seat = GetUserSeat();
+                if (seat != null && m_userSelectListeners != null)
+                {
+                    m_userSelectListeners(seat.SelectHeroID.Value, seat.SelectHeroID.Value);
+                }
+            }
+
             public void AddUserSelectHeroListener(UnityAction<int, int> listener)
             {
                 m_userSelectListeners += listener;
@@ -255,7 +267,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
 
         /// <summary>
         /// {team, seat, heroId, confirm, percent}; the player's own pick locked is told as the selection's confirm result,
-        /// another player's pick to the hero list (which greys a team mate's hero).
+        /// his pick refused (his seat as it stands) to the hero list again, another player's pick to the hero list (which
+        /// greys a team mate's hero).
         /// </summary>
         private void _OnSeatUpdate(JsonData data)
         {
@@ -264,6 +277,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             {
                 return;
             }
+            bool refused = seat == PlayerSelectMgr.GetUserSeat() && seat.SelectHeroID.Value == (int)data["heroId"] && !(bool)data["confirm"];
             seat.SelectHeroID.Value = (int)data["heroId"];
             seat.ConfirmState.Value = (bool)data["confirm"];
             seat.Percent.Value = float.Parse(data["percent"].ToString());
@@ -276,6 +290,10 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
                 // My hero, as the battle's skill buttons read it.
                 TSingleton<UserData>.GetInstance().selectedheroList[0] = seat.SelectHeroID.Value;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, seat.SelectHeroID.Value);
+            }
+            else if (refused)
+            {
+                PlayerSelectMgr.TellUserSelectHero();
             }
         }
 

@@ -10,7 +10,7 @@
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
 // award, its return goes back to the hall, from which a second battle starts clean. C11: the surrender button ends a 3v3
-// room's battle and then the next 1v1 (issue 43); an end heard while the loading screen shows returns to the hall.
+// room's battle and then the next 1v1 (issue 43); an end heard while the loading screen shows shows its result, then the hall.
 // C3/C8 in a 3v3 room's battle with a teammate (another player at the stand-in): the first long press's word reaches him,
 // his shows on his card and icon; the alarm's drag opens the big map.
 using System;
@@ -585,8 +585,9 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C11, C1: a 1v1's end heard while its loading screen still shows (its last second: a give-up) leaves the battle through
-// level loading, back to the hall.
+// C11, C1: a 1v1's end heard while its loading screen still shows (its last second: a give-up) shows its result with its
+// award's lines, as an end after the loading does; its go-on takes the gold, its return goes back to the hall, from which
+// the next 1v1's give-up ends it.
 public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper;
@@ -604,7 +605,7 @@ public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 
     [Fact]
-    public void AnEndWhileTheLoadingShowsReturnsToTheHall()
+    public void AnEndWhileTheLoadingShowsItsResultThenTheHall()
     {
         TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
         TestScene.ClickBanPick(selneRo.GameLogic.GameHallLogic.SelectHero.BanGlobalState.InBan, heroes => heroes.Find(h => h != 101));
@@ -614,8 +615,22 @@ public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
         UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => !TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value));
         Assert.NotNull(BattleLoading.ObjInstance);
-        Assert.True(TestScene.BackInHall());
+        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         Assert.True(BattleLoading.ObjInstance == null);
+        Engine.Run(5);
+        Transform end = UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
+        Assert.Equal("+50", end.Find("rewardGold").GetComponent<UILabel>().text);
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        end.Find("nextButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charGold == gold + 50));
+        end.Find("backButton").gameObject.SendMessage("OnClick");
+        Assert.True(TestScene.BackInHall());
+
+        DynamicCharactor hero = TestScene.HallToOnlineOneVsOne(101);
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => !TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value));
+        Assert.NotEqual(hero.TeamID, TSingleton<LevelInfoManager>.GetInstance().WinTeam.Value);
         Assert.Empty(Engine.Exceptions);
     }
 }

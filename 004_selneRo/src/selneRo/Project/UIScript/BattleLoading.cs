@@ -1282,19 +1282,16 @@ namespace selneRo.Project.UIScript
 
         /// <summary>
         /// When combat ends while this panel is still open, the game moves on through level
-        /// loading, to the replay when offline and to the result screen otherwise.
+        /// loading to the replay when offline; online the battle's view shows its result
+        /// (BattleViewManager.OnCombatEndReport) as after the loading, whose panel goes as it ends.
         /// </summary>
         private void OnCombatEndReport(object raiser, EventArgs e)
         {
             if(TSingleton<RemoteManager>.GetInstance().OffLine)
             {
                 LoadingLevelConfig.to_view = GameState.BATTLE_REPLAY;
+                TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.LEVEL_LOADING);
             }
-            else
-            {
-                LoadingLevelConfig.to_view = GameState.BATTLE_RESULT;
-            }
-            TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.LEVEL_LOADING);
         }
 
         void OnApplicationQuit()

@@ -8,10 +8,9 @@ namespace selneRo.Project.UIScript
 {
     /// <summary>
     /// The state during level loading. It has no panels; the hall checks clock drift when entered
-    /// from here. A return to the hall (or, offline, to the room a battle started from), and a
-    /// battle's end heard while its loading screen still shows (to its result), asks LevelLoader
-    /// for the hall's scene, which switches to LoadingLevelConfig.to_view once loaded (else to the
-    /// hall); a training goes on to the tutorial state.
+    /// from here. A return to the hall (or, offline, to the room a battle started from) asks
+    /// LevelLoader for the hall's scene, which switches to LoadingLevelConfig.to_view once loaded
+    /// (else to the hall); a training goes on to the tutorial state.
     /// </summary>
     public class LoadingLevelView : GameBaseState
     {
@@ -32,7 +31,7 @@ namespace selneRo.Project.UIScript
         public override void OnEnter(GameState lastState)
         {
             GameState view = LoadingLevelConfig.to_view;
-            if (view == GameState.hall || view == GameState.GS_PREPARE || view == GameState.BATTLE_RESULT)
+            if (view == GameState.hall || view == GameState.GS_PREPARE)
             {
                 LoadingLevelConfig.loadingLevel = RemoteManager.GetInstance().OffLine ? GlobalDefine.LEVEL_HALL_OFFLINE : GlobalDefine.LEVEL_HALL;
             }

@@ -209,7 +209,15 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
                 button.gameObject.SendMessage("OnPress", false);
             }
             else
-                Touch(button);
+            {
+                // Held, a sector skill's (0: Cleave) range shows at the hero's feet.
+                button.gameObject.SendMessage("OnPress", true);
+                Engine.Frame();
+                GameObject sector = SkillButtonPressEffect.Instance.m_skillSelEffect;
+                Assert.True(i != 0 || sector != null && sector.activeInHierarchy && sector.transform.IsChildOf(hero.transform));
+                button.gameObject.SendMessage("OnPress", false);
+                button.gameObject.SendMessage("OnClick");
+            }
             Assert.True(HallLogin.RunUntil(() => hero.GetSkillModelByIndex(i).cdTime > 0f && robot.Life < life), "skill button " + i);
             Engine.Run(3);
             float cd = hero.GetSkillModelByIndex(i).cdTime;

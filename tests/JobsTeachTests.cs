@@ -315,12 +315,13 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
     }
 
     // C14: a second base training, after the first's return to the hall, starts as the first: its hero is made and its
-    // welcome's click moves it on (the first's level stayed entered, and the second's steps began before its hero).
+    // welcome's click moves it on (the first's level stayed entered, and the second's steps began before its hero); its
+    // lit recommended item is bought as the first's was (the first's shop went with its end: issue 48).
     [Fact]
-    public void SecondBaseTrainingStartsAsTheFirst()
+    public void SecondBaseTrainingStartsAsTheFirstAndBuysItsLitItem()
     {
         BattleTeachBaseTipsManager first = _EnterBaseTraining();
-        TeachClicks.Click(first, "GestruePanel/Label3");
+        _BuyLitItem(first);
         Assert.True(HallLogin.RunUntil(() => first.transform.Find("SkipButton").gameObject.activeInHierarchy));
         TeachClicks.Click(first, "SkipButton");
         BattleEndPanel end = null;
@@ -329,7 +330,21 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall && TeachClicks.Shown<MenuPanel>() != null));
         BattleTeachBaseTipsManager second = _EnterBaseTraining();
         Assert.NotSame(first, second);
+        _BuyLitItem(second);
         Assert.Empty(Engine.Exceptions);
+    }
+
+    /// <summary>From the gesture page: the lit shop button opens the shop; the lit recommended item is bought.</summary>
+    private static void _BuyLitItem(BattleTeachBaseTipsManager training)
+    {
+        BattleTeachBaseOp op = (BattleTeachBaseOp)training.mBattleTeachSys;
+        TeachClicks.Click(training, "GestruePanel/Label3");
+        Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachBaseOp.TeachStep.OpenShop));
+        Engine.Run(20);
+        _Lit(training, "Animation/Clone/ShopButton", BattleTeachBaseOp.TeachStep.ShowShop);
+        Assert.True(HallLogin.RunUntil(() => op.CurrentStep == BattleTeachBaseOp.TeachStep.BuyEquip));
+        Engine.Run(40);
+        _Lit(training, "Animation/Clone/Equipment1", BattleTeachBaseOp.TeachStep.Move);
     }
 
     /// <summary>The hall's play button, the mode page's training, the base training; its welcome clicked once the hero

@@ -551,6 +551,8 @@ namespace selneRo.Project.UIScript
         #region 教学返回
         private void TeachPanelShow()
         {
+            // The training's panels (its shop, its tips) go with its end, as a battle's do when its end panel closes.
+            mBattleEndData.DestroyOtherObject(transform.parent, transform, true);
             switch (TSingleton<BattleTeachSys>.GetInstance().CurBattleTeachState.Value)
             {
                 case BattleTeachSys.BattleTeachType.EteachOne:

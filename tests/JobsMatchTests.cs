@@ -518,11 +518,20 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 // me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
 // on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it; my
-// ready there leads through his start to the battle, he on my side (issue 41).
+// ready there leads through his start to the battle, he on my side (issue 41). After the team's battle, given up and
+// left for the hall, a 3v3 team with the friend opens its screen as the first did (issue 47).
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
+    readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
+
     public JobsMatchTeamTests(HallLogin login) : base(login)
     {
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
     }
 
     /// <summary>Hall > profile > friends > the friend's invite > the group mode's size (2V2, 5V5): the team-up screen with the
@@ -531,6 +540,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
     {
         var ui = PlayerUIManager.UIManager.Instance;
         GameObject userInfo = ui.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").gameObject;
+        TestScene.ClearMenuClick();
         Assert.True(HallLogin.RunUntil(() =>
         {
             if (ui.GetPanelWithType<CharInfoMainPanel>() != null) return true;
@@ -540,6 +550,11 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         ui.GetPanelWithType<CharInfoMainPanel>().transform.Find("Left/Button_Friend").gameObject.SendMessage("OnClick");
         MyFriendItem row = null;
         Assert.True(HallLogin.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<MyFriendItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null));
+        // The group mode page shows only for a friend's invite. A row is clicked a frame after it shows, as a user can: a
+        // row finds its list in its Start, and till then its invite does nothing (the friends the client already holds,
+        // as after a battle, show their rows in the frame the screen opens).
+        Assert.Empty(UnityEngine.Object.FindObjectsOfType<GroupModePanel>().Where(p => p.gameObject.activeInHierarchy));
+        Engine.Run(1);
         row.transform.Find("UIWidget/InviteButton").gameObject.SendMessage("OnClick");
         // The group mode page is the friends screen's own part.
         GroupModePanel modes = null;
@@ -585,6 +600,14 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         CombatDataRemoteManager combat = TSingleton<CombatDataRemoteManager>.GetInstance();
         Assert.Equal(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID,
             combat.GetComBatCharByHero(hero.TeamID, 101)?.charId);
+
+        // The battle given up and left for the hall: a 3v3 team with the friend opens its team screen.
+        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
+        Assert.True(TestScene.BackInHall());
+        TeamWithFriend("3V3");
         Assert.Empty(Engine.Exceptions);
     }
 }

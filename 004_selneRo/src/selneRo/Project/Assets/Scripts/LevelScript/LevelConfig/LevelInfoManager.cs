@@ -264,7 +264,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         /// A player's hero entered the battle: it is bound to the player; the local player's hero becomes its team's
         /// active hero. The battle's interface, made while the level loads (after its units spawn), hears it once the
         /// battle starts (ACTIVE_ACTOR_CHANGE, then AftActiveActorChanged for what binds to the parts built on the first,
-        /// PvpPlayerCreated).
+        /// PvpPlayerCreated); a training's, whose interface comes with its level, at once.
         /// </summary>
         public void OnPlayerHeroSpawn(int charId, DynamicCharactor hero)
         {
@@ -277,7 +277,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             args.LastInstID = GetTeamActiveHeroID(hero.TeamID);
             SetTeamActiveHeroID(hero.TeamID, hero.InstanceID);
             m_ActiveHeroArgs = args;
-            _OnBattleStartedChanged(m_BattleStarted.Value, false);
+            _OnBattleStartedChanged(m_BattleStarted.Value || m_BattleTeachStart.Value, false);
         }
 
         private void _OnBattleStartedChanged(bool cur, bool last)

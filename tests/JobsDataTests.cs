@@ -183,7 +183,7 @@ public class JobsDataTests
     // the normal training, which starts. After the normal training (400): the ability choice, the play button and the 3v3
     // mode, whose match, cancelled, starts the 3v3 part again. After the 3v3 (600): the gem button, the gem page's equip,
     // the gem list's group, the page list and the return, which ends the gem part (700). After the player info (800): the
-    // play button and the 5v5 mode, which opens the 5v5 page (the mode screen's return closes it first).
+    // play button and the 5v5 mode, whose page stays hidden.
     [Theory]
     [InlineData(300, "Button_Play,Button_OprShow,objNormalTeachButton")]
     [InlineData(400, "buttonFrame,Button_Play,Mode_3v3")]
@@ -239,14 +239,13 @@ public class JobsDataTests
                     Assert.True(RunUntil(() => newComer.CurStep == 700));
                     break;
                 case 800:
-                    // The 5v5 page is open (its clip is blank: the art is not kept): the mode screen's return closes it
-                    // first, and the player stays on the mode screen.
+                    // What the player sees: the mode screen, whose 5v5 page stays hidden (the first commit's clip that
+                    // shows it is blank), where the guide ends.
                     ModePanel mode = Shown<ModePanel>();
-                    Engine.Run(30);
-                    mode.transform.Find("TopRight/Button_Return").gameObject.SendMessage("OnClick");
                     Engine.Run(30);
                     Assert.Equal(GameState.CHOSE_MODE_VIEW, TSingleton<GameStateManager>.GetInstance().CurrentState);
                     Assert.True(mode.gameObject.activeInHierarchy);
+                    Assert.False(mode.transform.Find("objChoosing5v5").gameObject.activeInHierarchy);
                     break;
             }
             Assert.Empty(Engine.Exceptions);

@@ -135,7 +135,7 @@ public abstract class JobsHudBase : JobsMatchBase
         return Array.ConvertAll(Hud.Find("TipsInfo/HUDText").GetComponentsInChildren<UILabel>(), l => l.text);
     }
 
-    protected static int Gold(DynamicCharactor hero)
+    protected internal static int Gold(DynamicCharactor hero)
     {
         int gold;
         hero.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out gold);

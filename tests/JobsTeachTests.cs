@@ -442,7 +442,10 @@ public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<H
     }
 
     // The normal training (3v3Teach): its hero is the player's active hero; the welcome clicked, the map's introduction
-    // shows, and its button clicked, the buy step shows its tip and lights the first recommended item with the arrow.
+    // shows, and its button clicked, the buy step shows its tip and lights the first recommended item with the arrow,
+    // whose click buys it from the hero's battle gold (the step ends on its timer: its end on the bag's change waits for
+    // the battle's start, its notice 10029). The level-up step lights the first level-up button, whose click learns the
+    // skill; the move stick walks the hero off his base and on toward the enemy's first tower, past the walking steps.
     [Fact]
     public void NormalTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
     {
@@ -458,6 +461,27 @@ public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<H
         Transform arrow = training.transform.Find("Clone/ArrowPanel");
         Assert.True(arrow.gameObject.activeInHierarchy);
         Assert.Equal(training.transform.Find("BattleShopButton/RecommendEquipment/Equipment1").position, arrow.position);
+        DynamicCharactor hero = BvEventProcess.Instance.CurActiveHero;
+        Assert.Equal(TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID(), hero.InstanceID);
+        UISprite icon = training.transform.Find("BattleShopButton/RecommendEquipment/Equipment1/Icon").GetComponent<UISprite>();
+        Assert.True(HallLogin.RunUntil(() => !string.IsNullOrEmpty(icon.spriteName)));
+        int gold = JobsHudBase.Gold(hero);
+        TeachClicks.Click(training, "BattleShopButton/RecommendEquipment/Equipment1");
+        Assert.True(JobsHudBase.Gold(hero) < gold);
+        Assert.True(TeachClicks.RunLongUntil(() => op.CurrentStep == BattleTeachNormalOp.TeachStep.LevelUpSkill1));
+
+        Transform levelUp = training.transform.Find("Skill/Skills/SkillLevelUpBtns/0");
+        Assert.True(HallLogin.RunUntil(() => arrow.position == levelUp.position && levelUp.gameObject.activeInHierarchy));
+        Assert.True(levelUp.GetComponent<Collider>().enabled);
+        int level = hero.GetSkillModelByIndex(0).level.Value;
+        TeachClicks.Click(training, "Skill/Skills/SkillLevelUpBtns/0");
+        Assert.Equal(level + 1, hero.GetSkillModelByIndex(0).level.Value);
+        foreach (BattleTeachNormalOp.TeachStep next in new[] { BattleTeachNormalOp.TeachStep.MoveTower, BattleTeachNormalOp.TeachStep.RemindDestroyTower })
+        {
+            for (int i = 0; i < 100 && op.CurrentStep != next; ++i)
+                JobsHudBase.Drag("0", Vector3.right, 0.8f, 5);
+            Assert.Equal(next, op.CurrentStep);
+        }
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -908,6 +908,13 @@ public class BattleTeachNormalOp : BattleTeachSys
         if (!bFinish)
         {
             _PlayTeachAudio((int)TeachStepVoice.BuyEquipVoice);
+            // As the base training's hero show: the hero gets gold to buy with, and the builds recommended beside the
+            // shop's button are asked for.
+            int money = 0;
+            mMyActor.DynamicData.GetValue((int)EDynamicDataType.PKCOIN, out money);
+            if (money <= 0)
+                mMyActor.DynamicData.ModifyCurrentValue((int)EDynamicDataType.PKCOIN, 200);
+            TSingleton<PrepareBattleManager>.GetInstance().ReqPrepareBattleEquitmentList();
             BattleTeachNormalTipsManager.Instance.BuyRecommonEquip();
         }
         else

@@ -180,7 +180,8 @@ public class JobsDataTests
             SocialClicks.Click(SocialClicks.Hall(), "Panel/Left/Button_UserInfo", 20);
             SocialClicks.Click(Shown<CharInfoMainPanel>(), "Left/Button_Data");
             SocialClicks.Click(Shown<CharInfoDataPanel>(), "Right/Content/Top/BaseInfo/Texture_Icon");
-            CreateMasterItem[] heads = Shown<ChangeHeadPanel>().GetComponentsInChildren<CreateMasterItem>();
+            CreateMasterItem[] heads = null;
+            Assert.True(RunUntil(() => (heads = Shown<ChangeHeadPanel>().GetComponentsInChildren<CreateMasterItem>()).Any(h => h.highLight.activeSelf)));
             Assert.Equal(new[] { (int)account.Player["charHead"] }, heads.Where(h => h.highLight.activeSelf).Select(h => h.HeadIconID));
         });
     }

@@ -133,6 +133,8 @@ public class JobsDataTests
             account.Player["charId"] = 0;
             account.Player["charName"] = "";
             account.Player["charHead"] = 0;
+            // The head a new program sends (an earlier test's player left his saved head in this static).
+            selneRo.Project.Assets.Scripts.CreatMasterScript.CreateManager.iconIndex = 1;
             servers.transform.Find("btnSelect").gameObject.SendMessage("OnClick");
             Assert.True(RunUntil(() => Shown<CreateNewComerPanel>() != null));
             CreateNewComerPanel create = Shown<CreateNewComerPanel>();
@@ -180,8 +182,7 @@ public class JobsDataTests
             SocialClicks.Click(SocialClicks.Hall(), "Panel/Left/Button_UserInfo", 20);
             SocialClicks.Click(Shown<CharInfoMainPanel>(), "Left/Button_Data");
             SocialClicks.Click(Shown<CharInfoDataPanel>(), "Right/Content/Top/BaseInfo/Texture_Icon");
-            CreateMasterItem[] heads = null;
-            Assert.True(RunUntil(() => (heads = Shown<ChangeHeadPanel>().GetComponentsInChildren<CreateMasterItem>()).Any(h => h.highLight.activeSelf)));
+            CreateMasterItem[] heads = Shown<ChangeHeadPanel>().GetComponentsInChildren<CreateMasterItem>();
             Assert.Equal(new[] { (int)account.Player["charHead"] }, heads.Where(h => h.highLight.activeSelf).Select(h => h.HeadIconID));
         });
     }

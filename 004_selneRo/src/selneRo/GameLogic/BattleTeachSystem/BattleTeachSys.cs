@@ -264,14 +264,15 @@ namespace selneRo.GameLogic.BattleTeachSystem
         }
 
         /// <summary>
-        /// True when the hero stands farther than the distance from the unit (a tower).
+        /// True when the hero stands within the distance of the unit (a tower): the trainings' tower warnings (the base
+        /// training's within 8 units of its enemy tower; the normal's MIN_ENEMY_TOWER_DIS).
         /// </summary>
         public bool ArriveTowerPos(int instanceID, int distance)
         {
             DynamicCharactor target = DynamicCharactorMgr.GetInstance().FindCharactor(instanceID);
             if (target == null || !CharactorHelper.IsValid(m_TeachHero))
                 return false;
-            return Vector3.Distance(m_TeachHero.transform.position, target.transform.position) > distance;
+            return Vector3.Distance(m_TeachHero.transform.position, target.transform.position) <= distance;
         }
 
         public bool _CheckAllSoldierIsDead()

@@ -497,6 +497,13 @@ public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<H
                 JobsHudBase.Drag("0", Vector3.right, 0.8f, 5);
             Assert.Equal(next, op.CurrentStep);
         }
+        // On to the enemy tower the level holds (it has no art): the attack takes it as the target, its HP bar and the
+        // training's target tip on its feet.
+        DynamicCharactor tower = DynamicCharactorMgr.GetInstance().FindCharactor(3);
+        for (int i = 0; i < 100 && Vector3.Distance(hero.transform.position, tower.transform.position) > 5; ++i)
+            JobsHudBase.Drag("0", Vector3.right, 0.8f, 5);
+        TeachClicks.Click(training, "Skill/Attack", 20);
+        Assert.Equal(tower, hero.CurrentEnemy);
         Assert.Empty(Engine.Exceptions);
     }
 }

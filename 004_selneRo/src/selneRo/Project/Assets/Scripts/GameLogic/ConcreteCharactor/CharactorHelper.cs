@@ -104,9 +104,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             GameObject go = string.IsNullOrEmpty(data.Model) ? null : TSingleton<GameObjectCacheMgr>.GetInstance().GetObject(data.Model, pos, true) as GameObject;
             if (go == null)
             {
-                // No model art: a blank model with the head dummy its HP bar follows.
+                // No model art: a blank model with the head dummy its HP bar follows, and the foot dummy a target's
+                // marks stand on (a tower's HP bar, the trainings' target tip).
                 go = new GameObject(data.Name);
                 new GameObject("Dummy_Head_0").transform.parent = go.transform;
+                new GameObject("Dummy_foot").transform.parent = go.transform;
             }
             // A tapped unit is known by the instance id after '_' in its name (JoystickListener.On_SimpleTap).
             go.name = data.Name + "_" + instanceID;

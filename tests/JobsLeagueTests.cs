@@ -73,8 +73,10 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
         // members holding one: I alone of Tidewater's five hold one of the five it needs, so it offers no sign-up.
         SocialClicks.Click(league, "Menu/0", 30);
         Transform row = SocialClicks.Shown<LeagueGamesPanel>().transform.Find("matchItems");
-        Assert.True(HallLogin.RunUntil(() => row.GetComponent<LeagueMatchItem>().matchID == 2));
-        Assert.Equal("报名", row.Find("Button_Apply/Label").GetComponent<UILabel>().text);
+        // The row's button reads its match's state once the stand-in answers the row's ask (till then it reads what it
+        // read before, or nothing).
+        UILabel button = row.Find("Button_Apply/Label").GetComponent<UILabel>();
+        Assert.True(HallLogin.RunUntil(() => row.GetComponent<LeagueMatchItem>().matchID == 2 && button.text == "报名"), "the row's button reads " + button.text);
         SocialClicks.Click(row, "Button_Apply");
         LeagueSignUpPanel signUp = null;
         Assert.True(HallLogin.RunUntil(() => (signUp = SocialClicks.Shown<LeagueSignUpPanel>()) != null && signUp.GetComponentsInChildren<LeagueSignUpItem>().Length == 5));

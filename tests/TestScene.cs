@@ -203,8 +203,8 @@ static class TestScene
     }
 
     /// <summary>A hall menu button (its path under MenuPanel) clicked, once the login's last step is done, till the screen
-    /// T shows (the menu takes one click in 0.3 s of its last one's time); a screen an earlier test left open is left by
-    /// going back to the hall first, as its return does.</summary>
+    /// T shows (the menu takes one click in 0.3 s of its last one's time, which an earlier test's clock may have left far
+    /// ahead: it is cleared); a screen an earlier test left open is left by going back to the hall first, as its return does.</summary>
     public static T HallOpen<T>(string button) where T : NGUIBasePanel
     {
         var ui = PlayerUIManager.UIManager.Instance;
@@ -214,6 +214,7 @@ static class TestScene
             && states.CurrentState != selneRo.Project.Assets.Scripts.GameStates.GameState.invalid));
         if (states.CurrentState != selneRo.Project.Assets.Scripts.GameStates.GameState.hall) states.ChangeState(selneRo.Project.Assets.Scripts.GameStates.GameState.hall);
         GameObject go = ui.GetPanelWithType<selneRo.Project.UIScript.MenuPanel>().transform.Find(button).gameObject;
+        ClearMenuClick();
         Assert.True(HallLogin.RunUntil(() =>
         {
             T shown = ui.GetPanelWithType<T>();

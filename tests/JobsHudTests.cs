@@ -570,7 +570,7 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
     }
 
     /// <summary>The score board's detail panel, its give-up: the battle ends, lost; its end panel shows.</summary>
-    static Transform GiveUp(DynamicCharactor hero)
+    internal static Transform GiveUp(DynamicCharactor hero)
     {
         Click(Hud, "StaticRoot/TeamScore_1/bg");
         Click(UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform, "Button_GiveUp");
@@ -634,11 +634,7 @@ public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
         end.Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());
 
-        DynamicCharactor hero = TestScene.HallToOnlineOneVsOne(101);
-        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
-        UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => !TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.Value));
-        Assert.NotEqual(hero.TeamID, TSingleton<LevelInfoManager>.GetInstance().WinTeam.Value);
+        JobsHudGiveUpTests.GiveUp(TestScene.HallToOnlineOneVsOne(101));
         Assert.Empty(Engine.Exceptions);
     }
 }

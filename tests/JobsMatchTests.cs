@@ -116,10 +116,7 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
 
         // The battle given up (the score board's detail panel), its end panel's go-on: one more battle in the player's
         // data, whose count opens the modes.
-        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
-        PlayerUIManager.UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
-        PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("nextButton").gameObject.SendMessage("OnClick");
+        JobsHudGiveUpTests.GiveUp(hero).Find("nextButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => user.charBattleTimes == battles + 1), "battles " + battles + " -> " + user.charBattleTimes);
         Assert.Empty(Engine.Exceptions);
     }
@@ -605,10 +602,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
             combat.GetComBatCharByHero(hero.TeamID, 101)?.charId);
 
         // The battle given up and left for the hall: a 3v3 team with the friend opens its team screen.
-        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
-        PlayerUIManager.UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
-        PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
+        JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());
         TeamWithFriend("3V3");
         Assert.Empty(Engine.Exceptions);

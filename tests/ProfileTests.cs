@@ -85,11 +85,7 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         // A battle given up (the score board's detail panel); the end panel's return to the hall.
         LitJson.JsonData counts = GameServer.OwnState.Own(m_login.Stand.World, m_login.Stand.World.Accounts[0], "charBattle");
         int battles = (int)counts["totalTimes"], wins = (int)counts["winTimes"];
-        TestScene.HallToOnlineOneVsOne(101);
-        GameObject.Find("BattleView").transform.Find("StaticRoot/TeamScore_1/bg").gameObject.SendMessage("OnClick");
-        UIManager.Instance.GetPanelWithType<DetailInfoTipPanel>().transform.Find("Button_GiveUp").gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
-        UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform.Find("backButton").gameObject.SendMessage("OnClick");
+        JobsHudGiveUpTests.GiveUp(TestScene.HallToOnlineOneVsOne(101)).Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());
 
         CharInfoMainPanel profile = TestScene.HallOpen<CharInfoMainPanel>("Panel/Left/Button_UserInfo");

@@ -68,8 +68,8 @@ public abstract class JobsMatchBase : IDisposable
             .Select(slot => slot.Find("CharName").GetComponent<UILabel>().text).ToArray();
     }
 
-    /// <summary>The plain hero select, once it lists the heroes: the row of that hero, then its ready button.</summary>
-    protected static void PickInHeroSelect(int hero)
+    /// <summary>The plain hero select, once it lists the heroes: the row of that hero, then (ready) its ready button.</summary>
+    protected static void PickInHeroSelect(int hero, bool ready = true)
     {
         var ui = PlayerUIManager.UIManager.Instance;
         Transform row = null;
@@ -81,7 +81,7 @@ public abstract class JobsMatchBase : IDisposable
             return row != null && row.gameObject.activeInHierarchy;
         }), "no row of " + hero + " in the hero select; state " + TSingleton<GameStateManager>.GetInstance().CurrentState);
         row.gameObject.SendMessage("OnClick");
-        ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/Ready/ReadyButton").gameObject.SendMessage("OnClick");
+        if (ready) ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/Ready/ReadyButton").gameObject.SendMessage("OnClick");
     }
 }
 
@@ -691,7 +691,6 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchTeamLeaveTests(HallLogin login) : base(login)
     {
-        lock (login.Stand.Sync) login.Stand.World.Section("heroSelect")["totalTime"] = 2;
     }
 
     [Fact]
@@ -721,17 +720,21 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.False(TSingleton<GroupInviteDataMgr>.GetInstance().isOwner);
         Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
 
-        // My ready: his start (a stand-in's) finds the match; in its hero select his hero's row is grey, and its pick is
-        // refused (issue 47): the row's mark goes, the ready locks nothing. The select's time (made 2 s) gives me the
-        // first hero offered that he doesn't hold; in the battle he is on my side with his, and a robot on his map's third seat.
+        // My ready: his start (a stand-in's) finds the match; in its hero select his hero's row is grey, and its pick after
+        // mine of 102 is refused (issue 47): the row marked and the hero shown are 102 again, which the ready then locks, long
+        // before the select's time (issue 52); in the battle he is on my side with his, and a robot on his map's third seat.
         team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
         int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
-        PickInHeroSelect(101);
-        Transform row = ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/HeroList/ScrollView/heroItemRoot/"
-            + TSingleton<SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList.IndexOf(101).ToString("D6"));
-        Assert.True(HallLogin.RunUntil(() => !row.Find("selectedBg").gameObject.activeSelf));
-        Assert.Equal(Color.gray, row.Find("heroIcon").GetComponent<UITexture>().color);
+        PickInHeroSelect(102, false);
+        PickInHeroSelect(101, false);
+        Transform Row(int id) => ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/HeroList/ScrollView/heroItemRoot/"
+            + TSingleton<SelectHeroSystem>.GetInstance().HeroListView.SelectHeroList.IndexOf(id).ToString("D6"));
+        Assert.True(HallLogin.RunUntil(() => TSingleton<SelectHeroSystem>.GetInstance().HeroSelection.CurClickHeroID.Value == 102));
+        Assert.False(Row(101).Find("selectedBg").gameObject.activeSelf);
+        Assert.True(Row(102).Find("selectedBg").gameObject.activeSelf);
+        Assert.Equal(Color.gray, Row(101).Find("heroIcon").GetComponent<UITexture>().color);
         Assert.False(TSingleton<SelectHeroSystem>.GetInstance().PlayerSelectMgr.GetUserSeat().ConfirmState.Value);
+        ui.GetPanelWithType<SelectHeroPanel>().transform.Find("objHideRoot/Ready/ReadyButton").gameObject.SendMessage("OnClick");
         DynamicCharactor hero = TestScene.ReadyToBattle(loading => Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, friend, "Robot" },
             LoadingNames(loading, "Player")));
         Assert.Equal(102, hero.staticData.RoleID);

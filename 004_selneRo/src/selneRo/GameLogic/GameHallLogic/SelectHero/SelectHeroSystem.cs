@@ -267,8 +267,8 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
 
         /// <summary>
         /// {team, seat, heroId, confirm, percent}; the player's own pick locked is told as the selection's confirm result,
-        /// his pick refused (his seat as it stands) to the hero list again, another player's pick to the hero list (which
-        /// greys a team mate's hero).
+        /// his pick refused (his seat as it stands, which his ready then confirms) to the hero list again, another player's
+        /// pick to the hero list (which greys a team mate's hero).
         /// </summary>
         private void _OnSeatUpdate(JsonData data)
         {
@@ -293,6 +293,7 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             }
             else if (refused)
             {
+                HeroSelection.CurClickHeroID.Value = seat.SelectHeroID.Value;
                 PlayerSelectMgr.TellUserSelectHero();
             }
         }

@@ -518,14 +518,16 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
 // on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it; my
 // ready there leads through his start to the battle, he on my side (issue 41); his team of the 3v3 plays a 3v3 (issue 47).
-// After the team's battle, given up and left for the hall, a 3v3 team with the friend opens its screen as the first did
-// (issue 47).
+// After the team's battle, given up and left for the hall, a 2v2 team with another friend opens its screen as the first
+// did (issue 47) and plays him (issue 52).
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
+    readonly HallLogin m_login;
 
     public JobsMatchTeamTests(HallLogin login) : base(login)
     {
+        m_login = login;
     }
 
     public override void Dispose()
@@ -534,9 +536,9 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         base.Dispose();
     }
 
-    /// <summary>Hall > profile > friends > the friend's invite > the group mode's size (2V2, 5V5): the team-up screen with the
-    /// friend in its second place.</summary>
-    internal static GroupInvitePanel TeamWithFriend(string size = "2V2")
+    /// <summary>Hall > profile > friends > the friend's invite (that one's, else the first's) > the group mode's size (2V2, 5V5):
+    /// the team-up screen with the friend in its second place.</summary>
+    internal static GroupInvitePanel TeamWithFriend(string size = "2V2", string friend = null)
     {
         var ui = PlayerUIManager.UIManager.Instance;
         GameObject userInfo = ui.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_UserInfo").gameObject;
@@ -549,7 +551,8 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         }));
         ui.GetPanelWithType<CharInfoMainPanel>().transform.Find("Left/Button_Friend").gameObject.SendMessage("OnClick");
         MyFriendItem row = null;
-        Assert.True(HallLogin.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<MyFriendItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy)) != null));
+        Assert.True(HallLogin.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<MyFriendItem>().FirstOrDefault(r => r.gameObject.activeInHierarchy
+            && (friend == null || r.transform.Find("Label_Name").GetComponent<UILabel>().text == friend))) != null));
         // The group mode page shows only for a friend's invite. A row is clicked a frame after it shows, as a user can: a
         // row finds its list in its Start, and till then its invite does nothing (the friends the client already holds,
         // as after a battle, show their rows in the frame the screen opens).
@@ -562,7 +565,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         modes.transform.Find("Button_" + size).gameObject.SendMessage("OnClick");
 
         Assert.True(HallLogin.RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.groupInvite));
-        string friend = Friend();
+        friend ??= Friend();
         GroupInvitePanel team = ui.GetPanelWithType<GroupInvitePanel>();
         Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/" + size.ToLower() + "/1/Name").GetComponent<UILabel>().text == friend));
         return team;
@@ -601,10 +604,16 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Equal(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID,
             combat.GetComBatCharByHero(hero.TeamID, 101)?.charId);
 
-        // The battle given up and left for the hall: a 3v3 team with the friend opens its team screen.
+        // The battle given up and left for the hall: a 2v2 team with Heron, made a friend (as the friends page's add does),
+        // opens its team screen, and its battle has him beside me.
         JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());
-        TeamWithFriend("3V3");
+        lock (m_login.Stand.Sync) SocialClicks.Player(m_login)["friends"]["list"].Add(200004);
+        team = TeamWithFriend("2V2", "Heron");
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/State/objReady").gameObject.activeSelf));
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        PickInHeroSelect(102);
+        TestScene.ReadyToBattle(loading => Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, "Heron" }, LoadingNames(loading, "Player")));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -6,7 +6,8 @@ namespace GameServer
 {
     /// <summary>
     /// A team: {teamID, leaderID, mapMode, teamMode, members[] (the char ids who joined its leader), ready[]}, kept as
-    /// "group" with each of its players' connections (an invite to a team of a stand-in player, with the invited's).
+    /// "group" with each of its players' connections (an invite to a team of a stand-in player, with the invited's) till
+    /// its match is made (MatchHandlers.Start).
     /// A friend invited to my team (6004 {charID, mapMode, teamMode}; of a corps team, teamMode 7, a member of my corps)
     /// is a stand-in player: he answers after a moment (ANSWER_MS, as a player takes to accept), joining when on line
     /// (his card's status 1) and refusing otherwise (6004 {charID, result: 1 joined, 0 refused}), and is ready a moment

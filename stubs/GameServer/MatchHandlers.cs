@@ -99,8 +99,9 @@ namespace GameServer
         /// A match of these players with these modes ({mapMode, teamMode, playerMode}) was made: a queue's, a custom
         /// room's start or a league match's. Each is on his side (0 or 1): the one given (a room's seat's, a league
         /// entry's), else a queue's: a team-up's players on its first one's, any other on the emptier side (a plain
-        /// queue's in turn); the teams' stand-in players take their seats. Each gets the combat server's address, his
-        /// combat sign and the match's modes (1802); the hero selection and the ban-pick its map mode needs begin.
+        /// queue's in turn); the teams' stand-in players take their seats, and the teams end, as the client's do. Each gets
+        /// the combat server's address, his combat sign and the match's modes (1802); the hero selection and the ban-pick
+        /// its map mode needs begin.
         /// </summary>
         public static void Start(Server server, List<Session> players, List<int> sides, string modes)
         {
@@ -117,6 +118,7 @@ namespace GameServer
             {
                 player.Values["matchModes"] = modes;
                 player.Values["match"] = match;
+                player.Values.Remove("group");
                 JsonData rsp = World.NewObject();
                 rsp["ip"] = player.Server.Host;
                 rsp["port"] = player.Server.CombatPort;

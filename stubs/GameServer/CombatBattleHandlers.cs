@@ -117,9 +117,11 @@ namespace GameServer
                     teamHeld.Add(picked);
                     JsonData hero = _Unit(battle, picked, team, team);
                     hero["char"] = ch["char"];
-                    // The skin he picked for it, told as a server tells the seats' heroes.
+                    // The skin he picked for it, told as a server tells the seats' heroes (the init's seat too).
                     int skin = player != null ? HeroSelectHandlers.Skin(player, (int)hero["role"]) : 0;
                     if (skin != 0) hero["skin"] = skin;
+                    ch["heroID"] = picked;
+                    ch["skin"] = skin;
                     if (player == null)
                         hero["ai"] = seed["robotName"];
                     spawns.Add(hero);

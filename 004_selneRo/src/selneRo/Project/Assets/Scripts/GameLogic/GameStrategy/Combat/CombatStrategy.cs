@@ -449,12 +449,15 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 
         /// <summary>
         /// A player of the battle as the servers tell him (the battle's init, the ban-pick's seats): that char's name, flag,
-        /// head frame and corps.
+        /// head frame and corps, and the hero his seat holds (the skin he picked, else its default), as the loading shows it.
         /// </summary>
         public static CombatCharInfo ReadChar(int charId, JsonData data)
         {
             CombatCharInfo info = new CombatCharInfo();
             info.setCharInfo(charId, (string)data["name"]);
+            int hero = _Int(data, "heroID");
+            if (hero != 0)
+                info.setHeroInfo(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData(hero, 0, 1, _Int(data, "skin") != 0 ? _Int(data, "skin") : TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(hero)));
             if (data.Keys.Contains("corpsName"))
                 info.corpsName = (string)data["corpsName"];
             info.CountryID = _Int(data, "country");

@@ -146,7 +146,8 @@ public abstract class JobsHudBase : JobsMatchBase
 // C1, C2, C3, C7, C4, C13: the signal shows the connection's delay; a tap on the enemy makes him the hero's
 // target (a tap on the hero himself does not), as does his lock row near the hero, whose click locks him; the attack
 // button goes for him and hits, the hit floats its damage over him; the skill buttons cast the hero's skills (a click the
-// target skill and the self one, the aimed skill its stick's drag, its press showing its range round him), each hits and
+// target skill and the self one, the aimed skill its stick's drag, its press showing its range round him; held, the
+// sector's and the aimed rectangle's planes have their table's size), each hits and
 // shows its cooldown's count, none logging an error; a click in the cooldown casts nothing and says so; a tapped enemy
 // base falls to the attack button and its fall ends the battle, whose end lists the award's lines the stand-in gave
 // (the gold, the day's first win, the MVP's gold, the hero's exp).
@@ -206,6 +207,9 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
                 Assert.True(range.activeInHierarchy);
                 Assert.Equal(hero.transform.position, range.transform.position);
                 Drag("1", robot.transform.position - hero.transform.position);
+                // Its aimed rectangle (1: Charge) has the table's length and width.
+                evvaRa.Skill.SkillModel table = hero.GetSkillModelByIndex(i).Model;
+                Assert.Equal(new Vector3(table.RangeParam1, table.RangeParam2, 1f), SkillButtonPressEffect.Instance.m_skillSelEffect.transform.GetChild(0).lossyScale);
                 button.gameObject.SendMessage("OnPress", false);
             }
             else
@@ -215,6 +219,10 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
                 Engine.Frame();
                 GameObject sector = SkillButtonPressEffect.Instance.m_skillSelEffect;
                 Assert.True(i != 0 || sector != null && sector.activeInHierarchy && sector.transform.IsChildOf(hero.transform));
+                // It spans the table's range.
+                float reach = hero.GetSkillModelByIndex(i).Model.RangeParam1;
+                if (i == 0)
+                    Assert.Equal(new Vector3(reach, reach, 1f), sector.transform.GetChild(0).lossyScale);
                 button.gameObject.SendMessage("OnPress", false);
                 button.gameObject.SendMessage("OnClick");
             }

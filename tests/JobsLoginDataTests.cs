@@ -178,7 +178,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     // B9: the skin page's skin the player lacks is bought at its table price (1500 gold) on both sides; its buy box shows
-    // the skin, none of a weapon's name and attributes; its Buy, shown while it is lacking, goes once it is owned.
+    // the skin, none of a weapon's name and attributes; its Buy and price, shown while it is lacking, go once it is owned.
     [Fact]
     public void ASkinIsBoughtAtItsTablePriceOnBothSides()
     {
@@ -186,7 +186,8 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => Shown<HeroSkinManagePanel>() != null && Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Length == 2));
         HeroSkinManageItem skin = Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Single(r => r.CurHeroSkinId == 10101);
         GameObject buy = skin.transform.Find("PriceInfo/CanBuyRoot/Bg").gameObject;
-        Assert.True(buy.activeInHierarchy);
+        GameObject[] price = { skin.priceDisplay.GetComponent<XDataStoreItemPriceInfo>().btnName[0].gameObject, skin.priceDisplay.objOnePriceRoot, skin.priceDisplay.objTwoPriceRoot };
+        Assert.True(buy.activeInHierarchy && price.All(p => p.activeInHierarchy));
         int gold = Money("charGold");
         Click(skin.transform, "PriceInfo/CanBuyRoot/Bg");
         StoreBuyConfirmPanel box = WaitShown<StoreBuyConfirmPanel>();
@@ -195,6 +196,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         box.objBuyButton_2.SendMessage("OnClick");
         Assert.True(RunUntil(() => UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.HeroSkin, 10101)
             && Money("charGold") == gold - 1500 && TSingleton<UserData>.GetInstance().charGold == gold - 1500 && !buy.activeInHierarchy));
+        Assert.DoesNotContain(price, p => p.activeInHierarchy);
     }
 
     // B10: the menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's

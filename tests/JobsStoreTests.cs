@@ -406,7 +406,7 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
     // B6: the cloud store's share buy opens its confirm each time while shares remain, the disclaimer once agreed no
     // more: a buy soon after the login, a pause longer than the game server's heartbeat (whose answer tells the server's
     // time zone again) and a second buy; the stand-in sells both shares, which the detail's progress (priced in diamonds)
-    // and my cloud's row show.
+    // and my cloud's row show; my cloud's progress counts the two buys.
     [Fact]
     public void CloudShareBuyOpensItsConfirmEachTime()
     {
@@ -439,6 +439,7 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
         StoreCloudMyPanel mine = UIManager.Instance.GetPanelWithType<StoreCloudMyPanel>();
         Assert.True(HallLogin.RunUntil(() => mine.GetComponentsInChildren<StoreCloudMineItem>().Length > 0));
         Assert.Equal(new[] { "2" }, mine.GetComponentsInChildren<StoreCloudMineItem>().Select(r => r.GetComponent<XDataStoreCloudMineItem>().BuyNum.text));
+        Assert.Equal("2/5", mine.GetComponent<XDataStoreCloudMyPanel>().Progress.text);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -11,7 +11,8 @@ namespace GameServer
     /// shares (the shares sold before the seed's are a stand-in player's). Seed sections: "cloud" (periodHours, list
     /// {keyId, itemId, costType, costUnit, maxBuyTimes, maxTimesPerOne, hasBuyTimes, winnerId, otherBuyer}, awards by
     /// key id {period, name, buyNum}) and "cloudBuys" (each account's own list {keyId, itemId, buyNum, buyStatus:
-    /// 0 waiting, 1 won, 2 not won}). The item won is the bag's to give, not kept here.
+    /// 0 waiting, 1 won, 2 not won}, and buyTimes: the buys made, told with the player's data). The item won is the bag's
+    /// to give, not kept here.
     /// </summary>
     public class CloudHandlers : IHandlers
     {
@@ -115,6 +116,9 @@ namespace GameServer
                     buys.Add(mine);
                 }
                 mine["buyNum"] = bought + count;
+                JsonData own = OwnState.Own(session, "cloudBuys");
+                own["buyTimes"] = OwnState.Int(own, "buyTimes") + 1;
+                LoginHandlers.SendUserData(session);
                 item["hasBuyTimes"] = (int)item["hasBuyTimes"] + count;
                 if ((int)item["hasBuyTimes"] == (int)item["maxBuyTimes"])
                 {

@@ -129,10 +129,10 @@ namespace GameServer
 
         /// <summary>
         /// The player's data (1006), with his task score (the "tasks" section's score), his tutorial's kept step, whether
-        /// he may swap heroes with a teammate in the ban-pick (his "swapHeroEnable") and his win double cards (his
-        /// charWinDoubleCardCount), also sent unasked when a request changed it (e.g. a currency spent, a task's award
-        /// claimed). The seed's player sets the features the server opens (FunctionFlag bits), the voice switches and the
-        /// ranked scores and games.
+        /// he may swap heroes with a teammate in the ban-pick (his "swapHeroEnable"), his win double cards (his
+        /// charWinDoubleCardCount) and his cloud buys (the "cloudBuys" section's buyTimes), also sent unasked when a
+        /// request changed it (e.g. a currency spent, a task's award claimed, a cloud buy). The seed's player sets the
+        /// features the server opens (FunctionFlag bits), the voice switches and the ranked scores and games.
         /// </summary>
         public static void SendUserData(Session session)
         {
@@ -150,6 +150,7 @@ namespace GameServer
             rsp["teachStep"] = OwnState.Int(session.Account.Player, "teachStep");
             rsp["swapHeroEnable"] = OwnState.Bool(session.Account.Player, "swapHeroEnable");
             rsp["charWinDoubleCardCount"] = OwnState.Int(session.Account.Player, "charWinDoubleCardCount");
+            rsp["cloudBuyTimes"] = OwnState.Int(OwnState.Own(session, "cloudBuys"), "buyTimes");
             session.Send(1006, rsp);
         }
 

@@ -133,6 +133,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             // Whether a teammate's hero may be swapped in the ban-pick (its seats show the swap button).
             user.SwapHeroEnable = HallRequest.GetBool(data, "swapHeroEnable");
             user.charWinDoubleCardCount = (int)data["charWinDoubleCardCount"];
+            user.cloudBuyTimes = HallRequest.GetInt(data, "cloudBuyTimes");
             // A player with no character yet creates one and takes the newcomer course; the notice shows when there is one.
             user.LoginData.CreateMasterRet = user.charId == 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
             user.LoginData.NewPlayerCourseRet = user.LoginData.CreateMasterRet;

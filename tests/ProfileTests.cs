@@ -3,7 +3,7 @@
 // data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
 // before among them, and a row's click shows that battle's details; the battle counts in the profile's and the honor
-// page's battles.
+// page's battles; the honor screen's ladder tab reads the ladder battles and wins.
 using System.Linq;
 using System.Reflection;
 using cybeZo;
@@ -112,6 +112,10 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         XDataHonorPanel honor = null;
         Assert.True(HallLogin.RunUntil(() => (honor = UnityEngine.Object.FindObjectOfType<XDataHonorPanel>()) != null
             && honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
+        // The ladder tab (its GodButton) reads my ladder battles and wins.
+        ranks.transform.Find("Left/Left/GodButton").gameObject.SendMessage("OnClick");
+        Engine.Run(5);
+        Assert.Equal(new[] { "Battles  " + counts["ladderTotal"], "Wins  " + counts["ladderWin"] }, new[] { honor.Label_TotalTimes.text, honor.Label_WinTimes.text });
         Assert.Empty(Engine.Exceptions);
     }
 }

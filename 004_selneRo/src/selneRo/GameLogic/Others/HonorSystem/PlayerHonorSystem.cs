@@ -95,6 +95,10 @@ namespace selneRo.GameLogic.Others.HonorSystem
                     info.Honor = user.charLadderValue;
                     info.WinTimes = battle.ladderWinNum;
                     info.LoseTimes = battle.ladderTotalNum - battle.ladderWinNum;
+                    // The ladder king page (GOD_KING's, HonorPanel's Ladder5v5King) shows my line with the same counts.
+                    PlayerHonorInfo ladder = _MyInfo(HonorTypeDefine.GOD_KING);
+                    ladder.WinTimes = info.WinTimes;
+                    ladder.LoseTimes = info.LoseTimes;
                 }
                 else
                 {

@@ -108,14 +108,13 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => data.transform.Find("Right/Content/Account/BattleInfo/AllInfo/Label_TotalTimes").GetComponent<UILabel>().text == (battles + 1).ToString()));
         data.transform.Find("BackButton").gameObject.SendMessage("OnClick");
         RankMainPanel ranks = TestScene.HallOpen<RankMainPanel>("Panel/Left/Button_News");
-        ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
+        // The ladder tab (its GodButton), opened first, reads my ladder battles and wins.
+        ranks.transform.Find("Left/Left/GodButton").gameObject.SendMessage("OnClick");
         XDataHonorPanel honor = null;
         Assert.True(HallLogin.RunUntil(() => (honor = UnityEngine.Object.FindObjectOfType<XDataHonorPanel>()) != null
-            && honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
-        // The ladder tab (its GodButton) reads my ladder battles and wins.
-        ranks.transform.Find("Left/Left/GodButton").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
-        Assert.Equal(new[] { "Battles  " + counts["ladderTotal"], "Wins  " + counts["ladderWin"] }, new[] { honor.Label_TotalTimes.text, honor.Label_WinTimes.text });
+            && honor.Label_TotalTimes.text == "Battles  " + counts["ladderTotal"] && honor.Label_WinTimes.text == "Wins  " + counts["ladderWin"]));
+        ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -542,8 +542,8 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Only the two friend pages get the live battle numbers here. The top-player pages keep
-        /// what SetMyInfo showed.
+        /// The two friend pages get the live battle numbers here. A top-player page shows its own
+        /// line again, as SetMyInfo does, now that the numbers have filled it.
         /// </summary>
         private void UpdateMyHonorInfo()
         {
@@ -582,6 +582,10 @@ namespace selneRo.Project.UIScript
 
                     }
 
+                }
+                else
+                {
+                    SetMyInfo(currentHonorPage);
                 }
             }
         }

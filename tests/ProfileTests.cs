@@ -3,7 +3,7 @@
 // data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
 // before among them, and a row's click shows that battle's details; the battle counts in the profile's and the honor
-// page's battles.
+// page's battles; the honor screen's ladder tab reads the ladder battles and wins.
 using System.Linq;
 using System.Reflection;
 using cybeZo;
@@ -108,10 +108,13 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => data.transform.Find("Right/Content/Account/BattleInfo/AllInfo/Label_TotalTimes").GetComponent<UILabel>().text == (battles + 1).ToString()));
         data.transform.Find("BackButton").gameObject.SendMessage("OnClick");
         RankMainPanel ranks = TestScene.HallOpen<RankMainPanel>("Panel/Left/Button_News");
-        ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
+        // The ladder tab (its GodButton), opened first, reads my ladder battles and wins.
+        ranks.transform.Find("Left/Left/GodButton").gameObject.SendMessage("OnClick");
         XDataHonorPanel honor = null;
         Assert.True(HallLogin.RunUntil(() => (honor = UnityEngine.Object.FindObjectOfType<XDataHonorPanel>()) != null
-            && honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
+            && honor.Label_TotalTimes.text == "Battles  " + counts["ladderTotal"] && honor.Label_WinTimes.text == "Wins  " + counts["ladderWin"]));
+        ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
         Assert.Empty(Engine.Exceptions);
     }
 }

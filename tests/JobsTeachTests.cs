@@ -613,7 +613,8 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
     }
 
     // C16: another player's battle, once over, is a record of the video hall's list; bought (its cost paid), it
-    // downloads, and played it shows its battle, which a pause holds, and at its end the end panel.
+    // downloads, and played it shows its battle, which a pause holds, its bar the time played against its length, and at
+    // its end the end panel.
     [Fact]
     public void RecordOfTheStandInBoughtDownloadsAndPlays_APauseHoldsIt()
     {
@@ -644,7 +645,12 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
         Assert.True(TSingleton<OBRecordSystem>.GetInstance().Paused());
         Assert.Equal(time, level.m_BattleTime.ValueInt);
         TeachClicks.Click(bar, "Pause", 40);
-        Assert.True(level.m_BattleTime.ValueInt > time);
+        // The notice counts down from 7200; the bar reads the time played (1 s) against the record's length, its slider
+        // as far along.
+        Assert.True(level.m_BattleTime.ValueInt < time);
+        UILabel played = bar.transform.Find("CurrentTime").GetComponent<UILabel>();
+        Assert.True(HallLogin.RunUntil(() => played.text == "1/"), played.text);
+        Assert.Equal(1000f / TSingleton<OBRecordSystem>.GetInstance().TotalBattleTimeLength(), bar.m_progress.value, 2);
         // Played to its end, the record shows its end panel.
         Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         Assert.Empty(Engine.Exceptions);

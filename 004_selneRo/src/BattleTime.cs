@@ -6,7 +6,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 #endregion
 
 /// <summary>
-/// Shows the match clock as a countdown built from the elapsed battle time.
+/// Shows the match clock: the time the battle has run, 7200 less the combat server's time notice.
 /// </summary>
 public class BattleTime : MonoBehaviour
 {
@@ -53,8 +53,8 @@ public class BattleTime : MonoBehaviour
     void OnBattleTimeUpdate(int cur, int last)
     {
         int time = 0;
-        // Remaining time in milliseconds against a 7200-second limit; at 100 seconds elapsed this
-        // is 7,100,000.
+        // The time run in milliseconds: the notice counts down from 7200 seconds; at 7100 left this
+        // is 100,000.
         time = (7200 - cur) * 1000;
         battleTime.text = selneRo.GameLogic.Helper.TimeHelper.TimeToString(time, "m-s");
     }

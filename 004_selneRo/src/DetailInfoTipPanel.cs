@@ -376,8 +376,8 @@ public class DetailInfoTipPanel : NGUIBasePanel
 
     void OnBattleTimeUpdate(int iCur, int iLast)
     {
-        // The label counts down from a fixed 7200 seconds, two hours; iCur is taken as elapsed
-        // seconds, e.g. iCur 90 shows 7110 s, and iCur past 7200 gives a negative leftTime.
+        // The label shows the time run: iCur is what is left of a fixed 7200 seconds, two hours,
+        // e.g. iCur 7110 shows 90 s, and iCur past 7200 gives a negative leftTime.
         int totalTime = 60 * 120;
         int leftTime = totalTime - iCur;
         if (mBattleTimeLb)

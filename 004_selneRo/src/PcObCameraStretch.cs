@@ -211,7 +211,7 @@ public class PcObCameraStretch : UE.MonoBehaviour {
 
     /// <summary>
     /// Camera state starts once, on the first tick when the battle is open, cur is not 300 and more
-    /// than 20 of the 7200 remain.
+    /// than 20 seconds have run (7200 less cur).
     /// </summary>
     void OnBattleTimeUpdate(int cur, int last) {
         int battleTimeMax = 7200;

@@ -10,7 +10,8 @@ namespace GameServer
     /// player's char, name, country, head frame and corps), the units to spawn (3104 {actor, role, point, team, owner,
     /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sits there in the
     /// match, "ai" naming the AI its clients drive it with), the start (3102),
-    /// the time each second (3103) and a creep wave (3104) every waveSeconds. The players' requests go to all of the
+    /// the time each second (3103: 7200 less the seconds run, as the clients' clocks read it) and a creep wave (3104)
+    /// every waveSeconds. The players' requests go to all of the
     /// battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
     /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
     /// spawns a ward, wardRole, where it is placed: 3104 with x, z), the surrender proposal (3009 → 3111) and vote
@@ -206,7 +207,7 @@ namespace GameServer
             battle.Combat.Add(watcher);
             _SendStart(battle, watcher);
             JsonData time = World.NewObject();
-            time["time"] = System.Math.Max(0, battle.Time - 1);
+            time["time"] = 7200 - System.Math.Max(0, battle.Time - 1);
             watcher.Send(3103, time);
         }
 
@@ -271,7 +272,7 @@ namespace GameServer
                 return;
             JsonData seed = server.World.Section("battle");
             JsonData time = World.NewObject();
-            time["time"] = battle.Time;
+            time["time"] = 7200 - battle.Time;
             _SendAll(battle, 3103, time);
             if (battle.Time % (int)seed["waveSeconds"] == 0)
             {

@@ -164,7 +164,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy
             float nextWave = start;
             while (level.m_BattleStarted.Value)
             {
-                level.m_BattleTime.ValueInt = (int)(Time.time - start);
+                level.m_BattleTime.ValueInt = 7200 - (int)(Time.time - start);
                 if (Time.time >= nextWave)
                 {
                     nextWave += WAVE_TIME;

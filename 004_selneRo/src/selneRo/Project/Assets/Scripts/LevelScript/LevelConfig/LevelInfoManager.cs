@@ -35,7 +35,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         public TSimpleNotifier<int> m_BattleInitRate = new TSimpleNotifier<int>(0);
         public TSimpleNotifier<bool> InCombatSever = new TSimpleNotifier<bool>(false);
         public TSimpleNotifier<int> WinTeam = new TSimpleNotifier<int>(0);
-        public SimpleNotifier m_BattleTime = new SimpleNotifier(0);
+        public SimpleNotifier m_BattleTime = new SimpleNotifier(7200);
         public Dictionary<int, TSimpleNotifier<int>> m_AllPlayersLoadingProgress = new Dictionary<int, TSimpleNotifier<int>>();
 
         public bool m_bObserverMode = false;
@@ -111,11 +111,11 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         }
 
         /// <summary>
-        /// Seconds the battle has run, as the combat server's time notices tell.
+        /// Seconds the battle has run: 7200 less the combat server's time notice, as the battle's clocks read it.
         /// </summary>
         public float BattleTimer
         {
-            get { return m_BattleTime.ValueInt; }
+            get { return 7200 - m_BattleTime.ValueInt; }
         }
 
         public int PlayerTeamID
@@ -179,7 +179,7 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             m_AllLoaded.Value = false;
             m_BattleInitRate.Value = 0;
             WinTeam.Value = 0;
-            m_BattleTime.ValueInt = 0;
+            m_BattleTime.ValueInt = 7200;
             BattleOpened = false;
             BServerStart = false;
             m_TeamActiveHero.Clear();

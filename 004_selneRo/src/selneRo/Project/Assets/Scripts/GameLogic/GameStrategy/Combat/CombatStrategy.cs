@@ -504,7 +504,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             LevelInfoManager level = TSingleton<LevelInfoManager>.GetInstance();
             OBRecordSystem record = TSingleton<OBRecordSystem>.GetInstance();
             if (record.CheckMode(OBRecordSystem.eRecordMode.Record))
-                record.RecordMessage(level.m_BattleTime.ValueInt, (int)id, data.ToJson());
+                record.RecordMessage(level.BattleTimer, (int)id, data.ToJson());
             DynamicCharactor actor = DynamicCharactorMgr.GetInstance().FindCharactor(_Int(data, "actor"));
             switch (id)
             {

@@ -545,8 +545,8 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
 }
 
 // C11, C13: in a 3v3 room's battle the clock reads the time run; the detail panel's give-up ends the battle, lost; its end
-// panel's return goes back to the hall, from which the next 1v1's give-up ends that battle too (nothing of the 3v3's
-// panels and vote is reset between them but by the program).
+// panel shows the battle's time, its return goes back to the hall, from which the next 1v1's give-up ends that battle too
+// (nothing of the 3v3's panels and vote is reset between them but by the program).
 public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper;
@@ -584,10 +584,12 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
     public void GiveUpEndsTheThreeVsThreeAndTheNextOneVsOne()
     {
         Assert.Equal(6, Hud.parent.Find("MiniMap/Map/Role/Heros").childCount);
-        // The clock reads the time run, 00:05 five seconds in.
+        // The clock reads the time run, 00:05 five seconds in; given up then, the end panel shows that time.
         UILabel clock = Hud.Find("StaticRoot/BattleTime/battleTime").GetComponent<UILabel>();
         Assert.True(TeachClicks.RunLongUntil(() => clock.text == "00:05"), clock.text);
         Transform end = GiveUp(m_hero);
+        Engine.Run(5);
+        Assert.Equal("00:05", end.Find("time").GetComponent<UILabel>().text);
         Click(end, "backButton");
         Assert.True(TestScene.BackInHall());
 

@@ -27,7 +27,8 @@ namespace GameServer
     /// (robotRole) when no one of the battle holds it, else a member hero no one holds, else one his team doesn't, none
     /// banned in its ban-pick (_Free); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
-    /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
+    /// is told as 3106 {actor}; the end's values (with the seconds run, 1002) and award lines are each
+    /// player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
     /// as the battle's record when it ends (RecordHandlers.Keep).
     /// </summary>
@@ -411,6 +412,7 @@ namespace GameServer
             recordedEnd["win"] = win;
             recordedEnd["mvp"] = mvp;
             recordedEnd["values"] = World.NewObject();
+            recordedEnd["values"]["1002"] = System.Math.Max(0, battle.Time - 1);
             battle.Record.Add(battle.Time, 3113, recordedEnd);
             long recordId = battle.Combat.Count > 0
                 ? RecordHandlers.Keep(battle.Combat[0].Server, battle.Init, battle.Spawned, battle.Record, battle.Time, battle.ClientVersion) : 0;
@@ -423,6 +425,7 @@ namespace GameServer
                 end["win"] = win;
                 end["mvp"] = mvp;
                 AwardHandlers.BattleEnded(combat, win, mvp, end);
+                end["values"]["1002"] = recordedEnd["values"]["1002"];
                 combat.Send(3113, end);
             }
         }

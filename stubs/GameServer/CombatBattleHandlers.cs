@@ -10,7 +10,8 @@ namespace GameServer
     /// player's char, name, country, head frame and corps), the units to spawn (3104 {actor, role, point, team, owner,
     /// char}; a seat with no player is a robot's hero, or the hero of the team's stand-in player who sits there in the
     /// match, "ai" naming the AI its clients drive it with), the start (3102),
-    /// the time each second (3103) and a creep wave (3104) every waveSeconds. The players' requests go to all of the
+    /// the time each second (3103: 7200 less the seconds run, as the clients' clocks read it) and a creep wave (3104)
+    /// every waveSeconds. The players' requests go to all of the
     /// battle's players: the move/attack action (3014 → 3118), a skill (3001, echoed as 3001), a skill's level-up, a
     /// summoner effect, an item's use, a buy and a sale in the battle shop (3003-3007, each echoed; a ward's use also
     /// spawns a ward, wardRole, where it is placed: 3104 with x, z), the surrender proposal (3009 → 3111) and vote
@@ -26,7 +27,8 @@ namespace GameServer
     /// (robotRole) when no one of the battle holds it, else a member hero no one holds, else one his team doesn't, none
     /// banned in its ban-pick (_Free); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
-    /// is told as 3106 {actor}; the end's values and award lines are each player's (AwardHandlers.BattleEnded), and the
+    /// is told as 3106 {actor}; the end's values (with the seconds run, 1002) and award lines are each
+    /// player's (AwardHandlers.BattleEnded), and the
     /// battle joins each player's history (ProfileHandlers.BattlePlayed). What its players are sent is recorded, and kept
     /// as the battle's record when it ends (RecordHandlers.Keep).
     /// </summary>
@@ -208,7 +210,7 @@ namespace GameServer
             battle.Combat.Add(watcher);
             _SendStart(battle, watcher);
             JsonData time = World.NewObject();
-            time["time"] = System.Math.Max(0, battle.Time - 1);
+            time["time"] = 7200 - System.Math.Max(0, battle.Time - 1);
             watcher.Send(3103, time);
         }
 
@@ -273,7 +275,7 @@ namespace GameServer
                 return;
             JsonData seed = server.World.Section("battle");
             JsonData time = World.NewObject();
-            time["time"] = battle.Time;
+            time["time"] = 7200 - battle.Time;
             _SendAll(battle, 3103, time);
             if (battle.Time % (int)seed["waveSeconds"] == 0)
             {
@@ -412,6 +414,7 @@ namespace GameServer
             recordedEnd["win"] = win;
             recordedEnd["mvp"] = mvp;
             recordedEnd["values"] = World.NewObject();
+            recordedEnd["values"]["1002"] = System.Math.Max(0, battle.Time - 1);
             battle.Record.Add(battle.Time, 3113, recordedEnd);
             long recordId = battle.Combat.Count > 0
                 ? RecordHandlers.Keep(battle.Combat[0].Server, battle.Init, battle.Spawned, battle.Record, battle.Time, battle.ClientVersion) : 0;
@@ -424,6 +427,7 @@ namespace GameServer
                 end["win"] = win;
                 end["mvp"] = mvp;
                 AwardHandlers.BattleEnded(combat, win, mvp, end);
+                end["values"]["1002"] = recordedEnd["values"]["1002"];
                 combat.Send(3113, end);
             }
         }

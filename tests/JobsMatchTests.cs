@@ -443,12 +443,13 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
         // B22: its plain hero select; the hero picked there is the player's in the battle.
         PickInHeroSelect(102);
-        // C1: its loading shows me (name, flag and my hero's name) and the computer's robot.
+        // C1: its loading shows me (name, flag, my hero's name and picture) and the computer's robot.
         Assert.Equal(102, TestScene.ReadyToBattle(loading =>
         {
             Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName }, LoadingNames(loading, "Player"));
             Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.CharactorData.DynamicCharactorDataMgr.Instance.GetData(102).Name,
                 loading.Find("Animation/Player/Slot0/HeroName").GetComponent<UILabel>().text);
+            Assert.NotNull(loading.Find("Animation/Player/Slot0/HeroPic").GetComponent<UITexture>().mainTexture);
             Assert.Equal(new[] { "Robot" }, LoadingNames(loading, "Enemy"));
             Assert.True(loading.Find("Animation/Player/Slot0/Country").gameObject.activeSelf);
         }).staticData.RoleID);

@@ -574,6 +574,15 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         return team;
     }
 
+    /// <summary>The team-up screen with the friend (TeamWithFriend), once he is ready, and my ready clicked.</summary>
+    internal static GroupInvitePanel ReadyInTeamWithFriend(string size = "2V2", string friend = null)
+    {
+        GroupInvitePanel team = TeamWithFriend(size, friend);
+        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/" + size.ToLower() + "/1/State/objReady").gameObject.activeSelf));
+        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        return team;
+    }
+
     /// <summary>The name of the friend the profile's list shows first.</summary>
     internal static string Friend()
     {
@@ -583,10 +592,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void InvitedFriendsReadyLetsTheOwnersStartFindTheTeamsMatchAndItsBattle()
     {
-        GroupInvitePanel team = TeamWithFriend();
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/State/objReady").gameObject.activeSelf));
-
-        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        GroupInvitePanel team = ReadyInTeamWithFriend();
         Assert.True(HallLogin.RunUntil(() => !team.gameObject.activeSelf));
         GameObject wait = PlayerUIManager.UIManager.Instance.GetPanelWithType<MenuPanel>().transform.Find("Panel/Left/Button_Wait").gameObject;
         Assert.True(HallLogin.RunUntil(() => wait.activeSelf));
@@ -612,9 +618,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());
         lock (m_login.Stand.Sync) SocialClicks.Player(m_login)["friends"]["list"].Add(200004);
-        team = TeamWithFriend("2V2", "Heron");
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/2v2/1/State/objReady").gameObject.activeSelf));
-        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        ReadyInTeamWithFriend("2V2", "Heron");
         PickInHeroSelect(102);
         TestScene.ReadyToBattle(loading => Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, "Heron" }, LoadingNames(loading, "Player")));
         Assert.Empty(Engine.Exceptions);
@@ -633,9 +637,7 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void TeammatesSwapButtonAgreedSwapsOurHeroesForTheBattle()
     {
-        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("5V5");
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/5v5/1/State/objReady").gameObject.activeSelf));
-        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        JobsMatchTeamTests.ReadyInTeamWithFriend("5V5");
 
         // Two heroes exist: the friend's pick is one, mine the other, so my ban is none (its confirm, no hero chosen).
         var ui = PlayerUIManager.UIManager.Instance;
@@ -678,9 +680,7 @@ public class JobsMatchTeamBanTests : JobsMatchBase, IClassFixture<HallLogin>
     [Fact]
     public void HeroBannedIsPlayedByNoOneOfItsBattle()
     {
-        GroupInvitePanel team = JobsMatchTeamTests.TeamWithFriend("5V5");
-        Assert.True(HallLogin.RunUntil(() => team.transform.Find("Player/5v5/1/State/objReady").gameObject.activeSelf));
-        team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
+        JobsMatchTeamTests.ReadyInTeamWithFriend("5V5");
         TestScene.ClickBanPick(BanGlobalState.InBan, heroes => 101);
         TestScene.ClickBanPick(BanGlobalState.InSelect, heroes => 102);
         int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;

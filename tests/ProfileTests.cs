@@ -113,6 +113,10 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
         XDataHonorPanel honor = null;
         Assert.True(HallLogin.RunUntil(() => (honor = UnityEngine.Object.FindObjectOfType<XDataHonorPanel>()) != null
             && honor.Label_TotalTimes.text == "Battles  " + counts["ladderTotal"] && honor.Label_WinTimes.text == "Wins  " + counts["ladderWin"]));
+        // Its rows too, mine among them (the battle just played counts in every mode's, not in these).
+        Transform mine = null;
+        Assert.True(HallLogin.RunUntil(() => (mine = honor.GetComponent<HonorPanel>().GetHonorItem(m_login.Stand.World.Accounts[0].CharId)?.transform) != null
+            && mine.Find("Desc/Match_Num").GetComponent<UILabel>().text == "" + counts["ladderTotal"] && mine.Find("Desc/Win_Num").GetComponent<UILabel>().text == "" + counts["ladderWin"]));
         ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
         Assert.Empty(Engine.Exceptions);

@@ -41,7 +41,7 @@ namespace GameServer
             if (session.Account == null) return;
             int type = (int)body["type"];
             string key = type == LADDER_KING || type == THREE ? "ladderValue" : type == GOD_KING ? "god" : "honor";
-            bool ladder = key == "ladderValue";
+            bool ladder = key == "ladderValue" || type == GOD_KING;
             List<JsonData> cards = new List<JsonData>();
             if (type == PVP || type == THREE)
             {

@@ -760,12 +760,15 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
 // through its hero select to the battle.
 public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
+    readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
+
     public JobsMatchCorpsRoomTests(HallLogin login) : base(login)
     {
     }
 
     public override void Dispose()
     {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
         base.Dispose();
         TSingleton<UIJumpStateManager>.Destory();
         TSingleton<GameStateManager>.Destory();
@@ -794,7 +797,12 @@ public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Equal(CombatPlayerNumberMode.THREE_VS_THREE, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
         // Its hero select (issue 41), then the battle with the hero picked.
         PickInHeroSelect(102);
-        Assert.Equal(102, TestScene.ReadyToBattle().staticData.RoleID);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(102, hero.staticData.RoleID);
+        // Left for the hall (which drops this room), a 2v2 team shows the friend joined and ready (issue 57).
+        JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
+        Assert.True(TestScene.BackInHall());
+        JobsMatchTeamTests.ReadyInTeamWithFriend();
         Assert.Empty(Engine.Exceptions);
     }
 }

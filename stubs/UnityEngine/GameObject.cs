@@ -386,8 +386,8 @@ namespace UnityEngine
         internal override void DestroyNow()
         {
             if (m_Destroyed) return;
-            foreach (var t in m_Transform.m_Children.ToArray()) t.m_GameObject.DestroyNow();
             foreach (var c in m_Components.ToArray()) if (!(c is Transform)) c.DestroyNow();
+            foreach (var t in m_Transform.m_Children.ToArray()) t.m_GameObject.DestroyNow();
             m_Destroyed = true;
             m_Transform.m_Destroyed = true;
             if (m_Transform.m_Parent != null) m_Transform.m_Parent.m_Children.Remove(m_Transform);

@@ -144,7 +144,8 @@ public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
 
 // B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
 // centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
-// battle, as the combat server's start tells his seat.
+// battle, as the combat server's start tells his seat; weapon 50101, bought on its weapon page and clicked in the weapon
+// list, is kept by the game server for the hero.
 public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameServer.Server m_stand;
@@ -171,8 +172,13 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Engine.Run(2);
         ui.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.HeroSkin, 10101)));
-        ui.GetPanelWithType<HeroSkinManagePanel>().transform.Find("Animation/Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
-        Engine.Run(5);
+        page.Find("Left/2").gameObject.SendMessage("OnClick");
+        HeroWeaponManageItem weaponRow = null;
+        Assert.True(HallLogin.RunUntil(() => (weaponRow = ui.GetPanelWithType<HeroWeaponManagePanel>()?.GetComponentsInChildren<HeroWeaponManageItem>().FirstOrDefault(r => r.CurHeroWeaponId == 50101)) != null));
+        weaponRow.transform.Find("ScaleRoot/PriceInfo/CanBuyRoot/BuyButton").gameObject.SendMessage("OnClick");
+        Engine.Run(2);
+        ui.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_1.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.WEAPON, 50101)));
         page.Find("Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
 
         TestScene.HallPlay().Find("objModeCenter/Mode_1v1").gameObject.SendMessage("OnClick");
@@ -183,6 +189,9 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         skin.gameObject.SendMessage("OnClick");
         // The game server keeps the pick for the seat (before the ready, as a user's pause between the clicks gives it).
         Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object kept) && (int)kept == 10101); }));
+        // The weapon bought, clicked in the ban-pick's weapon list: the game server keeps it for the hero.
+        ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanWeaponItem>().First(i => i.CurHeroWeaponId == 50101).gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], "101") == 50101); }));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
         Assert.Equal(10101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
         Assert.Empty(Engine.Exceptions);

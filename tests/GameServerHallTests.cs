@@ -42,6 +42,7 @@ public class HallLogin : IDisposable
         }
         TestScene.EndLoginSystems();
         TSingleton<Friends.FriendSystem>.Destory();
+        TSingleton<selneRo.GameLogic.Employer.EmployerFriendMgr>.Destory();
         TSingleton<CorpsSystem>.Destory();
         TSingleton<OBGameSystem>.Destory();
         TSingleton<PackageSystem>.Destory();
@@ -177,11 +178,25 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.True(RunUntil(() => friends.GetFriendData(found.CharID) == null));
     }
 
-    // B12: a player added from the recruit list (7804) is a friend at once, and the friend list asked for afterwards
-    // holds him.
+    // B12: a player created just now sees the recruit screen's code entry (from the hall's recruit button) count down his
+    // new player's week; another account's number entered there recruits him (7801): the entry goes, his list shows the
+    // recruiter and the recruiter's him. A player added from the recruit list (7804) is a friend at once, and the friend
+    // list asked for afterwards holds him.
     [Fact]
     public void RecruitAddedShowsInTheFriendList()
     {
+        GameServer.Account recruiter = m_login.Stand.World.Login("Recruiter");
+        SocialClicks.Click(SocialClicks.Hall(), "Panel/Right/Button_Recruit", 30);
+        RecruitMenuPanel recruit = SocialClicks.Shown<RecruitMenuPanel>();
+        Assert.True(recruit.transform.Find("Menu/RecruitCode").gameObject.activeSelf);
+        Assert.StartsWith("6d 23h ", recruit.transform.Find("Menu/RecruitCode/UnSelected/Label_2").GetComponent<UILabel>().text);
+        SocialClicks.Click(recruit, "Menu/RecruitCode");
+        SocialClicks.Type(recruiter.CharId + "001");
+        Assert.True(RunUntil(() => !recruit.transform.Find("Menu/RecruitCode").gameObject.activeSelf));
+        SocialClicks.Click(recruit, "Menu/RecruitFriend");
+        Assert.True(RunUntil(() => SocialClicks.Shown<RecruitInfoItem>()?.transform.Find("Role/Name").GetComponent<UILabel>().text == (string)recruiter.Player["charName"]));
+        Assert.Equal(TSingleton<UserData>.GetInstance().charId, (int)recruiter.Player["recruit"]["recruits"][0]["charID"]);
+
         Friends.FriendSystem friends = Friends.FriendSystem.Instance;
         TSingleton<selneRo.GameLogic.Employer.EmployerFriendMgr>.GetInstance().ReqAddFriend(200004, 1);
         Assert.True(RunUntil(() => friends.GetFriendData(200004) != null));
@@ -282,8 +297,11 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.True(kings[0].Honor >= kings[1].Honor);
     }
 
+    readonly HallLogin m_login;
+
     public GameServerHallTests(HallLogin login)
     {
+        m_login = login;
         Assert.NotNull(login.Stand);
     }
 }

@@ -132,7 +132,10 @@ namespace GameServer
         /// he may swap heroes with a teammate in the ban-pick (his "swapHeroEnable"), his win double cards (his
         /// charWinDoubleCardCount) and his cloud buys (the "cloudBuys" section's buyTimes), also sent unasked when a
         /// request changed it (e.g. a currency spent, a task's award claimed, a cloud buy). The seed's player sets the
-        /// features the server opens (FunctionFlag bits), the voice switches and the ranked scores and games.
+        /// features the server opens (FunctionFlag bits), the voice switches and the ranked scores and games. His char's
+        /// creation time and his recruit deadline (employerTime, a recruiter's code taken till then) are unix seconds, the
+        /// deadline as long after the creation as a new player's activities last (his "operatorActivity" section's
+        /// newPlayerValidTime).
         /// </summary>
         public static void SendUserData(Session session)
         {
@@ -151,6 +154,8 @@ namespace GameServer
             rsp["swapHeroEnable"] = OwnState.Bool(session.Account.Player, "swapHeroEnable");
             rsp["charWinDoubleCardCount"] = OwnState.Int(session.Account.Player, "charWinDoubleCardCount");
             rsp["cloudBuyTimes"] = OwnState.Int(OwnState.Own(session, "cloudBuys"), "buyTimes");
+            rsp["charCreateTime"] = OwnState.Int(session.Account.Player, "charCreateTime");
+            rsp["employerTime"] = (int)rsp["charCreateTime"] + OwnState.Int(OwnState.Own(session, "operatorActivity"), "newPlayerValidTime");
             session.Send(1006, rsp);
         }
 

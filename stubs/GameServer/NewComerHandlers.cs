@@ -40,7 +40,7 @@ namespace GameServer
 
         /// <summary>
         /// {name, iconIndex, networkType, device, countryID, languageType}: {result (0 made, 1 name empty or held), name,
-        /// charId}; a player with no character yet (charId 0) gets the next char id free among the players.
+        /// charId}; a player with no character yet (charId 0) gets the next char id free among the players, created now.
         /// </summary>
         private static void _OnCreate(Session session, JsonData body)
         {
@@ -61,6 +61,7 @@ namespace GameServer
             if (OwnState.Int(player, "charId") == 0)
             {
                 player["charId"] = _NextCharId(session.Server.World);
+                player["charCreateTime"] = (int)OwnState.Now();
             }
             session.Send(9402, OwnState.Obj("result", 0, "name", name, "charId", OwnState.Int(player, "charId")));
         }

@@ -52,7 +52,7 @@ namespace GameServer
 
         /// <summary>
         /// The account of that name, made on its first login from the seed's player (the n-th account's char id is
-        /// the seed's plus n).
+        /// the seed's plus n), his char created then (charCreateTime, unix seconds).
         /// </summary>
         public Account Login(string name)
         {
@@ -65,6 +65,7 @@ namespace GameServer
                 account.Id = (int)m_seed["firstAccountId"] + n;
                 account.Player = Copy(m_seed["player"]);
                 account.Player["charId"] = account.CharId + n;
+                account.Player["charCreateTime"] = (int)OwnState.Now();
                 if (n > 0) account.Player["charName"] = (string)account.Player["charName"] + (n + 1);
                 m_accounts.Add(account);
             }

@@ -134,6 +134,9 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             user.SwapHeroEnable = HallRequest.GetBool(data, "swapHeroEnable");
             user.charWinDoubleCardCount = (int)data["charWinDoubleCardCount"];
             user.cloudBuyTimes = HallRequest.GetInt(data, "cloudBuyTimes");
+            // When my char was created and till when a recruiter's code is taken (seconds since ServerTime.minTime).
+            user.charCreateTime = HallRequest.GetInt(data, "charCreateTime");
+            user.employerTime = HallRequest.GetInt(data, "employerTime");
             // A player with no character yet creates one and takes the newcomer course; the notice shows when there is one.
             user.LoginData.CreateMasterRet = user.charId == 0 ? LoginProcessResult.LPR_SUCCESS : LoginProcessResult.LPR_FAILED;
             user.LoginData.NewPlayerCourseRet = user.LoginData.CreateMasterRet;

@@ -144,14 +144,22 @@ public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
 
 // B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
 // centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
-// battle, as the combat server's start tells his seat.
+// battle, as the combat server's start tells his seat. Weapon 50101, bought on its weapon page, clicked in the plain hero
+// select's weapon list (training against the computer), is kept by the game server for the hero.
 public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
 {
+    readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
     readonly GameServer.Server m_stand;
 
     public JobsMatchSkinTests(HallLogin login) : base(login)
     {
         m_stand = login.Stand;
+    }
+
+    public override void Dispose()
+    {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
+        base.Dispose();
     }
 
     [Fact]
@@ -171,6 +179,13 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Engine.Run(2);
         ui.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.HeroSkin, 10101)));
+        page.Find("Left/2").gameObject.SendMessage("OnClick");
+        HeroWeaponManageItem weaponRow = null;
+        Assert.True(HallLogin.RunUntil(() => (weaponRow = ui.GetPanelWithType<HeroWeaponManagePanel>()?.GetComponentsInChildren<HeroWeaponManageItem>().FirstOrDefault(r => r.CurHeroWeaponId == 50101)) != null));
+        weaponRow.transform.Find("ScaleRoot/PriceInfo/CanBuyRoot/BuyButton").gameObject.SendMessage("OnClick");
+        Engine.Run(2);
+        ui.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_1.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.WEAPON, 50101)));
         ui.GetPanelWithType<HeroSkinManagePanel>().transform.Find("Animation/Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
         Engine.Run(5);
         page.Find("Anchor_TopRight/Button_Return").gameObject.SendMessage("OnClick");
@@ -183,8 +198,22 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         skin.gameObject.SendMessage("OnClick");
         // The game server keeps the pick for the seat (before the ready, as a user's pause between the clicks gives it).
         Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object kept) && (int)kept == 10101); }));
-        Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
+        DynamicCharactor hero = TestScene.ReadyToBattle();
+        Assert.Equal(101, hero.staticData.RoleID);
         Assert.Equal(10101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
+
+        JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
+        Assert.True(TestScene.BackInHall());
+        TestScene.HallPlay().Find("objModeCenter/Mode_PVE").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<PVEPanel>() != null && ui.GetPanelWithType<PVEPanel>().IsShow));
+        ui.GetPanelWithType<PVEPanel>().transform.Find("Mode_Training").gameObject.SendMessage("OnClick");
+        PickInHeroSelect(101);
+        // Its avatar screen keeps the hero's own weapon till the bought one is clicked.
+        Func<int, bool> kept = w => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], "101") == w); };
+        HeroWeaponItem weapon = null;
+        Assert.True(HallLogin.RunUntil(() => (weapon = ui.GetPanelWithType<SelectHeroAvatarPanel>()?.GetComponentsInChildren<HeroWeaponItem>().FirstOrDefault(i => i.CurHeroWeaponId == 50101)) != null && kept(50100)));
+        weapon.gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => kept(50101)));
         Assert.Empty(Engine.Exceptions);
     }
 }

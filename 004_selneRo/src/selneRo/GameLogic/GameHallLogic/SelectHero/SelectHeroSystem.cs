@@ -279,6 +279,11 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             }
             bool refused = seat == PlayerSelectMgr.GetUserSeat() && seat.SelectHeroID.Value == (int)data["heroId"] && !(bool)data["confirm"];
             seat.SelectHeroID.Value = (int)data["heroId"];
+            if (seat == PlayerSelectMgr.GetUserSeat() && (bool)data["confirm"])
+            {
+                // My hero, as the battle's skill buttons and my confirm's avatar screen read it.
+                TSingleton<UserData>.GetInstance().selectedheroList[0] = seat.SelectHeroID.Value;
+            }
             seat.ConfirmState.Value = (bool)data["confirm"];
             seat.Percent.Value = float.Parse(data["percent"].ToString());
             if (seat != PlayerSelectMgr.GetUserSeat())
@@ -287,8 +292,6 @@ namespace selneRo.GameLogic.GameHallLogic.SelectHero
             }
             else if (seat.ConfirmState.Value)
             {
-                // My hero, as the battle's skill buttons read it.
-                TSingleton<UserData>.GetInstance().selectedheroList[0] = seat.SelectHeroID.Value;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyConfirmSelectHeroResult, seat.SelectHeroID.Value);
             }
             else if (refused)

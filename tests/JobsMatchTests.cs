@@ -193,7 +193,9 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanWeaponItem>().First(i => i.CurHeroWeaponId == 50101).gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], "101") == 50101); }));
         Assert.Equal(101, TestScene.ReadyToBattle().staticData.RoleID);
-        Assert.Equal(10101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
+        var seat = TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero;
+        Assert.Equal(10101, seat.heroSkin_id);
+        Assert.Equal(50101, seat.useWeaponID);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -23,9 +23,9 @@ namespace GameServer
     /// seat), wardRole, voteSeconds, waveSeconds, creepRole, creepsPerWave, creepPoint, units:[{role, point}] (a team's
     /// number is added to each point; heroes stand on point 0 + team)}.
     /// A player's hero is the one he picked in the hero selection (HeroSelectHandlers.Picked), its spawn holding the
-    /// skin he picked for it (HeroSelectHandlers.Skin: "skin"); a player who picked none and a robot take heroRole
-    /// (robotRole) when no one of the battle holds it, else a member hero no one holds, else one his team doesn't, none
-    /// banned in its ban-pick (_Free); a
+    /// skin he picked for it (HeroSelectHandlers.Skin: "skin") and the weapon he keeps for it (7002: "weapon"); a player
+    /// who picked none and a robot take heroRole (robotRole) when no one of the battle holds it, else a member hero no
+    /// one holds, else one his team doesn't, none banned in its ban-pick (_Free); a
     /// watcher who comes once the battle runs is sent its start as its players were (Watch). A revive bought (Relive)
     /// is told as 3106 {actor}; the end's values (with the seconds run, 1002) and award lines are each
     /// player's (AwardHandlers.BattleEnded), and the
@@ -122,8 +122,13 @@ namespace GameServer
                     // The skin he picked for it, told as a server tells the seats' heroes (the init's seat too).
                     int skin = player != null ? HeroSelectHandlers.Skin(player, (int)hero["role"]) : 0;
                     if (skin != 0) hero["skin"] = skin;
+                    // And the weapon he keeps for that hero, none when none kept.
+                    JsonData weapons = player != null ? OwnState.Own(player, "weapons") : null;
+                    int weapon = weapons != null && weapons.ContainsKey("heroWeapons") ? OwnState.Int(weapons["heroWeapons"], hero["role"].ToString()) : 0;
+                    if (weapon != 0) hero["weapon"] = weapon;
                     ch["heroID"] = picked;
                     ch["skin"] = skin;
+                    ch["weapon"] = weapon;
                     if (player == null)
                         hero["ai"] = seed["robotName"];
                     spawns.Add(hero);

@@ -449,7 +449,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 
         /// <summary>
         /// A player of the battle as the servers tell him (the battle's init, the ban-pick's seats): that char's name, flag,
-        /// head frame and corps, and the hero his seat holds (the skin he picked, else its default), as the loading shows it.
+        /// head frame and corps, and the hero his seat holds (the skin he picked, else its default; his weapon), as the loading shows it.
         /// </summary>
         public static CombatCharInfo ReadChar(int charId, JsonData data)
         {
@@ -457,7 +457,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
             info.setCharInfo(charId, (string)data["name"]);
             int hero = _Int(data, "heroID");
             if (hero != 0)
-                info.setHeroInfo(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData(hero, 0, 1, _Int(data, "skin") != 0 ? _Int(data, "skin") : TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(hero)));
+                info.setHeroInfo(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData(hero, 0, 1, _Int(data, "skin") != 0 ? _Int(data, "skin") : TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(hero)) { useWeaponID = _Int(data, "weapon") });
             if (data.Keys.Contains("corpsName"))
                 info.corpsName = (string)data["corpsName"];
             info.CountryID = _Int(data, "country");
@@ -555,11 +555,11 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         int charId = _Int(data, "char");
                         if (spawned != null && charId != 0)
                         {
-                            // The player's battle hero (the skin he picked, else its default) in his seat's info, as the
-                            // hero pick sets it: the battle's heads and its end panel show it.
+                            // The player's battle hero (the skin he picked, else its default; the weapon it levels with)
+                            // in his seat's info, as the hero pick sets it: the battle's heads and its end panel show it.
                             int skin = _Int(data, "skin");
                             TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(charId).setHeroInfo(new selneRo.Project.Assets.Scripts.DataManager.Char.CharHeroData(
-                                spawned.staticData.RoleID, spawned.InstanceID, 1, skin != 0 ? skin : TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(spawned.staticData.RoleID)));
+                                spawned.staticData.RoleID, spawned.InstanceID, 1, skin != 0 ? skin : TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroDefaultSkinID(spawned.staticData.RoleID)) { useWeaponID = _Int(data, "weapon") });
                             level.OnPlayerHeroSpawn(charId, spawned);
                         }
                         // A seat with no player: the robot's hero, driven by the AI here.

@@ -202,7 +202,9 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => kept(50101)));
         DynamicCharactor hero = TestScene.ReadyToBattle();
         Assert.Equal(101, hero.staticData.RoleID);
-        Assert.Equal(10101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
+        var seat = TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero;
+        Assert.Equal(10101, seat.heroSkin_id);
+        Assert.Equal(50101, seat.useWeaponID);
 
         JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());

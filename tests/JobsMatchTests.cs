@@ -144,8 +144,9 @@ public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
 
 // B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
 // centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
-// battle, as the combat server's start tells his seat. Weapon 50101, bought on its weapon page, clicked in the ban-pick's
-// weapon list and in the plain hero select's (training against the computer), is kept by the game server for the hero.
+// battle, as the combat server's start tells his seat. Weapon 50101, bought on its weapon page and clicked in the
+// ban-pick's weapon list, is his seat's weapon in the battle; clicked in the plain hero select's (training against the
+// computer), the game server keeps it for the hero.
 public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();

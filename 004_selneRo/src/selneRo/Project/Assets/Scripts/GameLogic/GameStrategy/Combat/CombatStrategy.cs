@@ -449,7 +449,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
 
         /// <summary>
         /// A player of the battle as the servers tell him (the battle's init, the ban-pick's seats): that char's name, flag,
-        /// head frame and corps, and the hero his seat holds (the skin he picked, else its default; his weapon), as the loading shows it.
+        /// head frame and corps, and the hero his seat holds (the skin he picked, else its default; his weapon), as the
+        /// loading shows it.
         /// </summary>
         public static CombatCharInfo ReadChar(int charId, JsonData data)
         {

@@ -31,6 +31,9 @@ public class HallLogin : IDisposable
     public HallLogin()
     {
         Engine.Reset();
+        // The engine's reset drops every log listener: a GM manager made before it (a GM page's OnDestroy in the reset
+        // makes one) would never hear this class's log again.
+        TSingleton<selneRo.GameLogic.GM.GMManager>.Destory();
         TSingleton<RemoteManager>.GetInstance().Dispose();
         // A fresh connection, and the hall systems listening on it afresh (their requests go to it).
         TSingleton<RemoteManager>.Destory();

@@ -184,7 +184,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
     // B12: a player created just now sees the recruit screen's code entry (from the hall's recruit button) count down his
     // new player's week; another account's number entered there recruits him (7801): the entry goes, his list shows the
     // recruiter and the recruiter's him. A player added from the recruit list (7804) is a friend at once, and the friend
-    // list asked for afterwards holds him.
+    // list asked for afterwards holds him. At his next start the recruit screen has no code entry.
     [Fact]
     public void RecruitAddedShowsInTheFriendList()
     {
@@ -210,6 +210,17 @@ public class GameServerHallTests : IClassFixture<HallLogin>
 
         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_Func_Req_Delete_Friend, new Friends.FriendSystem.PlayerID(200004, 1));
         Assert.True(RunUntil(() => friends.GetFriendData(200004) == null));
+
+        // His next start keeps nothing of this one (his recruit screen, his recruiting state, his login): his data asked
+        // again, the recruit screen opened from the hall has no code entry.
+        SocialClicks.Click(recruit, "TopRight/ReturnButton");
+        PlayerUIManager.UIManager.Instance.DestroyPanel(recruit);
+        TSingleton<selneRo.GameLogic.Employer.EmployerFriendMgr>.Destory();
+        TSingleton<UserData>.GetInstance().UserLoginState = false;
+        TSingleton<GameManager>.GetInstance().ReqUserData();
+        Assert.True(RunUntil(() => TSingleton<UserData>.GetInstance().UserLoginState));
+        SocialClicks.Click(SocialClicks.Hall(), "Panel/Right/Button_Recruit", 30);
+        Assert.False(SocialClicks.Shown<RecruitMenuPanel>().transform.Find("Menu/RecruitCode").gameObject.activeSelf);
     }
 
     // B14: the uploaded icon gives the icon id creation needs; the corps made is mine, led by me, and its member

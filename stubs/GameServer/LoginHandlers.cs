@@ -135,7 +135,7 @@ namespace GameServer
         /// features the server opens (FunctionFlag bits), the voice switches and the ranked scores and games. His char's
         /// creation time and his recruit deadline (employerTime, a recruiter's code taken till then) are unix seconds, the
         /// deadline as long after the creation as a new player's activities last (his "operatorActivity" section's
-        /// newPlayerValidTime).
+        /// newPlayerValidTime), or 0 (long past) once he has a recruiter (his "recruit" section's employerID).
         /// </summary>
         public static void SendUserData(Session session)
         {
@@ -155,7 +155,8 @@ namespace GameServer
             rsp["charWinDoubleCardCount"] = OwnState.Int(session.Account.Player, "charWinDoubleCardCount");
             rsp["cloudBuyTimes"] = OwnState.Int(OwnState.Own(session, "cloudBuys"), "buyTimes");
             rsp["charCreateTime"] = OwnState.Int(session.Account.Player, "charCreateTime");
-            rsp["employerTime"] = (int)rsp["charCreateTime"] + OwnState.Int(OwnState.Own(session, "operatorActivity"), "newPlayerValidTime");
+            rsp["employerTime"] = OwnState.Int(OwnState.Own(session, "recruit"), "employerID") != 0 ? 0
+                : (int)rsp["charCreateTime"] + OwnState.Int(OwnState.Own(session, "operatorActivity"), "newPlayerValidTime");
             session.Send(1006, rsp);
         }
 

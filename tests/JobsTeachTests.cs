@@ -415,6 +415,7 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
 public abstract class JobsTeachLevelTests : IDisposable
 {
     private readonly string m_level;
+    private readonly GameObject m_keeper;
 
     protected JobsTeachLevelTests(HallLogin login, string level)
     {
@@ -422,10 +423,13 @@ public abstract class JobsTeachLevelTests : IDisposable
         m_level = level;
         TeachClicks.EndWatchedBattle();
         TSingleton<BattleTeachSys>.Destory();
+        // The start's level loader, which loads the hall's scene a training's return asks for.
+        m_keeper = TestScene.LevelLoaderKeeper();
     }
 
     public void Dispose()
     {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
         // The training's level goes first: its managers stop hearing the level they listen on.
         UnityEngine.Object.DestroyImmediate(GameObject.Find(m_level));
         TeachClicks.EndWatchedBattle();
@@ -515,7 +519,8 @@ public class JobsTeachAdvancedTrainingTests : JobsTeachLevelTests, IClassFixture
     }
 
     // The advanced training (TeachAdvance): the welcome clicked, the rules' introduction shows its tip, and once told,
-    // the first lesson shows the guide's card, the finger showing the move and the skip button.
+    // the first lesson shows the guide's card, the finger showing the move and the skip button. Its skip shows the end
+    // panel, whose next returns to the hall on the hall's own level: the training's root and view are gone.
     [Fact]
     public void AdvancedTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
     {
@@ -528,6 +533,14 @@ public class JobsTeachAdvancedTrainingTests : JobsTeachLevelTests, IClassFixture
         Assert.True(training.transform.Find("TeachGuide").gameObject.activeInHierarchy);
         Assert.True(training.transform.Find("MoveDown").gameObject.activeInHierarchy);
         Assert.True(training.transform.Find("SkipButton").gameObject.activeInHierarchy);
+        TeachClicks.Click(training, "SkipButton");
+        BattleEndPanel end = null;
+        Assert.True(HallLogin.RunUntil(() => (end = TeachClicks.Shown<BattleEndPanel>()) != null));
+        TeachClicks.Click(end, "nextButton");
+        Assert.True(HallLogin.RunUntil(() => Application.loadedLevelName == GlobalDefine.LEVEL_HALL));
+        Assert.Equal(GameState.hall, TSingleton<GameStateManager>.GetInstance().CurrentState);
+        Assert.Null(GameObject.Find(GlobalDefine.LEVEL_TEACH_ADVANCE));
+        Assert.Null(UnityEngine.Object.FindObjectOfType<BattleTeachAdvanceTipsManager>());
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -103,7 +103,6 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         UINewStateProfile = hall,
         EXPEDITION_MAINUI = hall,
         BeginScene = hall,
-        NewComerSelectState = hall,
         GUILD_VIEW = hall,
         // The team-up screen's way back to the hall (GroupInvitePanel._ReturnHall).
         LOBBY_LADDER = hall,
@@ -193,6 +192,8 @@ namespace selneRo.Project.Assets.Scripts.GameStates
         SceneLoad = loadingLevel,
         DestroyFight = loadingLevel,
         GS_QUIT_BATTLE = loadingLevel,
+        // The advanced training's return (BattleTeachAdvanceOp._ReturnHall) loads the hall's level for to_view.
+        NewComerSelectState = loadingLevel,
         ResInit = loadingLevel,
         FRIEND_VIEW = chat,
         GS_FRIENDPANEL = chat,

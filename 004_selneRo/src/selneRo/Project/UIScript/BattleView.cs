@@ -65,7 +65,8 @@ namespace selneRo.Project.UIScript
         /// <summary>
         /// The battle's level is left as the test levels leave it (TestLevelPanel): back to level 0 (its bags go), and
         /// its units (each out of the scene first, which hands its HP bar back) with their AI and buffs, so that the next
-        /// battle starts with none of them. Its end panel, kept for the way back, goes too (it keeps its battle's result).
+        /// battle starts with none of them. Its end panel, kept for the way back, goes too (it keeps its battle's result),
+        /// and the observer's panel with its hero cards before their units (a card lets go of its unit's data).
         /// </summary>
         public override void OnExit(GameState nextState)
         {
@@ -73,6 +74,9 @@ namespace selneRo.Project.UIScript
             BattleEndPanel end = UIManager.Instance.GetPanelWithType<BattleEndPanel>();
             if (end != null)
                 Object.Destroy(end.gameObject);
+            ObOperatePanel ob = Object.FindObjectOfType<ObOperatePanel>();
+            if (ob != null)
+                Object.DestroyImmediate(ob.gameObject);
             CharactorHelper.RestActorCreator();
             TSingleton<LevelInfoManager>.GetInstance().ChangeCurrentLevel(0);
             System.Collections.Generic.List<DynamicCharactor> units = new System.Collections.Generic.List<DynamicCharactor>();

@@ -536,6 +536,7 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
 {
     private readonly HallLogin m_login;
     private readonly List<TeachPeer> m_peers = new List<TeachPeer>();
+    private readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
 
     public JobsTeachWatchTests(HallLogin login)
     {
@@ -545,18 +546,19 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
 
     public void Dispose()
     {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
         foreach (TeachPeer peer in m_peers) peer.Dispose();
         TeachClicks.EndWatchedBattle();
     }
 
     // C15: another player's match is listed on the live games page (the ob button's video hall, its live games button),
     // and watching it shows its battle, watched; B26: the battle's GM button (three taps and a hold) opens the GM panel,
-    // whose log page lists the log.
+    // whose log page lists the log. C15: the match ended (its player quits), the end panel's return goes to the hall.
     [Fact]
     public void ObButtonListsALiveMatchAndWatchingItShowsItsBattle_WhoseGmLogPageListsTheLog()
     {
         MenuPanel menu = TeachClicks.Hall();
-        TeachPeer.RivalInABattle(m_login.Stand, m_peers);
+        TeachPeer rival = TeachPeer.RivalInABattle(m_login.Stand, m_peers);
         TeachClicks.Click(menu, "Panel/Left/Button_Ob", 20);
         Assert.Equal(GameState.observerList, TSingleton<GameStateManager>.GetInstance().CurrentState);
         TeachClicks.Click(TeachClicks.Shown<VideoHallMenuPanel>(), "ObserverBtn", 20);
@@ -585,6 +587,12 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Debug.Log("a line for the GM log");
         TeachClicks.Click(TeachClicks.Shown<GMMainPanel>(), "menus/2", 5);
         Assert.Contains("a line for the GM log", TeachClicks.Shown<GM_LogPanel>().transform.Find("ScrollView/Log").GetComponent<UILabel>().text);
+
+        rival.Send(3013, "{\"actor\":0}");
+        Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        TeachClicks.Click(PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>(), "backButton");
+        Assert.True(TestScene.BackInHall());
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

@@ -146,7 +146,8 @@ public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
 // centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
 // battle, as the combat server's start tells his seat. Weapon 50101, bought on its weapon page and clicked in the
 // ban-pick's weapon list, is his seat's weapon in the battle; clicked in the plain hero select's (training against the
-// computer), the game server keeps it for the hero.
+// computer), the game server keeps it for the hero. There, 10101 clicked, then the hero's own skin 10100 is picked back
+// (issue 60) and is his skin in that battle.
 public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
@@ -196,7 +197,8 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => (skin = ui.GetPanelWithType<BanHeroAvatarPanel>()?.GetComponentsInChildren<BanSkinItem>().FirstOrDefault(i => i.CurHeroSkinId == 10101)) != null));
         skin.gameObject.SendMessage("OnClick");
         // The game server keeps the pick for the seat (before the ready, as a user's pause between the clicks gives it).
-        Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object held) && (int)held == 10101); }));
+        Func<int, bool> worn = k => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object held) && (int)held == k); };
+        Assert.True(HallLogin.RunUntil(() => worn(10101)));
         // The weapon bought, clicked in the ban-pick's weapon list: the game server keeps it for the hero.
         Func<int, bool> kept = w => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], "101") == w); };
         ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanWeaponItem>().First(i => i.CurHeroWeaponId == 50101).gameObject.SendMessage("OnClick");
@@ -218,6 +220,13 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => (weapon = ui.GetPanelWithType<SelectHeroAvatarPanel>()?.GetComponentsInChildren<HeroWeaponItem>().FirstOrDefault(i => i.CurHeroWeaponId == 50101)) != null && kept(50100)));
         weapon.gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => kept(50101)));
+        foreach (int k in new[] { 10101, 10100 })
+        {
+            ui.GetPanelWithType<SelectHeroAvatarPanel>().GetComponentsInChildren<HeroSkinItem>().First(i => i.CurHeroSkinId == k).gameObject.SendMessage("OnClick");
+            Assert.True(HallLogin.RunUntil(() => worn(k)));
+        }
+        TestScene.ReadyToBattle();
+        Assert.Equal(10100, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.heroSkin_id);
         Assert.Empty(Engine.Exceptions);
     }
 }

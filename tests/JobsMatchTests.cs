@@ -145,8 +145,8 @@ public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
 // B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
 // centres it, and the list's largest item is the pick, told to the game server), is the player's hero's skin in the
 // battle, as the combat server's start tells his seat. Weapon 50101, bought on its weapon page and clicked in the
-// ban-pick's weapon list, is his seat's weapon in the battle; clicked in the plain hero select's (training against the
-// computer), the game server keeps it for the hero.
+// ban-pick's weapon list, is his seat's weapon in the battle; clicked for hero 102, who shares it, in the plain hero
+// select's (training against the computer), the game server keeps it for 102, and it is 102's seat's weapon there.
 public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
@@ -198,9 +198,9 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         // The game server keeps the pick for the seat (before the ready, as a user's pause between the clicks gives it).
         Assert.True(HallLogin.RunUntil(() => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Values.TryGetValue("heroSkin", out object held) && (int)held == 10101); }));
         // The weapon bought, clicked in the ban-pick's weapon list: the game server keeps it for the hero.
-        Func<int, bool> kept = w => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], "101") == w); };
+        Func<int, int, bool> kept = (h, w) => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], h.ToString()) == w); };
         ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanWeaponItem>().First(i => i.CurHeroWeaponId == 50101).gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => kept(50101)));
+        Assert.True(HallLogin.RunUntil(() => kept(101, 50101)));
         DynamicCharactor hero = TestScene.ReadyToBattle();
         Assert.Equal(101, hero.staticData.RoleID);
         var seat = TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero;
@@ -212,12 +212,14 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         TestScene.HallPlay().Find("objModeCenter/Mode_PVE").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => ui.GetPanelWithType<PVEPanel>() != null && ui.GetPanelWithType<PVEPanel>().IsShow));
         ui.GetPanelWithType<PVEPanel>().transform.Find("Mode_Training").gameObject.SendMessage("OnClick");
-        PickInHeroSelect(101);
+        PickInHeroSelect(102);
         // Its avatar screen keeps the hero's own weapon till the bought one is clicked.
         HeroWeaponItem weapon = null;
-        Assert.True(HallLogin.RunUntil(() => (weapon = ui.GetPanelWithType<SelectHeroAvatarPanel>()?.GetComponentsInChildren<HeroWeaponItem>().FirstOrDefault(i => i.CurHeroWeaponId == 50101)) != null && kept(50100)));
+        Assert.True(HallLogin.RunUntil(() => (weapon = ui.GetPanelWithType<SelectHeroAvatarPanel>()?.GetComponentsInChildren<HeroWeaponItem>().FirstOrDefault(i => i.CurHeroWeaponId == 50101)) != null && kept(102, 50200)));
         weapon.gameObject.SendMessage("OnClick");
-        Assert.True(HallLogin.RunUntil(() => kept(50101)));
+        Assert.True(HallLogin.RunUntil(() => kept(102, 50101)), "50101 not kept for 102");
+        TestScene.ReadyToBattle();
+        Assert.Equal(50101, TSingleton<CombatDataRemoteManager>.GetInstance().GetCombatChar(TSingleton<UserData>.GetInstance().charId).combatHero.useWeaponID);
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -107,12 +107,12 @@ namespace selneRo.DataManager.WeaponData
             return list;
         }
 
-        /// <summary>Asks to give the weapon to its hero.</summary>
+        /// <summary>Asks to give the weapon to the hero being picked (UserData.selectedheroList[0]).</summary>
         public static void RequestSetHeroWeapon(int weaponID)
         {
             JsonData body = HallRequest.NewBody();
             body["weaponID"] = weaponID;
-            body["heroID"] = GetWeaponCanUseDefaultHeroID(weaponID);
+            body["heroID"] = TSingleton<UserData>.GetInstance().selectedheroList[0];
             HallRequest.Send(MSG_SET_HERO_WEAPON, body);
         }
 

@@ -146,8 +146,8 @@ public abstract class JobsHudBase : JobsMatchBase
 // C1, C2, C3, C7, C4, C13: the signal shows the connection's delay; a tap on the enemy makes him the hero's
 // target (a tap on the hero himself does not), as does his lock row near the hero, whose click locks him; the attack
 // button goes for him and hits, the hit floats its damage over him; the skill buttons cast the hero's skills (a click the
-// target skill and the self one, the aimed skill its stick's drag, its press showing its range round him; held, the
-// sector's and the aimed rectangle's planes have their table's size), each hits and
+// target skill and the self one, the aimed skill its stick's drag, its press (its tapped soldier just killed) showing
+// its range round him; held, the sector's and the aimed rectangle's planes have their table's size), each hits and
 // shows its cooldown's count, none logging an error; a click in the cooldown casts nothing and says so; a tapped enemy
 // base falls to the attack button and its fall ends the battle, whose end lists the award's lines the stand-in gave
 // (the gold, the day's first win, the MVP's gold, the hero's exp).
@@ -202,6 +202,15 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
             Transform button = skills.Find(i.ToString());
             if (hero.GetSkillModelByIndex(i).Model.OprationType == evvaRa.Skill.SkillModelDefine.ESkillOperationType.ESOP_DIR)
             {
+                // Its tapped soldier killed, gone from the battle, is no longer the hero's target (the press throws nothing).
+                List<DynamicCharactor> soldiers = new List<DynamicCharactor>();
+                DynamicCharactorMgr.GetInstance().getAliveTypeActorByFilter_Team(robot.TeamID, CharactorDataDefine.EACTORROLETYPE.EROLE_SOLIDER, soldiers);
+                Place(soldiers[0], hero.transform.position + new Vector3(0f, 0f, 2f));
+                Engine.Run(10);
+                Tap(soldiers[0]);
+                Assert.Same(soldiers[0], hero.CurrentEnemy);
+                soldiers[0].OnDamage(hero, 99999, default(EDamageSourceType));
+                Engine.Run(2);
                 button.gameObject.SendMessage("OnPress", true);
                 GameObject range = SkillButtonPressEffect.Instance.m_SelEffect;
                 Assert.True(range.activeInHierarchy);

@@ -12,6 +12,18 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
     {
         private static DynamicCharactorMgr s_Instance = null;
 
+        /// <summary>
+        /// A unit that leaves the battle is no longer anyone's current enemy.
+        /// </summary>
+        public DynamicCharactorMgr()
+        {
+            m_CallBackRemoveActor = removed => ImplFunForEachCharactor(actor =>
+            {
+                if (actor.CurrentEnemy == removed)
+                    actor.ChangeCurrentEnemy(null, false, false);
+            });
+        }
+
         public static DynamicCharactorMgr GetInstance()
         {
             if (s_Instance == null)

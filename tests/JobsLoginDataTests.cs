@@ -179,9 +179,13 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
 
     // B9: the skin page's skin the player lacks is bought at its table price (1500 gold) on both sides; its buy box shows
     // the skin, none of a weapon's name and attributes; its Buy and price, shown while it is lacking, go once it is owned.
+    // B18: the profile's data page counts it among the owned skins, not the hero's own skin 10100 (issue 65).
     [Fact]
     public void ASkinIsBoughtAtItsTablePriceOnBothSides()
     {
+        System.Func<string> skins = () => { Click(TestScene.HallOpen<CharInfoMainPanel>("Panel/Left/Button_UserInfo").transform, "Left/Button_Data");
+            return WaitShown<CharInfoDataPanel>().transform.Find("Right/Content/Account/HaveInfo/Skin/Num").GetComponent<UILabel>().text; };
+        Assert.Equal("0", skins());
         Click(HeroPage().transform, "Left/4");
         Assert.True(RunUntil(() => Shown<HeroSkinManagePanel>() != null && Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Length == 2));
         HeroSkinManageItem skin = Shown<HeroSkinManagePanel>().GetComponentsInChildren<HeroSkinManageItem>().Single(r => r.CurHeroSkinId == 10101);
@@ -197,6 +201,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => UserItemOwnStateMgr.GetInstance().GetItemOwnState(StoreItem.BelongingType.HeroSkin, 10101)
             && Money("charGold") == gold - 1500 && TSingleton<UserData>.GetInstance().charGold == gold - 1500 && !buy.activeInHierarchy));
         Assert.DoesNotContain(price, p => p.activeInHierarchy);
+        Assert.Equal("1", skins());
     }
 
     // B10: the menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's

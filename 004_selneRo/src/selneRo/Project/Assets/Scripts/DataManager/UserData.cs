@@ -372,17 +372,16 @@ namespace selneRo.Project.Assets.Scripts.DataManager
         }
 
         /// <summary>
-        /// The ids of the skins the player's heroes wear, each once.
+        /// The ids of the skins the player owns (as the server lists them), in table order.
         /// </summary>
         public List<int> GetAllSkins()
         {
             List<int> skins = new List<int>();
-            for (int i = 0; i < heroList.Count; ++i)
+            foreach (selneRo.DataManager.HeroSkins.HeroSkinsData data in TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetAllData())
             {
-                int skin = heroList[i].heroSkin_id;
-                if (skin != 0 && !skins.Contains(skin))
+                if (TSingleton<selneRo.GameLogic.Store.UserItemOwnStateMgr>.GetInstance().GetItemOwnState(Stroe.StoreItem.BelongingType.HeroSkin, data.ID))
                 {
-                    skins.Add(skin);
+                    skins.Add(data.ID);
                 }
             }
             return skins;

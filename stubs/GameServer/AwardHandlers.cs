@@ -173,8 +173,8 @@ namespace GameServer
                 if ((int)entry["state"] == 1)
                 {
                     entry["state"] = 2;
-                    _Own(session, 5, (int)entry["skinID"]);
-                    _Own(session, 2, (int)entry["angelWeaponID"]);
+                    Own(session, 5, (int)entry["skinID"]);
+                    Own(session, 2, (int)entry["angelWeaponID"]);
                 }
                 JsonData rsp = World.NewObject();
                 rsp["ID"] = entry["ID"];
@@ -395,7 +395,7 @@ namespace GameServer
         /// <summary>
         /// An item of that kind (StoreItem.BelongingType) joins the player's owned items, told by 1111 (no item for id 0).
         /// </summary>
-        private static void _Own(Session session, int type, int id)
+        public static void Own(Session session, int type, int id)
         {
             if (id == 0) return;
             JsonData owned = World.NewObject();

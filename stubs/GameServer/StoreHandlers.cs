@@ -16,7 +16,8 @@ namespace GameServer
     /// fiveStarsPVPTime) and "currencies" ({"priceType": the player's field}). A gem (Beloning 3) bought joins the
     /// player's gems; a package (an item with a suitList "itemID,count[,limitedTime]|…") gives its contents; a lucky
     /// package (Beloning 18) one of them, drawn at random, which the answer carries as luckyItem {itemID, itemCount,
-    /// limitedTime, itemIDAgo (0: nothing owned before)}.
+    /// limitedTime, itemIDAgo (0: nothing owned before)}. A hero bought comes with his own skin (his HeroSkinsData row of
+    /// SkinType 1) and own weapon (his WeaponData row IsDefault), each told by 1111 too.
     /// </summary>
     public class StoreHandlers : IHandlers
     {
@@ -141,6 +142,13 @@ namespace GameServer
             }
             player["owned"].Add(owned);
             session.Send(1111, owned);
+            if (type == 1)
+            {
+                AwardHandlers.Own(session, 5, OwnState.Int(OwnState.Table(session.Server, "HeroSkinsData").Find(r => OwnState.Int(r, "HeroID") == id
+                    && OwnState.Int(r, "SkinType") == 1), "ID"));
+                AwardHandlers.Own(session, 2, OwnState.Int(OwnState.Table(session.Server, "WeaponData").Find(r => OwnState.Int(r, "IsDefault") == 1
+                    && Array.IndexOf(OwnState.Str(r, "HeroIDs").Split('|'), id.ToString()) >= 0), "ID"));
+            }
             LoginHandlers.SendUserData(session);
         }
     }

@@ -145,7 +145,7 @@ public class Hall3Tests : IDisposable
         Assert.True(helper.CheckOffSell(StoreItem.BelongingType.HeroSkin, 501, out reason));
         Assert.Equal(TSingleton<UIStringDataManager>.GetInstance().GetString(1003), reason);
         Assert.True(helper.CheckOffSell(StoreItem.BelongingType.Hero, 999, out reason));
-        Assert.Equal(new[] { 1, 3, 4, 5, 6, 7, 8, 9, 10 }, Array.ConvertAll(TSingleton<GameStoreDataManager>.GetInstance().GetCanBuyStoreItem(), s => s.ID));
+        Assert.Equal(new[] { 1, 3, 4, 5, 6, 7, 8, 9, 10, 11 }, Array.ConvertAll(TSingleton<GameStoreDataManager>.GetInstance().GetCanBuyStoreItem(), s => s.ID));
         // The gem row's sell window over: off sale, with no reason.
         StoreItem gem = TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(StoreItem.BelongingType.Gem, 60101);
         gem.EndTime = selneRo.GameLogic.GameStrategy.ServerTime.CurServerTime.AddDays(-1);

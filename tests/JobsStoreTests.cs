@@ -213,6 +213,32 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
+    // B5: hero 102 (8000 gold) is refused short of gold (1046); with the gold, he is bought with his own skin and weapon,
+    // and the hall's hero rows show him.
+    [Fact]
+    public void HeroIsBoughtWithHisOwnSkinAndWeaponAndShowsInTheHall()
+    {
+        int gold = Money("charGold");
+        StoreMenuPanel store = Store(Hall(), "Hero");
+        Transform buy = store.GetComponentsInChildren<StoreHeroItemInfo_UI>().Single(h => h.CurStoreItem.ItemID == 102).objBuyButton.transform;
+        Click(buy);
+        Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.transform);
+        Assert.True(HallLogin.RunUntil(() => Message() != null));
+        Assert.Equal("Not enough gold.", Message());
+        UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
+        m_login.Stand.World.Accounts[0].Player["charGold"] = gold + 8000;
+        Click(buy);
+        Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.transform);
+        var owns = selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState;
+        Assert.True(HallLogin.RunUntil(() => owns(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.Hero, 102)));
+        Assert.Equal(gold, Money("charGold"));
+        Assert.True(owns(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.HEROSKIN, 10200));
+        Assert.True(owns(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.WEAPON, 50200));
+        Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        Assert.Contains(102, UIManager.Instance.GetPanelWithType<HeroStarPanel>().GetComponentsInChildren<HeroStarItem>().Select(r => r.CurrentHeroID));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // B6: ten coin digs cost more gold than the player holds: refused (1046) with its text.
     [Fact]
     public void TreasureDigWithTooLittleGoldShowsWhy()

@@ -167,8 +167,10 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
             CurrentMapID = TSingleton<CombatDataRemoteManager>.GetInstance().MapID;
             CurrentShopList = new List<ShopItemData>(TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(false));
             _ListenCombat(level == 1);
-            // Back in the hall (level 0) the player is in no combat server's battle: the next one announced is heard.
+            // Back in the hall (level 0) the player is in no combat server's battle: the next one announced is heard. Nor
+            // does he watch one: a watch or a record's playback sets the observer mode again before its battle.
             InCombatSever.Value = level == 1;
+            m_bObserverMode = m_bObserverMode && level == 1;
             return true;
         }
 

@@ -605,6 +605,8 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         TeachClicks.Click(PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>(), "backButton");
         Assert.True(TestScene.BackInHall());
+        // The player's next battle, a 1v1 from the hall, is his (its score board's give-up ends it), not a watcher's.
+        JobsHudGiveUpTests.GiveUp(TestScene.HallToOnlineOneVsOne(101));
         Assert.Empty(Engine.Exceptions);
     }
 }
@@ -613,6 +615,7 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
 {
     private readonly HallLogin m_login;
     private readonly List<TeachPeer> m_peers = new List<TeachPeer>();
+    private readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
 
     public JobsTeachRecordTests(HallLogin login)
     {
@@ -626,6 +629,7 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
 
     public void Dispose()
     {
+        UnityEngine.Object.DestroyImmediate(m_keeper);
         foreach (TeachPeer peer in m_peers) peer.Dispose();
         TeachClicks.EndWatchedBattle();
         string dir = OBRecordSystem.RecordDir;
@@ -672,8 +676,12 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
         UILabel played = bar.transform.Find("CurrentTime").GetComponent<UILabel>();
         Assert.True(HallLogin.RunUntil(() => played.text == "1/"), played.text);
         Assert.Equal(1000f / TSingleton<OBRecordSystem>.GetInstance().TotalBattleTimeLength(), bar.m_progress.value, 2);
-        // Played to its end, the record shows its end panel.
+        // Played to its end, the record shows its end panel, whose return goes to the hall; from there the player's 1v1
+        // is his (its score board's give-up ends it), not a watcher's.
         Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
+        TeachClicks.Click(PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>(), "backButton");
+        Assert.True(TestScene.BackInHall());
+        JobsHudGiveUpTests.GiveUp(TestScene.HallToOnlineOneVsOne(101));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -416,12 +416,9 @@ public class BattleTeachNormalOp : BattleTeachSys
         //初始化当前阶段        
         TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.AddListener(OnSelfLoadingProgressChanged);
     }
-    /// <summary>
-    /// The battle-start listener is not removed here; it is removed in _OnBattleStart once the
-    /// battle starts.
-    /// </summary>
     private void _RemoveListener()
     {
+        TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStart);
         TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ACTOR_DIE, _OnNotifyActorDead);
 
         TSingleton<BattlePlayerBagManager>.GetInstance().RemoveBattleBagSlotChangeListener(TSingleton<LevelInfoManager>.GetInstance().GetMainHeroID(), _OnBagSlotItemChanged);

@@ -231,11 +231,12 @@ public class BattleEquipPanel : MonoBehaviour {
 		}
 	}
 	/// <summary>
-	/// Removes the listeners added at battle start. If setup never ran, m_actor and mPack are null
-	/// and nothing is removed.
+	/// Removes the listeners added at Start and at battle start. If setup never ran, m_actor and
+	/// mPack are null and only the battle-start listener is removed.
 	/// </summary>
 	void OnDestroy()
 	{
+		TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
 		if (m_actor!=null)
 		{
             m_actor.RemoveStateChangeListener((int)CharactorStateType.SkillCanUse, OnSkillCanUseStateChange);

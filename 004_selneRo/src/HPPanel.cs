@@ -70,6 +70,7 @@ public class HPPanel : NGUIBasePanel
         if (m_actor != null && m_actor.staticData != null && m_actor.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLETYPE_HERO && (int)TSingleton<BattleTeachSys>.GetInstance().CurBattleTeachState.Value == (int)BattleTeachBaseOp.TeachState.BATTLE)
             BattleTeachBaseOp.RemoveBattleTeachCallback(BattleTeachStep);
 
+        TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(OnBattleStateChange);
         RemoveListener();
         base.OnDestroy();
         m_actor = null;

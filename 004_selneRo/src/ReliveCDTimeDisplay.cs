@@ -120,6 +120,7 @@ public class ReliveCDTimeDisplay : MonoBehaviour
     private void _RemoveListener()
     {
         TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.BATTLE_END, _OnBattleEnd);
+        TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.BATTLE_START, _OnCombatStart);
         if (m_CurActor != null)
         {
             m_CurActor.ReliveCD.RemoveListener(_ShowReliveCDTime);

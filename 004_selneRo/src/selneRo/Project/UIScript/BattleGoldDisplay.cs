@@ -84,6 +84,7 @@ namespace selneRo.Project.UIScript
 			UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_ShowPanel, OnShowShopPanel);	
 			UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_HidePanel, OnHideShopPanel);	
 			LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.BATTLE_END, OnBattleEnd);
+			selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
 		}
 
 		private void _OnBattleStartStateChanged(bool cur, bool last)

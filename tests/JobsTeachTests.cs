@@ -465,6 +465,8 @@ public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<H
     // whose click buys it from the hero's battle gold (the step ends on its timer: its end on the bag's change waits for
     // the battle's start, its notice 10029). The level-up step lights the first level-up button, whose click learns the
     // skill; the move stick walks the hero off his base and on toward the enemy's first tower, past the walking steps.
+    // Its skip returns to the hall, where the battle's start is the level's own to hear (none of the training's or its
+    // HUD's, issue 64): the next 1v1 starts with no exception, its start heard.
     [Fact]
     public void NormalTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
     {
@@ -508,6 +510,16 @@ public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<H
             JobsHudBase.Drag("0", Vector3.right, 0.8f, 5);
         TeachClicks.Click(training, "Skill/Attack", 20);
         Assert.Equal(tower, hero.CurrentEnemy);
+        TeachClicks.Click(training, "SkipButton");
+        BattleEndPanel end = null;
+        Assert.True(HallLogin.RunUntil(() => (end = TeachClicks.Shown<BattleEndPanel>()) != null));
+        TeachClicks.Click(end, "nextButton");
+        Assert.True(TestScene.BackInHall());
+        Assert.Single(((Delegate)typeof(TSimpleNotifier<bool>).GetField("m_listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted)).GetInvocationList());
+        int starts = 0;
+        TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.BATTLE_START, (sender, args) => ++starts);
+        TestScene.HallToOnlineOneVsOne(101);
+        Assert.Equal(1, starts);
         Assert.Empty(Engine.Exceptions);
     }
 }

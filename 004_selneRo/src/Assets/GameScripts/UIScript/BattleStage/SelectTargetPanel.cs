@@ -67,7 +67,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
         /// <summary>
         /// Unhooks the same handlers Start added, so no dead panel receives them.
         /// </summary>
-        private void Destroy()
+        private void OnDestroy()
         {
             Instance = null;
             BvEventProcess.Instance.onPlayerHeroActive -= OnActiveHero;

@@ -21,13 +21,16 @@ namespace selneRo.Project.UIScript
     /// </summary>
     public class StoreAvatarPanel : NGUIBasePanel
     {   
-        public HeroAvatarView heroSkinView;
-        public HeroAvatarView heroWeaponView;
+        /// <summary>The carousels', their depth managers' and the price display's logic, which their objects' placeholders
+        /// bind as those objects wake (after this Awake).</summary>
+        public HeroAvatarView heroSkinView { get { return mHeroSkinViewObj == null ? null : mHeroSkinViewObj.GetComponent<HeroAvatarView>(); } }
+        public HeroAvatarView heroWeaponView { get { return mHeroWeaponViewObj == null ? null : mHeroWeaponViewObj.GetComponent<HeroAvatarView>(); } }
         public GameObject objDefaultWeaponItem;
 
-        public ScaleItemDepthMgr skinDepthMgr;
-        public ScaleItemDepthMgr weaponDepthMgr;
-        public StoreItemPriceInfo priceDisplay;
+        public ScaleItemDepthMgr skinDepthMgr { get { return mSkinDepthMgrObj == null ? null : mSkinDepthMgrObj.GetComponent<ScaleItemDepthMgr>(); } }
+        public ScaleItemDepthMgr weaponDepthMgr { get { return mWeaponDepthMgrObj == null ? null : mWeaponDepthMgrObj.GetComponent<ScaleItemDepthMgr>(); } }
+        public StoreItemPriceInfo priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
+        private GameObject mHeroSkinViewObj, mHeroWeaponViewObj, mSkinDepthMgrObj, mWeaponDepthMgrObj, mPriceDisplayObj;
         public GameObject objReturnButton;
         
         public GameObject objBuyButton_1;
@@ -44,13 +47,13 @@ namespace selneRo.Project.UIScript
             {
                 enabled = data.enabled;
                	// Each reference is read through data.X.gameObject, so a null field in the XData
-               	// component throws here and leaves the panel without its events.
-               	heroSkinView = data.heroSkinView.gameObject.GetComponent<HeroAvatarView>();
-				heroWeaponView = data.heroWeaponView.gameObject.GetComponent<HeroAvatarView>();
+               	// component throws here.
+               	mHeroSkinViewObj = data.heroSkinView.gameObject;
+				mHeroWeaponViewObj = data.heroWeaponView.gameObject;
 				objDefaultWeaponItem = data.objDefaultWeaponItem;
-				skinDepthMgr = data.skinDepthMgr.gameObject.GetComponent<ScaleItemDepthMgr>();
-				weaponDepthMgr = data.weaponDepthMgr.gameObject.GetComponent<ScaleItemDepthMgr>();
-				priceDisplay = data.priceDisplay.gameObject.GetComponent<StoreItemPriceInfo>();
+				mSkinDepthMgrObj = data.skinDepthMgr.gameObject;
+				mWeaponDepthMgrObj = data.weaponDepthMgr.gameObject;
+				mPriceDisplayObj = data.priceDisplay.gameObject;
 				objReturnButton = data.objReturnButton;
 				objBuyButton_1 = data.objBuyButton_1;
 				objBuyButton_2 = data.objBuyButton_2;
@@ -58,6 +61,11 @@ namespace selneRo.Project.UIScript
 
             }
             base.Awake();
+        }
+
+        void Start()
+        {
+            // The depth managers' listeners are added when they have woken.
             InitEvent();
         }
 

@@ -19,7 +19,9 @@ namespace selneRo.Project.UIScript
         public UILabel                  heroSkinName;
         public UIItemHighLight          highLight;
         public UICenterOnClick          centerOnClick;
-        public StoreItemPriceInfo       priceDisplay;
+        /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+        public StoreItemPriceInfo       priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
+        private GameObject              mPriceDisplayObj;
         public int                      storeID { get; private set; }
         private StoreItem               mCurSkinStoreItem       = null;
         private HeroSkinsData           mCurSkinData            = null;
@@ -45,11 +47,11 @@ namespace selneRo.Project.UIScript
                 objDiscountTag          = xData.objDiscountTag;
                 objNewTag               = xData.objNewTag;
                 objTimeTag              = xData.objTimeTag;
-                // These are read through gameObject.GetComponent, so the referenced objects must
-                // carry UIItemHighLight and StoreItemPriceInfo or the fields end up null.
+                // highLight is read through gameObject.GetComponent, so the referenced object must
+                // carry UIItemHighLight or the field ends up null.
                 highLight               = xData.highLight.gameObject.GetComponent<UIItemHighLight>();
                 centerOnClick           = xData.centerOnClick;
-                priceDisplay            = xData.priceDisplay.gameObject.GetComponent<StoreItemPriceInfo>();
+                mPriceDisplayObj        = xData.priceDisplay.gameObject;
             }
 
             UIHelper.CheckComponent(heroSkinIcon);

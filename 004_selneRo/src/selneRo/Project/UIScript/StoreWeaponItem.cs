@@ -20,7 +20,9 @@ namespace selneRo.Project.UIScript
 
         public UIItemHighLight highLight;
         public UICenterOnClick centerOnClick;
-        public StoreItemPriceInfo priceDisplay;
+        /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
+        public StoreItemPriceInfo priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
+        private GameObject mPriceDisplayObj;
         public GameObject WeaponRebuildButton;
 
         Transform mCachedTrans;
@@ -67,7 +69,7 @@ namespace selneRo.Project.UIScript
                 this.highLight = xData.highLight.gameObject.GetComponent<UIItemHighLight>();
                 this.centerOnClick = xData.centerOnClick;
 
-                this.priceDisplay = xData.priceDisplay.gameObject.GetComponent<StoreItemPriceInfo>();
+                this.mPriceDisplayObj = xData.priceDisplay.gameObject;
                 this.WeaponRebuildButton = xData.WeaponRebuildButton;
             }
             this.mCachedTrans = this.transform;

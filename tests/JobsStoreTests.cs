@@ -195,7 +195,8 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         charge.Hide();
     }
 
-    // B5: the seed's player owns hero 101: the stand-in refuses it (1047) and the buy box's message says why.
+    // B5: the seed's player owns hero 101: the stand-in refuses it (1047) and the buy box's message says why. Its skin is sold
+    // on its page.
     [Fact]
     public void OwnedHeroIsRefusedWithItsText()
     {
@@ -210,6 +211,32 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(HallLogin.RunUntil(() => Message() != null));
         Assert.Equal("You already own this.", Message());
         Assert.Equal(gold, Money("charGold"));
+        UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
+
+        // The hero row's page lists its skins and weapons (none, its views read before bound): 10100 and 50100 owned, 10101
+        // at its price; 10101 picked and bought with too little gold is refused, then paid and owned on both sides.
+        Click(store.GetComponentInChildren<StoreHeroItemInfo_UI>().transform);
+        StoreAvatarPanel avatar = UIManager.Instance.GetPanelWithType<StoreAvatarPanel>();
+        StoreSkinItem[] skins = avatar.GetComponentsInChildren<StoreSkinItem>();
+        Assert.Equal(new[] { 10100, 10101 }, skins.Select(s => s.CurHeroSkinId));
+        Assert.Equal(new[] { false, true }, skins.Select(s => s.priceDisplay.objCanBuyRoot.activeSelf));
+        Assert.Equal("1500", skins[1].transform.Find("priceDisplay/objTwoPriceRoot/Price/Num").GetComponent<UILabel>().text);
+        Assert.Equal(new[] { "50100 False", "50101 True" }, avatar.GetComponentsInChildren<StoreWeaponItem>().Select(w => w.CurHeroWeaponId + " " + w.priceDisplay.objCanBuyRoot.activeSelf));
+        Click(skins[1].transform);
+        LitJson.JsonData player = m_login.Stand.World.Accounts[0].Player;
+        foreach (int money in new[] { 1000, gold })
+        {
+            player["charGold"] = money;
+            Click(avatar.objBuyButton_1.transform);
+            Click(confirm.objBuyButton_2.transform);
+            Assert.True(HallLogin.RunUntil(() => Message() != null));
+            Assert.Equal(money < 1500 ? "Not enough gold." : "Bought.", Message());
+            UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
+        }
+        Assert.Equal(gold - 1500, Money("charGold"));
+        Assert.True(HallLogin.RunUntil(() => !skins[1].priceDisplay.objCanBuyRoot.activeSelf));
+        Assert.Contains("{\"type\":5,\"id\":10101}", player["owned"].ToJson());
+        Click(avatar.objReturnButton.transform);
         Assert.Empty(Engine.Exceptions);
     }
 

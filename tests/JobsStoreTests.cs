@@ -214,7 +214,8 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
 
         // The hero row's page lists its skins and weapons (none, its views read before bound): 10100 and 50100 owned, 10101
-        // at its price; 10101 picked and bought with too little gold is refused, then paid and owned on both sides.
+        // at its price; 10101 picked and bought with too little gold is refused, then paid and owned on both sides, and the
+        // page's price shows it owned.
         Click(store.GetComponentInChildren<StoreHeroItemInfo_UI>().transform);
         StoreAvatarPanel avatar = UIManager.Instance.GetPanelWithType<StoreAvatarPanel>();
         StoreSkinItem[] skins = avatar.GetComponentsInChildren<StoreSkinItem>();
@@ -234,7 +235,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
             UIManager.Instance.GetPanelWithType<MessageOKPanel>().Hide();
         }
         Assert.Equal(gold - 1500, Money("charGold"));
-        Assert.True(HallLogin.RunUntil(() => !skins[1].priceDisplay.objCanBuyRoot.activeSelf));
+        Assert.True(HallLogin.RunUntil(() => !skins[1].priceDisplay.objCanBuyRoot.activeSelf && !avatar.priceDisplay.objCanBuyRoot.activeSelf));
         Assert.Contains("{\"type\":5,\"id\":10101}", player["owned"].ToJson());
         Click(avatar.objReturnButton.transform);
         Assert.Empty(Engine.Exceptions);

@@ -66,7 +66,8 @@ namespace GameServer
         /// <summary>
         /// {storeId, count, priceType}: the price in that currency is taken from the player and the item is his
         /// (errorCode 1 for an item the store does not sell in that currency, 1045 too few diamonds, 1046 too little
-        /// gold, 1047 a hero, skin or frame he owns already).
+        /// gold, 1047 a hero, skin or frame he owns already). A buy's result comes after the item and the player's data, which
+        /// the client's result listeners (the store's pages) read.
         /// </summary>
         private void _OnBuy(Session session, JsonData body)
         {
@@ -114,9 +115,9 @@ namespace GameServer
                 rsp["luckyItem"] = OwnState.Obj("itemID", int.Parse(drawn[0]), "itemCount", drawn.Length > 1 ? int.Parse(drawn[1]) : 1,
                     "limitedTime", drawn.Length > 2 ? int.Parse(drawn[2]) : 0, "itemIDAgo", 0);
             }
-            session.Send(1102, rsp);
             if (error != 0)
             {
+                session.Send(1102, rsp);
                 return;
             }
 
@@ -150,6 +151,7 @@ namespace GameServer
                     && Array.IndexOf(OwnState.Str(r, "HeroIDs").Split('|'), id.ToString()) >= 0), "ID"));
             }
             LoginHandlers.SendUserData(session);
+            session.Send(1102, rsp);
         }
     }
 }

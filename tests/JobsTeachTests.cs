@@ -532,7 +532,8 @@ public class JobsTeachAdvancedTrainingTests : JobsTeachLevelTests, IClassFixture
 
     // The advanced training (TeachAdvance): the welcome clicked, the rules' introduction shows its tip, and once told,
     // the first lesson shows the guide's card, the finger showing the move and the skip button. Its skip shows the end
-    // panel, whose next returns to the hall on the hall's own level: the training's root and view are gone.
+    // panel, whose next returns to the hall on the hall's own level: the training's root and view are gone, and the
+    // battle's start is the level's own to hear (the training's own listener, its battle never started, went: issue 64).
     [Fact]
     public void AdvancedTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
     {
@@ -553,6 +554,7 @@ public class JobsTeachAdvancedTrainingTests : JobsTeachLevelTests, IClassFixture
         Assert.Equal(GameState.hall, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Null(GameObject.Find(GlobalDefine.LEVEL_TEACH_ADVANCE));
         Assert.Null(UnityEngine.Object.FindObjectOfType<BattleTeachAdvanceTipsManager>());
+        Assert.Single(((Delegate)typeof(TSimpleNotifier<bool>).GetField("m_listeners", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted)).GetInvocationList());
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -314,6 +314,7 @@ public class BattleTeachAdvanceOp : BattleTeachSys
 
     private void _RemoveListener()
     {
+        LevelInfoManager.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStart);
         LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.NOTIFY_DEAD, _OnNotifyActorDead);
         LevelInfoManager.GetInstance().m_BattleInitRate.RemoveListener(OnSelfLoadingProgressChanged);
         if (mMyActor != null)

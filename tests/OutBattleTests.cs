@@ -104,6 +104,10 @@ public class OutBattleTests : IDisposable
         Assert.Equal("the tower falls", notice.content.text);
         Assert.True(Engine.RunUntil(() => notice.content.text == "the dragon wakes", 90));
         Assert.False(notice.attackObj.activeSelf);
+        // The battle's end (its panel destroyed) drops a notice still waiting: the next battle shows none of this one's.
+        TSingleton<BattleNoticeMgr>.GetInstance().AddNotice(new BattleNoticeContent { content = "the base falls" });
+        UnityEngine.Object.DestroyImmediate(panel);
+        Assert.Null(TSingleton<BattleNoticeMgr>.GetInstance().GetNotice());
         TSingleton<BattleNoticeMgr>.Destory();
     }
 }

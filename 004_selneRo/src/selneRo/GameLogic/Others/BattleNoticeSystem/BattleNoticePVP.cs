@@ -155,6 +155,8 @@ namespace selneRo.GameLogic.Others.BattleNoticeSystem
             m_bFirstBlood = false;
             m_Streaks.Clear();
             m_LastKillTime.Clear();
+            // The match is over (its notice panel's end): the notices it left waiting are not the next match's.
+            TSingleton<BattleNoticeMgr>.GetInstance().Dispose();
         }
     }
 }

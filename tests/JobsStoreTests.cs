@@ -1,4 +1,5 @@
-// B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's gem,
+// B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's hero
+// row's page lists its skins and weapons and sells a skin, hero 102 is bought with his own skin and weapon; its gem,
 // lucky-package, weapon, decoration and package tabs list their rows, the gem is bought (into the gem list), and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
 // return goes back to the hall); the stamina
@@ -12,7 +13,9 @@ using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
 using selneRo.GameLogic.Others.GemSystem;
+using selneRo.GameLogic.Store;
 using selneRo.Project.Assets.Scripts.DataManager;
+using selneRo.Project.Assets.Scripts.DataManager.Stroe;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
 using UnityEngine;
@@ -257,11 +260,11 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         m_login.Stand.World.Accounts[0].Player["charGold"] = gold + 8000;
         Click(buy);
         Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_2.transform);
-        var owns = selneRo.GameLogic.Store.UserItemOwnStateMgr.GetInstance().GetItemOwnState;
-        Assert.True(HallLogin.RunUntil(() => owns(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.Hero, 102)));
+        var owns = UserItemOwnStateMgr.GetInstance().GetItemOwnState;
+        Assert.True(HallLogin.RunUntil(() => owns(StoreItem.BelongingType.Hero, 102)));
         Assert.Equal(gold, Money("charGold"));
-        Assert.True(owns(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.HEROSKIN, 10200));
-        Assert.True(owns(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.WEAPON, 50200));
+        Assert.True(owns(StoreItem.BelongingType.HEROSKIN, 10200));
+        Assert.True(owns(StoreItem.BelongingType.WEAPON, 50200));
         Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
         Assert.Contains(102, UIManager.Instance.GetPanelWithType<HeroStarPanel>().GetComponentsInChildren<HeroStarItem>().Select(r => r.CurrentHeroID));
         Assert.Empty(Engine.Exceptions);

@@ -82,6 +82,12 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return box != null && box.gameObject.activeInHierarchy ? box.transform.Find("Animation/Content/Label").GetComponent<UILabel>().text : null;
     }
 
+    /// <summary>The texts a price display shows: its Buy and its prices, none for an owned thing.</summary>
+    static string Shown(StoreItemPriceInfo price)
+    {
+        return string.Join(" ", price.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != ""));
+    }
+
     int Money(string field)
     {
         return (int)m_login.Stand.World.Accounts[0].Player[field];
@@ -224,7 +230,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         StoreSkinItem[] skins = avatar.GetComponentsInChildren<StoreSkinItem>();
         Assert.Equal(new[] { 10100, 10101 }, skins.Select(s => s.CurHeroSkinId));
         Assert.Equal(new[] { false, true }, skins.Select(s => s.priceDisplay.objCanBuyRoot.activeSelf));
-        Assert.Equal("1500", skins[1].transform.Find("priceDisplay/objTwoPriceRoot/Price/Num").GetComponent<UILabel>().text);
+        Assert.Equal("Buy 150 1500", Shown(skins[1].priceDisplay));
         Assert.Equal(new[] { "50100 False", "50101 True" }, avatar.GetComponentsInChildren<StoreWeaponItem>().Select(w => w.CurHeroWeaponId + " " + w.priceDisplay.objCanBuyRoot.activeSelf));
         Click(skins[1].transform);
         LitJson.JsonData player = m_login.Stand.World.Accounts[0].Player;
@@ -240,6 +246,16 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(gold - 1500, Money("charGold"));
         Assert.True(HallLogin.RunUntil(() => !skins[1].priceDisplay.objCanBuyRoot.activeSelf && !avatar.priceDisplay.objCanBuyRoot.activeSelf));
         Assert.Contains("{\"type\":5,\"id\":10101}", player["owned"].ToJson());
+        // Its row and the page show no Buy or price (they are the can-buy root's), also when the store is opened again;
+        // 50101's stay.
+        Assert.Equal(new[] { "", "" }, new[] { Shown(skins[1].priceDisplay), Shown(avatar.priceDisplay) });
+        Click(avatar.objReturnButton.transform);
+        Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        store = Store(Hall(), "Hero");
+        Click(store.GetComponentInChildren<StoreHeroItemInfo_UI>().transform);
+        avatar = UIManager.Instance.GetPanelWithType<StoreAvatarPanel>();
+        Assert.Equal(new[] { "", "", "Buy 100 2000" }, new[] { Shown(avatar.GetComponentsInChildren<StoreSkinItem>().Single(s => s.CurHeroSkinId == 10101).priceDisplay),
+            Shown(avatar.priceDisplay), Shown(avatar.GetComponentsInChildren<StoreWeaponItem>().Single(w => w.CurHeroWeaponId == 50101).priceDisplay) });
         Click(avatar.objReturnButton.transform);
         Assert.Empty(Engine.Exceptions);
     }
@@ -265,6 +281,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(gold, Money("charGold"));
         Assert.True(owns(StoreItem.BelongingType.HEROSKIN, 10200));
         Assert.True(owns(StoreItem.BelongingType.WEAPON, 50200));
+        Assert.Equal("", Shown(store.GetComponentsInChildren<StoreHeroItemInfo_UI>().Single(h => h.CurStoreItem.ItemID == 102).priceDisplay));
         Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
         Assert.Contains(102, UIManager.Instance.GetPanelWithType<HeroStarPanel>().GetComponentsInChildren<HeroStarItem>().Select(r => r.CurrentHeroID));
         Assert.Empty(Engine.Exceptions);

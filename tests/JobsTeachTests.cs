@@ -110,13 +110,13 @@ class TeachPeer : IDisposable
         m_tcp.Close();
     }
 
-    /// <summary>Rival logs in, queues for a 1v1, logs in at the combat server and is ready: the stand-in runs his match.
-    /// Returns his combat connection.</summary>
-    public static TeachPeer RivalInABattle(GameServer.Server stand, List<TeachPeer> peers)
+    /// <summary>Rival (or the account of that name) logs in, queues for a 1v1, logs in at the combat server and is ready:
+    /// the stand-in runs his match. Returns his combat connection.</summary>
+    public static TeachPeer RivalInABattle(GameServer.Server stand, List<TeachPeer> peers, string name = "Rival")
     {
         TeachPeer pub = new TeachPeer(stand.Host, stand.PublishPort);
         peers.Add(pub);
-        pub.Send(1011, "{\"serverIndex\":0,\"strName\":\"Rival\",\"strPsw\":\"\",\"strVersion\":\"" + Device.getVersion() + "\"}");
+        pub.Send(1011, "{\"serverIndex\":0,\"strName\":\"" + name + "\",\"strPsw\":\"\",\"strVersion\":\"" + Device.getVersion() + "\"}");
         JsonData login = pub.Wait(1012);
         TeachPeer game = new TeachPeer(stand.Host, stand.GamePort);
         peers.Add(game);
@@ -578,9 +578,26 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         TeachClicks.EndWatchedBattle();
     }
 
+    /// <summary>The hall's ob button, its video hall's live games: the rows, once another rival's game (Player3's) is
+    /// listed.</summary>
+    private static ObMatchItem[] LiveRows()
+    {
+        TeachClicks.Click(TeachClicks.Hall(), "Panel/Left/Button_Ob", 20);
+        TeachClicks.Click(TeachClicks.Shown<VideoHallMenuPanel>(), "ObserverBtn", 20);
+        ObMatchItem[] rows = null;
+        Assert.True(HallLogin.RunUntil(() => (rows = UnityEngine.Object.FindObjectsOfType<ObMatchItem>().Where(r => r.currentInfo != null).ToArray()).Any(r => Lists(r, "Player3"))));
+        return rows;
+    }
+
+    private static bool Lists(ObMatchItem row, string player)
+    {
+        return row.currentInfo.m_ObTeamInfo.Any(t => t.mLstPlayerInfos.Any(p => p.PlayerName == player));
+    }
+
     // C15: another player's match is listed on the live games page (the ob button's video hall, its live games button),
     // and watching it shows its battle, watched; B26: the battle's GM button (three taps and a hold) opens the GM panel,
-    // whose log page lists the log. C15: the match ended (its player quits), the end panel's return goes to the hall.
+    // whose log page lists the log. C15: the match ended (its player quits), the end panel's return goes to the hall; the
+    // live games list another match still running, not the ended one, nor the player's own 1v1 once given up.
     [Fact]
     public void ObButtonListsALiveMatchAndWatchingItShowsItsBattle_WhoseGmLogPageListsTheLog()
     {
@@ -619,8 +636,12 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         TeachClicks.Click(PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>(), "backButton");
         Assert.True(TestScene.BackInHall());
+        TeachPeer.RivalInABattle(m_login.Stand, m_peers, "Rival2");
+        Assert.DoesNotContain(LiveRows(), r => Lists(r, "Player2"));
         // The player's next battle, a 1v1 from the hall, is his (its score board's give-up ends it), not a watcher's.
-        JobsHudGiveUpTests.GiveUp(TestScene.HallToOnlineOneVsOne(101));
+        TeachClicks.Click(JobsHudGiveUpTests.GiveUp(TestScene.HallToOnlineOneVsOne(101)), "backButton");
+        Assert.True(TestScene.BackInHall());
+        Assert.DoesNotContain(LiveRows(), r => Lists(r, TSingleton<UserData>.GetInstance().charName));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -425,6 +425,9 @@ namespace GameServer
                 ? RecordHandlers.Keep(battle.Combat[0].Server, battle.Init, battle.Spawned, battle.Record, battle.Time, battle.ClientVersion) : 0;
             foreach (Session combat in battle.Combat)
             {
+                // A player's combat session holds his match: the match leaves the live list (WatchHandlers.Ended).
+                if (combat.Values.ContainsKey("match"))
+                    WatchHandlers.Ended((MatchHandlers.Match)combat.Values["match"]);
                 if (combat.Account != null && IsFighter(combat))
                     ProfileHandlers.BattlePlayed(combat, recordId, (int)battle.Init["mode"], (int)battle.Spawned.Find(s => (int)s["actor"] == (int)combat.Values["hero"])["role"],
                         (int)combat.Values["team"] == win);

@@ -8,8 +8,8 @@ namespace GameServer
     /// Watching (4103 {game: server id &lt;&lt; 32 + game id}): a game of the live list is answered as a found match
     /// is (4103 {ip, port, sign}); the combat login that follows (2011 with that gameid, signed with the watcher's
     /// char id) puts the watcher in the game: a found match of this server (Track lists it among the live games while
-    /// its players are on) is followed by the watcher from its prepare phase or into its running battle. Seed section
-    /// "watch": {type (the live-list kind, OBGameInfo.eOBGameType, matches are listed under)}.
+    /// its players are on and its battle has not ended) is followed by the watcher from its prepare phase or into its
+    /// running battle. Seed section "watch": {type (the live-list kind, OBGameInfo.eOBGameType, matches are listed under)}.
     /// </summary>
     public class WatchHandlers : IHandlers
     {
@@ -71,13 +71,21 @@ namespace GameServer
             }
         }
 
+        /// <summary>
+        /// The match's battle ended: it leaves the live list.
+        /// </summary>
+        public static void Ended(MatchHandlers.Match match)
+        {
+            foreach (Session player in match.Players) _Untrack(player);
+        }
+
         private static long _Id(JsonData game)
         {
             return ((long)OwnState.Int(game, "server") << 32) + OwnState.Long(game, "game");
         }
 
         /// <summary>
-        /// A player of a listed match left, or is in a new one: the match leaves the live list.
+        /// A player of a listed match left, or is in a new one, or its battle ended: the match leaves the live list.
         /// </summary>
         private static void _Untrack(Session session)
         {

@@ -17,11 +17,12 @@ namespace selneRo.Project.UIScript
     {
         public UITexture                heroSkinIcon;
         public UILabel                  heroSkinName;
-        public UIItemHighLight          highLight;
+        /// <summary>The highlight's and the price display's logic, which their objects' placeholders bind as those objects
+        /// wake (after this Awake).</summary>
+        public UIItemHighLight          highLight { get { return mHighLightObj == null ? null : mHighLightObj.GetComponent<UIItemHighLight>(); } }
         public UICenterOnClick          centerOnClick;
-        /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
         public StoreItemPriceInfo       priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
-        private GameObject              mPriceDisplayObj;
+        private GameObject              mHighLightObj, mPriceDisplayObj;
         public int                      storeID { get; private set; }
         private StoreItem               mCurSkinStoreItem       = null;
         private HeroSkinsData           mCurSkinData            = null;
@@ -47,16 +48,14 @@ namespace selneRo.Project.UIScript
                 objDiscountTag          = xData.objDiscountTag;
                 objNewTag               = xData.objNewTag;
                 objTimeTag              = xData.objTimeTag;
-                // highLight is read through gameObject.GetComponent, so the referenced object must
-                // carry UIItemHighLight or the field ends up null.
-                highLight               = xData.highLight.gameObject.GetComponent<UIItemHighLight>();
+                mHighLightObj           = xData.highLight.gameObject;
                 centerOnClick           = xData.centerOnClick;
                 mPriceDisplayObj        = xData.priceDisplay.gameObject;
             }
 
             UIHelper.CheckComponent(heroSkinIcon);
             UIHelper.CheckComponent(heroSkinName);
-            UIHelper.CheckComponent(highLight);
+            UIHelper.CheckComponent(mHighLightObj);
             UIHelper.CheckComponent(centerOnClick);
 
             InitEvent();

@@ -18,11 +18,12 @@ namespace selneRo.Project.UIScript
         public UITexture weaponIcon;
         public UILabel weaponName;
 
-        public UIItemHighLight highLight;
+        /// <summary>The highlight's and the price display's logic, which their objects' placeholders bind as those objects
+        /// wake (after this Awake).</summary>
+        public UIItemHighLight highLight { get { return mHighLightObj == null ? null : mHighLightObj.GetComponent<UIItemHighLight>(); } }
         public UICenterOnClick centerOnClick;
-        /// <summary>The price display's logic, which its object's placeholder binds as that object wakes (after this Awake).</summary>
         public StoreItemPriceInfo priceDisplay { get { return mPriceDisplayObj == null ? null : mPriceDisplayObj.GetComponent<StoreItemPriceInfo>(); } }
-        private GameObject mPriceDisplayObj;
+        private GameObject mHighLightObj, mPriceDisplayObj;
         public GameObject WeaponRebuildButton;
 
         Transform mCachedTrans;
@@ -66,7 +67,7 @@ namespace selneRo.Project.UIScript
                 this.objNewTag = xData.objNewTag;
                 this.objTimeTag = xData.objTimeTag;
 
-                this.highLight = xData.highLight.gameObject.GetComponent<UIItemHighLight>();
+                this.mHighLightObj = xData.highLight.gameObject;
                 this.centerOnClick = xData.centerOnClick;
 
                 this.mPriceDisplayObj = xData.priceDisplay.gameObject;

@@ -97,6 +97,8 @@ namespace selneRo.Project.UIScript
                     mCachedCollider.enabled = true;
                 }
 
+                // A deselected item no longer tells itself selected.
+                _isSelected = false;
                 SetSelectedDisplay(false);
             }
         }

@@ -218,15 +218,30 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
 
         // The hero row's page lists its skins and weapons (none, its views read before bound): 10100 and 50100 owned, 10101
         // at its price; 10101 picked and bought with too little gold is refused, then paid and owned on both sides, and the
-        // page's price shows it owned.
+        // page's price shows it owned. It opens with no view part missing (the rows' highlight, read before bound, was), and
+        // the picked row is the one highlighted.
+        List<string> missing = new List<string>();
+        Application.LogCallback heard = (message, stack, type) => { if (message.Contains("A view part is missing.")) missing.Add(message); };
+        Application.logMessageReceived += heard;
         Click(store.GetComponentInChildren<StoreHeroItemInfo_UI>().transform);
+        Application.logMessageReceived -= heard;
+        Assert.Empty(missing);
         StoreAvatarPanel avatar = UIManager.Instance.GetPanelWithType<StoreAvatarPanel>();
         StoreSkinItem[] skins = avatar.GetComponentsInChildren<StoreSkinItem>();
         Assert.Equal(new[] { 10100, 10101 }, skins.Select(s => s.CurHeroSkinId));
         Assert.Equal(new[] { false, true }, skins.Select(s => s.priceDisplay.objCanBuyRoot.activeSelf));
         Assert.Equal("1500", skins[1].transform.Find("priceDisplay/objTwoPriceRoot/Price/Num").GetComponent<UILabel>().text);
         Assert.Equal(new[] { "50100 False", "50101 True" }, avatar.GetComponentsInChildren<StoreWeaponItem>().Select(w => w.CurHeroWeaponId + " " + w.priceDisplay.objCanBuyRoot.activeSelf));
+        StoreWeaponItem[] weapons = avatar.GetComponentsInChildren<StoreWeaponItem>();
+        bool[] weaponsLit = weapons.Select(w => w.highLight.IsSelected).ToArray();
         Click(skins[1].transform);
+        // The clicked skin is the one highlighted; the weapons' highlights, a group apart, stay as they were; a clicked
+        // weapon (its buy box closed) is the one highlighted of its list.
+        Assert.Equal(new[] { false, true }, skins.Select(s => s.highLight.IsSelected));
+        Assert.Equal(weaponsLit, weapons.Select(w => w.highLight.IsSelected));
+        Click(weapons[1].transform);
+        confirm.Hide();
+        Assert.Equal(new[] { false, true }, weapons.Select(w => w.highLight.IsSelected));
         LitJson.JsonData player = m_login.Stand.World.Accounts[0].Player;
         foreach (int money in new[] { 1000, gold })
         {

@@ -130,6 +130,21 @@ public abstract class JobsHudBase : JobsMatchBase
         button.gameObject.SendMessage("OnDragStart");
     }
 
+    /// <summary>The texts of the labels at these paths.</summary>
+    protected static string[] Scores(Transform root, params string[] labels)
+    {
+        return Array.ConvertAll(labels, path => root.Find(path).GetComponent<UILabel>().text);
+    }
+
+    /// <summary>The end panel's go-on, its award taken: its two totals (mine, the other team's).</summary>
+    protected static string[] EndScores(Transform end)
+    {
+        int gold = TSingleton<UserData>.GetInstance().charGold;
+        Click(end, "nextButton");
+        Assert.True(HallLogin.RunUntil(() => TSingleton<UserData>.GetInstance().charGold > gold));
+        return Scores(end, "blueScore", "redScore");
+    }
+
     protected static string[] Tips()
     {
         return Array.ConvertAll(Hud.Find("TipsInfo/HUDText").GetComponentsInChildren<UILabel>(), l => l.text);
@@ -473,7 +488,8 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
 // C10, C11, C12, C13: the hero's death shows its banner, which stays while its clip plays, and the revive countdown,
 // whose buy button revives him at its price; the score board opens the detail panel, whose settings button opens the
 // battle's settings, whose switches answer; its surrender button ends the battle, lost; the end panel's go-on takes
-// the award, its return goes back to the hall, which keeps nothing of the battle: the next 1v1 starts clean.
+// the award and shows the score board's two totals (issue 68), its return goes back to the hall, which keeps nothing of
+// the battle: the next 1v1 starts clean.
 public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper;
@@ -535,6 +551,9 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
         Click(settings.transform, "objMoveAttack/moveAttack");
         Click(settings.transform, "TopRight/Btn_Return");
 
+        // The hero falls again: the score board reads 1 to 2.
+        hero.OnDamage(robot, 99999, default(EDamageSourceType));
+        Assert.Equal(new[] { "1", "2" }, Scores(Hud, "StaticRoot/TeamScore_1/lbOurKillHeroNum", "StaticRoot/TeamScore_1/lbEnemyKillHeroNum"));
         Click(Hud, "StaticRoot/TeamScore_1/bg");
         Click(detail.transform, "Button_GiveUp");
         Assert.True(HallLogin.RunUntil(() => !Level.m_BattleStarted.Value));
@@ -543,9 +562,8 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         Transform end = UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
         Assert.True(end.Find("FailureFlag").gameObject.activeSelf);
-        int gold = user.charGold;
-        Click(end, "nextButton");
-        Assert.True(HallLogin.RunUntil(() => user.charGold > gold));
+        // Its go-on takes the award; its two totals, shown with it, are the score board's: mine left, the other team's right.
+        Assert.Equal(new[] { "1", "2" }, EndScores(end));
         Click(end, "backButton");
         Assert.True(TestScene.BackInHall());
         Assert.True(end == null);
@@ -561,9 +579,10 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C11, C13: in a 3v3 room's battle the clock reads the time run; the detail panel's give-up ends the battle, lost; its end
-// panel shows the battle's time, its return goes back to the hall, from which the next 1v1's give-up ends that battle too
-// (nothing of the 3v3's panels and vote is reset between them but by the program).
+// C11, C13: in a 3v3 room's battle (its maker on team 2) the clock reads the time run; the detail panel's give-up ends the
+// battle, lost; its end panel shows the battle's time and the score board's two totals at the end (issue 68), its return
+// goes back to the hall, from which the next 1v1's give-up ends that battle too, with no kill 0 to 0 (nothing of the
+// 3v3's panels and vote is reset between them but by the program).
 public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper;
@@ -581,7 +600,11 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
 
     protected override DynamicCharactor ToBattle()
     {
-        MakeRoom("Button_3V3", "Three", string.Empty).Find("objStartGameBtn").gameObject.SendMessage("OnClick");
+        // On the other team's seat: the battle's team 2.
+        Transform room = MakeRoom("Button_3V3", "Three", string.Empty);
+        room.Find("Animation/Seats/1_0").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_0/HasPlayer").gameObject.activeSelf));
+        room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
         return TestScene.ReadyToBattle();
     }
@@ -604,13 +627,26 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
         // The clock reads the time run, 00:05 five seconds in; given up then, the end panel shows that time.
         UILabel clock = Hud.Find("StaticRoot/BattleTime/battleTime").GetComponent<UILabel>();
         Assert.True(TeachClicks.RunLongUntil(() => clock.text == "00:05"), clock.text);
+        // A hero of each side falls to the other's (the robots fight too): the end panel's totals are the score board's at
+        // the end, mine left.
+        Transform board = Hud.Find("StaticRoot/TeamScore_1");
+        List<DynamicCharactor> units = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
+        units = units.FindAll(u => u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO && u.Alive.Value);
+        DynamicCharactor enemy = units.First(u => u.TeamID != m_hero.TeamID), mate = units.First(u => u.TeamID == m_hero.TeamID);
+        enemy.OnDamage(mate, 99999, default(EDamageSourceType));
+        mate.OnDamage(enemy, 99999, default(EDamageSourceType));
+        string[] atEnd = null;
+        Level.m_BattleStarted.AddListener((now, was) => atEnd = atEnd ?? (now ? null : Scores(board, "lbOurKillHeroNum", "lbEnemyKillHeroNum")));
         Transform end = GiveUp(m_hero);
         Engine.Run(5);
         Assert.Equal("00:05", end.Find("time").GetComponent<UILabel>().text);
+        Assert.Equal(atEnd, EndScores(end));
         Click(end, "backButton");
         Assert.True(TestScene.BackInHall());
 
-        GiveUp(TestScene.HallToOnlineOneVsOne(101));
+        // The next 1v1, with no kill, ends 0 to 0.
+        Assert.Equal(new[] { "0", "0" }, EndScores(GiveUp(TestScene.HallToOnlineOneVsOne(101))));
         Assert.Empty(Engine.Exceptions);
     }
 }

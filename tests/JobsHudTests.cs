@@ -30,6 +30,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using selneRo.Project.Assets.Scripts.UIInterface;
 using selneRo.Project.UIScript;
 using UnityEngine;
+using UnityEngine.Events;
 using Xunit;
 
 /// <summary>A battle reached from the hall by clicks (the 1v1 unless a test says), and the HUD's objects and input
@@ -637,8 +638,10 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
         enemy.OnDamage(mate, 99999, default(EDamageSourceType));
         mate.OnDamage(enemy, 99999, default(EDamageSourceType));
         string[] atEnd = null;
-        Level.m_BattleStarted.AddListener((now, was) => atEnd = atEnd ?? (now ? null : Scores(board, "lbOurKillHeroNum", "lbEnemyKillHeroNum")));
+        UnityAction<bool, bool> ended = (now, was) => atEnd = atEnd ?? (now ? null : Scores(board, "lbOurKillHeroNum", "lbEnemyKillHeroNum"));
+        Level.m_BattleStarted.AddListener(ended);
         Transform end = GiveUp(m_hero);
+        Level.m_BattleStarted.RemoveListener(ended);
         Engine.Run(5);
         Assert.Equal("00:05", end.Find("time").GetComponent<UILabel>().text);
         Assert.Equal(atEnd, EndScores(end));

@@ -608,7 +608,7 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         TeachClicks.Click(TeachClicks.Shown<VideoHallMenuPanel>(), "ObserverBtn", 20);
         ObMatchItem row = null;
         Assert.True(HallLogin.RunUntil(() => (row = UnityEngine.Object.FindObjectsOfType<ObMatchItem>()
-            .FirstOrDefault(r => r.currentInfo != null && r.currentInfo.m_ObTeamInfo.Any(t => t.mLstPlayerInfos.Any(p => p.PlayerName == "Player2")))) != null));
+            .FirstOrDefault(r => r.currentInfo != null && Lists(r, "Player2"))) != null));
         // A row takes one watch click each two seconds.
         Assert.True(HallLogin.RunUntil(() => Time.time > 2.5f));
         TeachClicks.Click(row, "Button OB");

@@ -120,6 +120,17 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal("Weapon 101 B", store.GetComponentInChildren<StoreWeaponItem_UI>().transform.Find("name").GetComponent<UILabel>().text);
         Click(Tab(store, "Decoration"));
         Assert.Equal("Gold Frame", store.GetComponentInChildren<StoreDecorationItem_UI>().lbDecorationName.text);
+        // The frame's row shows its Buy and price; bought (50 diamonds), none, also with the store opened again.
+        System.Func<StoreItemPriceInfo> frame = () => store.GetComponentInChildren<StoreDecorationItem_UI>().transform.Find("priceDisplay").GetComponent<StoreItemPriceInfo>();
+        Assert.Equal("Buy 50", Shown(frame()));
+        Click(frame().transform.parent.Find("Animation/BuyButton"));
+        Click(UIManager.Instance.GetPanelWithType<StoreBuyConfirmPanel>().objBuyButton_0.transform);
+        MessageCheckPanel equip = null;
+        Assert.True(HallLogin.RunUntil(() => (equip = UIManager.Instance.GetPanelWithType<MessageCheckPanel>()) != null && equip.gameObject.activeInHierarchy));
+        Assert.Equal("", Shown(frame()));
+        Click(store.transform.Find("UserMoney/ReturnButton/ReturnButton"));
+        store = Store(Hall(), "Decoration");
+        Assert.Equal("", Shown(frame()));
         Click(Tab(store, "Package"));
         StorePackagePanel package = store.GetComponentInChildren<StorePackagePanel>();
         Assert.Equal("Festival Package", package.transform.Find("packageItem/title").GetComponent<UILabel>().text);

@@ -482,6 +482,13 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
         // B22: its plain hero select; the hero picked there is the player's in the battle.
         PickInHeroSelect(102);
+        // Its avatar screen: the unowned weapon's row shows its Buy and prices, the owned skin's and weapon's none.
+        Func<Component, string> price = row => string.Join(" ", row.GetComponentsInChildren<UILabel>().Where(l => l.name == "btnName" || l.name == "Num").Select(l => l.text));
+        HeroWeaponItem[] weapons = null;
+        Assert.True(HallLogin.RunUntil(() => (weapons = ui.GetPanelWithType<SelectHeroAvatarPanel>()?.GetComponentsInChildren<HeroWeaponItem>())?.Length > 1));
+        Assert.Equal("Buy 100 2000", price(weapons.First(i => i.CurHeroWeaponId == 50101)));
+        Assert.Equal("", price(weapons.First(i => i.CurHeroWeaponId == 50200)));
+        Assert.Equal("", price(ui.GetPanelWithType<SelectHeroAvatarPanel>().GetComponentsInChildren<HeroSkinItem>().First(i => i.CurHeroSkinId == 10200)));
         // C1: its loading shows me (name, flag, my hero's name and picture) and the computer's robot.
         Assert.Equal(102, TestScene.ReadyToBattle(loading =>
         {

@@ -201,6 +201,11 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => worn(10101)));
         ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanSkinItem>().First(i => i.CurHeroSkinId == 10100).gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => worn(10100)));
+        // Each of 101's rows, his own (10100, 50100) or bought (10101, 50101), shows no Buy and no price.
+        Transform avatars = ui.GetPanelWithType<BanHeroAvatarPanel>().transform;
+        var rows = avatars.GetComponentsInChildren<BanSkinItem>().Select(i => i.transform).Concat(avatars.GetComponentsInChildren<BanWeaponItem>().Select(i => i.transform)).ToList();
+        Assert.Equal(4, rows.Count);
+        Assert.All(rows, r => Assert.DoesNotContain(r.Find("priceDisplay").GetComponentsInChildren<UILabel>(), l => l.name == "btnName" || l.name.StartsWith("Num")));
         // The weapon bought, clicked in the ban-pick's weapon list: the game server keeps it for the hero.
         Func<int, int, bool> kept = (h, w) => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], h.ToString()) == w); };
         ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanWeaponItem>().First(i => i.CurHeroWeaponId == 50101).gameObject.SendMessage("OnClick");

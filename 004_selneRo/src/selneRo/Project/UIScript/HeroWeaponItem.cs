@@ -113,6 +113,7 @@ namespace selneRo.Project.UIScript
             // Set before the rest, because the tags, time display and store data depend on the
             // store item the setter resolves.
             CurHeroWeaponId = weaponId;
+            this.UpdatePriceInfo();
             WeaponData wpData = WeaponeDataManager.GetInstance().GetDataByID(weaponId);
             ShowWeaponModel(wpData);
             if (wpData != null && weaponName != null)

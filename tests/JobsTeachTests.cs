@@ -621,6 +621,14 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         card.gameObject.SendMessage("OnClick");
         Engine.Run(5);
         Assert.NotNull(TeachClicks.Shown<BattleActiveHero>());
+        // Team 1's hero kills team 2's: the watcher's board shows it as the end panel's sides, team 1's "ours" (issue 73).
+        List<DynamicCharactor> units = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
+        units = units.FindAll(u => u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO && u.Alive.Value);
+        units.First(u => u.TeamID == 2).OnDamage(units.First(u => u.TeamID == 1), 99999, default(EDamageSourceType));
+        Transform board = GameObject.Find("BattleView").transform.Find("ObTeamScore");
+        Func<string[]> kills = () => new[] { board.Find("lab_OurKillHeroNum").GetComponent<UILabel>().text, board.Find("lab_EnemyKillHeroNum").GetComponent<UILabel>().text };
+        Assert.Equal(new[] { "1", "0" }, kills());
 
         GMButton gm = TeachClicks.Shown<GMButton>();
         for (int i = 0; i < 3; ++i)
@@ -632,9 +640,17 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         TeachClicks.Click(TeachClicks.Shown<GMMainPanel>(), "menus/2", 5);
         Assert.Contains("a line for the GM log", TeachClicks.Shown<GM_LogPanel>().transform.Find("ScrollView/Log").GetComponent<UILabel>().text);
 
+        // At the end the end panel's totals are the board's there.
+        string[] atEnd = null;
+        UnityEngine.Events.UnityAction<bool, bool> ended = (now, was) => atEnd = atEnd ?? (now ? null : kills());
+        level.m_BattleStarted.AddListener(ended);
         rival.Send(3013, "{\"actor\":0}");
         Assert.True(TeachClicks.RunLongUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
-        TeachClicks.Click(PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>(), "backButton");
+        level.m_BattleStarted.RemoveListener(ended);
+        Engine.Run(5);
+        Transform end = PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>().transform;
+        Assert.Equal(atEnd, new[] { end.Find("blueScore").GetComponent<UILabel>().text, end.Find("redScore").GetComponent<UILabel>().text });
+        TeachClicks.Click(end.GetComponent<BattleEndPanel>(), "backButton");
         Assert.True(TestScene.BackInHall());
         TeachPeer.RivalInABattle(m_login.Stand, m_peers, "Rival2");
         Assert.DoesNotContain(LiveRows(), r => Lists(r, "Player2"));

@@ -130,11 +130,12 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
         }
 
         /// <summary>
-        /// The team facing the player's: 2 for team 1 and 1 for team 2.
+        /// The team facing the player's: 2 for team 1 and 1 for team 2; a watcher's (no team of his own, 0) the second,
+        /// the first being his side (GetTeamStatics), as the end panel's.
         /// </summary>
         public int EnmyTeamID
         {
-            get { return m_PlayerTeamID == 1 ? 2 : 1; }
+            get { return m_PlayerTeamID == 1 || m_bObserverMode && m_PlayerTeamID == 0 ? 2 : 1; }
         }
 
         public CampType PlayerTeamCamp
@@ -332,6 +333,9 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
 
         public bool GetTeamStatics(int teamID, out TeamStatics statics)
         {
+            // A watcher's own team (his PlayerTeamID, 0) is the first team, as the end panel's sides.
+            if (teamID == 0 && m_bObserverMode)
+                teamID = 1;
             if (!m_TeamStatics.TryGetValue(teamID, out statics))
             {
                 if (teamID <= 0)

@@ -782,8 +782,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         // The teams' totals as the score board keeps them: the player's team's (a watcher's: the first
                         // team's, as the end panel's sides) and the other's.
                         TeamStatics mine, other;
-                        level.GetTeamStatics(level.PlayerTeamID == 2 ? 2 : 1, out mine);
-                        level.GetTeamStatics(level.PlayerTeamID == 2 ? 1 : 2, out other);
+                        level.GetTeamStatics(level.PlayerTeamID, out mine);
+                        level.GetTeamStatics(level.EnmyTeamID, out other);
                         report.SetValue((int)CombatReporterPro.KillRivalNum, mine.m_KillRoles[evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO].Value);
                         report.SetValue((int)CombatReporterPro.KillHeroNum, other.m_KillRoles[evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO].Value);
                         level.CurrentCombatReporterData = report;

@@ -203,9 +203,9 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => worn(10100)));
         // Each of 101's rows, his own (10100, 50100) or bought (10101, 50101), shows no Buy and no price.
         Transform avatars = ui.GetPanelWithType<BanHeroAvatarPanel>().transform;
-        var rows = avatars.GetComponentsInChildren<BanSkinItem>().Select(i => i.transform).Concat(avatars.GetComponentsInChildren<BanWeaponItem>().Select(i => i.transform)).ToList();
+        var rows = avatars.GetComponentsInChildren<BanSkinItem>().Select(i => i.priceDisplay).Concat(avatars.GetComponentsInChildren<BanWeaponItem>().Select(i => i.priceDisplay)).ToList();
         Assert.Equal(4, rows.Count);
-        Assert.All(rows, r => Assert.DoesNotContain(r.Find("priceDisplay").GetComponentsInChildren<UILabel>(), l => l.name == "btnName" || l.name.StartsWith("Num")));
+        Assert.All(rows, r => Assert.Equal("", JobsStoreTests.Shown(r)));
         // The weapon bought, clicked in the ban-pick's weapon list: the game server keeps it for the hero.
         Func<int, int, bool> kept = (h, w) => { lock (m_stand.Sync) return m_stand.Sessions(GameServer.ServerKind.Game).Exists(s => s.Account != null && GameServer.OwnState.Int(GameServer.OwnState.Own(s, "weapons")["heroWeapons"], h.ToString()) == w); };
         ui.GetPanelWithType<BanHeroAvatarPanel>().GetComponentsInChildren<BanWeaponItem>().First(i => i.CurHeroWeaponId == 50101).gameObject.SendMessage("OnClick");
@@ -488,12 +488,11 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
         // B22: its plain hero select; the hero picked there is the player's in the battle.
         PickInHeroSelect(102);
         // Its avatar screen: the unowned weapon's row shows its Buy and prices, the owned skin's and weapon's none.
-        Func<Component, string> price = row => string.Join(" ", row.GetComponentsInChildren<UILabel>().Where(l => l.name == "btnName" || l.name == "Num").Select(l => l.text));
         HeroWeaponItem[] weapons = null;
         Assert.True(HallLogin.RunUntil(() => (weapons = ui.GetPanelWithType<SelectHeroAvatarPanel>()?.GetComponentsInChildren<HeroWeaponItem>())?.Length > 1));
-        Assert.Equal("Buy 100 2000", price(weapons.First(i => i.CurHeroWeaponId == 50101)));
-        Assert.Equal("", price(weapons.First(i => i.CurHeroWeaponId == 50200)));
-        Assert.Equal("", price(ui.GetPanelWithType<SelectHeroAvatarPanel>().GetComponentsInChildren<HeroSkinItem>().First(i => i.CurHeroSkinId == 10200)));
+        Assert.Equal("Buy 100 2000", JobsStoreTests.Shown(weapons.First(i => i.CurHeroWeaponId == 50101).priceDisplay));
+        Assert.Equal("", JobsStoreTests.Shown(weapons.First(i => i.CurHeroWeaponId == 50200).priceDisplay));
+        Assert.Equal("", JobsStoreTests.Shown(ui.GetPanelWithType<SelectHeroAvatarPanel>().GetComponentsInChildren<HeroSkinItem>().First(i => i.CurHeroSkinId == 10200).priceDisplay));
         // C1: its loading shows me (name, flag, my hero's name and picture) and the computer's robot.
         Assert.Equal(102, TestScene.ReadyToBattle(loading =>
         {

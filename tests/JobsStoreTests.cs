@@ -83,7 +83,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
     }
 
     /// <summary>The texts a price display shows: its Buy and its prices, none for an owned thing.</summary>
-    static string Shown(StoreItemPriceInfo price)
+    internal static string Shown(StoreItemPriceInfo price)
     {
         return string.Join(" ", price.GetComponentsInChildren<UILabel>().Select(l => l.text).Where(t => t != ""));
     }

@@ -621,6 +621,9 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         card.gameObject.SendMessage("OnClick");
         Engine.Run(5);
         Assert.NotNull(TeachClicks.Shown<BattleActiveHero>());
+        // Its hero under 15% health: the card flashes its low health (issue 76).
+        card.m_actor.OnDamage(null, (int)(card.m_actor.Life - card.m_actor.MaxLife / 10), default(EDamageSourceType));
+        Engine.Run(5);
         // Team 1's hero kills team 2's: the watcher's board shows it as the end panel's sides, team 1's "ours" (issue 73).
         List<DynamicCharactor> units = new List<DynamicCharactor>();
         DynamicCharactorMgr.GetInstance().GetAllCharactors(units);

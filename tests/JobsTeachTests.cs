@@ -629,6 +629,11 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Transform board = GameObject.Find("BattleView").transform.Find("ObTeamScore");
         Func<string[]> kills = () => new[] { board.Find("lab_OurKillHeroNum").GetComponent<UILabel>().text, board.Find("lab_EnemyKillHeroNum").GetComponent<UILabel>().text };
         Assert.Equal(new[] { "1", "0" }, kills());
+        // Team 2's tower falls to team 1: the board shows one tower destroyed by team 1, "ours" (issue 76).
+        List<DynamicCharactor> towers = new List<DynamicCharactor>();
+        DynamicCharactorMgr.GetInstance().getAliveTypeActorByFilter_Team(2, CharactorDataDefine.EACTORROLETYPE.EROLE_TOWER, towers);
+        towers[0].OnDamage(units.First(u => u.TeamID == 1), 99999, default(EDamageSourceType));
+        Assert.Equal(new[] { "1", "0" }, new[] { board.Find("lab_OurTowerNum").GetComponent<UILabel>().text, board.Find("lab_EnemyTowerNum").GetComponent<UILabel>().text });
 
         GMButton gm = TeachClicks.Shown<GMButton>();
         for (int i = 0; i < 3; ++i)

@@ -342,6 +342,8 @@ namespace selneRo.Project.Assets.Scripts.LevelScript.LevelConfig
                     return false;
                 statics = new TeamStatics();
                 statics.TeamCamp = (teamID % 2 == 1) ? CampType.Sentinel : CampType.Scourge;
+                // Its towers left as the watcher's board counts a side's (ObTeamScoreDisplay: 6, 11 in a 5v5).
+                statics.m_RemainTowers.Value = TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode == CombatPlayerNumberMode.PlayerNumber5v5 ? 11 : 6;
                 m_TeamStatics[teamID] = statics;
             }
             return true;

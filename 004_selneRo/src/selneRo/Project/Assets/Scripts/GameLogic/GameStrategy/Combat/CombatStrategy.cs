@@ -583,6 +583,9 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                         TeamStatics statics;
                         if (actor.staticData != null && level.GetTeamStatics(args.iAttackerTeam, out statics))
                             statics.AddKill(actor.staticData.RoleType);
+                        // A tower down leaves its own team one fewer.
+                        if (actor.staticData != null && actor.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_TOWER && level.GetTeamStatics(actor.TeamID, out statics))
+                            statics.m_RemainTowers.Value = statics.m_RemainTowers.Value - 1;
                         // The heroes' K/D boards: a hero's death counts for it, its killer and each
                         // helper; a soldier's death counts for its killer.
                         if (actor.staticData != null && actor.staticData.RoleType == evvaRa.Charactor.CharactorDataDefine.EACTORROLETYPE.EROLE_HERO)

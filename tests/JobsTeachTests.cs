@@ -629,6 +629,11 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Transform board = GameObject.Find("BattleView").transform.Find("ObTeamScore");
         Func<string[]> kills = () => new[] { board.Find("lab_OurKillHeroNum").GetComponent<UILabel>().text, board.Find("lab_EnemyKillHeroNum").GetComponent<UILabel>().text };
         Assert.Equal(new[] { "1", "0" }, kills());
+        // Its gold on the same sides: each team's players' gold earned, in thousands, the kill's bounty team 1's (issue 76).
+        Func<int, string> earned = t => (TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(t, out CombatTeamInfo info)
+            ? info.teamCharList.Sum(c => level.GetPlayerStatics(c.charId).TotalGold.Value) * 0.001 : 0).ToString("0.0") + "k";
+        Assert.NotEqual("0.0k", earned(1));
+        Assert.Equal(new[] { earned(1), earned(2) }, new[] { board.Find("lab_OurMoneyNum").GetComponent<UILabel>().text, board.Find("lab_EnemyMoneyNum").GetComponent<UILabel>().text });
 
         GMButton gm = TeachClicks.Shown<GMButton>();
         for (int i = 0; i < 3; ++i)

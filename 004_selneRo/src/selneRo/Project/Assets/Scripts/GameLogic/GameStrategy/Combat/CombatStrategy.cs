@@ -608,11 +608,19 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                     {
                         int key = _Int(data, "key");
                         int value = _Int(data, "value");
-                        if (!actor.DynamicData.ModifyCurrentValue(key, value))
-                            actor.DynamicData.AddData(key, RangedDecoratedData.AutoCreate(value, int.MinValue, int.MaxValue, null));
+                        // A player's gold earned, and his team's, change before his unit's money, whose listeners
+                        // (the hero card) read that total.
                         PlayerStatics statics = level.GetPlayerStatics(actor.InstanceID);
                         if (statics != null && key == (int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY)
+                        {
+                            int earned = statics.TotalGold.Value;
+                            TeamStatics team;
                             statics.SetBattleMoney(value);
+                            if (level.GetTeamStatics(actor.TeamID, out team))
+                                team.m_TotalGold.Value += statics.TotalGold.Value - earned;
+                        }
+                        if (!actor.DynamicData.ModifyCurrentValue(key, value))
+                            actor.DynamicData.AddData(key, RangedDecoratedData.AutoCreate(value, int.MinValue, int.MaxValue, null));
                     }
                     break;
                 case CombatNotify.ActorAttribute:

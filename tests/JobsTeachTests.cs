@@ -637,6 +637,11 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         DynamicCharactorMgr.GetInstance().getAliveTypeActorByFilter_Team(2, CharactorDataDefine.EACTORROLETYPE.EROLE_TOWER, towers);
         towers[0].OnDamage(units.First(u => u.TeamID == 1), 99999, default(EDamageSourceType));
         Assert.Equal(new[] { "1", "0" }, new[] { board.Find("lab_OurTowerNum").GetComponent<UILabel>().text, board.Find("lab_EnemyTowerNum").GetComponent<UILabel>().text });
+        // Its gold on the same sides: each team's players' gold earned, in thousands, the kill's bounty team 1's (issue 76).
+        Func<int, string> earned = t => (TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(t, out CombatTeamInfo info)
+            ? info.teamCharList.Sum(c => level.GetPlayerStatics(c.charId).TotalGold.Value) * 0.001 : 0).ToString("0.0") + "k";
+        Assert.NotEqual("0.0k", earned(1));
+        Assert.Equal(new[] { earned(1), earned(2) }, new[] { board.Find("lab_OurMoneyNum").GetComponent<UILabel>().text, board.Find("lab_EnemyMoneyNum").GetComponent<UILabel>().text });
 
         GMButton gm = TeachClicks.Shown<GMButton>();
         for (int i = 0; i < 3; ++i)

@@ -642,6 +642,9 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
             ? info.teamCharList.Sum(c => level.GetPlayerStatics(c.charId).TotalGold.Value) * 0.001 : 0).ToString("0.0") + "k";
         Assert.NotEqual("0.0k", earned(1));
         Assert.Equal(new[] { earned(1), earned(2) }, new[] { board.Find("lab_OurMoneyNum").GetComponent<UILabel>().text, board.Find("lab_EnemyMoneyNum").GetComponent<UILabel>().text });
+        // The shown card's (K) total is its player's gold earned at each change (issue 76).
+        Assert.EndsWith("(" + (level.GetPlayerStatics(card.m_actor.InstanceID).TotalGold.Value / 1000f).ToString("0.0") + "K)",
+            TeachClicks.Shown<BattleActiveHero>().transform.Find("moneyLabel").GetComponent<UILabel>().text);
 
         GMButton gm = TeachClicks.Shown<GMButton>();
         for (int i = 0; i < 3; ++i)

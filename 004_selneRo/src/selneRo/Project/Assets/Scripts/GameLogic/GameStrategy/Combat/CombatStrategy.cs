@@ -620,7 +620,7 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
                             TeamStatics team;
                             statics.SetBattleMoney(value);
                             if (level.GetTeamStatics(actor.TeamID, out team))
-                                team.m_TotalGold.Value += statics.TotalGold.Value - earned;
+                                team.m_TotalGold.Value = team.m_TotalGold.Value + statics.TotalGold.Value - earned;
                         }
                         if (!actor.DynamicData.ModifyCurrentValue(key, value))
                             actor.DynamicData.AddData(key, RangedDecoratedData.AutoCreate(value, int.MinValue, int.MaxValue, null));

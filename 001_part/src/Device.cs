@@ -131,7 +131,11 @@ public class Device
 
     public static string getVersion()
     {
-        // Goes to Android on every platform, with no platform check.
+        // iOS uses the native call; every other platform goes to Android.
+        if (Application.platform == RuntimePlatform.IPhonePlayer)
+        {
+            return _GetVersion();
+        }
         return klass.CallStatic<string>("getVersion");
     }
 

@@ -17,6 +17,9 @@ namespace AbMgr
 
 		public short usedNum = 0;
 
+		// How many AbCacheInfoGroups (loading tasks) hold this entry; the last one to let go releases it.
+		public short groupNum = 0;
+
 		public List<cybeZo.NotifyHandlerString> listCallBack = null;
 
 		public bool Match(string key)
@@ -423,13 +426,20 @@ namespace AbMgr
 			}
 
 			m_listCacheInfo.Add(info);
+			info.groupNum++;
 		}
 
+		/// <summary>
+		/// An entry another task still holds is only let go by this group; the last group releases it.
+		/// </summary>
 		public void Clear()
 		{
 			for (int i = 0; i < m_listCacheInfo.Count; ++i)
 			{
-				m_listCacheInfo[i].Release();
+				if (--m_listCacheInfo[i].groupNum <= 0)
+				{
+					m_listCacheInfo[i].Release();
+				}
 			}
 
 			m_listCacheInfo.Clear();

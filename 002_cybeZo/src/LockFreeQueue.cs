@@ -15,6 +15,8 @@ public class LockFreeQueue<T>
 
     private int capacity;
 
+    private readonly object syncRoot = new object();
+
     public LockFreeQueue() : this(64)
     {
     }
@@ -49,28 +51,37 @@ public class LockFreeQueue<T>
 
     public void Enqueue(T item)
     {
-        while (IsFull())
+        while (true)
         {
+            lock (syncRoot)
+            {
+                if (!IsFull())
+                {
+                    // e.g. capacity 64 and tail 70 writes slot 6.
+                    int head = tail % capacity;
+                    items[head] = item;
+                    tail++;
+                    return;
+                }
+            }
             Thread.Sleep(1);
         }
-
-        // e.g. capacity 64 and tail 70 writes slot 6.
-        int head = tail % capacity;
-        items[head] = item;
-        tail++;
     }
 
     public T Dequeue()
     {
-        // An empty queue returns default(T), indistinguishable from a stored default.
-        if (IsEmpty())
+        lock (syncRoot)
         {
-            return default(T);
-        }
+            // An empty queue returns default(T), indistinguishable from a stored default.
+            if (IsEmpty())
+            {
+                return default(T);
+            }
 
-        int tail = head % capacity;
-        T t = items[tail];
-        head++;
-        return t;
+            int tail = head % capacity;
+            T t = items[tail];
+            head++;
+            return t;
+        }
     }
 }

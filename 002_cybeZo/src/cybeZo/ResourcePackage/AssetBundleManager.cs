@@ -131,10 +131,20 @@ namespace cybeZo.ResourcePackage
             }
             pkg.Bundle = www.assetBundle;
             // The callback must read assets from the bundle during the call. Unload(false) runs
-            // right after it and keeps only the assets already loaded. A null callback or a failed
-            // download throws here, which stops the queue.
-            pkg.assetBundleResponds.Invoke(pkg);
-            pkg.Bundle.Unload(false);
+            // right after it and keeps only the assets already loaded. With no callback the bundle
+            // is only unloaded. A failed download is logged and the callback is skipped.
+            if (pkg.Bundle != null)
+            {
+                if (pkg.assetBundleResponds != null)
+                {
+                    pkg.assetBundleResponds.Invoke(pkg);
+                }
+                pkg.Bundle.Unload(false);
+            }
+            else
+            {
+                Debug.LogError(www.error);
+            }
             yield return www;
 
             // The package is removed only after it has finished, so a Load call made during a

@@ -7,7 +7,7 @@ namespace cybeZo.ResourcePackage
     /// Holds one bundle request: key, URL, version, the loaded bundle and a callback. The bundle is
     /// set only while the callback runs.
     /// </summary>
-    public class AssetBundlePkg:Object
+    public class AssetBundlePkg:System.Object
     {
         public AssetBundlePkg(string key, string url, int version)
         {

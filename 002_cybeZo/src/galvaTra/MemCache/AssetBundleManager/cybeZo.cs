@@ -7,7 +7,7 @@ namespace galvaTra.MemCache.AssetBundleManager
     using UnityEngine;
     public static class AssetBundleHelper
     {
-        private static readonly string m_ssPathURL = String.Format("jar:file://{0}/!/assets/", Application.dataPath);
+        private static readonly string m_ssPathURL = String.Format("{0}!/assets", Application.dataPath);
         public static UnityEngine.Object GetAssetResource(string strPackName, string strAssetName)
         {
             string strPackPathName = String.Format("{0}/{1}.unity3d", m_ssPathURL, strPackName);
@@ -72,7 +72,7 @@ namespace galvaTra.MemCache.AssetBundleManager
         {
             if (strResPath == String.Empty) return;
             m_strResPath = strResPath;
-            // Pack paths are built with a jar:file scheme, and this call receives them as they
+            // Pack paths are plain file paths, and this call receives them as they
             // are.
             AssetBundle _assets = AssetBundle.CreateFromFile(m_strResPath);
             if (_assets != null)
@@ -465,9 +465,8 @@ namespace cybeZo.Generic.DataComponet
                 // Removing the old bonus before adding the new one keeps Max equal to the stored
                 // cap plus only the latest bonus; with Max 100 and AddMax 10, setting 25 gives
                 // 115.
-                Max -= m_iAddMax;
+                Max += value - m_iAddMax;
                 m_iAddMax = value;
-                Max += m_iAddMax;
 
             }
         }
@@ -1162,7 +1161,7 @@ namespace cybeZo.Helper
                         // A short read, or a record whose type name matched no controller, is
                         // skipped by reading forward to the recorded end, which keeps later
                         // records aligned.
-                        br.ReadChars((int)(lLoadPos - curpos));
+                        br.ReadBytes((int)(lLoadPos - curpos));
                         UnityEngine.Debug.LogError("TControllerManager Load Read Error:" + strLoadCtrl);
                     }
                 }

@@ -428,6 +428,7 @@ namespace galvaTra.MemCache.GameObjectCachePool
 
             if (IsPool == false)
             {
+                gameObject.transform.parent = null;
                 return tmpObj;
             }
 

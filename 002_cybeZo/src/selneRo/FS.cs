@@ -315,7 +315,7 @@ namespace cybeZo
             }
             else if (Application.platform == RuntimePlatform.OSXPlayer)
             {
-                filePath = Application.dataPath + "/Data/StreamingAssets/" + filename;
+                filePath = Application.dataPath + "/Resources/Data/StreamingAssets/" + filename;
             }
             else
             {

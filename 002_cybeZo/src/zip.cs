@@ -38,8 +38,12 @@ public class zip {
 		z.deflateInit(ComponentAce.Compression.Libs.zlib.zlibConst.Z_BEST_COMPRESSION);
 		// This is a single Z_FINISH pass. The returned size is total_out, which is never more than
 		// outBuffLen.
-		z.deflate(ComponentAce.Compression.Libs.zlib.zlibConst.Z_FINISH);
+		int error = z.deflate(ComponentAce.Compression.Libs.zlib.zlibConst.Z_FINISH);
 		z.deflateEnd();
+		if(error != ComponentAce.Compression.Libs.zlib.zlibConst.Z_STREAM_END)
+		{
+			return 0;
+		}
 		
 		return (int)z.total_out;
 	}

@@ -64,12 +64,12 @@ namespace cybeZo.Generic.DataComponet
 
         public static DataValueComponet CreatDataComponet(int type, int iCalulatValue,int iBase)
         {
-            // The base is kept in a static field shared by all callers, so the component built
-            // here reads whatever base was set last.
+            // The base is also kept in a static field shared by all callers; the component built
+            // here uses its own captured base.
             m_iBaseValue = iBase;
             if (type == (int)galvaTra.DataComponet.AttributeModifierData.MODIFIER_MODIFY_TYPE.BASIC_VALUE_RAT)
             {
-                return DataValueComponet.AutoCreate(CalulatBaseValueByBasicRat, iCalulatValue, 1);
+                return DataValueComponet.AutoCreate((iBaseValue, iCurrValue, iValue) => iBase * iValue / 100, iCalulatValue, 1);
             }
             return null;
         }

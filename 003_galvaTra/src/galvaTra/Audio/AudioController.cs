@@ -51,9 +51,9 @@ namespace galvaTra.Audio
 
         public void PlaySystemAudio(int ID)
         {
-            // Requires _source to be non-null; index 1 is the system source, so fewer than two
-            // sources means the call does nothing.
-            if (_source.Length > 1)
+            // With no sources, or with index 1 (the system source) missing because there are fewer
+            // than two sources, the call does nothing.
+            if (_source != null && _source.Length > 1)
             {
                 if (!enabled)
                 {
@@ -94,7 +94,7 @@ namespace galvaTra.Audio
 
         public bool HasSystemAudio()
         {
-            if (_source.Length > 1 && _source[1].isPlaying)
+            if (_source != null && _source.Length > 1 && _source[1].isPlaying)
             {
                 return true;
             }
@@ -443,7 +443,7 @@ namespace galvaTra.Audio
 
         public void StopBackSound()
         {
-            if (_source.Length > 0)
+            if (_source != null && _source.Length > 0)
             {
                 _source[0].Stop();
             }
@@ -532,7 +532,7 @@ namespace galvaTra.Audio
             
             // One-shot slots start at index 2; with exactly two sources the loop finds none and
             // the queue stays empty, so nothing plays.
-            if (_source.Length > 1)
+            if (_source != null && _source.Length > 1)
             {
                 int idx = -1;
 

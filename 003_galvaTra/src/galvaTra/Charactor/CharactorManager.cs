@@ -65,8 +65,7 @@ namespace galvaTra.Charactor
                     m_CallBackRemoveActor(charactor);
                 }
                 charactor.Dispose(true);
-                // A creature queued twice is disposed twice here; the dictionary and list removals
-                // simply do nothing the second time.
+                // A creature is queued at most once, so it is disposed once here.
                 m_dicCharactors.Remove(charactor.InstanceID);
                 m_listCharactors.Remove(charactor);
             }
@@ -243,7 +242,8 @@ namespace galvaTra.Charactor
                 return;
 
             // Only queued; the creature stays findable and keeps updating until the next Update.
-            m_removeCharactor.Add(charactor);
+            if (!m_removeCharactor.Contains(charactor))
+                m_removeCharactor.Add(charactor);
         }
 
         protected System.Action<T> m_CallBackAddActor = null;

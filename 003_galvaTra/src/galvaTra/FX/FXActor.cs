@@ -329,10 +329,13 @@ namespace galvaTra.FX
                 GameObjectCacheMgr.GetInstance().RecycleObject(m_gameObject);
                 FXController.GetInstance().screenCount--;
                 m_gameObject = null;
-                if (null != m_AudioSource)
-                {
-                    AudioController.GetInstance().StopAudioSound(m_AudioSource, m_AudioData);
-                }
+            }
+            // The sound is stopped once, and only if this actor started it, even when no object
+            // was made; the source may be shared and play other sounds later.
+            if (m_AudioPlayed && null != m_AudioSource)
+            {
+                AudioController.GetInstance().StopAudioSound(m_AudioSource, m_AudioData);
+                m_AudioSource = null;
             }
             m_state = EFXState.FX_ACTOR_STATE_STOP;
         }
@@ -345,6 +348,8 @@ namespace galvaTra.FX
             m_AudioPlayed = false;
             m_ObjCreated = false;
             m_teamId = teamId;
+            m_AudioData = null;
+            m_AudioSource = null;
 
             if (iSound != 0)
             {
@@ -352,7 +357,7 @@ namespace galvaTra.FX
                 if (null != audioData)
                 {
                     // The source and sound are stored only if the sound id resolves. Otherwise the
-                    // values from the last play stay in place.
+                    // actor plays no sound.
                     m_AudioSource = source;
                     m_AudioData = audioData;
                 }
@@ -480,6 +485,7 @@ namespace galvaTra.FX
         {
             Stop();
             m_bLoop = bLoop;
+            m_ObjCreated = false;
             m_fLifeTime = fTime;
             m_state = EFXState.FX_ACTOR_STATE_ALIVE;
             return true;

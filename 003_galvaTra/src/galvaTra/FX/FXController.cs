@@ -194,7 +194,7 @@ namespace galvaTra.FX
             }
 
             // Ground effects may have no target transform, so the null check is skipped for them.
-            // Their position is set after Play from the target transform.
+            // Their position is set after Play from the target transform, or from param.loc without one.
             bool bIsGround = fxdata.BindNodeName == "Dummy_ground";
             if(!bIsGround && null == param.targetTrans)
             {
@@ -231,8 +231,15 @@ namespace galvaTra.FX
 
             if (bIsGround)
             {
-                var ptransPos = _FindPlayPosition(fxdata, param.targetTrans);
-                fxactor.SetTransform(ptransPos.position,param.targetTrans.rotation);
+                if (param.targetTrans != null)
+                {
+                    var ptransPos = _FindPlayPosition(fxdata, param.targetTrans);
+                    fxactor.SetTransform(ptransPos.position,param.targetTrans.rotation);
+                }
+                else
+                {
+                    fxactor.SetTransform(pos, Quaternion.identity);
+                }
             }
             else if(fxdata.FxIsBind)
             {
@@ -251,7 +258,8 @@ namespace galvaTra.FX
             }
 
             // Scale values are percentages. For example, 100 * 100 * 1 / 10000 gives 1.
-            float scale = fxdata.Scale * param.iScale * param.targetTrans.lossyScale.x / 10000f;  //产出Scale表示的是%
+            float targetScale = param.targetTrans != null ? param.targetTrans.lossyScale.x : 1f;
+            float scale = fxdata.Scale * param.iScale * targetScale / 10000f;  //产出Scale表示的是%
             fxactor.SetScale(scale);
             fxactor.SetSpeed(param.fAnimSpeed);
             fxactor.m_AttachToParent = param.onAttachToParent;
@@ -417,9 +425,13 @@ namespace galvaTra.FX
             firstActor.IsMain = ismain;
             firstActor.Stop();
 
-            CachePool<FXActor> poolObj = new CachePool<FXActor>();
+            CachePool<FXActor> poolObj;
+            if (!m_dicPool.TryGetValue(firstActor.Key, out poolObj))
+            {
+                poolObj = new CachePool<FXActor>();
+                m_dicPool.Add(firstActor.Key, poolObj);
+            }
             poolObj.Push(firstActor);
-            m_dicPool.Add(firstActor.Key, poolObj);
 
             return poolObj.Pop();
         }

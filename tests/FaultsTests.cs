@@ -70,7 +70,7 @@ public class FaultsTests
     }
 
     /// <summary>A12: a one-second clip played through BasicAnimationController ends once, stops, and only its clip is
-    /// there.</summary>
+    /// there; asked for again, it plays again.</summary>
     [Fact]
     public void AnimationEndsItsClipOnceAndHasOnlyItsClips()
     {
@@ -97,6 +97,11 @@ public class FaultsTests
         Assert.Equal(new List<string> { "attack" }, ended);
         Assert.False(anim.IsPlaying("attack"));
         Assert.False(controller.HasAnimation("run"));
+
+        // The ended clip, asked for again, plays again.
+        controller.Play("attack");
+        Engine.Run(2);
+        Assert.True(anim.IsPlaying("attack"));
     }
 
     /// <summary>D6: on the start's scene 0, a player inits voice, joins a room and leaves it, each answered once, through

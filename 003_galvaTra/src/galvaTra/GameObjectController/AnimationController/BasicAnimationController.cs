@@ -497,12 +497,15 @@ namespace galvaTra.GameObjectController.AnimationController {
             {
                 return;
             }
-            if (mChildanim.Contains(animc) || animc == this)
+            if (animc == this)
             {
                 return;
             }
             animc.mHasParent = true;
-            mChildanim.Add(animc);
+            if (!mChildanim.Contains(animc))
+            {
+                mChildanim.Add(animc);
+            }
             mHasChild = true;
         }
         /// <summary>
@@ -519,7 +522,7 @@ namespace galvaTra.GameObjectController.AnimationController {
             PlayChild(strAnimationName);
             // Children are updated before this early return, so they follow the request even when
             // the parent skips it.
-            if ((!forceplay && IsPlaying(strAnimationName) && m_CurAnim == strAnimationName) || !HasAnimation(strAnimationName))
+            if ((!forceplay && IsPlaying(strAnimationName) && m_anim.IsPlaying(strAnimationName) && m_CurAnim == strAnimationName) || !HasAnimation(strAnimationName))
             {
                 return;
             }
@@ -549,7 +552,7 @@ namespace galvaTra.GameObjectController.AnimationController {
             CrossFadeChild(strAnimationName);
             // Same rule as Play: a clip that is already current, or a clip name that does not
             // exist, leaves the parent unchanged after the children are updated.
-            if ((IsPlaying(strAnimationName) && m_CurAnim == strAnimationName) || !HasAnimation(strAnimationName))
+            if ((IsPlaying(strAnimationName) && m_anim.IsPlaying(strAnimationName) && m_CurAnim == strAnimationName) || !HasAnimation(strAnimationName))
             {
                 return;
             }

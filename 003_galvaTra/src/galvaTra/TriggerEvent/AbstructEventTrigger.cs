@@ -90,7 +90,7 @@ namespace galvaTra.TriggerEvent
         }
 
         // update
-        float m_fCurTime = 1.0f;
+        float m_fCurTime = 0.0f;
 
         protected abstract void _OnSetContext(T context);
         protected abstract void _OnRemoveContext(T context);

@@ -86,6 +86,8 @@ public class ActivityKingsSkinItem : MonoBehaviour
 
         itemInfo = info;
         ID = itemInfo.ID;
+        mSkinIndex = 0;
+        mWeaponIndex = 0;
 
         if (info.data != null)
         {
@@ -243,7 +245,7 @@ public class ActivityKingsSkinItem : MonoBehaviour
 
     private void JumpStoreHero()
     {
-        UIJumpStateManager.GetInstance().storeInitPanel = StoreItemType.EQUIP;
+        UIJumpStateManager.GetInstance().storeInitPanel = StoreItemType.HERO;
         StorePanelJumpMgr.GetInstance().QuitJumpState = GameState.SMALL_WORLD;
 
         GameStateManager.GetInstance().ChangeState(GameState.GAME_MENU_STORE);

@@ -121,6 +121,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
 	            HeroTargeter = dy;
 	            for (int i = 0; i < CellLine.Length; i++)
 	            {
+	                if (CellLine[i] == null)
+	                    continue;
 	                // Other visible lines are hidden and locked so only the chosen target keeps
 	                // its pointer.
 	                if (CellLine[i].Targeter != null
@@ -144,11 +146,10 @@ namespace Assets.GameScripts.UIScript.BattleStage
                 return;
             for (int i = 0; i < CellLine.Length; i++)
             {
-                // The cell updates before the null check, so a null slot here throws rather than
-                // being skipped.
-                CellLine[i].Update();
+                // A null slot is skipped before the cell updates.
                 if (CellLine[i] == null)
                     continue;
+                CellLine[i].Update();
                 bool bShow = true;
                 if (!CellLine[i].State)
                     continue;
@@ -194,7 +195,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             }
             for (int i = 0; i < CellLine.Length; i++)
             {
-                if (CellLine[i].Targeter != null &&
+                if (CellLine[i] != null && CellLine[i].Targeter != null &&
                     CellLine[i].Targeter.InstanceID == dy.InstanceID)
                 {
                     return SelectTargetHelper.ChangeTarget(BvEventProcess.Instance.CurActiveHero,
@@ -276,7 +277,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             if (CellLine == null || CellLine.Length < 1) return -1;
             for(int i=0;i<CellLine.Length;i++)
             {
-                if (!CharactorHelper.IsValid(CellLine[i].Targeter))
+                if (CellLine[i] == null || !CharactorHelper.IsValid(CellLine[i].Targeter))
                     continue;
                 if (CellLine[i].Targeter.InstanceID==actor.OwnerID)
                     return i;
@@ -294,6 +295,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
                 if (CellLine == null) return;
                 for (int i = 0; i < CellLine.Length; i++)
                 {
+                    if (CellLine[i] == null)
+                        continue;
                     CellLine[i].LockLineState(false);
                 }
                 HeroTargeter = null;
@@ -306,6 +309,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
             if (cur != null && HeroTargeter == cur && CellLine != null) return;
             for (int i = 0; i < CellLine.Length; i++)
             {
+                if (CellLine[i] == null)
+                    continue;
                 CellLine[i].LockLineState(false);
             }
             HeroTargeter = null;
@@ -335,6 +340,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
                 return;
             for (int i = 0; i < CellLine.Length; i++)
             {
+                if (CellLine[i] == null)
+                    continue;
                 CellLine[i].ShowLine(false, false);
                 CellLine[i].LockLineState(true);
             }
@@ -346,6 +353,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
             {
                 for (int i = 0; i < CellLine.Length; i++)
                 {
+                    if (CellLine[i] == null)
+                        continue;
                     CellLine[i].ShowLine(false, false, true);
                 }
             }
@@ -468,6 +477,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
                     // range.
                     for (int i = 0; i < CellLine.Length; i++)
                     {
+                        if (CellLine[i] == null)
+                            continue;
                         CellLine[i].ShowLine(false, false, true);
                     }
                 }

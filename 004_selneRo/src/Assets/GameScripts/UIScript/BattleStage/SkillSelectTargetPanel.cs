@@ -66,6 +66,11 @@ namespace Assets.GameScripts.UIScript.BattleStage
         }
 
 
+        void OnDestroy()
+        {
+            Destroy();
+        }
+
         void Destroy()
         {
             Instance = null;
@@ -156,11 +161,12 @@ namespace Assets.GameScripts.UIScript.BattleStage
                     }
                 }
                 // The third ShowLine argument of true is what the later hide passes use after
-                // setup; every slot is dereferenced here, so all cells must exist.
+                // setup; unset slots are skipped.
                 if (CellLine != null)
                 {
                     for (int i = 0; i < CellLine.Length; i++)
                     {
+                        if (CellLine[i] == null) continue;
                         CellLine[i].ShowLine(false, false, true);
                     }
                 }
@@ -216,6 +222,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
                 HeroTargeter = dynamicCharactor;
                 for (int i = 0; i < CellLine.Length; i++)
                 {
+                    if (CellLine[i] == null) continue;
                     // Other visible lines are hidden and locked so they stay hidden until the lock
                     // is cleared by range or target-change events.
                     if (CellLine[i].Targeter != null && CellLine[i].Targeter.InstanceID != instanceID)
@@ -252,7 +259,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
 
             for (int i = 0; i < CellLine.Length; i++)
             {
-                if (CellLine[i].Targeter == null) continue;
+                if (CellLine[i] == null || CellLine[i].Targeter == null) continue;
                 if (CellLine[i].Targeter.InstanceID == dy.InstanceID)
                 {
                     return SelectTargetHelper.ChangeTarget(BvEventProcess.Instance.CurActiveHero,
@@ -333,7 +340,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             if (null == CellLine || CellLine.Length < 1) return -1;
             for (int i = 0; i < CellLine.Length; i++)
             {
-                if (!CharactorHelper.IsValid(CellLine[i].Targeter)) continue;
+                if (CellLine[i] == null || !CharactorHelper.IsValid(CellLine[i].Targeter)) continue;
                 if (CellLine[i].Targeter.InstanceID == actor.OwnerID) return i;
             }
 
@@ -352,6 +359,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
                 if (null == CellLine) return;
                 for (int i = 0; i < CellLine.Length; i++)
                 {
+                    if (CellLine[i] == null) continue;
                     CellLine[i].LockLineState(false);
                 }
                 HeroTargeter = null;
@@ -392,6 +400,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
 
             for (int i = 0; i < CellLine.Length; i++)
             {
+                if (CellLine[i] == null) continue;
                 CellLine[i].ShowLine(false, false, false);
                 CellLine[i].LockLineState(true);
             }
@@ -407,6 +416,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             {
                 for (int i = 0; i < CellLine.Length; i++)
                 {
+                    if (CellLine[i] == null) continue;
                     CellLine[i].ShowLine(false, false, true);
                 }
             }

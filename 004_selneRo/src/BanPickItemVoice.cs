@@ -34,6 +34,7 @@ public class BanPickItemVoice : MonoBehaviour
 	/// "BannedVoice" icon over "HaveVoice".
 	/// </summary>
 	private bool isCanBlock = false;
+	private Coroutine loadFriendsRoutine;
     float audioVolume;
     float soundVolume;
     float actorVolume;
@@ -116,12 +117,13 @@ public class BanPickItemVoice : MonoBehaviour
 
         if (TSingleton<LevelInfoManager>.GetInstance().friendList != null && UserData.GetInstance().YuYinEnable)
         {
-            // Starts up to 7 LoadFriends coroutines in the same frame. Each one waits 0.1 s, and
-            // the isHaveFriendsList check runs before any of them finishes.
+            // Only one LoadFriends coroutine runs at a time. It waits 0.1 s, and the
+            // isHaveFriendsList check runs before it finishes.
             for (int i = 0; i < 7; i++)
             {
                 Debug.Log("LevelInfoManager.GetInstance().friendList");
-                StartCoroutine(LoadFriends());
+                if (loadFriendsRoutine == null)
+                    loadFriendsRoutine = StartCoroutine(LoadFriends());
                 if (TSingleton<LevelInfoManager>.GetInstance().isHaveFriendsList)
                 {
                     break;
@@ -162,6 +164,7 @@ public class BanPickItemVoice : MonoBehaviour
             }
 
         }
+        loadFriendsRoutine = null;
     }
 
     /// <summary>
@@ -176,6 +179,12 @@ public class BanPickItemVoice : MonoBehaviour
                
                 ThirdPtfMgr.Instance.removeReceiveVoiceListener(playerID.ToString(), OnReceiveVoice);
         }
+        if (ThirdPtfMgr.Instance.OnBlockedBy != null && ThirdPtfMgr.Instance.OnBlockedBy.Target == (object)this)
+            ThirdPtfMgr.Instance.OnBlockedBy = null;
+        if (ThirdPtfMgr.Instance.OnReqBlockList != null && ThirdPtfMgr.Instance.OnReqBlockList.Target == (object)this)
+            ThirdPtfMgr.Instance.OnReqBlockList = null;
+        if (ThirdPtfMgr.Instance.OnAutoStopTalk != null && ThirdPtfMgr.Instance.OnAutoStopTalk.Target == (object)this)
+            ThirdPtfMgr.Instance.OnAutoStopTalk = null;
     }
 
 
@@ -402,10 +411,15 @@ public class BanPickItemVoice : MonoBehaviour
     }
     #endregion
     /// <summary>
-    /// Only the keyed listeners are removed; the shared slots keep pointing at this instance.
+    /// The keyed listeners are removed, and the shared slots are cleared if they point at this instance.
     /// </summary>
     void OnDisable()
     {
+        if (loadFriendsRoutine != null)
+        {
+            StopCoroutine(loadFriendsRoutine);
+            loadFriendsRoutine = null;
+        }
         RemoveEvent();
     }
 }

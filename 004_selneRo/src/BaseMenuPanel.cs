@@ -98,10 +98,10 @@ public class BaseMenuPanel : NGUIBasePanel
                 if (go != null)
                 {
                     NGUIBasePanel result = go.GetComponent<NGUIBasePanel>() as NGUIBasePanel;
-                    // The key comes from the component actually found, which may differ from T;
+                    // The key is T, while the component actually found may differ from T;
                     // then the cast below returns null while the panel stays cached.
-                    string key = result.GetType().ToString();
-                    go.name = key;
+                    string key = typeof(T).ToString();
+                    go.name = result.GetType().ToString();
                     this.mPanelDic.Add(key, result);
                     return result as T;
                 }

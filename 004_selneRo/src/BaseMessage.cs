@@ -382,11 +382,10 @@ public class BaseMessage : NGUIBasePanel
 
         for (int i = 0, imax = strSpecialTagArray.Length; i < imax; ++i)
         {
-            // Only the first match of each tag is found. The search starts at index + 1, so a
-            // match at position 0 is missed, and a missing tag yields a key of -1.
-            specialCharIndex = msg.IndexOf(strSpecialTagArray[i], specialCharIndex + 1);
+            // Only the first match of each tag is found, and a missing tag is skipped.
+            specialCharIndex = msg.IndexOf(strSpecialTagArray[i]);
 
-            if (!dic.ContainsKey(specialCharIndex))
+            if (specialCharIndex >= 0 && !dic.ContainsKey(specialCharIndex))
             {
                 dic.Add(specialCharIndex, strSpecialTagArray[i]);
             }
@@ -447,7 +446,7 @@ public class BaseMessage : NGUIBasePanel
         NGUIText.PrintExactCharacterPositions(outputStr, verts, indices);
 
         Vector3[] outPutArray = verts.ToArray();
-        if (outPutArray != null && outPutArray.Length > index * 2)
+        if (index >= 0 && outPutArray != null && outPutArray.Length > index * 2)
         {
             // Each character yields two vertices; the even one is its left edge. An index out of
             // range falls back to the origin.

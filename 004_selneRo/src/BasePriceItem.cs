@@ -69,6 +69,8 @@ public class BasePriceItem : MonoBehaviour
             SetPriceType(price.type);
         }
 
+        priceParam = price;
+
         if (mPriceLb != null)
         {
             mPriceLb.text = price.price.ToString();

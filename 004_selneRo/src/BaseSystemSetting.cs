@@ -85,12 +85,12 @@ public class BaseSystemSetting : MonoBehaviour
             value = b ? 1 : 0;
         }
 
-        // The values sent to the server are read before SaveFloat runs, so for LockFrame they
-        // still hold the previous setting, not b.
+        // The values sent to the server are read before SaveFloat runs, so for LockFrame the new
+        // value is taken from value rather than from the stored setting.
         if (key == SettingDefine.LockFrame)
         {
             //上传服务器保存
-            byte b1 = (byte)(SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.LockFrame) == 1.0f ? 1 : 0);
+            byte b1 = (byte)(value == 1.0f ? 1 : 0);
             // ModelQuality is cast straight to byte, so a fractional stored value is truncated.
             byte b2 = (byte)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality);
             selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().UpdateSetting((byte)2, b1, b2);

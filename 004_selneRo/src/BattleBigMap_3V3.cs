@@ -407,13 +407,15 @@ public class BattleBigMap_3V3 : BaseBattleMap
         }
         else if (transSight == null)
         {
-            // The first alarm only creates the marker and does not position or activate it.
-            // Positioning starts from the next alarm.
+            // The first alarm creates the marker and then positions and activates it like any
+            // later alarm.
             var obj = NGUITools.AddChild(objMapRoot, BattleMapSightPrefab);
             if (obj != null)
             {
                 obj.transform.localRotation = Quaternion.Euler(0, 0, -35);
                 transSight = obj.transform;
+                transSight.gameObject.SetActive(true);
+                transSight.localPosition = new Vector3(Mathf.Cos(rad), Mathf.Sin(rad), 0) * zoomRate * Mathf.Sqrt(position.x * position.x + position.y * position.y);
             }
         }
     }

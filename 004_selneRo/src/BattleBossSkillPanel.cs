@@ -226,10 +226,10 @@ public class BattleBossSkillPanel : MonoBehaviour
 
             // The speed is in local units per second; with mSpeed 1000 at 50 fps a frame moves 20
             // units.
-            mEffect.transform.localPosition += (dis.normalized * mSpeed * Time.deltaTime);
+            mEffect.transform.localPosition += (dis.normalized * Mathf.Min(mSpeed * Time.deltaTime, dis.magnitude));
 
-            // The 10-unit threshold is measured before this frame's step, so a fast frame can
-            // carry the effect past mPos before it stops.
+            // The 10-unit threshold is measured before this frame's step; the step is capped at
+            // the remaining distance, so the effect never passes mPos.
             if (dis.magnitude < 10f)
             {
                 if (null != mbuttonEffect)

@@ -138,8 +138,8 @@ public class BattleEndItem_UI : MonoBehaviour
         {
             CurrentCharactor = charactor;
 
-            // The combat info can be null. The MVP checks just below dereference it before the
-            // null check that follows them.
+            // The combat info can be null. The MVP checks just below test it before they
+            // read from it.
             CurrentCombatCharInfo = CombatDataRemoteManager.Instance.GetCombatCharByHeroInstanceID(charactor.InstanceID);
 
             if (null != HeroName)
@@ -148,14 +148,14 @@ public class BattleEndItem_UI : MonoBehaviour
             }
 
             //胜利方
-            if (winMvpFlag)
+            if (winMvpFlag && null != CurrentCombatCharInfo)
             {
                 winMvpFlag.SetActive(LevelInfoManager.Instance.CurrentCombatReporterData.MVPCharID ==
                                                     CurrentCombatCharInfo.charId);
             }
 
             //惜败方
-            if (loseMvpFlag)
+            if (loseMvpFlag && null != CurrentCombatCharInfo)
             {
                 loseMvpFlag.SetActive(LevelInfoManager.Instance.CurrentCombatReporterData.LoseMVPCharID ==
                                                     CurrentCombatCharInfo.charId);

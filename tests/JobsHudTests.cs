@@ -399,6 +399,8 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
         Click(shop, "Right/Sale/SellButton");
         Assert.True(HallLogin.RunUntil(() => Gold(hero) == 250));
         Assert.Equal(0, bag.getSlot(0).ItemCount + bag.getSlot(1).ItemCount);
+        // With no potion left its item slot hides once the hide animation has played.
+        Assert.True(HallLogin.RunUntil(() => !Hud.Find("BattleEquipPanel/EquipArray").gameObject.activeSelf));
 
         // C5: a ward bought is counted on the ward button, whose dial let go places it where aimed; the count goes down.
         UILabel wards = Hud.Find("StaticRoot/BattleEye/numLabel").GetComponent<UILabel>();

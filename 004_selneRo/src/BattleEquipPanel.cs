@@ -410,6 +410,7 @@ public class BattleEquipPanel : MonoBehaviour {
 			{
 				m_AnimState[i] = AnimState.Hide;
 				m_Anim[i].Play("BattleEquipBacnAnimation");
+				StartCoroutine(DelayHide(i));
 			}
 		}
 	}

@@ -69,6 +69,7 @@ public class BattleEye : MonoBehaviour
         }
 
         _RemoveListener();
+        TSingleton<selneRo.Project.Assets.Scripts.LevelScript.LevelConfig.LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
     }
 
     void _OnBattleStartStateChanged(bool cur, bool last)
@@ -106,8 +107,8 @@ public class BattleEye : MonoBehaviour
     void _ItemChange(int slotIndex)
     {
         int iTempCount=0;
-        // mPack is not checked here, so a missing bag at battle start throws on this first call.
-        for (int i = 0; i < mPack.Count(); i++)
+        // A missing bag at battle start counts as no matching item.
+        for (int i = 0; null != mPack && i < mPack.Count(); i++)
         {
             PlayerBagSlot pSlot = mPack.getSlot(i);
             if (null == pSlot)

@@ -51,6 +51,7 @@ public class BattleHeroItem : NGUIBasePanel {
     /// 技能CD进度
     /// </summary>
     private SkillCDListener mCachedSkillCDListener;
+    private SkillCDListener mCachedTransSkillCDListener;
     private PlayerTag tag;
     private float cdtime;
     private float cdMaxTime;
@@ -226,7 +227,11 @@ public class BattleHeroItem : NGUIBasePanel {
         }
 
         // This is created at battle start rather than in InitCommpent, and it replaces the
-        // reference set by transSkill.
+        // listener from any earlier battle start.
+        if (mCachedSkillCDListener != null)
+        {
+            mCachedSkillCDListener.Dispose();
+        }
         mCachedSkillCDListener = new SkillCDListener(m_actor, mCurSkillModel, OnSkillCDTimeChange);
     }
     void transSkill()
@@ -234,7 +239,11 @@ public class BattleHeroItem : NGUIBasePanel {
         if (converyCDSlider != null)
         {
             converyCDSlider.gameObject.SetActive(false);
-            mCachedSkillCDListener = new SkillCDListener(m_actor, mtransSkillModel, OnTransSkillCDTimeChange);
+            if (mCachedTransSkillCDListener != null)
+            {
+                mCachedTransSkillCDListener.Dispose();
+            }
+            mCachedTransSkillCDListener = new SkillCDListener(m_actor, mtransSkillModel, OnTransSkillCDTimeChange);
         }
     }
 
@@ -311,11 +320,17 @@ public class BattleHeroItem : NGUIBasePanel {
             LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.RemoteFlash, SetCoolDown);
             LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.StartBattle, _OnBattleStart);
 
-            // Only the most recently created cooldown listener is held here, so this disposes that
-            // one alone.
+            // The skill and transform-skill cooldown listeners are held separately, so both are
+            // disposed here.
             if (mCachedSkillCDListener != null)
             {
                 mCachedSkillCDListener.Dispose();
+                mCachedSkillCDListener = null;
+            }
+            if (mCachedTransSkillCDListener != null)
+            {
+                mCachedTransSkillCDListener.Dispose();
+                mCachedTransSkillCDListener = null;
             }
         }
     }
@@ -442,7 +457,9 @@ public class BattleHeroItem : NGUIBasePanel {
         {
             evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData prevlevelData = null;
 
-            if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curHeroLevel - 1, ref prevlevelData))
+            if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curHeroLevel - 1, ref prevlevelData)
+                || (m_actor.staticData != null
+                && TSingleton<ActorLevelDataManager>.GetInstance().GetData(WeaponHelper.GetHeroLevelWeaponID(m_actor.staticData.RoleID), curHeroLevel - 1, ref prevlevelData)))
             {
                 prevExp = prevlevelData.EXP;
             }
@@ -470,7 +487,10 @@ public class BattleHeroItem : NGUIBasePanel {
     {
         if (cur > 0)
         {
-            skillCDSlider.gameObject.SetActive(false);
+            if (skillCDSlider != null)
+            {
+                skillCDSlider.gameObject.SetActive(false);
+            }
             if (objLargeSkill)
             {
                 objLargeSkill.SetActive(false);
@@ -518,7 +538,7 @@ public class BattleHeroItem : NGUIBasePanel {
         }
         else if (curCDTime <= 0)
         {
-            if (objLargeSkill || mCurSkillModel.IsCanCancel.Value)
+            if (objLargeSkill)
             {
                 objLargeSkill.SetActive(false);
             }

@@ -72,10 +72,10 @@ public class BattleMateVoice : MonoBehaviour {
                 {
                     if (mcharInfo != null && TSingleton<LevelInfoManager>.GetInstance().friendList[i].CharID == mcharInfo.charId && UserData.GetInstance().YuYinEnable)
                     {
-                        ThirdPtfMgr.Instance.OnReqBlockList = OnReqBlockList;
+                        ThirdPtfMgr.Instance.OnReqBlockList += OnReqBlockList;
                         ThirdPtfMgr.Instance.addReceiveVoiceListener(mcharInfo.charId.ToString(), OnReceiveVoice);
                        
-                        ThirdPtfMgr.Instance.OnAutoStopTalk = OnAutoStopTalk;
+                        ThirdPtfMgr.Instance.OnAutoStopTalk += OnAutoStopTalk;
                         ThirdPtfMgr.Instance.getVoiceHelper().ReqBlockList();
                         break;
                     }
@@ -231,6 +231,8 @@ public class BattleMateVoice : MonoBehaviour {
         if (mcharInfo != null)
         {
             ThirdPtfMgr.Instance.removeReceiveVoiceListener(mcharInfo.charId.ToString(), OnReceiveVoice);
+            ThirdPtfMgr.Instance.OnReqBlockList -= OnReqBlockList;
+            ThirdPtfMgr.Instance.OnAutoStopTalk -= OnAutoStopTalk;
 
         }
 

@@ -403,10 +403,11 @@ public class BattleTeachAdvanceOp : BattleTeachSys
     float currStepTime = 0f;
     void OnSelfLoadingProgressChanged(int cur, int last)
     {
-        // Loading progress can be reported more than once at or above 100. Each such report would
-        // restart the tutorial from Welcome.
+        // Loading progress can be reported more than once at or above 100. Only the first such
+        // report starts the tutorial from Welcome; the listener then unsubscribes itself.
         if (cur >= 100)
         {
+            LevelInfoManager.GetInstance().m_BattleInitRate.RemoveListener(OnSelfLoadingProgressChanged);
             UnityEngine.Debug.Log("OnSelfLoadingProgressChanged....." + UnityEngine.Time.time);
             _InitTeachState();
         }

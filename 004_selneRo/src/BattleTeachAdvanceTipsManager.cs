@@ -34,6 +34,8 @@ public class BattleTeachAdvanceTipsManager : BattleTeachManager
 
     // 重置最大时间
     float addTime;
+    // 延时完成的批次
+    int finishStepVersion;
 
     //----Tips界面需要的----
     // 技能二
@@ -412,6 +414,7 @@ public class BattleTeachAdvanceTipsManager : BattleTeachManager
     public void StopCoroutine()
     {
         StopCoroutine("DelayFinishStep");
+        finishStepVersion++;
     }
 
     // 设置按钮状态
@@ -433,8 +436,12 @@ public class BattleTeachAdvanceTipsManager : BattleTeachManager
     // 延时完成
     IEnumerator DelayFinishStep(float delayTime, BattleTeachAdvanceOp.TeachStep step)
     {
+        int version = finishStepVersion;
         yield return new WaitForSeconds(delayTime);
-        FinishStep(step);
+        if (version == finishStepVersion)
+        {
+            FinishStep(step);
+        }
     }
 
     public void FinishStep(float delayTime, BattleTeachAdvanceOp.TeachStep step)

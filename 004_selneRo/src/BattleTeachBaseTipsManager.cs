@@ -140,6 +140,9 @@ public partial class BattleTeachBaseTipsManager : BattleTeachManager
     {
         BattleTeachBaseOp.RemoveBattleTeachCallback(BattleTeachStep);
         UIEventManager.Instance.RemoveEventListener(UIEventDefine.ButtonEvent.ClickBattleShopButton, OnClickShopButton);
+        UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_ShowPanel, _OnNotifyShowBattleShop);
+        UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_HidePanel, _OnNotifyHideBattleShop);
+        TSingleton<LevelScript.LevelConfig.LevelInfoManager>.GetInstance().m_BattleTeachStart.RemoveListener(m_BattleTeachStart);
     }
 
     void Update()

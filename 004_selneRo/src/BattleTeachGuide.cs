@@ -32,6 +32,7 @@ public class BattleTeachGuide : MonoBehaviour
 
     public void Show(string content)
     {
+        StopAllCoroutines();
         gameObject.SetActive(true);
         if (lbTips)
         {

@@ -150,12 +150,12 @@ public class BattleTeachPanel : NGUIBasePanel
         {
             if (GoalDesc != null)
             {
-                GoalDesc.SetActive(true);
+                GoalDesc.SetActive(false);
             }
 
             if (UnLockDesc != null)
             {
-                UnLockDesc.SetActive(false);
+                UnLockDesc.SetActive(true);
             }
 
             if (lbDesc_1 != null)

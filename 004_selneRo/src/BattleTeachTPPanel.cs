@@ -147,6 +147,7 @@ public class BattleTeachTPPanel : MonoBehaviour {
         BattleTeachTPSys.GetInstance().IsShowBackHomeButton.RemoveListener(NotifyShowBackHomeButton);
 
         LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.展示战斗开始, _OnBattleOpen);
+        LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.移动小地图, _OnMoveMiniMap);
         LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.技能结束, _OnSkillUseEnd);
         LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.技能释放成功, OnUseSkillSuccess);
 
@@ -395,6 +396,10 @@ public class BattleTeachTPPanel : MonoBehaviour {
     }
     private void _OnFinishTPStep(BattleTeachTPSys.TeachTpStep step)
     {
+        if (step != currentTPStep)
+        {
+            return;
+        }
         if (objArrowPanel)
         {
             objArrowPanel.SetActive(false);
@@ -414,8 +419,8 @@ public class BattleTeachTPPanel : MonoBehaviour {
             return;
         }
 
-        // Steps advance strictly in enum order through nextTpStep, whatever step was passed in. A
-        // stale DelayFinishStep coroutine firing late still moves the flow one step forward.
+        // Steps advance strictly in enum order through nextTpStep. A stale DelayFinishStep
+        // coroutine firing late for an earlier step returns above, so it never moves the flow.
         currentTPStep = nextTpStep;
         nextTpStep = currentTPStep + 1;
         if (currentTPStep != BattleTeachTPSys.TeachTpStep.FinishTP)
@@ -575,6 +580,10 @@ public class BattleTeachTPPanel : MonoBehaviour {
     }
     private void _OnFinishBackHomeStep(BattleTeachTPSys.TeachBackHomeStep step)
     {
+        if (step != currentBackHomeStep)
+        {
+            return;
+        }
         if (objArrowPanel)
         {
             objArrowPanel.SetActive(false);

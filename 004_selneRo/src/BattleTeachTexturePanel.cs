@@ -78,6 +78,7 @@ public class BattleTeachTexturePanel : NGUIBasePanel
         // nothing clears.
         StartCoroutine(DelaySetPauseState());
         if( lbTitle ) lbTitle.text = mTitleStr;
+        if( lbContent ) lbContent.text = mContentStr;
 
         if (objClickTips) objClickTips.gameObject.SetActive(false);
         if (objButton) objButton.gameObject.SetActive(false);

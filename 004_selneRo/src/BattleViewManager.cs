@@ -1052,6 +1052,7 @@ public class BattleViewManager : MonoBehaviour
         TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ActorDead, _OnActorDead);
         TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.ActorRespawn, _OnActorRespawn);
         TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.BattleEnd, _OnBattleEnd);
+        TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.CombatEnd, OnCombatEndReport);
         TSingleton<UILogicManager>.GetInstance().RemoveEventListener(EUILogicEvent.EUILogicEvent_ActiveBattleBigMap_3v3, _OnNotifyActiveBattleBigMap_3v3);
         TSingleton<UILogicManager>.GetInstance().RemoveEventListener(EUILogicEvent.EUILogicEvent_Battle_Tips, OnNotifyBattleTips);
         TSingleton<UILogicManager>.GetInstance().RemoveEventListener(EUILogicEvent.EUILogicEvent_Battle_CommonBattleTips, OnNotifyCommonBattleTips);
@@ -1449,7 +1450,7 @@ public class BattleViewManager : MonoBehaviour
         {
             if (TSingleton<CombatDataRemoteManager>.GetInstance().MapMode == CombatMapMode.CMMDragonMap)//5v5神陨
             {
-                Transform trans = transform.Find(@"StaticRoot/BattleBigMapGodPanel/Center");
+                Transform trans = transform.Find(@"BattleBigMapGodPanel/Center");
                 if (trans.childCount > 0)
                 {
                     objBattleBigMap_3v3 = trans.GetChild(0).gameObject;

@@ -138,10 +138,13 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 		// Unregisters the BATTLE_END handler added in InitComponent, so the destroyed panel is not
 		// called after the battle ends.
 		LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.BATTLE_END, new System.EventHandler<System.EventArgs>(OnCombatEndReport));
-		this._SaveSetting();
-		// Quality is written here as well, so a changed but unconfirmed quality choice is still
-		// stored when the panel is destroyed.
-		this._SaveQualitySetting();
+		if (mInit)
+		{
+			this._SaveSetting();
+			// Quality is written here as well, so a changed but unconfirmed quality choice is still
+			// stored when the panel is destroyed.
+			this._SaveQualitySetting();
+		}
 
 		base.OnDestroy();
 	}

@@ -27,6 +27,7 @@ public class BvSkillLevelUp : MonoBehaviour
     public GameObject[] levelUpButtons = new GameObject[MaxSkillNum];
     private List<int> heroSkillList = new List<int>();
     private List<HeroSkillModel> modellist = new List<HeroSkillModel>();
+    private List<DynamicCharactor> boundActors = new List<DynamicCharactor>();
     private Animation[] _skillPointAnim = new Animation[MaxSkillNum];
 
     public BvSkillLevelUp()
@@ -151,6 +152,10 @@ public class BvSkillLevelUp : MonoBehaviour
             {
                 actor.SkillPoint.RemoveListener(OnSkillPointChanged);
                 actor.SkillPoint.AddListener(OnSkillPointChanged);
+                if (!boundActors.Contains(actor))
+                {
+                    boundActors.Add(actor);
+                }
                 // One model per skill id is appended to modellist and never cleared, so each
                 // rebind adds entries and OnDestroy unhooks all of them.
                 for (int i = 0; i < heroSkillList.Count; ++i)
@@ -383,6 +388,15 @@ public class BvSkillLevelUp : MonoBehaviour
 
     private void OnDestroy()
     {
+        for (int i = 0; i < boundActors.Count; ++i)
+        {
+            boundActors[i].SkillPoint.RemoveListener(OnSkillPointChanged);
+        }
+        boundActors.Clear();
+        if (BvEventProcess.Instance != null)
+        {
+            BvEventProcess.Instance.onPlayerHeroLevelChange -= OnPlayerHeroLevelChange;
+        }
 
         if (modellist == null)
         {

@@ -193,9 +193,9 @@ public class CapitulateNewPanel : NGUIBasePanel
         {
             NGUITools.SetActive(objGiveUpButton[i], false);
         }
-        NGUITools.SetActive(mTwoVote[index], false);
-        NGUITools.SetActive(mThreeVote[index], false);
-        NGUITools.SetActive(mFiveVote[index], false);
+        for (int i = 0; i < mTwoVote.Length; i++) NGUITools.SetActive(mTwoVote[i], false);
+        for (int i = 0; i < mThreeVote.Length; i++) NGUITools.SetActive(mThreeVote[i], false);
+        for (int i = 0; i < mFiveVote.Length; i++) NGUITools.SetActive(mFiveVote[i], false);
         NGUITools.SetActive(objGiveUpButton[index], true);
 
         GameObject _vote = null;
@@ -247,10 +247,10 @@ public class CapitulateNewPanel : NGUIBasePanel
     private void ResetVoteTypeSate()
     {
         StartCoroutine(SetVoteType(1));
-        mVoteType.Reset();
+        if (mVoteType != null) mVoteType.Reset();
 
         StartCoroutine(SetVoteType(0));
-        mVoteType.Reset();
+        if (mVoteType != null) mVoteType.Reset();
     }
 
     /// <summary>

@@ -229,9 +229,8 @@ public class CorpsChatRoom : BaseChatRoom
         if (room != null)
         {
             
-            // Live updates pass room.messageList unfiltered, unlike the first load, which filters
-            // by corps membership.
-            UpdateListInfo(room.messageList);
+            // Live updates filter room.messageList by corps membership, like the first load.
+            UpdateListInfo(FilterNoCorpsMemberMsg(room.messageList));
             MoveToButtom();
             
         }

@@ -246,7 +246,10 @@ public class CorpsInvitePanel : NGUIBasePanel
 
     void OnNotifyFriendInfoChanged(FriendData friend)
     {
-        ShowFriendList();
+        if (mQueryInput != null && !string.IsNullOrEmpty(mQueryInput.value))
+            ShowFriendListInfo(mFriendList);
+        else
+            ShowFriendList();
     }
 
     void OnNotifyMemberListChanged(int corpsId)

@@ -31,6 +31,7 @@ public class CorpsItem : MonoBehaviour
     private UITexture mBjIcon;
 
     private CorpsListPanel mListPanel;
+    private int mIconRequest;
 
     private void Awake()
     {
@@ -90,6 +91,7 @@ public class CorpsItem : MonoBehaviour
         {
             // An iconID of zero or less means no custom icon, and the texture is cleared so a
             // recycled row does not show the previous guild's icon.
+            int iconRequest = ++mIconRequest;
             if (data.iconID > 0)
             {
                 TSingleton<HttpTextureManager>.GetInstance().GetHttpTexture(
@@ -97,6 +99,10 @@ public class CorpsItem : MonoBehaviour
                     data.serverID,
                     data.iconID + ".jpg",
                     (obj) => {
+                        if (iconRequest != mIconRequest)
+                        {
+                            return;
+                        }
                         mIconTex.mainTexture = TSingleton<HttpTextureManager>.GetInstance().GetTexture(
                             HttpTextureManager.HttpDownLoadType.jpg_corpsicon,
                             data.serverID,

@@ -153,7 +153,7 @@ public class CorpsMemberItem : MonoBehaviour
                 TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(serverId, iconId, (object obj) =>
                 {
                     // The row may be destroyed or reused before the download finishes.
-                    if (mIconTex)
+                    if (mIconTex && charID == charId && serverID == serverId)
                     {
                         mIconTex.mainTexture = TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(serverId, iconId);
                     }

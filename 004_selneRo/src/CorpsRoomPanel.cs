@@ -567,6 +567,7 @@ public class CorpsRoomPanel : NGUIBasePanel {
                         this.mMatchPlayerItems[i].Reset();
                         this.mMatchMemberIDList.Remove(charId);
                         this.mReadyMemberList.Remove(charId);
+                        this.StartButtonState();
                         break;
                     }
                 }                
@@ -640,6 +641,7 @@ public class CorpsRoomPanel : NGUIBasePanel {
                         }
                     }
                 }
+                this.StartButtonState();
                 ShowPlayersList();
             }
 
@@ -684,6 +686,7 @@ public class CorpsRoomPanel : NGUIBasePanel {
                         }
                     }
                 }
+                this.StartButtonState();
                 ShowPlayersList();
             }
 

@@ -96,6 +96,7 @@ public class DeathFreeEquip : MonoBehaviour
     /// </summary>
     public void ShowFreeEquip()
     {
+        Show();
         Reset();
         InitData();
     }

@@ -113,6 +113,7 @@ public class DetailInfoTipPanel : NGUIBasePanel
     #region override
     public override void Show()
     {
+        StopCoroutine("PlayHideAnimation");
         base.Show();
         ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
         mIsShow = true;

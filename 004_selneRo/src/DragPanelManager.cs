@@ -107,6 +107,10 @@ public class DragPanelManager
             else
             {
                 item = GetItemByCreate(itemParamList[i].type);
+                if (item != null)
+                {
+                    _itemCachePool.Add(item);
+                }
             }
             // Entries whose type cannot be created are skipped, so shown items may be fewer than
             // the data.
@@ -123,7 +127,7 @@ public class DragPanelManager
         //隐藏没用到的
         for (int i = 0; i < _itemCachePool.Count; i++)
         {
-            // Items made with recycling off are not pooled, so this loop never hides them.
+            // Items made with recycling off are pooled too, so this loop hides them when unused.
             if (_itemCachePool[i].UseState == ItemUseState.Unused)
             {
                 _itemCachePool[i].gameObject.SetActive(false);

@@ -525,11 +525,13 @@ public class DynamicScrollView<T>
         {
             OnRecycleItem(item);
         }
-        // Once 30 rows are pooled, further returns are destroyed through RemoveDynamicItem rather
-        // than kept.
+        // Once 30 rows are pooled, further returns are destroyed rather than kept.
         if (itemPool.Count >= MAX_POOL_COUNT)
         {
-            RemoveDynamicItem(item);
+            if (item != null)
+            {
+                UnityEngine.Object.DestroyImmediate(item.gameObject);
+            }
             return;
         }
         if (item != null)

@@ -106,6 +106,20 @@ public class DynamicScrollViewTool<Data, UI> where UI : DynamicToolItem {
 			}
 		}
 
+		// When every item is hidden the view has moved past all of them in one frame, so the
+		// list is rebuilt around the data index at the centre of the panel.
+		if (removeItemCount > 0 && removeItemCount == m_uiItem.Count && m_spacing > 0 && m_dataSource.Count > 0) {
+			UIPanel panel = NGUITools.FindInParents<UIPanel> (m_itemRoot);
+			if (panel != null) {
+				Vector3[] corners = panel.worldCorners;
+				Vector3 center = m_itemRoot.transform.InverseTransformPoint ((corners [0] + corners [2]) * 0.5f);
+				int index = Mathf.Clamp (Mathf.RoundToInt (-center.y / m_spacing), 0, m_dataSource.Count - 1);
+				ResetScrollView ();
+				Goto (index);
+				return;
+			}
+		}
+
 		// Keeps exactly m_preShowItemCount hidden items beyond the top edge. For example, with 5
 		// hidden items and a buffer of 2, three are pooled and the first index moves forward by 3.
 		if (removeItemCount > m_preShowItemCount) {

@@ -68,6 +68,18 @@ public partial class UIPanel : UIRect
 		return 0f;
 	}
 
+	/// <summary>The clip region's corners in world space: bottom-left, top-left, top-right, bottom-right.</summary>
+	public Vector3[] worldCorners
+	{
+		get
+		{
+			Vector4 c = finalClipRegion;
+			float hx = c.z * 0.5f, hy = c.w * 0.5f;
+			Transform t = cachedTransform;
+			return new Vector3[] { t.TransformPoint(c.x - hx, c.y - hy, 0f), t.TransformPoint(c.x - hx, c.y + hy, 0f), t.TransformPoint(c.x + hx, c.y + hy, 0f), t.TransformPoint(c.x + hx, c.y - hy, 0f) };
+		}
+	}
+
 	public bool IsVisible(Vector3 worldPos)
 	{
 		if (!hasClipping) return true;

@@ -85,6 +85,7 @@ public class FBMessageCheckPanel : BaseMessage
 
     public void ShowMessageAction(string msg, UnityEngine.Events.UnityAction okCallBack, MessageTipType type = MessageTipType.Default)
     {
+        _Reset();
 		ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
         if (objIconRoot)
         {
@@ -100,6 +101,7 @@ public class FBMessageCheckPanel : BaseMessage
 
     public void ShowMessage(string msg, OnClickHandler okCallBack, MessageTipType type = MessageTipType.Default)
     {
+        _Reset();
 		ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
         if (objIconRoot)
         {
@@ -113,6 +115,7 @@ public class FBMessageCheckPanel : BaseMessage
 
     public void ShowMessage(string msg, OnClickHandler okCallBack, OnClickHandler cancelCallBack, MessageTipType type = MessageTipType.Default)
     {
+        _Reset();
 		ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
         if (objIconRoot)
         {
@@ -155,8 +158,10 @@ public class FBMessageCheckPanel : BaseMessage
     public void ShowMessage(string msg, string okText, string cancelText, OnClickHandler okCallBack, OnClickHandler cancelCallBack, MessageTipType type = MessageTipType.Default)
     {
 
-        // The custom button texts stay in place until _Reset, which only runs from Cancel,
-        // restores the defaults.
+        // The custom button texts stay in place until _Reset, which runs from Cancel and at the
+        // start of the next show, restores the defaults.
+        ShowMessage(msg, okCallBack, cancelCallBack , type);
+
         if (lbOK != null)
         {
             lbOK.text = okText;
@@ -166,9 +171,6 @@ public class FBMessageCheckPanel : BaseMessage
         {
             lbCancel.text = cancelText;
         }
-
-
-        ShowMessage(msg, okCallBack, cancelCallBack , type);
     }
 
 	public void ShowMessage(string msg,string anotherMsg,string spriteName, OnClickHandler okCallBack, MessageTipType type = MessageTipType.Default)

@@ -321,6 +321,10 @@ public class GalbetecFowClient : MonoBehaviour
                     GalbetecFogOfWar.GetInstance().AddClient(this);
                     
                 }
+                if (m_actor != null)
+                {
+                    m_actor.Alive.AddListener(updateAlive);
+                }
             }
             else if (ClientType == EFowClientType.AIObject)
             {

@@ -353,6 +353,11 @@ public class GameHallScene : CHallSceneBase
             {
                 Debug.Log("gate2" + addr[1]);
                 ServerInfoManager.GetInstance().AddGate(addr[0], port);
+                m_sRetIp = addr[0];
+                m_sRetPort = port.ToString();
+
+                UIEventManager.Instance.RaiseAsyncEvent(UIEventDefine.NormalEvent.Http_GetPublishGateSuc , null);
+                return;
             }
             addr = data3.Split(':');
             port = 0;
@@ -360,9 +365,18 @@ public class GameHallScene : CHallSceneBase
             {
                 Debug.Log("gate3" + addr[1]);
                 ServerInfoManager.GetInstance().AddGate(addr[0], port);
+                m_sRetIp = addr[0];
+                m_sRetPort = port.ToString();
+
+                UIEventManager.Instance.RaiseAsyncEvent(UIEventDefine.NormalEvent.Http_GetPublishGateSuc , null);
             }
         }
         catch (WebException ex)
+        {
+            Debug.Log(ex.Message);
+            mHttpState = HTTPState.Error;
+        }
+        catch (Exception ex)
         {
             Debug.Log(ex.Message);
             mHttpState = HTTPState.Error;

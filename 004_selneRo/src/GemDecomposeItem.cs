@@ -106,10 +106,11 @@ public class GemDecomposeItem : MonoBehaviour
         {
             mDecomposePanel = PlayerUIManager.UIManager.Instance.GetPanelWithType<GemDecomposePanel>();
         }
-        // A null gem clears the row, including the batch check marks, but keeps mInsItem and
+        // A null gem clears the row, including the batch check marks and mInsItem, but keeps
         // mSelectState unchanged.
         if (info == null)
         {
+            mInsItem = null;
             //重置UI
             ResetUI();
             return;

@@ -62,7 +62,7 @@ public class GemDecomposePanel : NGUIBasePanel
 			// TweenPosition.Begin reuses the tween already on this object, so the finished
 			// callback is attached once, on the first play; attaching it on every play would run
 			// OnEffectFinished several times per decompose.
-			TweenPosition tweenPosition = TweenPosition.Begin(mDecomposeEffectObj,0.5f,mDecomposeEffectEndPos,false);
+			TweenPosition tweenPosition = TweenPosition.Begin(mDecomposeEffectObj,0.5f,mDecomposeEffectEndPos,true);
 			if(mDecomposeEffectTweenPosition == null){
 				mDecomposeEffectTweenPosition = tweenPosition;
 				mDecomposeEffectTweenPosition.AddOnFinished(()=>{

@@ -160,8 +160,8 @@ public class GemNewListPanel : NGUIBasePanel
 
         mGiveGemList = ConstructFromDict(giveGemDict);
 
-        // A null dictionary gives a null list, and reading Count on it throws here.
-        SetScrollViewPivot(mGiveGemList.Count);
+        // A null dictionary gives a null list, which counts as no items here.
+        SetScrollViewPivot(mGiveGemList != null ? mGiveGemList.Count : 0);
 
         ShowListInfo(mGiveGemList);
 

@@ -62,7 +62,7 @@ public class GodGuide : MonoBehaviour
     {
         // The guide runs only while the arrow exists and is visible; reaching the spot hides the
         // arrow, which stops later updates.
-        if (mIsGuide && null != mArrowObj && mArrowObj.activeSelf)
+        if (mIsGuide && null != mArrowObj && mArrowObj.activeSelf && null != mActorTrans)
         {
             // 方向定位物
             if (null != mArrowTrans)
@@ -168,8 +168,7 @@ public class GodGuide : MonoBehaviour
 
             if (null == mActorTrans)
             {
-                // The hero is looked up only once; if it is not found, Update reads a null
-                // transform.
+                // The hero is looked up only once; if it is not found, Update skips the guide.
                 DynamicCharactor model = DynamicCharactorMgr.GetInstance().FindCharactor(TSingleton<LevelInfoManager>.GetInstance().GetMainHeroMasterID());
                 if (null != model)
                 {

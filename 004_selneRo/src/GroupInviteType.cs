@@ -41,12 +41,10 @@ public class GroupInviteType : MonoBehaviour
 	
 	public void ShowFriendsInfo(int CharId)
 	{
-		// The count goes up before the bounds check, so a call that finds no room still leaves
-		// iPlayerCount raised.
-		iPlayerCount ++;
+		// The count goes up only when a slot is filled below.
 		
-		// With 3 slots and 3 already counted, iPlayerCount becomes 4 and nothing is shown.
-		if (mPlayerList.Count < iPlayerCount)
+		// With 3 slots and 3 already counted, nothing is shown.
+		if (mPlayerList.Count <= iPlayerCount)
 		{
 			return;
 		}
@@ -63,6 +61,7 @@ public class GroupInviteType : MonoBehaviour
             if (TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId == CharId)
             {
                 mPlayerList[0].ShowFriendInfo(friendData);
+                iPlayerCount ++;
             }
             else
             {
@@ -72,6 +71,7 @@ public class GroupInviteType : MonoBehaviour
                 if (emptyItem != null)
                 {
                     emptyItem.ShowFriendInfo(friendData);
+                    iPlayerCount ++;
                 }
             }
 		}
@@ -81,9 +81,13 @@ public class GroupInviteType : MonoBehaviour
 
             if (inTeamPlayerInfo != null)
             {
-                // Players who are not friends are placed by count, not by free slot: the Nth
-                // player counted goes to slot N-1, whether or not that slot is empty.
-                mPlayerList[iPlayerCount - 1].ShowNoFriendInfo(inTeamPlayerInfo);
+                // Players who are not friends take the first slot whose IsReset is still true.
+                GroupPlayerItem emptyItem = _GetEmptyItem();
+                if (emptyItem != null)
+                {
+                    emptyItem.ShowNoFriendInfo(inTeamPlayerInfo);
+                    iPlayerCount ++;
+                }
             }
         }
 	}

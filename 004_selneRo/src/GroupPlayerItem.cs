@@ -335,6 +335,7 @@ public class GroupPlayerItem : MonoBehaviour
             mCorpsIconObj.SetActive(false);
         }
 
+		CurrentCharID = 0;
 		IsReset = true;
 	}
 	

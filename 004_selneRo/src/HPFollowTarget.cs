@@ -92,9 +92,9 @@ public class HPFollowTarget : MonoBehaviour
         if (disableIfInvisible)
         {
             Vector3 localPos = uiCamera.ViewportToWorldPoint(pos);
-            Matrix4x4 m = transform.worldToLocalMatrix;
-            // MultiplyVector leaves out the translation and only rotates and scales the point.
-            localPos = m.MultiplyVector(localPos);
+            Matrix4x4 m = mTrans.parent != null ? mTrans.parent.worldToLocalMatrix : Matrix4x4.identity;
+            // MultiplyPoint3x4 applies the parent's translation as well as its rotation and scale.
+            localPos = m.MultiplyPoint3x4(localPos);
             localPos.z = 0f;
 
             Vector3 offset = mTrans.localPosition - localPos;
@@ -127,7 +127,7 @@ public class HPFollowTarget : MonoBehaviour
             if (isVisible)
             {
                 Vector3 localPos = uiCamera.ViewportToWorldPoint(pos);
-                localPos = transform.worldToLocalMatrix.MultiplyVector(localPos);
+                localPos = (mTrans.parent != null ? mTrans.parent.worldToLocalMatrix : Matrix4x4.identity).MultiplyPoint3x4(localPos);
                 localPos.z = 0f;
 
                 if ((mTrans.localPosition - localPos).sqrMagnitude > 0.01f)

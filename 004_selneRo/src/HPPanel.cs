@@ -254,6 +254,19 @@ public class HPPanel : NGUIBasePanel
     #region 2013-12-02据策划需求 需要将经验条改为敌方色彩
      static List<DynamicCharactor> mCachedEnemyHeroList;
 
+    private static bool IsCachedEnemyListCurrent()
+    {
+        DynamicCharactorMgr charMgr = DynamicCharactorMgr.GetInstance();
+        foreach (DynamicCharactor cached in mCachedEnemyHeroList)
+        {
+            if (cached == null || charMgr.FindCharactor(cached.InstanceID) != cached)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     /// <summary>
     /// 设置经验条颜色 跟敌方英雄相对应
     /// </summary>
@@ -274,9 +287,10 @@ public class HPPanel : NGUIBasePanel
             return;
         }
 
-        // The enemy hero list is static and filled only once. Every panel after that shares the
-        // same index order, which sets the experience bar colour.
-        if (mCachedEnemyHeroList == null)
+        // The enemy hero list is static and filled again only when its actors are no longer the
+        // current ones. Every panel after that shares the same index order, which sets the
+        // experience bar colour.
+        if (mCachedEnemyHeroList == null || !IsCachedEnemyListCurrent())
         {
             mCachedEnemyHeroList = new List<DynamicCharactor>();
             DynamicCharactorMgr charMgr = DynamicCharactorMgr.GetInstance();

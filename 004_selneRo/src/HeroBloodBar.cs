@@ -126,8 +126,7 @@ public class HeroBloodBar : MonoBehaviour
 			heroIcon.atlas = DynamicAtlas.GetInstance().GetAtlas(UIPrefabManager.UIDefine["BattleDynamicAtlas"]);
 		}
 
-        // These handlers are added in Start. CancelBind and OnDestroy never remove them, so
-        // EasyTouch keeps a reference to this panel after it is destroyed.
+        // These handlers are added in Start and removed in OnDestroy.
         EasyTouch.On_SwipeStart += On_SwipeStart;
         EasyTouch.On_Swipe += On_Swipe;
         EasyTouch.On_SwipeEnd += On_SwipeEnd;
@@ -245,6 +244,10 @@ public class HeroBloodBar : MonoBehaviour
         if (maxHp > 0)
         {
             bloodBar.fillAmount = (float)curHp / (float)maxHp;
+            if (bloodText != null)
+            {
+                bloodText.text = string.Format("HP:{0}/{1}", curHp, maxHp);
+            }
         }
 
         //能量条是否显示
@@ -310,6 +313,10 @@ public class HeroBloodBar : MonoBehaviour
                 (int)CharactorAttributeDefine.ECharactorAttribute.XpLimitFinal,
                 OnHeroXPUpdate);
 
+            if (hero.staticData.ConsumeType == CharactorDataDefine.EACTORCONSUMTYPE.Mp)
+                OnHeroMpUpdate(0, 0);
+            else
+                OnHeroXPUpdate(0, 0);
         }
 
         curBindHero.DynamicData.AddDataChangeListener(
@@ -643,6 +650,9 @@ public class HeroBloodBar : MonoBehaviour
     void OnDestroy()
     {
         CancelBind();
+        EasyTouch.On_SwipeStart -= On_SwipeStart;
+        EasyTouch.On_Swipe -= On_Swipe;
+        EasyTouch.On_SwipeEnd -= On_SwipeEnd;
     }
 
     void On_SwipeStart(Gesture gesture)

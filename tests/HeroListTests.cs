@@ -71,4 +71,26 @@ public class HeroListTests : IClassFixture<HallLogin>
             TSingleton<UserData>.GetInstance().CanUseHeroList.Remove(own);
         }
     }
+
+    // A hero's red point (set by the hero's id, as the talent page does) is on that hero's row when the list shows again,
+    // not on the row whose store record id is that number.
+    [Fact]
+    public void AHerosRedPointShowsOnItsRowWhenTheListShowsAgain()
+    {
+        HeroListPanel list = TestScene.HallOpen<RankMainPanel>("Panel/Left/Button_News").GetComponentInChildren<FightRankPanel>()
+            .GetComponent<XDataFightRankPanel>().heroList.GetComponent<HeroListPanel>();
+        Assert.True(HallLogin.RunUntil(() => list.allHeroList.Count > 0 && Rows(list).Count == list.allHeroList.Count));
+        list.SetHeroWarn(101, true);
+        try
+        {
+            list.InitShow();
+            Assert.True(HallLogin.RunUntil(() => Rows(list).Count == list.allHeroList.Count));
+            foreach (HeroItem row in Rows(list).Values)
+                Assert.Equal(row.currentHeroID == 101, row.transform.Find("RedPoint").gameObject.activeSelf);
+        }
+        finally
+        {
+            list.SetHeroWarn(101, false);
+        }
+    }
 }

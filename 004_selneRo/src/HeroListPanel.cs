@@ -218,7 +218,7 @@ public class HeroListPanel : MonoBehaviour
 				heroItem.UpdateHeroItem(param);
                 _CacheHeroItem(heroItem);
                 // 是否有新标志
-                heroItem.SetWarnState(IsWarn(param.ID));
+                heroItem.SetWarnState(IsWarn(param.ItemID));
             }
 			UIEventListener.Get(item.gameObject).onClick = _OnClickHeroItem;
         }

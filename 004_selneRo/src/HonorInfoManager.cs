@@ -100,6 +100,9 @@ public class HonorInfoManager : MonoBehaviour
     /// </summary>
     public void SetHonorInfo(string strTitle, int iZoneLevel, string strIcon)
     {
+        Title = strTitle;
+        IconID = strIcon;
+        StarLevel = 0;
         _SetTitle(strTitle);
         _SetHonorMedalAndStars(strIcon);
         _SetStarsInfo(0);

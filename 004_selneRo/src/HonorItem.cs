@@ -52,6 +52,7 @@ public class HonorItem : MonoBehaviour
 
 	private HonorInfoManager mHonorInfoMgr;
 	private HonorInfoDisplay mInfoDisplay;
+	private int mIconRequestSeq;
 
 	private void Awake()
 	{
@@ -159,6 +160,7 @@ public class HonorItem : MonoBehaviour
 		}
 
 		SetBackground(bSelf);
+		int iconSeq = ++mIconRequestSeq;
 
 		// An icon id of 0 or below leaves the previous icon texture in place.
 		if ((mIconTex != null) && (iconId > 0))
@@ -175,11 +177,12 @@ public class HonorItem : MonoBehaviour
             else
             {
                 // When the icon is not cached it is requested as "<id>.jpg"; the callback checks
-                // that the texture widget still exists, since the row may be gone by then.
+                // that the texture widget still exists and that the row has not been filled again
+                // since, as the row may be gone or reused by then.
                 TSingleton<selneRo.RemoteScript.SummonerIconMgr>.GetInstance().requestGetSummonerIcon(serverId, (IconName + ".jpg"),
                     (object arg) =>
                     {
-                        if (mIconTex)
+                        if (mIconTex && iconSeq == mIconRequestSeq)
                         {
                             Texture2D texIconDown = PlayerUIManager.UIManager.Instance.GetSummonerIcon(serverId, IconName);
                             if (texIconDown)

@@ -118,6 +118,8 @@ public class HotRecommendItem : MonoBehaviour
         }
         else
         {
+            UITools.SetActive(mOwnTag, false);
+            UITools.SetActive(mPriceGrid, true);
             // Both branches read price slot 3 and its price type decides which one shows, so at
             // most one of gold or diamond is visible for this sell type.
             if (mStore.SellsType == StoreItem.SellType.DiamondAndCoin)

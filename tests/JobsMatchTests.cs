@@ -551,6 +551,12 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
             Assert.True(HallLogin.RunUntil(() => (room = lan.GetComponentInChildren<LanCustomRoomPanel>()) != null && room.PlayItems.Length == 6 && room.PlayItems[0] != null));
             Assert.All(room.PlayItems, seat => Assert.NotNull(seat));
             Assert.True(room.PlayItems[0].gameObject.activeSelf);
+            // A second player joins on seat 2: a first click on his seat only picks him (no move is sent, nothing throws).
+            NearDataRev.Instance.SendMessage("ReceiveGroupMessage", "{\"op\":\"join\",\"mac\":\"02:00:00:00:00:02\",\"id\":900002,\"name\":\"Heron\",\"head\":1,\"pos\":2,\"ready\":false}");
+            Assert.True(room.PlayItems[1].gameObject.activeSelf);
+            room.PlayItems[1].transform.parent.gameObject.SendMessage("OnClick");
+            lock (calls) Assert.DoesNotContain(calls, c => c.Contains("\"move\""));
+            Assert.Empty(Engine.Exceptions);
             room.transform.Find("objCloseBtn").gameObject.SendMessage("OnClick");
             Assert.True(HallLogin.RunUntil(() => lan.GetComponentInChildren<LanRoomPanel>() != null));
             Assert.Null(lan.GetComponentInChildren<LanCustomRoomPanel>());

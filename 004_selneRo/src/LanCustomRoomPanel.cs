@@ -241,10 +241,9 @@ public class LanCustomRoomPanel : NGUIBasePanel
             {
                 SaveSwitchSeatInfo(PlayItems[itemIndex], itemIndex + 1);
             }
-            // The Count check follows the save above, so a first click on an occupied seat also
-            // reaches this block; SaveSwitchSeatInfo skips the duplicate key, yet a one-entry send
-            // still runs.
-            if (switchSeatInfo.Count == 1 && null != PlayItems[itemIndex])
+            // The Count check is an alternative to the save above, so a first click on an
+            // occupied seat only records it and sends nothing.
+            else if (switchSeatInfo.Count == 1 && null != PlayItems[itemIndex])
             {
                 if (isEmptySeat)//交换空位置
                 {
@@ -298,9 +297,8 @@ public class LanCustomRoomPanel : NGUIBasePanel
         }
         if (num == 1)
         {
-            // Here the recorded seat is passed as key plus one while the num 2 branch passes keys
-            // unchanged.
-            ZapyaAndroid.Instance.AdjustPostion(hostName, seatInfo[seatList[0]].ToString(), seatList[0]+1, string.Empty, tempPos);
+            // Here the recorded seat is passed as its key, as in the num 2 branch.
+            ZapyaAndroid.Instance.AdjustPostion(hostName, seatInfo[seatList[0]].ToString(), seatList[0], string.Empty, tempPos);
             emptySeatList.Remove(tempPos);
             emptySeatList.Add(seatList[0]);
         }

@@ -341,7 +341,7 @@ public class LanguagePanel : NGUIBasePanel
 
     private void OnConnectTimeOut(object param)
     {
-        // bReconnecting is never reset here, so only the first timeout shows the error prompt.
+        // bReconnecting stays set until the prompt is confirmed, so only one error prompt shows at a time.
         if (!bReconnecting)
         {
             OnGameTimeOut();
@@ -360,6 +360,7 @@ public class LanguagePanel : NGUIBasePanel
 
     void OkCallBack()
     {
+        bReconnecting = false;
         if (TSingleton<RemoteManager>.GetInstance().gameSocket != null)
         {//重连时可能会存下gameSocket,出问题了，所以这里直接关闭
             TSingleton<SocketExceptionMgr>.GetInstance().IsAutoConnectPublishServer = true;

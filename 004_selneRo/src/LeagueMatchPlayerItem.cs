@@ -167,11 +167,8 @@ public class LeagueMatchPlayerItem : MonoBehaviour {
                 }
 
                 // The current teammate id counts as ready even with no ready entry. The flag is
-                // never set back to false here, so only Reset clears it.
-                if ((info != null && info.isReady) || MsgInviteDataMgr.GetInstance().CurTeamnerId == charId)
-                {
-                    isReady = true;
-                }
+                // worked out again on each call.
+                isReady = (info != null && info.isReady) || MsgInviteDataMgr.GetInstance().CurTeamnerId == charId;
                 ShowPlayReadyInfo(isReady);
             }
             else

@@ -242,7 +242,8 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 
 	/// <summary>
 	/// Runs one frame late so the slot and stage children under the chosen root exist before they
-	/// are collected; mIsInit is set only here, so later shows skip this path and refresh directly.
+	/// are collected; mIsInit is set true only here, so later shows with the same slot root skip
+	/// this path and refresh directly.
 	/// </summary>
 	private IEnumerator DelayInit()
 	{
@@ -284,6 +285,15 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		if (this.mMatchInfo != null)
 		{
 			this.mStartMatchDateTime = this.mMatchInfo.matchStartTime;
+		}
+		if (this.mIsInit)
+		{
+			Transform transform = this.mPlayerRoot;
+			this.SetPlayerCount(matchId);
+			if (transform != this.mPlayerRoot)
+			{
+				this.mIsInit = false;
+			}
 		}
 		if (!this.mIsInit)
 		{
@@ -751,6 +761,7 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 				}
 				this.ShowMatchPlayersInfo();
 				this.ShowMatchStateInfo();
+				this.SetMatchButtonState();
 			}
 		}
 	}
@@ -840,6 +851,7 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 			TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.Three;
 			break;
 		case 53:
+		case 54:
 			TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.Five;
 			break;
 		}

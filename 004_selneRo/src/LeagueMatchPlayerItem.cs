@@ -212,10 +212,11 @@ public class LeagueMatchPlayerItem : MonoBehaviour {
             {
 				serverID = member.serverID;
                 // The icon may load later; the callback reads the texture again and skips the
-                // assignment if the texture component has been destroyed.
+                // assignment if the texture component has been destroyed or the slot shows
+                // another member by then.
                 SummonerIconMgr.GetInstance().GetCharIcon(member.serverID,member.icon, delegate(object obj)
                 {
-                    if (mIconTex)
+                    if (mIconTex && charID == charId)
                     {
                         mIconTex.mainTexture = SummonerIconMgr.GetInstance().GetCharIcon(member.serverID, member.icon);
                     }

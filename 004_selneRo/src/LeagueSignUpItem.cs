@@ -108,8 +108,8 @@ public class LeagueSignUpItem : MonoBehaviour
                 SummonerIconMgr.GetInstance().GetCharIcon(info.serverID, info.icon, (obj) =>
                 {
                     // The item may be destroyed or recycled before the load completes, so the
-                    // texture is checked again inside the callback.
-                    if (mIconTex)
+                    // texture and the shown member are checked again inside the callback.
+                    if (mIconTex && mInfo == info)
                     {
                         mIconTex.mainTexture = SummonerIconMgr.GetInstance().GetCharIcon(info.serverID, info.icon);
                     }

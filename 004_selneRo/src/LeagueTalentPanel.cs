@@ -305,7 +305,7 @@ public class LeagueTalentPanel : HeroTalentDisplay
         }
 
         //检验重置是否成功
-        if (info != null && CheckResetIsSuccess(info))
+        if (mIsReset && info != null && CheckResetIsSuccess(info))
         {
             //激活天赋一次就消耗，直接发消息给服务器，省流量
             TSingleton<TalentSystem>.GetInstance().leagueTalentMgr.RequestResetHeroTalent(1005, heroID, info.ActivedTalentList);

@@ -23,7 +23,7 @@ public class LinkVideoLoadingPanel : MonoBehaviour
     private void onclickQuit(GameObject go)
     {
         TSingleton<OBRecordSystem>.GetInstance().End();
-        gameObject.SetActive(false);
+        HidePanel();
     }
 
     public void ShowPanel()

@@ -79,7 +79,10 @@ public class ManyPriceDisplay : BasePriceDisplay
         if (mIsInitFinished)
             ShowTypePrice(priceType, price, oldPrices);
         else
+        {
+            gameObject.SetActive(true);
             StartCoroutine("DelayShowPrice", priceType);
+        }
 
         Reposition();
         if (gameObject.activeSelf)

@@ -279,6 +279,8 @@ public class MessageCheckPanel : BaseMessage
             sptIcon.spriteName = spriteName;
         }
 
+        mCancelCallBack = null;
+
         base.ShowMessage(string.Empty, okCallBack, type);
     }
 

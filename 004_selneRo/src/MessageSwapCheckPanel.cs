@@ -149,6 +149,8 @@ public class MessageSwapCheckPanel : BaseMessage{
         // Clears any cancel callback left from an earlier show, since the panel instance is
         // reused.
         mCancelCallBack = null;
+        cancelCDTime = 0;
+        addTime = 0;
         mOkCallBack = okCallBack;
 
         ShowMessage(msg, msgTips, type);

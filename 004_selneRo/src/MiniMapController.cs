@@ -138,7 +138,7 @@ public class MiniMapController : MonoBehaviour
                     GameObject obj = SelectGameObject(actor);
                     if (null == obj)
                     {
-                        return;
+                        continue;
                     }
                     go = cybeZo.Helper.xGameObjectUtility.xGameAddChild(pMiniMapContainer, obj);
 

@@ -46,6 +46,7 @@ public class MiniMap_Camp : BaseMiniMapObject
 
     private void Awake()
     {
+        base.Awake();
         XDataMiniMap_Camp data = GetComponent<XDataMiniMap_Camp>();
         if (data != null)
         {

@@ -81,8 +81,8 @@ public class MiniMap_God : BaseBattleMap
     }
 
     /// <summary>
-    /// A new marker is added under roleRoot on each valid birth. A missing prefab is logged and
-    /// stops the setup.
+    /// A marker is added under roleRoot on the first valid birth and reused on later births. A
+    /// missing prefab is logged and stops the setup.
     /// </summary>
     private void InitGodDragon()
     {
@@ -94,8 +94,8 @@ public class MiniMap_God : BaseBattleMap
                 Debug.LogError("The Prefab is null");
                 return ;
             }
-            GameObject dragon = xGameObjectUtility.xGameAddChild(roleRoot, goDragonPrefab);
-            ShowGodDragon(dragon.transform, mGodDragonActor.transform);
+            Transform dragon = mGodDragon != null ? mGodDragon.transform : xGameObjectUtility.xGameAddChild(roleRoot, goDragonPrefab).transform;
+            ShowGodDragon(dragon, mGodDragonActor.transform);
         }
     }
 
@@ -134,8 +134,7 @@ public class MiniMap_God : BaseBattleMap
             {
                 direction = MiniMap_GodDragon.DirectionDefine.Right;
             }
-            // The component of the first marker is cached. Markers created later are placed, but
-            // Show is called only on the cached one.
+            // The component of the first marker is cached and that marker is reused on later births.
             if(mGodDragon == null)
             {
                 mGodDragon = dragon.GetComponent<MiniMap_GodDragon>();

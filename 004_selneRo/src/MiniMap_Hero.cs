@@ -59,6 +59,7 @@ public class MiniMap_Hero : BaseMiniMapObject
     /// </summary>
     private void Awake()
     {
+        base.Awake();
         XDataMiniMap_Hero data = GetComponent<XDataMiniMap_Hero>();
         if (data != null)
         {

@@ -110,13 +110,12 @@ public class MixGraphicText : MonoBehaviour
     /// </summary>
     private void ShowGraphic(List<GraphicParam> list, UIAtlas atlas, UILabel label, string showTxt)
     {
+        // All children of the label are destroyed, not only icons from an earlier call.
+        UITools.DestroyImmediateChildren(label.cachedTransform);
         if (list == null || list.Count == 0 || atlas == null)
         {
             return;
         }
-
-        // All children of the label are destroyed, not only icons from an earlier call.
-        UITools.DestroyImmediateChildren(label.cachedTransform);
         for (int i = 0, max = list.Count; i < max; ++i)
         {
             GraphicParam param = list[i];
@@ -230,9 +229,10 @@ public class MixGraphicText : MonoBehaviour
         int yInterval = label.spacingY;
         if (pivot == UIWidget.Pivot.TopLeft || pivot == UIWidget.Pivot.Top || pivot == UIWidget.Pivot.TopRight)
         {
-            // With top pivots, the value is a fixed offset of minus twice the icon height,
-            // whatever line the tag is on.
-            yPosition = widget.height * -2;
+            // With top pivots, the value is minus twice the icon height on the first line, moved
+            // down by one line height for each later line.
+            int specialLine = GetLineNumByIndex(label, msg, index);
+            yPosition = widget.height * -2 - Mathf.Max(specialLine - 1, 0) * (label.fontSize + label.effectiveSpacingY);
         }
         else if (pivot == UIWidget.Pivot.Center)
         {

@@ -189,8 +189,8 @@ public class ModeType : MonoBehaviour
 
     private void ExtraButtonEvent()
     {
-        // The God mode button also listens on a child named "Collider". That handler skips the
-        // panel's IsCanClickMode check that OnClick applies.
+        // The God mode button also listens on a child named "Collider". That handler goes through
+        // OnClick, so the panel's IsCanClickMode check applies there too.
         if (mMapMode == CombatMapMode.PVP_God && mTeamMode == CombatTeamMode.Team_Single)
         {
             if (mTrans != null)
@@ -200,7 +200,7 @@ public class ModeType : MonoBehaviour
                 {
                     UIEventListener.Get(trans.gameObject).onClick = delegate(GameObject obj)
                     {
-                        OnSelectGod();
+                        OnClick();
                     };
                 }
             }

@@ -295,7 +295,7 @@ public class MyFriendItem : MonoBehaviour
 
     /// <summary>
     /// isSpare is true when the friend is online or fighting. Facebook name set and a Facebook
-    /// friend: clickable only when online, otherwise grayed. Name set but not a Facebook friend:
+    /// friend: shown and clickable, online or not. Name set but not a Facebook friend:
     /// shown grayed and not clickable. No Facebook login or no name: hidden.
     /// </summary>
     private void showFBIcon(bool isSpare)
@@ -318,6 +318,7 @@ public class MyFriendItem : MonoBehaviour
             }
             else if (isRegisterFacebook && isFriendFacebook && !isSpare)
             {
+                objFBButton.SetActive(true);
                 this.FBButtonFlag.Gray = false;
                 isCanClickFB = true;
             }

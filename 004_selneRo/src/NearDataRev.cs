@@ -32,12 +32,12 @@ public class NearDataRev : MonoBehaviour
 	int logCount = 1;
 	void Awake()
 	{
-		// A second copy destroys its own GameObject, yet the LAN setup below still runs for that
-		// copy, so the Android LAN backend is replaced and re-initialised on every duplicate
-		// Awake.
+		// A second copy destroys its own GameObject and returns, so the LAN setup below runs only
+		// for the first instance.
 		if (Instance != null)
 		{
 			DestroyImmediate(this.gameObject);
+			return;
 		}
 		else {
 			Instance = this;

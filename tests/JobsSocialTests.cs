@@ -436,6 +436,16 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
         Assert.Equal("StopSBEngine", AndroidJavaObject.Calls.Last().Split('.').Last());
         user.FunctionFlag = flag;
         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyUserData, null);
+        // Switched on, the flag withdrawn and given back: the choice is kept, so the switch comes back on with the engine.
+        accelerator.gameObject.SendMessage("OnClick");
+        user.FunctionFlag = flag & ~2;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyUserData, null);
+        Assert.Equal("StopSBEngine", AndroidJavaObject.Calls.Last().Split('.').Last());
+        user.FunctionFlag = flag;
+        TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyUserData, null);
+        Assert.True(accelerator.transform.Find("on").gameObject.activeSelf);
+        Assert.Equal("StartSBEngine", AndroidJavaObject.Calls.Last().Split('.').Last());
+        accelerator.gameObject.SendMessage("OnClick");
         SocialClicks.Click(settings, "returnBtn", 20);
     }
 }

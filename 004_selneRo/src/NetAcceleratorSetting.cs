@@ -135,9 +135,8 @@ public class NetAcceleratorSetting : MonoBehaviour
 
         private void SaveSetting()
         {
-                // While the server disallows acceleration this saves 0, which overwrites the
-                // user's stored choice.
-                float value = (mIsOn && mIsServer) ? 1f : 0f;
+                // Saves the user's choice, independent of whether the server allows acceleration.
+                float value = mIsOn ? 1f : 0f;
                 TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.NetAcceleratorSwitch, value);
         }
 

@@ -122,6 +122,8 @@ public class NewRecommendItem : MonoBehaviour
         }
         else
         {
+            UITools.SetActive(mOwnTag, false);
+            UITools.SetActive(mPriceGrid, true);
             // SellType_16 reads only the third price pair, and its type picks which slot shows it:
             // GOLD_CASH goes to the coin slot, GOLD_COINS to the diamond slot, so at most one slot
             // is visible.
@@ -284,9 +286,8 @@ public class NewRecommendItem : MonoBehaviour
 
             BattleProp lBattleProp = BattlePropManager.GetInstance().GetData(itemId);
 
-            // GetData is not checked for null here, so an ID with no prop data throws at this
-            // line.
-            if (lBattleProp.ClassType == PropClassType.UNIQUESKIL || lBattleProp.ClassType == PropClassType.ACTIVITYPROP)
+            // An ID with no prop data is placed like the other prop kinds.
+            if (lBattleProp != null && (lBattleProp.ClassType == PropClassType.UNIQUESKIL || lBattleProp.ClassType == PropClassType.ACTIVITYPROP))
             {
                 if (mRoot)
                 {

@@ -112,7 +112,10 @@ public class OBBattleEye : MonoBehaviour
         }
         // Counts once right away so the label is correct before any slot change; this needs mPack
         // to be non-null.
-        _ItemChange(0);
+        if (mPack != null)
+        {
+            _ItemChange(0);
+        }
     }
 
     /// <summary>

@@ -343,7 +343,7 @@ public class OperatorActivityPanel : NGUIBasePanel
                             // hidden the label is simply left as it is.
                             if (gameObject.activeInHierarchy)
                             {
-                                StartCoroutine(PreheatTimeCountDown(timeSpan));
+                                StartCoroutine("PreheatTimeCountDown", timeSpan);
                             }
  
                         }

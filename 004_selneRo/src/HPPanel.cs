@@ -1315,7 +1315,9 @@ public class HPPanel : NGUIBasePanel
         if (curLevel > 1)
         {
             evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData lastLevelCombatData = null;
-            if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curLevel - 1, ref lastLevelCombatData))
+            if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curLevel - 1, ref lastLevelCombatData)
+                || (m_actor.staticData != null && TSingleton<ActorLevelDataManager>.GetInstance().GetData(
+                    selneRo.DataManager.WeaponData.WeaponHelper.GetHeroLevelWeaponID((int)m_actor.staticData.RoleID), curLevel - 1, ref lastLevelCombatData)))
             {
                 lastLevelExp = lastLevelCombatData.EXP;
             }

@@ -501,7 +501,8 @@ public class PCBattleActiveHero : NGUIBasePanel
         if(level > 1)
         {
             DynamicCharactorCombatData prevCombatData = null;
-            if(TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, level - 1, out prevCombatData))
+            if(TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, level - 1, out prevCombatData)
+                || (m_actor.staticData != null && TSingleton<ActorLevelDataManager>.GetInstance().GetData(WeaponHelper.GetHeroLevelWeaponID(m_actor.staticData.RoleID), level - 1, out prevCombatData)))
             {
                 prevExp = prevCombatData.EXP;
             }

@@ -261,7 +261,7 @@ public class PCBattleHeroPanel : NGUIBasePanel {
 
             int instanceId = 0;
             if (tempStr.Length > 1)
-                instanceId = int.Parse(tempStr[1]);
+                int.TryParse(tempStr[1], out instanceId);
             else if (tempStr.Length == 1)
             {
                 //不是点击到脸上
@@ -289,7 +289,18 @@ public class PCBattleHeroPanel : NGUIBasePanel {
 
     private void showDetailPanel(int Index)
     {
+        if (Index < 0) return;
         heroItemList[Index].ShowDetailPanel();
+    }
+    private int ItemIndexOf(int nameIndex)
+    {
+        string itemName = nameIndex.ToString();
+        for (int k = 0; k < heroItemList.Count; k++)
+        {
+            if (heroItemList[k].name == itemName)
+                return k;
+        }
+        return -1;
     }
     private void ItemClickFun()
     {
@@ -298,8 +309,8 @@ public class PCBattleHeroPanel : NGUIBasePanel {
         if (Input.GetMouseButton(0) || selectLeft)
         {
             ishowActiveItem = true;
-            heroItemList[selectClickIndex].ActiveItem();
-            LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.ChooseItemFinished, heroItemList[selectClickIndex].m_actor);
+            heroItemList[ItemIndexOf(selectClickIndex)].ActiveItem();
+            LevelEventManager.GetInstance().RaiseEvent(LevelEventDefine.ChooseItemFinished, heroItemList[ItemIndexOf(selectClickIndex)].m_actor);
             selectLeft = false;
         }
         else if (Input.GetMouseButton(1) || selectRight)
@@ -307,13 +318,13 @@ public class PCBattleHeroPanel : NGUIBasePanel {
             // Even and odd indices pair up, so 4 opens 4 and 5, and 5 opens 5 and 4.
             if (selectClickIndex % 2 == 0)
             {
-                showDetailPanel(selectClickIndex);
-                showDetailPanel(selectClickIndex + 1);
+                showDetailPanel(ItemIndexOf(selectClickIndex));
+                showDetailPanel(ItemIndexOf(selectClickIndex + 1));
             }
             else
             {
-                showDetailPanel(selectClickIndex);
-                showDetailPanel(selectClickIndex - 1);
+                showDetailPanel(ItemIndexOf(selectClickIndex));
+                showDetailPanel(ItemIndexOf(selectClickIndex - 1));
             }
             selectRight = false;
         }
@@ -322,21 +333,22 @@ public class PCBattleHeroPanel : NGUIBasePanel {
     private void ItemDoubleClickFun()
     {
         ishowActiveItem = false;
+        int itemIndex = ItemIndexOf(selectClickIndex);
         if (CameraController.ObserverController.instance != null)
         {
-            // While a model change is stored, the camera follows the swapped model, but focusActor
+            // While a model change is stored for the clicked hero, the camera follows the swapped model, but focusActor
             // stays the listed hero so master checks still match.
-            if (changeModelArgs != null)
+            if (changeModelArgs != null && heroItemList[itemIndex].m_actor != null && heroItemList[itemIndex].m_actor.InstanceID == changeModelArgs.masterid)
             {
                 DynamicCharactor dc = DynamicCharactorMgr.GetInstance().FindCharactor(changeModelArgs.intanceid);
                 CameraController.ObserverController.instance.FocusTo(dc);
             }
             else
             {
-                CameraController.ObserverController.instance.FocusTo(heroItemList[selectClickIndex].m_actor);
+                CameraController.ObserverController.instance.FocusTo(heroItemList[itemIndex].m_actor);
             }
             CameraController.ObserverController.instance.AutoFocus = false;
-            focusActor = heroItemList[selectClickIndex].m_actor;
+            focusActor = heroItemList[itemIndex].m_actor;
         }
     }
 
@@ -344,6 +356,7 @@ public class PCBattleHeroPanel : NGUIBasePanel {
     {
         if (Input.GetMouseButton(0) || selectLeft)
         {
+            selectLeft = true;
             for (int i = 0; i < heroItemList.Count; i++)
             {
                 DynamicCharactor actor = heroItemList[i].m_actor;
@@ -382,15 +395,16 @@ public class PCBattleHeroPanel : NGUIBasePanel {
 
                 if (actor.InstanceID == selectInstanceId)
                 {
-                    if (i % 2 == 0)
+                    int nameIndex = int.Parse(heroItemList[i].name);
+                    if (nameIndex % 2 == 0)
                     {
                         showDetailPanel(i);
-                        showDetailPanel(i + 1);
+                        showDetailPanel(ItemIndexOf(nameIndex + 1));
                     }
                     else
                     {
                         showDetailPanel(i);
-                        showDetailPanel(i - 1);
+                        showDetailPanel(ItemIndexOf(nameIndex - 1));
                     }
                     selectRight = false;
                     break;
@@ -437,12 +451,12 @@ public class PCBattleHeroPanel : NGUIBasePanel {
     IEnumerator DoubleClickChoose(float t, int itemId)
     {
         int i = 0;
-        // Polls every 0.01 s for t*100 steps, so 0.3 gives 30 checks. i is never changed, so the
-        // full wait always runs.
+        // Polls every 0.01 s for t*100 steps, so 0.3 gives 30 checks. i is set once a second tap
+        // has been handled, which ends the wait early.
         for (int _i = 0; _i < t * 100 && i == 0; ++_i)
         {
             yield return new WaitForSeconds(0.01f);
-            if (selectLeft && doubleChooseItem)
+            if (!doubleChooseItem)
             {
                 if (this.heroItemList == null || this.heroItemList.Count == 0)
                     yield break;
@@ -457,7 +471,7 @@ public class PCBattleHeroPanel : NGUIBasePanel {
                         if (CameraController.ObserverController.instance != null)
                         {
                             focusActor = actor;
-                            if (changeModelArgs != null)
+                            if (changeModelArgs != null && actor.InstanceID == changeModelArgs.masterid)
                             {
                                 actor = DynamicCharactorMgr.GetInstance().FindCharactor(changeModelArgs.intanceid);
                             }
@@ -467,6 +481,7 @@ public class PCBattleHeroPanel : NGUIBasePanel {
                         break;
                     }
                 }
+                i = 1;
             }
         }
         // The flag still being set means no second tap came, so it acts as a single click on the

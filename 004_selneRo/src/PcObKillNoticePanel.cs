@@ -109,10 +109,10 @@ public class PcObKillNoticePanel : MonoBehaviour {
             obj.SetActive(true);
             obj.transform.localPosition = position;
 
-            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor bCharactor = (selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance() as galvaTra.Charactor.CharactorManager<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>).FindCharactor(useData.iDeadActorID);
+            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor aCharactor = (selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance() as galvaTra.Charactor.CharactorManager<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>).FindCharactor(useData.iAttackActorID);
             // A summoned unit's kill is credited to its owner.
-            if (bCharactor.staticData.SubRoleType == evvaRa.Charactor.CharactorDataDefine.EACTORACTIONTYPE.SUMMONED) {
-                obj.Init(bCharactor.OwnerID, useData.mAssistList, useData.iDeadActorID, useData.iAttackerTeam);
+            if (aCharactor != null && aCharactor.staticData.SubRoleType == evvaRa.Charactor.CharactorDataDefine.EACTORACTIONTYPE.SUMMONED) {
+                obj.Init(aCharactor.OwnerID, useData.mAssistList, useData.iDeadActorID, useData.iAttackerTeam);
             } else {
                 obj.Init(useData.iAttackActorID, useData.mAssistList, useData.iDeadActorID, useData.iAttackerTeam);
             }

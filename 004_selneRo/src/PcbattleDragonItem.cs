@@ -175,7 +175,7 @@ public class PcbattleDragonItem : MonoBehaviour
     {
         DeadEventArgs tmpArgs = e as DeadEventArgs;
         DynamicCharactor deathActor = DynamicCharactorMgr.GetInstance().FindCharactor(tmpArgs.iDeadActorID);
-        if (deathActor.staticData.RoleID == actorData.RoleID)
+        if (deathActor != null && actorData != null && deathActor.staticData.RoleID == actorData.RoleID)
         {
             Hide();
         }

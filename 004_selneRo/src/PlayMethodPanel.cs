@@ -82,14 +82,24 @@ public class PlayMethodPanel : NGUIBasePanel
 	{
         ThirdPtfMgr.Instance.SetCheckKeyBack(GetInstanceID(), gameObject.name);
 
-		// Show always restarts at page 0, so only the left arrow is hidden here; the page 3 check
-		// can never match at this point.
+		// Show always restarts at page 0, so the left arrow is hidden, the right arrow shown and the
+		// guide clips rewound here; the page 3 check can never match at this point.
 		page = 0;
 		_callBack = okCallBack;
 		mPrefsString = prefsString;
 		if (page == 0)
 		{
 			GetObj("Mid/LeftButton").SetActive(false);
+			GetObj("Mid/RightButton").SetActive(true);
+			m_animation.Stop();
+			foreach (string clip in new string[] { "Guide_3To4", "Guide_2To3", "Guide_1To2" })
+			{
+				m_animation[clip].time = 0f;
+				m_animation[clip].enabled = true;
+				m_animation[clip].weight = 1f;
+				m_animation.Sample();
+				m_animation[clip].enabled = false;
+			}
 		}
 		if (page == 3)
 		{

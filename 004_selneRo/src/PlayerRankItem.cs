@@ -366,7 +366,7 @@ public class PlayerRankItem : MonoBehaviour
                 TSingleton<selneRo.RemoteScript.SummonerIconMgr>.GetInstance().requestGetSummonerIcon(nServerid, TSingleton<UserData>.GetInstance().charHead + ".jpg", delegate(object data)
                 {
                     Texture2D tempIconTexture = PlayerUIManager.UIManager.Instance.GetSummonerIcon(nServerid, TSingleton<UserData>.GetInstance().charHead.ToString());
-                    if (null != tempIconTexture)
+                    if (null != tempIconTexture && mPlayerIcon != null)
                     {
                         mPlayerIcon.mainTexture = tempIconTexture;
                     }

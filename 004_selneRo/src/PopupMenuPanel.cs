@@ -193,8 +193,11 @@ public class PopupMenuPanel : MonoBehaviour
                         Root.GetChild(i).gameObject.SetActive(false);
                     }
                 }
-                selectedBg = Root.GetChild(0).Find("IsSelectedBg").gameObject;
-                selectedBg.SetActive(true);
+                if (Root.childCount > 0)
+                {
+                    selectedBg = Root.GetChild(0).Find("IsSelectedBg").gameObject;
+                    selectedBg.SetActive(true);
+                }
                 // Throws if Root has no UITable, since mTable is set only from Root.
                 mTable.repositionNow = true;
             }
@@ -317,8 +320,8 @@ public class PopupMenuPanel : MonoBehaviour
     //-----------------------------------------------------------
     public void SelectIndex(int idx)
     {
-        // A negative index passes this check and makes the list access throw.
-        if (idx < contents.Count)
+        // An index outside the list is ignored.
+        if (idx >= 0 && idx < contents.Count)
         {
             Value = contents[idx];
 

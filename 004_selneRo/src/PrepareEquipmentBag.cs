@@ -39,8 +39,8 @@ public class PrepareEquipmentBag : MonoBehaviour
 
 
     /// <summary>
-    /// Starts at 203 so a rank or bag request before any hero pick still has an id; selectHeroItem
-    /// returns early while the picked id equals this value.
+    /// Starts at 203 so a rank or bag request before any hero pick still has an id; after the first
+    /// load selectHeroItem returns early while the picked id equals this value.
     /// </summary>
     int CurSelectHeroId = 203;
     bool isInit = false;
@@ -373,7 +373,7 @@ public class PrepareEquipmentBag : MonoBehaviour
 
         // Picking the current hero only closes the list; the bag and its edit state stay as they
         // are.
-        if (heroId == this.CurSelectHeroId)
+        if (isInit && heroId == this.CurSelectHeroId)
         {
             return;
         }
@@ -405,12 +405,11 @@ public class PrepareEquipmentBag : MonoBehaviour
     {
         int[] temp = new int[6] { 0, 0, 0, 0, 0, 0 };
         var serverdata = TSingleton<PrepareBattleManager>.GetInstance().GetBattleRecommendEquipmentByTypeAndHeroId(TSingleton<PrepareBattleManager>.GetInstance().PrepareBattleRecomendType, CurSelectHeroId);
-        // With no server data the slots keep whatever they last showed.
-        if (serverdata == null)
+        // With no server data every slot is cleared.
+        if (serverdata != null)
         {
-            return;
+            temp = serverdata.BagItems;
         }
-        temp = serverdata.BagItems;
         // BagItems must hold at least as many entries as there are slot components.
         for (int i = 0; i < prepareBatttleBagItems.Count; i++)
         {

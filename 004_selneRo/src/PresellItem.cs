@@ -112,6 +112,7 @@ public class PresellItem : MonoBehaviour {
         }
         
         mStore = info;
+        UITools.SetActive(mPrice, true);
         
         // Ownership must be known before the Set calls, since time, price and state all branch on
         // mIsOwn.
@@ -329,8 +330,8 @@ public class PresellItem : MonoBehaviour {
         
         UITools.SetActive(mPresellTimeTag, false);
         
-        // Hides the whole price object, while SetPrice only toggles mPriceTag. mPrice is not
-        // re-enabled when a later item is shown.
+        // Hides the whole price object, while SetPrice only toggles mPriceTag. mPrice is
+        // re-enabled by ShowItemInfo when a later item is shown.
         UITools.SetActive(mPrice, false);
         
         if(mStateALb)

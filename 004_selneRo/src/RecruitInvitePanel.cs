@@ -107,20 +107,31 @@ public class RecruitInvitePanel : NGUIBasePanel
 
     private void OnClickSave(GameObject go)
     {
-        SaveTexture();
-        string info = UIStringHelper.GetUIStringInfo(1331);
+        StartCoroutine(WaitTextureSaved(() =>
+        {
+            string info = UIStringHelper.GetUIStringInfo(1331);
 
-        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(info, MessageTipType.Long);
+            PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(info, MessageTipType.Long);
 
-        ThirdPtfMgr.Instance.SaveImageToAlbum(mDir + "/" + RecruitImgName);
+            ThirdPtfMgr.Instance.SaveImageToAlbum(mDir + "/" + RecruitImgName);
+        }));
+    }
+
+    private System.Collections.IEnumerator WaitTextureSaved(System.Action onSaved)
+    {
+        if (!mIsSaved)
+        {
+            mIsSaved = true;
+            yield return StartCoroutine("DelaySaveTexture");
+        }
+        onSaved();
     }
 
     private void OnClickShare(GameObject go)
     {
         if (ThirdPtfMgr.Instance.GetSdkLanguage() == "ch")
         {
-            SaveTexture();
-            ThirdPtfMgr.Instance.SendLinkToWx(BuildShareUrl(), mDir + "/" + RecruitImgName, "最强MOBA手游《自由之战》，邀您来战！", "与我一同征战，免费拿" + AWARD + "。");
+            StartCoroutine(WaitTextureSaved(() => ThirdPtfMgr.Instance.SendLinkToWx(BuildShareUrl(), mDir + "/" + RecruitImgName, "最强MOBA手游《自由之战》，邀您来战！", "与我一同征战，免费拿" + AWARD + "。")));
         }
         else
         {

@@ -308,10 +308,11 @@ public class RecruitShopItem : MonoBehaviour
                 var chipComfirmPanel = PlayerUIManager.UIManager.Instance.GetPanel<ChipExchangeConfirmPanel>(UIPrefabManager.UIDefine["ChipExchangeConfirmPanel"], true);
                 if (chipComfirmPanel != null)
                 {
-                    chipComfirmPanel.Show(mItemInfo, () =>
+                    EmployerStoreItemInfo confirmedItem = mItemInfo;
+                    chipComfirmPanel.Show(confirmedItem, () =>
                     {
                         EmployerFriendMgr.GetInstance().storeMgr.RequestBuy(
-                            mPanel.storeInfo.key, mItemInfo.itemID, 1);
+                            mPanel.storeInfo.key, confirmedItem.itemID, 1);
                     });
                 }
             }

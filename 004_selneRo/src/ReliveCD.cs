@@ -263,6 +263,10 @@ public class ReliveCD : MonoBehaviour
             {
                 _f = CurReliveTime;
             }
+            if (!mIsStart || (CurReliveTime == 0 && _f <= 0))
+            {
+                break;
+            }
         }
     }
 

@@ -27,10 +27,10 @@ public class SettingLanguageItem : MonoBehaviour
     /// </summary>
     private static bool hasChangeLan = false;
     /// <summary>
-    /// Set by the first timeout and never cleared, so each item shows the timeout dialog at most
-    /// once in its lifetime.
+    /// Static, so the flag is shared by every language item: the first timeout sets it and only
+    /// that item shows the timeout dialog. It is cleared when the dialog's OK is pressed.
     /// </summary>
-    private bool bReconnecting = false;
+    private static bool bReconnecting = false;
 
     private int mLanguageType = 0;          // 语言配置的语言类型
     private int mLanguageStrID = 0;         // 语言配置的文字
@@ -288,6 +288,7 @@ public class SettingLanguageItem : MonoBehaviour
     /// </summary>
     private void OkCallBack()
     {
+        bReconnecting = false;
         // When a socket exists it is disposed and auto-reconnect to the publish server is switched
         // on. With no socket, a reconnect is started directly.
         if (cybeZo.TSingleton<RemoteManager>.GetInstance().gameSocket != null)

@@ -31,9 +31,9 @@ public class SkillButtonPressEffect : IDisposable
     private Dictionary<string, GameObject> SkillList = new Dictionary<string, GameObject>();
 
     /// <summary>
-    /// Keyed by skill ID and filled from the script info string. ShowEffect reads
-    /// effectAngleDic[skillid] and effectOffsetDic[skillid] directly whenever the guide has a
-    /// SkillPlaneAngle, so both keys must exist for that skill.
+    /// Keyed by skill ID and filled from the script info string. ShowEffect passes
+    /// effectAngleDic[skillid] and effectOffsetDic[skillid] to the guide's SkillPlaneAngle only
+    /// when both keys exist for that skill.
     /// </summary>
     private Dictionary<int, List<int>> effectAngleDic = new Dictionary<int, List<int>>();
     private Dictionary<int, int> effectOffsetDic = new Dictionary<int, int>();
@@ -228,8 +228,10 @@ public class SkillButtonPressEffect : IDisposable
         if(m_skillSelEffect != null)
         {
             var planeAngle = m_skillSelEffect.GetComponent<SkillPlaneAngle>();
-            if (planeAngle != null)
-                planeAngle.InitData(effectAngleDic[skillid], effectOffsetDic[skillid]);
+            List<int> angles;
+            int offset;
+            if (planeAngle != null && effectAngleDic.TryGetValue(skillid, out angles) && effectOffsetDic.TryGetValue(skillid, out offset))
+                planeAngle.InitData(angles, offset);
         }
 
         // The script-override flag applies to a single press only, so it is cleared here.
@@ -238,7 +240,7 @@ public class SkillButtonPressEffect : IDisposable
 
     /// <summary>
     /// Shows a generic rectangle or circle without a skill model. curSkillModel is nulled here, so
-    /// the circle plus press check below, and the sizing in _RotationAndPosition, read a null model
+    /// the circle plus press check below is skipped, and _RotationAndPosition keeps the prefab size
     /// for PRESS_CIRCLE.
     /// </summary>
     public void ShowEffect(SkillPressEffect effectType)
@@ -256,7 +258,7 @@ public class SkillButtonPressEffect : IDisposable
         {
             m_SelEffect.SetActive(false);
         }
-        if (PressEffect == SkillPressEffect.PRESS_CIRCLE && curSkillModel.Model.OprationType == evvaRa.Skill.SkillModelDefine.ESkillOperationType.ON_PRESS)
+        if (PressEffect == SkillPressEffect.PRESS_CIRCLE && curSkillModel != null && curSkillModel.Model.OprationType == evvaRa.Skill.SkillModelDefine.ESkillOperationType.ON_PRESS)
         {
             if (!isLuaeffect)
             {
@@ -292,7 +294,8 @@ public class SkillButtonPressEffect : IDisposable
         HideEffect();
         if (m_SelEffect != null)
         {
-            TSingleton<GameObjectCacheMgr>.GetInstance().RecycleObject(m_SelEffect);
+            if (m_SelEffect != m_SelEffect1 && m_SelEffect != m_SelEffect2 && !SkillList.ContainsValue(m_SelEffect))
+                TSingleton<GameObjectCacheMgr>.GetInstance().RecycleObject(m_SelEffect);
             m_SelEffect = null;
         }
         if (m_SelEffect1 != null)
@@ -522,7 +525,8 @@ public class SkillButtonPressEffect : IDisposable
                 _SetSector(scale);
                 break;
             case SkillPressEffect.PRESS_CIRCLE:
-                m_skillSelEffect.transform.GetChild(0).localScale = Vector3.Scale( new Vector3((curSkillModel.LevelModel.RangeParam1 + COLLDER) * 2, (curSkillModel.LevelModel.RangeParam1 + COLLDER) * 2, 1), scale);
+                if (curSkillModel != null)
+                    m_skillSelEffect.transform.GetChild(0).localScale = Vector3.Scale( new Vector3((curSkillModel.LevelModel.RangeParam1 + COLLDER) * 2, (curSkillModel.LevelModel.RangeParam1 + COLLDER) * 2, 1), scale);
                 m_skillSelEffect.transform.GetChild(0).localPosition = new Vector3(0, 0.2f, 0);
                 m_skillSelEffect.transform.GetChild(0).rotation = Quaternion.Euler(270, 0, 0);
                 break;

@@ -69,7 +69,7 @@ public class SmallMapScript : MonoBehaviour {
     }
     
     void Update() {
-        int Count = 1;
+        int Count = 0;
         float LocalX = 0;
         // About every 300 frames, all pulse tweens stop and scales reset, which bounds how long a
         // damage pulse lasts.

@@ -174,11 +174,12 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
 
         // itemID stays 0 when data is not a StoreItem.
         BattleProp itemData = TSingleton<BattlePropManager>.GetInstance().GetData(itemID);
-        int itemLevel = itemData.SpellLevel;//符文阶数
+        int itemLevel = null != itemData ? itemData.SpellLevel : 0;//符文阶数
 
         // The sub class is cast straight to the rune type, so this card expects only rune items.
-        PropSubClass_Inscription itemQualitySub = (PropSubClass_Inscription)itemData.SubClass;
-        BackSprite.color = getColorByGemType2(itemQualitySub);//背景颜色
+        PropSubClass_Inscription itemQualitySub = null != itemData ? (PropSubClass_Inscription)itemData.SubClass : default(PropSubClass_Inscription);
+        if (null != itemData)
+            BackSprite.color = getColorByGemType2(itemQualitySub);//背景颜色
 
         //图标
         if (null != itemData)
@@ -219,8 +220,8 @@ public class StoreInscriptionItem_UI : selneRo.Project.UIScript.StoreItem_UI
         //设置价格信息
         if (priceDisplay)
         {
-            // Uses CurStoreItem, not the fallback item, for the price lookup.
-            priceDisplay.ShowPriceInfo(StoreItem.BelongingType.ITEM_INSCRIPTION, CurStoreItem.ItemID);
+            // Uses the resolved item ID, which falls back to the stored item when CurStoreItem is unset.
+            priceDisplay.ShowPriceInfo(StoreItem.BelongingType.ITEM_INSCRIPTION, itemID);
         }
 
 

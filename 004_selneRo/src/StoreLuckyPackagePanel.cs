@@ -498,7 +498,18 @@ public class StoreLuckyPackagePanel : NGUIBasePanel
         bShowPackage = true;
 
         StoreItem store = GetStoreItemByIndex(index);
+        if (store == null && mPackageList.Count > 0)
+        {
+            index = 0;
+            currentIndex = 0;
+            store = GetStoreItemByIndex(index);
+        }
         currentStore = store;
+        if (store == null)
+        {
+            CheckNextAndPriorState(index);
+            return;
+        }
         SetCoinNumByConfig(10);
         if (lbTips)
         {

@@ -112,7 +112,7 @@ public class StoreLuckyShareItem : MonoBehaviour
                 mItemNameLb.text = builder.ToString();
             }
         }
-        // When the prop is unknown the callback never runs, so the owning panel never learns
+        // When the prop is unknown the callback runs at once, so the owning panel still learns
         // loading finished.
         if (vdata != null)
         {
@@ -153,6 +153,10 @@ public class StoreLuckyShareItem : MonoBehaviour
                     callback();
                 }
             }
+        }
+        else if (callback != null)
+        {
+            callback();
         }
     }
 

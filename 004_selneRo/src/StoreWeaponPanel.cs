@@ -648,7 +648,7 @@ public class StoreWeaponPanel : NGUIBasePanel
         }
         else if (a1 != null)
             return -1;
-        else
+        else if (b1 != null)
             return 1;
 
         return val;

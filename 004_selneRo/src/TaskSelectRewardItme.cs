@@ -48,8 +48,10 @@ public class TaskSelectRewardItme : MonoBehaviour {
 		// prop is used without a null check, so an unknown ItemID throws at prop.Name.
 		BattleProp prop = BattlePropManager.GetInstance().GetData(data.ItemID);
 		if (objIconRoot != null) {
-			// A new child icon is added on every call, so calling this more than once on the same
-			// row stacks icons.
+			// Any earlier icon is removed before the new child icon is added.
+			for (int i = objIconRoot.transform.childCount - 1; i >= 0; i--) {
+				Destroy(objIconRoot.transform.GetChild(i).gameObject);
+			}
 			AddAwardItem(objIconRoot, data.ItemID, data.num);
 		}
 		if (lbName) {

@@ -1325,8 +1325,8 @@ public class TeachController : MonoBehaviour
                 {
                     equipment.transform.parent = dummyParent;
                     equipment.transform.localPosition = Vector3.zero;
-                    // This rotation is set in world space, not relative to the attachment point.
-                    equipment.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    // This rotation is set relative to the attachment point.
+                    equipment.transform.localRotation = Quaternion.identity;
                     equipment.transform.localScale = Vector3.one;
                 }
             }
@@ -1338,7 +1338,7 @@ public class TeachController : MonoBehaviour
                 {
                     equipment.transform.parent = dummyParent;
                     equipment.transform.localPosition = Vector3.zero;
-                    equipment.transform.rotation = new Quaternion(0, 0, 0, 0);
+                    equipment.transform.localRotation = Quaternion.identity;
                     equipment.transform.localScale = Vector3.one;
                 }
             }

@@ -322,8 +322,8 @@ namespace selneRo.Project.UIScript
                     {
                         objModel1.transform.parent = objModel1Target;
                         objModel1.transform.localPosition = Vector3.zero;
-                        // All-zero components are not a normalised quaternion.
-                        objModel1.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        // This rotation is set relative to the attachment point.
+                        objModel1.transform.localRotation = Quaternion.identity;
                         objModel1.transform.localScale = Vector3.one;
                     }
                 }
@@ -335,7 +335,7 @@ namespace selneRo.Project.UIScript
                     {
                         objModel2.transform.parent = objModel2Target;
                         objModel2.transform.localPosition = Vector3.zero;
-                        objModel2.transform.rotation = new Quaternion(0, 0, 0, 0);
+                        objModel2.transform.localRotation = Quaternion.identity;
                         objModel2.transform.localScale = Vector3.one;
                     }
                 }

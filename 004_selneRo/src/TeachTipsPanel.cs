@@ -98,6 +98,8 @@ public class TeachTipsPanel : MonoBehaviour
         go.transform.FindChild("Anima").animation.Play("TeachGuideTuichangAnimation");
         // One second matches the exit wait in StepShow before the card is destroyed.
         yield return new WaitForSeconds(1f);
+        go.transform.parent = null;
+        index--;
         Destroy(go);
     }
 }

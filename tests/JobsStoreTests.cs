@@ -543,3 +543,46 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
         Assert.Empty(Engine.Exceptions);
     }
 }
+
+/// <summary>B17's activity page on TempActivityPanel, in a login of its own: the page is told before the welfare menu is built.</summary>
+public class JobsStoreTempActivityTests : IClassFixture<HallLogin>
+{
+    private readonly HallLogin m_login;
+
+    public JobsStoreTempActivityTests(HallLogin login)
+    {
+        m_login = login;
+    }
+
+    // B17: a one-entry activity page (pages 80-99 show on TempActivityPanel) whose entry is finished: its claimable
+    // button takes the award; the page shown again shows it claimed.
+    [Fact]
+    public void TempActivityPagesClaimableButtonTakesItsAward()
+    {
+        lock (m_login.Stand.Sync)
+        {
+            GameServer.Session game = m_login.Stand.Sessions(GameServer.ServerKind.Game).Find(s => s.Account != null);
+            LitJson.JsonData activities = GameServer.OwnState.Own(game, "operatorActivity");
+            LitJson.JsonData pages = GameServer.OwnState.List(activities, "pages");
+            pages.Add(LitJson.JsonMapper.ToObject("{\"page\": 80, \"sort\": 3, \"tag\": 0, \"mainTitle\": \"Weekend\", \"intro\": \"\", "
+                + "\"beginTime\": 1767225600, \"endTime\": 0, \"types\": [1], \"items\": [{\"ID\": 80, \"finishNum\": 1, \"gotAward\": false, "
+                + "\"activityType\": 1, \"sort\": 1, \"title\": \"Weekend game\", \"description\": \"Play one game.\", \"conditionItemID\": 0, "
+                + "\"conditionCount\": 1, \"buttonJumpType\": 0, \"awards\": [{\"itemID\": 60101, \"itemCount\": 1, \"endTime\": 0}]}]}"));
+            activities["pages"] = pages;
+            game.Send(5301, activities);
+        }
+        Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.GameLogic.Others.PackageSystem.PackageSystem>.GetInstance().operatorActivityMgr.activityDic.ContainsKey(80)));
+        JobsStoreTests.Click(JobsStoreTests.Hall().transform.Find("Panel/Right/Button_Package"));
+        PackageMenuPanel welfare = UIManager.Instance.GetPanelWithType<PackageMenuPanel>();
+        JobsStoreTests.Click(welfare.transform.Find("Menu/ScrollView/Menu/0080"));
+        Transform claim = welfare.GetComponentInChildren<TempActivityPanel>().transform.Find("canGetBtn");
+        Assert.True(claim.gameObject.activeInHierarchy);
+        JobsStoreTests.Click(claim);
+        Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.GameLogic.Others.PackageSystem.PackageSystem>.GetInstance().operatorActivityMgr.activityDic[80].activityItemList[0].isGotAward));
+        JobsStoreTests.Click(welfare.transform.Find("Menu/ScrollView/Menu/0100"));
+        JobsStoreTests.Click(welfare.transform.Find("Menu/ScrollView/Menu/0080"));
+        Assert.False(claim.gameObject.activeInHierarchy);
+        Assert.True(claim.parent.Find("gotBtn").gameObject.activeInHierarchy);
+        Assert.Empty(Engine.Exceptions);
+    }
+}

@@ -330,6 +330,7 @@ public class OperatorActivityPanel : NGUIBasePanel
                         // A string-based StopCoroutine only stops coroutines that were started by
                         // name, so this has to match how PreheatTimeCountDown gets started.
                         StopCoroutine("PreheatTimeCountDown");
+                        StopCoroutine("TimeCountDown");
                     }
 
                     bool isPreheat = TSingleton<PackageSystem>.GetInstance().operatorActivityMgr.IsActivityInPreheat(info);

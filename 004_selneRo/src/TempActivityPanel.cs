@@ -167,9 +167,9 @@ public class TempActivityPanel : NGUIBasePanel {
 			UIEventListener.Get(mGoBtn).onClick = OnClickJump;
 		}
 
-		if(mGotBtn)
+		if(mCanGetBtn)
 		{
-			UIEventListener.Get(mGotBtn).onClick = OnClickGot;
+			UIEventListener.Get(mCanGetBtn).onClick = OnClickGot;
 		}
 	}
 	
@@ -256,6 +256,7 @@ public class TempActivityPanel : NGUIBasePanel {
 
 				if(mTimeLb != null)
 				{
+					StopCoroutine("TimeCountDown");
 					// An end time with zero ticks means no end time; the label is cleared and no
 					// countdown starts.
 					if(info.endTime.Ticks == 0)
@@ -553,7 +554,7 @@ public class TempActivityPanel : NGUIBasePanel {
 	}
 
 	/// <summary>
-	/// The claim request is sent on a click on the claimed button.
+	/// The claim request is sent on a click on the claimable button.
 	/// </summary>
 	private void OnClickGot(GameObject go)
 	{

@@ -182,6 +182,7 @@ public class TempTextureActivityPanel : NGUIBasePanel {
 				
 				if(mTimeLb != null)
 				{
+					StopCoroutine("TimeCountDown");
 					// Zero ticks marks an activity without an end time; the time label is cleared
 					// and no countdown runs.
 					if(info.endTime.Ticks == 0)

@@ -45,10 +45,14 @@ public class TextureWrapContentItem : MonoBehaviour
         mTexInfo = info;
         //宽高比：638/380
         string lName = info.name;
-        // The texture is assigned in the download callback; a slot reused before an older download
-        // ends may receive that older image.
+        // The texture is assigned in the download callback; a callback for a banner this slot no
+        // longer shows is ignored.
         HttpTextureManager.GetInstance().GetHttpTexture(info.type, -1, lName, (obj) =>
         {
+            if (mTexInfo.name != lName)
+            {
+                return;
+            }
             var t = HttpTextureManager.GetInstance().GetTexture(info.type, -1, lName, 100, 100);
             mTexture.mainTexture = t;
         }, info.url);

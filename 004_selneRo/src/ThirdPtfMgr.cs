@@ -687,7 +687,7 @@ public class ThirdPtfMgr : MonoBehaviour
 
     /// <summary>
     /// A clan name shorter than 3 characters only sets the "bj_notifygift" flag and returns; a null
-    /// ClanName throws. Note that NickName is stored from this.name, not from the argument.
+    /// ClanName throws. NickName is stored from the argument.
     /// </summary>
     public void AfreecaTv_Info(string ClanName, string Id, bool Master, string NickName, string head, string clanhead)
     {
@@ -702,7 +702,7 @@ public class ThirdPtfMgr : MonoBehaviour
         s_AfreecaTv_ClanName = ClanName;
         s_AfreecaTv_Id = Id;
         b_AfreecaTv_Master = Master;
-        s_AfreecaTv_NickName = this.name;
+        s_AfreecaTv_NickName = NickName;
 
         s_AfreecaTv_head = head;
         s_AfreecaTv_clanhead = clanhead;

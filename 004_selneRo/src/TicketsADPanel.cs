@@ -235,6 +235,7 @@ public class TicketsADPanel : NGUIBasePanel
 
     private void OnDestroy()
     {
+        base.OnDestroy();
         removeEventListener();
     }
 

@@ -104,6 +104,8 @@ public class TodayRecommendItem : MonoBehaviour
         }
         else
         {
+            UITools.SetActive(mOwnTag, false);
+            UITools.SetActive(mPriceGrid, true);
             if (mStore.SellsType == StoreItem.SellType.WeeklyDiscountStore)
             {
                 // Weekly discount items carry a single price in slot 3, so at most one of the coin

@@ -36,9 +36,9 @@ public class TreasureAwardItemEffect : MonoBehaviour
 
     private void     OnEnable()
     {
-        // Started by string name, so this runs InitWhenEnable, which picks a random quality rather
-        // than reading the reward data.
-        StartCoroutine("InitWhenEnable");
+        // Started by string name, so this runs _InitWhenEnable, which reads the quality from the
+        // reward data.
+        StartCoroutine("_InitWhenEnable");
     }
 
     private void     OnDisable()

@@ -11,8 +11,8 @@ public class UILabelContent : MonoBehaviour
     UILabel[] UILabels;
     int[] ContentIDs;
     /// <summary>
-    /// Labels are filled in Awake, before Start. Without an XDataUILabelContent, both arrays stay
-    /// null when SetUILabelsContent runs.
+    /// Labels are filled in Awake, before Start. Without an XDataUILabelContent, or with either
+    /// array unset, nothing is filled.
     /// </summary>
     void Awake()
     {
@@ -23,7 +23,8 @@ public class UILabelContent : MonoBehaviour
             UILabels = mXData.UILabels;
             ContentIDs = mXData.ContentIDs;
         }
-        SetUILabelsContent();
+        if (UILabels != null && ContentIDs != null)
+            SetUILabelsContent();
     }
     public GameObject SetSpace(int v)
     {

@@ -102,9 +102,9 @@ public class UITimer : MonoBehaviour
     {
         while (enabled)
         {
-            // Counting down stops one tick after reaching -1; counting up runs until the component
+            // Counting down stops on reaching zero; counting up runs until the component
             // is disabled.
-            if (startTime >= 0)
+            if (startTime > 0 || (CurrentTimeType == TimeType.CountUp && startTime >= 0))
             {
                 yield return new WaitForSeconds(1);
                 if (CurrentTimeType == TimeType.CountDown)
@@ -145,6 +145,10 @@ public class UITimer : MonoBehaviour
         else if (timeFormat == TimeFormat.Hour_Minutes_Second)
         {
             str = string.Format("{0}:{1}:{2}", hour.ToString("D2"), minute.ToString("D2"), second.ToString("D2"));
+        }
+        else if (timeFormat == TimeFormat.Second)
+        {
+            str = startTime.ToString();
         }
 
         return str;

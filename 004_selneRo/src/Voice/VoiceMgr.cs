@@ -89,6 +89,10 @@ namespace Voice
 			{
 				GameObject bluetoothMgrGameObj = GameObject.Find("BluetoothManager").gameObject;
 				Instance = bluetoothMgrGameObj.GetComponent<VoiceMgr>();
+				if (null == Instance)
+				{
+					Instance = bluetoothMgrGameObj.AddComponent<VoiceMgr>();
+				}
 			}
 
 			return Instance;
@@ -187,8 +191,8 @@ namespace Voice
 		}
 
 		/// <summary>
-		/// This does nothing before initialization. Otherwise it removes this component, so later
-		/// calls go through GetInstance again.
+		/// This does nothing before initialization. Otherwise it removes this component once the
+		/// uninit callback has run, so later calls go through GetInstance again.
 		/// </summary>
 		public void Uninit (VoiceCallback OnUninited)
 		{
@@ -197,7 +201,6 @@ namespace Voice
 			}
 			callbacks [VCB_UNINIT] = OnUninited;
 			voiceImpl.Uninit ();
-			Destroy (gameObject.GetComponent<VoiceMgr> ());
 			isInited = false;
 			HasInited = false;
 		}
@@ -890,6 +893,7 @@ namespace Voice
 				if (callbacks.ContainsKey (callbackType)) {
 					callbacks [callbackType] ( code, (string)dataObj);
 				}
+				Destroy (gameObject.GetComponent<VoiceMgr> ());
 				
 				
 				break;

@@ -89,8 +89,7 @@ public class WeekTaskItem : MonoBehaviour
     }
 
     /// <summary>
-    /// The award items are appended, not replaced, so each call adds data.AwardItem to the list
-    /// again.
+    /// The award items are replaced, so each call leaves only data.AwardItem in the list.
     /// </summary>
     public void ShowInfo(WeekTaskAwardData data)
     {
@@ -122,6 +121,7 @@ public class WeekTaskItem : MonoBehaviour
         ID = data.ID;
         needScore = data.needScore;
 
+        mAwardItemData.Clear();
         mAwardItemData.AddRange(data.AwardItem);
     }
 

@@ -68,6 +68,9 @@ public class WrapLabel : MonoBehaviour {
         mWholeContent = wholeContent;
 
         if(mContentLb) {
+            mContentLb.text = wholeContent;
+            mContentLb.MarkAsChanged();
+
             string wrapText = string.Empty;
             // Wrap returns false when the text does not fit, so couldWrap is true only for
             // overflowing text.

@@ -580,13 +580,13 @@ public class CorpsInfoPanel : NGUIBasePanel
     }
 
     /// <summary>
-    /// True once the seconds since the Unix epoch, measured in local time, pass canJoinCorpsTime,
-    /// so that value is read as an epoch timestamp in seconds.
+    /// True once the seconds since the Unix epoch pass canJoinCorpsTime, so that value is read as
+    /// an epoch timestamp in seconds.
     /// </summary>
     public static bool CheckIsCanJoin()
     {
-        DateTime startTime = TimeZone.CurrentTimeZone.ToLocalTime(new System.DateTime(1970, 1, 1));
-        DateTime endTime = DateTime.Now;
+        DateTime startTime = new System.DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+        DateTime endTime = DateTime.UtcNow;
         TimeSpan delta = endTime - startTime;
         if (delta.TotalSeconds > cybeZo.TSingleton<CorpsSystem>.GetInstance().canJoinCorpsTime)
         {

@@ -49,13 +49,13 @@ namespace selneRo.Project.Assets.GameScripts.UIScript.Helper
         /// <returns></returns>
         public static DateTime GetTime(long timeStamp)
         {
-            // The local epoch uses the current zone's offset, not the offset on the target date.
-            DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            // The epoch is taken in UTC and the result is converted with the offset on the target date.
+            DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             // Seconds to ticks by appending seven zeros, which is the same as multiplying by
             // 10,000,000. A negative timestamp still parses.
             long lTime = long.Parse(timeStamp + "0000000");
             TimeSpan toNow = new TimeSpan(lTime);
-            return dtStart.Add(toNow);
+            return dtStart.Add(toNow).ToLocalTime();
         }
         /// <summary>
         /// 获取和当前的时间差
@@ -65,11 +65,11 @@ namespace selneRo.Project.Assets.GameScripts.UIScript.Helper
         public static int GetDayCount(long iReceiveTime)
         {
             //起始时间
-            DateTime dtStart = TimeZone.CurrentTimeZone.ToLocalTime(new DateTime(1970, 1, 1));
+            DateTime dtStart = new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             //当前时间
             DateTime dtNow = DateTime.Now;
             //和要发送的时间求差
-            TimeSpan timeDiff = dtNow - dtStart;
+            TimeSpan timeDiff = dtNow.ToUniversalTime() - dtStart;
             //天数
             double dDayCount = 0;
             //是否是昨天
@@ -78,7 +78,7 @@ namespace selneRo.Project.Assets.GameScripts.UIScript.Helper
                 dDayCount = (timeDiff.TotalSeconds - iReceiveTime) / (24 * 60 * 60);
 
                 //求得相差小时数
-                if (GetTime(iReceiveTime).Hour > dtNow.Hour)
+                if (GetTime(iReceiveTime).TimeOfDay > dtNow.TimeOfDay)
                 {
                     dDayCount += 1;
                 }

@@ -695,8 +695,8 @@ namespace selneRo.Project.UIScript
 
         public static ItemType ConvertToItemType(int type)
         {
-            // Ranges: 60–79 temp texture, 80–99 temp, 100–9999 operator (1000 discount falls here
-            // too); anything else, such as 10000, 10001 or under 60, is cast as is.
+            // Ranges: 60–79 temp texture, 80–99 temp, 100–9999 operator (except 1000, which is
+            // discount); anything else, such as 10000, 10001 or under 60, is cast as is.
             if (type >= (int)ItemType.TempTextureActivity
                 && type < (int)ItemType.TempActivity)
             {
@@ -706,6 +706,10 @@ namespace selneRo.Project.UIScript
                 && type < (int)ItemType.OperatorActivity)
             {
                 return ItemType.TempActivity;
+            }
+            else if (type == (int)ItemType.DiscountCommodity)
+            {
+                return ItemType.DiscountCommodity;
             }
             else if (type >= (int)ItemType.OperatorActivity
                 && type < (int)ItemType.StorePackage)

@@ -156,6 +156,7 @@ public class AmuletEquipItem_UI : MonoBehaviour
     {
         if (amuletData == null)
             return;
+        _curAmuletLevelData = amuletData;
         amuletName.text = string.Format("{0} Lv.{1}", amuletData.Name, amuletData.Level);
         amuletDesc.text = amuletData.Description;
         // Asks the parent panel to re-sort, because sorting depends on level.

@@ -24,7 +24,7 @@ namespace selneRo.Project.UIScript
         bool _init = false;
         /// <summary>
         /// Running totals used only by the incremental preview update. The full recount in
-        /// _UpdateMeltPreview() does not reset them.
+        /// _UpdateMeltPreview() resets them.
         /// </summary>
         private int _curTotalConvertExp = 0;
         private int _curTotalMeltCost = 0;
@@ -381,7 +381,7 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Full recount over checked rows. Rows without level data add nothing. It does not update
+        /// Full recount over checked rows. Rows without level data add nothing. It also updates
         /// the running fields used by the incremental overload.
         /// </summary>
         void _UpdateMeltPreview()
@@ -398,6 +398,8 @@ namespace selneRo.Project.UIScript
 
             }
 
+            _curTotalConvertExp = convertExp;
+            _curTotalMeltCost = meltCost;
             _lbTotalConvertExp.text = string.Format("{0}{1}", UIHelper.getString(274), convertExp);
             _lbTotalMeltCost.text = string.Format("{0}{1}", UIHelper.getString(275), meltCost);
 

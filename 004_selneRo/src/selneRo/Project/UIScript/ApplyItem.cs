@@ -58,6 +58,7 @@ namespace selneRo.Project.UIScript
             if (data == null)
             {
                 this.ClearItemInfo();
+                this._curCharId = 0;
                 return;
             }
 

@@ -410,6 +410,9 @@ namespace selneRo.Project.UIScript
 
             if (ENUM_SwapType.SwapRequest == (ENUM_SwapType)data.swapType)
             {
+                if (playerInfo == null)
+                    return;
+
                 // The two players in the swap lose their buttons while the request is pending.
                 if (playerInfo.PlayerCharID == data.dealCharID
                     || playerInfo.PlayerCharID == data.applyCharID)
@@ -462,7 +465,7 @@ namespace selneRo.Project.UIScript
                 // The refusal notice is shown on the local player's own slot. It names the
                 // applicant, using UI strings 901 for the title and 902 for the format. All other
                 // slots just restore their buttons after the delay.
-                if (data.dealCharID == playerInfo.PlayerCharID 
+                if (playerInfo != null && data.dealCharID == playerInfo.PlayerCharID 
                     && data.dealCharID == UserData.GetInstance().charId)
                 {
                     if (mSwapHeroTips)
@@ -529,7 +532,7 @@ namespace selneRo.Project.UIScript
                 SwapButtonShowState(false);
                 // Only the applicant's own slot shows the waiting panel. Its one callback is
                 // cancel, and there is no agree action for the applicant.
-                if (playerInfo.PlayerCharID == UserData.GetInstance().charId)
+                if (playerInfo != null && playerInfo.PlayerCharID == UserData.GetInstance().charId)
                 {
                     if(mRefuseSwap)
                         mRefuseSwap.Hide();
@@ -550,7 +553,7 @@ namespace selneRo.Project.UIScript
             {
                 // On cancel, every slot except the one that was asked gets its button back right
                 // away. The asked slot waits for other notifications.
-                if (playerInfo.PlayerCharID != applyResult.dealCharID)
+                if (playerInfo != null && playerInfo.PlayerCharID != applyResult.dealCharID)
                 {
                     SwapButtonShowState(true);
                 }
@@ -561,6 +564,8 @@ namespace selneRo.Project.UIScript
         IEnumerator DelplayFreshIcon()
         {
             yield return new WaitForEndOfFrame();
+            if (playerInfo == null)
+                yield break;
 
             // The hero id is read at the time the coroutine runs, so it sees the selection after
             // the swap. The texture is assigned later by callback, and only if the head texture

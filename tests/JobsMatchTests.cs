@@ -708,6 +708,11 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
         BanPlayerInfo me = model.GetSelectInfo().GetSelfInfo();
         BanPlayerInfo mate = model.GetSelectInfo().GetPlayerInfo(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID);
         Assert.Equal(new[] { 102, 101 }, new[] { me.SelectHeroID, mate.SelectHeroID });
+        // The pick list, shown anew for the pick phase, greys the hero the friend holds and not mine (issue 79).
+        Color Tint(int id) => panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + TSingleton<SelectHeroSystem>.GetInstance()
+            .HeroListView.SelectHeroList.IndexOf(id).ToString("D6")).GetComponent<BanSelHeroItem>().texHeroIcon.color;
+        Assert.NotEqual(Color.white, Tint(101));
+        Assert.Equal(Color.white, Tint(102));
         // The seats tell the match's players: the friend's name and flag, the other team's by seat number.
         Assert.Equal(new[] { JobsMatchTeamTests.Friend(), selneRo.GameLogic.UILogic.UIStringHelper.GetUIStringInfo(846) + 5 },
             new[] { panel.Find("Friend" + mate.SeatPosition + "/Item/Name").GetComponent<UILabel>().text, panel.Find("Enemy4/Item/Name").GetComponent<UILabel>().text });

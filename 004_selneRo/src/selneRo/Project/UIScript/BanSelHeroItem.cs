@@ -130,8 +130,8 @@ namespace selneRo.Project.UIScript
             bool baned = bannedInfo.IsBannedHero(id);
             SetBanIcon(baned);
 
-            // Gray is cleared here; it is set again only when another player's pick event arrives.
-            ShowItemGray(false);
+            // Gray is recomputed here from the current picks of other players, like the ban mark.
+            _OnNotifyOthersSelectHero(null);
         }
 
         void OnClick()

@@ -507,7 +507,7 @@ namespace selneRo.Project.UIScript
             {
                 //观察、回放不重连
                 if (
-                    (TSingleton<LevelInfoManager>.GetInstance().m_bObserverMode) &&
+                    (TSingleton<LevelInfoManager>.GetInstance().m_bObserverMode) ||
                     (TSingleton<OBRecordSystem>.GetInstance().CheckMode(OBRecordSystem.eRecordMode.Combat))
                 )
                 {

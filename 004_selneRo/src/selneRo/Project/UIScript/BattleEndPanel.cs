@@ -216,7 +216,10 @@ namespace selneRo.Project.UIScript
                 // The shown number is four less than nCurTime, so the label reaches 0 when the
                 // close fires. Example: 12 shows 8. nextTime is only assigned in InitUI when
                 // NextGameTime > 0 at show time.
-                nextTime.text = string.Empty + (nCurTime - 4);
+                if (nextTime != null)
+                {
+                    nextTime.text = string.Empty + (nCurTime - 4);
+                }
             }
         }
 
@@ -574,6 +577,8 @@ namespace selneRo.Project.UIScript
             // into the texture.
             yield return new WaitForEndOfFrame();
             Camera camOV = GameObject.Find("UI Root (2D)/Camera").camera;
+            CameraClearFlags oldClearFlags = camOV.clearFlags;
+            Color oldBackgroundColor = camOV.backgroundColor;
             camOV.clearFlags = CameraClearFlags.SolidColor;
             camOV.backgroundColor = Color.black;
             // The UI camera renders once into a fixed 1280x672 texture. The camera target and the
@@ -587,6 +592,8 @@ namespace selneRo.Project.UIScript
             imageOverview.ReadPixels(new Rect(0, 0, camOV.targetTexture.width, camOV.targetTexture.height), 0, 0);
             imageOverview.Apply();
             camOV.targetTexture = null;
+            camOV.clearFlags = oldClearFlags;
+            camOV.backgroundColor = oldBackgroundColor;
             // The previously active render texture must be restored before rt is destroyed.
             RenderTexture.active = currentRT;
             UnityEngine.Object.Destroy(rt);
@@ -1248,9 +1255,9 @@ namespace selneRo.Project.UIScript
 
                 if (levelData != null)
                 {
-                    // Only the first four characters of the rank title are used. This throws if
-                    // the title is shorter than four characters.
-                    warnString = string.Format(UIStringHelper.GetUIStringInfo(4162), levelData.Title.Substring(0, 4));
+                    // Only the first four characters of the rank title are used. A shorter title
+                    // is used whole.
+                    warnString = string.Format(UIStringHelper.GetUIStringInfo(4162), levelData.Title.Substring(0, Math.Min(4, levelData.Title.Length)));
                 }
             }
             else

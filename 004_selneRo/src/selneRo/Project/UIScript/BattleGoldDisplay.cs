@@ -124,9 +124,11 @@ namespace selneRo.Project.UIScript
 			if (this.currentLooKCount)
 			{
                 float time = m_animation[addCountAnimation].length;
-				// currentCount is never assigned in this class, so these differences are taken
-				// against its default of zero.
+				// currentCount holds the previous viewer count, so these differences are taken
+				// against it.
+				int change = count - currentCount;
 				this.changeLooKCount.text = (currentCount - count).ToString();
+				currentCount = count;
 				m_animation.Play(addCountAnimation);
 				yield return new WaitForSeconds(time);
 
@@ -135,7 +137,7 @@ namespace selneRo.Project.UIScript
 					this.currentLooKCount.text = count.ToString();
 				}
 
-				this.changeLooKCount.text = (count - currentCount).ToString();
+				this.changeLooKCount.text = change.ToString();
 			}
 		}
 
@@ -145,6 +147,7 @@ namespace selneRo.Project.UIScript
 			{
                 float time = m_animation[subCounAnimation].length;
 				this.changeLooKCount.text = (count - currentCount).ToString();
+				currentCount = count;
 				m_animation.Play(subCounAnimation);
 				yield return new WaitForSeconds(time);
 				this.currentLooKCount.text = count.ToString();

@@ -107,6 +107,18 @@ namespace selneRo.Project.UIScript
                 }
             }
         }
+        void OnDestroy()
+        {
+            if (myTeamStatis != null && null != myTeamStatis.m_TotalGold)
+            {
+                myTeamStatis.m_TotalGold.RemoveListener(onUpdateOurGold);
+            }
+            if (m_actor != null && m_actor.DynamicData != null)
+            {
+                m_actor.DynamicData.RemoveDataChangeListener((int)DynamicCharactor.DynamicCharactorData.DataMemberType.eMoney, onUpdatePlayerGold);
+            }
+        }
+
         /// <summary>
         /// 更新个人金钱
         /// </summary>

@@ -163,8 +163,7 @@ namespace selneRo.Project.UIScript
         private bool getBattleEye()
         {
             int count = 0;
-            // Caches the bag in mPack, which OnClickBuy reads; until this runs mPack stays null
-            // and the buy check is skipped.
+            // Caches the bag in mPack, which OnClickBuy also reads.
             mPack = BattlePlayerBagManager.GetInstance().GetPlayerBag(BvEventProcess.Instance.CurActiveHero.InstanceID, BattleBagType.BBT_PetArea);
             for (int i = 0; i < mPack.Count(); i++)
             {
@@ -401,6 +400,10 @@ namespace selneRo.Project.UIScript
 		{
             // Blocks buying the item already in the first pet area slot once the pet area holds
             // three or more sub class 5 equipment items.
+            if (BvEventProcess.Instance.CurActiveHero != null)
+            {
+                mPack = BattlePlayerBagManager.GetInstance().GetPlayerBag(BvEventProcess.Instance.CurActiveHero.InstanceID, BattleBagType.BBT_PetArea);
+            }
             if (mPack != null && mPack.getSlot(0) != null && mPack.getSlot(0).PropItem != null && mPack.getSlot(0).PropItem.ID == _curSelectShopItemID && getBattleEye())
             {
                 BattleViewTips.Instance.OutputTips(BattleViewTips.TipsSource.Default, UIHelper.getString(3012),Color.red); 

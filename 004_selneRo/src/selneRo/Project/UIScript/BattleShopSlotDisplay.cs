@@ -210,6 +210,10 @@ namespace selneRo.Project.UIScript
 
             LevelEventManager.GetInstance().RemoveEventListener(LevelEventDefine.GameEnd, OnBattleEnd);
 
+            LevelInfoManager.GetInstance().m_BattleStarted.RemoveListener(OnBattleStartStateChanged);
+            LevelEventManager.GetInstance().RemoveBattleGoldListener(OnBattleGoldChanged);
+            BattleShopCanNotBuyItemMgr.GetInstance().BuySuperItemStateValue.RemoveListener(OnCanBuySuperItemStateChanged);
+
             UIEventManager.Instance.RemoveEventListener(UIEventDefine.NormalEvent.BattleShop_OnDrawLineFinish, _OnDrawLineFinish);
 
             if (_hostHeroInstanceId != -1)

@@ -49,9 +49,9 @@ namespace selneRo.Project.UIScript
                     UIAnimationHelper.Instance.PlayAnimation(mAnimation, strExitAnimation, true, 1f);
                 }
 
-                // Length is read even when no animation was played, then the panel hides after
-                // that delay.
-                float animLength = mAnimation.animation[strExitAnimation].length;
+                // Length is read only when an animation component exists, then the panel hides
+                // after that delay.
+                float animLength = mAnimation != null ? mAnimation.animation[strExitAnimation].length : 0f;
 
                 yield return new WaitForSeconds(animLength);
 
@@ -171,6 +171,7 @@ namespace selneRo.Project.UIScript
                 }
                 iBuyTime = TSingleton<UserData>.GetInstance().BuyPowerTime;
                 UpdateShowInfo();
+                UpdateUserInfo(this, System.EventArgs.Empty);
             }
         #endregion
 

@@ -94,16 +94,17 @@ namespace selneRo.Project.UIScript
         {
             ThirdPtfMgr.Instance.ResetKeyCheck(base.GetInstanceID(), gameObject.name);
 
-			// base.Hide runs now only when the exit animation is not already playing; a second
-			// Hide during the exit animation leaves that to the coroutine.
-			if(mAnimation != null && !mAnimation.IsPlaying(mExitAnim))
+			// base.Hide runs now only when there is no Animation or the panel is inactive; otherwise
+			// the coroutine hides the panel after the exit animation, and a second Hide during it
+			// leaves that to the coroutine.
+			if(mAnimation == null || !gameObject.activeInHierarchy)
 			{
 				base.Hide();
 			}
 			
 			// Coroutines cannot start on an inactive object, so the animated path is skipped once
 			// the first branch has hidden it.
-			if(gameObject.activeInHierarchy) 
+			if(gameObject.activeInHierarchy && (mAnimation == null || !mAnimation.IsPlaying(mExitAnim))) 
 			{ 
             	StartCoroutine("PlayHideAnimation");
 			}

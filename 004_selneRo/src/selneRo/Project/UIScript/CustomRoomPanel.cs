@@ -182,7 +182,7 @@ namespace selneRo.Project.UIScript
                 {
                     if (obj_OB != null)
                     {
-                        obj_OB.SetActive((TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo.OBMode == 0) ? false : true);
+                        obj_OB.SetActive((TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo == null || TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo.OBMode == 0) ? false : true);
                     }
                 }
                 else

@@ -88,7 +88,7 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Store page opened on click. Weapon and card-package entries leave whatever value an
+        /// Store page opened on click. Card-package entries leave whatever value an
         /// earlier entry set here, since the item is reused by the scroll list.
         /// </summary>
         private UIMenuData.StoreItemType nextPageType = UIMenuData.StoreItemType.Hero;
@@ -280,6 +280,7 @@ namespace selneRo.Project.UIScript
                     }
                 case StoreItem.BelongingType.Weapon:
                     {
+                        nextPageType = UIMenuData.StoreItemType.Hero;
                         WeaponItemData(discountItem);
                         GetWeaponIndexHeroID();
                         break;
@@ -362,7 +363,9 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void GetSkinIndexHeroID()
         {  
-            // If the skin has no data, skinItem stays null and heroItemID keeps its earlier value.
+            // If the skin has no data, skinItem stays null and heroItemID stays 0.
+            heroItemID = 0;
+            itemIndex = -1;
             HeroSkinsData skinItem = TSingleton<HeroSkinsDataManager>.GetInstance().GetDataByID(discountItem.ItemID);
             if (null != skinItem)
             {
@@ -392,8 +395,10 @@ namespace selneRo.Project.UIScript
         private void GetWeaponIndexHeroID()
         {
             List<DynamicCharactorData> listCharactor = WeaponHelper.GetWeaponCanUseHeroDataList(discountItem.ItemID);
-            // A hero is picked only when exactly one hero can use the weapon; shared weapons keep
-            // the earlier heroItemID.
+            // A hero is picked only when exactly one hero can use the weapon; shared weapons leave
+            // heroItemID at 0.
+            heroItemID = 0;
+            itemIndex = -1;
             if (listCharactor.Count == 1)
             {
                 heroItemID = listCharactor[0].RoleID;

@@ -171,6 +171,12 @@ namespace selneRo.Project.UIScript
             if (null != mDynamicSV)
             {
                 mDynamicSV.UpdateDataList(list, true);
+                // UpdateDataList leaves rows past the list's end as they were, so the rows of an
+                // emptied list go back to the pool.
+                if (list.Count == 0)
+                {
+                    mDynamicSV.ClearItemToPool();
+                }
                 if (!mIsUpdate)
                 {
                     mIsUpdate = true;
@@ -223,8 +229,8 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void UpdateItemList()
         {
-            // With an empty list, the rows from the previous Show stay on screen.
-            if (discountItemList != null && discountItemList.Count > 0)
+            // An empty list is only passed on once the scroll view has been built.
+            if (discountItemList != null && (discountItemList.Count > 0 || isInit))
             {
                 showItemList(discountItemList);
             }

@@ -52,6 +52,7 @@ namespace selneRo.Project.UIScript
         {
             _enable = false;
             StopAllCoroutines();
+            _running = false;
         }
 
         public void Resume()

@@ -124,7 +124,7 @@ namespace selneRo.Project.UIScript
         private void Init()
         {
             // The touch handlers are subscribed only on the first battle start. OnDestroy removes
-            // them only for FIRE, ICE or observer mode.
+            // them.
             EasyTouch.On_SwipeStart += On_DragStart;
             EasyTouch.On_Swipe += On_Drag;
             EasyTouch.On_SwipeEnd += On_DragEnd;
@@ -212,15 +212,10 @@ namespace selneRo.Project.UIScript
 
         private void OnDestroy()
         {
-            if (Application.loadedLevelName == "FIRE"
-                || Application.loadedLevelName == "ICE"
-                || LevelInfoManager.GetInstance().m_bObserverMode)
-            {
-                EasyTouch.On_SwipeStart -= On_DragStart;
-                EasyTouch.On_Swipe -= On_Drag;
-                EasyTouch.On_SwipeEnd -= On_DragEnd;
-                EasyTouch.On_DoubleTap -= On_DoubleTap;
-            }
+            EasyTouch.On_SwipeStart -= On_DragStart;
+            EasyTouch.On_Swipe -= On_Drag;
+            EasyTouch.On_SwipeEnd -= On_DragEnd;
+            EasyTouch.On_DoubleTap -= On_DoubleTap;
             RemoveEvent();
 
             LevelInfoManager.GetInstance().m_BattleStarted.RemoveListener(OnBattleStateChange);
@@ -845,6 +840,7 @@ namespace selneRo.Project.UIScript
             direction = mCurOPCamMoveSpeed*Time.deltaTime;
 
             MoveCamera(direction);
+            mReleaseOPCamSpeed = mCurOPCamMoveSpeed;
             mReleaseTime = Time.time;
 
         }
@@ -903,6 +899,7 @@ namespace selneRo.Project.UIScript
                 direction = mCurOPCamMoveSpeed * Time.deltaTime;
 
                 MoveCamera(direction);
+                mReleaseOPCamSpeed = mCurOPCamMoveSpeed;
                 mReleaseTime = Time.time;
             }
             else

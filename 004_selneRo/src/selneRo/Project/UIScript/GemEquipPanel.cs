@@ -429,7 +429,7 @@ namespace selneRo.Project.UIScript
 
         /// <summary>
         /// Opening slot index also redraws slot index + 1. Each of the two is redrawn only when it
-        /// lies inside the page's slot array.
+        /// lies inside the page's slot array and has a slot view.
         /// </summary>
         private void OnOpenSlotOK(int pageId, int index)
         {
@@ -444,12 +444,12 @@ namespace selneRo.Project.UIScript
             {
                 mCurPageInfo = pageInfo;
 
-                if (index < mCurPageInfo.slotArray.Length)
+                if (index < mCurPageInfo.slotArray.Length && mSlotItemArray != null && index < mSlotItemArray.Length && mSlotItemArray[index] != null)
                 {
                     mSlotItemArray[index].ShowInfo(GemPageSlotItem.ParentPanel.Equip, mCurPageInfo.slotArray[index]);
                 }
 
-                if (index + 1 < mCurPageInfo.slotArray.Length)
+                if (index + 1 < mCurPageInfo.slotArray.Length && mSlotItemArray != null && index + 1 < mSlotItemArray.Length && mSlotItemArray[index + 1] != null)
                 {
                     mSlotItemArray[index + 1].ShowInfo(GemPageSlotItem.ParentPanel.Equip, mCurPageInfo.slotArray[index + 1]);
                 }

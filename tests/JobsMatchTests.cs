@@ -551,6 +551,12 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
             Assert.True(HallLogin.RunUntil(() => (room = lan.GetComponentInChildren<LanCustomRoomPanel>()) != null && room.PlayItems.Length == 6 && room.PlayItems[0] != null));
             Assert.All(room.PlayItems, seat => Assert.NotNull(seat));
             Assert.True(room.PlayItems[0].gameObject.activeSelf);
+            // A second player joins on seat 2: a first click on his seat only picks him (no move is sent, nothing throws).
+            NearDataRev.Instance.SendMessage("ReceiveGroupMessage", "{\"op\":\"join\",\"mac\":\"02:00:00:00:00:02\",\"id\":900002,\"name\":\"Heron\",\"head\":1,\"pos\":2,\"ready\":false}");
+            Assert.True(room.PlayItems[1].gameObject.activeSelf);
+            room.PlayItems[1].transform.parent.gameObject.SendMessage("OnClick");
+            lock (calls) Assert.DoesNotContain(calls, c => c.Contains("\"move\""));
+            Assert.Empty(Engine.Exceptions);
             room.transform.Find("objCloseBtn").gameObject.SendMessage("OnClick");
             Assert.True(HallLogin.RunUntil(() => lan.GetComponentInChildren<LanRoomPanel>() != null));
             Assert.Null(lan.GetComponentInChildren<LanCustomRoomPanel>());
@@ -702,6 +708,11 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
         BanPlayerInfo me = model.GetSelectInfo().GetSelfInfo();
         BanPlayerInfo mate = model.GetSelectInfo().GetPlayerInfo(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID);
         Assert.Equal(new[] { 102, 101 }, new[] { me.SelectHeroID, mate.SelectHeroID });
+        // The pick list, shown anew for the pick phase, greys the hero the friend holds and not mine (issue 79).
+        Color Tint(int id) => panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + TSingleton<SelectHeroSystem>.GetInstance()
+            .HeroListView.SelectHeroList.IndexOf(id).ToString("D6")).GetComponent<BanSelHeroItem>().texHeroIcon.color;
+        Assert.NotEqual(Color.white, Tint(101));
+        Assert.Equal(Color.white, Tint(102));
         // The seats tell the match's players: the friend's name and flag, the other team's by seat number.
         Assert.Equal(new[] { JobsMatchTeamTests.Friend(), selneRo.GameLogic.UILogic.UIStringHelper.GetUIStringInfo(846) + 5 },
             new[] { panel.Find("Friend" + mate.SeatPosition + "/Item/Name").GetComponent<UILabel>().text, panel.Find("Enemy4/Item/Name").GetComponent<UILabel>().text });

@@ -254,6 +254,19 @@ public class HPPanel : NGUIBasePanel
     #region 2013-12-02据策划需求 需要将经验条改为敌方色彩
      static List<DynamicCharactor> mCachedEnemyHeroList;
 
+    private static bool IsCachedEnemyListCurrent()
+    {
+        DynamicCharactorMgr charMgr = DynamicCharactorMgr.GetInstance();
+        foreach (DynamicCharactor cached in mCachedEnemyHeroList)
+        {
+            if (cached == null || charMgr.FindCharactor(cached.InstanceID) != cached)
+            {
+                return false;
+            }
+        }
+        return true;
+    }
+
     /// <summary>
     /// 设置经验条颜色 跟敌方英雄相对应
     /// </summary>
@@ -274,9 +287,10 @@ public class HPPanel : NGUIBasePanel
             return;
         }
 
-        // The enemy hero list is static and filled only once. Every panel after that shares the
-        // same index order, which sets the experience bar colour.
-        if (mCachedEnemyHeroList == null)
+        // The enemy hero list is static and filled again only when its actors are no longer the
+        // current ones. Every panel after that shares the same index order, which sets the
+        // experience bar colour.
+        if (mCachedEnemyHeroList == null || !IsCachedEnemyListCurrent())
         {
             mCachedEnemyHeroList = new List<DynamicCharactor>();
             DynamicCharactorMgr charMgr = DynamicCharactorMgr.GetInstance();
@@ -1301,7 +1315,9 @@ public class HPPanel : NGUIBasePanel
         if (curLevel > 1)
         {
             evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData lastLevelCombatData = null;
-            if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curLevel - 1, ref lastLevelCombatData))
+            if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curLevel - 1, ref lastLevelCombatData)
+                || (m_actor.staticData != null && TSingleton<ActorLevelDataManager>.GetInstance().GetData(
+                    selneRo.DataManager.WeaponData.WeaponHelper.GetHeroLevelWeaponID((int)m_actor.staticData.RoleID), curLevel - 1, ref lastLevelCombatData)))
             {
                 lastLevelExp = lastLevelCombatData.EXP;
             }

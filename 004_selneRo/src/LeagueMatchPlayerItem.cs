@@ -167,11 +167,8 @@ public class LeagueMatchPlayerItem : MonoBehaviour {
                 }
 
                 // The current teammate id counts as ready even with no ready entry. The flag is
-                // never set back to false here, so only Reset clears it.
-                if ((info != null && info.isReady) || MsgInviteDataMgr.GetInstance().CurTeamnerId == charId)
-                {
-                    isReady = true;
-                }
+                // worked out again on each call.
+                isReady = (info != null && info.isReady) || MsgInviteDataMgr.GetInstance().CurTeamnerId == charId;
                 ShowPlayReadyInfo(isReady);
             }
             else
@@ -215,10 +212,11 @@ public class LeagueMatchPlayerItem : MonoBehaviour {
             {
 				serverID = member.serverID;
                 // The icon may load later; the callback reads the texture again and skips the
-                // assignment if the texture component has been destroyed.
+                // assignment if the texture component has been destroyed or the slot shows
+                // another member by then.
                 SummonerIconMgr.GetInstance().GetCharIcon(member.serverID,member.icon, delegate(object obj)
                 {
-                    if (mIconTex)
+                    if (mIconTex && charID == charId)
                     {
                         mIconTex.mainTexture = SummonerIconMgr.GetInstance().GetCharIcon(member.serverID, member.icon);
                     }

@@ -330,6 +330,7 @@ public class OperatorActivityPanel : NGUIBasePanel
                         // A string-based StopCoroutine only stops coroutines that were started by
                         // name, so this has to match how PreheatTimeCountDown gets started.
                         StopCoroutine("PreheatTimeCountDown");
+                        StopCoroutine("TimeCountDown");
                     }
 
                     bool isPreheat = TSingleton<PackageSystem>.GetInstance().operatorActivityMgr.IsActivityInPreheat(info);
@@ -343,7 +344,7 @@ public class OperatorActivityPanel : NGUIBasePanel
                             // hidden the label is simply left as it is.
                             if (gameObject.activeInHierarchy)
                             {
-                                StartCoroutine(PreheatTimeCountDown(timeSpan));
+                                StartCoroutine("PreheatTimeCountDown", timeSpan);
                             }
  
                         }

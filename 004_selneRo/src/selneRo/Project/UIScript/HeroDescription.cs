@@ -176,10 +176,12 @@ namespace selneRo.Project.UIScript
             }
             else if (this.usePage == UsePageDes.StoreAvatarPage)
             {
+                removeNewTeachEvent();
                 RemoveStoreAvatarEvent();
             }
             else if (this.usePage == UsePageDes.HeroManagePage)
             {
+                removeNewTeachEvent();
                 RemoveHeroMgrListener();
             }
         }
@@ -207,8 +209,8 @@ namespace selneRo.Project.UIScript
 					TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.NotifyNewComeTeachEvent, headTip);
 				}
 			}
-			// Only the SelectHeroPage branch of RemoveEvent also removes the tutorial listener;
-			// the other pages keep the one added in Awake.
+			// Each known page branch of RemoveEvent also removes the tutorial listener added in
+			// Awake.
 			RemoveEvent();
         }
 

@@ -66,11 +66,13 @@ namespace selneRo.Project.UIScript
         /// </summary>
         public void UpdateInfo()
         {
+             TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
              TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.AddListener(_OnBattleStartStateChanged);
         }
 
         void OnDestroy()
         {
+            TSingleton<LevelInfoManager>.GetInstance().m_BattleStarted.RemoveListener(_OnBattleStartStateChanged);
             RemoveEquipmentListener();
         }
 

@@ -134,14 +134,18 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Ownership updates arrive for both HERO and HEROSKIN, but only the skin ID is compared,
-        /// so a type-1 skin bought by hero ID refreshes only when the hero ID equals this skin ID.
+        /// Ownership updates arrive for both HERO and HEROSKIN; a HERO update matches only a type-1
+        /// skin by its hero ID, and a HEROSKIN update matches by skin ID.
         /// </summary>
         void _OnUserObtainNewItem(StoreItem.BelongingType itemType, int itemId)
         {
             if (itemType == StoreItem.BelongingType.HEROSKIN || itemType == StoreItem.BelongingType.HERO)
             {
-                if (itemId == this.CurHeroSkinId)
+                var skinData = HeroSkinsDataManager.GetInstance().GetDataByID(this.CurHeroSkinId);
+                bool matched = itemType == StoreItem.BelongingType.HERO
+                    ? skinData != null && skinData.SkinType == 1 && itemId == skinData.HeroID
+                    : itemId == this.CurHeroSkinId;
+                if (matched)
                 {
                     this.UpdatePriceInfo();
                     // Equips the skin right after it becomes owned, so a purchase from this entry

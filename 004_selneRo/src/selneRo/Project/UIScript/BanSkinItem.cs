@@ -19,11 +19,13 @@ namespace selneRo.Project.UIScript
 				this.heroSkinIcon.mainTexture = null;
 			}
 
-			HeroPictureManager.Instance.GetHeroSkinHalfBody(CurHeroSkinId, delegate(Texture2D tex)
+			int requestedSkinId = CurHeroSkinId;
+			HeroPictureManager.Instance.GetHeroSkinHalfBody(requestedSkinId, delegate(Texture2D tex)
 			{
 				// The loader calls back later, so the icon may have been destroyed by then;
-				// Unity's null check on the component guards that.
-				if (heroSkinIcon)
+				// Unity's null check on the component guards that. A result for a skin this item
+				// no longer shows is ignored.
+				if (heroSkinIcon && requestedSkinId == CurHeroSkinId)
 				{
 					this.heroSkinIcon.mainTexture = tex;
 				}

@@ -214,9 +214,11 @@ namespace selneRo.Project.UIScript
         {
             // The texture arrives through a callback, and the icon is checked again inside it
             // because the load may finish later.
-            selneRo.Project.Assets.Scripts.UIDataManager.HeroPictureManager.Instance.GetHeroSkinLoadingBody(CurHeroSkinId,t =>
+            int requestedSkinId = CurHeroSkinId;
+            selneRo.Project.Assets.Scripts.UIDataManager.HeroPictureManager.Instance.GetHeroSkinLoadingBody(requestedSkinId,t =>
             {
-                if (heroSkinIcon != null)
+                // A result for a skin this item no longer shows is ignored.
+                if (heroSkinIcon != null && requestedSkinId == CurHeroSkinId)
                 {
                     heroSkinIcon.mainTexture = t;
                 }

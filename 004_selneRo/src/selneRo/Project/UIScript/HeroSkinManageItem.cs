@@ -149,8 +149,12 @@ public class HeroSkinManageItem : TagedStoreItem
             objDefaultSkinIcon.SetActive(true);
         }
 
-        HeroPictureManager.Instance.GetHeroSkinPicture(CurHeroSkinId, (tex) =>
+        int requestedSkinId = CurHeroSkinId;
+        HeroPictureManager.Instance.GetHeroSkinPicture(requestedSkinId, (tex) =>
         {
+            // A result for a skin this item no longer shows is ignored.
+            if (requestedSkinId != CurHeroSkinId)
+                return;
             // A null texture leaves the default icon visible.
             if (null == tex)
                 return;

@@ -89,6 +89,7 @@ namespace selneRo.Project.UIScript
         void OnDestroy()
         {
             RemoveEvent();         
+            UserItemOwnStateMgr.GetInstance().RemoveItemOwnStateListner(StoreItem.BelongingType.WEAPON, mCurHeroWeaponId, this._OnOwnStateChanged);
         }
         public override string GetItemType()
         {

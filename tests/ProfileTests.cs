@@ -3,12 +3,13 @@
 // data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
 // before among them, and a row's click shows that battle's details; the battle counts in the profile's and the honor
-// page's battles; the honor screen's ladder tab reads the ladder battles and wins.
+// page's battles; the honor screen's ladder tab reads the ladder battles and wins, its 3v3 friends' page my 3v3 title.
 using System.Linq;
 using System.Reflection;
 using cybeZo;
 using PlayerUIManager;
 using selneRo.GameLogic.Others.CharactorInfoSystem;
+using selneRo.GameLogic.UILogic;
 using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.Project.UIScript;
 using UnityEngine;
@@ -119,6 +120,15 @@ public class ProfileHistoryTests : JobsMatchBase, IClassFixture<HallLogin>
             && mine.Find("Desc/Match_Num").GetComponent<UILabel>().text == "" + counts["ladderTotal"] && mine.Find("Desc/Win_Num").GetComponent<UILabel>().text == "" + counts["ladderWin"]));
         ranks.transform.Find("Left/Left/shenweiButton").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => honor.Label_TotalTimes.text.EndsWith(" " + (battles + 1)) && honor.Label_WinTimes.text.EndsWith(" " + wins)));
+        // The medal turns it to my friends' 3v3 ladder page; my battle counts coming there keep my 3v3 table's title.
+        honor.transform.Find("Center/SwordShield/HonorIconPanel/Collider").gameObject.SendMessage("OnClick");
+        bool came = false;
+        System.Action<object> heard = p => came = true;
+        UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.E_GET_BATTLE_INFO, heard);
+        TSingleton<CharInfoSystem>.GetInstance().RequestCharBattleInfo();
+        Assert.True(HallLogin.RunUntil(() => came));
+        UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.E_GET_BATTLE_INFO, heard);
+        Assert.Equal("3v3 Ladder 1", honor.honorTitle.text);
         Assert.Empty(Engine.Exceptions);
     }
 }

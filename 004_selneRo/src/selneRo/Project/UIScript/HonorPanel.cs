@@ -569,7 +569,7 @@ namespace selneRo.Project.UIScript
                 }
                 else if (currentHonorPage == HonorPage.Ladder)
                 {
-                    PlayerHonorData minfo = PlayerHonorDataManager.GetInstance().GetLadderDataByValue(UserData.GetInstance().charLadderValue);
+                    PlayerHonorData minfo = PlayerHonorDataManager.GetInstance().Get33LadderDataByValue(UserData.GetInstance().charLadderValue);
                     ShowMyInfo(PlayerRankTypeDefine.TYPE_5V5_LADDER, mCharHonorBattleInfo.ladderWinNum, mCharHonorBattleInfo.ladderTotalNum,
                         UserData.GetInstance().charLadderValue, minfo, UIStringHelper.GetUIStringInfo(StringDefine.UIHonorPanel_t));
 
@@ -721,7 +721,15 @@ namespace selneRo.Project.UIScript
         {
             if (IsShow)
             {
-                mMyHonorInfo = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.ALL_KING, UserData.GetInstance().charId);
+                PlayerHonorInfo info = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.ALL_KING, UserData.GetInstance().charId);
+                if (info != null)
+                {
+                    mMyHonorInfo = info;
+                }
+                if (mMyHonorInfo == null)
+                {
+                    return;
+                }
                 PlayerHonorData minfo = PlayerHonorDataManager.GetInstance().GetLevelDataByHonorValue(mMyHonorInfo.Honor);
                 ShowMyInfo(PlayerRankTypeDefine.TYPE_KING, mMyHonorInfo.WinTimes, mMyHonorInfo.LoseTimes + mMyHonorInfo.WinTimes,
                     mMyHonorInfo.Honor, minfo,UIStringHelper.GetUIStringInfo(StringDefine.UIHonorPanel_battleValue));
@@ -733,7 +741,15 @@ namespace selneRo.Project.UIScript
         {
             if (IsShow)
             {
-                mMyLadderInfo = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.LADDER_KING, UserData.GetInstance().charId);
+                PlayerHonorInfo info = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.LADDER_KING, UserData.GetInstance().charId);
+                if (info != null)
+                {
+                    mMyLadderInfo = info;
+                }
+                if (mMyLadderInfo == null)
+                {
+                    return;
+                }
                 // The 3v3 tier uses its own table, while the 5v5 entry below uses
                 // GetLadderDataByValue.
                 PlayerHonorData minfo = PlayerHonorDataManager.GetInstance().Get33LadderDataByValue(mMyLadderInfo.Honor);
@@ -747,7 +763,15 @@ namespace selneRo.Project.UIScript
         {
             if (IsShow)
             {
-                mMyLadder5v5Info = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.GOD_KING, UserData.GetInstance().charId);
+                PlayerHonorInfo info = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.GOD_KING, UserData.GetInstance().charId);
+                if (info != null)
+                {
+                    mMyLadder5v5Info = info;
+                }
+                if (mMyLadder5v5Info == null)
+                {
+                    return;
+                }
                 PlayerHonorData minfo = PlayerHonorDataManager.GetInstance().GetLadderDataByValue(mMyLadder5v5Info.Honor);
                 ShowMyInfo(PlayerRankTypeDefine.TYPE_5V5_LADDER, mMyLadder5v5Info.WinTimes,
                     mMyLadder5v5Info.WinTimes + mMyLadder5v5Info.LoseTimes, mMyLadder5v5Info.Honor, minfo, UIStringHelper.GetUIStringInfo(StringDefine.UIHonorPanel_t));
@@ -855,7 +879,12 @@ namespace selneRo.Project.UIScript
                 }
             }
 
-            if (mDoubleSword != null)
+            if (mMyLadder5v5Info == null)
+            {
+                mMyLadder5v5Info = PlayerHonorSystem.GetInstance().friendMgr.GetFriendHonorInfo(HonorTypeDefine.GOD_KING, UserData.GetInstance().charId);
+            }
+
+            if (mDoubleSword != null && mMyLadder5v5Info != null)
             {
                 HonorMedalDisplay.HonorMedalParam sword3v3 = new HonorMedalDisplay.HonorMedalParam(PlayerRankTypeDefine.TYPE_LADDER,
                 UserData.GetInstance().charLadderValue, mMyLadderInfo.SortRank);
@@ -881,11 +910,11 @@ namespace selneRo.Project.UIScript
                 if (mPopup != null)
                 {
                     mPopup.ModifyContents(ladderPopupText);
+                    mPopup.OnChanged += OnPopupChanged;
                     // Index 1 is 5V5, and setting it here raises OnChanged, which switches the
                     // page to Ladder5v5King.
                     mPopup.Value = ladderPopupText[1];
                     mPopup.SelectItem(1);
-                    mPopup.OnChanged += OnPopupChanged;
                 }
             }
         }

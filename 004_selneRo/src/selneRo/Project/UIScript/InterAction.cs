@@ -118,11 +118,11 @@ namespace selneRo.Project.UIScript
             {
                 if (item.isBig == 1)
                 {
-                    m_temObj = NGUITools.AddChild(m_videoInterActionRoot, m_videoInterAction);
-                    GameObject m_temGameObject = m_temObj.transform.Find("Play_VideoItem3").gameObject;
+                    GameObject m_bigObj = NGUITools.AddChild(m_videoInterActionRoot, m_videoInterAction);
+                    GameObject m_temGameObject = m_bigObj.transform.Find("Play_VideoItem3").gameObject;
                     interActionGameObject.Add(m_temGameObject);
                     m_temGameObject.SetActive(true);
-                    m_temObj.transform.Find("Play_VideoItem3").GetComponent<VideoInterActionItem>().Init(item);
+                    m_bigObj.transform.Find("Play_VideoItem3").GetComponent<VideoInterActionItem>().Init(item);
                 }
                 else
                 {
@@ -139,7 +139,7 @@ namespace selneRo.Project.UIScript
                         }
                         else if (m_count == 1)
                         {
-                            // Slots 1 and 2 reuse the last prefab created, which is m_temObj.
+                            // Slots 1 and 2 reuse the prefab slot 0 created, which is m_temObj.
                             GameObject m_temGameObject = m_temObj.transform.Find("Play_VideoItem1").gameObject;
                             interActionGameObject.Add(m_temGameObject);
                             m_temGameObject.SetActive(true);
@@ -180,7 +180,7 @@ namespace selneRo.Project.UIScript
                 // Only children with an Id are read. IsBig, PictureName and Url must then exist,
                 // or the attribute access throws. Id and IsBig must be integers, or
                 // Convert.ToInt32 throws.
-                if (XmlNodeList[i].Attributes["Id"] != null)
+                if (XmlNodeList[i].Attributes != null && XmlNodeList[i].Attributes["Id"] != null)
                 {
                     InterAction m_temInterAction = new InterAction();
 

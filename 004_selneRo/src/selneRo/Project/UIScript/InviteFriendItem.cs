@@ -71,6 +71,17 @@ namespace selneRo.Project.UIScript
                 return;
             }
 
+            // Rows are reused for different friends, so the old friend's listener is dropped
+            // first. Otherwise a stale friend would keep switching this row's state.
+            if (mCurFriend != null)
+            {
+                mCurFriend.CurrentState.RemoveListener(_OnFriendStateChanged);
+            }
+
+            friendItem.CurrentState.AddListener(_OnFriendStateChanged);
+            mCurFriend = friendItem;
+            SetFriendState(friendItem.CurrentState.Value);
+
             //名字
             if (lbFriendName)
                 lbFriendName.text = friendItem.FriendName;
@@ -78,9 +89,9 @@ namespace selneRo.Project.UIScript
             //头像
             TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(friendItem.ServerID, friendItem.FriendHead, delegate(object obj)
             {
-                 // The icon may arrive after the row is destroyed or reused, so the texture is
-                 // checked again when the callback fires.
-                 if(texFriendHead!= null)
+                 // The icon may arrive after the row is destroyed or reused, so the texture and
+                 // the row's current friend are checked again when the callback fires.
+                 if(texFriendHead!= null && mCurFriend == friendItem)
                     texFriendHead.mainTexture = TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(friendItem.ServerID, friendItem.FriendHead);
             });
             
@@ -93,15 +104,6 @@ namespace selneRo.Project.UIScript
                 CountryFlag.SetCountryFlag(countryIcon, countryId);
             }
             
-            // Rows are reused for different friends, so the old friend's listener is dropped
-            // first. Otherwise a stale friend would keep switching this row's state.
-            if (mCurFriend != null)
-            {
-                mCurFriend.CurrentState.RemoveListener(_OnFriendStateChanged);
-            }
-
-            friendItem.CurrentState.AddListener(_OnFriendStateChanged);
-            mCurFriend = friendItem;
         }
 
         void _OnFriendStateChanged(FriendInviteState curState, FriendInviteState lastState)

@@ -97,6 +97,11 @@ namespace selneRo.Project.UIScript
 
             EasyJoystickNGUI.Instance("1").SetCenterPosition(position, scale, align, curSkillModel.Icon, atlas);
 
+            if (_CameraCacheTransform == null)
+            {
+                _CameraCacheTransform = Camera.main.transform;
+            }
+
             Vector3 temForward = _CameraCacheTransform.forward;
             temForward.y = 0;
             temForward.z = -temForward.z;
@@ -162,7 +167,7 @@ namespace selneRo.Project.UIScript
 
                 }
             }
-            else if (!GlobalDefine.IntelligentUseSkill)
+            else if (!GlobalDefine.IntelligentUseSkill && SkillButtonPressEffect.Instance.m_skillSelEffect != null)
             {
                 SkillEffectScript = SkillButtonPressEffect.Instance.m_skillSelEffect.GetComponent<RotationFreezePos>();
                 if (SkillEffectScript != null)
@@ -860,7 +865,10 @@ namespace selneRo.Project.UIScript
         static public void Touch_Clear()
         {
             SkillButtonPressEffect.Instance.HideSkillEffect();
-            curUseSkillButton.SendMessage("Show", SendMessageOptions.DontRequireReceiver);
+            if (curUseSkillButton != null)
+            {
+                curUseSkillButton.SendMessage("Show", SendMessageOptions.DontRequireReceiver);
+            }
 
             EasyJoystickNGUI.Instance("1").enabled = false;
 

@@ -1415,10 +1415,12 @@ namespace selneRo.Project.UIScript
 			yield return new WaitForEndOfFrame();
 
 			Camera camOV = GameObject.Find("UI Root (2D)/Camera").camera;
+			CameraClearFlags oldClearFlags = camOV.clearFlags;
+			Color oldBackgroundColor = camOV.backgroundColor;
 			camOV.clearFlags = CameraClearFlags.SolidColor;
 			camOV.backgroundColor = Color.black;
 			// The UI camera is rendered into a fixed 1280x672 target whatever the screen size. Its
-			// clear flags and background color are left changed afterwards.
+			// clear flags and background color are restored afterwards.
 			RenderTexture rt = new RenderTexture(1280, 672, 0);
 			camOV.targetTexture = rt;
 			camOV.Render();
@@ -1428,6 +1430,8 @@ namespace selneRo.Project.UIScript
 			imageOverview.ReadPixels(new Rect(0, 0, camOV.targetTexture.width, camOV.targetTexture.height), 0, 0);
 			imageOverview.Apply();
 			camOV.targetTexture = null;
+			camOV.clearFlags = oldClearFlags;
+			camOV.backgroundColor = oldBackgroundColor;
 			// The active render texture is restored before rt is destroyed, so the destroyed
 			// texture is not left active.
 			RenderTexture.active = currentRT;

@@ -692,6 +692,8 @@ namespace selneRo.Project.UIScript
             yield return new WaitForEndOfFrame();
 
             Camera camOV = GameObject.Find("UI Root (2D)/Camera").camera;
+            CameraClearFlags oldClearFlags = camOV.clearFlags;
+            Color oldBackgroundColor = camOV.backgroundColor;
             camOV.clearFlags = CameraClearFlags.SolidColor;
             camOV.backgroundColor = Color.black;
 
@@ -715,6 +717,8 @@ namespace selneRo.Project.UIScript
             // The camera must be detached from the texture before it is destroyed, or the camera
             // would draw into a freed target.
             camOV.targetTexture = null;
+            camOV.clearFlags = oldClearFlags;
+            camOV.backgroundColor = oldBackgroundColor;
             RenderTexture.active = currentRT;
             UnityEngine.Object.Destroy(rt);
 

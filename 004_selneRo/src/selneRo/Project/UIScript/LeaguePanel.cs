@@ -185,9 +185,8 @@ public class LeaguePanel : BaseMenuPanel
 	/// </summary>
 	void OnNotifyMemberListChanged(int corpsId)
 	{
-		// This key is a prefab path, while the dictionary is keyed by class name, so the forward
-		// happens only when those two strings are equal.
-		if (CorpsSystem.GetInstance().myCorpsID == corpsId && mLeaguePanelDic.ContainsKey(UIPrefabManager.UIDefine["LeagueSelectPlayerPrefab"]))
+		// The dictionary is keyed by class name, so the lookup uses the panel's type name.
+		if (CorpsSystem.GetInstance().myCorpsID == corpsId && mLeaguePanelDic.ContainsKey(typeof(LeagueSelectPlayersPanel).ToString()))
 		{
             if(GetLeaguePanel<LeagueSelectPlayersPanel>(UIPrefabManager.UIDefine["LeagueSelectPlayerPrefab"]).IsShow)
             GetLeaguePanel<LeagueSelectPlayersPanel>(UIPrefabManager.UIDefine["LeagueSelectPlayerPrefab"]).OnNotifyMemberListChanged(corpsId);

@@ -127,14 +127,16 @@ namespace selneRo.Project.UIScript
                     if (message.Length > (i + 1))
                     {
                         string[] strErr  =message[i + 1].Split(':');
-                        string[] strEnd = strErr[1].Split(',');
-                        errorNum = strEnd[0];
+                        string[] strEnd = strErr[1].Split(',', '}');
+                        errorNum = strEnd[0].Trim();
                         Debug.Log("GetErrorNum :"+errorNum);
                     }
                     break;
                 }
             }
-            return Convert.ToInt32(errorNum);
+            int errValue;
+            int.TryParse(errorNum, out errValue);
+            return errValue;
         }
         private string getCharId(string result)
         {
@@ -170,7 +172,9 @@ namespace selneRo.Project.UIScript
                     break;
                 }
             }
-            return Convert.ToInt32(errorNum);
+            int errValue;
+            int.TryParse(errorNum, out errValue);
+            return errValue;
         }
         //登录//       
         public void LoginInLY(string name, string pwd)
@@ -276,7 +280,7 @@ namespace selneRo.Project.UIScript
 
         private IEnumerator _Login_Channel( int channelType, string session)
         {
-            string url = "http://203.0.113.10/pay/qihoo/user.php?act=get_info&code=" + session;
+            string url = "http://203.0.113.10/pay/qihoo/user.php?act=get_info&code=" + Uri.EscapeDataString(session);
             WWW www = new WWW(url);
 
             Debug.Log("_Login_Channel login");

@@ -56,7 +56,8 @@ namespace selneRo.Project.UIScript{
         string mShowAnim = "SelectGemBackMessageAnima";
         string mCloseAnim = "SelectGemCloseMessageAnima";
         /// <summary>
-        /// Blocks a second repeat-polish request until the panel has finished hiding.
+        /// Blocks a second repeat-polish request until the panel has finished hiding, is shown
+        /// again or the result reports failure.
         /// </summary>
         bool mOpenGoon = true;
 
@@ -287,6 +288,7 @@ namespace selneRo.Project.UIScript{
             base.Show();
 
             StopAllCoroutines();
+            mOpenGoon = true;
 
             mOldInsId = oldInsId;
             mPriceType = priceType;
@@ -361,6 +363,7 @@ namespace selneRo.Project.UIScript{
             base.Show();
 
             StopAllCoroutines();
+            mOpenGoon = true;
 
             PlayAnimation(mShowAnim);
 
@@ -543,6 +546,10 @@ namespace selneRo.Project.UIScript{
             if (bSuccess)
             {
                 Hide();
+            }
+            else
+            {
+                mOpenGoon = true;
             }
         }
 

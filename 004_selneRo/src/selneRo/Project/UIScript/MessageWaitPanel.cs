@@ -43,8 +43,9 @@ namespace selneRo.Project.UIScript
             if (showAnim)
             {
                 // The left pivot keeps the text from shifting as dots are added and removed. A
-                // second call with showAnim starts another animation without stopping the first.
+                // second call with showAnim stops the previous animation before starting another.
                 SetLabelMode_FixLeft();
+                StopAllCoroutines();
                 StartCoroutine(PlayWaitAnimation(msg));
             }
             else

@@ -96,12 +96,11 @@ namespace selneRo.Project.UIScript
         private void _OnClickEnsure(GameObject go)
         {
             Debug.Log("_OnClickEnsure");
-            MsgInviteDataMgr.MsgInviteData _MsgInviteData = TSingleton<MsgInviteDataMgr>.GetInstance().GetDataAllFromCharId(_teamnerID);
 
             // Invites from someone not on the friend list are dropped without any server response,
             // unless they are corps invites or league-stage invites (teamMode Stage1 and above).
             // Those two kinds may come from non-friends, so they go on to the normal accept path.
-            if (FriendSystem.Instance.FriendList.Find(x => x.CharID == _teamnerID) == null && _MsgInviteData.teamMode != CombatTeamMode.Corps && _MsgInviteData.teamMode < CombatTeamMode.Stage1)
+            if (FriendSystem.Instance.FriendList.Find(x => x.CharID == _teamnerID) == null && mData.teamMode != CombatTeamMode.Corps && mData.teamMode < CombatTeamMode.Stage1)
             {
                 TSingleton<MsgInviteDataMgr>.GetInstance().RemoveMsg(_teamnerID);
                 PlayerUIManager.UIManager.Instance.GetPanel<GroupInvitePanel>(UIPrefabManager.UIDefine["GroupInvitePrefab"]).Hide();
@@ -110,9 +109,9 @@ namespace selneRo.Project.UIScript
             TSingleton<MsgInviteDataMgr>.GetInstance().CurTeamnerId = _teamnerID;
             PlayerUIManager.UIManager.Instance.GetPanel<GroupInvitePanel>(UIPrefabManager.UIDefine["GroupInvitePrefab"]).Hide();
 
-            // This mode list and the one in _OnClickReject must stay in step. Only this one
-            // includes Match5v5_24h, so rejecting a Match5v5_24h invite still sends a decline
-            // response, while accepting it joins the room.
+            // This mode list and the one in _OnClickReject must stay in step. Both include
+            // Match5v5_24h, so rejecting a Match5v5_24h invite sends no decline response,
+            // while accepting it joins the room.
             if (_inviteCombatType != RemoteCombatMode.Match1v1_24h && _inviteCombatType != RemoteCombatMode.Match2v2_24h &&
                 _inviteCombatType != RemoteCombatMode.Match3v3_24h && _inviteCombatType != RemoteCombatMode.Match3v3 &&
                 _inviteCombatType != RemoteCombatMode.CampBattle && _inviteCombatType != RemoteCombatMode.Match5v5 && _inviteCombatType != RemoteCombatMode.Match5v5_24h)
@@ -178,7 +177,7 @@ namespace selneRo.Project.UIScript
             // cleared locally.
             if (_inviteCombatType != RemoteCombatMode.Match1v1_24h && _inviteCombatType != RemoteCombatMode.Match2v2_24h &&
                 _inviteCombatType != RemoteCombatMode.Match3v3_24h && _inviteCombatType != RemoteCombatMode.Match3v3 &&
-                _inviteCombatType != RemoteCombatMode.CampBattle && _inviteCombatType != RemoteCombatMode.Match5v5)
+                _inviteCombatType != RemoteCombatMode.CampBattle && _inviteCombatType != RemoteCombatMode.Match5v5 && _inviteCombatType != RemoteCombatMode.Match5v5_24h)
             {
                 if (mData.teamMode < CombatTeamMode.Stage1)
                 {

@@ -89,6 +89,10 @@ namespace selneRo.Project.UIScript
 
         void _NotifyResponseInviteError(object param)
         {
+            if (!this.gameObject.activeSelf)
+            {
+                return;
+            }
             // An error with nothing left to answer sends the player back to the hall.
             if (TSingleton<MsgInviteDataMgr>.GetInstance().m_listMsgInvite.Count == 0)
             {
@@ -100,7 +104,7 @@ namespace selneRo.Project.UIScript
         {
             // Param must be a boxed int, or the cast throws. Zero is treated as success.
             int res = (int)param;
-            if (res == 0)
+            if (res == 0 && this.gameObject.activeSelf)
             {
                 // Returns only when the response belongs to the local character and no invites
                 // remain.

@@ -157,6 +157,7 @@ namespace selneRo.Project.UIScript
         private void UpdateHost()
         {
             // Only the proxy holder sees Start. Everyone else sees Ready.
+            _cancelReadyButton.SetActive(false);
             if (NearFieldServer.GetInstance().GetProxyCharId() == UserData.GetInstance().charId)
             {
                 _readyButton.SetActive(false);
@@ -198,11 +199,15 @@ namespace selneRo.Project.UIScript
         private void OnClickReady(GameObject go)
         {
             NearFieldServer.GetInstance().SendReady(true);
+            _readyButton.SetActive(false);
+            _cancelReadyButton.SetActive(true);
         }
 
         private void OnClickCancelReady(GameObject go)
         {
             NearFieldServer.GetInstance().SendReady(false);
+            _cancelReadyButton.SetActive(false);
+            _readyButton.SetActive(true);
         }
     }
 }

@@ -86,10 +86,11 @@ namespace selneRo.Project.UIScript
             if (isNeedRefresh)
             {
                 updateDate(infoModeType);
+                m_lastType = BattleInfoCountSwitchType.none;
             }
 
             // Only the statistics are switched here, not the button flags. Calling again while All
-            // is already shown does nothing, even after a refresh.
+            // is already shown does nothing unless a refresh was requested.
             switchBattleInfo(BattleInfoCountSwitchType.All);
         }
 

@@ -129,6 +129,7 @@ namespace selneRo.Project.UIScript
 			// The root is enabled briefly so GetComponent reaches the mode panels, then disabled
 			// again.
 			m_modePanelRoot.gameObject.SetActive(true);
+			m_newCharBattleInfoPanel.Clear();
 			foreach (var obj in m_modePanel)
 			{
 				m_newCharBattleInfoPanel.Add(obj.GetComponent<NewCharBattleInfoPanel>());

@@ -918,9 +918,9 @@ namespace selneRo.Project.UIScript
 					}
 				}
 			}
-			else if (m_listTmp.Count > 0)
+			else if (m_listTmpObj.Count > 0)
 			{
-				bool b2 = BvEventProcess.Instance.CurActiveHero.ChangeCurrentEnemy(m_listTmp[0], false, false);
+				bool b2 = BvEventProcess.Instance.CurActiveHero.ChangeCurrentEnemy(m_listTmpObj[0].GetDynamicCharactor(), false, false);
 				m_listTmp.Clear();
 				return b2;
 			}

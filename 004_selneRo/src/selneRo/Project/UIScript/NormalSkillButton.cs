@@ -790,7 +790,10 @@ namespace selneRo.Project.UIScript
             {
                 if (this.buttonAlpha != null)
                 {
-                    this.tweenAlpha.enabled = false;
+                    if (this.tweenAlpha != null)
+                    {
+                        this.tweenAlpha.enabled = false;
+                    }
                     this.buttonAlpha.alpha = 0.2f;
                 }
             }

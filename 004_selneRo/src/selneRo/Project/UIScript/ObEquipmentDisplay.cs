@@ -151,6 +151,19 @@ namespace selneRo.Project.UIScript
             // Any earlier entry for this slot is dropped first, so the list holds at most one
             // active item per slot even if the same slot changes repeatedly.
             mBattleList.RemoveAll(info => info.slotIndex == slotIndex);
+            if (m_AnimState[slotIndex] == AnimState.CD)
+            {
+                m_AnimState[slotIndex] = AnimState.Normal;
+                if (iconSprites[slotIndex] != null)
+                {
+                    iconSprites[slotIndex].mGray = false;
+                    iconSprites[slotIndex].MarkAsChanged();
+                }
+                if (m_SliderArray[slotIndex] != null)
+                {
+                    m_SliderArray[slotIndex].fillAmount = 0;
+                }
+            }
 
             // An empty slot or a count of zero goes to the else branch, which clears the icon and
             // hides the count.
@@ -224,6 +237,7 @@ namespace selneRo.Project.UIScript
                     if (m_AnimState[slotIndex] == AnimState.Normal)
                     {
                         m_AnimState[slotIndex] = AnimState.CD;
+                        m_SliderArray[slotIndex].gameObject.SetActive(true);
                         iconSprites[slotIndex].mGray = true;
                         //如果直接修改灰度不会刷新到材质球,因此需要主动通知draw call刷新
                         iconSprites[slotIndex].MarkAsChanged();

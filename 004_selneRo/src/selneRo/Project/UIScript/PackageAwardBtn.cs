@@ -129,6 +129,8 @@ namespace selneRo.Project.UIScript
 
         void OnDestroy()
         {
+            TSingleton<GameStateManager>.GetInstance().CurrentStateNotifier.RemoveListener(_OnGameStateChanged);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.LoginFinished, OnNotifyLoginFinished);
             RemoveEvent();
         }
 

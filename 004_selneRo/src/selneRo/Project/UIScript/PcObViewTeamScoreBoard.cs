@@ -91,8 +91,8 @@ namespace selneRo.Project.UIScript
                 OnUpdateOurTowers(TOTAL_TOWER_COUNT, 0);
             }
 
-            // These two level events and the battle-time listener are never removed in OnDestroy,
-            // unlike the team statistic listeners.
+            // These two level events and the battle-time listener are removed in OnDestroy,
+            // like the team statistic listeners.
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.On_BATTLES_END, onBattleEnd);
             TSingleton<LevelEventManager>.GetInstance().AddEventListener(LevelEventDefine.On_ACTOR_DEAD, onActorDrad);
             TSingleton<LevelInfoManager>.GetInstance().m_BattleTime.AddListener(onBattleTimeUpdate);
@@ -236,6 +236,10 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void OnDestroy()
         {
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.On_BATTLES_END, onBattleEnd);
+            TSingleton<LevelEventManager>.GetInstance().RemoveEventListener(LevelEventDefine.On_ACTOR_DEAD, onActorDrad);
+            TSingleton<LevelInfoManager>.GetInstance().m_BattleTime.RemoveListener(onBattleTimeUpdate);
+
             if (myTeamStatis != null)
             {
                 if (myTeamStatis.m_KillRoles != null && myTeamStatis.m_KillRoles.ContainsKey(CharactorDataDefine.EACTORROLETYPE.ACTORROLETYPE_HERO))

@@ -236,6 +236,7 @@ namespace selneRo.Project.UIScript
                 itemPower.text = string.Empty;
             }
 
+            _curProp = null;
             ChangeItemState(DepotItemState.Default);
         }
 
@@ -383,7 +384,10 @@ namespace selneRo.Project.UIScript
                             }
                         }
                         sellCheckBox.gameObject.SetActive(false);
-                        itemPower.text = UIHelper.getString(350) + _curPropPowerValue;
+                        if (_curProp != null)
+                        {
+                            itemPower.text = _curProp.ClassType == PropClassType.PET ? UIHelper.getString(350) + _curPropPowerValue : _curProp.Description;
+                        }
                     }
                     break;
                 case DepotItemState.Default:

@@ -422,6 +422,8 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal("Sold 1 item(s).", Message());
         Assert.Equal(gold + 50, Money("charGold"));
         Assert.DoesNotContain(bag.GetComponentsInChildren<PlayerDepotItem>(), r => r.itemName.text == "Exp Card");
+        // Still selling (issue 81): the sellable rows left (the box) keep their checkboxes.
+        Assert.True(bag.GetComponentsInChildren<PlayerDepotItem>().Single(r => r.itemName.text == "Box").sellCheckBox.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
 

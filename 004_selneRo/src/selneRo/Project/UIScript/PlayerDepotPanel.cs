@@ -521,6 +521,13 @@ namespace selneRo.Project.UIScript
         #region 事件响应
         void _OnPlayerDepotUpdated(object sender, EventArgs param)
         {
+            if (_curPanelState == DepotPanelState.Sell)
+            {
+                UpdateDisplaySellList();
+                if (_curPanelState == DepotPanelState.Sell)
+                    ChangePanelState(DepotPanelState.Sell);
+                return;
+            }
             UpdateDisplayItemList(_curItemType);
         }
 

@@ -377,8 +377,9 @@ namespace selneRo.Project.UIScript
 			// String-based StopCoroutine only stops coroutines started by name, which is why
 			// WaitAnimationFinished is always started with its name as a string.
 			StopCoroutine("WaitAnimationFinished");
-			// Stays 0 when the state is InitEnter, so the finish notice fires after a frame. The
-			// change animation starts its own wait with the real length.
+			// Stays 0 unless the SwitchNormal animation plays. For InitEnter the change animation
+			// starts its own wait with the real length, so no wait is started here unless there
+			// is no Animation component.
 			float time = 0;
 
 			if(type == PlayerRankTypeDefine.Honor)
@@ -431,7 +432,10 @@ namespace selneRo.Project.UIScript
 				}
 			}
 
-			StartCoroutine("WaitAnimationFinished", time);
+			if(state != RankStateDefine.InitEnter || mAnimation == null)
+			{
+				StartCoroutine("WaitAnimationFinished", time);
+			}
 		}
 
 		/// <summary>

@@ -335,10 +335,10 @@ namespace selneRo.Project.UIScript
 
             int itemID = arg.ItemID;
             // The price row may be missing from the shop list while the item data exists, in which
-            // case the price line throws.
+            // case the slot is hidden like a failed item lookup.
             ShopItemData data = TSingleton<BattleShopItemDataMgr>.GetInstance().GetList(false).Find(data2 => data2.ID == itemID);
             BattleProp equipData = TSingleton<BattlePropManager>.GetInstance().GetData(itemID);
-            if (null == equipData)
+            if (null == equipData || null == data)
             {
                 Debug.LogError(UIHelper.getString(249));
                 _HideItemInfo();

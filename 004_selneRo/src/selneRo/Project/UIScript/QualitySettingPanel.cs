@@ -301,10 +301,10 @@ namespace selneRo.Project.UIScript
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = (galvaTra.FX.EffectQuality)effectQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
 			}
-			else
+			else if (mQualityController != null)
 			{
-				// Without an effect row, effect quality falls back to the overall selector, so
-				// mQualityController must be set by then.
+				// Without an effect row, effect quality falls back to the overall selector when
+				// mQualityController is set.
 				effectQuality = mQualityController.CurrentEffectQuality;
 				
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = (galvaTra.FX.EffectQuality)effectQuality;
@@ -318,7 +318,7 @@ namespace selneRo.Project.UIScript
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = (galvaTra.FX.EffectQuality)sceneQuality;
 				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)sceneQuality));
 			}
-			else
+			else if (mQualityController != null)
 			{
 				sceneQuality = mQualityController.CurrentEffectQuality;
 				

@@ -70,6 +70,7 @@ namespace selneRo.Project.UIScript
             // The item list is cached; call RefreshItems after adding or removing children,
             // because Update only skips destroyed entries.
             mItemScales = itemRoot.GetComponentsInChildren<ItemScale>();
+            mLastMaxItemIndex = -1;
             // An empty result is stored as null so Update can stop with one check.
             if (null != mItemScales && mItemScales.Length == 0)
             {
@@ -80,6 +81,7 @@ namespace selneRo.Project.UIScript
         public void Clear()
         {
             mItemScales = null;
+            mLastMaxItemIndex = -1;
         }
 
         void Update()

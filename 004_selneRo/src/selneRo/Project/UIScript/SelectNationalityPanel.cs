@@ -303,7 +303,7 @@ namespace selneRo.Project.UIScript
                     mDynamicSV.ResetPosition();
                 }
             }
-            else if (curKey != key)
+            else if (isAll || curKey != key)
             {
                 curKey = key;
                 // Clearing this flag lets OnInitLoad select the first item of the new list again.
@@ -347,7 +347,7 @@ namespace selneRo.Project.UIScript
                     mDynamicSV.ResetPosition();
                 }
             }
-            else if (curKey != key)
+            else if (isAll || curKey != key)
             {
                 curKey = key;
                 if (lbAlphaTips) { lbAlphaTips.text = curKey.ToString(); }

@@ -96,6 +96,11 @@ namespace selneRo.Project.UIScript
                         Debug.Log("海外显示第三方意见界面");
                         ThirdPtfMgr.Instance.ShowHelp();
                     }
+                    else
+                    {
+                        curMenuOrder = index;
+                        switchPanel(curMenuOrder);
+                    }
                 }
                 else
                 {

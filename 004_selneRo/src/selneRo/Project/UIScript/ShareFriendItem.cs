@@ -47,8 +47,8 @@ namespace selneRo.Project.UIScript
         public void UpdateItemInfo(FriendData data)
 		{
 			friend = data;
-			// Selection highlight is hidden on every fill but isSelect is kept, so a reused item
-			// can be selected with no highlight.
+			// Selection is cleared on every fill, so a reused item starts unselected with no highlight.
+			isSelect = false;
 			objSelectHighlight.SetActive(false);
             if (lbFriendName)
             {

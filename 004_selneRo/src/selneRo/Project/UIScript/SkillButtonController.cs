@@ -192,7 +192,7 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void AddSkillButton<T>() where T : NormalSkillButton
         {
-            T normalButton = gameObject.GetComponent<T>();
+            NormalSkillButton normalButton = gameObject.GetComponent<NormalSkillButton>();
             if (normalButton != null)
             {
                 // Destroy only takes effect at the end of the frame, so the old button and the new

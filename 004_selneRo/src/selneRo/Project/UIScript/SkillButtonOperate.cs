@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.Events;
 
@@ -83,6 +84,8 @@ namespace selneRo.Project.UIScript
         TBSkillButtonController Buttoncontroller = null;
 
         private bool m_bAddListner = false;
+
+        private HashSet<DynamicCharactor> mSkillBarHeroes = new HashSet<DynamicCharactor>();
 
         public void Show()
         {
@@ -217,11 +220,15 @@ namespace selneRo.Project.UIScript
                     int.TryParse(this.gameObject.name, out skillIdx);
                     mCurSkillModel = relatedHero.GetSkillModelByIndex(skillIdx);
                     // The controller and its states are built only once, on the first hero switch.
-                    // Later switches rebind relatedHero and the skill model but do not register
-                    // OnSkillIdxChanged on the new hero.
+                    // Each hero's skill-bar listener is registered once and acts only while that
+                    // hero is the bound one.
+                    DynamicCharactor boundHero = relatedHero;
+                    if (mSkillBarHeroes.Add(relatedHero))
+                    {
+                        relatedHero.AddSkillBarListener(skillIdx, idx => { if (boundHero == relatedHero) OnSkillIdxChanged(idx); });
+                    }
                     if(Buttoncontroller == null)
                     {
-                        relatedHero.AddSkillBarListener(skillIdx, OnSkillIdxChanged);
                         m_controllerMgr.Context = this;
                         Buttoncontroller = new TBSkillButtonController();
                         Buttoncontroller.Context = this;

@@ -51,6 +51,7 @@ namespace selneRo.Project.UIScript
         static float waitTime = 0;
         public int minNum = 1;
         public int maxNum = 99;
+        int _cfgMaxNum = 99;
         /// <summary>
         /// Reset to 1 in Hide, so each opening starts from a quantity of one.
         /// </summary>
@@ -93,6 +94,10 @@ namespace selneRo.Project.UIScript
 
         public void Show(CloudItemInfo cloudItem)
         {
+            if (null == _curCloudItem)
+            {
+                _cfgMaxNum = maxNum;
+            }
             _curCloudItem = cloudItem;
             _curStoreItem = null;
             if (!_bInit)
@@ -104,7 +109,7 @@ namespace selneRo.Project.UIScript
             // The limit is the smaller of the stock left overall and the amount this player may
             // still buy. For example, with cfgMaxBuyTimes 50, hasBuyTimes 45, cfgMaxTimesPerOne 10
             // and 3 already bought, maxNum = min(5, 7) = 5. This replaces the inspector or binding
-            // value, and nothing in this class sets it back.
+            // value until Hide sets it back.
             maxNum = Math.Min(cloudItem.cfgMaxBuyTimes - cloudItem.hasBuyTimes, cloudItem.cfgMaxTimesPerOne - TSingleton<CloudSystem>.GetInstance().GetMyBoughtNum(cloudItem));
             if (Label_BuyNum != null)
             {
@@ -154,6 +159,7 @@ namespace selneRo.Project.UIScript
             if (null != _curCloudItem)
             {
                 lbType.transform.localPosition = mCloudPos;
+                maxNum = _cfgMaxNum;
 
                 IconTexture.gameObject.SetActive(true);
                 IconFrame.gameObject.SetActive(true);
@@ -318,9 +324,21 @@ namespace selneRo.Project.UIScript
             {
                 if (null != _curStoreItem && _curStoreItem.ID > 0)
                 {
-                    // Button 1 always pays with price type 1, whatever currency _ShowPrice put on
-                    // its label.
-                    GameStoreStrategy.RequestBuyGameStoreItem(_curStoreItem.ID, BuyNumber, _curStoreItem.ItemPriceType_1);
+                    // Button 1 pays with the price type that _ShowPrice put on its label.
+                    USERDATETYPE priceType = _curStoreItem.ItemPriceType_1;
+                    if (_curStoreItem.ItemPriceType_1 != USERDATETYPE.DT_CREDIT && _curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_CREDIT)
+                    {
+                        priceType = _curStoreItem.ItemPriceType_2;
+                    }
+                    if (_curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_PRESENTCREDIT)
+                    {
+                        priceType = _curStoreItem.ItemPriceType_1;
+                    }
+                    else if (_curStoreItem.ItemPriceType_2 == USERDATETYPE.DT_PRESENTCREDIT)
+                    {
+                        priceType = _curStoreItem.ItemPriceType_2;
+                    }
+                    GameStoreStrategy.RequestBuyGameStoreItem(_curStoreItem.ID, BuyNumber, priceType);
                 }
                 waitTime = Time.time;
             }
@@ -334,7 +352,9 @@ namespace selneRo.Project.UIScript
             {
                 if (null != _curStoreItem && _curStoreItem.ID > 0)
                 {
-                    GameStoreStrategy.RequestBuyGameStoreItem(_curStoreItem.ID, BuyNumber, _curStoreItem.ItemPriceType_2);
+                    // Button 2 pays with the money price type that _ShowPrice put on its label.
+                    USERDATETYPE priceType = _curStoreItem.ItemPriceType_1 == USERDATETYPE.DT_MONEY ? _curStoreItem.ItemPriceType_1 : _curStoreItem.ItemPriceType_2;
+                    GameStoreStrategy.RequestBuyGameStoreItem(_curStoreItem.ID, BuyNumber, priceType);
                 }
                 waitTime = Time.time;
             }
@@ -629,6 +649,13 @@ namespace selneRo.Project.UIScript
         {
 			if( null != _curCloudItem)
 			{
+				_ObjOnePriceRoot.SetActive(true);
+				_ObjTwoPriceRoot.SetActive(false);
+				Transform cloudTsf = transform.FindChild("Animation/Content/OneButtonRoot/BuyButton_0/Bg");
+				if (cloudTsf)
+				{
+					buyButtonBg = cloudTsf.GetComponent<UISprite>();
+				}
 				if (_lbOnePriceValue != null)
 				{
 					// The cloud total is costUnit times the quantity. For example, 25 × 3 shows
@@ -636,7 +663,7 @@ namespace selneRo.Project.UIScript
 					_lbOnePriceValue.text = string.Format("{0}", _curCloudItem.costUnit * iBuyNum);
 				}
 				StoreItem_UI.SetPriceButtonTypeBg(buyButtonBg, (USERDATETYPE)_curCloudItem.costType);
-				_spTwoPriceIcon1.spriteName = StoreItem_UI.GetPriceTypeIcon((USERDATETYPE)_curCloudItem.costType);
+				_spOnePriceIcon.spriteName = StoreItem_UI.GetPriceTypeIcon((USERDATETYPE)_curCloudItem.costType);
 				
 				return;
 			}

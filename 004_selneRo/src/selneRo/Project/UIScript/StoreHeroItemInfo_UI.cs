@@ -217,9 +217,8 @@ namespace selneRo.Project.UIScript
             });
             if ((bool)texHeroRareLevel)
             {
-                // This uses CurStoreItem and not mStoreItem, so it throws on the path where
-                // CurStoreItem is null.
-                texHeroRareLevel.mainTexture = TextureResMgr.Instance.GetStoreRareLevelTex(RareLevelTextureType.Hero_RareLevel, CurStoreItem.RareLevel);
+                // This uses mStoreItem, so it also works on the path where CurStoreItem is null.
+                texHeroRareLevel.mainTexture = TextureResMgr.Instance.GetStoreRareLevelTex(RareLevelTextureType.Hero_RareLevel, mStoreItem.RareLevel);
             }
             if (mLvSize != null)
             {

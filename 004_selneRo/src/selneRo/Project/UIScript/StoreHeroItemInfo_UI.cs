@@ -210,7 +210,7 @@ namespace selneRo.Project.UIScript
             HeroPictureManager.Instance.GetHeroSkinStore_HeroID(data2.RoleID,
             delegate(Texture2D tex)
             {
-                if (texHeroHalfBody != null)
+                if (texHeroHalfBody != null && null != mStoreItem && mStoreItem.ItemID == heroID)
                 {
                     texHeroHalfBody.mainTexture = tex;
                 }

@@ -140,11 +140,11 @@ namespace selneRo.Project.UIScript
             }
 
             // The portrait arrives through a callback, which may run after this card is reused for
-            // another hero; the null check only covers a missing texture.
+            // another hero; it is applied only if the card still shows the same hero.
             HeroPictureManager.Instance.GetHeroSkinStore_HeroID(heroData.RoleID,
                 delegate(Texture2D tex)
                 {
-                    if(texHeroHalfBody != null)
+                    if(texHeroHalfBody != null && null != CurStoreItem && CurStoreItem.ItemID == heroID)
                     {
                         texHeroHalfBody.mainTexture = tex;
                     }

@@ -198,13 +198,16 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Only the UserData listeners are removed here. The manager listeners added in Awake stay
-        /// registered.
+        /// Removes the UserData listeners and the manager listeners added in Awake.
         /// </summary>
         protected override void OnDestroy()
         {
             UserData.GetInstance().RemoveUserPropertyListener(UserData.USERDATETYPE.GOLD, _OnUserGoldChanged);
             UserData.GetInstance().RemoveUserPropertyListener(UserData.USERDATETYPE.TICKET, _OnUserCreditChanged);
+            StoreHeroLevelInfoManager.GetInstance().RemoveLevelChangeListener(OnHeroLevelChanged);
+            StoreHeroLevelInfoManager.GetInstance().GetDisplayInfo.RemoveAttributeChangeListener(OnAttributeChanged);
+            StoreHeroLevelInfoManager.GetInstance().GetDisplayInfo.RemoveMaxAttributeChangeListener(OnAttributeLimitChanged);
+            StoreHeroLevelInfoManager.GetInstance().RemoveHeroIDChangeListener(OnHeroIDChanged);
         }
 
         #region 按钮处理

@@ -54,6 +54,16 @@ namespace selneRo.GameLogic.Store.StoreHeroLevelMgr
                 m_maxChanged += fun;
             }
 
+            public void RemoveAttributeChangeListener(UnityAction<CharactorDataDefine.EACTORDATA, int> fun)
+            {
+                m_changed -= fun;
+            }
+
+            public void RemoveMaxAttributeChangeListener(UnityAction<CharactorDataDefine.EACTORDATA, int> fun)
+            {
+                m_maxChanged -= fun;
+            }
+
             internal void Set(StoreHeroLevel level, StoreHeroLevel maxLevel, IList<CharactorDataDefine.EACTORDATA> types)
             {
                 for (int i = 0; i < types.Count; i++)
@@ -134,6 +144,16 @@ namespace selneRo.GameLogic.Store.StoreHeroLevelMgr
         public void AddLevelChangeListener(UnityAction<int, int> fun)
         {
             m_level.AddListener(fun);
+        }
+
+        public void RemoveHeroIDChangeListener(UnityAction<int, int> fun)
+        {
+            m_heroID.RemoveListener(fun);
+        }
+
+        public void RemoveLevelChangeListener(UnityAction<int, int> fun)
+        {
+            m_level.RemoveListener(fun);
         }
 
         /// <summary>Shows another hero: its level and attributes follow.</summary>

@@ -380,7 +380,7 @@ namespace selneRo.Project.UIScript
 
            
 
-            // This value and the next combine as hasExpire && !hasBegined, which ShowSinglePrice
+            // This value and the next combine as hasExpire || !hasBegined, which ShowSinglePrice
             // treats as a reason to show the full price without a discount.
             bool hasBegined = GameHallLogic.StoreHelper.HasExpire(item.BeginTime);
             bool hasExpire = GameHallLogic.StoreHelper.HasExpire(item.EndTime);
@@ -441,17 +441,17 @@ namespace selneRo.Project.UIScript
                 if (item.Price_1 > 0)
                 {
                     ShowSinglePrice(objCanBuyRoot.transform, item.ItemPriceType_1,
-                        item.Price_1, item.GetDiscountPrice_1(), hasExpire && !hasBegined);
+                        item.Price_1, item.GetDiscountPrice_1(), hasExpire || !hasBegined);
                 }
                 else if (item.Price_2 > 0)
                 {
                     ShowSinglePrice(objCanBuyRoot.transform, item.ItemPriceType_2,
-                        item.Price_2, item.GetDiscountPrice_2(), hasExpire && !hasBegined);
+                        item.Price_2, item.GetDiscountPrice_2(), hasExpire || !hasBegined);
                 }
                 else if (item.Price_3 > 0)
                 {
                     ShowSinglePrice(objCanBuyRoot.transform, item.ItemPriceType_3,
-                        item.Price_3, item.GetDiscountPrice_3(), hasExpire && !hasBegined);
+                        item.Price_3, item.GetDiscountPrice_3(), hasExpire || !hasBegined);
                 }
             }
         }

@@ -483,7 +483,7 @@ namespace selneRo.Project.UIScript
 			else
 			{
 				// Both flags use StoreHelper.HasExpire, applied to the end time and the begin
-				// time. The discount is dropped when the end time reports true and the begin time
+				// time. The discount is dropped when the end time reports true or the begin time
 				// reports false.
 				bool bExpire = StoreHelper.HasExpire(store.EndTime);
 				bool bBegin = StoreHelper.HasExpire(store.BeginTime);
@@ -505,11 +505,11 @@ namespace selneRo.Project.UIScript
 						lbAnd.enabled = true;
 					}
 					ShowSinglePrice(objOnePriceRoot.transform, store.ItemPriceType_1, store.Price_1, store.GetDiscountPrice_1(),
-									bExpire == true && bBegin == false);
+									bExpire == true || bBegin == false);
 					if (objTwoPriceRoot != null)
 					{
 						ShowSinglePrice(objTwoPriceRoot.transform, store.ItemPriceType_2, store.Price_2, store.GetDiscountPrice_2(),
-										bExpire == true && bBegin == false);
+										bExpire == true || bBegin == false);
 					}
 				}
 				else
@@ -532,17 +532,17 @@ namespace selneRo.Project.UIScript
 					if (store.Price_1 > 0)
 					{
 						ShowSinglePrice(objOnePriceRoot.transform, store.ItemPriceType_1, store.Price_1, store.GetDiscountPrice_1(),
-										bExpire == true && bBegin == false);
+										bExpire == true || bBegin == false);
 					}
 					else if (store.Price_2 > 0)
 					{
 						ShowSinglePrice(objOnePriceRoot.transform, store.ItemPriceType_2, store.Price_2, store.GetDiscountPrice_2(),
-										bExpire == true && bBegin == false);
+										bExpire == true || bBegin == false);
 					}
 					else if (store.Price_3 > 0)
 					{
 						ShowSinglePrice(objOnePriceRoot.transform, store.ItemPriceType_3, store.Price_3, store.GetDiscountPrice_3(),
-										bExpire == true && bBegin == false);
+										bExpire == true || bBegin == false);
 					}
 				}
 			}

@@ -376,6 +376,11 @@ namespace selneRo.Project.UIScript
 			{
 				price = currentItem.Price_1 * iCount;
 			}
+			
+			if (lbItemPrice != null)
+			{
+				lbItemPrice.text = price.ToString();
+			}
 		}
 
 		#endregion

@@ -129,6 +129,8 @@ namespace selneRo.Project.UIScript
                 return;
             }
 
+            CurrentPageType = type;
+
             // Only the gem type fills the menu, and its first entry is selected.
             if (type== UIMenuData.StoreItemType.Gem
                 &&gemTypes.Length>0)

@@ -59,6 +59,10 @@ namespace selneRo.Project.UIScript
 
 		private void OnDestroy()
 		{
+			if (this.storeItem != null)
+			{
+				GameStoreStrategy.RemoveStoreItemRemainCountListener(this.storeItem.ID, new UnityEngine.Events.UnityAction<int, int>(this._OnRemainBuyCountChanged));
+			}
 		}
 
 		private void UpdateItem(StoreItem _storeItem)

@@ -495,7 +495,7 @@ namespace selneRo.Project.UIScript
 			LevelEventManager.Instance.RemoveEventListener(LevelEventDefine.LevelDataLoaded, this.InitCommponent);
 			if (m_actor != null)
 			{
-				m_actor.AddTargetChangeListener(OnTargetChanged);
+				m_actor.RemovetargetChangeListener(OnTargetChanged);
 				m_actor = null;
 			}
 			if (m_enemyActor != null && m_enemyActor.DynamicData != null)

@@ -89,8 +89,8 @@ namespace selneRo.Project.UIScript
         }
 
         /// <summary>
-        /// Runs after preloading finishes; both hero boxes must be non-empty, and the second is
-        /// cleared again after each start.
+        /// Runs after preloading finishes; both hero boxes must be non-empty (only the first in the
+        /// character editor), and the second is cleared again after each start.
         /// </summary>
         private void StartCreateHero()
         {
@@ -100,7 +100,7 @@ namespace selneRo.Project.UIScript
             int[] array = new int[3];
             int.TryParse(hero_1, out heroid1);
             int.TryParse(hero_2, out heroid2);
-            if (hero_1 != string.Empty && hero_2 != string.Empty)
+            if (hero_1 != string.Empty && (hero_2 != string.Empty || Application.loadedLevelName == "CharactorEditor"))
             {
                 // Hero level data is cleared before loading so only the two chosen heroes remain.
                 ActorLevelDataManager.GetInstance().RemoveHeroData();
@@ -252,7 +252,7 @@ namespace selneRo.Project.UIScript
             int.TryParse(model_1, out model1);
             int.TryParse(model_2, out model2);
 
-            if (hero_1 == string.Empty || hero_2 == string.Empty)
+            if (hero_1 == string.Empty || (hero_2 == string.Empty && Application.loadedLevelName != "CharactorEditor"))
             {
                 Debug.LogError("Input Error");
                 return;

@@ -37,10 +37,18 @@ namespace selneRo.Project.UIScript
             InitEvent();
         }
 
+        private System.Action mRemoveLastEvent;
+
         private void InitEvent()
         {
-            // Subscribes every time a skill model is set.
-            mCurSkillModel.CurReleaseTime.AddListener(OnUsableCountChange);
+            // Subscribes every time a skill model is set, dropping the previous subscription first.
+            if (mRemoveLastEvent != null)
+            {
+                mRemoveLastEvent();
+            }
+            var model = mCurSkillModel;
+            model.CurReleaseTime.AddListener(OnUsableCountChange);
+            mRemoveLastEvent = () => model.CurReleaseTime.RemoveListener(OnUsableCountChange);
         }
 
         private void RemoveEvent()

@@ -331,6 +331,24 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
+    // B5 (issue 81): once the free coin dig is used (the wait the server then tells, asked when its result closes), the
+    // coin dig shows its price again in place of the free text.
+    [Fact]
+    public void TreasureCoinDigShowsItsPriceAgainAfterTheFreeOne()
+    {
+        Click(Hall().transform.Find("Panel/Right/Button_Treasure"));
+        TreasurePanel treasure = Object.FindObjectsOfType<TreasurePanel>().Single(t => t.gameObject.activeInHierarchy);
+        UILabel price = treasure.transform.Find("PageRoot/Coin/Btn_1/Num").GetComponent<UILabel>();
+        Assert.True(HallLogin.RunUntil(() => price.text != "1000"));
+        LitJson.JsonData own = GameServer.OwnState.Own(m_login.Stand.World, m_login.Stand.World.Accounts[0], "treasure");
+        own["coinFreeAt"] = GameServer.OwnState.Now() + 3600;
+        TSingleton<selneRo.GameLogic.Others.TreasureSystem.TreasureSystem>.GetInstance().RequestTreasurteFreeTime();
+        Assert.True(HallLogin.RunUntil(() => price.text == "1000"));
+        own["coinFreeAt"] = 0;
+        Click(treasure.transform.Find("PageRoot/UserMoney/ReturnButton/ReturnButton"));
+        Assert.Empty(Engine.Exceptions);
+    }
+
     // B6: shares of the cloud store's diamond item for a player with no diamonds: refused (1045) with its text.
     [Fact]
     public void CloudSharesWithTooFewDiamondsShowWhy()

@@ -385,6 +385,17 @@ namespace selneRo.Project.UIScript
 					lbCoinFreeTimeDown.text = string.Empty;
 					lbUnitCoinCount.text = UIStringHelper.GetUIStringInfo((int)UIString.TreasureFreeExcavate);
 				}
+				else
+				{
+					TreasureData cData = TreasureDataManager.GetInstance().GetData((int)CostType.Coin);
+					if(cData != null)
+					{
+						if(lbUnitCoinCount)
+						{
+							lbUnitCoinCount.text = string.Format("{0}", cData.UnitPrice);
+						}
+					}
+				}
 				mCoinTimer.Timer(nLeftTimer);
 			}
 
@@ -520,10 +531,11 @@ namespace selneRo.Project.UIScript
 				mLoadingPanel.Hide();
 			}
 
-			// bAddReaultListener is never set to true here, so this branch runs after every result
-			// and adds _GetAwardEvent again each time.
+			// bAddReaultListener is never set to true here, so this branch runs after every result;
+			// _GetAwardEvent is removed first so it stays subscribed only once.
 			if(!bAddReaultListener && mTreasureResultPanel != null)
 			{
+				mTreasureResultPanel.GetAwardEvent -= _GetAwardEvent;
 				mTreasureResultPanel.GetAwardEvent += new TreasureResultPanel.GetAwardHandler(_GetAwardEvent);
 			}
 		}

@@ -25,6 +25,7 @@ namespace selneRo.Project.UIScript
             UseParam useParam)
         {
             if (null == weaponRoot || weaponData == null) return;
+            m_WeaponLoaders.RemoveAll(w => w.weaponRoot == weaponRoot);
             int i;
             Transform child;
             // Destroy only takes effect at the end of the frame, so childCount does not change

@@ -83,7 +83,7 @@ namespace selneRo.Project.UIScript
         {
         }
 
-        public virtual void Show()
+        public override void Show()
         {
             base.Show();
 

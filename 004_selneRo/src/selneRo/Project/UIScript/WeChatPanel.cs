@@ -258,6 +258,7 @@ namespace selneRo.Project.UIScript
             Destroy(rt);
 
             byte[] bytes = imageOverview.EncodeToJPG();
+            Destroy(imageOverview);
             string filename = "WeChat-" + heroRoleId + ".jpg";
             string path = Application.persistentDataPath + "/WeChat" + "/" + filename;
             string dirWeChat = Application.persistentDataPath + "/WeChat" + "/";

@@ -164,6 +164,8 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Null(Shown<WeaponRebuildPanel>());
         XDataWeaponAttributePanel[] result = Shown<WeaponRebuildConfirmPanel>().GetComponent<XDataWeaponRebuildConfirmPanel>().attributePanelList;
         Assert.Equal(new[] { "Rare", "Uncommon" }, result.Take(2).Select(r => r.lbWeaponAttributeLv.text));
+        // Its third widget shows the new attribute of the same weapon (issue 81).
+        Assert.Equal(new[] { "Weapon 101 B", "Rare" }, new[] { result[2].lbWeaponName.text, result[2].lbWeaponAttributeLv.text });
         Assert.True(RunUntil(() => Money("charGold") == gold - 1000 && Money("charCredit") == credit - 104
             && TSingleton<UserData>.GetInstance().charGold == gold - 1000 && TSingleton<UserData>.GetInstance().charCredit == credit - 104));
         Shown<WeaponRebuildConfirmPanel>().gameObject.SendMessage("OnClick");

@@ -90,7 +90,7 @@ namespace selneRo.Project.UIScript
             // attribute again. At least three widgets must exist or the indexing fails.
             attributePanelScriptList[0].Show(modeId, currentAttributeId, false);
             attributePanelScriptList[1].Show(modeId, lastAttributeId, false);
-            attributePanelScriptList[2].Show(currentAttributeId, currentAttributeId,false);
+            attributePanelScriptList[2].Show(modeId, currentAttributeId,false);
 
             showAnimation(RebuildingAnim, true);
         }

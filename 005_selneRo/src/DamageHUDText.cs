@@ -266,6 +266,10 @@ public class DamageHUDText : MonoBehaviour
                 ent.label.text = ret;
             }
         }
+        else if (ent.label.transform.childCount > 0)
+        {
+            ent.label.transform.GetChild(0).GetComponent<UILabel>().text = string.Empty;
+        }
         // Sort first so neighbours in the list are neighbours in start time.
         mList.Sort(Comparison);
 

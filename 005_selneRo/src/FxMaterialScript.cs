@@ -262,14 +262,16 @@ public class FxMaterialScript : MonoBehaviour	{
         flowvoffset = 0.0f;
         flowStrength = 0.0f;
         flowParam = new Vector4(0.0f, 0.0f, 0.0f, 0.0f);
-        material.SetVector("_FlowUVParam", flowParam);
+        if(material != null) {
+            material.SetVector("_FlowUVParam", flowParam);
+        }
 
 
         m_bUseUVTile = UseTileAnim();
         m_bUseUVFlow = UseFlowAnim();
         m_bUseUVMain = UseUVAnim();
 
-        if((material != null) && (delay > 0.0f)) {
+        if((material != null) && m_bUseUVTile && (delay > 0.0f)) {
             var clr = material.color;
             clr.a = 0.0f;
             material.color = clr;
@@ -595,6 +597,12 @@ public class FxMaterialScript : MonoBehaviour	{
         begintime = 0.0f;
         tile = 0;
         startTime = Time.time;
+        flowElapsedTime = 0.0f;
+        flowStartTimeAbs = Time.time + flowDelayTime;
+        flowStopTimeAbs = flowStartTimeAbs + flowStopTime;
+        flowuoffset = 0.0f;
+        flowvoffset = 0.0f;
+        flowStrength = 0.0f;
 
         //playback 될때는 m_bUseUVTile 여부가 중요하다.
         if(material != null) {

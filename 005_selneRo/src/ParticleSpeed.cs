@@ -33,8 +33,8 @@ public class ParticleSpeed : MonoBehaviour
         }
         if (angularParticle)
         {
-            // A one-slot buffer, so only the first particle's spin is ever changed.
-            ps = new ParticleSystem.Particle[1];
+            // A buffer for every particle, so none are lost when written back; only the first particle's spin is ever changed.
+            ps = new ParticleSystem.Particle[angularParticle.maxParticles];
         }
     }
     /// <summary>

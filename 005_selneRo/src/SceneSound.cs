@@ -34,7 +34,7 @@ public class SceneSound : MonoBehaviour {
 				for(int i=0;i<sounds.Length;i++) {
                     if (sounds[i] != null)
 					    sounds[i].volume = volume;
-                    else
+                    else if (audio)
                         audio.volume = volume;
                 }
 		}

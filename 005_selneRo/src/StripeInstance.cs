@@ -117,7 +117,7 @@ public class StripeInstance {
             needVertexCount = (needVertexCount/VertexIncSize+1)*VertexIncSize;
             _verticeCount = _curVertexIdx + needVertexCount;
             if (_verticeCount >= MaxVertexSupported) {
-                _verticeCount = MaxVertexCount;
+                _verticeCount = MaxVertexSupported;
                 needVertexCount = _verticeCount - _curVertexIdx;
                 segmentCount = needVertexCount/2;
             }

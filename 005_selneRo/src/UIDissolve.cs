@@ -33,12 +33,16 @@ public class UIDissolve : MonoBehaviour {
     {
         if (_uiTex != null && _uiTex.DynamicMat != null)
         {
-            // The dissolve texture is reassigned whenever UITexture swaps in a new dynamic
+            // All dissolve properties are reassigned whenever UITexture swaps in a new dynamic
             // material.
             if(_lastMat != _uiTex.DynamicMat)
             {
                 _lastMat = _uiTex.DynamicMat;
                 _uiTex.DynamicMat.SetTexture("_DissolveTex", disTex);
+                _uiTex.DynamicMat.SetColor("_DissolveEmissionColor", Color1);
+                _uiTex.DynamicMat.SetColor("_DissolveEmissionColor2", Color2);
+                _uiTex.DynamicMat.SetColor("_DissolveEmissionColor3", Color3);
+                _uiTex.DynamicMat.SetFloat("_DissolvePower", DissolvePower);
             }
 
             if (disTex != _disTex)

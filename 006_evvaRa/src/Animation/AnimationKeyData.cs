@@ -109,16 +109,15 @@ namespace evvaRa.Animation
                 {
                     if (m_ListKeyInfos[i].KeyPercent == spercent)
                     {
-                        // KeyTime is left at the old time; only a later ResetAnimation recomputes
-                        // it.
-                        m_ListKeyInfos[i].KeyPercent = tpercent;
+                        // The key is rebuilt so its time follows the new percent.
+                        m_ListKeyInfos[i] = new AnimationKeyInfo(m_strAnimName, tpercent * m_fAnimLength, tpercent, m_ListKeyInfos[i].KeyType, m_ListKeyInfos[i].KeyAction);
                     }
                 }
                 else
                 {
                     if (m_ListKeyInfos[i].KeyPercent == spercent && m_ListKeyInfos[i].KeyType == type)
                     {
-                        m_ListKeyInfos[i].KeyPercent = tpercent;
+                        m_ListKeyInfos[i] = new AnimationKeyInfo(m_strAnimName, tpercent * m_fAnimLength, tpercent, m_ListKeyInfos[i].KeyType, m_ListKeyInfos[i].KeyAction);
                     }
                 }
             }

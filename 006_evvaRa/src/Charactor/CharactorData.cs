@@ -371,8 +371,8 @@ namespace evvaRa.Charactor
             // The model path is always prefixed, so a missing Model attribute still yields
             // "Hero/Animations/".
             data.Model = string.Format("Hero/Animations/{0}", strModel);
-            // Scale is stored in percent: 150 becomes 1.5, and the default 1.0 gives 0.01.
-            data.Scale = (float)XMLDataHelper.Parse(xmlr, "Scale", 1.0f) / 100.0f;
+            // Scale is stored in percent: 150 becomes 1.5, and the default 100 gives 1.0.
+            data.Scale = (float)XMLDataHelper.Parse(xmlr, "Scale", 100.0f) / 100.0f;
             data.DisplayValue = (string)XMLDataHelper.Parse(xmlr, "Value", string.Empty);
             data.SightRange = (float)XMLDataHelper.Parse(xmlr, "TargetAcquisitionRange", 10f);
             data.AttackRange = (float)XMLDataHelper.Parse(xmlr, "AttackDistance", 2f);
@@ -443,7 +443,7 @@ namespace evvaRa.Charactor
             data.Body = (string)XMLDataHelper.Parse(node, "FullBody", string.Empty);
             String strModel = (string)XMLDataHelper.Parse(node, "Model", string.Empty);
             data.Model = string.Format("Hero/Animations/{0}", strModel);
-            data.Scale = (float)XMLDataHelper.Parse(node, "Scale", 1.0f) / 100.0f;
+            data.Scale = (float)XMLDataHelper.Parse(node, "Scale", 100.0f) / 100.0f;
             data.DisplayValue = (string)XMLDataHelper.Parse(node, "Value", string.Empty);
             data.SightRange = (float)XMLDataHelper.Parse(node, "TargetAcquisitionRange", 10f);
             data.AttackRange = (float)XMLDataHelper.Parse(node, "AttackDistance", 2f);

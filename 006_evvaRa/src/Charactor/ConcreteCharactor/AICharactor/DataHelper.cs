@@ -237,6 +237,7 @@ namespace evvaRa.Charactor.ConcreteCharactor.AICharactor
                 string model = (string)XMLDataHelper.Parse(node, "Model", "ai_object");
                 // Every model path is placed under "Effect/".
                 data.Model = string.Format("{0}/{1}", "Effect", model);
+                data.IsCommon = data.Model.StartsWith("Effect/Common/");
                 // 缩放系数
                 data.Scale = (float)XMLDataHelper.Parse(node, "ModelZoom", 100f) / 100f;
                 // 最大距离

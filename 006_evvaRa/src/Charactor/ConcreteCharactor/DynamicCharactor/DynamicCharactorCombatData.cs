@@ -237,6 +237,8 @@ namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor
             this.Toughness = data.Toughness;
             this.CriPro = data.CriPro;
             this.CriDmg = data.CriDmg;
+            this.APCri = data.APCri;
+            this.APCriDmg = data.APCriDmg;
             this.ArmorPen = data.ArmorPen;
             this.ArmorPenRat = data.ArmorPenRat;
             this.MagicPen = data.MagicPen;
@@ -440,10 +442,10 @@ namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor
             }
             // Convert.ToInt32 throws on a non-numeric Level value.
             int iLevel = Convert.ToInt32(node.Attributes["Level"].Value);
-            // Rejects a level lower than the current count, so a repeated or out-of-order earlier
+            // Rejects a level not above the current count, so a repeated or out-of-order earlier
             // level does not replace or duplicate an entry. A level above the count is still
             // appended at the end, so a gap shifts later levels down by one slot.
-            if (iLevel < m_listCombatData.Count)
+            if (iLevel <= m_listCombatData.Count)
             {
                 return false;
             }
@@ -460,7 +462,7 @@ namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor
             }
             // The indexer returns the attribute of the current element; null means it is absent.
             int iLevel = Convert.ToInt32(xmlr["Level"]);
-            if (iLevel < m_listCombatData.Count)
+            if (iLevel <= m_listCombatData.Count)
             {
                 return false;
             }

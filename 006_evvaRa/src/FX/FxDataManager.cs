@@ -86,7 +86,7 @@ namespace evvaRa.FX
             }
 
             //特效音效
-            string sounds = xmlr["Sound"];
+            string sounds = xmlr["Sound"] ?? string.Empty;
             // A Sound value containing '|' is a list of "skin_sound" or bare "sound" entries, for
             // example "1001_5|7". A plain number gives a single sound for every skin.
             string[] list = sounds.Split('|');
@@ -132,9 +132,8 @@ namespace evvaRa.FX
             }
             else if (list.Length > 0)
             {
-                // A single entry must be a plain integer. An empty attribute gives 0 through
-                // Convert.ToInt32.
-                data.Sound = Convert.ToInt32(list[0]);
+                // A single entry must be a plain integer. An empty attribute gives 0.
+                data.Sound = string.IsNullOrEmpty(list[0]) ? 0 : Convert.ToInt32(list[0]);
             }
             else
             {

@@ -173,12 +173,12 @@ namespace evvaRa.Skill
 		public  int Counter 
 		{
 			get{return m_listDatas.Count;}
-			set{ 	Counter=value;	}
+			set{ 	}
 		}
 		public int LevelCounter 
 		{
 			get{return m_listLevelDatas.Count;}
-			set{ LevelCounter=value;}
+			set{ }
 		}
 	}
 }

@@ -810,25 +810,26 @@ namespace evvaRa.SkillEffect
             //被击特效
             string atkFX = (string)XMLDataHelper.Parse(node, "TargetFX", string.Empty);
          
-            // Each entry is passed to int.Parse with no guard. An empty or missing TargetFX splits
-            // to one empty string, and int.Parse throws on it, so loading fails instead of
-            // yielding an empty list.
+            // Empty entries are skipped before int.Parse, so an empty or missing TargetFX yields
+            // an empty list.
             string[] tempAtkFX = atkFX.Split('|');
             int i = 0;
             for (; i < tempAtkFX.Length; i++)
             {
                 // Lists are appended, never cleared, so loading the same instance twice duplicates
                 // every entry.
-                m_listAttackedEffects.Add(int.Parse(tempAtkFX[i]));
+                if (!string.IsNullOrEmpty(tempAtkFX[i]))
+                    m_listAttackedEffects.Add(int.Parse(tempAtkFX[i]));
             }
             m_OtherEffect = (int)XMLDataHelper.Parse(node, "OtherEffect", 0);
             //暴击被击特效
             atkFX = (string)XMLDataHelper.Parse(node, "TargetCriticalFX", string.Empty);
-            // Same unguarded int.Parse as TargetFX: a missing TargetCriticalFX throws here.
+            // Same handling as TargetFX: a missing TargetCriticalFX yields an empty list.
             tempAtkFX = atkFX.Split('|');
             for (i = 0; i < tempAtkFX.Length; i++)
             {
-                m_listAttackedCritEffects.Add(int.Parse(tempAtkFX[i]));
+                if (!string.IsNullOrEmpty(tempAtkFX[i]))
+                    m_listAttackedCritEffects.Add(int.Parse(tempAtkFX[i]));
             }
             
             //受击音效
@@ -860,17 +861,18 @@ namespace evvaRa.SkillEffect
 
             //Buff特效
             atkFX = (string)XMLDataHelper.Parse(node, "TargetBuffFX", string.Empty);
-            // Same unguarded int.Parse: a missing TargetBuffFX throws here.
+            // Same handling as TargetFX: a missing TargetBuffFX yields an empty list.
             tempAtkFX = atkFX.Split('|');
             for (i = 0; i < tempAtkFX.Length; i++)
             {
-                m_listBuffEffects.Add(int.Parse(tempAtkFX[i]));
+                if (!string.IsNullOrEmpty(tempAtkFX[i]))
+                    m_listBuffEffects.Add(int.Parse(tempAtkFX[i]));
             }
 
             //驱散类型
             string dispelTypes = (string)XMLDataHelper.Parse(node, "BuffDispelType", string.Empty);
-            // Unlike the FX lists, bad or empty entries are swallowed by the catch, so a missing
-            // BuffDispelType gives an empty list.
+            // Unlike the FX lists, non-numeric entries are also swallowed by the catch, so a
+            // missing BuffDispelType gives an empty list.
             string[] temp = dispelTypes.Split('|');
             for (i = 0; i < temp.Length; ++i)
             {

@@ -171,7 +171,7 @@ namespace evvaRa.TriggerTag
                     XmlNodeList subIks = nlr[0].ChildNodes;
                     for (int j = 0; j < subIks.Count; ++j)
                     {
-                        if (subIks[j].Attributes["ID"] != null)
+                        if (subIks[j].Attributes != null && subIks[j].Attributes["ID"] != null)
                         {
                             // A non-numeric ID throws here; there is no catch around it, so the
                             // exception reaches the caller.

@@ -210,16 +210,15 @@ namespace selneRo.Project.UIScript
             HeroPictureManager.Instance.GetHeroSkinStore_HeroID(data2.RoleID,
             delegate(Texture2D tex)
             {
-                if (texHeroHalfBody != null)
+                if (texHeroHalfBody != null && null != mStoreItem && mStoreItem.ItemID == heroID)
                 {
                     texHeroHalfBody.mainTexture = tex;
                 }
             });
             if ((bool)texHeroRareLevel)
             {
-                // This uses CurStoreItem and not mStoreItem, so it throws on the path where
-                // CurStoreItem is null.
-                texHeroRareLevel.mainTexture = TextureResMgr.Instance.GetStoreRareLevelTex(RareLevelTextureType.Hero_RareLevel, CurStoreItem.RareLevel);
+                // This uses mStoreItem, so it also works on the path where CurStoreItem is null.
+                texHeroRareLevel.mainTexture = TextureResMgr.Instance.GetStoreRareLevelTex(RareLevelTextureType.Hero_RareLevel, mStoreItem.RareLevel);
             }
             if (mLvSize != null)
             {

@@ -119,7 +119,7 @@ public class DeviceScore
 
     public string getRankInString()
     {
-        string result = "SM:" + Mathf.Min(500f, (float)Device.GetRomTotleMemSize());
+        string result = "SM:" + Mathf.Min(500f, Device.GetRomTotleMemSize());
         result += " GM:" + SystemInfo.graphicsMemorySize;
 
         string renderer = SystemInfo.graphicsDeviceName;

@@ -56,7 +56,7 @@ public class zip {
 		z.total_in = 0;
 		z.next_out = outStr;
 		z.next_out_index = 0;
-		z.avail_out = (int)outBuffLen;
+		z.avail_out = outBuffLen;
 		z.total_out = 0;
 		
 		z.inflateInit();

@@ -97,7 +97,7 @@ public class BaseMenuPanel : NGUIBasePanel
                 GameObject go = NGUITools.AddChild(panelRoot, obj);
                 if (go != null)
                 {
-                    NGUIBasePanel result = go.GetComponent<NGUIBasePanel>() as NGUIBasePanel;
+                    NGUIBasePanel result = go.GetComponent<NGUIBasePanel>();
                     // The key is T, while the component actually found may differ from T;
                     // then the cast below returns null while the panel stays cached.
                     string key = typeof(T).ToString();

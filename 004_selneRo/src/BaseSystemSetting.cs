@@ -93,7 +93,7 @@ public class BaseSystemSetting : MonoBehaviour
             byte b1 = (byte)(value == 1.0f ? 1 : 0);
             // ModelQuality is cast straight to byte, so a fractional stored value is truncated.
             byte b2 = (byte)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality);
-            selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().UpdateSetting((byte)2, b1, b2);
+            selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().UpdateSetting(2, b1, b2);
             selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().RequestSetting();            
         }
         SaveFloat(key, value);

@@ -210,7 +210,7 @@ public class BattleEye : MonoBehaviour
         // The collider size times world scale gives the button's on-screen extent, and it is
         // passed with the position to place the joystick over this button.
         Vector3 center = Vector3.Scale((this.transform.collider as BoxCollider).size, transform.lossyScale);
-        UIAtlas atlas = TSingleton<DynamicAtlas>.GetInstance().GetAtlas((string)UIPrefabManager.UIDefine["BattleDynamicAtlas"]);
+        UIAtlas atlas = TSingleton<DynamicAtlas>.GetInstance().GetAtlas(UIPrefabManager.UIDefine["BattleDynamicAtlas"]);
         EasyJoystickNGUI.Instance(JoystickListener.JoyStickIndex.Skill).SetCenterPosition(transform.position, center, (int)UIManager.HideWndAlign.HA_ALIGN_NULL, EasyJoystickNGUI.SkillButtonAlignType.Eye, atlas);
 
         //更新技能摇杆ICON

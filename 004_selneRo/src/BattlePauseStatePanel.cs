@@ -55,7 +55,7 @@ public class BattlePauseStatePanel : NGUIBasePanel
             {
                 if (sptCDTime)
                 {
-                    sptCDTime.fillAmount = (delayTime - interValTime) / (float)delayTime;
+                    sptCDTime.fillAmount = (delayTime - interValTime) / delayTime;
                 }
                 if (tempTime >= 1)
                 {
@@ -87,7 +87,7 @@ public class BattlePauseStatePanel : NGUIBasePanel
             {
                 if (sptCDTime)
                 {
-                    sptCDTime.fillAmount = (PAUSE_TIME - interValTime) / (float)PAUSE_TIME;
+                    sptCDTime.fillAmount = (PAUSE_TIME - interValTime) / PAUSE_TIME;
                 }
 
                 if (tempTime >= 1)

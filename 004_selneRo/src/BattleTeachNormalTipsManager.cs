@@ -413,7 +413,7 @@ public class BattleTeachNormalTipsManager : BattleTeachManager
         }
         // A listener added to an earlier actor is not removed here; OnDestroy only unsubscribes
         // the actor that was stored last.
-        actor = ((CharactorManager<DynamicCharactor>)DynamicCharactorMgr.GetInstance()).FindCharactor(args.ActorInstID);
+        actor = DynamicCharactorMgr.GetInstance().FindCharactor(args.ActorInstID);
         if (actor != null)
         {
             actor.AddTargetChangeListener(OnTargetChanged);

@@ -102,7 +102,7 @@ public class BattleTeachPopupPanel : NGUIBasePanel
             // TeachBookButton sets it to 1.
             if (!PlayerPrefs.HasKey("AlreadCompleteTeachBook"))
             {
-                PlayerPrefs.SetInt("AlreadCompleteTeachBook", (int)(0));
+                PlayerPrefs.SetInt("AlreadCompleteTeachBook", 0);
             }
             bool bIsComplete = PlayerPrefs.GetInt("AlreadCompleteTeachBook") == 1;
             SetButtonState(objTeachBookButton, "Label_Finish", "Label_Not", bIsComplete);
@@ -141,7 +141,7 @@ public class BattleTeachPopupPanel : NGUIBasePanel
     void TeachBookButton(GameObject go)
     {
         // Marked done as soon as the book is opened, before it is read.
-        PlayerPrefs.SetInt("AlreadCompleteTeachBook", (int)(1));
+        PlayerPrefs.SetInt("AlreadCompleteTeachBook", 1);
         InitWhenShow();
         Hide(false);
         PlayerUIManager.UIManager.Instance.GetPanel<TeachBookPanel>(UIPrefabManager.UIDefine["TeachBookPanel"], true).Show();
@@ -153,7 +153,7 @@ public class BattleTeachPopupPanel : NGUIBasePanel
     /// </summary>
     void BaseTeachButton(GameObject go)
     {
-        PlayerPrefs.SetInt("ReportGuide", (int)(1));
+        PlayerPrefs.SetInt("ReportGuide", 1);
         TSingleton<BattleTeachSys>.GetInstance().CurBattleTeachState.Value = BattleTeachSys.BattleTeachType.BaseCombat;
         TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.two;
         LoadingLevelConfig.to_view = GameState.TeachTrainBase;
@@ -162,7 +162,7 @@ public class BattleTeachPopupPanel : NGUIBasePanel
 
     void NormalTeachButton(GameObject go)
     {
-        PlayerPrefs.SetInt("ReportGuide", (int)(1));
+        PlayerPrefs.SetInt("ReportGuide", 1);
         TSingleton<BattleTeachSys>.GetInstance().CurBattleTeachState.Value = BattleTeachSys.BattleTeachType.NormalCombat;
         TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.two;
         // Only normal training sets the player number mode; the other two keep whatever was set
@@ -174,7 +174,7 @@ public class BattleTeachPopupPanel : NGUIBasePanel
 
     void AdvanceTeachButton(GameObject go)
     {
-        PlayerPrefs.SetInt("ReportGuide", (int)(1));
+        PlayerPrefs.SetInt("ReportGuide", 1);
         TSingleton<BattleTeachSys>.GetInstance().CurBattleTeachState.Value = BattleTeachSys.BattleTeachType.AdvanceCombat;
         TSingleton<CombatDataRemoteManager>.GetInstance().MapMode = CombatMapMode.two;
         LoadingLevelConfig.to_view = GameState.TeachTrainAdvance;

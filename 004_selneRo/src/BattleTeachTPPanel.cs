@@ -206,7 +206,7 @@ public class BattleTeachTPPanel : MonoBehaviour {
         Vector3 pos = BattleTeachTPSys.GetInstance().transMiniMapCenter.position;
         // Screen aspect ratio chooses the offset from the minimap center. 1280x910 gives about
         // 1.41 and 960x720 gives 1.33, while 960x540 gives 1.78.
-        float ratio = (float)UnityEngine.Screen.width / (float)UnityEngine.Screen.height;
+        float ratio = Screen.width / (float)UnityEngine.Screen.height;
         //2:1.46 -- 1280x910
         //2:1.33 -- 960x720
         if (ratio <= 1.4f) 

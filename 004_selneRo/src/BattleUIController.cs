@@ -45,7 +45,7 @@ public class BattleUIController
         }
         else if (tipsParam.type == BattleTipsType.BossBuff)
         {
-            int content = (int)tipsParam.content;
+            int content = tipsParam.content;
             string tips = EnumHelper.BossBuffTips(content);
             if (!string.IsNullOrEmpty(tips))
                 BattleViewTips.Instance.OutputTips(BattleViewTips.TipsSource.Default, tips, Color.red);   

@@ -405,7 +405,7 @@ public class BattleViewManager : MonoBehaviour
                     componentAddr = UIPrefabManager.UIDefine[components[i]];
                 }
                 var componentPrefab = (GameObject)cybeZo.FS.LoadUI(componentAddr, typeof(GameObject));
-                TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)((float)(i * range) / (float)count);
+                TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)(i * range / (float)count);
                 if (componentPrefab != null)
                 {//SkillIntro,SkillChannel,VoiceRoot
                     GameObject component;
@@ -472,7 +472,7 @@ public class BattleViewManager : MonoBehaviour
                 {
                     string componentAddr = "UIPrefab/BattleView0613/" + components[i];
                     GameObject componentPrefab = (GameObject)cybeZo.FS.LoadUI(componentAddr, typeof (GameObject));
-                    TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)((float)(i * range) / (float)count);
+                    TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)(i * range / (float)count);
                     if (componentPrefab != null)
                     {
                         GameObject component;
@@ -520,7 +520,7 @@ public class BattleViewManager : MonoBehaviour
                 {
                     string componentAddr = "UIPrefab/BattleView0613/" + components[i];
                     GameObject componentPrefab = (GameObject)cybeZo.FS.LoadUI(componentAddr, typeof (GameObject));
-					TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)((float)(i * range) / (float)count);
+					TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)(i * range / (float)count);
                     if (componentPrefab != null)
                     {
                         GameObject component;
@@ -567,7 +567,7 @@ public class BattleViewManager : MonoBehaviour
 				{
 					string componentAddr = "UIPrefab/BattleView0613/" + components[i];
 					GameObject componentPrefab = (GameObject)cybeZo.FS.LoadUI(componentAddr, typeof (GameObject));
-					TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)((float)(i * range) / (float)count);
+					TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)(i * range / (float)count);
 					if (componentPrefab != null)
 					{
 						// In the Dragon map every panel is parented to this object, not to
@@ -681,7 +681,7 @@ public class BattleViewManager : MonoBehaviour
                                 componentAddr = UIPrefabManager.UIDefine["TeachBackHome"];
                             }
 							GameObject componentPrefab = (GameObject)cybeZo.FS.LoadUI(componentAddr, typeof (GameObject));
-							TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)((float)(i * range) / (float)count);
+							TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)(i * range / (float)count);
 							if (componentPrefab != null)
 							{
 								GameObject component;
@@ -748,7 +748,7 @@ public class BattleViewManager : MonoBehaviour
 				{
 					string componentAddr = "UIPrefab/BattleView0613/" + components[i];
 					GameObject componentPrefab = (GameObject)cybeZo.FS.LoadUI(componentAddr, typeof (GameObject));
-					TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)((float)(i * range) / (float)count);
+					TSingleton<LevelInfoManager>.GetInstance().m_BattleInitRate.Value = start + (int)(i * range / (float)count);
 					if (componentPrefab != null)
 					{
 						GameObject component;
@@ -856,7 +856,7 @@ public class BattleViewManager : MonoBehaviour
         if(TSingleton<NewComerSystem>.GetInstance().isShowTPTeach)
         {
             string tpTeachStr = "UIPrefab/Teach/BattleTeachTPPanel";
-            var tpTeachGO = (GameObject)cybeZo.FS.LoadUI(tpTeachStr);
+            var tpTeachGO = cybeZo.FS.LoadUI(tpTeachStr);
             if (tpTeachGO != null)
             {
                 GameObject component = UI_AddChild(this.gameObject, tpTeachGO);
@@ -1319,7 +1319,7 @@ public class BattleViewManager : MonoBehaviour
         {
             iReslut = 2;
         }
-        int iReason = (int)e.Reason;
+        int iReason = e.Reason;
         int iKillNum = e.KillNum;
         string strReason = string.Empty;
         strReason = CombatReporterDataManager.GetInstance().Battle_End_Information(iReslut, iReason, iKillNum);

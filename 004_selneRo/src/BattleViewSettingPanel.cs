@@ -594,13 +594,13 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 		// The single chosen level drives model, effect and scene quality alike, each saved under
 		// its own key.
 		QualityManager.GetInstance().QualityModel = (EffectQuality)this.effectQuality;
-		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.ModelQuality, (float)((int)effectQuality));
+		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.ModelQuality, (int)effectQuality);
 
 		QualityManager.GetInstance().QualitySetter = (EffectQuality)this.effectQuality;
-		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
+		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.EffectQuality, (int)effectQuality);
 
 		QualityManager.GetInstance().QualityScene = (EffectQuality)this.effectQuality;
-		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)effectQuality));
+		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.SceneQuality, (int)effectQuality);
 	}
 	#endregion
 

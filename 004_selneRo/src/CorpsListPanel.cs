@@ -97,7 +97,7 @@ public class CorpsListPanel :  NGUIBasePanel
     {
         // Escape returns to the lobby only while the platform manager reports back-key support for
         // this instance.
-        if (ThirdPtfMgr.Instance.IsSupportKeyBack((int)this.GetInstanceID()) && Input.GetKeyUp (KeyCode.Escape))
+        if (ThirdPtfMgr.Instance.IsSupportKeyBack(this.GetInstanceID()) && Input.GetKeyUp (KeyCode.Escape))
         {
 			OnClickReturn(null);
         }

@@ -241,7 +241,7 @@ public class CreateCorpsPanel : NGUIBasePanel
 
             // Create mode starts from the first honour entry and icon id -1, which leaves the icon
             // texture empty. mMinHonorArray must have at least one element.
-            SetInfo(0, string.Empty, mDefaultDesc, (CorpsDefine.CorpsType)0, mMinHonorArray[0], -1);
+            SetInfo(0, string.Empty, mDefaultDesc, CorpsDefine.CorpsType.CT_NORMAL, mMinHonorArray[0], -1);
 
             if (mCreateCostLabel)
             {
@@ -692,7 +692,7 @@ public class CreateCorpsPanel : NGUIBasePanel
         {
             ErrorData data;
             // Nonzero results are looked up as error codes; codes with no entry show nothing.
-            TSingleton<ErrorManager>.GetInstance().GetData((int)result, out data);
+            TSingleton<ErrorManager>.GetInstance().GetData(result, out data);
             if (data != null)
             {
                 PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(data.ErrorDesc, MessageTipType.Default);

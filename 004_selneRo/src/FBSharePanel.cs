@@ -96,7 +96,7 @@ public class FBSharePanel : NGUIBasePanel
             mShareCamera.orthographic = true;
             // The orthographic size scales against a 640-unit reference height, e.g. FixedHeight
             // 640 gives 1 and 1280 gives 0.5; zero or negative falls back to 1.
-            mShareCamera.orthographicSize = NGUISize.Instance.FixedHeight <= 0 ? 1 : (float)640 / (float)NGUISize.Instance.FixedHeight;
+            mShareCamera.orthographicSize = NGUISize.Instance.FixedHeight <= 0 ? 1 : 640 / (float)NGUISize.Instance.FixedHeight;
         }
         Texture2D sharePic = UITools.CaptureFromCamera(new Rect(0, 0, 1280, 672), mShareCamera);
         if (sharePic != null)

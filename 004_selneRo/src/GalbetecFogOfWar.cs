@@ -1405,7 +1405,7 @@ public class GalbetecFogOfWar : MonoBehaviour
                 }
                 else
                 {
-                    io = (Int32)y * TextureWidth + (Int32)x;
+                    io = y * TextureWidth + x;
                     if (io >= 0)
                     {
                         UpdateCell(io, out a, delttime, frame, frametemp);

@@ -397,12 +397,12 @@ public class GemDecomposePanel : NGUIBasePanel
 
 	void AddListener()
 	{
-		GemItemMgr itemMgr = (GemItemMgr)TSingleton<GemSystem>.GetInstance().itemMgr;
+		GemItemMgr itemMgr = TSingleton<GemSystem>.GetInstance().itemMgr;
 		itemMgr.onOwnGemCountChanged += OnOwnGemCountChanged;
 		itemMgr.onOwnGemInfoChanged += OnOwnGemInfoChanged;
 		itemMgr.onShowGemListChanged += OnShowListChanged;
 
-		GemDecomposeMgr decomposeMgr = (GemDecomposeMgr)TSingleton<GemSystem>.GetInstance().decomposeMgr;
+		GemDecomposeMgr decomposeMgr = TSingleton<GemSystem>.GetInstance().decomposeMgr;
 		decomposeMgr.onDecomposeOK += OnDecomposeOK;
 		
 		TSingleton<UserData>.GetInstance().AddEventListener("USER_DATA_UPDATECHARINFO",OnUpdateCharInfo);
@@ -410,12 +410,12 @@ public class GemDecomposePanel : NGUIBasePanel
 
 	void RemoveListener()
 	{
-		GemItemMgr itemMgr = (GemItemMgr)TSingleton<GemSystem>.GetInstance().itemMgr;
+		GemItemMgr itemMgr = TSingleton<GemSystem>.GetInstance().itemMgr;
 		itemMgr.onOwnGemCountChanged -= OnOwnGemCountChanged;
 		itemMgr.onOwnGemInfoChanged -= OnOwnGemInfoChanged;
 		itemMgr.onShowGemListChanged -= OnShowListChanged;
 
-		GemDecomposeMgr decomposeMgr = (GemDecomposeMgr)TSingleton<GemSystem>.GetInstance().decomposeMgr;
+		GemDecomposeMgr decomposeMgr = TSingleton<GemSystem>.GetInstance().decomposeMgr;
 		decomposeMgr.onDecomposeOK -= OnDecomposeOK;
 
 		TSingleton<UserData>.GetInstance().RemoveEventListener("USER_DATA_UPDATECHARINFO",OnUpdateCharInfo);

@@ -504,7 +504,7 @@ public class HPPanel : NGUIBasePanel
             {
                 bloodTotal = 1;
             }
-            m_HPSlider.value = (float)blood * 1.0f / bloodTotal;
+            m_HPSlider.value = blood * 1.0f / bloodTotal;
             this.m_HPSheild = m_HPSlider.backgroundWidget as UISprite;
 
             // 实验性
@@ -921,7 +921,7 @@ public class HPPanel : NGUIBasePanel
             {
                 bloodTotal = 1;
             }
-            m_HPSlider.value = (float)blood * 1.0f / bloodTotal;
+            m_HPSlider.value = blood * 1.0f / bloodTotal;
 
             // 实验性
             if (this.m_HPSlider2 != null)
@@ -959,7 +959,7 @@ public class HPPanel : NGUIBasePanel
 				{
 					xpTotal = 1;
 				}
-				m_MPSlider.value = (float)xp * 1.0f / xpTotal;
+				m_MPSlider.value = xp * 1.0f / xpTotal;
 
 				// 实验性
 				if (this.m_MPSlider2 != null)
@@ -992,7 +992,7 @@ public class HPPanel : NGUIBasePanel
 				{
 					magicTotal = 1;
 				}
-				m_MPSlider.value = (float)magic * 1.0f / magicTotal;
+				m_MPSlider.value = magic * 1.0f / magicTotal;
 
 				// 实验性
 				if (this.m_MPSlider2 != null)
@@ -1089,7 +1089,7 @@ public class HPPanel : NGUIBasePanel
         {
             bloodTotal = 1;
         }
-        m_HPSlider.value = (float)blood * 1.0f / bloodTotal;
+        m_HPSlider.value = blood * 1.0f / bloodTotal;
 
         // 实验性
         if (this.m_HPSlider2 != null)
@@ -1103,7 +1103,7 @@ public class HPPanel : NGUIBasePanel
             // Each tick marks OneHP of health as a fraction of the bar width. For example, OneHP
             // 100 with a total of 1000 gives a tile width of 0.1. The 0.02 floor stops the ticks
             // from becoming too dense on very large totals.
-            this.unitOne.TileWidth = this.OneHP / (float)bloodTotal;
+            this.unitOne.TileWidth = this.OneHP / bloodTotal;
 
             if (this.unitOne.TileWidth < 0.02f)
             {
@@ -1112,7 +1112,7 @@ public class HPPanel : NGUIBasePanel
 
             if (this.unitTwo != null)
             {
-                this.unitTwo.TileWidth = this.TwoHP / (float)bloodTotal;
+                this.unitTwo.TileWidth = this.TwoHP / bloodTotal;
             }
         }
 
@@ -1171,7 +1171,7 @@ public class HPPanel : NGUIBasePanel
         // 140 is used as the full shield width in pixels. Health plus shield is measured against
         // the total, raised if needed so the ratio never exceeds 1. For example, blood 500, shield
         // 250 and total 1000 give 105 pixels.
-        m_HPSheild.width = (int)(140 * (float)blood / (float)bloodTotal);
+        m_HPSheild.width = (int)(140 * (float)blood / bloodTotal);
 
         // 实验性
         if (this.m_HPSheild2 != null)
@@ -1203,7 +1203,7 @@ public class HPPanel : NGUIBasePanel
         {
             magicTotal = 1;
         }
-        m_MPSlider.value = (float)magic * 1.0f / magicTotal;
+        m_MPSlider.value = magic * 1.0f / magicTotal;
 
         // 实验性
         if (this.m_MPSlider2 != null)
@@ -1237,7 +1237,7 @@ public class HPPanel : NGUIBasePanel
             xpTotal = 1;
         }
 
-        m_MPSlider.value = (float)xp * 1.0f / xpTotal;
+        m_MPSlider.value = xp * 1.0f / xpTotal;
 
         // 实验性
         if (this.m_MPSlider2 != null)
@@ -1254,7 +1254,7 @@ public class HPPanel : NGUIBasePanel
             }
             // Each XP segment marks oneMpNum points of the total. For example, XPCell 20 with
             // xpTotal 100 gives a tile width of 0.2.
-            this.unitMpOne.TileWidth =  oneMpNum / (float)xpTotal;
+            this.unitMpOne.TileWidth =  oneMpNum / xpTotal;
         }
 
     }
@@ -1301,7 +1301,7 @@ public class HPPanel : NGUIBasePanel
         {
             if(m_actor.staticData != null)
                 if (!TSingleton<ActorLevelDataManager>.GetInstance().GetData(
-                    selneRo.DataManager.WeaponData.WeaponHelper.GetHeroLevelWeaponID((int)m_actor.staticData.RoleID),
+                    selneRo.DataManager.WeaponData.WeaponHelper.GetHeroLevelWeaponID(m_actor.staticData.RoleID),
                     curLevel, ref combatData))
                 {
                     return;
@@ -1317,7 +1317,7 @@ public class HPPanel : NGUIBasePanel
             evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorCombatData lastLevelCombatData = null;
             if (TSingleton<ActorLevelDataManager>.GetInstance().GetDataByWeaponID(m_actor, curLevel - 1, ref lastLevelCombatData)
                 || (m_actor.staticData != null && TSingleton<ActorLevelDataManager>.GetInstance().GetData(
-                    selneRo.DataManager.WeaponData.WeaponHelper.GetHeroLevelWeaponID((int)m_actor.staticData.RoleID), curLevel - 1, ref lastLevelCombatData)))
+                    selneRo.DataManager.WeaponData.WeaponHelper.GetHeroLevelWeaponID(m_actor.staticData.RoleID), curLevel - 1, ref lastLevelCombatData)))
             {
                 lastLevelExp = lastLevelCombatData.EXP;
             }
@@ -1327,7 +1327,7 @@ public class HPPanel : NGUIBasePanel
         {
             return;
         }
-        m_EXPSlider.value = (float)(curValue - lastLevelExp) /
+        m_EXPSlider.value = (curValue - lastLevelExp) /
             (float)(combatData.EXP - lastLevelExp);
 
         // 实验性

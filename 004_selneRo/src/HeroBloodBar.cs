@@ -243,7 +243,7 @@ public class HeroBloodBar : MonoBehaviour
 
         if (maxHp > 0)
         {
-            bloodBar.fillAmount = (float)curHp / (float)maxHp;
+            bloodBar.fillAmount = curHp / (float)maxHp;
             if (bloodText != null)
             {
                 bloodText.text = string.Format("HP:{0}/{1}", curHp, maxHp);
@@ -388,7 +388,7 @@ public class HeroBloodBar : MonoBehaviour
         // zero. The flash check below still runs; 0 <= 0 is true, so the warning turns on.
         if (maxHp > 0)
         {
-            bloodBar.fillAmount = (float)curHp / (float)maxHp;
+            bloodBar.fillAmount = curHp / (float)maxHp;
             if (bloodText != null)
             {
                 bloodText.text = string.Format("HP:{0}/{1}", curHp, maxHp);
@@ -459,7 +459,7 @@ public class HeroBloodBar : MonoBehaviour
 
         if (maxMp > 0 && mpXpBar)
         {
-            mpXpBar.fillAmount = (float)curMp / (float)maxMp;
+            mpXpBar.fillAmount = curMp / (float)maxMp;
         }
     }
 
@@ -486,7 +486,7 @@ public class HeroBloodBar : MonoBehaviour
 
         if (maxXp > 0 && mpXpBar)
         {
-            mpXpBar.fillAmount = (float)curXp / (float)maxXp;
+            mpXpBar.fillAmount = curXp / (float)maxXp;
         }
     }
 
@@ -524,7 +524,7 @@ public class HeroBloodBar : MonoBehaviour
 
         if (combatData.EXP > 0 && expBar != null)
         {
-            expBar.fillAmount = (float)curValue / (float)combatData.EXP;
+            expBar.fillAmount = curValue / (float)combatData.EXP;
         }
     }
 

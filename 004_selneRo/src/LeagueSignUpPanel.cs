@@ -302,7 +302,7 @@ public class LeagueSignUpPanel : NGUIBasePanel
 
         // Ordered by member state first, then by charID ascending so members with equal state keep
         // a stable order.
-        int result = ((CorpsDefine.MemberState)a.state).CompareTo(b.state);
+        int result = a.state.CompareTo(b.state);
 
         if (result == 0)
         {

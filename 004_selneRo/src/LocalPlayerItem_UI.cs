@@ -138,7 +138,7 @@ public class LocalPlayerItem_UI : MonoBehaviour
        
         if (closeButton != null)
         {
-            if (((SummonerManager)ZapyaAndroid.Instance).bHost)
+            if (ZapyaAndroid.Instance.bHost)
             {
                 if (self != null && currentPlayer != null && self.Id == currentPlayer.Id)
                 {

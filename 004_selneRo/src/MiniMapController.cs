@@ -32,7 +32,7 @@ public class MiniMapController : MonoBehaviour
         // Scale from world units to mini map units. With the defaults, 150 / 100 = 1.5, so a world
         // offset of 10 becomes 15 on the map. Awake may overwrite both lengths, which is why this
         // is computed in Start.
-        rate = (float)MapLenth / (float)SceneLenth;
+        rate = MapLenth / (float)SceneLenth;
 
         hero1 = (GameObject)cybeZo.FS.LoadUI("UIPrefab/MiniMapRole/Hero1", typeof(GameObject));
         hero2 = (GameObject)cybeZo.FS.LoadUI("UIPrefab/MiniMapRole/Hero2", typeof(GameObject));

@@ -162,7 +162,7 @@ public class MiniMap_God : BaseBattleMap
         {
             return;
         }
-        DynamicCharactor enemy = DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID) as DynamicCharactor;
+        DynamicCharactor enemy = DynamicCharactorMgr.GetInstance().FindCharactor(info.iDefencerID);
         if (enemy == null || enemy.Alive.Value == false)
         {
             return;

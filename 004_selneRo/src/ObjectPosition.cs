@@ -20,7 +20,7 @@ public class ObjectPosition : MonoBehaviour
 
     void Awake()
     {
-        XDataObjectPosition xData = GetComponent<XDataObjectPosition>() as XDataObjectPosition;
+        XDataObjectPosition xData = GetComponent<XDataObjectPosition>();
         if (xData != null)
         {
             enabled = xData.enabled;

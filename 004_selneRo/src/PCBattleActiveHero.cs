@@ -537,7 +537,7 @@ public class PCBattleActiveHero : NGUIBasePanel
     void SkillLevel(int id)
     {
 
-        int skillId = ((evvaRa.Charactor.CharactorData)actorData).GetExtraDataByIndex(id);
+        int skillId = actorData.GetExtraDataByIndex(id);
 
         if (skillId <= -1) return;
         evvaRa.Skill.SkillModel skillModel = TSingleton<SkillDataManager>.GetInstance().GetSkillModel(skillId);

@@ -66,8 +66,8 @@ public class PcObKillNoticePanel : MonoBehaviour {
         deadEventArgs.iDeadActorID = eventArgs.iDeadActorID;
         deadEventArgs.mAssistList = eventArgs.mAssistList;
 
-          selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor bCharactor = (selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance() as galvaTra.Charactor.CharactorManager<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>).FindCharactor(deadEventArgs.iDeadActorID);
-          selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor aCharactor = (selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance() as galvaTra.Charactor.CharactorManager<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>).FindCharactor(deadEventArgs.iAttackActorID);
+          selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor bCharactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(deadEventArgs.iDeadActorID);
+          selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor aCharactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(deadEventArgs.iAttackActorID);
 
         // The two IDs in the feed besides heroes and pets depend on the player number mode.
         if (cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.Combat.CombatDataRemoteManager>.GetInstance().PlayerNumberMode == selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.BigBattleFakeHuman) {
@@ -109,7 +109,7 @@ public class PcObKillNoticePanel : MonoBehaviour {
             obj.SetActive(true);
             obj.transform.localPosition = position;
 
-            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor aCharactor = (selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance() as galvaTra.Charactor.CharactorManager<selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor>).FindCharactor(useData.iAttackActorID);
+            selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactor aCharactor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(useData.iAttackActorID);
             // A summoned unit's kill is credited to its owner.
             if (aCharactor != null && aCharactor.staticData.SubRoleType == evvaRa.Charactor.CharactorDataDefine.EACTORACTIONTYPE.SUMMONED) {
                 obj.Init(aCharactor.OwnerID, useData.mAssistList, useData.iDeadActorID, useData.iAttackerTeam);

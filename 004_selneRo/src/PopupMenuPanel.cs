@@ -65,7 +65,7 @@ public class PopupMenuPanel : MonoBehaviour
 
     void Awake()
     {
-        XDataPopupMenuPanel xData = GetComponent<XDataPopupMenuPanel>() as XDataPopupMenuPanel;
+        XDataPopupMenuPanel xData = GetComponent<XDataPopupMenuPanel>();
 
         if (xData != null)
         {
@@ -167,7 +167,7 @@ public class PopupMenuPanel : MonoBehaviour
                     if (i >= childCount)
                     {
                         //-----------------------------
-                        GameObject go = NGUITools.AddChild(Root.gameObject, prefab) as GameObject;
+                        GameObject go = NGUITools.AddChild(Root.gameObject, prefab);
                         go.name = i.ToString("D2");
                         go.transform.Find("Label").GetComponent<UILabel>().text = contents[i];
                         mItemDict.Add(i, go);

@@ -130,7 +130,7 @@ public class RaceMode : BaseBattleMode
         objEffect = this.transform.FindChild("LianSai");
 
         // Integer screen sizes are cast to float first, otherwise 1024/768 would truncate to 1.
-        float ratio = (float)Screen.width / (float)Screen.height;
+        float ratio = Screen.width / (float)Screen.height;
         if (ratio <= RatioWide_4_3 && objEffect)
         {
             objEffect.gameObject.SetActive(false);

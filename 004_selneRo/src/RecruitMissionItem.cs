@@ -236,7 +236,7 @@ public class RecruitMissionItem : MonoBehaviour
                     mStateLabel.text = string.Format("{0}/{1}", finishNum, conditionNum);
                     // Progress is a ratio, e.g. 3 of 5 gives 0.6; with a conditionNum of 0 this
                     // branch is never reached because 0 >= 0 is claimable.
-                    sdProgressBar.value = (float)finishNum/(float)conditionNum;
+                    sdProgressBar.value = finishNum / (float)conditionNum;
                     mStateLabel.cachedGameObject.SetActive(true);
                 }
             }

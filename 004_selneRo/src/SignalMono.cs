@@ -111,7 +111,7 @@ public class SignalMono : MonoBehaviour {
         if (timeNow > lastInterval + updateInterval) {
             // Frames are divided by real elapsed time, not by updateInterval, because the check
             // fires on the first frame past the interval; 31 frames over 0.52 s gives 59.
-            fps = (int)((float)frames / (timeNow - lastInterval));
+            fps = (int)(frames / (timeNow - lastInterval));
             frames = 0;
             lastInterval = timeNow;
             // The label keeps the four-character prefix "FPS:" and only the number after it is

@@ -107,7 +107,7 @@ public class StoreLuckyShareItem : MonoBehaviour
                 {
                     // limitTime is in seconds and is rounded up to whole days, e.g. 90000 s gives
                     // 2.
-                    builder.Append(string.Format("({0}{1})", Mathf.CeilToInt((float)param.limitTime * 1.0f / (3600.0f * 24.0f)), UIStringHelper.GetUIStringInfo(ProtoTable.UIStringInfoTable.EIndex.Day)));
+                    builder.Append(string.Format("({0}{1})", Mathf.CeilToInt(param.limitTime * 1.0f / (3600.0f * 24.0f)), UIStringHelper.GetUIStringInfo(ProtoTable.UIStringInfoTable.EIndex.Day)));
                 }
                 mItemNameLb.text = builder.ToString();
             }

@@ -499,7 +499,7 @@ public class StoreWeaponPanel : NGUIBasePanel
             //加载英雄最高战力
             ActorLevelDataManager.GetInstance().LoadHerolLevel(heroId, false);
 
-            int[] array = WeaponHelper.GetWeaponsByHeroID((Int32)heroId);
+            int[] array = WeaponHelper.GetWeaponsByHeroID(heroId);
             if (array != null && array.Length > 0)
             {
                 mList.AddRange(array);
@@ -517,10 +517,10 @@ public class StoreWeaponPanel : NGUIBasePanel
             {
                 for (int i = 0; i < dataList.Count; i++)
                 {
-                    mList.Add((int)dataList[i].ItemID);
+                    mList.Add(dataList[i].ItemID);
 
                     //加载英雄最高战力
-                    ActorLevelDataManager.GetInstance().LoadHerolLevel(WeaponHelper.GetWeaponCanUseDefaultHeroID((Int32)dataList[i].ItemID), false);
+                    ActorLevelDataManager.GetInstance().LoadHerolLevel(WeaponHelper.GetWeaponCanUseDefaultHeroID(dataList[i].ItemID), false);
                 }
 
             }

@@ -72,7 +72,7 @@ public class TeachController : MonoBehaviour
             {
                 // Each step is followed by the enum value one above it. For example, finishing
                 // MoveBattle (4) leads to AttackSoldier (5).
-                nextStep = (TeachStep)currentStep + 1;
+                nextStep = currentStep + 1;
             }
         }
     }

@@ -345,19 +345,19 @@ public class TempTextureActivityPanel : NGUIBasePanel {
 		string strTime = string.Empty;
 		if(remainTime.TotalSeconds >= 0)
 		{
-			int day = (int)remainTime.Days;
+			int day = remainTime.Days;
 			if(day > 0)
 			{
 				strTime = strTime + day + UIStringHelper.GetUIStringInfo(282);
 			}
 			
-			int hour = (int)remainTime.Hours;
+			int hour = remainTime.Hours;
 			if(hour > 0)
 			{
 				strTime = strTime + hour + UIStringHelper.GetUIStringInfo(283);
 			}
 			
-			int min = (int)remainTime.Minutes;
+			int min = remainTime.Minutes;
 			if(min > 0)
 			{
 				strTime = strTime + min + UIStringHelper.GetUIStringInfo(284);

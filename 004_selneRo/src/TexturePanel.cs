@@ -167,7 +167,7 @@ public class TexturePanel : MonoBehaviour {
 
                 if (m_UISlider != null)
                 {
-                    m_UISlider.value = (float)m_nVirtualRate / (float)100;
+                    m_UISlider.value = m_nVirtualRate / (float)100;
                 }
             }
 

@@ -90,7 +90,7 @@ public class TexturesActivityItem : MonoBehaviour
                     // the download finishes, at a fixed 730 by 406 size.
                     Texture2D texture = cybeZo.TSingleton<HttpTextureManager>.GetInstance().GetTexture(
                       HttpTextureManager.HttpDownLoadType.ACTIVITY_HTTP_DOWNLOAD,-1, name, 730, 406);
-                    mTexture.mainTexture = texture as Texture;
+                    mTexture.mainTexture = texture;
                 }, url);
         }
     }

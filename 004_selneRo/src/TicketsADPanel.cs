@@ -160,7 +160,7 @@ public class TicketsADPanel : NGUIBasePanel
                                 HttpTextureManager.GetInstance().GetHttpTexture(HttpTextureManager.HttpDownLoadType.ACTIVITY, -1, temp.data.ID + ".jpg", (obj) =>
                                 {
                                     Texture2D _mHeadIconTexture = HttpTextureManager.GetInstance().GetTexture(HttpTextureManager.HttpDownLoadType.ACTIVITY, -1, temp.data.ID + ".jpg", 785, 395);
-                                    PictureTexture.mainTexture = _mHeadIconTexture as Texture;
+                                    PictureTexture.mainTexture = _mHeadIconTexture;
                                 }, gateUrl);
                             }
 

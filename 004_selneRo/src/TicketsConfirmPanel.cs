@@ -144,7 +144,7 @@ public class TicketsConfirmPanel : NGUIBasePanel
 
 
         // objBuyButton must carry a StoreItemPriceInfo component, or this call throws.
-        StoreItemPriceInfo spriceInfo = objBuyButton.GetComponent<StoreItemPriceInfo>() as StoreItemPriceInfo;
+        StoreItemPriceInfo spriceInfo = objBuyButton.GetComponent<StoreItemPriceInfo>();
         spriceInfo.ShowPriceInfo(StoreItem.BelongingType.BattleProp, curStoreItem.ID);
 
     }
@@ -216,7 +216,7 @@ public class TicketsConfirmPanel : NGUIBasePanel
         {
             if (id == _curStoreItem.ID)
             {
-                StoreItem data = GameStoreDataManager.GetInstance().GetData(id) as StoreItem;
+                StoreItem data = GameStoreDataManager.GetInstance().GetData(id);
                 PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(UIHelper.getString(427), MessageTipType.Default);
             }
         }

@@ -81,7 +81,7 @@ public class TutorialViewManager : MonoBehaviour
             GameObject uiPrefab = FS.LoadUI(uiPath, typeof(GameObject)) as GameObject;
             if (uiPrefab != null)
             {
-                GameObject ui = NGUITools.AddChild(this.gameObject, uiPrefab) as GameObject;
+                GameObject ui = NGUITools.AddChild(this.gameObject, uiPrefab);
                 if (ui != null)
                 {
                     ui.name = uiArray[i];

@@ -152,7 +152,7 @@ public class UserSuggestPage : NGUIBasePanel
                 {
                     break;
                 }
-                mCachedIDs[i] = (uint)selectList[i].ID;
+                mCachedIDs[i] = selectList[i].ID;
             }
         }
 	}

@@ -47,7 +47,7 @@ public class WeekFreeHeroItem : MonoBehaviour {
         if (obj)
         {
             // Absent children are skipped, so a row without a button or time tag still shows.
-            UIEventListener.Get(obj.gameObject).onClick = (UIEventListener.VoidDelegate)ButtonClick;
+            UIEventListener.Get(obj.gameObject).onClick = ButtonClick;
         }
 
         obj = transform.FindChild("TryUpTag/Label");

@@ -27,7 +27,7 @@ public class DelayHide : MonoBehaviour
             // colors must have at least as many entries as renders, or this throws.
             for (int j = 0; j < renders.Length; j++)
             {
-                colors[j].a = (1.0f - (float)i / 20.0f);
+                colors[j].a = (1.0f - i / 20.0f);
                 // Renderer.material gives each renderer its own material instance, so the tint
                 // change stays on that renderer.
                 renders[j].material.SetColor("_TintColor", colors[j]);

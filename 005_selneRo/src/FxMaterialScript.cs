@@ -130,7 +130,7 @@ public class FxMaterialScript : MonoBehaviour	{
                 return material.renderQueue;
             }
             // Without a material this reads 0, and setting it does nothing.
-            return (int)0;
+            return 0;
         }
         set {
             if(material != null) {
@@ -471,13 +471,13 @@ public class FxMaterialScript : MonoBehaviour	{
                     normalizedRow = tileRow - 1 - normalizedRow;
                     int normalizedCol = tile % tileCol;
 
-                    uvTile.x = (float)normalizedCol / (float)tileCol;
+                    uvTile.x = normalizedCol / (float)tileCol;
                     // Tile 0 is the top-left cell, because UV v grows upward and rows are flipped.
                     // Example: with 4 columns, 2 rows and tile 5, the row is 1, flipped to 0, and
                     // the column is 1. That gives x=0.25, y=0, z=0.25 and w=0.5.
-                    uvTile.y = (float)normalizedRow / (float)tileRow;
-                    uvTile.z = 1.0f / (float)tileCol;    //Width
-                    uvTile.w = 1.0f / (float)tileRow;    //Height
+                    uvTile.y = normalizedRow / (float)tileRow;
+                    uvTile.z = 1.0f / tileCol;    //Width
+                    uvTile.w = 1.0f / tileRow;    //Height
                 }
             }
             // In FxMaker the tile is always written, so inspector edits show at once.

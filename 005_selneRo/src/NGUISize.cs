@@ -68,7 +68,7 @@ public class NGUISize : MonoBehaviour
 
             if ( tb )
             {
-                if ( (float)Screen.width / (float)Screen.height > 1.45f )
+                if (Screen.width / (float)Screen.height > 1.45f )
                 {
                     return PhoneFixedHeight;
                 }

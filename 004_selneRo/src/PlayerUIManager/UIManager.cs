@@ -461,7 +461,7 @@ namespace PlayerUIManager
                     // Returns the same cached panel as above, so the listener and the login call
                     // act on one instance.
                     LoginRegMgr_LY iLoginRegMgr = Instance.GetPanel<LoginRegMgr_LY>(UIPrefabManager.UIDefine["LoginRegMgr_LY"], true);
-                    iLoginRegMgr.Login_Channel((int) ThirdPtfMgr.Instance.GetChannelType(),
+                    iLoginRegMgr.Login_Channel(ThirdPtfMgr.Instance.GetChannelType(),
                         ThirdPtfMgr.Instance.SessionId);
                 }
                 else
@@ -828,7 +828,7 @@ namespace PlayerUIManager
         {
             CombatSend.LoginCombatServerSend.LoginCombatServerData rData = new CombatSend.LoginCombatServerSend.LoginCombatServerData();
             rData.sign = TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign;
-            rData.combatMode = (int)TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode;
+            rData.combatMode = TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode;
             rData.playerMod = (byte)TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode;
             rData.networkType = (byte)Device.GetNetworkState();
             rData.platform = ThirdPtfMgr.Instance.GetChannelType();

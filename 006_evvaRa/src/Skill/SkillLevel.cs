@@ -673,7 +673,7 @@ namespace evvaRa.Skill
                 return;
             }
 
-            Int32 nTriggleTime = Convert.ToInt32(((XmlNode)node.Attributes["EffectTriggle1"]).Value);
+            Int32 nTriggleTime = Convert.ToInt32(node.Attributes["EffectTriggle1"].Value);
             // A negative first trigger stops here, before anything is added, so EffectTriggle2 and
             // EffectTriggle3 are then ignored even if present.
             if (nTriggleTime < 0)
@@ -688,7 +688,7 @@ namespace evvaRa.Skill
                 return;
             }
 
-            String strLargeEffectTime = ((XmlNode)node.Attributes["EffectTriggle2"]).Value.ToString();
+            String strLargeEffectTime = node.Attributes["EffectTriggle2"].Value.ToString();
             char[] separator = { '|' };
             String[] strs = strLargeEffectTime.Split(separator);
             // Split always returns at least one element, so this check never returns; an empty
@@ -712,7 +712,7 @@ namespace evvaRa.Skill
                 return;
             }
 
-            String strEffectTime = ((XmlNode)node.Attributes["EffectTriggle3"]).Value.ToString();
+            String strEffectTime = node.Attributes["EffectTriggle3"].Value.ToString();
             String[] strs2 = strEffectTime.Split(separator);
             if (strs2.Length < 1)
             {

@@ -264,7 +264,7 @@ namespace galvaTra.Audio
         /// </summary>
         void OnLoadSucAndPlayLoopSound(string strPath, AudioClip res)
         {
-            AudioClip clip = res as AudioClip;
+            AudioClip clip = res;
 
             if (null == clip)
             {
@@ -290,7 +290,7 @@ namespace galvaTra.Audio
 
         void OnLoadSucAndPlayOnceSound(string resName, AudioClip res)
         {
-            AudioClip clip = res as AudioClip;
+            AudioClip clip = res;
 
             if (null == clip)
             {

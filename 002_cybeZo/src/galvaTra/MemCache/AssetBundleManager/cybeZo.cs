@@ -739,7 +739,7 @@ namespace cybeZo.Generic.DataComponet
             m_iBaseValue = iCur;
             // The change is scaled by the current value's share of the old parent value; with
             // current 50, old parent 100 and new parent 120 it is (50/100)*20 = 10.
-            m_iChangevalue = (int)(((float)m_curData.Value / (float)iLast) * (iCur - iLast));
+            m_iChangevalue = (int)((m_curData.Value / (float)iLast) * (iCur - iLast));
             if (m_baseParent is RangedDecoratedData)
             {
                 m_iMin = (m_baseParent as RangedDecoratedData).Min;
@@ -1277,7 +1277,7 @@ namespace cybeZo.Helper
 			try {
 				// The target type comes from the default value, so a null default throws here and
 				// a default of the wrong type makes every parse fall back.
-				stringValue = System.Convert.ChangeType( ((XmlNode)xml.Attributes [attName]).Value, (defaultValue.GetType ()));
+				stringValue = System.Convert.ChangeType(xml.Attributes[attName].Value, (defaultValue.GetType ()));
 			} catch (System.Exception) {
 				stringValue = defaultValue;
 			}

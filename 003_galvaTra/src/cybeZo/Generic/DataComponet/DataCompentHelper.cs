@@ -34,7 +34,7 @@ namespace cybeZo.Generic.DataComponet
         public static int CaluatValueByCurrRat(int iBaseValue, int iCurrValue, int iCalulatValue)
         {
             // Worked in float, then truncated toward zero: current 55 at 10 gives 5.
-            int iRet = (int)(iCurrValue * ((float)iCalulatValue / 100.0f));
+            int iRet = (int)(iCurrValue * (iCalulatValue / 100.0f));
             return iRet;
         }
 

@@ -283,7 +283,7 @@ namespace galvaTra.GameObjectController.AnimationController {
                 Debug.LogError("disalbe");
                 return;
             }
-            if (!((Behaviour)animation).enabled)
+            if (!animation.enabled)
             {
                 return;
             }

@@ -118,7 +118,7 @@ namespace selneRo.GameLogic.Employer
         {
             JsonData body = HallRequest.NewBody();
             body["charID"] = charID;
-            body["serverID"] = (int)serverID;
+            body["serverID"] = serverID;
             HallRequest.Send(MSG_BECOME_EMPLOY, body);
         }
 
@@ -129,7 +129,7 @@ namespace selneRo.GameLogic.Employer
         {
             JsonData body = HallRequest.NewBody();
             body["charID"] = charID;
-            body["serverID"] = (int)serverID;
+            body["serverID"] = serverID;
             HallRequest.Send(MSG_ADD_FRIEND, body);
         }
 

@@ -49,7 +49,7 @@ namespace selneRo.GameLogic.Others
         {
             JsonData body = HallRequest.NewBody();
             body["roomID"] = CurrentRoom.RoomID;
-            body["memberID"] = (long)memberID;
+            body["memberID"] = memberID;
             HallRequest.Send(MSG_KICKOUT, body);
         }
 

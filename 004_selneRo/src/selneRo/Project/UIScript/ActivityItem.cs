@@ -82,7 +82,7 @@ namespace selneRo.Project.UIScript
                     sprFrame.cachedTransform.localPosition.z);
 
                 // With the default margin of 30, a width of 800 gives a frame 740 wide.
-                sprFrame.width = (int)(totalWidth - 2 * FrameEdgeSpace);
+                sprFrame.width = totalWidth - 2 * FrameEdgeSpace;
 
                 if (textRoot)
                 {

@@ -101,7 +101,7 @@ namespace selneRo.Project.UIScript
             // CombatCreateTime is in Unix seconds and is added to 1970-01-01 with no time-zone
             // conversion. For example, 86400 shows as 1970-1-2.
             DateTime dt = new System.DateTime(1970, 1, 1);
-            DateTime dtConverted=dt.AddSeconds((double)m_CharBattleData.CombatCreateTime);
+            DateTime dtConverted=dt.AddSeconds(m_CharBattleData.CombatCreateTime);
             m_date.text= string.Format("{0:yyyy-M-d}", dtConverted);
         }
         ///设置战斗方式

@@ -262,7 +262,7 @@ namespace selneRo.Project.UIScript
                 if(i < m_currentSelectBattle.Equments.Count)
                 {
                     BattleProp prop = cybeZo.TSingleton<BattlePropManager>.
-                        GetInstance().GetData(m_currentSelectBattle.Equments[i]) as BattleProp;
+                        GetInstance().GetData(m_currentSelectBattle.Equments[i]);
                     if (prop != null)
                     {
                         m_battleEquipment[i].spriteName = prop.Icon;

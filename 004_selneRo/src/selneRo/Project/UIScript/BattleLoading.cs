@@ -106,7 +106,7 @@ namespace selneRo.Project.UIScript
         {
             bool bresult = false;
 
-            int iremoteMode = (int)TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode;
+            int iremoteMode = TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode;
             if (iremoteMode == 11 || iremoteMode == 12 || iremoteMode == 17 || iremoteMode == 18 ||
                 iremoteMode == 19 || iremoteMode == 20 || iremoteMode == 24 || iremoteMode == 26|| iremoteMode == 50
                 || iremoteMode == 51 || iremoteMode == 52 || iremoteMode == 53)
@@ -846,7 +846,7 @@ namespace selneRo.Project.UIScript
                     // The shown value never drops below the share of MaxWaitTime already passed,
                     // capped at 95. With 60 s of 120 gone it is at least 50; after 114 s it stays
                     // at 95 until real progress reaches 100.
-                    float timeProgress = m_lastTime / (float)MaxWaitTime;
+                    float timeProgress = m_lastTime / MaxWaitTime;
                     if(timeProgress > 0.95f)
                     {
                         timeProgress = 0.95f;
@@ -1105,7 +1105,7 @@ namespace selneRo.Project.UIScript
         void Update()
         {
             m_lastTime += Time.deltaTime;
-            float timeProgress = m_lastTime / (float)MaxWaitTime;
+            float timeProgress = m_lastTime / MaxWaitTime;
             if(timeProgress > 0.95f)
             {
                 timeProgress = 0.95f;

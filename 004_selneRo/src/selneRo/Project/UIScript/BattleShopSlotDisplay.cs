@@ -448,7 +448,7 @@ namespace selneRo.Project.UIScript
                     int charId = 0;
                     if(cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList != null && cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList.Count>0)
                     {
-                        charId = (int)cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList[0];
+                        charId = cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().selectedheroList[0];
                     }
                     showList = battleShowList.GetPrepareBattleShowListData(ShopItemData.ShopItemClass.Weapon, charId);
                 }

@@ -79,13 +79,13 @@ namespace selneRo.Project.UIScript
                     Texture headTex = TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(shown.BelongServerID, shown.CharIcon);
                     if (texFriendHead && headTex != null && friend == shown)
                     {
-                        ((UIWidget)texFriendHead).mainTexture = headTex;
+                        texFriendHead.mainTexture = headTex;
                     }
                 });
             }
             if (texHeadFrame)
             {
-                ((UIWidget)texHeadFrame).mainTexture = TextureResMgr.Instance.GetShapeFrameTex(friend.HeadFrame);
+                texHeadFrame.mainTexture = TextureResMgr.Instance.GetShapeFrameTex(friend.HeadFrame);
             }
             CountryFlag.SetCountryFlag(countryIcon, friend.CountryID);
             _ShowState();

@@ -134,13 +134,13 @@ namespace selneRo.Project.UIScript
                     Texture tex = TSingleton<SummonerIconMgr>.GetInstance().GetCharIcon(shown.sourceServerId, shown.sourceIcon);
                     if (head && tex != null && m_msg == shown)
                     {
-                        ((UIWidget)head).mainTexture = tex;
+                        head.mainTexture = tex;
                     }
                 });
             }
             if (frame)
             {
-                ((UIWidget)frame).mainTexture = TextureResMgr.Instance.GetShapeFrameTex(msg.sourceHeadFrame);
+                frame.mainTexture = TextureResMgr.Instance.GetShapeFrameTex(msg.sourceHeadFrame);
             }
         }
     }

@@ -168,7 +168,7 @@ namespace selneRo.Project.UIScript
                         // before the skill icons below read it.
                         if (matchedTeam.teamCharList[k].charId == TSingleton<UserData>.GetInstance().charId)
                         {
-                            TSingleton<UserData>.GetInstance().selectedheroList[0] = (int)heroData.hero_id;
+                            TSingleton<UserData>.GetInstance().selectedheroList[0] = heroData.hero_id;
                         }
                         if (bCollect)
                         {
@@ -176,7 +176,7 @@ namespace selneRo.Project.UIScript
                         }
                         else
                         {
-                            HeroPictureManager.Instance.GetHeroSkinHead_Sync((int)heroData.heroSkin_id, delegate(Texture2D tex)
+                            HeroPictureManager.Instance.GetHeroSkinHead_Sync(heroData.heroSkin_id, delegate(Texture2D tex)
                             {
                                 if (tex != null)
                                 {

@@ -105,7 +105,7 @@ namespace selneRo.Project.UIScript
             }
 			
 			// Stored last, so a click only ever sends the id of the most recently bound data.
-			_curCharId = (int)data.CharID;			
+			_curCharId = data.CharID;			
         }
 
         private void ClearItemInfo()

@@ -293,7 +293,7 @@ namespace selneRo.Project.UIScript
             {
                 // The time value is turned into milliseconds before formatting. Example: 75
                 // becomes 75000.
-                mTimeLabel.text = TimerFun.getStopwatchString((double)(time * 1000));
+                mTimeLabel.text = TimerFun.getStopwatchString(time * 1000);
             }
         }
 

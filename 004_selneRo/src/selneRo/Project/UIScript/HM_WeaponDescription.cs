@@ -25,7 +25,7 @@ namespace selneRo.Project.UIScript
 				this.enabled = dataScript.enabled;
 				Desc = dataScript.Desc;
 				weaponAttrRoot = dataScript.weaponAttrRoot;
-				weaponMainAttr = (dataScript.weaponMainAttr as Component).GetComponent<WeaponShowAttrItem>();
+				weaponMainAttr = dataScript.weaponMainAttr.GetComponent<WeaponShowAttrItem>();
 				
 				
 			}

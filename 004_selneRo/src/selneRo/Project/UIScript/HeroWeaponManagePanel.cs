@@ -20,7 +20,7 @@ namespace selneRo.Project.UIScript
 			if( dataScript != null)
 			{
 				this.enabled = dataScript.enabled;
-				mHeroWeaponViewObj = (dataScript.heroWeaponView as Component).gameObject;
+				mHeroWeaponViewObj = dataScript.heroWeaponView.gameObject;
 				objDefaultWeaponItem = dataScript.objDefaultWeaponItem;
 				objWeaponDescRoot = dataScript.objWeaponDescRoot;
 				

@@ -279,7 +279,7 @@ public class LeaguePanel : BaseMenuPanel
                 return basePanel as T;
             }
         }
-        return (T)null;
+        return null;
     }
 
     /// <summary>
@@ -305,7 +305,7 @@ public class LeaguePanel : BaseMenuPanel
                 }
             }
         }
-        return (T)null;
+        return null;
     }
 }
 }

@@ -182,7 +182,7 @@ namespace selneRo.Project.UIScript
 					{
 						// Example: 150 honor with MaxLimitation 200 gives 0.75. A max of 0 or less
 						// skips both the slider and its text.
-						this.Slider_Rank.value = (float)honorvalue_current * 1f/ (float)honorvalue_max ;
+						this.Slider_Rank.value = honorvalue_current * 1f/ honorvalue_max;
 						if (TSingleton<UIStringDataManager>.GetInstance().GetData(41, ref data_current))
 						{
 							this.Slider_Rank.gameObject.GetComponent<UILabel>().text = string.Format("{0} {1}/{2}", data_current.Content, honorvalue_current, honorvalue_max);

@@ -323,14 +323,14 @@ namespace selneRo.Project.UIScript
 									GameObject go = null;
 									if (_rewardPos[j].childCount == 0)
 									{
-										go = NGUITools.AddChild(_rewardPos[j].gameObject, mMailAwardItemPrefab) as GameObject;
+										go = NGUITools.AddChild(_rewardPos[j].gameObject, mMailAwardItemPrefab);
 									}
 									else
 									{
 										if (_rewardPos[j].childCount > 0)
 										{
 											UnityEngine.Object.DestroyImmediate(_rewardPos[j].GetChild(0).gameObject);
-											go = NGUITools.AddChild(_rewardPos[j].gameObject, mMailAwardItemPrefab) as GameObject;
+											go = NGUITools.AddChild(_rewardPos[j].gameObject, mMailAwardItemPrefab);
 										}
 									}
 									if (go != null)

@@ -225,35 +225,35 @@ namespace selneRo.Project.UIScript
         void _SetModeState()
         {
             // PVE
-            iNeedBattleTimeForPVE = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVE_NORAML, (byte)0, iBattleTime);
+            iNeedBattleTimeForPVE = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVE_NORAML, 0, iBattleTime);
             if (null != texPVE)
             {
                 texPVE.Gray = iNeedBattleTimeForPVE > 0;
             }
 
             // 1v1
-            iNeedBattleTimeFor1V1 = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_SINGLE, (byte)0, iBattleTime);
+            iNeedBattleTimeFor1V1 = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_SINGLE, 0, iBattleTime);
             if (null != tex1V1)
             {
                 tex1V1.Gray = iNeedBattleTimeFor1V1 > 0;
             }
 
             // 2v2
-            iNeedBattleTimeFor2V2 = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_AUTH2, (byte)0, iBattleTime);
+            iNeedBattleTimeFor2V2 = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_AUTH2, 0, iBattleTime);
             if (null != tex2V2)
             {
                 tex2V2.Gray = iNeedBattleTimeFor2V2 > 0;
             }
 
             //3v3
-            iNeedBattleTimeFor3V3 = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_ZONE, (byte)0, iBattleTime);
+            iNeedBattleTimeFor3V3 = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_ZONE, 0, iBattleTime);
             if (null != tex3V3)
             {
                 tex3V3.Gray = iNeedBattleTimeFor3V3 > 0;
             }
 
             // 天梯
-            iNeedBattleTimeForTianTi = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_TOURNEY, (byte)0, iBattleTime);
+            iNeedBattleTimeForTianTi = UILuaManager.GetInstance().BattleTimesForUnLockMode((byte)GAMEPLAY_TYPE.GAMEPLAY_PVP_TOURNEY, 0, iBattleTime);
             if (null != texTianTi)
             {
                 texTianTi.Gray = iNeedBattleTimeForTianTi > 0;

@@ -97,7 +97,7 @@ namespace selneRo.Project.UIScript
             // pointing along +X gives 90 degrees.
             var angle_camera = Mathf.Atan2(to_parent_dir.x, to_parent_dir.z);
             angle_camera *= Mathf.Rad2Deg;
-            Vector3 v = (((Charactor)actor.CurrentEnemy).transform.position - ((Charactor)actor).transform.position).normalized;
+            Vector3 v = (actor.CurrentEnemy.transform.position - actor.transform.position).normalized;
             var rot = Quaternion.LookRotation(v);
             // Result is 0 to 180 degrees; a vertical offset to the enemy also adds to it, since v
             // keeps its y.

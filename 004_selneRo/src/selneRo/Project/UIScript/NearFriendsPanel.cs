@@ -176,7 +176,7 @@ namespace selneRo.Project.UIScript
                 Transform child = transRoot.GetChild(i);
 
                 NearFriendData.NearFriendInfo data = list[i];
-                child.SendMessage("UpdateNearFriendInfo", (object)data, SendMessageOptions.DontRequireReceiver);
+                child.SendMessage("UpdateNearFriendInfo", data, SendMessageOptions.DontRequireReceiver);
 			}
 
             // Sent to the table's parent once rows change so the scroll view snaps back to its

@@ -27,8 +27,8 @@ namespace selneRo.Project.UIScript
 			// The listener is removed in OnDestroy, so the manager keeps no reference to a
 			// destroyed screen.
 			LevelInfoManager.GetInstance().m_BattleInitRate.AddListener(OnSelfLoadingProgressChanged);
-			objLoading = (Transform)transform.FindChild("LoadingText");
-			objTexture = (Transform)transform.FindChild ("Texture");
+			objLoading = transform.FindChild("LoadingText");
+			objTexture = transform.FindChild("Texture");
 			// Only in NewMap mode with the judge_skill_2 target view is the tutorial panel shown,
 			// in place of the texture.
 			if(CombatDataRemoteManager.GetInstance().MapMode == CombatMapMode.NewMap && LoadingLevelConfig.to_view == GameState.judge_skill_2)

@@ -285,12 +285,12 @@ namespace selneRo.Project.UIScript
 				}
 				
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityModel = (galvaTra.FX.EffectQuality)modelQuality;
-				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.ModelQuality, (float)((int)modelQuality));
+				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.ModelQuality, (int)modelQuality);
 			}
 			if(mResolutionController!=null)
 			{
 				resolutionScale= mResolutionController.CurrentEffectQuality;
-				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.ScreenConsolutionScale, (float)((int)resolutionScale));
+				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.ScreenConsolutionScale, (int)resolutionScale);
 			}
 			
 			
@@ -299,7 +299,7 @@ namespace selneRo.Project.UIScript
 				effectQuality = mEffectController.CurrentEffectQuality;
 				
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = (galvaTra.FX.EffectQuality)effectQuality;
-				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
+				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (int)effectQuality);
 			}
 			else if (mQualityController != null)
 			{
@@ -308,7 +308,7 @@ namespace selneRo.Project.UIScript
 				effectQuality = mQualityController.CurrentEffectQuality;
 				
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualitySetter = (galvaTra.FX.EffectQuality)effectQuality;
-				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
+				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.EffectQuality, (int)effectQuality);
 			}
 			
 			if (mSceneController != null)
@@ -316,14 +316,14 @@ namespace selneRo.Project.UIScript
 				sceneQuality = mSceneController.CurrentEffectQuality;
 				
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = (galvaTra.FX.EffectQuality)sceneQuality;
-				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)sceneQuality));
+				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (int)sceneQuality);
 			}
 			else if (mQualityController != null)
 			{
 				sceneQuality = mQualityController.CurrentEffectQuality;
 				
 				TSingleton<galvaTra.FX.QualityManager>.GetInstance().QualityScene = (galvaTra.FX.EffectQuality)sceneQuality;
-				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)sceneQuality));
+				TSingleton<SystemSettingManager>.GetInstance().SaveSetting(SettingDefine.SceneQuality, (int)sceneQuality);
 			}
 		}
 

@@ -254,7 +254,7 @@ namespace selneRo.Project.UIScript
 			RoomListPage roomListPage = (RoomListPage)num;
 			if (roomListPage == RoomListPage.NormalRoomPage || roomListPage == RoomListPage.FriendRoomPage)
 			{
-				this.ChangeToPage((Enum)roomListPage);
+				this.ChangeToPage(roomListPage);
 			}
 			else
 			{

@@ -65,15 +65,15 @@ namespace selneRo.Project.UIScript
                     {
                         // The old head texture is destroyed before the new one goes in, so earlier
                         // icons do not pile up.
-                        PlayerUIManager.UIManager.Instance.DestroyTexture2D(((UIWidget)texFriendHead).mainTexture);
-                        ((UIWidget)texFriendHead).mainTexture = headTex;
+                        PlayerUIManager.UIManager.Instance.DestroyTexture2D(texFriendHead.mainTexture);
+                        texFriendHead.mainTexture = headTex;
                     }
                 }
             });
 
             if(texHeadFrame)
 	        {
-                ((UIWidget)texHeadFrame).mainTexture = TextureResMgr.Instance.GetShapeFrameTex(friend.HeadFrame);      
+                texHeadFrame.mainTexture = TextureResMgr.Instance.GetShapeFrameTex(friend.HeadFrame);      
 	        }
 			ShowFriendState(friend);
 			// The listener is added for each fill and removed only on destroy, and only for the

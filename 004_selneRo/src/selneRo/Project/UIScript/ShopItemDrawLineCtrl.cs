@@ -261,7 +261,7 @@ namespace selneRo.Project.UIScript
                                 int topWidth = (int)line2Position.y - preColumnNodes[j].line2.GetComponent<UISprite>().height;
                                 if (diffY < topWidth)
                                 {
-                                    preColumnNodes[j].line2.GetComponent<UISprite>().height = preColumnNodes[j].line2.GetComponent<UISprite>().height + (int)(topWidth - diffY);
+                                    preColumnNodes[j].line2.GetComponent<UISprite>().height = preColumnNodes[j].line2.GetComponent<UISprite>().height + (topWidth - diffY);
                                 }
                             }
                             

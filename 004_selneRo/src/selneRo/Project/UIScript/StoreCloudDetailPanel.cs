@@ -164,7 +164,7 @@ namespace selneRo.Project.UIScript
 					StoreCloudItem.AddAwardItem(mRoot, mCurrInfo.itemId, 1, AwardItemSize._150_150_);
 										
 					//IphoneX兼容
-					float screen_ratio = (float)Screen.width/(float)Screen.height;//宽高比
+					float screen_ratio = Screen.width / (float)Screen.height;//宽高比
 					// On screens with a width-to-height ratio between 1.3 and 1.49 (4:3 is 1.33)
 					// the icon is nudged 16 units right. The path assumes the award item has three
 					// nested first children.

@@ -164,7 +164,7 @@ namespace selneRo.Project.UIScript
                 }
                 // Float division. A max of 0 gives Infinity, or NaN when cur is also 0. The check
                 // below lets NaN and negatives through unassigned but not Infinity.
-                float percent = (float)cur / (float)max;
+                float percent = cur / (float)max;
 
                 UISlider slider = null;
                 _attrProgress.TryGetValue(_heroPowerAttrList[i], out slider);

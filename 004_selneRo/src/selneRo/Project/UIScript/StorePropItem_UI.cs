@@ -141,7 +141,7 @@ namespace selneRo.Project.UIScript
 				}
 				// Discount is a multiplier on Price_1, for example 200 * 0.75 rounds to 150. A
 				// negative result falls back to the full price.
-				num = Mathf.RoundToInt((float)_storeItem.Price_1 * _storeItem.Discount);
+				num = Mathf.RoundToInt(_storeItem.Price_1 * _storeItem.Discount);
 				if (num < 0)
 				{
 					num = _storeItem.Price_1;

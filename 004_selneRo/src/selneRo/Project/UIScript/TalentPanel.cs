@@ -941,7 +941,7 @@ namespace selneRo.Project.UIScript
 					{
 						if(charHeroes[i].hero_id == heroId)
 						{
-							if((int)charHeroes[i].FiveStarsPVPTime >= FIVE_STAR_PVP_TIMES)
+							if(charHeroes[i].FiveStarsPVPTime >= FIVE_STAR_PVP_TIMES)
 							{
 								iStar = MAX_STARS_COUNT;
                                 _SetFiveStarsPVPTimes(false);

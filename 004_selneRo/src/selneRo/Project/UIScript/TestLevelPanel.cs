@@ -97,7 +97,7 @@ namespace selneRo.Project.UIScript
                 UserData.GetInstance().selectedheroList[0] = ID;
             }
             GameObject GameController =
-                GameObject.FindGameObjectWithTag("GameController") as GameObject;
+                GameObject.FindGameObjectWithTag("GameController");
             if (null == GameController)
             {
                 return;

@@ -281,7 +281,7 @@ namespace selneRo.Project.UIScript
                 UserData.GetInstance().selectedheroListskin[0] = model1;
             }
 			GameObject GameController = 
-				GameObject.FindGameObjectWithTag("GameController") as GameObject;
+				GameObject.FindGameObjectWithTag("GameController");
             if( null == GameController )
             {
                 return ;

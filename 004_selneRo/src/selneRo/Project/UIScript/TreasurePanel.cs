@@ -464,7 +464,7 @@ namespace selneRo.Project.UIScript
 				// The list is cast to object so the string-named StartCoroutine overload passes it
 				// as the single argument; mListAwardItemData is reused across draws, so it is
 				// cleared and refilled, not replaced.
-				StartCoroutine("_DelayShowResult", (object)mListAwardItemData);
+				StartCoroutine("_DelayShowResult", mListAwardItemData);
 			}
 		}
 

@@ -420,7 +420,7 @@ namespace selneRo.Project.UIScript
 
                 // Each cached slot i holds the ID shown in label i and ticked by check mark i.
                 // GetSelectedOptions relies on that index match.
-                cachedIDList[i] = (uint)(suggestList[i].ID);
+                cachedIDList[i] = suggestList[i].ID;
             }
         }
 

@@ -168,8 +168,8 @@ namespace Assets.GameScripts.UIScript.BattleStage
                         // threshold of 25.
                         float distance = BvEventProcess.Instance.CurActiveHero.staticData.SelectTargetRange
                                          * BvEventProcess.Instance.CurActiveHero.staticData.SelectTargetRange;
-                        if ((((Charactor) CellLine[i].Targeter).transform.position 
-                            - ((Charactor)BvEventProcess.Instance.CurActiveHero).transform.position)
+                        if ((CellLine[i].Targeter.transform.position 
+                            - BvEventProcess.Instance.CurActiveHero.transform.position)
                             .sqrMagnitude >= distance)
                             bShow = false;
                     }
@@ -189,7 +189,7 @@ namespace Assets.GameScripts.UIScript.BattleStage
             if (dy == null) return false;
             // Tries the tapped actor first; if it is inactive or rejected, falls back to the
             // cell's spawned child of the same owner.
-            if (((Charactor)dy).gameObject.activeSelf && SelectTargetHelper.ChangeTarget(BvEventProcess.Instance.CurActiveHero, dy))
+            if (dy.gameObject.activeSelf && SelectTargetHelper.ChangeTarget(BvEventProcess.Instance.CurActiveHero, dy))
             {
                 return true;
             }

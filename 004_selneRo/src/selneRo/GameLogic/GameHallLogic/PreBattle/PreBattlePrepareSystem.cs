@@ -73,7 +73,7 @@ namespace selneRo.GameLogic.GameHallLogic.PreBattle
                     CharacterInfoList.Add(info);
                 }
             }
-            LastPrepareTime = data.ContainsKey("time") ? (float)(int)data["time"] : 0f;
+            LastPrepareTime = data.ContainsKey("time") ? (int)data["time"] : 0f;
 
             if (TSingleton<GameStateManager>.GetInstance().CurrentState != GameState.SelectHero || _HeroLocked())
             {

@@ -38,7 +38,7 @@ namespace selneRo.GameLogic.Others.GemSystem
         {
             JsonData body = HallRequest.NewBody();
             body["name"] = name;
-            body["costType"] = (int)costType;
+            body["costType"] = costType;
             HallRequest.Send(GemSystem.MSG_CREATE_PAGE, body);
         }
 

@@ -53,7 +53,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         public void RequestManyPolish(byte priceType, int instanceID)
         {
             JsonData body = HallRequest.NewBody();
-            body["priceType"] = (int)priceType;
+            body["priceType"] = priceType;
             body["instanceID"] = instanceID;
             HallRequest.Send(InscriptionSystem.MSG_MANY_POLISH, body);
         }
@@ -61,7 +61,7 @@ namespace selneRo.GameLogic.Others.InscriptionSystem
         public void ChoosePolishGemAttribute(byte index)
         {
             JsonData body = HallRequest.NewBody();
-            body["index"] = (int)index;
+            body["index"] = index;
             HallRequest.Send(InscriptionSystem.MSG_CHOOSE_ATTR, body);
         }
 

@@ -107,7 +107,7 @@ namespace selneRo.GameLogic.Others.TalentSystem
             JsonData body = HallRequest.NewBody();
             body["heroID"] = heroID;
             body["talentID"] = talentID;
-            body["costType"] = (int)costType;
+            body["costType"] = costType;
             HallRequest.Send(MSG_ACTIVE_TALENT, body);
         }
 

@@ -211,10 +211,10 @@ namespace selneRo.GameLogic.UILogic.GameHallLogic
             JsonData body = HallRequest.NewBody();
             body["name"] = m_createName;
             body["iconIndex"] = param.iconIndex;
-            body["networkType"] = (int)param.networkType;
+            body["networkType"] = param.networkType;
             body["device"] = param.device ?? string.Empty;
             body["countryID"] = param.countryID;
-            body["languageType"] = (int)param.languageType;
+            body["languageType"] = param.languageType;
             HallRequest.Send(MSG_CREATE_NEWCOMER, body);
         }
 

@@ -42,7 +42,7 @@ namespace selneRo.Project.UIScript.Recruitment
 			m_grid = base.transform.Find("List/PlayerListLine/PlayerList/Root").GetComponent<UIGrid>();
 			mScrollView = base.transform.Find("List/PlayerListLine/PlayerList").GetComponent<UIScrollView>();
 			m_RecruitFriendRoot = base.transform.Find("List").gameObject;
-			m_recruitInfoItem = (FS.LoadUI(UIPrefabManager.UIDefine["RecruitInfoItem"]) as GameObject);
+			m_recruitInfoItem = FS.LoadUI(UIPrefabManager.UIDefine["RecruitInfoItem"]);
 			mDynamicSV = new DynamicScrollView<EmployerFriendData>();
 			mDynamicSV.Init(m_recruitInfoItem, mScrollView, m_grid.gameObject);
 		}

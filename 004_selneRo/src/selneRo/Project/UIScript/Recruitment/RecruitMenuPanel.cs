@@ -409,7 +409,7 @@ public class RecruitMenuPanel : NGUIBasePanel
         // covers the panel being destroyed before the load finishes.
         TSingleton<selneRo.RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(serverNum, TSingleton<UserData>.GetInstance().charHead, (obj) => {
             if (tex_headIcon) {
-                tex_headIcon.mainTexture = (Texture)TSingleton<selneRo.RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(serverNum, headIndex);
+                tex_headIcon.mainTexture = TSingleton<selneRo.RemoteScript.SummonerIconMgr>.GetInstance().GetCharIcon(serverNum, headIndex);
             }
         });
         ShapeFrameDisplay.ShowFrameInfo(new ShapeFrameDisplay.Param() { texHeadFrame = tex_headFrame, objEffectRoot = mHeadFrameEffectTag }, TSingleton<UserData>.GetInstance().ShapeFrameData.UsingHeadFrame.Value);
@@ -538,9 +538,9 @@ public class RecruitMenuPanel : NGUIBasePanel
     private string getTimeStringBySecond(int second) {
         // Example: 90061 seconds gives 1 day, 1 hour, 1 minute; leftover seconds are dropped, so
         // the last minute shows as 0 minutes.
-        int day = (int)(second / 24 / 3600);
-        int hour = (int)(second % (24 * 3600) / 3600);
-        int minute = (int)(second % 3600 / 60);
+        int day = second / 24 / 3600;
+        int hour = second % (24 * 3600) / 3600;
+        int minute = second % 3600 / 60;
         return day + UIStringHelper.GetUIStringInfo(282)+ hour + UIStringHelper.GetUIStringInfo(283) + minute + UIStringHelper.GetUIStringInfo(284);
     }
 

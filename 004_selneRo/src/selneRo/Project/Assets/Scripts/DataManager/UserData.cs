@@ -497,7 +497,7 @@ namespace selneRo.Project.Assets.Scripts.DataManager
             stCountryInfoParam info = (stCountryInfoParam)param;
             JsonData req = new JsonData();
             req["countryID"] = info.countryID;
-            req["costType"] = (int)info.costType;
+            req["costType"] = info.costType;
             TSingleton<RemoteManager>.GetInstance().SendMessage((int)RemoteManager.MessageId.REQ_SET_COUNTRY, req);
         }
 

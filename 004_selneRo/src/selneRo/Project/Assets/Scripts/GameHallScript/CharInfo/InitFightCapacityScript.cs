@@ -39,7 +39,7 @@ public class InitFightCapacityScript : MonoBehaviour
         }
         else
         {
-            winRate = (float)_data.winTimes / (float)_data.battleTimes;
+            winRate = _data.winTimes / (float)_data.battleTimes;
         }
         // The rate is a fraction, not a percentage: 7 wins of 10 battles shows "0.7".
         WinRate.text = Math.Round(winRate, 1).ToString();

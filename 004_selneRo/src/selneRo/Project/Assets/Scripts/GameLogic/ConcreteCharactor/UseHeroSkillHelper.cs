@@ -95,8 +95,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             body["skill"] = skillID;
             if (param != null)
             {
-                body["x"] = (double)param.Targetloc.x;
-                body["z"] = (double)param.Targetloc.z;
+                body["x"] = param.Targetloc.x;
+                body["z"] = param.Targetloc.z;
                 JsonData targets = JsonMapper.ToObject("[]");
                 for (int i = 0; i < param.listTarget.Count; ++i)
                 {
@@ -358,8 +358,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor
             if (param != null)
             {
                 aim = param.Targetloc != Vector3.zero || hero == null ? param.Targetloc : hero.transform.position + hero.transform.forward * FLASH_REACH;
-                body["x"] = (double)aim.x;
-                body["z"] = (double)aim.z;
+                body["x"] = aim.x;
+                body["z"] = aim.z;
             }
             if (CombatStrategy.Send(CombatStrategy.CombatMsg.UseSummonerEffect, body))
                 return true;

@@ -366,8 +366,8 @@ namespace selneRo.Project.Assets.Scripts.GameLogic.GameStrategy.Combat
         {
             selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev.MiniMapWarnData warn = (selneRo.Generic.Assets.Scripts.RemoteScript.Struct.CombatRev.MiniMapWarnData)param;
             JsonData body = Body(null);
-            body["x"] = (double)warn.x;
-            body["y"] = (double)warn.y;
+            body["x"] = warn.x;
+            body["y"] = warn.y;
             body["type"] = (int)warn.type;
             body["team"] = warn.teamID;
             Send(CombatMsg.MapWarn, body);

@@ -289,17 +289,17 @@ namespace selneRo.GameLogic.UILogic
             EUILogicEvent_GetAward = EVENT_GET_BATTLE_AWARD_RESULT,
             MSG_ON_GET_AWARD_RESULT = EVENT_GET_BATTLE_AWARD_RESULT,
             ShareFB = EVENT_GET_BATTLE_AWARD_RESULT,
-            // The game-state change, heard by the menu (G23).
+            // The game-state change, heard by the menu.
             EVENT_GAMESTATE_CHANGED = EVENT_GAMESTATE_CHANGE_END,
-            // The player's new country (G3), heard by the menu's flag and the profile's.
+            // The player's new country, heard by the menu's flag and the profile's.
             UPDATE_COUNTRY = EVENT_NOTIFY_SET_COUNTRY,
-            // The new player's country picked (SelectNationalityPanel), heard by the create screens' country row (G3).
+            // The new player's country picked (SelectNationalityPanel), heard by the create screens' country row.
             CreateMaster_SelectCountry_Return = UILogic_Event_Net_CreateChar_Begin,
             // The player's new head answered (its id, 0 refused), heard by the head page, the hall's and the ranking's heads.
             ASK_UpdateSummonerIcon_ACK = OnSummonerIconUpdateResult,
             EVENT_SUMMONER_ICON_UPDATE = OnSummonerIconUpdateResult,
             UI_UPDATE_SUMMONER_ICON = OnSummonerIconUpdateResult,
-            // Connection states (G20): a link's success and its loss or time-out under the names RemoteManager raises them
+            // Connection states: a link's success and its loss or time-out under the names RemoteManager raises them
             // (the loss carries the link's SocketManagerType).
             EVENT_CONNECT_SUCCESSED = ConnectGSSuccess,
             E_GS_CONNECT_SUCCESS = ConnectGSSuccess,
@@ -330,7 +330,7 @@ namespace selneRo.GameLogic.UILogic
             NetEvent_RemoteSocketDisconnect = NotifySocketDisconnect,
             eNotifySocketDisconnect = NotifySocketDisconnect,
             Logic_ConnectProtoSuccess_TimeOut = NotifySocketDisconnect,
-            // Message boxes (G21): a text, a text with its OK callback, a question with its OK callback; UIManager shows them.
+            // Message boxes: a text, a text with its OK callback, a question with its OK callback; UIManager shows them.
             EUILogicEvent_RequestDisplayTip = NotifyMessage,
             EVENT_NOTIFY_BIG_MESSAGE = NotifyMessage,
             EE_MESSAGEBOXCALLBACK = NotifyMessageCallBack,
@@ -394,7 +394,7 @@ namespace selneRo.GameLogic.UILogic
             UI_OPEN_CHARGE_PRESENT_PANEL = NotifyQuickJumpCharge,
             // A friend invited to my team with its mode (GroupModeInfo): from the group mode page and the team's friend list.
             UEVT_GROUP_MODE_CHOOSEIVITE_MODE = REQ_INVITE_FRIEND,
-            // The team's requests and their notices (G11, G12), under the hall team screen's names and the corps room's:
+            // The team's requests and their notices, under the hall team screen's names and the corps room's:
             // an invite of the corps room's member list, the invite's answer, the owner's start, a member's ready, my
             // leaving (the return's confirm; the corps room's mode change, which removes its players), the owner's kick;
             // a player who joined the team, and one who left its match search (the match wait and selection screens').
@@ -422,17 +422,17 @@ namespace selneRo.GameLogic.UILogic
             Ntf_GroupInvite = NotifyInviteGroupResult,
             // A team invite received, heard by the invite messages and the hall's invite icon.
             NOTIFY_HAS_INVITE_GROUP_INFO = EInvite,
-            // A hero swap's notices in the ban-pick (G16), heard by its seats and its screen: my request answered, my answer
+            // A hero swap's notices in the ban-pick, heard by its seats and its screen: my request answered, my answer
             // to a teammate's answered, and a swap of the team told.
             EE_APPLYSWAPHEROAPPLYRESULT = NOTIFY_APPLY_SWAP_HERO_RESULT,
             EE_DEALSWAPHEROAPPLYRESULT = NOTIFY_DEAL_SWAP_HERO_RESULT,
             EE_NOTIFYSWAPHERORESULT = NOTIFY_SWAP_HERO_RESULT,
-            // The player's hero locked in the hero selection (G17), heard by the selection screens and the gem page choice.
+            // The player's hero locked in the hero selection, heard by the selection screens and the gem page choice.
             ConfirmChooseHeroSuccessed = NotifyConfirmSelectHeroResult,
             NotifyConfirmSelectHero = NotifyConfirmSelectHeroResult,
             Event_NotifyConfirmSelectHeroResult = NotifyConfirmSelectHeroResult,
             // A tutorial step the player finished (TeachParam), reported to the game server by NewComerSystem: the
-            // battle trainings', the newcomer guide's and the hall's reports (G22).
+            // battle trainings', the newcomer guide's and the hall's reports.
             REMOTE_TEACH_PARAM = REQ_TEACH_STEP,
             EVENT_UPDATA_STEP = REQ_TEACH_STEP,
             SEND_NEWHANDSTEP = REQ_TEACH_STEP,
@@ -446,7 +446,7 @@ namespace selneRo.GameLogic.UILogic
             BattleShopView = EventId_ChangePrepareBattlePopupList,
             // The selection's time ran out with a hero chosen (SelectHeroPanel), heard by the gem page choice.
             Event_SelectHero_Success = TestSelectHeroSuccessed,
-            // The alarm's drag (C8): its start and end show and hide the big map, the stick's moves place the big map's
+            // The alarm's drag: its start and end show and hide the big map, the stick's moves place the big map's
             // sight, its release confirms the ping on the minimap.
             ActiveBattleBigMap_3v3 = ClickJoyStickEvent,
             EUILogicEvent_ActiveBattleBigMap_3v3 = ClickJoyStickEvent,

@@ -160,26 +160,26 @@ namespace selneRo.GameLogic.Others.CharactorInfoSystem
                 if (kind < 0 || kind >= m_newInfos.Length)
                     continue;
                 NewCharBattleInfo info = new NewCharBattleInfo();
-                info.KDA = _F(k, "kda");
-                info.EyeCount = _F(k, "eye");
-                info.MonsterCount = _F(k, "monster");
-                info.TowerCount = _F(k, "tower");
+                info.KDA = _Float(k, "kda");
+                info.EyeCount = _Float(k, "eye");
+                info.MonsterCount = _Float(k, "monster");
+                info.TowerCount = _Float(k, "tower");
                 info.BigDragonCount = HallRequest.GetInt(k, "bigDragon");
                 info.FirstBlood = HallRequest.GetInt(k, "firstBlood");
                 info.TrebleKill = HallRequest.GetInt(k, "trebleKill");
                 info.PenTaKill = HallRequest.GetInt(k, "pentaKill");
-                info.Generalist = _F(k, "generalist");
-                info.OutPut = _F(k, "outputRate");
-                info.Live = _F(k, "live");
-                info.Tower = _F(k, "towerRate");
-                info.Money = _F(k, "moneyRate");
+                info.Generalist = _Float(k, "generalist");
+                info.OutPut = _Float(k, "outputRate");
+                info.Live = _Float(k, "live");
+                info.Tower = _Float(k, "towerRate");
+                info.Money = _Float(k, "moneyRate");
                 m_newInfos[kind] = info;
             }
             // The profile's data page (NewCharInfoPanel) shows the statistics and opens its battle tab on this event.
             TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance().RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.EUILogicEventRefresPlayerNewBattleInfo);
         }
 
-        private static float _F(JsonData d, string key)
+        private static float _Float(JsonData d, string key)
         {
             if (d == null || !d.IsObject || !d.ContainsKey(key) || d[key] == null)
                 return 0f;

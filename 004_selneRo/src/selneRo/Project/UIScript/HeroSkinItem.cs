@@ -143,7 +143,7 @@ namespace selneRo.Project.UIScript
             {
                 var skinData = HeroSkinsDataManager.GetInstance().GetDataByID(this.CurHeroSkinId);
                 bool matched = itemType == StoreItem.BelongingType.HERO
-                    ? skinData != null && skinData.SkinType == 1 && itemId == skinData.HeroID
+                    ? skinData != null && skinData.SkinType == (int)SkinType.right && itemId == skinData.HeroID
                     : itemId == this.CurHeroSkinId;
                 if (matched)
                 {

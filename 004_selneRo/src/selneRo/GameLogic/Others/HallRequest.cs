@@ -54,8 +54,8 @@ namespace selneRo.GameLogic.Others
 
         public static JsonData NewBody()
         {
-            // Made by parsing, so that it does not name LitJson's JsonType (which a first-commit
-            // file of this assembly declares a second time).
+            // Made by parsing, so that it does not name LitJson's JsonType (which this assembly's
+            // Common.cs declares a second time).
             return JsonMapper.ToObject("{}");
         }
 

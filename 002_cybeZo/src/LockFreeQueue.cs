@@ -58,8 +58,8 @@ public class LockFreeQueue<T>
                 if (!IsFull())
                 {
                     // e.g. capacity 64 and tail 70 writes slot 6.
-                    int head = tail % capacity;
-                    items[head] = item;
+                    int slot = tail % capacity;
+                    items[slot] = item;
                     tail++;
                     return;
                 }
@@ -78,8 +78,8 @@ public class LockFreeQueue<T>
                 return default(T);
             }
 
-            int tail = head % capacity;
-            T t = items[tail];
+            int slot = head % capacity;
+            T t = items[slot];
             head++;
             return t;
         }

@@ -262,10 +262,8 @@ namespace galvaTra.Audio
         /// Load callback for looping sounds; the pending entry is found by path, and a null source
         /// means the sourceID slot is used.
         /// </summary>
-        void OnLoadSucAndPlayLoopSound(string strPath, AudioClip res)
+        void OnLoadSucAndPlayLoopSound(string strPath, AudioClip clip)
         {
-            AudioClip clip = res;
-
             if (null == clip)
             {
                 Debug.LogError("not found sound res:" + strPath);
@@ -288,10 +286,8 @@ namespace galvaTra.Audio
             }
         }
 
-        void OnLoadSucAndPlayOnceSound(string resName, AudioClip res)
+        void OnLoadSucAndPlayOnceSound(string resName, AudioClip clip)
         {
-            AudioClip clip = res;
-
             if (null == clip)
             {
                 Debug.LogError("not found sound res");
@@ -299,7 +295,7 @@ namespace galvaTra.Audio
             }
 
             // Caches the loaded clip so the next _GetClip lookup hits without loading again.
-            CacheMgr.AudioClipCacheMgr.Instance().CacheAudioClip(resName, res);
+            CacheMgr.AudioClipCacheMgr.Instance().CacheAudioClip(resName, clip);
 
             AudioPlayInfo audioPlayIfo = getAudioPlayInfo(resName);
             if (null != audioPlayIfo)

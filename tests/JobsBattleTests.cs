@@ -40,10 +40,10 @@ public class JobsBattleTests : IDisposable
     [Fact]
     public void HeroBloodBarFollowsTheHerosLife()
     {
-        DynamicCharactor hero = Battle4Tests.Unit(41, 2);
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
+        DynamicCharactor hero = MinimapGoldAndScoreBoardTests.Unit(41, 2);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
 
         TestScene.CodeUpdateManager();
         GameObject go = TestScene.View("UIPrefab/HeroBloodBar");
@@ -54,7 +54,7 @@ public class JobsBattleTests : IDisposable
         Assert.Equal(0.8f, data.bloodBar.fillAmount, 3);
         Assert.Equal("3", data.heroLevel.text);
 
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
         Assert.Equal(0.25f, data.bloodBar.fillAmount, 3);
         Assert.Equal("HP:250/1000", data.bloodText.text);
     }
@@ -99,8 +99,8 @@ public class JobsBattleTests : IDisposable
     {
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
-        Battle4Tests.Unit(51, 1);
-        Battle4Tests.Unit(52, 2);
+        MinimapGoldAndScoreBoardTests.Unit(51, 1);
+        MinimapGoldAndScoreBoardTests.Unit(52, 2);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 51);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 52);
 

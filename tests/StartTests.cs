@@ -1,6 +1,6 @@
 // A scene load after scene 0: the new scene's root is built with its placeholder, and what scene 0 marked
 // DontDestroyOnLoad stays, with the start's LevelLoader that loads the scene a later scene's back button asks for.
-// (Binding before and after the code loads: Part57Tests.)
+// (Binding before and after the code loads: PlaceholderStartPanelAndEffectScriptTests.)
 using System;
 using System.Linq;
 using selneRo.Project.Assets.Scripts.GameStates;

@@ -14,11 +14,11 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using Xunit;
 
-public class closDTests : IDisposable
+public class NewPlayerAndWeaponListTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public closDTests()
+    public NewPlayerAndWeaponListTests()
     {
         Engine.Reset();
         // Fresh systems listening on HallRequest now (another test may have cleared its handler table under them).

@@ -11,11 +11,11 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class closDPanelTests : IDisposable
+public class CreateNewComerAndBroadcastPanelTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public closDPanelTests()
+    public CreateNewComerAndBroadcastPanelTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));

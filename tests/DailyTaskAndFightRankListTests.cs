@@ -10,9 +10,9 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class ListsTasksTests : IClassFixture<HallLogin>
+public class DailyTaskAndFightRankListTests : IClassFixture<HallLogin>
 {
-    public ListsTasksTests(HallLogin login)
+    public DailyTaskAndFightRankListTests(HallLogin login)
     {
         Assert.NotNull(login.Stand);
     }

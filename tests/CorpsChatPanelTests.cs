@@ -11,11 +11,11 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class OutRoom2Tests : IDisposable
+public class CorpsChatPanelTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public OutRoom2Tests()
+    public CorpsChatPanelTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));

@@ -24,11 +24,11 @@ using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using UnityEngine;
 using Xunit;
 
-public class Hall3Tests : IDisposable
+public class StoreDepotGemAndFrameTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public Hall3Tests()
+    public StoreDepotGemAndFrameTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));

@@ -13,11 +13,11 @@ using Charge = selneRo.GameLogic.Others.ChargeSystem;
 using UnityEngine;
 using Xunit;
 
-public class OutHallTests : IDisposable
+public class ChargeRowAndTreasureTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public OutHallTests()
+    public ChargeRowAndTreasureTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));

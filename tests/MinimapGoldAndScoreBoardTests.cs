@@ -18,9 +18,9 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class Battle4Tests : IDisposable
+public class MinimapGoldAndScoreBoardTests : IDisposable
 {
-    public Battle4Tests()
+    public MinimapGoldAndScoreBoardTests()
     {
         Engine.Reset();
     }

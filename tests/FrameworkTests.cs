@@ -12,9 +12,9 @@ using galvaTra.MemCache.GameObjectCachePool;
 using UnityEngine;
 using Xunit;
 
-public class Part002Tests
+public class FrameworkTests
 {
-    public Part002Tests()
+    public FrameworkTests()
     {
         Engine.Reset();
     }

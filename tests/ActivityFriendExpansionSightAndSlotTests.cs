@@ -17,9 +17,9 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
 using Xunit;
 
-public class Data3Tests : IDisposable
+public class ActivityFriendExpansionSightAndSlotTests : IDisposable
 {
-    public Data3Tests()
+    public ActivityFriendExpansionSightAndSlotTests()
     {
         Engine.Reset();
     }

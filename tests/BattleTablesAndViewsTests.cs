@@ -11,7 +11,7 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using selneRo.Project.Assets.Scripts.DataManager.CharactorData;
 using ShopItemClass = selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemData.ShopItemClass;
 
-public class Battle2Tests
+public class BattleTablesAndViewsTests
 {
     // C8: the small map's strip is as long as the current map is high; a map missing from the
     // table is reported so the strip keeps no size.
@@ -123,7 +123,7 @@ public class Battle2Tests
         GameObject target = new GameObject("target");
         target.transform.position = new Vector3(3f, 4f, 0f);
 
-        panel.CellLine[0].SetTargeter(Battle4Tests.Unit(51, 2));
+        panel.CellLine[0].SetTargeter(MinimapGoldAndScoreBoardTests.Unit(51, 2));
         panel.CellLine[0].ShowLine(true, true);
         panel.CellLine[0].SetTranform(target.transform);
         Assert.Equal(new Vector3(3f, 4f, 0f), data.LineArrowHead.transform.position);

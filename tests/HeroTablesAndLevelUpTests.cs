@@ -12,9 +12,9 @@ using selneRo.Project.Assets.Scripts.DataManager;
 using UnityEngine;
 using Xunit;
 
-public class Hall2Tests : IDisposable
+public class HeroTablesAndLevelUpTests : IDisposable
 {
-    public Hall2Tests()
+    public HeroTablesAndLevelUpTests()
     {
         Engine.Reset();
     }

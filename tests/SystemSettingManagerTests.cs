@@ -7,7 +7,7 @@ using Xunit;
 /// Settings job of the logic assembly (issue 7): what the Setting screens save through
 /// SystemSettingManager is read back by the next session and by the battle options.
 /// </summary>
-public class DataTests
+public class SystemSettingManagerTests
 {
     [Fact]
     public void SettingsAreSavedAndReadBack()

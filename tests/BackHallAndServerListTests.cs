@@ -10,9 +10,9 @@ using selneRo.Project.Assets.Scripts.GameStates;
 using selneRo.RemoteScript.DataMgr;
 using Xunit;
 
-public class CoreDataTests : IDisposable
+public class BackHallAndServerListTests : IDisposable
 {
-    public CoreDataTests()
+    public BackHallAndServerListTests()
     {
         Engine.Reset();
         typeof(SingletonMonoBehavior<CodeUpdateManager>).GetProperty("Instance").SetValue(null, null);

@@ -15,9 +15,9 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class OutBattleTests : IDisposable
+public class ObserverBoardAttackBoxAndNoticeTests : IDisposable
 {
-    public OutBattleTests()
+    public ObserverBoardAttackBoxAndNoticeTests()
     {
         Engine.Reset();
     }

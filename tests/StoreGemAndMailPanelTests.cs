@@ -15,11 +15,11 @@ using UnityEngine;
 using Xunit;
 using MailItemType = selneRo.Project.Assets.Scripts.Prop.GameProp.PropClassType;
 
-public class closCTests : IDisposable
+public class StoreGemAndMailPanelTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public closCTests()
+    public StoreGemAndMailPanelTests()
     {
         Engine.Reset();
         // From fresh managers: one left by another class listens on a connection since dropped.

@@ -13,9 +13,9 @@ using selneRo.GameLogic.Others.TalentSystem;
 using UnityEngine;
 using Xunit;
 
-public class closATests : IDisposable
+public class LeagueAnswerAndRecruitRowTests : IDisposable
 {
-    public closATests()
+    public LeagueAnswerAndRecruitRowTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());

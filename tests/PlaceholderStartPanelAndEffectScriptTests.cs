@@ -10,11 +10,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs of parts 005 and 007 (placeholders, start panel, HUD numbers, effect scripts) and the NGUI stand-in they run on.</summary>
-public class Part57Tests : IDisposable
+public class PlaceholderStartPanelAndEffectScriptTests : IDisposable
 {
     readonly string m_persistent;
 
-    public Part57Tests()
+    public PlaceholderStartPanelAndEffectScriptTests()
     {
         m_persistent = Path.Combine(Path.GetTempPath(), "p57-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", m_persistent);

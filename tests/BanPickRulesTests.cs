@@ -12,11 +12,11 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class OutRoomTests : IDisposable
+public class BanPickRulesTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public OutRoomTests()
+    public BanPickRulesTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));

@@ -15,9 +15,9 @@ using selneRo.RemoteScript.DataMgr;
 using UnityEngine;
 using Xunit;
 
-public class Data2Tests : IDisposable
+public class LoginHeroSelectionAndNetworkGraphTests : IDisposable
 {
-    public Data2Tests()
+    public LoginHeroSelectionAndNetworkGraphTests()
     {
         Engine.Reset();
     }

@@ -21,7 +21,7 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using CharactorData = evvaRa.Charactor.CharactorData;
 using CharactorDataHelper = evvaRa.Charactor.CharactorDataHelper;
 
-public class Part136Tests
+public class AudioEffectsSkillsAndDeviceTests
 {
     static XmlNode Node(string xml)
     {

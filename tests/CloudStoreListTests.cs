@@ -17,14 +17,14 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class ListsStoreTests : IDisposable
+public class CloudStoreListTests : IDisposable
 {
     readonly List<int> sent = new List<int>();
 
     // The systems the game start and the panels make go with the test.
     readonly HashSet<Type> m_Singletons;
 
-    public ListsStoreTests()
+    public CloudStoreListTests()
     {
         // The stores' keepers start afresh, listening for the answers.
         TSingleton<CloudSystem>.Destory();

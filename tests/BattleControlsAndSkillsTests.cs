@@ -23,9 +23,9 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class Battle3Tests : IDisposable
+public class BattleControlsAndSkillsTests : IDisposable
 {
-    public Battle3Tests()
+    public BattleControlsAndSkillsTests()
     {
         Engine.Reset();
         MoveAttackRule.Reset();

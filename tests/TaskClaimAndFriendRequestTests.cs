@@ -13,11 +13,11 @@ using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using UnityEngine;
 using Xunit;
 
-public class closA2Tests : IDisposable
+public class TaskClaimAndFriendRequestTests : IDisposable
 {
     readonly List<string> sent = new List<string>();
 
-    public closA2Tests()
+    public TaskClaimAndFriendRequestTests()
     {
         Engine.Reset();
         // A friend system left by another test listens on an event hub that test may have replaced.

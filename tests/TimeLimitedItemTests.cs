@@ -10,9 +10,9 @@ using selneRo.Project.Assets.Scripts.RemoteScript;
 using UnityEngine;
 using Xunit;
 
-public class Ui3Tests : IDisposable
+public class TimeLimitedItemTests : IDisposable
 {
-    public Ui3Tests()
+    public TimeLimitedItemTests()
     {
         Engine.Reset();
         Dispose(); // a panel opened by an earlier test may have made these

@@ -17,7 +17,7 @@ using Xunit;
 /// The login job up to the server list (issue 7): the servers here are local sockets on
 /// 127.0.0.1 that answer as a server would.
 /// </summary>
-public class DataLoginTests
+public class LoginServerListTests
 {
     static void WriteFrame(NetworkStream s, int msgId, string body)
     {

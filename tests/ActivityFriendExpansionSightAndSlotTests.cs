@@ -1,4 +1,4 @@
-// Tests of the xgame-core-data classes the third data helper wrote (issue 7), through the code
+// Tests of the data classes, through the code
 // that uses them: the hall's activity watch, the friend list's
 // expansion rules, the maps' sight rule and the hero-choice slots.
 using System;

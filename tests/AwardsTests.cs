@@ -1,6 +1,6 @@
 // Tests of the award widgets and the honor/rank displays of xGame (part 004): the reward templates
 // AwardManager picks, and the honor title, medal stars and rank badges the profile and lists show,
-// driven through the first commit's own classes the way the panels drive them.
+// driven through the game's own classes the way the panels drive them.
 using cybeZo;
 using selneRo.DataManager.HonorData;
 using selneRo.GameLogic.Others;
@@ -47,7 +47,7 @@ public class AwardsTests : System.IDisposable
         Assert.Null(mgr.GetAwardPrefabByItemID(AwardItemSize.Big, 0));
     }
 
-    // B16: a mail's attachment is drawn with the small template of its prop class and shows its
+    // A mail's attachment is drawn with the small template of its prop class and shows its
     // count; a voucher shows only its name and no award under the root.
     [Fact]
     public void MailAttachment_ShowsTheAwardTemplateWithItsCount()
@@ -68,7 +68,7 @@ public class AwardsTests : System.IDisposable
         Assert.Equal("Gold", data.common.text);
     }
 
-    // B17: a sign-in or daily reward shows the root of its kind only: gold gets the coin icon and
+    // A sign-in or daily reward shows the root of its kind only: gold gets the coin icon and
     // a signed count, and the month summary names it; an unknown id leaves the display as it was.
     [Fact]
     public void AwardContent_GoldShowsItsRootIconAndCount()
@@ -104,7 +104,7 @@ public class AwardsTests : System.IDisposable
         return go.GetComponent<XDataAwardTalentStone>().desc.text;
     }
 
-    // B17: the month sign-in page lists the rewards of the server's month from the language
+    // The month sign-in page lists the rewards of the server's month from the language
     // table, day by day.
     [Fact]
     public void MonthSignAward_RowsOfTheMonth()
@@ -118,7 +118,7 @@ public class AwardsTests : System.IDisposable
         TSingleton<selneRo.DataManager.Others.XmlDataManager>.Destory();
     }
 
-    // B18: a player's honor shows the title of the level his honor value falls in and one to three
+    // A player's honor shows the title of the level his honor value falls in and one to three
     // stars cycling with the level; the widgets change only when the level does.
     [Fact]
     public void HonorInfo_TitleAndStarsFollowTheHonorLevel()
@@ -141,7 +141,7 @@ public class AwardsTests : System.IDisposable
         Assert.False(stars.GetChild(1).gameObject.activeSelf);
     }
 
-    // B18: the profile's three badges: the 3v3 badge reads the 3v3 ladder value against the 3v3
+    // The profile's three badges: the 3v3 badge reads the 3v3 ladder value against the 3v3
     // table, the 5v5 badge the 5v5 value against the ladder table; the top level has no stars.
     [Fact]
     public void CharInfoBadges_3v3And5v5LaddersReadTheirOwnValueAndTable()

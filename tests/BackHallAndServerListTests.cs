@@ -1,4 +1,4 @@
-// Part 004 core data (issue 7): the scene switch the back buttons ask for, made by the
+// Part 004: the scene switch the back buttons ask for, made by the
 // LevelLoader that LevelLoaderDelegate ticks each frame; the server-list step of the login, where
 // the list the publish server gave is laid out by category.
 using System;

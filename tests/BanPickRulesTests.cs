@@ -1,4 +1,4 @@
-// Tests of the ban-pick's rules (group outRoom): BanSelHeroModel follows the server's ban-pick messages as
+// Tests of the ban-pick's rules: BanSelHeroModel follows the server's ban-pick messages as
 // BanSelHeroSystem hands them to it (the prompts on the ban-pick screen: JobsMatchFiveRoomTests).
 using System;
 using System.Collections.Generic;
@@ -42,7 +42,7 @@ public class BanPickRulesTests : IDisposable
         HallRequest.Dispatch(msg, JsonMapper.ToObject(json));
     }
 
-    // B22 (G16): a teammate's hero swap is offered only when each of us may play the other's hero (the swap itself by its
+    // A teammate's hero swap is offered only when each of us may play the other's hero (the swap itself by its
     // clicks: JobsMatchTeamSwapTests).
     [Fact]
     public void HeroSwap_NeedsEachToOwnTheOthersHero()

@@ -52,7 +52,7 @@ public class BattleControlsAndSkillsTests : IDisposable
         return unit;
     }
 
-    // C4: a channelled skill opens the bar with its name; a turn-line channel fills it over the
+    // A channelled skill opens the bar with its name; a turn-line channel fills it over the
     // level's channel time, and the bar hides when full.
     [Fact]
     public void SkillChannel_BarFillsOverTheChannelTimeThenHides()
@@ -106,7 +106,7 @@ public class BattleControlsAndSkillsTests : IDisposable
         public bool Enter(int state) { return _ChangeState(state, true, false); }
     }
 
-    // C2: moving the stick breaks the hero's common attack only when that attack state lets
+    // Moving the stick breaks the hero's common attack only when that attack state lets
     // itself be forced out; with no action state the move always goes through.
     [Fact]
     public void MoveStick_InterruptsTheCommonAttackOnlyWhenItCanBeForced()
@@ -128,7 +128,7 @@ public class BattleControlsAndSkillsTests : IDisposable
         Assert.True(MoveAttackRule.AttackCanInterrupted(hero));
     }
 
-    // C5: the server's item cooldown starts the slot's cooldown on the hero; the observer's copy
+    // The server's item cooldown starts the slot's cooldown on the hero; the observer's copy
     // of the hero's effects reads the same slot, and the cooldown runs down with the frames.
     [Fact]
     public void ItemCooldown_ServerNoticeStartsTheSlotAndItRunsDown()
@@ -146,7 +146,7 @@ public class BattleControlsAndSkillsTests : IDisposable
         Assert.Equal(0f, hero.BEffectData[2].CD);
     }
 
-    // C4: the server's skill cooldown means the skill went off: its cooldown starts and the
+    // The server's skill cooldown means the skill went off: its cooldown starts and the
     // skill-used event (tips, minimap, teaching) carries the hero and the skill id.
     [Fact]
     public void SkillCooldownNotice_RaisesSkillUsedWithTheSkill()
@@ -168,7 +168,7 @@ public class BattleControlsAndSkillsTests : IDisposable
         Assert.False(skill.IsCanUse.Value);
     }
 
-    // C3: the attack button's search hands each unit within reach to its check and keeps those
+    // The attack button's search hands each unit within reach to its check and keeps those
     // the check accepts; units out of reach are not asked about.
     [Fact]
     public void NearUnits_SearchKeepsOnlyAcceptedUnitsInReach()
@@ -192,7 +192,7 @@ public class BattleControlsAndSkillsTests : IDisposable
         Assert.Equal(new List<int> { 45, 46, 47 }, asked);
     }
 
-    // C3: a target's marker: choosing a unit names the button after it (the click finds the unit
+    // A target's marker: choosing a unit names the button after it (the click finds the unit
     // by that name); the line shows only while the unit lives, a dead unit keeps its icon, and a
     // locked marker ignores changes.
     [Fact]

@@ -1,5 +1,5 @@
-// The battle HUD's bars and fog (C7 HP bars, C9 fog of war) in the online 1v1 reached from the hall by clicks
-// (TestScene.HallToOnlineOneVsOne, JobsHudBase): each unit's bar, the fog over the robot's hero. C10's boss banner on the
+// The battle HUD's bars and fog (HP bars, fog of war) in the online 1v1 reached from the hall by clicks
+// (TestScene.HallToOnlineOneVsOne, JobsHudBase): each unit's bar, the fog over the robot's hero. The boss banner on the
 // 1v1 map's scene built by the test (no map spawns the boss).
 using System;
 using System.Collections.Generic;
@@ -36,7 +36,7 @@ public class BattleHudBarTests : JobsHudBase, IClassFixture<HallLogin>
         return list;
     }
 
-    // C7: each unit has the bar of its role type, bound to it; the robot's bar follows the attack button's hit; a killed
+    // Each unit has the bar of its role type, bound to it; the robot's bar follows the attack button's hit; a killed
     // creep's bar is reset and serves a creep of the next wave.
     [Fact]
     public void EachUnitHasTheBarOfItsRoleWhichFollowsItsLife()
@@ -76,7 +76,7 @@ public class BattleHudFogTests : JobsHudBase, IClassFixture<HallLogin>
     {
     }
 
-    // C9: the robot out of the hero's sight is hidden (its renderer), and shown again when he comes near.
+    // The robot out of the hero's sight is hidden (its renderer), and shown again when he comes near.
     [Fact]
     public void AnEnemyOutOfSightIsHiddenByTheFogAndShownWhenNear()
     {
@@ -96,7 +96,7 @@ public class BattleHudFogTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C10: the boss's birth and death show its banner. No map the user can play spawns the boss (no level data names the
+// The boss's birth and death show its banner. No map the user can play spawns the boss (no level data names the
 // god dragon, 46030): the test builds the 1v1 map's scene and makes him as a level would (CharactorHelper.AddRole).
 public class BattleHudBossTests : IDisposable
 {

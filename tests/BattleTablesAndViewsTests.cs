@@ -1,4 +1,4 @@
-// Tests of the battle classes of xGame written bottom-up (group xgame-battle): the tables the
+// Tests of the battle classes of xGame: the tables the
 // minimap, the battle end, the battle shop and the skill tips read, and the rules on them.
 using System.Collections.Generic;
 using System.Xml;
@@ -13,7 +13,7 @@ using ShopItemClass = selneRo.Project.Assets.Scripts.DataManager.Item.ShopItemDa
 
 public class BattleTablesAndViewsTests
 {
-    // C8: the small map's strip is as long as the current map is high; a map missing from the
+    // The small map's strip is as long as the current map is high; a map missing from the
     // table is reported so the strip keeps no size.
     [Fact]
     public void MapInfo_HeightOfTheMapComesFromTheTable()
@@ -24,7 +24,7 @@ public class BattleTablesAndViewsTests
         Assert.False(MapInfoManager.GetInstance().GetMapInfo(999, out info));
     }
 
-    // C13: the battle end poses the hero: the winner's pose differs from the show pose, and a
+    // The battle end poses the hero: the winner's pose differs from the show pose, and a
     // role without one gets the empty name, which the panel does not play.
     [Fact]
     public void BattleEnd_AnimationNameByRoleAndKind()
@@ -35,7 +35,7 @@ public class BattleTablesAndViewsTests
         Assert.Equal(string.Empty, mgr.GetAnimationName(4242, CharactorAnimType.CAT_SHOW));
     }
 
-    // C6: the shop of a map is laid out by tab, row and column; before the battle a hero without
+    // The shop of a map is laid out by tab, row and column; before the battle a hero without
     // a tab of his own sees the common one; a recipe line is drawn only to items this map sells.
     [Fact]
     public void BattleShop_MapLayoutTabsAndItemsSoldInTheMap()
@@ -56,7 +56,7 @@ public class BattleTablesAndViewsTests
         Assert.False(TSingleton<BattleShopShowListMgr>.GetInstance().HasItemInMapShop(1030, 2));
     }
 
-    // C4: a skill tip has one line per attribute of its description row, a value per level 1-4
+    // A skill tip has one line per attribute of its description row, a value per level 1-4
     // and its two added columns; a level outside them reads empty.
     [Fact]
     public void SkillTip_DescriptionRowReadsEachAttribute()
@@ -80,7 +80,7 @@ public class BattleTablesAndViewsTests
         Assert.Equal(string.Empty, data.AttrDataList[0].GetLevelValue(5));
     }
 
-    // C14: the tutorial book opens on its first page and shows one page at a time; the page
+    // The tutorial book opens on its first page and shows one page at a time; the page
     // buttons and next/last move it, last is hidden on the first page and next on the last.
     [Fact]
     public void TeachBook_ShowsOnePageAtATime()
@@ -109,7 +109,7 @@ public class BattleTablesAndViewsTests
         Assert.False(book.IsShow);
     }
 
-    // C3: the lock line runs from its own place to the target: the head sits on the target and
+    // The lock line runs from its own place to the target: the head sits on the target and
     // the tail is stretched over the distance, and both follow the target each frame.
     [Fact]
     public void TargetLine_HeadOnTargetTailOverTheDistance()

@@ -1,4 +1,4 @@
-// Tests of the battle classes of xGame (part 004, group xgame-battle): the rules the in-battle
+// Tests of the battle classes of xGame (part 004): the rules the in-battle
 // jobs rest on, driven the way the program drives them - the combat server's notices go through
 // CombatStrategy.Handle, requests go out through RemoteManager (no server here, so they report
 // false), and the level events are what the HUD listens to.
@@ -53,7 +53,7 @@ public class BattleTests : IDisposable
         return hero;
     }
 
-    // C-battle: teams are looked up by id; the player's team gives the player's camp and the
+    // Teams are looked up by id; the player's team gives the player's camp and the
     // enemy team, and a team's statistics carry its camp.
     [Fact]
     public void TeamCampLookupFollowsThePlayersTeam()
@@ -71,7 +71,7 @@ public class BattleTests : IDisposable
         Assert.True(LevelInfoManager.IsFriend(2, level.CurrentTeamID));
     }
 
-    // C4: a released skill can't be used again until its cooldown has run down.
+    // A released skill can't be used again until its cooldown has run down.
     [Fact]
     public void SkillCooldownBlocksTheSkillUntilItRunsDown()
     {
@@ -92,7 +92,7 @@ public class BattleTests : IDisposable
         Assert.Equal(UseHeroSkillHelper.UseSkillCheck.SUCCESS, UseHeroSkillHelper.CheckCanUseSkill(1001, hero, false, false));
     }
 
-    // C6: an item the server bars during the battle can't be bought until it frees it again.
+    // An item the server bars during the battle can't be bought until it frees it again.
     [Fact]
     public void BattleShopRefusesItemsTheServerBars()
     {
@@ -105,7 +105,7 @@ public class BattleTests : IDisposable
         Assert.False(barred.IsServerNotifyCanNotBuyItem(3001));
     }
 
-    // C6: a prop row lists the attribute modifiers it grants, and its class and sell price.
+    // A prop row lists the attribute modifiers it grants, and its class and sell price.
     [Fact]
     public void PropRowGivesItsAttributeModifiers()
     {
@@ -120,7 +120,7 @@ public class BattleTests : IDisposable
         Assert.False(new BattleProp().LoadFromXML(new XmlDocument { InnerXml = "<RECORD Name=\"x\"/>" }.DocumentElement));
     }
 
-    // C11: the surrender vote passes when every teammate agreed; in 5v5 it fails at the second
+    // The surrender vote passes when every teammate agreed; in 5v5 it fails at the second
     // refusal, and the vote panel hears each vote.
     [Fact]
     public void SurrenderVoteCountsTheTeam()
@@ -153,7 +153,7 @@ public class BattleTests : IDisposable
         Assert.False(heard[4].isAgree);
     }
 
-    // C16: a recorded battle plays back in recorded order at the play speed, holds while paused,
+    // A recorded battle plays back in recorded order at the play speed, holds while paused,
     // and a record of another client version isn't played.
     [Fact]
     public void RecordPlaysBackInOrder()
@@ -196,7 +196,7 @@ public class BattleTests : IDisposable
         }
     }
 
-    // C-battle: a death the combat server reports kills the unit, counts for the killer's team and
+    // A death the combat server reports kills the unit, counts for the killer's team and
     // raises the level's death event, whatever name its listener used.
     [Fact]
     public void CombatDeathNoticeRaisesTheDeathEvent()

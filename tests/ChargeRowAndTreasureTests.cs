@@ -1,5 +1,4 @@
-// Tests of the hall and store views that came into the build outside the interface manager's
-// closure: a top-up row as the charge panel binds it, and the treasure page, whose timer label counts
+// Tests of the hall and store views: a top-up row as the charge panel binds it, and the treasure page, whose timer label counts
 // its free dig down, both set up from their placeholders as the program does.
 using System;
 using System.Collections.Generic;
@@ -30,7 +29,7 @@ public class ChargeRowAndTreasureTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    // B7: a top-up row shows the diamonds the price buys, the bonus over them and the
+    // A top-up row shows the diamonds the price buys, the bonus over them and the
     // recommended mark of the charge table; its buy button on the game's own channel only asks
     // the server to charge that product.
     [Fact]
@@ -57,7 +56,7 @@ public class ChargeRowAndTreasureTests : IDisposable
         Assert.Equal(0, TSingleton<Charge.ChargeSystem>.GetInstance().TotalChargeMoney.Value);
     }
 
-    // B6: the treasure page asks the server for the free digs when shown, counts the coin dig's
+    // The treasure page asks the server for the free digs when shown, counts the coin dig's
     // wait down from the answer, and a coin dig only asks the server for it.
     [Fact]
     public void Treasure_CountsTheFreeDigDownAndDigsThroughTheServer()

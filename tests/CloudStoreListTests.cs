@@ -1,5 +1,5 @@
-// The store's scrolling lists fill their rows from the server's answers (group lists, store side). B6: after the game
-// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. (B7's chip
+// The store's scrolling lists fill their rows from the server's answers. After the game
+// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. (The chip
 // exchange list: JobsLoginDataTests, from the hall by clicks.)
 using System;
 using System.Collections.Generic;

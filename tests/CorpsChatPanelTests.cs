@@ -1,5 +1,4 @@
-// Tests of outRoom's panels that come in with the interface manager's closure (ThirdPtfMgr):
-// the corps chat panel sends what is typed through ChatSystem.
+// Tests of the hall's panels: the corps chat panel sends what is typed through ChatSystem.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -27,7 +26,7 @@ public class CorpsChatPanelTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    // B13: the send button sends the typed line to the corps channel and clears the input; an
+    // The send button sends the typed line to the corps channel and clears the input; an
     // empty input sends nothing.
     [Fact]
     public void CorpsChat_SendsTheTypedLineToTheCorps()

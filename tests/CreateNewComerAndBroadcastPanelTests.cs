@@ -1,5 +1,4 @@
-// Tests of the new player's panel that came into the build with the UIManager closure (branch
-// closD): driven through the first commit's panel the way the login drives it.
+// Tests of the new player's panel, driven through its own panel the way the login drives it.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -31,7 +30,7 @@ public class CreateNewComerAndBroadcastPanelTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    // B3: the panel asks for names and shows the first that comes; the create button sends the
+    // The panel asks for names and shows the first that comes; the create button sends the
     // name typed; a refusal shows the error and puts the name back; the server's yes names the
     // player and closes the panel, which lets the login go on.
     [Fact]
@@ -63,7 +62,7 @@ public class CreateNewComerAndBroadcastPanelTests : IDisposable
         Assert.Equal("Ann", TSingleton<UserData>.GetInstance().charName);
     }
 
-    // C10: a hall broadcast of three lines shows each line five seconds, scrolling the label up
+    // A hall broadcast of three lines shows each line five seconds, scrolling the label up
     // one line height (over half a second) between them: twice, then it stays.
     [Fact]
     public void Broadcast_ScrollsAThreeLineMessageUpOneLineEveryFiveSeconds()

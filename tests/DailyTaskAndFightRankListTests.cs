@@ -1,5 +1,5 @@
-// Lists that DynamicScrollView fills from the item prefab's rows, against the servers' stand-in after the login: B17 the
-// daily tasks (which, with their score threshold, come with the login) show a row each of the stand-in's tasks; B18 the
+// Lists that DynamicScrollView fills from the item prefab's rows, against the servers' stand-in after the login: the
+// daily tasks (which, with their score threshold, come with the login) show a row each of the stand-in's tasks; the
 // ranking's fight page shows the stand-in's kings in order, and its honor tab shows the medals with no exception.
 using System;
 using System.Collections.Generic;

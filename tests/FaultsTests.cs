@@ -1,4 +1,4 @@
-// Faults seen when the framework and device jobs were run (issue 18), each through the job's own entry point.
+// Faults seen when the framework and device jobs were run, each through the job's own entry point.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -20,7 +20,7 @@ public class FaultsTests
         Engine.Reset();
     }
 
-    /// <summary>A3: AssetBundleTest's loads (Load, then subscribe) each get their bundle, one after another.</summary>
+    /// <summary>AssetBundleTest's loads (Load, then subscribe) each get their bundle, one after another.</summary>
     [Fact]
     public void AssetBundleLoadsAnswerEachCallerThatSubscribesAfterLoad()
     {
@@ -49,7 +49,7 @@ public class FaultsTests
         }
     }
 
-    /// <summary>A9: the rename prompt's cost (diamonds, first change) comes from the shipped ChangeName Lua file.</summary>
+    /// <summary>The rename prompt's cost (diamonds, first change) comes from the shipped ChangeName Lua file.</summary>
     [Fact]
     public void RenameCostComesFromTheChangeNameLuaFile()
     {
@@ -59,7 +59,7 @@ public class FaultsTests
         Assert.Equal(100, (int)cost.Invoke(panel, new object[] { 2, 0 }));
     }
 
-    /// <summary>A10: the start's scene 0 (as Program builds it) plays the login's background music (1001).</summary>
+    /// <summary>The start's scene 0 (as Program builds it) plays the login's background music (1001).</summary>
     [Fact]
     public void StartPlaysTheLoginMusic()
     {
@@ -69,7 +69,7 @@ public class FaultsTests
         Assert.True(TSingleton<AudioController>.GetInstance().HasAudio(1001));
     }
 
-    /// <summary>A12: a one-second clip played through BasicAnimationController ends once, stops, and only its clip is
+    /// <summary>A one-second clip played through BasicAnimationController ends once, stops, and only its clip is
     /// there; asked for again, it plays again.</summary>
     [Fact]
     public void AnimationEndsItsClipOnceAndHasOnlyItsClips()
@@ -104,7 +104,7 @@ public class FaultsTests
         Assert.True(anim.IsPlaying("attack"));
     }
 
-    /// <summary>D6: on the start's scene 0, a player inits voice, joins a room and leaves it, each answered once, through
+    /// <summary>On the start's scene 0, a player inits voice, joins a room and leaves it, each answered once, through
     /// the voice manager on the object the voice SDK answers (the start's code, loaded as the program loads it).</summary>
     [Fact]
     public void VoiceInitJoinAndLeaveEachCallBackOnce()

@@ -42,7 +42,7 @@ public class GameServerGameTests : IClassFixture<GameLogin>
         return HallLogin.RunUntil(done);
     }
 
-    // B8: a box of the depot is opened: what it gave is shown, it lies in the depot (stacked on the same item), and
+    // A box of the depot is opened: what it gave is shown, it lies in the depot (stacked on the same item), and
     // one box of the two is used up; the last one opened leaves the depot.
     [Fact]
     public void BoxOpenedFromTheDepotGivesItsItems()
@@ -67,7 +67,7 @@ public class GameServerGameTests : IClassFixture<GameLogin>
         Assert.Equal(5, depot.GetPropItemByInstanceID(502).Count);
     }
 
-    // B21: a match of a map mode that needs a pick opens the selection with my heroes and the free ones; my pick, then
+    // A match of a map mode that needs a pick opens the selection with my heroes and the free ones; my pick, then
     // my confirmation, show on my seat, and a pick given up after the confirmation changes nothing.
     [Fact]
     public void PickedAndConfirmedHeroShowsOnMySeat()
@@ -93,7 +93,7 @@ public class GameServerGameTests : IClassFixture<GameLogin>
         Assert.True(mine.ConfirmState.Value);
     }
 
-    // C15: a found match is listed among the live games; watching it gives the combat server's address, and the
+    // A found match is listed among the live games; watching it gives the combat server's address, and the
     // combat login that follows with its game id makes me a watcher of that match on the combat server.
     [Fact]
     public void WatchedMatchTakesTheWatchersCombatLogin()

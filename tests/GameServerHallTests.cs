@@ -1,6 +1,6 @@
 // The hall's jobs against the servers' stand-in (stubs/GameServer) as the start starts it: the client logs in through
-// GameHallScene's login steps, then each test calls what the program's panels call (B12 friends, B14 corps, C15 live
-// games, B17 tasks and sign-in, B10 gem pages, B18 rankings) and reads what the client keeps from the stand-in's answers.
+// GameHallScene's login steps, then each test calls what the program's panels call (friends, corps, live
+// games, tasks and sign-in, gem pages, rankings) and reads what the client keeps from the stand-in's answers.
 using System;
 using System.Collections.Generic;
 using System.Reflection;
@@ -156,7 +156,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         return HallLogin.RunUntil(done);
     }
 
-    // B12: a searched player is found, the add makes the friend (the stand-in player agrees at once), and the friend
+    // A searched player is found, the add makes the friend (the stand-in player agrees at once), and the friend
     // list asked for afterwards holds the seed's friend and the new one; a deleted friend leaves it.
     [Fact]
     public void SearchedPlayerAddedShowsInTheFriendList()
@@ -181,7 +181,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.True(RunUntil(() => friends.GetFriendData(found.CharID) == null));
     }
 
-    // B12: a player created just now sees the recruit screen's code entry (from the hall's recruit button) count down his
+    // A player created just now sees the recruit screen's code entry (from the hall's recruit button) count down his
     // new player's week; another account's number entered there recruits him (7801): the entry goes, his list shows the
     // recruiter and the recruiter's him. A player added from the recruit list (7804) is a friend at once, and the friend
     // list asked for afterwards holds him. At his next start the recruit screen has no code entry.
@@ -223,7 +223,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.False(SocialClicks.Shown<RecruitMenuPanel>().transform.Find("Menu/RecruitCode").gameObject.activeSelf);
     }
 
-    // B14: the uploaded icon gives the icon id creation needs; the corps made is mine, led by me, and its member
+    // The uploaded icon gives the icon id creation needs; the corps made is mine, led by me, and its member
     // list holds me; another corps' name is refused.
     [Fact]
     public void CorpsCreatedWithTheUploadedIconIsLedByMe()
@@ -249,7 +249,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.Equal(corps.myCorpsID, corps.CorpsList[0].corpsID);
     }
 
-    // B17: a finished task's award is taken once, its gem given; an unfinished one is refused. Today's sign-in signs
+    // A finished task's award is taken once, its gem given; an unfinished one is refused. Today's sign-in signs
     // one day.
     [Fact]
     public void FinishedTaskAwardIsTakenOnceAndTodayIsSigned()
@@ -278,7 +278,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.Equal(1, sign.MonthSignDayCount.Value);
     }
 
-    // B10: a new gem page has the rules' slots; past the free one it is paid in coin, and one the coin left cannot
+    // A new gem page has the rules' slots; past the free one it is paid in coin, and one the coin left cannot
     // pay is refused (the seed's page, sent at the login, stays).
     [Fact]
     public void GemPagesPastTheFreeOneArePaidInCoin()
@@ -298,7 +298,7 @@ public class GameServerHallTests : IClassFixture<HallLogin>
         Assert.Equal(new[] { "Page 1", "Renamed" }, gems.pageMgr.pageList.ConvertAll(p => p.name).ToArray());
     }
 
-    // B18: the king list is every player by honor, ranked.
+    // The king list is every player by honor, ranked.
     [Fact]
     public void KingListRanksThePlayersByHonor()
     {

@@ -1,11 +1,11 @@
 // Hall jobs of the game server's ids 6500-9999 against the servers' stand-in (stubs/GameServer) as the start starts it:
 // the client logs in through its own login steps (publish login, server list, the pick, game login, player data),
-// then each job goes from its panel or system to the stand-in and back. B13: a corps chat line comes back as the chat
-// notice. B26: a GM command's answer is listed and its change shows in the next player data. B3: the suggested names
-// leave out a name taken by a created player. B12: a finished recruit task's award is given once. B16: a mail's
-// attachment, sent at login, is taken. B15: the league ranking comes ranked by integral. B21: a room made is listed
-// with its maker seated until he leaves it. B11: a talent takes its stones, a reset gives back those of the talents
-// taken off. B7: a top-up stays unpaid. B18: the hero king list ranks me among the hero's players by fight. B21: a
+// then each job goes from its panel or system to the stand-in and back. A corps chat line comes back as the chat
+// notice. A GM command's answer is listed and its change shows in the next player data. The suggested names
+// leave out a name taken by a created player. A finished recruit task's award is given once. A mail's
+// attachment, sent at login, is taken. The league ranking comes ranked by integral. A room made is listed
+// with its maker seated until he leaves it. A talent takes its stones, a reset gives back those of the talents
+// taken off. A top-up stays unpaid. The hero king list ranks me among the hero's players by fight. A
 // room's start leads its players to the combat server; a 1v1 room's match goes through the ban-pick, turn by turn.
 using System;
 using System.Linq;

@@ -1,4 +1,4 @@
-// B4 (issue 6): the hall's screen states, switched by GameStateManager, each opening its panel through
+// The hall's screen states, switched by GameStateManager, each opening its panel through
 // UIManager at the prefab table's path (blank placeholder prefabs), one state at a time.
 using System;
 using cybeZo;

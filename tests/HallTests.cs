@@ -1,4 +1,4 @@
-// Tests of the hall systems of xGame (part 004, group xgame-hall): the rules the hall jobs rest
+// Tests of the hall systems of xGame (part 004): the rules the hall jobs rest
 // on, driven the way the program drives them - requests go out through HallRequest, and only
 // the server's answers (handed to HallRequest.Dispatch) change what the panels show.
 using System;
@@ -63,7 +63,7 @@ public class HallTests : IDisposable
         return JsonMapper.ToObject(text);
     }
 
-    // B14: the member list of my corps comes from the server; the panels are told which corps
+    // The member list of my corps comes from the server; the panels are told which corps
     // changed, cocaptains are counted and my own status follows the list.
     [Fact]
     public void CorpsMemberListUpdateReplacesMembersAndTellsThePanels()
@@ -94,7 +94,7 @@ public class HallTests : IDisposable
         Assert.Null(corps.GetCorpsMemberInfo(7, 3));
     }
 
-    // B16: asking for a mail's attachments takes nothing; they leave the mail (and the panel is
+    // Asking for a mail's attachments takes nothing; they leave the mail (and the panel is
     // told) only when the server says they were given, and a refusal keeps them.
     [Fact]
     public void MailAttachmentsAreClaimedOnlyByTheServersAnswer()
@@ -122,7 +122,7 @@ public class HallTests : IDisposable
         Assert.False(mail.hasUnReadMail.Value);
     }
 
-    // C14: the newcomer tutorial hands the taught buttons to the listeners of each event, and
+    // The newcomer tutorial hands the taught buttons to the listeners of each event, and
     // the tutorial ends at step 950.
     [Fact]
     public void NewcomerTutorialEventsReachTheirListenersOnly()
@@ -148,7 +148,7 @@ public class HallTests : IDisposable
         Assert.True(teach.TeachIsEnd);
     }
 
-    // B11: talent rows open one after another; one talent a row is on, and turning another on
+    // Talent rows open one after another; one talent a row is on, and turning another on
     // turns the first off (the shipped talent table, hero 101).
     [Fact]
     public void TalentRowsOpenInOrderAndHoldOneActiveTalent()
@@ -174,7 +174,7 @@ public class HallTests : IDisposable
         Assert.Equal(new List<int> { 10101 }, info.ActivedTalentList);
     }
 
-    // B18: an honor value shows the level whose range holds it; values past either end show
+    // An honor value shows the level whose range holds it; values past either end show
     // the first or the last level.
     [Fact]
     public void HonorLevelIsTheLevelWhoseRangeHoldsTheValue()
@@ -189,7 +189,7 @@ public class HallTests : IDisposable
         Assert.Equal(1, honor.GetLadderLevelByValue(1000));
     }
 
-    // B5: a discount holds only inside the item's sell window; an item shows as owned only when
+    // A discount holds only inside the item's sell window; an item shows as owned only when
     // the server says it was added, not when it is bought.
     [Fact]
     public void StoreDiscountHoldsInsideTheSellWindowAndOwnershipComesFromTheServer()
@@ -217,7 +217,7 @@ public class HallTests : IDisposable
         Assert.False(StoreHelper.CheckShowOwned(StoreItem.BelongingType.HeroSkin, 101));
     }
 
-    // B10: a gem goes into the first open, empty slot of its type (or of any type); locked slots
+    // A gem goes into the first open, empty slot of its type (or of any type); locked slots
     // and a gem already in the page are skipped; the page changes only when the server accepts.
     [Fact]
     public void GemGoesIntoTheFirstOpenSlotOfItsTypeAndThePageChangesOnTheServersAnswer()
@@ -248,7 +248,7 @@ public class HallTests : IDisposable
         Assert.Contains(1, gems.itemMgr.GetInstanceItemInfo(2).equipPageList);
     }
 
-    // B21: a seat notify moves a player from the old seat to the new one, an occupied seat is
+    // A seat notify moves a player from the old seat to the new one, an occupied seat is
     // not taken, and a player leaving empties the seat.
     [Fact]
     public void RoomSeatNotifyMovesThePlayerBetweenSeats()
@@ -278,7 +278,7 @@ public class HallTests : IDisposable
         Assert.Null(room.GetSeat(1, 0).RoomPlayer);
     }
 
-    // B12: the friend list changes only by the server's list and notifies: an added friend
+    // The friend list changes only by the server's list and notifies: an added friend
     // joins the list and leaves the applications, a change updates it in place, a removal drops it.
     [Fact]
     public void FriendNotifyAddsChangesAndRemovesFriends()
@@ -315,7 +315,7 @@ public class HallTests : IDisposable
         Assert.Single(friends.FriendList);
     }
 
-    // B7: a purchase only asks; the total charged moves with the server's answer, and a
+    // A purchase only asks; the total charged moves with the server's answer, and a
     // refusal leaves it as it was.
     [Fact]
     public void ChargeGrantsNothingUntilTheServerAnswers()

@@ -1,4 +1,4 @@
-// B18 (and every hero page that holds the hero selector, B9's among them): the ranking's fight page lists the store's
+// The ranking's fight page (and every hero page that holds the hero selector) lists the store's
 // heroes from the hero list's row prefab, a row a hero showing it, the player's own heroes first and in colour.
 using System.Collections.Generic;
 using System.Linq;

@@ -1,4 +1,4 @@
-// Tests of the hall classes written bottom-up for group xgame-hall: the rules the jobs rest on,
+// Tests of the hall classes: the rules the jobs rest on,
 // through the tables that ship and the managers the program joins them with.
 using System;
 using System.Collections.Generic;
@@ -26,7 +26,7 @@ public class HeroTablesAndLevelUpTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    // B9: the level-up screen shows the next level's values from the shipped hero level table;
+    // The level-up screen shows the next level's values from the shipped hero level table;
     // a level the table lacks, or an attribute a level does not set, shows nothing.
     [Fact]
     public void HeroLevelTableGivesEachLevelsAttributes()
@@ -40,7 +40,7 @@ public class HeroTablesAndLevelUpTests : IDisposable
         Assert.Null(table.GetAttributeListByLevel(101, 9));
     }
 
-    // B9: the hero screen shows each hero's skills in slot order from the shipped table; a slot
+    // The hero screen shows each hero's skills in slot order from the shipped table; a slot
     // past the hero's skills, or a hero the table lacks, shows none.
     [Fact]
     public void HeroShowTableGivesSkillsBySlot()
@@ -55,7 +55,7 @@ public class HeroTablesAndLevelUpTests : IDisposable
         Assert.Null(show.GetHeroSkillInfo(999, 0));
     }
 
-    // B5/B9: a hero level-up is only asked for; the level, the shown attributes and the hero
+    // A hero level-up is only asked for; the level, the shown attributes and the hero
     // stones change with the server's answer, and a refused answer changes nothing.
     [Fact]
     public void HeroLevelUpChangesOnlyWithTheServersAnswer()

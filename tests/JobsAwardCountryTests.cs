@@ -1,6 +1,6 @@
-// B17 and B4: from the hall after the stand-in login, by clicks: the tasks claimed give the score, shown on the panel,
+// From the hall after the stand-in login, by clicks: the tasks claimed give the score, shown on the panel,
 // whose award pick shows each award in its template (a gem's name and count), and a pick is given by the stand-in and its box's OK closes the
-// pick; the hall's country flag (G3) opens the country screen, a pick confirmed reaches the stand-in and the flag shows
+// pick; the hall's country flag opens the country screen, a pick confirmed reaches the stand-in and the flag shows
 // the new country, and a second change with too few diamonds is refused with its text.
 using System.Linq;
 using cybeZo;

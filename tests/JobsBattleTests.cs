@@ -1,4 +1,4 @@
-// Tests of the battle jobs C1, C7, C9, C12 and C15 of xGame: each driven the way the program
+// Tests of the battle jobs of xGame: each driven the way the program
 // drives it - the combat server's notices go through CombatStrategy.Handle, level events through
 // LevelEventManager, and the HUD components sit on objects as the prefabs place them.
 using System;
@@ -35,7 +35,7 @@ public class JobsBattleTests : IDisposable
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
     }
 
-    // C7: a hero's blood bar, once bound, shows the hero's life and level as the combat server
+    // A hero's blood bar, once bound, shows the hero's life and level as the combat server
     // reports them, and follows each later report.
     [Fact]
     public void HeroBloodBarFollowsTheHerosLife()
@@ -59,7 +59,7 @@ public class JobsBattleTests : IDisposable
         Assert.Equal("HP:250/1000", data.bloodText.text);
     }
 
-    // C12: the camera button switches the camera mode only once the combat server has started
+    // The camera button switches the camera mode only once the combat server has started
     // the battle; the server's battle end puts the mode back and re-locks the camera on the hero.
     [Fact]
     public void CameraButtonTogglesModeInBattleAndBattleEndRelocks()
@@ -92,7 +92,7 @@ public class JobsBattleTests : IDisposable
         UnityEngine.Object.DestroyImmediate(GameObject.Find("Map1")); // the free camera's button listeners go with it
     }
 
-    // C15: the observer's equipment row of a player slot shows what the combat server puts into
+    // The observer's equipment row of a player slot shows what the combat server puts into
     // the bag of that player's hero: the item's icon, and its count once more than one.
     [Fact]
     public void ObserverEquipmentRowShowsTheHerosBagAsTheServerFillsIt()
@@ -120,7 +120,7 @@ public class JobsBattleTests : IDisposable
         Assert.NotEqual("prop_exp", data.iconSprites[3].spriteName);
     }
 
-    // C1: the battle's loading screen stays until the combat server starts the battle (every
+    // The battle's loading screen stays until the combat server starts the battle (every
     // player loaded); a second later it announces BattleLoadingEnd and takes its UI root away.
     [Fact]
     public void LoadingScreenEndsWhenTheServerStartsTheBattle()

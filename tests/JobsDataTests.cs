@@ -1,4 +1,4 @@
-// Jobs B3 (a new player) and B2 (hot update) from the program's start, against the servers' stand-in: a player with no
+// Jobs of a new player and of the hot update from the program's start, against the servers' stand-in: a player with no
 // character yet goes from the server list through the create screen, where an empty name is refused with a message and
 // a nationality is picked, and the newcomer's choice to the hall; a hot update the stand-in's update root serves is fetched at the login, and the
 // hall shows the changed config's text.
@@ -44,7 +44,7 @@ public class JobsDataTests
     }
 
     /// <summary>
-    /// The start as the B1 test makes it, the stand-in running (its update root in updateFolder when given), until the
+    /// The start as JobsLoginTests makes it, the stand-in running (its update root in updateFolder when given), until the
     /// server list shows; the job is run, then everything the start made is dropped.
     /// </summary>
     static void FromTheServerList(string updateFolder, Action<GameServer.Server, SelectServerPanel> job)
@@ -187,7 +187,7 @@ public class JobsDataTests
         });
     }
 
-    // The newcomer guide (G28) of a player whose kept tutorial step is the one given: from the hall its hints lead screen
+    // The newcomer guide of a player whose kept tutorial step is the one given: from the hall its hints lead screen
     // by screen, each on the button its step names (the guide's arrow, its text tip, or at step 800 the button's own
     // arrow) and moving on when clicked. After the advanced training (300): the play button, the mode page's training and
     // the normal training, which starts. After the normal training (400): the ability choice, the play button and the 3v3
@@ -249,7 +249,7 @@ public class JobsDataTests
                     Assert.True(RunUntil(() => newComer.CurStep == 700));
                     break;
                 case 800:
-                    // What the player sees: the mode screen, whose 5v5 page stays hidden (the first commit's clip that
+                    // What the player sees: the mode screen, whose 5v5 page stays hidden (the game's clip that
                     // shows it is blank), where the guide ends.
                     ModePanel mode = Shown<ModePanel>();
                     Engine.Run(30);

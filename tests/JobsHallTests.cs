@@ -1,6 +1,6 @@
-// Hall jobs from the first commit's entry points. B4: the menu's buttons move between hall screens (0.3 s
-// debounce, talent needs the corps honor). B24: the offline AI room's 1v1 sets up a two-team PVE battle and goes to the
-// offline hall (the offline menu is opened by the test: no first-commit line opens the offline hall). B26: a GM command
+// Hall jobs from the game's own entry points. The menu's buttons move between hall screens (0.3 s
+// debounce, talent needs the corps honor). The offline AI room's 1v1 sets up a two-team PVE battle and goes to the
+// offline hall (the offline menu is opened by the test: no line of the game opens the offline hall). A GM command
 // typed in the console goes to the game server and its answer is kept for its row. (The ready panel and the LAN rooms
 // are reached by clicks in JobsMatchTests.)
 using System;

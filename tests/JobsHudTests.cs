@@ -1,17 +1,17 @@
-// The battle's HUD (issue 27, jobs C1-C13), played through its own objects and the input events its code hears, in the
+// The battle's HUD, played through its own objects and the input events its code hears, in the
 // online 1v1 reached from the logged-in hall by clicks (play, the 1v1 mode button, the ban-pick, ready; TestScene.
 // HallToOnlineOneVsOne) against the servers' stand-in, whose seat with no player is a robot's hero the client's AI
-// drives. C1/C2/C3/C4/C7: the signal shows the delay; a tap targets the enemy, the attack button hits him, the hit
+// drives. The signal shows the delay; a tap targets the enemy, the attack button hits him, the hit
 // floats its damage; each skill button casts its skill and shows its cooldown; the lock row locks the enemy near; the end
-// lists the award's lines (issue 36). C5/C8/C12: the flash dial moves the hero, the downward swipe takes him home, the
-// minimap places the heroes, towers and bases and shows the alarm's ping, the camera keeps on the hero. C6/C5: too little
+// lists the award's lines. The flash dial moves the hero, the downward swipe takes him home, the
+// minimap places the heroes, towers and bases and shows the alarm's ping, the camera keeps on the hero. Too little
 // gold is told; a kill's gold buys potions, one used from the item slot, one sold; a ward bought is counted, placed and
-// used up. C1/C3: the skill intro opens and closes; a quick-chat word shows in the battle order. C10/C11/C12/C13: the
+// used up. The skill intro opens and closes; a quick-chat word shows in the battle order. The
 // hero's death shows its banner and the revive countdown, whose buy button revives him; the score board opens the detail
 // panel, whose settings open and answer and whose surrender button ends the battle; the end panel's go-on takes the
-// award, its return goes back to the hall, from which a second battle starts clean. C11: the surrender button ends a 3v3
-// room's battle and then the next 1v1 (issue 43); an end heard while the loading screen shows shows its result, then the hall.
-// C3/C8 in a 3v3 room's battle with a teammate (another player at the stand-in): the first long press's word reaches him,
+// award, its return goes back to the hall, from which a second battle starts clean. The surrender button ends a 3v3
+// room's battle and then the next 1v1; an end heard while the loading screen shows shows its result, then the hall.
+// In a 3v3 room's battle with a teammate (another player at the stand-in): the first long press's word reaches him,
 // his shows on his card and icon; the alarm's drag opens the big map.
 using System;
 using System.Collections.Generic;
@@ -159,7 +159,7 @@ public abstract class JobsHudBase : JobsMatchBase
     }
 }
 
-// C1, C2, C3, C7, C4, C13: the signal shows the connection's delay; a tap on the enemy makes him the hero's
+// The signal shows the connection's delay; a tap on the enemy makes him the hero's
 // target (a tap on the hero himself does not), as does his lock row near the hero, whose click locks him; the attack
 // button goes for him and hits, the hit floats its damage over him; the skill buttons cast the hero's skills (a click the
 // target skill and the self one, the aimed skill its stick's drag, its press (its tapped soldier just killed) showing
@@ -187,7 +187,7 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
         Engine.Run(40);
         Tap(hero);
         Assert.Null(hero.CurrentEnemy);
-        // C3: near him, the robot's lock row shows (not far); its click locks him.
+        // Near him, the robot's lock row shows (not far); its click locks him.
         Transform lockRow = Hud.Find("SelectTargetPanel/" + robot.InstanceID);
         Assert.True(lockRow.gameObject.activeSelf);
         lockRow.gameObject.SendMessage("OnClick");
@@ -277,7 +277,7 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
         Click(Hud, "Skill/Attack");
         Assert.True(HallLogin.RunUntil(() => !Level.m_BattleStarted.Value));
         Assert.Equal(hero.TeamID, Level.WinTeam.Value);
-        // C13: the end lists the award's lines as the stand-in gave them: the gold won, the day's first win and the MVP's
+        // The end lists the award's lines as the stand-in gave them: the gold won, the day's first win and the MVP's
         // gold (his hero's exp too); the day's second win would have no first-win line.
         Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
         Engine.Run(5);
@@ -291,7 +291,7 @@ public class JobsHudFightTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C5, C8, C12: the minimap holds an icon for each hero, tower and base; the flash button's dial let go takes the hero
+// The minimap holds an icon for each hero, tower and base; the flash button's dial let go takes the hero
 // along its drag, at most the flash's reach, starts the flash button's cooldown, and the camera and the hero's icon
 // follow him; a downward swipe takes him to his base, a short one does not. The alarm's drag let go a little way out shows
 // its ping's mark on the minimap; five pings in 20 s go to the team, the sixth is refused.
@@ -354,8 +354,8 @@ public class JobsHudMoveTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C6: a buy with too little gold is refused and told; the enemy hero's kill pays his bounty, which buys two potions;
-// one is used from the battle's item slot (it heals), the other sold with the shop's sell button. C5: a ward bought shows
+// A buy with too little gold is refused and told; the enemy hero's kill pays his bounty, which buys two potions;
+// one is used from the battle's item slot (it heals), the other sold with the shop's sell button. A ward bought shows
 // its count on the ward button, whose dial places it where aimed from the hero and takes it off the count.
 public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
 {
@@ -402,7 +402,7 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
         // With no potion left its item slot hides once the hide animation has played.
         Assert.True(HallLogin.RunUntil(() => !Hud.Find("BattleEquipPanel/EquipArray").gameObject.activeSelf));
 
-        // C5: a ward bought is counted on the ward button, whose dial let go places it where aimed; the count goes down.
+        // A ward bought is counted on the ward button, whose dial let go places it where aimed; the count goes down.
         UILabel wards = Hud.Find("StaticRoot/BattleEye/numLabel").GetComponent<UILabel>();
         Assert.Equal("", wards.text);
         Click(shop, "scrollView/0/1/Item");
@@ -430,7 +430,7 @@ public class JobsHudShopTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C1, C3: the skill intro's open button shows the hero's skill texts and his passive's icon, its background hides them; a
+// The skill intro's open button shows the hero's skill texts and his passive's icon, its background hides them; a
 // long press on the attack button with no swipe sends no word; a quick-chat word picked on its long press goes to the
 // team and shows in the battle order.
 public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
@@ -488,10 +488,10 @@ public class JobsHudPanelsTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C10, C11, C12, C13: the hero's death shows its banner, which stays while its clip plays, and the revive countdown,
+// The hero's death shows its banner, which stays while its clip plays, and the revive countdown,
 // whose buy button revives him at its price; the score board opens the detail panel, whose settings button opens the
 // battle's settings, whose switches answer; its surrender button ends the battle, lost; the end panel's go-on takes
-// the award and shows the score board's two totals (issue 68), its return goes back to the hall, which keeps nothing of
+// the award and shows the score board's two totals, its return goes back to the hall, which keeps nothing of
 // the battle: the next 1v1 starts clean.
 public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
 {
@@ -582,8 +582,8 @@ public class JobsHudEndTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C11, C13: in a 3v3 room's battle (its maker on team 2) the clock reads the time run; the detail panel's give-up ends the
-// battle, lost; its end panel shows the battle's time and the score board's two totals at the end (issue 68), its return
+// In a 3v3 room's battle (its maker on team 2) the clock reads the time run; the detail panel's give-up ends the
+// battle, lost; its end panel shows the battle's time and the score board's two totals at the end, its return
 // goes back to the hall, from which the next 1v1's give-up ends that battle too, with no kill 0 to 0 (nothing of the
 // 3v3's panels and vote is reset between them but by the program).
 public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
@@ -656,7 +656,7 @@ public class JobsHudGiveUpTests : JobsHudBase, IClassFixture<HallLogin>
     }
 }
 
-// C11, C1: a 1v1's end heard while its loading screen still shows (its last second: a give-up) shows its result with its
+// A 1v1's end heard while its loading screen still shows (its last second: a give-up) shows its result with its
 // award's lines, as an end after the loading does; its go-on takes the gold, its return goes back to the hall, from which
 // the next 1v1's give-up ends it.
 public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -702,7 +702,7 @@ public class JobsHudEndInLoadingTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// C3, C8 (issue 36): a 3v3 room's battle with a teammate (the room made by clicks; two other players at the stand-in join
+// A 3v3 room's battle with a teammate (the room made by clicks; two other players at the stand-in join
 // it, one on each side). The first long press on the attack button sends its word: it shows in the battle order and on
 // the hero's minimap icon, and reaches the teammate; his word shows on his card and on his minimap icon. The alarm's drag
 // shows the 3v3's big map with the towers, its release hides it.

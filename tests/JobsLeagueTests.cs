@@ -1,4 +1,4 @@
-// B15 league (the corps tournament): from the hall by clicks at the stand-in, a corps joined (its team's leader invites
+// The league (the corps tournament): from the hall by clicks at the stand-in, a corps joined (its team's leader invites
 // me), the hall's invite messages, the invite agreed: the league screen on my corps' team, whose tabs open their pages;
 // the games tab's match row opens the sign-up page, which takes a co-captain's sign-up once five members hold the
 // match's ticket (the stand-in's answer shows on the sign-up page, the games page and the match row).
@@ -35,7 +35,7 @@ public class JobsLeagueTests : IClassFixture<HallLogin>, System.IDisposable
             .Select(p => p.Find("Have").gameObject.activeSelf ? p.Find("Have/Name").GetComponent<UILabel>().text : "").ToArray();
     }
 
-    // B15: Tidewater joined from the corps ranking, the leader of its spring league team invites me; the hall's invite
+    // Tidewater joined from the corps ranking, the leader of its spring league team invites me; the hall's invite
     // messages list his invite (a league stage's), agreed the league opens on the team (its places: the leader and me,
     // at the stand-in too), and each of its tabs opens its page (the talent tab a slot for each of the hero's talents); the summer
     // league's sign-up, short of tickets, then taken.

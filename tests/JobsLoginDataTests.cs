@@ -1,8 +1,8 @@
-// Issue 23: the game login's notices reach the hall's systems, which exist from the game's start; then, each reached
-// from the hall by clicks after the stand-in login: B9 the hall's hero rows (the owned heroes) and a row's hero page
-// with the hero's stars, its weapon page (a weapon bought, its paid rebuild) and a skin bought, B10 a seed gem into a
-// page slot, B11 two talents activated and reset to two others, B16 the mails and an attachment claimed, B7 a chip
-// exchange from the daily tasks' chip store, B5 the store's hero page showing the owned hero as owned.
+// The game login's notices reach the hall's systems, which exist from the game's start; then, each reached
+// from the hall by clicks after the stand-in login: the hall's hero rows (the owned heroes) and a row's hero page
+// with the hero's stars, its weapon page (a weapon bought, its paid rebuild) and a skin bought, a seed gem into a
+// page slot, two talents activated and reset to two others, the mails and an attachment claimed, a chip
+// exchange from the daily tasks' chip store, the store's hero page showing the owned hero as owned.
 using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
@@ -106,7 +106,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(ids.Where(id => !handlers.Contains(id) || handlers[id] == null));
     }
 
-    // B9: the hall's hero rows are the heroes the stand-in's player owns (UserData's heroes, from the login's 1110), and a
+    // The hall's hero rows are the heroes the stand-in's player owns (UserData's heroes, from the login's 1110), and a
     // row's click opens that hero's page, showing the stars the login told (the seed's one), whose left buttons open its
     // pages.
     [Fact]
@@ -125,7 +125,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(HeroManagePageState.Skin, TSingleton<HeroManagePageStateMgr>.GetInstance().CurrentState);
     }
 
-    // B9: the hero page's weapon page lists the hero's weapons, his own one owned (its rebuild button in place of a
+    // The hero page's weapon page lists the hero's weapons, his own one owned (its rebuild button in place of a
     // price and its Buy button); another is bought at its table price (100 credit) on both sides, its Buy going, and its
     // rebuild shows its attributes. Its paid rebuild (gold and 5 patches the player lacks, which the buy box prices at 4
     // diamonds) takes the gold and the diamonds on both sides, closes the boxes and shows the result once: the weapon's
@@ -164,7 +164,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Null(Shown<WeaponRebuildPanel>());
         XDataWeaponAttributePanel[] result = Shown<WeaponRebuildConfirmPanel>().GetComponent<XDataWeaponRebuildConfirmPanel>().attributePanelList;
         Assert.Equal(new[] { "Rare", "Uncommon" }, result.Take(2).Select(r => r.lbWeaponAttributeLv.text));
-        // Its third widget shows the new attribute of the same weapon (issue 81).
+        // Its third widget shows the new attribute of the same weapon.
         Assert.Equal(new[] { "Weapon 101 B", "Rare" }, new[] { result[2].lbWeaponName.text, result[2].lbWeaponAttributeLv.text });
         Assert.True(RunUntil(() => Money("charGold") == gold - 1000 && Money("charCredit") == credit - 104
             && TSingleton<UserData>.GetInstance().charGold == gold - 1000 && TSingleton<UserData>.GetInstance().charCredit == credit - 104));
@@ -179,9 +179,9 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B9: the skin page's skin the player lacks is bought at its table price (1500 gold) on both sides; its buy box shows
+    // The skin page's skin the player lacks is bought at its table price (1500 gold) on both sides; its buy box shows
     // the skin, none of a weapon's name and attributes; its Buy and price, shown while it is lacking, go once it is owned.
-    // B18: the profile's data page counts it among the owned skins, not the hero's own skin 10100 (issue 65).
+    // The profile's data page counts it among the owned skins, not the hero's own skin 10100.
     [Fact]
     public void ASkinIsBoughtAtItsTablePriceOnBothSides()
     {
@@ -206,7 +206,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal("1", skins());
     }
 
-    // B10: the menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's
+    // The menu's hero button opens the gem screen holding the stand-in player's gems and gem stones; the page list's
     // equip button shows the gems by type, a gem's click sets it in the chosen page's free slot, and leaving the page (its
     // save prompt's OK) saves the slot on both sides.
     [Fact]
@@ -232,7 +232,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => gems.pageMgr.GetPage(8).slotInstanceIDArray[0] == gem && (int)page["slots"][0]["instanceID"] == gem));
     }
 
-    // B11: the menu's talent button opens the talent screen at the seed's honor (the corps rules' floor, from the login,
+    // The menu's talent button opens the talent screen at the seed's honor (the corps rules' floor, from the login,
     // is 0); two talents the hero's stones pay for are activated on the stand-in and on the client. Their reset, at the
     // price it shows (3 a star, the hero's two talents two stars, in credit: the player holds no other money), turns
     // them off and gives their stones back; the talents then chosen anew complete it: both sides keep them, hold the
@@ -277,7 +277,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal(1, info.TalentStoneTotalCount);
     }
 
-    // B16: the hall's message button opens the mail screen listing the stand-in player's mails (the login's 6601); claiming
+    // The hall's message button opens the mail screen listing the stand-in player's mails (the login's 6601); claiming
     // the one with an attachment gives its gold on both sides.
     [Fact]
     public void MailScreenListsTheMailsAndAClaimPaysTheAttachment()
@@ -294,7 +294,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => user.charGold == gold + 1000 && (int)m_login.Stand.World.Accounts[0].Player["charGold"] == gold + 1000));
     }
 
-    // B7: the daily tasks' chip button opens the chip store, whose rows (each with its chip price, from the store's 7502)
+    // The daily tasks' chip button opens the chip store, whose rows (each with its chip price, from the store's 7502)
     // the stand-in player's chips (the login's 7501) pay;
     // a row's exchange takes its chips on both sides, and the store's return goes back to the tasks.
     [Fact]
@@ -317,7 +317,7 @@ public class JobsLoginDataTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.everydaytask));
     }
 
-    // B5: the store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
+    // The store's hero page shows the hero the stand-in's player owns (the login's 1110) as owned: its picture in
     // colour and its price display's owned tip.
     [Fact]
     public void StoreHeroPageShowsTheOwnedHeroAsOwned()

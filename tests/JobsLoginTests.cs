@@ -1,7 +1,7 @@
-// Job B1 from the program's start: GameHallScene runs LoginProcessController against the servers' stand-in
+// The login job from the program's start: GameHallScene runs LoginProcessController against the servers' stand-in
 // (stubs/GameServer) as the start starts it: the account logs in at its publish server, the server list opens
 // SelectServerPanel, and a click on it picks the server, logs in at the game server and goes through the login steps
-// to the hall with the player's data. (B2, the login's hot update, is JobsDataTests'.)
+// to the hall with the player's data. (The login's hot update is JobsDataTests'.)
 using System;
 using System.Reflection;
 using System.Threading;

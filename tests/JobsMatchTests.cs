@@ -1,10 +1,10 @@
-// Jobs B20-B25 (issue 26), each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
-// B20/B22/B23 a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
+// Match jobs, each from the hall's MenuPanel by clicks on the shipped views, against the servers' stand-in:
+// a 1v1 from the play screen's mode button to its battle (the match found, the ban-pick lists the owned
 // heroes and takes the one clicked, the ready panel's ready, the battle with that hero, whose end counts in the player's
-// battles); B21/B22 a made 3v3 room's screen and its start through the plain hero select, a 5v5 room's ban-pick, a wrong
-// room password; B24/B22 the training against the computer through the plain hero select; B20 a team with a friend
-// started by its owner through its hero select to its battle, left, and a friend's team joined from the invite messages
-// (issue 33), a 5v5 team's hero swap in its ban-pick (G16); B14 a corps room's team started.
+// battles); a made 3v3 room's screen and its start through the plain hero select, a 5v5 room's ban-pick, a wrong
+// room password; the training against the computer through the plain hero select; a team with a friend
+// started by its owner through its hero select to its battle, left, and a friend's team joined from the invite messages,
+// a 5v5 team's hero swap in its ban-pick; a corps room's team started.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -122,7 +122,7 @@ public class JobsMatchOneVsOneTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B22 (issue 41): a hero clicked on the 1v1's ban-pick but not locked when the picks' time runs out (made 2 s) is the
+// A hero clicked on the 1v1's ban-pick but not locked when the picks' time runs out (made 2 s) is the
 // player's hero in the battle.
 public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -142,9 +142,9 @@ public class JobsMatchPickTimeoutTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B9 and B22: skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
+// Skin 10101, bought on the hero page (its skin page), then picked on the 1v1's ban-pick skin list (its click
 // centres it, and the list's largest item is the pick, told to the game server), is kept for the player's seat; the hero's
-// own skin 10100 clicked after it is picked back (issue 60) and is his hero's skin in the battle, as the combat server's
+// own skin 10100 clicked after it is picked back and is his hero's skin in the battle, as the combat server's
 // start tells his seat. Weapon 50101, bought on its weapon page and clicked in the ban-pick's weapon list, is his seat's
 // weapon in the battle; clicked for hero 102, who shares it, in the plain hero select's (training against the computer),
 // the game server keeps it for 102, and it is 102's seat's weapon there.
@@ -233,9 +233,9 @@ public class JobsMatchSkinTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B21: a room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
+// A room made by clicks (the play screen's rooms button, the list's create button, a name, a password and 3v3) opens
 // the room screen with its maker seated; he moves to the other team's seat; its start makes the match, whose plain hero
-// select (B22) and ready panel's ready lead to the battle with the hero picked, on the team he chose.
+// select and ready panel's ready lead to the battle with the hero picked, on the team he chose.
 public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     public JobsMatchRoomTests(HallLogin login) : base(login)
@@ -256,10 +256,10 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         room.Find("Animation/Seats/1_1").gameObject.SendMessage("OnClick");
         Assert.True(HallLogin.RunUntil(() => room.Find("Animation/Seats/1_1/HasPlayer").gameObject.activeSelf));
 
-        // B22: the 3v3's plain hero select; the hero picked there is the player's in the battle.
+        // The 3v3's plain hero select; the hero picked there is the player's in the battle.
         room.Find("objStartGameBtn").gameObject.SendMessage("OnClick");
         PickInHeroSelect(102);
-        // C1: the loading shows the battle's teams, mine on the left: my name and flag, the robots by name.
+        // The loading shows the battle's teams, mine on the left: my name and flag, the robots by name.
         DynamicCharactor hero = TestScene.ReadyToBattle(loading =>
         {
             Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, "Robot", "Robot" }, LoadingNames(loading, "Player"));
@@ -268,14 +268,14 @@ public class JobsMatchRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         });
         Assert.Equal(102, hero.staticData.RoleID);
         Assert.Equal(2, hero.TeamID);
-        // B23: the ready panel's ready marked the player in the combat server's prepare list.
+        // The ready panel's ready marked the player in the combat server's prepare list.
         Assert.True(TSingleton<selneRo.GameLogic.GameHallLogic.PreBattle.PreBattlePrepareSystem>.GetInstance().GetCharInfo(TSingleton<UserData>.GetInstance().charId).IsPrepared);
         Assert.Equal(GameState.battle, TSingleton<GameStateManager>.GetInstance().CurrentState);
         Assert.Empty(Engine.Exceptions);
     }
 }
 
-// C13: a 3v3 room's maker on the other team's seat (the battle's team 2), its hero select and its battle given up: the
+// A 3v3 room's maker on the other team's seat (the battle's team 2), its hero select and its battle given up: the
 // end panel's left rows are his side's (he first, then his teammates), the right ones the other team's, each with its
 // player's name and hero.
 public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -315,7 +315,7 @@ public class JobsMatchRoomEndTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B22: a 5v5 room's ban-pick: the player's ban (its prompt and confirm on his turn), a pick of the banned hero refused,
+// A 5v5 room's ban-pick: the player's ban (its prompt and confirm on his turn), a pick of the banned hero refused,
 // another hero's pick locked (the pick's prompt and confirm while he may pick; the confirm gone once locked), then the
 // ready panel and the battle with that hero.
 public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -359,7 +359,7 @@ public class JobsMatchFiveRoomTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B21: a locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message;
+// A locked room of the list (the stand-in's seeded one) joined with a wrong password shows the refusal's message;
 // joined with the right one, its host is named on his seat, a joiner's ready shows on his seat, and his leave goes back to
 // the room list.
 public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -411,7 +411,7 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
     }
 }
 
-// B23: the hall's inscription button, its prepare page: the shop's first tab lists the items of the build kind's shop;
+// The hall's inscription button, its prepare page: the shop's first tab lists the items of the build kind's shop;
 // the build's edit, two items clicked, its ok set the build of the hero shown on both sides (the client's and the game
 // server's).
 public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -453,8 +453,8 @@ public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B24: the play screen's PVE button opens the PVE menu, whose training against the computer asks the game server for a
-// match of the training map (not the tutorial's, map mode 0) and, through its plain hero select (B22), leads to its battle
+// The play screen's PVE button opens the PVE menu, whose training against the computer asks the game server for a
+// match of the training map (not the tutorial's, map mode 0) and, through its plain hero select, leads to its battle
 // with the hero picked.
 public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -485,7 +485,7 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
         }));
         Assert.Equal((int)selneRo.Project.Assets.Scripts.DataManager.Combat.CombatMapMode.COMBAT_MAP_ONLINE_TRAINING_1V1,
             (int)LitJson.JsonMapper.ToObject(modes)["mapMode"]);
-        // B22: its plain hero select; the hero picked there is the player's in the battle.
+        // Its plain hero select; the hero picked there is the player's in the battle.
         PickInHeroSelect(102);
         // Its avatar screen: the unowned weapon's row shows its Buy and prices, the owned skin's and weapon's none.
         HeroWeaponItem[] weapons = null;
@@ -493,7 +493,7 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Equal("Buy 100 2000", JobsStoreTests.Shown(weapons.First(i => i.CurHeroWeaponId == 50101).priceDisplay));
         Assert.Equal("", JobsStoreTests.Shown(weapons.First(i => i.CurHeroWeaponId == 50200).priceDisplay));
         Assert.Equal("", JobsStoreTests.Shown(ui.GetPanelWithType<SelectHeroAvatarPanel>().GetComponentsInChildren<HeroSkinItem>().First(i => i.CurHeroSkinId == 10200).priceDisplay));
-        // C1: its loading shows me (name, flag, my hero's name and picture) and the computer's robot.
+        // Its loading shows me (name, flag, my hero's name and picture) and the computer's robot.
         Assert.Equal(102, TestScene.ReadyToBattle(loading =>
         {
             Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName }, LoadingNames(loading, "Player"));
@@ -508,7 +508,7 @@ public class JobsMatchAiTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B25: the play screen's LAN button opens the LAN rooms, whose create page (a name typed, 3v3) hosts the room on the
+// The play screen's LAN button opens the LAN rooms, whose create page (a name typed, 3v3) hosts the room on the
 // device's Wi-Fi link: the bridge is told the room's name, its size and to create it; the room's page seats both
 // teams, and its return goes back to the room list.
 public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -571,14 +571,14 @@ public class JobsMatchLanTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// G11 (B20, issues 24 and 33): a friend invited to my team from the profile's friend list (his row's invite, the group
+// A friend invited to my team from the profile's friend list (his row's invite, the group
 // mode's 2v2) reaches the stand-in, and his answer shows him in the team-up screen's second place; his ready is told to
 // me, and my start asks for the team's match, which is found and goes through its hero select to the battle, the friend
 // on my side. Leaving the team by its return's confirm goes back to the
 // hall; the friend then invites me to his team, and his invite agreed from the hall's invite messages puts me in it; my
-// ready there leads through his start to the battle, he on my side (issue 41); his team of the 3v3 plays a 3v3 (issue 47).
+// ready there leads through his start to the battle, he on my side; his team of the 3v3 plays a 3v3.
 // After the team's battle, given up and left for the hall, a 2v2 team with another friend opens its screen as the first
-// did (issue 47) and plays him (issue 52).
+// did and plays him.
 public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly GameObject m_keeper = TestScene.LevelLoaderKeeper();
@@ -655,10 +655,10 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatPlayerNumberMode.TWO_VS_TWO, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
         Assert.Equal(CombatMapMode.ComBat2V2Map3, TSingleton<CombatDataRemoteManager>.GetInstance().MapMode);
-        // B22: the match's plain hero select; the hero picked there is mine in the battle, and the friend (a stand-in)
+        // The match's plain hero select; the hero picked there is mine in the battle, and the friend (a stand-in)
         // is on my side with his pick, the first of the team members' heroes.
         PickInHeroSelect(102);
-        // C1: the loading shows the friend beside me, with his flag.
+        // The loading shows the friend beside me, with his flag.
         DynamicCharactor hero = TestScene.ReadyToBattle(loading =>
         {
             Assert.Equal(new[] { TSingleton<UserData>.GetInstance().charName, Friend() }, LoadingNames(loading, "Player"));
@@ -681,7 +681,7 @@ public class JobsMatchTeamTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// G16 (B22, issue 33): a 5v5 team with the friend; its ban-pick's seats (his with his name and flag, the other team's by
+// A 5v5 team with the friend; its ban-pick's seats (his with his name and flag, the other team's by
 // number): once the picks are done his seat's swap button asks him to swap heroes, he agrees, and each has the other's
 // hero, on the ban-pick screen and in the battle.
 public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -708,7 +708,7 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
         BanPlayerInfo me = model.GetSelectInfo().GetSelfInfo();
         BanPlayerInfo mate = model.GetSelectInfo().GetPlayerInfo(TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID);
         Assert.Equal(new[] { 102, 101 }, new[] { me.SelectHeroID, mate.SelectHeroID });
-        // The pick list, shown anew for the pick phase, greys the hero the friend holds and not mine (issue 79).
+        // The pick list, shown anew for the pick phase, greys the hero the friend holds and not mine.
         Color Tint(int id) => panel.Find("objHeroListHideNode/ScrollView/heroItemRoot/" + TSingleton<SelectHeroSystem>.GetInstance()
             .HeroListView.SelectHeroList.IndexOf(id).ToString("D6")).GetComponent<BanSelHeroItem>().texHeroIcon.color;
         Assert.NotEqual(Color.white, Tint(101));
@@ -730,7 +730,7 @@ public class JobsMatchTeamSwapTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// B22 (issue 47): a 5v5 team's ban of the friend's pick (his, locked when the match was found): his seat takes another
+// A 5v5 team's ban of the friend's pick (his, locked when the match was found): his seat takes another
 // hero, and no one of the battle, a robot or a player, plays the banned one.
 public class JobsMatchTeamBanTests : JobsMatchBase, IClassFixture<HallLogin>
 {
@@ -794,8 +794,8 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.Equal(UIHelper.getString(145), team.transform.Find("ReadyButton/Label").GetComponent<UILabel>().text);
 
         // My ready: his start (a stand-in's) finds the match; in its hero select his hero's row is grey, and its pick after
-        // mine of 102 is refused (issue 47): the row marked and the hero shown are 102 again, which the ready then locks, long
-        // before the select's time (issue 52); in the battle he is on my side with his, and a robot on his map's third seat.
+        // mine of 102 is refused: the row marked and the hero shown are 102 again, which the ready then locks, long
+        // before the select's time; in the battle he is on my side with his, and a robot on his map's third seat.
         team.transform.Find("ReadyButton").gameObject.SendMessage("OnClick");
         int his = TSingleton<selneRo.Project.Assets.Scripts.GameLogic.FriendSystem.FriendSystem>.GetInstance().FriendList[0].CharID;
         PickInHeroSelect(102, false);
@@ -816,7 +816,7 @@ public class JobsMatchTeamLeaveTests : JobsMatchBase, IClassFixture<HallLogin>
     }
 }
 
-// G12 (B14, issue 33): my corps' team room from my corps page (Tidewater joined from the corps ranking): its 3v3, its on-line
+// My corps' team room from my corps page (Tidewater joined from the corps ranking): its 3v3, its on-line
 // members invited from its member list join and are ready, and the owner's start finds the team's match as the hall's does,
 // through its hero select to the battle.
 public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
@@ -856,11 +856,11 @@ public class JobsMatchCorpsRoomTests : JobsMatchBase, IClassFixture<HallLogin>
         Assert.True(HallLogin.RunUntil(() => !room.gameObject.activeSelf && TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.GetInstance().CombatTcp.Length > 0));
         Assert.Equal(CombatTeamMode.CORPS_TEAM, TSingleton<CombatDataRemoteManager>.GetInstance().TeamMode);
         Assert.Equal(CombatPlayerNumberMode.THREE_VS_THREE, TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode);
-        // Its hero select (issue 41), then the battle with the hero picked.
+        // Its hero select, then the battle with the hero picked.
         PickInHeroSelect(102);
         DynamicCharactor hero = TestScene.ReadyToBattle();
         Assert.Equal(102, hero.staticData.RoleID);
-        // Left for the hall (which drops this room), a 2v2 team shows the friend joined and ready (issue 57).
+        // Left for the hall (which drops this room), a 2v2 team shows the friend joined and ready.
         JobsHudGiveUpTests.GiveUp(hero).Find("backButton").gameObject.SendMessage("OnClick");
         Assert.True(TestScene.BackInHall());
         JobsMatchTeamTests.ReadyInTeamWithFriend();

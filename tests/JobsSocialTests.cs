@@ -1,9 +1,9 @@
-// The social jobs from the hall, logged in at the servers' stand-in, by clicks on the shipped views (issue 24): B18 the
-// hall's user-info button opens the profile, whose rename (paid) changes the name on both sides; B12 the profile's
+// The social jobs from the hall, logged in at the servers' stand-in, by clicks on the shipped views: the
+// hall's user-info button opens the profile, whose rename (paid) changes the name on both sides; the profile's
 // friends button, a friend found by account number and added, a search for nobody answered, a friend deleted, a
-// friend's chat; the hall's message button lists a friend's application, agreed or refused on both sides; B14 a corps
+// friend's chat; the hall's message button lists a friend's application, agreed or refused on both sides; a corps
 // of the corps ranking joined, left (the list shows the corps), and one created with the device's picture (refused
-// creates are answered); B13 my corps page's chat; B19 the hall's settings button and a language pick; B15 the
+// creates are answered); my corps page's chat; the hall's settings button and a language pick; the
 // league's answer to my corps' match info asks nothing again.
 using System.Linq;
 using System.Reflection;
@@ -108,7 +108,7 @@ public class JobsSocialProfileTests : IClassFixture<HallLogin>
         TSingleton<CharInfoSystem>.Destory();
     }
 
-    // B18: the hall's user-info button opens the profile; its rename asks the cost (the diamond's text; the session's
+    // The hall's user-info button opens the profile; its rename asks the cost (the diamond's text; the session's
     // first dialog, its buttons named) and, agreed, the name changes on both sides and the diamonds are paid; its head
     // opens the head page, where a built-in head and then the device's picture saved is the head on both sides.
     [Fact]
@@ -172,10 +172,10 @@ public class JobsSocialFriendsTests : IClassFixture<HallLogin>
         TSingleton<ChatSystem>.Destory();
     }
 
-    // B12: the profile's friends page; the add page takes an account number (a name is refused, a number nobody has
+    // The profile's friends page; the add page takes an account number (a name is refused, a number nobody has
     // is answered so and the page goes back to the search's kinds), lists the player of that number and its add button
     // makes him a friend on both sides (a second add is answered too); a friend on line shows so; a deleted friend's
-    // row goes; B13: a friend's chat button opens the chat, whose line shows as a row.
+    // row goes; a friend's chat button opens the chat, whose line shows as a row.
     [Fact]
     public void FriendFoundByAccountNumberIsAddedAndADeletedOnesRowGoes()
     {
@@ -250,7 +250,7 @@ public class JobsSocialApplyTests : IClassFixture<HallLogin>
         m_login = login;
     }
 
-    // B12: the hall's message button lists a friend's application on the first visit; agreed, he is a friend on both
+    // The hall's message button lists a friend's application on the first visit; agreed, he is a friend on both
     // sides and the box says so; another one refused goes on both sides and the box says so.
     [Fact]
     public void ApplicationShowsOnTheFirstVisitAndItsAgreeAndRefuseAreAnswered()
@@ -307,10 +307,10 @@ public class JobsSocialCorpsTests : IClassFixture<HallLogin>, System.IDisposable
         TSingleton<UIJumpStateManager>.Destory();
     }
 
-    // B14: a corps of the corps ranking joined, then left from my corps' settings page (the corps list shows the
+    // A corps of the corps ranking joined, then left from my corps' settings page (the corps list shows the
     // corps); the create page refuses a taken name and too little gold with their errors and makes nothing, then makes a
     // corps with the device's picture as its icon, paid in gold, and my corps page shows it; a search from it shows the
-    // corps found. B13: my corps page's chat sends a line to the corps, which shows it.
+    // corps found. My corps page's chat sends a line to the corps, which shows it.
     [Fact]
     public void CorpsJoinedAndLeftThenOneCreatedShowsAsMineAndASearchShowsTheOneFound()
     {
@@ -387,7 +387,7 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
         TSingleton<UIStringDataManager>.GetInstance().ReInit();
     }
 
-    // B19: the hall's settings button opens the settings; a language picked and agreed to is the language the texts
+    // The hall's settings button opens the settings; a language picked and agreed to is the language the texts
     // are shown in from then on.
     [Fact]
     public void SettingsButtonOpensTheSettingsWhoseLanguagePickChangesTheTexts()
@@ -408,7 +408,7 @@ public class JobsSocialSettingsTests : IClassFixture<HallLogin>, System.IDisposa
         Assert.Empty(Engine.Exceptions);
     }
 
-    // D5: the settings' system page holds the network accelerator's switch (the seed's FunctionFlag allows it); a click
+    // The settings' system page holds the network accelerator's switch (the seed's FunctionFlag allows it); a click
     // turns it on, starting the native engine through its bridge, and saves it; a second turns it off. The server's flag
     // withdrawn hides it.
     [Fact]
@@ -466,7 +466,7 @@ public class JobsSocialFeedbackTests : IClassFixture<HallLogin>, System.IDisposa
         TSingleton<ServerInfoManager>.GetInstance().IsChina = false;
     }
 
-    // B19 (G1): the settings' feedback page (the China branch: this build's GameHallScene sets IsChina false, and the
+    // The settings' feedback page (the China branch: this build's GameHallScene sets IsChina false, and the
     // feedback tab opens the channel SDK's help) sends the text, and the answer clears the page.
     [Fact]
     public void FeedbackSentClearsThePage()
@@ -500,7 +500,7 @@ public class JobsSocialLeagueTests : System.IDisposable
         Engine.Reset();
     }
 
-    // B15: the answer to my corps' match info tells the match rows and the corps page (its check), not the
+    // The answer to my corps' match info tells the match rows and the corps page (its check), not the
     // match-info listeners, which ask for it again (one request a frame).
     [Fact]
     public void CorpsMatchInfoIsToldAsTheCheckNotAsAChangedMatch()

@@ -1,4 +1,4 @@
-// B5-B8, B17 and G10 from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's hero
+// Store and welfare jobs from the hall's MenuPanel by clicks, against the servers' stand-in after the login: the store's hero
 // row's page lists its skins and weapons and sells a skin, hero 102 is bought with his own skin and weapon; its gem,
 // lucky-package, weapon, decoration and package tabs list their rows, the gem is bought (into the gem list), and a lucky package bought reveals its draw; a buy with too few diamonds raises the charge prompt, whose OK opens the charge
 // screen; an owned hero, a treasure dig or cloud shares with too little money are refused with their text (the treasure's
@@ -141,7 +141,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B5: the gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold, and the
+    // The gem tab's row bought with its one price (100 gold) shows its answer; the stand-in takes the gold, and the
     // gem is one more in the gem screen's list (reached from the hall once the store's return is clicked).
     [Fact]
     public void GemIsBoughtFromTheGemTab()
@@ -173,7 +173,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return store.GetComponentsInChildren<UILabel>().First(l => l.text == tab).transform.parent.parent;
     }
 
-    // B6: a lucky package bought (with gold) gives one of its contents, drawn by the stand-in, which its page reveals.
+    // A lucky package bought (with gold) gives one of its contents, drawn by the stand-in, which its page reveals.
     [Fact]
     public void LuckyPackageBoughtGivesADrawOfItsContents()
     {
@@ -196,7 +196,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         }
     }
 
-    // G10: the store's charge prompt (the refusal 1045's text) opens the charge screen on OK; nothing is taken.
+    // The store's charge prompt (the refusal 1045's text) opens the charge screen on OK; nothing is taken.
     [Fact]
     public void BuyWithTooFewDiamondsOpensTheChargeScreen()
     {
@@ -215,7 +215,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         charge.Hide();
     }
 
-    // B5: the seed's player owns hero 101: the stand-in refuses it (1047) and the buy box's message says why. Its skin is sold
+    // The seed's player owns hero 101: the stand-in refuses it (1047) and the buy box's message says why. Its skin is sold
     // on its page.
     [Fact]
     public void OwnedHeroIsRefusedWithItsText()
@@ -286,7 +286,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B5: hero 102 (8000 gold) is refused short of gold (1046); with the gold, he is bought with his own skin and weapon,
+    // Hero 102 (8000 gold) is refused short of gold (1046); with the gold, he is bought with his own skin and weapon,
     // and the hall's hero rows show him.
     [Fact]
     public void HeroIsBoughtWithHisOwnSkinAndWeaponAndShowsInTheHall()
@@ -313,7 +313,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B6: ten coin digs cost more gold than the player holds: refused (1046) with its text.
+    // Ten coin digs cost more gold than the player holds: refused (1046) with its text.
     [Fact]
     public void TreasureDigWithTooLittleGoldShowsWhy()
     {
@@ -331,7 +331,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B5 (issue 81): once the free coin dig is used (the wait the server then tells, asked when its result closes), the
+    // Once the free coin dig is used (the wait the server then tells, asked when its result closes), the
     // coin dig shows its price again in place of the free text.
     [Fact]
     public void TreasureCoinDigShowsItsPriceAgainAfterTheFreeOne()
@@ -349,7 +349,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B6: shares of the cloud store's diamond item for a player with no diamonds: refused (1045) with its text.
+    // Shares of the cloud store's diamond item for a player with no diamonds: refused (1045) with its text.
     [Fact]
     public void CloudSharesWithTooFewDiamondsShowWhy()
     {
@@ -381,7 +381,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         }
     }
 
-    // B7: the hall's stamina buy sells stamina at the stand-in's price of that buy; the stamina card's tag opens the card page.
+    // The hall's stamina buy sells stamina at the stand-in's price of that buy; the stamina card's tag opens the card page.
     [Fact]
     public void StaminaBuyAndCardPageOpenFromTheHall()
     {
@@ -411,7 +411,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B8: the bag opens from the user-info screen's bag button; the exp card (sold at 50) is checked and sold. No hall
+    // The bag opens from the user-info screen's bag button; the exp card (sold at 50) is checked and sold. No hall
     // click enters the user-info screen (state player) since the menu's user-info button opens the profile: entered
     // here by its state.
     [Fact]
@@ -440,7 +440,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Equal("Sold 1 item(s).", Message());
         Assert.Equal(gold + 50, Money("charGold"));
         Assert.DoesNotContain(bag.GetComponentsInChildren<PlayerDepotItem>(), r => r.itemName.text == "Exp Card");
-        // Still selling (issue 81): the sellable rows left (the box) keep their checkboxes.
+        // Still selling: the sellable rows left (the box) keep their checkboxes.
         Assert.True(bag.GetComponentsInChildren<PlayerDepotItem>().Single(r => r.itemName.text == "Box").sellCheckBox.gameObject.activeSelf);
         Assert.Empty(Engine.Exceptions);
     }
@@ -455,7 +455,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         return name;
     }
 
-    // B17: the welfare menu's gift-code page (the server's feature flag opens it): a code it does not know is refused
+    // The welfare menu's gift-code page (the server's feature flag opens it): a code it does not know is refused
     // with its text, a known one shows its gift.
     [Fact]
     public void GiftCodePageOpensFromWelfareAndACodeIsAnswered()
@@ -478,7 +478,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         Assert.Empty(Engine.Exceptions);
     }
 
-    // B17: the daily tasks and the welfare menu (each of its pages by its menu item) open from the hall; a sign-in's and
+    // The daily tasks and the welfare menu (each of its pages by its menu item) open from the hall; a sign-in's and
     // an activity's claim show their award; the story entry's link opened makes it claimable.
     [Fact]
     public void TasksAndWelfareOpenFromTheHallWithNoException()
@@ -513,7 +513,7 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
     }
 }
 
-/// <summary>B6's cloud store in a login of its own: the store is opened before the game server's first heartbeat.</summary>
+/// <summary>The cloud store in a login of its own: the store is opened before the game server's first heartbeat.</summary>
 public class JobsStoreCloudTests : IClassFixture<HallLogin>
 {
     private readonly HallLogin m_login;
@@ -523,7 +523,7 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
         m_login = login;
     }
 
-    // B6: the cloud store's share buy opens its confirm each time while shares remain, the disclaimer once agreed no
+    // The cloud store's share buy opens its confirm each time while shares remain, the disclaimer once agreed no
     // more: a buy soon after the login, a pause longer than the game server's heartbeat (whose answer tells the server's
     // time zone again) and a second buy; the stand-in sells both shares, which the detail's progress (priced in diamonds)
     // and my cloud's row show; my cloud's progress counts the two buys.
@@ -564,7 +564,7 @@ public class JobsStoreCloudTests : IClassFixture<HallLogin>
     }
 }
 
-/// <summary>B17's activity page on TempActivityPanel, in a login of its own: the page is told before the welfare menu is built.</summary>
+/// <summary>The activity page on TempActivityPanel, in a login of its own: the page is told before the welfare menu is built.</summary>
 public class JobsStoreTempActivityTests : IClassFixture<HallLogin>
 {
     private readonly HallLogin m_login;
@@ -574,7 +574,7 @@ public class JobsStoreTempActivityTests : IClassFixture<HallLogin>
         m_login = login;
     }
 
-    // B17: a one-entry activity page (pages 80-99 show on TempActivityPanel) whose entry is finished: its claimable
+    // A one-entry activity page (pages 80-99 show on TempActivityPanel) whose entry is finished: its claimable
     // button takes the award; the page shown again shows it claimed.
     [Fact]
     public void TempActivityPagesClaimableButtonTakesItsAward()

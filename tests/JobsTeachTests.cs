@@ -1,9 +1,9 @@
-// The jobs of issue 28 (teach): C14 the base training from the mode page's training button (issue 44: played by clicks
-// to its battle's intro, and a second one after it; the normal and advanced trainings' first steps), C15 watching a live
-// match of the stand-in from the hall's ob button (a hero card focused; B26 its GM log page), C16 a record of the
+// The teach jobs: the base training from the mode page's training button (played by clicks
+// to its battle's intro, and a second one after it; the normal and advanced trainings' first steps), watching a live
+// match of the stand-in from the hall's ob button (a hero card focused; its GM log page), a record of the
 // stand-in bought, downloaded and played from the video hall and its league page's matches, logged in at the servers'
-// stand-in and reached by clicks on the shipped views; A12 a hero's attack playing its clip and its key event's sound
-// and A14 a skill on a picked target, in the online 1v1 reached from the hall; A15 a trigger table read from its .asset.
+// stand-in and reached by clicks on the shipped views; a hero's attack playing its clip and its key event's sound
+// and a skill on a picked target, in the online 1v1 reached from the hall; a trigger table read from its .asset.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -207,7 +207,7 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         LoadingLevelConfig.to_view = GameState.invalid;
     }
 
-    // C14: the mode page's training button, the base training, played by clicks: its level is entered and its welcome
+    // The mode page's training button, the base training, played by clicks: its level is entered and its welcome
     // shows; the welcome, the gesture page and the lit shop button (the arrow at it) move it on. The shop shows its items and
     // closes; the recommended item lit beside its button is bought from the hero's battle gold. The move stick walks the
     // hero off and to the base's mark; the attack button fights the first soldier; the lit level-up buttons learn the
@@ -314,9 +314,9 @@ public class JobsTeachTrainingTests : IClassFixture<HallLogin>, IDisposable
         }
     }
 
-    // C14: a second base training, after the first's return to the hall, starts as the first: its hero is made and its
+    // A second base training, after the first's return to the hall, starts as the first: its hero is made and its
     // welcome's click moves it on (the first's level stayed entered, and the second's steps began before its hero); its
-    // lit recommended item is bought as the first's was (the first's shop went with its end: issue 48).
+    // lit recommended item is bought as the first's was (the first's shop went with its end).
     [Fact]
     public void SecondBaseTrainingStartsAsTheFirstAndBuysItsLitItem()
     {
@@ -466,7 +466,7 @@ public class JobsTeachNormalTrainingTests : JobsTeachLevelTests, IClassFixture<H
     // the battle's start, its notice 10029). The level-up step lights the first level-up button, whose click learns the
     // skill; the move stick walks the hero off his base and on toward the enemy's first tower, past the walking steps.
     // Its skip returns to the hall, where the battle's start is the level's own to hear (none of the training's or its
-    // HUD's, issue 64): the next 1v1 starts with no exception, its start heard.
+    // HUD's): the next 1v1 starts with no exception, its start heard.
     [Fact]
     public void NormalTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
     {
@@ -533,7 +533,7 @@ public class JobsTeachAdvancedTrainingTests : JobsTeachLevelTests, IClassFixture
     // The advanced training (TeachAdvance): the welcome clicked, the rules' introduction shows its tip, and once told,
     // the first lesson shows the guide's card, the finger showing the move and the skip button. Its skip shows the end
     // panel, whose next returns to the hall on the hall's own level: the training's root and view are gone, and the
-    // battle's start is the level's own to hear (the training's own listener, its battle never started, went: issue 64).
+    // battle's start is the level's own to hear (the training's own listener, its battle never started, went).
     [Fact]
     public void AdvancedTrainingLoadsItsLevelAndItsFirstStepsGoOnWithTheClicks()
     {
@@ -594,9 +594,9 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         return row.currentInfo.m_ObTeamInfo.Any(t => t.mLstPlayerInfos.Any(p => p.PlayerName == player));
     }
 
-    // C15: another player's match is listed on the live games page (the ob button's video hall, its live games button),
-    // and watching it shows its battle, watched; B26: the battle's GM button (three taps and a hold) opens the GM panel,
-    // whose log page lists the log. C15: the match ended (its player quits), the end panel's return goes to the hall; the
+    // Another player's match is listed on the live games page (the ob button's video hall, its live games button),
+    // and watching it shows its battle, watched; the battle's GM button (three taps and a hold) opens the GM panel,
+    // whose log page lists the log. The match ended (its player quits), the end panel's return goes to the hall; the
     // live games list another match still running, not the ended one, nor the player's own 1v1 once given up.
     [Fact]
     public void ObButtonListsALiveMatchAndWatchingItShowsItsBattle_WhoseGmLogPageListsTheLog()
@@ -621,10 +621,10 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         card.gameObject.SendMessage("OnClick");
         Engine.Run(5);
         Assert.NotNull(TeachClicks.Shown<BattleActiveHero>());
-        // Its hero under 15% health: the card flashes its low health (issue 76).
+        // Its hero under 15% health: the card flashes its low health.
         card.m_actor.OnDamage(null, (int)(card.m_actor.Life - card.m_actor.MaxLife / 10), default(EDamageSourceType));
         Engine.Run(5);
-        // Team 1's hero kills team 2's: the watcher's board shows it as the end panel's sides, team 1's "ours" (issue 73).
+        // Team 1's hero kills team 2's: the watcher's board shows it as the end panel's sides, team 1's "ours".
         List<DynamicCharactor> units = new List<DynamicCharactor>();
         DynamicCharactorMgr.GetInstance().GetAllCharactors(units);
         units = units.FindAll(u => u.staticData.RoleType == CharactorDataDefine.EACTORROLETYPE.EROLE_HERO && u.Alive.Value);
@@ -632,17 +632,17 @@ public class JobsTeachWatchTests : IClassFixture<HallLogin>, IDisposable
         Transform board = GameObject.Find("BattleView").transform.Find("ObTeamScore");
         Func<string[]> kills = () => new[] { board.Find("lab_OurKillHeroNum").GetComponent<UILabel>().text, board.Find("lab_EnemyKillHeroNum").GetComponent<UILabel>().text };
         Assert.Equal(new[] { "1", "0" }, kills());
-        // Team 2's tower falls to team 1: the board shows one tower destroyed by team 1, "ours" (issue 76).
+        // Team 2's tower falls to team 1: the board shows one tower destroyed by team 1, "ours".
         List<DynamicCharactor> towers = new List<DynamicCharactor>();
         DynamicCharactorMgr.GetInstance().getAliveTypeActorByFilter_Team(2, CharactorDataDefine.EACTORROLETYPE.EROLE_TOWER, towers);
         towers[0].OnDamage(units.First(u => u.TeamID == 1), 99999, default(EDamageSourceType));
         Assert.Equal(new[] { "1", "0" }, new[] { board.Find("lab_OurTowerNum").GetComponent<UILabel>().text, board.Find("lab_EnemyTowerNum").GetComponent<UILabel>().text });
-        // Its gold on the same sides: each team's players' gold earned, in thousands, the kill's bounty team 1's (issue 76).
+        // Its gold on the same sides: each team's players' gold earned, in thousands, the kill's bounty team 1's.
         Func<int, string> earned = t => (TSingleton<CombatDataRemoteManager>.GetInstance().GetTeamInfo(t, out CombatTeamInfo info)
             ? info.teamCharList.Sum(c => level.GetPlayerStatics(c.charId).TotalGold.Value) * 0.001 : 0).ToString("0.0") + "k";
         Assert.NotEqual("0.0k", earned(1));
         Assert.Equal(new[] { earned(1), earned(2) }, new[] { board.Find("lab_OurMoneyNum").GetComponent<UILabel>().text, board.Find("lab_EnemyMoneyNum").GetComponent<UILabel>().text });
-        // The shown card's (K) total is its player's gold earned at each change (issue 76).
+        // The shown card's (K) total is its player's gold earned at each change.
         Assert.EndsWith("(" + (level.GetPlayerStatics(card.m_actor.InstanceID).TotalGold.Value / 1000f).ToString("0.0") + "K)",
             TeachClicks.Shown<BattleActiveHero>().transform.Find("moneyLabel").GetComponent<UILabel>().text);
 
@@ -704,7 +704,7 @@ public class JobsTeachRecordTests : IClassFixture<HallLogin>, IDisposable
             Directory.Delete(dir, true);
     }
 
-    // C16: another player's battle, once over, is a record of the video hall's list; bought (its cost paid), it
+    // Another player's battle, once over, is a record of the video hall's list; bought (its cost paid), it
     // downloads, and played it shows its battle, which a pause holds, its bar the time played against its length, and at
     // its end the end panel.
     [Fact]
@@ -762,7 +762,7 @@ public class JobsTeachLeagueTests : IClassFixture<HallLogin>
         TSingleton<selneRo.GameLogic.OB.OBTourment>.Destory();
     }
 
-    // C16: the video hall opens on its league page, which lists the stand-in's stages and the matches of the last one
+    // The video hall opens on its league page, which lists the stand-in's stages and the matches of the last one
     // over, each with its teams, score and records.
     [Fact]
     public void VideoHallsLeaguePageListsTheStandInsMatches()
@@ -780,8 +780,8 @@ public class JobsTeachLeagueTests : IClassFixture<HallLogin>
     }
 }
 
-// A12 and A14 in the online 1v1 reached from the hall by clicks (TestScene.HallToOnlineOneVsOne, JobsHudBase), a class a
-// battle.
+// A hero's attack and a skill on a picked target, in the online 1v1 reached from the hall by clicks
+// (TestScene.HallToOnlineOneVsOne, JobsHudBase), a class a battle.
 public class JobsTeachBattleTests : JobsHudBase, IClassFixture<HallLogin>
 {
     private readonly GameObject m_sound;
@@ -800,7 +800,7 @@ public class JobsTeachBattleTests : JobsHudBase, IClassFixture<HallLogin>
         base.Dispose();
     }
 
-    // A12: the hero's model (a placeholder) has the animation controller; the attack button's swing at the tapped robot
+    // The hero's model (a placeholder) has the animation controller; the attack button's swing at the tapped robot
     // plays the attack's clip, whose audio key plays its sound (SoundData 1131); the looping clip's state loops.
     [Fact]
     public void HeroAttackPlaysItsClipAndItsKeyEventsSound()
@@ -827,7 +827,7 @@ public class JobsTeachSkillTests : JobsHudBase, IClassFixture<HallLogin>
     {
     }
 
-    // A14: a skill aimed at a unit, cast with a picked target that is not the hero's target, hits the picked one (the
+    // A skill aimed at a unit, cast with a picked target that is not the hero's target, hits the picked one (the
     // request goes through the combat server's relay).
     [Fact]
     public void SkillCastWithAPickedTargetHitsIt()
@@ -850,7 +850,7 @@ public class JobsTeachSkillTests : JobsHudBase, IClassFixture<HallLogin>
 
 public class JobsTeachTriggerTests
 {
-    // A15: a level's trigger table (configs/<level>_TriggerDataObject.asset) holds its triggers in the private fields
+    // A level's trigger table (configs/<level>_TriggerDataObject.asset) holds its triggers in the private fields
     // Unity serializes, and the trigger manager finds them by id.
     [Fact]
     public void LevelTriggerTableReadsItsPrivateSerializedTriggers()

@@ -1,4 +1,4 @@
-// B4 and A10: from the hall after the stand-in login, each button of the menu (MenuPanel's objLeftButtons and the
+// From the hall after the stand-in login, each button of the menu (MenuPanel's objLeftButtons and the
 // right-hand buttons, the invite messages' among them) opens the screen its code asks for with no exception and plays
 // its click sound, the talent button below the corps honor shows its refusal's text, each screen's return button takes
 // the user back to the hall, and the menu's highlight follows the screen (the game-state change). The hall's link events: a game link the server drops shows the menu's reconnect

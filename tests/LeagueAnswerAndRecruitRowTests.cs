@@ -71,7 +71,7 @@ public class LeagueAnswerAndRecruitRowTests : IDisposable
         Assert.True(hadTicket);
     }
 
-    // Recruit (B12): a recruited friend's row counts down to the end of the bond by the server's
+    // Recruit: a recruited friend's row counts down to the end of the bond by the server's
     // clock, and its add button asks the server to befriend that player at once.
     [Fact]
     public void RecruitRowCountsDownAndItsAddButtonAsksTheServer()

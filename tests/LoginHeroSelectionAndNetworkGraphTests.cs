@@ -1,4 +1,4 @@
-// Tests of the smaller xgame-core-data classes (issue 7, second helper): the rules the login,
+// Tests of the smaller data classes: the rules the login,
 // hero-selection and network-graph jobs rest on, through the code that uses them.
 using System;
 using cybeZo;

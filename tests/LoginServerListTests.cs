@@ -14,7 +14,7 @@ using selneRo.RemoteScript.DataMgr;
 using Xunit;
 
 /// <summary>
-/// The login job up to the server list (issue 7): the servers here are local sockets on
+/// The login job up to the server list: the servers here are local sockets on
 /// 127.0.0.1 that answer as a server would.
 /// </summary>
 public class LoginServerListTests

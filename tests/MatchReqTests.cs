@@ -1,4 +1,4 @@
-// B20/B24: a mode chosen on the mode page (ModePanel1) raises REQUEST_PVP_MODE; RemoteDataMgr sends the match request
+// A mode chosen on the mode page (ModePanel1) raises REQUEST_PVP_MODE; RemoteDataMgr sends the match request
 // with the modes CombatDataRemoteManager holds to the game server and the client waits in the match-wait state.
 using System;
 using System.Collections.Generic;
@@ -67,7 +67,7 @@ public class MatchReqTests : IDisposable
         Assert.Equal(GameState.matchWait, TSingleton<GameStateManager>.GetInstance().CurrentState);
     }
 
-    // B20 → C1: the game server's match-found answer names the combat server; the client connects
+    // The game server's match-found answer names the combat server; the client connects
     // to it (ConnectCombatServer raised) and keeps the sign for the combat login.
     [Fact]
     public void MatchFoundAnswerConnectsToTheNamedCombatServer()
@@ -98,7 +98,7 @@ public class MatchReqTests : IDisposable
         }
     }
 
-    // B20: the game server's answer to the match request shows the hall's match-wait button with
+    // The game server's answer to the match request shows the hall's match-wait button with
     // the wait it estimates.
     [Fact]
     public void QueueAnswerShowsTheMatchWaitButtonWithTheEstimate()
@@ -115,7 +115,7 @@ public class MatchReqTests : IDisposable
         Assert.Contains("30", estimate.text);
     }
 
-    // B20: the match-wait cancel goes to the game server; its answer ends the wait on both match panels.
+    // The match-wait cancel goes to the game server; its answer ends the wait on both match panels.
     [Fact]
     public void CancelAnswerEndsTheWaitOnTheMatchPanels()
     {

@@ -46,7 +46,7 @@ public class MinimapGoldAndScoreBoardTests : IDisposable
             JsonMapper.ToObject("{\"actor\":" + actor + ",\"key\":" + (int)key + ",\"value\":" + value + "}"));
     }
 
-    // C8: a tower's minimap marker fills with the tower's life as the combat server reports it.
+    // A tower's minimap marker fills with the tower's life as the combat server reports it.
     [Fact]
     public void MinimapTowerMarkerFollowsTheTowersLife()
     {
@@ -68,7 +68,7 @@ public class MinimapGoldAndScoreBoardTests : IDisposable
         Assert.Equal(0.25f, icon.fillAmount, 3);
     }
 
-    // C6/C10: the gold display shows the local player's battle gold from the start of the battle;
+    // The gold display shows the local player's battle gold from the start of the battle;
     // another player's gold leaves it alone.
     [Fact]
     public void GoldDisplayShowsTheLocalPlayersGold()
@@ -93,7 +93,7 @@ public class MinimapGoldAndScoreBoardTests : IDisposable
         Assert.Equal(300, level.GetPlayerStatics(5001).TotalGold.Value);
     }
 
-    // C10: the K/D board of a player slot follows the hero of that player: a hero's death counts
+    // The K/D board of a player slot follows the hero of that player: a hero's death counts
     // for its killer, itself and its helper; a soldier's death for its killer only.
     [Fact]
     public void ScoreBoardOfAPlayerSlotCountsItsHerosKills()
@@ -128,7 +128,7 @@ public class MinimapGoldAndScoreBoardTests : IDisposable
         return go.GetComponent<XDataMinMap_HeroSign>();
     }
 
-    // C8: a sign a player sends shows on his hero's minimap marker for his team only, in the
+    // A sign a player sends shows on his hero's minimap marker for his team only, in the
     // sign's colour, and goes away after a while.
     [Fact]
     public void MinimapSignShowsOnTheSendersMarkerForHisTeam()

@@ -1,4 +1,4 @@
-// Tests of the new player's creation and the player's weapons (hall jobs B3 and B9): requests go
+// Tests of the new player's creation and the player's weapons: requests go
 // out through HallRequest, and only the server's answers change what the panels show.
 using System;
 using System.Collections.Generic;
@@ -36,7 +36,7 @@ public class NewPlayerAndWeaponListTests : IDisposable
         HallRequest.Sender = null;
     }
 
-    // B3: the create request carries the name and country; a refusal gives the name back to the
+    // The create request carries the name and country; a refusal gives the name back to the
     // panel and changes nothing; only the server's yes names the player.
     [Fact]
     public void NewPlayerIsNamedOnlyWhenTheServerAccepts()
@@ -65,7 +65,7 @@ public class NewPlayerAndWeaponListTests : IDisposable
         Assert.Equal(7, TSingleton<UserData>.GetInstance().charCountry);
     }
 
-    // B3: the first list of suggested names is told to the panel (it shows the first name); a
+    // The first list of suggested names is told to the panel (it shows the first name); a
     // refill replaces the list without changing the name shown.
     [Fact]
     public void SuggestedNamesFirstListIsToldRefillsAreNot()
@@ -87,7 +87,7 @@ public class NewPlayerAndWeaponListTests : IDisposable
         Assert.Equal(1, told);
     }
 
-    // B9: the profile's weapon count lists only the weapons the server says the player owns.
+    // The profile's weapon count lists only the weapons the server says the player owns.
     [Fact]
     public void WeaponListHoldsOnlyOwnedWeapons()
     {

@@ -1,4 +1,4 @@
-// Tests of the battle views outside the UIManager closure, driven the way the program drives
+// Tests of the battle views, driven the way the program drives
 // them: the combat server's notices go through CombatStrategy.Handle and the views sit on
 // objects beside their XData placeholders, as the prefabs place them.
 using System;
@@ -29,7 +29,7 @@ public class ObserverBoardAttackBoxAndNoticeTests : IDisposable
         FreeMoveCameraController.Instance = null;
     }
 
-    // C15: the observer's score board names each side by its first player's corps, as the combat
+    // The observer's score board names each side by its first player's corps, as the combat
     // server's battle start lists them, and counts the dragons each side kills.
     [Fact]
     public void ObserverBoardNamesTheSidesByCorpsAndCountsDragons()
@@ -55,7 +55,7 @@ public class ObserverBoardAttackBoxAndNoticeTests : IDisposable
         Assert.Equal("1", data.LabEnemySmallDragonCount.text);
     }
 
-    // C7: the hero's attack box shows its physical and spell attack and both defences as the
+    // The hero's attack box shows its physical and spell attack and both defences as the
     // combat server's attribute notices give them; other attributes leave it alone.
     [Fact]
     public void AttackBoxShowsTheAttributesTheServerSends()

@@ -1,8 +1,8 @@
-// The offline 1v1 (jobs B24 → C1-C4, C13): the offline room's 1v1 button starts the battle as the program does; the
+// The offline 1v1: the offline room's 1v1 button starts the battle as the program does; the
 // map's scene loads under the loading screen, the level is entered against the level (GameStrategyPVE) and its units
 // spawn; the player's controls move, attack and cast; the robot fights back; the destroyed base ends the battle.
 // The end panel's close goes back through level loading to the offline hall. The offline room is opened by the test
-// (TestScene.ClickOfflineOneVsOne): no first-commit line opens the offline hall, whose menu holds the room's button.
+// (TestScene.ClickOfflineOneVsOne): no line of the game opens the offline hall, whose menu holds the room's button.
 using System;
 using System.Collections.Generic;
 using LitJson;
@@ -100,7 +100,7 @@ public class OfflineBattleJobTests : IDisposable
         TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.EVENT_JOYSTICKMOVEEND, null, new JoystickMoveArgs());
         Assert.True(Vector3.Distance(from, hero.transform.position) > 0.5f);
 
-        // The robot far off at its side is hidden by the fog (C9).
+        // The robot far off at its side is hidden by the fog.
         Assert.False(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
 
         // The robot beside the hero: the attack button's normal attack lowers its life, and it fights back.
@@ -111,15 +111,15 @@ public class OfflineBattleJobTests : IDisposable
         GameObject button = UnityEngine.Object.FindObjectOfType<NormalAttackButton>().gameObject;
         button.SendMessage("OnClick");
         Assert.True(Engine.RunUntil(() => robot.Life < robotLife, 30));
-        // C7: its bar follows its life.
+        // Its bar follows its life.
         HPPanel bar = robot.gameObject.GetComponentInChildren<HPPanel>(true);
         Assert.Same(robot, bar.m_actor);
         Assert.True(bar.m_HPSlider.value < 1f);
         Assert.True(Engine.RunUntil(() => hero.Life < heroLife, 60));
-        // Near the hero the fog shows the robot (C9).
+        // Near the hero the fog shows the robot.
         Engine.Run(40);
         Assert.True(robot.gameObject.GetComponent<GalbetecFowClient>().IsVisible);
-        // C7: a hit floats its damage over the robot.
+        // A hit floats its damage over the robot.
         robotLife = robot.Life;
         Assert.True(Engine.RunUntil(() => robot.Life < robotLife, 30));
         DamageHUDText text = robot.gameObject.GetComponentInChildren<DamageHUDText>(true);
@@ -133,7 +133,7 @@ public class OfflineBattleJobTests : IDisposable
         Assert.True(UseHeroSkillHelper.RequestUseSkill(hero.TeamID, skill.ID, param));
         Assert.True(skill.cdTime > 0f);
 
-        // C10: the hero's death shows its notice and the revive countdown, until it revives.
+        // The hero's death shows its notice and the revive countdown, until it revives.
         Transform view = GameObject.Find("BattleView").transform;
         GameObject notice = view.Find("BattleNoticePanel/Notice/Root").gameObject;
         ReliveCDTimeDisplay relive = view.Find("StaticRoot/Relive").GetComponent<ReliveCDTimeDisplay>();

@@ -1,4 +1,4 @@
-// The hall 1v1 online (jobs B20 → C1, C2): against the servers' stand-in as the start starts it, the account logs in,
+// The hall 1v1 online: against the servers' stand-in as the start starts it, the account logs in,
 // the mode page's 1v1 click asks for a match, the combat server takes the player in and, once he is ready, begins the
 // battle; the client enters its level, both heroes exist (the empty seat's robot driven by the client's AI), a move
 // of the player's hero and a skill's level-up go to the combat server, whose relay moves it and levels the skill, a
@@ -238,7 +238,7 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => awards.Count == 2));
         Assert.NotEqual(0, (int)awards[1]);
 
-        // C13: the end panel opens, won; its close goes back through level loading, where the start's LevelLoader loads the
+        // The end panel opens, won; its close goes back through level loading, where the start's LevelLoader loads the
         // hall's scene, which enters the hall.
         GameObject keeper = TestScene.LevelLoaderKeeper();
         Assert.True(RunUntil(() => PlayerUIManager.UIManager.Instance.GetPanelWithType<BattleEndPanel>() != null));
@@ -251,7 +251,7 @@ public class OnlineBattleJobTests : IDisposable
         Assert.True(RunUntil(() => TSingleton<GameStateManager>.GetInstance().CurrentState == GameState.hall));
     }
 
-    // B21 → C1: the hero picked in the hero selection of a match is the player's hero in its battle.
+    // The hero picked in the hero selection of a match is the player's hero in its battle.
     [Fact]
     public void HeroPickedForTheMatchIsTheOneSpawned()
     {
@@ -272,7 +272,7 @@ public class OnlineBattleJobTests : IDisposable
         Assert.Equal(102, hero.staticData.RoleID);
     }
 
-    // C15: a watcher who comes once the battle runs (a client fresh to it, watching from the live list) is sent its
+    // A watcher who comes once the battle runs (a client fresh to it, watching from the live list) is sent its
     // start and enters its level, on no team.
     [Fact]
     public void LateWatcherEntersTheRunningBattle()

@@ -99,7 +99,7 @@ public class PlaceholderStartPanelAndEffectScriptTests : IDisposable
         Assert.NotEqual("GameHallScene", Application.loadedLevelName);
     }
 
-    // B24: the offline menu's return goes to the start screen; with a checked offline profile its panel stays, and its
+    // The offline menu's return goes to the start screen; with a checked offline profile its panel stays, and its
     // offline button loads the offline hall after the click sound (a second tap is refused).
     [Fact]
     public void OfflineMenuReturnsToTheStartPanelWhoseButtonsLoadTheirSceneAfterTheClickSound()

@@ -1,4 +1,4 @@
-// B18: the profile screen, opened by the hall menu's user info button after the login: its hero tab shows the hero, his
+// The profile screen, opened by the hall menu's user info button after the login: its hero tab shows the hero, his
 // skills' names and texts, and a skill icon's click marks it (the passive's too); it shows its data page again when its
 // data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played

@@ -1,4 +1,4 @@
-// Tests of the settings helper: the Setting screens (BaseSystemSetting and its toggles/sliders, bound
+// Tests of the settings: the Setting screens (BaseSystemSetting and its toggles/sliders, bound
 // to their XData placeholders by CodeUpdateManager) save through SystemSettingManager and read back;
 // the PVE quit request.
 using System;

@@ -1,5 +1,5 @@
-// Tests of the hall store, depot, gem, frame and friend-invite classes (group xgame-hall, third
-// part): requests go out through HallRequest, and only the server's answers (handed to
+// Tests of the hall store, depot, gem, frame and friend-invite classes:
+// requests go out through HallRequest, and only the server's answers (handed to
 // HallRequest.Dispatch) change what the panels show.
 using System;
 using System.Collections.Generic;
@@ -52,7 +52,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         return JsonMapper.ToObject(text);
     }
 
-    // B8: selling from the depot only asks; the items leave the depot, the panels hear of it and
+    // Selling from the depot only asks; the items leave the depot, the panels hear of it and
     // the sold count is shown only when the server accepts. A refusal changes nothing.
     [Fact]
     public void DepotSaleTakesItemsOutOnlyOnTheServersAnswer()
@@ -90,7 +90,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         Assert.Empty(TSingleton<UserData>.GetInstance().GetItemTypeList(DepotItemType.Default));
     }
 
-    // B8: a depot page lists the props of its kind, the sell list stops at the quality asked,
+    // A depot page lists the props of its kind, the sell list stops at the quality asked,
     // unknown item ids are not shown, and an item update keeps its count.
     [Fact]
     public void DepotPagesSplitPropsByKindAndTheSellListByQuality()
@@ -112,7 +112,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         Assert.False(user.FinderItemByFun(p => p.ID == 12345).MoveNext());
     }
 
-    // B8: opening a box only asks; what it gave is shown from the server's answer.
+    // Opening a box only asks; what it gave is shown from the server's answer.
     [Fact]
     public void OpenedBoxContentsComeFromTheServersAnswer()
     {
@@ -128,7 +128,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         Assert.Equal(2, shown[0].ItemCount);
     }
 
-    // B5: only kinds owned once can show as owned; the store stops selling a thing that no row
+    // Only kinds owned once can show as owned; the store stops selling a thing that no row
     // sells, whose row is off sale (with the row's reason) or whose sell window is over.
     [Fact]
     public void StoreSellsOnlyRowsOnSaleInsideTheirWindowAndStacksAreNeverOwned()
@@ -160,7 +160,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         }
     }
 
-    // B5: a price shows the icon of its money; the prefab's Coin/Diamond/Crystal are the panels'
+    // A price shows the icon of its money; the prefab's Coin/Diamond/Crystal are the panels'
     // BPT_COIN/BPT_DRAMOND/BPT_DRAGONCRYSTAL, and any other money keeps the prefab's icon.
     [Fact]
     public void PriceItemShowsTheIconOfThePricesMoney()
@@ -182,7 +182,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         Assert.Equal(BasePriceItem.crystalIcon, data.priceIcon.spriteName);
     }
 
-    // B10: a gem's attribute is shown by the name of its kind of change; a percentage has its
+    // A gem's attribute is shown by the name of its kind of change; a percentage has its
     // own row; a pet's power is what its attribute modifiers add.
     [Fact]
     public void GemAttributeShowsByAttributeAndKindOfChange()
@@ -237,7 +237,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         Assert.Equal(2, sent.Count);
     }
 
-    // B12/B20: a scanned friend code and an answer to a team invite are sent to the server as
+    // A scanned friend code and an answer to a team invite are sent to the server as
     // requests; nothing changes locally.
     [Fact]
     public void ScannedFriendAndInviteAnswerGoToTheServer()
@@ -266,7 +266,7 @@ public class StoreDepotGemAndFrameTests : IDisposable
         Assert.Equal(2, sent.Count);
     }
 
-    // B17: an activity menu entry named by its page ("0003", the online gift page) shows its
+    // An activity menu entry named by its page ("0003", the online gift page) shows its
     // red point only when the server says that page's award can be claimed.
     [Fact]
     public void OnlineGiftEntryShowsItsRedPointWhenTheServerSaysTheAwardCanBeClaimed()

@@ -1,5 +1,4 @@
-// Tests of the hall store, gem and mail panels that came into the build with the UIManager
-// closure (branch closC): driven through the first commit's panels the way the game drives them.
+// Tests of the hall store, gem and mail panels, driven through their own panels the way the game drives them.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -44,7 +43,7 @@ public class StoreGemAndMailPanelTests : IDisposable
         handlers[(int)id](JsonMapper.ToObject(json));
     }
 
-    // B5: a package's row shows what its item costs in the store times the count; once the item
+    // A package's row shows what its item costs in the store times the count; once the item
     // is owned for good, the row shows the refund times the count instead, always in gold.
     [Fact]
     public void PackageRowShowsThePriceTimesCountAndAnOwnedItemsRefundInGold()
@@ -68,7 +67,7 @@ public class StoreGemAndMailPanelTests : IDisposable
         Assert.Equal("Icon_coin", data.moneyIcon.spriteName);
     }
 
-    // B10: a locked gem page slot sold for crystal shows its price with the crystal icon, and its
+    // A locked gem page slot sold for crystal shows its price with the crystal icon, and its
     // buy button asks the server to open that slot when the player has enough; a slot sold for
     // gold asks nothing.
     [Fact]
@@ -108,7 +107,7 @@ public class StoreGemAndMailPanelTests : IDisposable
         Assert.Single(sent);
     }
 
-    // B16: a reward mail's header shows its first attachment by kind: a chip in the talent-stone
+    // A reward mail's header shows its first attachment by kind: a chip in the talent-stone
     // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
     [Fact]
     public void MailHeaderShowsTheFirstAttachmentByItsKind()

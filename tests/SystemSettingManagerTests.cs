@@ -4,7 +4,7 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using Xunit;
 
 /// <summary>
-/// Settings job of the logic assembly (issue 7): what the Setting screens save through
+/// Settings job of the logic assembly: what the Setting screens save through
 /// SystemSettingManager is read back by the next session and by the battle options.
 /// </summary>
 public class SystemSettingManagerTests

@@ -1,7 +1,7 @@
 // Hall screens whose pages are picked by their tab buttons, as a user clicks them (each view holds a tab for each page its
-// code maps by name or index). B19: the settings screen (from the hall menu's settings button) opens its display and
-// language pages from their tabs, and a language picked there restarts the login in it. B10/B15/B12:
-// the gem screen's menu (the screen from the hall menu's hero button), the league's,
+// code maps by name or index). The settings screen (from the hall menu's settings button) opens its display and
+// language pages from their tabs, and a language picked there restarts the login in it.
+// The gem screen's menu (the screen from the hall menu's hero button), the league's,
 // the recruit screen's, the video hall's and the
 // spectating screen's tabs open their pages.
 using System;
@@ -105,7 +105,7 @@ public class TabsTests : IDisposable
     }
 }
 
-// B19: a language picked on the settings' language page restarts the game's login in it (its dialog says so): back in the
+// A language picked on the settings' language page restarts the game's login in it (its dialog says so): back in the
 // hall, its row is ticked and the next dialogs' buttons read in it; and back to English.
 public class SettingsLanguageTests : IClassFixture<HallLogin>, IDisposable
 {

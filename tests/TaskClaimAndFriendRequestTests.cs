@@ -1,5 +1,5 @@
-// Tests of the closA panels that come into the build with the UIManager closure: a daily task
-// row (B17) drawn from the server's task list, and its claim button; a friend request row (B12)
+// Tests of the task and friend panels: a daily task
+// row drawn from the server's task list, and its claim button; a friend request row
 // accepted within the friend limit.
 using System;
 using System.Collections.Generic;

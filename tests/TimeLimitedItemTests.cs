@@ -1,4 +1,4 @@
-// Tests of the ui3 helper: the rule the store's ownership marks rest on (time-limited items).
+// Tests of the rule the store's ownership marks rest on (time-limited items).
 using System;
 using System.Collections.Generic;
 using cybeZo;

@@ -1,4 +1,4 @@
-// Tests of the xGame UI core (issue 6): the prefab table, the UI event hubs, localised texts, message boxes and
+// Tests of the xGame UI core: the prefab table, the UI event hubs, localised texts, message boxes and
 // the dynamic scroll list.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Tests of the UI kit pieces of issue 6: runtime atlases (DynamicAtlas), the animation helper's short forms and the
+// Tests of the UI kit pieces: runtime atlases (DynamicAtlas), the animation helper's short forms and the
 // UI string ids.
 using System.Collections.Generic;
 using cybeZo;

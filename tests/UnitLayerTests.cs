@@ -1,6 +1,6 @@
 // Tests of the client's unit layer: units made as the tutorial and the test panels make them
 // (CharactorHelper.AddRole in a level entered with ChangeCurrentLevel and GameStrategyPVP), driven by
-// the first commit's entry points (the joystick's events, NormalAttackButton's click,
+// the game's own entry points (the joystick's events, NormalAttackButton's click,
 // UseHeroSkillHelper.RequestUseSkill) and the engine's frames.
 using System;
 using System.Collections.Generic;
@@ -248,7 +248,7 @@ public class UnitLayerTests : IDisposable
         Assert.Equal(630, _Gold(hero));
     }
 
-    // C6: a kill pays the killer the dead unit's bounty (configs/ActorLevelData: a creep 30), as battle gold.
+    // A kill pays the killer the dead unit's bounty (configs/ActorLevelData: a creep 30), as battle gold.
     [Fact]
     public void Kill_PaysTheKillerTheDeadUnitsBounty()
     {
@@ -259,7 +259,7 @@ public class UnitLayerTests : IDisposable
         Assert.Equal(gold + 30, _Gold(hero));
     }
 
-    // C4: a hero kill's experience (configs/ActorLevelData: DeadExp 200, hero level 1 ends at EXP 200) levels the
+    // A hero kill's experience (configs/ActorLevelData: DeadExp 200, hero level 1 ends at EXP 200) levels the
     // killer up; its level row (CombateData) follows, and the level-2 row's skill point shows BvSkillLevelUp's button.
     [Fact]
     public void HeroKill_LevelsTheKillerUpAndItsSkillPointShowsTheLevelUpButton()

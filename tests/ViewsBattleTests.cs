@@ -1,6 +1,6 @@
-// The battle's views as their prefabs hold them (issue 15): the engine components their code reads on a battle job's
+// The battle's views as their prefabs hold them: the engine components their code reads on a battle job's
 // path. The offline 1v1 loads its HUD (the tower's bar among it) with no exception, and the HUD's shop button opens
-// the battle shop (job C6), whose Show plays the panel's animation; its close button closes it. In the shop a user
+// the battle shop, whose Show plays the panel's animation; its close button closes it. In the shop a user
 // picks an item by its slot, buys it with the buy button and sells it with the sell button; the HUD's tips line shows
 // the shop's tips.
 using System;

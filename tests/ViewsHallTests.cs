@@ -1,9 +1,9 @@
-// Hall screens whose code reads its view's Animation clips (a view holds a blank clip of each name the code uses): B20
+// Hall screens whose code reads its view's Animation clips (a view holds a blank clip of each name the code uses):
 // the menu's Play opens the mode screen, its ranked page opens and closes, and its return goes back to the hall once
-// its exit clip has played. B5/B7: the menu's Store opens the store, its hero tab's page refreshes once its enter clip
-// has played, and the charge panel its diamond button opens closes once its clip has played back. B1: the login's
-// register page warns, playing its warning's clip, when its two passwords differ. B17: the menu's task button opens the
-// daily tasks, whose return button (wired as the panel starts) closes them once their exit clip has played. B4: the
+// its exit clip has played. The menu's Store opens the store, its hero tab's page refreshes once its enter clip
+// has played, and the charge panel its diamond button opens closes once its clip has played back. The login's
+// register page warns, playing its warning's clip, when its two passwords differ. The menu's task button opens the
+// daily tasks, whose return button (wired as the panel starts) closes them once their exit clip has played. The
 // hall lists each owned hero on its star panel, whose items play their effect clip as they come up.
 using System;
 using System.Collections.Generic;

@@ -288,9 +288,9 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		}
 		if (this.mIsInit)
 		{
-			Transform transform = this.mPlayerRoot;
+			Transform oldPlayerRoot = this.mPlayerRoot;
 			this.SetPlayerCount(matchId);
-			if (transform != this.mPlayerRoot)
+			if (oldPlayerRoot != this.mPlayerRoot)
 			{
 				this.mIsInit = false;
 			}

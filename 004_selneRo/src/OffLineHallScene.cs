@@ -222,12 +222,12 @@ public class OffLineHallScene : CHallSceneBase
 		UIHelper.isVibrate = isVibrate;
 		LevelUtility.DefaultSettingDefine.SystemDefaultSetting();
 		// Quality values are stored as floats and truncated to int before casting to the enum.
-		EffectQuality fXBadd = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.EffectQuality));
-		QualityManager.GetInstance().QualitySetter = fXBadd;
-		EffectQuality fXBadd2 = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.SceneQuality));
-		QualityManager.GetInstance().QualityScene = fXBadd2;
-		EffectQuality fXBadd3 = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality));
-		QualityManager.GetInstance().QualityModel = fXBadd3;
+		EffectQuality effectQuality = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.EffectQuality));
+		QualityManager.GetInstance().QualitySetter = effectQuality;
+		EffectQuality sceneQuality = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.SceneQuality));
+		QualityManager.GetInstance().QualityScene = sceneQuality;
+		EffectQuality modelQuality = (EffectQuality)((int)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality));
+		QualityManager.GetInstance().QualityModel = modelQuality;
 		string version = Device.getVersion();
 		// Dots are removed before parsing, so a version of 1.2.3 becomes 123; an unparsable string
 		// leaves the client version at 0.

@@ -1821,7 +1821,7 @@ public class TeachController : MonoBehaviour
                 ChangeActionArgs stateArgs = TEventArgs<ChangeActionArgs>.AutoCreate();
                 // Status 0 with a Control source stops the hero where it stands. Clearing state
                 // 3007 then stops it from resuming on its own until KillSoldier sets it again.
-                stateArgs.actionStatus = 0;
+                stateArgs.actionStatus = (int)ACTION_STATUS.IDLE;
                 stateArgs.source = RequestSource.Control;
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ActionChange, mMyActor, stateArgs);
                 mMyActor.SetState(3007, false);
@@ -1842,7 +1842,7 @@ public class TeachController : MonoBehaviour
                 ChangeActionArgs actionArgs = TEventArgs<ChangeActionArgs>.AutoCreate();
                 // Status 5 makes the hero attack its current target, and state 3007 is turned back
                 // on for the kill step.
-                actionArgs.actionStatus = 5;
+                actionArgs.actionStatus = (int)ACTION_STATUS.ATTACK;
                 actionArgs.source = RequestSource.Control;
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ActionChange, mMyActor, actionArgs);
                 mMyActor.SetState(3007, true);
@@ -2265,7 +2265,7 @@ public class TeachController : MonoBehaviour
         // One action request, status 33, is built once and sent to each living tutorial actor, so
         // soldiers left over are cleared before the hero stage.
         ChangeActionArgs actionArgs = TEventArgs<ChangeActionArgs>.AutoCreate();
-        actionArgs.actionStatus = 33;
+        actionArgs.actionStatus = (int)ACTION_STATUS.DISAPPEAR;
         actionArgs.source = RequestSource.Control;
         if (actor1 != null && actor1.Alive.Value)
         {

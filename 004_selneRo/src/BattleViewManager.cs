@@ -965,7 +965,7 @@ public class BattleViewManager : MonoBehaviour
         //是否开启移动攻击
         if (TSingleton<CombatDataRemoteManager>.GetInstance().MapMode == CombatMapMode.CMMMobaNew5v5Map)
         {
-            if (DefaultSettingDefine.AttackStateType == 1)
+            if (DefaultSettingDefine.AttackStateType == ATTACK_ST.ATTACK_ST_EASTWOOD)
             {
                 DefaultSettingDefine.DefaultSetting_IsMoveAttack = true;
             }

@@ -324,7 +324,7 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 		{
 			// In the trial tower with AttackStateType 1 move-attack is forced off, both in the
 			// shared default and in the toggle, whatever was stored.
-			if (CombatDataRemoteManager.GetInstance().MapMode == CombatMapMode.TRIALTOWERCOMBAT && DefaultSettingDefine.AttackStateType == 1)
+			if (CombatDataRemoteManager.GetInstance().MapMode == CombatMapMode.TRIALTOWERCOMBAT && DefaultSettingDefine.AttackStateType == ATTACK_ST.ATTACK_ST_EASTWOOD)
 			{ // 新手指引不开启强制走位
 				DefaultSettingDefine.DefaultSetting_IsMoveAttack = false;
 				mMoveAttack.SetState(false, false);

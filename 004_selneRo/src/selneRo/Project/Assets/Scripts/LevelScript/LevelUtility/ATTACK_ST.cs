@@ -1,8 +1,7 @@
 namespace selneRo.Project.Assets.Scripts.LevelScript.LevelUtility
 {
     /// <summary>
-    /// Values of DefaultSettingDefine.AttackStateType, which callers also compare with plain
-    /// numbers.
+    /// Values of DefaultSettingDefine.AttackStateType.
     /// </summary>
     public static class ATTACK_ST
     {

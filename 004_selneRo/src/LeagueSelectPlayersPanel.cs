@@ -855,7 +855,6 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 			TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode = CombatPlayerNumberMode.Five;
 			break;
 		}
-		// These defaults stay in place if the lookup leaves the ref values unchanged.
 		CombatMapMode combatMapMode = CombatMapMode.CROSS_FIVE;
 		CombatTeamMode combatTeamMode = CombatTeamMode.TEAM_HUMAN_VS_HUMAN;
 		// The match id is cast straight to the remote combat mode, so the two must share values.

@@ -798,7 +798,7 @@ namespace selneRo.Project.UIScript
                 if(curLoginProcess == LoginProcess.LP_SERVERLIST || curLoginProcess == LoginProcess.LP_SERVERSELECT)
                 {
                     MessageCallBackParam callParam = new MessageCallBackParam();
-                    callParam.message = UIStringHelper.GetUIStringInfo(419);
+                    callParam.message = UIStringHelper.GetUIStringInfo((int)text_id.NET_ERROR_TIPS);
                     callParam.callback = this.OkCallBack;
                     TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EUILogicEvent_ShowMessageCallBack, callParam);
                 }

@@ -344,7 +344,7 @@ namespace selneRo.Project.UIScript
             if (IsActive && !hiding)
             {
                 MessageCallBackParam pParam = new MessageCallBackParam();
-                pParam.message = UIHelper.getString(419);
+                pParam.message = UIHelper.getString((int)text_id.NET_ERROR_TIPS);
                 pParam.callback = OkCallBack;
                 TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.EVT_NOTIFY_SOCKET_DISCONNECT, pParam);
             }

@@ -539,7 +539,7 @@ namespace selneRo.Project.UIScript
                     {
                         bReconnecting = true;
                         GameLogic.UILogic.MessageCallBackParam callBack = new GameLogic.UILogic.MessageCallBackParam();
-                        callBack.message = UIHelper.getString(419);
+                        callBack.message = UIHelper.getString((int)text_id.NET_ERROR_TIPS);
                         callBack.callback = OkCallBack;
                         cybeZo.TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.MESSAGE_OK_CALLBACK, callBack);
                     }

@@ -119,23 +119,23 @@ namespace UnityEngine
         public static float SmoothDamp(float current, float target, ref float currentVelocity, float smoothTime, float maxSpeed, float deltaTime)
         {
             smoothTime = Max(0.0001f, smoothTime);
-            float num = 2f / smoothTime;
-            float num2 = num * deltaTime;
-            float num3 = 1f / (1f + num2 + 0.48f * num2 * num2 + 0.235f * num2 * num2 * num2);
-            float num4 = current - target;
-            float num5 = target;
-            float num6 = maxSpeed * smoothTime;
-            num4 = Clamp(num4, -num6, num6);
-            target = current - num4;
-            float num7 = (currentVelocity + num * num4) * deltaTime;
-            currentVelocity = (currentVelocity - num * num7) * num3;
-            float num8 = target + (num4 + num7) * num3;
-            if (num5 - current > 0f == num8 > num5)
+            float omega = 2f / smoothTime;
+            float x = omega * deltaTime;
+            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
+            float change = current - target;
+            float originalTo = target;
+            float maxChange = maxSpeed * smoothTime;
+            change = Clamp(change, -maxChange, maxChange);
+            target = current - change;
+            float temp = (currentVelocity + omega * change) * deltaTime;
+            currentVelocity = (currentVelocity - omega * temp) * exp;
+            float output = target + (change + temp) * exp;
+            if (originalTo - current > 0f == output > originalTo)
             {
-                num8 = num5;
-                currentVelocity = (num8 - num5) / deltaTime;
+                output = originalTo;
+                currentVelocity = (output - originalTo) / deltaTime;
             }
-            return num8;
+            return output;
         }
 
         public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)

@@ -58,8 +58,7 @@ namespace GameServer
             // A skill's level-up, a summoner effect, an item's use, a buy and a sale in the battle shop, echoed.
             foreach (int request in new int[] { 3003, 3004, 3006, 3007 })
             {
-                int id = request;
-                server.Handlers.On(ServerKind.Combat, id, (s, b) => _Relay(s, b, id));
+                server.Handlers.On(ServerKind.Combat, request, (s, b) => _Relay(s, b, request));
             }
             server.Handlers.On(ServerKind.Combat, 3005, _OnUseItem);
             // A quick-chat word (with its sender's char) to his team, and a ping to his teammates.

@@ -18,7 +18,7 @@ public static class Program
     {
         int frames = args.Length > 0 ? int.Parse(args[0]) : 300;
         // The stand-in for the game's servers (stubs/GameServer), on threads of its own, at ServerInfo.xml's addresses.
-        GameServer.Server stand = GameServer.Server.Start();
+        GameServer.Server servers = GameServer.Server.Start();
         new GameObject("CodeUpdateManager").AddComponent<CodeUpdateManager>();
         foreach (var name in Scene0)
         {
@@ -52,7 +52,7 @@ public static class Program
         }
         Console.WriteLine("ran " + frames + " frames");
         // The servers close with the run, so that a later run (or test) in this process can listen on their ports.
-        stand.Stop();
+        servers.Stop();
         return 0;
     }
 

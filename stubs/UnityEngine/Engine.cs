@@ -177,8 +177,7 @@ namespace UnityEngine
                     mb.m_StartQueued = false;
                     if (mb.m_Destroyed || mb.m_Started || !mb.m_EnabledState) continue;
                     mb.m_Started = true;
-                    object r = Call(mb, mb.Methods.Start);
-                    IEnumerator e = r as IEnumerator;
+                    IEnumerator e = Call(mb, mb.Methods.Start) as IEnumerator;
                     if (e != null && !mb.m_Destroyed && mb.gameObject.activeInHierarchy) StartCoroutine(mb, e, "Start");
                 }
             }

@@ -81,8 +81,7 @@ namespace UnityEngine
                 Type pt = ps[0].ParameterType;
                 args = new[] { value == null && pt.IsValueType ? Activator.CreateInstance(pt) : value };
             }
-            object r = Engine.Call(this, m, args);
-            IEnumerator e = r as IEnumerator;
+            IEnumerator e = Engine.Call(this, m, args) as IEnumerator;
             if (e != null && m_GameObject.activeInHierarchy) Engine.StartCoroutine(this, e, methodName);
             return true;
         }

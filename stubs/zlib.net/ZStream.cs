@@ -31,7 +31,7 @@ namespace ComponentAce.Compression.Libs.zlib
 
 		public int deflateInit(int level)
 		{
-			if (level < -1 || level > 9)
+			if (level < -1 || level > zlibConst.Z_BEST_COMPRESSION)
 			{
 				return zlibConst.Z_STREAM_ERROR;
 			}
@@ -171,7 +171,7 @@ namespace ComponentAce.Compression.Libs.zlib
 			{
 				return CompressionLevel.Fastest;
 			}
-			if (level == 9)
+			if (level == zlibConst.Z_BEST_COMPRESSION)
 			{
 				return CompressionLevel.SmallestSize;
 			}

@@ -127,10 +127,10 @@ namespace cybeZo
 			string path = base_path + fn;
 			if(File.Exists(path))
 			{
-				string text = File.ReadAllText(path);
-				if(!string.IsNullOrEmpty(text))
+				string content = File.ReadAllText(path);
+				if(!string.IsNullOrEmpty(content))
 				{
-					UpdateGroup_t fileTable = new UpdateGroup_t(fn, text);
+					UpdateGroup_t fileTable = new UpdateGroup_t(fn, content);
 					return fileTable;
 				}
 			}

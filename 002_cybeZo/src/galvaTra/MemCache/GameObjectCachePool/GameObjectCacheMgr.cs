@@ -423,12 +423,12 @@ namespace galvaTra.MemCache.GameObjectCachePool
             }
 
             tmpObj = UnityEngine.Object.Instantiate(tmpObj, initPosition, UnityEngine.Quaternion.identity);
-            UnityEngine.GameObject gameObject = tmpObj as UnityEngine.GameObject;
-            handlePoolObj(gameObject, false);
+            UnityEngine.GameObject instance = tmpObj as UnityEngine.GameObject;
+            handlePoolObj(instance, false);
 
             if (IsPool == false)
             {
-                gameObject.transform.parent = null;
+                instance.transform.parent = null;
                 return tmpObj;
             }
 
@@ -450,9 +450,9 @@ namespace galvaTra.MemCache.GameObjectCachePool
             }
 
             tmpObj = pool.Pop(bKeepOri);
-            gameObject = tmpObj as UnityEngine.GameObject;
+            instance = tmpObj as UnityEngine.GameObject;
             // Detaching from PoolRoot makes the object active again if its own active flag is set.
-            gameObject.transform.parent = null;
+            instance.transform.parent = null;
 
             lock (m_dicObjectMap)
             {

@@ -19,11 +19,11 @@ namespace galvaTra.Audio
 
             // Sources come only from an object tagged "SoundController" that exists at
             // construction time; if none is found, _source stays null and enabled stays false.
-            GameObject gameObject = GameObject.FindGameObjectWithTag("SoundController");
+            GameObject soundController = GameObject.FindGameObjectWithTag("SoundController");
 
-            if (gameObject != null)
+            if (soundController != null)
             {
-                _Init(gameObject);
+                _Init(soundController);
             }
 
         }

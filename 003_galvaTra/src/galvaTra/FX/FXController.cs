@@ -244,12 +244,12 @@ namespace galvaTra.FX
             else if(fxdata.FxIsBind)
             {
                 fxactor.BindTo(tranPlayPos);
-                Quaternion quaternion = Quaternion.identity;
+                Quaternion rotation = Quaternion.identity;
                 if(param.rasierTrans != null && param.rasierTrans.position != param.targetTrans.position)
                 {
                     Vector3 dir = param.rasierTrans.position - param.targetTrans.position;
-                    quaternion = Quaternion.LookRotation(dir.normalized);
-                    fxactor.SetTransRotation(quaternion);
+                    rotation = Quaternion.LookRotation(dir.normalized);
+                    fxactor.SetTransRotation(rotation);
                 }
             }
             else

@@ -890,12 +890,12 @@ namespace PlayerUIManager
 
         private void _OnNotifyServerCloseInfo(object param)
         {
-            string text = param as string;
-            if (text == null)
+            string notice = param as string;
+            if (notice == null)
             {
                 return;
             }
-            Instance.GetPanel<StopServicePanel>(UIPrefabManager.UIDefine["StopServiceNoticePrefab"], true).Show(text);
+            Instance.GetPanel<StopServicePanel>(UIPrefabManager.UIDefine["StopServiceNoticePrefab"], true).Show(notice);
         }
 
         /// <summary>
@@ -1011,10 +1011,10 @@ namespace PlayerUIManager
         {
             // Throws on a non-numeric string. Ids below 10000 map to built-in icons and the rest
             // load a downloaded "id.jpg".
-            int num=Convert.ToInt32(strIcon);
-            if(num < 10000)
+            int iconId=Convert.ToInt32(strIcon);
+            if(iconId < 10000)
             {
-                return TextureResMgr.Instance.GetDefaultMasterIcon(num);
+                return TextureResMgr.Instance.GetDefaultMasterIcon(iconId);
             }
             else
             {                

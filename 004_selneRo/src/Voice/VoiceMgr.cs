@@ -698,11 +698,11 @@ namespace Voice
 		{
 			// Each call shows the tip, delayed by 2 seconds, and uses up one count. After three
 			// shows it stops for good.
-			int num = PlayerPrefs.GetInt(VS_TEACH);
-			if (0 < num)
+			int teachCount = PlayerPrefs.GetInt(VS_TEACH);
+			if (0 < teachCount)
 			{
 				showTip (root, "点此开启语音通话", VOICE_TIP_TIME, VOICE_TIP_TIME);
-				PlayerPrefs.SetInt(VS_TEACH, num-1);
+				PlayerPrefs.SetInt(VS_TEACH, teachCount-1);
 			}
 		}
 
@@ -716,8 +716,8 @@ namespace Voice
 			
 			// 9999 marks that the key has never been written. Only on that first run is the
 			// teaching tip count set to 3.
-			int num = PlayerPrefs.GetInt(VS_TEACH, 9999);
-			if (9999 == num)
+			int teachCount = PlayerPrefs.GetInt(VS_TEACH, 9999);
+			if (9999 == teachCount)
 			{
 				PlayerPrefs.SetInt (VS_TEACH, 3);
 			}

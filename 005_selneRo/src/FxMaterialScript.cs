@@ -163,10 +163,10 @@ public class FxMaterialScript : MonoBehaviour	{
             buf.CopyTo(bytes, TEXTURE_BUF_SIZE * 2);
         }
 
-        var text = "";
-        text += (maskTex != null) ? "MASK_ON" : "MASK_OFF";
-        text += (flowTex != null) ? "_FLOW_ON" : "_FLOW_OFF";
-        Encoding.UTF8.GetBytes(text).CopyTo(bytes, TEXTURE_BUF_SIZE * 3);
+        var keywords = "";
+        keywords += (maskTex != null) ? "MASK_ON" : "MASK_OFF";
+        keywords += (flowTex != null) ? "_FLOW_ON" : "_FLOW_OFF";
+        Encoding.UTF8.GetBytes(keywords).CopyTo(bytes, TEXTURE_BUF_SIZE * 3);
 
         bytes[PROPERTY_BUF_SIZE - 1] = (byte)blend;
         MD5 md5 = new MD5CryptoServiceProvider();

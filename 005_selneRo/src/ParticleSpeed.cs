@@ -82,15 +82,15 @@ public class ParticleSpeed : MonoBehaviour
         {
             needChangeAV = false;
             //修改角度
-            int num = angularParticle.GetParticles(ps);
-            for (int i = 0; i < num; i++)
+            int particleCount = angularParticle.GetParticles(ps);
+            for (int i = 0; i < particleCount; i++)
             {
                 if (i < 1)
                 {
                     ps[i].angularVelocity = runAV;
                 }
             }
-            angularParticle.SetParticles(ps, num);
+            angularParticle.SetParticles(ps, particleCount);
         }
     }
 }

@@ -81,15 +81,15 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 	{
 		// Values come from the data component before base.Awake so they are set before the base
 		// initialization runs.
-		XDataLeagueSelectPlayersPanel component = base.GetComponent<XDataLeagueSelectPlayersPanel>();
-		if (component != null)
+		XDataLeagueSelectPlayersPanel xData = base.GetComponent<XDataLeagueSelectPlayersPanel>();
+		if (xData != null)
 		{
-			base.enabled = component.enabled;
-			this.mPlayers5Root = component.players5Root;
-			this.mPlayer3Root = component.player3Root;
-			this.mProcessesRoot = component.processesRoot;
-			this.mScheduleObj = component.schedule;
-			this.mLogoTex = component.logo;
+			base.enabled = xData.enabled;
+			this.mPlayers5Root = xData.players5Root;
+			this.mPlayer3Root = xData.player3Root;
+			this.mProcessesRoot = xData.processesRoot;
+			this.mScheduleObj = xData.schedule;
+			this.mLogoTex = xData.logo;
 		}
 		base.Awake();
 	}
@@ -148,55 +148,54 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 
 	private void InitComponent()
 	{
-		Transform transform = this.transform;
-		Transform transform2 = transform.Find("Left/StaffList");
-		if (transform2)
+		Transform child = transform.Find("Left/StaffList");
+		if (child)
 		{
-			this.mScrollView = transform2.GetComponent<UIScrollView>();
+			this.mScrollView = child.GetComponent<UIScrollView>();
 		}
-		transform2 = transform.Find("TopRight/Button_Return");
-		if (transform2)
+		child = transform.Find("TopRight/Button_Return");
+		if (child)
 		{
-			UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
+			UIEventListener.Get(child.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
 		}
-		transform2 = transform.Find("Bottom/Button");
-		if (transform2)
+		child = transform.Find("Bottom/Button");
+		if (child)
 		{
-			this.mMatchBtnWgt = transform2.GetComponent<UIWidget>();
-			UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickMatch);
+			this.mMatchBtnWgt = child.GetComponent<UIWidget>();
+			UIEventListener.Get(child.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickMatch);
 		}
-		transform2 = transform.Find("Left/StaffList/StaffRoot");
-		if (transform2)
+		child = transform.Find("Left/StaffList/StaffRoot");
+		if (child)
 		{
-			this.mGrid = transform2.GetComponent<UIGrid>();
+			this.mGrid = child.GetComponent<UIGrid>();
 		}
 		if (this.mScheduleObj != null)
 		{
-			transform2 = this.mScheduleObj.transform.Find("Title");
-			if (transform2)
+			child = this.mScheduleObj.transform.Find("Title");
+			if (child)
 			{
-				this.mScheduleTitleLabel = transform2.GetComponent<UILabel>();
+				this.mScheduleTitleLabel = child.GetComponent<UILabel>();
 			}
 		}
-		transform2 = transform.Find("Bottom/RemainTime");
-		if (transform2)
+		child = transform.Find("Bottom/RemainTime");
+		if (child)
 		{
-			this.mScheduleRemainTimeLabel = transform2.GetComponent<UILabel>();
+			this.mScheduleRemainTimeLabel = child.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Top/Rank/Rank_Num");
-		if (transform2)
+		child = transform.Find("Top/Rank/Rank_Num");
+		if (child)
 		{
-			this.mRankLabel = transform2.GetComponent<UILabel>();
+			this.mRankLabel = child.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Top/Score/Num");
-		if (transform2)
+		child = transform.Find("Top/Score/Num");
+		if (child)
 		{
-			this.mScoreLabel = transform2.GetComponent<UILabel>();
+			this.mScoreLabel = child.GetComponent<UILabel>();
 		}
-		transform2 = transform.Find("Top/Halp");
-		if (transform2)
+		child = transform.Find("Top/Halp");
+		if (child)
 		{
-			UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickHelp);
+			UIEventListener.Get(child.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickHelp);
 		}
 	}
 
@@ -232,11 +231,11 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 
 	private void InitData()
 	{
-		GameObject gameObject = (GameObject)FS.LoadUI(UIPrefabManager.UIDefine["LeagueCorpsPlayerItem"], typeof(GameObject));
+		GameObject itemPrefab = (GameObject)FS.LoadUI(UIPrefabManager.UIDefine["LeagueCorpsPlayerItem"], typeof(GameObject));
 		this.mDynamicSV = new DynamicScrollView<CorpsMemberInfo>();
-		if (this.mScrollView != null && gameObject != null)
+		if (this.mScrollView != null && itemPrefab != null)
 		{
-			this.mDynamicSV.Init(gameObject, this.mScrollView, null);
+			this.mDynamicSV.Init(itemPrefab, this.mScrollView, null);
 		}
 	}
 
@@ -332,8 +331,7 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		// Falls back to the three-slot root, so a match id outside 50 to 54 still gets a root,
 		// with both roots left in whatever active state they already had.
 		this.mPlayerRoot = this.mPlayer3Root;
-		int num = matchId;
-		switch (num)
+		switch (matchId)
 		{
 		case 50:
 		case 51:
@@ -422,10 +420,10 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 				// Four-digit names keep items in data order when the grid sorts them by name, for
 				// example index 7 becomes 0007.
 				item.name = item.dataIndex.ToString("D4");
-				LeagueCorpsPlayerItem component = item.GetComponent<LeagueCorpsPlayerItem>();
-				if (component != null)
+				LeagueCorpsPlayerItem playerItem = item.GetComponent<LeagueCorpsPlayerItem>();
+				if (playerItem != null)
 				{
-					component.ShowItemInfo(info, this.IsJoinedMatchTeam(info.charID));
+					playerItem.ShowItemInfo(info, this.IsJoinedMatchTeam(info.charID));
 				}
 				this.Reposition();
 			}
@@ -438,8 +436,8 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		{
 			int[] matchPlayersByMatchID = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchPlayersByMatchID(LeagueSelectPlayersPanel.matchID);
 			int i = 0;
-			int num = this.mMatchPlayerItems.Length;
-			while (i < num)
+			int count = this.mMatchPlayerItems.Length;
+			while (i < count)
 			{
 				// Slots beyond the returned player array keep their previous display; a null array
 				// leaves every slot unchanged.
@@ -488,8 +486,8 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 						this.mScheduleTitleLabel.text = scheduleInfoByDataTime.title;
 					}
 					int i = 0;
-					int num = this.mMatchProcessItems.Length;
-					while (i < num)
+					int count = this.mMatchProcessItems.Length;
+					while (i < count)
 					{
 						// Here items are filled by index; items beyond the stage count are left
 						// untouched, and stages beyond the item count are not shown.
@@ -576,23 +574,23 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 					// are; 1 day 0 h 5 min 7 s gives the prefix then 1, 5 and 7 with their unit
 					// strings.
 					TimeSpan timeSpan = scheduleInfoByDataTime.startTime - ServerTime.CurServerTime;
-					string text = LogicUIStringHelper.GetUIStringInfo(0x1052);
+					string timeText = LogicUIStringHelper.GetUIStringInfo(0x1052);
 					if (timeSpan.Days > 0)
 					{
-						text = text + timeSpan.Days + LogicUIStringHelper.GetUIStringInfo(0x11A);
+						timeText = timeText + timeSpan.Days + LogicUIStringHelper.GetUIStringInfo(0x11A);
 					}
 					if (timeSpan.Hours > 0)
 					{
-						text = text + timeSpan.Hours + LogicUIStringHelper.GetUIStringInfo(0x11B);
+						timeText = timeText + timeSpan.Hours + LogicUIStringHelper.GetUIStringInfo(0x11B);
 					}
 					if (timeSpan.Minutes > 0)
 					{
-						text = text + timeSpan.Minutes + LogicUIStringHelper.GetUIStringInfo(0x11C);
+						timeText = timeText + timeSpan.Minutes + LogicUIStringHelper.GetUIStringInfo(0x11C);
 					}
-					text = text + timeSpan.Seconds + LogicUIStringHelper.GetUIStringInfo(0x11D);
+					timeText = timeText + timeSpan.Seconds + LogicUIStringHelper.GetUIStringInfo(0x11D);
 					if (this.mScheduleRemainTimeLabel)
 					{
-						this.mScheduleRemainTimeLabel.text = text;
+						this.mScheduleRemainTimeLabel.text = timeText;
 					}
 				}
 			}
@@ -601,10 +599,10 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 
 	private void SetMatchButtonState()
 	{
-		int num = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchLeaderID(LeagueSelectPlayersPanel.matchID);
+		int leaderId = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchLeaderID(LeagueSelectPlayersPanel.matchID);
 		// A leader id of 0 means no team yet, so any member may see the button; otherwise only the
 		// leader sees it.
-		if (this.mMatchInfo != null && (num == TSingleton<GameData>.GetInstance().charId || num == 0))
+		if (this.mMatchInfo != null && (leaderId == TSingleton<GameData>.GetInstance().charId || leaderId == 0))
 		{
 			if (this.mMatchBtnWgt)
 			{
@@ -725,19 +723,19 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 
 	private void DisbandMatchTeam(int matchId)
 	{
-		int num = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchLeaderID(LeagueSelectPlayersPanel.matchID);
+		int leaderId = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchLeaderID(LeagueSelectPlayersPanel.matchID);
 		if (this.mMatchPlayerItems != null)
 		{
 			if (this.mMatchInfo != null)
 			{
 				int i = 0;
-				int num2 = this.mMatchPlayerItems.Length;
-				while (i < num2)
+				int count = this.mMatchPlayerItems.Length;
+				while (i < count)
 				{
 					// Kicks only the slot holding the leader id; the matchId argument is not read,
 					// and nothing happens until DelayInit has filled the slots and match info
 					// exists.
-					if (this.mMatchPlayerItems[i].charID == num)
+					if (this.mMatchPlayerItems[i].charID == leaderId)
 					{
 						this.mMatchPlayerItems[i].KickMatchPlayer();
 					}
@@ -751,13 +749,13 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 	{
 		if (base.gameObject.activeSelf)
 		{
-			int num = (int)param;
-			if (num == LeagueSelectPlayersPanel.matchID)
+			int changedMatchId = (int)param;
+			if (changedMatchId == LeagueSelectPlayersPanel.matchID)
 			{
 				// Match info is fetched lazily if it was not loaded when the panel was shown.
 				if (this.mMatchInfo == null)
 				{
-					this.mMatchInfo = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchInfoByMatchID(num);
+					this.mMatchInfo = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchInfoByMatchID(changedMatchId);
 				}
 				this.ShowMatchPlayersInfo();
 				this.ShowMatchStateInfo();
@@ -842,8 +840,7 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 
 	private void SetCombatMode()
 	{
-		int num = LeagueSelectPlayersPanel.matchID;
-		switch (num)
+		switch (LeagueSelectPlayersPanel.matchID)
 		{
 		case 50:
 		case 51:
@@ -873,8 +870,8 @@ public class LeagueSelectPlayersPanel : NGUIBasePanel
 		if (this.mMatchProcessItems != null)
 		{
 			int i = 0;
-			int num = this.mMatchProcessItems.Length;
-			while (i < num)
+			int count = this.mMatchProcessItems.Length;
+			while (i < count)
 			{
 				if (this.mMatchProcessItems[i].orderID == orderId)
 				{

@@ -52,16 +52,16 @@ public class LeagueGamesPanel : NGUIBasePanel
 	/// </summary>
 	protected override void Awake()
 	{
-		XDataLeagueGamesPanel component = base.gameObject.GetComponent<XDataLeagueGamesPanel>();
-		if (null != component)
+		XDataLeagueGamesPanel xData = base.gameObject.GetComponent<XDataLeagueGamesPanel>();
+		if (null != xData)
 		{
-			base.enabled = component.enabled;
-			this.mMatchItems = component.matchItems;
+			base.enabled = xData.enabled;
+			this.mMatchItems = xData.matchItems;
 		}
-		Transform transform = base.transform.Find("Center/Match/MatchBg/Button_desc");
-		if (transform)
+		Transform descButton = base.transform.Find("Center/Match/MatchBg/Button_desc");
+		if (descButton)
 		{
-			this.gameDesButton = transform.gameObject;
+			this.gameDesButton = descButton.gameObject;
 			UIEventListener.Get(this.gameDesButton).onClick = new UIEventListener.VoidDelegate(this.onClickGameDescButton);
 		}
 		base.Awake();
@@ -130,8 +130,8 @@ public class LeagueGamesPanel : NGUIBasePanel
 		if (this.mMatches != null)
 		{
 			int i = 0;
-			int num = this.mMatches.Length;
-			while (i < num)
+			int count = this.mMatches.Length;
+			while (i < count)
 			{
 				this.mMatches[i].Reset();
 				i++;
@@ -187,11 +187,10 @@ public class LeagueGamesPanel : NGUIBasePanel
 
 	private void InitComponent()
 	{
-		Transform transform = base.transform;
-		GameObject gameObject = this.GetObj("TopRight/Button_Return");
-		if (gameObject)
+		GameObject returnButton = this.GetObj("TopRight/Button_Return");
+		if (returnButton)
 		{
-			UIEventListener.Get(gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
+			UIEventListener.Get(returnButton).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
 		}
 	}
 
@@ -221,13 +220,13 @@ public class LeagueGamesPanel : NGUIBasePanel
 		{
 			return;
 		}
-		int num = (int)param;
-		if (num == 0)
+		int matchId = (int)param;
+		if (matchId == 0)
 		{
 			return;
 		}
-		LeagueMatchInfo matchInfoByMatchID = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchInfoByMatchID(num);
-		this.mCurrentMatchId = num;
+		LeagueMatchInfo matchInfoByMatchID = TSingleton<LeagueSystem>.GetInstance().matchMgr.GetMatchInfoByMatchID(matchId);
+		this.mCurrentMatchId = matchId;
 		if (matchInfoByMatchID.curCorpsCheck == 0)
 		{
 			CorpsInfo myCorpsInfo = TSingleton<CorpsSystem>.GetInstance().myCorpsInfo;
@@ -236,7 +235,7 @@ public class LeagueGamesPanel : NGUIBasePanel
 			{
 				UIManager.Instance.GetPanel<MessageCheckPanel>(UIPrefabManager.UIDefine["MessageCheckPanel"], true).ShowMessage(UIStringHelper.GetUIStringInfo(4176), UIStringHelper.GetUIStringInfo(918), UIStringHelper.GetUIStringInfo(64), delegate
 				{
-					TSingleton<LeagueSystem>.GetInstance().matchMgr.RequesAppointMatch(num);
+					TSingleton<LeagueSystem>.GetInstance().matchMgr.RequesAppointMatch(matchId);
 				}, null, MessageTipType.Long);
 				return;
 			}
@@ -303,16 +302,16 @@ public class LeagueGamesPanel : NGUIBasePanel
 	/// </summary>
 	private void OnNotifyCorpsLeagueCheckResult(object param)
 	{
-		int num = (int)param;
+		int result = (int)param;
 		if (this.IsShow)
 		{
-			if (num == 0)
+			if (result == 0)
 			{
 				UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(UIStringHelper.GetUIStringInfo(4171), MessageTipType.Default);
 			}
 			else
 			{
-				TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(num);
+				TSingleton<UILogicManager>.GetInstance().ShowErrorMessage(result);
 			}
 		}
 	}

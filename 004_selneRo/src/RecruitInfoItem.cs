@@ -42,7 +42,6 @@ public class RecruitInfoItem : MonoBehaviour
 
 	private void initCompent()
 	{
-		Transform transform = base.transform;
 		m_addFriend = transform.Find("Role/Friends/Add").gameObject;
 		m_country = transform.Find("Role/Icon_Country").GetComponent<UISprite>();
 		m_headFrame = transform.Find("Role/HeadIcon/HeadFrame").GetComponent<UITexture>();
@@ -154,10 +153,10 @@ public class RecruitInfoItem : MonoBehaviour
 	/// </summary>
 	private string getTimeStringBySecond(int second)
 	{
-		int num = second / 86400;
-		int num2 = second % 86400 / 3600;
-		int num3 = second % 3600 / 60;
-		return num + UIStringHelper.GetUIStringInfo(282) + num2 + UIStringHelper.GetUIStringInfo(283) + num3 + UIStringHelper.GetUIStringInfo(284);
+		int days = second / 86400;
+		int hours = second % 86400 / 3600;
+		int minutes = second % 3600 / 60;
+		return days + UIStringHelper.GetUIStringInfo(282) + hours + UIStringHelper.GetUIStringInfo(283) + minutes + UIStringHelper.GetUIStringInfo(284);
 	}
 
 	private void Update()

@@ -171,16 +171,16 @@ public class GameCenter : MonoBehaviour
             int StarsCount = 0;
             int skinCount = 0;
 
-            int num = info.UseHeroList.Count;
+            int heroCount = info.UseHeroList.Count;
             
 
             IList<CharHeroData> list = cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().heroList;
 
-            // num is replaced by the length of heroList, so stars are summed over every hero in
+            // heroCount is replaced by the length of heroList, so stars are summed over every hero in
             // heroList, not UseHeroList.
-            num = list.Count; 
+            heroCount = list.Count; 
 
-            for (int i = 0; i < num; i++)
+            for (int i = 0; i < heroCount; i++)
             {                    
                 CharHeroData data = list [i];
                 StarsCount += _GetHeroStars(data.hero_id);                
@@ -204,17 +204,17 @@ public class GameCenter : MonoBehaviour
                         Ownedheroincount++;
 
                         //skin statistics
-                        List<selneRo.DataManager.HeroSkins.HeroSkinsData> list5 = cybeZo.TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroSkinList(data.hero_id);
-                        if (list5 != null)
+                        List<selneRo.DataManager.HeroSkins.HeroSkinsData> skinList = cybeZo.TSingleton<selneRo.DataManager.HeroSkins.HeroSkinsDataManager>.GetInstance().GetHeroSkinList(data.hero_id);
+                        if (skinList != null)
                         {
-                            for (int j = 0; j < list5.Count; j++)
+                            for (int j = 0; j < skinList.Count; j++)
                             {
                                 // Skins with SkinType 1 are left out of the skin count.
-                                if (list5[j].SkinType == 1)
+                                if (skinList[j].SkinType == 1)
                                 {
                                     continue;
                                 }
-                                bool Ownedinc = CheckShowOwned(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.Skin, list5[j].ID);                                
+                                bool Ownedinc = CheckShowOwned(selneRo.Project.Assets.Scripts.DataManager.Stroe.StoreItem.BelongingType.Skin, skinList[j].ID);                                
                                 if (Ownedinc)
                                 {
                                     skinCount++;
@@ -229,10 +229,10 @@ public class GameCenter : MonoBehaviour
             Report_hero(Ownedheroincount);
         }
         //decoration_personheadborder
-        int[] list3 = cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().ShapeFrameData.GetFrameListByType(selneRo.Project.Assets.Scripts.Prop.GameProp.PropSubClass_Decoration.PersonHeadBorder);
-        if (list3 != null)
+        int[] frameList = cybeZo.TSingleton<selneRo.Project.Assets.Scripts.DataManager.UserData>.GetInstance().ShapeFrameData.GetFrameListByType(selneRo.Project.Assets.Scripts.Prop.GameProp.PropSubClass_Decoration.PersonHeadBorder);
+        if (frameList != null)
         {
-            Report_goods(list3.Length);            
+            Report_goods(frameList.Length);            
         }
     }
     

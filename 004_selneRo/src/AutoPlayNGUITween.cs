@@ -10,10 +10,10 @@ public class AutoPlayNGUITween : MonoBehaviour
 
     void Awake()
     {
-        XDataAutoPlayNGUITween component = GetComponent<XDataAutoPlayNGUITween>();
-        if (component != null)
+        XDataAutoPlayNGUITween xData = GetComponent<XDataAutoPlayNGUITween>();
+        if (xData != null)
         {
-            enabled = component.enabled;
+            enabled = xData.enabled;
         }
     }
 

@@ -12,11 +12,11 @@ public class CleanLoadingPanel : NGUIBasePanel
 
     protected override void Awake()
     {
-        XDataCleanLoadingPanel component = GetComponent<XDataCleanLoadingPanel>();
-        if (component != null)
+        XDataCleanLoadingPanel xData = GetComponent<XDataCleanLoadingPanel>();
+        if (xData != null)
         {
-            labelPercent = component.labelPercent;
-            labelInfo = component.labelInfo;
+            labelPercent = xData.labelPercent;
+            labelInfo = xData.labelInfo;
         }
         base.Awake();
     }

@@ -45,16 +45,16 @@ public class LeagueCorpsPlayerItem : MonoBehaviour
 	/// </summary>
 	private void Awake()
 	{
-		XDataLeagueCorpsPlayerItem component = base.GetComponent<XDataLeagueCorpsPlayerItem>();
-		if (null != component)
+		XDataLeagueCorpsPlayerItem xData = base.GetComponent<XDataLeagueCorpsPlayerItem>();
+		if (null != xData)
 		{
-			base.enabled = component.enabled;
-			this.mIconTex = component.icon;
-			this.mFrameTex = component.frame;
-			this.mNameLabel = component.name;
-			this.mJoinedObj = component.joined;
-			this.mStateLabel = component.state;
-			this.mSelfBgObj = component.selfBg;
+			base.enabled = xData.enabled;
+			this.mIconTex = xData.icon;
+			this.mFrameTex = xData.frame;
+			this.mNameLabel = xData.name;
+			this.mJoinedObj = xData.joined;
+			this.mStateLabel = xData.state;
+			this.mSelfBgObj = xData.selfBg;
 		}
 	}
 

@@ -41,14 +41,14 @@ public class PrepareBattleEquipmentRankPanel : NGUIBasePanel
 
    protected override void Awake()
    {
-      selneRo.Project.UIScript.XDataPrepareBattleEquipmentRankPanel component = this.GetComponent<selneRo.Project.UIScript.XDataPrepareBattleEquipmentRankPanel>();
-      if (null != component)
+      selneRo.Project.UIScript.XDataPrepareBattleEquipmentRankPanel xData = this.GetComponent<selneRo.Project.UIScript.XDataPrepareBattleEquipmentRankPanel>();
+      if (null != xData)
       {
-         this.enabled = component.enabled;
-         mSv = component.scrollView;
-         backButton = component.backButton;
-         heroIcon = component.heroIcon;
-         heroName = component.heroName;
+         this.enabled = xData.enabled;
+         mSv = xData.scrollView;
+         backButton = xData.backButton;
+         heroIcon = xData.heroIcon;
+         heroName = xData.heroName;
       }
 
       // Setup runs in Awake, so the XData references must be copied first; a null backButton gets

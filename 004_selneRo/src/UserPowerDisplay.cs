@@ -28,9 +28,9 @@ public class UserPowerDisplay : MonoBehaviour {
    /// else runs.
    /// </summary>
    void Awake() {
-      XDataUserPowerDisplay component = this.GetComponent<XDataUserPowerDisplay>();
-      if (null != component) {
-         this.enabled = component.enabled;
+      XDataUserPowerDisplay xData = this.GetComponent<XDataUserPowerDisplay>();
+      if (null != xData) {
+         this.enabled = xData.enabled;
       }
       // Guarded so the lookups and click bindings are done once per object.
       if (false == bInit) {

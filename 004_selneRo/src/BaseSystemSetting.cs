@@ -90,10 +90,10 @@ public class BaseSystemSetting : MonoBehaviour
         if (key == SettingDefine.LockFrame)
         {
             //上传服务器保存
-            byte b1 = (byte)(value == 1.0f ? 1 : 0);
+            byte lockFrame = (byte)(value == 1.0f ? 1 : 0);
             // ModelQuality is cast straight to byte, so a fractional stored value is truncated.
-            byte b2 = (byte)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality);
-            selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().UpdateSetting(2, b1, b2);
+            byte modelQuality = (byte)SystemSettingManager.GetInstance().GetSettingValue(SettingDefine.ModelQuality);
+            selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().UpdateSetting(2, lockFrame, modelQuality);
             selneRo.GameLogic.UserSetting.UserSettingManager.GetInstance().RequestSetting();            
         }
         SaveFloat(key, value);

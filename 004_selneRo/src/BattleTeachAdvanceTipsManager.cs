@@ -274,13 +274,13 @@ public class BattleTeachAdvanceTipsManager : BattleTeachManager
         }
         // Converts the soldier's world position into NGUI local space so the arrow points at the
         // soldier on screen.
-        Vector3 vector = ArrowPosition(mBattleTeachSys.GetSoliderPosition(), mMainCamera, mNGUICamera);
+        Vector3 arrowPos = ArrowPosition(mBattleTeachSys.GetSoliderPosition(), mMainCamera, mNGUICamera);
         // Joystick "0" is switched off here so the player cannot move away during this step.
         EasyJoystickNGUI.Instance("0").enabled = false;
         if (objArrow)
         {
             objArrow.SetActive(true);
-            objArrow.transform.localPosition = vector;
+            objArrow.transform.localPosition = arrowPos;
         }
         if (objMoveUpAnima)
         {

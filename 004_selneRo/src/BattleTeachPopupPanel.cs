@@ -254,10 +254,10 @@ public class BattleTeachPopupPanel : NGUIBasePanel
     /// </summary>
     void getButton(object obj)
     {
-        Transform transform1 = objNormalTeachButton.transform;
+        Transform buttonTrans = objNormalTeachButton.transform;
         NewComerTeachPanel instance = PlayerUIManager.UIManager.Instance.GetPanelWithType<NewComerTeachPanel>();
-        instance.TargetButtonSourceParent = transform1.parent;
-        transform1.parent = ((GameObject)obj).transform;
-        instance.TargetButton = transform1.gameObject;
+        instance.TargetButtonSourceParent = buttonTrans.parent;
+        buttonTrans.parent = ((GameObject)obj).transform;
+        instance.TargetButton = buttonTrans.gameObject;
     }
 }

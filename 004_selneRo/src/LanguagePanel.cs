@@ -66,26 +66,26 @@ public class LanguagePanel : NGUIBasePanel
                 continue;
             }
             
-            Transform transform = objLanguageType[i].transform;
+            Transform languageTrans = objLanguageType[i].transform;
             UIEventListener.Get(objLanguageType[i]).onClick = LanguageClick;
-            Transform trans = transform.FindChild("Check");
+            Transform trans = languageTrans.FindChild("Check");
             if (trans != null)
             {
                 objCheck[i] = trans.gameObject;
             }
-            trans = transform.FindChild("Bg/CheckMarkBg");
+            trans = languageTrans.FindChild("Bg/CheckMarkBg");
             if (trans != null)
             {
                 ObjNoActiveBG[i] = trans.gameObject;
             }
-            trans = transform.FindChild("Bg/CheckMarkBg_1");
+            trans = languageTrans.FindChild("Bg/CheckMarkBg_1");
             if (trans != null)
             {
                 objActiveBG[i] = trans.gameObject;
             }
             // Maps each slot index by its object name ("En", "ChS" and so on) so the current
             // language name can be turned back into a slot.
-            SetLanguageObjID(i, transform.name);
+            SetLanguageObjID(i, languageTrans.name);
         }
     }
 

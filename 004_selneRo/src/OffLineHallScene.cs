@@ -94,11 +94,11 @@ public class OffLineHallScene : CHallSceneBase
 		{
 			DevProfiler.G_Delegate_PssMem = Device.GetPssMem;
 
-			GameObject gameObject = GameObject.FindGameObjectWithTag("SoundController");
+			GameObject soundController = GameObject.FindGameObjectWithTag("SoundController");
 			
-			if (gameObject && gameObject.GetComponent<AudioControllerDelegate>() == null)
+			if (soundController && soundController.GetComponent<AudioControllerDelegate>() == null)
 			{
-				gameObject.AddComponent<AudioControllerDelegate>();
+				soundController.AddComponent<AudioControllerDelegate>();
 			}
 
 			GameManager.GetInstance().InitGame();

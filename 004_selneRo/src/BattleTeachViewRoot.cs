@@ -248,8 +248,6 @@ public class BattleTeachViewRoot : MonoBehaviour
 
     private void _InitComponent()
     {
-        Transform transform = this.transform;
-
         // Find returns null when the path is missing, so reading .gameObject throws before the
         // null check below can take effect.
         objTeachPanel = transform.Find("Animation/Clone/BattleTeachPanel").gameObject;

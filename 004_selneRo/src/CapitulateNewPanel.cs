@@ -127,7 +127,6 @@ public class CapitulateNewPanel : NGUIBasePanel
     /// </summary>
     private void InitComponent()
     {
-        Transform transform = base.transform;
         Transform trans = transform.Find("Main/Choice");
         if (trans != null)
         {

@@ -80,8 +80,6 @@ public class EverydayTaskItem : MonoBehaviour
 
     private void InitComponent()
     {
-        var transform = this.transform;
-
         if (null != mGoObj)
         {
             var GoLab = mGoObj.transform.Find("Label");

@@ -491,13 +491,13 @@ public class CorpsInfoPanel : NGUIBasePanel
                 {
                     if (cybeZo.TSingleton<CorpsSystem>.GetInstance().requestJoinCorpsID > 0)
                     {
-                        string text = UIStringHelper.GetUIStringInfo(4141);
-                        UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text, OnClickMsg, MessageTipType.Default);
+                        string message = UIStringHelper.GetUIStringInfo(4141);
+                        UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message, OnClickMsg, MessageTipType.Default);
                     }
                     else
                     {
-                        string text = UIStringHelper.GetUIStringInfo(4151);
-                        UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text, OnClickGoToMyCorpsPanel, MessageTipType.Default);
+                        string message = UIStringHelper.GetUIStringInfo(4151);
+                        UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message, OnClickGoToMyCorpsPanel, MessageTipType.Default);
                     }
                 }
                 else
@@ -507,8 +507,8 @@ public class CorpsInfoPanel : NGUIBasePanel
                         mCorpsPanel.ChangeState(CorpsPanelState.MyCorps);
                     }
 
-                    string text = UIStringHelper.GetUIStringInfo(4142);
-                    UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text, MessageTipType.Default);
+                    string message = UIStringHelper.GetUIStringInfo(4142);
+                    UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message, MessageTipType.Default);
                 }
 
             }

@@ -597,8 +597,8 @@ public class OperatorActivityItem : MonoBehaviour
         if (value >= 1)
             return;
 
-        string text = UIHelper.getString(616);
-        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text, SettingDefine.prefsBattleTips, 1, MessageTipType.Long);
+        string message = UIHelper.getString(616);
+        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message, SettingDefine.prefsBattleTips, 1, MessageTipType.Long);
     }
 
     void ShowShareMessage()
@@ -607,8 +607,8 @@ public class OperatorActivityItem : MonoBehaviour
         if (value >= 3)
             return;
 
-        string text = UIHelper.getString(615);
-        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text, SettingDefine.prefsShareTime, 4, MessageTipType.Long);
+        string message = UIHelper.getString(615);
+        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message, SettingDefine.prefsShareTime, 4, MessageTipType.Long);
     }
 
     void ShowTips()

@@ -134,8 +134,8 @@ public class CorpsInviteItem : MonoBehaviour
 
     public void UpdateInviteState()
     {
-        bool flag = TSingleton<CorpsSystem>.GetInstance().inviteMgr.IsInSendInviteList(charID);
-        NGUITools.SetActive(mCheckObj, flag);
+        bool isInvited = TSingleton<CorpsSystem>.GetInstance().inviteMgr.IsInSendInviteList(charID);
+        NGUITools.SetActive(mCheckObj, isInvited);
     }
 
     /// <summary>

@@ -297,7 +297,7 @@ public class GemPagePanel : NGUIBasePanel
             GemPageInfo page = pageList[i];
             if (page != null)
             {
-                bool flag = false;
+                bool canEquip = false;
                 for (int j = 0; j < page.slotArray.Length; j++)
                 {
                     if (page.slotArray[j].slotState.state == GemPageSlotStateInfo.SlotState.Open && page.slotArray[j].equipInstanceID == 0)
@@ -310,7 +310,7 @@ public class GemPagePanel : NGUIBasePanel
                             GemInstanceItemInfo tmpInfo = tmpInfoList.Find(data => !data.equipPageList.Contains(page.pageID));
                             if(tmpInfo!=null)
                             {
-                                flag = true;
+                                canEquip = true;
                                 break;
                             }
                         }
@@ -319,7 +319,7 @@ public class GemPagePanel : NGUIBasePanel
                 var item = GetPageItem(page.pageID);
                 if (item != null)
                 {
-                    item.UpdateWarn(flag);
+                    item.UpdateWarn(canEquip);
                 }
             }
         }
@@ -744,7 +744,7 @@ public class GemPagePanel : NGUIBasePanel
         GemPageInfo page = TSingleton<GemSystem>.GetInstance().pageMgr.GetPage(pageId);
         if (page != null)
         {
-            bool flag = false;
+            bool canEquip = false;
             for (int i = 0; i < page.slotArray.Length; i++)
             {
                 if (page.slotArray[i].slotState.state == GemPageSlotStateInfo.SlotState.Open && page.slotArray[i].equipInstanceID == 0)
@@ -755,7 +755,7 @@ public class GemPagePanel : NGUIBasePanel
                         GemInstanceItemInfo tmpInfo = tmpInfoList.Find(data => !data.equipPageList.Contains(page.pageID));
                         if (tmpInfo != null)
                         {
-                            flag = true;
+                            canEquip = true;
                             break;
                         }
                     }
@@ -764,7 +764,7 @@ public class GemPagePanel : NGUIBasePanel
             var item = GetPageItem(page.pageID);
             if (item != null)
             {
-                item.UpdateWarn(flag);
+                item.UpdateWarn(canEquip);
             }
         }
 

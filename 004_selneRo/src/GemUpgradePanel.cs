@@ -425,14 +425,14 @@ public class GemUpgradePanel : NGUIBasePanel
 		{
 			int crystalToStoneRatio = GemSystem.GetInstance().luaMgr.GetParam(GemLuaMgr.CrystalToGemStone);
 			int needCrystal = lackGemStone * crystalToStoneRatio;
-			string text = UIStringHelper.GetUIStringInfo(3457);
-		    string tip = string.Format(text,lackGemStone,needCrystal);
+			string tipFormat = UIStringHelper.GetUIStringInfo(3457);
+		    string tip = string.Format(tipFormat,lackGemStone,needCrystal);
 		    PlayerUIManager.UIManager.Instance.GetPanel<MessageCheckPanel>(UIPrefabManager.UIDefine["MessageCheckPanel"], true).
 				ShowMessage(tip,delegate(){
 					// Crystals are rechecked when the player confirms, since the balance may
 					// change while the prompt is open.
-					int num = needCrystal - UserData.GetInstance().charMoneyAS;
-					if (num <= 0)
+					int lackCrystal = needCrystal - UserData.GetInstance().charMoneyAS;
+					if (lackCrystal <= 0)
 					{
 						if(callback != null)
 						{

@@ -293,16 +293,16 @@ public class LocalPanel : NGUIBasePanel
     {
         Debug.Log("AddItem:name=" + name + ";index=" + index);
         // Row index for the entry. For example, index 5 goes in row 2, right button.
-        int num = index / 2;
-        if (num > 0)
+        int row = index / 2;
+        if (row > 0)
         {
             // Row "0" is the template: it must exist in the scroll view, because every other row
             // is cloned from it.
             GameObject preGo = RoomScrollView.transform.FindChild("0").gameObject;
             GameObject curGo = null;
-            if (RoomScrollView.transform.FindChild(num.ToString()))
+            if (RoomScrollView.transform.FindChild(row.ToString()))
             {
-                curGo = RoomScrollView.transform.FindChild(num.ToString()).gameObject;
+                curGo = RoomScrollView.transform.FindChild(row.ToString()).gameObject;
 
             }
             else
@@ -311,7 +311,7 @@ public class LocalPanel : NGUIBasePanel
                 curGo.transform.parent = RoomScrollView.transform;
                 curGo.transform.localPosition = Vector3.zero;
                 curGo.transform.localScale = Vector3.one;
-                curGo.name = num.ToString();
+                curGo.name = row.ToString();
 
             }
 
@@ -342,7 +342,7 @@ public class LocalPanel : NGUIBasePanel
             }
             else
             {
-                string keyIndex = (num).ToString();
+                string keyIndex = (row).ToString();
                 preGo = RoomScrollView.transform.FindChild(keyIndex).gameObject;
                 if (preGo)
                 {

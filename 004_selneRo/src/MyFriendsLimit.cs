@@ -169,7 +169,7 @@ public class MyFriendsLimit : UnityEngine.MonoBehaviour
     private int GetOnlineFriendNum()
     {
         System.Collections.Generic.List<FriendData> friendDataList = FriendSystem.Instance.FriendList;
-        int num = 0;
+        int count = 0;
         if (friendDataList != null)
         {
             for (int i = 0, imax = friendDataList.Count; i < imax; i++)
@@ -177,11 +177,11 @@ public class MyFriendsLimit : UnityEngine.MonoBehaviour
                 FriendData data = friendDataList[i];
                 if (data != null && data.CurrentStatus != FriendStatus.FRIEND_STATUS_OFFLINE)
                 {
-                    num++;
+                    count++;
                 }
             }
         }
 
-        return num;
+        return count;
     }
 }

@@ -70,9 +70,9 @@ public class NetAcceleratorSetting : MonoBehaviour
         void _OnNotifyUserData(object param)
         {
                 //服务器是否允许使用加速服务器
-                int flag = TSingleton<UserData>.GetInstance().FunctionFlag & 2;
+                int acceleratorFlag = TSingleton<UserData>.GetInstance().FunctionFlag & 2;
                 // Masks bit 2 only. Any other bits in FunctionFlag are ignored.
-                if (flag != 0)
+                if (acceleratorFlag != 0)
                 {
                         gameObject.SetActive(true);
                         mIsServer = true;

@@ -140,16 +140,16 @@ public class NumberRollEffect : MonoBehaviour
 
     int _GetValueOfArray()
     {
-        int num = 0;
+        int value = 0;
         // mArrayShowNumber holds the units digit at index 0, so it is read from the top index down
         // to rebuild the number.
         for (int i = iLengthOfNumber - 1; i >= 0; i--)
         {
-            num *= 10;
-            num += mArrayShowNumber[i];
+            value *= 10;
+            value += mArrayShowNumber[i];
         }
 
-        return num;
+        return value;
     }
 
     void _UpdateShow(int value)

@@ -200,27 +200,27 @@ public class RecruitShopPanel : NGUIBasePanel
             for (int i = 0; i < list.Count; i++)
             {
                 int type = list[i].itemType;
-                string text = string.Empty;
+                string typeName = string.Empty;
 
                 switch (type)
                 {
                     case (int)PropClassType.PCT_Hero:
-                        text = heroStr;
+                        typeName = heroStr;
                         break;
                     case (int)PropClassType.PCT_Skin:
-                        text = skinStr;
+                        typeName = skinStr;
                         break;
                     case (int)PropClassType.PCT_Weapon:
-                        text = weaponStr;
+                        typeName = weaponStr;
                         break;
                     default:
-                        text = otherStr;
+                        typeName = otherStr;
                         break;
                 }
 
                 if (type != 0 && !mStoreTypeDict.ContainsKey(type))
                 {
-                    mStoreTypeDict.Add(type, text);
+                    mStoreTypeDict.Add(type, typeName);
                 }
             }
         }
@@ -477,10 +477,10 @@ public class RecruitShopPanel : NGUIBasePanel
     {
         if (mPopupMenu != null)
         {
-            string text = mPopupMenu.Value;
+            string typeName = mPopupMenu.Value;
             foreach (int type in mStoreTypeDict.Keys)
             {
-                if (mStoreTypeDict[type] == text)
+                if (mStoreTypeDict[type] == typeName)
                 {
                     fliterType = type;
                     break;

@@ -184,11 +184,11 @@ public class SettingLanguageItem : MonoBehaviour
 
         // The payload is unboxed straight to int, so the raised object must be a boxed int. A
         // boxed byte would throw here.
-        int flag = (int)param;
+        int languageType = (int)param;
         //选择切换语言.
-        LanguageManager.GetInstance().setCurLanguageType(flag);
+        LanguageManager.GetInstance().setCurLanguageType(languageType);
         //记录语言类型
-        SystemSettingManager.GetInstance().SaveSetting(SettingDefine.LanguageType, flag);
+        SystemSettingManager.GetInstance().SaveSetting(SettingDefine.LanguageType, languageType);
         //记录切换语言按键ui.
         ButtonState(mLanguageType == LanguageManager.GetInstance().GetCurLanguageId());
         //添加重新reload语言操作.luaguage.

@@ -114,10 +114,10 @@ public class StoreLuckyPackageItem: MonoBehaviour {
     /// </summary>
     public void HideName() {
         if (mAwardRoots != null) {
-            for (int num = 0, max = mAwardRoots.Length; num < max; num++) {
-                if (mAwardRoots[num] != null) {
-                    for (int i = 0, count = mAwardRoots[num].transform.childCount; i < count; i++) {
-                        var item = mAwardRoots[num].transform.GetChild(i).GetComponent<BaseAward>();
+            for (int rootIndex = 0, max = mAwardRoots.Length; rootIndex < max; rootIndex++) {
+                if (mAwardRoots[rootIndex] != null) {
+                    for (int i = 0, count = mAwardRoots[rootIndex].transform.childCount; i < count; i++) {
+                        var item = mAwardRoots[rootIndex].transform.GetChild(i).GetComponent<BaseAward>();
                         if (item != null) {
                             item.SetShow(false);
                         }
@@ -189,25 +189,25 @@ public class StoreLuckyPackageItem: MonoBehaviour {
         }
         ClearAwardItem();
 
-        int num = 0;
+        int rootIndex = 0;
         int max = mAwardRoots.Length;
         int count = list.Count;
-        for (; num < max; num++) {
+        for (; rootIndex < max; rootIndex++) {
             // Roots beyond the number of rewards get no award. A null root is skipped, and the
             // list entry with its index is left unshown.
-            if (mAwardRoots[num] != null && num < count) {
-                mAwardRoots[num].SetActive(true);
-                var aniItem = mAwardRoots[num].GetComponent<Animation>();
+            if (mAwardRoots[rootIndex] != null && rootIndex < count) {
+                mAwardRoots[rootIndex].SetActive(true);
+                var aniItem = mAwardRoots[rootIndex].GetComponent<Animation>();
                 if (aniItem) {
                     // A random start offset between 0.5 and 1 keeps the slot loop animations out
                     // of step with each other.
                     UIAnimationHelper.Instance.PlayAnimation(aniItem, "BoomLoopAnimation", true, UnityEngine.Random.Range(0.5f, 1f));
                 }
                 AddAwardItem(
-                    mAwardRoots[num],
-                    list[num].itemID,
-                    list[num].itemCount,
-                    list[num].limitedTime);
+                    mAwardRoots[rootIndex],
+                    list[rootIndex].itemID,
+                    list[rootIndex].itemCount,
+                    list[rootIndex].limitedTime);
             }
         }
         // Any root past the reward count is hidden. This loop indexes without a null check, so
@@ -258,12 +258,12 @@ public class StoreLuckyPackageItem: MonoBehaviour {
     /// </summary>
     private void ClearAwardItem() {
         if (mAwardRoots != null) {
-            for (int num = 0, max = mAwardRoots.Length; num < max; num++) {
-                if (mAwardRoots[num] != null) {
-                    for (int i = 0, count = mAwardRoots[num].transform.childCount; i < count; i++) {
+            for (int rootIndex = 0, max = mAwardRoots.Length; rootIndex < max; rootIndex++) {
+                if (mAwardRoots[rootIndex] != null) {
+                    for (int i = 0, count = mAwardRoots[rootIndex].transform.childCount; i < count; i++) {
                         // Destroy is deferred until the end of the frame, so childCount and
                         // GetChild stay stable while this loop runs.
-                        Destroy(mAwardRoots[num].transform.GetChild(i).gameObject);
+                        Destroy(mAwardRoots[rootIndex].transform.GetChild(i).gameObject);
                     }
                 }
             }

@@ -77,7 +77,7 @@ public class SettingSpeaker : BaseSystemSetting
 		
 		mIsOpen = bOpen;
         isSpeakerOpen = mIsOpen;
-		bool flag = Voice.VoiceMgr.GetInstance().SetSpeakerMute(!mIsOpen);
+		Voice.VoiceMgr.GetInstance().SetSpeakerMute(!mIsOpen);
 		Debug.Log("SettingSpeaker.SetState() speaker open = " + mIsOpen);
 		
 	}

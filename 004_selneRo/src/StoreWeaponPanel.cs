@@ -499,10 +499,10 @@ public class StoreWeaponPanel : NGUIBasePanel
             //加载英雄最高战力
             ActorLevelDataManager.GetInstance().LoadHerolLevel(heroId, false);
 
-            int[] array = WeaponHelper.GetWeaponsByHeroID(heroId);
-            if (array != null && array.Length > 0)
+            int[] weaponIds = WeaponHelper.GetWeaponsByHeroID(heroId);
+            if (weaponIds != null && weaponIds.Length > 0)
             {
-                mList.AddRange(array);
+                mList.AddRange(weaponIds);
             }
         }
         else

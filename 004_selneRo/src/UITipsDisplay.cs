@@ -44,9 +44,9 @@ public class UITipsDisplay : MonoBehaviour
     #region OnClick_Center
     void OnClickTips(GameObject go)
     {
-        string text = GetTipsContent(mType);
+        string content = GetTipsContent(mType);
 
-        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text, MessageTipType.Long);
+        PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(content, MessageTipType.Long);
     }
 
     /// <summary>

@@ -845,8 +845,8 @@ public class VideoItem : DynamicToolItem
         }
         else if (count > 999 && count < 10000)
         {
-            float num = count / 1000f;
-            return num.ToString("F1") + "K";
+            float thousands = count / 1000f;
+            return thousands.ToString("F1") + "K";
         }
         else
         {

@@ -80,13 +80,13 @@ public class WeekAwardMsgItem : MonoBehaviour
             {
                 obj.SetActive(true);
 
-                BaseAward component = obj.GetComponent<BaseAward>();
-                if (component != null)
+                BaseAward award = obj.GetComponent<BaseAward>();
+                if (award != null)
                 {
-                    component.ShowItemInfo(itemId, itemCount);
+                    award.ShowItemInfo(itemId, itemCount);
                     // The icon's own display is turned off with SetShow(false), because this row
                     // draws the name and count itself.
-                    component.SetShow(false);
+                    award.SetShow(false);
                 }
             }
         }

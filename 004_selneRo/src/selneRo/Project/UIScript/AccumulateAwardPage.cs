@@ -164,11 +164,11 @@ namespace selneRo.Project.UIScript
         void OnCurGotDays(int cur, int last)
         {
             List<AccumulateAwardData> list = TSingleton<XmlDataManager>.GetInstance().GetDataListByFunc<AccumulateAwardData>(XmlFileName.AccumulateAward, delegate(AccumulateAwardData data) { return true; });
-            bool flag = TSingleton<PackageSystem>.GetInstance().signMgr.TodayMonthIsGet.Value;
+            bool todayMonthGot = TSingleton<PackageSystem>.GetInstance().signMgr.TodayMonthIsGet.Value;
             int signCountSave = TSingleton<PackageSystem>.GetInstance().signMgr.MonthSignDayCount.Value;
             // The month calendar shows once every weekly reward has been claimed and either
             // today's month sign-in is still open or month sign-ins have already begun.
-            if ((flag == false && cur == list.Count) || (signCountSave > 0 && cur == list.Count))
+            if ((todayMonthGot == false && cur == list.Count) || (signCountSave > 0 && cur == list.Count))
             {
                 UpdateItemList(true);
             }

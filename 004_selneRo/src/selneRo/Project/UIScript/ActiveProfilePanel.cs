@@ -196,9 +196,9 @@ namespace selneRo.Project.UIScript
             //Bubble
             if (mBubbleObjs != null)
             {
-                int num = mBubbleObjs.Length;
-                mBubbleItems = new ActivityBubbleItem[num];
-                for (int i = 0; i < num; i++)
+                int bubbleCount = mBubbleObjs.Length;
+                mBubbleItems = new ActivityBubbleItem[bubbleCount];
+                for (int i = 0; i < bubbleCount; i++)
                 {
                     mBubbleItems[i] = mBubbleObjs[i].GetComponent<ActivityBubbleItem>();
                 }

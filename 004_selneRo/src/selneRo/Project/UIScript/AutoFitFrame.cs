@@ -16,14 +16,14 @@ namespace selneRo.Project.UIScript
         {
             // Settings on an XDataAutoFitFrame component, when present, replace the values set in
             // the inspector.
-            XDataAutoFitFrame component = GetComponent<XDataAutoFitFrame>();
-            if (component != null)
+            XDataAutoFitFrame xData = GetComponent<XDataAutoFitFrame>();
+            if (xData != null)
             {
-                enabled = component.enabled;
-                variableContent = component.variableContent;
-                outFrame = component.outFrame;
-                border_width = component.border_width;
-                border_height = component.border_height;
+                enabled = xData.enabled;
+                variableContent = xData.variableContent;
+                outFrame = xData.outFrame;
+                border_width = xData.border_width;
+                border_height = xData.border_height;
             }
         }
 

@@ -109,15 +109,15 @@ namespace selneRo.Project.UIScript
         /// </summary>
         void Awake()
         {
-            XDataButtonClickAnim component = GetComponent<XDataButtonClickAnim>();
-            if (component != null)
+            XDataButtonClickAnim xData = GetComponent<XDataButtonClickAnim>();
+            if (xData != null)
             {
-                enabled = component.enabled;
-                sizeExpand = component.sizeExpand;
-                fromV3 = component.fromV3;
-                toV3 = component.toV3;
-                pos = component.pos;
-                rot = component.rot;
+                enabled = xData.enabled;
+                sizeExpand = xData.sizeExpand;
+                fromV3 = xData.fromV3;
+                toV3 = xData.toV3;
+                pos = xData.pos;
+                rot = xData.rot;
             }
         }
     }

@@ -20,13 +20,13 @@ namespace selneRo.Project.UIScript
 
         void Awake()
         {
-            XDataChangeActivityByState component = GetComponent<XDataChangeActivityByState>();
-            if (component != null)
+            XDataChangeActivityByState xData = GetComponent<XDataChangeActivityByState>();
+            if (xData != null)
             {
-                enabled = component.enabled;
-                objTarget = component.objTarget;
-                useOffsetSetActive = component.useOffsetSetActive;
-                activeStateList = component.activeStateList;
+                enabled = xData.enabled;
+                objTarget = xData.objTarget;
+                useOffsetSetActive = xData.useOffsetSetActive;
+                activeStateList = xData.activeStateList;
             }
             if (objTarget != null)
             {

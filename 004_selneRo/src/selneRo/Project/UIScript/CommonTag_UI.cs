@@ -36,14 +36,14 @@ namespace selneRo.Project.UIScript
 
         void Awake()
         {
-            XDataCommonTag_UI component = GetComponent<XDataCommonTag_UI>();
-            if (component != null)
+            XDataCommonTag_UI xData = GetComponent<XDataCommonTag_UI>();
+            if (xData != null)
             {
-                enabled = component.enabled;
-                tagRoot = component.tagRoot;
-                selectedBg = component.selectedBg;
-                boxCollider = component.boxCollider;
-                disableAfterSelected = component.disableAfterSelected;
+                enabled = xData.enabled;
+                tagRoot = xData.tagRoot;
+                selectedBg = xData.selectedBg;
+                boxCollider = xData.boxCollider;
+                disableAfterSelected = xData.disableAfterSelected;
             }
             // Unity object truthiness also treats destroyed colliders as missing, and then falls
             // back to the collider on this object.

@@ -35,16 +35,16 @@ namespace selneRo.Project.UIScript
       {
          // Serialized references on the XData component replace the public fields, so the wiring
          // set on that component takes priority.
-         selneRo.Project.UIScript.XDataPrepareBattleEquipmentItem component = this.GetComponent<selneRo.Project.UIScript.XDataPrepareBattleEquipmentItem>();
-         if (component != null)
+         selneRo.Project.UIScript.XDataPrepareBattleEquipmentItem xData = this.GetComponent<selneRo.Project.UIScript.XDataPrepareBattleEquipmentItem>();
+         if (xData != null)
          {
-            this.no1 = component.no1;
-            this.no2 = component.no2;
-            this.no3 = component.no3;
-            this.other = component.other;
-            this.equips = component.equips;
-            this.use = component.use;
-            this.winCount = component.winCount;
+            this.no1 = xData.no1;
+            this.no2 = xData.no2;
+            this.no3 = xData.no3;
+            this.other = xData.other;
+            this.equips = xData.equips;
+            this.use = xData.use;
+            this.winCount = xData.winCount;
          }
 
          UIEventListener.Get(use).onClick = onClickUseButton;

@@ -54,16 +54,16 @@ namespace selneRo.Project.UIScript
 
       protected override void Awake()
       {
-         XDataPrepareBattlePanel component = this.GetComponent<XDataPrepareBattlePanel>();
-         if(null != component)
+         XDataPrepareBattlePanel xData = this.GetComponent<XDataPrepareBattlePanel>();
+         if(null != xData)
          {
-            this.scrollView = component.scrollView;
-            if(null != component.recommendTagSelectState)
+            this.scrollView = xData.scrollView;
+            if(null != xData.recommendTagSelectState)
             {
-               recommendTagSelectState = component.recommendTagSelectState.gameObject.GetComponent<UIItemSelectState>();
+               recommendTagSelectState = xData.recommendTagSelectState.gameObject.GetComponent<UIItemSelectState>();
                if(null == recommendTagSelectState)
                {
-                  recommendTagSelectState = component.recommendTagSelectState.gameObject.AddComponent<UIItemSelectState>();
+                  recommendTagSelectState = xData.recommendTagSelectState.gameObject.AddComponent<UIItemSelectState>();
                }
             }
          }

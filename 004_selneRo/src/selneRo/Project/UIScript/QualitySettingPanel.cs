@@ -58,16 +58,16 @@ namespace selneRo.Project.UIScript
 				// children exist before the controllers are looked up or added.
 				yield return new WaitForEndOfFrame();
 				
-				var component = GetComponent<XDataQualitySettingPanel>();
-				if (component != null)
+				var xData = GetComponent<XDataQualitySettingPanel>();
+				if (xData != null)
 				{
 					// The panel takes its enabled state from the config component; a disabled
 					// config disables this panel.
-					enabled = component.enabled;
-					mQualityController = component.qualitySetting.gameObject.GetComponent<SettingEffectController>();
+					enabled = xData.enabled;
+					mQualityController = xData.qualitySetting.gameObject.GetComponent<SettingEffectController>();
 					if(mQualityController==null)
 					{
-						mQualityController=component.qualitySetting.gameObject.AddComponent<SettingEffectController>();
+						mQualityController=xData.qualitySetting.gameObject.AddComponent<SettingEffectController>();
 					}
 					// When the overall quality changes, the effect, scene and model rows are
 					// updated to match through QulityCallBack.
@@ -87,22 +87,22 @@ namespace selneRo.Project.UIScript
 					
 					
 					
-					if(component.ResolutionSetting)
+					if(xData.ResolutionSetting)
 					{
-						mResolutionController= component.ResolutionSetting.gameObject.GetComponent<SettingScreenSolutionController>();
+						mResolutionController= xData.ResolutionSetting.gameObject.GetComponent<SettingScreenSolutionController>();
 						if(mResolutionController==null)
 						{
-							mResolutionController=component.ResolutionSetting.gameObject.AddComponent<SettingScreenSolutionController>();
+							mResolutionController=xData.ResolutionSetting.gameObject.AddComponent<SettingScreenSolutionController>();
 						}
 					}
 
 					
-					if (component.effectSetting)
+					if (xData.effectSetting)
 					{
-						mEffectController = component.effectSetting.gameObject.GetComponent<SettingEffectController>();
+						mEffectController = xData.effectSetting.gameObject.GetComponent<SettingEffectController>();
 						if (mEffectController == null)
 						{
-							mEffectController = component.effectSetting.gameObject.AddComponent<SettingEffectController>();
+							mEffectController = xData.effectSetting.gameObject.AddComponent<SettingEffectController>();
 						}
 						
 						// The effect, scene and model rows do not take clicks and only follow the
@@ -110,23 +110,23 @@ namespace selneRo.Project.UIScript
 						mEffectController.clickEnable = false;
 					}
 					
-					if (component.sceneSetting)
+					if (xData.sceneSetting)
 					{
-						mSceneController = component.sceneSetting.gameObject.GetComponent<SettingEffectController>();
+						mSceneController = xData.sceneSetting.gameObject.GetComponent<SettingEffectController>();
 						if (mSceneController == null)
 						{
-							mSceneController = component.sceneSetting.gameObject.AddComponent<SettingEffectController>();
+							mSceneController = xData.sceneSetting.gameObject.AddComponent<SettingEffectController>();
 						}
 						
 						mSceneController.clickEnable = false;
 					}
 					
-					if (component.modelSetting)
+					if (xData.modelSetting)
 					{
-						mModelController = component.modelSetting.gameObject.GetComponent<SettingEffectController>();
+						mModelController = xData.modelSetting.gameObject.GetComponent<SettingEffectController>();
 						if (mModelController == null)
 						{
-							mModelController = component.modelSetting.gameObject.AddComponent<SettingEffectController>();
+							mModelController = xData.modelSetting.gameObject.AddComponent<SettingEffectController>();
 						}
 						
 						mModelController.clickEnable = false;

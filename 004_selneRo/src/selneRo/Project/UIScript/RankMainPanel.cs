@@ -46,19 +46,19 @@ namespace selneRo.Project.UIScript
             base.Awake();
             // If the data component is missing, mMenuItemsList stays null and every tab click
             // resolves to index 0.
-            XDataRankMainPanel component = base.GetComponent<XDataRankMainPanel>();
-            if (component != null)
+            XDataRankMainPanel xData = base.GetComponent<XDataRankMainPanel>();
+            if (xData != null)
             {
-                base.enabled = component.enabled;
+                base.enabled = xData.enabled;
                 this.mMenuItemsList = new List<CommonHighLight>();
-                for (int i = 0; i < component.MenuItemsList.Count; i++)
+                for (int i = 0; i < xData.MenuItemsList.Count; i++)
                 {
                     // Adds a highlight component where the menu item lacks one, so every list
                     // index has a CommonHighLight to select.
-                    CommonHighLight commonHighLight = component.MenuItemsList[i].gameObject.GetComponent<CommonHighLight>();
+                    CommonHighLight commonHighLight = xData.MenuItemsList[i].gameObject.GetComponent<CommonHighLight>();
                     if (commonHighLight == null)
                     {
-                        commonHighLight = component.MenuItemsList[i].gameObject.AddComponent<CommonHighLight>();
+                        commonHighLight = xData.MenuItemsList[i].gameObject.AddComponent<CommonHighLight>();
                     }
                     this.mMenuItemsList.Add(commonHighLight);
                 }

@@ -42,22 +42,22 @@ namespace selneRo.Project.UIScript
 			// When an XData component sits on the same object, its enabled flag and references
 			// replace whatever was assigned here, so edits made only on this component are
 			// overwritten.
-			XDataRoomItem component = base.GetComponent<XDataRoomItem>();
-			if (component != null)
+			XDataRoomItem xData = base.GetComponent<XDataRoomItem>();
+			if (xData != null)
 			{
-				this.enabled = component.enabled;
-				this.lbRoomID = component.lbRoomID;
-				this.lbRoomName = component.lbRoomName;
-				this.objRoomMode_1v1 = component.objRoomMode_1v1;
-				this.objRoomMode_2v2 = component.objRoomMode_2v2;
-				this.objRoomMode_3v3 = component.objRoomMode_3v3;
-				this.objRoomMode_5v5 = component.objRoomMode_5v5;
-				this.objRoomMode_TianTi = component.objRoomMode_TianTi;
-				this.objRoomMode_TianTi_5v5 = component.objRoomMode_TianTi_5v5;
-				this.objRoomMode_Relax = component.objRoomMode_Relax;
-				this.lbCurrentPlayerNum = component.lbCurrentPlayerNum;
-				this.lbCurrentOBNum = component.lbCurrentOBNum;
-				this.objLockIcon = component.objLockIcon;
+				this.enabled = xData.enabled;
+				this.lbRoomID = xData.lbRoomID;
+				this.lbRoomName = xData.lbRoomName;
+				this.objRoomMode_1v1 = xData.objRoomMode_1v1;
+				this.objRoomMode_2v2 = xData.objRoomMode_2v2;
+				this.objRoomMode_3v3 = xData.objRoomMode_3v3;
+				this.objRoomMode_5v5 = xData.objRoomMode_5v5;
+				this.objRoomMode_TianTi = xData.objRoomMode_TianTi;
+				this.objRoomMode_TianTi_5v5 = xData.objRoomMode_TianTi_5v5;
+				this.objRoomMode_Relax = xData.objRoomMode_Relax;
+				this.lbCurrentPlayerNum = xData.lbCurrentPlayerNum;
+				this.lbCurrentOBNum = xData.lbCurrentOBNum;
+				this.objLockIcon = xData.objLockIcon;
 			}
 		}
 

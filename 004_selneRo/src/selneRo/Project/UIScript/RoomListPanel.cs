@@ -26,10 +26,10 @@ namespace selneRo.Project.UIScript
 
 		protected override void Awake()
 		{
-			XDataRoomListPanel component = base.GetComponent<XDataRoomListPanel>();
-			if (null != component)
+			XDataRoomListPanel xData = base.GetComponent<XDataRoomListPanel>();
+			if (null != xData)
 			{
-				this.enabled = component.enabled;
+				this.enabled = xData.enabled;
 			}
 			base.Awake();
 		}

@@ -54,25 +54,25 @@ namespace selneRo.Project.UIScript
 
 		private void Awake()
 		{
-			XDataRoomSeat_UI component = base.GetComponent<XDataRoomSeat_UI>();
-			if (component != null)
+			XDataRoomSeat_UI xData = base.GetComponent<XDataRoomSeat_UI>();
+			if (xData != null)
 			{
-				this.enabled = component.enabled;
-				this.teamId = component.teamId;
-				this.seatPosition = component.seatPosition;
-				this.objHasPlayerNode = component.objHasPlayerNode;
-				this.objNoPlayerNode = component.objNoPlayerNode;
-				this.lbPlayerName = component.lbPlayerName;
-				this.texPlayerHead = component.texPlayerHead;
-				this.texPlayerHeadFrame = component.texPlayerHeadFrame;
-				this.objFrameEffect = component.objFrameEffect;
-				this.objReadyState = component.objReadyState;
-				this.objUnreadyState = component.objUnreadyState;
-				this.objCloseButton = component.objCloseButton;
-				this.mCorpsObj = component.corps;
-				this.mCorpsIconTex = component.corpsIcon;
-				this.countryIcon = component.countryIcon;
-                this.mMicStatusIcon = component.micStatusIcon;
+				this.enabled = xData.enabled;
+				this.teamId = xData.teamId;
+				this.seatPosition = xData.seatPosition;
+				this.objHasPlayerNode = xData.objHasPlayerNode;
+				this.objNoPlayerNode = xData.objNoPlayerNode;
+				this.lbPlayerName = xData.lbPlayerName;
+				this.texPlayerHead = xData.texPlayerHead;
+				this.texPlayerHeadFrame = xData.texPlayerHeadFrame;
+				this.objFrameEffect = xData.objFrameEffect;
+				this.objReadyState = xData.objReadyState;
+				this.objUnreadyState = xData.objUnreadyState;
+				this.objCloseButton = xData.objCloseButton;
+				this.mCorpsObj = xData.corps;
+				this.mCorpsIconTex = xData.corpsIcon;
+				this.countryIcon = xData.countryIcon;
+                this.mMicStatusIcon = xData.micStatusIcon;
 			}
 		}
 

@@ -14,11 +14,11 @@ namespace selneRo.Project.UIScript
 
 		private void Awake()
 		{
-			XDataRoom_FriendList component = base.GetComponent<XDataRoom_FriendList>();
-			if (component != null)
+			XDataRoom_FriendList xData = base.GetComponent<XDataRoom_FriendList>();
+			if (xData != null)
 			{
-				this.enabled = component.enabled;
-				this.itemRoot = component.itemRoot;
+				this.enabled = xData.enabled;
+				this.itemRoot = xData.itemRoot;
 			}
 		}
 

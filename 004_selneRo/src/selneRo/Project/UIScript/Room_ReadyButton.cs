@@ -19,12 +19,12 @@ namespace selneRo.Project.UIScript
 
 		private void Awake()
 		{
-			XDataRoom_ReadyButton component = base.GetComponent<XDataRoom_ReadyButton>();
-			if (component != null)
+			XDataRoom_ReadyButton xData = base.GetComponent<XDataRoom_ReadyButton>();
+			if (xData != null)
 			{
-				this.enabled = component.enabled;
-				this.objReadyButton = component.objReadyButton;
-				this.objDisableButton = component.objDisableButton;
+				this.enabled = xData.enabled;
+				this.objReadyButton = xData.objReadyButton;
+				this.objDisableButton = xData.objDisableButton;
 			}
 			// The click handler is bound once in Awake, not on every enable.
 			UIEventListener.Get(this.objReadyButton).onClick = new UIEventListener.VoidDelegate(this.OnClickReady);

@@ -72,47 +72,47 @@ namespace selneRo.Project.UIScript
             // An optional data component supplies the serialized references. Without one, the
             // fields keep whatever was assigned on this component itself. This runs before
             // base.Awake so the references are in place before the base class starts.
-            XDataStoreBuyConfirmPanel component = base.GetComponent<XDataStoreBuyConfirmPanel>();
-            if (component != null)
+            XDataStoreBuyConfirmPanel xData = base.GetComponent<XDataStoreBuyConfirmPanel>();
+            if (xData != null)
             {
-                base.enabled = component.enabled;
-                this.twnAlpha = component.twnAlpha;
-                this.objOneButtonRoot = component.objOneButtonRoot;
-                this.objTwoButtonRoot = component.objTwoButtonRoot;
-                this.objHeroRoot = component.objHeroRoot;
-                this.objSkinRoot = component.objSkinRoot;
-                this.objWeaponRoot = component.objWeaponRoot;
-                this.objGemRoot = component.objGemRoot;
-                this.lbHeroName = component.lbHeroName;
-                this.lbSkinHeroName = component.lbSkinHeroName;
-                this.lbSkinName = component.lbSkinName;
-                this.lbWeaponName = component.lbWeaponName;
-                this.texHalfBody = component.texHalfBody;
-                this.texWeaponIcon = component.texWeaponIcon;
-                this.sprOneButtonPriceIcon = component.sprOneButtonPriceIcon;
-                this.lbOneButtonPrice = component.lbOneButtonPrice;
-                this.lbTwoButtonPrice_Diamond = component.lbTwoButtonPrice_Diamond;
-                this.lbTwoButtonPrice_Gold = component.lbTwoButtonPrice_Gold;
-                this.objCloseButton = component.objCloseButton;
-                this.objBuyButton_0 = component.objBuyButton_0;
-                this.objBuyButton_1 = component.objBuyButton_1;
-                this.objBuyButton_2 = component.objBuyButton_2;
-                this.objDecorationRoot = component.objDecorationRoot;
-                this.lbDecorationName = component.lbDecorationName;
-                this.objHeadFrameRoot = component.objHeadFrameRoot;
-                this.objLoadingFrameRoot = component.objLoadingFrameRoot;
-                this.objTianTiFrameRoot = component.objTianTiFrameRoot;
-                this.texHeadFrame = component.texHeadFrame;
-                this.texLoadingFrame = component.texLoadingFrame;
-                this.texTianTiFrame = component.texTianTiFrame;
-                this.objEffectRoot = component.objEffectRoot;
-                this.description = component.description;
+                base.enabled = xData.enabled;
+                this.twnAlpha = xData.twnAlpha;
+                this.objOneButtonRoot = xData.objOneButtonRoot;
+                this.objTwoButtonRoot = xData.objTwoButtonRoot;
+                this.objHeroRoot = xData.objHeroRoot;
+                this.objSkinRoot = xData.objSkinRoot;
+                this.objWeaponRoot = xData.objWeaponRoot;
+                this.objGemRoot = xData.objGemRoot;
+                this.lbHeroName = xData.lbHeroName;
+                this.lbSkinHeroName = xData.lbSkinHeroName;
+                this.lbSkinName = xData.lbSkinName;
+                this.lbWeaponName = xData.lbWeaponName;
+                this.texHalfBody = xData.texHalfBody;
+                this.texWeaponIcon = xData.texWeaponIcon;
+                this.sprOneButtonPriceIcon = xData.sprOneButtonPriceIcon;
+                this.lbOneButtonPrice = xData.lbOneButtonPrice;
+                this.lbTwoButtonPrice_Diamond = xData.lbTwoButtonPrice_Diamond;
+                this.lbTwoButtonPrice_Gold = xData.lbTwoButtonPrice_Gold;
+                this.objCloseButton = xData.objCloseButton;
+                this.objBuyButton_0 = xData.objBuyButton_0;
+                this.objBuyButton_1 = xData.objBuyButton_1;
+                this.objBuyButton_2 = xData.objBuyButton_2;
+                this.objDecorationRoot = xData.objDecorationRoot;
+                this.lbDecorationName = xData.lbDecorationName;
+                this.objHeadFrameRoot = xData.objHeadFrameRoot;
+                this.objLoadingFrameRoot = xData.objLoadingFrameRoot;
+                this.objTianTiFrameRoot = xData.objTianTiFrameRoot;
+                this.texHeadFrame = xData.texHeadFrame;
+                this.texLoadingFrame = xData.texLoadingFrame;
+                this.texTianTiFrame = xData.texTianTiFrame;
+                this.objEffectRoot = xData.objEffectRoot;
+                this.description = xData.description;
                 // priceDisplay is read from the data component's object when used. Show and
                 // ShowCloudInfo depend on its StoreItemPriceInfo.
-                this.mPriceDisplayObj = component.priceDisplay.gameObject;
-                this.mPresellDescTag = component.presellDescTag;
-                this.mOnsellTime = component.onsellTime;
-                this.WeaponLv = component.WeaponLv;
+                this.mPriceDisplayObj = xData.priceDisplay.gameObject;
+                this.mPresellDescTag = xData.presellDescTag;
+                this.mOnsellTime = xData.onsellTime;
+                this.WeaponLv = xData.WeaponLv;
             }
             base.Awake();
         }

@@ -50,17 +50,17 @@ namespace selneRo.Project.UIScript
 			this.mItemRoot = base._cachedTransform.Find("Animation/ScrollView/ScrollView/Grid");
 			this.mDragPanel = new DragPanelManager(this.mItemRoot);
 			List<UIItemHighLight> list = new List<UIItemHighLight>();
-			Transform transform = base._cachedTransform.Find("Menu/Animation");
-			IEnumerator enumerator = transform.GetEnumerator();
+			Transform menuRoot = base._cachedTransform.Find("Menu/Animation");
+			IEnumerator enumerator = menuRoot.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
 					// Every child of Menu/Animation is treated as a page tab, and its highlight is
 					// added even when the component is missing.
-					Transform transform2 = (Transform)enumerator.Current;
-					UIItemHighLight component = transform2.GetComponent<UIItemHighLight>();
-					list.Add(component);
+					Transform tab = (Transform)enumerator.Current;
+					UIItemHighLight highlight = tab.GetComponent<UIItemHighLight>();
+					list.Add(highlight);
 				}
 			}
 			finally
@@ -77,15 +77,15 @@ namespace selneRo.Project.UIScript
 		private void InitButtonEvent()
 		{
 			UIEventListener.Get(base._cachedTransform.Find("TopRight/Button_Return").gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
-			Transform transform = base._cachedTransform.Find("Menu/Animation");
-			IEnumerator enumerator = transform.GetEnumerator();
+			Transform menuRoot = base._cachedTransform.Find("Menu/Animation");
+			IEnumerator enumerator = menuRoot.GetEnumerator();
 			try
 			{
 				while (enumerator.MoveNext())
 				{
-					Transform transform2 = (Transform)enumerator.Current;
+					Transform tab = (Transform)enumerator.Current;
 					// Tab children are named by their page number, which OnClickItemType parses.
-					UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickItemType);
+					UIEventListener.Get(tab.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickItemType);
 				}
 			}
 			finally
@@ -245,13 +245,13 @@ namespace selneRo.Project.UIScript
 
 		private void OnClickItemType(GameObject go)
 		{
-			int num = 0;
+			int pageNumber = 0;
 			// Tabs whose name is not a number are ignored.
-			if (!int.TryParse(go.name, out num))
+			if (!int.TryParse(go.name, out pageNumber))
 			{
 				return;
 			}
-			RoomListPage roomListPage = (RoomListPage)num;
+			RoomListPage roomListPage = (RoomListPage)pageNumber;
 			if (roomListPage == RoomListPage.NormalRoomPage || roomListPage == RoomListPage.FriendRoomPage)
 			{
 				this.ChangeToPage(roomListPage);

@@ -95,14 +95,14 @@ namespace selneRo.Project.UIScript
 
 		private void SetKickButton()
 		{
-			bool flag = false;
+			bool isHost = false;
 			// The kick button shows only when the local user hosts the room and the seat holds
 			// someone else, and this includes empty seats.
 			if (TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo != null && TSingleton<RoomSystem>.GetInstance().CurrentRoom.RoomInfo.HostID == TSingleton<UserData>.GetInstance().charId)
 			{
-				flag = true;
+				isHost = true;
 			}
-			if (flag)
+			if (isHost)
 			{
 				if (this.mCurrentPlayer != null && this.mCurrentPlayer.CharID == TSingleton<UserData>.GetInstance().charId)
 				{
@@ -158,14 +158,14 @@ namespace selneRo.Project.UIScript
 				return;
 			}
 			RoomPlayer roomPlayer = this.mSeatInfo.RoomPlayer;
-			bool flag = roomPlayer != null;
+			bool hasPlayer = roomPlayer != null;
 			if (this.objHasPlayerNode)
 			{
-				this.objHasPlayerNode.SetActive(flag);
+				this.objHasPlayerNode.SetActive(hasPlayer);
 			}
 			if (this.objNoPlayerNode)
 			{
-				this.objNoPlayerNode.SetActive(!flag);
+				this.objNoPlayerNode.SetActive(!hasPlayer);
 			}
 			// The listener on the previous occupant is removed before the reference is replaced;
 			// without this, a player who left would still drive this seat's ready icons.
@@ -255,13 +255,13 @@ namespace selneRo.Project.UIScript
 			{
 				return string.Empty;
 			}
-			string text = this.mCurrentPlayer.CharName;
+			string playerName = this.mCurrentPlayer.CharName;
 			if (RoomHelper.PlayerIsRoomHost(this.mCurrentPlayer.CharID))
 			{
 				// String 541 is put before the host's name, separated by a space.
-				text = string.Format(UIStringHelper.GetUIStringInfo(541) + " {0}", text);
+				playerName = string.Format(UIStringHelper.GetUIStringInfo(541) + " {0}", playerName);
 			}
-			return text;
+			return playerName;
 		}
 
 		private bool _IsNativePlayerSeat()
@@ -275,14 +275,13 @@ namespace selneRo.Project.UIScript
 
 		private void OnPlayerReadyStateChanged(bool cur, bool last)
 		{
-			bool flag = cur;
 			if (this.objReadyState)
 			{
-				this.objReadyState.SetActive(flag);
+				this.objReadyState.SetActive(cur);
 			}
 			if (this.objUnreadyState)
 			{
-				this.objUnreadyState.SetActive(!flag);
+				this.objUnreadyState.SetActive(!cur);
 			}
 		}
 

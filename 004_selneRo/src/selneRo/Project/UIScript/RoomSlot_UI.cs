@@ -312,37 +312,37 @@ public class RoomSlot_UI : MonoBehaviour
                 // object.
                 _curSlotObject = NGUITools.AddChild(gameObject, HostSlot_Prefab);
 
-                Transform obj = _curSlotObject.transform;
+                Transform hostSlot = _curSlotObject.transform;
 
-                obj.Find("Name").GetComponent<UILabel>().text = _curRoomSlot.MemberName;
-                obj.Find("CharIcon").GetComponent<UISprite>().spriteName = string.Empty;
+                hostSlot.Find("Name").GetComponent<UILabel>().text = _curRoomSlot.MemberName;
+                hostSlot.Find("CharIcon").GetComponent<UISprite>().spriteName = string.Empty;
                 break;
             case RoomSlotUIStateType.HostMode_GuestSlot_HasPlayer:
                 _curSlotObject = NGUITools.AddChild(gameObject, HostMode_GuestSlot_HasPlayer_Prefab);
 
-                Transform obj1 = _curSlotObject.transform;
-                obj1.Find("Name").GetComponent<UILabel>().text = _curRoomSlot.MemberName;
-                obj1.Find("CharIcon").GetComponent<UISprite>().spriteName = string.Empty;
+                Transform hostViewPlayerSlot = _curSlotObject.transform;
+                hostViewPlayerSlot.Find("Name").GetComponent<UILabel>().text = _curRoomSlot.MemberName;
+                hostViewPlayerSlot.Find("CharIcon").GetComponent<UISprite>().spriteName = string.Empty;
                 // These lookups throw if the prefab lacks ReadyState/Ready or ReadyState/UnReady;
                 // the prefab layout must keep these paths.
-                _objReady = obj1.Find("ReadyState/Ready").gameObject;
-                _objUnReady = obj1.Find("ReadyState/UnReady").gameObject;
+                _objReady = hostViewPlayerSlot.Find("ReadyState/Ready").gameObject;
+                _objUnReady = hostViewPlayerSlot.Find("ReadyState/UnReady").gameObject;
 
                 // Shown only in host mode, so only the host can trigger a kick request.
                 _curRoomSlot.MemberReadyState.AddListener(_OnSlotMemberReadyStateChanged);
-                UIEventListener.Get(obj1.Find("KickoutButton").gameObject).onClick = OnClickKickOutRoomMember;
+                UIEventListener.Get(hostViewPlayerSlot.Find("KickoutButton").gameObject).onClick = OnClickKickOutRoomMember;
                 break;
             case RoomSlotUIStateType.HostMode_GuestSlot_NoPlayer:
                 _curSlotObject = NGUITools.AddChild(gameObject, HostMode_GuestSlot_NoPlayer_Prefab);
 
-                Transform obj2 = _curSlotObject.transform;
-                _objOpenState = obj2.Find("OpenState").gameObject;
-                _objCloseState = obj2.Find("CloseState").gameObject;
+                Transform hostViewEmptySlot = _curSlotObject.transform;
+                _objOpenState = hostViewEmptySlot.Find("OpenState").gameObject;
+                _objCloseState = hostViewEmptySlot.Find("CloseState").gameObject;
                 // Each button sits inside the opposite state: the open button lives under
                 // CloseState and the close button under OpenState, so each shows only when it
                 // applies.
-                UIEventListener.Get(obj2.Find("CloseState/OpenButton").gameObject).onClick = OnClickOpenRoomSlot;
-                UIEventListener.Get(obj2.Find("OpenState/CloseButton").gameObject).onClick = OnClickCloseRoomSlot;
+                UIEventListener.Get(hostViewEmptySlot.Find("CloseState/OpenButton").gameObject).onClick = OnClickOpenRoomSlot;
+                UIEventListener.Get(hostViewEmptySlot.Find("OpenState/CloseButton").gameObject).onClick = OnClickCloseRoomSlot;
 
                 // Markers are toggled only when PositionState fires; this code does not set them
                 // when the seat first appears.
@@ -351,11 +351,11 @@ public class RoomSlot_UI : MonoBehaviour
             case RoomSlotUIStateType.GuestMode_GuestSlot_HasPlayer:
                 _curSlotObject = NGUITools.AddChild(gameObject, GuestMode_GuestSlot_HasPlayer_Prefab);
 
-                Transform obj3 = _curSlotObject.transform;
-                obj3.Find("Name").GetComponent<UILabel>().text = _curRoomSlot.MemberName;
-                obj3.Find("CharIcon").GetComponent<UISprite>().spriteName = string.Empty;
-                _objReady = obj3.Find("ReadyState/Ready").gameObject;
-                _objUnReady = obj3.Find("ReadyState/UnReady").gameObject;
+                Transform guestViewPlayerSlot = _curSlotObject.transform;
+                guestViewPlayerSlot.Find("Name").GetComponent<UILabel>().text = _curRoomSlot.MemberName;
+                guestViewPlayerSlot.Find("CharIcon").GetComponent<UISprite>().spriteName = string.Empty;
+                _objReady = guestViewPlayerSlot.Find("ReadyState/Ready").gameObject;
+                _objUnReady = guestViewPlayerSlot.Find("ReadyState/UnReady").gameObject;
 
                 _curRoomSlot.MemberReadyState.AddListener(_OnSlotMemberReadyStateChanged);
                 break;
@@ -364,9 +364,9 @@ public class RoomSlot_UI : MonoBehaviour
                 // the host can open or close seats.
                 _curSlotObject = NGUITools.AddChild(gameObject, GuestMode_GuestSlot_NoPlayer_Prefab);
 
-                Transform obj4 = _curSlotObject.transform;
-                _objOpenState = obj4.Find("OpenState").gameObject;
-                _objCloseState = obj4.Find("CloseState").gameObject;
+                Transform guestViewEmptySlot = _curSlotObject.transform;
+                _objOpenState = guestViewEmptySlot.Find("OpenState").gameObject;
+                _objCloseState = guestViewEmptySlot.Find("CloseState").gameObject;
 
                 _curRoomSlot.PositionState.AddListener(_OnSlotOpenStateChanged);
                 break;

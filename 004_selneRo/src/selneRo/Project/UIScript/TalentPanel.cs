@@ -1295,45 +1295,45 @@ namespace selneRo.Project.UIScript
             {
                 if (!info.IsOwn)
                 {
-                    string text = UIStringHelper.GetUIStringInfo(31);
-                    PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text);
+                    string message = UIStringHelper.GetUIStringInfo(31);
+                    PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message);
                     return;
                 }
             }
             else
             {
-                string text = UIStringHelper.GetUIStringInfo(31);
-                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text);
+                string message = UIStringHelper.GetUIStringInfo(31);
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message);
                 return;
             }
 
             bool bFillCondition = _CheckIsFillCondition(heroId, talentId);
             if (!bFillCondition)
             {
-                string text = UIStringHelper.GetErrorInfo(154);
-                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text);
+                string message = UIStringHelper.GetErrorInfo(154);
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message);
                 return;
             }
 
             HeroTalentState state = _GetHeroTalentState(heroId, talentId);
             if(state == HeroTalentState.Star)
 			{
-				string text = UIStringHelper.GetUIStringInfo(30);
-				PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text);
+				string message = UIStringHelper.GetUIStringInfo(30);
+				PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message);
                 return;
             }
 			else if(state == HeroTalentState.Actived || state == HeroTalentState.Active)
 			{
-				string text = UIStringHelper.GetErrorInfo(153);
-				PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text);
+				string message = UIStringHelper.GetErrorInfo(153);
+				PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message);
                 return;
 			}
 
             bool bFillDeplete = _CheckIsFillTalentStone(heroId, talentId);
             if (!bFillDeplete)
             {
-                string text = UIStringHelper.GetErrorInfo(155);
-                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(text);
+                string message = UIStringHelper.GetErrorInfo(155);
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(message);
                 return;
             }
         }

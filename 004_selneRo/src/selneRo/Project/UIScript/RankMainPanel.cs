@@ -122,46 +122,45 @@ namespace selneRo.Project.UIScript
 
         private void InitComponent()
         {
-            Transform transform = base.transform;
-            Transform transform2 = transform.Find("Left/Left/KingButton");
-            if (transform2 != null)
+            Transform child = transform.Find("Left/Left/KingButton");
+            if (child != null)
             {
-                this.mKingBtn = transform2.gameObject;
+                this.mKingBtn = child.gameObject;
                 UIEventListener.Get(this.mKingBtn).onClick = new UIEventListener.VoidDelegate(this.OnSelectMenuItem);
             }
-            transform2 = transform.Find("Left/Left/GodButton");
-            if (transform2 != null)
+            child = transform.Find("Left/Left/GodButton");
+            if (child != null)
             {
-                this.mLadderKingBtn = transform2.gameObject;
+                this.mLadderKingBtn = child.gameObject;
                 UIEventListener.Get(this.mLadderKingBtn).onClick = new UIEventListener.VoidDelegate(this.OnSelectMenuItem);
             }
-            transform2 = transform.Find("Left/Left/shenweiButton");
-            if (transform2 != null)
+            child = transform.Find("Left/Left/shenweiButton");
+            if (child != null)
             {
-                this.mFriendBtn = transform2.gameObject;
+                this.mFriendBtn = child.gameObject;
                 UIEventListener.Get(this.mFriendBtn).onClick = new UIEventListener.VoidDelegate(this.OnSelectMenuItem);
             }
-            transform2 = transform.Find("Left/Left/TeamButton");
-            if (transform2 != null)
+            child = transform.Find("Left/Left/TeamButton");
+            if (child != null)
             {
-                this.mCorpsBtn = transform2.gameObject;
+                this.mCorpsBtn = child.gameObject;
                 UIEventListener.Get(this.mCorpsBtn).onClick = new UIEventListener.VoidDelegate(this.OnSelectMenuItem);
             }
-            transform2 = transform.Find("Left/Left/RankButton");
-            if (transform2 != null)
+            child = transform.Find("Left/Left/RankButton");
+            if (child != null)
             {
-                this.mFightBtn = transform2.gameObject;
+                this.mFightBtn = child.gameObject;
                 UIEventListener.Get(this.mFightBtn).onClick = new UIEventListener.VoidDelegate(this.OnSelectMenuItem);
             }
-            transform2 = transform.Find("TopRight/Button_Return");
-            if (transform2)
+            child = transform.Find("TopRight/Button_Return");
+            if (child)
             {
-                UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
+                UIEventListener.Get(child.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
             }
-            transform2 = transform.Find("Center");
-            if (transform2)
+            child = transform.Find("Center");
+            if (child)
             {
-                this.mPanelRoot = transform2.gameObject;
+                this.mPanelRoot = child.gameObject;
             }
         }
 
@@ -321,9 +320,9 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void HideAllSubPanel()
         {
-            foreach (NGUIBasePanel current in this.mRankPanelDic.Values)
+            foreach (NGUIBasePanel subPanel in this.mRankPanelDic.Values)
             {
-                current.Hide();
+                subPanel.Hide();
             }
         }
 
@@ -345,27 +344,27 @@ namespace selneRo.Project.UIScript
                     GameObject original = (GameObject)FS.LoadUI(panel, typeof(GameObject));
                     if (original != null)
                     {
-                        Transform transform = UnityEngine.Object.Instantiate(original.transform) as Transform;
+                        Transform panelTransform = UnityEngine.Object.Instantiate(original.transform) as Transform;
                         // The prefab's local position and scale are saved before reparenting and
                         // put back after it, so the panel keeps its prefab layout under the new
                         // parent.
-                        Vector3 localPosition = transform.localPosition;
-                        Vector3 localScale = transform.localScale;
-                        transform.parent = this.mPanelRoot.transform;
-                        transform.localPosition = localPosition;
-                        transform.localScale = localScale;
-                        NGUIBasePanel nGUIBasePanel = transform.GetComponent<NGUIBasePanel>();
-                        Type type = nGUIBasePanel.GetType();
-                        string text = type.ToString();
+                        Vector3 localPosition = panelTransform.localPosition;
+                        Vector3 localScale = panelTransform.localScale;
+                        panelTransform.parent = this.mPanelRoot.transform;
+                        panelTransform.localPosition = localPosition;
+                        panelTransform.localScale = localScale;
+                        NGUIBasePanel subPanel = panelTransform.GetComponent<NGUIBasePanel>();
+                        Type type = subPanel.GetType();
+                        string typeName = type.ToString();
                         // The cache key and object name come from the instance's actual component
                         // type; if that differs from T, the key misses on later calls and Add
                         // throws on the duplicate.
-                        transform.name = text;
+                        panelTransform.name = typeName;
                         // Passes the owner to the sub panel; panels with no SetMainPanel method
                         // are ignored.
-                        nGUIBasePanel.SendMessage("SetMainPanel", this.mMainPanel, SendMessageOptions.DontRequireReceiver);
-                        this.mRankPanelDic.Add(text, nGUIBasePanel);
-                        return nGUIBasePanel as T;
+                        subPanel.SendMessage("SetMainPanel", this.mMainPanel, SendMessageOptions.DontRequireReceiver);
+                        this.mRankPanelDic.Add(typeName, subPanel);
+                        return subPanel as T;
                     }
                 }
                 result = (T)((object)null);

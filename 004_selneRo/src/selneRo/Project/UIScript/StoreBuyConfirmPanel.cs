@@ -291,16 +291,16 @@ namespace selneRo.Project.UIScript
             }
             // Each child is optional. A missing child or component yields null, and that part is
             // skipped below.
-            Transform transform = this.objGemRoot.transform.Find("InscriptionIcon");
-            UITexture textureRight = ((transform != null) && (null != transform)) ? transform.GetComponent<UITexture>() : null;
-            transform = this.objGemRoot.transform.Find("Frame");
-            UITexture textureRightFrame = ((transform != null) && (null != transform)) ? transform.GetComponent<UITexture>() : null;
-            transform = this.objGemRoot.transform.Find("Bg");
-            UISprite spriteBg = ((transform != null) && (null != transform)) ? transform.GetComponent<UISprite>() : null;
-            transform = this.objGemRoot.transform.Find("Num");
-            UILabel labelRight = ((transform != null) && (null != transform)) ? transform.GetComponent<UILabel>() : null;
-            transform = this.objGemRoot.transform.Find("AttrName");
-            UILabel label = ((transform != null) && (null != transform)) ? transform.GetComponent<UILabel>() : null;
+            Transform child = this.objGemRoot.transform.Find("InscriptionIcon");
+            UITexture textureRight = ((child != null) && (null != child)) ? child.GetComponent<UITexture>() : null;
+            child = this.objGemRoot.transform.Find("Frame");
+            UITexture textureRightFrame = ((child != null) && (null != child)) ? child.GetComponent<UITexture>() : null;
+            child = this.objGemRoot.transform.Find("Bg");
+            UISprite spriteBg = ((child != null) && (null != child)) ? child.GetComponent<UISprite>() : null;
+            child = this.objGemRoot.transform.Find("Num");
+            UILabel labelRight = ((child != null) && (null != child)) ? child.GetComponent<UILabel>() : null;
+            child = this.objGemRoot.transform.Find("AttrName");
+            UILabel label = ((child != null) && (null != child)) ? child.GetComponent<UILabel>() : null;
             BattleProp prop = BattlePropManager.GetInstance().GetData(itemId);
             if (prop != null)
             {
@@ -375,10 +375,10 @@ namespace selneRo.Project.UIScript
             this.Desc = base._cachedTransform.Find("Animation/Content/WeaponRoot/Desc").GetComponent<UILabel>();
             this.mWeaponRoot = base._cachedTransform.Find("Animation/Content/WeaponRoot/WeaponPos/Weapon");
             this.mWeaponAttrRoot = base._cachedTransform.Find("Animation/Content/WeaponRoot/BuffRoot");
-            Transform transform = base._cachedTransform.Find("Animation/Content/WeaponRoot/MainAttr");
-            if (transform != null)
+            Transform mainAttr = base._cachedTransform.Find("Animation/Content/WeaponRoot/MainAttr");
+            if (mainAttr != null)
             {
-                this.mWeaponMainAttr = transform.GetComponent<WeaponShowAttrItem>();
+                this.mWeaponMainAttr = mainAttr.GetComponent<WeaponShowAttrItem>();
             }
             UIHelper.CheckComponent<TweenAlpha>(this.twnAlpha);
             UIHelper.CheckComponent<GameObject>(this.objOneButtonRoot);
@@ -623,7 +623,7 @@ namespace selneRo.Project.UIScript
                 }
                 else
                 {
-                    List<DynamicCharactorData> list3;
+                    List<DynamicCharactorData> usableHeroes;
                     if (GameStateManager.GetInstance().CurrentState == GameState.SelectHeroState)
                     {
                         // In ban-select mode the hero comes from the ban-select model. Otherwise
@@ -653,10 +653,10 @@ namespace selneRo.Project.UIScript
                         // an error is logged.
                         if (weaponCanUseDefaultHeroID == 0)
                         {
-                            list3 = WeaponHelper.GetWeaponCanUseHeroDataList(dataByID.ID);
-                            if (list3.Count == 1)
+                            usableHeroes = WeaponHelper.GetWeaponCanUseHeroDataList(dataByID.ID);
+                            if (usableHeroes.Count == 1)
                             {
-                                weaponCanUseDefaultHeroID = list3[0].RoleID;
+                                weaponCanUseDefaultHeroID = usableHeroes[0].RoleID;
                             }
                             else
                             {

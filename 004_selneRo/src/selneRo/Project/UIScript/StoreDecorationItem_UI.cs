@@ -59,11 +59,10 @@ namespace selneRo.Project.UIScript
             }
             base.Awake();
             mCollider = base.GetComponent<BoxCollider>();
-            Transform transform = base.transform;
-            Transform transform2 = transform.Find("Animation/BuyButton");
-            if ((bool)transform2)
+            Transform buyButton = transform.Find("Animation/BuyButton");
+            if ((bool)buyButton)
             {
-                UIEventListener.Get(transform2.gameObject).onClick = OnClickBuy;
+                UIEventListener.Get(buyButton.gameObject).onClick = OnClickBuy;
             }
             // The param is built after the fields are final, so it holds the XData-supplied
             // widgets and not the inspector ones.
@@ -108,14 +107,14 @@ namespace selneRo.Project.UIScript
             if (mStoreItem.SellsType == StoreItem.SellType.LimitDiscount || mStoreItem.SellsType == StoreItem.SellType.RandomDiscount || mStoreItem.SellsType == StoreItem.SellType.Discount || mStoreItem.SellsType == StoreItem.SellType.TimeLimited)
             {
                 discountTime.SetActive(true);
-                Transform transform = discountTime.transform.FindChild("Label");
-                string text = string.Empty;
+                Transform labelTransform = discountTime.transform.FindChild("Label");
+                string remainTime = string.Empty;
                 // Either branch ends up with GetBuyRemainTimeString2 with newlines stripped. Only
                 // the check uses the other formatter.
-                text = ((!GameLogic.GameHallLogic.StoreHelper.GetBuyRemainTimeString(mStoreItem.EndTime).Contains("\n")) ? GameLogic.GameHallLogic.StoreHelper.GetBuyRemainTimeString2(mStoreItem.EndTime) : GameLogic.GameHallLogic.StoreHelper.GetBuyRemainTimeString2(mStoreItem.EndTime).Replace("\n", string.Empty));
-                if (transform != null)
+                remainTime = ((!GameLogic.GameHallLogic.StoreHelper.GetBuyRemainTimeString(mStoreItem.EndTime).Contains("\n")) ? GameLogic.GameHallLogic.StoreHelper.GetBuyRemainTimeString2(mStoreItem.EndTime) : GameLogic.GameHallLogic.StoreHelper.GetBuyRemainTimeString2(mStoreItem.EndTime).Replace("\n", string.Empty));
+                if (labelTransform != null)
                 {
-                    transform.GetComponent<UILabel>().text = text;
+                    labelTransform.GetComponent<UILabel>().text = remainTime;
                 }
             }
             else

@@ -87,22 +87,21 @@ namespace selneRo.Project.UIScript
 
 		private void InitComponent()
 		{
-			Transform transform = base.transform;
 			this._itemRoot = transform.Find("ItemList/ItemRoot");
 			this._itemPrefab = (GameObject)cybeZo.FS.LoadUI("UIPrefab/Store/StorePropItem_UI", typeof(GameObject));
-			Transform transform2 = transform.Find("ComPanel/ReturnButton");
-			if (transform2 != null)
+			Transform button = transform.Find("ComPanel/ReturnButton");
+			if (button != null)
 			{
-				UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
+				UIEventListener.Get(button.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickReturn);
 			}
 			// The tabs are child objects named "1" to "5", and OnClickPropType parses that name as
 			// the category value.
 			for (int i = 1; i <= 5; i++)
 			{
-				transform2 = transform.Find("ComPanel/StoreTag/" + i);
-				if (transform2 != null)
+				button = transform.Find("ComPanel/StoreTag/" + i);
+				if (button != null)
 				{
-					UIEventListener.Get(transform2.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickPropType);
+					UIEventListener.Get(button.gameObject).onClick = new UIEventListener.VoidDelegate(this.OnClickPropType);
 				}
 			}
 		}
@@ -216,20 +215,20 @@ namespace selneRo.Project.UIScript
 
 		private void OnClickPropType(GameObject go)
 		{
-			int num;
-			if (!int.TryParse(go.name, out num))
+			int tabNumber;
+			if (!int.TryParse(go.name, out tabNumber))
 			{
 				return;
 			}
 			// Tab "1" switches to the coin state. Other tab numbers are cast straight to
 			// BelongingType, so tab names must match its enum values.
-			if (num == 1)
+			if (tabNumber == 1)
 			{
 				TSingleton<StoreStateManager>.GetInstance().ChangeState(StoreStateType.STORE_COIN);
 			}
 			else
 			{
-				this.UpdateDisplayItemList((StoreItem.BelongingType)num);
+				this.UpdateDisplayItemList((StoreItem.BelongingType)tabNumber);
 			}
 		}
 

@@ -257,12 +257,11 @@ namespace selneRo.Project.UIScript
             {
                 return;
             }
-            RankDefine.RankType type2 = type;
             // The old tab is hidden before the new one is shown, because tabs that share
             // HonorPanel would otherwise be shown and then hidden.
             this.OnExit(this.currentRankType);
-            this.OnEnter(type2);
-            this.currentRankType = type2;
+            this.OnEnter(type);
+            this.currentRankType = type;
         }
 
         private void OnEnter(RankDefine.RankType state)

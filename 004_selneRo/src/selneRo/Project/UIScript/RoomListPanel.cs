@@ -164,10 +164,9 @@ namespace selneRo.Project.UIScript
 		protected override void OnEnterPage(int pageIndex)
 		{
 			RoomListPage roomListPage = (RoomListPage)pageIndex;
-			RoomListPage roomListPage2 = roomListPage;
-			if (roomListPage2 != RoomListPage.NormalRoomPage)
+			if (roomListPage != RoomListPage.NormalRoomPage)
 			{
-				if (roomListPage2 == RoomListPage.FriendRoomPage)
+				if (roomListPage == RoomListPage.FriendRoomPage)
 				{
 					// The cached list is drawn first so the page is not blank while the refresh
 					// request is pending.

@@ -126,7 +126,6 @@ namespace selneRo.Project.UIScript
         /// </summary>
         private void InitComponent()
         {
-            Transform transform = base.transform;
             // Find returns null without an "Animation" child, and reading .animation from it would
             // throw here.
             mAnimation = transform.Find("Animation").animation;

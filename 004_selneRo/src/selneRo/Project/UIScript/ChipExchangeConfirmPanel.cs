@@ -94,7 +94,6 @@ public class ChipExchangeConfirmPanel : NGUIBasePanel
     {
         base.Initialize();
         
-        Transform transform = base.transform;
         
         // These labels and frames are found by child path, so renaming those children leaves the
         // fields null; every later use checks for null.

@@ -127,7 +127,6 @@ namespace selneRo.Project.UIScript
 
         private void InitComponent()
         {
-            Transform transform = this.transform;
 
 
 			// Second skill description label. Its height adjusts to the text, and it is shown in

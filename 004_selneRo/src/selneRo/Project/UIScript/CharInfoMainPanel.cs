@@ -163,15 +163,15 @@ namespace selneRo.Project.UIScript{
                 // unselected states with string 291.
                 if (TSingleton<selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr.ChannelConfigDataMgr>.GetInstance().IsInDict("ShowUserCenter", ChannelType.ToString()))
                 {
-                    UILabel text = trans.Find("Left/Button_Cancel/Selected/Label_ch").GetComponent<UILabel>();
-                    if (text)
+                    UILabel selectedLabel = trans.Find("Left/Button_Cancel/Selected/Label_ch").GetComponent<UILabel>();
+                    if (selectedLabel)
                     {
-                        text.text = UIHelper.getString(291);
+                        selectedLabel.text = UIHelper.getString(291);
                     }
-                    UILabel text1 = trans.Find("Left/Button_Cancel/UnSelected/Label_ch").GetComponent<UILabel>();
-                    if (text1)
+                    UILabel unselectedLabel = trans.Find("Left/Button_Cancel/UnSelected/Label_ch").GetComponent<UILabel>();
+                    if (unselectedLabel)
                     {
-                        text1.text = UIHelper.getString(291);
+                        unselectedLabel.text = UIHelper.getString(291);
                     }
                 }
             }
@@ -208,8 +208,8 @@ namespace selneRo.Project.UIScript{
             // the platform logout with no prompt.
             if (TSingleton<selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr.ChannelConfigDataMgr>.GetInstance().IsInDict("ShowLogout", ChannelType.ToString()))
             {
-                string text = UIHelper.getString(292);
-                UIManager.Instance.GetPanel<MessageCheckPanel>(UIPrefabManager.UIDefine["MessageCheckPanel"], true).ShowMessage(text, LogOut, CancelLogOut, MessageTipType.Default);
+                string message = UIHelper.getString(292);
+                UIManager.Instance.GetPanel<MessageCheckPanel>(UIPrefabManager.UIDefine["MessageCheckPanel"], true).ShowMessage(message, LogOut, CancelLogOut, MessageTipType.Default);
             }
             else if (TSingleton<selneRo.Project.Assets.Scripts.DataManager.ChannelConfigDataMgr.ChannelConfigDataMgr>.GetInstance().IsInDict("ShowUserCenter", ChannelType.ToString()))
             {

@@ -175,15 +175,15 @@ namespace selneRo.Project.UIScript
         /// <param name="go"></param>
         private void OnClickLeftButtons(GameObject go)
         {
-            int num = 0;
+            int buttonIndex = 0;
             // Button names must be integers. A button named "0" maps to page state 1, and
             // non-numeric names are ignored.
-            if (!int.TryParse(go.name, out num))
+            if (!int.TryParse(go.name, out buttonIndex))
             {
                 return;
             }
 
-            HeroManagePageState state = (HeroManagePageState)(num + 1);
+            HeroManagePageState state = (HeroManagePageState)(buttonIndex + 1);
             TSingleton<HeroManagePageStateMgr>.GetInstance().ChangeState(state);
         }
 

@@ -333,18 +333,18 @@ namespace selneRo.Project.UIScript
                 if (pobj != null)
                 {
                     Transform trans = GameObject.Instantiate(pobj.transform) as Transform;
-                    Vector3 vec3 = trans.localPosition;
-                    Vector3 s3 = trans.localScale;
+                    Vector3 localPosition = trans.localPosition;
+                    Vector3 localScale = trans.localScale;
                     trans.parent = mPanelRoot.transform;
-                    trans.localPosition = vec3;
-                    trans.localScale = s3;
+                    trans.localPosition = localPosition;
+                    trans.localScale = localScale;
                     NGUIBasePanel t = trans.GetComponent<NGUIBasePanel>();
                     // The key is the prefab's own component type, so a prefab whose component
                     // differs from T is stored under a different name and the cast returns null.
-                    string name = t.GetType().ToString();
-                    trans.name = name;
+                    string typeName = t.GetType().ToString();
+                    trans.name = typeName;
                     t.SendMessage("SetCorpsPanel", mPanel, SendMessageOptions.DontRequireReceiver);                  
-                    mCorpsPanelDic.Add(name, t);
+                    mCorpsPanelDic.Add(typeName, t);
                     return t as T;
                 }
             }

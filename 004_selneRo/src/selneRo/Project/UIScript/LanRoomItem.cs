@@ -77,20 +77,20 @@ namespace selneRo.Project.UIScript
             _ShowRoomMode(info.nMaxPlayers/2);
 
             // The label shows current over maximum players, e.g. "(3/6)".
-            int num = info.nMaxPlayers;
+            int maxPlayers = info.nMaxPlayers;
             if (lbCurrentPlayerNum)
-                lbCurrentPlayerNum.text = string.Format("({0}/{1})", info.nPlayers, num);
+                lbCurrentPlayerNum.text = string.Format("({0}/{1})", info.nPlayers, maxPlayers);
         }
         void OnClick()
         {
             if (mHotspotInfo != null)
             {
-                var name = mHotspotInfo.getHotName();
-                Debug.Log("Join Room =" + name);
+                var hotspotName = mHotspotInfo.getHotName();
+                Debug.Log("Join Room =" + hotspotName);
                 // An empty hotspot name is never sent as a join request.
-                if (!string.IsNullOrEmpty(name))
+                if (!string.IsNullOrEmpty(hotspotName))
                 {
-                    OnJoinRoom(name);
+                    OnJoinRoom(hotspotName);
                 }
             }
         } 

@@ -51,22 +51,22 @@ namespace selneRo.Project.UIScript
 			Transform thisTransfrom = base.transform;
 			// All the social login parts are optional. If Position/ButtonFB is missing, the bgtip
 			// lookup and ResetFbButton are skipped too.
-			Transform transform = thisTransfrom.Find("Position/ButtonFB");
-			if (transform != null)
+			Transform child = thisTransfrom.Find("Position/ButtonFB");
+			if (child != null)
 			{
-				this.objButtonFB = transform.gameObject;
-				UIEventListener.Get(transform.gameObject).onClick = OnClickLoginFB;
+				this.objButtonFB = child.gameObject;
+				UIEventListener.Get(child.gameObject).onClick = OnClickLoginFB;
 
-				transform = transform.Find("CONNECTED_Label");
-				if (transform != null)
+				child = child.Find("CONNECTED_Label");
+				if (child != null)
 				{
-					this.objButtonFBC = transform.gameObject;
+					this.objButtonFBC = child.gameObject;
 				}
 
-				transform = thisTransfrom.Find("Position/bgtip");
-				if (transform != null)
+				child = thisTransfrom.Find("Position/bgtip");
+				if (child != null)
 				{
-					this.objBgTip = transform.gameObject;
+					this.objBgTip = child.gameObject;
 				}
 				this.ResetFbButton();
 			}
@@ -158,10 +158,10 @@ namespace selneRo.Project.UIScript
 			var data = TSingleton<PlayerHonorDataManager>.GetInstance().GetLevelDataByHonorValue(TSingleton<UserData>.GetInstance().charHonorValue);
 			if (data != null)
 			{
-				HonorInfoManager component = base.transform.Find("HonorIcon").GetComponent<HonorInfoManager>();
-				if (component != null)
+				HonorInfoManager honorIcon = base.transform.Find("HonorIcon").GetComponent<HonorInfoManager>();
+				if (honorIcon != null)
 				{
-					component.UpdateHonorInfo(data, PlayerRankTypeDefine.PLAYER_RANK_NORMAL);
+					honorIcon.UpdateHonorInfo(data, PlayerRankTypeDefine.PLAYER_RANK_NORMAL);
 				}
 
 				if (this.lbHonor != null) 
@@ -197,10 +197,10 @@ namespace selneRo.Project.UIScript
 				Transform trans = base.transform.Find("GodIcon");
 				if (trans != null)
 				{
-					HonorInfoManager component = trans.GetComponent<HonorInfoManager>();
-					if (component != null)
+					HonorInfoManager godIcon = trans.GetComponent<HonorInfoManager>();
+					if (godIcon != null)
 					{
-						component.UpdateHonorInfo(data2, PlayerRankTypeDefine.PLAYER_RANK_GOD);
+						godIcon.UpdateHonorInfo(data2, PlayerRankTypeDefine.PLAYER_RANK_GOD);
 					}
 				}
 				this.SetGodData(data2,0);

@@ -348,10 +348,9 @@ namespace selneRo.Project.UIScript
             if (this.m_dicEventListeners.ContainsKey(eventID) && this.m_dicEventListeners[eventID] != null)
             {
                 Delegate[] invocationList = this.m_dicEventListeners[eventID].GetInvocationList();
-                Delegate[] array = invocationList;
-                for (int i = 0; i < array.Length; i++)
+                for (int i = 0; i < invocationList.Length; i++)
                 {
-                    Action<object> action = (Action<object>)array[i];
+                    Action<object> action = (Action<object>)invocationList[i];
                     action(param);
                 }
             }

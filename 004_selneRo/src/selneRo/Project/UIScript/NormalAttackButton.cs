@@ -920,9 +920,9 @@ namespace selneRo.Project.UIScript
 			}
 			else if (m_listTmpObj.Count > 0)
 			{
-				bool b2 = BvEventProcess.Instance.CurActiveHero.ChangeCurrentEnemy(m_listTmpObj[0].GetDynamicCharactor(), false, false);
+				bool enemyChanged = BvEventProcess.Instance.CurActiveHero.ChangeCurrentEnemy(m_listTmpObj[0].GetDynamicCharactor(), false, false);
 				m_listTmp.Clear();
-				return b2;
+				return enemyChanged;
 			}
 			m_listTmp.Clear();
 			return false;

@@ -256,15 +256,15 @@ namespace selneRo.Project.UIScript
 
                 Transform transItemRoot = _itemRoot.GetChild(i);
 
-                PlayerDepotItem component = transItemRoot.GetComponent<PlayerDepotItem>();
+                PlayerDepotItem depotItem = transItemRoot.GetComponent<PlayerDepotItem>();
 
-                if (null == component)
+                if (null == depotItem)
                     continue;
 
                 
-                _itemComponentList.Add(component);
+                _itemComponentList.Add(depotItem);
 
-                component.UpdateDepotItem(item);
+                depotItem.UpdateDepotItem(item);
             }
 
             // Tells the scroll view above the item root to return to its start position after the
@@ -339,15 +339,15 @@ namespace selneRo.Project.UIScript
 
                 Transform transItemRoot = _itemRoot.GetChild(i);
 
-                PlayerDepotItem component = transItemRoot.GetComponent<PlayerDepotItem>();
+                PlayerDepotItem depotItem = transItemRoot.GetComponent<PlayerDepotItem>();
 
-                if (null == component)
+                if (null == depotItem)
                     continue;
 
 
-                _itemComponentList.Add(component);
+                _itemComponentList.Add(depotItem);
 
-                component.UpdateDepotItem(item);
+                depotItem.UpdateDepotItem(item);
             }
 
             _itemRoot.parent.SendMessage("ResetPosition", SendMessageOptions.DontRequireReceiver);

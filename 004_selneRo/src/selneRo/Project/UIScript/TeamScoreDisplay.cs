@@ -225,11 +225,11 @@ namespace selneRo.Project.UIScript
 					// the number of rows bounded by the peak number of dead heroes shown at once.
 					for (int i = 0; i < countNumber; i++)
 					{
-						GameObject gameObject = enemyHeroRoot.GetChild(i).gameObject;
-						if ((gameObject != null) && (gameObject.activeSelf == false))
+						GameObject row = enemyHeroRoot.GetChild(i).gameObject;
+						if ((row != null) && (row.activeSelf == false))
 						{
-							gameObject.SetActive(true);
-							created = gameObject;
+							row.SetActive(true);
+							created = row;
 							break;
 						}
 					}

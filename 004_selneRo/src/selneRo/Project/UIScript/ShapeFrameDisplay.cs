@@ -54,18 +54,18 @@ namespace selneRo.Project.UIScript
 					GameObject instance = UnityEngine.Object.Instantiate(prefab) as GameObject;
 					if (instance != null)
 					{
-						Transform transform = instance.transform;
-						transform.parent = param.objEffectRoot.transform;
-						transform.localPosition = Vector3.zero;
-						transform.localRotation = Quaternion.identity;
+						Transform effectTransform = instance.transform;
+						effectTransform.parent = param.objEffectRoot.transform;
+						effectTransform.localPosition = Vector3.zero;
+						effectTransform.localRotation = Quaternion.identity;
 						// Keeps the prefab's own scale instead of inheriting the root's scale.
-						transform.localScale = prefab.transform.localScale;
+						effectTransform.localScale = prefab.transform.localScale;
 						// The scaler is reset after the new child is added so it picks up the new
 						// particle systems.
-						ParticleScaler component = param.objEffectRoot.GetComponent<ParticleScaler>();
-						if (component != null)
+						ParticleScaler scaler = param.objEffectRoot.GetComponent<ParticleScaler>();
+						if (scaler != null)
 						{
-							component.ReSet();
+							scaler.ReSet();
 						}
 						// The effect takes the root's layer so the UI camera renders it.
 						AdjustLayer.SetLayerRecursively(param.objEffectRoot, param.objEffectRoot.layer);
@@ -95,16 +95,16 @@ namespace selneRo.Project.UIScript
 			}
 			if (param.objEffectRoot != null)
 			{
-				ParticleScaler component = param.objEffectRoot.GetComponent<ParticleScaler>();
-				if (component != null)
+				ParticleScaler scaler = param.objEffectRoot.GetComponent<ParticleScaler>();
+				if (scaler != null)
 				{
 					// Particles follow the raw scale while the object scale also includes the
 					// frame width ratio.
 					float particleScale = scale.x;
 					float objectScale = scale.x * frameRatio;
-					component.particleScale = particleScale;
-					component.ReSet();
-					if (component.alsoScaleGameobject)
+					scaler.particleScale = particleScale;
+					scaler.ReSet();
+					if (scaler.alsoScaleGameobject)
 					{
 						param.objEffectRoot.transform.localScale = new Vector3(objectScale, objectScale, objectScale);
 					}

@@ -253,10 +253,10 @@ namespace selneRo.Project.UIScript
                 // Rows are renamed from their data index with four digits, for example 7 becomes
                 // "0007", so names sort in the same order as the data.
                 item.name = item.dataIndex.ToString("D4");
-                WeekAwardMsgItem component = item.GetComponent<WeekAwardMsgItem>();
-                if (component != null)
+                WeekAwardMsgItem msgItem = item.GetComponent<WeekAwardMsgItem>();
+                if (msgItem != null)
                 {
-                    component.ShowItemInfo(info);
+                    msgItem.ShowItemInfo(info);
                 }
             }
         }

@@ -107,10 +107,10 @@ namespace selneRo.Project.UIScript.Recruitment
 				// A four-digit zero-padded name, e.g. index 7 becomes "0007", so names sort in the
 				// same order as data indices.
 				item.name = item.dataIndex.ToString("D4");
-				RecruitInfoItem component = item.GetComponent<RecruitInfoItem>();
-				if (component != null)
+				RecruitInfoItem infoItem = item.GetComponent<RecruitInfoItem>();
+				if (infoItem != null)
 				{
-					component.InIt(data);
+					infoItem.InIt(data);
 				}
 			}
 		}

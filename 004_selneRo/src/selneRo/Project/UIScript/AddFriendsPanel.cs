@@ -637,13 +637,13 @@ namespace selneRo.Project.UIScript
             }
             string strCodeInfo = strCode.Substring(ipos + strFlag.Length);
 
-            string[] array = strCodeInfo.Split(',');
+            string[] codeParts = strCodeInfo.Split(',');
             // Expects "charId,serverId" after the flag; a missing comma or non-number throws here.
-            int charId = Convert.ToInt32(array[0]);
+            int charId = Convert.ToInt32(codeParts[0]);
 
             SweepAddFriendSend.AddFriendData sweepAddFriendData = new SweepAddFriendSend.AddFriendData();
             // The server ID is narrowed to short for the send struct.
-            sweepAddFriendData.serverId = (short)Convert.ToInt32(array[1]);
+            sweepAddFriendData.serverId = (short)Convert.ToInt32(codeParts[1]);
             sweepAddFriendData.sumId = charId;
 
             TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(UILogicEventDefine.EUILogicEvent.UI_SweepAdd, sweepAddFriendData);

@@ -97,7 +97,7 @@ namespace selneRo.Project.UIScript
             hero_1 = GetObj("Input_1").GetComponent<UIInput>().value;
             hero_2 = GetObj("Input_2").GetComponent<UIInput>().value;
             // Passed through as the skill list but only ever holds three zeros.
-            int[] array = new int[3];
+            int[] skillIds = new int[3];
             int.TryParse(hero_1, out heroid1);
             int.TryParse(hero_2, out heroid2);
             if (hero_1 != string.Empty && (hero_2 != string.Empty || Application.loadedLevelName == "CharactorEditor"))
@@ -107,11 +107,11 @@ namespace selneRo.Project.UIScript
                 ActorLevelDataManager.GetInstance().LoadHerolLevel(heroid1, false);
                 ActorLevelDataManager.GetInstance().LoadHerolLevel(heroid2, false);
 
-                CreateHero(heroid1, 1, array, weapon1);
+                CreateHero(heroid1, 1, skillIds, weapon1);
                 // In the character editor only team 1 is created.
                 if (Application.loadedLevelName != "CharactorEditor")
                 {
-                    CreateHero(heroid2, 2, array, weapon2);
+                    CreateHero(heroid2, 2, skillIds, weapon2);
                 }
                 if (Application.loadedLevelName == "ResourcesTest")
                 {
@@ -242,7 +242,7 @@ namespace selneRo.Project.UIScript
             // becoming 0 on bad text.
             heroid1 = 0;
             heroid2 = 0;
-            int[] array = new int[3];
+            int[] skillIds = new int[3];
             int.TryParse(hero_1, out heroid1);
             int.TryParse(hero_2, out heroid2);
 

@@ -867,9 +867,9 @@ namespace selneRo.Project.UIScript
                 // existing list is kept.
                 if (xpanel.tabHighLights != null && xpanel.tabHighLights.Count > 0)
                 {
-                    int num = xpanel.tabHighLights.Count;
+                    int tabCount = xpanel.tabHighLights.Count;
                     tabHighLights = new List<UIItemHighLight>();
-                    for(int i = 0; i < num; ++i)
+                    for(int i = 0; i < tabCount; ++i)
                     {
                         // Each entry is re-fetched from the same GameObject, and a UIItemHighLight
                         // is added there if it is missing, so the list index still matches the tab

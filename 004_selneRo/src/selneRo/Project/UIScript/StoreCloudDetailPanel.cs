@@ -237,7 +237,6 @@ namespace selneRo.Project.UIScript
 				mOverLbl = mOver.GetComponent<UILabel>();
 			}
 			
-			Transform transform = base.transform;
 			
 			//Btn
 			Transform objTrans = transform.Find("ClickMask/Return/ReturnButton");

@@ -431,8 +431,8 @@ public class GemUpgradePanel : NGUIBasePanel
 				ShowMessage(tip,delegate(){
 					// Crystals are rechecked when the player confirms, since the balance may
 					// change while the prompt is open.
-					int lackCrystal = needCrystal - UserData.GetInstance().charMoneyAS;
-					if (lackCrystal <= 0)
+					int num = needCrystal - UserData.GetInstance().charMoneyAS;
+					if (num <= 0)
 					{
 						if(callback != null)
 						{

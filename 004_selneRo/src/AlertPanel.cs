@@ -33,14 +33,14 @@ public class AlertPanel : NGUIBasePanel {
 		_actor = selneRo.Project.Assets.Scripts.GameLogic.ConcreteCharactor.DynamicCharactorMgr.GetInstance().FindCharactor(mainHeroID);
 		
 		if(_actor != null && _actor.DynamicData != null)
-				_actor.DynamicData.AddDataChangeListener(2101,updateBlood);
+				_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP,updateBlood);
 		}
 	}
 	
 	protected override void  OnDestroy ()
 	{
 		if(_actor != null && _actor.DynamicData != null)
-			_actor.DynamicData.RemoveDataChangeListener(2101,updateBlood);
+			_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP,updateBlood);
 
 			
 		sprite = null;
@@ -52,11 +52,11 @@ public class AlertPanel : NGUIBasePanel {
 	void updateBlood(int cur, int last)
 	{
 		int hpcur;
-		if(!_actor.DynamicData.GetValue(2101, out hpcur))
+		if(!_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP, out hpcur))
 			return;
 		
 		int hpmax;
-		if(!_actor.DynamicData.GetValue(2105, out hpmax))
+		if(!_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, out hpmax))
 			return;
 		
 		// A non-positive max health is treated as 1 to avoid dividing by zero.

@@ -259,24 +259,24 @@ public class BattleHeroItem : NGUIBasePanel {
         {
             // Current and maximum values both go to one handler, so a change to either one
             // recomputes the ratio.
-            m_actor.DynamicData.AddDataChangeListener(2101, updateBlood);
-            m_actor.DynamicData.AddDataChangeListener(2105, updateBlood);
+            m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP, updateBlood);
+            m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, updateBlood);
 
             // Only rage or mana gets a live resource listener. RemoveListener must test the same
             // branches so every pair is removed.
             if (m_actor.staticData.ConsumeType == evvaRa.Charactor.CharactorDataDefine.EACTORCONSUMTYPE.ACTOR_CONSUMETYPE_RAGE)
             {
-                m_actor.DynamicData.AddDataChangeListener(2301, updateXP);
-                m_actor.DynamicData.AddDataChangeListener(2303, updateXP);
+                m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_XP, updateXP);
+                m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_XP_LIMIT, updateXP);
             }
             else if (m_actor.staticData.ConsumeType == evvaRa.Charactor.CharactorDataDefine.EACTORCONSUMTYPE.ACTOR_CONSUMETYPE_MP)
             {
-                m_actor.DynamicData.AddDataChangeListener(2201, updateMagic);
-                m_actor.DynamicData.AddDataChangeListener(2205, updateMagic);
+                m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_MP, updateMagic);
+                m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_MP_LIMIT, updateMagic);
             }
 
-            m_actor.DynamicData.AddDataChangeListener(2005, updateHeroExp);
-            m_actor.DynamicData.AddDataChangeListener(2004, updateHeroLevel);
+            m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, updateHeroExp);
+            m_actor.DynamicData.AddDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, updateHeroLevel);
             
 
             m_actor.ReliveCD.AddListener(_ShowMyReliveCD);
@@ -296,22 +296,22 @@ public class BattleHeroItem : NGUIBasePanel {
         // running before m_actor is replaced.
         if (m_actor != null && m_actor.DynamicData != null)
         {
-            m_actor.DynamicData.RemoveDataChangeListener(2101, updateBlood);
-            m_actor.DynamicData.RemoveDataChangeListener(2105, updateBlood);
+            m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP, updateBlood);
+            m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, updateBlood);
             
             if (m_actor.staticData.ConsumeType == evvaRa.Charactor.CharactorDataDefine.EACTORCONSUMTYPE.ACTOR_CONSUMETYPE_RAGE)
             {
-                m_actor.DynamicData.RemoveDataChangeListener(2301, updateXP);
-                m_actor.DynamicData.RemoveDataChangeListener(2303, updateXP);
+                m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_XP, updateXP);
+                m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_XP_LIMIT, updateXP);
             }
             else if (m_actor.staticData.ConsumeType == evvaRa.Charactor.CharactorDataDefine.EACTORCONSUMTYPE.ACTOR_CONSUMETYPE_MP)
             {
-                m_actor.DynamicData.RemoveDataChangeListener(2201, updateMagic);
-                m_actor.DynamicData.RemoveDataChangeListener(2205, updateMagic);
+                m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_MP, updateMagic);
+                m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_MP_LIMIT, updateMagic);
             }
 
-            m_actor.DynamicData.RemoveDataChangeListener(2005, updateHeroExp);
-            m_actor.DynamicData.RemoveDataChangeListener(2004, updateHeroLevel);
+            m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, updateHeroExp);
+            m_actor.DynamicData.RemoveDataChangeListener((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, updateHeroLevel);
             
 
             m_actor.ReliveCD.RemoveListener(_ShowMyReliveCD);
@@ -340,13 +340,13 @@ public class BattleHeroItem : NGUIBasePanel {
         // Handlers can fire after OnDestroy has cleared the actor, so this returns early.
         if (m_actor == null || m_actor.DynamicData == null) return;
         int blood; 
-        if (!m_actor.DynamicData.GetValue(2101, out blood))
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP, out blood))
         {
             return;
         }
 
         int maxBlood;
-        if (!m_actor.DynamicData.GetValue(2105, out maxBlood))
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, out maxBlood))
         {
             return;
         }
@@ -376,13 +376,13 @@ public class BattleHeroItem : NGUIBasePanel {
     {
         if (MpSprite == null) return;
         int mp;
-        if (!m_actor.DynamicData.GetValue(2201, out mp))
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_MP, out mp))
         {
             return;
         }
 
         int maxMp;
-        if (!m_actor.DynamicData.GetValue(2205, out maxMp))
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_MP_LIMIT, out maxMp))
         {
             return;
         }
@@ -397,13 +397,13 @@ public class BattleHeroItem : NGUIBasePanel {
     {
         if (MpSprite == null) return;
         int XP;
-        if (!m_actor.DynamicData.GetValue(2301, out XP))//取得怒气  
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_XP, out XP))//取得怒气  
         {
             return;
         }
 
         int maxXP;
-        if (!m_actor.DynamicData.GetValue(2303, out maxXP))
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_XP_LIMIT, out maxXP))
         {
             return;
         }
@@ -426,7 +426,7 @@ public class BattleHeroItem : NGUIBasePanel {
             // A level change also changes the experience bounds, so the bar is recalculated with
             // the stored experience. Passing it as both values is harmless because the handler
             // ignores the second argument.
-            if (m_actor.DynamicData.GetValue(2005, out curHeroExp)) updateHeroExp(curHeroExp, curHeroExp);
+            if (m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, out curHeroExp)) updateHeroExp(curHeroExp, curHeroExp);
         }
     }
 
@@ -435,7 +435,7 @@ public class BattleHeroItem : NGUIBasePanel {
         if (EXPSlider == null) return;
 
         int curHeroLevel = 0;
-        if (!m_actor.DynamicData.GetValue(2004, out curHeroLevel))
+        if (!m_actor.DynamicData.GetValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out curHeroLevel))
         {
             Debug.LogError("Can not get hero level. ");
             return;

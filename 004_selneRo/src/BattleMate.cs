@@ -299,19 +299,19 @@ public class BattleMate : MonoBehaviour
                                          );
 
             // Both current and maximum health keys trigger a redraw, since the bar is their ratio.
-            m_actor.DynamicData.AddDataChangeListener(2101, updateBlood);
-            m_actor.DynamicData.AddDataChangeListener(2105, updateBlood);
+            m_actor.DynamicData.AddDataChangeListener((int)EACTORDATA.HERO_CURR_HP, updateBlood);
+            m_actor.DynamicData.AddDataChangeListener((int)EACTORDATA.HERO_CURR_HP_LIMIT, updateBlood);
             // Only the key pair matching the hero's resource type is watched; RemovetListener must
             // branch the same way to detach them.
             if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.EACT_ENERGY)
             {
-                m_actor.DynamicData.AddDataChangeListener(2301, updateXP);
-                m_actor.DynamicData.AddDataChangeListener(2303, updateXP);
+                m_actor.DynamicData.AddDataChangeListener((int)EACTORDATA.HERO_CURR_XP, updateXP);
+                m_actor.DynamicData.AddDataChangeListener((int)EACTORDATA.HERO_CURR_XP_LIMIT, updateXP);
             }
             else if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.EACT_MAGIC)
             {
-                m_actor.DynamicData.AddDataChangeListener(2201, updateMagic);
-                m_actor.DynamicData.AddDataChangeListener(2205, updateMagic);
+                m_actor.DynamicData.AddDataChangeListener((int)EACTORDATA.HERO_CURR_MP, updateMagic);
+                m_actor.DynamicData.AddDataChangeListener((int)EACTORDATA.HERO_CURR_MP_LIMIT, updateMagic);
             }
 
             m_actor.ReliveCD.AddListener(_ShowMyReliveCD);
@@ -347,17 +347,17 @@ public class BattleMate : MonoBehaviour
                         .RemoveEventListener(LevelEventDefine.LE_BattleOver,
                                           this._OnBattleEnd
                                           );
-            m_actor.DynamicData.RemoveDataChangeListener(2101, updateBlood);
-            m_actor.DynamicData.RemoveDataChangeListener(2105, updateBlood);
+            m_actor.DynamicData.RemoveDataChangeListener((int)EACTORDATA.HERO_CURR_HP, updateBlood);
+            m_actor.DynamicData.RemoveDataChangeListener((int)EACTORDATA.HERO_CURR_HP_LIMIT, updateBlood);
             if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.EACT_ENERGY)
             {
-                m_actor.DynamicData.RemoveDataChangeListener(2301, updateXP);
-                m_actor.DynamicData.RemoveDataChangeListener(2303, updateXP);
+                m_actor.DynamicData.RemoveDataChangeListener((int)EACTORDATA.HERO_CURR_XP, updateXP);
+                m_actor.DynamicData.RemoveDataChangeListener((int)EACTORDATA.HERO_CURR_XP_LIMIT, updateXP);
             }
             else if (m_actor.staticData.ConsumeType == EACTORCONSUMTYPE.EACT_MAGIC)
             {
-                m_actor.DynamicData.RemoveDataChangeListener(2201, updateMagic);
-                m_actor.DynamicData.RemoveDataChangeListener(2205, updateMagic);
+                m_actor.DynamicData.RemoveDataChangeListener((int)EACTORDATA.HERO_CURR_MP, updateMagic);
+                m_actor.DynamicData.RemoveDataChangeListener((int)EACTORDATA.HERO_CURR_MP_LIMIT, updateMagic);
             }
 
             m_actor.ReliveCD.RemoveListener(_ShowMyReliveCD);
@@ -379,10 +379,10 @@ public class BattleMate : MonoBehaviour
             return;
         }
         int curHP = 0;
-        if (!m_actor.DynamicData.GetValue(2101, out curHP)) 
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_CURR_HP, out curHP)) 
             return;
         int maxHP = 0;
-        if (!m_actor.DynamicData.GetValue(2105, out maxHP)) 
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_CURR_HP_LIMIT, out maxHP)) 
             return;
         // A non-positive maximum is clamped to 1 to avoid dividing by zero; 450 of 900 gives a
         // half bar.
@@ -401,10 +401,10 @@ public class BattleMate : MonoBehaviour
             return;
         }
         int curEP = 0;
-        if (!m_actor.DynamicData.GetValue(2301, out curEP)) 
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_CURR_XP, out curEP)) 
             return;
         int maxEP = 0;
-        if (!m_actor.DynamicData.GetValue(2303, out maxEP)) 
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_CURR_XP_LIMIT, out maxEP)) 
             return;
         if (maxEP <= 0)
             maxEP = 1;
@@ -423,10 +423,10 @@ public class BattleMate : MonoBehaviour
             return;
         }
         int curMP = 0;
-        if (!m_actor.DynamicData.GetValue(2201, out curMP)) 
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_CURR_MP, out curMP)) 
             return;
         int maxMP = 0;
-        if (!m_actor.DynamicData.GetValue(2205, out maxMP)) 
+        if (!m_actor.DynamicData.GetValue((int)EACTORDATA.HERO_CURR_MP_LIMIT, out maxMP)) 
             return;
         if (maxMP <= 0)
             maxMP = 1;

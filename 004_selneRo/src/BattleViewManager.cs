@@ -1076,7 +1076,7 @@ public class BattleViewManager : MonoBehaviour
         {
             if (towerActor.DynamicData != null)
             {
-                towerActor.DynamicData.RemoveDataChangeListener(2101, updateBlood);
+                towerActor.DynamicData.RemoveDataChangeListener((int)DataDefine.EACTORDATA.HERO_CURR_HP, updateBlood);
             }
         }
 
@@ -1113,7 +1113,7 @@ public class BattleViewManager : MonoBehaviour
             if (towerActor.staticData.RoleType == DataDefine.EACTORROLETYPE.AT_MONSTER_TOWER
                 || towerActor.staticData.RoleType == DataDefine.EACTORROLETYPE.AT_MONSTER_CRYSTAL)
             {
-                towerActor.DynamicData.RemoveDataChangeListener(2101, updateBlood);
+                towerActor.DynamicData.RemoveDataChangeListener((int)DataDefine.EACTORDATA.HERO_CURR_HP, updateBlood);
                 towerActor = null;
             }
         }
@@ -1124,7 +1124,7 @@ public class BattleViewManager : MonoBehaviour
             {
                 towerGo.SetActive(true);
                 towerActor = Cur;
-                towerActor.DynamicData.AddDataChangeListener(2101, updateBlood);
+                towerActor.DynamicData.AddDataChangeListener((int)DataDefine.EACTORDATA.HERO_CURR_HP, updateBlood);
                 Transform t = towerActor.findUserTransform("Dummy_foot");
                 towerGo.transform.position = t.position;
                 towerGo.transform.localScale = Vector3.one;
@@ -1133,7 +1133,7 @@ public class BattleViewManager : MonoBehaviour
             {
                 towerGo.SetActive(true);
                 towerActor = Cur;
-                towerActor.DynamicData.AddDataChangeListener(2101, updateBlood);
+                towerActor.DynamicData.AddDataChangeListener((int)DataDefine.EACTORDATA.HERO_CURR_HP, updateBlood);
                 Transform t = towerActor.findUserTransform("Dummy_foot");
                 towerGo.transform.position = t.position;
                 towerGo.transform.localScale = new Vector3(1.5f, 1, 1.5f);
@@ -1161,13 +1161,13 @@ public class BattleViewManager : MonoBehaviour
         }
 
         int value;
-        if (!towerActor.DynamicData.GetValue(2101, out value))
+        if (!towerActor.DynamicData.GetValue((int)DataDefine.EACTORDATA.HERO_CURR_HP, out value))
         {
             return;
         }
 
         int maxValue;
-        if (!towerActor.DynamicData.GetValue(2105, out maxValue))
+        if (!towerActor.DynamicData.GetValue((int)DataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, out maxValue))
         {
             return;
         }
@@ -1201,7 +1201,7 @@ public class BattleViewManager : MonoBehaviour
         }
 
         bool squareStateActive = false;
-        BvEventProcess.Instance.CurActiveHero.GetState(3009,ref squareStateActive);
+        BvEventProcess.Instance.CurActiveHero.GetState((int)DataDefine.EACTORDATA.STATE_SHOP,ref squareStateActive);
 
         PlayerUIManager.UIManager.Instance.GetPanel<BattleShopPanel>(UIPrefabManager.UIDefine["BattleShopPanel"],true).Show();
         b_OpenShop = true;
@@ -1641,7 +1641,7 @@ public class BattleViewManager : MonoBehaviour
 
                 if (BvEventProcess.Instance.CurActiveHero != null)
                 {
-                    BvEventProcess.Instance.CurActiveHero.SetState(3001, true);
+                    BvEventProcess.Instance.CurActiveHero.SetState((int)DataDefine.EACTORDATA.STATE_MOVE, true);
                 }
                 Debug.Log("开始倒计时");
             }
@@ -1651,7 +1651,7 @@ public class BattleViewManager : MonoBehaviour
             PlayerUIManager.UIManager.Instance.GetPanel<BattlePauseStatePanel>(UIPrefabManager.UIDefine["BattlePauseStatePanel"], true).Show();
             if (BvEventProcess.Instance.CurActiveHero != null)
             {
-                BvEventProcess.Instance.CurActiveHero.SetState(3001, false);
+                BvEventProcess.Instance.CurActiveHero.SetState((int)DataDefine.EACTORDATA.STATE_MOVE, false);
             }
             Debug.Log("暂停");
         }

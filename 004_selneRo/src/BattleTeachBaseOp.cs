@@ -541,7 +541,7 @@ public class BattleTeachBaseOp : BattleTeachSys
             {
                 mMyActor = tmpActor;
                 SetCharactor(mMyActor);
-                mMyActor.SetState(3009, true);
+                mMyActor.SetState((int)EACTORDATA.STATE_SHOP, true);
 
                 _SetCharactorState(mMyActor, false);
 
@@ -674,7 +674,7 @@ public class BattleTeachBaseOp : BattleTeachSys
 
             mEnemyBaseActor = DynamicCharactorMgr.GetInstance().FindCharactor(mEnemyBaseInstanceId);
 
-            mEnemyBaseActor.SetState(3019, false);
+            mEnemyBaseActor.SetState((int)EACTORDATA.STATE_NGOD, false);
         }
     }
 
@@ -734,7 +734,7 @@ public class BattleTeachBaseOp : BattleTeachSys
                 CurrentStep = nextStep;
             }
             objTowerWranCircle.SetActive(false);
-            mEnemyBaseActor.SetState(3019, true);
+            mEnemyBaseActor.SetState((int)EACTORDATA.STATE_NGOD, true);
             _OnFinishStep(TeachStep.DestroyTower);
         }
         else if (tmpActor.staticData.RoleType == EACTORROLETYPE.HERO && tmpActor.TeamID == 2)
@@ -835,7 +835,7 @@ public class BattleTeachBaseOp : BattleTeachSys
             TotalHP = 1;
         if ((1.0f * CurrentHP / TotalHP) < 0.3f)
         {
-            mMyActor.SetState(3019, false);
+            mMyActor.SetState((int)EACTORDATA.STATE_NGOD, false);
             mMyActor.DynamicData.RemoveDataChangeListener((int)EDynamicDataType.CURRENTHP, updateBlood);
             mMyActor.DynamicData.RemoveDataChangeListener((int)EDynamicDataType.MAXHP, updateBlood);
         }
@@ -1166,7 +1166,7 @@ public class BattleTeachBaseOp : BattleTeachSys
             SetObjState(mMarkObject, false);
             // State 3019 is switched back on here, and updateBlood switches it off below 30
             // percent HP.
-            mMyActor.SetState(3019, true);
+            mMyActor.SetState((int)EACTORDATA.STATE_NGOD, true);
         }
     }
 
@@ -1518,7 +1518,7 @@ public class BattleTeachBaseOp : BattleTeachSys
         {
             BattleTeachBaseTipsManager.Instance.DestroyEnemyTower();
             objTowerWranCircle.SetActive(false);
-            mEnemyBaseActor.SetState(3019, true);
+            mEnemyBaseActor.SetState((int)EACTORDATA.STATE_NGOD, true);
         }
     }
 
@@ -1775,7 +1775,7 @@ public class BattleTeachBaseOp : BattleTeachSys
             Debug.LogError("The actor Create Error!!!");
             return;
         }
-        enemyHero.DynamicData.ModifyCurrentValue(2551, 999999);
+        enemyHero.DynamicData.ModifyCurrentValue((int)EACTORDATA.HERO_CURR_DEATH_TIME, 999999);
         enemyHero.transform.LookAt(mBasePosition);
         if (mMyActor != null)
         {

@@ -644,7 +644,7 @@ public class BattleTeachNormalOp : BattleTeachSys
 			for (int i = 0; i < EnemyTower2InstanceId.Length; i++)
             {
                 DynamicCharactor angent = DynamicCharactorMgr.GetInstance().FindCharactor(EnemyTower2InstanceId[i]);
-                angent.SetState(3019, false);
+                angent.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NGOD, false);
 				// Maps each first tower to the second tower in the same lane, in reverse array
 				// order. For example, the first tower at index 0 (17) maps to the second tower at
 				// index 2 (14).
@@ -654,7 +654,7 @@ public class BattleTeachNormalOp : BattleTeachSys
 			// Not null-checked, so a missing base instance throws and stops the rest of this
 			// handler.
 			DynamicCharactor basecharactor = DynamicCharactorMgr.GetInstance().FindCharactor(enemyBaseInstanceId);
-			basecharactor.SetState(3019, false);
+			basecharactor.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NGOD, false);
 	    }
     }
 
@@ -707,7 +707,7 @@ public class BattleTeachNormalOp : BattleTeachSys
                     {
                         objTowerWranCircleDic[EnemyTower2InstanceId[i]].SetActive(false);
                         DynamicCharactor basecharactor = DynamicCharactorMgr.GetInstance().FindCharactor(enemyBaseInstanceId);
-                        basecharactor.SetState(3019, true);
+                        basecharactor.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NGOD, true);
                         _OnFinishStep(TeachStep.DestroySecondTower);
                         return;
                     }
@@ -719,7 +719,7 @@ public class BattleTeachNormalOp : BattleTeachSys
                     {
                         objTowerWranCircleDic[EnemyTower1InstanceId[i]].SetActive(false);
                         DynamicCharactor angent = DynamicCharactorMgr.GetInstance().FindCharactor(SoliderLineDic[EnemyTower1InstanceId[i]]);
-                        angent.SetState(3019, true);
+                        angent.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NGOD, true);
                         _OnFinishStep(TeachStep.DestroyTower);
                         return;
                     }
@@ -819,7 +819,7 @@ public class BattleTeachNormalOp : BattleTeachSys
         if ((float)(1.0f * curHp / maxHp) < 0.3)
         {
             _OnFinishStep(TeachStep.healBloodWarn);
-            mMyActor.SetState(3019, false);
+            mMyActor.SetState((int)CharactorDataDefine.EACTORDATA.STATE_NGOD, false);
 				
 			mMyActor.DynamicData.RemoveDataChangeListener(APEnum.EAP_ID.EAP_CURHP, updateBlood);
             mMyActor.DynamicData.RemoveDataChangeListener(APEnum.EAP_ID.EAP_MAXHP, updateBlood);

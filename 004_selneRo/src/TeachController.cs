@@ -1301,7 +1301,7 @@ public class TeachController : MonoBehaviour
         {
             // Current value 2101 is set to the Hp argument. The callers treat this as the actor's
             // health.
-            actor.DynamicData.ModifyCurrentValue(2101, Hp);
+            actor.DynamicData.ModifyCurrentValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_HP, Hp);
             return actor;
         }
         return null;
@@ -1824,7 +1824,7 @@ public class TeachController : MonoBehaviour
                 stateArgs.actionStatus = (int)ACTION_STATUS.IDLE;
                 stateArgs.source = RequestSource.Control;
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ActionChange, mMyActor, stateArgs);
-                mMyActor.SetState(3007, false);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, false);
                 //玩家不能控制
                 _SetCharactorState(mMyActor, false);
             }
@@ -1845,7 +1845,7 @@ public class TeachController : MonoBehaviour
                 actionArgs.actionStatus = (int)ACTION_STATUS.ATTACK;
                 actionArgs.source = RequestSource.Control;
                 TSingleton<LevelEventManager>.GetInstance().RaiseEvent(LevelEventDefine.ActionChange, mMyActor, actionArgs);
-                mMyActor.SetState(3007, true);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, true);
             }
             //显示新手指引内容
             _ShowTeachContent(nextStep);
@@ -1864,7 +1864,7 @@ public class TeachController : MonoBehaviour
             _CreateThreeSoldierForUseSkill();
             if (mMyActor != null)
             {
-                mMyActor.SetState(3007, false);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, false);
             }
             //显示新手指引内容
             BattleTeachViewRoot.Instance.TeachUseSkill(true);
@@ -1902,8 +1902,8 @@ public class TeachController : MonoBehaviour
             {
                 // States 3007 and 3008 are turned off while the enemy hero is introduced and
                 // turned on again at KillHero.
-                mMyActor.SetState(3007, false);
-                mMyActor.SetState(3008, false);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, false);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_SKILL, false);
             }
             _ShowTeachContent(nextStep);
             _PlayTeachAudio(SwitchHeroAudioID);
@@ -1912,8 +1912,8 @@ public class TeachController : MonoBehaviour
         {
             if (mMyActor != null)
             {
-                mMyActor.SetState(3007, true);
-                mMyActor.SetState(3008, true);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_NORMAL_ATTACK, true);
+                mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_SKILL, true);
             }
         }
         else if (nextStep == TeachStep.StartBattle)
@@ -1939,7 +1939,7 @@ public class TeachController : MonoBehaviour
         if (mMyActor != null)
         {
             // State 3009 is turned on only once the shop hint is shown.
-            mMyActor.SetState(3009, true);
+            mMyActor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_SHOP, true);
         }
     }
 
@@ -2195,7 +2195,7 @@ public class TeachController : MonoBehaviour
         {
             // This attribute is given a very large value on the enemy hero only. The soldiers are
             // created without it.
-            actor2.DynamicData.ModifyCurrentValue(2551, 999999);
+            actor2.DynamicData.ModifyCurrentValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_DEATH_TIME, 999999);
             _SetCharactorState(actor2, false);
             actor2.transform.LookAt(mBasePosition);
         }
@@ -2292,7 +2292,7 @@ public class TeachController : MonoBehaviour
         {
             // State 3001 switches whether the actor can be controlled. The tutorial turns it off
             // to freeze soldiers and the hero between steps.
-            actor.SetState(3001, bSet);
+            actor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_MOVE, bSet);
         }
     }
 
@@ -2370,7 +2370,7 @@ public class TeachController : MonoBehaviour
                 // When a target level is given, the level is raised to it but never lowered, and
                 // capped at 10. Example: level 5 with a current level of 3 gives 5, with 7 keeps
                 // 7, and any target of 10 or more gives 10.
-                mMyActor.DynamicData.ModifyCurrentValue(2004, new TCalulatorI1((value) =>
+                mMyActor.DynamicData.ModifyCurrentValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, new TCalulatorI1((value) =>
                 {
                     // level is captured by the lambda, so the value passed in at the call decides
                     // the result.
@@ -2379,7 +2379,7 @@ public class TeachController : MonoBehaviour
             }
             else
             {
-                mMyActor.DynamicData.ModifyCurrentValue(2004, new TCalulatorI1((value) =>
+                mMyActor.DynamicData.ModifyCurrentValue((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, new TCalulatorI1((value) =>
                 {
                     // With no argument, the level is raised by one and capped at 10. Example: 9
                     // becomes 10, and 10 stays 10.

@@ -55,7 +55,7 @@ public class GMPanel : NGUIBasePanel {
             {
                 // Each F press adds 100 to the current value of stat 2541 on the cached fighter,
                 // with no upper bound applied here.
-                mainac.DynamicData.ModifyCurrentValue(2541, money => money + 100);
+                mainac.DynamicData.ModifyCurrentValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, money => money + 100);
             }
         }
 	}
@@ -143,10 +143,10 @@ public class GMPanel : NGUIBasePanel {
             int value;
             // The out value is reused for every read; if a read fails, the text shows whatever the
             // variable holds after that call.
-            actor.DynamicData.GetValue(2004, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, out value);
             sendStr += UIHelper.getString(195) + value + "\n";
 
-            actor.DynamicData.GetValue(2005, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_EXP, out value);
             sendStr += UIHelper.getString(196) + value + "\n";
 
             actor.DynamicData.GetValue(TableCharactorDynamicDataDefines.DYNAMIC_CHARACTOR_HP, out value);
@@ -158,58 +158,58 @@ public class GMPanel : NGUIBasePanel {
             actor.DynamicData.GetValue(TableCharactorDynamicDataDefines.DYNAMIC_CHARACTOR_XP, out value);
             sendStr += string.Format(UIHelper.getString(199), value);
 
-            actor.DynamicData.GetValue(2401, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_AD, out value);
             sendStr += string.Format(UIHelper.getString(200), value);
 
-            actor.DynamicData.GetValue(2411, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_AP, out value);
             sendStr += string.Format(UIHelper.getString(201), value);
 
-            actor.DynamicData.GetValue(2421, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR, out value);
             sendStr += string.Format(UIHelper.getString(202), value);
 
-            actor.DynamicData.GetValue(2431, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_BLOCK, out value);
             sendStr += string.Format(UIHelper.getString(203), value);
 
-            actor.DynamicData.GetValue(2441, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ATK_SPEED, out value);
             sendStr += string.Format(UIHelper.getString(204), value);
 
-            actor.DynamicData.GetValue(2451, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MOVE_SPEED, out value);
             sendStr += string.Format(UIHelper.getString(205), value);
 
-            actor.DynamicData.GetValue(2461, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_HEALTH_STEALTH, out value);
             sendStr += string.Format(UIHelper.getString(206), value);
 
-            actor.DynamicData.GetValue(2471, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_SPELL_VAMP, out value);
             sendStr += string.Format(UIHelper.getString(207), value);
 
-            actor.DynamicData.GetValue(2481, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_CD, out value);
             sendStr += string.Format(UIHelper.getString(208), value);
 
-            actor.DynamicData.GetValue(2491, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_TOUGHNESS, out value);
             sendStr += string.Format(UIHelper.getString(209), value);
 
-            actor.DynamicData.GetValue(2501, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_CRI_PRO, out value);
             sendStr += string.Format(UIHelper.getString(210), value);
 
-            actor.DynamicData.GetValue(2511, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_CRI_DMG, out value);
             sendStr += string.Format(UIHelper.getString(211), value);
 
-            actor.DynamicData.GetValue(2521, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_ARMOR_PEN, out value);
             sendStr += string.Format(UIHelper.getString(212), value);
 
-            actor.DynamicData.GetValue(2531, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_MAGIC_PEN, out value);
             sendStr += string.Format(UIHelper.getString(213), value);
 
-            actor.DynamicData.GetValue(2541, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_BATTLE_MONEY, out value);
             sendStr += string.Format(UIHelper.getString(214), value);
 
-            actor.DynamicData.GetValue(2551, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_DEATH_TIME, out value);
             sendStr += string.Format(UIHelper.getString(215), value);
 
-            actor.DynamicData.GetValue(2511, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_CURR_CRI_DMG, out value);
             sendStr += string.Format(UIHelper.getString(216), value);
 
-            actor.DynamicData.GetValue(2571, out value);
+            actor.DynamicData.GetValue((int)CharactorDataDefine.EACTORDATA.HERO_TOTLE_DAMAGE_ADD, out value);
             sendStr += string.Format(UIHelper.getString(217), value);
             sendStr += string.Format(UIHelper.getString(218), (ActorActionStatus)(actor.GetController<TCharactorFSMController<DynamicCharactor>>()).LastState);
             sendStr += string.Format(UIHelper.getString(219), (ActorActionStatus)(actor.GetController<TCharactorFSMController<DynamicCharactor>>()).CurrentState);

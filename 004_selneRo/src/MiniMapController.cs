@@ -317,7 +317,7 @@ public class MiniMapController : MonoBehaviour
                         actor.transform.FindChild("shenxiang").gameObject.SetActive(false);
                     }
 
-                    actor.SetState(3011, true);
+                    actor.SetState((int)evvaRa.Charactor.CharactorDataDefine.EACTORDATA.STATE_ATTACKED, true);
                 }
                 m_listTmp.Clear();
             }

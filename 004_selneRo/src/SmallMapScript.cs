@@ -327,7 +327,7 @@ public class SmallMapScript : MonoBehaviour {
             // FindChild returns null when the child is absent, so a HOME actor without "shenxiang"
             // makes this line throw.
             ac.transform.FindChild("shenxiang").gameObject.SetActive(false);
-            ac.SetState(3011, true);
+            ac.SetState((int)EACTORDATA.STATE_ATTACKED, true);
         }
         m_listTmp.Clear();
     }

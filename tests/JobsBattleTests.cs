@@ -1,4 +1,4 @@
-// Tests of the battle jobs C1, C7, C9, C12 and C15 of xGame: each driven the way the program
+// Tests of the battle jobs of xGame: each driven the way the program
 // drives it - the combat server's notices go through CombatStrategy.Handle, level events through
 // LevelEventManager, and the HUD components sit on objects as the prefabs place them.
 using System;
@@ -35,15 +35,15 @@ public class JobsBattleTests : IDisposable
         TSingleton<selneRo.RemoteScript.DataMgr.RemoteDataMgr>.Destory();
     }
 
-    // C7: a hero's blood bar, once bound, shows the hero's life and level as the combat server
+    // A hero's blood bar, once bound, shows the hero's life and level as the combat server
     // reports them, and follows each later report.
     [Fact]
     public void HeroBloodBarFollowsTheHerosLife()
     {
-        DynamicCharactor hero = Battle4Tests.Unit(41, 2);
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
+        DynamicCharactor hero = MinimapGoldAndScoreBoardTests.Unit(41, 2);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP_LIMIT, 1000);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 800);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_LEVEL, 3);
 
         TestScene.CodeUpdateManager();
         GameObject go = TestScene.View("UIPrefab/HeroBloodBar");
@@ -54,12 +54,12 @@ public class JobsBattleTests : IDisposable
         Assert.Equal(0.8f, data.bloodBar.fillAmount, 3);
         Assert.Equal("3", data.heroLevel.text);
 
-        Battle4Tests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
+        MinimapGoldAndScoreBoardTests.ActorData(41, CharactorDataDefine.EACTORDATA.HERO_CURR_HP, 250);
         Assert.Equal(0.25f, data.bloodBar.fillAmount, 3);
         Assert.Equal("HP:250/1000", data.bloodText.text);
     }
 
-    // C12: the camera button switches the camera mode only once the combat server has started
+    // The camera button switches the camera mode only once the combat server has started
     // the battle; the server's battle end puts the mode back and re-locks the camera on the hero.
     [Fact]
     public void CameraButtonTogglesModeInBattleAndBattleEndRelocks()
@@ -92,15 +92,15 @@ public class JobsBattleTests : IDisposable
         UnityEngine.Object.DestroyImmediate(GameObject.Find("Map1")); // the free camera's button listeners go with it
     }
 
-    // C15: the observer's equipment row of a player slot shows what the combat server puts into
+    // The observer's equipment row of a player slot shows what the combat server puts into
     // the bag of that player's hero: the item's icon, and its count once more than one.
     [Fact]
     public void ObserverEquipmentRowShowsTheHerosBagAsTheServerFillsIt()
     {
         TSingleton<CombatStrategy>.GetInstance().Handle(CombatStrategy.CombatNotify.BattleInit, JsonMapper.ToObject(
             "{\"team\":1,\"map\":1,\"mode\":0,\"teams\":[{\"team\":1,\"chars\":[{\"char\":11,\"name\":\"a\"}]},{\"team\":2,\"chars\":[{\"char\":12,\"name\":\"b\"}]}]}"));
-        Battle4Tests.Unit(51, 1);
-        Battle4Tests.Unit(52, 2);
+        MinimapGoldAndScoreBoardTests.Unit(51, 1);
+        MinimapGoldAndScoreBoardTests.Unit(52, 2);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(11, 51);
         TSingleton<LevelInfoManager>.GetInstance().BindPlayerHero(12, 52);
 
@@ -120,7 +120,7 @@ public class JobsBattleTests : IDisposable
         Assert.NotEqual("prop_exp", data.iconSprites[3].spriteName);
     }
 
-    // C1: the battle's loading screen stays until the combat server starts the battle (every
+    // The battle's loading screen stays until the combat server starts the battle (every
     // player loaded); a second later it announces BattleLoadingEnd and takes its UI root away.
     [Fact]
     public void LoadingScreenEndsWhenTheServerStartsTheBattle()

@@ -324,7 +324,7 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 		{
 			// In the trial tower with AttackStateType 1 move-attack is forced off, both in the
 			// shared default and in the toggle, whatever was stored.
-			if (CombatDataRemoteManager.GetInstance().MapMode == CombatMapMode.TRIALTOWERCOMBAT && DefaultSettingDefine.AttackStateType == 1)
+			if (CombatDataRemoteManager.GetInstance().MapMode == CombatMapMode.TRIALTOWERCOMBAT && DefaultSettingDefine.AttackStateType == ATTACK_ST.ATTACK_ST_EASTWOOD)
 			{ // 新手指引不开启强制走位
 				DefaultSettingDefine.DefaultSetting_IsMoveAttack = false;
 				mMoveAttack.SetState(false, false);
@@ -594,13 +594,13 @@ public class BattleViewSettingPanel : NGUIBasePanel {
 		// The single chosen level drives model, effect and scene quality alike, each saved under
 		// its own key.
 		QualityManager.GetInstance().QualityModel = (EffectQuality)this.effectQuality;
-		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.ModelQuality, (float)((int)effectQuality));
+		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.ModelQuality, (int)effectQuality);
 
 		QualityManager.GetInstance().QualitySetter = (EffectQuality)this.effectQuality;
-		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.EffectQuality, (float)((int)effectQuality));
+		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.EffectQuality, (int)effectQuality);
 
 		QualityManager.GetInstance().QualityScene = (EffectQuality)this.effectQuality;
-		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.SceneQuality, (float)((int)effectQuality));
+		SystemSettingManager.GetInstance().SaveSetting(SettingDefine.SceneQuality, (int)effectQuality);
 	}
 	#endregion
 

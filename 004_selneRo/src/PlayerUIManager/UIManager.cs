@@ -461,7 +461,7 @@ namespace PlayerUIManager
                     // Returns the same cached panel as above, so the listener and the login call
                     // act on one instance.
                     LoginRegMgr_LY iLoginRegMgr = Instance.GetPanel<LoginRegMgr_LY>(UIPrefabManager.UIDefine["LoginRegMgr_LY"], true);
-                    iLoginRegMgr.Login_Channel((int) ThirdPtfMgr.Instance.GetChannelType(),
+                    iLoginRegMgr.Login_Channel(ThirdPtfMgr.Instance.GetChannelType(),
                         ThirdPtfMgr.Instance.SessionId);
                 }
                 else
@@ -828,7 +828,7 @@ namespace PlayerUIManager
         {
             CombatSend.LoginCombatServerSend.LoginCombatServerData rData = new CombatSend.LoginCombatServerSend.LoginCombatServerData();
             rData.sign = TSingleton<RemoteDataMgr>.GetInstance().CombatLoginSign;
-            rData.combatMode = (int)TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode;
+            rData.combatMode = TSingleton<CombatDataRemoteManager>.GetInstance().RemoteMode;
             rData.playerMod = (byte)TSingleton<CombatDataRemoteManager>.GetInstance().PlayerNumberMode;
             rData.networkType = (byte)Device.GetNetworkState();
             rData.platform = ThirdPtfMgr.Instance.GetChannelType();
@@ -890,12 +890,12 @@ namespace PlayerUIManager
 
         private void _OnNotifyServerCloseInfo(object param)
         {
-            string text = param as string;
-            if (text == null)
+            string notice = param as string;
+            if (notice == null)
             {
                 return;
             }
-            Instance.GetPanel<StopServicePanel>(UIPrefabManager.UIDefine["StopServiceNoticePrefab"], true).Show(text);
+            Instance.GetPanel<StopServicePanel>(UIPrefabManager.UIDefine["StopServiceNoticePrefab"], true).Show(notice);
         }
 
         /// <summary>
@@ -1011,10 +1011,10 @@ namespace PlayerUIManager
         {
             // Throws on a non-numeric string. Ids below 10000 map to built-in icons and the rest
             // load a downloaded "id.jpg".
-            int num=Convert.ToInt32(strIcon);
-            if(num < 10000)
+            int iconId=Convert.ToInt32(strIcon);
+            if(iconId < 10000)
             {
-                return TextureResMgr.Instance.GetDefaultMasterIcon(num);
+                return TextureResMgr.Instance.GetDefaultMasterIcon(iconId);
             }
             else
             {                

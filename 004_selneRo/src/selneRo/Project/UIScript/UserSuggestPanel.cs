@@ -420,7 +420,7 @@ namespace selneRo.Project.UIScript
 
                 // Each cached slot i holds the ID shown in label i and ticked by check mark i.
                 // GetSelectedOptions relies on that index match.
-                cachedIDList[i] = (uint)(suggestList[i].ID);
+                cachedIDList[i] = suggestList[i].ID;
             }
         }
 
@@ -867,9 +867,9 @@ namespace selneRo.Project.UIScript
                 // existing list is kept.
                 if (xpanel.tabHighLights != null && xpanel.tabHighLights.Count > 0)
                 {
-                    int num = xpanel.tabHighLights.Count;
+                    int tabCount = xpanel.tabHighLights.Count;
                     tabHighLights = new List<UIItemHighLight>();
-                    for(int i = 0; i < num; ++i)
+                    for(int i = 0; i < tabCount; ++i)
                     {
                         // Each entry is re-fetched from the same GameObject, and a UIItemHighLight
                         // is added there if it is missing, so the list index still matches the tab

@@ -42,7 +42,7 @@ namespace selneRo.Project.UIScript.Recruitment
 			m_grid = base.transform.Find("List/PlayerListLine/PlayerList/Root").GetComponent<UIGrid>();
 			mScrollView = base.transform.Find("List/PlayerListLine/PlayerList").GetComponent<UIScrollView>();
 			m_RecruitFriendRoot = base.transform.Find("List").gameObject;
-			m_recruitInfoItem = (FS.LoadUI(UIPrefabManager.UIDefine["RecruitInfoItem"]) as GameObject);
+			m_recruitInfoItem = FS.LoadUI(UIPrefabManager.UIDefine["RecruitInfoItem"]);
 			mDynamicSV = new DynamicScrollView<EmployerFriendData>();
 			mDynamicSV.Init(m_recruitInfoItem, mScrollView, m_grid.gameObject);
 		}
@@ -107,10 +107,10 @@ namespace selneRo.Project.UIScript.Recruitment
 				// A four-digit zero-padded name, e.g. index 7 becomes "0007", so names sort in the
 				// same order as data indices.
 				item.name = item.dataIndex.ToString("D4");
-				RecruitInfoItem component = item.GetComponent<RecruitInfoItem>();
-				if (component != null)
+				RecruitInfoItem infoItem = item.GetComponent<RecruitInfoItem>();
+				if (infoItem != null)
 				{
-					component.InIt(data);
+					infoItem.InIt(data);
 				}
 			}
 		}

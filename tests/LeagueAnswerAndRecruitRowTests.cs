@@ -13,9 +13,9 @@ using selneRo.GameLogic.Others.TalentSystem;
 using UnityEngine;
 using Xunit;
 
-public class closATests : IDisposable
+public class LeagueAnswerAndRecruitRowTests : IDisposable
 {
-    public closATests()
+    public LeagueAnswerAndRecruitRowTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(id + ":" + body.ToJson());
@@ -71,7 +71,7 @@ public class closATests : IDisposable
         Assert.True(hadTicket);
     }
 
-    // Recruit (B12): a recruited friend's row counts down to the end of the bond by the server's
+    // Recruit: a recruited friend's row counts down to the end of the bond by the server's
     // clock, and its add button asks the server to befriend that player at once.
     [Fact]
     public void RecruitRowCountsDownAndItsAddButtonAsksTheServer()

@@ -1,4 +1,4 @@
-// Tests of the ban-pick's rules (group outRoom): BanSelHeroModel follows the server's ban-pick messages as
+// Tests of the ban-pick's rules: BanSelHeroModel follows the server's ban-pick messages as
 // BanSelHeroSystem hands them to it (the prompts on the ban-pick screen: JobsMatchFiveRoomTests).
 using System;
 using System.Collections.Generic;
@@ -12,11 +12,11 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class OutRoomTests : IDisposable
+public class BanPickRulesTests : IDisposable
 {
     readonly List<KeyValuePair<int, JsonData>> sent = new List<KeyValuePair<int, JsonData>>();
 
-    public OutRoomTests()
+    public BanPickRulesTests()
     {
         Engine.Reset();
         HallRequest.Sender = (id, body) => sent.Add(new KeyValuePair<int, JsonData>(id, body));
@@ -42,7 +42,7 @@ public class OutRoomTests : IDisposable
         HallRequest.Dispatch(msg, JsonMapper.ToObject(json));
     }
 
-    // B22 (G16): a teammate's hero swap is offered only when each of us may play the other's hero (the swap itself by its
+    // A teammate's hero swap is offered only when each of us may play the other's hero (the swap itself by its
     // clicks: JobsMatchTeamSwapTests).
     [Fact]
     public void HeroSwap_NeedsEachToOwnTheOthersHero()

@@ -4,10 +4,10 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelUtility;
 using Xunit;
 
 /// <summary>
-/// Settings job of the logic assembly (issue 7): what the Setting screens save through
+/// Settings job of the logic assembly: what the Setting screens save through
 /// SystemSettingManager is read back by the next session and by the battle options.
 /// </summary>
-public class DataTests
+public class SystemSettingManagerTests
 {
     [Fact]
     public void SettingsAreSavedAndReadBack()

@@ -1,5 +1,5 @@
-// Tests of the closA panels that come into the build with the UIManager closure: a daily task
-// row (B17) drawn from the server's task list, and its claim button; a friend request row (B12)
+// Tests of the task and friend panels: a daily task
+// row drawn from the server's task list, and its claim button; a friend request row
 // accepted within the friend limit.
 using System;
 using System.Collections.Generic;
@@ -13,11 +13,11 @@ using Friends = selneRo.Project.Assets.Scripts.GameLogic.FriendSystem;
 using UnityEngine;
 using Xunit;
 
-public class closA2Tests : IDisposable
+public class TaskClaimAndFriendRequestTests : IDisposable
 {
     readonly List<string> sent = new List<string>();
 
-    public closA2Tests()
+    public TaskClaimAndFriendRequestTests()
     {
         Engine.Reset();
         // A friend system left by another test listens on an event hub that test may have replaced.

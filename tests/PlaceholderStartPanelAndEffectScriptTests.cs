@@ -10,11 +10,11 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>Jobs of parts 005 and 007 (placeholders, start panel, HUD numbers, effect scripts) and the NGUI stand-in they run on.</summary>
-public class Part57Tests : IDisposable
+public class PlaceholderStartPanelAndEffectScriptTests : IDisposable
 {
     readonly string m_persistent;
 
-    public Part57Tests()
+    public PlaceholderStartPanelAndEffectScriptTests()
     {
         m_persistent = Path.Combine(Path.GetTempPath(), "p57-" + Guid.NewGuid().ToString("N"));
         Environment.SetEnvironmentVariable("UNITY_PERSISTENT_PATH", m_persistent);
@@ -99,7 +99,7 @@ public class Part57Tests : IDisposable
         Assert.NotEqual("GameHallScene", Application.loadedLevelName);
     }
 
-    // B24: the offline menu's return goes to the start screen; with a checked offline profile its panel stays, and its
+    // The offline menu's return goes to the start screen; with a checked offline profile its panel stays, and its
     // offline button loads the offline hall after the click sound (a second tap is refused).
     [Fact]
     public void OfflineMenuReturnsToTheStartPanelWhoseButtonsLoadTheirSceneAfterTheClickSound()

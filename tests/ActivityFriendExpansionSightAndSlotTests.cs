@@ -1,4 +1,4 @@
-// Tests of the xgame-core-data classes the third data helper wrote (issue 7), through the code
+// Tests of the data classes, through the code
 // that uses them: the hall's activity watch, the friend list's
 // expansion rules, the maps' sight rule and the hero-choice slots.
 using System;
@@ -17,9 +17,9 @@ using selneRo.Project.Assets.Scripts.LevelScript.LevelConfig;
 using UnityEngine;
 using Xunit;
 
-public class Data3Tests : IDisposable
+public class ActivityFriendExpansionSightAndSlotTests : IDisposable
 {
-    public Data3Tests()
+    public ActivityFriendExpansionSightAndSlotTests()
     {
         Engine.Reset();
     }

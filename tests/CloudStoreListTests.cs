@@ -1,5 +1,5 @@
-// The store's scrolling lists fill their rows from the server's answers (group lists, store side). B6: after the game
-// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. (B7's chip
+// The store's scrolling lists fill their rows from the server's answers. After the game
+// start, the cloud store lists the period's items the game server sends, each row showing its shares sold. (The chip
 // exchange list: JobsLoginDataTests, from the hall by clicks.)
 using System;
 using System.Collections.Generic;
@@ -17,14 +17,14 @@ using selneRo.Project.UIScript;
 using UnityEngine;
 using Xunit;
 
-public class ListsStoreTests : IDisposable
+public class CloudStoreListTests : IDisposable
 {
     readonly List<int> sent = new List<int>();
 
     // The systems the game start and the panels make go with the test.
     readonly HashSet<Type> m_Singletons;
 
-    public ListsStoreTests()
+    public CloudStoreListTests()
     {
         // The stores' keepers start afresh, listening for the answers.
         TSingleton<CloudSystem>.Destory();

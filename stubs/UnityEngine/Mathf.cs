@@ -120,22 +120,22 @@ namespace UnityEngine
         {
             smoothTime = Max(0.0001f, smoothTime);
             float omega = 2f / smoothTime;
-            float x = omega * deltaTime;
-            float exp = 1f / (1f + x + 0.48f * x * x + 0.235f * x * x * x);
-            float change = current - target;
-            float originalTo = target;
-            float maxChange = maxSpeed * smoothTime;
-            change = Clamp(change, -maxChange, maxChange);
-            target = current - change;
-            float temp = (currentVelocity + omega * change) * deltaTime;
-            currentVelocity = (currentVelocity - omega * temp) * exp;
-            float output = target + (change + temp) * exp;
-            if (originalTo - current > 0f == output > originalTo)
+            float omegaDt = omega * deltaTime;
+            float decay = 1f / (1f + omegaDt + 0.48f * omegaDt * omegaDt + 0.235f * omegaDt * omegaDt * omegaDt);
+            float offset = current - target;
+            float goal = target;
+            float maxOffset = maxSpeed * smoothTime;
+            offset = Clamp(offset, -maxOffset, maxOffset);
+            target = current - offset;
+            float velocityStep = (currentVelocity + omega * offset) * deltaTime;
+            currentVelocity = (currentVelocity - omega * velocityStep) * decay;
+            float result = target + (offset + velocityStep) * decay;
+            if (goal - current > 0f == result > goal)
             {
-                output = originalTo;
-                currentVelocity = (output - originalTo) / deltaTime;
+                result = goal;
+                currentVelocity = (result - goal) / deltaTime;
             }
-            return output;
+            return result;
         }
 
         public static float SmoothDampAngle(float current, float target, ref float currentVelocity, float smoothTime)

@@ -190,6 +190,10 @@ public class AudioEffectsSkillsAndDeviceTests
         Assert.Equal(1.2f, data.Scale, 3);
         Assert.Equal(3.5f, data.AttackRange, 3);
         Assert.Equal(150, data.EffectScale);
+        // A unit's move animation rate is a percentage; a record without one plays it at the normal rate.
+        var unitData = new evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DynamicCharactorData(101);
+        Assert.True(evvaRa.Charactor.ConcreteCharactor.DynamicCharactor.DataHelper.InitFromXML(unitData, Node("<RECORD ID=\"101\" Name=\"Archer\"/>")));
+        Assert.Equal(1f, unitData.MoveAnimRate, 3);
 
         var manager = new galvaTra.Charactor.CharactorManager<Hero>();
         var go = new GameObject("Archer");

@@ -357,9 +357,8 @@ namespace evvaRa.Charactor.ConcreteCharactor.DynamicCharactor
             data.RoleType = (CharactorDataDefine.EACTORROLETYPE)cybeZo.Helper.XMLDataHelper.Parse(node, "Class", 1);
             data.SubRoleType = (CharactorDataDefine.EACTORACTIONTYPE)cybeZo.Helper.XMLDataHelper.Parse(node, "SubClass", 0);
             data.ConsumeType = (CharactorDataDefine.EACTORCONSUMTYPE)cybeZo.Helper.XMLDataHelper.Parse(node, "ConsumeType", 1);
-            // MoveMotionRate is stored as a percentage; 120 becomes 1.2f. A missing value gives
-            // 1.0 / 100 = 0.01, not 1.0.
-            data.MoveAnimRate = (float)cybeZo.Helper.XMLDataHelper.Parse(node, "MoveMotionRate", 1.0f) / 100f;
+            // MoveMotionRate is stored as a percentage; 120 becomes 1.2f. A missing value gives 1.0.
+            data.MoveAnimRate = (float)cybeZo.Helper.XMLDataHelper.Parse(node, "MoveMotionRate", 100f) / 100f;
             data.DamageType = (CharactorDataDefine.EATKDMGTYPE)cybeZo.Helper.XMLDataHelper.Parse(node, "AttackDmgClass", 0);
 
             // A missing CommonAttack falls back to skill ID 10000.

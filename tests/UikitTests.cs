@@ -88,4 +88,23 @@ public class UikitTests
         Assert.Equal(-2f, anim["LeagueSignUp"].speed);
         Assert.Equal(2f, anim["LeagueSignUp"].time);
     }
+
+    [Fact]
+    public void MixedTextFindsTheTagsPlaceAfterColourMarkupALineBreakAndAWrap()
+    {
+        // A cost text's money tag, swapped for spaces, after a coloured word, a line break and a line that wraps
+        // (20-point font: 10 a letter, 6 letters a line in a 60-wide label).
+        UILabel label = new GameObject("Text").AddComponent<UILabel>();
+        label.fontSize = 20;
+        label.width = 60;
+        label.overflowMethod = UILabel.Overflow.ResizeHeight;
+        string text = "[ff0000]Cost[-]\nabcdefgh   c";
+        MixGraphicText.ProcessShowText(label, text);
+        Vector3 a = MixGraphicText.GetCharPositionByIndex(text.IndexOf('a'));
+        Vector3 g = MixGraphicText.GetCharPositionByIndex(text.IndexOf('g'));
+        Vector3 tag = MixGraphicText.GetCharPositionByIndex(text.IndexOf(' '));
+        Assert.Equal(a.y - 20f, g.y, 3);
+        Assert.Equal(g.y, tag.y, 3);
+        Assert.Equal(g.x + 20f, tag.x, 3);
+    }
 }

@@ -306,6 +306,20 @@ public class MixGraphicText : MonoBehaviour
         NGUIText.WrapText(text, out final, false);
 
         NGUIText.PrintExactCharacterPositions(final, mTempVerts, mTempIndices);
+
+        // The printed indices count in the wrapped text; a line break that the wrap put in has no
+        // character of its own in the text, so the indices after it move back by one.
+        for (int j = 0, k = 0, shift = 0; j < final.Length && k < mTempIndices.size; ++j)
+        {
+            if (final[j] == '\n' && (j - shift >= text.Length || (text[j - shift] != '\n' && text[j - shift] != ' ')))
+            {
+                ++shift;
+            }
+            else if (mTempIndices[k] == j)
+            {
+                mTempIndices[k++] = j - shift;
+            }
+        }
     }
 
     /// <summary>
@@ -316,11 +330,15 @@ public class MixGraphicText : MonoBehaviour
     public static Vector3 GetCharPositionByIndex(int index)
     {
         Vector3[] otherTemp = mTempVerts.ToArray();
-        // Each character has two vertices in the cache; the first one is its position. Returns
-        // zero when the index is out of range.
-        if (otherTemp != null && otherTemp.Length > (index * 2))
+        // Only printed characters are in the cache (no line breaks or colour markup): each has two
+        // vertices, the first one its position, and its index in the text. The first one at or after
+        // the index is taken; returns zero when there is none.
+        for (int i = 0; i < mTempIndices.size; ++i)
         {
-            return otherTemp[index * 2];
+            if (mTempIndices[i] >= index && otherTemp != null && otherTemp.Length > (i * 2))
+            {
+                return otherTemp[i * 2];
+            }
         }
 
         return new Vector3(0, 0, 0);

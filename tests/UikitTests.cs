@@ -106,5 +106,10 @@ public class UikitTests
         Assert.Equal(a.y - 20f, g.y, 3);
         Assert.Equal(g.y, tag.y, 3);
         Assert.Equal(g.x + 20f, tag.x, 3);
+
+        // The message dialog's own measure finds the same place.
+        TestScene.CodeUpdateManager();
+        MessageCheckPanel dialog = TestScene.View("UIPrefab/MessageCheckPanel").GetComponent<MessageCheckPanel>();
+        Assert.Equal(tag, dialog.GetWordPositionInLabel(label, text, text.IndexOf(' ')));
     }
 }

@@ -445,12 +445,30 @@ public class BaseMessage : NGUIBasePanel
         NGUIText.WrapText(text, out outputStr, false);
         NGUIText.PrintExactCharacterPositions(outputStr, verts, indices);
 
-        Vector3[] outPutArray = verts.ToArray();
-        if (index >= 0 && outPutArray != null && outPutArray.Length > index * 2)
+        // The printed indices count in the wrapped text; a line break that the wrap put in has no
+        // character of its own in the text, so the indices after it move back by one.
+        for (int j = 0, k = 0, shift = 0; j < outputStr.Length && k < indices.size; ++j)
         {
-            // Each character yields two vertices; the even one is its left edge. An index out of
-            // range falls back to the origin.
-            return outPutArray[index * 2];
+            if (outputStr[j] == '\n' && (j - shift >= text.Length || (text[j - shift] != '\n' && text[j - shift] != ' ')))
+            {
+                ++shift;
+            }
+            else if (indices[k] == j)
+            {
+                indices[k++] = j - shift;
+            }
+        }
+
+        Vector3[] outPutArray = verts.ToArray();
+        for (int i = 0; i < indices.size; ++i)
+        {
+            if (index >= 0 && indices[i] >= index && outPutArray != null && outPutArray.Length > i * 2)
+            {
+                // Only printed characters are listed (no line breaks or colour markup); each yields two
+                // vertices, the even one its left edge. The first one at or after the index is taken,
+                // and an index past the last falls back to the origin.
+                return outPutArray[i * 2];
+            }
         }
 
         return new Vector3(0, 0, 0);

@@ -1,6 +1,6 @@
 // The battle HUD's bars and fog (HP bars, fog of war) in the online 1v1 reached from the hall by clicks
 // (TestScene.HallToOnlineOneVsOne, JobsHudBase): each unit's bar, the fog over the robot's hero. The boss banner on the
-// 1v1 map's scene built by the test (no map spawns the boss).
+// 1v1 map's scene built by the test (no map spawns the boss). A bar shows only while its unit is in the camera's view.
 using System;
 using System.Collections.Generic;
 using cybeZo;
@@ -142,5 +142,44 @@ public class BattleHudBossTests : IDisposable
         boss.OnDamage(hero, 8000, default(EDamageSourceType));
         Assert.True(banner.activeSelf);
         Assert.Equal(BattleNoticeDefine.DefineID.GodBossDead, TSingleton<BattleNoticeMgr>.GetInstance().GetNotice().defineID);
+    }
+}
+
+// A unit's bar, as its view holds it, shows while its head is in the game camera's view and hides while it is out.
+public class BattleHudBarFollowTests : IDisposable
+{
+    public BattleHudBarFollowTests()
+    {
+        Engine.Reset();
+        TestScene.CodeUpdateManager();
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+    }
+
+    [Fact]
+    public void TheBarHidesWhileItsUnitIsOutOfTheCamerasView()
+    {
+        Camera game = new GameObject("GameCamera").AddComponent<Camera>();
+        Camera ui = new GameObject("UICamera").AddComponent<Camera>();
+        ui.orthographic = true;
+        Transform head = new GameObject("Dummy_Head_0").transform;
+        head.position = new Vector3(0f, 0f, 10f);
+        // The bar sits under the HP root, as the battle places it.
+        GameObject bar = TestScene.View("UIPrefab/Battle/SoliderHPBar");
+        bar.transform.parent = new GameObject("HPRoot").transform;
+        HPFollowTarget follow = bar.GetComponent<HPFollowTarget>();
+        follow.target = head;
+        follow.gameCamera = game;
+        follow.uiCamera = ui;
+        Engine.Run(2);
+        Assert.True(bar.transform.Find("HPSlider").gameObject.activeSelf);
+
+        head.position = new Vector3(0f, 0f, -10f);
+        Engine.Run(2);
+        Assert.False(bar.transform.Find("HPSlider").gameObject.activeSelf);
+        Assert.Empty(Engine.Exceptions);
     }
 }

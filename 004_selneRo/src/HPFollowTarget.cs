@@ -87,9 +87,9 @@ public class HPFollowTarget : MonoBehaviour
 
         Vector3 pos = gameCamera.WorldToViewportPoint(target.position);
 
-        // With disableIfInvisible set, the bar follows the target every frame and stays shown,
+        // With disableIfInvisible off, the bar follows the target every frame and stays shown,
         // even when the target is off screen.
-        if (disableIfInvisible)
+        if (!disableIfInvisible)
         {
             Vector3 localPos = uiCamera.ViewportToWorldPoint(pos);
             Matrix4x4 m = mTrans.parent != null ? mTrans.parent.worldToLocalMatrix : Matrix4x4.identity;

@@ -24,7 +24,7 @@ public class XDataHPFollowTarget : MonoBehaviour
     public Camera uiCamera;
 
     /// <summary>
-    /// Whether the position will be updated if the target object is invisible to the game camera and not visible to the UI camera.
+    /// Whether the children are hidden, and the position no longer updated, while the target is out of the game camera's view.
     /// </summary>
 
     public bool disableIfInvisible;

@@ -282,13 +282,13 @@ public class ObOperatePanel : NGUIBasePanel
 
     /// <summary>
     /// Every sibling of this panel under the same parent is destroyed immediately. The panel itself
-    /// is kept.
+    /// is kept. Iterates backwards, as each destroy removes the child at once and shifts later indices.
     /// </summary>
     private void DestroyOther()
     {
         if (this.transform.parent != null)
         {
-            for (int i = 0; i < this.transform.parent.childCount; i++)
+            for (int i = this.transform.parent.childCount - 1; i >= 0; i--)
             {
                 if (this.transform.parent.GetChild(i) != this.transform)
                 {

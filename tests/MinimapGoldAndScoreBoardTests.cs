@@ -68,6 +68,25 @@ public class MinimapGoldAndScoreBoardTests : IDisposable
         Assert.Equal(0.25f, icon.fillAmount, 3);
     }
 
+    // A base's marker on a watcher's minimap takes its camp's colour (the sentinel's blue, the scourge's red).
+    [Fact]
+    public void MinimapCampMarkerTakesItsCampsColour()
+    {
+        TestScene.CodeUpdateManager();
+        GameObject go = new GameObject("Camp");
+        go.SetActive(false);
+        UISprite icon = new GameObject("Icon").AddComponent<UISprite>();
+        icon.transform.parent = go.transform;
+        go.AddComponent<XDataMiniMap_Camp>().Icon = icon;
+        go.SetActive(true);
+        MiniMap_Camp marker = go.GetComponent<MiniMap_Camp>();
+
+        marker.SetCamp(CampType.SENTINEL);
+        Assert.Equal(new Color(60f / 255f, 193f / 255f, 1f, 1f), icon.color);
+        marker.SetCamp(CampType.SCOURGE);
+        Assert.Equal(new Color(231f / 255f, 92f / 255f, 71f / 255f, 1f), icon.color);
+    }
+
     // The gold display shows the local player's battle gold from the start of the battle;
     // another player's gold leaves it alone.
     [Fact]

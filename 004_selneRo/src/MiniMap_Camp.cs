@@ -99,12 +99,11 @@ public class MiniMap_Camp : BaseMiniMapObject
     }
 
     /// <summary>
-    /// Frame is not filled in by Awake, so a null reaches SetSpriteCamp unless it is assigned
-    /// somewhere else.
+    /// The camp's colour goes on the icon, the one sprite the marker's data gives.
     /// </summary>
     public void SetCamp(CampType campType)
     {
-        SetSpriteCamp(Frame, campType);
+        SetSpriteCamp(Icon, campType);
     }
 
     #endregion 成员方法

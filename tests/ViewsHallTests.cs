@@ -2,7 +2,8 @@
 // the menu's Play opens the mode screen, its ranked page opens and closes, and its return goes back to the hall once
 // its exit clip has played. The menu's Store opens the store, its hero tab's page refreshes once its enter clip
 // has played, and the charge panel its diamond button opens closes once its clip has played back. The login's
-// register page warns, playing its warning's clip, when its two passwords differ. The menu's task button opens the
+// register page warns, playing its warning's clip, when its two passwords differ; it and the login page keep the account's
+// name, never its password. The menu's task button opens the
 // daily tasks, whose return button (wired as the panel starts) closes them once their exit clip has played. The
 // hall lists each owned hero on its star panel, whose items play their effect clip as they come up.
 using System;
@@ -117,6 +118,29 @@ public class ViewsHallTests : IDisposable
         Transform warn = register.transform.Find("input/Warn");
         Assert.Equal(UIHelper.getString(417), warn.GetComponent<UILabel>().text);
         Assert.True(warn.GetComponent<Animation>().isPlaying);
+    }
+
+    // An account server's success answer to the register page and to the login page keeps the account's name for the
+    // next login, never its password.
+    [Fact]
+    public void RegisterAndLoginKeepTheAccountNameButNotThePassword()
+    {
+        LoginRegMgr_LY account = UIManager.Instance.GetPanel<LoginRegMgr_LY>(UIPrefabManager.UIDefine["LoginRegMgr_LY"], true);
+        LoginPanel login = UIManager.Instance.GetPanel<LoginPanel>(UIPrefabManager.UIDefine["LoginPanel"], true);
+        login.Show();
+        login.transform.Find("input/InputAccount").GetComponent<UIInput>().value = "player@example.com";
+        login.transform.Find("input/InputPwd").GetComponent<UIInput>().value = "secret1";
+        account.RaiseUIEvent(LoginRegMgr_LY.LRMgrEvent.LRMgrEvent_LoginFinished, 0);
+        Assert.Equal("player@example.com", PlayerPrefs.GetString("UserName"));
+        Assert.False(PlayerPrefs.HasKey("UserPassword"));
+
+        login.transform.Find("Btn/Btn_Register").gameObject.SendMessage("OnClick");
+        RegisterPanel register = UIManager.Instance.GetPanel<RegisterPanel>(UIPrefabManager.UIDefine["RegisterPanel"], false);
+        register.transform.Find("input/InputMail").GetComponent<UIInput>().value = "other@example.com";
+        register.transform.Find("input/InputPwd").GetComponent<UIInput>().value = "secret2";
+        account.RaiseUIEvent(LoginRegMgr_LY.LRMgrEvent.LRMgrEvent_RegFinished, 0);
+        Assert.Equal("other@example.com", PlayerPrefs.GetString("UserName"));
+        Assert.False(PlayerPrefs.HasKey("UserPassword"));
     }
 
     [Fact]

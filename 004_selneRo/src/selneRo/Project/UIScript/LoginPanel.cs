@@ -65,7 +65,7 @@ public class LoginPanel : NGUIBasePanel {
         UIEventListener.Get(btnObj_Reg).onClick = _OnClickReg;
         UIEventListener.Get(btnObj_Login).onClick = _OnClickLogin;
 
-        SetInput(PlayerPrefs.GetString("UserName", string.Empty), PlayerPrefs.GetString("UserPassword", string.Empty));
+        SetInput(PlayerPrefs.GetString("UserName", string.Empty), string.Empty);
     }
 
     private void _InitListener()
@@ -108,7 +108,8 @@ public class LoginPanel : NGUIBasePanel {
         };
 
         PlayerPrefs.SetString("UserName", _inputAccount.value);
-        PlayerPrefs.SetString("UserPassword", _inputPwd.value);
+        // Only the account name is kept; a password an earlier version stored is removed.
+        PlayerPrefs.DeleteKey("UserPassword");
 
         TSingleton<UILogicManager>.GetInstance().RaiseUIEvent((UILogicEventDefine.EUILogicEvent)PUBLIC_LOGIN_LOGIC_EVENT.EUIEvent_DoPublicLogin,param1);
     }

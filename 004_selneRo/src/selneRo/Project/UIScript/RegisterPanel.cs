@@ -112,7 +112,8 @@ namespace selneRo.Project.UIScript
             else
             {
                 PlayerPrefs.SetString("UserName", _inputMail.value);
-                PlayerPrefs.SetString("UserPassword", _inputPwd.value);
+                // Only the account name is kept; a password an earlier version stored is removed.
+                PlayerPrefs.DeleteKey("UserPassword");
                 PlayerUIManager.UIManager.Instance.GetPanel<LoginRegMgr_LY>(UIPrefabManager.UIDefine["LoginRegMgr_LY"], true).LoginInLY(_inputMail.value, _inputPwd.value);
             }
         }

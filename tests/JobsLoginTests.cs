@@ -1,7 +1,8 @@
 // The login job from the program's start: GameHallScene runs LoginProcessController against the servers' stand-in
 // (stubs/GameServer) as the start starts it: the account logs in at its publish server, the server list opens
 // SelectServerPanel, and a click on it picks the server, logs in at the game server and goes through the login steps
-// to the hall with the player's data. (The login's hot update is JobsDataTests'.)
+// to the hall with the player's data; the client-update dialog's cancel quits only for a forced update. (The login's hot
+// update is JobsDataTests'.)
 using System;
 using System.Reflection;
 using System.Threading;
@@ -107,6 +108,42 @@ public class JobsLoginTests
             TSingleton<GameStateManager>.Destory();
             TSingleton<UserData>.Destory();
             ThirdPtfMgr.Instance = null;
+        }
+    }
+
+    // The client-update check's dialog, cancelled: an optional update lets the login go on, a forced one quits the game.
+    [Fact]
+    public void CancellingTheUpdateDialogQuitsOnlyForAForcedUpdate()
+    {
+        Engine.Reset();
+        TestScene.Hall();
+        FieldInfo step = typeof(LoginProcessController).GetField("curLoginProcess", BindingFlags.NonPublic | BindingFlags.Static);
+        object before = step.GetValue(null);
+        try
+        {
+            foreach (UPDATE_TYPE type in new[] { UPDATE_TYPE.UPDATE_TYPE_HAS, UPDATE_TYPE.UPDATE_TYPE_FORCE })
+            {
+                // The login resumed after the server's pick, whose answer told an update.
+                TSingleton<ServerInfoManager>.GetInstance().UpdateType = type;
+                TSingleton<UserData>.GetInstance().UserLoginState = true;
+                TSingleton<UserData>.GetInstance().LoginData.GameUpdateRet = LoginProcessResult.LPR_SUCCESS;
+                step.SetValue(null, LoginProcess.LP_SERVERSELECT);
+                GameObject login = new GameObject("LoginProcessController");
+                login.AddComponent<LoginProcessController>();
+                MessageCheckPanel dialog = null;
+                Assert.True(RunUntil(() => (dialog = PlayerUIManager.UIManager.Instance.GetPanelWithType<MessageCheckPanel>()) != null && dialog.IsActive));
+
+                dialog.GetComponent<XDataMessageCheckPanel>().ButtonCancel.SendMessage("OnClick");
+                Assert.Equal(type == UPDATE_TYPE.UPDATE_TYPE_FORCE, Engine.QuitRequested);
+                UnityEngine.Object.DestroyImmediate(login);
+            }
+        }
+        finally
+        {
+            step.SetValue(null, before);
+            TSingleton<ServerInfoManager>.Destory();
+            TSingleton<UserData>.Destory();
+            Engine.Reset();
         }
     }
 

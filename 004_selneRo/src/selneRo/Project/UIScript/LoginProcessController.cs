@@ -223,8 +223,8 @@ namespace selneRo.Project.UIScript
         }
         private void CancelUpdate()
         {
-            // A forced update never quits from Cancel. Only optional updates exit here.
-            if (TSingleton<ServerInfoManager>.GetInstance().UpdateType != UPDATE_TYPE.UPDATE_TYPE_FORCE)
+            // Only a forced update quits from Cancel; an optional one lets the login go on.
+            if (TSingleton<ServerInfoManager>.GetInstance().UpdateType == UPDATE_TYPE.UPDATE_TYPE_FORCE)
             {
                 Debug.Log("GameQuit");
                 Application.Quit();

@@ -137,6 +137,13 @@ public class UiTests
         Assert.Equal(1, calls);
         Assert.False(panel.IsShow);
         Assert.False(root.activeSelf);
+
+        // A callback that shows a follow-up message through the same box leaves it shown.
+        panel.ShowMessage("Connection lost", () => panel.ShowMessage("Returning to the hall"));
+        button.SendMessage("OnClick");
+        Assert.True(panel.IsShow);
+        Assert.True(root.activeSelf);
+        Assert.Equal("Returning to the hall", label.text);
     }
 
     /// <summary>Each list's rows, as "row name: server name", in the order they sit under its grid.</summary>

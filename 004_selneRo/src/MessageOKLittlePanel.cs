@@ -33,9 +33,9 @@ public class MessageOKLittlePanel : NGUIBasePanel
 
     void OnClickOK(GameObject go)
     {
-        // The callback runs before hiding, so it can show another message through this panel.
+        // The callback runs after hiding, so it can show another message through this panel.
+        Hide();
         if (_callBack != null)
             _callBack();
-        Hide();
     }
 }

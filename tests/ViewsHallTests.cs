@@ -2,8 +2,8 @@
 // the menu's Play opens the mode screen, its ranked page opens and closes, and its return goes back to the hall once
 // its exit clip has played. The menu's Store opens the store, its hero tab's page refreshes once its enter clip
 // has played, and the charge panel its diamond button opens closes once its clip has played back. The login's
-// register page warns, playing its warning's clip, when its two passwords differ; it and the login page keep the account's
-// name, never its password. The menu's task button opens the
+// register page warns, playing its warning's clip, when its two passwords differ, and keeps a failure shown; it and the
+// login page keep the account's name, never its password. The menu's task button opens the
 // daily tasks, whose return button (wired as the panel starts) closes them once their exit clip has played. The
 // hall lists each owned hero on its star panel, whose items play their effect clip as they come up.
 using System;
@@ -141,6 +141,23 @@ public class ViewsHallTests : IDisposable
         account.RaiseUIEvent(LoginRegMgr_LY.LRMgrEvent.LRMgrEvent_RegFinished, 0);
         Assert.Equal("other@example.com", PlayerPrefs.GetString("UserName"));
         Assert.False(PlayerPrefs.HasKey("UserPassword"));
+    }
+
+    // A register that fails (the account server can't be reached) leaves its failure on the message box, not the
+    // registered text.
+    [Fact]
+    public void AFailedRegisterKeepsItsFailureShown()
+    {
+        UIManager.Instance.GetPanel<LoginPanel>(UIPrefabManager.UIDefine["LoginPanel"], true).transform.Find("Btn/Btn_Register").gameObject.SendMessage("OnClick");
+        RegisterPanel register = UIManager.Instance.GetPanel<RegisterPanel>(UIPrefabManager.UIDefine["RegisterPanel"], false);
+        register.transform.Find("input/InputMail").GetComponent<UIInput>().value = "player@example.com";
+        register.transform.Find("input/InputPwd").GetComponent<UIInput>().value = "secret1";
+        register.transform.Find("input/InputPwdEnsure").GetComponent<UIInput>().value = "secret1";
+
+        register.transform.Find("Btn/Btn_Next").gameObject.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => UIManager.Instance.GetPanelWithType<MessageOKPanel>() != null));
+        MessageOKPanel box = UIManager.Instance.GetPanelWithType<MessageOKPanel>();
+        Assert.Equal(UIHelper.getString(411), box.transform.Find("Animation/Content/Label").GetComponent<UILabel>().text);
     }
 
     [Fact]

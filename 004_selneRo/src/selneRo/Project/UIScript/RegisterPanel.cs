@@ -104,13 +104,13 @@ namespace selneRo.Project.UIScript
 
         private void _OnNotifyRegSuccess(object param)
         {
-            PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(UIHelper.getString(414), MessageTipType.Default);
             if ((int)param != 0)
             {
                 PlayerUIManager.UIManager.Instance.GetPanel<LoadingPanel>(UIPrefabManager.UIDefine["LoadingPanel"], true).Hide();
             }
             else
             {
+                PlayerUIManager.UIManager.Instance.GetPanel<MessageOKPanel>(UIPrefabManager.UIDefine["MessageOKPanel"], true).ShowMessage(UIHelper.getString(414), MessageTipType.Default);
                 PlayerPrefs.SetString("UserName", _inputMail.value);
                 // Only the account name is kept; a password an earlier version stored is removed.
                 PlayerPrefs.DeleteKey("UserPassword");

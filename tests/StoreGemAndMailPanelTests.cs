@@ -107,6 +107,24 @@ public class StoreGemAndMailPanelTests : IDisposable
         Assert.Single(sent);
     }
 
+    // The polish confirm asks the server for the attribute it was last shown with, also when
+    // that showing names no gem.
+    [Fact]
+    public void PolishConfirmAsksForTheAttributeItWasLastShownWith()
+    {
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        ConfirmPolishAttrPanel panel = PlayerUIManager.UIManager.Instance.GetPanel<ConfirmPolishAttrPanel>(UIPrefabManager.UIDefine["ConfirmPolishAttrPanel"], true);
+        GameObject ok = panel.transform.Find("okBtn").gameObject;
+
+        panel.Show(2, 60101, null, null);
+        panel.Show(1, 0, null, null);
+        UIEventListener.Get(ok).onClick(ok);
+        Assert.Single(sent);
+        Assert.Equal(selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem.MSG_CHOOSE_ATTR, sent[0].Key);
+        Assert.Equal(1, (int)sent[0].Value["index"]);
+    }
+
     // A reward mail's header shows its first attachment by kind: a chip in the talent-stone
     // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
     [Fact]

@@ -114,12 +114,12 @@ namespace selneRo.Project.UIScript
         {
             base.Show();
 
-            // With no item id the icon and frame are cleared, but name, attribute text and
-            // serverIndex keep their old values.
+            this.serverIndex = serverIndex;
+
+            // With no item id the icon and frame are cleared, but name and attribute text keep
+            // their old values.
             if (itemId > 0)
             {
-                this.serverIndex = serverIndex;
-
                 BattleProp prop = cybeZo.TSingleton<BattlePropManager>.GetInstance().GetData(itemId);
 
                 if (prop != null)

@@ -125,6 +125,24 @@ public class StoreGemAndMailPanelTests : IDisposable
         Assert.Equal(1, (int)sent[0].Value["index"]);
     }
 
+    // The gem pages' screen opened for the player's own pages hides the return button that
+    // only the league's screen shows.
+    [Fact]
+    public void GemPagesOpenedForTheirOwnTypeShowReturnOnlyInTheLeague()
+    {
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        GemManagePanel panel = PlayerUIManager.UIManager.Instance.GetPanel<GemManagePanel>(UIPrefabManager.UIDefine["ManagePrefab"], true);
+        GameObject back = panel.transform.Find("Anchor_TopRight/Button_Return").gameObject;
+
+        panel.Show(GemPanelType.League);
+        Engine.Run(2);
+        Assert.True(back.activeSelf);
+        panel.Show(GemPanelType.Default);
+        Engine.Run(2);
+        Assert.False(back.activeSelf);
+    }
+
     // A reward mail's header shows its first attachment by kind: a chip in the talent-stone
     // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
     [Fact]

@@ -69,9 +69,7 @@ namespace selneRo.Project.UIScript
         public void Show(GemPanelType type)
         {
             base.Show();
-            // Any call through this overload sets League, whatever type is passed; only the
-            // parameterless Show sets Default.
-            panelType = GemPanelType.League;
+            panelType = type;
  
             StartCoroutine("_InitWhenShow");
         }

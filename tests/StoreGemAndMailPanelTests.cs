@@ -107,6 +107,22 @@ public class StoreGemAndMailPanelTests : IDisposable
         Assert.Single(sent);
     }
 
+    // A store row priced in god diamonds gets its price button's background, as the other
+    // moneys do.
+    [Fact]
+    public void PriceInGodDiamondsKeepsItsButtonBackground()
+    {
+        TestScene.CodeUpdateManager();
+        Transform row = TestScene.View("UIPrefab/StoreWeaponItem_UI").transform;
+        TSingleton<UserItemOwnStateMgr>.GetInstance();
+        StoreItem gem = TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(StoreItem.BelongingType.Gem, 60101);
+        gem.ItemPriceType_2 = UserData.USERDATETYPE.DT_GOD_DIAMOND_ID;
+
+        row.Find("priceInfo").GetComponent<StoreItemPriceInfo>().ShowPriceInfo(StoreItem.BelongingType.Gem, 60101);
+        Assert.Equal("Icon_GodCoin", row.Find("priceInfo/objOnePriceRoot/Price/Icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("Button_Blue", row.Find("priceInfo/objOnePriceRoot/Price/Bg").GetComponent<UISprite>().spriteName);
+    }
+
     // The polish confirm asks the server for the attribute it was last shown with, also when
     // that showing names no gem.
     [Fact]

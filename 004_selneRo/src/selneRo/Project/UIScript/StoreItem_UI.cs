@@ -153,6 +153,10 @@ namespace selneRo.Project.UIScript {
             {
                 return "Button_Blue";
             }
+            else if (priceType == USERDATETYPE.DT_GOD_DIAMOND_ID)
+            {
+                return "Button_Blue";
+            }
             else if (priceType == USERDATETYPE.DT_GEM_DIAMOND_ID)
             {
                 return "Button_Blue";

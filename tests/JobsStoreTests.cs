@@ -118,6 +118,10 @@ public class JobsStoreTests : IClassFixture<HallLogin>, System.IDisposable
         // The weapon, decoration and package tabs list their rows; the package's buy box shows its price.
         Click(Tab(store, "Weapon"));
         Assert.Equal("Weapon 101 B", store.GetComponentInChildren<StoreWeaponItem_UI>().transform.Find("name").GetComponent<UILabel>().text);
+        // The weapon row clicked shows its selection mark.
+        Transform weapon = store.GetComponentInChildren<StoreWeaponItem_UI>().transform;
+        Click(weapon);
+        Assert.True(weapon.Find("IsChoosed").gameObject.activeSelf);
         Click(Tab(store, "Decoration"));
         Assert.Equal("Gold Frame", store.GetComponentInChildren<StoreDecorationItem_UI>().lbDecorationName.text);
         // The frame's row shows its Buy and price; bought (50 diamonds), none, also with the store opened again.

@@ -97,6 +97,8 @@ public class StoreWeaponItem_UI : TagedStoreItem
         mHeroIcon = UITools.GetUIComponent<UITexture>(oTrans, "HeroHand");
 
         mRebuildBtn = UITools.GetUIGameObject(oTrans, "Button_Rebuild/Button");
+
+        mChoosedTag = UITools.GetUIGameObject(oTrans, "IsChoosed");
         
         GameObject oGo = UITools.GetUIGameObject(oTrans, "PriceInfo");
         if(oGo)

@@ -2,7 +2,7 @@
 // skills' names and texts, and a skill icon's click marks it (the passive's too); it shows its data page again when its
 // data tab is clicked; the page asks the servers' stand-in for the statistics by mode, shows them on each mode's panel and then
 // opens its battle tab, whose page holds the mode panels. The history tab lists the player's battles, one played
-// before among them, and a row's click shows that battle's details; the battle counts in the profile's and the honor
+// before among them, a row's click shows that battle's details and its share button lists my friends; the battle counts in the profile's and the honor
 // page's battles; the honor screen's ladder tab reads the ladder battles and wins, its 3v3 friends' page my 3v3 title.
 using System.Linq;
 using System.Reflection;
@@ -58,6 +58,21 @@ public class ProfileTests : IClassFixture<HallLogin>
         Assert.Empty(Engine.Exceptions);
         Assert.True(common.gameObject.activeInHierarchy);
         Assert.False(page.m_TablePanel[(int)TabMenuType.AccountInfo].activeSelf);
+    }
+
+    [Fact]
+    public void HistoryShareButtonListsMyFriends()
+    {
+        // The history tab's share button asks for the friend list; its answer fills the share list with my friends.
+        CharInfoMainPanel profile = TestScene.HallOpen<CharInfoMainPanel>("Panel/Left/Button_UserInfo");
+        profile.transform.Find("Left/Button_BattleDetails").gameObject.SendMessage("OnClick");
+        BattleDetailsPanel details = null;
+        Assert.True(HallLogin.RunUntil(() => (details = UIManager.Instance.GetPanelWithType<BattleDetailsPanel>()) != null
+            && details.gameObject.activeInHierarchy));
+        details.GetComponent<XDataBattleDetailsPanel>().m_ShareButton.SendMessage("OnClick");
+        Assert.True(HallLogin.RunUntil(() => details.transform.Find("m_FriendItemRoot").GetComponentsInChildren<XDataShareFriendItem>()
+            .Any(f => f.lbFriendName.text == "Kestrel")));
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

@@ -400,6 +400,7 @@ namespace selneRo.Project.UIScript
             // any previous handler is replaced.
             cybeZo.TSingleton<OBRecordSystem>.GetInstance().m_onGetRecord = onGetRecord;
             cybeZo.TSingleton<GameLogic.UILogic.UILogicManager>.GetInstance().AddEventListener(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.USER_NEW_BATTLE_DATA, onNotifyUserNewBattleData);
+            cybeZo.TSingleton<GameLogic.UILogic.UILogicManager>.GetInstance().AddEventListener(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.GetFriendList, upDateFriendList);
         }
         void addButtonListener()
         {
@@ -511,6 +512,7 @@ namespace selneRo.Project.UIScript
                 UIEventListener.Get(m_shareToFriendButton).onClick = null;
             }
             cybeZo.TSingleton<GameLogic.UILogic.UILogicManager>.GetInstance().RemoveEventListener(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.USER_NEW_BATTLE_DATA, onNotifyUserNewBattleData);
+            cybeZo.TSingleton<GameLogic.UILogic.UILogicManager>.GetInstance().RemoveEventListener(GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.GetFriendList, upDateFriendList);
         }
         //分享和观战回放
         void onClickShareToFriendButton(GameObject go)

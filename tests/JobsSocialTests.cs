@@ -1,7 +1,7 @@
 // The social jobs from the hall, logged in at the servers' stand-in, by clicks on the shipped views: the
 // hall's user-info button opens the profile, whose rename (paid) changes the name on both sides; the profile's
 // friends button, a friend found by account number and added, a search for nobody answered, a friend deleted, a
-// friend's chat; the hall's message button lists a friend's application, agreed or refused on both sides; a corps
+// friend's chat; the hall's message button lists a friend's application, agreed or refused on both sides, and no corps application withdrawn while it was closed; a corps
 // of the corps ranking joined, left (the list shows the corps), and one created with the device's picture (refused
 // creates are answered); my corps page's chat; the hall's settings button and a language pick; the
 // league's answer to my corps' match info asks nothing again.
@@ -277,6 +277,28 @@ public class JobsSocialApplyTests : IClassFixture<HallLogin>
         Assert.Null(Friends.FriendSystem.Instance.GetFriendData(200004));
         Assert.Equal(0, friends["applies"].Count);
         Assert.DoesNotContain(200004, friends["list"].Cast<JsonData>().Select(j => (int)j));
+        Assert.Empty(Engine.Exceptions);
+    }
+
+    // A corps application the servers tell me of shows as a row of the message page; one withdrawn while the page is
+    // closed is gone when it opens again.
+    [Fact]
+    public void CorpsApplicationWithdrawnWhileClosedIsGoneOnTheNextVisit()
+    {
+        MenuPanel menu = SocialClicks.Hall();
+        CorpsSystem corps = TSingleton<CorpsSystem>.GetInstance();
+        corps.OnApplyList(JsonMapper.ToObject("{\"list\":[{\"charID\":200004,\"serverID\":1,\"name\":\"Heron\"}]}"));
+        SocialClicks.Click(menu, "Panel/Right/Button_Message", 20);
+        Transform rows = SocialClicks.Shown<MessagePanel>().transform.Find("Center/ListPanel/Table/Corps");
+        Assert.Equal(1, rows.Cast<Transform>().Count(r => r.gameObject.activeSelf));
+        SocialClicks.Click(SocialClicks.Shown<MessagePanel>(), "Right/Btn_Return", 40);
+        Assert.False(rows.gameObject.activeInHierarchy);
+
+        corps.OnApplyList(JsonMapper.ToObject("{\"list\":[]}"));
+        SocialClicks.Click(menu, "Panel/Right/Button_Message", 20);
+        Assert.True(rows.gameObject.activeInHierarchy);
+        Assert.Equal(0, rows.Cast<Transform>().Count(r => r.gameObject.activeSelf));
+        SocialClicks.Click(SocialClicks.Shown<MessagePanel>(), "Right/Btn_Return", 40);
         Assert.Empty(Engine.Exceptions);
     }
 

@@ -235,12 +235,12 @@ namespace selneRo.Project.UIScript
 
             mCorpsApplyCount = applyInfo.Count;
 
+            // Items are rebuilt on every Show, so applies that went while the panel was hidden
+            // leave no items behind.
+            UpdateCorpsApplyList(applyInfo);
+
             if (mCorpsApplyCount > 0)
             {
-
-                // Items are rebuilt only when there are applies, so an empty list keeps the items
-                // from the last draw.
-                UpdateCorpsApplyList(applyInfo);
 
                 // Opening the panel with applies present marks them as read.
                 ReadCorpsApply();

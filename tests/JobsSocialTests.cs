@@ -3,7 +3,7 @@
 // friends button, a friend found by account number and added, a search for nobody answered, a friend deleted, a
 // friend's chat; the hall's message button lists a friend's application, agreed or refused on both sides, and no corps application withdrawn while it was closed; a corps
 // of the corps ranking joined, left (the list shows the corps), and one created with the device's picture (refused
-// creates are answered); my corps page's chat; the hall's settings button and a language pick; the
+// creates are answered); the corps list shows my streamer picture; my corps page's chat; the hall's settings button and a language pick; the
 // league's answer to my corps' match info asks nothing again.
 using System.Linq;
 using System.Reflection;
@@ -391,6 +391,37 @@ public class JobsSocialCorpsTests : IClassFixture<HallLogin>, System.IDisposable
         string text = SocialClicks.Message().Split('|')[0];
         SocialClicks.Ok();
         return text;
+    }
+}
+
+public class JobsSocialCorpsListTests : IClassFixture<HallLogin>, System.IDisposable
+{
+    public JobsSocialCorpsListTests(HallLogin login)
+    {
+        Assert.NotNull(login.Stand);
+    }
+
+    public void Dispose()
+    {
+        TSingleton<AfreecaMgr>.Destory();
+    }
+
+    // On a channel with a streamer link, the corps list shows my streamer picture, fetched from its address.
+    [Fact]
+    public void CorpsListShowsMyStreamerPicture()
+    {
+        string file = System.IO.Path.Combine(System.IO.Path.GetTempPath(), System.Guid.NewGuid() + ".png");
+        System.IO.File.WriteAllBytes(file, new Texture2D(4, 4).EncodeToPNG());
+        TSingleton<AfreecaMgr>.GetInstance().enabled = true;
+        TSingleton<AfreecaMgr>.GetInstance().InitMyAfreecaInfo("Skylark", new System.Uri(file).AbsoluteUri);
+        SocialClicks.Hall();
+        TSingleton<GameStateManager>.GetInstance().ChangeState(GameState.Corps);
+        Assert.True(HallLogin.RunUntil(() => SocialClicks.Shown<CorpsListPanel>() != null));
+        UITexture icon = SocialClicks.Shown<CorpsListPanel>().GetComponent<XDataCorpsListPanel>().icon;
+        Assert.True(HallLogin.RunUntil(() => icon.mainTexture != null));
+        SocialClicks.Click(SocialClicks.Shown<CorpsListPanel>(), "TopRight/Button_Return", 20);
+        System.IO.File.Delete(file);
+        Assert.Empty(Engine.Exceptions);
     }
 }
 

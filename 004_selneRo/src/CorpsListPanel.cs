@@ -53,13 +53,14 @@ public class CorpsListPanel :  NGUIBasePanel
 
     protected override void Awake()
     {
-        // The data component supplies the empty-list logo and can switch this script off before
-        // base initialisation runs.
+        // The data component supplies the empty-list logo and the streamer icon, and can switch
+        // this script off before base initialisation runs.
         XDataCorpsListPanel data = GetComponent<XDataCorpsListPanel>();
         if (data != null)
         {
             enabled = data.enabled;
             mLogoObj = data.logo;
+            mIconTex = data.icon;
         }
         base.Awake();
     }

@@ -208,8 +208,8 @@ namespace selneRo.Project.UIScript
 					texHeadFrame = this.texPlayerHeadFrame,
 					objEffectRoot = this.objFrameEffect
 				}, roomPlayer.HeadFrame);
-				// Ready icons change only when the ready state changes; attaching does not update
-				// them now.
+				// Attaching calls the listener at once with the current state, so the ready icons show
+				// this occupant's state now and follow its later changes.
 				roomPlayer.ReadyState.AddListener(new UnityAction<bool, bool>(this.OnPlayerReadyStateChanged));
 				if (this.mCorpsObj)
 				{

@@ -413,7 +413,7 @@ public class JobsMatchRoomPasswordTests : JobsMatchBase, IClassFixture<HallLogin
 
 // The hall's inscription button, its prepare page: the shop's first tab lists the items of the build kind's shop;
 // the build's edit, two items clicked, its ok set the build of the hero shown on both sides (the client's and the game
-// server's).
+// server's); the kind menu's row of a kind with no label of its own chooses that kind.
 public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
 {
     readonly HallLogin m_login;
@@ -449,6 +449,21 @@ public class JobsMatchPresetTests : JobsMatchBase, IClassFixture<HallLogin>
             Assert.Equal(101, (int)kept["heroId"]);
             Assert.Equal(expected, Enumerable.Range(0, kept["items"].Count).Select(i => (int)kept["items"][i]));
         }
+
+        // Kinds listed again as the level kind and a hero battle kind on map 2, which has no label of its own and is
+        // shown under the popular kind's: its row chooses the hero battle kind and its map.
+        lock (m_login.Stand.Sync)
+        {
+            LitJson.JsonData kinds = m_login.Stand.Sessions(GameServer.ServerKind.Game).Find(s => s.Account != null).Account.Player["prepareEquip"];
+            kinds[0]["type"] = (int)PrepareBattleRecomendType.Level;
+            kinds.Add(LitJson.JsonMapper.ToObject("{\"type\":" + (int)PrepareBattleRecomendType.HeroBattle + ",\"mapId\":2,\"builds\":[],\"defaults\":[]}"));
+        }
+        builds.ReqPrepareBattleEquitmentList();
+        Transform rows = page.Find("PopupList/PopupMenuPanel/Root");
+        Assert.True(HallLogin.RunUntil(() => builds.GetKeyList().Count == 2 && rows.childCount == 2));
+        rows.GetChild(1).gameObject.SendMessage("OnClick");
+        Assert.Equal(PrepareBattleRecomendType.HeroBattle, builds.PrepareBattleRecomendType);
+        Assert.Equal(2, builds.GetSerMapIdByMapType(builds.PrepareBattleRecomendType));
         Assert.Empty(Engine.Exceptions);
     }
 }

@@ -275,9 +275,9 @@ namespace selneRo.Project.UIScript
       /// </summary>
       private void switchPrepareBattleShop()
       {
-         // The type is recovered by comparing display strings. Several types share string 3319 and
-         // all map back to Rakind, and an unmatched string gives BattleRanking.
-         TSingleton<PrepareBattleManager>.GetInstance().PrepareBattleRecomendType = getPrepareTypeByString(prepareTypePopupList.Value);
+         // The type is the key list's at the chosen row, as the menu is built from it in order; types
+         // with no label of their own share string 3319, so the string alone would give Rakind.
+         TSingleton<PrepareBattleManager>.GetInstance().PrepareBattleRecomendType = TSingleton<PrepareBattleManager>.GetInstance().GetKeyList()[prepareTypePopupList.Index];
          TSingleton<UILogicManager>.GetInstance().RaiseUIEvent(EUILogicEvent.EventId_ChangePrepareBattlePopupList, null);
          changeItemType(ShopItemData.ShopItemClass.Recommend, recommendTagSelectState.gameObject);
       }

@@ -55,10 +55,11 @@ public class PVPFiveModeMenu : BaseBattleMode
     private void Init()
     {
         InitComponent();
-        // Runs after InitComponent because the effect clone is parented under particleRoot, which
-        // InitComponent looks up.
-        DynamicLoadBackground();
         ShowState();
+        // Runs after InitComponent because the effect clone is parented under particleRoot, which
+        // InitComponent looks up, and after ShowState, which finds the background the base class left
+        // unassigned.
+        DynamicLoadBackground();
     }
     private void InitComponent()
     {

@@ -108,4 +108,14 @@ public class JobsHallTests : IDisposable
         Assert.Equal(selneRo.Project.Assets.Scripts.DataManager.Combat.CombatPlayerNumberMode.CPN_1V1, combat.PlayerNumberMode);
         Assert.Equal(GameState.OfflinePVEMenu, TSingleton<GameStateManager>.GetInstance().CurrentState);
     }
+
+    [Fact]
+    public void OfflineRoomTakesAnAwardListUpdateForNoLinkDrop()
+    {
+        // The room hears the game link's drop (to hide its launch's loading); an award list update, raised without
+        // data, is not one.
+        UIManager.Instance.GetPanel<OffLinePVERoomPanel>(UIPrefabManager.UIDefine["OffLinePVERoomPanel"], true).Show();
+        Assert.Null(Record.Exception(() => TSingleton<selneRo.GameLogic.UILogic.UILogicManager>.GetInstance()
+            .RaiseUIEvent(selneRo.GameLogic.UILogic.UILogicEventDefine.EUILogicEvent.Logic_Update_HoroscopeAwardList)));
+    }
 }

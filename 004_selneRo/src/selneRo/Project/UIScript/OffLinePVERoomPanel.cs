@@ -57,7 +57,7 @@ namespace selneRo.Project.UIScript
         private void _InitEvent()
         {
             TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.Logic_ConnectProtoSuccess_TimeOut, OnConnectTimeOut);
-            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.Logic_Update_HoroscopeAwardList, OnDisconnect);
+            TSingleton<UILogicManager>.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.NotifySocketDisconnect, OnDisconnect);
         }
 
         protected override void OnDestroy()
@@ -69,7 +69,7 @@ namespace selneRo.Project.UIScript
         private void _RemoveEvent()
         {
             TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.Logic_ConnectProtoSuccess_TimeOut, OnConnectTimeOut);
-            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.Logic_Update_HoroscopeAwardList, OnDisconnect);
+            TSingleton<UILogicManager>.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.NotifySocketDisconnect, OnDisconnect);
         }
 
         public override void Show()

@@ -142,10 +142,10 @@ namespace selneRo.Project.Helper
                 }
             }
 
+            // The material's pass is set before GL.Begin, so the lines are drawn with its blending.
+            m_lineMaterial.SetPass(0);
             GL.Begin(GL.LINES);
             GL.Color(lineColor);
-            // SetPass is called after GL.Begin here; the lines are expected to use this material.
-            m_lineMaterial.SetPass(0);
             for (int i = 0; i <= 1100; i++)
             {
                 long curtime = begtime + i;

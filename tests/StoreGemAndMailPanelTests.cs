@@ -107,6 +107,58 @@ public class StoreGemAndMailPanelTests : IDisposable
         Assert.Single(sent);
     }
 
+    // A store row priced in god diamonds gets its price button's background, as the other
+    // moneys do.
+    [Fact]
+    public void PriceInGodDiamondsKeepsItsButtonBackground()
+    {
+        TestScene.CodeUpdateManager();
+        Transform row = TestScene.View("UIPrefab/StoreWeaponItem_UI").transform;
+        TSingleton<UserItemOwnStateMgr>.GetInstance();
+        StoreItem gem = TSingleton<GameStoreDataManager>.GetInstance().GetStoreItemByTmplID(StoreItem.BelongingType.Gem, 60101);
+        gem.ItemPriceType_2 = UserData.USERDATETYPE.DT_GOD_DIAMOND_ID;
+
+        row.Find("priceInfo").GetComponent<StoreItemPriceInfo>().ShowPriceInfo(StoreItem.BelongingType.Gem, 60101);
+        Assert.Equal("Icon_GodCoin", row.Find("priceInfo/objOnePriceRoot/Price/Icon").GetComponent<UISprite>().spriteName);
+        Assert.Equal("Button_Blue", row.Find("priceInfo/objOnePriceRoot/Price/Bg").GetComponent<UISprite>().spriteName);
+    }
+
+    // The polish confirm asks the server for the attribute it was last shown with, also when
+    // that showing names no gem.
+    [Fact]
+    public void PolishConfirmAsksForTheAttributeItWasLastShownWith()
+    {
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        ConfirmPolishAttrPanel panel = PlayerUIManager.UIManager.Instance.GetPanel<ConfirmPolishAttrPanel>(UIPrefabManager.UIDefine["ConfirmPolishAttrPanel"], true);
+        GameObject ok = panel.transform.Find("okBtn").gameObject;
+
+        panel.Show(2, 60101, null, null);
+        panel.Show(1, 0, null, null);
+        UIEventListener.Get(ok).onClick(ok);
+        Assert.Single(sent);
+        Assert.Equal(selneRo.GameLogic.Others.InscriptionSystem.InscriptionSystem.MSG_CHOOSE_ATTR, sent[0].Key);
+        Assert.Equal(1, (int)sent[0].Value["index"]);
+    }
+
+    // The gem pages' screen opened for the player's own pages hides the return button that
+    // only the league's screen shows.
+    [Fact]
+    public void GemPagesOpenedForTheirOwnTypeShowReturnOnlyInTheLeague()
+    {
+        TestScene.CodeUpdateManager();
+        TestScene.UiRoot();
+        GemManagePanel panel = PlayerUIManager.UIManager.Instance.GetPanel<GemManagePanel>(UIPrefabManager.UIDefine["ManagePrefab"], true);
+        GameObject back = panel.transform.Find("Anchor_TopRight/Button_Return").gameObject;
+
+        panel.Show(GemPanelType.League);
+        Engine.Run(2);
+        Assert.True(back.activeSelf);
+        panel.Show(GemPanelType.Default);
+        Engine.Run(2);
+        Assert.False(back.activeSelf);
+    }
+
     // A reward mail's header shows its first attachment by kind: a chip in the talent-stone
     // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
     [Fact]

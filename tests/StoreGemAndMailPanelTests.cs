@@ -161,6 +161,7 @@ public class StoreGemAndMailPanelTests : IDisposable
 
     // A reward mail's header shows its first attachment by kind: a chip in the talent-stone
     // slot, a hero skin in the standard icon at the large size, gold in it at the small size.
+    // A mail of more attachments than slots leaves the slots empty, not the last mail's.
     [Fact]
     public void MailHeaderShowsTheFirstAttachmentByItsKind()
     {
@@ -187,5 +188,13 @@ public class StoreGemAndMailPanelTests : IDisposable
         ui.UpdateMailItem(mail);
         Assert.True(iconObj.activeSelf);
         Assert.Equal(80, icon.width);
+
+        // Rebound to a mail of four attachments, the reward slots no longer hold the gold one's award.
+        Transform slot = row.transform.Find("Accessory/Reward1Pos");
+        Assert.Same(mail.Accessories[0], slot.GetComponentInChildren<MailAwardItem>().data);
+        MailInfo many = new MailInfo { InstanceID = 8, Title = "Gifts" };
+        for (int i = 0; i < 4; i++) many.Accessories.Add(new MailItem { type = MailItemType.MIT_Diamond, id = 2, count = 10 });
+        ui.UpdateMailItem(many);
+        Assert.Equal(0, slot.childCount);
     }
 }

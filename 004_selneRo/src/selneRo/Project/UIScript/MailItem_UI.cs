@@ -297,12 +297,6 @@ namespace selneRo.Project.UIScript
 						if (Accessory.activeSelf == true)
 						{
 							this.m_listMailItem = info.Accessories;
-							// A mail with more attachments than there are slots returns here,
-							// before the slots are cleared, so nothing new is drawn.
-							if (this.m_listMailItem.Count > _rewardPos.Length)
-							{
-								return;
-							}
 							for (int i = 0; i < _rewardPos.Length; i++)
 							{
 								if (_rewardPos[i].childCount > 0)
@@ -313,6 +307,12 @@ namespace selneRo.Project.UIScript
 									// is removed.
 									UnityEngine.Object.DestroyImmediate(_rewardPos[i].GetChild(0).gameObject);
 								}
+							}
+							// A mail with more attachments than there are slots returns here,
+							// after the slots are cleared, so its slots stay empty.
+							if (this.m_listMailItem.Count > _rewardPos.Length)
+							{
+								return;
 							}
 							// Attachment j goes into slot j, so at most three rewards are shown,
 							// in list order.

@@ -305,9 +305,15 @@ public class JobsSocialApplyTests : IClassFixture<HallLogin>
     /// <summary>The hall's message button, and the one application the message page lists.</summary>
     static ApplyFriendItem Application(MenuPanel menu, string name)
     {
+        // The visit asks for the applications again: the row is taken once that answer is drawn, not from the list an
+        // earlier visit left (an answer to it would come back with the row clicked on).
+        bool answered = false;
+        System.Action<object> drawn = _ => answered = true;
+        UILogicManager.GetInstance().AddEventListener(UILogicEventDefine.EUILogicEvent.Message_FriendApplyListPosted, drawn);
         SocialClicks.Click(menu, "Panel/Right/Button_Message");
         ApplyFriendItem row = null;
-        Assert.True(HallLogin.RunUntil(() => (row = SocialClicks.Shown<MessagePanel>()?.GetComponentsInChildren<ApplyFriendItem>().SingleOrDefault()) != null));
+        Assert.True(HallLogin.RunUntil(() => answered && (row = SocialClicks.Shown<MessagePanel>()?.GetComponentsInChildren<ApplyFriendItem>().SingleOrDefault()) != null));
+        UILogicManager.GetInstance().RemoveEventListener(UILogicEventDefine.EUILogicEvent.Message_FriendApplyListPosted, drawn);
         Assert.Equal(name, row.transform.Find("Label_Name").GetComponent<UILabel>().text);
         return row;
     }
